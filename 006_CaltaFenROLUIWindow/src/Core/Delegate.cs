@@ -1,0 +1,146 @@
+using System.Windows.Forms;
+
+namespace CaltaFen.ROL.UI.Window.Core
+{
+    /// <summary>
+    /// Result codes for model lookup; None is 0.
+    /// </summary>
+    public enum ModelStateCode : int
+    {
+        None = 0,
+        NotFound = 1,
+        NotFoundProvider = 2,
+        NotFoundProviderSource = 3
+    }
+    /// <summary>
+    /// UIWindow窗体中的IProvider实现基础
+    /// </summary>
+    public interface IProvider
+    {
+        void Getting(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine);
+        object this[string key]
+        {
+            get;
+            set;
+        }
+        void Setted(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine);
+    }
+
+    /// <summary>
+    /// 窗体接口定义
+    /// </summary>
+    public interface IWindow : System.IDisposable
+    {
+        
+        #region
+
+        /// <summary>
+        /// 发生相关的域名
+        /// </summary>
+        string DomainName { get; }
+
+        /// <summary>
+        /// 父窗体
+        /// </summary>
+        IWindow ParentWindow { get; }
+
+        /// <summary>
+        /// 窗体显示模式
+        /// </summary>
+        Registory.EnumWindowStyle WindowStyle { get; set; }
+
+        /// <summary>
+        /// 名称，根据他进行显示
+        /// </summary>
+        string Name { get; }
+
+        /// <summary>
+        /// 显示的文本
+        /// </summary>
+        string Text { get; }
+        #endregion
+
+        #region ModelDefine
+
+        /// <summary>
+        /// 模型定义列表只读列表
+        /// </summary>
+        System.Collections.Generic.List<ModelDefine> Models { get; }
+
+        #endregion ModelDefine
+
+        #region 子窗体集合
+
+        /// <summary>
+        /// 子窗体只读列表
+        /// </summary>
+        System.Collections.Generic.List<IWindow> WindowChilds { get; }
+
+        #endregion 子窗体集合
+
+        #region Action
+
+        /// <summary>
+        /// 执行表达式
+        /// </summary>
+        /// <param name="expressions"></param>
+        void Action(string expressions);
+
+        /// <summary>
+        /// Runs the expression through the engine's asynchronous request path.
+        /// </summary>
+        void AsyncAction(string expressions);
+
+        #endregion Action
+
+        #region OpenForm
+
+        /// <summary>
+        /// 在父窗体中以MDI的视图进行打开
+        /// </summary>
+        /// <param name="window"></param>
+        /// <param name="parentControl"></param>
+        /// <param name="caption"></param>
+        void OpenMdiForm(IWindow window, Control parentControl, string caption);
+
+        /// <summary>
+        /// 在父窗体中以MODEL的视图进行打开
+        /// </summary>
+        /// <param name="window"></param>
+        /// <param name="caption"></param>
+        /// <param name="borderStyle"></param>
+        DialogResult OpenModalForm(IWindow window, string caption, FormBorderStyle borderStyle);
+
+        #endregion OpenForm
+
+        /// <summary>
+        /// 调用窗体初始化方法
+        /// </summary>
+        /// <param name="args"></param>
+        void Init(object[] args);
+
+        /// <summary>
+        /// 标记
+        /// </summary>
+        object SelfTag
+        {
+            get;
+            set;
+        }
+    }
+    /// <summary>
+    /// 增加登录控件事件委托
+    /// </summary>
+    /// <param name="childControl">以配置文件时默认的控件名称进行创建的子控件</param>
+    public delegate UIControl AddLoginControl(ref UIControl childControl);
+    /// <summary>
+    /// Returns whether the connection to the server was made again.
+    /// </summary>
+    public delegate bool ReConnectionServer();
+
+    /// <summary>
+    /// 增加代办控件事件委托
+    /// </summary>
+    /// <param name="todoContorl">代办任务的详细信息</param>
+    public delegate UIControl AddTodoControl(ref UIControl todoContorl);
+}

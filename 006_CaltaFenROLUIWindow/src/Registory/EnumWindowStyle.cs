@@ -1,0 +1,18 @@
+#region
+
+using CaltaFen.Framework.Asm;
+
+#endregion
+
+namespace CaltaFen.ROL.UI.Window.Registory
+{
+    /// <summary>
+    /// Declares how a registered window is shown.
+    /// </summary>
+    public enum EnumWindowStyle
+    {
+        ModalDialog,
+        NonModelDialog,
+        Embed,
+    }
+}

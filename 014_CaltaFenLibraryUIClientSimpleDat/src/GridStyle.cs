@@ -1,0 +1,18 @@
+using System;
+
+namespace CaltaFen.Library.UIClient.SimpleDataGridControl
+{
+    /// <summary>
+    /// Marked as flags, so values are meant to be combined with bitwise OR.
+    /// </summary>
+    [Flags()]
+    public enum GridStyle
+    {
+        gs_DataWritable = 0,
+        gs_Thousandth  = 1,
+        gs_ZebraicRows  = 2,
+        gs_ColSizable = 3,
+        gs_RowSizable  = 4,
+        gs_RangeSelect = 5
+    }
+}

@@ -1,0 +1,15 @@
+namespace CaltaFen.Nep.DA
+{
+    /// <summary>
+    /// 数据库类型，以 Bit 掩码的形式表示。
+    /// </summary>
+    public enum DatabaseType
+    {
+        /// <summary>
+        /// Each value is a distinct bit, so several database types can be combined in one mask.
+        /// </summary>
+        SqlServer = 0x00000001,
+        Oracle = 0x00000002,
+        MySql = 0x00000004
+    }
+}

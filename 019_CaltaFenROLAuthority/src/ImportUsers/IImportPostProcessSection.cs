@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using com.miletra.authority.auth;
+
+namespace CaltaFen.ROL.Authority.ImportUsers
+{
+
+    /// <summary>
+    /// 导入用户后处理段
+    /// </summary>
+    public interface IImportPostProcessSection
+    {
+        /// <summary>
+        /// 后处理
+        /// </summary>
+        void Execute(List<RolUser> rolusers);
+    }
+}

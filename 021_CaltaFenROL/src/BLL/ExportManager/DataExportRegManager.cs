@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CaltaFen.Framework.Asm;
+using CaltaFen.ROL.Definitions;
+
+namespace CaltaFen.ROL.BLL.ExportManager
+{
+    /// <summary>
+    /// Registry of export data builders, kept as two parallel lists: registered (form type, builder
+    /// type) pairs and their created instances. Lookups by index assume both lists stay aligned.
+    /// </summary>
+    public class DataExportRegManager : ExtensionPoint
+    {
+        /// <summary>
+        /// Several builder types may share one form type; only an identical (form type, type) pair
+        /// counts as a duplicate.
+        /// </summary>
+        private static readonly List<KeyValuePair<FormType, Type>> BuilderTypes = new List<KeyValuePair<FormType, Type>>();
+        /// <summary>
+        /// Stays null until the first lookup runs InitInstance, so Register before any lookup locks
+        /// on null and fails.
+        /// </summary>
+        private static List<KeyValuePair<FormType, ExportDataBuilder>> _builderInstances = null;
+
+        public override void Register(Assembly assembly, ExtensionAttribute attribute)
+        {
+            try
+            {
+                DataExportRegister exporter = (DataExportRegister)attribute;
+                KeyValuePair<FormType, Type> t = new KeyValuePair<FormType, Type>(exporter.BindedFormType, exporter.BuilderType);
+                lock (BuilderTypes)
+                {
+                    // Registering the same pair twice throws, and the wrapper below turns it into
+                    // a registration error.
+                    if (!BuilderTypes.Contains(t))
+                    {
+                        BuilderTypes.Add(t);
+                    }
+                    else
+                    {
+                        throw new Exception("此类型的导出文档数据构造器已经注册，不能重复注册");
+                    }
+                }
+                // The type is added to BuilderTypes before its instance exists, so when no
+                // instance can be made the lists lose alignment.
+                ExportDataBuilder builder = GetInstance(exporter.BuilderType);
+                KeyValuePair<FormType, ExportDataBuilder> obj = new KeyValuePair<FormType, ExportDataBuilder>(exporter.BindedFormType, builder);
+                // No settings entry for the assembly means no instance; the type stays registered
+                // anyway.
+                if (builder == null)
+                {
+                    return;
+                }
+                lock (_builderInstances)
+                {
+                    // Key-value pairs compare by key and value, so a repeat is skipped only when
+                    // the same builder object is already present.
+                    if (_builderInstances.Contains(obj))
+                    {
+                        return;
+                    }
+                    _builderInstances.Add(obj);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Only the message is kept; the inner exception and its stack trace are dropped.
+                throw new Exception("导出文档数据构造器注册错误 " + ex.Message);
+            }
+        }
+
+        public override void UnRegister(Assembly assembly, ExtensionAttribute attribute)
+        {
+            DataExportRegister exporter = (DataExportRegister)attribute;
+            int index;
+            lock (BuilderTypes)
+            {
+                index = BuilderTypes.IndexOf(new KeyValuePair<FormType, Type>(exporter.BindedFormType, exporter.BuilderType));
+                if (index >= 0)
+                {
+                    BuilderTypes.RemoveAt(index);
+                }
+            }
+            // Removes the instance at the type's index, so this is correct only while both lists
+            // line up one to one.
+            lock (_builderInstances)
+            {
+                if (index >= 0)
+                {
+                    _builderInstances.RemoveAt(index);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Builds the instance list on first use from every registered type.
+        /// </summary>
+        public static IList<ExportDataBuilder> GetAllExportDataBuilders()
+        {
+            if (_builderInstances == null)
+            {
+                InitInstance();
+            }
+            List<ExportDataBuilder> list = new List<ExportDataBuilder>();
+            foreach (KeyValuePair<FormType, ExportDataBuilder> keyvalueItem in _builderInstances)
+            {
+                list.Add(keyvalueItem.Value);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// Returns each bound form type once, in first-registration order.
+        /// </summary>
+        public static List<FormType> GetAllBindFormTypes()
+        {
+            List<FormType> formTypes = new List<FormType>();
+            foreach (KeyValuePair<FormType, Type> keyvalueItem in BuilderTypes)
+            {
+                var formType = keyvalueItem.Key;
+                if (!formTypes.Contains(formType))
+                    formTypes.Add(formType);
+            }
+            return formTypes;
+        }
+
+        /// <summary>
+        /// Returns the builder of the first type registered for the form type, or null when none
+        /// matches.
+        /// </summary>
+        public static ExportDataBuilder GetExportDataBuilderInstance(FormType bFormType)
+        {
+            if (_builderInstances == null)
+            {
+                InitInstance();
+            }
+            int index = -1;
+            for (int i = 0; i < BuilderTypes.Count; i++)
+            {
+                if (BuilderTypes[i].Key.Equals(bFormType))
+                {
+                    index = i;
+                    break;
+                }
+            }
+            if (index < 0)
+                return null;
+            // Indexes the instance list by the position found in the type list.
+            return _builderInstances[index].Value;
+        }
+        /// <summary>
+        /// Returns every builder bound to the form type, in registration order; empty when none
+        /// match.
+        /// </summary>
+        public static List<ExportDataBuilder> GetExportDataBuilderInstances(FormType bFormType)
+        {
+            var builders = new List<ExportDataBuilder>();
+            if (_builderInstances == null)
+                InitInstance();
+            for (int i = 0; i < BuilderTypes.Count; i++)
+            {
+                if (BuilderTypes[i].Key.Equals(bFormType))
+                {
+                    builders.Add(_builderInstances[i].Value);
+                }
+            }
+            return builders;
+        }
+
+        private static ExportDataBuilder GetInstance(Type type)
+        {
+
+            // Assembly short name, the part before the first comma of the full name, used as the
+            // settings key.
+            string asmName = type.Assembly.FullName.Split(',')[0];
+            string typeName = type.FullName;
+
+            if (SettingsEngine.Current != null && SettingsEngine.Current[asmName] != null)
+            {
+                // Creates the type from the assembly's current version as given by the settings
+                // engine, not from the loaded type itself.
+                return (ExportDataBuilder)SettingsEngine.Current[asmName].CurrentVersionAssembly.CreateInstance(typeName);
+            }
+            else
+                return null;
+        }
+        private static void InitInstance()
+        {
+            // Assigned before the null check, so with no settings engine later calls see an empty
+            // list and never retry.
+            _builderInstances = new List<KeyValuePair<FormType, ExportDataBuilder>>();
+            if (SettingsEngine.Current == null)
+                return;
+            foreach (var item in BuilderTypes)
+            {
+                var type = item.Value;
+                var asmName = type.Assembly.FullName.Split(',')[0];
+                var typeName = type.FullName;
+
+                // Types whose assembly has no settings entry are skipped, which shifts later
+                // instances against BuilderTypes.
+                if (SettingsEngine.Current[asmName] != null)
+                {
+                    lock (_builderInstances)
+                    {
+                        var instance = (ExportDataBuilder)SettingsEngine.Current[asmName].CurrentVersionAssembly.CreateInstance(typeName);
+                        var keyvalueItem = new KeyValuePair<FormType, ExportDataBuilder>(item.Key, instance);
+                        if (!_builderInstances.Contains(keyvalueItem))
+                        {
+                            _builderInstances.Add(keyvalueItem);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using CaltaFen.Nep;
+using CaltaFen.ROL.DataAccess;
+
+namespace CaltaFen.ROL.BLL
+{
+    /// <summary>
+    /// Log severity levels; values start at 1, so a default value of 0 matches none of them.
+    /// </summary>
+    public enum LogType
+    {
+        Warming = 1,
+        Error = 2,
+        Info = 3,
+        Success = 4
+    }
+}

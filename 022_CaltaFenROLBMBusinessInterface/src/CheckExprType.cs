@@ -1,0 +1,29 @@
+namespace CaltaFen.ROL.BM.BusinessInterface
+{
+    /// <summary>
+    /// 表达式校验类型
+    /// </summary>
+    public enum CheckExprType : byte
+    {
+        /// <summary>
+        /// 计算表达式
+        /// </summary>
+        et_Evaluate = 0,
+        /// <summary>
+        /// 条件表达式
+        /// </summary>
+        et_Condition = 1,
+        /// <summary>
+        /// 复核表达式
+        /// </summary>
+        et_Check = 2,
+        /// <summary>
+        /// 计算过滤公式
+        /// </summary>
+        et_Calculate = 3,
+        /// <summary>
+        /// 平衡关系式
+        /// </summary>
+        et_Balance = 4
+    }
+}

@@ -1,0 +1,15 @@
+namespace CaltaFen.ROL.CFS.Service.Common
+{
+    /// <summary>
+    /// 未抵销科目
+    /// </summary>
+    public enum CttStatus
+    {
+      /// <summary>
+      /// Values are explicit, so they can be stored safely; Middle is 2.
+      /// </summary>
+      UnCtted=0,
+      Ctted=1,
+      Middle=2
+    }
+}

@@ -1,0 +1,21 @@
+using System.ComponentModel;
+
+namespace CaltaFen.ROL.CFS.Service.Common
+{
+	/// <summary>
+	/// 规则详情实体类
+	/// </summary>
+	public enum DebitCreditDirection
+	{
+		/// <summary>
+		/// 借方
+		/// </summary>
+		[Description("借方")]
+		Debit,
+		/// <summary>
+		/// 贷方
+		/// </summary>
+		[Description("贷方")]
+		Credit
+	}
+}

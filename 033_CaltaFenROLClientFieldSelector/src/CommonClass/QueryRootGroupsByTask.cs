@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using CaltaFen.ROL.Definitions;
+
+namespace CaltaFen.ROL.Client.FieldSelector.CommonClass
+{
+    public delegate List<FormGroup> QueryRootGroupsByTask( int taskid );
+}

@@ -1,0 +1,12 @@
+namespace CaltaFen.ROL.Client.FieldSelector.CommonForm
+{
+    /// <summary>
+    /// fsm_LinkNum is 0, so it is the default display mode when none is set.
+    /// </summary>
+    public enum FieldShowMode
+    {
+        fsm_LinkNum,
+        fsm_Code,
+        fsm_Title
+    }
+}

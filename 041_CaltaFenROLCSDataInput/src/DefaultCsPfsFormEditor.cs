@@ -1,0 +1,18 @@
+using CaltaFen.ROL.UI.Common;
+using CaltaFen.ROL.UI.Plugin;
+using CaltaFen.ROL.UI.DataInput;
+using CaltaFen.ROL.UI.Common.Model;
+
+namespace CaltaFen.ROL.CS.DataInput
+{
+    /// <summary>
+    /// Adds no members; all editing behaviour comes from FormEditorCtrlBase.
+    /// </summary>
+    class DefaultCsPfsFormEditor : FormEditorCtrlBase
+    {
+        public DefaultCsPfsFormEditor()
+        {
+        }
+
+    }
+}

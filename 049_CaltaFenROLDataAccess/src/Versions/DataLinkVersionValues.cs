@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using CaltaFen.ROL.Definitions;
+
+namespace CaltaFen.ROL.DataAccess.Versions
+{
+	/// <summary>
+	/// 可变字段的值集合
+	/// </summary>
+	public class DataLinkVersionValues
+	{
+		/// <summary>
+		/// 数据链接
+		/// </summary>
+		public DataLinkDefine DataLink { get; set; }
+
+		/// <summary>
+		/// 固定行的值集合
+		/// </summary>
+		public FixedVersionValue FixedValue { get; set; }
+
+		/// <summary>
+		/// 浮动行的值集合
+		/// </summary>
+		public List<FloatVersionValue> FloatValues { get; set; }
+
+		/// <summary>
+		/// 表示该字段是否是一个固定行内的值
+		/// </summary>
+		/// <returns></returns>
+		public bool IsFixed()
+		{
+			// A value counts as fixed only when a fixed value exists and there is no float list at
+			// all. An empty list still counts as floating.
+			return FixedValue != null && FloatValues == null;
+		}
+	}
+}

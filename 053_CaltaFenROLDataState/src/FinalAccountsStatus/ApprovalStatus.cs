@@ -1,0 +1,33 @@
+namespace CaltaFen.ROL.DataState.FinalAccountsStatus
+{
+    /// <summary>
+    /// 决算报表上报及审批状态枚举
+    /// </summary>
+    public enum ApprovalStatus
+    {
+        /// <summary>
+        /// 未知（异常）
+        /// </summary>
+        UnKnown = 0,
+
+        /// <summary>
+        /// 未审批
+        /// </summary>
+        UnApprovaled = 1,
+
+        /// <summary>
+        /// 已审批（同意）
+        /// </summary>
+        Approvaled = 2,
+
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Confirmed = 3,
+
+        /// <summary>
+        /// 已取消已确认（审批不许同意）
+        /// </summary>
+        Canceled = 4
+    }
+}

@@ -1,0 +1,30 @@
+namespace CaltaFen.ROL.DataState.UploadFlowJudger
+{
+    /// <summary>
+    /// 数据上报方式
+    /// </summary>
+    public enum UploadFlowType
+    {
+        /// <summary>
+        /// 表间上报
+        /// </summary>
+        UploadEachForm,
+        /// <summary>
+        /// 整体上报
+        /// </summary>
+        UploadWholly,
+        /// <summary>
+        /// 整体上报-表间上报
+        /// </summary>
+        UploadBothByEntityAndForm,
+
+        #region 逻辑判断时用到的内部状态
+
+        /// <summary>
+        /// 未知
+        /// </summary>
+        Unknow,
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CaltaFen.ROL.DataTransfer.PublicClass
+{
+    /// <summary>
+    /// 通用的获取字典内容的方法
+    /// </summary>
+    public delegate String GetDwzdm<T>(T obj);
+}

@@ -1,0 +1,5 @@
+using com.miletra.ufo.define;
+
+namespace CaltaFen.ROL.Definitions
+{
+}

@@ -1,0 +1,21 @@
+namespace CaltaFen.ROL.Definitions
+{
+	/// <summary>
+	/// 填报数据链接的缺省值。
+	/// </summary>
+	public enum DataLinkEnumStyle :byte
+	{
+		/// <summary>
+		/// 显示代码
+		/// </summary>
+		de_Code=0,
+		/// <summary>
+		/// 显示标题
+		/// </summary>
+		de_Title=1,
+		/// <summary>
+		/// 代码标题结合显示
+		/// </summary>
+		de_CodeTitle=2,
+	}
+}

@@ -1,0 +1,27 @@
+namespace CaltaFen.ROL.Definitions {
+    /// <summary>
+    /// Analysis is the only defined kind.
+    /// </summary>
+    public enum TaskDependFunType {
+        Analysis = 0
+    }
+
+    /// <summary>
+    /// Dependency data for one task and function kind, stored as a string.
+    /// </summary>
+    public interface ITaskDepend {
+        int TaskId { get; set; }
+        TaskDependFunType FunType { get; set; }
+        string Data { get; set; }
+    }
+
+    public interface ITaskDependDAO {
+        int TaskDependInsert(ITaskDepend depend);
+        int TaskDependUpdate(ITaskDepend depend);
+        /// <summary>
+        /// Returns whether a dependency exists for the task and kind.
+        /// </summary>
+        bool TaskDependCheck(int task, TaskDependFunType type);
+        ITaskDepend QueryOneTaskDepend(int task, TaskDependFunType type);
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using CaltaFen.Nep;
+using CaltaFen.Nep.DataAccess.Objects;
+
+
+namespace CaltaFen.ROL.Definitions.SystemLog
+{
+    public class SysLogClient
+    {
+        public void AsyncSend(SyslogMessage message, IPEndPoint endPoint)
+        {
+            // Each send uses a new UdpClient, which the callback closes. EndSend rethrows send
+            // errors on the callback thread, and Close is then skipped.
+            UdpClient sender = new UdpClient();
+            sender.BeginSend(message.Text, message.Text.Length, endPoint, DefaultCallBack, sender);
+        }
+
+        private void DefaultCallBack(IAsyncResult asyncResult)
+        {
+            UdpClient sender = (UdpClient)asyncResult.AsyncState;
+            sender.EndSend(asyncResult);
+            sender.Close();
+        }
+    }
+}

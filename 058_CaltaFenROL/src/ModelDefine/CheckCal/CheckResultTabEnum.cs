@@ -1,0 +1,26 @@
+using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI2.DefaultBinding;
+using CaltaFen.ROL.UI.Common.Message;
+using CaltaFen.ROL.UI.Model.Common;
+
+namespace CaltaFen.ROL.ModelDefine.CheckCal
+{
+    /// <summary>
+    /// The order follows the result view tabs; the values may be used as tab indexes.
+    /// </summary>
+    public enum CheckResultTabEnum
+    {
+        /// <summary>
+        ///显示统计信息
+        /// </summary>
+        ShowStastic,
+        /// <summary>
+        ///显示实体信息
+        /// </summary>
+        ShowEntity,
+        /// <summary>
+        ///显示公式结果
+        /// </summary>
+        ShowFormula,
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+
+using CaltaFen.ROL.Utils;
+using CaltaFen.ROL.Communicate;
+
+namespace CaltaFen.ROL.Maintain.Tenant
+{
+    /// <summary>
+    ///[文件描述]    : 租户用户组对应实体类型
+    /// </summary>
+    /// <remarks>
+    /// RoTenantGroupLink Base Object
+    /// </remarks>
+    [Serializable]
+    public class RoTenantGroupLink
+    {
+        /// <summary>
+        /// ID
+        /// </summary>
+        public String Id { get; set; }
+
+        /// <summary>
+        /// GroupID
+        /// </summary>
+        public String GroupId { get; set; }
+
+        /// <summary>
+        /// TenantID
+        /// </summary>
+        public String TenantId { get; set; }
+
+        #region 主键构造函数RoTenantGroupLink
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public RoTenantGroupLink(String ID){Id=ID;}
+
+        #endregion
+
+
+    }
+}

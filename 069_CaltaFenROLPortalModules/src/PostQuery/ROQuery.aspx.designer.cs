@@ -1,0 +1,7 @@
+namespace CaltaFen.ROL.Portal.Modules.PostQuery
+{
+    public partial class ROQuery
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl guidepanel;
+    }
+}

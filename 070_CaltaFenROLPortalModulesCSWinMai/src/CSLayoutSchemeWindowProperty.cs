@@ -1,0 +1,10 @@
+using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
+using System;
+
+namespace CaltaFen.ROL.Portal.Modules.CSWinMain
+{
+    [Serializable()]
+    public class CSLayoutSchemeWindowProperty : LayoutSchemeWindowProperty
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CaltaFen.ROL.Query {
+    /// <summary>
+    /// Horizontal is 0, the value of an unset field.
+    /// </summary>
+    public enum MergeDirection {
+        Horizontal,
+
+        Vertical
+      }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace CaltaFen.ROL.Survey
+{
+    /// <summary>
+    /// 题目类型
+    /// </summary>
+    [Serializable]
+    public enum TopicType
+    {
+        /// <summary>
+        /// These numbers are the stored type codes, so existing values must not be renumbered.
+        /// </summary>
+        SingleChoice = 0,
+        MatrixSingleChoice = 1,
+        MultiChoice = 2,
+        MatrixMultiChoice = 3,
+        SingleText = 4,
+        MultiText = 5,
+        Order = 6,
+        Weighing = 7,
+        Enumerate = 8,
+        UpLoad = 9,
+        Label = 10,
+        FillBlanks = 11
+    }
+}

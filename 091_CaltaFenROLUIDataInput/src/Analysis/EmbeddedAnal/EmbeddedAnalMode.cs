@@ -1,0 +1,22 @@
+namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
+{
+    /// <summary>
+    /// The numeric values are explicit, so stored or transmitted numbers stay stable when members
+    /// are reordered.
+    /// </summary>
+    public enum EmbeddedAnalMode
+    {   
+        /// <summary>
+        /// 未达到使用分析的条件（单位数等等）
+        /// </summary>
+        UnUsable=0,
+        /// <summary>
+        /// 自动生成分析结果
+        /// </summary>
+        Automatic=1,
+        /// <summary>
+        /// 手动生成分析结果
+        /// </summary>
+        Manual=2
+    }
+}

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using CaltaFen.Nep;
+using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.Authority;
+using CaltaFen.ROL.DataAccess.EntityGroup;
+using CaltaFen.ROL.BLL.EntityViewUtil;
+using CaltaFen.ROL.Definitions;
+
+namespace CaltaFen.ROL.UI.DataInput
+{
+    /// <summary>
+    /// Supplies the default organisation group pick list: a fixed "not set" entry followed by the
+    /// groups of the task.
+    /// </summary>
+    public class DefaultEntityGroupParam : ParaDefine
+    {
+        public DefaultEntityGroupParam() { }
+        public DefaultEntityGroupParam(string paramName, ParaDataType paramType, string paramTitle)
+        {
+            this.ParamName = paramName;
+            this.ParamType = paramType;
+            this.ParamTitle = paramTitle;
+            this.ParaDefineType = "DefaultEntityGroup";
+        }
+
+        /// <summary>
+        /// The "default" key is a sentinel that can never clash with a group ID, since those keys
+        /// come from ID.ToString().
+        /// </summary>
+        public override IEnumerable<ResultData> GetScriptObjects(string taskGrp, int task, string period, CaltaFen.Nep.IContext rolContext)
+        {
+
+            var treeItem1 = new Controls.TreeItem();
+            treeItem1.Key = "default";
+            treeItem1.HasChildren = false;
+            treeItem1.Title = "不设置";
+            yield return treeItem1;
+
+            // Enumeration is deferred, so the group lookup runs only when the caller iterates past
+            // the first item.
+            var entityGroups = EntityViewUtil.GetAllEntittyGroups(rolContext, task);
+            foreach (EntityGroupDefine define in entityGroups)
+            {
+                var treeItem = new Controls.TreeItem();
+                treeItem.Key = define.ID.ToString();
+                treeItem.HasChildren = false;
+                treeItem.Title = define.Title;
+                yield return treeItem;
+            }
+            // Yielded even when the task has no groups, so the list is never left without its end
+            // marker.
+            yield return Controls.Data.DataItem.ON_SUCCESS;
+        }
+         
+    }
+}

@@ -1,0 +1,9 @@
+namespace CaltaFen.ROL.UI.Plugin
+{
+    /// <summary>
+    /// Empty marker type.
+    /// </summary>
+    public class PluginInit
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CaltaFen.ROL.UI.PortalIndexModules.Msg
+{
+    /// <summary>
+    /// Carries no data; receiving it is the signal to refresh.
+    /// </summary>
+    public class CharacterListRefresh
+    {
+        public CharacterListRefresh() { }
+    }
+}

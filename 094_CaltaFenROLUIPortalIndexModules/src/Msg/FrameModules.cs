@@ -1,0 +1,3 @@
+namespace CaltaFen.ROL.UI.PortalIndexModules.Msg
+{
+}

@@ -1,0 +1,9 @@
+namespace CaltaFen.ROL.Workflow.Report.Setting
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class SysSetting
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Unit of work handed to AsyncRunner and TimerRunner for execution.
+/// </summary>
+public interface IThreadRunnable
+{
+	void Run();
+}
