@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
 
                 // A relative application path is taken as relative to the installed folder.
                 if (!string.IsNullOrEmpty(appPath) && !File.Exists(appPath))
-                    appPath = toDirectory + "\\" + appPath;
+                    appPath = toDirectory + Path.DirectorySeparatorChar + appPath;
 
                 try
                 {
@@ -64,13 +64,13 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
                     newBackupName = DateTime.Now.ToString("yyyy-MM-dd HH_mm_ss") + "_backup";
                     // The backup must finish before any process is killed or file copied; if it
                     // fails the update is abandoned and nothing is restarted.
-                    if (!BackupFile(fromDirectory, toDirectory, toDirectory + "\\" + newBackupName))
+                    if (!BackupFile(fromDirectory, toDirectory, toDirectory + Path.DirectorySeparatorChar + newBackupName))
                         return;
 
                     // The process name is the file name without its extension, e.g.
                     // "C:\App\Client.exe" gives "Client".
                     if (!string.IsNullOrEmpty(appPath) && File.Exists(appPath))
-                        KillProcess(appPath, appPath.Substring(appPath.LastIndexOf("\\") + 1, appPath.LastIndexOf(".") - appPath.LastIndexOf("\\") - 1));
+                        KillProcess(appPath, appPath.Substring(appPath.LastIndexOf(Path.DirectorySeparatorChar) + 1, appPath.LastIndexOf(".") - appPath.LastIndexOf(Path.DirectorySeparatorChar) - 1));
 
                     _logWriter.Log(LogType.lt_Info, string.Format("{0} 开始更新", DateTime.Now));
                     // On failure, files and folders created by this update are deleted first, then
@@ -79,7 +79,7 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
                     {
                         RemoveFiles(AddedFiles, true);
                         actionType = ActionType.ReBack;
-                        CopyFiles(toDirectory + "\\" + newBackupName, toDirectory, actionType);
+                        CopyFiles(toDirectory + Path.DirectorySeparatorChar + newBackupName, toDirectory, actionType);
                         _logWriter.Log(LogType.lt_Info, string.Format("{0} 回滚完成", DateTime.Now));
                     }
                     else
@@ -93,7 +93,7 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
                     {
                         RemoveFiles(AddedFiles, true);
                         actionType = ActionType.ReBack;
-                        CopyFiles(toDirectory + "\\" + newBackupName, toDirectory, actionType);
+                        CopyFiles(toDirectory + Path.DirectorySeparatorChar + newBackupName, toDirectory, actionType);
                     }
                     _logWriter.Log(LogType.lt_Error, ex.Message);
                 }
@@ -104,7 +104,7 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
                         if (clearBackups)
                         {
                             List<string> backupList = new List<string>();
-                            backupList.Add(toDirectory + "\\" + newBackupName);
+                            backupList.Add(toDirectory + Path.DirectorySeparatorChar + newBackupName);
                             RemoveFiles(backupList, true);
                         }
 
@@ -207,9 +207,9 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
             {
                 foreach(string path in directoryPath)
                 {
-                    // The substring keeps the leading backslash, so "src\bin" copies into
+                    // The substring keeps the leading separator, so "src\bin" copies into
                     // toDirectory + "\bin".
-                    if (!CopyFiles(path, toDirectory + path.Substring(path.LastIndexOf("\\")), actionType))
+                    if (!CopyFiles(path, toDirectory + path.Substring(path.LastIndexOf(Path.DirectorySeparatorChar)), actionType))
                         return false;
                 }
             }
@@ -229,9 +229,9 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
                             continue;
                         }
                         else
-                            _logWriter.Log(LogType.lt_Info, string.Format("更新文件：{0} to {1}{2}", dir, toDirectory, dir.Substring(dir.LastIndexOf("\\"))));
+                            _logWriter.Log(LogType.lt_Info, string.Format("更新文件：{0} to {1}{2}", dir, toDirectory, dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar))));
 
-                        string destFile = toDirectory + dir.Substring(dir.LastIndexOf("\\"));
+                        string destFile = toDirectory + dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar));
 
                         bool isAddFile = false;
                         if (CopyFile(dir, destFile, out isAddFile))
@@ -462,7 +462,7 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
                                 // The date check compares full paths, so it only matches if the
                                 // path itself starts with today's date.
                                 if (!dir.StartsWith(DateTime.Now.ToString("yyyy-MM-dd")))
-                                    BackupFile(excludeDirectory, dir, toDirectory + dir.Substring(dir.LastIndexOf("\\")));
+                                    BackupFile(excludeDirectory, dir, toDirectory + dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar)));
                             }
                         }
                     }
@@ -476,7 +476,7 @@ namespace CaltaFen.ROL.Client.UpdateFilesProgram
                         if (file.IndexOf("_backup") < 0)
                         {
                             if (!file.StartsWith(DateTime.Now.ToString("yyyy-MM-dd")))
-                                File.Copy(file, toDirectory + file.Substring(file.LastIndexOf("\\")), true);
+                                File.Copy(file, toDirectory + file.Substring(file.LastIndexOf(Path.DirectorySeparatorChar)), true);
                         }
                     }
                 }
