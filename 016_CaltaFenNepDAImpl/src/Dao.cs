@@ -189,7 +189,7 @@ namespace CaltaFen.Nep.DA.Impl
         /// are collected and thrown together at the end, so one failure does not skip the later
         /// steps.
         /// </summary>
-        protected override void Close(IContext context, TransactionAction action)
+        protected internal override void Close(IContext context, TransactionAction action)
         {
             if (_disposed)
                 return;

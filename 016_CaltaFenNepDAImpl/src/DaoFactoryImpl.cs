@@ -22,7 +22,7 @@ namespace CaltaFen.Nep.DA.Impl
             DaLog.StopWriter();
         }
 
-        protected override DaoBase NewDao(long xid)
+        protected internal override DaoBase NewDao(long xid)
         {
             return new DaoExtension(this.Db, xid);
         }

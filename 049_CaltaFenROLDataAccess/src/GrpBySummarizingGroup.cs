@@ -90,7 +90,7 @@ namespace CaltaFen.ROL.DataAccess {
     public void DoVisit(IGrpByColumnsSqlPartVisitor grpByColumnsSqlPartVisitor) {
       // SQL Server wraps the columns as "rollup(a,b)" or "cube(a,b)". MySQL writes "a,b with
       // rollup" after the list instead.
-      if (grpByColumnsSqlPartVisitor.DbType == CaltaFen.Nep.DA.DatabaseType.SQLServer) {
+      if (grpByColumnsSqlPartVisitor.DbType == CaltaFen.Nep.DA.DatabaseType.SqlServer) {
         if (_summarizingMethod == SummarizingMethod.RollUp) {
           grpByColumnsSqlPartVisitor.AppendSql(" rollup(");
         } else if (_summarizingMethod == SummarizingMethod.Cube) {
@@ -114,9 +114,9 @@ namespace CaltaFen.ROL.DataAccess {
 
       // For any database type other than SQL Server or MySQL, only the bare column list is
       // written, with no summarizing keyword.
-      if (grpByColumnsSqlPartVisitor.DbType == CaltaFen.Nep.DA.DatabaseType.SQLServer) {
+      if (grpByColumnsSqlPartVisitor.DbType == CaltaFen.Nep.DA.DatabaseType.SqlServer) {
         grpByColumnsSqlPartVisitor.AppendSql(")");
-      } else if (grpByColumnsSqlPartVisitor.DbType == CaltaFen.Nep.DA.DatabaseType.MySQL) {
+      } else if (grpByColumnsSqlPartVisitor.DbType == CaltaFen.Nep.DA.DatabaseType.MySql) {
         if (_summarizingMethod == SummarizingMethod.RollUp) {
           grpByColumnsSqlPartVisitor.AppendSql(" with rollup");
         } else if (_summarizingMethod == SummarizingMethod.Cube) {

@@ -249,7 +249,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
         public IReadonlyTable ExecuteQuery(IContext context)
         {
             // Cube summarizing is rejected up front for MySQL.
-            if (context.Dao.DatabaseType == CaltaFen.Nep.DA.DatabaseType.MySQL && SummarizingMethod == SummarizingMethod.Cube)
+            if (context.Dao.DatabaseType == CaltaFen.Nep.DA.DatabaseType.MySql && SummarizingMethod == SummarizingMethod.Cube)
             {
                 throw new ROLDataException("MySql不支持Cube");
             }

@@ -435,7 +435,7 @@ namespace CaltaFen.ROL.Definitions
 			// text per database. Unsupported types throw NotSupportedException.
 			switch(this.Context.Dao.DatabaseType)
 			{
-				case CaltaFen.Nep.DA.DatabaseType.MsSql :
+				case CaltaFen.Nep.DA.DatabaseType.SqlServer :
 					sb.Append(" on ").Append(" concat(fd.fd_id) = dl.dl_linkexpression ");
 					break;
 		
@@ -523,7 +523,7 @@ namespace CaltaFen.ROL.Definitions
 			// Oracle to_char does. Any other database type throws before a query runs.
 			switch (this.Context.Dao.DatabaseType)
 			{
-				case CaltaFen.Nep.DA.DatabaseType.MsSql:
+				case CaltaFen.Nep.DA.DatabaseType.SqlServer:
 					sb.Append(" concat( fdTable.Fd_Id) = lkTable.dl_linkexpression ");
 					break;
 
@@ -571,7 +571,7 @@ namespace CaltaFen.ROL.Definitions
 
 			switch (this.Context.Dao.DatabaseType)
 			{
-				case CaltaFen.Nep.DA.DatabaseType.MsSql:
+				case CaltaFen.Nep.DA.DatabaseType.SqlServer:
 					sbTotal.Append(" concat( fdTable.Fd_Id) = lkTable.dl_linkexpression ");
 					break;
 

@@ -10,6 +10,7 @@ namespace CaltaFen.Nep.DA
         /// </summary>
         SqlServer = 0x00000001,
         Oracle = 0x00000002,
-        MySql = 0x00000004
+        MySql = 0x00000004,
+        Sqlite = 0x00000008
     }
 }

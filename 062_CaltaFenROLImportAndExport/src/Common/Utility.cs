@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using CaltaFen.Framework.Common;
 using CaltaFen.Library.DAO;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.ImportAndExport.Common;

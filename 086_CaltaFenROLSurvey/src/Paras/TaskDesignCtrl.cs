@@ -7,7 +7,7 @@ using System.Text;
 
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.IM;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Definitions;

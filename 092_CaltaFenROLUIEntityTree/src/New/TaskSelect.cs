@@ -3,7 +3,7 @@ using com.miletra.bi.util;
 using com.miletra.period;
 using CaltaFen.JavaLib;
 using CaltaFen.Nep;
-using CaltaFen.Nep.Session;
+using static CaltaFen.Nep.Session;
 using CaltaFen.ROL.BLL.Profile;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;

@@ -3,6 +3,8 @@ using CaltaFen.Nep.Impl;
 
 namespace CaltaFen.Nep.Async.Impl
 {
+    // CaltaFen.Nep.Session (the extension class) would hide the implementation type here.
+    using Session = CaltaFen.Nep.Impl.Session;
     /// <summary>
     /// 异步调用句柄，封装其调用状态并提供对异步调用的控制功能。
     /// </summary>

@@ -3,6 +3,9 @@ using CaltaFen.Nep.Impl;
 
 namespace CaltaFen.Nep.Async.Impl
 {
+    // CaltaFen.Nep.Session (the extension class) would hide the implementation type here.
+    using Session = CaltaFen.Nep.Impl.Session;
+    using Context = CaltaFen.Nep.Impl.Context;
     /// <summary>
     /// Factory methods that wrap a delegate or handle, plus up to three arguments, into an
     /// AsyncHandle bound to the calling context's session and simple map.

@@ -8,6 +8,8 @@ using XLog = CaltaFen.Nep.Impl.XLog;
 
 namespace CaltaFen.Nep.Async.Impl
 {
+    // CaltaFen.Nep.Session (the extension class) would hide the implementation type here.
+    using Session = CaltaFen.Nep.Impl.Session;
     /// <summary>
     /// Base for a background job: state changes use CompareExchange on the shared AsyncState
     /// instances; Cancel and TryWaitToStop may run on other threads than Do.

@@ -4,6 +4,8 @@ using System;
 
 namespace CaltaFen.Nep.Special.Impl
 {
+    // CaltaFen.Nep.Context (the extension class) would hide the implementation type here.
+    using Context = CaltaFen.Nep.Impl.Context;
 	/// <summary>
 	/// 表示步骤执行器的类型。
 	/// </summary>

@@ -3,6 +3,8 @@ using CaltaFen.Nep.Impl;
 
 namespace CaltaFen.Nep.Web.Services
 {
+    // CaltaFen.Nep.Context (the extension class) would hide the implementation type here.
+    using Context = CaltaFen.Nep.Impl.Context;
     public abstract class WebService : System.Web.Services.WebService
     {
         /// <summary>

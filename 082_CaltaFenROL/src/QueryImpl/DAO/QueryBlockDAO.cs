@@ -3,7 +3,7 @@ using System.Text;
 using System.Data;
 using System.Collections.Generic;
 using CaltaFen.Nep.DA;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 using CaltaFen.Library;
 using CaltaFen.ROL.Query.DAO;
 using CaltaFen.ROL.Query;

@@ -9,7 +9,7 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.Query.DAO;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 using com.miletra.util;
 namespace CaltaFen.ROL.QueryImpl.DAO
 {

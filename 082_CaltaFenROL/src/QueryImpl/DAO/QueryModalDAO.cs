@@ -5,7 +5,7 @@ using System.Data;
 
 using CaltaFen.Nep.Log;
 using CaltaFen.Nep.DA;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 using com.miletra.util;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.Query.DAO;

@@ -5,7 +5,7 @@ using System.Data;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.Query.DAO;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 using System.IO;
 using CaltaFen.ROL.Definitions;
 using com.miletra.util;

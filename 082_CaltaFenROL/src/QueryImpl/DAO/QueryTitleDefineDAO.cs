@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using CaltaFen.Nep.DA;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 using CaltaFen.Nep.Core;
 using CaltaFen.Nep.Core.Utils;
 using CaltaFen.ROL.Query;
