@@ -14,6 +14,8 @@ using CaltaFen.ROL.UI.Window.Registory;
 
 namespace CaltaFen.ROL.UI.Window
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
+
     /// <summary>
     /// User control that keeps track of its parent window and child windows and passes actions to
     /// the request engine.

@@ -12,6 +12,8 @@ using CaltaFen.ROL.UI.Window.Registory;
 
 namespace CaltaFen.ROL.UI.Window
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
+
     /// <summary>
     /// Form that keeps track of its parent window and child windows and passes actions to the
     /// request engine.

@@ -16,6 +16,8 @@ using Newtonsoft.Json;
 
 namespace CaltaFen.ROL.UI.Window.Core
 {
+	using Model = CaltaFen.ROL.UI.Core.Client.Model;
+
 	/// <summary>
 	/// UIEngine
 	/// </summary>

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+
+namespace CaltaFen.ROL.UI.Core.Engine
+{
+    /// <summary>
+    /// 引擎中处理一个请求域时的模型集合，供模型相互查找并读取请求的用户数据。
+    /// </summary>
+    public class EngineDomain
+    {
+        private readonly List<Model> _models = new List<Model>();
+        private readonly Dictionary<String, Object> _userData;
+
+        /// <summary>构造域</summary>
+        /// <param name="name">域名</param>
+        /// <param name="userData">请求的用户数据</param>
+        public EngineDomain(String name, Dictionary<String, Object> userData)
+        {
+            Name = name;
+            _userData = userData ?? new Dictionary<String, Object>();
+        }
+
+        /// <summary>域名。</summary>
+        public String Name { get; private set; }
+
+        /// <summary>域中的模型，按请求中的顺序。</summary>
+        public IList<Model> Models
+        {
+            get { return _models; }
+        }
+
+        internal void Add(Model model)
+        {
+            _models.Add(model);
+        }
+
+        /// <summary>按实例名查找模型，找不到返回 null。</summary>
+        public IModel FindModel(String name)
+        {
+            foreach (var model in _models)
+            {
+                if (model.Name == name) return model;
+            }
+            return null;
+        }
+
+        /// <summary>查找第一个实现 T 的模型，找不到返回 null。</summary>
+        public IModel FindModel<T>() where T : class
+        {
+            foreach (var model in _models)
+            {
+                if (model is T) return model;
+            }
+            return null;
+        }
+
+        /// <summary>读取请求的用户数据，没有时返回 null。</summary>
+        public Object GetUserData(String key)
+        {
+            Object value;
+            return _userData.TryGetValue(key, out value) ? value : null;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections;
+using CaltaFen.ROL.UI.Core.Engine;
+
+namespace CaltaFen.ROL.UI.Core
+{
+    /// <summary>
+    /// 引擎模型的基类。引擎按请求中的模型类型创建实例，把提供器的值放入 Provider，
+    /// 调用 Load，再按表达式调用 Action；Provider 中的值随应答返回客户端。
+    /// </summary>
+    public class Model : IModel, IDisposable
+    {
+        private readonly Hashtable _provider = new Hashtable();
+
+        /// <summary>模型实例名。</summary>
+        public String Name { get; internal set; }
+
+        /// <summary>模型类型。</summary>
+        public String ModelId { get; internal set; }
+
+        /// <summary>false 表示模型第一次加载。</summary>
+        public Boolean IsPostBack { get; internal set; }
+
+        /// <summary>数据提供器的值；没有的键读出 null。</summary>
+        public Hashtable Provider
+        {
+            get { return _provider; }
+        }
+
+        /// <summary>模型所在的域。</summary>
+        public EngineDomain Domain { get; internal set; }
+
+        /// <summary>每次请求时，在执行命令之前调用。</summary>
+        public virtual void Load()
+        {
+        }
+
+        /// <summary>执行命令。</summary>
+        /// <param name="name">命令名</param>
+        public virtual void Action(String name)
+        {
+        }
+
+        /// <summary>请求处理完后调用。</summary>
+        public virtual void Dispose()
+        {
+        }
+
+        T IModel.Origin<T>()
+        {
+            return this as T;
+        }
+    }
+}
