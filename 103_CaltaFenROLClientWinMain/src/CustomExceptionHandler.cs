@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using CaltaFen.CommonControl;
 using CaltaFen.ROL.Client.WinMain.Common;
 using CaltaFen.ROL.UI.Window.Core;
-using CaltaFen.ROL.UI.Binder;
 using CaltaFen.ROL.Client.Cache;
 using CaltaFen.ROL.Client.Cache.UI;
 namespace CaltaFen.ROL.Client.WinMain

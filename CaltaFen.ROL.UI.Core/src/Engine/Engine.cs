@@ -31,9 +31,17 @@ namespace CaltaFen.ROL.UI.Core.Engine
             FileName = fileName;
             EnsureSecurity = ensureSecurity;
             AppSettings = new AppSettings(fileName);
+            ReConnect();
+            _current = this;
+        }
+
+        /// <summary>
+        /// 重新连接会话服务与定义服务：配置了地址且能连通时用远程服务，否则用进程内的服务。
+        /// </summary>
+        public void ReConnect()
+        {
             SessionServer = Connect(AppSettings["UI.SessionServerUrl"], () => new SessionServer(), s => s.Exists(null));
             DefineServer = Connect(AppSettings["UI.DefineServerUrl"], () => new DefineServer(), s => s.GetDefine(null));
-            _current = this;
         }
 
         /// <summary>最后创建且未释放的引擎。</summary>
