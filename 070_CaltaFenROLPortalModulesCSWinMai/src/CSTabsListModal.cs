@@ -5,7 +5,7 @@ using CaltaFen.ROL.UI.Core;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
 using Portal.API;
-using Portal.PortalDefinition;
+using static Portal.PortalDefinition;
 using CaltaFen.ROL.PortalIndexModules;
 
 namespace CaltaFen.ROL.Portal.Modules.CSWinMain

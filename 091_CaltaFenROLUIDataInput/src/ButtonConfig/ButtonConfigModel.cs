@@ -6,7 +6,7 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Common;
 using Portal.API.Authority;
-using Portal.PortalDefinition;
+using static Portal.PortalDefinition;
 
 namespace CaltaFen.ROL.UI.DataInput.ButtonConfig
 {

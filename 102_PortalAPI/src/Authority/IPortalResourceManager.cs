@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using PortalDefinition;
+using static Portal.PortalDefinition;
 using CaltaFen.ROL.Authority;
 namespace Portal.API.Authority
 {
