@@ -6,6 +6,7 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
 using Portal.API;
 using static Portal.PortalDefinition;
+using Module = Portal.PortalDefinition.Module;
 using CaltaFen.ROL.PortalIndexModules;
 
 namespace CaltaFen.ROL.Portal.Modules.CSWinMain

@@ -9,7 +9,6 @@ using System.Web;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using Portal.API.Category;
 using CaltaFen.ROL.UI.Controls.View;
 using System.Text;
 

@@ -9,7 +9,6 @@ using CaltaFen.ROL.DataTransfer.DataImportExport.FileConvert;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.MultiStageDeploy.Upload;
-using Portal.API.Category;
 namespace CaltaFen.ROL.Portal.Modules.DataImportExport
 {
 	#region Module Define			

@@ -28,7 +28,6 @@ using CaltaFen.ROL.DataAccess.State;
 using com.miletra.expression.common;
 using com.miletra.period;
 using CaltaFen.ROL.Export;
-using Portal.Common.ProgressWindow;
 using NPOI.XSSF.UserModel;
 using CaltaFen.JavaLib.src.util;
 using NPOI.OOXML;

@@ -7,9 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.Common;
-using Portal.API.Impls.Db;
 using Portal.API.Para;
-using Portal.API.Utils;
 
 using CaltaFen.ROL.Authority;
 

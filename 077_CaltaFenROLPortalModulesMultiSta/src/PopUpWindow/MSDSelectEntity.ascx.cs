@@ -6,7 +6,6 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using System.Web;
 using global::Portal.API;
-using global::Portal.API.Web.UI;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow;
 using CaltaFen.ROL.MultiStageDeploy;

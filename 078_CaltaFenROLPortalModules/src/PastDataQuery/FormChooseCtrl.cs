@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Library;
 using CaltaFen.ROL.UI.Controls.Actions;
-using Portal.API.Web.UI;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataState;
 using CaltaFen.Nep;

@@ -29,7 +29,6 @@ using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Common.DownLoad;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.BLL.MultiDimInput;
-using Portal.App_Code;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.BLL.FormOperation;
 using CaltaFen.ROL.UI.ResourceManager;

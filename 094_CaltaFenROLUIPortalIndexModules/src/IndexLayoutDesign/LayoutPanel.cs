@@ -11,7 +11,6 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.PortalIndexModules.Common;
 using CaltaFen.ROL.UI.PortalIndexModules.Msg;
-using Portal.API.Entities;
 using CaltaFen.ROL.PortalIndexModules;
 using CaltaFen.ROL.PortalIndexModules.DataAccess;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;

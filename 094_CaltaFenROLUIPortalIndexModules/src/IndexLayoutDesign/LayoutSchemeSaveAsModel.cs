@@ -6,7 +6,6 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls;
 
 
-using Portal.API.Entities;
 
 using CaltaFen.ROL.PortalIndexModules;
 using CaltaFen.ROL.PortalIndexModules.DataAccess;

@@ -1,4 +1,3 @@
-using Portal.API.Entities;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
 
