@@ -14,6 +14,8 @@ using CaltaFen.ROL.UI.Window.Registory;
 
 namespace CaltaFen.ROL.UI.Window
 {
+    // CaltaFen.ROL.ModelDefine is a namespace too; this keeps the name on the window model class.
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// User control that keeps track of its parent window and child windows and passes actions to
     /// the request engine.

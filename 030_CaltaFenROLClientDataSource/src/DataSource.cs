@@ -7,6 +7,8 @@ using CaltaFen.ROL.MetaData;
 
 namespace CaltaFen.ROL.Client.DataSource
 {
+    // CaltaFen.ROL.ModelDefine is a namespace too; this keeps the name on the window model class.
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     class InterfaceStructDescribe
     {
         public Type FactoryInterfaceType { get; set; }

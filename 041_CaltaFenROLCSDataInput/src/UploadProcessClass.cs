@@ -6,6 +6,8 @@ using CaltaFen.CommonControl;
 using CaltaFen.ROL.UI.Window.DataBind;
 namespace CaltaFen.ROL.CS.DataInput
 {
+    // CaltaFen.ROL.ModelDefine is a namespace too; this keeps the name on the window model class.
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// 实体业务类型
     /// </summary>

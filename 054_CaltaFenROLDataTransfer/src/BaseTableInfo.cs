@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.DataTransfer.Interface;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.DataTransfer.Impl;
 
 namespace CaltaFen.ROL.DataTransfer
 {

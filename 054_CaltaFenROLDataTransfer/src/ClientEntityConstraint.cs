@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using CaltaFen.ROL.DataTransfer.Interface;
+using CaltaFen.ROL.DataTransfer.Impl;
 
 
 namespace CaltaFen.ROL.DataTransfer

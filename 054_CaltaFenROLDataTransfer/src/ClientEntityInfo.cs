@@ -1,4 +1,5 @@
 using CaltaFen.ROL.DataTransfer.Interface;
+using CaltaFen.ROL.DataTransfer.Impl;
 
 
 namespace CaltaFen.ROL.DataTransfer

@@ -1,5 +1,6 @@
 using System;
 using CaltaFen.ROL.DataTransfer.Interface;
+using CaltaFen.ROL.DataTransfer.Impl;
 
 
 namespace CaltaFen.ROL.DataTransfer

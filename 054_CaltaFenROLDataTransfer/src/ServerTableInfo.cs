@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.ROL.DataTransfer.PublicClass;
+using CaltaFen.ROL.DataTransfer.Impl;
 
 
 namespace CaltaFen.ROL.DataTransfer

@@ -9,7 +9,6 @@ using CaltaFen.ROL.Client.WinMain.Login;
 using CaltaFen.ROL.ResourceManager;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
-using CaltaFen.ROL.Workflow.Definitions;
 
 namespace CaltaFen.ROL.Client.WinMain
 {

@@ -5,7 +5,6 @@ using CaltaFen.ROL.Client.WinMain.Login;
 using CaltaFen.ROL.Model;
 using CaltaFen.CommonControl;
 using System.IO;
-using CaltaFen.ROL.BLL.Base;
 using CaltaFen.ROL.Client.WinMain;
 
 namespace CaltaFen.ROL.Client.WinMain

@@ -6,6 +6,8 @@ using System.Windows.Forms;
 
 namespace CaltaFen.ROL.UI.Window.DataBind
 {
+    // CaltaFen.ROL.ModelDefine is a namespace too; this keeps the name on the window model class.
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// 数据提供器，加载界面的数据来源。
     /// </summary>
