@@ -2,7 +2,6 @@ using CaltaFen.JavaLib.control;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.UI.Model;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Controls;
 using System;

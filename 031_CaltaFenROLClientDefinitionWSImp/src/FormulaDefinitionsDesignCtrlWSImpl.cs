@@ -4,9 +4,7 @@ using System.Linq;
 using CaltaFen.ROL.Definitions;
 using ws = CaltaFen.ROL.Client.Webservice.FormulaService;
 using CaltaFen.ROL.Client.Webservice.Convent;
-using CaltaFen.ROL.ParamIO.Business;
 using CaltaFen.ROL.ParamIO;
-using CaltaFen.ROL.ParamCheck.Business;
 using CaltaFen.ROL.ParamCheck;
 
 

@@ -1,5 +1,4 @@
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.FormEditor;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.UI.Controls.Grid.DatePickers;
 using CaltaFen.ROL.UI.DataInput.InformationViewer;

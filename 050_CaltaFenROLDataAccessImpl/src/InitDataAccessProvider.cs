@@ -4,7 +4,6 @@ using CaltaFen.Nep.Async;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess.Impl;
-using CaltaFen.ROL.Data;
 using System.Threading;
 
 namespace CaltaFen.ROL.DataAccess.Impl

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using com.miletra.expression.query;
 using CaltaFen.ROL.DataAccess.Impl.Data;
-using CaltaFen.ROL.DataAccess.Utility;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.DataAccess.Impl

@@ -2,13 +2,9 @@ using System;
 using System.Web.Services;
 using System.Data;
 using CaltaFen.Nep;
-using CaltaFen.ROL.StaticNames.WebFieldNames;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Type;
-using CaltaFen.ROL.Definitions.MultiStageDeploy;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.ReportAccess;
 using CaltaFen.ROL.MultiStageDeploy;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.Definitions.Data;
-using CaltaFen.ROL.Definitions.Param;
 using CaltaFen.ROL.DefinitionImpl.Data;
 
 namespace CaltaFen.ROL.Definitions

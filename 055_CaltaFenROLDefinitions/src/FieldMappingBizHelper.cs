@@ -1,14 +1,9 @@
 using System.Collections.Generic;
 using CaltaFen.NEP.Common.Resource;
-using CaltaFen.ROL.DataAccess.Def;
-using CaltaFen.ROL.DataAccess.OD;
-using CaltaFen.ROL.DataAccess.Constants;
-using CaltaFen.ROL.DataAccess.Query;
 using System.Data.Common;
 using System.Security.Cryptography;
 using CaltaFen.NEP.Common;
 using CaltaFen.Framework;
-using CaltaFen.ROL.DataAccess.Q;
 using CaltaFen.ROL.Authority;
 
 namespace CaltaFen.ROL.Definitions

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.Library.DAO;
-using CaltaFen.ROL.Authority.BIZ.Factory;
-using CaltaFen.ROL.Authority.BIZ.Interface;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Interfaces;
 using CaltaFen.ROL.Definitions.Model;
 using CaltaFen.ROL.StaticNames;
 

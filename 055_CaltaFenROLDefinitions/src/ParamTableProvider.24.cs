@@ -1,9 +1,6 @@
-using CaltaFen.ROL.Db;
 using CaltaFen.Library.DAO;
 using CaltaFen.Library;
 using CaltaFen.Framework.Database;
-using CaltaFen.ROL.DataAccess.Acess;
-using CaltaFen.ROL.Db.Provider;
 using System.Data.Common;
 using System.Collections.Generic;
 using CaltaFen.Framework.Database.Query;

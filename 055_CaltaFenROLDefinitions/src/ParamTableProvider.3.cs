@@ -15,7 +15,6 @@ using CaltaFen.Nep.Extensions.Workflows.LifeCycle;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.MultiStageDeploy;
-using CaltaFen.ROL.DefinitionImpl.DA;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.UI.Model;
 

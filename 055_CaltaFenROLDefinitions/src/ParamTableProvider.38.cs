@@ -1,5 +1,3 @@
-using CaltaFen.ROL.BpmLib;
-using CaltaFen.ROL.Definition.Impl;
 using System;
 using System.Collections.Generic;
 using _obj = CaltaFen.ROL.Objects;
@@ -9,8 +7,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.Library.DAO;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.ClientType;
-using CaltaFen.ROL.DocumentManager;
 
 namespace CaltaFen.ROL.Definitions
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CaltaFen.Library.UserManage;
 using CaltaFen.Library.DAO;
-using CaltaFen.ROL.Definitions.ASynchroinzieEXTCS;
 
 namespace CaltaFen.ROL.Definitions
 {

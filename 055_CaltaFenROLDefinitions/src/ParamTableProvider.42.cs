@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CaltaFen.Library.DAO;
 using CaltaFen.Library.DAO.NepSystem;
 using CaltaFen.Nep.Runtime;
-using CaltaFen.ROL.DataAccess.Config;
 using System.Xml.Serialization;
 using CaltaFen.JavaLib.UnspecifiedClass;
 using CaltaFen.Nep.ObjectType;

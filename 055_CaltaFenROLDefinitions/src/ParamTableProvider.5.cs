@@ -6,7 +6,6 @@ using CaltaFen.Library.Utilities;
 using CaltaFen.ROL.Authority;
 using CaltaFen.JavaLib;
 using CaltaFen.Library.Security;
-using CaltaFen.ROL.Definitions.WsdlClient;
 using CaltaFen.Library;
 
 namespace CaltaFen.ROL.Definitions

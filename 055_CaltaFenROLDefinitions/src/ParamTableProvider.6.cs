@@ -5,7 +5,6 @@ using CaltaFen.ROL.Exceptions;
 using CaltaFen.ROL.Util.Data;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Library.Common;
-using CaltaFen.ROL.Definitions.Config;
 using CaltaFen.ROL.StaticNames;
 #pragma warning disable 1591
 

@@ -6,7 +6,6 @@ using CaltaFen.ROL.Authority;
 using System.Collections.Generic;
 using CaltaFen.Nep.Extensions;
 using System;
-using CaltaFen.ROL.Authority.Model;
 using CaltaFen.Nep.UIBuilding.FormBuilding;
 using CaltaFen.Nep.UIBuilding;
 

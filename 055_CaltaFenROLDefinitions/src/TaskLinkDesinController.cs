@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.BaseLib;
 
 
 namespace CaltaFen.ROL.Definitions

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.StaticNames.SDK;
 
 namespace CaltaFen.ROL.Definitions
 {

@@ -8,9 +8,7 @@ using CaltaFen.Nep.DA;
 using com.miletra.dna.core.service;
 using com.miletra.dna.core.misc;
 using com.miletra.dna.core;
-using CaltaFen.ROL.Gather.StrategyItem;
 using CaltaFen.Nep.Extensions;
-using CaltaFen.ROL.BLL.Generic;
 using CaltaFen.ROL.Gather.Sql;
 using CaltaFen.ROL.DataAccess;
 

@@ -12,7 +12,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.Async;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.BLL;
 using CaltaFen.ROL.DataAccess.State;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;

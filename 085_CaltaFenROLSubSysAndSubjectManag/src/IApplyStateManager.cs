@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.BusinessObjects;
-using CaltaFen.ROL.DataAccess.Interface;
-using CaltaFen.ROL.SubSysAndSubjectManager.DataAccess.Interface;
 using CaltaFen.ROL.DataAccess;
 
 namespace CaltaFen.ROL.SubSysAndSubjectManager

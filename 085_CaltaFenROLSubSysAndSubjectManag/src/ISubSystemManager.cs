@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.BusinessObjects;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.Interface;
-using CaltaFen.ROL.SubSysAndSubjectManager.DataAccess;
-using CaltaFen.ROL.SubSysAndSubjectManager.DataAccess.Interface;
 
 namespace CaltaFen.ROL.SubSysAndSubjectManager
 {

@@ -3,13 +3,8 @@ using System.Web;
 
 using CaltaFen.Framework.Data.Linq;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.BusinessObjects;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.Interface;
 using CaltaFen.ROL.FormulaBuild;
-using CaltaFen.ROL.MultiStageDeploy.Interface;
-using CaltaFen.ROL.SubSysAndSubjectManager.DataAccess;
-using CaltaFen.ROL.SubSysAndSubjectManager.DataAccess.Interface;
 
 namespace CaltaFen.ROL.SubSysAndSubjectManager
 {

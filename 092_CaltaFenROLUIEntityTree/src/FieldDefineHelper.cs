@@ -12,7 +12,6 @@ using System.Collections;
 using CaltaFen.ROL.UI;
 using com.miletra.dna.core;
 using com.miletra.dna.core.query.resource;
-using CaltaFen.ROL.Definitions.Security;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.UI.MultiStage;

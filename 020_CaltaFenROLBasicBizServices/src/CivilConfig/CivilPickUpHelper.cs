@@ -5,7 +5,6 @@ using System.Text;
 
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.DataModel;
 using CaltaFen.ROL.DataAccess;
 
 namespace CaltaFen.ROL.BasicBizServices.CivilConfig

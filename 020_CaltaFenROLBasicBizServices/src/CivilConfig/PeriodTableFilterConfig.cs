@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.DataModel;
 using CaltaFen.JavaLib.text;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Extensions;

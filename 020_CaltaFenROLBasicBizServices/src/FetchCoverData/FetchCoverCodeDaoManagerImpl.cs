@@ -3,10 +3,8 @@ using CaltaFen.Nep.Extensions;
 using CaltaFen.ROL.BasicBizServices.FetchCoverData.DAO;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Interfaces;
 using CaltaFen.ROL.BasicBizServices;
 using CaltaFen.Nep.Log;
-using CaltaFen.ROL.Definitions.BaseDataManagement;
 using System.Web;
 using CaltaFen.Nep.Resource;
 

@@ -7,7 +7,6 @@ using CaltaFen.ROL.UI.Model;
 using com.miletra.expression.sql;
 using CaltaFen.ROL.UI.Controls.Web;
 using com.miletra.expression.runtime;
-using CaltaFen.ROL.Logic;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.BLL

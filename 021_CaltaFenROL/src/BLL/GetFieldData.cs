@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.StaticNames.Dimension;
 using CaltaFen.ROL.Definitions;
 using com.miletra.expression.common;
 

@@ -2,7 +2,6 @@ using CaltaFen.JavaLib;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Native;
 using CaltaFen.Nep.Utils;
-using CaltaFen.ROL.ExpressionFunction;
 using CaltaFen.ROL.FmlCheck.CheckBusiness;
 using CaltaFen.ROL.FmlRun;
 using CaltaFen.ROL.Profile;

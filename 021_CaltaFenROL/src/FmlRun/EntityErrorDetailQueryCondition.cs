@@ -4,7 +4,6 @@ using System.Text;
 
 using CaltaFen.Nep.DA;
 using CaltaFen.Library.DAO;
-using CaltaFen.ROL.FmlCheck.DataAccess;
 
 namespace CaltaFen.ROL.FmlRun
 {

@@ -1,7 +1,6 @@
 using System;
 
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.DataAccess.Models;
 
 namespace CaltaFen.ROL.CFS.Service.Entities
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using CaltaFen.ROL.DataAccess.Models;
 
 namespace CaltaFen.ROL.CFS.Service.Entities
 {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using CaltaFen.ROL.CFS.Service.Common;
 using CaltaFen.ROL.CFS.Service.Company;
-using CaltaFen.ROL.DataAccess.Models;
-using CaltaFen.ROL.DataAccess.Abstracts;
-using CaltaFen.ROL.CFS.Service.Factories;
 
 
 namespace CaltaFen.ROL.CFS.Service.Entities

@@ -1,6 +1,5 @@
 using System;
 
-using CaltaFen.ROL.DataAccess.Models;
 using CaltaFen.ROL.CFS.Service.Common;
 
 namespace CaltaFen.ROL.CFS.Service.Entities

@@ -7,7 +7,6 @@ using CaltaFen.ROL.UI.Window.Core;
 using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.CommonControl;
 using CaltaFen.ROL.Query.ShowDetail;
-using CaltaFen.ROL.Definitions.Query;
 
 namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 {

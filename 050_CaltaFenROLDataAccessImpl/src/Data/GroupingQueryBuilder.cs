@@ -10,7 +10,6 @@ using com.miletra.expression;
 using com.miletra.expression.executors;
 using com.miletra.expression.data;
 using com.miletra.expression.compute;
-using CaltaFen.ROL.DataAccess.Info;
 using CaltaFen.ROL.DataAccess;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Data

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.Impl.Services;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 {

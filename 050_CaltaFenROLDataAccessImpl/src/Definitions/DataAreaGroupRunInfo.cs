@@ -7,7 +7,6 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
     using CaltaFen.Nep.MiscUtil;
     using CaltaFen.ROL.DataAccess;
     using CaltaFen.ROL.DataAccess.Impl.Analyze;
-    using CaltaFen.ROL.DataAccess.Certificate;
     using com.miletra.authority.engine;
 
     #region DataAreaGroupRunInfo

@@ -1,6 +1,5 @@
 using System;
 using CaltaFen.ROL.MultiStageDeploy;
-using CaltaFen.ROL.Definitions.Type;
 
 namespace CaltaFen.ROL.DataState.Type
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.Nep.Extensions;
-using CaltaFen.ROL.DataAccess.ReportAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Type;
 using CaltaFen.ROL.DataState.DataUploadManageImpl;
 
 namespace CaltaFen.ROL.DataState.UploadFlowJudger

@@ -4,7 +4,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataTransfer.AscParam;
 using CaltaFen.ROL.DataTransfer.PublicClass;
-using CaltaFen.ROL.DataTransfer.PublicClass.DataMapQueryAdapter;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 

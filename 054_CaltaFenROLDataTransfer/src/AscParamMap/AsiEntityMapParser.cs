@@ -5,8 +5,6 @@ using com.miletra.expression.eval;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataTransfer.AscParam;
 using CaltaFen.ROL.DataTransfer.PublicClass;
-using CaltaFen.ROL.DataTransfer.PublicClass.DataMapQueryAdapter;
-using CaltaFen.ROL.DataTransfer.PublicClass.DataMapQueryAdapter.Expression;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 

@@ -5,9 +5,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.Extensions;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.BLL.DataMultistageDeploy;
-using CaltaFen.ROL.BLL.DataUpDownload;
-using CaltaFen.ROL.BLL.DepartmentManage;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataTransfer;
@@ -24,7 +21,6 @@ using DataAccessDefaultDataAccessProvider = CaltaFen.ROL.DataAccess.DefaultDataA
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.DataTransfer.AscParam;
 using CaltaFen.ROL.DataTransfer.AscParamMap;
-using CaltaFen.ROL.DataTransfer.AsiTransferParams;
 
 namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
 {

@@ -1,6 +1,5 @@
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataTransfer.DataInterfaces;
 using CaltaFen.ROL.DataTransfer.Impl;
 using CaltaFen.ROL.DataTransfer.Interface;
 using CaltaFen.ROL.DataTransfer.PublicClass;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Threading;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.FmlCheck.LoadData;
 using System;
 
 namespace CaltaFen.ROL.DataTransfer.ErrorExplain

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using CaltaFen.ROL.DataTransfer.Interface;
 using CaltaFen.ROL.DataTransfer.PublicClass;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Datas;
 using System.Text;
 using CaltaFen.Nep;
 

@@ -8,11 +8,8 @@ using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FormulaBuild.Model.FieldChoose;
-using CaltaFen.ROL.Survey.Definition.Assemble;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Public;
 using CaltaFen.ROL.FormulaBuild.Public;
-using CaltaFen.ROL.Survey.Definition.Logic;
-using CaltaFen.ROL.Survey.Definition.Zjy;
 using CaltaFen.ROL.Survey.Paras;
 
 namespace CaltaFen.ROL.FormulaBuild.DataSet

@@ -7,7 +7,6 @@ using CaltaFen.Library.DAO;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.ImportAndExport.BLL;
 
 namespace CaltaFen.ROL.ImportAndExport.Common
 {

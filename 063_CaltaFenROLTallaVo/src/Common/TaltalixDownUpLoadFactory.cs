@@ -1,7 +1,5 @@
 using CaltaFen.ROL.DataTransfer.PublicClass;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.TallaVo.TaltalixDataAccess.DataHelper;
-using CaltaFen.ROL.TallaVo.TaltalixDataAccess.TaltalixDataBase;
 using CaltaFen.ROL.TallaVo.NbTransferBusiness;
 
 

@@ -16,7 +16,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.TallaVo.Common;
 using CaltaFen.ROL.TallaVo.TaltalixDataAccess.TaltalixScheme;
-using CaltaFen.ROL.TallaVo.TaltalixDataAccess.Model;
 using CaltaFen.ROL.TallaVo.NbTransferBusiness;
 using CaltaFen.ROL.TallaVo.Queue;
 using CaltaFen.ROL.UI.Common.Mapping.EntityMapping;

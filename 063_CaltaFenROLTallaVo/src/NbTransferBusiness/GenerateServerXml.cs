@@ -3,7 +3,6 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
     using CaltaFen.Nep;
     using CaltaFen.ROL.BLL;
     using CaltaFen.ROL.DataAccess;
-    using CaltaFen.ROL.DataAccess.Predication;
     using CaltaFen.ROL.DataTransfer;
     using CaltaFen.ROL.DataTransfer.Impl;
     using CaltaFen.ROL.DataTransfer.Interface;

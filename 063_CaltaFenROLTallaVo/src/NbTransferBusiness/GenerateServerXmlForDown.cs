@@ -23,12 +23,12 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
         {
         }
 
-        protected override void DealNotExistEntitys(EntitySorted sorted, CaltaFen.ROL.DataTransfer.Impl.ServerEntityInfo list, IContext context)
+        protected override void DealNotExistEntitys(EntitySorted sorted, CaltaFen.ROL.DataTransfer.ServerEntityInfo list, IContext context)
         {
             LogFilterEntityForNewEntity(list, Context.GetRolContext(context).UserID);
         }
 
-        private void LogFilterEntityForNewEntity(CaltaFen.ROL.DataTransfer.Impl.ServerEntityInfo list, int userId)
+        private void LogFilterEntityForNewEntity(CaltaFen.ROL.DataTransfer.ServerEntityInfo list, int userId)
         {
             LogInfoForShow logInfo = new LogInfoForShow(LogKind.WhenReadHint, ResFilterReason.FilterEntity,
                 string.Format(ResFilterReason.FilterEntityForNotExist, list.DWZDM), _moduleName, userId);

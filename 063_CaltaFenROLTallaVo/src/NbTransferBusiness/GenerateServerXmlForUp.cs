@@ -63,7 +63,7 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
         /// was chosen or no unit survives. Filtering removes items from entityInfoInXml in place,
         /// and that same list is returned.
         /// </summary>
-        protected override List<CaltaFen.ROL.DataTransfer.Impl.ClientEntityInfo> CheckEntitys(List<string> entityKeys, List<CaltaFen.ROL.DataTransfer.Impl.ClientEntityInfo> entityInfoInXml, IContext context)
+        protected override List<CaltaFen.ROL.DataTransfer.ClientEntityInfo> CheckEntitys(List<string> entityKeys, List<CaltaFen.ROL.DataTransfer.ClientEntityInfo> entityInfoInXml, IContext context)
         {
             if (entityInfoInXml == null || entityInfoInXml.Count == 0)
             {
@@ -196,7 +196,7 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
             LogFilterEntityForCanntUploadNewEntity(list, userId);
         }
 
-        private void LogFilterEntityForCanntUploadNewEntity(CaltaFen.ROL.DataTransfer.Impl.ServerEntityInfo list, int userId)
+        private void LogFilterEntityForCanntUploadNewEntity(CaltaFen.ROL.DataTransfer.ServerEntityInfo list, int userId)
         {
             LogInfoForShow logInfo = new LogInfoForShow(LogKind.WhenReadHint, ResFilterReason.FilterEntity,
                 string.Format(ResFilterReason.FilterEntityForNewEntity, list.DWZDM), _moduleName, userId);

@@ -7,7 +7,6 @@ using System.IO;
 using System.Data.SqlClient;
 using System.Runtime.InteropServices;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.DefinitionsOp;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Common.Mapping.MappingSource;
 using CaltaFen.ROL.DataTransfer.Impl;
@@ -34,18 +33,13 @@ using com.miletra.util;
 using CaltaFen.ROL.DataTransfer.ErrorExplain;
 using CaltaFen.ROL.UI.EntityTree.StaticTree;
 using CaltaFen.ROL.StaticNames;
-using CaltaFen.ROL.DataState.Action;
-using CaltaFen.ROL.Gather.Options;
 using CaltaFen.ROL.Gather.Log;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.FmlCheck.CheckBusiness;
-using CaltaFen.ROL.DataTransfer.FileAttachParser;
 using System.Web.Script.Serialization;
-using CaltaFen.ROL.NbTransferBusiness;
 using CaltaFen.ROL.TallaVo.NbTransferBusiness;
 using CaltaFen.ROL.TallaVo.Common;
 using CaltaFen.ROL.UI.Common.Mapping.EntityMapping;
-using CaltaFen.ROL.DataTransfer.ZipAndReport;
 using CaltaFen.ROL.EntityTree.Model;
 namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
 {

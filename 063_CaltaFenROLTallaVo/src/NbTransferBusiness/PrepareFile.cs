@@ -12,7 +12,6 @@ using System.IO;
 using CaltaFen.ROL.TallaVo.Common;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.TallaVo.Common.Enum;
 
 namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
 {

@@ -9,11 +9,9 @@ using CaltaFen.ROL.TallaVo.TaltalixDataAccess.TaltalixScheme;
 using CaltaFen.Framework.Log;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Gather;
-using CaltaFen.ROL.DataTransfer.Common.Utilities;
 using CaltaFen.ROL.DataTransfer.PublicClass;
 using CaltaFen.ROL.TallaVo.Common;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.BusinessEntities;
 
 namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
 {

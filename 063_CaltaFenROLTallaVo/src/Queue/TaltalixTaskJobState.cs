@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.DataTransfer.PublicClass;
-using CaltaFen.ROL.DataTransfer.DTO;
-using CaltaFen.ROL.DataTransfer.DTO.Job;
 using CaltaFen.ROL.DataAccess.State;
 
 namespace CaltaFen.ROL.TallaVo.Queue

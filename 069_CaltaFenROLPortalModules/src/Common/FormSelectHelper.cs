@@ -75,7 +75,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common
             /// pseudo-group with ID -1 comes first, which GetAllFormsInGroup reads as "every form
             /// in the task".
             /// </summary>
-            public Portal.Modules.Common.FormGroupClientInfo[] GetGroupsWithFormInTask(int taskId, bool withRoot)
+            public Portal.Modules.Common.FormSelect.FormGroupClientInfo[] GetGroupsWithFormInTask(int taskId, bool withRoot)
             {
                 var roots = FormGetter.GetFormGroupsByTask(taskId);
                 var clientInfo = new List<FormGroupClientInfo>();
@@ -107,7 +107,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common
             /// group. The write filter applies only when EntityKey and Period are both non-empty.
             /// An empty AreaCode does not turn it off.
             /// </summary>
-            public Portal.Modules.Common.FormClientInfo[] GetAllFormsInGroup(int groupId, int taskId)
+            public Portal.Modules.Common.FormSelect.FormClientInfo[] GetAllFormsInGroup(int groupId, int taskId)
             {
                 var forms = new List<FormClientInfo>();
                 System.Collections.Generic.IList<CaltaFen.ROL.Definitions.FormDefine> formDefines;
@@ -163,7 +163,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common
             /// ids is a ';'-separated list. Entries that are not integers, and ids with no matching
             /// form, are skipped. For "3;x;;7" only 3 and 7 are looked up. A null ids throws.
             /// </summary>
-            public Portal.Modules.Common.FormClientInfo[] GetSelectedFormsByIds(string ids)
+            public Portal.Modules.Common.FormSelect.FormClientInfo[] GetSelectedFormsByIds(string ids)
             {
                 var forms = new List<FormClientInfo>();
                 var arrIds = ids.Split(';');
@@ -191,7 +191,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common
             /// write filter is on, forms the user cannot write are dropped too. Duplicate codes
             /// produce duplicate entries.
             /// </summary>
-            public Portal.Modules.Common.FormClientInfo[] GetSelectedFormsByCodes(int task, string codes)
+            public Portal.Modules.Common.FormSelect.FormClientInfo[] GetSelectedFormsByCodes(int task, string codes)
             {
                 var forms = new List<FormClientInfo>();
                 var arrCodes = codes.Split(';');

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CaltaFen.ROL.FunLib;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.Query.Common

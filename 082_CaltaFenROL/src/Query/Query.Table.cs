@@ -1,7 +1,5 @@
 using CaltaFen.Framework;
-using CaltaFen.ROL.Implement;
 using CaltaFen.ROL.Resources;
-using CaltaFen.ROL.Rule;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Query.DataAccess;

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 
 using CaltaFen.Nep;
 using CaltaFen.ROL.Survey.Definition;
-using CaltaFen.ROL.Survey.Tool;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.StaticNames;
-using CaltaFen.ROL.Survey.Builder;
 using CaltaFen.ROL.Survey.Paras;
-using CaltaFen.ROL.Survey.Design.Iface;
 using CaltaFen.ROL.Survey.Topic;
 using CaltaFen.ROL.BLL.FormOperation;
 

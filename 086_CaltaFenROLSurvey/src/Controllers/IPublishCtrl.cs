@@ -1,4 +1,3 @@
-using CaltaFen.ROL.Survey.Service.WebService.ServiceSurveyLong;
 using CaltaFen.ROL.Definitions;
 using System.Web;
 using System.Web.SessionState;

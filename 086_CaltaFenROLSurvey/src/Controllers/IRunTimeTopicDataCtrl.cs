@@ -1,4 +1,3 @@
-using CaltaFen.ROL.BM.Helpers;
 using CaltaFen.ROL.Authority;
 using System.Web;
 using System.Web.SessionState;

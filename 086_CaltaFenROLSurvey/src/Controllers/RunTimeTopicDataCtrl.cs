@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using CaltaFen.ROL.Survey.Definition;
 using CaltaFen.ROL.Survey.DAO;
-using CaltaFen.ROL.Survey.Tool;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.StaticNames;
 using System.Xml.XPath;

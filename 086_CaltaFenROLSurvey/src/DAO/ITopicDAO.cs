@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CaltaFen.ROL.Survey.Topic;
 using CaltaFen.ROL.Common;
-using CaltaFen.ROL.Definitions.Data2;
 using CaltaFen.ROL.Common.Behavior;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;

@@ -6,8 +6,6 @@ using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.Authority;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Definition;
-using CaltaFen.ROL.DM;
-using CaltaFen.ROL.EFW;
 
 
 namespace CaltaFen.ROL.Survey.Paras

@@ -18,7 +18,6 @@ using CaltaFen.ROL.Definitions.Biz;
 using CaltaFen.ROL.Definitions.Common;
 using CaltaFen.ROL.Definitions.Sync;
 using CaltaFen.ROL.StaticNames;
-using CaltaFen.ROL.Definitions.Names;
 using CaltaFen.ROL.UI.Model;
 
 using CaltaFen.ROL.Survey.Controllers;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using CaltaFen.JavaLib.Collection;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Result;
 using CaltaFen.ROL.Survey.Common;
 using CaltaFen.ROL.Survey.Definition;
 using CaltaFen.ROL.Survey.Statistical;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Result;
 using CaltaFen.ROL.Survey.Common;
 using CaltaFen.ROL.Survey.Definition;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using CaltaFen.ROL.Definitions.Result;
 using CaltaFen.ROL.Survey.Common;
 
 namespace CaltaFen.ROL.Survey.Topic

@@ -5,7 +5,6 @@ using CaltaFen.ROL.Workflow.Report;
 using CaltaFen.ROL.UI.Common.Wizard.Msg;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.Library;
-using CaltaFen.ROL.DataAccess.QueryModel;
 using CaltaFen.ROL.Definitions;
 using com.miletra.expression.parsing;
 using com.miletra.expression.parsing.gs;

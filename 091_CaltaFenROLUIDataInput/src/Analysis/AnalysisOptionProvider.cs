@@ -1,5 +1,4 @@
 using CaltaFen.Nep;
-using CaltaFen.ROL.DataAccess.QueryModel;
 using com.miletra.expression.parsing;
 using com.miletra.expression.parsing.gs;
 using com.miletra.expression.parsing.cs;

@@ -1,5 +1,4 @@
 using System;
-using CaltaFen.ROL.DataAccess.Analysis;
 
 namespace CaltaFen.ROL.UI.DataInput.Analysis
 {

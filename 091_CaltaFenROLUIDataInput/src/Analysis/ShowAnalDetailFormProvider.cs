@@ -3,7 +3,6 @@ using CaltaFen.ROL.Definitions;
 using com.miletra.expression.common;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.QueryModel;
 using com.miletra.expression.gs;
 using CaltaFen.ROL.Workflow.Report;
 using CaltaFen.ROL.FmlRun;

@@ -8,7 +8,6 @@ using System.Data.Common;
 
 using CaltaFen.ROL.DataAccess;
 
-using CaltaFen.ROL.DataAccess.Info;
 
 
 

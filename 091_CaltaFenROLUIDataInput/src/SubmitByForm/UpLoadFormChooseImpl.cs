@@ -6,7 +6,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.BLL.RolData.DaoHelper;
 using System.Globalization;
 using CaltaFen.ROL.Authority;
 

@@ -1,5 +1,4 @@
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Runtime;
 using CaltaFen.ROL.UI.Core;
 
 namespace CaltaFen.ROL.UI.DataInput.Temp

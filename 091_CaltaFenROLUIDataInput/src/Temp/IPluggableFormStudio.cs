@@ -1,4 +1,3 @@
-using CaltaFen.ROL.Core.Controls;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.UI.DataInput.Temp

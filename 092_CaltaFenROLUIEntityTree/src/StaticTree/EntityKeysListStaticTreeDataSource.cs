@@ -8,7 +8,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataState;
 using System.Web;
 using CaltaFen.ROL.Definitions.Entity;
-using CaltaFen.ROL.BLL.DataStateImplement;
 using com.miletra.expression.common;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.BLL;

@@ -6,7 +6,6 @@ using CaltaFen.Nep;
 using CaltaFen.Log;
 using CaltaFen.ROL.UI.Plugin.User;
 using CaltaFen.Nep.DA;
-using CaltaFen.ROL.AccountManager;
 using CaltaFen.Library.DAO;
 
 namespace CaltaFen.ROL.UI.PortalIndexModules.Common

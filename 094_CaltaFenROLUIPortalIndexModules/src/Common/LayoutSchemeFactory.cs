@@ -4,7 +4,6 @@ using CaltaFen.ROL.PortalIndexModules;
 using CaltaFen.Portal.Home.Block;
 using CaltaFen.Portal.Home;
 using CaltaFen.Portal;
-using CaltaFen.ROL.AccountManager;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Authority;
 

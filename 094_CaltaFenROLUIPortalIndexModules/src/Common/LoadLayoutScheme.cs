@@ -3,7 +3,6 @@ using System.Linq;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
 using System.Web;
 using CaltaFen.ROL.PortalIndexModules;
-using CaltaFen.ROL.AccountManager;
 using CaltaFen.Portal.Home.Block;
 using CaltaFen.Portal.Home;
 using CaltaFen.Nep;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DbSource = CaltaFen.ROL.DB.TbDatabaseSource;
-using CaltaFen.ROL.DB;
 using CaltaFen.ROL.TaskSetting;
 using com.miletra.authority.Integration;
 

@@ -1,6 +1,5 @@
 using CaltaFen.ROL.BLL;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Workflow.Report.A1;
 using CaltaFen.ROL.Workflow.Report.Action;
 using CaltaFen.ROL.SystemOption;
 

@@ -5,7 +5,6 @@ using com.miletra.dna.workflow.engine;
 using CaltaFen.Framework;
 using System.Collections.Generic;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Workflow.Report.Action.Operation;
 using CaltaFen.ROL.Workflow.Report.TaskConfig;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Workflow.Report.Common;

@@ -100,7 +100,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// <summary>
         /// 增加一条数据
         /// </summary>
-        public void Add(CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo model)
+        public void Add(Sys_EvaluatevalueConfiginfo model)
         {
             StringBuilder strSql = new StringBuilder();
             StringBuilder strSql1 = new StringBuilder();
@@ -163,7 +163,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// <summary>
         /// 更新一条数据
         /// </summary>
-        public void Update(CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo model)
+        public void Update(Sys_EvaluatevalueConfiginfo model)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" update ");
@@ -229,14 +229,14 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// <summary>
         /// 得到一个对象实体
         /// </summary>
-        public CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo GetModel(string Eu_configid)
+        public Sys_EvaluatevalueConfiginfo GetModel(string Eu_configid)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(@"select Eu_Configid,Uniteunit,Evaluateunit,UnEvaluateunit,TaskId,DataAreaCode,to_char(eu_timestamp,'yyyy-mm-dd   hh24:mi:ssxff') as  eu_timestamp 
               from sys_evaluatevalueconfig
              ");
             strSql.Append(" where sys_evaluatevalueconfig.Eu_Configid='" + SafeValue(Eu_configid) + "'  ");
-            CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo model = new CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo();
+            Sys_EvaluatevalueConfiginfo model = new Sys_EvaluatevalueConfiginfo();
             DataSet ds = dao.ExecuteDataSet(strSql.ToString());
             if (ds.Tables[0].Rows.Count > 0)
             {
@@ -274,7 +274,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// <summary>
         /// 按任务查询数据列表
         /// </summary>
-        public List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo> GetModelList(int TaskID)
+        public List<Sys_EvaluatevalueConfiginfo> GetModelList(int TaskID)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select  ");
@@ -282,12 +282,12 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
             strSql.Append(" from SYS_EVALUATEVALUECONFIG ");
             strSql.Append(" where  TaskId=" + TaskID);
             strSql.Append(" order by   eu_timestamp asc");
-            List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo> modelList = new List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo>();
+            List<Sys_EvaluatevalueConfiginfo> modelList = new List<Sys_EvaluatevalueConfiginfo>();
             using (IDataReader dr = dao.ExecuteReader(strSql.ToString()))
             {
                 while (dr.Read())
                 {
-                    CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo model = new CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo();
+                    Sys_EvaluatevalueConfiginfo model = new Sys_EvaluatevalueConfiginfo();
                     model.EuConfigid = dr[EuConfigid].ToString();
                     model.Uniteunit = dr[Uniteunit].ToString();
                     model.Evaluateunit = dr[Evaluateunit].ToString();
@@ -304,7 +304,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// <summary>
         /// 按Eu_Config获取对象信息
         /// </summary>
-        public List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo> GetModelByConfigs(string[] configs)
+        public List<Sys_EvaluatevalueConfiginfo> GetModelByConfigs(string[] configs)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select  ");
@@ -317,12 +317,12 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
             strSql.Append(string.Join(" or ", configList.Select(e => " Eu_Configid in (" + e + ") ").ToArray()));
             strSql.Append(" )");
 
-            List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo> modelList = new List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo>();
+            List<Sys_EvaluatevalueConfiginfo> modelList = new List<Sys_EvaluatevalueConfiginfo>();
             using (IDataReader dr = dao.ExecuteReader(strSql.ToString()))
             {
                 while (dr.Read())
                 {
-                    CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo model = new CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo();
+                    Sys_EvaluatevalueConfiginfo model = new Sys_EvaluatevalueConfiginfo();
                     model.EuConfigid = dr[EuConfigid].ToString();
                     model.Uniteunit = dr[Uniteunit].ToString();
                     model.Evaluateunit = dr[Evaluateunit].ToString();
@@ -380,7 +380,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// <summary>
         /// 按Condition获取对象信息
         /// </summary>
-        public List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo> GetModelByCondition(string strWhere)
+        public List<Sys_EvaluatevalueConfiginfo> GetModelByCondition(string strWhere)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select  ");
@@ -390,13 +390,13 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
             {
                 strSql.Append(" where " + strWhere);
             }
-            List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo> modelList = new List<CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo>();
+            List<Sys_EvaluatevalueConfiginfo> modelList = new List<Sys_EvaluatevalueConfiginfo>();
 
             using (IDataReader dr = dao.ExecuteReader(strSql.ToString()))
             {
                 while (dr.Read())
                 {
-                    CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo model = new CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo();
+                    Sys_EvaluatevalueConfiginfo model = new Sys_EvaluatevalueConfiginfo();
                     model.EuConfigid = dr[EuConfigid].ToString();
                     model.Uniteunit = dr[Uniteunit].ToString();
                     model.Evaluateunit = dr[Evaluateunit].ToString();
@@ -415,7 +415,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// </summary>
         /// <param name="info"></param>
         /// <returns></returns>
-        public bool checkForUpdate(CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo info)
+        public bool checkForUpdate(Sys_EvaluatevalueConfiginfo info)
         {
             string str = @"    Uniteunit='{0}' and  Evaluateunit   ='{1}' and  UnEvaluateunit   ='{2}' and  Eu_Configid<>'{3}' and TaskId={4} ";
             str = string.Format(str, SafeValue(info.Uniteunit), SafeValue(info.Evaluateunit), SafeValue(info.UnEvaluateunit), SafeValue(info.EuConfigid), info.TaskID);
@@ -438,7 +438,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// </summary>
         /// <param name="info"></param>
         /// <returns></returns>
-        public bool checkUnEvaluateunitForUpdate(CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo info)
+        public bool checkUnEvaluateunitForUpdate(Sys_EvaluatevalueConfiginfo info)
         {
             string str = @"      UnEvaluateunit   ='{0}' and  Eu_Configid<>'{1}' and TaskId={2} ";
             str = string.Format(str, SafeValue(info.UnEvaluateunit), SafeValue(info.EuConfigid), info.TaskID);
@@ -462,7 +462,7 @@ namespace CaltaFen.ROL.BLL.EvaluateValue
         /// <param name="Finfo"></param>
         /// <param name="Sinfo"></param>
         /// <returns></returns>
-        public bool UpdateTwoEuTimestamp(CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo Finfo, CaltaFen.ROL.Definitions.EvaluateValue.Sys_EvaluatevalueConfiginfo Sinfo)
+        public bool UpdateTwoEuTimestamp(Sys_EvaluatevalueConfiginfo Finfo, Sys_EvaluatevalueConfiginfo Sinfo)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("begin ");

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CaltaFen.ROL.CFS.Service;
-using CaltaFen.ROL.CFS.Service.BizRule;
 using CaltaFen.ROL.CFS.Service.Common;
 using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.Client.CSSupport;

@@ -7,7 +7,6 @@ using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.Client.CFS.Task.Task;
 using CaltaFen.ROL.Client.CFS.View.CldCalc.CttSIForm;
 using CaltaFen.ROL.Client.WinMain.Common;
-using CaltaFen.ROL.DataStructure.Factory;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Window.Common;
 using JQGridViewControl;

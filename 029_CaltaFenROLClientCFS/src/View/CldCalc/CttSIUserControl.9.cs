@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using CaltaFen.ROL.CFS.Service.ServiceProvider.CttSIService;
 using CaltaFen.ROL.CFS.Service.Entities;
 using JQGridViewControl;
 using CaltaFen.ROL.Definitions;

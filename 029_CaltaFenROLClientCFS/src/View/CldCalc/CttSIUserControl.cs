@@ -6,7 +6,6 @@ using System.Web.Services.Protocols;
 using System.Windows.Forms;
 
 using CaltaFen.ROL.CFS.Service.Company;
-using CaltaFen.ROL.CFS.Service.Contract;
 using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.Client.Query.Util;
 using CaltaFen.ROL.UI.Controls.TreeCheckCombox;
@@ -16,11 +15,9 @@ using CaltaFen.ROL.UI.Window;
 
 using JQGridViewControl;
 using CaltaFen.ROL.CFS.Service.Common;
-using CaltaFen.ROL.CFS.Service.CAS;
 using CaltaFen.ROL.Client.Query.Public;
 using CaltaFen.ROL.Client.Query;
 using System.Threading;
-using CaltaFen.ROL.CFS.Service.Words;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.SearchCondition;
 

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CaltaFen.ROL.BM.CommonData.BusinessInterface;
-using CaltaFen.ROL.BM.CommonData.BusinessInterface.Entities;
-using CaltaFen.ROL.BM.CommonData.BusinessInterface.Services;
-using CaltaFen.ROL.BM.CommonData.BusinessInterface.XmlConfigs;
 using CaltaFen.ROL.DataModel.Impl;
 using CaltaFen.JoinEAP.Common;
 using CaltaFen.ROL.Definitions;

@@ -1,7 +1,3 @@
-using CaltaFen.ROL.BM.CommonData.BusinessInterface;
-using CaltaFen.ROL.BM.CommonData.BusinessInterface.Entities;
-using CaltaFen.ROL.BM.CommonData.BusinessInterface.Services;
-using CaltaFen.ROL.BM.CommonData.BusinessInterface.XmlConfigs;
 using CaltaFen.ROL.DataModel.Impl;
 using CaltaFen.ROL.Definitions;
 using System;

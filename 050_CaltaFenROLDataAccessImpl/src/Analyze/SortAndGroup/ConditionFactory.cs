@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup
     internal class ConditionFactory
     {
         internal static  StatGroupCondition AddFieldGroupConditon(string fieldName,GroupType groupType,
-        Dictionary<int,Definitions.FieldGatherType> statCondition,bool retainTotleRowOnly, int retentionRowNumber)
+        Dictionary<int,ROL.Definitions.FieldGatherType> statCondition,bool retainTotleRowOnly, int retentionRowNumber)
         {
             return  new StatGroupCondition(new FieldGroupCondition(fieldName), statCondition, retainTotleRowOnly, retentionRowNumber);
         }
@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup
         /// segment of a code becomes its own nested group.
         /// </summary>
         internal static List<StatGroupCondition> AddInnerFieldGroupCondition(string fieldName,string conditionStr, GroupType groupType,
-            Dictionary<int, Definitions.FieldGatherType> statCondition, bool retainTotleRowOnly, int retentionRowNumber)
+            Dictionary<int, ROL.Definitions.FieldGatherType> statCondition, bool retainTotleRowOnly, int retentionRowNumber)
         {
             var conditions= new List<StatGroupCondition>();
             var fieldProperty = FormatInnerGroupCondition(conditionStr);
@@ -32,14 +32,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup
             return conditions;
         }
         internal static StatGroupCondition AddGivenOrderGroupCondition(string fieldName, string conditionStr, GroupType groupType,
-            Dictionary<int, Definitions.FieldGatherType> statCondition, bool retainTotleRowOnly, int retentionRowNumber)
+            Dictionary<int, ROL.Definitions.FieldGatherType> statCondition, bool retainTotleRowOnly, int retentionRowNumber)
         {
             return new StatGroupCondition(new GivenOrderGroupCondition(fieldName, conditionStr),
                 statCondition, retainTotleRowOnly, retentionRowNumber);
         }
 
         internal static StatGroupCondition AddGivenMemeberGroupCondition(string fieldName,IList<List<string>> givenMembers, GroupType groupType,
-            Dictionary<int, Definitions.FieldGatherType> statCondition, bool retainTotleRowOnly, int retentionRowNumber)
+            Dictionary<int, ROL.Definitions.FieldGatherType> statCondition, bool retainTotleRowOnly, int retentionRowNumber)
         {
             var parms = new GivenMemebersGroupCondition(fieldName);
             foreach (var member in givenMembers)

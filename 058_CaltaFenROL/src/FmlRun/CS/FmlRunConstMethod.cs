@@ -12,9 +12,7 @@ using CaltaFen.ROL.ModelDefine.CheckCal;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.FmlRun.CS.Control;
 using CaltaFen.ROL.UI.Common.DataQuery;
-using CaltaFen.ROL.FmlRun.WJXMLBase;
 
 namespace CaltaFen.ROL.FmlRun.CS
 {

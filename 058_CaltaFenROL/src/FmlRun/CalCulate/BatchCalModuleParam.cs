@@ -1,7 +1,6 @@
 namespace CaltaFen.ROL.FmlRun.CalCulate
 {
     using CaltaFen.ROL.Authority;
-    using CaltaFen.ROL.Authority.ModuleParas;
     using CaltaFen.ROL.FmlRun.Check;
     using Portal.API.Para;
     using System;

@@ -14,14 +14,7 @@ using com.miletra.np.core.context;
 using System.Web.Script.Serialization;
 using CaltaFen.ROL.UI;
 using com.miletra.il.framework.definitions;
-using CaltaFen.ROL.ModelDefine.CheckCal.IO;
-using CaltaFen.ROL.ModelDefine.FormulaCheck;
 using CaltaFen.ROL.ModelDefine.CheckCal.Check.Model;
-using CaltaFen.ROL.ModelDefine.CheckCal.Check.FrmChooseForm;
-using CaltaFen.ROL.ModelDefine.CheckCal.Check.FmlChooseForm;
-using CaltaFen.ROL.ModelDefine.CheckCal.Check.DataCheckOption;
-using CaltaFen.ROL.ModelDefine.CheckCal.Cal.Model;
-using CaltaFen.ROL.ModelDefine.CheckCal.Cal.CalOption;
 
 
 namespace CaltaFen.ROL.ModelDefine.CheckCal

@@ -8,7 +8,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.Framework;
 using CaltaFen.Nep.Services.EnumDataHandling;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.Predefined;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Controls.WebButton;

@@ -5,7 +5,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.BLL.MultiDimInput;
 using CaltaFen.ROL.UI.DataInput.New.SubFunctionCommon;
-using CaltaFen.ROL.DataAccess.Acrossdb;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.UI.DataInput.Plugin;

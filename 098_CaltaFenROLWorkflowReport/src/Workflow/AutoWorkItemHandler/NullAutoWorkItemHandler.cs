@@ -1,6 +1,5 @@
 using com.miletra.dna.workflow.define;
 using com.miletra.dna.workflow.engine;
-using CaltaFen.ROL.Workflow.Report.A1;
 using CaltaFen.ROL.Workflow.Report.TaskConfig;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Workflow.Handler;

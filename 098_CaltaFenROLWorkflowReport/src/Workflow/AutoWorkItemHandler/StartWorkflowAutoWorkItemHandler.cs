@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using com.miletra.dna.workflow.define;
 using com.miletra.dna.workflow.engine;
-using CaltaFen.ROL.Workflow.Report.A1;
 using CaltaFen.ROL.Workflow.Report.TaskConfig;
 using CaltaFen.ROL.Workflow.Report.StartWorkflow;
 using CaltaFen.ROL.Definitions;
