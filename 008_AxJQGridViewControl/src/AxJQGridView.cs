@@ -155,7 +155,7 @@ namespace AxJQGridViewControl
                 // avoided.
                 if ((this.ocx != null) && base.PropsValid())
                 {
-                    return AxHost.GetFontFromIFont(this.ocx.Font);
+                    return AxHost.GetFontFromIFont(this.ocx.get_Font());
                 }
                 return base.Font;
             }

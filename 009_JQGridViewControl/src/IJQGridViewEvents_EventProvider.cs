@@ -28,11 +28,12 @@ namespace JQGridViewControl
 
 		#region Implementation of IDisposable
 		/// <summary>
-		/// Runs Finalize directly, then tells the runtime not to finalize this object again later.
+		/// Runs Finalize through reflection (C# cannot call it directly), then tells the runtime not
+		/// to finalize this object again later.
 		/// </summary>
 		public void Dispose()
 		{
-			Finalize();
+			GetType().GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
 			// Without this, the garbage collector would still queue the object for finalization
 			// after Dispose has already run Finalize.
 			GC.SuppressFinalize(this);

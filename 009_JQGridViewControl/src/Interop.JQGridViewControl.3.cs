@@ -10,7 +10,7 @@ namespace JQGridViewControl
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("4ACE9BA8-6A6B-4B63-A6BA-0FA444DA103F")]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4160)))]
-    public interface IJQGridView
+    public partial interface IJQGridView
     {
         
         /// <summary>

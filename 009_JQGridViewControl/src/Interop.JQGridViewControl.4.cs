@@ -282,25 +282,6 @@ namespace JQGridViewControl
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public delegate void ITreeEditorEvents_OnExpandingEventHandler([System.Runtime.InteropServices.In()] int node, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string nodeText);
     
-    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public delegate void IJQGridViewEvents_OnRowTailChangeEventHandler();
-    
-    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public delegate void IJQGridViewEvents_OnRowHeadChangeEventHandler();
-    
-    /// <summary>
-    /// Handled is in/out: a handler sees the incoming value and the control reads back whatever the
-    /// handler leaves in it. Data is input only.
-    /// </summary>
-    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public delegate void IJQGridViewEvents_OnSetCellDataEventHandler([System.Runtime.InteropServices.In()] int ColNum, [System.Runtime.InteropServices.In()] int RowNum, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.Out()] ref bool Handled, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string Data);
-    
-    /// <summary>
-    /// Data and CanChange are both in/out, so a handler can replace the edit text and report
-    /// whether the change may proceed. EditDone is input only.
-    /// </summary>
-    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public delegate void IJQGridViewEvents_OnSetEditDataEventHandler([System.Runtime.InteropServices.In()] int ColNum, [System.Runtime.InteropServices.In()] int RowNum, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.Out()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] ref string Data, [System.Runtime.InteropServices.In()] bool EditDone, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.Out()] ref bool CanChange);
 
     /// <summary>
     /// A ComImport class. new IntListClass() creates the COM object registered under this CLSID,

@@ -61,16 +61,16 @@ namespace CaltaFen.Library.Imports.Pdf
                     string bitmapName = string.Format("{0}.bmp", tmp++);
                     string path = Path.Combine(directory, bitmapName);
                     bitmap.Save(path);
-                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(bitmap, ImageFormat.Bmp);
+                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(File.ReadAllBytes(path));
                     img.ScalePercent(75);
                     doc.Add(img);
                 }
 
                 //增加打印命令
                 writer.AddJavaScript("this.print();this.closeDoc();");
-                writer.AddViewerPreference(PdfName.HIDEMENUBAR, new PdfBoolean(true));
-                writer.AddViewerPreference(PdfName.HIDETOOLBAR, new PdfBoolean(true));
-                writer.AddViewerPreference(PdfName.HIDEWINDOWUI, new PdfBoolean(true));
+                writer.AddViewerPreference(PdfName.Hidemenubar, new PdfBoolean(true));
+                writer.AddViewerPreference(PdfName.Hidetoolbar, new PdfBoolean(true));
+                writer.AddViewerPreference(PdfName.Hidewindowui, new PdfBoolean(true));
             }
             catch (Exception ex)
             {
@@ -156,7 +156,7 @@ namespace CaltaFen.Library.Imports.Pdf
                     string bitmapName = string.Format("{0}.bmp", tmp++);
                     string path = Path.Combine(directory, bitmapName);
                     bitmap.Save(path);
-                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(bitmap, ImageFormat.Bmp);
+                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(File.ReadAllBytes(path));
                     img.ScalePercent(75);
                     doc.Add(img);
                 }

@@ -141,16 +141,16 @@ namespace CaltaFen.Library.Imports.Pdf
                 ss.LoadTagStyle("body", "leading", "10,0");
 
                 //转换生成
-                ArrayList styleArray = HTMLWorker.ParseToList(htmlReader, ss);
+                var styleArray = HtmlWorker.ParseToList(htmlReader, ss);
                 for (int i = 0; i < styleArray.Count; i++)
                 {
                     pdfDocument.Add((IElement)styleArray[i]);
                 }
 
                 writer.AddJavaScript("this.print();this.closeDoc();");
-                writer.AddViewerPreference(PdfName.HIDEMENUBAR, new PdfBoolean(true));
-                writer.AddViewerPreference(PdfName.HIDETOOLBAR, new PdfBoolean(true));
-                writer.AddViewerPreference(PdfName.HIDEWINDOWUI, new PdfBoolean(true));
+                writer.AddViewerPreference(PdfName.Hidemenubar, new PdfBoolean(true));
+                writer.AddViewerPreference(PdfName.Hidetoolbar, new PdfBoolean(true));
+                writer.AddViewerPreference(PdfName.Hidewindowui, new PdfBoolean(true));
             }
             finally
             {
@@ -191,7 +191,7 @@ namespace CaltaFen.Library.Imports.Pdf
                 ss.LoadTagStyle("body", "leading", "10,0");
 
                 //转换生成
-                ArrayList styleArray = HTMLWorker.ParseToList(htmlReader, ss);
+                var styleArray = HtmlWorker.ParseToList(htmlReader, ss);
                 for (int i = 0; i < styleArray.Count; i++)
                 {
                     pdfDocument.Add((IElement)styleArray[i]);
