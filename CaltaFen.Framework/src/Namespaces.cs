@@ -4,7 +4,6 @@
 namespace CaltaFen.Framework.Asm.Settings { }
 namespace CaltaFen.Framework.BaseDataObject { }
 namespace CaltaFen.Framework.Business { }
-namespace CaltaFen.Framework.Cache { }
 namespace CaltaFen.Framework.Caching { }
 namespace CaltaFen.Framework.Collections { }
 namespace CaltaFen.Framework.Common { }
@@ -56,7 +55,6 @@ namespace CaltaFen.Framework.Utilities { }
 namespace CaltaFen.Framework.Utility { }
 namespace CaltaFen.Framework.Utils { }
 namespace CaltaFen.Framework.XmlParsers.UIHelper { }
-namespace CaltaFen.JavaLib.CacheSynchronization { }
 namespace CaltaFen.JavaLib.Collection { }
 namespace CaltaFen.JavaLib.Com.Miletra.BLL { }
 namespace CaltaFen.JavaLib.Com.Miletra.BLL.Model { }
