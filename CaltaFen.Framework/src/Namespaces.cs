@@ -114,7 +114,6 @@ namespace CaltaFen.Library.File { }
 namespace CaltaFen.Library.FrameworkEx.Provider { }
 namespace CaltaFen.Library.Globalization { }
 namespace CaltaFen.Library.IO { }
-namespace CaltaFen.Library.Json { }
 namespace CaltaFen.Library.Log { }
 namespace CaltaFen.Library.MDB.Events { }
 namespace CaltaFen.Library.Mail { }
@@ -124,7 +123,6 @@ namespace CaltaFen.Library.Model { }
 namespace CaltaFen.Library.Process { }
 namespace CaltaFen.Library.ROL { }
 namespace CaltaFen.Library.SQLServer { }
-namespace CaltaFen.Library.Script { }
 namespace CaltaFen.Library.Security { }
 namespace CaltaFen.Library.ServiceInterface { }
 namespace CaltaFen.Library.Text { }
