@@ -2342,7 +2342,7 @@ namespace CaltaFen.ROL.Definitions
             {
                 FieldDefine field = new FieldDefine();
                 field.Code = item.Value.ColumnDbName;
-                field.Title = item.Value.Comments;
+                field.Title = item.Value.ColumnName;
                 field.Type = this.FieldTypeConverter(item.Value.DbDataType);
                 field.Nullable = item.Value.AllowDBNull;
                 // Integer, Numeric and Char columns take their size from precision and scale; all

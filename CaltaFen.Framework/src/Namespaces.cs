@@ -1,6 +1,7 @@
 // Namespaces of CaltaFen.Framework, CaltaFen.Library, CaltaFen.JavaLib, CaltaFen.JavaLibrary and
 // CaltaFen.Util that the parts import (using) but from which no part uses a class that is not
-// written yet: declared here so that those using directives resolve.
+// written yet: declared here so that those using directives resolve. (Namespaces named like a
+// System type, such as CaltaFen.Library.File, are left out: they would hide that type.)
 namespace CaltaFen.Framework.Asm.Settings { }
 namespace CaltaFen.Framework.BaseDataObject { }
 namespace CaltaFen.Framework.Business { }
@@ -23,7 +24,6 @@ namespace CaltaFen.Framework.DataAccess { }
 namespace CaltaFen.Framework.DataTools.Base { }
 namespace CaltaFen.Framework.Database { }
 namespace CaltaFen.Framework.Database.Query { }
-namespace CaltaFen.Framework.Exception { }
 namespace CaltaFen.Framework.Exceptions { }
 namespace CaltaFen.Framework.Extensions { }
 namespace CaltaFen.Framework.Facade { }
@@ -55,7 +55,6 @@ namespace CaltaFen.Framework.Utilities { }
 namespace CaltaFen.Framework.Utility { }
 namespace CaltaFen.Framework.Utils { }
 namespace CaltaFen.Framework.XmlParsers.UIHelper { }
-namespace CaltaFen.JavaLib.Collection { }
 namespace CaltaFen.JavaLib.Com.Miletra.BLL { }
 namespace CaltaFen.JavaLib.Com.Miletra.BLL.Model { }
 namespace CaltaFen.JavaLib.Components { }
@@ -81,7 +80,6 @@ namespace CaltaFen.JavaLib.control { }
 namespace CaltaFen.JavaLib.extensions { }
 namespace CaltaFen.JavaLib.period { }
 namespace CaltaFen.JavaLib.src.authority.actors { }
-namespace CaltaFen.JavaLib.src.grid.convertor { }
 namespace CaltaFen.JavaLib.src.util { }
 namespace CaltaFen.JavaLibrary.Enumerable { }
 namespace CaltaFen.JavaLibrary.Language { }
@@ -93,11 +91,9 @@ namespace CaltaFen.Library.BizUtils { }
 namespace CaltaFen.Library.Business { }
 namespace CaltaFen.Library.Cache { }
 namespace CaltaFen.Library.CacheFrameWork { }
-namespace CaltaFen.Library.Collection { }
 namespace CaltaFen.Library.Common { }
 namespace CaltaFen.Library.Component.User { }
 namespace CaltaFen.Library.Compression { }
-namespace CaltaFen.Library.DAO { }
 namespace CaltaFen.Library.DAO.DataBase { }
 namespace CaltaFen.Library.DAO.MySql { }
 namespace CaltaFen.Library.DAO.NepSystem { }
@@ -105,12 +101,9 @@ namespace CaltaFen.Library.DAO.PropertyMap { }
 namespace CaltaFen.Library.DAO.SQLServer { }
 namespace CaltaFen.Library.DAO.SQLite { }
 namespace CaltaFen.Library.Data { }
-namespace CaltaFen.Library.Encoding { }
 namespace CaltaFen.Library.Entity { }
-namespace CaltaFen.Library.Exception { }
 namespace CaltaFen.Library.Extension { }
 namespace CaltaFen.Library.Extensions { }
-namespace CaltaFen.Library.File { }
 namespace CaltaFen.Library.FrameworkEx.Provider { }
 namespace CaltaFen.Library.Globalization { }
 namespace CaltaFen.Library.IO { }
@@ -120,7 +113,6 @@ namespace CaltaFen.Library.Mail { }
 namespace CaltaFen.Library.Management { }
 namespace CaltaFen.Library.Measures { }
 namespace CaltaFen.Library.Model { }
-namespace CaltaFen.Library.Process { }
 namespace CaltaFen.Library.ROL { }
 namespace CaltaFen.Library.SQLServer { }
 namespace CaltaFen.Library.Security { }
@@ -135,4 +127,3 @@ namespace CaltaFen.Library.WordBuilder { }
 namespace CaltaFen.Library.WordBuilder.PageDef { }
 namespace CaltaFen.Library.XMLOper { }
 namespace CaltaFen.Library.Xml { }
-namespace CaltaFen.Util { }
