@@ -81,9 +81,9 @@ namespace com.miletra.dna.workflow.engine.env
             {
                 result = AbstractData.valueOf(value);
                 if (p != null)
-                    result.convertTo(ParameterTypeToDataType(p.DataType));
+                    result = result.convertTo(ParameterTypeToDataType(p.DataType));
                 else
-                    result.convertTo(2);
+                    result = result.convertTo(2);
             }
             return result;
         }

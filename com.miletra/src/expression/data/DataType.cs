@@ -1,0 +1,49 @@
+namespace com.miletra.expression.data
+{
+    /// <summary>
+    /// 表达式的数据类型编码。
+    /// </summary>
+    public static class DataType
+    {
+        /// <summary>未知（任意）类型</summary>
+        public const int UNKNOWN = 0;
+        public const int FLOAT = 1;
+        public const int STRING = 2;
+        public const int INTEGER = 3;
+        public const int BOOLEAN = 4;
+        public const int DATE = 5;
+        public const int DATETIME = 6;
+        public const int CURRENCY = 7;
+        public const int OBJECT = 8;
+        /// <summary>无返回值</summary>
+        public const int VOID = 9;
+
+        /// <summary>
+        /// 是否数值类型（整数、浮点、货币）
+        /// </summary>
+        public static bool IsNumber(int type)
+        {
+            return type == FLOAT || type == INTEGER || type == CURRENCY;
+        }
+
+        /// <summary>
+        /// 类型名称
+        /// </summary>
+        public static string GetName(int type)
+        {
+            switch (type)
+            {
+                case FLOAT: return "FLOAT";
+                case STRING: return "STRING";
+                case INTEGER: return "INTEGER";
+                case BOOLEAN: return "BOOLEAN";
+                case DATE: return "DATE";
+                case DATETIME: return "DATETIME";
+                case CURRENCY: return "CURRENCY";
+                case OBJECT: return "OBJECT";
+                case VOID: return "VOID";
+                default: return "UNKNOWN";
+            }
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using com.miletra.expression.data;
+using com.miletra.expression.executors;
+using com.miletra.expression.token;
+
+namespace com.miletra.expression.nodes
+{
+    /// <summary>
+    /// 赋值：目标 = 值（运算公式）。计算时把值写入目标，结果为 VOID。
+    /// </summary>
+    public class AssignNode : Node
+    {
+        public AssignNode(Token token, DynamicDataNode target, Node value)
+            : base(token)
+        {
+            Target = target;
+            Value = value;
+        }
+
+        public DynamicDataNode Target { get; private set; }
+
+        public Node Value { get; private set; }
+
+        public override int ChildCount
+        {
+            get { return 2; }
+        }
+
+        public override Node GetChild(int index)
+        {
+            if (index == 0) return Target;
+            if (index == 1) return Value;
+            throw new System.ArgumentOutOfRangeException("index");
+        }
+
+        public override AbstractData GetResult(ExprExecContext exprExecContext)
+        {
+            AbstractData value = Value.GetResult(exprExecContext);
+            int type = Target.GetResultType();
+            Target.assignData(exprExecContext, value.isNull ? AbstractData.getNullValue(type) : value.convertTo(type));
+            return VoidData.VOID;
+        }
+
+        public override int GetResultType()
+        {
+            return DataType.VOID;
+        }
+
+        public override void GetWriteFieldUIDs(System.Collections.Generic.HashSet<int> uids)
+        {
+            if (Target.WriteUID != 0)
+                uids.Add(Target.WriteUID);
+            Value.GetWriteFieldUIDs(uids);
+        }
+    }
+}

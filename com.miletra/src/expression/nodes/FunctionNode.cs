@@ -1,0 +1,66 @@
+using System.Text;
+using com.miletra.expression.data;
+using com.miletra.expression.executors;
+using com.miletra.expression.functions;
+using com.miletra.expression.token;
+
+namespace com.miletra.expression.nodes
+{
+    /// <summary>
+    /// 函数调用节点：参数是子节点，计算交给函数。
+    /// </summary>
+    public class FunctionNode : Node
+    {
+        private NodeList _parameters = new NodeList();
+
+        public FunctionNode(Token token, Function function)
+            : base(token)
+        {
+            Function = function;
+        }
+
+        public FunctionNode(Token token, Function function, NodeList parameters)
+            : this(token, function)
+        {
+            Parameters = parameters;
+        }
+
+        public Function Function { get; private set; }
+
+        public NodeList Parameters
+        {
+            get { return _parameters; }
+            set { _parameters = value ?? new NodeList(); }
+        }
+
+        public override int ChildCount
+        {
+            get { return _parameters.Count; }
+        }
+
+        public override Node GetChild(int index)
+        {
+            return _parameters[index];
+        }
+
+        public override AbstractData GetResult(ExprExecContext exprExecContext)
+        {
+            return Function.callFunction(exprExecContext, Parameters);
+        }
+
+        public override int GetResultType()
+        {
+            return Function.judgeResultType(Parameters);
+        }
+
+        public override bool canConvertToSQL(int databaseType)
+        {
+            return Function.canConvertToSQL(databaseType, Parameters);
+        }
+
+        public override void generateSQLExpression(int databaseType, StringBuilder sqlBuffer, bool useNvlCalc, bool isAssign)
+        {
+            Function.generateSQLExpression(databaseType, Parameters, sqlBuffer, useNvlCalc, isAssign);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using com.miletra.expression.data;
+using com.miletra.expression.executors;
+using com.miletra.expression.token;
+
+namespace com.miletra.expression.nodes
+{
+    /// <summary>
+    /// IF(条件, 真值, 假值)：只计算被选中的分支；省略假值时条件不成立得到空值。
+    /// </summary>
+    public class IfThenElseNode : Node
+    {
+        public IfThenElseNode(Token token, Node condition, Node thenNode, Node elseNode)
+            : base(token)
+        {
+            ConditionNode = condition;
+            ThenNode = thenNode;
+            ElseNode = elseNode;
+        }
+
+        public Node ConditionNode { get; private set; }
+
+        public Node ThenNode { get; private set; }
+
+        public Node ElseNode { get; private set; }
+
+        public override int ChildCount
+        {
+            get { return ElseNode == null ? 2 : 3; }
+        }
+
+        public override Node GetChild(int index)
+        {
+            switch (index)
+            {
+                case 0: return ConditionNode;
+                case 1: return ThenNode;
+                case 2: if (ElseNode != null) return ElseNode; break;
+            }
+            throw new System.ArgumentOutOfRangeException("index");
+        }
+
+        public override AbstractData GetResult(ExprExecContext exprExecContext)
+        {
+            if (ConditionNode.GetResult(exprExecContext).AsBool)
+                return ThenNode.GetResult(exprExecContext);
+            if (ElseNode != null)
+                return ElseNode.GetResult(exprExecContext);
+            return AbstractData.getNullValue(ThenNode.GetResultType());
+        }
+
+        public override int GetResultType()
+        {
+            int t = ThenNode.GetResultType();
+            if (ElseNode == null)
+                return t;
+            int e = ElseNode.GetResultType();
+            if (t == e || e == DataType.UNKNOWN)
+                return t;
+            if (t == DataType.UNKNOWN)
+                return e;
+            if (DataType.IsNumber(t) && DataType.IsNumber(e))
+                return (t == DataType.INTEGER && e == DataType.INTEGER) ? DataType.INTEGER : DataType.FLOAT;
+            return DataType.UNKNOWN;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace com.miletra.expression.nodes
+{
+    /// <summary>
+    /// 节点列表（函数参数等）。
+    /// </summary>
+    public class NodeList : List<Node>
+    {
+        public NodeList()
+        {
+        }
+
+        public NodeList(IEnumerable<Node> nodes)
+            : base(nodes)
+        {
+        }
+    }
+}

@@ -1,0 +1,398 @@
+using System.Collections.Generic;
+using System.Globalization;
+using com.miletra.expression.data;
+using com.miletra.expression.functions;
+using com.miletra.expression.nodes;
+using com.miletra.expression.operators;
+using com.miletra.expression.token;
+
+namespace com.miletra.expression.parsing
+{
+    /// <summary>
+    /// 表达式解析器。优先级由低到高：OR；AND；NOT；比较（= &lt;&gt; &lt; &lt;= &gt; &gt;=）；连接 &amp;；
+    /// 加减；乘除与取余；正负号。名称交给查找器解析为数据节点，名称后跟括号是函数调用。
+    /// 运算公式（parseCalcExpression）由分号分隔的“目标=表达式”组成。
+    /// </summary>
+    public class Parser : GlobalParser
+    {
+        public static ExpressionSyntax DEFAULT_SYNTAX = CreateDefaultSyntax();
+
+        private List<Token> _tokens;
+        private int _index;
+
+        /// <summary>以缺省函数表的副本构造</summary>
+        public Parser()
+            : base(DEFAULT_SYNTAX.Clone())
+        {
+        }
+
+        public Parser(ExpressionSyntax syntax)
+            : base(syntax)
+        {
+        }
+
+        /// <summary>正在解析的表达式</summary>
+        public string CurrentExpression { get; private set; }
+
+        private static ExpressionSyntax CreateDefaultSyntax()
+        {
+            ExpressionSyntax syntax = new ExpressionSyntax();
+            initDefaultSyntax(syntax);
+            return syntax;
+        }
+
+        /// <summary>注册内置函数</summary>
+        public static void initDefaultSyntax(ExpressionSyntax syntax)
+        {
+            syntax.registerFunction(new IfFunction());
+            syntax.registerFunction(new functions.num.Abs());
+            syntax.registerFunction(new functions.num.Round());
+            syntax.registerFunction(new functions.str.Len());
+            syntax.registerFunction(new functions.str.SubStr());
+            syntax.registerFunction(new functions.str.Trim());
+            syntax.registerFunction(new functions.str.Upper());
+            syntax.registerFunction(new functions.str.Lower());
+            syntax.registerFunction(new functions.date.Date());
+        }
+
+        /// <summary>重建缺省函数表</summary>
+        public static void ReSetDefaultSyntax()
+        {
+            DEFAULT_SYNTAX = CreateDefaultSyntax();
+        }
+
+        /// <summary>建立同类的新解析器（用于复制设置）</summary>
+        protected virtual Parser NewInstance()
+        {
+            return new Parser(Syntax);
+        }
+
+        /// <summary>复制一个设置相同的解析器</summary>
+        public Parser cloneSettings()
+        {
+            Parser parser = NewInstance();
+            CopySettingsTo(parser);
+            return parser;
+        }
+
+        /// <summary>解析一个表达式</summary>
+        public Expression parseExpression(string expression)
+        {
+            Start(expression);
+            Node node = ParseOr();
+            Expect(Token.END, "表达式多余的内容");
+            Expression result = new Expression(node, expression);
+            result.InitNode(this);
+            return result;
+        }
+
+        /// <summary>解析一个求值表达式（必须有值）</summary>
+        public Expression parseEvalExpression(string expression)
+        {
+            Expression result = parseExpression(expression);
+            if (result.GetResultType() == DataType.VOID)
+                throw new ParseException(result.Token, "表达式<" + expression + ">没有值");
+            return result;
+        }
+
+        /// <summary>解析一个条件表达式（结果必须是逻辑值或未知类型）</summary>
+        public Expression parseCondExpression(string expression)
+        {
+            Expression result = parseExpression(expression);
+            int type = result.GetResultType();
+            if (type != DataType.BOOLEAN && type != DataType.UNKNOWN)
+                throw new ParseException(result.Token, "条件<" + expression + ">的结果不是逻辑值");
+            return result;
+        }
+
+        /// <summary>
+        /// 解析运算公式：分号分隔的多个“目标=表达式”或过程函数调用，每个得到一个表达式。
+        /// </summary>
+        public List<Expression> parseCalcExpression(string expression)
+        {
+            Start(expression);
+            List<Expression> list = new List<Expression>();
+            while (Current.type != Token.END)
+            {
+                if (Current.type == Token.SEMICOLON)
+                {
+                    _index++;
+                    continue;
+                }
+                int startPos = Current.startPos;
+                Node node = ParseConcat();
+                if (IsOperator("="))
+                {
+                    Token eq = _tokens[_index++];
+                    DynamicDataNode target = node as DynamicDataNode;
+                    if (target == null || !target.assignTest())
+                        throw new ParseException(node.Token, "<" + node.GetDescription(null) + ">不能被赋值");
+                    node = new AssignNode(eq, target, ParseOr());
+                }
+                else if (node.GetResultType() != DataType.VOID)
+                {
+                    throw new ParseException(node.Token, "运算公式必须是赋值或过程");
+                }
+                int stopPos = Current.startPos;
+                if (Current.type != Token.END)
+                    Expect(Token.SEMICOLON, "运算公式之间缺少';'");
+                Expression item = new Expression(node, expression.Substring(startPos, stopPos - startPos).Trim());
+                item.InitNode(this);
+                list.Add(item);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 由函数与参数建立调用节点：IF 建立只计算一个分支的节点，实现 FunctionNodeCreator 的函数自己建立节点。
+        /// </summary>
+        protected virtual Node createFunctionNode(Token token, Function function, NodeList parameters)
+        {
+            FunctionNode functionNode;
+            if (function is IfFunction)
+                return new IfThenElseNode(token, parameters[0], parameters[1], parameters.Count > 2 ? parameters[2] : null);
+            FunctionNodeCreator creator = function as FunctionNodeCreator;
+            if (creator != null)
+                functionNode = creator.createFunctionNode(token, function, parameters);
+            else
+                functionNode = new FunctionNode(token, function, parameters);
+            functionNode.InitNode(this);
+            return functionNode;
+        }
+
+        private void Start(string expression)
+        {
+            if (expression == null)
+                throw new ParseException("表达式为空");
+            CurrentExpression = expression;
+            _tokens = Tokenizer.Tokenize(expression);
+            _index = 0;
+            if (Current.type == Token.END)
+                throw new ParseException("表达式为空");
+        }
+
+        private Token Current
+        {
+            get { return _tokens[_index]; }
+        }
+
+        private bool IsOperator(params string[] ops)
+        {
+            if (Current.type != Token.OPERATOR)
+                return false;
+            foreach (string op in ops)
+            {
+                if (Current.data == op)
+                    return true;
+            }
+            return false;
+        }
+
+        private Token Expect(int type, string message)
+        {
+            Token token = Current;
+            if (token.type != type)
+                throw new ParseException(token, message + ": '" + token.data + "'");
+            _index++;
+            return token;
+        }
+
+        private Node ParseOr()
+        {
+            Node left = ParseAnd();
+            while (IsOperator("OR"))
+            {
+                Token op = _tokens[_index++];
+                left = new BinaryOperatorNode(op, left, ParseAnd());
+            }
+            return left;
+        }
+
+        private Node ParseAnd()
+        {
+            Node left = ParseNot();
+            while (IsOperator("AND"))
+            {
+                Token op = _tokens[_index++];
+                left = new BinaryOperatorNode(op, left, ParseNot());
+            }
+            return left;
+        }
+
+        private Node ParseNot()
+        {
+            if (IsOperator("NOT"))
+            {
+                Token op = _tokens[_index++];
+                return new UnaryOperatorNode(op, ParseNot());
+            }
+            return ParseCompare();
+        }
+
+        private Node ParseCompare()
+        {
+            Node left = ParseConcat();
+            while (IsOperator("=", "<>", "<", "<=", ">", ">="))
+            {
+                Token op = _tokens[_index++];
+                left = new BinaryOperatorNode(op, left, ParseConcat());
+            }
+            return left;
+        }
+
+        private Node ParseConcat()
+        {
+            Node left = ParseAdditive();
+            while (IsOperator("&"))
+            {
+                Token op = _tokens[_index++];
+                left = new BinaryOperatorNode(op, left, ParseAdditive());
+            }
+            return left;
+        }
+
+        private Node ParseAdditive()
+        {
+            Node left = ParseMultiplicative();
+            while (IsOperator("+", "-"))
+            {
+                Token op = _tokens[_index++];
+                left = new BinaryOperatorNode(op, left, ParseMultiplicative());
+            }
+            return left;
+        }
+
+        private Node ParseMultiplicative()
+        {
+            Node left = ParseUnary();
+            while (IsOperator("*", "/", "%"))
+            {
+                Token op = _tokens[_index++];
+                left = new BinaryOperatorNode(op, left, ParseUnary());
+            }
+            return left;
+        }
+
+        private Node ParseUnary()
+        {
+            if (IsOperator("-", "+"))
+            {
+                Token op = _tokens[_index++];
+                return new UnaryOperatorNode(op, ParseUnary());
+            }
+            return ParsePrimary();
+        }
+
+        private Node ParsePrimary()
+        {
+            Token token = Current;
+            switch (token.type)
+            {
+                case Token.NUMBER:
+                    _index++;
+                    return new DataNode(token, ParseNumber(token));
+                case Token.STRING:
+                    _index++;
+                    return new DataNode(token, new StringData(token.data));
+                case Token.LEFT_PAREN:
+                    {
+                        _index++;
+                        Node inner = ParseOr();
+                        Expect(Token.RIGHT_PAREN, "缺少')'");
+                        return inner;
+                    }
+                case Token.BRACKETED:
+                    _index++;
+                    return FindData(token, null, token.data);
+                case Token.IDENTIFIER:
+                    _index++;
+                    if (Current.type == Token.LEFT_PAREN)
+                        return ParseFunction(token);
+                    if (IsOperator(".") && (_tokens[_index + 1].type == Token.IDENTIFIER || _tokens[_index + 1].type == Token.BRACKETED))
+                    {
+                        _index++;
+                        Token item = _tokens[_index++];
+                        Token whole = new Token(Token.IDENTIFIER, token.data + "." + item.data, token.startPos, item.stopPos);
+                        return FindData(whole, token.data, item.data);
+                    }
+                    switch (token.data.ToUpperInvariant())
+                    {
+                        case "TRUE": return new DataNode(token, BoolData.TRUE);
+                        case "FALSE": return new DataNode(token, BoolData.FALSE);
+                        case "NULL": return new DataNode(token, ObjectData.NULL);
+                    }
+                    return FindData(token, null, token.data);
+                case Token.END:
+                    throw new ParseException(token, "表达式不完整");
+                default:
+                    throw new ParseException(token, "不应出现'" + token.data + "'");
+            }
+        }
+
+        private static AbstractData ParseNumber(Token token)
+        {
+            int i;
+            if (int.TryParse(token.data, NumberStyles.None, CultureInfo.InvariantCulture, out i))
+                return new IntData(i);
+            return new FloatData(double.Parse(token.data, NumberStyles.Float, CultureInfo.InvariantCulture));
+        }
+
+        private Node FindData(Token token, string groupName, string itemName)
+        {
+            DynamicDataNode node = findDynamicData(0, groupName, itemName);
+            if (node == null)
+                throw new ParseException(token, "无法识别的名称<" + token.data + ">");
+            if (node.Token == null)
+                node.Token = token;
+            return node;
+        }
+
+        private Node ParseFunction(Token nameToken)
+        {
+            Function function = Syntax.findFunction(nameToken.data);
+            if (function == null)
+                throw new ParseException(nameToken, "未定义的函数<" + nameToken.data + ">");
+            Expect(Token.LEFT_PAREN, "缺少'('");
+            NodeList parameters = new NodeList();
+            if (Current.type != Token.RIGHT_PAREN)
+            {
+                while (true)
+                {
+                    if (Current.type == Token.COMMA || Current.type == Token.RIGHT_PAREN)
+                        parameters.Add(new VoidNode(new Token(Token.IDENTIFIER, string.Empty, Current.startPos, Current.startPos)));
+                    else
+                        parameters.Add(ParseOr());
+                    if (Current.type != Token.COMMA)
+                        break;
+                    _index++;
+                }
+            }
+            Token close = Expect(Token.RIGHT_PAREN, "函数" + function.Name + "的参数缺少')'");
+            Token whole = new Token(Token.IDENTIFIER, nameToken.data, nameToken.startPos, close.stopPos);
+            CheckParameters(whole, function, parameters);
+            return createFunctionNode(whole, function, parameters);
+        }
+
+        /// <summary>
+        /// 检查参数个数；省略的、有缺省值的参数补为缺省值。
+        /// </summary>
+        private static void CheckParameters(Token token, Function function, NodeList parameters)
+        {
+            int total = function.ParameterCount;
+            if (parameters.Count < function.RequiredParameterCount)
+                throw new ParseException(token, "函数" + function.Name + "至少需要" + function.RequiredParameterCount + "个参数");
+            if (parameters.Count > total && !function.IsInfiniteParameter)
+                throw new ParseException(token, "函数" + function.Name + "最多只有" + total + "个参数");
+            for (int i = 0; i < total; i++)
+            {
+                FunctionParameter p = function.Parameters[i];
+                if (p.DefaultValue == null)
+                    continue;
+                if (i >= parameters.Count)
+                    parameters.Add(new DataNode(token, AbstractData.valueOf(p.DefaultValue)));
+                else if (parameters[i] is VoidNode)
+                    parameters[i] = new DataNode(parameters[i].Token, AbstractData.valueOf(p.DefaultValue));
+            }
+        }
+    }
+}
