@@ -1,0 +1,105 @@
+using System.IO;
+using CaltaFen.ROL.DataAccess.Impl.Functions;
+using CaltaFen.ROL.Portal.Modules.CSWinMain.Updata;
+using com.miletra.expression;
+using com.miletra.expression.data;
+using com.miletra.expression.parsing;
+using com.miletra.expression.var;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    public class LibMiletraTests
+    {
+        private static Parser NewParser(VariableManager vars)
+        {
+            Parser parser = new Parser();
+            parser.registerDataFinder(vars);
+            return parser;
+        }
+
+        private static VariableManager Vars(int a, string b)
+        {
+            VariableManager vars = new VariableManager();
+            vars.add(new Variable("A", DataType.INTEGER, "甲", false) { Value = a });
+            vars.add(new Variable("B", DataType.STRING, "乙", false) { Value = b });
+            return vars;
+        }
+
+        [Fact]
+        public void NewStringOrderFunctionRunsThroughTheParser()
+        {
+            Parser parser = new Parser();
+            parser.Syntax.registerFunction(new NewStringOrder());
+
+            string first = parser.parseEvalExpression("NEWSTRINGORDER()").GetResult(null).AsString;
+            string second = parser.parseEvalExpression("newstringorder()").GetResult(null).AsString;
+
+            Assert.Equal(10, first.Length);
+            Assert.True(string.CompareOrdinal(first, second) < 0);
+        }
+
+        [Fact]
+        public void EvaluatesAFormulaWithPrecedenceVariablesAndIf()
+        {
+            Parser parser = NewParser(Vars(3, "x"));
+
+            Assert.Equal(7, parser.parseEvalExpression("IF(a > 2 AND B = 'x', A * 2 + 1, -1)").GetResult(null).AsInt);
+            Assert.Equal(-1, parser.parseEvalExpression("IF(A > 2 AND B <> \"x\", A * 2 + 1, -1)").GetResult(null).AsInt);
+            Assert.Equal(1.5, parser.parseEvalExpression("(A - 1.5) * 2 / 2").GetResult(null).AsFloat);
+            Assert.Equal("x3", parser.parseEvalExpression("B & A").GetResult(null).AsString);
+        }
+
+        [Fact]
+        public void IfEvaluatesOnlyTheChosenBranch()
+        {
+            Parser parser = NewParser(Vars(0, "y"));
+
+            Assert.Equal(0, parser.parseEvalExpression("IF(A = 0, 0, 10 / A)").GetResult(null).AsInt);
+            Assert.Throws<ExpressionException>(() => parser.parseEvalExpression("10 / A").GetResult(null));
+        }
+
+        [Fact]
+        public void CalcFormulaAssignsInOrder()
+        {
+            VariableManager vars = Vars(4, "ab");
+            Parser parser = NewParser(vars);
+
+            foreach (var item in parser.parseCalcExpression("A = A + 1; B = UPPER(B) & A"))
+                item.GetResult(null);
+
+            Assert.Equal(5, vars.find("a").VarValue.AsInt);
+            Assert.Equal("AB5", vars.find("B").VarValue.AsString);
+        }
+
+        [Fact]
+        public void ParseErrorsAreReported()
+        {
+            Parser parser = NewParser(Vars(1, "z"));
+
+            Assert.Throws<ParseException>(() => parser.parseEvalExpression("A + C"));
+            Assert.Throws<ParseException>(() => parser.parseEvalExpression("SUBSTR(B)"));
+            Assert.Throws<ParseException>(() => parser.parseEvalExpression("(A + 1"));
+            Assert.Throws<ParseException>(() => parser.parseCondExpression("A + 1"));
+            Assert.Throws<ParseException>(() => parser.parseCalcExpression("1 = A"));
+        }
+
+        [Fact]
+        public void ClientUpdateTempFoldersAreDistinct()
+        {
+            string first = new ClientUpdatePathOper().TempFolder;
+            string second = new ClientUpdatePathOper().TempFolder;
+            try
+            {
+                Assert.NotEqual(first, second);
+                Assert.True(Directory.Exists(first));
+                Assert.Equal("CSUpdate", Path.GetFileName(Path.GetDirectoryName(first)));
+            }
+            finally
+            {
+                Directory.Delete(first, true);
+                Directory.Delete(second, true);
+            }
+        }
+    }
+}
