@@ -194,61 +194,76 @@ namespace com.miletra.expression.common
             return copy;
         }
 
-        /// <summary>形如 名称=值;名称=值 的文本，值中的 \ ; = 以 \ 转义</summary>
+        /// <summary>形如 名称="值",名称="值" 的文本（值中的引号写两次，空值不带引号）</summary>
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < _names.Count; i++)
-            {
-                if (i > 0)
-                    sb.Append(';');
-                sb.Append(Escape(_names[i])).Append('=').Append(Escape(Convert.ToString(_values[i], System.Globalization.CultureInfo.InvariantCulture)));
-            }
+            ToString(sb, '=', false);
             return sb.ToString();
         }
 
-        /// <summary>解析 ToString 得到的文本，值为字符串</summary>
-        public static NameValueSet ParseString(string text)
+        /// <summary>
+        /// 把各项以逗号分隔写入 buf，名称与值之间用 assignChar；sortByName 为 true 时按名称排序。
+        /// </summary>
+        public void ToString(StringBuilder buf, char assignChar, bool sortByName)
         {
-            NameValueSet set = new NameValueSet();
-            if (string.IsNullOrEmpty(text))
-                return set;
-            StringBuilder part = new StringBuilder();
-            string name = null;
-            for (int i = 0; i <= text.Length; i++)
+            List<int> order = new List<int>();
+            for (int i = 0; i < _names.Count; i++)
+                order.Add(i);
+            if (sortByName)
+                order.Sort((a, b) => string.CompareOrdinal(_names[a], _names[b]));
+            bool first = true;
+            foreach (int i in order)
             {
-                char c = i < text.Length ? text[i] : ';';
-                if (c == '\\' && i + 1 < text.Length)
-                {
-                    part.Append(text[++i]);
-                }
-                else if (c == '=' && name == null)
-                {
-                    name = part.ToString();
-                    part.Length = 0;
-                }
-                else if (c == ';')
-                {
-                    if (name != null)
-                        set[name] = part.ToString();
-                    else if (part.Length > 0)
-                        throw new FormatException("缺少'=': " + part);
-                    name = null;
-                    part.Length = 0;
-                }
-                else
-                {
-                    part.Append(c);
-                }
+                if (!first)
+                    buf.Append(',');
+                first = false;
+                buf.Append(_names[i]).Append(assignChar);
+                object value = _values[i];
+                if (IsNullValue(value))
+                    continue;
+                string text = Convert.ToString(value is data.AbstractData ? ((data.AbstractData)value).AsObject : value, System.Globalization.CultureInfo.InvariantCulture);
+                buf.Append('"').Append(text.Replace("\"", "\"\"")).Append('"');
             }
-            return set;
         }
 
-        private static string Escape(string s)
+        /// <summary>
+        /// 读入一项 名称=值（或 名称:值）；带引号的值去掉引号，两个连写的引号还原为一个；没有值时为 null。
+        /// </summary>
+        public void ParseNameValuePair(string pair)
         {
-            if (s == null)
-                return string.Empty;
-            return s.Replace("\\", "\\\\").Replace(";", "\\;").Replace("=", "\\=");
+            int pos = pair.IndexOfAny(new[] { '=', ':' });
+            if (pos <= 0)
+                throw new FormatException("无效的名称值<" + pair + ">");
+            string name = pair.Substring(0, pos).Trim();
+            string value = pair.Substring(pos + 1).Trim();
+            if (value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"')
+                this[name] = value.Substring(1, value.Length - 2).Replace("\"\"", "\"");
+            else
+                this[name] = value.Length == 0 ? null : value;
+        }
+
+        /// <summary>
+        /// 读入 ToString 形式的文本（逗号分隔的 名称=值），加入或覆盖各项。
+        /// </summary>
+        public void ParseString(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return;
+            int start = 0;
+            bool quoted = false;
+            for (int i = 0; i <= text.Length; i++)
+            {
+                if (i < text.Length && text[i] == '"')
+                    quoted = !quoted;
+                else if (i == text.Length || (text[i] == ',' && !quoted))
+                {
+                    string pair = text.Substring(start, i - start);
+                    if (pair.Trim().Length > 0)
+                        ParseNameValuePair(pair);
+                    start = i + 1;
+                }
+            }
         }
     }
 }
