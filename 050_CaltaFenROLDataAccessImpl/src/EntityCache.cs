@@ -59,7 +59,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 				{
 					return ToResKeyType(tw.EntityTable.RowIDField.Type);
 				}
-				return ResourceKeyType.LONG;
+				return ResourceKeyType.Long;
 			}
 		}
 
@@ -68,12 +68,12 @@ namespace CaltaFen.ROL.DataAccess.Impl
 			switch (fieldType)
 			{
 				case FieldType.FIELD_TYPE_STRING:
-					return ResourceKeyType.STRING;
+					return ResourceKeyType.String;
 				case FieldType.FIELD_TYPE_INTEGER:
-					return ResourceKeyType.LONG;
+					return ResourceKeyType.Long;
 				// Any field type other than string is treated as a LONG key.
 				default:
-					return ResourceKeyType.LONG;
+					return ResourceKeyType.Long;
 			}
 		}
 

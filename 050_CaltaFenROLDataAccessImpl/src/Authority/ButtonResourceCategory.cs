@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         /// link cache and condition-group cache are always off.
         /// </summary>
         public ButtonResourceCategory(int cacheLevel)
-            : base(ButtonCategoryCode, ResourceKeyType.RESKEY_STRING)
+            : base(ButtonCategoryCode, ResourceKeyType.String)
         {
             _viewCache = new AuthorityButtonResources();
 
@@ -52,7 +52,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(this.Code, ResourceKeyType.RESKEY_STRING);
+            return new ControlStringDAOImpl(this.Code, ResourceKeyType.String);
         }
 
         #region ResourceCategory 成员

@@ -21,7 +21,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         private readonly DataAreaDefinitionCache _areaCache;
 
         public DataAreaResourceCategory(DataAreaDefinitionCache cache, int cacheLevel)
-            : base(ModalCategoryCode, ResourceKeyType.StringKey)
+            : base(ModalCategoryCode, ResourceKeyType.String)
         {
             _areaCache = cache;
             title = "数据分区";
@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(this.Code, ResourceKeyType.StringKey);
+            return new ControlStringDAOImpl(this.Code, ResourceKeyType.String);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         private readonly IDesignTimeViewController _designTimeViewController = ViewDefinitionsManagerFactory.NewInstance().GetDesignTimeViewController();
 
         public DesFormResourceCategory()
-            : base(DesFormCategoryCode, ResourceKeyType.IntType)
+            : base(DesFormCategoryCode, ResourceKeyType.Integer)
         {
             title = "任务、表单(设计期)";
             businessGroup = null;
@@ -49,7 +49,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         /// <returns></returns>
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(DesFormCategoryCode, ResourceKeyType.IntType);
+            return new ControlStringDAOImpl(DesFormCategoryCode, ResourceKeyType.Integer);
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         /// </summary>
         public void IntegrateRegist(com.miletra.authority.impl.AuthorityIntegration integration, IContext context)
         {
-            integration.register(new EntityViewResourceCategory(com.miletra.authority.resources.ResourceKeyType.IntType));
+            integration.register(new EntityViewResourceCategory(com.miletra.authority.resources.ResourceKeyType.Integer));
         }
     }
 }

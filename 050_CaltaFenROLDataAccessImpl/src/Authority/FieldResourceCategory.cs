@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         private Dictionary<int, List<TableDefine>> _tableGrouping;
 
         public FieldResourceCategory(DataDefinitionsCache cache, int cacheLevel)
-            : base(FieldCategoryCode, ResourceKeyType.StringKey)
+            : base(FieldCategoryCode, ResourceKeyType.String)
         {
             Cache = cache;
             // Table grouping is read once here; tables added later are not seen by this instance.
@@ -135,7 +135,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(this.Code, ResourceKeyType.StringKey);
+            return new ControlStringDAOImpl(this.Code, ResourceKeyType.String);
         }
 
         public override IResource getResource(int operatorKey, object resourceKey)

@@ -24,7 +24,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         private readonly ViewDefinitionsCache _viewCache;
 
         public FormResourceCategory(DefinitionsCache cache, int cacheLevel)
-            : base(FormCategoryCode, ResourceKeyType.IntegerKey)
+            : base(FormCategoryCode, ResourceKeyType.Integer)
         {
             Cache = cache;
             _viewCache = cache.ViewDefinitions;
@@ -41,7 +41,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(this.Code, ResourceKeyType.IntegerKey);
+            return new ControlStringDAOImpl(this.Code, ResourceKeyType.Integer);
         }
 
         public override IResource getResource(int operatorKey, object resourceKey)

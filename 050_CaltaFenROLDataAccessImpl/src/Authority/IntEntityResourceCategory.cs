@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         /// <summary>构造整型资产编号可控资源类别。</summary>
         public IntEntityResourceCategory(Framework.ROLInstance instance, EntityCache cache, int cacheLevel, int entityViewId)
-            : base(instance, cache, com.miletra.authority.resources.ResourceKeyType.Int32, entityViewId)
+            : base(instance, cache, com.miletra.authority.resources.ResourceKeyType.Integer, entityViewId)
         {
             _root = new VirtualChildrenGroup { ResKey = AllResId, Title = "所有" + cache.EntityTable.EntityTableDefine.Title };
             enableChildrenOperations = _entityCache.EntityTable.EntityView.ParentPointerFieldID > 0;

@@ -37,7 +37,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         { }
 
         protected StrEntityResourceCategory(ROLInstance instance, EntityCache cache, int cacheLevel, int entityViewId, bool enableConditionGroup) : 
-            base(instance, cache, com.miletra.authority.resources.ResourceKeyType.StringKey, entityViewId)
+            base(instance, cache, com.miletra.authority.resources.ResourceKeyType.String, entityViewId)
         {
             _root = new VirtualChildrenGroup
             {

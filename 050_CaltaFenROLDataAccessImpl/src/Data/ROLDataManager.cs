@@ -95,7 +95,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data {
             InitFormFieldAuthority(cache, instance.CacheLevel);
             DataAreaResourceCategory areaCategory = new DataAreaResourceCategory(new DataAreaDefinitionCache(), instance.CacheLevel);
             Integration.Default.register(areaCategory);
-            FormulaSchemeResourceCategory Scheme = new FormulaSchemeResourceCategory(FormulaSchemeResourceCategory.Code, ResourceKeyType.Int, 4);
+            FormulaSchemeResourceCategory Scheme = new FormulaSchemeResourceCategory(FormulaSchemeResourceCategory.Code, ResourceKeyType.Integer, 4);
             Integration.Default.register(Scheme);
 
             IDataAreaRuntimeManager areaManager = DataDefinitionsManagerFactory.NewInstance().GetDataAreaRuntimeController();
@@ -224,7 +224,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data {
                     // A key type other than Int or String leaves the category null and the view is
                     // not registered.
                     switch (ownerCache.KeyType) {
-                        case ResourceKeyType.Int:
+                        case ResourceKeyType.Integer:
                             entityCategory = new IntFMDMResourceCategory(rolInstance, ownerCache, rolInstance.CacheLevel, entityView.ID);
                             break;
                         case ResourceKeyType.String:

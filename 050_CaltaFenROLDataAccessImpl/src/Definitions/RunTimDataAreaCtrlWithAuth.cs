@@ -408,7 +408,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
                                 EntityCache cache = entCache.GetCache(_context, entView, tableDefine, dataAreaCode, TableDefine.DateVersionForAll, TableDefine.DateVersionInvalidValue);
                                 switch (cache.KeyType)
                                 {
-                                    case ResourceKeyType.Int:
+                                    case ResourceKeyType.Integer:
                                         resCategory = new IntFMDMResourceCategory(instance, cache, instance.CacheLevel, entView.ID);
                                         break;
                                     case ResourceKeyType.String:

@@ -61,7 +61,7 @@ namespace CaltaFen.ROL.TallaVo.Resource
         }
 
         public TaltalixSchemeResource(string key, int cacheLevel)
-            : base(key, ResourceKeyType.STRING)
+            : base(key, ResourceKeyType.String)
         {
             this.title = "JIO方案";
             this.businessGroup = null;
@@ -78,7 +78,7 @@ namespace CaltaFen.ROL.TallaVo.Resource
 
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(Code, ResourceKeyType.STRING);
+            return new ControlStringDAOImpl(Code, ResourceKeyType.String);
         }
 
         /// <summary>

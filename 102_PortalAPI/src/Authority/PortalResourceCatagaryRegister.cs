@@ -18,7 +18,7 @@ namespace Portal.API.Authority
         {
             // The category's resource keys are strings. In the policies below, these are tab or
             // module codes followed by "_TAB" or "_MOD".
-            PortalResourceCategory resCategory = new PortalResourceCategory(PortalResourceCategory.Code, ResourceKeyType.STRING, (int)ResourceCategoryTypes.CATEGORY);
+            PortalResourceCategory resCategory = new PortalResourceCategory(PortalResourceCategory.Code, ResourceKeyType.String, (int)ResourceCategoryTypes.CATEGORY);
             // 注册目录
             integration.register(resCategory);
 

@@ -25,25 +25,5 @@ namespace com.miletra.expression.data
         {
             return type == FLOAT || type == INTEGER || type == CURRENCY;
         }
-
-        /// <summary>
-        /// 类型名称
-        /// </summary>
-        public static string GetName(int type)
-        {
-            switch (type)
-            {
-                case FLOAT: return "FLOAT";
-                case STRING: return "STRING";
-                case INTEGER: return "INTEGER";
-                case BOOLEAN: return "BOOLEAN";
-                case DATE: return "DATE";
-                case DATETIME: return "DATETIME";
-                case CURRENCY: return "CURRENCY";
-                case OBJECT: return "OBJECT";
-                case VOID: return "VOID";
-                default: return "UNKNOWN";
-            }
-        }
     }
 }

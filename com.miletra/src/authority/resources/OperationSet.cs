@@ -1,0 +1,41 @@
+using System;
+using com.miletra.authority.service;
+
+namespace com.miletra.authority.resources
+{
+    /// <summary>
+    /// 一类资源的操作集。控制串每个操作一个字符：'1' 允许，'0' 不允许。
+    /// </summary>
+    [Serializable]
+    public class OperationSet
+    {
+        private readonly Operation[] _operations;
+
+        public OperationSet(int size)
+        {
+            _operations = new Operation[size];
+        }
+
+        public int Size
+        {
+            get { return _operations.Length; }
+        }
+
+        /// <summary>设置第 index 个操作</summary>
+        protected void setOperation(int index, Operation operation)
+        {
+            _operations[index] = operation;
+        }
+
+        public Operation getOperation(int index)
+        {
+            return _operations[index];
+        }
+
+        /// <summary>资源所有者的控制串：允许全部操作</summary>
+        public string GetOwnerControlString()
+        {
+            return new string('1', _operations.Length);
+        }
+    }
+}
