@@ -1,0 +1,16 @@
+using System;
+
+namespace com.miletra.authority.actors
+{
+    /// <summary>
+    /// 角色。
+    /// </summary>
+    [Serializable]
+    public class Role : Identity
+    {
+        public Role(int key, string code, string title)
+            : base(key, code, title)
+        {
+        }
+    }
+}
