@@ -27,7 +27,7 @@ namespace CaltaFen.ROL.DatabaseUpgrade
                 {
                     sql = "CREATE TABLE \"SYS_DATABASEUPGRADE\" (\"FILENAME\" VARCHAR2(100) NOT NULL ENABLE, \"LINE\" NUMBER(10,0) DEFAULT 0 NOT NULL ENABLE, \"UPDATETIME\" TIMESTAMP (3) DEFAULT sysdate NOT NULL ENABLE, CONSTRAINT \"PK_SYS_DA_FILENAME\" PRIMARY KEY (\"FILENAME\"))";
                 }
-                if (context.Dao.DatabaseType == DatabaseType.Mysql)
+                if (context.Dao.DatabaseType == DatabaseType.MySql)
                 {
                     sql = "CREATE TABLE `sys_databaseupgrade` (   `FILENAME` varchar(100) NOT NULL,`LINE` decimal(10 , 0 ) NOT NULL,   `UPDATETIME` datetime(3) NOT NULL,  PRIMARY KEY (`FILENAME`))";
                 }
@@ -55,7 +55,7 @@ namespace CaltaFen.ROL.DatabaseUpgrade
                 {
                     sql = "CREATE TABLE \"SYS_DATABASEUPGRADE\" (\"FILENAME\" VARCHAR2(100) NOT NULL ENABLE, \"LINE\" NUMBER(10,0) DEFAULT 0 NOT NULL ENABLE, \"UPDATETIME\" TIMESTAMP (3) DEFAULT sysdate NOT NULL ENABLE, CONSTRAINT \"PK_SYS_DA_FILENAME\" PRIMARY KEY (\"FILENAME\"))";
                 }
-                if (context.Dao.DatabaseType == DatabaseType.Mysql)
+                if (context.Dao.DatabaseType == DatabaseType.MySql)
                 {
                     sql = "CREATE TABLE `sys_databaseupgrade` (   `FILENAME` varchar(100) NOT NULL,`LINE` decimal(10 , 0 ) NOT NULL,   `UPDATETIME` datetime(3) NOT NULL,  PRIMARY KEY (`FILENAME`))";
                 }
@@ -104,7 +104,7 @@ namespace CaltaFen.ROL.DatabaseUpgrade
                 {
                     // The MySQL table declares no defaults, so LINE and UPDATETIME are given
                     // explicitly; the Oracle insert relies on DEFAULT 0 and DEFAULT sysdate.
-                    if (dao.DatabaseType == DatabaseType.Mysql)
+                    if (dao.DatabaseType == DatabaseType.MySql)
                     {
                         context.ForStepByStep().DoStep(c => ((CaltaFen.Nep.DA.Impl.Dao.DdlOps)c.Dao.ForDdlOps()).ExcuteNoQuery(string.Format("insert into sys_databaseupgrade (filename , line , updatetime) values('{0}', 0, '{1}')", item.Key, DateTime.Now.ToString())));
                     }
@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.DatabaseUpgrade
                         case DatabaseType.Oracle:
                             now = "sysdate";
                             break;
-                        case DatabaseType.Mysql:
+                        case DatabaseType.MySql:
                             now = "CURRENT_TIMESTAMP";
                             break;
                         default:
@@ -185,7 +185,7 @@ namespace CaltaFen.ROL.DatabaseUpgrade
         {
             switch (databaseType)
             {
-                case DatabaseType.Mysql:
+                case DatabaseType.MySql:
                     if (fileName.ToLower().Contains("mysql"))
                         return true;
                     else

@@ -1214,7 +1214,7 @@ namespace CaltaFen.ROL.Definitions
                     {
                         td = new OracleTableDescribe();
                     }
-                    else if (oDaAccess.DatabaseType == DatabaseType.MySQL)
+                    else if (oDaAccess.DatabaseType == DatabaseType.MySql)
                     {
                         td = new CaltaFen.Library.DAO.Table.MysqlTableDescribe();
                     }
@@ -1245,7 +1245,7 @@ namespace CaltaFen.ROL.Definitions
                         oldTd = new CaltaFen.Library.DAO.OracleTableDescribe();
                     }
                     
-                    else if(oDaAccess.DatabaseType == DatabaseType.MySQL)
+                    else if(oDaAccess.DatabaseType == DatabaseType.MySql)
                     {
                         oldTd = new CaltaFen.Library.DAO.Table.MysqlTableDescribe();
                     }
@@ -1727,7 +1727,7 @@ namespace CaltaFen.ROL.Definitions
                     td1 = new OracleTableDescribe();
                 }
                 
-                else if(oDaAccess.DatabaseType == DatabaseType.MySQL)
+                else if(oDaAccess.DatabaseType == DatabaseType.MySql)
                 {
                     td1 = new CaltaFen.Library.DAO.Table.MysqlTableDescribe();
                 }
@@ -1762,7 +1762,7 @@ namespace CaltaFen.ROL.Definitions
                             
                         }
                         
-                        else if(oDaAccess.DatabaseType == DatabaseType.MySQL)
+                        else if(oDaAccess.DatabaseType == DatabaseType.MySql)
                         {
                             oldTd = new CaltaFen.Library.DAO.Table.MysqlTableDescribe();
                         }

@@ -656,7 +656,7 @@ namespace CaltaFen.ROL.Definitions
             }
             string BefText = "";
             // 同步时取消表对应的触发器
-            if (dao.DatabaseType == DatabaseType.Oralce)
+            if (dao.DatabaseType == DatabaseType.Oracle)
             {
                 BefText = "alter table {0} disable all triggers";
                 dao.ForDdlOps().DoAlter(string.Format(BefText, tabName));
@@ -666,7 +666,7 @@ namespace CaltaFen.ROL.Definitions
             // MySQL cannot disable triggers, so the _bins and _bupd triggers are dropped and then
             // rebuilt later. Each is dropped only if it exists, which keeps repeated runs from
             // failing.
-            if (dao.DatabaseType == DatabaseType.Mysql)
+            if (dao.DatabaseType == DatabaseType.MySql)
             {
                 if (string.IsNullOrEmpty(tabName))
                 {
@@ -740,13 +740,13 @@ namespace CaltaFen.ROL.Definitions
                 //若出错，恢复参数表对应的触发器
                 if (tableType != ParamTableType.TableDefine && tableType != ParamTableType.FieldDefine)
                 {
-                    if (dao.DatabaseType == DatabaseType.Oralce)
+                    if (dao.DatabaseType == DatabaseType.Oracle)
                     {
                         BefText = "alter table {0} enable all triggers";
                         dao.ForDdlOps().DoAlter(string.Format(BefText, tabName));
                         dao.ForDdlOps().DoAlter(string.Format(BefText, "DES_" + tabName));
                     }
-                    if (dao.DatabaseType == DatabaseType.Mysql)
+                    if (dao.DatabaseType == DatabaseType.MySql)
                     {
                         if (string.IsNullOrEmpty(tabName))
                         {
@@ -769,7 +769,7 @@ namespace CaltaFen.ROL.Definitions
                 throw;
             }
 
-            bool mysql = dao.DatabaseType != DatabaseType.Mysql; //如果是mysql应该是不做后缀
+            bool mysql = dao.DatabaseType != DatabaseType.MySql; //如果是mysql应该是不做后缀
             // Table types with no compared columns end the method here. Step 4, step 5 and the
             // trigger re-enable below then do not run for them.
             string cols = this.GetTableColumns(tableType, "a", true, mysql);
@@ -814,7 +814,7 @@ namespace CaltaFen.ROL.Definitions
             // Oracle form: the statement updates an inline join view, with "update (select ...
             // from runtime a, design b where ...) set aliasA = aliasB". Each column is addressed
             // by its alias, which is why the aliases must be on for Oracle.
-            if (dao.DatabaseType == DatabaseType.Oralce)
+            if (dao.DatabaseType == DatabaseType.Oracle)
             {
                 //更新记录
                 sqlBuilder.Append("update (select ");
@@ -933,7 +933,7 @@ namespace CaltaFen.ROL.Definitions
             // MySQL form: a multi-table "update runtime a, design b set a.COL=b.COL ... where
             // ...". Here the columns are built without aliases, so each entry is a bare qualified
             // name.
-            if (dao.DatabaseType == DatabaseType.Mysql)
+            if (dao.DatabaseType == DatabaseType.MySql)
             {
                 //更新记录
                 sqlBuilder.Append("update ");
@@ -1045,13 +1045,13 @@ namespace CaltaFen.ROL.Definitions
                 //若出错，恢复参数表对应的触发器
                 if (tableType != ParamTableType.TableDefine && tableType != ParamTableType.FieldDefine)
                 {
-                    if (dao.DatabaseType == DatabaseType.Oralce)
+                    if (dao.DatabaseType == DatabaseType.Oracle)
                     {
                         BefText = "alter table {0} enable all triggers";
                         dao.ForDdlOps().DoAlter(string.Format(BefText, tabName));
                         dao.ForDdlOps().DoAlter(string.Format(BefText, "DES_" + tabName));
                     }
-                    if (dao.DatabaseType == DatabaseType.Mysql)
+                    if (dao.DatabaseType == DatabaseType.MySql)
                     {
                         if (string.IsNullOrEmpty(tabName))
                         {
@@ -1140,13 +1140,13 @@ namespace CaltaFen.ROL.Definitions
             if (tableType != ParamTableType.TableDefine && tableType != ParamTableType.FieldDefine)
             {
                 //同步结束后 恢复参数表对应的触发器
-                if (dao.DatabaseType == DatabaseType.Oralce)
+                if (dao.DatabaseType == DatabaseType.Oracle)
                 {
                     BefText = "alter table {0} enable all triggers";
                     dao.ForDdlOps().DoAlter(string.Format(BefText, tabName));
                     dao.ForDdlOps().DoAlter(string.Format(BefText, "DES_" + tabName));
                 }
-                if (dao.DatabaseType == DatabaseType.Mysql)
+                if (dao.DatabaseType == DatabaseType.MySql)
                 {
                     // An empty table name returns before the triggers are rebuilt. The same check
                     // earlier already returned before anything was turned off.
@@ -1176,7 +1176,7 @@ namespace CaltaFen.ROL.Definitions
         private List<int> GetWrightKeyValues(ParamTableType tableType, List<Server> servers)
         {
             // 获取指定实体参数表有记录改变的主键列表，用于后续批量更新大字段更新记录
-            bool mysql = CaltaFen.Nep.AppUtils.CurrentContext.Dao.DatabaseType != DatabaseType.Mysql;  //如果是mysql应该是不做后缀
+            bool mysql = CaltaFen.Nep.AppUtils.CurrentContext.Dao.DatabaseType != DatabaseType.MySql;  //如果是mysql应该是不做后缀
 
             List<int> valueList = new List<int>();
 
@@ -1795,11 +1795,11 @@ namespace CaltaFen.ROL.Definitions
                     // A duplicate-key error means the row is already at runtime, and the step goes
                     // on. The error is recognized by ORA-00001 on Oracle and "Duplicate entry" on
                     // MySQL. Any other error, or any other database type, is thrown again.
-                    if (!ex.Message.Contains("ORA-00001") && dao.DatabaseType == DatabaseType.Oralce)
+                    if (!ex.Message.Contains("ORA-00001") && dao.DatabaseType == DatabaseType.Oracle)
                     {
                         throw;
                     }
-                    if (!ex.Message.Contains("Duplicate entry") && dao.DatabaseType == DatabaseType.Mysql)
+                    if (!ex.Message.Contains("Duplicate entry") && dao.DatabaseType == DatabaseType.MySql)
                     {
                         throw;
                     }
@@ -1813,11 +1813,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -2970,11 +2970,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -2991,11 +2991,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -3017,11 +3017,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -3038,11 +3038,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -3064,11 +3064,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -3085,11 +3085,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -3146,11 +3146,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }
@@ -3167,11 +3167,11 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception ex)
                     {
-                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oralce)
+                        if (!ex.Message.Contains("ORA-00001") && Context.Dao.DatabaseType == DatabaseType.Oracle)
                         {
                             throw;
                         }
-                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.Mysql)
+                        if (!ex.Message.Contains("Duplicate entry") && Context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             throw;
                         }

@@ -212,7 +212,7 @@ namespace CaltaFen.ROL.Definitions
 
             // Every database type other than MySQL gets the Oracle MERGE statement.
             var dbType = AppUtils.CurrentContext.Dao.DatabaseType;
-            if (dbType == DatabaseType.Mysql)
+            if (dbType == DatabaseType.MySql)
             {
                 //mysql
                 sbSql = MysqlSaveSql();

@@ -386,7 +386,7 @@ namespace CaltaFen.ROL.Definitions
             // with fd_id. Other database types leave the filter empty and produce invalid SQL.
             switch (RolContext.Dao.DatabaseType)
             {
-                case DatabaseType.MSSQL:
+                case DatabaseType.SqlServer:
                     subStr = " t1.dl_linkexpression regexp '[0-9]' <> 0 ";
                     break;
                 case DatabaseType.Oracle:
@@ -467,7 +467,7 @@ namespace CaltaFen.ROL.Definitions
 
             switch (RolContext.Dao.DatabaseType)
             {
-                case DatabaseType.MSSQL:
+                case DatabaseType.SqlServer:
                     subStr = " t1.dl_linkexpression regexp '[0-9]' <> 0 ";
                     break;
                 case DatabaseType.Oracle:
@@ -509,7 +509,7 @@ namespace CaltaFen.ROL.Definitions
 
             switch (RolContext.Dao.DatabaseType)
             {
-                case DatabaseType.MSSQL:
+                case DatabaseType.SqlServer:
                     subStr = " t1.dl_linkexpression regexp '[0-9]' <> 0 ";
                     break;
                 case DatabaseType.Oracle:
@@ -568,7 +568,7 @@ namespace CaltaFen.ROL.Definitions
 
             switch (RolContext.Dao.DatabaseType)
             {
-                case DatabaseType.MSSQL:
+                case DatabaseType.SqlServer:
                     subStr = " t1.dl_linkexpression regexp '[0-9]' <> 0 ";
                     break;
                 case DatabaseType.Oracle:
@@ -647,7 +647,7 @@ namespace CaltaFen.ROL.Definitions
 
             switch (RolContext.Dao.DatabaseType)
             {
-                case DatabaseType.MSSQL:
+                case DatabaseType.SqlServer:
                     subStr = " t1.dl_linkexpression regexp '[0-9]' <> 0 ";
                     break;
                 case DatabaseType.Oracle:
@@ -785,7 +785,7 @@ namespace CaltaFen.ROL.Definitions
 
             switch (RolContext.Dao.DatabaseType)
             {
-                case DatabaseType.MSSQL:
+                case DatabaseType.SqlServer:
                     subStr = " t1.dl_linkexpression regexp '[0-9]' <> 0 ";
                     break;
                 case DatabaseType.Oracle:
@@ -899,7 +899,7 @@ namespace CaltaFen.ROL.Definitions
 
             switch (RolContext.Dao.DatabaseType)
             {
-                case DatabaseType.MSSQL:
+                case DatabaseType.SqlServer:
                     subStr = " t1.dl_linkexpression regexp '[0-9]' <> 0 ";
                     break;
                 case DatabaseType.Oracle:

@@ -312,7 +312,7 @@ namespace CaltaFen.ROL.Definitions
                 sb.Append("dl_linkExpression");
                 sb.Append(", '[^[:digit:]]') <= 0 and ");
             }
-            else if (this.Context.Dao.DatabaseType == DatabaseType.MySQL)
+            else if (this.Context.Dao.DatabaseType == DatabaseType.MySql)
             {
                 sb.Append(" t2.");
                 sb.Append("dl_linkExpression");

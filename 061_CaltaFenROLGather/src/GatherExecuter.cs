@@ -162,7 +162,7 @@ namespace CaltaFen.ROL.Gather
             // Every database other than SQL Server gets the MySQL generators. The check branch at
             // line 209 only handles SQL Server and MySQL, so for any other type the check list
             // ends up empty.
-            if (context.Dao.DatabaseType == DatabaseType.SQLSERVER)
+            if (context.Dao.DatabaseType == DatabaseType.SqlServer)
             {
                 if (_Check)
                     _SqlGenetater = new CheckSqlGenerater();
@@ -201,14 +201,14 @@ namespace CaltaFen.ROL.Gather
 
                     foreach (var item in tableInfos)
                     {
-                        if (context.Dao.DatabaseType == DatabaseType.SQLSERVER)
+                        if (context.Dao.DatabaseType == DatabaseType.SqlServer)
                         {
                             // In a check, each table may be split into several entries by the
                             // generator. This happens before the loop, so each part is checked on
                             // its own.
                             newList.AddRange(((CheckSqlGenerater)_SqlGenetater).SplitGatherTable(item));
                         }
-                        else if (context.Dao.DatabaseType == DatabaseType.MYSQL)
+                        else if (context.Dao.DatabaseType == DatabaseType.MySql)
                         {
                             newList.AddRange(((CheckSqlGeneraterMysql)_SqlGenetater).SplitGatherTable(item));
                         }

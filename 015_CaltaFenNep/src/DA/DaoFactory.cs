@@ -16,7 +16,8 @@ namespace CaltaFen.Nep.DA
 		private static DaoFactory CreateInstance()
 		{
 			const string daoFactoryImplAssemblyFile = @"CaltaFen.Nep.DA.Impl.dll";
-			Assembly daoFactoryImplAssembly = AppUtils.LoadFrom(daoFactoryImplAssemblyFile);
+			// The DA implementation (part 016) builds into this same library, not into a file of its own.
+			Assembly daoFactoryImplAssembly = typeof(DaoFactory).Assembly;
 
 			const string daoFactoryImplFullName = @"CaltaFen.Nep.DA.Impl.DaoFactoryImpl";
 			Type daoFactoryImplType = daoFactoryImplAssembly.GetType(daoFactoryImplFullName);

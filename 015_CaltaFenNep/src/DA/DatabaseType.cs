@@ -11,6 +11,9 @@ namespace CaltaFen.Nep.DA
         SqlServer = 0x00000001,
         Oracle = 0x00000002,
         MySql = 0x00000004,
-        Sqlite = 0x00000008
+        Sqlite = 0x00000008,
+        Odbc = 0x00000010,
+        Access = 0x00000020,
+        Sybase = 0x00000040
     }
 }

@@ -77,10 +77,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Expressions {
                 }
                 if (i < j - 1) {
                     switch (databaseType) {
-                        case DatabaseType.ORACLE:
+                        case DatabaseType.Oracle:
                             sqlBuffer.Append(" || ' ' || ");
                             break;
-                        case DatabaseType.SQLSERVER:
+                        case DatabaseType.SqlServer:
                             sqlBuffer.Append(" + ' ' + ");
                             break;
                         case 3:

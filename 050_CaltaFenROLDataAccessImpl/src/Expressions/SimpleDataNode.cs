@@ -119,11 +119,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Expressions {
             // Only Oracle, MySQL and SQL Server have a null-replacement function here; any other
             // database throws.
             if (nvlNumberType || nvlStringType) {
-                if (databaseType == DatabaseType.ORACLE) {
+                if (databaseType == DatabaseType.Oracle) {
                     sqlBuffer.Append("Nvl(");
                 } else if (databaseType == DatabaseType.MY_SQL) {
                     sqlBuffer.Append("IfNull(");
-                } else if (databaseType == DatabaseType.SQLSERVER) {
+                } else if (databaseType == DatabaseType.SqlServer) {
                     sqlBuffer.Append("IsNull(");
                 } else {
                     throw new NotSupportedException("数据库不支持空值转换");

@@ -12,7 +12,6 @@ using CaltaFen.ROL.UI.Common.Mapping.EntityMapping;
 using CaltaFen.ROL.UI.Common.Mapping.MappingSource;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Nep.UI.Forms.Utils;
 using System.Collections;
 using CaltaFen.ROL.ExpressionProvider.Entitys;
 using CaltaFen.ROL.ExpressionProvider;
@@ -25,7 +24,6 @@ using ROL.Nep.UI.Forms;
 using System.IO.Compression;
 using com.miletra.util;
 using com.miletra.expression.common;
-using CaltaFen.ROL.Nep.DataTransfer;
 
 namespace CaltaFen.ROL.DataTransfer.ErrorExplain
 {

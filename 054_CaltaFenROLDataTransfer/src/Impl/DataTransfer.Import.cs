@@ -482,14 +482,14 @@ namespace CaltaFen.ROL.DataTransfer.Impl
             IBulkOps bulkOps = impDao.ForBulkOps();
             switch (impDao.DatabaseType)
             {
-                case DatabaseType.ORACLE:
+                case DatabaseType.Oracle:
                     break;
-                case DatabaseType.MYSQL:
+                case DatabaseType.MySql:
                     // Turns Oracle-style ":" placeholders into "?" for MySQL. This also changes
                     // any ':' in the SQL text, such as a table or field name containing one.
                     sqlstr = sqlstr.Replace(":", "?");
                     break;
-                case DatabaseType.SQLSERVER:
+                case DatabaseType.SqlServer:
                 // Only Oracle and MySQL get this far. SQL Server and any other database type
                 // throw.
                 default:
@@ -563,7 +563,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
 
             switch (_context.Dao.DatabaseType)
             {
-                case DatabaseType.ORACLE:
+                case DatabaseType.Oracle:
 
                     for (int i = 0; i < fieldDefines.Count; i++)
                     {
@@ -586,7 +586,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
                     }
                     break;
 
-                case DatabaseType.MYSQL:
+                case DatabaseType.MySql:
                     for (int i = 0; i < fieldDefines.Count; i++)
                     {
                         if (fieldDefines[i].Type != FieldType.Date && fieldDefines[i].Type != FieldType.DateTime)
@@ -607,7 +607,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
                         }
                     }
                     break;
-                case DatabaseType.SQLSERVER:
+                case DatabaseType.SqlServer:
                 default:
                     throw new DatabaseException(string.Format("不支持的数据库类型{0}", _context.Dao.DatabaseType));
 
@@ -644,7 +644,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
 
             switch (_context.Dao.DatabaseType)
             {
-                case DatabaseType.ORACLE:
+                case DatabaseType.Oracle:
 
                     for (int i = 0; i < fields.Count; i++)
                     {
@@ -667,7 +667,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
                     }
                     break;
 
-                case DatabaseType.MYSQL:
+                case DatabaseType.MySql:
                     for (int i = 0; i < fields.Count; i++)
                     {
                         if (fields[i].DbType != FieldInfoDbType.Type.ft_Date && fields[i].DbType != FieldInfoDbType.Type.ft_DateTime)
@@ -688,7 +688,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
                         }
                     }
                     break;
-                case DatabaseType.SQLSERVER:
+                case DatabaseType.SqlServer:
                 default:
                     throw new DatabaseException(string.Format("不支持的数据库类型{0}", _context.Dao.DatabaseType));
             }

@@ -373,7 +373,7 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                     + ")";
             }
             //如果是MySQL数据库
-            if (AppUtils.CurrentContext.Dao.DatabaseType == DatabaseType.MySQL)
+            if (AppUtils.CurrentContext.Dao.DatabaseType == DatabaseType.MySql)
             {
                 // The MySQL name is hard-coded in lower case and ignores tableName, so it only
                 // matches GetTableName() when table names are case-insensitive.
@@ -413,7 +413,7 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                 GetDAO().ForDdlOps().DoCreate(sql);
                 }
             //如果是MySQL
-            if (AppUtils.CurrentContext.Dao.DatabaseType == DatabaseType.MySQL)
+            if (AppUtils.CurrentContext.Dao.DatabaseType == DatabaseType.MySql)
             {
                 StringBuilder sb = new StringBuilder();
                 // Arguments are inserted unquoted into the SQL text, in the order name, min, max,

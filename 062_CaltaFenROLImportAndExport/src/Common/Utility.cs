@@ -442,7 +442,7 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                     }
                 }
                 //支持mysql数据库
-                else if (databaseType == DatabaseType.MySQL)
+                else if (databaseType == DatabaseType.MySql)
                 {
                     if (fieldDefines[count].DbDataType != DataType.Timestamp && fieldDefines[count].DbDataType != DataType.Date && fieldDefines[count].DbDataType != DataType.Time)
                     {

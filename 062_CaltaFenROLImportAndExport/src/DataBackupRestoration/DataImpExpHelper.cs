@@ -259,7 +259,7 @@ namespace CaltaFen.ROL.ImportAndExport.DataBackupRestoration
                             , "all_all_tables"
                             , "a"
                             , "a.owner = '" + dao.UserId.ToUpper().Replace("'", "''") + "'"));
-				} else if( dao.DatabaseType == DatabaseType.SQLServer ){
+				} else if( dao.DatabaseType == DatabaseType.SqlServer ){
                     stringBuilder.Append(String.Format("SELECT {0} FROM {1} {2} WHERE {3}"
                             , "a.table_name"
                             , "INFORMATION_SCHEMA.TABLES"
@@ -531,7 +531,7 @@ namespace CaltaFen.ROL.ImportAndExport.DataBackupRestoration
             }
 
             // oracle 的SEQUENCES表不用导入
-            if (Context.Dao.DatabaseType == DatabaseType.SQLServer) {
+            if (Context.Dao.DatabaseType == DatabaseType.SqlServer) {
                 if (!DboManager.TableExsist("sequences")) {
                     var fields = GetSequencesFields("sequences");
                     var sequencesFields = new Dictionary<String, FieldItem>();

@@ -1010,7 +1010,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
             try
             {
                 builder.Length = 0;
-                if (dao.DatabaseType == DatabaseType.Oralce)
+                if (dao.DatabaseType == DatabaseType.Oracle)
                 {
                     builder.Append("Create Global Temporary Table ");
                 }
@@ -1020,7 +1020,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
                 }
                 builder.Append(tmpColumn);
                 builder.Append(" (code ");
-                if (dao.DatabaseType == DatabaseType.Oralce)
+                if (dao.DatabaseType == DatabaseType.Oracle)
                 {
                     builder.Append("VARCHAR2(40)");
                 }
@@ -1029,7 +1029,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
                     builder.Append("VARCHAR(40)");
                 }
                 builder.Append(" Primary Key)");
-                if (dao.DatabaseType == DatabaseType.Oralce)
+                if (dao.DatabaseType == DatabaseType.Oracle)
                 {
                     // On Oracle, rows vanish at commit. The insert and the query that reads the
                     // table must therefore run in the same transaction.
@@ -1056,7 +1056,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
             // other databases. All unit codes are inserted in one bulk call. The code column is a
             // 40-character primary key, so unit codes must be unique and short enough to fit.
             builder.Append("INSERT INTO ").Append(tmpColumn).Append("(code) VALUES (:p1)");
-            if (dao.DatabaseType != DatabaseType.Oralce)
+            if (dao.DatabaseType != DatabaseType.Oracle)
             {
                 builder.Replace(":", dao.DatabaseParameterToken);
             }
