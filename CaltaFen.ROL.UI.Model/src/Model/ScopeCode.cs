@@ -1,4 +1,4 @@
-namespace CaltaFen.ROL.UI.Model.Common
+namespace CaltaFen.ROL.UI.Model.Model
 {
     /// <summary>
     /// 模型实例的生存范围。
