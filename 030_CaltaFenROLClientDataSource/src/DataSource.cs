@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.UI.Core.Defines;
-using CaltaFen.ROL.DataModel.Abstract;
 using CaltaFen.ROL.UI.Window.Core;
-using CaltaFen.ROL.MetaData;
 
 namespace CaltaFen.ROL.Client.DataSource
 {

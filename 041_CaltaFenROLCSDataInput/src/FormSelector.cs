@@ -6,7 +6,6 @@ using CaltaFen.ROL.Client.Util;
 using CaltaFen.ROL.CS.EntityData;
 using CaltaFen.ROL.CS.Formula.common;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Library.DataState;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.DataInput;
 using CaltaFen.ROL.UI.DataInput.FormSelector;

@@ -3,7 +3,6 @@ using System;
 using CaltaFen.ROL.UI.Controls;
 using System.Windows.Forms;
 using CaltaFen.CommonControl.Control.ToolItemText;
-using CaltaFen.ROL.ClientContract;
 using System.Drawing;
 
 namespace CaltaFen.ROL.CS.DataInput

@@ -2,7 +2,6 @@ using System;
 
 
 using CaltaFen.Nep;
-using CaltaFen.ROL.DataAccess.Transaction;
 
 namespace CaltaFen.ROL.DataAccess.Impl {
 	/// <summary>

@@ -11,7 +11,6 @@ using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.ROL.DataAccess.Versions;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.ScriptBase.Runtime.Validating.Calculation;
 using com.miletra.expression.common;
 using com.miletra.expression.nodes;
 using com.miletra.expression.parsing;

@@ -12,10 +12,7 @@ using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache;
 using CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser;
-using CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser.ExpressionHandler;
 using CaltaFen.ROL.DataAccess.Impl.Formula;
-using CaltaFen.ROL.DataAccess.Impl.SVCache;
-using CaltaFen.ROL.DataAccess.Impl.Transaction;
 
 namespace CaltaFen.ROL.DataAccess.Impl
 {

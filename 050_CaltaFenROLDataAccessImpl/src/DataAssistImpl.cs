@@ -13,10 +13,8 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using com.miletra.expression.var;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
-using CaltaFen.ROL.DataAccess.Impl.GroupData.Handlers;
 using CaltaFen.Framework;
 using com.miletra.expression.db;
-using CaltaFen.ROL.DataAccess.Impl.ModifyNotification;
 
 namespace CaltaFen.ROL.DataAccess.Impl {
     /// <summary>

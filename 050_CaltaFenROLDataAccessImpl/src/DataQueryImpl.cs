@@ -14,7 +14,6 @@ using CaltaFen.ROL.Definitions.Formula.Variable;
 using CaltaFen.Library;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.ACO.Variable;
 
 namespace CaltaFen.ROL.DataAccess.Impl
 {

@@ -5,7 +5,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Cache;
 using CaltaFen.ROL.DataAccess.Impl.Data;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
-using CaltaFen.ROL.DataAccess.UpdateLogging;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using DbType = CaltaFen.ROL.Definitions.DbType;

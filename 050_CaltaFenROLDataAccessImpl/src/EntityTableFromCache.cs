@@ -13,7 +13,6 @@ using com.miletra.authority.resources;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Data;
 using CaltaFen.ROL.DataAccess.Impl.Security;
-using CaltaFen.ROL.DataAccess.Transaction;
 using CaltaFen.ROL.DataAccess.Versions;
 
 namespace CaltaFen.ROL.DataAccess.Impl {

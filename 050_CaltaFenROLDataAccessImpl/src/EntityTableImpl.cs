@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using com.miletra.expression.common;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess.Impl.Data;
-using CaltaFen.ROL.DataAccess.Impl.Utils;
 
 namespace CaltaFen.ROL.DataAccess.Impl
 {

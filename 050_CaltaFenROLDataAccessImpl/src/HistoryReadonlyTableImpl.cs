@@ -6,7 +6,6 @@ using com.miletra.expression.common;
 using CaltaFen.ROL.Authority;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.DataAccess.RInterface;
 using System.Linq;
 using CaltaFen.ROL.DataAccess.Impl.Data;
 using com.miletra.expression.common.sqlmodel;
@@ -14,7 +13,6 @@ using com.miletra.expression.data;
 using CaltaFen.JavaLib.Util;
 using com.miletra.expression.core.iface;
 using com.miletra.expression.common.math;
-using CaltaFen.ROL.Definitions.Constants.TableConstants;
 using com.miletra.expression.Query;
 using com.miletra.expression.@internal;
 namespace CaltaFen.ROL.DataAccess.Impl

@@ -11,7 +11,6 @@ using CaltaFen.Nep.Extensions.Log;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Impl;
 using CaltaFen.ROL.StaticNames;
 namespace CaltaFen.ROL.Definitions
 {

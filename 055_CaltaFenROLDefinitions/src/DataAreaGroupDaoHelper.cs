@@ -7,7 +7,6 @@ using System.Data;
 using CaltaFen.Library.Log;
 using CaltaFen.Nep;
 using CaltaFen.Library.DAO;
-using CaltaFen.ROL.Definitions.RdbExtensions;
 
 namespace CaltaFen.ROL.Definitions {
     /// <summary>

@@ -7,11 +7,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.Library.DAO;
 using CaltaFen.Library.Extensions;
-using CaltaFen.ROL.Definitions.RdbExtensions;
-using CaltaFen.ROL.Definitions.Log;
-using CaltaFen.ROL.Definitions.RdbExtensions.Log;
-using CaltaFen.ROL.Definitions.Diag;
-using CaltaFen.ROL.Definitions.Diag.Extension;
 using CaltaFen.ROL.MultiStageDeploy;
 
 namespace CaltaFen.ROL.Definitions {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using CaltaFen.Library.Log;
-using CaltaFen.ROL.Definitions.Log;
-using CaltaFen.ROL.Definitions.Diag.Extension;
 using CaltaFen.Library.Xml;
 using CaltaFen.ROL.MultiStageDeploy;
 

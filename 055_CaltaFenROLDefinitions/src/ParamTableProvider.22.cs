@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.Library.DAO;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Model;
 using CaltaFen.ROL.StaticNames;
 
 namespace CaltaFen.ROL.Definitions

@@ -23,7 +23,6 @@ using CaltaFen.Nep.Extensions;
 using CaltaFen.Nep.Interfaces;
 using CaltaFen.Nep.Tools.Contracts;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.Common.Interface.Report;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.StaticNames;

@@ -1,6 +1,5 @@
 using CaltaFen.ROL.DataAccess.State;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Utils.UI;
 using System;
 using System.Collections.Generic;
 using System.Text;

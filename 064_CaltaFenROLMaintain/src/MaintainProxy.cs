@@ -1,7 +1,6 @@
 using System;
 using CaltaFen.ROL.Communicate;
 using CaltaFen.ROL.Maintain.Tenant;
-using CaltaFen.ROL.Utils;
 using CaltaFen.ROL.Maintain.SMS;
 namespace CaltaFen.ROL.Maintain
 {

@@ -9,7 +9,6 @@ using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using Portal.API.Category;
-using CaltaFen.ROL.Definitions.QueryDefine;
 using CaltaFen.ROL.UI.Controls;
 using ConvertType = CaltaFen.ROL.DataTransfer.DataImportExport.Until.DataExchangeInfo.ConvertType;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass;

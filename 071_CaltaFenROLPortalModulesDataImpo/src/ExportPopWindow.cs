@@ -8,7 +8,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass;
 using CaltaFen.ROL.UI.Common.Tree;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Extend;
 using Conf = CaltaFen.ROL.DataTransfer.DataImportExport.Until.ConfigParameters.ParameterInputSet;
 using Define = CaltaFen.ROL.ModelDefine.CheckCal;
 using Util = CaltaFen.ROL.UI.Common.Util.CommonUtil;

@@ -7,7 +7,6 @@ using CaltaFen.ROL.UI.Model.Common.Encode;
 using CaltaFen.ROL.UI.Controls;
 using System.Web;
 using CaltaFen.ROL.UI.Controls.Actions;
-using CaltaFen.ROL.DataTransfer.DataImportExport.FileConvert;
 using CaltaFen.ROL.DataTransfer.DataImportExport.Until;
 using ModelDefineCheck = CaltaFen.ROL.ModelDefine.CheckCal;
 

@@ -9,7 +9,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FormDataIO;
-using CaltaFen.ROL.FormulaBuild.ModelDefine.Enum;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.MSG;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Public;
 using CaltaFen.ROL.UI.Common;

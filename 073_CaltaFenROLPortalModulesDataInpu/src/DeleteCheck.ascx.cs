@@ -13,7 +13,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Controls.Page;
 using CaltaFen.ROL.UI.Controls.WorkFlow;
-using CaltaFen.ROL.BasicBizServices.FormDesign.UI;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.DataInput.Plugin;

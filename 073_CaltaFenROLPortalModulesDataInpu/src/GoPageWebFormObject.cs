@@ -13,7 +13,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.DataInput.Plugin.MSG;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model.Model;
-using CaltaFen.ROL.Portal.DataInput;
 using CaltaFen.ROL.UI.Common;
 using System.Web;
 

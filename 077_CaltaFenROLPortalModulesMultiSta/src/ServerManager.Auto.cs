@@ -9,7 +9,6 @@ using Portal.API;
 using System.ComponentModel;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Controls.View.Services;
-using CaltaFen.ROL.Portal.Modules.CommonModel.Model;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Controls.Data;

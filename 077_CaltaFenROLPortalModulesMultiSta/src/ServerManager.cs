@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using CaltaFen.ROL.MultiStageDeploy.ServerSync;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Model;
@@ -22,8 +21,6 @@ using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.MultiStageDeploy;
-using CaltaFen.ROL.MultiStageDeploy.Server;
-using CaltaFen.ROL.Portal.Modules.LogManage;
 using System.Text;
 
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy

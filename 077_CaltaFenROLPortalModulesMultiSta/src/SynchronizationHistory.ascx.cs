@@ -7,7 +7,7 @@ using Portal.API;
 
 using CaltaFen.Nep;
 using CaltaFen.MultiStageDeploy;
-using CaltaFen.ROL.Portal.API.Prototype;
+using Portal.API.Prototype;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
@@ -20,9 +20,7 @@ using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Controls.Data.Schema;
 using CaltaFen.ROL.MultiStageDeploy;
-using CaltaFen.ROL.MultiStageDeploy.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.TaskSetting.API;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
 using CaltaFen.ROL.DataState;
 using CaltaFen.Nep.Extensions.Services.JavaLib.Sql;

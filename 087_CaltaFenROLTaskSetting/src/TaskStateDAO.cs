@@ -15,7 +15,6 @@ using CaltaFen.Library.DAO;
 
 using CaltaFen.Nep.Logging;
 using System.Data.SqlClient;
-using CaltaFen.ROL.Definitions.Utils;
 
 namespace CaltaFen.ROL.TaskSetting
 {

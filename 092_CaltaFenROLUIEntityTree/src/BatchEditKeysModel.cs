@@ -7,11 +7,8 @@ using CaltaFen.ROL.UI.Model.Service;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.DataState;
-using CaltaFen.ROL.BLL.Definitions.Entity;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Manager;
 using CaltaFen.ROL.FormDataIO;
-using CaltaFen.ROL.Definitions.Entity.Maintenance;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

@@ -16,7 +16,7 @@ namespace CaltaFen.ROL.UI.EntityTree
     using CaltaFen.ROL.Workflow.Report;
     using CaltaFen.ROL.Workflow.Report.ToDo;
     using Portal;
-    using Portal.API;
+    using global::Portal.API;
     using System;
     using System.Collections;
     using System.Collections.Generic;

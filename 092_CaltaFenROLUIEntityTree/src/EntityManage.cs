@@ -3,7 +3,6 @@ using CaltaFen.Framework.Exceptions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.Provider;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Export;

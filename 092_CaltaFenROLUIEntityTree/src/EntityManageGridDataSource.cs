@@ -7,7 +7,6 @@ using CaltaFen.Library.Security;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI2;
-using CaltaFen.ROL.Common;
 using CaltaFen.JFCommon;
 using CaltaFen.Nep.SDK;
 using CaltaFen.ROL.FormulaBuild;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.BLL.Config;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;

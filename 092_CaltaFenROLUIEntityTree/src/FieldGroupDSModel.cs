@@ -3,7 +3,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.BLL;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Model;

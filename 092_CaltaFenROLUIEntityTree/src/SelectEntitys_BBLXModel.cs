@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Commands;
 using CaltaFen.ROL.Exceptions;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;

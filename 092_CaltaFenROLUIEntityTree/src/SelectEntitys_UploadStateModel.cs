@@ -1,4 +1,3 @@
-using CaltaFen.ROL.BLL.SecurityManagements;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Export;
 using CaltaFen.ROL.UI.Controls;

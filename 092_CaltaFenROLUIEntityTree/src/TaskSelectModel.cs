@@ -18,7 +18,6 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using Portal.API;
-using CaltaFen.ROL.SafeUtil;
 using CaltaFen.ROL.UI.Model.Logs;
 
 namespace CaltaFen.ROL.UI.EntityTree

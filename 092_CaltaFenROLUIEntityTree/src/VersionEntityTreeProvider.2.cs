@@ -6,7 +6,6 @@ using CaltaFen.Nep.Extensions;
 using CaltaFen.ROL.Security;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.BLL.Formula;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

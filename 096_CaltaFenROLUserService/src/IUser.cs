@@ -3,7 +3,6 @@ namespace CaltaFen.ROL.UserService
     using System;
     using com.miletra.authority.actors;
     using com.miletra.authority.resources;
-    using CaltaFen.ROL.Utils;
 
     /// <summary>
     /// Summary description for User.

@@ -13,7 +13,6 @@ using com.miletra.authority;
 using com.miletra.util;
 using CaltaFen.JavaLib.src.authority.actors;
 using CaltaFen.ROL.UserService;
-using CaltaFen.ROL.Authority.Service;
 using CaltaFen.ROL.UI.Model.Actor;
 using CaltaFen.ROL.UI.Model.Actor.Identity;
 using System.Collections.Concurrent;

@@ -13,7 +13,6 @@ using CaltaFen.Framework.DataAccess;
 using CaltaFen.Library.IO;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Extensions;
-using CaltaFen.ROL.Authority.Utility;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.SystemOption;

@@ -4,7 +4,6 @@ using com.miletra.authority.impl.actors;
 using com.miletra.authority.resources;
 using CaltaFen.ROL.Authority.Actors;
 using CaltaFen.ROL.UserService;
-using CaltaFen.ROL.UserService.Implement;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -6,7 +6,6 @@ using System.Data;
 using com.miletra.expression.common;
 using CaltaFen.Nep;
 using CaltaFen.NepDB;
-using CaltaFen.ROL.Facade;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.IDM;
 using CaltaFen.ROL.SystemOption;

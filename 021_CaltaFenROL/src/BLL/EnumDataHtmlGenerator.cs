@@ -3,24 +3,18 @@ using System.Collections.Generic;
 using System.Text;
 using com.miletra.nea.Core;
 using CaltaFen.JavaLib.Utils;
-using CaltaFen.ROL.BLL.Extensions;
-using CaltaFen.ROL.BLL.Services;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Controls.Expressions;
 using CaltaFen.Nep;
 using System.Linq;
-using CaltaFen.ROL.Profile.Def;
 using CaltaFen.ROL.SystemOption;
-using CaltaFen.ROL.BLL.Controllers;
 using System.Web.UI;
 using CaltaFen.JavaLib.Object;
 using com.miletra.expression.common;
 using com.miletra.bi.authorization;
 using com.miletra.expression.data;
-using CaltaFen.ROL.Authority.Tree;
-using CaltaFen.ROL.Extend.Extensions;
 using CaltaFen.ROL.Authority;
 namespace CaltaFen.ROL.BLL
 {

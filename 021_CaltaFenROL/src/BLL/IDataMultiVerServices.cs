@@ -10,7 +10,6 @@ using CaltaFen.ROL.DefinitionImpl;
 using CaltaFen.ROL.BLL.Datas;
 using CaltaFen.ROL.BLL.MultiDimInput;
 using CaltaFen.Nep;
-using CaltaFen.ROL.BLL.InputControl;
 
 namespace CaltaFen.ROL.BLL
 {

@@ -3,7 +3,6 @@ using com.miletra.grid;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.BLL.InputControl;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Nep;
 

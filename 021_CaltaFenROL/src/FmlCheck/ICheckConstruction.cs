@@ -9,7 +9,6 @@ using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.MultipleDimensions;
 namespace CaltaFen.ROL.FmlCheck
 {
     /// <summary>

@@ -15,7 +15,6 @@ using CaltaFen.ROL.UI.Window.Part;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.CommonControl;
 using CaltaFen.ROL.UI.QueryPanel.Common.QueryCondition;
-using CaltaFen.ROL.XmlEntitys;
 using CaltaFen.CommonDialog;
 using System.Xml.Serialization;
 using CaltaFen.ROL.Client.EntityTree;

@@ -14,7 +14,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.ROL.DataAccess.Impl.Formula;
-using CaltaFen.ROL.DataAccess.Impl.State;
 using CaltaFen.ROL.DataAccess.State;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.View;

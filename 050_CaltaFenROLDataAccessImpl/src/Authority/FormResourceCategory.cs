@@ -7,8 +7,6 @@ using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataAccess.Authority;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.GuidAndRes;
-using CaltaFen.ROL.OtherUser;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Authority
 {

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using com.miletra.expression.common;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Extensions;
-using CaltaFen.ROL.DataAccess.Security;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Data {

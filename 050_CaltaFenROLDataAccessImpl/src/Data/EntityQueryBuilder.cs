@@ -16,7 +16,6 @@ using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
-using CaltaFen.ROL.ScriptBase.Expr;
 using CaltaFen.JavaLib;
 using CaltaFen.Library;
 using CaltaFen.Nep;

@@ -11,8 +11,6 @@ using com.miletra.extend.expression.db;
 using CaltaFen.Framework.Logging;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
-using CaltaFen.ROL.DataAccess.Impl.Expression;
-using CaltaFen.ROL.DataAccess.Impl.Expression.Extent;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.SystemOption;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Authority.Entities;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Expressions;

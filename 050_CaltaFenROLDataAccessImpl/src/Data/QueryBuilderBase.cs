@@ -12,7 +12,6 @@ using com.miletra.expression.nodes;
 using com.miletra.expression.query;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.Authority.Consts;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.ROL.DataAccess.Impl.Formula;

@@ -6,14 +6,10 @@ using com.miletra.expression.nodes;
 using com.miletra.expression.query;
 using com.miletra.expression.util;
 using CaltaFen.ROL.ScriptBase;
-using CaltaFen.ROL.Script;
 using com.miletra.expression.runtime;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.DataAccess.Impl.Calculation;
-using CaltaFen.ROL.Entity;
 using CaltaFen.ROL.DataAccess.Impl.Script;
-using CaltaFen.ROL.DataAccess.Impl.Repository;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Data {    
 public class SingleTableJudger {

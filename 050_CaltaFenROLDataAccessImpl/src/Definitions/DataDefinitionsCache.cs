@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using com.miletra.expression.common;
 using com.miletra.period;
 using CaltaFen.Library.Collection;
-using CaltaFen.ROL.Command;
-using CaltaFen.ROL.Common;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Entity;
-using CaltaFen.ROL.Script;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Definitions {
 public class DataDefinitionsCache  {

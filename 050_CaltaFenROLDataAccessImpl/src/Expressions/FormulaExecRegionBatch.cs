@@ -16,19 +16,10 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Authority;
 using CaltaFen.ROL.DataAccess.Impl.Data;
-using CaltaFen.ROL.DataAccess.Task;
-using CaltaFen.ROL.DataAccess.Formula;
-using CaltaFen.ROL.DataAccess.Logger;
-using CaltaFen.ROL.DataAccess.Parameter;
-using CaltaFen.ROL.DataAccess.FloatRegion;
-using CaltaFen.ROL.DataAccess.Update;
 using CaltaFen.Data;
 using CaltaFen.Library;
-using CaltaFen.ROL.DataAccess.Guess;
 using CaltaFen.ROL.DataAccess.Data;
 using CaltaFen.ROL.DataAccess.Authority;
-using CaltaFen.ROL.DataAccess.Persistence;
-using CaltaFen.ROL.DataAccess.Delegation;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Expressions

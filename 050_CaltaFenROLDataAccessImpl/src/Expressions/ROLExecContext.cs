@@ -8,7 +8,6 @@ using com.miletra.expression.common;
 using CaltaFen.ROL.DataAccess.Versions;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.State;
-using CaltaFen.ROL.DataAccess.Impl.Expressions.Jobs;
 using CaltaFen.Framework;
 
 using CaltaFen.Nep;

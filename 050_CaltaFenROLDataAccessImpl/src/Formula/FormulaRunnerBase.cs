@@ -8,7 +8,6 @@ using com.miletra.expression.parsing;
 using com.miletra.expression.common;
 using CaltaFen.Framework.Asm;
 using CaltaFen.Nep;
-using CaltaFen.ROL.DataAccess.Formula;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.ROL.DataAccess.State;

@@ -23,7 +23,6 @@ using com.miletra.expression.nodes;
 using com.miletra.expression.parsing;
 using com.miletra.expression.query;
 using com.miletra.expression.token;
-using CaltaFen.ROL.DataAccess.Impl.Caching;
 using CaltaFen.ROL.DataAccess;
 
 

@@ -3,8 +3,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataState.Dao;
-using CaltaFen.ROL.DataState.CheckToleranceSpace;
-using CaltaFen.ROL.DataState.DataCommon;
 using CaltaFen.ROL.DataState.Type;
 using CaltaFen.ROL.DataState.UploadFlowJudger;
 using CaltaFen.ROL.Definitions;
@@ -21,7 +19,6 @@ using com.miletra.expression.common;
 using com.miletra.expression.spi;
 using com.miletra.expression;
 using CaltaFen.ROL.DataState;
-using CaltaFen.ROL.DataState.DataUploadManage;
 
 
 namespace CaltaFen.ROL.DataState.DataUploadManageImpl

@@ -10,7 +10,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Blob;
-using CaltaFen.ROL.DataAccess.DimensionMappingData;
 using CaltaFen.ROL.DataTransfer.PublicClass;
 using CaltaFen.ROL.UI.Common.Mapping.EntityMapping;
 

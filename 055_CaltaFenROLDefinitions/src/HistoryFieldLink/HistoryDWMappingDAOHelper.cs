@@ -6,7 +6,6 @@ using CaltaFen.Library.DAO;
 using CaltaFen.Nep.DA;
 using System.Collections.Generic;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Definitions.Mapping;
 
 namespace CaltaFen.ROL.Definitions.HistoryFieldLink
 {

@@ -14,8 +14,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.Util;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.BLL.BTm;
-using CaltaFen.ROL.BLL.BSys;
 using CaltaFen.ROL.DataAccess.State;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.ImportAndExport.Common;

@@ -40,7 +40,6 @@ using System.Web.Script.Serialization;
 using CaltaFen.ROL.TallaVo.NbTransferBusiness;
 using CaltaFen.ROL.TallaVo.Common;
 using CaltaFen.ROL.UI.Common.Mapping.EntityMapping;
-using CaltaFen.ROL.EntityTree.Model;
 namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
 {
     /// <summary>

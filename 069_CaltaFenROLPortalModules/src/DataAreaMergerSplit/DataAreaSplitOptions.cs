@@ -7,7 +7,6 @@ using System.Web;
 using CaltaFen.ROL.UI;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Portal.Modules.EntityTree.TreeNodes;
 using CaltaFen.ROL.Portal.Modules.Common;
 using CaltaFen.Framework;
 using CaltaFen.ROL.BLL;
@@ -15,7 +14,6 @@ using CaltaFen.ROL.UI.Common;
 using System.Collections;
 using CommonEntityProcess.InnerUtility;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.Portal.Modules.Common.TreeNodes;
 using CaltaFen.ROL.FmlRun;
 
 namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit

@@ -4,7 +4,6 @@ using System.Web;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Portal.Modules.EntityTree.TreeNodes;
 using CaltaFen.ROL.Portal.Modules.Common;
 using CaltaFen.Framework;
 using CaltaFen.ROL.BLL;
@@ -12,7 +11,6 @@ using CaltaFen.ROL.UI.Common;
 using CommonEntityProcess.InnerUtility;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.Portal.Modules.Common.TreeNodes;
 using CaltaFen.ROL.FmlRun;
 
 namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit

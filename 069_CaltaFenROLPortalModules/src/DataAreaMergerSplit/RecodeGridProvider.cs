@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using CaltaFen.ROL.UI.Core;
 using com.miletra.grid;
-using CaltaFen.ROL.Portal.Modules.EntityRecordAuditItem;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Portal.Modules.EntityTree.TreeNodes;
 using CaltaFen.ROL.Portal.Modules.Common;
 using CaltaFen.Framework;
 using CaltaFen.ROL.BLL;
@@ -11,7 +9,6 @@ using CaltaFen.ROL.UI.Common;
 using System.Collections;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls.Grid;
-using CaltaFen.ROL.Portal.Modules.Common.TreeNodes;
 using CaltaFen.ROL.UI.Model;
 using CommonEntityProcess.InnerUtility;
 using CaltaFen.ROL.UI.Common.Pages;

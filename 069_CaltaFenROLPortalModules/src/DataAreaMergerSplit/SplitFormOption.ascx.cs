@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Collections;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.Authority.Management;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.MSG;
@@ -17,10 +16,7 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.UI.Model.Types;
-using CaltaFen.ROL.Definitions.Public;
 using System.Collections.Generic;
-using CaltaFen.ROL.Definitions.FormLayout.Model;
-using CaltaFen.ROL.Definitions.Model;
 using System.Text;
 
 namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit

@@ -15,7 +15,6 @@ using CaltaFen.Framework;
 using CaltaFen.ROL.Portal.Modules.Common;
 using CommonEntityProcess.InnerUtility;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Portal.Modules.EntityTree.TreeNodes;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Controls.View;

@@ -2,7 +2,6 @@ using System;
 using CaltaFen.ROL.FormulaBuild.DataSet;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
-using CaltaFen.ROL.Portal.Utilities;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;

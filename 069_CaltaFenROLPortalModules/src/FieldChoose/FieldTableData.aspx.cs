@@ -1,5 +1,4 @@
 using System;
-using CaltaFen.ROL.Portal.Utilities;
 using CaltaFen.ROL.UI.Model;
 
 namespace CaltaFen.ROL.Portal.Modules.FieldChoose

@@ -1,5 +1,4 @@
 using CaltaFen.ROL.FormulaBuild.Model.FieldChoose;
-using CaltaFen.ROL.Portal.Utilities;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;

@@ -12,9 +12,6 @@ using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.FormulaBuild.DataStructure;
-using CaltaFen.ROL.FormulaBuild.DataStructure.Model;
-using CaltaFen.ROL.FormulaBuild.DataStructure.DataSet;
 
 namespace CaltaFen.ROL.Portal.Modules.FormulaBuild
 {

@@ -7,7 +7,6 @@ using CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet;
 using CaltaFen.ROL.UI.Common.FormSelect.CommonQuery.DataSet;
 using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Controls.View;
-using CaltaFen.ROL.FormulaBuild.DataStructure.DataSet;
 
 namespace CaltaFen.ROL.Portal.Modules.FormulaBuild
 {

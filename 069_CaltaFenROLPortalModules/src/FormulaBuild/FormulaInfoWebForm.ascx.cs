@@ -4,8 +4,6 @@ using System.Web;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet;
-using CaltaFen.ROL.FormulaBuild.DataStructure.DataSet;
-using CaltaFen.ROL.FormulaBuild.DataStructure.Model;
 
 namespace CaltaFen.ROL.Portal.Modules.FormulaBuild
 {

@@ -6,8 +6,6 @@ using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.FormulaBuild.DataStructure.Model;
-using CaltaFen.ROL.FormulaBuild.DataStructure.DataSet;
 
 namespace CaltaFen.ROL.Portal.Modules.FormulaBuild
 {

@@ -18,7 +18,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.QueryPanel.InputArray;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.QueryPanel.Utils;
-using CaltaFen.ROL.Profile.Common;
 
 namespace CaltaFen.ROL.Portal.Modules.PostQuery
 {

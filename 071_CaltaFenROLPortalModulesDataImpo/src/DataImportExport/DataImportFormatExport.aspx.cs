@@ -19,8 +19,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Authority;
 
-using CaltaFen.ROL.Authority.User;
-using CaltaFen.ROL.Authority.Definitions;
 
 using CaltaFen.ROL.DataTransfer.DataImportExport.DAO;
 using CaltaFen.ROL.DataTransfer.DataImportExport.Until;

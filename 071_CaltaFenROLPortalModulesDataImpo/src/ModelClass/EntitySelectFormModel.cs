@@ -1,6 +1,4 @@
 using CaltaFen.Nep;
-using CaltaFen.ROL.Definitions.Cache;
-using CaltaFen.ROL.Portal.Modules.DataImportExport.ExportWizard;
 using CaltaFen.ROL.UI.Common.DataQuery;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;

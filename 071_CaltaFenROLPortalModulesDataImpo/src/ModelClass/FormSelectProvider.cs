@@ -9,7 +9,6 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.ModelDefine.CheckCal;
-using CaltaFen.ROL.ModelDefine.CheckCal.HyperLink.DataCheck;
 using CaltaFen.Nep;
 using CaltaFen.Framework;
 

@@ -10,10 +10,7 @@ using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.Workflow.Report.Comment;
-using CaltaFen.ROL.Workflow.Report.Managers;
-using CaltaFen.ROL.Workflow.Report.Managers.Impl;
 
-using CaltaFen.ROL.Workflow.Report.ApproveRecord.Models;
 using CaltaFen.Library;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment

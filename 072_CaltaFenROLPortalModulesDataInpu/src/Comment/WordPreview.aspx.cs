@@ -29,7 +29,6 @@ using CaltaFen.ROL.UI.Model.Util;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.DataAccess;
 using Portal.API;
-using CaltaFen.ROL.BLL.FinalAccountsAudit.Core;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
 {

@@ -5,7 +5,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Model;
-using CaltaFen.ROL.Portal.DataInput;
 
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin.CS

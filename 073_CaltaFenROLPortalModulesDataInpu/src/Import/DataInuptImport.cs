@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using com.miletra.expression.common;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.BLL.ExtendOption;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FormDataIO;

@@ -13,17 +13,11 @@ using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.ResourceManager;
 using CaltaFen.ROL.UI.DataInput.FormEditor;
 using CaltaFen.ROL.UI.Controls.Provider;
-using CaltaFen.ROL.Definitions.Models;
 using CaltaFen.ROL.UI.DataInput;
 using System.Text.RegularExpressions;
-using CaltaFen.ROL.Definitions.Controls;
-using CaltaFen.ROL.BLL.DataInput;
 using CaltaFen.ROL.UI.EntityTree;
-using CaltaFen.ROL.BLL.DataInput.BasicData;
-using CaltaFen.ROL.Definitions.Controls.DataGrid;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Controls.Editor;
-using CaltaFen.ROL.BLL.DataInput.DataGrid;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Impl;
 using System.Collections;
 using CaltaFen.ROL.UI.Core;
 

@@ -14,7 +14,6 @@ using System.Linq;
 using com.miletra.authority.resources;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
-using CaltaFen.ROL.TaskSetting.ConfigOperation;
 using CaltaFen.ROL.TaskSetting;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.DataState.Type;

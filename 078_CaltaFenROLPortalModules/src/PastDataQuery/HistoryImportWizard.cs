@@ -15,7 +15,6 @@ using CaltaFen.Nep.Log;
 
 using System.Collections.Generic;
 using CaltaFen.ROL.Portal.Modules.Common;
-using CaltaFen.ROL.Portal.Modules.Common.CS.DataInput;
 using CaltaFen.ROL.Portal.Modules.Common.Wizard;
 using CaltaFen.ROL.UI.Common.CommData;
 using CaltaFen.ROL.UI.Common.Wizard;

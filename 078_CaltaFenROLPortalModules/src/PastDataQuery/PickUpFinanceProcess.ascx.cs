@@ -8,10 +8,8 @@ using CaltaFen.ROL.BasicBizServices;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Controls.JASON;
-using CaltaFen.ROL.Formula;
 using CaltaFen.ROL.Portal.Modules.PastDataQuery;
 using CaltaFen.ROL.UI.Model.Common;
-using CaltaFen.ROL.DataState.Rollback;
 
 
 

@@ -2,7 +2,6 @@ using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Common.DataQuery;
 using CaltaFen.ROL.UI.DataInput;
-using CaltaFen.ROL.Definitions.ControlSolution;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery

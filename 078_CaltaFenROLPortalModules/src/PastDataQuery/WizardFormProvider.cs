@@ -2,7 +2,6 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.EntityTree;
-using CaltaFen.ROL.Definitions.ControlSolution;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.ModelDefine.CheckCal;
 

@@ -14,7 +14,6 @@ using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.BasicBizServices.Log;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Common.FormSelect;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using CaltaFen.ROL.BasicBizServices.RetrieveOrgs.Orientation;
 using CaltaFen.ROL.Definitions.Basic;
-using CaltaFen.ROL.Definitions.Task;
 using CaltaFen.ROL.UI.EntityTree;
 using Portal;
 using CaltaFen.ROL.UI.Model;
@@ -17,7 +15,6 @@ using CaltaFen.ROL.BasicBizServices.FieldFilter;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Common;
-using CaltaFen.ROL.Definitions.Wizard;
 using CaltaFen.ROL.UI.Common.CommData;
 using CaltaFen.ROL.UI.Common.Wizard;
 using CaltaFen.ROL.UI.Controls;

@@ -5,7 +5,6 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.BasicBizServices.Log;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 

@@ -9,7 +9,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.Configuration;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.UI;
-using CaltaFen.ROL.PortalIndexModules.NoticeModule;
 using CaltaFen.ROL.PortalIndexModules.FileDownManage;
 
 namespace CaltaFen.ROL.PortalIndexModules.DAO

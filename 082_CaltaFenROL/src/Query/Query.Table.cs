@@ -1,5 +1,4 @@
 using CaltaFen.Framework;
-using CaltaFen.ROL.Resources;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Query.DataAccess;

@@ -11,12 +11,10 @@ using CaltaFen.Library.Model;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.PortalIndexQuery.Query;
 using CaltaFen.ROL.Query.Common;
 using CaltaFen.ROL.Survey;
 using CaltaFen.ROL.Survey.Statistical;
 using CaltaFen.ROL.UI.Model.Types;
-using CaltaFen.ROL.Util;
 
 #endregion
 

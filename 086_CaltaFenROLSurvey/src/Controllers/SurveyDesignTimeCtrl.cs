@@ -9,7 +9,6 @@ using CaltaFen.Framework.BaseDataObject;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.Cache;
 using CaltaFen.ROL.Survey.Definition;
 using CaltaFen.ROL.Survey.Paras;
 using CaltaFen.ROL.MultiStageDeploy;

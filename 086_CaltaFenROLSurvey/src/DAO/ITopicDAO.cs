@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using CaltaFen.ROL.Survey.Topic;
-using CaltaFen.ROL.Common;
-using CaltaFen.ROL.Common.Behavior;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 

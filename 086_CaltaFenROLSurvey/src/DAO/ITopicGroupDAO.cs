@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CaltaFen.ROL.Common;
 using CaltaFen.ROL.DataAccess;
 
 namespace CaltaFen.ROL.Survey.DAO

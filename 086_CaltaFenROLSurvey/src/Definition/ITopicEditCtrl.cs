@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using CaltaFen.ROL.Common;
 using System.Web.UI.WebControls;
-using CaltaFen.ROL.Common.Behavior;
 using CaltaFen.ROL.Survey.Common;
 using CaltaFen.ROL.Survey.Paras;
 using CaltaFen.ROL.Survey.Topic;

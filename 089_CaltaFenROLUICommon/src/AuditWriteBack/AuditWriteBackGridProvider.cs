@@ -1,5 +1,4 @@
 using CaltaFen.ROL.BLL.FinalAccountsAudit;
-using CaltaFen.ROL.Definitions.FinalAccountsAudit;
 using CaltaFen.ROL.UI.Controls.Grid;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using System;
 using CaltaFen.Framework.ROLCommonService;
 using CaltaFen.Framework;
 using CaltaFen.Framework.Asm;
-using CaltaFen.ROL.DataAccess.Common.Mapping;
 
 namespace CaltaFen.ROL.UI.Common.ModuleButton
 {

@@ -1,11 +1,6 @@
-using CaltaFen.ROL.BLL.Period.PeriodQuery;
-using CaltaFen.ROL.BLL.Period;
 using CaltaFen.ROL.UI.Controls;
 using System.Web.UI;
 using CaltaFen.Csweb.Base;
-using CaltaFen.ROL.Definitions.Entities.Reports;
-using CaltaFen.ROL.Definitions.Entities.Users;
-using CaltaFen.ROL.Definitions.Entities.Annotations;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Model.Common;
 

@@ -9,7 +9,6 @@ using CaltaFen.ROL.UI.EntityTree.Msg;
 using CaltaFen.ROL.UI.Common.Wizard;
 using CaltaFen.ROL.UI.Common.Salve;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.Definitions.Imp;
 
 namespace CaltaFen.ROL.UI.Common.TaskSelect
 {

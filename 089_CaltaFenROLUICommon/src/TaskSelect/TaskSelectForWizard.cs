@@ -11,7 +11,6 @@ using CaltaFen.ROL.UI.EntityTree.Msg;
 using CaltaFen.ROL.UI.Common.Wizard;
 using CaltaFen.ROL.UI.Common.Salve;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.Definitions.Imp;
 using CaltaFen.ROL.UI.Common.Wizard.Msg;
 
 namespace CaltaFen.ROL.UI.Common.TaskSelect

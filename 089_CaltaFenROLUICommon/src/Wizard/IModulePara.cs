@@ -1,7 +1,5 @@
 using CaltaFen.JavaLib.HttpUtility;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Entities.Reports;
-using CaltaFen.ROL.Definitions.Entities.Users;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Common.ParameterTransform;

@@ -16,17 +16,14 @@ using CaltaFen.ROL.UI.Common.Wizard.Msg;
 using CaltaFen.ROL.UI.Common.Wizard.Service;
 using CaltaFen.ROL.UI.Controls.Extension;
 using System.Web.UI.HtmlControls;
-using CaltaFen.ROL.BLL.Analysis;
 using CaltaFen.ROL.UI.Common.Wizard.Control;
 using CaltaFen.ROL.UI.Common.Analysis.Control;
 using CaltaFen.ROL.UI.Modules.DxlBackup;
-using CaltaFen.ROL.Definitions.Dtos;
 using CaltaFen.ROL.UI.Common.Analysis.Result;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Aop;
 using CaltaFen.ROL.UI.Modules.SourceManage;
 using CaltaFen.ROL.UI.Common.Analysis.Msg;
-using CaltaFen.ROL.DataAccess.DxfDeal.Facades;
 
 
 namespace CaltaFen.ROL.UI.Common.Wizard

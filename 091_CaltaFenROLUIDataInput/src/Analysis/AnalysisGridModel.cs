@@ -19,7 +19,6 @@ using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Wizard088;
 using Newtonsoft.Json.Linq;
 using com.miletra;
-using CaltaFen.ROL.Definitions.SystemOptions;
 
 namespace CaltaFen.ROL.UI.DataInput.Analysis{
     /// <summary>

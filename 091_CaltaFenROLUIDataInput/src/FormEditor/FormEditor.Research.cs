@@ -12,7 +12,6 @@ using com.miletra.grid;
 using com.miletra.expression.common;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.Collections;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;

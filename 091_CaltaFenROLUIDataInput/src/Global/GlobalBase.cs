@@ -18,8 +18,6 @@ using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.ModelDefine.CheckCal;
-using CaltaFen.ROL.DataAccess.Provider;
-using CaltaFen.ROL.DataAccess.Util;
 using com.miletra.expression.common;
 using DnaProcessInstance = com.miletra.dna.workflow.engine.ProcessInstance;
 using DnaWorkItem = com.miletra.dna.workflow.engine.WorkItem;

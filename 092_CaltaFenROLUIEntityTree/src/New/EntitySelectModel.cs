@@ -12,7 +12,6 @@ using CaltaFen.ROL.UI.EntityTree.Options;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.BLL.ModelStruct;
 using CaltaFen.ROL.Security;
 using CaltaFen.ROL.UI.Core;
 using SSO = CaltaFen.ROL.SystemOption;

@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Nep;
-using CaltaFen.ROL.BLL.Definitions.Entity;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataState;
 using System.Web;
-using CaltaFen.ROL.Definitions.Entity;
 using com.miletra.expression.common;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.Manager.DataUpload;
-using CaltaFen.ROL.DataAccessImpl;
-using CaltaFen.ROL.Manager;
 
 namespace CaltaFen.ROL.UI.EntityTree.StaticTree
 {

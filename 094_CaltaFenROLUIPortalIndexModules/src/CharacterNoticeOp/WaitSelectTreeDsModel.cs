@@ -8,8 +8,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.PortalIndexModules;
 using CaltaFen.ROL.PortalIndexModules.Controller;
 using CaltaFen.ROL.UI.UMC.Core;
-using CaltaFen.ROL.Authority.PublicService;
-using CaltaFen.ROL.Authority.Interface;
 using CaltaFen.ROL.PortalIndexModules.Common;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
 using CaltaFen.ROL.UI.PortalIndexModules.Common;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using CaltaFen.ROL.Authority.Entities;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Model;
@@ -13,7 +12,6 @@ using CaltaFen.ROL.UI.PortalIndexModules.Common;
 using CaltaFen.ROL.UI.PortalIndexModules.Msg;
 using Portal.API.Entities;
 using CaltaFen.ROL.PortalIndexModules;
-using CaltaFen.ROL.PortalIndexModules.DataAccess;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
 
 namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign

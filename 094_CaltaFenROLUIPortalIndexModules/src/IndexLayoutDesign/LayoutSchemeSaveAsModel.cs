@@ -9,7 +9,6 @@ using CaltaFen.ROL.UI.Controls;
 using Portal.API.Entities;
 
 using CaltaFen.ROL.PortalIndexModules;
-using CaltaFen.ROL.PortalIndexModules.DataAccess;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.PortalIndexModules.Msg;

@@ -1,6 +1,5 @@
 using System.Web;
 using CaltaFen.ROL.PortalIndexModules;
-using CaltaFen.ROL.PortalIndexModules.DataAccess;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.Model;

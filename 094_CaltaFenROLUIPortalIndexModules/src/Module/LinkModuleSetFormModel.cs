@@ -5,7 +5,6 @@ using System.Text;
 using System.Web;
 using CaltaFen.ROL.PortalIndexModules;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
-using CaltaFen.ROL.PortalIndexModules.Msg;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Model;

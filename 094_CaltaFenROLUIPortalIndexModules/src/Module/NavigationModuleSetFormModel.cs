@@ -11,7 +11,6 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.LF;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.UI.Model.Types;
-using CaltaFen.ROL.UserService.Model;
 using CaltaFen.ROL.UI.Controls.Components;
 using CaltaFen.ROL.UI.PortalIndexModules.Msg;
 using CaltaFen.ROL.UI.TxUi;

@@ -4,7 +4,6 @@ using System.Linq;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.EntityTree.UI;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.Core;

@@ -4,7 +4,6 @@ using System.Linq;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.BLL.Systems;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.QueryPanel.Base;
@@ -18,7 +17,6 @@ using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.UI.QueryPanel.MSG;
 using CaltaFen.ROL.UI2;
-using CaltaFen.ROL.Definitions.ChangeSet;
 using System.Text.RegularExpressions;
 
 namespace CaltaFen.ROL.UI.QueryPanel.CS

@@ -1,9 +1,7 @@
 using com.miletra.grid;
-using CaltaFen.ROL.FmlRun.RunStep;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.Query.DataAccess.Authority;
 using CaltaFen.ROL.Query.DataAccess.Cache;
-using CaltaFen.ROL.Query.XMLAuth;
 using CaltaFen.ROL.Survey;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.EntityTree;

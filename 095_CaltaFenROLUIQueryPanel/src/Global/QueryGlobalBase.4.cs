@@ -26,7 +26,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Controls.Data.WebDataSet.Rows;
-using CaltaFen.ROL.Query.Navigation;
 using CaltaFen.ROL.UI.QueryPanel.ControlServices;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Global

@@ -13,11 +13,7 @@ using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.UI.QueryPanel.Plugin;
 using CaltaFen.ROL.UI.QueryPanel.Workspace;
-using CaltaFen.ROL.Define;
 using CaltaFen.Framework.Platform;
-using CaltaFen.ROL.DataStorage;
-using CaltaFen.ROL.Entity;
-using CaltaFen.ROL.FormDataAccess;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.EntityTree.Global;
 using CaltaFen.ROL.FormulaBuild.Model.FieldChoose;
@@ -28,7 +24,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.UI.Global;
 using CaltaFen.ROL.UI.QueryPanel.Common.Utils;
-using CaltaFen.ROL.DataAccess.Utils;
 using CaltaFen.ROL.UI.QueryPanel.Global;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Global

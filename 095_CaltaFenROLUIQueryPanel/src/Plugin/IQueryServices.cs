@@ -8,7 +8,6 @@ using CaltaFen.ROL.UI.QueryPanel.Workspace;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.UI.QueryPanel.Block.SurveyGrid;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.Query.Define;
 using com.miletra.grid;
 using CaltaFen.ROL.UI.Model.CM;
 

@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.UI
     /// <summary>
     /// 查询指定工具条控件，必须继承的基类
     /// </summary>
-    public class QueryUserControl : Portal.API.Module
+    public class QueryUserControl : global::Portal.API.Module
     {
         private string _RootPath;
 

@@ -5,7 +5,6 @@ namespace CaltaFen.ROL.Workflow.Report.StartWorkflow
     using CaltaFen.ROL.DataState;
     using CaltaFen.ROL.Definitions;
     using CaltaFen.ROL.TaskSetting;
-    using CaltaFen.ROL.Workflow.SqlRuntime;
     using CaltaFen.ROL.Workflow.Report;
     using CaltaFen.ROL.Workflow.Report.Workflow;
     using CaltaFen.ROL.Workflow;

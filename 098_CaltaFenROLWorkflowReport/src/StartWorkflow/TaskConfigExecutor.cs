@@ -8,7 +8,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Workflow.SqlRuntime;
 using CaltaFen.ROL.Workflow.MsgProcessor;
 using CaltaFen.ROL.Workflow.Report;
 using CaltaFen.ROL.Workflow.Report.Workflow;

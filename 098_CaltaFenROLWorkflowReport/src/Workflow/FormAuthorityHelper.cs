@@ -25,7 +25,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.MsgSendingManager;
-using CaltaFen.ROL.Nulls;
 using CaltaFen.ROL.Query.Common;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.SystemOption;

@@ -4,7 +4,6 @@ using com.miletra.expression.common;
 using com.miletra.grid;
 using CaltaFen.Framework.LocalMessage;
 using CaltaFen.Nep;
-using CaltaFen.ROL.BLL.CommonForm;
 using CaltaFen.ROL.BLL.ExportManager.DataType;
 using CaltaFen.ROL.BLL.MultiDimInput;
 using CaltaFen.ROL.DataAccess;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using CaltaFen.ROL.BLL.CheckEntity;
-using CaltaFen.ROL.BLL.DataArraySummary;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;

@@ -9,14 +9,9 @@ using CaltaFen.Nep.Utils.Param;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlCheck;
-using CaltaFen.ROL.FmlCheck.WorkFlow;
 using CaltaFen.ROL.FmlRun;
-using CaltaFen.ROL.MultipleDimensions;
-using CaltaFen.ROL.SubTreeDefinitions;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.SystemOption.SystemConfigure;
-using CaltaFen.ROL.FmlCheck.WorkFlow.ReportWriteBack;
-using CaltaFen.ROL.TaskDefinitions;
 
 namespace CaltaFen.ROL.FmlCheck.CheckBusiness
 {

@@ -7,10 +7,8 @@ using CaltaFen.ROL.DataAccess;
 using com.miletra.expression.nodes;
 using com.miletra.expression.common;
 
-using CaltaFen.ROL.Definitions.DataState;
 using CaltaFen.ROL.UI.Controls.CheckErrorQuery;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Impl;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.FmlCheck.CheckBusiness

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using CaltaFen.ROL.CFS.Service.Company;
 using CaltaFen.ROL.CFS.Service.Entities;
-using CaltaFen.ROL.CFS.Service.SI;
 using CaltaFen.ROL.Communicate;
 using CaltaFen.ROL.UI.Controls;
 using System.Data;

@@ -7,7 +7,6 @@ using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Definitions.DesignTime;
 using CaltaFen.Nep;
-using CaltaFen.ROL.DataAccess.Impl.DesignTime.Task;
 using CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser;
 using CaltaFen.Framework;
 

@@ -8,7 +8,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Nep.Extensions;
 using com.miletra.expression.common;
-using CaltaFen.ROL.DataAccess.Impl.Intepreter;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
-using CaltaFen.ROL.Framework;
 
 namespace CaltaFen.ROL.Definitions.Formula.Variable
 {

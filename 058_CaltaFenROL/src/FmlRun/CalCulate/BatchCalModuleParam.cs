@@ -2,7 +2,7 @@ namespace CaltaFen.ROL.FmlRun.CalCulate
 {
     using CaltaFen.ROL.Authority;
     using CaltaFen.ROL.FmlRun.Check;
-    using Portal.API.Para;
+    using global::Portal.API.Para;
     using System;
 
     public class BatchCalModuleParam : ModelParamType

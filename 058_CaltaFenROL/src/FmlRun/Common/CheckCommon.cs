@@ -16,7 +16,6 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.FmlCheck;
-using CaltaFen.ROL.TaskSetting.Profile;
 using CaltaFen.ROL.ModelDefine.CheckCal;
 
 namespace CaltaFen.ROL.FmlRun.Common

@@ -15,7 +15,6 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.Framework;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.MSG;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.BLL.CommonUserFormulaArea;
 
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Controls;

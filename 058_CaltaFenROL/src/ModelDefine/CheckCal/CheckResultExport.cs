@@ -4,7 +4,6 @@ using CaltaFen.Nep.Extensions.ExcelExport;
 using CaltaFen.Nep.Extensions.FoPdfExport;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.View;
-using CaltaFen.ROL.Framework.Menu;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI2.App.Common;
@@ -21,7 +20,6 @@ using System.Text;
 using CaltaFen.ROL.ModelDefine.CheckCal.DataAccess;
 using CaltaFen.ROL.UI.Common.DownLoad;
 using System.Drawing.Printing;
-using CaltaFen.ROL.Framework;
 
 namespace CaltaFen.ROL.ModelDefine.CheckCal
 {

@@ -6,8 +6,6 @@ using CaltaFen.ROL.FmlRun;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Common.DownLoad;
-using CaltaFen.ROL.Framework;
-using CaltaFen.ROL.Framework.Menu;
 using System;
 using System.IO;
 using CaltaFen.ROL.UI2.Common;

@@ -1,8 +1,6 @@
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlCheck;
-using CaltaFen.ROL.Framework.PortalUtil;
-using CaltaFen.ROL.Framework;
 using CaltaFen.Framework;
 using System;
 using System.Collections.Generic;

@@ -6,14 +6,12 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
     using CaltaFen.ROL.BLL.FinalAccountsAudit;
     using CaltaFen.ROL.BLL.FinalAccountsAudit.Interface;
     using CaltaFen.ROL.DataAccess;
-    using CaltaFen.ROL.DataAccess.EntityValue;
     using CaltaFen.ROL.Definitions;
     using CaltaFen.ROL.FmlCheck;
     using CaltaFen.ROL.FmlCheck.CheckBusiness;
     using CaltaFen.ROL.FmlRun;
     using CaltaFen.ROL.FmlRun.CheckResult;
     using CaltaFen.ROL.FmlRun.Common;
-    using CaltaFen.ROL.FmlRun.FormulaCalculation;
     using CaltaFen.ROL.StaticNames.FormulaCheck;
     using CaltaFen.ROL.SystemOption;
     using CaltaFen.ROL.UI.Common;

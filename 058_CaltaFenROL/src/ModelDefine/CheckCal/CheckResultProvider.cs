@@ -4,19 +4,10 @@ using System;
 using System.Web;
 using CaltaFen.Framework;
 using CaltaFen.Nep;
-using CaltaFen.ROL.BLL.Export;
-using CaltaFen.ROL.Common;
-using CaltaFen.ROL.Common.Utils;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl;
-using CaltaFen.ROL.DataAccess.Parameter;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlCheck.CheckBusiness;
-using CaltaFen.ROL.FmlCheck.CommonHelper;
-using CaltaFen.ROL.FormulaBuild.Licensing;
-using CaltaFen.ROL.ModelDefine.TaskResource.Rpt;
-using CaltaFen.ROL.ModelDefine.TaskResource.Rpt.View;
-using CaltaFen.ROL.NRD;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI;
@@ -26,7 +17,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.UI.Utils;
-using CaltaFen.ROL.Workflow.LogData;
 using CaltaFen.ROL.Workflow.Report;
 
 #endregion

@@ -8,7 +8,6 @@ using com.miletra.expression.common;
 using CaltaFen.ROL.BLL.EntityViewUtil;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.FmlCheck;
-using CaltaFen.ROL.FmlCheck.CheckTask;
 using CaltaFen.ROL.FmlRun;
 using CaltaFen.ROL.FmlRun.CheckResult;
 using CaltaFen.ROL.FmlRun.Common;

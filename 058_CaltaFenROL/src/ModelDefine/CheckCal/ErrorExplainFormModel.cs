@@ -14,7 +14,6 @@ using CaltaFen.ROL.FmlCheck;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Common.DataQuery;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Utility;
 using CaltaFen.Framework;
 using CaltaFen.ROL.FormulaBuild;
 using CaltaFen.ROL.FmlRun;

@@ -14,7 +14,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Public;
 using CaltaFen.ROL.DataAccess.Functions.Complex;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.DataAccess.SysManage;
 using CaltaFen.ROL.FormulaBuild.Public;
 
 

@@ -13,7 +13,6 @@ using CaltaFen.ROL.FormulaBuild.Public;
 using CaltaFen.ROL.Definitions;
 using System.Text;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.MSG;
-using CaltaFen.ROL.Survey.Definitions;
 using CaltaFen.JavaLib;
 
 namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model

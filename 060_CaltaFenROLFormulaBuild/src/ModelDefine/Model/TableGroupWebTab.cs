@@ -8,7 +8,6 @@ using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.MSG;
-using CaltaFen.ROL.FormulaBuild.ModelDefine.Dto;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Public;
 using CaltaFen.ROL.FormulaBuild.Public;

@@ -11,7 +11,6 @@ using System.Web;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Public;
 using CaltaFen.ROL.FormulaBuild.Public;
 using CaltaFen.ROL.UI.Model.Model;
-using CaltaFen.ROL.FormulaBuild.ModelDefine.Dto;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.Services;
 

@@ -15,7 +15,6 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using System.Collections.Generic;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Definitions.Extents;
 using System.Linq;
 
 namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model

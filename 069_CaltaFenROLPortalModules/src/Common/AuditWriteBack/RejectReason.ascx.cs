@@ -10,13 +10,12 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls.Adapter;
 using CaltaFen.ROL.UI.Controls.Common;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.ViewController;
 using CaltaFen.ROL.UI.Controls.View.ViewCollections;
 
 namespace CaltaFen.ROL.Portal.Modules.Common.AuditWriteBack
 {
 	[UsingModels(typeof(RejectReasonModel))]
-	public partial class RejectReason : Portal.API.Module
+	public partial class RejectReason : global::Portal.API.Module
 	{
 		protected string BaseJsUrl = string.Empty;
 		public string Domain = string.Empty;

@@ -10,14 +10,13 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls.Adapter;
 using CaltaFen.ROL.UI.Controls.Common;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.ViewController;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Controls.View.ViewCollections;
 
 namespace CaltaFen.ROL.Portal.Modules.Common.AuditWriteBack
 {
 	[UsingModels(typeof(SingleWriteBackModel))]
-	public partial class SingleWriteBack : Portal.API.Module 
+	public partial class SingleWriteBack : global::Portal.API.Module 
 	{
 		protected string BaseJsUrl = string.Empty;
 		public string Domain = string.Empty;

@@ -8,7 +8,6 @@ using com.miletra.query.constants;
 using CaltaFen.Framework;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.BatchUpdate;
 using CaltaFen.ROL.UI.Common.DataMultiVer;
 using QueryConstants = CaltaFen.ROL.UI.Common.QueryExeute.QueryConstants;
 using System;

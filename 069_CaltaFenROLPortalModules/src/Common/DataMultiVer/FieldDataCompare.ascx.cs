@@ -24,7 +24,7 @@ using CaltaFen.ROL.UI.Common.DataMultiVer;
 namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
 {
     [UsingModelsAttribute(typeof(FieldDataCompareGridModel), typeof(FieldDataCompareModel), typeof(WebTabModel))]
-    public class FieldDataCompare : Portal.API.Module
+    public class FieldDataCompare : global::Portal.API.Module
     {
         protected WebTabControl multiWebTab;
         protected GridControl FieldDataCompareGrid;

@@ -25,11 +25,9 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.MetaData;
 using com.miletra.util;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.Framework.Engine;
 using CaltaFen.ROL.SystemOption;
 using System.Collections.Generic;
 using com.miletra.grid;
-using CaltaFen.ROL.Framework;
 using CaltaFen.Framework;
 
 

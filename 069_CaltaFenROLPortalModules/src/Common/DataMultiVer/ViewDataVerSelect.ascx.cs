@@ -16,16 +16,13 @@ using CaltaFen.ROL.UI.Controls.Actions;
 using Portal.API;
 using CaltaFen.ROL.UI.Model.Model.MultiChoiceTree;
 using CaltaFen.ROL.UI.QueryPanel.Common;
-using CaltaFen.ROL.UIConfigSubjects;
 using com.miletra.authority;
 using com.miletra.authority.resources;
 using CaltaFen.ROL.QueryImpl;
-using CaltaFen.ROL.BLL.MultiVersion;
 
 using com.miletra.expression.common;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Model.Model.QueryConditions;
-using CaltaFen.ROL.Authority.Impl;
 using com.miletra.util;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Controls.UIComponent;

@@ -9,7 +9,6 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Common.FormSelect;
 using CaltaFen.ROL.UI.Controls.PlugIn.FormUIPlugIn;
 using CaltaFen.ROL.UI.Controls.PlugIn.FormComplex;
-using CaltaFen.ROL.BLL.RoleAuthority;
 using CaltaFen.ROL.BLL;
 using CaltaFen.Nep;
 using FredCK.FCKeditorV2;

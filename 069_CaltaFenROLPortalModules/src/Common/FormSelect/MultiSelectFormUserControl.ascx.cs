@@ -5,15 +5,13 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using CaltaFen.ROL.Portal.API;
+using Portal.API;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.UI.Model.Providers;
 using CaltaFen.ROL.UI.Common.FormSelect;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.MultiChoiceTree.Model;
-using CaltaFen.ROL.Portal.Modules.MultiChoiceTree;
-using CaltaFen.ROL.Portal.Modules.Common.FormSelect.Model;
 using CaltaFen.ROL.UI.Common.Tree;
 using CaltaFen.ROL.UI.Common.Tree.Model;
 

@@ -4,23 +4,17 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using CaltaFen.ROL.Portal.API;
-using CaltaFen.ROL.Query.Share.Design;
+using Portal.API;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.Profile.Providers;
 using CaltaFen.ROL.QueryImpl;
-using CaltaFen.ROL.DataAccess.BDE;
 using CaltaFen.Framework.DOActiveX;
 using CaltaFen.Framework.Common;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.BasicObjects;
-using CaltaFen.ROL.Authority.Authority.EntityOption;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.Definitions.Queries;
-using CaltaFen.ROL.Portal.API.UserControl;
+using Portal.API.UserControl;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.SystemOption.Common;
@@ -29,7 +23,6 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Providers;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Common.Navigate.Model;
-using CaltaFen.ROL.FmlRun.Parser;
 
 namespace CaltaFen.ROL.Portal.Modules.Common.Mapping
 {

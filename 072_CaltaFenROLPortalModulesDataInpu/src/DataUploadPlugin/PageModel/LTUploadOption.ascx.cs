@@ -20,7 +20,6 @@ using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI2.DataFilter;
-using CaltaFen.ROL.Definitions.Actions.DataUploadModule;
 using CaltaFen.ROL.DataAccess;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.PageModel

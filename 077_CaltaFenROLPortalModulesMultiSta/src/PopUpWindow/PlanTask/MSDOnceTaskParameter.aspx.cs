@@ -17,7 +17,6 @@ using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
 using CaltaFen.ROL.TaskSetting;
-using CaltaFen.ROL.Commons;
 using CaltaFen.ROL.UI.Model.Types;
 
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow.PlanTask

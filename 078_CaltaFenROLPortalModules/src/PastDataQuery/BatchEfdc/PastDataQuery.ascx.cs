@@ -29,7 +29,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.BatchEfdc
     /// the wizard form that runs the extraction.
     /// </summary>
     [UsingModels(typeof(ParaTreeDSModel), new Type[] { typeof(TATreeModel), typeof(BatchEfdcPostDataQueryModel) })]
-    public class BatchEfdcPostDataQuery : Portal.API.Module
+    public class BatchEfdcPostDataQuery : global::Portal.API.Module
     {
         protected WebDataSetControl TabTreeDS;
         protected HtmlGenericControl TabTreeDiv;

@@ -10,7 +10,6 @@ using CaltaFen.ROL.UI.Model.Util;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.BasicBizServices.CivilConfig;
-using CaltaFen.ROL.FmlRun.FormulaRunner;
 using CaltaFen.ROL.Definitions;
 using System.Linq;
 using CaltaFen.Library.Component.User;

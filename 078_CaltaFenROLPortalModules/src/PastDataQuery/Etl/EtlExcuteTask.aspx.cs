@@ -15,7 +15,6 @@ using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess.Impl;
-using CaltaFen.ROL.RunTimeVariableDefine;
 using CaltaFen.ROL.CWExtractionInterface;
 using CaltaFen.ROL.UI.Controls.View;
 using com.miletra.expression.data;

@@ -1,7 +1,5 @@
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Frames;
-using CaltaFen.ROL.Definitions.Model;
 using CaltaFen.ROL.UI.Core;
 
 namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer

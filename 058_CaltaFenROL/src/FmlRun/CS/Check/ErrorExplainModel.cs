@@ -1,17 +1,14 @@
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.Formula;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.ErrorExplain;
 using CaltaFen.ROL.FmlCheck;
 using CaltaFen.ROL.FmlRun.Common;
-using CaltaFen.ROL.Nr.DA;
 using CaltaFen.ROL.ModelDefine.CheckCal;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DataAccess;
 using CaltaFen.Nep.ModelDefine;
-using CaltaFen.ROL.Formula.Checking;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -15,7 +15,6 @@ using CaltaFen.ROL.FmlRun.CS.Check;
 using CaltaFen.ROL.FmlRun.Common;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.EntityTree;
-using CaltaFen.ROL.Definitions.Caching;
 
 namespace CaltaFen.ROL.FmlRun.CS.Check
 {

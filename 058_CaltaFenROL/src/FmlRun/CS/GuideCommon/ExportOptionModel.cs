@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Caching;
-using CaltaFen.ROL.Definitions.Helper;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Common.DataQuery;

@@ -4,7 +4,6 @@ using com.miletra.expression.common;
 using com.miletra.expression.data;
 using CaltaFen.ROL.DataAccess.Impl.Data;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
-using CaltaFen.ROL.DataAccess.Impl.Grouping;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Impl

@@ -1,7 +1,6 @@
 using System.Web.Routing;
 using CaltaFen.ROL.UI.ResourceManager;
 using System.Web;
-using CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Properties;
 
 namespace CaltaFen.ROL.UI.DataInput.FmlPlugin
 {
