@@ -8,7 +8,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using System.Collections.Generic;
-using CaltaFen.ROL.ResourceManager;
 using CaltaFen.CommonControl.Control.ToolItemText;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.Window.DataBind;

@@ -2,7 +2,6 @@ using System;
 using System.Web.Services;
 using System.Data;
 using CaltaFen.Nep;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.MultiStageDeploy;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.Library.DAO;
-using CaltaFen.ROL.Exceptions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Library.Common;
 using CaltaFen.ROL.StaticNames;

@@ -1,4 +1,3 @@
-using CaltaFen.ROL.Model;
 
 namespace CaltaFen.ROL.Gather
 {

@@ -8,7 +8,6 @@ using CaltaFen.Library;
 using CaltaFen.Library.Globalization;
 
 using CaltaFen.ROL.StaticNames;
-using CaltaFen.ROL.SystemOption;
 
 using CaltaFen.ROL.DefinitionImpl;
 using CaltaFen.ROL.DataAccess;

@@ -1,5 +1,4 @@
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

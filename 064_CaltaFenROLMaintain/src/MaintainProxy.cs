@@ -1,5 +1,4 @@
 using System;
-using CaltaFen.ROL.Communicate;
 using CaltaFen.ROL.Maintain.Tenant;
 using CaltaFen.ROL.Maintain.SMS;
 namespace CaltaFen.ROL.Maintain

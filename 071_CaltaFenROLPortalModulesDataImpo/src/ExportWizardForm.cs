@@ -5,10 +5,8 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using Portal.API;
 using CaltaFen.ROL.UI.Common.DownLoad;
-using CaltaFen.ROL.DataTransfer.DataImportExport.FileConvert;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.MultiStageDeploy.Upload;
 namespace CaltaFen.ROL.Portal.Modules.DataImportExport
 {
 	#region Module Define			

@@ -11,7 +11,6 @@ using CaltaFen.ROL.UI.Common.Notification;
 using CaltaFen.ROL.UI.Common.Common;
 using CaltaFen.ROL.UI.Common.Authority;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.Query.DataAccess;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.UI.DataInput

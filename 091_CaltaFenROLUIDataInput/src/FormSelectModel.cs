@@ -4,7 +4,6 @@ using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.DataAccess;
 using System.Collections;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.CWExtractionInterface;
 using CaltaFen.ROL.FmlRun.CS;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Data;

@@ -1,4 +1,3 @@
-using CaltaFen.ROL.BLL.EntityCommon;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Controls.Menu;
@@ -9,9 +8,7 @@ using CaltaFen.ROL.UI.Model.Event;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.StaticNames;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.BLL.BSContext;
 using System.Collections.Generic;
 using System.Web;
 using CaltaFen.ROL.UI.EntityTree;

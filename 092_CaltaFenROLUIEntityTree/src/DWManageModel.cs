@@ -7,7 +7,6 @@ using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Controls.Resources;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.DataAccess;
 using System;
-using CaltaFen.ROL.Security;
 using CaltaFen.ROL.UI.Query;
 using CaltaFen.Nep;
 using com.miletra.dna.core.query;

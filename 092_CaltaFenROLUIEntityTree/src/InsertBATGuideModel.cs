@@ -2,7 +2,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.Exceptions;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.UI.EntityTree

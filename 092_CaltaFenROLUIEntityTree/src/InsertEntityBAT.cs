@@ -10,8 +10,6 @@ using System.Collections.Generic;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.SystemOption;
-using CaltaFen.ROL.Security;
 
 using com.miletra.expression.common;
 

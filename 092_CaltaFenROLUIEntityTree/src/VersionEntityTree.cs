@@ -6,8 +6,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.Extensions;
 
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.Security;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Controls;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CaltaFen.ROL.Portal.Modules;
 using CaltaFen.ROL.UI.Window;
-using CaltaFen.ROL.Model;
 using CaltaFen.CommonControl;
 
 namespace CaltaFen.ROL.Client.WinMain

@@ -6,7 +6,6 @@ using CaltaFen.Framework.Asm;
 using CaltaFen.ROL.Client.Cache.UI;
 using CaltaFen.ROL.Client.WinMain.Common;
 using CaltaFen.ROL.Client.WinMain.Login;
-using CaltaFen.ROL.ResourceManager;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
 

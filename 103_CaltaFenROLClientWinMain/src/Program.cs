@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using CaltaFen.ROL.Client.WinMain.UI;
 using CaltaFen.ROL.Client.WinMain.Login;
-using CaltaFen.ROL.Model;
 using CaltaFen.CommonControl;
 using System.IO;
 using CaltaFen.ROL.Client.WinMain;

@@ -1,4 +1,3 @@
-using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.StaticNames.FormulaCheck
 {

@@ -1,5 +1,4 @@
 using System;
-using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.BLL
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.BLL
 {

@@ -8,7 +8,6 @@ using CaltaFen.Framework;
 using CaltaFen.Library;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model;
 
 using System.Web.Services;

@@ -5,7 +5,6 @@ using CaltaFen.Nep.Utils;
 using CaltaFen.ROL.FmlCheck.CheckBusiness;
 using CaltaFen.ROL.FmlRun;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;

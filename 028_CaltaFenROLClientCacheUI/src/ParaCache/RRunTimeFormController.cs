@@ -9,7 +9,6 @@ using CaltaFen.ROL.CS.Cache.Common;
 using CaltaFen.ROL.CS.Gache.Tree;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.DataInput.New.FormEditor;
 #endregion
 

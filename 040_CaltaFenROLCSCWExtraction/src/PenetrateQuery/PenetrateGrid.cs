@@ -9,8 +9,6 @@ using CaltaFen.ROL.UI.Window.Core;
 using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.Client.EntityTree;
-using CaltaFen.ROL.Query.ShowDetail.CS;
-using CaltaFen.ROL.Portal.Modules.ShowGatherDetail;
 using System.Drawing;
 namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 {

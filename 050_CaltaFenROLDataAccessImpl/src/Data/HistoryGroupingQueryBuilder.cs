@@ -4,7 +4,6 @@ using System.Linq;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
-using CaltaFen.ROL.DataAccess.Expressions;
 using System.Collections;
 using CaltaFen.Framework;
 using com.miletra.expression.common;

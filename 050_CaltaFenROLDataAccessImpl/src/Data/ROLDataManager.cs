@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CaltaFen.ROL.DataAccess.Impl.Authority;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.SystemOption;
 using com.miletra.authority;
 using com.miletra.authority.impl;
 using com.miletra.authority.resources;

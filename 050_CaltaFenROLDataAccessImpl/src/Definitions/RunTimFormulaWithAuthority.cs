@@ -4,7 +4,6 @@ using com.miletra.authority;
 
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.Nep;
 
 

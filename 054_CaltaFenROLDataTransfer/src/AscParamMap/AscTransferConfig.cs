@@ -11,7 +11,6 @@ using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.DataTransfer.AscParam;
 using CaltaFen.ROL.DataTransfer.PublicClass;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.SystemOption;
 using NPOI.SS.Util;
 
 namespace CaltaFen.ROL.DataTransfer.AscParamMap

@@ -7,7 +7,6 @@ using CaltaFen.ROL.UI.View;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Control;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.TreeCtrl;
 using CaltaFen.ROL.UI.Gather;

@@ -8,7 +8,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.EntityTree.New;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Profile;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New

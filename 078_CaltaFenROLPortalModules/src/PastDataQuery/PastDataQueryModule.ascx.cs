@@ -11,7 +11,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery

@@ -1,7 +1,6 @@
 using CaltaFen.Framework;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.Query.DataAccess;
 
 namespace CaltaFen.ROL.Query
 {

@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Survey.Controllers;
-using CaltaFen.ROL.DataAccess.Design;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Survey.Definition;
 using CaltaFen.ROL.Survey.Topic;

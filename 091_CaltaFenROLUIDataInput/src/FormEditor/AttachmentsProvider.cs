@@ -4,11 +4,7 @@ using CaltaFen.ROL.UI.ResourceManager;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.DataAccess.Core;
 using com.miletra.io;
-using CaltaFen.ROL.BLL.Intf;
-using CaltaFen.ROL.Definitions.Intf;
-using CaltaFen.ROL.Definitions.Services;
 
 namespace CaltaFen.ROL.UI.DataInput.FormEditor
 {

@@ -15,7 +15,6 @@ using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Plugin;
-using CaltaFen.ROL.Query.DataAccess;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI2;
 using CaltaFen.Framework;

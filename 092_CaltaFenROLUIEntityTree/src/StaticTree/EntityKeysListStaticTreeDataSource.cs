@@ -7,7 +7,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataState;
 using System.Web;
 using com.miletra.expression.common;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.BLL;
 
 namespace CaltaFen.ROL.UI.EntityTree.StaticTree

@@ -1,6 +1,5 @@
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.Query;
-using CaltaFen.ROL.Query.DataAccess.Common;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Block
 {

@@ -3,7 +3,6 @@ using CaltaFen.ROL.UI.EntityTree.New;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Core;
 using System;
-using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.Definitions;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {

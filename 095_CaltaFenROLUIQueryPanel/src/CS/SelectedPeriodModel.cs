@@ -13,7 +13,6 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.QueryPanel.Common;
-using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.UI.QueryPanel.MSG;
 using CaltaFen.ROL.UI2;
 

@@ -4,7 +4,6 @@ using CaltaFen.ROL.Workflow.Report.TaskConfig;
 using CaltaFen.Nep.Extensions;
 using CaltaFen.ROL.Workflow.Report.Workflow;
 using CaltaFen.Nep;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.TaskSetting;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;

@@ -8,7 +8,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.TaskSetting;
-using CaltaFen.ROL.Workflow.MsgProcessor;
 using CaltaFen.ROL.Workflow.Report.TaskConfig;
 using CaltaFen.ROL.Workflow.Report.Workflow;
 using Portal.API;

@@ -1,7 +1,6 @@
 using CaltaFen.ROL.BLL;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Workflow.Report.Action;
-using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Workflow.Report.Workflow
 {

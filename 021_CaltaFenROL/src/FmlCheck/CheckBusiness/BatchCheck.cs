@@ -7,7 +7,6 @@ using CaltaFen.ROL.DataAccess.State;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Authority;
 using CaltaFen.Nep;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model;
 
 namespace CaltaFen.ROL.FmlCheck.CheckBusiness

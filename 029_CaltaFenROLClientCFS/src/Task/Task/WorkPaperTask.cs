@@ -6,7 +6,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using CaltaFen.ROL.CFS.Service.Entities;
-using CaltaFen.ROL.Communicate;
 using CaltaFen.ROL.CFS.Service.Interfaces;
 using CaltaFen.ROL.CFS.Service.Company;
 using CaltaFen.ROL.CFS.Service.Common;

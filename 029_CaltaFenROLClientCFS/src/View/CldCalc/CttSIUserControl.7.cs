@@ -20,7 +20,6 @@ using AxJQGridViewControl;
 using JQGridViewControl;
 using CaltaFen.ROL.Client.Query.Message;
 using CaltaFen.ROL.UI.Controls;
-using CaltaFen.ROL.Communicate.ERP;
 using CaltaFen.ROL.Client.CFS.Task;
 using CaltaFen.ROL.UI.DataInput;
 using CaltaFen.ROL.CS.DataInput;

@@ -10,7 +10,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.Security;
 using CaltaFen.Nep.Security;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Functions.Data

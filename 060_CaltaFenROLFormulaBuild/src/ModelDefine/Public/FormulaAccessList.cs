@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.Model;
 using CaltaFen.JavaLib;
 using CaltaFen.ROL.Query;
 namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public

@@ -4,7 +4,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model.Common;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 

@@ -7,7 +7,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.Nep;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.FmlCheck;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlRun.Common;
 using com.miletra.authority.Integration.Default;

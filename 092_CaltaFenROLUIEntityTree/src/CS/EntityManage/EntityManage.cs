@@ -14,7 +14,6 @@ using System.Text;
 using CaltaFen.ROL.Export;
 using com.miletra.authority.Integration.Default;
 using System.IO;
-using CaltaFen.ROL.Security;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
 {

@@ -8,7 +8,6 @@ using CaltaFen.ROL.DataAccess.State;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.MSG;
 using CaltaFen.ROL.UI2.DefaultBinding;

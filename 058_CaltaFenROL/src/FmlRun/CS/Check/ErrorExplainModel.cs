@@ -4,7 +4,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.FmlCheck;
 using CaltaFen.ROL.FmlRun.Common;
 using CaltaFen.ROL.ModelDefine.CheckCal;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DataAccess;
