@@ -5,16 +5,12 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Common.ModuleButton;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Common;
-using CaltaFen.ROL.ResProvider;
 using CaltaFen.ROL.UI.Common.Resource;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Organization.DefinitionExtend;
 using CaltaFen.ROL.UI.Common.Notification;
 using CaltaFen.ROL.UI.Common.Common;
-using CaltaFen.ROL.Definitions.Enums;
 using CaltaFen.ROL.UI.Common.Authority;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.Query.DataAccess;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.UI.DataInput

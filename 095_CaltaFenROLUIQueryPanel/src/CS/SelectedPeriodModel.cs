@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.BLL.Systems;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.QueryPanel.Base;
@@ -14,10 +13,8 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.QueryPanel.Common;
-using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.UI.QueryPanel.MSG;
 using CaltaFen.ROL.UI2;
-using CaltaFen.ROL.Definitions.ChangeSet;
 
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
