@@ -4,7 +4,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using System.Linq;
+using System.Windows.Forms;
 using CaltaFen.ROL.Client.WinMain;
+using CaltaFen.ROL.Client.WinMain.Login;
+using CommonLogin = CaltaFen.ROL.Client.WinMain.Common.Login;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -77,6 +81,44 @@ namespace CaltaFen.ROL.Tests
             Exception ex = Assert.Throws<Exception>(() => new GetPortWSImpl(prefix).GetPort("http"));
 
             Assert.Equal("无法连接到远程服务器！", ex.Message);
+        }
+    
+        [Fact]
+        public void TheLoginFormPassesTheTypedUserAndTheCompletedServerUrlToTheLogin()
+        {
+            string gotUser = null, gotPwd = null, gotUrl = null;
+            int successes = 0;
+            CommonLogin.LoginUtil.LoginSuccessHandler onSuccess = () => successes++;
+            CommonLogin.LoginUtil.LoginSuccessEvent += onSuccess;
+            try
+            {
+                using (LoginFormNew form = new LoginFormNew())
+                {
+                    form.Init(null, null, null, new[] { " alice " }, new[] { "Srv.Example\\rol" }, false);
+                    form.OnLogin = (string user, string pwd, string url, out string err) =>
+                    {
+                        gotUser = user;
+                        gotPwd = pwd;
+                        gotUrl = url;
+                        err = null;
+                        return true;
+                    };
+                    form.Show();
+                    form.Controls.OfType<TextBox>().Single().Text = "secret";
+                    form.Controls.OfType<Button>().Single(b => b.Text == "登录").PerformClick();
+
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                }
+            }
+            finally
+            {
+                CommonLogin.LoginUtil.LoginSuccessEvent -= onSuccess;
+            }
+
+            Assert.Equal("alice", gotUser);
+            Assert.Equal("secret", gotPwd);
+            Assert.Equal("http://srv.example/rol", gotUrl);
+            Assert.Equal(1, successes);
         }
     }
 }

@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+
+namespace CaltaFen.Library.UIClient.TreeControlEx
+{
+    public delegate void DelegateOnTreeViewNodeMouseDoubleClick(TreeNode e);
+}
