@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Web.Services;
@@ -6,7 +7,8 @@ using System.Web.Services.Protocols;
 namespace CaltaFen.ROL.Client.Webservice.CommonService
 {
     /// <summary>
-    /// 公共服务（webservice/commonservice.asmx）的客户端代理：登录、密码、用户信息与服务器列表。
+    /// 公共服务（webservice/commonservice.asmx）的客户端代理：登录、密码、用户信息、服务器列表、
+    /// 参数发布与检查作业、参数包导入导出和业务配置项。
     /// Callers point Url at their server: &lt;server&gt;/webservice/commonservice.asmx.
     /// </summary>
     [DebuggerStepThrough]
@@ -110,6 +112,406 @@ namespace CaltaFen.ROL.Client.Webservice.CommonService
         {
             object[] results = Invoke("GetServerList", new object[0]);
             return (string[])results[0];
+        }
+    
+
+        /// <summary>
+        /// 重建数据库
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ResetDataBase", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject ResetDataBase()
+        {
+            object[] results = Invoke("ResetDataBase", new object[0]);
+            return (ReturnObject)results[0];
+        }
+
+        /// <summary>
+        /// 初始化全部表
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "InitAllTable", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject InitAllTable()
+        {
+            object[] results = Invoke("InitAllTable", new object[0]);
+            return (ReturnObject)results[0];
+        }
+
+        /// <summary>
+        /// 手动重置服务端缓存
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ResetCacheManual", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject ResetCacheManual()
+        {
+            object[] results = Invoke("ResetCacheManual", new object[0]);
+            return (ReturnObject)results[0];
+        }
+
+        /// <summary>
+        /// 维护枚举
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "EnumMaint", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject EnumMaint()
+        {
+            object[] results = Invoke("EnumMaint", new object[0]);
+            return (ReturnObject)results[0];
+        }
+
+        /// <summary>
+        /// 生成表单的 HTML
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "FormHtmlGenerate", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject FormHtmlGenerate()
+        {
+            object[] results = Invoke("FormHtmlGenerate", new object[0]);
+            return (ReturnObject)results[0];
+        }
+
+        /// <summary>
+        /// 重建字典表
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ReconstructDictionaryTable", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject ReconstructDictionaryTable(string tableCode, bool isDeleteTable)
+        {
+            object[] results = Invoke("ReconstructDictionaryTable", new object[] { tableCode, isDeleteTable });
+            return (ReturnObject)results[0];
+        }
+
+        /// <summary>
+        /// 发布参数，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "Publish", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid Publish()
+        {
+            object[] results = Invoke("Publish", new object[0]);
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 上传参数包
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "UploadSqlldrParamPackage", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void UploadSqlldrParamPackage(byte[] zipData)
+        {
+            Invoke("UploadSqlldrParamPackage", new object[] { zipData });
+        }
+
+        /// <summary>
+        /// 按对象上传参数包，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "UploadSqlldrParamPackageForObject", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid UploadSqlldrParamPackageForObject(byte[] zipData, bool recoverType, bool importEntityData)
+        {
+            object[] results = Invoke("UploadSqlldrParamPackageForObject", new object[] { zipData, recoverType, importEntityData });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 按检查记录表上传参数包，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "UploadSqlldrParamPackageForCheckRecordTable", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid UploadSqlldrParamPackageForCheckRecordTable(byte[] zipData, bool recoverType, bool importEntityData, int taskID)
+        {
+            object[] results = Invoke("UploadSqlldrParamPackageForCheckRecordTable", new object[] { zipData, recoverType, importEntityData, taskID });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 导出参数包
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ExportParamPackage", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public byte[] ExportParamPackage(bool exportDesignTimeParam)
+        {
+            object[] results = Invoke("ExportParamPackage", new object[] { exportDesignTimeParam });
+            return (byte[])results[0];
+        }
+
+        /// <summary>
+        /// 请求检查全部参数，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "SendCheckAllRequest", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid SendCheckAllRequest()
+        {
+            object[] results = Invoke("SendCheckAllRequest", new object[0]);
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 停止检查作业
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "SendStopCheckRequest", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void SendStopCheckRequest(Guid jobID)
+        {
+            Invoke("SendStopCheckRequest", new object[] { jobID });
+        }
+
+        /// <summary>
+        /// 取检查作业的状态
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetJobState", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public JobStateWapper GetJobState(Guid jobID)
+        {
+            object[] results = Invoke("GetJobState", new object[] { jobID });
+            return (JobStateWapper)results[0];
+        }
+
+        /// <summary>
+        /// 取参数导入作业的状态
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetJobStateForParamImport", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public JobStateWapper GetJobStateForParamImport(Guid jobID)
+        {
+            object[] results = Invoke("GetJobStateForParamImport", new object[] { jobID });
+            return (JobStateWapper)results[0];
+        }
+
+        /// <summary>
+        /// 删除作业的检查日志
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "DeleteCheckLogsByJobID", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public bool DeleteCheckLogsByJobID(Guid jobID)
+        {
+            object[] results = Invoke("DeleteCheckLogsByJobID", new object[] { jobID });
+            return (bool)results[0];
+        }
+
+        /// <summary>
+        /// 删除全部检查日志
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "DeleteAllCheckLogs", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public bool DeleteAllCheckLogs()
+        {
+            object[] results = Invoke("DeleteAllCheckLogs", new object[0]);
+            return (bool)results[0];
+        }
+
+        /// <summary>
+        /// 重置关系缓存
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ResetRelationShipCache", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void ResetRelationShipCache()
+        {
+            Invoke("ResetRelationShipCache", new object[0]);
+        }
+
+        /// <summary>
+        /// 作业是否可以发布
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetJobCanPublish", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public bool GetJobCanPublish(Guid jobID)
+        {
+            object[] results = Invoke("GetJobCanPublish", new object[] { jobID });
+            return (bool)results[0];
+        }
+
+        /// <summary>
+        /// 清除作业的检查结果修复记录
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ClearUpdateCheckResultByJobID", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void ClearUpdateCheckResultByJobID(Guid jobID)
+        {
+            Invoke("ClearUpdateCheckResultByJobID", new object[] { jobID });
+        }
+
+        /// <summary>
+        /// 取发布日志
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetPublishLogByState", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string GetPublishLogByState()
+        {
+            object[] results = Invoke("GetPublishLogByState", new object[0]);
+            return (string)results[0];
+        }
+
+        /// <summary>
+        /// 是否使用全局字段编码
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetGlobalFieldCode", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public bool GetGlobalFieldCode()
+        {
+            object[] results = Invoke("GetGlobalFieldCode", new object[0]);
+            return (bool)results[0];
+        }
+
+        /// <summary>
+        /// 取用户的业务建模配置
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetBMProfile", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string GetBMProfile(string user)
+        {
+            object[] results = Invoke("GetBMProfile", new object[] { user });
+            return (string)results[0];
+        }
+
+        /// <summary>
+        /// 保存用户的业务建模配置
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "SaveBMProfile", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject SaveBMProfile(string user, string profileString)
+        {
+            object[] results = Invoke("SaveBMProfile", new object[] { user, profileString });
+            return (ReturnObject)results[0];
+        }
+
+        /// <summary>
+        /// 取任务的业务配置项
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "QueryConfigsByTaskID", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public BusinessConfigIOProxy[] QueryConfigsByTaskID(int taskID)
+        {
+            object[] results = Invoke("QueryConfigsByTaskID", new object[] { taskID });
+            return (BusinessConfigIOProxy[])results[0];
+        }
+
+        /// <summary>
+        /// 取全部业务配置项
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "QueryAllConfig", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public BusinessConfigIOProxy[] QueryAllConfig()
+        {
+            object[] results = Invoke("QueryAllConfig", new object[0]);
+            return (BusinessConfigIOProxy[])results[0];
+        }
+
+        /// <summary>
+        /// 新增业务配置项，返回其标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "InsertConfig", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public int InsertConfig(BusinessConfigIOProxy config)
+        {
+            object[] results = Invoke("InsertConfig", new object[] { config });
+            return (int)results[0];
+        }
+
+        /// <summary>
+        /// 修改业务配置项
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "UpdateConfig", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void UpdateConfig(BusinessConfigIOProxy config)
+        {
+            Invoke("UpdateConfig", new object[] { config });
+        }
+
+        /// <summary>
+        /// 删除业务配置项
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "DeleteConfig", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void DeleteConfig(int configID)
+        {
+            Invoke("DeleteConfig", new object[] { configID });
+        }
+
+        /// <summary>
+        /// 删除任务的全部业务配置项
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "DeleteConfigsByTaskId", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void DeleteConfigsByTaskId(int taskId)
+        {
+            Invoke("DeleteConfigsByTaskId", new object[] { taskId });
+        }
+
+        /// <summary>
+        /// 检查结果“错误”级别的名称
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetCheckSysOptionErrorTitle", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string GetCheckSysOptionErrorTitle()
+        {
+            object[] results = Invoke("GetCheckSysOptionErrorTitle", new object[0]);
+            return (string)results[0];
+        }
+
+        /// <summary>
+        /// 检查结果“警告”级别的名称
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetCheckSysOptionWarningTitle", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string GetCheckSysOptionWarningTitle()
+        {
+            object[] results = Invoke("GetCheckSysOptionWarningTitle", new object[0]);
+            return (string)results[0];
+        }
+
+        /// <summary>
+        /// 检查结果“提示”级别的名称
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetCheckSysOptionPromptTitle", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string GetCheckSysOptionPromptTitle()
+        {
+            object[] results = Invoke("GetCheckSysOptionPromptTitle", new object[0]);
+            return (string)results[0];
+        }
+
+        /// <summary>
+        /// 取全部系统变量
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetAllSystemVariables", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string[] GetAllSystemVariables()
+        {
+            object[] results = Invoke("GetAllSystemVariables", new object[0]);
+            return (string[])results[0];
+        }
+
+        /// <summary>
+        /// 分段导入参数，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ImportParam", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid ImportParam(byte[] importData, int currentCount, int readLength, int totalCount)
+        {
+            object[] results = Invoke("ImportParam", new object[] { importData, currentCount, readLength, totalCount });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 分段导入全部表，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ImportAllTables", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid ImportAllTables(byte[] importData, int currentCount, int readLength, int totalCount)
+        {
+            object[] results = Invoke("ImportAllTables", new object[] { importData, currentCount, readLength, totalCount });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 停止导入导出作业
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "SendStopImpExpRequest", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void SendStopImpExpRequest(Guid jobID)
+        {
+            Invoke("SendStopImpExpRequest", new object[] { jobID });
         }
     }
 }
