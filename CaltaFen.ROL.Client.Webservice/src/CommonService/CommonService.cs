@@ -513,5 +513,17 @@ namespace CaltaFen.ROL.Client.Webservice.CommonService
         {
             Invoke("SendStopImpExpRequest", new object[] { jobID });
         }
+    
+
+        /// <summary>
+        /// 导出全部参数包
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ExportParamPackageByAll", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ExportReturnType ExportParamPackageByAll(bool exportDesignTimeParam)
+        {
+            object[] results = Invoke("ExportParamPackageByAll", new object[] { exportDesignTimeParam });
+            return (ExportReturnType)results[0];
+        }
     }
 }
