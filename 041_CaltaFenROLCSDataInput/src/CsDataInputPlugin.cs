@@ -52,7 +52,7 @@ using System.Windows.Forms;
 using CaltaFen.ROL.CS.DataInput.FormEditor.MultiDimension;
 using CaltaFen.ROL.BLL.MultiDimInput;
 using CaltaFen.ROL.UI.EntityTree.New;
-using WinFormsUI.Docking;
+using WeifenLuo.WinFormsUI.Docking;
 
 namespace CaltaFen.ROL.CS.DataInput
 {

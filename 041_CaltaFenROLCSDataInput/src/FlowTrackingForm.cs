@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using WinFormsUI.Docking;
+using WeifenLuo.WinFormsUI.Docking;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.Workflow.Report.Trace;
 using CaltaFen.ROL.UI.Window.Util;

@@ -55,7 +55,7 @@ namespace CaltaFen.ROL.CS.DataUpload
             this.axJQGridView1 = new AxJQGridViewControl.AxJQGridView();
             this.panel6 = new System.Windows.Forms.Panel();
             this.pageSelect1 = new CaltaFen.CommonControl.Control.PageSelect.PageSelect();
-            this.dockPanel1 = new WinFormsUI.Docking.DockPanel();
+            this.dockPanel1 = new WeifenLuo.WinFormsUI.Docking.DockPanel();
             this.splitter1 = new System.Windows.Forms.Splitter();
             this.panel1.SuspendLayout();
             this.panel4.SuspendLayout();
@@ -255,7 +255,7 @@ namespace CaltaFen.ROL.CS.DataUpload
             // 
             this.dockPanel1.ActiveAutoHideContent = null;
             this.dockPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.dockPanel1.DocumentStyle = WinFormsUI.Docking.DocumentStyle.DockingSdi;
+            this.dockPanel1.DocumentStyle = WeifenLuo.WinFormsUI.Docking.DocumentStyle.DockingSdi;
             this.dockPanel1.Location = new System.Drawing.Point(0, 20);
             this.dockPanel1.Name = "dockPanel1";
             this.dockPanel1.Size = new System.Drawing.Size(624, 393);
@@ -316,7 +316,7 @@ namespace CaltaFen.ROL.CS.DataUpload
         private AxJQGridViewControl.AxJQGridView axJQGridView1;
         private System.Windows.Forms.Panel panel6;
         private CaltaFen.CommonControl.Control.PageSelect.PageSelect pageSelect1;
-        private WinFormsUI.Docking.DockPanel dockPanel1;
+        private WeifenLuo.WinFormsUI.Docking.DockPanel dockPanel1;
         private System.Windows.Forms.Splitter splitter1;
     }
 }

@@ -29,7 +29,7 @@ namespace CaltaFen.ROL.CS.DataUpload
         /// Dock content that hosts panel2 (the grid and pager) so it appears as the single document
         /// of dockPanel1.
         /// </summary>
-        private WinFormsUI.Docking.DockContent m_DefaulContent = new WinFormsUI.Docking.DockContent();
+        private WeifenLuo.WinFormsUI.Docking.DockContent m_DefaulContent = new WeifenLuo.WinFormsUI.Docking.DockContent();
 
         public DataUploadTab()
         {
@@ -148,7 +148,7 @@ namespace CaltaFen.ROL.CS.DataUpload
             UnloadGrid();
             comboBox1.SelectedIndex = 0;//默认查看模式为直接下级单位
 
-            m_DefaulContent.DockAreas = WinFormsUI.Docking.DockAreas.Document;
+            m_DefaulContent.DockAreas = WeifenLuo.WinFormsUI.Docking.DockAreas.Document;
             m_DefaulContent.TabText = "DockContent";
             // Reparenting panel2 moves the grid and pager out of the control's own layout and into
             // the dock document.

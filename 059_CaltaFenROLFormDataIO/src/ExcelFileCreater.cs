@@ -3,7 +3,7 @@ using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
 using NPOI.HSSF.Util;
 using NPOI.SS.Util;
-using NPOI.HSSF.Converter;
+using NPOI.SS.Converter;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.FormDataIO

@@ -78,10 +78,10 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
             this.ClientSize = new System.Drawing.Size(495, 266);
             this.Controls.Add(this.axJQGridView);
             this.Controls.Add(this.tsToolBar);
-            this.DockAreas = ((WinFormsUI.Docking.DockAreas)((((WinFormsUI.Docking.DockAreas.Float | WinFormsUI.Docking.DockAreas.DockLeft)
-            | WinFormsUI.Docking.DockAreas.DockRight)
-            | WinFormsUI.Docking.DockAreas.DockTop)
-            | WinFormsUI.Docking.DockAreas.DockBottom));
+            this.DockAreas = ((WeifenLuo.WinFormsUI.Docking.DockAreas)((((WeifenLuo.WinFormsUI.Docking.DockAreas.Float | WeifenLuo.WinFormsUI.Docking.DockAreas.DockLeft)
+            | WeifenLuo.WinFormsUI.Docking.DockAreas.DockRight)
+            | WeifenLuo.WinFormsUI.Docking.DockAreas.DockTop)
+            | WeifenLuo.WinFormsUI.Docking.DockAreas.DockBottom));
             this.Name = "FmlViewInformationViewer";
             this.TabText = "当前单元格相关公式";
             this.Text = "当前单元格相关公式";

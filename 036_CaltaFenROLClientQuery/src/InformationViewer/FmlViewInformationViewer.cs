@@ -9,7 +9,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Web;
 using System.Windows.Forms;
-using WinFormsUI.Docking;
+using WeifenLuo.WinFormsUI.Docking;
 
 namespace CaltaFen.ROL.Client.Query.InformationViewer
 {

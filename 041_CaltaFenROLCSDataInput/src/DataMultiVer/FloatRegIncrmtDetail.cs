@@ -12,7 +12,7 @@ using CellValue = CaltaFen.ROL.UI.Controls.Grid.FormDataCell;
 using CaltaFen.JavaLib.src.grid.convertor;
 using AxJQGridViewControl;
 using JQGridViewControl;
-using WinFormsUI.Docking;
+using WeifenLuo.WinFormsUI.Docking;
 
 namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
 {

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using WinFormsUI.Docking;
+using WeifenLuo.WinFormsUI.Docking;
 using CaltaFen.ROL.UI.DataInput.InformationViewer;
 using CaltaFen.ROL.UI.DataInput.MSG;
 using AxJQGridViewControl;
