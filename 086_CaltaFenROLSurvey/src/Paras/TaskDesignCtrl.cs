@@ -7,7 +7,7 @@ using System.Text;
 
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.IM;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Definitions;
@@ -18,7 +18,6 @@ using CaltaFen.ROL.Definitions.Biz;
 using CaltaFen.ROL.Definitions.Common;
 using CaltaFen.ROL.Definitions.Sync;
 using CaltaFen.ROL.StaticNames;
-using CaltaFen.ROL.Definitions.Names;
 using CaltaFen.ROL.UI.Model;
 
 using CaltaFen.ROL.Survey.Controllers;
