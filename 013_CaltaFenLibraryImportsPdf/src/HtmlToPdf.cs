@@ -61,7 +61,7 @@ namespace CaltaFen.Library.Imports.Pdf
                     string bitmapName = string.Format("{0}.bmp", tmp++);
                     string path = Path.Combine(directory, bitmapName);
                     bitmap.Save(path);
-                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(File.ReadAllBytes(path));
+                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(System.IO.File.ReadAllBytes(path));
                     img.ScalePercent(75);
                     doc.Add(img);
                 }
@@ -156,7 +156,7 @@ namespace CaltaFen.Library.Imports.Pdf
                     string bitmapName = string.Format("{0}.bmp", tmp++);
                     string path = Path.Combine(directory, bitmapName);
                     bitmap.Save(path);
-                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(File.ReadAllBytes(path));
+                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(System.IO.File.ReadAllBytes(path));
                     img.ScalePercent(75);
                     doc.Add(img);
                 }
