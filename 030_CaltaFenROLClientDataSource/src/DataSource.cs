@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.UI.Core.Defines;
-using CaltaFen.ROL.DataModel.Abstract;
 using CaltaFen.ROL.UI.Window.Core;
-using CaltaFen.ROL.MetaData;
 
 namespace CaltaFen.ROL.Client.DataSource
 {
+    // CaltaFen.ROL.ModelDefine is a namespace too; this keeps the name on the window model class.
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     class InterfaceStructDescribe
     {
         public Type FactoryInterfaceType { get; set; }

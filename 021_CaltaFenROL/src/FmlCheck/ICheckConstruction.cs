@@ -2,15 +2,12 @@ using CaltaFen.JavaLib;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Native;
 using CaltaFen.Nep.Utils;
-using CaltaFen.ROL.ExpressionFunction;
 using CaltaFen.ROL.FmlCheck.CheckBusiness;
 using CaltaFen.ROL.FmlRun;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.MultipleDimensions;
 namespace CaltaFen.ROL.FmlCheck
 {
     /// <summary>

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using CaltaFen.Framework.Common;
 using CaltaFen.Library.DAO;
-using CaltaFen.Nep.AppUtils;
+using static CaltaFen.Nep.AppUtils;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.ImportAndExport.Common;
@@ -442,7 +442,7 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                     }
                 }
                 //支持mysql数据库
-                else if (databaseType == DatabaseType.MySQL)
+                else if (databaseType == DatabaseType.MySql)
                 {
                     if (fieldDefines[count].DbDataType != DataType.Timestamp && fieldDefines[count].DbDataType != DataType.Date && fieldDefines[count].DbDataType != DataType.Time)
                     {

@@ -1,10 +1,6 @@
 using CaltaFen.Framework;
-using CaltaFen.ROL.Implement;
-using CaltaFen.ROL.Resources;
-using CaltaFen.ROL.Rule;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.Query.DataAccess;
 
 namespace CaltaFen.ROL.Query
 {

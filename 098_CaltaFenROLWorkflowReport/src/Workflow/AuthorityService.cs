@@ -1,8 +1,6 @@
 using CaltaFen.ROL.BLL;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Workflow.Report.A1;
 using CaltaFen.ROL.Workflow.Report.Action;
-using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Workflow.Report.Workflow
 {

@@ -1,9 +1,8 @@
 namespace CaltaFen.ROL.FmlRun.CalCulate
 {
     using CaltaFen.ROL.Authority;
-    using CaltaFen.ROL.Authority.ModuleParas;
     using CaltaFen.ROL.FmlRun.Check;
-    using Portal.API.Para;
+    using global::Portal.API.Para;
     using System;
 
     public class BatchCalModuleParam : ModelParamType

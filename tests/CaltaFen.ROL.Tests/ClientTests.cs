@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using System.Linq;
+using System.Windows.Forms;
+using CaltaFen.ROL.Client.WinMain;
+using CaltaFen.ROL.Client.WinMain.Login;
+using CommonLogin = CaltaFen.ROL.Client.WinMain.Common.Login;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    public class ClientTests
+    {
+        private static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        // Serves one SOAP call at <prefix>webservice/DataService.asmx and returns what it received.
+        private static Task<string> ServeOnce(HttpListener listener, string responseBody)
+        {
+            return Task.Run(() =>
+            {
+                HttpListenerContext ctx = listener.GetContext();
+                string request;
+                using (StreamReader reader = new StreamReader(ctx.Request.InputStream))
+                {
+                    request = ctx.Request.Url.AbsolutePath + "|" + ctx.Request.Headers["SOAPAction"] + "|" + reader.ReadToEnd();
+                }
+                byte[] bytes = Encoding.UTF8.GetBytes(responseBody);
+                ctx.Response.ContentType = "text/xml; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+                return request;
+            });
+        }
+
+        [Fact]
+        public async Task GetPortAsksTheServersDataServiceForThePortOfAProtocol()
+        {
+            int port = FreePort();
+            string prefix = "http://localhost:" + port + "/rol/";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            try
+            {
+                Task<string> served = ServeOnce(listener,
+                    "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\">" +
+                    "<soap:Body><GetPortByTypeResponse xmlns=\"http://tempuri.org/\"><GetPortByTypeResult>8085</GetPortByTypeResult>" +
+                    "</GetPortByTypeResponse></soap:Body></soap:Envelope>");
+
+                string result = new GetPortWSImpl(prefix).GetPort("tcp");
+
+                Assert.Equal("8085", result);
+                string request = await served;
+                Assert.StartsWith("/rol/webservice/DataService.asmx|", request);
+                Assert.Contains("http://tempuri.org/GetPortByType", request);
+                Assert.Contains("<portType>tcp</portType>", request);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void GetPortReportsAnUnreachableServer()
+        {
+            string prefix = "http://localhost:" + FreePort() + "/rol";
+
+            Exception ex = Assert.Throws<Exception>(() => new GetPortWSImpl(prefix).GetPort("http"));
+
+            Assert.Equal("无法连接到远程服务器！", ex.Message);
+        }
+    
+        [Fact]
+        public void TheLoginFormPassesTheTypedUserAndTheCompletedServerUrlToTheLogin()
+        {
+            string gotUser = null, gotPwd = null, gotUrl = null;
+            int successes = 0;
+            CommonLogin.LoginUtil.LoginSuccessHandler onSuccess = () => successes++;
+            CommonLogin.LoginUtil.LoginSuccessEvent += onSuccess;
+            try
+            {
+                using (LoginFormNew form = new LoginFormNew())
+                {
+                    form.Init(null, null, null, new[] { " alice " }, new[] { "Srv.Example\\rol" }, false);
+                    form.OnLogin = (string user, string pwd, string url, out string err) =>
+                    {
+                        gotUser = user;
+                        gotPwd = pwd;
+                        gotUrl = url;
+                        err = null;
+                        return true;
+                    };
+                    form.Show();
+                    form.Controls.OfType<TextBox>().Single().Text = "secret";
+                    form.Controls.OfType<Button>().Single(b => b.Text == "登录").PerformClick();
+
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                }
+            }
+            finally
+            {
+                CommonLogin.LoginUtil.LoginSuccessEvent -= onSuccess;
+            }
+
+            Assert.Equal("alice", gotUser);
+            Assert.Equal("secret", gotPwd);
+            Assert.Equal("http://srv.example/rol", gotUrl);
+            Assert.Equal(1, successes);
+        }
+    }
+}
