@@ -1,10 +1,11 @@
 using System;
+using com.miletra.authority.control;
 using com.miletra.authority.service;
 
 namespace com.miletra.authority.resources
 {
     /// <summary>
-    /// 一类资源的操作集。控制串每个操作一个字符：'1' 允许，'0' 不允许。
+    /// 一类资源的操作集。
     /// </summary>
     [Serializable]
     public class OperationSet
@@ -32,10 +33,10 @@ namespace com.miletra.authority.resources
             return _operations[index];
         }
 
-        /// <summary>资源所有者的控制串：允许全部操作</summary>
+        /// <summary>资源所有者的控制串：每个操作都可执行、可授权</summary>
         public string GetOwnerControlString()
         {
-            return new string('1', _operations.Length);
+            return new string(ControlDataPacking.getPackedData(ControlData.FullAccess), _operations.Length);
         }
     }
 }
