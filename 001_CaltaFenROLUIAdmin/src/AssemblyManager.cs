@@ -8,6 +8,7 @@ using System.IO;
 using CaltaFen.Framework.Asm;
 
 namespace CaltaFen.ROL.UI.Admin {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class AssemblyManager : Model, IAssemblyManager {
         public override void Action(string name) {
             IAssemblyManager currentModel = (IAssemblyManager)this.Domain.FindModel<IAssemblyManager>();

@@ -6,6 +6,7 @@ using CaltaFen.ROL.UI.Core.Utility;
 
 namespace CaltaFen.ROL.UI.Plugin
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Studio base for the Model lifecycle; plugins load in Load and unload in Dispose.
     /// </summary>

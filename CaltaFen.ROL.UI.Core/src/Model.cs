@@ -27,6 +27,9 @@ namespace CaltaFen.ROL.UI.Core
             get { return _provider; }
         }
 
+        /// <summary>处理本次请求的上下文；引擎所在进程未启动应用程序时为 null。</summary>
+        public CaltaFen.Nep.IContext Context { get; internal set; }
+
         /// <summary>模型所在的域。</summary>
         public EngineDomain Domain { get; internal set; }
 

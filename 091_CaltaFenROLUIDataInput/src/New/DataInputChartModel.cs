@@ -7,6 +7,7 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 
 namespace CaltaFen.ROL.UI.DataInput.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Model for the data-entry chart; keeps the chart setting and data resource in Provider so
     /// they carry across postbacks.

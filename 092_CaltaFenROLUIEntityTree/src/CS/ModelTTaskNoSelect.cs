@@ -8,6 +8,7 @@ using System.Collections.Generic;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
 
     #region 任务下拉框的model
 

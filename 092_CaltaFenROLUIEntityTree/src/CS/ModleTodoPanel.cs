@@ -9,6 +9,7 @@ using System.Collections.Generic;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class ModleTodoPanel : Model
     {
         public override void Load()

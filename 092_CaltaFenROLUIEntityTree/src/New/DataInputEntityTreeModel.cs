@@ -11,6 +11,7 @@ using CaltaFen.ROL.UI.EntityTree.StaticTree;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     using TaskInfo = CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel.TaskInfo;
 
     public class DataInputEntityTreeModel : Model

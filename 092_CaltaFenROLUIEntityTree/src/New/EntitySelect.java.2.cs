@@ -8,6 +8,7 @@ using CaltaFen.ROL.UI.EntityTree.New;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Saves up to eight named bookmarks of selected entities per user. The bookmark list is stored
     /// per entity view, while each bookmark's contents are stored by index alone.

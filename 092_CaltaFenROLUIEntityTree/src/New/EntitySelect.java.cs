@@ -6,6 +6,7 @@ using CaltaFen.ROL.UI.Core;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Model for choosing report types: Init loads every row of the BBLX owner table, and Submit
     /// sends the chosen keys on.

@@ -21,6 +21,7 @@ using CaltaFen.ROL.DataState;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class EntitySelectModel : Model
     {
         /// <summary>

@@ -8,6 +8,7 @@ using CaltaFen.ROL.UI.EntityTree.CS.StaticTree;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// 实体树静态化相关Model
     /// </summary>

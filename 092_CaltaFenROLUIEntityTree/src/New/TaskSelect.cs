@@ -26,6 +26,7 @@ using System.Xml.Serialization;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     #region 属性、方法名称常量
 
   

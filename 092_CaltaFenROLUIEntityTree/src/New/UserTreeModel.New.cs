@@ -23,6 +23,7 @@ using CaltaFen.ROL.UI.Controls.EntityTree;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class UserTreeModel : Model
     {
         private const int FilterPerPageCount = 20;

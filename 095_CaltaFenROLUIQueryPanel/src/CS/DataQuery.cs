@@ -16,6 +16,7 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.ReportSelect;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class ImportExcelModel : Model
     {
         private byte[] _Data;

@@ -7,6 +7,7 @@ using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.Definitions;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class QueryTempletTreeModel : Model
     {
         public int FunType

@@ -23,6 +23,7 @@ using System.Text.RegularExpressions;
 
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class SelectModel : Model
     {
         private QuerySolutionDefinition _SolutionDefinition;

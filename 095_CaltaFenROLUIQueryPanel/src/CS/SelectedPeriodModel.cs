@@ -21,6 +21,7 @@ using CaltaFen.ROL.Definitions.ChangeSet;
 
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class SelectedPeriodModel:Model
     {
          

@@ -20,6 +20,7 @@ namespace CaltaFen.ROL.UI.Core.Engine
     {
         private static Engine _current;
         private readonly Dictionary<String, Type> _modelTypes = new Dictionary<String, Type>();
+        private readonly Dictionary<String, EngineSessionX> _sessions = new Dictionary<String, EngineSessionX>();
 
         /// <summary>
         /// 构造引擎，成为当前引擎。
@@ -114,9 +115,15 @@ namespace CaltaFen.ROL.UI.Core.Engine
                 var domains = new List<ClientDomain>();
                 if (contentRequest.Domains != null)
                 {
-                    foreach (var domain in contentRequest.Domains)
+                    if (ApplicationStarted())
                     {
-                        domains.Add(ProcessDomain(domain, userData));
+                        // 应用程序已启动时，请求在引擎会话对应的应用程序会话与上下文中处理。
+                        CaltaFen.Nep.AppUtils.DoRequest(GetSessionX(sessionId),
+                            (context, arg) => ProcessDomains(contentRequest.Domains, userData, context, domains), 0);
+                    }
+                    else
+                    {
+                        ProcessDomains(contentRequest.Domains, userData, null, domains);
                     }
                 }
                 result.StatusCode = 200;
@@ -138,7 +145,43 @@ namespace CaltaFen.ROL.UI.Core.Engine
             response.Flush();
         }
 
-        private ClientDomain ProcessDomain(ClientDomain domain, Dictionary<String, Object> userData)
+        private void ProcessDomains(ClientDomain[] requested, Dictionary<String, Object> userData, CaltaFen.Nep.IContext context, List<ClientDomain> domains)
+        {
+            foreach (var domain in requested)
+            {
+                domains.Add(ProcessDomain(domain, userData, context));
+            }
+        }
+
+        private static Boolean ApplicationStarted()
+        {
+            try
+            {
+#pragma warning disable 618
+                return CaltaFen.Nep.AppUtils.TheApp != null;
+#pragma warning restore 618
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        private CaltaFen.Nep.ISessionX GetSessionX(String sessionId)
+        {
+            lock (_sessions)
+            {
+                EngineSessionX sessionX;
+                if (!_sessions.TryGetValue(sessionId, out sessionX))
+                {
+                    sessionX = new EngineSessionX(this, sessionId);
+                    _sessions.Add(sessionId, sessionX);
+                }
+                return sessionX;
+            }
+        }
+
+        private ClientDomain ProcessDomain(ClientDomain domain, Dictionary<String, Object> userData, CaltaFen.Nep.IContext context)
         {
             var engineDomain = new EngineDomain(domain.Name, userData);
             var results = new List<ClientModel>();
@@ -174,6 +217,7 @@ namespace CaltaFen.ROL.UI.Core.Engine
                     model.ModelId = requested.ModelId;
                     model.IsPostBack = requested.IsPostBack;
                     model.Domain = engineDomain;
+                    model.Context = context;
                     if (requested.Provider != null)
                     {
                         foreach (var item in requested.Provider)
@@ -336,6 +380,41 @@ namespace CaltaFen.ROL.UI.Core.Engine
             }
 
             public IBetween NextBetween { get; set; }
+        }
+
+        /// <summary>
+        /// 引擎会话在应用程序中的会话外壳；废弃时引擎会话一并释放。
+        /// </summary>
+        private class EngineSessionX : CaltaFen.Nep.ISessionX
+        {
+            private readonly Engine _engine;
+
+            public EngineSessionX(Engine engine, String sessionId)
+            {
+                _engine = engine;
+                SessionId = sessionId;
+            }
+
+            public void Abandon()
+            {
+                lock (_engine._sessions)
+                {
+                    _engine._sessions.Remove(SessionId);
+                }
+                _engine.SessionServer.RelsaseSession(SessionId);
+            }
+
+            public String SessionId { get; private set; }
+
+            /// <summary>会话超时（分钟），取配置项 "UI.SessionTimeout"，缺省 20。</summary>
+            public Int32 Timeout
+            {
+                get
+                {
+                    Int32 timeout;
+                    return Int32.TryParse(_engine.AppSettings["UI.SessionTimeout"], out timeout) && timeout > 0 ? timeout : 20;
+                }
+            }
         }
 
         private class ResponseHolder : IResponse

@@ -10,6 +10,7 @@ using CaltaFen.ROL.UI.Plugin;
 
 namespace CaltaFen.ROL.UI.DataInput.New.EntitySelector
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Selects the reporting unit, task and period, and tells listeners through priority events.
     /// </summary>

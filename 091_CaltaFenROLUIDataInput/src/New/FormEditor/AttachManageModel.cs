@@ -17,6 +17,7 @@ using ICSharpCode.SharpZipLib.Zip;
 
 namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Model behind the attachment manager of one form cell. Inputs and results pass through
     /// Provider under the keys in AttachManageConst, and failures are reported as text under

@@ -14,6 +14,7 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 
 namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Page model for card-style entry. It shows one record of a data region at a time in the
     /// region's card form, and exchanges all input and output through Provider keys.

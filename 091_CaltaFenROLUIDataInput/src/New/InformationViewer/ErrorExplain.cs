@@ -19,6 +19,7 @@ using CaltaFen.ROL.FmlRun;
 
 namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Handles the error-explanation dialog. Every input and output goes through Provider keys:
     /// "ErrorExplain", "TaskId", "Period", "AreaCode", "IsFirst" and "CurrentErrorExplain" come in,

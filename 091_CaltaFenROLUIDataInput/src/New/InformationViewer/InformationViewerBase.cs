@@ -8,6 +8,7 @@ using CaltaFen.ROL.UI.DataInput.InformationViewer;
 
 namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Collects Information messages and the view open and close requests, and publishes them
     /// through Provider keys.

@@ -10,6 +10,7 @@ using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntityGroup
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Model behind the entity group tree screen. Every command reads its inputs from Provider and
     /// writes results back there, and reports failures through the "AlertMessage" key instead of

@@ -18,6 +18,7 @@ using CaltaFen.ROL.Security;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Page model for entity maintenance. Action dispatches each page command, and results go back
     /// to the page only through Provider entries such as AlertMessage, FieldsValue and CheckResult.

@@ -8,6 +8,7 @@ using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Model for editing entity table rows of a view. Each save is followed by a cache reset so
     /// later reads see the change.

@@ -4,6 +4,7 @@ using CaltaFen.ROL.UI.EntityTree.New;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntitySelect
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class EntitySelect_UploadStateModel : Model
     {
         public override void Action(string name)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace CaltaFen.ROL.UI.Core
+namespace CaltaFen.ROL.UI.Core.Action
 {
     /// <summary>
     /// 引擎请求的上下文：会话及随请求往返的用户数据。
