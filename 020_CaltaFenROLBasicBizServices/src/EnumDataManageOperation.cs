@@ -3,7 +3,6 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.UI.Model.Controls;
 using System;
 
 namespace CaltaFen.ROL.BasicBizServices

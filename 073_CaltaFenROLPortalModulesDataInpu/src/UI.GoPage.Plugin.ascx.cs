@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.DataInput.Plugin.MSG;
-using CaltaFen.ROL.UI.Model.Context;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
 {

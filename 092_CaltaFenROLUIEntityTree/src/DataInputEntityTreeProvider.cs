@@ -1,5 +1,3 @@
-using CaltaFen.ROL.UI.Model.JS;
-using CaltaFen.ROL.UI.Model2;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

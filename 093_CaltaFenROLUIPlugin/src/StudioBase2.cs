@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CaltaFen.Framework;
 using CaltaFen.ROL.UI.Core;
-using CaltaFen.ROL.UI.Core.Utility;
 
 namespace CaltaFen.ROL.UI.Plugin
 {
