@@ -17,6 +17,7 @@ using System.IO;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Page model for entity maintenance. Action dispatches each page command, and results go back
     /// to the page only through Provider entries such as AlertMessage, FieldsValue and CheckResult.
