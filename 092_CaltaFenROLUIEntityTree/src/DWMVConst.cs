@@ -1,4 +1,3 @@
-using CaltaFen.ROL.UI.Controls.Resources;
 using System;
 
 namespace CaltaFen.ROL.UI.EntityTree

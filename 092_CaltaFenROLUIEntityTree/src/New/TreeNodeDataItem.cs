@@ -1,4 +1,3 @@
-using CaltaFen.ROL.UI2.Adp;
 using System;
 
 namespace CaltaFen.ROL.UI.EntityTree.New

@@ -1,6 +1,4 @@
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.UI2.DefaultBinding;
-using CaltaFen.ROL.UI.Common.Message;
 using CaltaFen.ROL.UI.Model.Common;
 
 namespace CaltaFen.ROL.ModelDefine.CheckCal

@@ -1,0 +1,13 @@
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// The provider of a web form: the command its client sends (CommandName) and the command's
+    /// argument (CommandArgs), read by the form's Command.
+    /// </summary>
+    public interface IWebFormProvider
+    {
+        string CommandName { get; }
+
+        string CommandArgs { get; }
+    }
+}
