@@ -6,7 +6,8 @@ namespace CaltaFen.ROL.UI.Controls
     /// <summary>
     /// A window the web client opens over the page: its name, title, the page it shows (Url, with
     /// UrlParams added to the query), size in pixels (0 leaves the client's default), the buttons
-    /// at its foot (e.g. "close"), and whether it is modal, resizable or shown full screen.
+    /// at its foot (e.g. "close"), and whether it is modal, resizable, draggable, closed by the
+    /// Escape key, stretched to the page's full height or width, or shown full screen.
     /// </summary>
     [Serializable]
     public class WebWindowDefine
@@ -39,6 +40,14 @@ namespace CaltaFen.ROL.UI.Controls
         public bool Modal { get; set; }
 
         public bool Resizable { get; set; }
+
+        public bool Draggable { get; set; }
+
+        public bool CloseOnEscape { get; set; }
+
+        public bool MaxHeight { get; set; }
+
+        public bool MaxWidth { get; set; }
 
         public bool FullScreen { get; set; }
     }
