@@ -5,11 +5,9 @@ using CaltaFen.Nep.Utils;
 using CaltaFen.ROL.FmlCheck.CheckBusiness;
 using CaltaFen.ROL.FmlRun;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.MultipleDimensions;
 namespace CaltaFen.ROL.FmlCheck
 {
     /// <summary>

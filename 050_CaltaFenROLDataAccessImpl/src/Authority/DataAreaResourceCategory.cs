@@ -7,8 +7,6 @@ using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataAccess.Authority;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.GuidAndRes;
-using CaltaFen.ROL.OtherUser;
 namespace CaltaFen.ROL.DataAccess.Impl.Authority
 {
     /// <summary>
@@ -21,7 +19,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         private readonly DataAreaDefinitionCache _areaCache;
 
         public DataAreaResourceCategory(DataAreaDefinitionCache cache, int cacheLevel)
-            : base(ModalCategoryCode, ResourceKeyType.StringKey)
+            : base(ModalCategoryCode, ResourceKeyType.String)
         {
             _areaCache = cache;
             title = "数据分区";
@@ -38,7 +36,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(this.Code, ResourceKeyType.StringKey);
+            return new ControlStringDAOImpl(this.Code, ResourceKeyType.String);
         }
 
         /// <summary>
