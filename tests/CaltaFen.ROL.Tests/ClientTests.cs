@@ -84,6 +84,37 @@ namespace CaltaFen.ROL.Tests
         }
     
         [Fact]
+        public async Task TheLoginReportsTheReasonTheServerRejectsIt()
+        {
+            int port = FreePort();
+            string prefix = "http://localhost:" + port + "/rol/";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            try
+            {
+                Task<string> served = ServeOnce(listener,
+                    "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\">" +
+                    "<soap:Body><NewLoginResponse xmlns=\"http://tempuri.org/\"><NewLoginResult><HasErr>true</HasErr>" +
+                    "<ErrMessage>PwdOutOfDate:密码已过期</ErrMessage></NewLoginResult></NewLoginResponse></soap:Body></soap:Envelope>");
+
+                string errStr;
+                bool ok = new LoginWSImpl(prefix).LoginByWebService("alice", "5EBE2294ECD0E0F08EAB7690D2A6EE69", out errStr);
+
+                Assert.False(ok);
+                Assert.Equal("PwdOutOfDate:密码已过期", errStr);
+                string request = await served;
+                Assert.StartsWith("/rol/webservice/commonservice.asmx|", request);
+                Assert.Contains("http://tempuri.org/NewLogin", request);
+                Assert.Contains("<userName>alice</userName>", request);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void TheLoginFormPassesTheTypedUserAndTheCompletedServerUrlToTheLogin()
         {
             string gotUser = null, gotPwd = null, gotUrl = null;
