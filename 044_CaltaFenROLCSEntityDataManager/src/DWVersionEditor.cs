@@ -103,7 +103,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                 f.FormBorderStyle = FormBorderStyle.FixedSingle;
                 f.TimeString = CurrentDate;
                 f.StartPosition = FormStartPosition.CenterScreen;
-                var result = FormUtil.ShowModalForm(this.ParentForm, f);
+                var result = CommonControl.FormUtil.ShowModalForm(this.ParentForm, f);
                 if (result == DialogResult.OK)
                 {
                     // A unit may not be its own parent, so the selection is rejected and the cell

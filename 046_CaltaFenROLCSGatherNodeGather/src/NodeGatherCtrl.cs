@@ -413,7 +413,7 @@ namespace CaltaFen.ROL.CS.Gather.NodeGather
 
                 msgDlg.StartPosition = FormStartPosition.CenterScreen;
                 msgDlg.FormBorderStyle = FormBorderStyle.FixedSingle;
-                DialogResult result = FormUtil.ShowModalForm(ParentForm, msgDlg);
+                DialogResult result = CommonControl.FormUtil.ShowModalForm(ParentForm, msgDlg);
                 if (result != DialogResult.OK)
                 {
                     return;

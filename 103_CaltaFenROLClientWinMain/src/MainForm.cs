@@ -568,7 +568,7 @@ namespace CaltaFen.ROL.Client.WinMain
             
             // Profile editing opens modally over the parent form.
             var delg = new UserProfileFrm { IsModel = true };
-            FormUtil.ShowModalForm(ParentForm, delg);
+            CommonControl.FormUtil.ShowModalForm(ParentForm, delg);
 
         }
      
@@ -588,7 +588,7 @@ namespace CaltaFen.ROL.Client.WinMain
         {
             var delg = new TodoPanel();
             delg.ModelTaskTodo = _modelTaskTodo;
-            if (FormUtil.ShowModalForm(this.ParentForm, delg) == DialogResult.OK)
+            if (CommonControl.FormUtil.ShowModalForm(this.ParentForm, delg) == DialogResult.OK)
             {
                 var arg = new ParamsEventArgs();
                 // The order of these values is how Onclick passes them on as e.Params. A non-null
