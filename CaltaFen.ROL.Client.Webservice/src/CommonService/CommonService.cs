@@ -525,5 +525,28 @@ namespace CaltaFen.ROL.Client.Webservice.CommonService
             object[] results = Invoke("ExportParamPackageByAll", new object[] { exportDesignTimeParam });
             return (ExportReturnType)results[0];
         }
+    
+
+        /// <summary>
+        /// 取检查作业的日志
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetCheckLogs", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public CheckLog[] GetCheckLogs(Guid jobID)
+        {
+            object[] results = Invoke("GetCheckLogs", new object[] { jobID });
+            return (CheckLog[])results[0];
+        }
+
+        /// <summary>
+        /// 按检查日志自动修复问题，返回修复后的日志
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "AutoUpdateCheckResultByLog", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public CheckLog[] AutoUpdateCheckResultByLog(CheckLog[] logs, Guid jobID)
+        {
+            object[] results = Invoke("AutoUpdateCheckResultByLog", new object[] { logs, jobID });
+            return (CheckLog[])results[0];
+        }
     }
 }
