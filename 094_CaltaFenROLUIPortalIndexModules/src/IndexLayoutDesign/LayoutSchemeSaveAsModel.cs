@@ -8,7 +8,6 @@ using CaltaFen.ROL.UI.Controls;
 
 
 using CaltaFen.ROL.PortalIndexModules;
-using CaltaFen.ROL.PortalIndexModules.DataAccess;
 using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.PortalIndexModules.Msg;
