@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using CaltaFen.ROL.UI.Configure;
+using Resource = CaltaFen.ROL.Client.WinMain.Resource;
 
 namespace CaltaFen.ROL.UI.Window
 {
