@@ -7,8 +7,6 @@ using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataAccess.Authority;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.GuidAndRes;
-using CaltaFen.ROL.OtherUser;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Authority
 {
@@ -24,7 +22,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         private readonly ViewDefinitionsCache _viewCache;
 
         public FormResourceCategory(DefinitionsCache cache, int cacheLevel)
-            : base(FormCategoryCode, ResourceKeyType.IntegerKey)
+            : base(FormCategoryCode, ResourceKeyType.Integer)
         {
             Cache = cache;
             _viewCache = cache.ViewDefinitions;
@@ -41,7 +39,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         public override ControlStringDAO createControlStringDAO()
         {
-            return new ControlStringDAOImpl(this.Code, ResourceKeyType.IntegerKey);
+            return new ControlStringDAOImpl(this.Code, ResourceKeyType.Integer);
         }
 
         public override IResource getResource(int operatorKey, object resourceKey)

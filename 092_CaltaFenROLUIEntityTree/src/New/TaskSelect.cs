@@ -4,12 +4,9 @@ using com.miletra.period;
 using CaltaFen.JavaLib;
 using CaltaFen.Nep;
 using static CaltaFen.Nep.Session;
-using CaltaFen.ROL.BLL.Profile;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Description;
 using CaltaFen.ROL.Profile;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel;
@@ -26,6 +23,7 @@ using System.Xml.Serialization;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     #region 属性、方法名称常量
 
   

@@ -4,7 +4,6 @@ using System.Linq;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.EntityTree.UI;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.Core;
@@ -16,6 +15,7 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.ReportSelect;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class ImportExcelModel : Model
     {
         private byte[] _Data;

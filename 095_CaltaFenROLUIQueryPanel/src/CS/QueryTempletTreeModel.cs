@@ -3,10 +3,10 @@ using CaltaFen.ROL.UI.EntityTree.New;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Core;
 using System;
-using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.Definitions;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class QueryTempletTreeModel : Model
     {
         public int FunType

@@ -7,7 +7,6 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.Nep;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.FmlCheck;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlRun.Common;
 using com.miletra.authority.Integration.Default;
@@ -19,6 +18,7 @@ using CaltaFen.ROL.FmlRun;
 
 namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Handles the error-explanation dialog. Every input and output goes through Provider keys:
     /// "ErrorExplain", "TaskId", "Period", "AreaCode", "IsFirst" and "CurrentErrorExplain" come in,

@@ -14,10 +14,10 @@ using System.Text;
 using CaltaFen.ROL.Export;
 using com.miletra.authority.Integration.Default;
 using System.IO;
-using CaltaFen.ROL.Security;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Page model for entity maintenance. Action dispatches each page command, and results go back
     /// to the page only through Provider entries such as AlertMessage, FieldsValue and CheckResult.
