@@ -1,4 +1,9 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using CaltaFen.ROL.DataAccess.EntityGroup.Resource;
+using com.miletra.authority.control;
+using com.miletra.authority.resources;
 using CaltaFen.ROL.DataAccess.Impl.Functions;
 using CaltaFen.ROL.Portal.Modules.CSWinMain.Updata;
 using com.miletra.expression;
@@ -100,6 +105,58 @@ namespace CaltaFen.ROL.Tests
                 Directory.Delete(first, true);
                 Directory.Delete(second, true);
             }
+        }
+
+        private sealed class MemoryControlStrings : ControlStringDAO
+        {
+            public readonly Dictionary<string, string> Strings = new Dictionary<string, string>();
+
+            public override string getControlString(int actorKey, object resItemKey)
+            {
+                string s;
+                Strings.TryGetValue(actorKey + "/" + resItemKey, out s);
+                return s;
+            }
+        }
+
+        private sealed class GroupedCategory : ResourceCategory
+        {
+            public readonly MemoryControlStrings Dao = new MemoryControlStrings();
+
+            public GroupedCategory() : base("test", ResourceKeyType.String)
+            {
+                title = "测试资源";
+                operationSet = new OperationSet(2);
+                addPriorityPolicy(new AdminEntityGroupResourcePolicy(1, this));
+            }
+
+            public override IResource getResource(int operatorKey, object resourceKey) { return null; }
+            public override IResourceGroup getResourceGroup(int operatorKey, object resGroupKey) { return null; }
+            public override IResItem[] getRootItems(int operatorKey) { return EmptyResItems; }
+            public override IResItem[] getChildItems(int operatorKey, object resItemKey) { return EmptyResItems; }
+            public override bool isResGroupKey(object resItemKey) { return ((string)resItemKey).StartsWith("g"); }
+            public override void getIncludingResourceKeys(IList resItemKeys, IList resourcesKey) { }
+            // r1 belongs to g1, whose parent is g0
+            public override void getResourceLinkGroupsKey(object resourceKey, IList resourceGroupsKey) { if ((string)resourceKey == "r1") resourceGroupsKey.Add("g1"); }
+            public override void getGroupsParentKey(IList resourceGroupsKey, IList parentGroupsKey) { if (resourceGroupsKey.Contains("g1")) parentGroupsKey.Add("g0"); }
+            public override ControlStringDAO createControlStringDAO() { return Dao; }
+        }
+
+        [Fact]
+        public void ResourceRightsComeFromThePolicyThenTheResourceThenItsGroups()
+        {
+            GroupedCategory category = new GroupedCategory();
+            char act = ControlDataPacking.getPackedData(ControlData.ActAccess);
+            char forbid = ControlDataPacking.getPackedData(ControlData.ForbidAccess);
+            category.Dao.Strings["2/g0"] = new string(new[] { act, act });
+            category.Dao.Strings["2/r1"] = new string(new[] { '0', forbid });
+
+            Assert.Same(ControlData.FullAccess, category.GetControlData(1, "r1", 0));
+            Assert.True(category.GetControlData(2, "r1", 0).isAllowAct());
+            Assert.False(category.GetControlData(2, "r1", 1).isAllowAct());
+            Assert.False(category.GetControlData(3, "r1", 0).isAllowAct());
+            Assert.Throws<com.miletra.authority.AuthorityException>(() =>
+                new AdminEntityGroupResourcePolicy(1, category).GetControlData(1, "r1", 0, System.DateTime.Today));
         }
     }
 }
