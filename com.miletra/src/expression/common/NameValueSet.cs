@@ -51,7 +51,7 @@ namespace com.miletra.expression.common
         }
 
         /// <summary>取值（没有该名称时为 null）；赋值时没有该名称则加入</summary>
-        public object this[string name]
+        public virtual object this[string name]
         {
             get { return GetValue(name); }
             set
@@ -85,7 +85,7 @@ namespace com.miletra.expression.common
         }
 
         /// <summary>加入一个名称及其值；名称已存在时报错</summary>
-        public void Add(string name, object value)
+        public virtual void Add(string name, object value)
         {
             if (name == null)
                 throw new ArgumentNullException("name");
@@ -186,6 +186,12 @@ namespace com.miletra.expression.common
             return d != null && d.isNull;
         }
 
+        /// <summary>以本集合的名称为维度、值为键值的维度值集合</summary>
+        public DimValueSet ToDimValueSet()
+        {
+            return new DimValueSet(Dimensions, this);
+        }
+
         public NameValueSet Clone()
         {
             NameValueSet copy = new NameValueSet();
@@ -220,7 +226,7 @@ namespace com.miletra.expression.common
                 first = false;
                 buf.Append(_names[i]).Append(assignChar);
                 object value = _values[i];
-                if (IsNullValue(value))
+                if (IsNullValue(value) || DimValueSet.TrySerialize(buf, value))
                     continue;
                 string text = Convert.ToString(value is data.AbstractData ? ((data.AbstractData)value).AsObject : value, System.Globalization.CultureInfo.InvariantCulture);
                 buf.Append('"').Append(text.Replace("\"", "\"\"")).Append('"');
@@ -228,7 +234,8 @@ namespace com.miletra.expression.common
         }
 
         /// <summary>
-        /// 读入一项 名称=值（或 名称:值）；带引号的值去掉引号，两个连写的引号还原为一个；没有值时为 null。
+        /// 读入一项 名称=值（或 名称:值）；带引号的值去掉引号，两个连写的引号还原为一个；没有值时为 null；
+        /// 不带引号的值先交给 DimValueSet 注册的解析器。
         /// </summary>
         public void ParseNameValuePair(string pair)
         {
@@ -240,7 +247,7 @@ namespace com.miletra.expression.common
             if (value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"')
                 this[name] = value.Substring(1, value.Length - 2).Replace("\"\"", "\"");
             else
-                this[name] = value.Length == 0 ? null : value;
+                this[name] = value.Length == 0 ? null : DimValueSet.Deserialize(value);
         }
 
         /// <summary>
