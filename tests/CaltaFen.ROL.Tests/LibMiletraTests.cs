@@ -2,6 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using CaltaFen.ROL.DataAccess.EntityGroup.Resource;
+using CaltaFen.ROL.Definitions;
+using com.miletra.expression.common;
+using com.miletra.period;
 using com.miletra.authority.control;
 using com.miletra.authority.resources;
 using CaltaFen.ROL.DataAccess.Impl.Functions;
@@ -157,6 +160,27 @@ namespace CaltaFen.ROL.Tests
             Assert.False(category.GetControlData(3, "r1", 0).isAllowAct());
             Assert.Throws<com.miletra.authority.AuthorityException>(() =>
                 new AdminEntityGroupResourcePolicy(1, category).GetControlData(1, "r1", 0, System.DateTime.Today));
+        }
+
+        [Fact]
+        public void BindingExpressionsRoundTripPeriodShiftsAndLateBoundDimensions()
+        {
+            PeriodModifier modifier = new PeriodModifier();
+            modifier.parsePeriodModifier("Y-1");
+            modifier.parsePeriodModifier("P+1");
+            NameValueSet restriction = new NameValueSet();
+            restriction["单位"] = "01,\"02\"";
+            restriction["版本"] = LaterBindingDimension.SignValue;
+
+            string text = BindingExpressionParser.EncodeBindingExpression(modifier, restriction);
+            PeriodModifier decodedModifier;
+            NameValueSet decoded;
+            Assert.True(BindingExpressionParser.DecodeBindingExpression("Y-1,P+1,单位=\"0101\",版本=#", out decodedModifier, out decoded));
+
+            Assert.Equal("Y-1,P+1,单位=\"01,\"\"02\"\"\",版本=#", text);
+            Assert.Equal("2023M0006", decodedModifier.modify("2024M0005"));
+            Assert.Equal("0101", decoded["单位"]);
+            Assert.Same(LaterBindingDimension.SignValue, decoded["版本"]);
         }
     }
 }
