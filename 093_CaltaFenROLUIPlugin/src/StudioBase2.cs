@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using CaltaFen.Framework;
 using CaltaFen.ROL.UI.Core;
-using CaltaFen.ROL.UI.Core.Utility;
 
 namespace CaltaFen.ROL.UI.Plugin
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
     /// Studio base for the Model lifecycle; plugins load in Load and unload in Dispose.
     /// </summary>

@@ -18,6 +18,7 @@ using CaltaFen.ROL.UI2;
 
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class SelectedPeriodModel:Model
     {
          
