@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using CaltaFen.ROL.UI.Model;
+
+namespace CaltaFen.ROL.UI.Controls.Data
+{
+    /// <summary>
+    /// A model whose data is sent to its client script as a sequence of result data, ending with
+    /// DataItem.ON_SUCCESS when all of it was produced.
+    /// </summary>
+    public interface IResultScriptModel
+    {
+        IEnumerable<ResultData> GetScriptObjects();
+    }
+}
