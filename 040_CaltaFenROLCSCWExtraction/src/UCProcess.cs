@@ -6,7 +6,6 @@ using CaltaFen.ROL.Client.FormSelecterExt;
 using CaltaFen.ROL.Client.WinMain.Common;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Query;
-using CaltaFen.ROL.Query.ShowDetail;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.DataInput;
 using CaltaFen.ROL.UI.QueryPanel;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.Library.DAO;
 using CaltaFen.ROL.Authority;
-using CaltaFen.Definitions;
 using CaltaFen.JavaLib;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DA;

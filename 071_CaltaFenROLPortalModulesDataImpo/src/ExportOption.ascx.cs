@@ -8,7 +8,6 @@ using System.Web;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.QueryDefine;
 using CaltaFen.ROL.UI.Controls;
 using ConvertType = CaltaFen.ROL.DataTransfer.DataImportExport.Until.DataExchangeInfo.ConvertType;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass;

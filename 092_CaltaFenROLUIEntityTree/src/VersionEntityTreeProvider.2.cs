@@ -3,7 +3,6 @@ using System.Web;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Extensions;
 
-using CaltaFen.ROL.Security;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Controls;
 

@@ -8,7 +8,6 @@ using CaltaFen.Nep;
 using CaltaFen.NepDB;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.IDM;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Model;

@@ -7,7 +7,6 @@ using CaltaFen.ROL.UI.Controls;
 using com.miletra.expression.common;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.DefinitionImpl;
-using CaltaFen.ROL.BLL.Datas;
 using CaltaFen.ROL.BLL.MultiDimInput;
 using CaltaFen.Nep;
 

@@ -6,7 +6,6 @@ using System.Threading;
 using CaltaFen.ROL.CS.Cache.Common;
 using CaltaFen.ROL.CS.Gache.Tree;
 using CaltaFen.ROL.Profile;
-using SystemProfile = CaltaFen.ROL.SystemOption.Profile;
 
 namespace CaltaFen.ROL.Client.Cache.UI.Profile
 {

@@ -9,8 +9,6 @@ using com.miletra.expression.nodes;
 using com.miletra.expression.executors;
 using com.miletra.expression;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Security;
-using CaltaFen.ROL.SystemOption;
 using System.Security.Cryptography;
 using CaltaFen.Nep.Special;
 using CaltaFen.Nep;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using com.miletra.expression.var;
 
-using CaltaFen.ROL.DataAccess.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Var;
 using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.Definitions;

@@ -14,7 +14,6 @@ using CaltaFen.Nep.DA;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Authority;
-using CaltaFen.ROL.Security;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Functions
 {

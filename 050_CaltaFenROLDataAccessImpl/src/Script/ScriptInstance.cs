@@ -11,7 +11,6 @@ using com.miletra.expression.nodes;
 using CaltaFen.ROL.ScriptBase;
 using com.miletra.expression.expression;
 using com.miletra.expression.data;
-using CaltaFen.ROL.DataAccess.Impl.Cache;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.ScriptProvider;

@@ -17,7 +17,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.UI.Common;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.Util;
 using CaltaFen.ROL.DataTransfer.Impl;
 using CaltaFen.ROL.DataTransfer.Interface;

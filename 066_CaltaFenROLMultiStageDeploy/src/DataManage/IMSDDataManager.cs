@@ -6,7 +6,6 @@ using CaltaFen.Nep.Data;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
 using CaltaFen.ROL.MultiStageDeploy.SynExtensions;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.Definitions;
 
 
 namespace CaltaFen.ROL.MultiStageDeploy.DataManage

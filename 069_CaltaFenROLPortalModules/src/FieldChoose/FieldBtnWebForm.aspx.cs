@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Portal.Modules.FieldChoose
     /// <summary>
     /// 统计字段确定按钮
     /// </summary>
-    [UsingModels(typeof(FormulaBuild.ModelDefine.Model.FieldBtnWebForm))]
+    [UsingModels(typeof(ROL.FormulaBuild.ModelDefine.Model.FieldBtnWebForm))]
     public class FieldBtnWebForm : ModelUserControl
     {
         /// <summary>

@@ -12,8 +12,8 @@ namespace CaltaFen.ROL.Portal.Modules.FieldChoose
     /// 统计字段选择rweb模块开发
     /// </summary>
     [UsingModels(typeof(FieldChooseForm),
-        typeof(FormulaBuild.ModelDefine.Model.FieldDataTree),
-        typeof(FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet))]
+        typeof(ROL.FormulaBuild.ModelDefine.Model.FieldDataTree),
+        typeof(ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet))]
     public class FieldChooseCtrl : global::Portal.API.Module
     {
         protected WebDataSetControl FieldDataTreeDataSet;

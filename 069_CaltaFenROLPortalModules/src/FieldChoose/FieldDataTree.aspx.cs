@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Portal.Modules.FieldChoose
     /// <summary>
     /// 加载下级数据关系模块
     /// </summary>
-    [UsingModels(typeof(FormulaBuild.ModelDefine.Model.FieldDataTree))]
+    [UsingModels(typeof(ROL.FormulaBuild.ModelDefine.Model.FieldDataTree))]
     public class FieldDataTree : ModelUserControl
     {
         public string BaseCssUrl { get; set; }

@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Portal.Modules.FieldChoose
     /// </summary>
     [UsingModels(typeof(FieldTableItemTab),
         typeof(FieldTableGroupTab),
-        typeof(FormulaBuild.ModelDefine.Model.FieldChoose.SelectFormGroup))]
+        typeof(ROL.FormulaBuild.ModelDefine.Model.FieldChoose.SelectFormGroup))]
     public class FieldTableTab : ModelUserControl
     {
         public string BaseCssUrl { get; set; }

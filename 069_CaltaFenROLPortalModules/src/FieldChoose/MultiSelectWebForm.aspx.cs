@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Portal.Modules.FieldChoose
     /// <summary>
     /// 多个下拉列表的统计字段表达式
     /// </summary>
-    [UsingModels(typeof(FormulaBuild.ModelDefine.Model.MultiSelectWebForm))]
+    [UsingModels(typeof(ROL.FormulaBuild.ModelDefine.Model.MultiSelectWebForm))]
     public class MultiSelectWebForm : ModelUserControl
     {
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
-using CaltaFen.ROL.Definitions.Basic;
 using CaltaFen.ROL.UI.Assemblies.BLL;
 using CaltaFen.ROL.UI.Common.Wizard;
 using CaltaFen.ROL.UI.Common.FormSelect;

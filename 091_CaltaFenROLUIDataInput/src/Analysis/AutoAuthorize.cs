@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlRun;
-using CaltaFen.ROL.FmlRun.ObjPool;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Query;
 using CaltaFen.Nep;

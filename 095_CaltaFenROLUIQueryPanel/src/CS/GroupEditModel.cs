@@ -8,13 +8,9 @@ using CaltaFen.ROL.Definitions;
 using System.Web.Script.Serialization;
 using Nephinery;
 using CaltaFen.ROL.UI.QueryPanel.Common;
-using CaltaFen.ROL.Security.Core.Model;
-using CaltaFen.ROL.Security.Core.Runtime;
 using System.Security.Principal;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Types;
-using CaltaFen.ROL.Query.DataAccess.Cache;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
     /// <summary>

@@ -27,7 +27,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.MsgSendingManager;
 using CaltaFen.ROL.Query.Common;
 using CaltaFen.ROL.StaticNames;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.Workflow.Report.TaskConfig;
 

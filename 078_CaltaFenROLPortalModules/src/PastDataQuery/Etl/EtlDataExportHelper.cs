@@ -8,7 +8,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using com.miletra.expression.data;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Common;
 using com.miletra.period;
 using com.miletra.expression.common;
