@@ -228,7 +228,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Util
     /// Maps a stat mode to its shared Stater instance through the visitor, so adding a mode needs a
     /// new Do method here.
     /// </summary>
-    internal sealed class StatMode2StaterVisitor : IStatModeVisitor<Stater>
+    internal sealed class StatMode2StaterVisitor : StatMode.IStatModeVisitor<Stater>
     {
         internal static readonly StatMode2StaterVisitor Instance = new StatMode2StaterVisitor();
 
