@@ -1,0 +1,9 @@
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// Base of the timer providers.
+    /// </summary>
+    public class TimerProvider : ITimerProvider
+    {
+    }
+}
