@@ -6,6 +6,7 @@ using System;
 using CaltaFen.ROL.Definitions;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
+    using Model = CaltaFen.ROL.UI.Core.Model;
     public class QueryTempletTreeModel : Model
     {
         public int FunType
