@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+
+namespace CaltaFen.ROL.UI.Model
+{
+    /// <summary>
+    /// 模型域：一个页面中一同处理的模型。模型在域中按实例名或类型相互查找、
+    /// 以消息通信；BeforeScript、AfterScript 是处理前后要在页面执行的脚本。
+    /// </summary>
+    public class ModelDomain
+    {
+        private readonly List<IDomainModel> _models = new List<IDomainModel>();
+        private readonly List<KeyValuePair<Type, Delegate>> _listeners = new List<KeyValuePair<Type, Delegate>>();
+        private readonly Dictionary<String, Object> _userState = new Dictionary<String, Object>();
+
+        /// <summary>构造域</summary>
+        /// <param name="id">域号</param>
+        public ModelDomain(String id)
+        {
+            Id = id;
+        }
+
+        /// <summary>域号。</summary>
+        public String Id { get; private set; }
+
+        /// <summary>处理前在页面执行的脚本。</summary>
+        public String BeforeScript { get; set; }
+
+        /// <summary>处理后在页面执行的脚本。</summary>
+        public String AfterScript { get; set; }
+
+        /// <summary>随域保存的状态数据。</summary>
+        public Dictionary<String, Object> UserState
+        {
+            get { return _userState; }
+        }
+
+        /// <summary>加入模型。</summary>
+        public void Add(IDomainModel model)
+        {
+            if (model == null) throw new ArgumentNullException("model");
+            _models.Add(model);
+        }
+
+        /// <summary>移出模型及其登记的消息接收方法。</summary>
+        public void Remove(IDomainModel model)
+        {
+            _models.Remove(model);
+            _listeners.RemoveAll(pair => ReferenceEquals(pair.Value.Target, model));
+        }
+
+        /// <summary>第一个类型为 T 的模型，没有时为 null。</summary>
+        public T FindModel<T>() where T : class
+        {
+            foreach (var model in _models)
+            {
+                var found = model as T;
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        /// <summary>按实例名查找模型，没有时为 null。</summary>
+        public Object FindModel(String name)
+        {
+            foreach (var model in _models)
+            {
+                if (model.Name == name) return model;
+            }
+            return null;
+        }
+
+        /// <summary>按实例名取模型；没有此模型或它不是 T 时为 null。</summary>
+        public T GetModel<T>(String name) where T : class
+        {
+            return FindModel(name) as T;
+        }
+
+        /// <summary>按实例名取模型的数据提供器；没有此模型或提供器不是 T 时为 null。</summary>
+        public T GetProvider<T>(String name) where T : class
+        {
+            var model = FindModel(name) as IDomainModel;
+            return model == null ? null : model.ProviderObject as T;
+        }
+
+        /// <summary>登记消息接收方法。</summary>
+        public void Register<TMessage>(MessageListener<TMessage> listener)
+        {
+            if (listener == null) throw new ArgumentNullException("listener");
+            _listeners.Add(new KeyValuePair<Type, Delegate>(typeof(TMessage), listener));
+        }
+
+        /// <summary>
+        /// 发送消息：按登记顺序调用所有接收此消息类型（或其基类、接口）的方法。
+        /// </summary>
+        public void SendMessage(Object message)
+        {
+            if (message == null) throw new ArgumentNullException("message");
+            foreach (var pair in _listeners.ToArray())
+            {
+                if (pair.Key.IsInstanceOfType(message))
+                {
+                    pair.Value.DynamicInvoke(message);
+                }
+            }
+        }
+    }
+}
