@@ -1,14 +1,11 @@
 using System;
-using System.Web;
-using CaltaFen.ROL.UI.Model.Model;
 
 namespace CaltaFen.ROL.UI.Model
 {
     /// <summary>
-    /// 页面模型的基类：数据提供器 TProvider 承载与页面往来的值；
-    /// OnInit、OnLoad 在页面加载时调用，Command 处理页面发来的命令。
+    /// 带数据提供器的页面模型：TProvider 承载与页面往来的值。
     /// </summary>
-    public abstract class Model<TProvider> : IDomainModel, CaltaFen.ROL.UI.Core.IModel
+    public abstract class Model<TProvider> : Common.Model
         where TProvider : class
     {
         /// <summary>构造模型</summary>
@@ -20,69 +17,17 @@ namespace CaltaFen.ROL.UI.Model
         /// <param name="name">实例名</param>
         /// <param name="scope">生存范围</param>
         protected Model(String name, ScopeCode scope)
+            : base(name, scope)
         {
-            Name = name;
-            Scope = scope;
         }
-
-        /// <summary>实例名。</summary>
-        public String Name { get; set; }
-
-        /// <summary>生存范围。</summary>
-        public ScopeCode Scope { get; set; }
 
         /// <summary>数据提供器。</summary>
         public TProvider Provider { get; set; }
 
-        /// <summary>所在的域。</summary>
-        public ModelDomain Domain { get; set; }
-
-        /// <summary>处理本次请求的上下文。</summary>
-        public CaltaFen.Nep.IContext Context { get; set; }
-
-        /// <summary>本次请求的 HTTP 上下文。</summary>
-        public HttpContext HttpContext { get; set; }
-
-        /// <summary>false 表示页面第一次加载。</summary>
-        public Boolean IsPostBack { get; set; }
-
-        /// <summary>页面初始化时调用。</summary>
-        public virtual void OnInit(HttpContext context)
-        {
-            HttpContext = context;
-        }
-
-        /// <summary>页面加载时调用。</summary>
-        public virtual void OnLoad(HttpContext context)
-        {
-            HttpContext = context;
-        }
-
-        /// <summary>处理页面发来的命令。</summary>
-        public virtual void Command()
-        {
-        }
-
-        /// <summary>在域中登记消息接收方法。</summary>
-        protected void Register<TMessage>(MessageListener<TMessage> listener)
-        {
-            Domain.Register(listener);
-        }
-
-        /// <summary>向域中的模型发送消息。</summary>
-        protected void SendMessage(Object message)
-        {
-            Domain.SendMessage(message);
-        }
-
-        Object IDomainModel.ProviderObject
+        /// <summary>数据提供器。</summary>
+        protected override Object ProviderObject
         {
             get { return Provider; }
-        }
-
-        T CaltaFen.ROL.UI.Core.IModel.Origin<T>()
-        {
-            return this as T;
         }
     }
 }

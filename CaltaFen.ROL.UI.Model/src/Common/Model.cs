@@ -1,0 +1,99 @@
+using System;
+using System.Web;
+
+namespace CaltaFen.ROL.UI.Model.Common
+{
+    /// <summary>
+    /// 页面模型的非泛型基类：实例名、生存范围、所在的域与请求上下文；
+    /// OnInit、OnLoad 在页面加载时调用，Command 处理页面发来的命令。
+    /// 带数据提供器的模型见 <see cref="CaltaFen.ROL.UI.Model.Model{TProvider}"/>。
+    /// </summary>
+    public abstract class Model : IDomainModel, CaltaFen.ROL.UI.Core.IModel
+    {
+        /// <summary>
+        /// 模型实例的生存范围。
+        /// </summary>
+        public enum ScopeCode
+        {
+            /// <summary>只在一次页面请求中存在。</summary>
+            Page = 0,
+
+            /// <summary>保存在会话中，跨请求存在。</summary>
+            Session = 1
+        }
+
+        /// <summary>构造模型</summary>
+        protected Model()
+        {
+        }
+
+        /// <summary>构造模型</summary>
+        /// <param name="name">实例名</param>
+        /// <param name="scope">生存范围</param>
+        protected Model(String name, ScopeCode scope)
+        {
+            Name = name;
+            Scope = scope;
+        }
+
+        /// <summary>实例名。</summary>
+        public String Name { get; set; }
+
+        /// <summary>生存范围。</summary>
+        public ScopeCode Scope { get; set; }
+
+        /// <summary>所在的域。</summary>
+        public ModelDomain Domain { get; set; }
+
+        /// <summary>处理本次请求的上下文。</summary>
+        public CaltaFen.Nep.IContext Context { get; set; }
+
+        /// <summary>本次请求的 HTTP 上下文。</summary>
+        public HttpContext HttpContext { get; set; }
+
+        /// <summary>false 表示页面第一次加载。</summary>
+        public Boolean IsPostBack { get; set; }
+
+        /// <summary>页面初始化时调用。</summary>
+        public virtual void OnInit(HttpContext context)
+        {
+            HttpContext = context;
+        }
+
+        /// <summary>页面加载时调用。</summary>
+        public virtual void OnLoad(HttpContext context)
+        {
+            HttpContext = context;
+        }
+
+        /// <summary>处理页面发来的命令。</summary>
+        public virtual void Command()
+        {
+        }
+
+        /// <summary>在域中登记消息接收方法。</summary>
+        protected void Register<TMessage>(MessageListener<TMessage> listener)
+        {
+            Domain.Register(listener);
+        }
+
+        /// <summary>向域中的模型发送消息。</summary>
+        protected void SendMessage(Object message)
+        {
+            Domain.SendMessage(message);
+        }
+
+        /// <summary>模型的数据提供器。</summary>
+        protected abstract Object ProviderObject { get; }
+
+        Object IDomainModel.ProviderObject
+        {
+            get { return ProviderObject; }
+        }
+
+        T CaltaFen.ROL.UI.Core.IModel.Origin<T>()
+        {
+            return this as T;
+        }
+    }
+}
