@@ -77,7 +77,7 @@ namespace CaltaFen.ROL.CS.DataUpload
             this.components = new Container();
             PropertyBinding todoItemsBinding = new PropertyBinding();
             PropertyBinding bOffenBinding = new PropertyBinding();
-            ModelDefine modelDefine = new ModelDefine();
+            CaltaFen.ROL.UI.Window.Core.ModelDefine modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
             this.TaskSelectProvider = new ProviderSource(this.components);
             this.lstTodo = new ListView();
             this.SuspendLayout();

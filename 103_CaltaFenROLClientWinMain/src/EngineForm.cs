@@ -8,6 +8,7 @@ using CaltaFen.ROL.Client.WinMain.Common;
 using CaltaFen.ROL.Client.WinMain.Login;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
+using CaltaFen.ROL.ResourceManager;
 
 namespace CaltaFen.ROL.Client.WinMain
 {

@@ -39,7 +39,7 @@ namespace CaltaFen.ROL.Client.WinMain
             PropertyBinding bindingCheckImages = new PropertyBinding();
             PropertyBinding bindingCheckCode = new PropertyBinding();
             PropertyBinding bindingAlertMsg = new PropertyBinding();
-            ModelDefine loginInfoModal = new ModelDefine();
+            CaltaFen.ROL.UI.Window.Core.ModelDefine loginInfoModal = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
             this.providerUserCtrl = new ProviderSource(this.components);
             this.txtUserName = new System.Windows.Forms.TextBox();
             this.TxtPwd = new System.Windows.Forms.TextBox();

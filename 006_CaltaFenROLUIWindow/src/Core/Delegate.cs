@@ -10,7 +10,9 @@ namespace CaltaFen.ROL.UI.Window.Core
         None = 0,
         NotFound = 1,
         NotFoundProvider = 2,
-        NotFoundProviderSource = 3
+        NotFoundProviderSource = 3,
+        Info = 4,
+        Undefined = 5
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

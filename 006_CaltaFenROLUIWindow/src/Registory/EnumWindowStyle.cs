@@ -14,5 +14,6 @@ namespace CaltaFen.ROL.UI.Window.Registory
         ModalDialog,
         NonModelDialog,
         Embed,
+        InnerChild,
     }
 }

@@ -20,6 +20,11 @@ namespace CaltaFen.ROL.Client.WinMain.Login
         private readonly TextBox _tbConfirmPwd;
         private UserProfileClass _userProfile;
 
+        public UserProfileFrm()
+            : this(false)
+        {
+        }
+
         public UserProfileFrm(bool isModel)
         {
             IsModel = isModel;
@@ -57,7 +62,7 @@ namespace CaltaFen.ROL.Client.WinMain.Login
         /// <summary>
         /// 是否由模型加载用户信息
         /// </summary>
-        public bool IsModel { get; private set; }
+        public bool IsModel { get; set; }
 
         /// <summary>
         /// 保存用户信息的处理

@@ -6,12 +6,11 @@ using CaltaFen.ROL.UI.Window;
 namespace CaltaFen.ROL.Client.WebBrowserEx
 {
     /// <summary>
-    /// 以当前登录用户打开网页模块的浏览器控件。
+    /// 以当前登录用户打开网页模块的浏览器窗体。
     /// </summary>
-    public class WebBrowserExCtrl : UIControl
+    public class WebBrowserExCtrl : UIForm
     {
         private readonly WebBrowser _webBrowser;
-        private FormWindowState _windowState = FormWindowState.Normal;
 
         public WebBrowserExCtrl()
         {
@@ -28,22 +27,6 @@ namespace CaltaFen.ROL.Client.WebBrowserEx
         public WebBrowser WebBrowser
         {
             get { return _webBrowser; }
-        }
-
-        /// <summary>
-        /// 所在窗体的状态
-        /// </summary>
-        public FormWindowState WindowState
-        {
-            get { return ParentForm != null ? ParentForm.WindowState : _windowState; }
-            set
-            {
-                _windowState = value;
-                if (ParentForm != null)
-                {
-                    ParentForm.WindowState = value;
-                }
-            }
         }
 
         /// <summary>

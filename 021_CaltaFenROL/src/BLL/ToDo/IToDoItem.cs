@@ -1,5 +1,6 @@
 using System;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls;
 using com.miletra.expression.common;
 using CaltaFen.ROL.DataAccess;
