@@ -11,5 +11,10 @@ namespace CaltaFen.ROL.Client.WinMain
         /// 获得主界面数据
         /// </summary>
         IPortalInfoCtrl GetPortalInfo();
+
+        /// <summary>
+        /// 点击列表项时显示其内容
+        /// </summary>
+        void OnItemClicked(object sender, PortalInfoItem item);
     }
 }
