@@ -80,7 +80,6 @@ namespace CaltaFen.JavaLib.control { }
 namespace CaltaFen.JavaLib.extensions { }
 namespace CaltaFen.JavaLib.period { }
 namespace CaltaFen.JavaLib.src.authority.actors { }
-namespace CaltaFen.JavaLib.src.util { }
 namespace CaltaFen.JavaLibrary.Enumerable { }
 namespace CaltaFen.JavaLibrary.Language { }
 namespace CaltaFen.JavaLibrary.Util { }
@@ -117,7 +116,6 @@ namespace CaltaFen.Library.ROL { }
 namespace CaltaFen.Library.SQLServer { }
 namespace CaltaFen.Library.Security { }
 namespace CaltaFen.Library.ServiceInterface { }
-namespace CaltaFen.Library.Text { }
 namespace CaltaFen.Library.UitlHelper { }
 namespace CaltaFen.Library.UserManage { }
 namespace CaltaFen.Library.Utilities { }
