@@ -1,0 +1,48 @@
+namespace CaltaFen.ROL.SystemOption
+{
+    /// <summary>
+    /// System options of the EFDC and ETL interfaces: the service addresses, the ETL export task,
+    /// and whether cells filled by EFDC extraction stay editable.
+    /// </summary>
+    public static class EfdcSysOption
+    {
+        private const string GroupName = "接口";
+
+        [SystemOption("EfdcHttpUrl", "EFDC服务地址", GroupName, "", 100)]
+        public static string EfdcHttpUrl
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<string>("EfdcHttpUrl", GroupName); }
+        }
+
+        [SystemOption("EfdcPenetrateUrl", "EFDC穿透查询地址", GroupName, "", 101)]
+        public static string EfdcPenetrateUrl
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<string>("EfdcPenetrateUrl", GroupName); }
+        }
+
+        /// <summary>Whether every cell filled by EFDC extraction stays editable.</summary>
+        [SystemOption("EfdcCellAllEdit", "EFDC取数单元格允许编辑", GroupName, false, 102)]
+        public static bool EfdcCellAllEdit
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<bool>("EfdcCellAllEdit", GroupName); }
+        }
+
+        [SystemOption("EtlServiceUrl", "ETL服务地址", GroupName, "", 103)]
+        public static string EtlServiceUrl
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<string>("EtlServiceUrl", GroupName); }
+        }
+
+        [SystemOption("EtlDataExportServiceUrl", "ETL数据导出服务地址", GroupName, "", 104)]
+        public static string EtlDataExportServiceUrl
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<string>("EtlDataExportServiceUrl", GroupName); }
+        }
+
+        [SystemOption("EtlDataExportTaskName", "ETL数据导出任务名称", GroupName, "", 105)]
+        public static string EtlDataExportTaskName
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<string>("EtlDataExportTaskName", GroupName); }
+        }
+    }
+}
