@@ -354,9 +354,9 @@ namespace CaltaFen.ROL.BLL
                         com.miletra.grid.EditMode editMode = EditModeConvert.GetEditMode( link, FieldDefs[link.DataRegionID + "_" + link.ID]);
                         // Read-only is reported as a text field, so "iM" never returns the
                         // read-only code.
-                        if (editMode == com.miletra.grid.EditMode.READONLY)
+                        if (editMode == com.miletra.grid.EditMode.emReadOnly)
                         {
-                            editMode = com.miletra.grid.EditMode.TEXTFIELD;
+                            editMode = com.miletra.grid.EditMode.emEdit;
                         }
 
                         //iM表示设置单元格编辑模式  0 文本框 1只读框 2 文本域 3 Checkbox 4OrmDialog  5 日期 6 隐藏 7 hyperlink 8 全选框 
@@ -372,7 +372,7 @@ namespace CaltaFen.ROL.BLL
                         // "iMT", "iMK" and "fK" are only answered for dialog cells whose non-empty
                         // cell data is a key in the audit dialog map. Any other cell gets null for
                         // them.
-                        if (editMode == com.miletra.grid.EditMode.ORM_DIALOG && auditDialog != null && !vCell.EmptyCell && vCell.CellData != null && auditDialog.Count > 0)
+                        if (editMode == com.miletra.grid.EditMode.emCustomizeSelect && auditDialog != null && !vCell.EmptyCell && vCell.CellData != null && auditDialog.Count > 0)
                         {
                             string IMTab;
                             if (auditDialog.TryGetValue(vCell.CellData, out IMTab))

@@ -1,0 +1,29 @@
+using System;
+
+namespace com.miletra.grid
+{
+    /// <summary>
+    /// 单元格区域：左、上、右、下四个边界（含）。
+    /// </summary>
+    [Serializable]
+    public class CellField
+    {
+        public int left;
+        public int top;
+        public int right;
+        public int bottom;
+
+        public CellField(int left, int top, int right, int bottom)
+        {
+            this.left = left;
+            this.top = top;
+            this.right = right;
+            this.bottom = bottom;
+        }
+
+        public bool contains(int col, int row)
+        {
+            return col >= left && col <= right && row >= top && row <= bottom;
+        }
+    }
+}
