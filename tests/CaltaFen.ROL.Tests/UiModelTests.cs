@@ -1,11 +1,40 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using CaltaFen.ROL.DataAccess.Blob;
 using CaltaFen.ROL.UI.Model.Types;
+using CaltaFen.ROL.UI.Window;
+using CaltaFen.ROL.UI.Window.Core;
 using Xunit;
+
+/// <summary>An engine model as the modules write them: Load, then the commands of the request.</summary>
+public class UiModelTestSumModel : CaltaFen.ROL.UI.Core.Model
+{
+    public override void Load()
+    {
+        Provider["Loaded"] = IsPostBack ? "again" : "first";
+    }
+
+    public override void Action(string name)
+    {
+        if (name == "Add") Provider["Sum"] = (int)Provider["A"] + (int)Provider["B"];
+        if (name == "Fail") throw new InvalidOperationException("sum failed");
+    }
+}
+
+/// <summary>The provider define of the sum model: its public properties.</summary>
+public class UiModelTestSumProvider
+{
+    public int A { get; set; }
+    public int B { get; set; }
+    public int Sum { get; set; }
+    public string Loaded { get; set; }
+}
 
 namespace CaltaFen.ROL.Tests
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
+
     /// <summary>
     /// UI.Model.Types.JsonObject as the blob info header of 049's BlobDataWithInfoHeader.
     /// </summary>
@@ -40,6 +69,73 @@ namespace CaltaFen.ROL.Tests
             public void Change()
             {
                 BlobDataChanged(this);
+            }
+        }
+
+        private class ValuesProvider : IProvider
+        {
+            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+            public void Getting(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine)
+            {
+            }
+
+            public object this[string key]
+            {
+                get { object value; Values.TryGetValue(key, out value); return value; }
+                set { Values[key] = value; }
+            }
+
+            public void Setted(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine)
+            {
+            }
+        }
+
+        private static UIControl NewControl(ValuesProvider provider, string modelType)
+        {
+            var control = new UIControl { DomainName = "Sum" };
+            control.Models.Add(new ModelDefine
+            {
+                Name = "ModelNSum",
+                ModelType = modelType,
+                ProviderType = typeof(UiModelTestSumProvider).FullName,
+                Provider = provider
+            });
+            return control;
+        }
+
+        [Fact]
+        public void ControlActionRunsTheModelInProcess()
+        {
+            using (new UIEngine(null, false))
+            {
+                var provider = new ValuesProvider();
+                provider.Values["A"] = 2;
+                provider.Values["B"] = 3;
+                var control = NewControl(provider, "UiModelTestSumModel");
+
+                control.Action("ModelNSum.Add");
+                Assert.Equal(5, provider.Values["Sum"]);
+                Assert.Equal("first", provider.Values["Loaded"]);
+
+                control.Action("");
+                Assert.Equal("again", provider.Values["Loaded"]);
+
+                var error = Assert.ThrowsAny<Exception>(() => control.Action("ModelNSum.Fail"));
+                Assert.Equal("sum failed", error.Message);
+            }
+        }
+
+        [Fact]
+        public void UnknownModelTypeIsReportedOnTheDefine()
+        {
+            using (new UIEngine(null, false))
+            {
+                var provider = new ValuesProvider();
+                var control = NewControl(provider, "NoSuchModelType");
+                control.Action("ModelNSum.Add");
+                Assert.Equal(ModelStateCode.NotFound, control.Models[0].State);
+                Assert.Null(provider.Values["Sum"]);
             }
         }
 
