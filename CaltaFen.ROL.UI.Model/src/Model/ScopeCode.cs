@@ -1,7 +1,8 @@
 namespace CaltaFen.ROL.UI.Model.Model
 {
     /// <summary>
-    /// 模型实例的生存范围。
+    /// 模型实例的生存范围，取值同 Common.Model.ScopeCode（模型构造函数所用的那一个）；
+    /// 供以 CaltaFen.ROL.UI.Model.Model 命名空间引用它的文件使用。
     /// </summary>
     public enum ScopeCode
     {
