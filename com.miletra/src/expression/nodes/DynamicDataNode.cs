@@ -1,5 +1,6 @@
 using com.miletra.expression.data;
 using com.miletra.expression.executors;
+using com.miletra.expression.query;
 
 namespace com.miletra.expression.nodes
 {
@@ -10,6 +11,12 @@ namespace com.miletra.expression.nodes
     {
         /// <summary>写入的字段标识，不写字段时为 0</summary>
         public int WriteUID { get; set; }
+
+        /// <summary>读取的查询字段；不对应数据库字段的节点（变量、参数等）为 null</summary>
+        public virtual QueryField QueryField
+        {
+            get { return null; }
+        }
 
         public override bool ContainsDynamicData
         {
