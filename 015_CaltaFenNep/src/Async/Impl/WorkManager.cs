@@ -170,7 +170,7 @@ namespace CaltaFen.Nep.Async.Impl
                     }
                     catch (Exception ex)
                     {
-                        XLog.Log(-1, Context.ContextKind.System, XLogType.Error, "[AsyncManager] 重新提交任务时出现异常。", ex);
+                        XLog.Log(-1, Nep.Impl.Context.ContextKind.System, XLogType.Error, "[AsyncManager] 重新提交任务时出现异常。", ex);
                     }
                     return null;
                 }
@@ -247,7 +247,7 @@ namespace CaltaFen.Nep.Async.Impl
                 }
                 prev = thread;
             }
-            XLog.Log(-1, Context.ContextKind.System, XLogType.Error, "[AsyncManager] 未找到要离队的空闲线程对象。", new AssertionException(), StackTrace.ToString(true, 1));
+            XLog.Log(-1, Nep.Impl.Context.ContextKind.System, XLogType.Error, "[AsyncManager] 未找到要离队的空闲线程对象。", new AssertionException(), StackTrace.ToString(true, 1));
         }
 
         internal bool IsDisposing

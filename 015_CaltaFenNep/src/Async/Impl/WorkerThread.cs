@@ -61,7 +61,7 @@ namespace CaltaFen.Nep.Async.Impl
                     // ResetAbort cancels the abort so the worker stays in the pool instead of
                     // dying silently.
                     Thread.ResetAbort();
-                    XLog.Log(-1, Context.ContextKind.System, XLogType.Warning, string.Format("Abortion of thread [{0}]{1} is ignored.", Thread.ManagedThreadId, Thread.Name), ex);
+                    XLog.Log(-1, Nep.Impl.Context.ContextKind.System, XLogType.Warning, string.Format("Abortion of thread [{0}]{1} is ignored.", Thread.ManagedThreadId, Thread.Name), ex);
                 }
                 catch (ThreadInterruptedException ex) // ignoerd
                 {
@@ -72,22 +72,22 @@ namespace CaltaFen.Nep.Async.Impl
                         try
                         {
                             WorkManager.ThreadExit(this);
-                            XLog.Log(-1, Context.ContextKind.System, XLogType.Information, string.Format("Thread [{0}]{1} exit for interrupted.", Thread.ManagedThreadId, Thread.Name), null);
+                            XLog.Log(-1, Nep.Impl.Context.ContextKind.System, XLogType.Information, string.Format("Thread [{0}]{1} exit for interrupted.", Thread.ManagedThreadId, Thread.Name), null);
                             break;
                         }
                         catch (Exception ex1)
                         {
-                            XLog.Log(-1, Context.ContextKind.System, XLogType.Warning, string.Format("Interruption of thread [{0}]{1} is ignored for exception thrown by exitprocess.", Thread.ManagedThreadId, Thread.Name), ex1);
+                            XLog.Log(-1, Nep.Impl.Context.ContextKind.System, XLogType.Warning, string.Format("Interruption of thread [{0}]{1} is ignored for exception thrown by exitprocess.", Thread.ManagedThreadId, Thread.Name), ex1);
                             // If ThreadExit throws, the thread keeps looping rather than exiting
                             // in an inconsistent state.
                             continue;
                         }
                     }
-                    XLog.Log(-1, Context.ContextKind.System, XLogType.Warning, string.Format("Interruption of thread [{0}]{1} is ignored.", Thread.ManagedThreadId, Thread.Name), ex);
+                    XLog.Log(-1, Nep.Impl.Context.ContextKind.System, XLogType.Warning, string.Format("Interruption of thread [{0}]{1} is ignored.", Thread.ManagedThreadId, Thread.Name), ex);
                 }
                 catch (Exception ex)
                 {
-                    XLog.Log(-1, Context.ContextKind.System, XLogType.Error, "[AsyncThread] 出现了未预期的异常：", ex);
+                    XLog.Log(-1, Nep.Impl.Context.ContextKind.System, XLogType.Error, "[AsyncThread] 出现了未预期的异常：", ex);
                 }
             }
         }

@@ -20,6 +20,21 @@ namespace com.miletra.authority.actors
             this.title = title;
         }
 
+        public int Key
+        {
+            get { return key; }
+        }
+
+        public string Code
+        {
+            get { return code; }
+        }
+
+        public string Title
+        {
+            get { return title; }
+        }
+
         /// <summary>
         /// 检查数据是否完整：代码与名称不能为空。
         /// </summary>

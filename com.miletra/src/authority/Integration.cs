@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using com.miletra.authority.actors;
+using com.miletra.authority.resources;
+
+namespace com.miletra.authority
+{
+    /// <summary>
+    /// 权限的集成点：参与者管理与已登记的资源类别（按代码，不区分大小写）。Default 为系统所用的集成。
+    /// </summary>
+    public class Integration : ResourceRegistry
+    {
+        private readonly Dictionary<string, ResourceCategory> _categories =
+            new Dictionary<string, ResourceCategory>(System.StringComparer.OrdinalIgnoreCase);
+
+        public static Integration Default { get; set; }
+
+        public ActorManager ActorManager { get; protected set; }
+
+        /// <summary>登记资源类别，同代码的类别被替换</summary>
+        public virtual void register(ResourceCategory category)
+        {
+            lock (_categories)
+            {
+                _categories[category.Code] = category;
+            }
+        }
+
+        public virtual void unRegister(string code)
+        {
+            lock (_categories)
+            {
+                _categories.Remove(code);
+            }
+        }
+
+        public virtual ResourceCategory getResourceCategory(string code)
+        {
+            lock (_categories)
+            {
+                ResourceCategory category;
+                _categories.TryGetValue(code, out category);
+                return category;
+            }
+        }
+    }
+}
