@@ -21,7 +21,14 @@ namespace CaltaFen.ROL.Tests
             {
                 if (!_started)
                 {
-                    AppUtils.DoApplicationStart(null, context => { });
+                    try
+                    {
+                        AppUtils.DoApplicationStart(null, context => { });
+                    }
+                    catch (ObjectAlreadyExistsException)
+                    {
+                        // another test class started the application first
+                    }
                     _started = true;
                 }
             }
