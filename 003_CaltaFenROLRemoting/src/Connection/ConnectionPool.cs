@@ -244,6 +244,11 @@ namespace CaltaFen.ROL.Remoting.Connection
             this._closing = true;
             this._cleaning = true;
             this._cleanWaiter.Set();
+            //未自动清理时清理线程尚未启动，由它关闭剩余的连接
+            if ((this._cleanThread.ThreadState & ThreadState.Unstarted) != 0)
+            {
+                this._cleanThread.Start();
+            }
             this._closeWatier.WaitOne();
             this._closed = true;
         }
