@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
+using System.Threading.Tasks;
 using CaltaFen.ROL.Remoting;
 using CaltaFen.ROL.Remoting.Channels;
 using Xunit;
@@ -42,8 +43,9 @@ namespace CaltaFen.ROL.Tests
             {
                 ChannelServices.UnregisterChannel(client);
                 client.Dispose();
-                // Unregistering stops the server's listener and its handlers.
-                ChannelServices.UnregisterChannel(server);
+                // Unregistering stops the server's listener and its handlers; its client has gone already.
+                Task stop = Task.Run(() => ChannelServices.UnregisterChannel(server));
+                Assert.True(stop.Wait(TimeSpan.FromSeconds(30)), "the server channel did not stop");
             }
         }
     }
