@@ -18,6 +18,13 @@ namespace com.miletra.expression.nodes
             get { return null; }
         }
 
+        /// <summary>列出读取的查询字段及所包含节点的字段</summary>
+        protected override void ListDynamicFields(QueryFields fields)
+        {
+            fields.Add(QueryField);
+            base.ListDynamicFields(fields);
+        }
+
         public override bool ContainsDynamicData
         {
             get { return true; }

@@ -1,4 +1,5 @@
 using com.miletra.expression.executors;
+using com.miletra.expression.query;
 
 namespace com.miletra.expression.nodes
 {
@@ -32,6 +33,45 @@ namespace com.miletra.expression.nodes
                     child.InitContext(this, context);
                     child.InitContext(context);
                 }
+            }
+        }
+
+        /// <summary>所包含的节点读取的查询字段（每次取得新的集合）</summary>
+        public virtual QueryFields QueryFields
+        {
+            get
+            {
+                QueryFields fields = new QueryFields();
+                ListDynamicFields(fields);
+                return fields;
+            }
+        }
+
+        /// <summary>列出读取的查询字段，默认列出所包含的各节点的字段</summary>
+        protected virtual void ListDynamicFields(QueryFields fields)
+        {
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                Node child = GetChild(i);
+                if (child != null)
+                    child.ListDynamicFields(fields);
+            }
+        }
+
+        /// <summary>为本对象及所包含的全部节点分配查询字段</summary>
+        public void AllocAllQueryFields(QueryAllocator allocator)
+        {
+            AllocQueryFields(allocator);
+        }
+
+        /// <summary>分配查询字段，默认为所包含的各节点分配</summary>
+        protected virtual void AllocQueryFields(QueryAllocator allocator)
+        {
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                Node child = GetChild(i);
+                if (child != null)
+                    child.AllocQueryFields(allocator);
             }
         }
     }

@@ -1,0 +1,96 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+
+using com.miletra.expression.common;
+
+namespace com.miletra.expression.query
+{
+    /// <summary>
+    /// 一个执行区域要查询的字段，按查询表分组；表按加入的先后排列。
+    /// </summary>
+    public class QueryRegion : IEnumerable<KeyValuePair<QueryTable, QueryFields>>
+    {
+        private readonly List<QueryTable> _tables = new List<QueryTable>();
+        private readonly Dictionary<QueryTable, QueryFields> _tableFields = new Dictionary<QueryTable, QueryFields>();
+        private readonly HashSet<string> _writableTables = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
+
+        public QueryRegion(DimensionSet dimensions)
+        {
+            Dimensions = dimensions ?? DimensionSet.Empty;
+        }
+
+        /// <summary>区域的维度</summary>
+        public DimensionSet Dimensions { get; private set; }
+
+        /// <summary>全部表的字段数</summary>
+        public int FieldCount
+        {
+            get
+            {
+                int count = 0;
+                foreach (QueryFields fields in _tableFields.Values)
+                    count += fields.Count;
+                return count;
+            }
+        }
+
+        public void AddQueryField(QueryField field)
+        {
+            if (field == null)
+                return;
+            QueryFields fields;
+            if (!_tableFields.TryGetValue(field.Table, out fields))
+            {
+                fields = new QueryFields();
+                _tableFields.Add(field.Table, fields);
+                _tables.Add(field.Table);
+            }
+            fields.Add(field);
+        }
+
+        public void AddQueryFields(IEnumerable<QueryField> fields)
+        {
+            foreach (QueryField field in fields)
+                AddQueryField(field);
+        }
+
+        /// <summary>表的字段，表不在区域中时为 null</summary>
+        public QueryFields GetTableFields(QueryTable table)
+        {
+            QueryFields fields;
+            _tableFields.TryGetValue(table, out fields);
+            return fields;
+        }
+
+        /// <summary>标记别名为 tableAlias 的表在本区域中可写</summary>
+        public void SetTableWritable(string tableAlias)
+        {
+            _writableTables.Add(tableAlias);
+        }
+
+        public bool IsTableWritable(string tableAlias)
+        {
+            return _writableTables.Contains(tableAlias);
+        }
+
+        public IEnumerator<KeyValuePair<QueryTable, QueryFields>> GetEnumerator()
+        {
+            foreach (QueryTable table in _tables)
+                yield return new KeyValuePair<QueryTable, QueryFields>(table, _tableFields[table]);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public override string ToString()
+        {
+            StringBuilder buf = new StringBuilder("[").Append(Dimensions).Append(']');
+            foreach (QueryTable table in _tables)
+                buf.Append(' ').Append(table).Append(':').Append(_tableFields[table]);
+            return buf.ToString();
+        }
+    }
+}
