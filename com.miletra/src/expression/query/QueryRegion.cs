@@ -18,7 +18,11 @@ namespace com.miletra.expression.query
         public QueryRegion(DimensionSet dimensions)
         {
             Dimensions = dimensions ?? DimensionSet.Empty;
+            LookupItems = new List<LookupItem>();
         }
+
+        /// <summary>区域中要一并查询的关联取值</summary>
+        public List<LookupItem> LookupItems { get; private set; }
 
         /// <summary>区域的维度</summary>
         public DimensionSet Dimensions { get; private set; }
