@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using CaltaFen.ROL.UI.Model.Types;
+
+namespace CaltaFen.ROL.UI.Controls.Grid
+{
+    /// <summary>
+    /// 表单数据的一个单元格：值（Value）、显示文本（Title）和附加属性（Attributes），
+    /// 是其 JSON 对象的带类型视图。转换为 string 得到单元格的值。
+    /// </summary>
+    [Serializable]
+    public class FormDataCell : JsonObject
+    {
+        public const string ValueName = "Value";
+        public const string TitleName = "Title";
+        public const string AttributesName = "Attributes";
+
+        public FormDataCell()
+        {
+        }
+
+        /// <summary>以给定单元格对象的内容建立视图</summary>
+        public FormDataCell(IDictionary<String, Object> values)
+            : base(values)
+        {
+        }
+
+        /// <summary>单元格的值</summary>
+        public string Value
+        {
+            get { return FormDataView.AsString(base[ValueName]); }
+            set { base[ValueName] = value; }
+        }
+
+        /// <summary>单元格的显示文本</summary>
+        public string Title
+        {
+            get { return FormDataView.AsString(base[TitleName]); }
+            set { base[TitleName] = value; }
+        }
+
+        /// <summary>单元格的附加属性，取时不存在则建立</summary>
+        public JsonObject Attributes
+        {
+            get { return FormDataView.Child(this, AttributesName, d => new JsonObject(d)); }
+        }
+
+        /// <summary>单元格的值</summary>
+        public static explicit operator string(FormDataCell cell)
+        {
+            return cell == null ? null : cell.Value;
+        }
+    }
+}
