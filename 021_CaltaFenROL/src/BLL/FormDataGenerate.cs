@@ -95,7 +95,7 @@ namespace CaltaFen.ROL.BLL
                             data.Key = table[i].RowKeyData;
                             // Rows start with state None, so an unchanged round trip writes
                             // nothing.
-                            data.State =FormDataFloadRegionData.StateCode.None;
+                            data.State =(int)FormDataFloadRegionData.StateCode.None;
                             foreach (DataLinkDefine link in links)
                             {
                                 data[link.ID.ToString()].Value = table[i].GetValue(link).AsString;

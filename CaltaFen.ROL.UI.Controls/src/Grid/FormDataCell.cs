@@ -5,7 +5,8 @@ using CaltaFen.ROL.UI.Model.Types;
 namespace CaltaFen.ROL.UI.Controls.Grid
 {
     /// <summary>
-    /// 表单数据的一个单元格：值（Value）、显示文本（Title）和附加属性（Attributes），
+    /// 表单数据的一个单元格：值（Value）、显示文本（Title）、原值（OrigValue）、样式（Style）、
+    /// 是否改过（Modified）和附加属性（Attributes），
     /// 是其 JSON 对象的带类型视图。转换为 string 得到单元格的值。
     /// </summary>
     [Serializable]
@@ -14,6 +15,9 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         public const string ValueName = "Value";
         public const string TitleName = "Title";
         public const string AttributesName = "Attributes";
+        public const string OrigValueName = "OrigValue";
+        public const string StyleName = "Style";
+        public const string ModifiedName = "Modified";
 
         public FormDataCell()
         {
@@ -37,6 +41,31 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         {
             get { return FormDataView.AsString(base[TitleName]); }
             set { base[TitleName] = value; }
+        }
+
+        /// <summary>单元格载入时的原值</summary>
+        public string OrigValue
+        {
+            get { return FormDataView.AsString(base[OrigValueName]); }
+            set { base[OrigValueName] = value; }
+        }
+
+        /// <summary>单元格的样式文本</summary>
+        public string Style
+        {
+            get { return FormDataView.AsString(base[StyleName]); }
+            set { base[StyleName] = value; }
+        }
+
+        /// <summary>单元格的值是否被改过</summary>
+        public bool Modified
+        {
+            get
+            {
+                object value = base[ModifiedName];
+                return value != null && Convert.ToBoolean(value);
+            }
+            set { base[ModifiedName] = value; }
         }
 
         /// <summary>单元格的附加属性，取时不存在则建立</summary>
