@@ -1,0 +1,14 @@
+using System;
+
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// A row of a web table; the derived rows add the columns as properties. Gid identifies the
+    /// row and comes back in the table's SelectedKeys.
+    /// </summary>
+    [Serializable]
+    public class WebTableItem
+    {
+        public string Gid { get; set; }
+    }
+}
