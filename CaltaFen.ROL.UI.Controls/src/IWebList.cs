@@ -1,0 +1,10 @@
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// Marks the model of a web list; WebListControl starts it on the client under the name of
+    /// this interface followed by "Model".
+    /// </summary>
+    public interface IWebList
+    {
+    }
+}

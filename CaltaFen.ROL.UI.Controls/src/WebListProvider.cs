@@ -1,0 +1,12 @@
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// Base of the providers of web lists.
+    /// </summary>
+    public class WebListProvider : IWebListProvider
+    {
+        public WebListItem[] Items { get; set; }
+
+        public WebListItem[] SelectedItems { get; set; }
+    }
+}
