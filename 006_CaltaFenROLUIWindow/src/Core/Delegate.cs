@@ -12,7 +12,9 @@ namespace CaltaFen.ROL.UI.Window.Core
         NotFoundProvider = 2,
         NotFoundProviderSource = 3,
         Info = 4,
-        Undefined = 5
+        Undefined = 5,
+        // set by designers on models that load on first use
+        Lazy = 6
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -193,5 +193,182 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
 
         #endregion
 
+            #region 其余操作：交给参数服务的数据区控制器；改动数据区后重新加载缓存
+
+        public List<DataAreaGroup> GetRootGroup()
+        {
+            return _areaCtrl.GetRootGroup();
+        }
+
+        public List<DataAreaGroup> GetAllGroup()
+        {
+            return _areaCtrl.GetAllGroup();
+        }
+
+        public List<DataAreaGroup> GetChildGroup(int parentGroupId)
+        {
+            return _areaCtrl.GetChildGroup(parentGroupId);
+        }
+
+        public DataAreaGroup QueryGroupById(int groupId)
+        {
+            return _areaCtrl.QueryGroupById(groupId);
+        }
+
+        public List<DataAreaGroup> QueryGroupByTitle(string title)
+        {
+            return _areaCtrl.QueryGroupByTitle(title);
+        }
+
+        public List<DataAreaGroup> QueryChildGroupByTitle(string title, int pId)
+        {
+            return _areaCtrl.QueryChildGroupByTitle(title, pId);
+        }
+
+        public DataAreaDefine NewDataArea(DataAreaProperty dataAreaProperty)
+        {
+            return _areaCtrl.NewDataArea(dataAreaProperty);
+        }
+
+        public string GenerateNewCode(DataAreaProperty dataAreaProperty)
+        {
+            return _areaCtrl.GenerateNewCode(dataAreaProperty);
+        }
+
+        public List<DataAreaDefine> GetChildAreasByGroup(int groupId)
+        {
+            return _areaCtrl.GetChildAreasByGroup(groupId);
+        }
+
+        public List<DataAreaDefine> GetChildAreasByGroup(int groupId, bool isRecursive)
+        {
+            return _areaCtrl.GetChildAreasByGroup(groupId, isRecursive);
+        }
+
+        public List<DataAreaDefine> QueryDataAreaByTitle(string title)
+        {
+            return _areaCtrl.QueryDataAreaByTitle(title);
+        }
+
+        public List<DataAreaDefine> QueryDataAreaInGroupByTitle(string title, int id)
+        {
+            return _areaCtrl.QueryDataAreaInGroupByTitle(title, id);
+        }
+
+        public List<int> GetAllLinkGroupIdByAreaId(int areaId)
+        {
+            return _areaCtrl.GetAllLinkGroupIdByAreaId(areaId);
+        }
+
+        public List<DataAreaGroup> GetAllLinkGroupByAreaId(int areaId)
+        {
+            return _areaCtrl.GetAllLinkGroupByAreaId(areaId);
+        }
+
+        public List<DataAreaDefine> GetAllUnGroupedDataAreas()
+        {
+            return _areaCtrl.GetAllUnGroupedDataAreas();
+        }
+
+        public List<string> GetAllTableSpace()
+        {
+            return _areaCtrl.GetAllTableSpace();
+        }
+
+        public void ExchangeGroup(int groupId1, int groupId2)
+        {
+            _areaCtrl.ExchangeGroup(groupId1, groupId2);
+        }
+
+        public int InsertGroup(DataAreaGroup group)
+        {
+            return _areaCtrl.InsertGroup(group);
+        }
+
+        public void UpdateGroup(DataAreaGroup group)
+        {
+            _areaCtrl.UpdateGroup(group);
+        }
+
+        public void DelGroup(int groupId)
+        {
+            _areaCtrl.DelGroup(groupId);
+        }
+
+        public int InsertDataArea(DataAreaDefine dataAreaDefine)
+        {
+            int rtn = _areaCtrl.InsertDataArea(dataAreaDefine);
+            ClearCache();
+            return rtn;
+        }
+
+        public void UpdateDataArea(DataAreaDefine dataAreaDefine)
+        {
+            _areaCtrl.UpdateDataArea(dataAreaDefine);
+            ClearCache();
+        }
+
+        public void DelDataAreaById(int id)
+        {
+            _areaCtrl.DelDataAreaById(id);
+            ClearCache();
+        }
+
+        public void DelDataAreaByCode(string code)
+        {
+            _areaCtrl.DelDataAreaByCode(code);
+            ClearCache();
+        }
+
+        public void ExchangeDataArea(int id1, int id2)
+        {
+            _areaCtrl.ExchangeDataArea(id1, id2);
+            ClearCache();
+        }
+
+        public void AddAreaToGroup(int areaId, int groupId)
+        {
+            _areaCtrl.AddAreaToGroup(areaId, groupId);
+        }
+
+        public void RemoveAreaFormGroup(int areaId, int groupId)
+        {
+            _areaCtrl.RemoveAreaFormGroup(areaId, groupId);
+        }
+
+        public void RemoveAllLinkByArea(int areaId)
+        {
+            _areaCtrl.RemoveAllLinkByArea(areaId);
+        }
+
+        public void RemoveAllLinkByGroup(int groupId)
+        {
+            _areaCtrl.RemoveAllLinkByGroup(groupId);
+        }
+
+        public void ActivateDataArea(DataAreaDefine dataArea)
+        {
+            _areaCtrl.ActivateDataArea(dataArea);
+            ClearCache();
+        }
+
+        public void DeactivateDataArea(DataAreaDefine dataArea)
+        {
+            _areaCtrl.DeactivateDataArea(dataArea);
+            ClearCache();
+        }
+
+        public void InitAllTable(DataAreaDefine area, bool clearData)
+        {
+            _areaCtrl.InitAllTable(area, clearData);
+        }
+
+        public void SetAllTableKeyEnable(DataAreaDefine area, bool enable)
+        {
+            _areaCtrl.SetAllTableKeyEnable(area, enable);
+        }
+
+        #endregion
+
     }
 }

@@ -10,6 +10,11 @@ using CaltaFen.ROL.CS.Gache.Tree;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.DataInput.New.FormEditor;
+using CaltaFen.Framework.IO;
+using CaltaFen.Library.Data;
+using com.miletra.dna.core;
+using com.miletra.dna.core.spi.database;
+using com.miletra.expression.common;
 #endregion
 
 namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
@@ -1068,6 +1073,160 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
                 cacheResult.Add(item.Tag as DataLinkDefine);
             }
             return cacheResult;
+        }
+
+        #endregion
+    
+        #region 不经缓存的方法：直接交给参数控制器
+
+        public List<TaskPeriodDurDefine> GetAllTaskPeriodDurDefines()
+        {
+            return _formCtrl.GetAllTaskPeriodDurDefines();
+        }
+
+        public List<TaskPeriodDurDefine> GetTaskPeriodDurDefinesByTaskId(int taskId)
+        {
+            return _formCtrl.GetTaskPeriodDurDefinesByTaskId(taskId);
+        }
+
+        public TaskPeriodDurDefine GetTaskPeriodDurDefine(int taskId, string periodCode)
+        {
+            return _formCtrl.GetTaskPeriodDurDefine(taskId, periodCode);
+        }
+
+        public bool AddTaskPeriodDurDefine(TaskPeriodDurDefine taskPeriodDurDefine)
+        {
+            return _formCtrl.AddTaskPeriodDurDefine(taskPeriodDurDefine);
+        }
+
+        public bool InsertTaskPeriodDurDefines(TaskPeriodDurDefine[] taskPeriodDurDefines)
+        {
+            return _formCtrl.InsertTaskPeriodDurDefines(taskPeriodDurDefines);
+        }
+
+        public bool DelTaskPeriodDurDefine(TaskPeriodDurDefine taskPeriodDurDefine)
+        {
+            return _formCtrl.DelTaskPeriodDurDefine(taskPeriodDurDefine);
+        }
+
+        public bool DelTaskPeriodDurDefinesByTaskId(int taskId)
+        {
+            return _formCtrl.DelTaskPeriodDurDefinesByTaskId(taskId);
+        }
+
+        public bool UpdateTaskPeriodDurDefine(TaskPeriodDurDefine taskPeriodDurDefine)
+        {
+            return _formCtrl.UpdateTaskPeriodDurDefine(taskPeriodDurDefine);
+        }
+
+        public bool IsCurrentPeriodCanWrite(int taskId, string periodCode)
+        {
+            return _formCtrl.IsCurrentPeriodCanWrite(taskId, periodCode);
+        }
+
+        public string GetReportDataFromForm(int formId)
+        {
+            return _formCtrl.GetReportDataFromForm(formId);
+        }
+
+        public string GetExcelDataFromForm(int formId)
+        {
+            return _formCtrl.GetExcelDataFromForm(formId);
+        }
+
+        public string GetTextDataFromForm(int formId)
+        {
+            return _formCtrl.GetTextDataFromForm(formId);
+        }
+
+        public Dictionary<int, List<FormDefine>> GetFormByField(List<FieldDefine> fieldDefines, int taskId)
+        {
+            return _formCtrl.GetFormByField(fieldDefines, taskId);
+        }
+
+        public int SyncFormAnalyData(FormDefine formDefine)
+        {
+            return _formCtrl.SyncFormAnalyData(formDefine);
+        }
+
+        public int SyncFormStyle(FormDefine formDefine)
+        {
+            return _formCtrl.SyncFormStyle(formDefine);
+        }
+
+        public int SyncFormLabels(FormDefine designtimeFormDefine)
+        {
+            return _formCtrl.SyncFormLabels(designtimeFormDefine);
+        }
+
+        public FormGroup QueryFormGroup(int formGroupId)
+        {
+            return _formCtrl.QueryFormGroup(formGroupId);
+        }
+
+        public IList<FormGroup> GetFormGroupsByFormId(int formId)
+        {
+            return _formCtrl.GetFormGroupsByFormId(formId);
+        }
+
+        public Dictionary<int, List<DataRegionDefine>> GetDataRegionByField(List<FieldDefine> fieldDefines, int taskId)
+        {
+            return _formCtrl.GetDataRegionByField(fieldDefines, taskId);
+        }
+
+        public IList<string> GetAllDimensionsInForm(int formId)
+        {
+            return _formCtrl.GetAllDimensionsInForm(formId);
+        }
+
+        public IList<DataLinkDefine> GetAllLinksInFormFilterBySelectorViewId(int formId, DataLinkEditMode dataLinkEditMode)
+        {
+            return _formCtrl.GetAllLinksInFormFilterBySelectorViewId(formId, dataLinkEditMode);
+        }
+
+        public IList<FieldDefine> GetAllFieldsByLinksInRegion(int dataRegionId)
+        {
+            return _formCtrl.GetAllFieldsByLinksInRegion(dataRegionId);
+        }
+
+        public IList<TableDefine> GetAllTableDefineInRegion(int dataRegionId)
+        {
+            return _formCtrl.GetAllTableDefineInRegion(dataRegionId);
+        }
+
+        public Dictionary<int, FieldDefine> GetFieldsDictionaryByLinksInRegion(int dataRegionId)
+        {
+            return _formCtrl.GetFieldsDictionaryByLinksInRegion(dataRegionId);
+        }
+
+        public DataLinkDefine QueryDataLinkDefine(int formId, int posX, int posY)
+        {
+            return _formCtrl.QueryDataLinkDefine(formId, posX, posY);
+        }
+
+        public Dictionary<int, List<DataLinkDefine>> GetDataLinkByField(List<FieldDefine> fieldDefines, int taskId)
+        {
+            return _formCtrl.GetDataLinkByField(fieldDefines, taskId);
+        }
+
+        public Dictionary<string, object> GetHiddenFormGroups(NameValueSet entityKey, string dataAreaCode, int taskId)
+        {
+            return _formCtrl.GetHiddenFormGroups(entityKey, dataAreaCode, taskId);
+        }
+
+        public Dictionary<string, object> GetHiddenGroups(NameValueSet entityKey, string dataAreaCode, int taskId)
+        {
+            return _formCtrl.GetHiddenGroups(entityKey, dataAreaCode, taskId);
+        }
+
+        public Dictionary<string, object> GetHiddenForms(NameValueSet entityKey, string dataAreaCode, int taskId)
+        {
+            return _formCtrl.GetHiddenForms(entityKey, dataAreaCode, taskId);
+        }
+
+        public List<int> GetCanOperFormsByActiveCond(NameValueSet entityKeys, string dataAreaCode, int taskId, int operationId)
+        {
+            return _formCtrl.GetCanOperFormsByActiveCond(entityKeys, dataAreaCode, taskId, operationId);
         }
 
         #endregion

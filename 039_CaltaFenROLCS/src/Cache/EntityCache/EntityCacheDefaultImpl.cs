@@ -1045,6 +1045,27 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
             }
         }
 
+        /// <summary>
+        /// 新的父实体不能是实体自己，也不能在实体的下级中；合法返回空串，否则返回原因
+        /// </summary>
+        public string CheckNewParentValid(string entityKey, string newParentKey)
+        {
+            if (string.IsNullOrEmpty(newParentKey))
+            {
+                return string.Empty;
+            }
+            if (newParentKey.Equals(entityKey))
+            {
+                return "实体" + entityKey + "不能作为自己的父节点";
+            }
+            string[] parentPath = this.QueryPathByEntityKey(newParentKey) ?? _dataProvider.GetPathByEntityKey(newParentKey);
+            if (parentPath != null && Array.IndexOf(parentPath, entityKey) >= 0)
+            {
+                return "实体" + newParentKey + "是实体" + entityKey + "的下级，不能作为它的父节点";
+            }
+            return string.Empty;
+        }
+
         public void DeleteChildItem(String entityKey, EntityDeleteType delType)
         {
             CacheTreeItemBase item = this.Cache.FindSingChildByKey(entityKey);
