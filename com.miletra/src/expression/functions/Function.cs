@@ -94,8 +94,13 @@ namespace com.miletra.expression.functions
         /// <summary>由参数推断结果类型</summary>
         public abstract int judgeResultType(NodeList parameters);
 
-        /// <summary>计算函数值</summary>
-        public abstract AbstractData callFunction(ExprExecContext context, NodeList parameters);
+        /// <summary>
+        /// 计算函数值。实现 FunctionNodeCreator 的函数由自己建立的节点计算，不经过这里。
+        /// </summary>
+        public virtual AbstractData callFunction(ExprExecContext context, NodeList parameters)
+        {
+            throw new ExpressionException("函数" + Name + "只能由其建立的节点计算");
+        }
 
         /// <summary>能否转换为 SQL</summary>
         public virtual bool canConvertToSQL(int databaseType, NodeList parameters)

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Text;
 using com.miletra.expression.data;
 using com.miletra.expression.executors;
+using com.miletra.expression.query;
 
 namespace com.miletra.expression.nodes
 {
@@ -9,6 +11,13 @@ namespace com.miletra.expression.nodes
     /// </summary>
     public class Expression : Node
     {
+        private HashSet<int> _readFieldUIDs;
+
+        public Expression(Node mainNode)
+            : this(mainNode, null)
+        {
+        }
+
         public Expression(Node mainNode, string text)
             : base(mainNode == null ? null : mainNode.Token)
         {
@@ -21,6 +30,71 @@ namespace com.miletra.expression.nodes
 
         /// <summary>表达式原文</summary>
         public string Text { get; private set; }
+
+        /// <summary>使用者附加的信息（如公式标识、公式定义）</summary>
+        public object ExtraInfo { get; set; }
+
+        /// <summary>说明（审核公式出错时的提示）</summary>
+        public string Description { get; set; }
+
+        /// <summary>写入的字段标识，由 RetriveWriteUID 从语法树取得，也可由使用者指定</summary>
+        public int WriteFieldUID { get; set; }
+
+        /// <summary>没有内容的表达式（如两个分号之间的空语句）</summary>
+        public bool IsEmpty
+        {
+            get { return MainNode == null || MainNode is VoidNode; }
+        }
+
+        /// <summary>读取的字段标识：首次取用时从语法树收集，之后保存（解析信息释放后仍可用）</summary>
+        public HashSet<int> ReadFieldUIDs
+        {
+            get
+            {
+                if (_readFieldUIDs == null)
+                {
+                    HashSet<int> uids = new HashSet<int>();
+                    if (MainNode != null)
+                        MainNode.GetReadFieldUIDs(uids);
+                    _readFieldUIDs = uids;
+                }
+                return _readFieldUIDs;
+            }
+        }
+
+        /// <summary>从语法树取得写入的字段标识（第一个），没有写入时为 0</summary>
+        public void RetriveWriteUID()
+        {
+            HashSet<int> uids = new HashSet<int>();
+            if (MainNode != null)
+                MainNode.GetWriteFieldUIDs(uids);
+            WriteFieldUID = 0;
+            foreach (int uid in uids)
+            {
+                WriteFieldUID = uid;
+                break;
+            }
+        }
+
+        /// <summary>
+        /// 读取字段加入分配得到的各查询字段（查询全部维度），须在 AllocAllQueryFields 之后调用。
+        /// </summary>
+        public void ExpandReadFieldUIDs(QueryAllocator queryAllocator)
+        {
+            HashSet<int> uids = ReadFieldUIDs;
+            foreach (QueryField field in QueryFields)
+            {
+                if (field != null && field.UID != 0)
+                    uids.Add(field.UID);
+            }
+        }
+
+        public override void releaseParsingInfo()
+        {
+            // 读取字段在释放前收集，之后仍可取用
+            HashSet<int> uids = ReadFieldUIDs;
+            base.releaseParsingInfo();
+        }
 
         public override int ChildCount
         {
@@ -36,12 +110,12 @@ namespace com.miletra.expression.nodes
 
         public override AbstractData GetResult(ExprExecContext exprExecContext)
         {
-            return MainNode.GetResult(exprExecContext);
+            return MainNode == null ? VoidData.VOID : MainNode.GetResult(exprExecContext);
         }
 
         public override int GetResultType()
         {
-            return MainNode.GetResultType();
+            return MainNode == null ? DataType.VOID : MainNode.GetResultType();
         }
 
         public override void generateSQLExpression(int databaseType, StringBuilder sqlBuffer, bool useNvlCalc, bool isAssign)

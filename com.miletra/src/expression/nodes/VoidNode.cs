@@ -9,6 +9,9 @@ namespace com.miletra.expression.nodes
     /// </summary>
     public class VoidNode : Node
     {
+        /// <summary>共用的空节点</summary>
+        public static readonly VoidNode VOID = new VoidNode(null);
+
         public VoidNode(Token token)
             : base(token)
         {

@@ -144,6 +144,53 @@ namespace com.miletra.expression.parsing
         }
 
         /// <summary>
+        /// 通配审核时不因文字中用不到的通配范围报错（如只截取了公式的一部分时）
+        /// </summary>
+        public bool IgnoreRedundantWildRange { get; set; }
+
+        /// <summary>
+        /// 解析审核公式：分号分隔的多个审核条件，每个得到一个 CheckExpression（条件不成立即审核出错；
+        /// 分级预警等过程函数也可作为审核语句）。dataItems 是分号分隔的相关数据项（或平衡调整项），
+        /// 各项须能识别，其读取的字段加入每个审核表达式的读取字段。
+        /// </summary>
+        public List<Expression> parseCheckExpression(string expression, string dataItems)
+        {
+            HashSet<int> itemUIDs = new HashSet<int>();
+            if (!string.IsNullOrEmpty(dataItems))
+            {
+                foreach (string item in dataItems.Split(';'))
+                {
+                    if (item.Trim().Length == 0)
+                        continue;
+                    parseExpression(item).GetReadFieldUIDs(itemUIDs);
+                }
+            }
+            Start(expression);
+            List<Expression> list = new List<Expression>();
+            while (Current.type != Token.END)
+            {
+                if (Current.type == Token.SEMICOLON)
+                {
+                    _index++;
+                    continue;
+                }
+                int startPos = Current.startPos;
+                Node node = ParseOr();
+                int type = node.GetResultType();
+                if (type != DataType.BOOLEAN && type != DataType.UNKNOWN && type != DataType.VOID)
+                    throw new ParseException(node.Token, "审核条件<" + node.GetDescription(null) + ">的结果不是逻辑值");
+                int stopPos = Current.startPos;
+                if (Current.type != Token.END)
+                    Expect(Token.SEMICOLON, "审核条件之间缺少';'");
+                CheckExpression item = new CheckExpression(node, expression.Substring(startPos, stopPos - startPos).Trim());
+                item.InitNode(this);
+                item.ReadFieldUIDs.UnionWith(itemUIDs);
+                list.Add(item);
+            }
+            return list;
+        }
+
+        /// <summary>
         /// 由函数与参数建立调用节点：IF 建立只计算一个分支的节点，实现 FunctionNodeCreator 的函数自己建立节点。
         /// </summary>
         protected virtual Node createFunctionNode(Token token, Function function, NodeList parameters)
