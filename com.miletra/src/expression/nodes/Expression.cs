@@ -12,6 +12,7 @@ namespace com.miletra.expression.nodes
     public class Expression : Node
     {
         private HashSet<int> _readFieldUIDs;
+        private HashSet<string> _varCodes;
 
         public Expression(Node mainNode)
             : this(mainNode, null)
@@ -62,6 +63,38 @@ namespace com.miletra.expression.nodes
             }
         }
 
+        /// <summary>写入的字段也被本表达式读取（如 A = A + 1）</summary>
+        public bool SelfReadWrite
+        {
+            get { return WriteFieldUID != 0 && ReadFieldUIDs.Contains(WriteFieldUID); }
+        }
+
+        /// <summary>引用的变量代码：首次取用时从语法树收集，之后保存</summary>
+        public ICollection<string> VarCodes
+        {
+            get
+            {
+                if (_varCodes == null)
+                {
+                    HashSet<string> codes = new HashSet<string>();
+                    CollectVarCodes(MainNode, codes);
+                    _varCodes = codes;
+                }
+                return _varCodes;
+            }
+        }
+
+        private static void CollectVarCodes(Node node, HashSet<string> codes)
+        {
+            if (node == null)
+                return;
+            VariableDataNode varNode = node as VariableDataNode;
+            if (varNode != null)
+                codes.Add(varNode.VarCode);
+            for (int i = 0, n = node.ChildCount; i < n; i++)
+                CollectVarCodes(node.GetChild(i), codes);
+        }
+
         /// <summary>从语法树取得写入的字段标识（第一个），没有写入时为 0</summary>
         public void RetriveWriteUID()
         {
@@ -93,6 +126,7 @@ namespace com.miletra.expression.nodes
         {
             // 读取字段在释放前收集，之后仍可取用
             HashSet<int> uids = ReadFieldUIDs;
+            ICollection<string> codes = VarCodes;
             base.releaseParsingInfo();
         }
 
