@@ -149,5 +149,6 @@ namespace com.miletra.rol.domain { }
 namespace com.miletra.rol.model { }
 namespace com.miletra.uds.parameter.framework.domain.module { }
 namespace com.miletra.uds.parameter.framework.module { }
+namespace com.miletra.ufo.define { }
 namespace com.miletra.ufo.util { }
 namespace com.miletra.xlib.utils { }

@@ -16,7 +16,10 @@ namespace com.miletra.grid
 
         public string Name { get; set; }
 
-        public double Size { get; set; }
+        public int Size { get; set; }
+
+        /// <summary>字体颜色（RGB 数值）。</summary>
+        public int Color { get; set; }
 
         public bool Bold { get; set; }
 

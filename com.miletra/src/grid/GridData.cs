@@ -62,6 +62,15 @@ namespace com.miletra.grid
             }
         }
 
+        private LabelItems _labels = new LabelItems();
+
+        /// <summary>打印标签。</summary>
+        public LabelItems Labels
+        {
+            get { return _labels; }
+            set { _labels = value; }
+        }
+
         /// <summary>锁定（不随滚动）的左侧列数。</summary>
         public int LockTopCol { get; set; }
 
