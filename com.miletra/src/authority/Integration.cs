@@ -16,6 +16,15 @@ namespace com.miletra.authority
 
         public ActorManager ActorManager { get; protected set; }
 
+        public UserEntityLinkManager UserEntityLinkManager { get; protected set; }
+
+        /// <summary>按资源类别代码取权限判断器，类别未登记时返回 null</summary>
+        public virtual AuthorityJudger GetJudger(string code)
+        {
+            ResourceCategory category = getResourceCategory(code);
+            return category == null ? null : new AuthorityJudger(category);
+        }
+
         /// <summary>登记资源类别，同代码的类别被替换</summary>
         public virtual void register(ResourceCategory category)
         {

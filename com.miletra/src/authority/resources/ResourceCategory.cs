@@ -24,6 +24,7 @@ namespace com.miletra.authority.resources
         private readonly Dictionary<string, string> _controlStringCache = new Dictionary<string, string>();
         private bool _enableControlStringCache;
         private ControlStringDAO _dao;
+        private readonly List<ResourceChangeListener> _listeners = new List<ResourceChangeListener>();
 
         protected ResourceCategory(string code, ResourceKeyType keyType)
         {
@@ -71,6 +72,42 @@ namespace com.miletra.authority.resources
         public bool EnableConditionGroup { get; set; }
 
         /// <summary>加入优先策略</summary>
+        /// <summary>登记监听本类别资源变化的程序</summary>
+        public void addResourceChangeListener(ResourceChangeListener listener)
+        {
+            lock (_listeners)
+            {
+                if (!_listeners.Contains(listener))
+                    _listeners.Add(listener);
+            }
+        }
+
+        private ResourceChangeListener[] Listeners()
+        {
+            lock (_listeners)
+            {
+                return _listeners.ToArray();
+            }
+        }
+
+        protected void notifyResourceCreated(IResItem resItem, bool isGroup)
+        {
+            foreach (ResourceChangeListener listener in Listeners())
+                listener.resourceCreated(resItem, isGroup);
+        }
+
+        protected void notifyResourceModified(IResItem resItem, bool isGroup)
+        {
+            foreach (ResourceChangeListener listener in Listeners())
+                listener.resourceModified(resItem, isGroup);
+        }
+
+        protected void notifyResourceDeleted(object resItemKey, bool isGroup)
+        {
+            foreach (ResourceChangeListener listener in Listeners())
+                listener.resourceDeleted(resItemKey, isGroup);
+        }
+
         public void addPriorityPolicy(ResourceCategoryPolicy policy)
         {
             _priorityPolicies.Add(policy);

@@ -1,0 +1,30 @@
+using com.miletra.authority.control;
+using com.miletra.authority.resources;
+
+namespace com.miletra.authority
+{
+    /// <summary>
+    /// 对一个资源类别判断参与者能否对资源执行某一操作（操作号为操作在类别操作集中的序号）。
+    /// </summary>
+    public class AuthorityJudger
+    {
+        private readonly ResourceCategory _category;
+
+        public AuthorityJudger(ResourceCategory category)
+        {
+            _category = category;
+        }
+
+        public ResourceCategory Category
+        {
+            get { return _category; }
+        }
+
+        /// <summary>参与者对资源的该操作是否允许执行（允许且未被拒绝）。</summary>
+        public bool canAct(int actorKey, object resourceKey, int operationId)
+        {
+            ControlData data = _category.GetControlData(actorKey, resourceKey, operationId);
+            return data != null && data.isAllowAct();
+        }
+    }
+}
