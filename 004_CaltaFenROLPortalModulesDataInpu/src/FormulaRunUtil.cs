@@ -5,7 +5,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using com.miletra.authority.actors;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.expression.common;
 using CaltaFen.Library.Script;
 using CaltaFen.Nep;
@@ -1053,7 +1053,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput
                     continue;
                 }
                 string className = "othererror";
-                User user = ActorManager.findUser(1, explainInfos.UserCode);
+                User user = Default.ActorManager.findUser(1, explainInfos.UserCode);
                 string userName = user == null ? "未知用户" : user.Title;
                 if (user != null)
                 {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Text;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UserService;
-using com.miletra.authority.Integration;
+using static com.miletra.authority.Integration;
 using CaltaFen.ROL.Authority.Actors;
 using System.Security.Cryptography;
 using System.Drawing.Imaging;

@@ -55,7 +55,7 @@ using com.miletra.expression;
 using com.miletra.expression.common;
 using com.miletra.expression.nodes;
 using com.miletra.expression.executors;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.util;
 
 using iTextSharp.text;
@@ -2793,7 +2793,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
 			foreach (CheckErrorExplainInfo item in explains.Values) {
 				if (item != null) {
 					var titleCss = "othererror";
-					var actor = ActorManager.findUser(1, item.UserCode);
+					var actor = Default.ActorManager.findUser(1, item.UserCode);
 					var title = actor == null ? "未知用户" : actor.Title;
 					if (actor != null) {
 						// Because && binds tighter than ||, an explanation is treated as the

@@ -27,7 +27,7 @@ using System.Text.RegularExpressions;
 using System.Web;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.FormulaBuild;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

@@ -10,7 +10,7 @@ using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Controls;
 using com.miletra.authority.resources;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using CaltaFen.ROL.SystemOption;
 using System.Collections.Generic;
 using System.Collections;
@@ -569,10 +569,10 @@ namespace CaltaFen.ROL.UI.EntityTree
             {
                 // The user-entity link is inserted only for users that have an iNode actor link,
                 // and only once per key.
-                if (ActorManager.existLink(Context.GetRolContext(context).UserID, ActorItermediateType.iNode))
+                if (Default.ActorManager.existLink(Context.GetRolContext(context).UserID, ActorItermediateType.iNode))
                 {
-                    if (!UserEntityLinkManager.ExistLink(Context.GetRolContext(context).UserID, entityKeyData))
-                        UserEntityLinkManager.InsertUserLink(Context.GetRolContext(context).UserID, entityKeyData);
+                    if (!Default.UserEntityLinkManager.ExistLink(Context.GetRolContext(context).UserID, entityKeyData))
+                        Default.UserEntityLinkManager.InsertUserLink(Context.GetRolContext(context).UserID, entityKeyData);
                 }
                 rc.ControlStringManager.forceControlString(Context.GetRolContext(context).UserID, entityKeyData, rc.OperationSet.GetOwnerControlString());
                 // The authority ticket is reset after forcing the control string so that later

@@ -51,6 +51,7 @@ namespace com.miletra.dna.core.datadict { }
 namespace com.miletra.dna.core.db { }
 namespace com.miletra.dna.core.def { }
 namespace com.miletra.dna.core.def.query { }
+namespace com.miletra.dna.core.def.table { }
 namespace com.miletra.dna.core.invoke { }
 namespace com.miletra.dna.core.misc { }
 namespace com.miletra.dna.core.query { }
@@ -149,6 +150,7 @@ namespace com.miletra.rol.domain { }
 namespace com.miletra.rol.model { }
 namespace com.miletra.uds.parameter.framework.domain.module { }
 namespace com.miletra.uds.parameter.framework.module { }
+namespace com.miletra.table.data { }
 namespace com.miletra.ufo.define { }
 namespace com.miletra.ufo.util { }
 namespace com.miletra.xlib.utils { }

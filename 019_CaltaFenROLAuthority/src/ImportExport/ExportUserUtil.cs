@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 
 using com.miletra.authority.actors;
-using com.miletra.authority.Integration;
+using static com.miletra.authority.Integration;
 using com.miletra.authority.resources;
 using com.miletra.grid;
 

@@ -6,7 +6,7 @@ using NPOI.XSSF.UserModel;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using com.miletra.authority.actors;
-using com.miletra.authority.Integration;
+using static com.miletra.authority.Integration;
 using CaltaFen.ROL.Authority.Actors;
 using CaltaFen.ROL.UserService;
 

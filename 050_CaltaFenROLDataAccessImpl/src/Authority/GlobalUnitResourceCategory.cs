@@ -6,7 +6,7 @@ using CaltaFen.Framework;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Authority.AuthorityMode;
 using CaltaFen.ROL.DataAccess.Authority;
-using com.miletra.authority.Integration;
+using static com.miletra.authority.Integration;
 using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Authority

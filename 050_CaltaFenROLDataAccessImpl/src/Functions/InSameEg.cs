@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.expression;
 using com.miletra.expression.common;
 using com.miletra.expression.data;
@@ -136,7 +136,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
 
                 List<string> linkedEntityKeys = new List<string>();
                 // 用户绑定了实体
-                UserEntityLinkManager.getUserLinkedEntitysKey(userId, linkedEntityKeys);
+                Default.UserEntityLinkManager.getUserLinkedEntitysKey(userId, linkedEntityKeys);
 
                 // A user with no linked entities gets an empty set, and that empty set is cached
                 // too.

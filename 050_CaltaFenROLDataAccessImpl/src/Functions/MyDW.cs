@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.expression;
 using com.miletra.expression.@var;
 using com.miletra.expression.data;
@@ -321,7 +321,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
                     userId = rolContext.UserID;
 
                 System.Collections.IList linkedEntitiesKey = new System.Collections.Generic.List<string>();
-                UserEntityLinkManager.getUserLinkedEntitysKey(userId, linkedEntitiesKey);
+                Default.UserEntityLinkManager.getUserLinkedEntitysKey(userId, linkedEntitiesKey);
 
                 EntityViewDefine entityViewDefine = null;
                 // The first master entity that is not a period entity is used. If any view lookup

@@ -7,7 +7,7 @@ using System.Reflection;
 
 using com.miletra.authority;
 using com.miletra.authority.actors;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.expression.common;
 using com.miletra.expression.nodes;
 using com.miletra.period;
@@ -2316,7 +2316,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                 if (explain != null)
                 {
                     string cssClass = "othererror";
-                    var user = ActorManager.findUser(1, explain.UserCode);
+                    var user = Default.ActorManager.findUser(1, explain.UserCode);
                     string userTitle = user == null ? "未知用户" : user.Title;
                     if (user != null)
                     {

@@ -24,7 +24,7 @@ using System.Linq;
 using System.Threading;
 using System.Web;
 using System.Web.UI.WebControls;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.period;
 using CaltaFen.Library.Utilities;
 using CaltaFen.Nep;
@@ -515,7 +515,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             int canBackFlag = 0;
             //获得当前用户级联的所有单位
             List<string> entityKeys = new List<string>();
-            UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, entityKeys);
+            Default.UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, entityKeys);
             if (entityKeys.Contains(entityCode))
             {
                 canBackFlag = 1;
@@ -612,7 +612,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         public IDataRow GetEntityRow(int taskId, string period, string areaCode, string entityKey, bool isParent)
         {
             List<string> entityKeys = new List<string>();
-            UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, entityKeys);
+            Default.UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, entityKeys);
             IList<IDataRow> childs = null;
             IEntityTable table = GetEntityTable(taskId, period, areaCode);
             childs = table.GetAllRows();
@@ -908,7 +908,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                 if (taskId == ParentTask)
                 {
                     var haveEntityKeys = new List<string>();
-                    UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, haveEntityKeys);
+                    Default.UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, haveEntityKeys);
                     bool isRootRow = IsRootRow(taskId, period, areaCode, childEntityKey);
                     if (haveEntityKeys.Contains(childEntityKey) && !isRootRow)
                     {
@@ -1863,7 +1863,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             if (isTask)
             {
                 var userEntity = new List<string>();
-                UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, userEntity);
+                Default.UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, userEntity);
                 bool isCurrentEntityContains = userEntity.Contains(entityKey);
                 if (status == RolDataState.Rejected || status == RolDataState.None)
                 {
@@ -1968,7 +1968,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             IList<TaskDefine> tasks = GetAllTaskDefines();
             //流程执行级次管理
             List<string> haveEntityKeys = new List<string>();
-            UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, haveEntityKeys);
+            Default.UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, haveEntityKeys);
             List<IDataRow> entitys = new List<IDataRow>();
             // By default only the requested unit is listed. When the user is linked to it, its
             // direct children are listed too, with the unit itself inserted first. A lookup
@@ -2314,7 +2314,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             bool isDefaultFormUpload = false;
             //流程执行级次管理
             List<string> haveEntityKeys = new List<string>();
-            UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, haveEntityKeys);
+            Default.UserEntityLinkManager.getUserLinkedEntitysKey(Context.GetRolContext(_context).UserID, haveEntityKeys);
             //是否为根行
             bool isRootRow = IsRootRow(taskId, period, areaCode, entityKey);
             //判断表单是否上报

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DbSource = CaltaFen.ROL.DB.TbDatabaseSource;
 using CaltaFen.ROL.TaskSetting;
-using com.miletra.authority.Integration;
+using static com.miletra.authority.Integration;
 
 namespace CaltaFen.ROL.Workflow.Report.TaskConfig
 {

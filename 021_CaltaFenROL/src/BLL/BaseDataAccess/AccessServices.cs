@@ -11,7 +11,7 @@ using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.BLL.BaseDataAccess.AccessConfig;
 using com.miletra.expression.common;
 using com.miletra.authority.actors;
-using com.miletra.authority.Integration;
+using com.miletra.authority;
 using CaltaFen.Nep;
 using CaltaFen.Framework.Asm;
 using CaltaFen.ROL.BLL.BaseDataAccess;

@@ -8,7 +8,7 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.DataState.FinalAccountsStatus;
 using CaltaFen.ROL.BLL.FormOperation;
 using com.miletra.expression.common;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.authority.actors;
 using CaltaFen.Nep.Extensions;
 using Portal.API;
@@ -68,7 +68,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
             List<Role> rolesList = new List<Role>();
             // The roles are written into rolesList. A user with no linked roles yields an empty
             // list, not null.
-            ActorManager.getUserLinkedRoles(1, userKey, rolesList);
+            Default.ActorManager.getUserLinkedRoles(1, userKey, rolesList);
             if (rolesList != null)
             {
                 foreach (Role role in rolesList)
@@ -370,7 +370,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         public static List<int> GetUsersByEntity(string entityKey)
         {
             List<int> users = new List<int>();
-            UserEntityLinkManager.getEntityLinkedUsersKey(entityKey, users);
+            Default.UserEntityLinkManager.getEntityLinkedUsersKey(entityKey, users);
             return users;
         }
 
@@ -381,13 +381,13 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         public static List<int> GetUsersByRole(string roleCode)
         {
             List<int> users = new List<int>();
-            Role elementOfRole = ActorManager.findRole(1, roleCode);
+            Role elementOfRole = Default.ActorManager.findRole(1, roleCode);
             if (elementOfRole == null)
             {
                 return null;
             }
 
-            ActorManager.getRoleLinkedUsersKey(elementOfRole.Key,
+            Default.ActorManager.getRoleLinkedUsersKey(elementOfRole.Key,
                 users);
 
             return users;
@@ -1211,7 +1211,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
             {
                 return false;
             }
-            return UserEntityLinkManager.ExistLink(uKey, entity);
+            return Default.UserEntityLinkManager.ExistLink(uKey, entity);
         }
         /// <summary>
         /// 根据页签的编码获取页签的主键值

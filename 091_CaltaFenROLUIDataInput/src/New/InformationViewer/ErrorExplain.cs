@@ -9,7 +9,7 @@ using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.FmlCheck;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlRun.Common;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using com.miletra.authority.actors;
 using CaltaFen.ROL.UI.DataInput.MSG;
 using CaltaFen.JavaLib;
@@ -121,7 +121,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
                     if (item != null)
                     {
                         bool isUserSelf = false;
-                        User user = ActorManager.findUser((int)EntityTypes.User, item.UserCode);
+                        User user = Default.ActorManager.findUser((int)EntityTypes.User, item.UserCode);
                         string userName = user == null ? "未知用户" : user.Title;
                         if (user != null)
                         {
@@ -245,7 +245,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
                     if (item != null)
                     {
                         bool isUserSelf = false;
-                        User user = ActorManager.findUser((int)EntityTypes.User, item.UserCode);
+                        User user = Default.ActorManager.findUser((int)EntityTypes.User, item.UserCode);
                         string userName = user == null ? "未知用户" : user.Title;
                         if (user != null)
                         {

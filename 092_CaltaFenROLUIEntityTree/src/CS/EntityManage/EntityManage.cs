@@ -12,7 +12,7 @@ using System.Collections;
 using CaltaFen.ROL.UI.Controls;
 using System.Text;
 using CaltaFen.ROL.Export;
-using com.miletra.authority.Integration.Default;
+using static com.miletra.authority.Integration;
 using System.IO;
 
 namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
@@ -800,7 +800,7 @@ namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
                 if (isDeleteUser)    // 删除实体对应的用户信息
                 {
                     var userIds = new List<int>();
-                    UserEntityLinkManager.getEntityLinkedUsersKey(rowKey, userIds);     // 获取实体对应的userId
+                    Default.UserEntityLinkManager.getEntityLinkedUsersKey(rowKey, userIds);     // 获取实体对应的userId
                     if (userIds.Count > 0)
                     {
                         for (int i = 0; i < userIds.Count; i++)
