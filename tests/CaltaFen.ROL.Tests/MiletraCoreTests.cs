@@ -1,0 +1,55 @@
+using CaltaFen.ROL.Definitions;
+using com.miletra.grid;
+using com.miletra.io;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Print settings (part 056) saved to the tagged record stream and read back, through the
+    /// Java-order reader/writer, the BIFF records and the label list of com.miletra.
+    /// </summary>
+    public class MiletraCoreTests
+    {
+        [Fact]
+        public void PrintSettingsComeBackFromTheirBase64Records()
+        {
+            PrintLablesData data = new PrintLablesData();
+            data.PaperSize = "A4横向";
+            data.PaperDirection = PaperDirection.pd_Vert;
+            data.TEdge = 10;
+            data.LEdge = 20;
+            data.Redge = 30;
+            data.BEdge = 40;
+            LabelItems defaults = PrintLablesData.CreateDefaultLabelItems();
+            for (int i = 0; i < defaults.size(); i++)
+            {
+                data.Labels.add(defaults.get_Renamed(i));
+            }
+
+            PrintLablesData back = PrintLablesData.base64ToPrintData(PrintLablesData.PrintDataToBase64(data));
+
+            Assert.Equal("A4横向", back.PaperSize);
+            Assert.Equal(PaperDirection.pd_Vert, back.PaperDirection);
+            Assert.Equal(new[] { 10, 20, 30, 40 }, new[] { back.TEdge, back.LEdge, back.Redge, back.BEdge });
+            Assert.Equal(5, back.Labels.size());
+            Assert.Equal("{#RPTMAINTITLE}", back.Labels.get_Renamed(0).Expression);
+            Assert.Equal(26, back.Labels.get_Renamed(0).Font.Size);
+            Assert.True(back.Labels.get_Renamed(0).Font.Bold);
+            Assert.Equal("编制单位：{[sys_unittitle]}", back.Labels.get_Renamed(1).Expression);
+            Assert.Equal(3, back.Labels.get_Renamed(1).Position);
+        }
+
+        [Fact]
+        public void BytesWithoutTheRecordFlagAreRejected()
+        {
+            byte[] bytes = new byte[64];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                bytes[i] = (byte)'x';
+            }
+
+            Assert.Throws<StreamException>(() => PrintLablesData.BytesToPrintLablesData(bytes));
+        }
+    }
+}
