@@ -1,12 +1,12 @@
 namespace com.miletra.dna.workflow.engine {
 	
 	
-	using IThreadRunnable = com.miletra.dna.workflow.engine.IThreadRunnable;
+	using IThreadRunnable = global::IThreadRunnable;
 	using TimeEventObject = com.miletra.dna.workflow.engine.object_Renamed.TimeEventObject;
 	using WorkItem = com.miletra.dna.workflow.engine.WorkItem;
 	using TimeEvent = com.miletra.dna.workflow.define.TimeEvent;
 	using TimeEventStrategy = com.miletra.dna.workflow.define.TimeEventStrategy;
-	using EnumTimeEventTimeUnit = com.miletra.dna.workflow.define.EnumTimeEventTimeUnit;
+	using EnumTimeEventTimeUnit = com.miletra.dna.workflow.define.TimeEventCycleUnit.EnumValues;
 	
 	/// <summary>
 	/// Timed task built around a TimeEventObject; when teo is null, Run does nothing.
@@ -58,7 +58,7 @@ namespace com.miletra.dna.workflow.engine {
 	                    return time.AddMonths(event_Renamed.Cycle); 
 	                case EnumTimeEventTimeUnit.WEEK:
 	                    return time.AddDays(7*event_Renamed.Cycle);
-	                case EnumTimeEventTimeUnit.QUART:
+	                case EnumTimeEventTimeUnit.SEASON:
 	                    return time.AddMonths(3*event_Renamed.Cycle);
 	                default:
 	                    throw new System.ArgumentException("无法识别的时间单位：" + event_Renamed.CycleUnit.Title);

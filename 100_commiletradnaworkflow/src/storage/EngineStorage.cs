@@ -7,8 +7,8 @@ namespace com.miletra.dna.workflow.storage
     using com.miletra.dna.workflow.engine.object_Renamed;
     using com.miletra.dna.workflow.define;
     using StatusException = com.miletra.dna.workflow.engine.exception.StatusException;
-    using WorkflowException = com.miletra.dna.workflow.engine.exception.WorkflowException;
-    using StorageException = com.miletra.dna.workflow.engine.exception.StorageException;
+    using WorkflowException = com.miletra.dna.workflow.WorkflowException;
+    using StorageException = com.miletra.dna.workflow.storage.StorageException;
 	/// <summary>
 	/// Persists process instances, work items, parameters, time events and dimensions; writes
 	/// belong inside beginTransaction and commit or rollback.

@@ -3,7 +3,7 @@ namespace com.miletra.dna.workflow.storage
 	using IList = System.Collections.IList;
 
 	using StatusException = com.miletra.dna.workflow.engine.exception.StatusException;
-	using WorkflowException = com.miletra.dna.workflow.engine.exception.WorkflowException;
+	using WorkflowException = com.miletra.dna.workflow.WorkflowException;
 	using Workflow = com.miletra.dna.workflow.define.Workflow;
 
 	/// <summary>
