@@ -5,6 +5,7 @@ using com.miletra.dna.workflow.engine;
 using CaltaFen.ROL.UserService;
 using com.miletra.dna.workflow.define;
 using com.miletra.dna.workflow.orgauth;
+using ParticipantStrategy = com.miletra.dna.workflow.orgauth.ParticipantStrategy;
 using com.miletra.authority.organization;
 using System.Diagnostics;
 using com.miletra.authority;

@@ -3,6 +3,7 @@ using com.miletra.dna.workflow.engine;
 using CaltaFen.ROL.UserService;
 using com.miletra.dna.workflow.define;
 using com.miletra.dna.workflow.orgauth;
+using ParticipantStrategy = com.miletra.dna.workflow.orgauth.ParticipantStrategy;
 using com.miletra.authority.organization;
 using com.miletra.authority;
 using CaltaFen.ROL.BLL;

@@ -7,6 +7,7 @@ using com.miletra.dna.workflow;
 using com.miletra.dna.workflow.engine;
 using com.miletra.dna.workflow.define;
 using com.miletra.dna.workflow.orgauth;
+using ParticipantStrategy = com.miletra.dna.workflow.orgauth.ParticipantStrategy;
 using System.Collections;
 using CaltaFen.ROL.Workflow.Participant;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using com.miletra.grid;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Font = iTextSharp.text.Font;
 
 namespace CaltaFen.ROL.GridToPdf
 {
