@@ -177,9 +177,9 @@ namespace CaltaFen.ROL.Definitions
         /// <returns></returns>
         public bool HasFormData()
         {
-            // Only simple and float forms report that they hold form data; every other form type
+            // Only fixed and float forms report that they hold form data; every other form type
             // returns false.
-            return FormType == FormType.ft_SimpleForm || FormType == FormType.ft_FloatForm;
+            return FormType == FormType.ft_FixForm || FormType == FormType.ft_FloatForm;
         }
 
 

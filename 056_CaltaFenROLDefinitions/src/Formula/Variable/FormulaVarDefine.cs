@@ -20,7 +20,7 @@ namespace CaltaFen.ROL.Definitions.Formula.Variable
 		static FormulaVarDefine ()
 		{
 			_varToDataTypes = new Dictionary<VariableType, int> ( 4 );
-			_varToDataTypes.Add ( VariableType.Double, 6 );
+			_varToDataTypes.Add ( VariableType.Currency, 6 );
 			_varToDataTypes.Add ( VariableType.Int, 2 );
 			_varToDataTypes.Add ( VariableType.DateTime, 14 );
 			_varToDataTypes.Add ( VariableType.Bool, 4 );
@@ -129,7 +129,7 @@ namespace CaltaFen.ROL.Definitions.Formula.Variable
 				switch ( VarType )
 				{
 					case VariableType.Int: rtnValue = new com.miletra.expression.data.IntData ( com.miletra.expression.data.IntData.NULL.AsInt ); break;
-					case VariableType.Bool: rtnValue = new com.miletra.expression.data.BoolData ( com.miletra.expression.data.BoolData.NULL.AsBool ); break;
+					case VariableType.Bool: rtnValue = com.miletra.expression.data.BoolData.valueOf ( com.miletra.expression.data.BoolData.NULL.AsBool ); break;
 					case VariableType.String: rtnValue = new com.miletra.expression.data.StringData ( com.miletra.expression.data.StringData.NULL.AsString ); break;
 					case VariableType.DateTime: rtnValue = new com.miletra.expression.data.DateTimeData ( com.miletra.expression.data.DateTimeData.NULL.AsDateTime ); break;
 					case VariableType.Currency: rtnValue = new com.miletra.expression.data.CurrencyData ( com.miletra.expression.data.CurrencyData.NULL.AsCurrency ); break;
@@ -142,7 +142,7 @@ namespace CaltaFen.ROL.Definitions.Formula.Variable
 				switch ( VarType )
 				{
 					case VariableType.Int: rtnValue = new com.miletra.expression.data.IntData ( Convert.ToInt32 ( value ) ); break;
-					case VariableType.Bool: rtnValue = new com.miletra.expression.data.BoolData ( Convert.ToBoolean ( value ) ); break;
+					case VariableType.Bool: rtnValue = com.miletra.expression.data.BoolData.valueOf ( Convert.ToBoolean ( value ) ); break;
 					case VariableType.String: rtnValue = new com.miletra.expression.data.StringData ( value ); break;
 					case VariableType.DateTime: rtnValue = new com.miletra.expression.data.DateTimeData ( Convert.ToDateTime ( value ) ); break;
 					case VariableType.Currency: rtnValue = new com.miletra.expression.data.CurrencyData ( Convert.ToDecimal ( value ) ); break;
