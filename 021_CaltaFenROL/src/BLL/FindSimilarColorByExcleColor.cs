@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CaltaFen.ROL.BLL;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.BLL
 {

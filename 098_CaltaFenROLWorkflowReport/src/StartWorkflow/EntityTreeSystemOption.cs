@@ -1,13 +1,13 @@
 using System;
 using CaltaFen.ROL.SystemOption;
 
-namespace CaltaFen.ROL.Workflow.Report.StartWorkflow
+namespace CaltaFen.ROL.SystemOption
 {
     /// <summary>
     /// System options for the entity tree, plus helpers that turn a date into the default input
     /// period.
     /// </summary>
-    class EntityTreeSystemOption
+    public partial class EntityTreeSystemOption
     {
         private const string GroupName = "实体管理";
         private const string EntityTree_MonthStartDay = "EntityTree_MonthStartDay";

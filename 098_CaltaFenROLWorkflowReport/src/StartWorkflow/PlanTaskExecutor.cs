@@ -10,6 +10,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.TaskSetting;
 using CaltaFen.ROL.Workflow.Report.TaskConfig;
 using CaltaFen.ROL.Workflow.Report.Workflow;
+using CaltaFen.ROL.SystemOption;
 using Portal.API;
 
 namespace CaltaFen.ROL.Workflow.Report.StartWorkflow
