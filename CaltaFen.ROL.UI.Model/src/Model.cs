@@ -22,7 +22,7 @@ namespace CaltaFen.ROL.UI.Model
         }
 
         /// <summary>数据提供器。</summary>
-        public TProvider Provider { get; set; }
+        public new TProvider Provider { get; set; }
 
         /// <summary>数据提供器。</summary>
         protected override Object ProviderObject

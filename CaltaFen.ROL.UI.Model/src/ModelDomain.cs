@@ -35,6 +35,31 @@ namespace CaltaFen.ROL.UI.Model
             get { return _userState; }
         }
 
+        /// <summary>按实例名取域中的模型，没有时为 null。</summary>
+        public Common.Model this[String name]
+        {
+            get { return FindModel(name) as Common.Model; }
+        }
+
+        /// <summary>读取随域保存的状态数据，没有时为 null。</summary>
+        public Object GetUserData(String key)
+        {
+            Object value;
+            return _userState.TryGetValue(key, out value) ? value : null;
+        }
+
+        /// <summary>保存随域的状态数据。</summary>
+        public void SetUserData(String key, Object value)
+        {
+            _userState[key] = value;
+        }
+
+        /// <summary>移去随域保存的一项状态数据。</summary>
+        public void Remove(String key)
+        {
+            _userState.Remove(key);
+        }
+
         /// <summary>加入模型。</summary>
         public void Add(IDomainModel model)
         {

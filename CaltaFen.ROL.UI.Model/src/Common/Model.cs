@@ -84,6 +84,12 @@ namespace CaltaFen.ROL.UI.Model.Common
         }
 
         /// <summary>模型的数据提供器。</summary>
+        public Object Provider
+        {
+            get { return ProviderObject; }
+        }
+
+        /// <summary>模型的数据提供器。</summary>
         protected abstract Object ProviderObject { get; }
 
         Object IDomainModel.ProviderObject
