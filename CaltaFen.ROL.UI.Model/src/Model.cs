@@ -24,6 +24,15 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>数据提供器。</summary>
         public new TProvider Provider { get; set; }
 
+        /// <summary>还没有数据提供器时，按 TProvider 上的 [ModelProvider] 创建。</summary>
+        internal override void CreateProvider()
+        {
+            if (Provider == null)
+            {
+                Provider = (TProvider)Common.ModelProviderAttribute.CreateProvider(typeof(TProvider));
+            }
+        }
+
         /// <summary>数据提供器。</summary>
         protected override Object ProviderObject
         {

@@ -60,6 +60,26 @@ namespace CaltaFen.ROL.UI.Model
             _userState.Remove(key);
         }
 
+        /// <summary>
+        /// 创建模型并加入域：实例名为模型类名，以 (实例名, 生存范围) 构造函数创建（没有时用无参构造函数），
+        /// 再按提供器类型上的 [ModelProvider] 创建它的数据提供器。
+        /// </summary>
+        /// <param name="modelType">模型类</param>
+        public Common.Model CreateModel(Type modelType)
+        {
+            if (modelType == null) throw new ArgumentNullException("modelType");
+            var name = modelType.Name;
+            var ctor = modelType.GetConstructor(new[] { typeof(String), typeof(Common.Model.ScopeCode) });
+            var model = ctor != null
+                ? (Common.Model)ctor.Invoke(new Object[] { name, Common.Model.ScopeCode.Page })
+                : (Common.Model)Activator.CreateInstance(modelType, true);
+            if (String.IsNullOrEmpty(model.Name)) model.Name = name;
+            model.Domain = this;
+            model.CreateProvider();
+            Add(model);
+            return model;
+        }
+
         /// <summary>加入模型。</summary>
         public void Add(IDomainModel model)
         {

@@ -166,5 +166,46 @@ namespace CaltaFen.ROL.Tests
             var blob = new TextBlob();
             Assert.Throws<ArgumentException>(() => blob.LoadData(Encoding.UTF8.GetBytes("no header here at all, none")));
         }
+        private static void RunPageEvent(System.Web.UI.Control control, string method)
+        {
+            typeof(System.Web.UI.Control)
+                .GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void ImportLogControlShowsTheResultLeftInTheDomain()
+        {
+            var previous = System.Web.HttpContext.Current;
+            System.Web.HttpContext.Current = new System.Web.HttpContext(
+                new System.Web.HttpRequest("LogInfo.ascx", "http://localhost/LogInfo.ascx", ""),
+                new System.Web.HttpResponse(new System.IO.StringWriter()));
+            try
+            {
+                var domain = new CaltaFen.ROL.UI.Model.ModelDomain("DataImport");
+                domain.UserState["DataImportResult"] = "12 rows imported";
+                var control = new CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo { Domain = domain };
+
+                RunPageEvent(control, "OnInit");
+                RunPageEvent(control, "OnLoad");
+
+                var model = domain["WebFormModel"];
+                Assert.Same(model, Assert.Single(control.Models));
+                var provider = Assert.IsType<CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo.WebFormProvider>(model.Provider);
+                Assert.Equal("12 rows imported", provider.LogContent);
+
+                // two controls of one request, given no domain, share one and its models
+                var first = new CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo();
+                var second = new CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo();
+                RunPageEvent(first, "OnInit");
+                RunPageEvent(second, "OnInit");
+                Assert.Same(first.Domain, second.Domain);
+                Assert.Same(first.Models[0], second.Models[0]);
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = previous;
+            }
+        }
     }
 }

@@ -83,6 +83,11 @@ namespace CaltaFen.ROL.UI.Model.Common
             Domain.SendMessage(message);
         }
 
+        /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>
+        internal virtual void CreateProvider()
+        {
+        }
+
         /// <summary>模型的数据提供器。</summary>
         public Object Provider
         {

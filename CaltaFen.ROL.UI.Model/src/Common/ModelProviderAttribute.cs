@@ -17,5 +17,19 @@ namespace CaltaFen.ROL.UI.Model.Common
 
         /// <summary>提供器类。</summary>
         public Type ProviderType { get; private set; }
+
+        /// <summary>
+        /// 创建模型的数据提供器：类型标有 [ModelProvider] 时创建它指明的类，
+        /// 类型本身是可创建的类时创建它；否则为 null。
+        /// </summary>
+        /// <param name="providerType">模型声明的提供器类型（多为接口）</param>
+        public static Object CreateProvider(Type providerType)
+        {
+            if (providerType == null) throw new ArgumentNullException("providerType");
+            var attributes = (ModelProviderAttribute[])providerType.GetCustomAttributes(typeof(ModelProviderAttribute), false);
+            var type = attributes.Length > 0 ? attributes[0].ProviderType : providerType;
+            if (type == null || type.IsInterface || type.IsAbstract) return null;
+            return Activator.CreateInstance(type, true);
+        }
     }
 }
