@@ -6,7 +6,6 @@ namespace CaltaFen.ROL.UI.Model
     /// 带数据提供器的页面模型：TProvider 承载与页面往来的值。
     /// </summary>
     public abstract class Model<TProvider> : Common.Model
-        where TProvider : class
     {
         /// <summary>构造模型</summary>
         protected Model()

@@ -2,6 +2,7 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using System;
 using System.Web.UI.WebControls;
 using System.Web;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.ModelDefine.CheckCal;
 using CaltaFen.ROL.Definitions;
 using com.miletra.expression.common;

@@ -1,6 +1,7 @@
 using CaltaFen.ROL.ModelDefine.CheckCal;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using System;
 using System.Collections.Generic;
 

@@ -11,6 +11,7 @@ using CaltaFen.ROL.DataAccess;
 using com.miletra.expression.common;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.DataImportExport;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.Nep.Engine.Strings;
 using CaltaFen.ROL.FmlRun;
 using CaltaFen.ROL.BLL;

@@ -865,7 +865,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
             tbService.OpenWindow(webWindow);
         }
 
-        public void PrintWord(CaltaFen.ROL.UI.Model.Model model)
+        public void PrintWord(CaltaFen.ROL.UI.Model.Common.Model model)
         {
             WebWindowDefine webWindow = GetApprovalWin(TaskId, EntityKey, Period, true);
             model.Domain.SendMessage(model, new MSGWindowOpen(webWindow), true);

@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
         /// 打印word
         /// </summary>
         /// <returns></returns>
-        void PrintWord(CaltaFen.ROL.UI.Model.Model model);
+        void PrintWord(CaltaFen.ROL.UI.Model.Common.Model model);
         /// <summary>
         /// Overload taking a service object in place of a model.
         /// </summary>

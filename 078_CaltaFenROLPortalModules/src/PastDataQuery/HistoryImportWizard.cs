@@ -6,6 +6,7 @@ using CaltaFen.ROL.BasicBizServices.FieldFilter;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Transport;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.UI.DataInput.Plugin;

@@ -1,4 +1,5 @@
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
 {

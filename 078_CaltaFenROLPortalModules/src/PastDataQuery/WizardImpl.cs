@@ -1,5 +1,6 @@
 using System;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.Portal.Modules.PastDataQuery;
 using CaltaFen.ROL.ModelDefine.CheckCal;
 

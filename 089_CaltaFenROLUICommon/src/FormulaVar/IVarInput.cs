@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.UI.Common.FormulaVar
         /// <param name="taskid">任务ID</param>
         /// <param name="varCodes">变量Codes</param>
         /// <param name="model">界面容器空间</param>
-        void OpenWindow(int taskid, HashSet<string> varCodes, Model model);
+        void OpenWindow(int taskid, HashSet<string> varCodes, Model.Common.Model model);
 
         /// <summary>
         /// 弹出框消息
@@ -23,6 +23,6 @@ namespace CaltaFen.ROL.UI.Common.FormulaVar
         /// <param name="varCodes">变量Codes</param>
         /// <param name="model">界面容器空间</param>
         /// <param name="msgFlag">参变量保存后返回的消息标志</param>
-        void OpenWindow(int taskid, HashSet<string> varCodes, Model model, string msgFlag);
+        void OpenWindow(int taskid, HashSet<string> varCodes, Model.Common.Model model, string msgFlag);
     }
 }

@@ -29,12 +29,12 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
         /// <summary>
         /// windowWidth and windowHeight are the client window size used to size the preview.
         /// </summary>
-        void Preview(CaltaFen.ROL.UI.Model.Model model, string officePath, bool delOriginal, int windowWidth, int windowHeight);
+        void Preview(CaltaFen.ROL.UI.Model.Common.Model model, string officePath, bool delOriginal, int windowWidth, int windowHeight);
 
         /// <summary>
         /// In-memory counterpart of the path overload; fileName supplies the name and type of the
         /// bytes.
         /// </summary>
-        void Preview(CaltaFen.ROL.UI.Model.Model model, string fileName, byte[] fileBt, int windowWidth, int windowHeight);
+        void Preview(CaltaFen.ROL.UI.Model.Common.Model model, string fileName, byte[] fileBt, int windowWidth, int windowHeight);
     }
 }

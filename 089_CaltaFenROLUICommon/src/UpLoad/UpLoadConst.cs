@@ -22,7 +22,7 @@ namespace CaltaFen.ROL.UI.Common.UpLoad
                 + "&suffix=" + suffix;
         }
 
-        public static void PopUpLoadForm(string domainId, CaltaFen.ROL.UI.Model.Model model, string id)
+        public static void PopUpLoadForm(string domainId, CaltaFen.ROL.UI.Model.Common.Model model, string id)
         {
             WebWindowDefine define = new WebWindowDefine("",
                 model.ResolveControlUrl(GetUpLoadUrl(domainId, id)),true);
@@ -39,7 +39,7 @@ namespace CaltaFen.ROL.UI.Common.UpLoad
 
         }
 
-        public static void PopUpLoadForm(string domainId, CaltaFen.ROL.UI.Model.Model model, string id,string fileName,string suffix)
+        public static void PopUpLoadForm(string domainId, CaltaFen.ROL.UI.Model.Common.Model model, string id,string fileName,string suffix)
         {
             WebWindowDefine define = new WebWindowDefine("",
                 model.ResolveControlUrl(GetUpLoadUrl(domainId, id,fileName,suffix)), true);

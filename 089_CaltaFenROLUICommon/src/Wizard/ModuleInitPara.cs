@@ -32,7 +32,7 @@ namespace CaltaFen.ROL.UI.Common.Wizard
         /// 向UserState赋值（需要写到模块init方法中）
         /// 例如UIClientTaskSelectForWizard模块需要此信息
         /// </summary>
-        public static void SetModuleTabInfo(CaltaFen.ROL.UI.Model.Model model)
+        public static void SetModuleTabInfo(CaltaFen.ROL.UI.Model.Common.Model model)
         {
             // The provider must implement IModulePara, or the cast throws.
             model.Domain.UserState["ModuleRef"] = ((IModulePara)model.Provider).ModuleRef;
@@ -43,7 +43,7 @@ namespace CaltaFen.ROL.UI.Common.Wizard
         /// 从模块绑定的参数
         /// 查找任务Id
         /// </summary>
-        public bool TryGetDefaultTaskId(CaltaFen.ROL.UI.Model.Model model, out int taskId)
+        public bool TryGetDefaultTaskId(CaltaFen.ROL.UI.Model.Common.Model model, out int taskId)
         {
             taskId = 0;
 
@@ -97,7 +97,7 @@ namespace CaltaFen.ROL.UI.Common.Wizard
         /// 从模块绑定的参数
         /// 查找公示方案
         /// </summary>
-        public bool TryGetDefaultFmlId(CaltaFen.ROL.UI.Model.Model model, out int fmlId)
+        public bool TryGetDefaultFmlId(CaltaFen.ROL.UI.Model.Common.Model model, out int fmlId)
         {
             fmlId = 0;
 
@@ -147,7 +147,7 @@ namespace CaltaFen.ROL.UI.Common.Wizard
         /// <summary>
         /// 从模块带的参数里获取 TaskGroup 的标识方案Id
         /// </summary>
-        public bool TryGetDefaultTaskGroup(CaltaFen.ROL.UI.Model.Model model, out string taskGroup)
+        public bool TryGetDefaultTaskGroup(CaltaFen.ROL.UI.Model.Common.Model model, out string taskGroup)
         { 
             taskGroup = string.Empty;
             //UserState中必须有属性ModuleRef和TabRef

@@ -24,7 +24,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign
     {
         private string _path = null;
 
-        public LayoutPanel(string name, Model.ScopeCode scope)
+        public LayoutPanel(string name, Model.Model.ScopeCode scope)
             : base(name, scope)
         {
         }

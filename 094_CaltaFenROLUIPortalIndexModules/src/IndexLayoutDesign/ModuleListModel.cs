@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign
     [Model]
     public class ModuleListModel : WebList, ISelect
     {
-        public ModuleListModel(string name, Model.ScopeCode scope)
+        public ModuleListModel(string name, Model.Model.ScopeCode scope)
             : base(name, scope)
         {
 

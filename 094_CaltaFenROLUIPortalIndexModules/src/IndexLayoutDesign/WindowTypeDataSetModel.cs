@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign
     [Model]
     public class WindowTypeDataSetModel : WebDataSet
     {
-        public WindowTypeDataSetModel(string name, Model.ScopeCode scope)
+        public WindowTypeDataSetModel(string name, Model.Model.ScopeCode scope)
             : base(name, scope)
         {
         }

@@ -392,11 +392,11 @@ namespace CaltaFen.ROL.UI.QueryPanel.Block
             get { return Global.Context; }
         }
 
-        public CaltaFen.ROL.UI.Model.Model Model
+        public CaltaFen.ROL.UI.Model.Common.Model Model
         {
             get
             {
-                return (CaltaFen.ROL.UI.Model.Model)_Model;
+                return (CaltaFen.ROL.UI.Model.Common.Model)_Model;
             }
         }
 
@@ -1024,7 +1024,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Block
             {
                 // Global's model provider must be a QueryGlobalBaseProvider, or this cast throws
                 // before any data is loaded.
-                var stateProvider = (QueryGlobalBaseProvider)(((CaltaFen.ROL.UI.Model.Model)Global).Provider);
+                var stateProvider = (QueryGlobalBaseProvider)(((CaltaFen.ROL.UI.Model.Common.Model)Global).Provider);
 
                 queryDate.LoadData(Context, PageIndex);
 

@@ -13,6 +13,7 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Common.DataQuery;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.FmlCheck;

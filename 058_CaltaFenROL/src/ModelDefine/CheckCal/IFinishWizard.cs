@@ -1,5 +1,6 @@
 using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Model.Common;
 
 namespace CaltaFen.ROL.ModelDefine.CheckCal
 {

@@ -130,7 +130,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FieldMapping
             base.HttpContext.Session["SessionFieldMappingData"] = value;
             base.SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldJqrnGridModelName()));
         }
-        internal static void PopWindow(Model.Model model, string url, string title)
+        internal static void PopWindow(Model.Common.Model model, string url, string title)
         {
             WebWindowDefine msg = new WebWindowDefine(string.Empty, model.ResolveControlUrl(url), true)
             {

@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormulaMapping
     /// </summary>
     public class FormulaMappingGridSource : com.miletra.grid.IGridDataSource, com.miletra.grid.ITDAttributeAdapter
     {
-        private CaltaFen.ROL.UI.Model.Model _gridModel;
+        private CaltaFen.ROL.UI.Model.Common.Model _gridModel;
         private CaltaFen.ROL.UI.Common.Mapping.EntityMapping.FormulaMappingData _mappingData;
 
         private CaltaFen.ROL.UI.Common.Mapping.EntityMapping.BaseMappingConst FormulaMappingConst
@@ -29,7 +29,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormulaMapping
         }
 
 
-        public FormulaMappingGridSource(CaltaFen.ROL.UI.Model.Model gridModel
+        public FormulaMappingGridSource(CaltaFen.ROL.UI.Model.Common.Model gridModel
             , CaltaFen.ROL.UI.Common.Mapping.EntityMapping.FormulaMappingData formulaData)
         {
             SetArgument(gridModel, formulaData);
@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormulaMapping
         /// Resets the cached row count to -1 so the next RowCount read recomputes it for the new
         /// model and data.
         /// </summary>
-        public void SetArgument(Model gridModel, FormulaMappingData formulaMappingData)
+        public void SetArgument(Model.Common.Model gridModel, FormulaMappingData formulaMappingData)
         {
             _gridModel = gridModel;
             _mappingData = formulaMappingData;
