@@ -25,6 +25,9 @@ namespace CaltaFen.ROL.UI.Model.Design { }
 namespace CaltaFen.ROL.UI.Model.DifferencesMarking { }
 namespace CaltaFen.ROL.UI.Model.Entities { }
 namespace CaltaFen.ROL.UI.Model.EntityForm { }
+namespace CaltaFen.ROL.UI.Model.EntityTree.Class { }
+namespace CaltaFen.ROL.UI.Model.EntityTree.Linker { }
+namespace CaltaFen.ROL.UI.Model.EntityTree.Provider { }
 namespace CaltaFen.ROL.UI.Model.Entry { }
 namespace CaltaFen.ROL.UI.Model.Event { }
 namespace CaltaFen.ROL.UI.Model.Events { }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Web;
 
@@ -6,10 +7,12 @@ namespace CaltaFen.ROL.UI.Model.Types
 {
     /// <summary>
     /// 一次上传请求送来的文件：按提交顺序以 NextSection 逐个取出，每个文件为一段（Section）。
+    /// 文件内容在构造时读入内存，请求结束后仍可读取。
     /// </summary>
+    [Serializable]
     public class UploadFileStream
     {
-        private readonly HttpFileCollectionBase _files;
+        private readonly List<Section> _sections = new List<Section>();
         private int _next;
 
         /// <summary>请求中上传的文件</summary>
@@ -17,7 +20,18 @@ namespace CaltaFen.ROL.UI.Model.Types
         public UploadFileStream(HttpFileCollectionBase files)
         {
             if (files == null) throw new ArgumentNullException("files");
-            _files = files;
+            for (var i = 0; i < files.Count; i++)
+            {
+                var file = files[i];
+                var data = new MemoryStream();
+                if (file.InputStream != null)
+                {
+                    if (file.InputStream.CanSeek) file.InputStream.Position = 0;
+                    file.InputStream.CopyTo(data);
+                }
+                data.Position = 0;
+                _sections.Add(new Section(file.FileName, data));
+            }
         }
 
         /// <summary>
@@ -25,14 +39,13 @@ namespace CaltaFen.ROL.UI.Model.Types
         /// </summary>
         public Section NextSection()
         {
-            if (_next >= _files.Count) return null;
-            var file = _files[_next++];
-            return new Section(file.FileName, file.InputStream);
+            return _next < _sections.Count ? _sections[_next++] : null;
         }
 
         /// <summary>
         /// 上传的一个文件：文件名、大小与内容。
         /// </summary>
+        [Serializable]
         public class Section
         {
             /// <summary>一个上传的文件</summary>
