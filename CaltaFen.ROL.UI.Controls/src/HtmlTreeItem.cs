@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.UI.Controls
     /// keeps with it (Tag).
     /// </summary>
     [Serializable]
-    public class HtmlTreeItem
+    public class HtmlTreeItem : CaltaFen.ROL.UI.Controls.Data.DataItem
     {
         public string Key { get; set; }
 

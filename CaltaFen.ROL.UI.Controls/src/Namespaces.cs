@@ -34,10 +34,10 @@ namespace CaltaFen.ROL.UI.Components { }
 namespace CaltaFen.ROL.UI.Controls.Actions.Conditions { }
 namespace CaltaFen.ROL.UI.Controls.Adapter { }
 namespace CaltaFen.ROL.UI.Controls.CheckErrorQuery { }
+namespace CaltaFen.ROL.UI.Controls.Common { }
+namespace CaltaFen.ROL.UI.Controls.Common.Events { }
 namespace CaltaFen.ROL.UI.Controls.Components { }
 namespace CaltaFen.ROL.UI.Controls.Data.Schema { }
-namespace CaltaFen.ROL.UI.Controls.Data.WebDataSet { }
-namespace CaltaFen.ROL.UI.Controls.Data.WebDataSet.Rows { }
 namespace CaltaFen.ROL.UI.Controls.DataCollection { }
 namespace CaltaFen.ROL.UI.Controls.Db { }
 namespace CaltaFen.ROL.UI.Controls.Define { }

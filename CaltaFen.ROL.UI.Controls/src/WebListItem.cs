@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.UI.Controls
     /// value it carries (Tag).
     /// </summary>
     [Serializable]
-    public class WebListItem
+    public class WebListItem : CaltaFen.ROL.UI.Controls.Data.DataItem
     {
         public WebListItem()
         {

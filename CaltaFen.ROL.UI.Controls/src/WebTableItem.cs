@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.UI.Controls
     /// row and comes back in the table's SelectedKeys.
     /// </summary>
     [Serializable]
-    public class WebTableItem
+    public class WebTableItem : CaltaFen.ROL.UI.Controls.Data.DataItem
     {
         public string Gid { get; set; }
     }

@@ -8,7 +8,7 @@ using CaltaFen.ROL.UI.Common.FormSelect;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet;
 using CaltaFen.ROL.UI.Common.FormSelect.CommonQuery.DataSet;
-using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
+using static CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Definitions;

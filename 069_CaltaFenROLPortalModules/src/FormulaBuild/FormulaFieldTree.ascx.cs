@@ -5,7 +5,7 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet;
 using CaltaFen.ROL.UI.Common.FormSelect.CommonQuery.DataSet;
-using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
+using static CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Controls.View;
 
 namespace CaltaFen.ROL.Portal.Modules.FormulaBuild

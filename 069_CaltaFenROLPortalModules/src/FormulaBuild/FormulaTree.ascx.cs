@@ -4,7 +4,7 @@ using System.Web;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.UI.Controls.View;
-using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
+using static CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Model;
 
 namespace CaltaFen.ROL.Portal.Modules.FormulaBuild

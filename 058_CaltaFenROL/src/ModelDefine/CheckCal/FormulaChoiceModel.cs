@@ -50,7 +50,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
     /// answers result requests.
     /// </summary>
     [Common.Model]
-    public class FormChooseBase<T> : WebForm<T> where T : IFormChooseFormProvider
+    public class FormChooseBase<T> : WebForm<T> where T : class, IFormChooseFormProvider
     {
         public FormChooseBase(string name, Model.ScopeCode scope) : base(name, scope) { }
 

@@ -13,7 +13,7 @@ using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.Controls.PlugIn.Grid.WebGrid;
 using CaltaFen.ROL.UI.Controls.PlugIn.Grid;
 
-using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
+using static CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using System.Collections.Generic;
 using CaltaFen.ROL.UI.Common.SelectUI.CommonModelDefine.Model;
 using CaltaFen.ROL.UI.Common.SelectUI.FormSearchForm;

@@ -1,5 +1,5 @@
 using CaltaFen.ROL.UI.Common.FormSelect;
-using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
+using static CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Model;

@@ -1,0 +1,43 @@
+using System;
+
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// A node of a web tree as a tree data set sends it: key, title, the css class of its icon
+    /// (ImgClassName) and of the node itself (CustomClassName), its tool tip, the data kept with
+    /// it (Tag), whether it can be expanded (HasChildren; the client then asks for its children
+    /// with the node's key as ParentId) and whether it stands for no real row (IsVirtualNode).
+    /// </summary>
+    [Serializable]
+    public class TreeItem : HtmlTreeItem
+    {
+        public TreeItem()
+        {
+        }
+
+        public TreeItem(string key, string title, bool hasChildren)
+        {
+            Key = key;
+            Title = title;
+            HasChildren = hasChildren;
+        }
+
+        public TreeItem(string key, string title, string imgClassName, object tag, string toolTip, bool hasChildren)
+            : this(key, title, hasChildren)
+        {
+            ImgClassName = imgClassName;
+            Tag = tag;
+            ToolTip = toolTip;
+        }
+
+        public bool HasChildren { get; set; }
+
+        public string ImgClassName { get; set; }
+
+        public string CustomClassName { get; set; }
+
+        public string ToolTip { get; set; }
+
+        public bool IsVirtualNode { get; set; }
+    }
+}

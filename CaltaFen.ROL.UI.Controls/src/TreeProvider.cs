@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// Base of the providers of web trees.
+    /// </summary>
+    public class TreeProvider : ITreeProvider
+    {
+        public TreeItem SelectedItem { get; set; }
+
+        public Dictionary<string, string[]> SelectedKeys { get; set; }
+
+        public string[][] UnfoldedKeys { get; set; }
+
+        public bool IsDefaultFirstSelected { get; set; }
+    }
+}
