@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.UI.EntityTree
     /// 任务选择模型
     /// </summary>
     [Model]
-    public class TaskSelectModelBase<T>: Model<T>, ITaskSelectModel where T:ITaskSelectProvider
+    public class TaskSelectModelBase<T>: Model<T>, ITaskSelectModel where T : class, ITaskSelectProvider
     {
         /// <summary>
         /// 任务选择模型名字

@@ -7,7 +7,7 @@ using CaltaFen.ROL.UI.Utility;
 
 namespace CaltaFen.ROL.UI.Plugin
 {
-    public class StudioBase<T> : Model<T>, IStudio where T : IStudioProvider
+    public class StudioBase<T> : Model<T>, IStudio where T : class, IStudioProvider
     {
         protected readonly Type _studioType;
         private List<IPlugin> _plugins;

@@ -116,6 +116,8 @@ namespace CaltaFen.ROL.UI.Grid088 { }
 namespace CaltaFen.ROL.UI.GridView { }
 namespace CaltaFen.ROL.UI.GridView.CheckListBox { }
 namespace CaltaFen.ROL.UI.GridView.Components { }
+namespace CaltaFen.ROL.UI.GridView.Options { }
+namespace CaltaFen.ROL.UI.GridView.Parameters { }
 namespace CaltaFen.ROL.UI.IDM { }
 namespace CaltaFen.ROL.UI.Imports { }
 namespace CaltaFen.ROL.UI.LogBM.ModelClass { }
@@ -144,6 +146,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Plugin.QueryStudioServices { }
 namespace CaltaFen.ROL.UI.QueryPanel.Query { }
 namespace CaltaFen.ROL.UI.QueryPanel.Region { }
 namespace CaltaFen.ROL.UI.QueryPanel.Reminder { }
+namespace CaltaFen.ROL.UI.QueryPanel.Service.Common.Helper { }
 namespace CaltaFen.ROL.UI.QueryPanel.ViewFilter { }
 namespace CaltaFen.ROL.UI.R1API { }
 namespace CaltaFen.ROL.UI.ReportSelect { }
@@ -154,6 +157,8 @@ namespace CaltaFen.ROL.UI.TxUi { }
 namespace CaltaFen.ROL.UI.UIHelper.ReportViewInstance { }
 namespace CaltaFen.ROL.UI.UMC.Core { }
 namespace CaltaFen.ROL.UI.Upload { }
+namespace CaltaFen.ROL.UI.Utility { }
+namespace CaltaFen.ROL.UI.Window.Common { }
 namespace CaltaFen.ROL.UI.Window.EntityDataLocate { }
 namespace CaltaFen.ROL.UI.Window.Events { }
 namespace CaltaFen.ROL.UI.Window.Interface { }

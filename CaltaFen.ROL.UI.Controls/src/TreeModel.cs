@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.UI.Controls
     /// Model of a web tree (the client model started by WebTreeControl); its nodes come from a
     /// tree data set, the selection and the unfolded nodes from the provider.
     /// </summary>
-    public class TreeModel : Model<ITreeProvider>
+    public class TreeModel : Model<ITreeProvider>, IWebTree
     {
         public TreeModel()
         {

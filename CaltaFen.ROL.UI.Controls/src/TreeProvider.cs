@@ -5,7 +5,7 @@ namespace CaltaFen.ROL.UI.Controls
     /// <summary>
     /// Base of the providers of web trees.
     /// </summary>
-    public class TreeProvider : ITreeProvider
+    public class TreeProvider : IWebTreeProvider
     {
         public TreeItem SelectedItem { get; set; }
 

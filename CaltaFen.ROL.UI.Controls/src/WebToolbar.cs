@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.UI.Controls
     /// client, which keeps them, with their states and data, across later requests. A click of
     /// the client runs the handler of the button clicked, with the button's name.
     /// </summary>
-    public class WebToolbar : Model<IWebToolbarProvider>, IClick
+    public class WebToolbar : Model<IWebToolbarProvider>, IWebToolbarOld
     {
         private readonly List<ToolItem> _items = new List<ToolItem>();
         private readonly Dictionary<string, ToolBarItemClick> _handlers = new Dictionary<string, ToolBarItemClick>();

@@ -21,7 +21,7 @@ namespace CaltaFen.ROL.UI.MultiChoiceTree.Model
     }
 
     [ModelAttribute]
-    public class MultiTreeModel<TPrev, TQuery> : Model<TPrev>, ITree, ITreeBindScript, ITreeWebSearch where TPrev : IMultiTreeProvider where TQuery : ITreeDBQuery
+    public class MultiTreeModel<TPrev, TQuery> : Model<TPrev>, ITree, ITreeBindScript, ITreeWebSearch where TPrev : class, IMultiTreeProvider where TQuery : ITreeDBQuery
     {
         protected TQuery TreeQuery { get; set; }
 

@@ -30,7 +30,7 @@ namespace CaltaFen.ROL.UI.Common.Wizard
     }
 
     [Model.Common.Model]
-    public class StepForm<T> : WebForm<T> where T : IStepProvider
+    public class StepForm<T> : WebForm<T> where T : class, IStepProvider
     {
         public override void OnLoad(HttpContext context)
         {

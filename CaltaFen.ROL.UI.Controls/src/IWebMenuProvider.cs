@@ -1,0 +1,9 @@
+namespace CaltaFen.ROL.UI.Controls
+{
+    /// <summary>
+    /// The provider type a WebMenuControl names.
+    /// </summary>
+    public interface IWebMenuProvider
+    {
+    }
+}
