@@ -240,7 +240,7 @@ namespace CaltaFen.Library.Imports.Pdf
             stb.Append(this.GetBodyEnd());
             stb.Append(this.GetHtmlEnd());
 
-            File.WriteAllText(path, stb.ToString(), Encoding.Default);
+            System.IO.File.WriteAllText(path, stb.ToString(), System.Text.Encoding.Default);
             return path;
         }
         

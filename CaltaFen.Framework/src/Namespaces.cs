@@ -1,7 +1,10 @@
 // Namespaces of CaltaFen.Framework, CaltaFen.Library, CaltaFen.JavaLib, CaltaFen.JavaLibrary and
 // CaltaFen.Util that the parts import (using) but from which no part uses a class that is not
-// written yet: declared here so that those using directives resolve. (Namespaces named like a
-// System type, such as CaltaFen.Library.File, are left out: they would hide that type.)
+// written yet: declared here so that those using directives resolve. A namespace named like a
+// System type (CaltaFen.Library.File, .Process, .Encoding, .Collection, CaltaFen.JavaLib.Collection,
+// CaltaFen.Framework.Exception) hides that type for code inside CaltaFen.Library (JavaLib, Framework):
+// such code names the System type in full. CaltaFen.Library.Exception stays out (the UIClient and
+// ImportsPdf code of CaltaFen.Library catches Exception).
 namespace CaltaFen.Framework.Asm.Settings { }
 namespace CaltaFen.Framework.BaseDataObject { }
 namespace CaltaFen.Framework.Business { }
@@ -25,6 +28,7 @@ namespace CaltaFen.Framework.DataTools.Base { }
 namespace CaltaFen.Framework.Database { }
 namespace CaltaFen.Framework.Database.Query { }
 namespace CaltaFen.Framework.Exceptions { }
+namespace CaltaFen.Framework.Exception { }
 namespace CaltaFen.Framework.Extensions { }
 namespace CaltaFen.Framework.Facade { }
 namespace CaltaFen.Framework.Framework { }
@@ -57,6 +61,7 @@ namespace CaltaFen.Framework.Utils { }
 namespace CaltaFen.Framework.XmlParsers.UIHelper { }
 namespace CaltaFen.JavaLib.Com.Miletra.BLL { }
 namespace CaltaFen.JavaLib.Com.Miletra.BLL.Model { }
+namespace CaltaFen.JavaLib.Collection { }
 namespace CaltaFen.JavaLib.Components { }
 namespace CaltaFen.JavaLib.Context { }
 namespace CaltaFen.JavaLib.DB { }
@@ -90,6 +95,7 @@ namespace CaltaFen.Library.BizUtils { }
 namespace CaltaFen.Library.Business { }
 namespace CaltaFen.Library.Cache { }
 namespace CaltaFen.Library.CacheFrameWork { }
+namespace CaltaFen.Library.Collection { }
 namespace CaltaFen.Library.Common { }
 namespace CaltaFen.Library.Component.User { }
 namespace CaltaFen.Library.Compression { }
@@ -100,9 +106,11 @@ namespace CaltaFen.Library.DAO.PropertyMap { }
 namespace CaltaFen.Library.DAO.SQLServer { }
 namespace CaltaFen.Library.DAO.SQLite { }
 namespace CaltaFen.Library.Data { }
+namespace CaltaFen.Library.Encoding { }
 namespace CaltaFen.Library.Entity { }
 namespace CaltaFen.Library.Extension { }
 namespace CaltaFen.Library.Extensions { }
+namespace CaltaFen.Library.File { }
 namespace CaltaFen.Library.FrameworkEx.Provider { }
 namespace CaltaFen.Library.Globalization { }
 namespace CaltaFen.Library.IO { }
@@ -112,6 +120,7 @@ namespace CaltaFen.Library.Mail { }
 namespace CaltaFen.Library.Management { }
 namespace CaltaFen.Library.Measures { }
 namespace CaltaFen.Library.Model { }
+namespace CaltaFen.Library.Process { }
 namespace CaltaFen.Library.ROL { }
 namespace CaltaFen.Library.SQLServer { }
 namespace CaltaFen.Library.Security { }

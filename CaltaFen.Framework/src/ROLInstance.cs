@@ -27,6 +27,6 @@ namespace CaltaFen.Framework
         public int CacheLevel { get; set; }
 
         /// <summary>The error of the last failed build, or null.</summary>
-        public Exception CacheError { get; set; }
+        public System.Exception CacheError { get; set; }
     }
 }

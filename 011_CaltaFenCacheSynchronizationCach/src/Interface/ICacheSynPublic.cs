@@ -1,8 +1,9 @@
+using System;
 using CaltaFen.Nep;
 
 namespace CaltaFen.CacheSynchronization.CacheSynLib.Interface
 {
-    public interface ICacheSynPublic
+    public interface ICacheSynPublic : IDisposable
     {
         bool SynchronizationDeal(object objlib,string strmethod, object[] methodparams);
     }

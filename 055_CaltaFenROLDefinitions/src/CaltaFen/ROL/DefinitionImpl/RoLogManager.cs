@@ -2,6 +2,7 @@ using System.Data;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Log;
+using LogInfo = CaltaFen.ROL.Definitions.LogInfo;
 using CaltaFen.Nep.DA;
 using CaltaFen.Library.DAO;
 using System;
