@@ -70,7 +70,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Var
 			IContext context = ntsExecContext.Context;
 
 			CaltaFen.Framework.ROLContext rolCtx = Context.GetRolContext(context);
-			CaltaFen.Framework.CustomVariableManager variblemgr = (CaltaFen.Framework.CustomVariableManager)rolCtx.CustomVariables;
+			CustomVariableManager variblemgr = (CustomVariableManager)rolCtx.CustomVariables;
 			// The variable is looked up again by code on each call, so the write lands on the
 			// context's current instance.
 			Variable variablType = variblemgr.find(VarCode);
@@ -85,7 +85,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Var
 		AbstractData GetValue(IContext context)
 		{
 			CaltaFen.Framework.ROLContext rolCtx = Context.GetRolContext(context);
-			CaltaFen.Framework.CustomVariableManager variblemgr = (CaltaFen.Framework.CustomVariableManager)rolCtx.CustomVariables;
+			CustomVariableManager variblemgr = (CustomVariableManager)rolCtx.CustomVariables;
 			Variable variablType = variblemgr.find(VarCode);
 			if (variablType == null)
 			{
