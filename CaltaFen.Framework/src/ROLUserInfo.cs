@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using CaltaFen.Library.DAO;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 
@@ -60,7 +59,7 @@ namespace CaltaFen.Framework
             private static ROLUserInfo Query(string field, DbType type, object value)
             {
                 IContext context = AppUtils.CurrentContext;
-                string token = new DatabaseHelper(context).ParameterToken;
+                string token = context.Dao.DatabaseParameterToken;
                 string sql = string.Format("select UKEY, UCODE, UTITLE, UMOBILPHONE, UEMAIL from {0} where {1} = {2}p_value",
                     TableName, field, token);
                 DataSet ds = context.Dao.ExecuteDataSet(sql, context.Dao.CreateParameter("p_value", type, value));

@@ -312,7 +312,97 @@ namespace CaltaFen.Library.DAO
             };
         }
 
-        private static string SqlType(DatabaseType databaseType, FieldItem field)
+        /// <summary>
+        /// The columns of the table's primary key, unique constraints and indexes, in the order of
+        /// constraint name and column place, keyed by constraint name and column name.
+        /// </summary>
+        public static Dictionary<string, ConstraintItem> GetAllConstraints(TableDescribe table)
+        {
+            IDao dao = Dao;
+            string token = dao.DatabaseParameterToken;
+            bool ownSchema = string.IsNullOrEmpty(table.Owner) || string.Equals(table.Owner, dao.UserId, StringComparison.OrdinalIgnoreCase);
+            var parameters = new List<IDaParameter> { dao.CreateParameter("TNAME", DbType.String, table.Name) };
+            string sql;
+            switch (dao.DatabaseType)
+            {
+                case DatabaseType.Oracle:
+                    sql = ownSchema
+                        ? "select i.table_name, i.tablespace_name, i.index_name, c.column_name, c.column_position, nvl(k.constraint_type, 'I')"
+                          + " from user_indexes i join user_ind_columns c on c.index_name = i.index_name"
+                          + " left join user_constraints k on k.index_name = i.index_name and k.constraint_type in ('P', 'U')"
+                          + " where i.table_name = upper({0}TNAME) order by i.index_name, c.column_position"
+                        : "select i.table_name, i.tablespace_name, i.index_name, c.column_name, c.column_position, nvl(k.constraint_type, 'I')"
+                          + " from all_indexes i join all_ind_columns c on c.index_owner = i.owner and c.index_name = i.index_name"
+                          + " left join all_constraints k on k.owner = i.owner and k.index_name = i.index_name and k.constraint_type in ('P', 'U')"
+                          + " where i.table_name = upper({0}TNAME) and i.owner = upper({0}OWNER) order by i.index_name, c.column_position";
+                    break;
+                case DatabaseType.SqlServer:
+                    sql = "select t.name, d.name, i.name, c.name, ic.key_ordinal,"
+                          + " case when i.is_primary_key = 1 then 'P' when i.is_unique_constraint = 1 or i.is_unique = 1 then 'U' else 'I' end"
+                          + " from sys.indexes i join sys.tables t on t.object_id = i.object_id"
+                          + " join sys.index_columns ic on ic.object_id = i.object_id and ic.index_id = i.index_id"
+                          + " join sys.columns c on c.object_id = ic.object_id and c.column_id = ic.column_id"
+                          + " left join sys.data_spaces d on d.data_space_id = i.data_space_id"
+                          + " where t.name = {0}TNAME and schema_name(t.schema_id) = " + (ownSchema ? "schema_name()" : "{0}OWNER")
+                          + " and i.index_id > 0 and ic.key_ordinal > 0 order by i.name, ic.key_ordinal";
+                    break;
+                case DatabaseType.MySql:
+                    sql = "select s.table_name, null, s.index_name, s.column_name, s.seq_in_index,"
+                          + " case when s.index_name = 'PRIMARY' then 'P' when s.non_unique = 0 then 'U' else 'I' end"
+                          + " from information_schema.statistics s where s.table_name = {0}TNAME and s.table_schema = " + (ownSchema ? "database()" : "{0}OWNER")
+                          + " order by s.index_name, s.seq_in_index";
+                    break;
+                default:
+                    throw new DatabaseException(string.Format("不支持的数据库类型{0}", dao.DatabaseType));
+            }
+            if (!ownSchema)
+            {
+                parameters.Add(dao.CreateParameter("OWNER", DbType.String, table.Owner));
+            }
+            var constraints = new Dictionary<string, ConstraintItem>(StringComparer.OrdinalIgnoreCase);
+            DataSet data = dao.ExecuteDataSet(string.Format(sql, token), parameters.ToArray());
+            foreach (DataRow row in data.Tables[0].Rows)
+            {
+                string kind = Convert.ToString(row[5]);
+                var item = new ConstraintItem
+                {
+                    TableName = Convert.ToString(row[0]),
+                    TableSpace = row[1] == DBNull.Value ? null : Convert.ToString(row[1]),
+                    ConstraintName = Convert.ToString(row[2]),
+                    ColumnName = Convert.ToString(row[3]),
+                    OrdinalPosition = Convert.ToString(row[4]),
+                    ConstraintType = kind == "P" ? ConstraintType.PrimaryKey : kind == "U" ? ConstraintType.Unique : ConstraintType.Index
+                };
+                constraints[item.ConstraintName + item.ColumnName] = item;
+            }
+            return constraints;
+        }
+
+        /// <summary>
+        /// The columns of the table's constraint of this name and kind (the name's case is
+        /// ignored), keyed by constraint name and column name; empty when there is none.
+        /// </summary>
+        public static Dictionary<string, ConstraintItem> GetConstraint(string constraintName, ConstraintType constraintType, TableDescribe table)
+        {
+            var found = new Dictionary<string, ConstraintItem>(StringComparer.OrdinalIgnoreCase);
+            foreach (KeyValuePair<string, ConstraintItem> pair in GetAllConstraints(table))
+            {
+                if (pair.Value.ConstraintType == constraintType
+                    && string.Equals(pair.Value.ConstraintName, constraintName, StringComparison.OrdinalIgnoreCase))
+                {
+                    found.Add(pair.Key, pair.Value);
+                }
+            }
+            return found;
+        }
+
+        /// <summary>The alterer of the table in the current connection's database.</summary>
+        public static IAlterTable GetAlterTableInstance(string tableName)
+        {
+            return new AlterTable(tableName);
+        }
+
+        internal static string SqlType(DatabaseType databaseType, FieldItem field)
         {
             // A character or binary column given no length gets 255.
             int size = field.ColumnSize > 0 ? field.ColumnSize : 255;
