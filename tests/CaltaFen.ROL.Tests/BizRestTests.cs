@@ -60,5 +60,5 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("S2", back.ObjectServer);
             Assert.Null(back.RootEntityKeys);
         }
-}
+    }
 }
