@@ -9,8 +9,8 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
         protected const string ConfigFilePath = "\\WebConfig\\Authority.config";
         public abstract void ApplyConfiguration();
         internal abstract void OnCategoryRegister(com.miletra.authority.Integration integration, com.miletra.authority.resources.ResourceCategory resourceCategory);
-        public abstract void OnUnitCreated(DataAccess.IDataRow dataRow);
-        public abstract void OnUnitModified(DataAccess.IDataRow dataRow);
+        public abstract void OnUnitCreated(ROL.DataAccess.IDataRow dataRow);
+        public abstract void OnUnitModified(ROL.DataAccess.IDataRow dataRow);
 
         /// <summary>
         /// Assigned only inside the static constructor; the null check and lock there run once per

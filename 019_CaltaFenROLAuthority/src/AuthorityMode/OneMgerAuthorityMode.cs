@@ -78,12 +78,12 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
             resourceCategory.addPriorityPolicy(new AdminOperationResourcePolicy(200, resourceCategory));
         }
 
-        public override void OnUnitCreated(DataAccess.IDataRow dataRow)
+        public override void OnUnitCreated(ROL.DataAccess.IDataRow dataRow)
         {
             //不执行任何操作
         }
 
-        public override void OnUnitModified(DataAccess.IDataRow dataRow)
+        public override void OnUnitModified(ROL.DataAccess.IDataRow dataRow)
         {
             //不执行任何操作
         }
