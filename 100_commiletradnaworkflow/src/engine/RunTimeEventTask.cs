@@ -3,7 +3,6 @@ namespace com.miletra.dna.workflow.engine {
 	
 	using IThreadRunnable = global::IThreadRunnable;
 	using TimeEventObject = com.miletra.dna.workflow.engine.object_Renamed.TimeEventObject;
-	using WorkItem = com.miletra.dna.workflow.engine.WorkItem;
 	using TimeEvent = com.miletra.dna.workflow.define.TimeEvent;
 	using TimeEventStrategy = com.miletra.dna.workflow.define.TimeEventStrategy;
 	using EnumTimeEventTimeUnit = com.miletra.dna.workflow.define.TimeEventCycleUnit.EnumValues;
