@@ -1,4 +1,6 @@
+using System.Threading;
 using CaltaFen.ROL.Definitions;
+using com.miletra.dna.workflow.bridge;
 using com.miletra.grid;
 using com.miletra.io;
 using Xunit;
@@ -7,10 +9,49 @@ namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Print settings (part 056) saved to the tagged record stream and read back, through the
-    /// Java-order reader/writer, the BIFF records and the label list of com.miletra.
+    /// Java-order reader/writer, the BIFF records and the label list of com.miletra; the workflow
+    /// engine's timers (part 100) run through its default timer runner.
     /// </summary>
     public class MiletraCoreTests
     {
+        private sealed class CountingAction : IThreadRunnable
+        {
+            private int _count;
+
+            public int Count
+            {
+                get { return Volatile.Read(ref _count); }
+            }
+
+            public void Run()
+            {
+                Interlocked.Increment(ref _count);
+            }
+        }
+
+        [Fact]
+        public void WorkflowTimerRunsOnceAfterItsDelayOrRepeatsUntilCancelled()
+        {
+            CountingAction once = new CountingAction();
+            CountingAction repeated = new CountingAction();
+
+            BridgeManager.scheduleTimer(once, 20);
+            BridgeManager.scheduleTimer(repeated, 10, 20);
+            for (int i = 0; i < 250 && repeated.Count < 3; i++)
+            {
+                Thread.Sleep(20);
+            }
+            Thread.Sleep(100);
+            BridgeManager.cancelTimer();
+            Thread.Sleep(60);
+            int afterCancel = repeated.Count;
+            Thread.Sleep(150);
+
+            Assert.Equal(1, once.Count);
+            Assert.True(afterCancel >= 3);
+            Assert.Equal(afterCancel, repeated.Count);
+        }
+
         [Fact]
         public void PrintSettingsComeBackFromTheirBase64Records()
         {
