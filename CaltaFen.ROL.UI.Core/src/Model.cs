@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.UI.Core
     /// </summary>
     public class Model : IModel, IDisposable
     {
-        private readonly Hashtable _provider = new Hashtable();
+        private readonly ProviderValues _provider = new ProviderValues();
 
         /// <summary>模型实例名。</summary>
         public String Name { get; internal set; }
@@ -22,7 +22,12 @@ namespace CaltaFen.ROL.UI.Core
         public Boolean IsPostBack { get; internal set; }
 
         /// <summary>数据提供器的值；没有的键读出 null。</summary>
-        public Hashtable Provider
+        public ProviderValues Provider
+        {
+            get { return _provider; }
+        }
+
+        IProvider IModel.Provider
         {
             get { return _provider; }
         }

@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.UI.Model
     /// 模型域：一个页面中一同处理的模型。模型在域中按实例名或类型相互查找、
     /// 以消息通信；BeforeScript、AfterScript 是处理前后要在页面执行的脚本。
     /// </summary>
-    public class ModelDomain
+    public class ModelDomain : CaltaFen.ROL.UI.Core.IDomain
     {
         private readonly List<IDomainModel> _models = new List<IDomainModel>();
         private readonly List<KeyValuePair<Type, Delegate>> _listeners = new List<KeyValuePair<Type, Delegate>>();
@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>按实例名取域中的模型，没有时为 null。</summary>
         public Common.Model this[String name]
         {
-            get { return FindModel(name) as Common.Model; }
+            get { return Find(name) as Common.Model; }
         }
 
         /// <summary>读取随域保存的状态数据，没有时为 null。</summary>
@@ -105,8 +105,19 @@ namespace CaltaFen.ROL.UI.Model
             return null;
         }
 
+        /// <summary>域名，同域号。</summary>
+        public String Name
+        {
+            get { return Id; }
+        }
+
         /// <summary>按实例名查找模型，没有时为 null。</summary>
-        public Object FindModel(String name)
+        public CaltaFen.ROL.UI.Core.IModel FindModel(String name)
+        {
+            return Find(name) as CaltaFen.ROL.UI.Core.IModel;
+        }
+
+        private IDomainModel Find(String name)
         {
             foreach (var model in _models)
             {
@@ -115,16 +126,26 @@ namespace CaltaFen.ROL.UI.Model
             return null;
         }
 
+        CaltaFen.ROL.UI.Core.IModel CaltaFen.ROL.UI.Core.IDomain.FindModel<T>()
+        {
+            return FindModel<T>() as CaltaFen.ROL.UI.Core.IModel;
+        }
+
+        CaltaFen.ROL.UI.Core.IProvider CaltaFen.ROL.UI.Core.IDomain.FindProvider(String name)
+        {
+            return GetProvider<CaltaFen.ROL.UI.Core.IProvider>(name);
+        }
+
         /// <summary>按实例名取模型；没有此模型或它不是 T 时为 null。</summary>
         public T GetModel<T>(String name) where T : class
         {
-            return FindModel(name) as T;
+            return Find(name) as T;
         }
 
         /// <summary>按实例名取模型的数据提供器；没有此模型或提供器不是 T 时为 null。</summary>
         public T GetProvider<T>(String name) where T : class
         {
-            var model = FindModel(name) as IDomainModel;
+            var model = Find(name);
             return model == null ? null : model.ProviderObject as T;
         }
 

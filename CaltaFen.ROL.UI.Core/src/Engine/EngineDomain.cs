@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.UI.Core.Engine
     /// <summary>
     /// 引擎中处理一个请求域时的模型集合，供模型相互查找并读取请求的用户数据。
     /// </summary>
-    public class EngineDomain
+    public class EngineDomain : IDomain
     {
         private readonly List<Model> _models = new List<Model>();
         private readonly Dictionary<String, Object> _userData;
@@ -52,6 +52,25 @@ namespace CaltaFen.ROL.UI.Core.Engine
                 if (model is T) return model;
             }
             return null;
+        }
+
+        /// <summary>按实例名取模型的数据提供器，找不到返回 null。</summary>
+        public IProvider FindProvider(String name)
+        {
+            var model = FindModel(name);
+            return model == null ? null : model.Provider;
+        }
+
+        /// <summary>请求的用户数据，随应答返回客户端。</summary>
+        public Dictionary<String, Object> UserState
+        {
+            get { return _userData; }
+        }
+
+        /// <summary>设置请求的用户数据。</summary>
+        public void SetUserData(String key, Object value)
+        {
+            _userData[key] = value;
         }
 
         /// <summary>读取请求的用户数据，没有时返回 null。</summary>

@@ -102,6 +102,11 @@ namespace CaltaFen.ROL.UI.Model.Common
             get { return ProviderObject; }
         }
 
+        CaltaFen.ROL.UI.Core.IProvider CaltaFen.ROL.UI.Core.IModel.Provider
+        {
+            get { return ProviderObject as CaltaFen.ROL.UI.Core.IProvider; }
+        }
+
         T CaltaFen.ROL.UI.Core.IModel.Origin<T>()
         {
             return this as T;
