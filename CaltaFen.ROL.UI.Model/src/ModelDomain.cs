@@ -149,11 +149,12 @@ namespace CaltaFen.ROL.UI.Model
             return model == null ? null : model.ProviderObject as T;
         }
 
-        /// <summary>登记消息接收方法。</summary>
-        public void Register<TMessage>(MessageListener<TMessage> listener)
+        /// <summary>登记消息接收方法；返回的登记 Dispose 后不再接收。</summary>
+        public IMessageHandler<TMessage> Register<TMessage>(MessageListener<TMessage> listener)
         {
             if (listener == null) throw new ArgumentNullException("listener");
             _listeners.Add(new KeyValuePair<Type, Delegate>(typeof(TMessage), listener));
+            return new MessageHandler<TMessage>(this, listener);
         }
 
         /// <summary>
@@ -168,6 +169,24 @@ namespace CaltaFen.ROL.UI.Model
                 {
                     pair.Value.DynamicInvoke(message);
                 }
+            }
+        }
+
+        private class MessageHandler<TMessage> : IMessageHandler<TMessage>
+        {
+            private readonly ModelDomain _domain;
+
+            public MessageHandler(ModelDomain domain, MessageListener<TMessage> listener)
+            {
+                _domain = domain;
+                Listener = listener;
+            }
+
+            public MessageListener<TMessage> Listener { get; private set; }
+
+            public void Dispose()
+            {
+                _domain._listeners.RemoveAll(pair => ReferenceEquals(pair.Value, Listener));
             }
         }
     }

@@ -72,9 +72,9 @@ namespace CaltaFen.ROL.UI.Model.Common
         }
 
         /// <summary>在域中登记消息接收方法。</summary>
-        protected void Register<TMessage>(MessageListener<TMessage> listener)
+        protected IMessageHandler<TMessage> Register<TMessage>(MessageListener<TMessage> listener)
         {
-            Domain.Register(listener);
+            return Domain.Register(listener);
         }
 
         /// <summary>向域中的模型发送消息。</summary>
