@@ -78,7 +78,7 @@ namespace CaltaFen.ROL.UI.Model.Common
         }
 
         /// <summary>向域中的模型发送消息。</summary>
-        protected void SendMessage(Object message)
+        public void SendMessage(Object message)
         {
             Domain.SendMessage(message);
         }

@@ -94,7 +94,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
 		/// <param name="currentStepInfo">当前步骤摘要信息</param>
 		/// <param name="model">当前模型</param>
 		/// <returns></returns>
-		public object OnFinish(object currentStepInfo, UI.Model.Model model)
+		public object OnFinish(object currentStepInfo, UI.Model.Common.Model model)
 		{
 			StepInfo[] allStepInfo;
 
@@ -152,7 +152,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
 		/// </summary>
 		/// <param name="step">当前步骤</param>
 		/// <param name="stepInfos">之前步骤摘要信息</param>
-		public void DefaultExec(int step, StepInfo[] stepInfos,UI.Model.Model model)
+		public void DefaultExec(int step, StepInfo[] stepInfos,UI.Model.Common.Model model)
 		{
 			IFinishWizard finishWizard = FinishWizardFactory.CreateFinishWizard(this._clientWizardModelName);
 			finishWizard.DealLastStep(stepInfos, this._currenDomain[this._clientWizardModelName].Context, model);
