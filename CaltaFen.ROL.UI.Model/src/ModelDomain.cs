@@ -87,10 +87,17 @@ namespace CaltaFen.ROL.UI.Model
             _models.Add(model);
         }
 
-        /// <summary>移出模型及其登记的消息接收方法。</summary>
+        /// <summary>移出模型（调用它的 OnDestroy）及其登记的消息接收方法。</summary>
         public void Remove(IDomainModel model)
         {
             _models.Remove(model);
+            var destroyed = model as Common.Model;
+            if (destroyed != null) destroyed.OnDestroy();
+            RemoveListeners(model);
+        }
+
+        internal void RemoveListeners(Object model)
+        {
             _listeners.RemoveAll(pair => ReferenceEquals(pair.Value.Target, model));
         }
 

@@ -71,6 +71,31 @@ namespace CaltaFen.ROL.UI.Model.Common
         {
         }
 
+        /// <summary>模型从域中注销时调用：基类移去它在域中登记的消息接收方法。</summary>
+        public virtual void OnDestroy()
+        {
+            if (Domain != null) Domain.RemoveListeners(this);
+        }
+
+        /// <summary>
+        /// 把应用程序相对地址（"~/..."）变为从站点根开始的地址；其他地址原样返回。
+        /// </summary>
+        protected String ResolveUrl(String url)
+        {
+            if (String.IsNullOrEmpty(url) || !url.StartsWith("~"))
+            {
+                return url;
+            }
+            var appPath = HttpContext != null ? HttpContext.Request.ApplicationPath : HttpRuntime.AppDomainAppVirtualPath;
+            return (appPath ?? "").TrimEnd('/') + "/" + url.Substring(1).TrimStart('/');
+        }
+
+        /// <summary>在窗口中加载的用户控件的地址，同 ResolveUrl。</summary>
+        protected String ResolveControlUrl(String url)
+        {
+            return ResolveUrl(url);
+        }
+
         /// <summary>在域中登记消息接收方法。</summary>
         protected IMessageHandler<TMessage> Register<TMessage>(MessageListener<TMessage> listener)
         {
