@@ -28,4 +28,5 @@ namespace CaltaFen.ROL.Client.Notification { }
 namespace CaltaFen.ROL.Client.Query.Message { }
 namespace CaltaFen.ROL.Client.Query.Public { }
 namespace CaltaFen.ROL.Client.Webservice.Convent { }
+namespace CaltaFen.ROL.Client.WinMain.Common.Helper { }
 namespace CaltaFen.ROL.Client.WinMain.Common.UI { }
