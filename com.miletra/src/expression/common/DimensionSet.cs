@@ -56,6 +56,16 @@ namespace com.miletra.expression.common
             return ValueOf(list);
         }
 
+        /// <summary>与另一组维度合并后的集合</summary>
+        public DimensionSet Combine(IEnumerable<string> names)
+        {
+            if (names == null)
+                return this;
+            List<string> list = new List<string>(_names);
+            list.AddRange(names);
+            return ValueOf(list);
+        }
+
         /// <summary>去掉一个维度后的集合</summary>
         public static DimensionSet Remove(DimensionSet set, string name)
         {

@@ -18,6 +18,7 @@ namespace com.miletra.expression.query
         private readonly Dictionary<string, QueryField> _fields = new Dictionary<string, QueryField>(StringComparer.Ordinal);
         private readonly Dictionary<int, QueryField> _fieldsByUID = new Dictionary<int, QueryField>();
         private readonly Dictionary<int, QueryField> _tracedFields = new Dictionary<int, QueryField>();
+        private readonly Dictionary<string, QuerySqlExpr> _sqlExprs = new Dictionary<string, QuerySqlExpr>(StringComparer.Ordinal);
         private int _lastUID;
 
         /// <summary>分配表的全部维度下、没有修正和限定的字段</summary>
@@ -110,6 +111,28 @@ namespace com.miletra.expression.query
                 result.Add(AllocField(builder));
             }
             return result;
+        }
+
+        /// <summary>
+        /// 分配查询表上的 SQL 表达式列：同一表上相同的表达式只分配一次，UID 与查询字段不重复。
+        /// </summary>
+        public QuerySqlExpr AllocSqlExpr(QueryTable table, string sqlExpr, int dataType)
+        {
+            lock (this)
+            {
+                string key = table.Alias + "|" + sqlExpr;
+                QuerySqlExpr expr;
+                if (!_sqlExprs.TryGetValue(key, out expr))
+                {
+                    do
+                    {
+                        _lastUID++;
+                    } while (_fieldsByUID.ContainsKey(_lastUID) || _tracedFields.ContainsKey(_lastUID));
+                    expr = new QuerySqlExpr(_lastUID, table, sqlExpr, dataType);
+                    _sqlExprs.Add(key, expr);
+                }
+                return expr;
+            }
         }
 
         private QueryField Alloc(IQueryField field, int uid)

@@ -12,6 +12,7 @@ namespace com.miletra.expression.query
     public class QueryRegion : IEnumerable<KeyValuePair<QueryTable, QueryFields>>
     {
         private readonly List<QueryTable> _tables = new List<QueryTable>();
+        private readonly List<QuerySqlExpr> _sqlExprs = new List<QuerySqlExpr>();
         private readonly Dictionary<QueryTable, QueryFields> _tableFields = new Dictionary<QueryTable, QueryFields>();
         private readonly HashSet<string> _writableTables = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
 
@@ -51,6 +52,19 @@ namespace com.miletra.expression.query
                 _tables.Add(field.Table);
             }
             fields.Add(field);
+        }
+
+        /// <summary>区域中一并查询的 SQL 表达式列</summary>
+        public List<QuerySqlExpr> QuerySqlExprs
+        {
+            get { return _sqlExprs; }
+        }
+
+        /// <summary>加入 SQL 表达式列（同一列只加入一次）</summary>
+        public void AddQuerySqlExpr(QuerySqlExpr sqlExpr)
+        {
+            if (sqlExpr != null && !_sqlExprs.Contains(sqlExpr))
+                _sqlExprs.Add(sqlExpr);
         }
 
         public void AddQueryFields(IEnumerable<QueryField> fields)
