@@ -6,7 +6,6 @@ namespace CaltaFen.ROL.UI.Model
     /// 带数据提供器的页面模型：TProvider 承载与页面往来的值。
     /// </summary>
     public abstract class Model<TProvider> : Common.Model
-        where TProvider : class
     {
         /// <summary>构造模型</summary>
         protected Model()
@@ -22,7 +21,16 @@ namespace CaltaFen.ROL.UI.Model
         }
 
         /// <summary>数据提供器。</summary>
-        public TProvider Provider { get; set; }
+        public new TProvider Provider { get; set; }
+
+        /// <summary>还没有数据提供器时，按 TProvider 上的 [ModelProvider] 创建。</summary>
+        internal override void CreateProvider()
+        {
+            if (Provider == null)
+            {
+                Provider = (TProvider)Common.ModelProviderAttribute.CreateProvider(typeof(TProvider));
+            }
+        }
 
         /// <summary>数据提供器。</summary>
         protected override Object ProviderObject
