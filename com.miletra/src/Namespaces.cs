@@ -101,6 +101,7 @@ namespace com.miletra.expression.handling { }
 namespace com.miletra.expression.impl { }
 namespace com.miletra.expression.interfaces { }
 namespace com.miletra.expression.intf { }
+namespace com.miletra.expression.@internal { }
 namespace com.miletra.expression.jql.executors { }
 namespace com.miletra.expression.kernel { }
 namespace com.miletra.expression.lang.function { }

@@ -17,6 +17,12 @@ namespace com.miletra.expression
         {
         }
 
+        /// <summary>表达式中某处的错误，消息带上位置</summary>
+        public ExpressionException(com.miletra.expression.token.Token token, string message)
+            : base(token == null ? message : message + "(位置" + token.startPos + ")")
+        {
+        }
+
         public ExpressionException(string message, Exception innerException)
             : base(message, innerException)
         {

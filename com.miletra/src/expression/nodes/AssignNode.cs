@@ -14,6 +14,7 @@ namespace com.miletra.expression.nodes
         {
             Target = target;
             Value = value;
+            target.markMightBeWrite();
         }
 
         public DynamicDataNode Target { get; private set; }
@@ -43,6 +44,12 @@ namespace com.miletra.expression.nodes
         public override int GetResultType()
         {
             return DataType.VOID;
+        }
+
+        /// <summary>读取的只是值一边，赋值目标不算读取</summary>
+        public override void GetReadFieldUIDs(System.Collections.Generic.HashSet<int> uids)
+        {
+            Value.GetReadFieldUIDs(uids);
         }
 
         public override void GetWriteFieldUIDs(System.Collections.Generic.HashSet<int> uids)

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using com.miletra.expression.query;
+
 namespace com.miletra.expression.nodes
 {
     /// <summary>
@@ -25,5 +28,28 @@ namespace com.miletra.expression.nodes
 
         /// <summary>通配位置（“行,列”），没有通配时为 null</summary>
         public string WildcardValue { get; set; }
+
+        /// <summary>相关数据项（审核出错时一并指出的数据），与审核条件一起分配查询字段，其字段计入读取字段</summary>
+        public IList<Expression> RelatedItems { get; set; }
+
+        protected override void CollectReadFieldUIDs(HashSet<int> uids)
+        {
+            base.CollectReadFieldUIDs(uids);
+            if (RelatedItems != null)
+            {
+                foreach (Expression item in RelatedItems)
+                    uids.UnionWith(item.ReadFieldUIDs);
+            }
+        }
+
+        protected override void AllocQueryFields(QueryAllocator allocator)
+        {
+            base.AllocQueryFields(allocator);
+            if (RelatedItems != null)
+            {
+                foreach (Expression item in RelatedItems)
+                    item.AllocAllQueryFields(allocator);
+            }
+        }
     }
 }

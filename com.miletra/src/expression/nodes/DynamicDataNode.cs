@@ -9,8 +9,48 @@ namespace com.miletra.expression.nodes
     /// </summary>
     public abstract class DynamicDataNode : Node
     {
+        private bool _mightBeWrite;
+
         /// <summary>写入的字段标识，不写字段时为 0</summary>
         public int WriteUID { get; set; }
+
+        /// <summary>关联值节点（以本节点的值为键，查找所引用表中的另一项）</summary>
+        public DynamicDataNode RelatedNode { get; set; }
+
+        /// <summary>统计限定（统计的值与条件），没有时为 null</summary>
+        public StatisticInfo StatisticInfo { get; set; }
+
+        /// <summary>本节点可能被写入（作为赋值目标出现过）</summary>
+        public virtual bool MightBeWrite
+        {
+            get { return _mightBeWrite; }
+        }
+
+        /// <summary>记下本节点作为赋值目标出现</summary>
+        public void markMightBeWrite()
+        {
+            _mightBeWrite = true;
+        }
+
+        /// <summary>在本节点所引用的表中查找关联项（如 单位.名称）；缺省不支持</summary>
+        public virtual DynamicDataNode findRelated(string itemName)
+        {
+            throw new ExpressionException(Token, "<" + GetDescription(null) + ">不支持关联值查找");
+        }
+
+        /// <summary>应用限定（如统计方式、条件）；缺省不支持</summary>
+        public virtual void applySpecification(NodeList specifications)
+        {
+            throw new ExpressionException(Token, "<" + GetDescription(null) + ">不支持限定属性");
+        }
+
+        /// <summary>收集查询细节：包含的节点与关联值节点的</summary>
+        public override void CollectQueryDetails(QueryAllocator allocator, QueryRegion queryRegion)
+        {
+            base.CollectQueryDetails(allocator, queryRegion);
+            if (RelatedNode != null)
+                RelatedNode.CollectQueryDetails(allocator, queryRegion);
+        }
 
         /// <summary>读取的查询字段；不对应数据库字段的节点（变量、参数等）为 null</summary>
         public virtual QueryField QueryField

@@ -55,12 +55,18 @@ namespace com.miletra.expression.nodes
                 if (_readFieldUIDs == null)
                 {
                     HashSet<int> uids = new HashSet<int>();
-                    if (MainNode != null)
-                        MainNode.GetReadFieldUIDs(uids);
+                    CollectReadFieldUIDs(uids);
                     _readFieldUIDs = uids;
                 }
                 return _readFieldUIDs;
             }
+        }
+
+        /// <summary>收集读取的字段标识，缺省是语法树读取的</summary>
+        protected virtual void CollectReadFieldUIDs(HashSet<int> uids)
+        {
+            if (MainNode != null)
+                MainNode.GetReadFieldUIDs(uids);
         }
 
         /// <summary>写入的字段也被本表达式读取（如 A = A + 1）</summary>

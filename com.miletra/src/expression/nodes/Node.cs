@@ -113,6 +113,12 @@ namespace com.miletra.expression.nodes
             return null;
         }
 
+        /// <summary>执行时代替本节点计算的节点（可以是更简单的节点），缺省是本节点</summary>
+        public virtual Node getRunningAgent()
+        {
+            return this;
+        }
+
         /// <summary>释放只在解析时需要的信息</summary>
         public virtual void releaseParsingInfo()
         {

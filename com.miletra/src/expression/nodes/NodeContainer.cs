@@ -58,6 +58,19 @@ namespace com.miletra.expression.nodes
             }
         }
 
+        /// <summary>
+        /// 把查询字段之外要一并查询的内容（关联取值、SQL 表达式列）加入查询区域，缺省收集所包含的各节点的。
+        /// </summary>
+        public virtual void CollectQueryDetails(QueryAllocator allocator, QueryRegion queryRegion)
+        {
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                Node child = GetChild(i);
+                if (child != null)
+                    child.CollectQueryDetails(allocator, queryRegion);
+            }
+        }
+
         /// <summary>为本对象及所包含的全部节点分配查询字段</summary>
         public void AllocAllQueryFields(QueryAllocator allocator)
         {

@@ -151,18 +151,18 @@ namespace com.miletra.expression.parsing
         /// <summary>
         /// 解析审核公式：分号分隔的多个审核条件，每个得到一个 CheckExpression（条件不成立即审核出错；
         /// 分级预警等过程函数也可作为审核语句）。dataItems 是分号分隔的相关数据项（或平衡调整项），
-        /// 各项须能识别，其读取的字段加入每个审核表达式的读取字段。
+        /// 各项须能识别，作为每个审核表达式的 RelatedItems，其读取的字段计入读取字段。
         /// </summary>
         public List<Expression> parseCheckExpression(string expression, string dataItems)
         {
-            HashSet<int> itemUIDs = new HashSet<int>();
+            List<Expression> relatedItems = new List<Expression>();
             if (!string.IsNullOrEmpty(dataItems))
             {
                 foreach (string item in dataItems.Split(';'))
                 {
                     if (item.Trim().Length == 0)
                         continue;
-                    parseExpression(item).GetReadFieldUIDs(itemUIDs);
+                    relatedItems.Add(parseExpression(item));
                 }
             }
             Start(expression);
@@ -183,8 +183,8 @@ namespace com.miletra.expression.parsing
                 if (Current.type != Token.END)
                     Expect(Token.SEMICOLON, "审核条件之间缺少';'");
                 CheckExpression item = new CheckExpression(node, expression.Substring(startPos, stopPos - startPos).Trim());
+                item.RelatedItems = relatedItems;
                 item.InitNode(this);
-                item.ReadFieldUIDs.UnionWith(itemUIDs);
                 list.Add(item);
             }
             return list;

@@ -54,6 +54,15 @@ namespace com.miletra.expression.query
             fields.Add(field);
         }
 
+        /// <summary>区域查询的各表的别名</summary>
+        public NameSet GetTableAliases()
+        {
+            NameSet aliases = new NameSet();
+            foreach (QueryTable table in _tables)
+                aliases.Add(table.Alias);
+            return aliases;
+        }
+
         /// <summary>区域中一并查询的 SQL 表达式列</summary>
         public List<QuerySqlExpr> QuerySqlExprs
         {
