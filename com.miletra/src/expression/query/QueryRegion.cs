@@ -101,6 +101,58 @@ namespace com.miletra.expression.query
             return _writableTables.Contains(tableAlias);
         }
 
+        /// <summary>
+        /// 区域的表不能在一个查询中连接：各表逐行展开的维度（OpenDimensions）不全相同。
+        /// </summary>
+        public bool NeedDivide
+        {
+            get { return DivideSeperately().Count > 1; }
+        }
+
+        /// <summary>
+        /// 按表逐行展开的维度把区域分为可以各自查询的子区域（维度相同的表在一起，保持表的先后）；
+        /// 各子区域带上其表的字段、可写标记、关联取值与 SQL 表达式列。
+        /// </summary>
+        public List<QueryRegion> DivideSeperately()
+        {
+            List<QueryRegion> regions = new List<QueryRegion>();
+            Dictionary<DimensionSet, QueryRegion> byDimensions = new Dictionary<DimensionSet, QueryRegion>();
+            Dictionary<QueryTable, QueryRegion> byTable = new Dictionary<QueryTable, QueryRegion>();
+            foreach (QueryTable table in _tables)
+            {
+                QueryRegion region;
+                if (!byDimensions.TryGetValue(table.OpenDimensions, out region))
+                {
+                    region = new QueryRegion(Dimensions);
+                    byDimensions.Add(table.OpenDimensions, region);
+                    regions.Add(region);
+                }
+                region.AddQueryFields(_tableFields[table]);
+                if (IsTableWritable(table.Alias))
+                    region.SetTableWritable(table.Alias);
+                byTable.Add(table, region);
+            }
+            if (regions.Count == 0)
+                regions.Add(new QueryRegion(Dimensions));
+            foreach (LookupItem item in LookupItems)
+            {
+                QueryRegion region;
+                if (item.KeyField != null && byTable.TryGetValue(item.KeyField.Table, out region))
+                    region.LookupItems.Add(item);
+                else
+                    regions[0].LookupItems.Add(item);
+            }
+            foreach (QuerySqlExpr sqlExpr in _sqlExprs)
+            {
+                QueryRegion region;
+                if (byTable.TryGetValue(sqlExpr.Table, out region))
+                    region.AddQuerySqlExpr(sqlExpr);
+                else
+                    regions[0].AddQuerySqlExpr(sqlExpr);
+            }
+            return regions;
+        }
+
         public IEnumerator<KeyValuePair<QueryTable, QueryFields>> GetEnumerator()
         {
             foreach (QueryTable table in _tables)
