@@ -159,17 +159,6 @@ namespace CaltaFen.ROL.DataAccess
     }
 
     /// <summary>
-    /// Bit flags: credit is 1 and debit is 2, so balance, at 3, reverses both sides.
-    /// </summary>
-    public enum AmountConversionInfo
-    {
-        DATAACCESS_NO_REVERSE_AMOUNT = 0,
-        DATAACCESS_REVERSE_CREDIT_AMOUNT = 0x1,
-        DATAACCESS_REVERSE_DEBIT_AMOUNT = 0x2,
-        DATAACCESS_REVERSE_BALANCE_AMOUNT = 0x3
-    }
-
-    /// <summary>
     /// Prepare or PrepareForUpdate runs before the matching Execute or OpenForUpdate call.
     /// </summary>
     public interface IDataQuery : ICommonQuery

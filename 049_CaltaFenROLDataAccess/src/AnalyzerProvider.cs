@@ -756,7 +756,7 @@ namespace CaltaFen.ROL.DataAccess
         /// </summary>
         /// <param name="node"></param>
         /// <returns></returns>
-        IRunTimDataAreaCtrlWithAuth Accept(IFormRunTimeController node);
+        IRunTimDataAreaCtrlWithAuth Accept(IRunTimeViewController node);
     }
 
     /// <summary>
@@ -782,7 +782,7 @@ namespace CaltaFen.ROL.DataAccess
         /// </summary>
         /// <param name="node">现有定义</param>
         /// <returns>新的控制定义</returns>
-        IRunTimeViewCtlWithAuthority Accept(IFormRunTimeController node);
+        IRunTimeViewCtlWithAuthority Accept(IRunTimeViewController node);
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.DataAccess
     public class FmlDataHandlerList : List<IFmlDataHandler>
     {
         /// <summary>依次调用子对象直到有子对象返回非空值或到达列表末尾。</summary>
-        public AbstractData OnReadData(IContext context, Definitions.FieldDefine fieldDefine, Definitions.DataLinkDefine dataLink, com.miletra.expression.common.INameValueProvider rowDimValues)
+        public AbstractData OnReadData(IContext context, ROL.Definitions.FieldDefine fieldDefine, ROL.Definitions.DataLinkDefine dataLink, com.miletra.expression.common.INameValueProvider rowDimValues)
         {
             // Order matters: the first handler that returns data wins and later ones are not
             // called. An empty list returns null.
@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.DataAccess
         }
 
         /// <summary>依次调用子对象直到有子对象返回 <c>true</c> 或到达列表末尾。</summary>
-        public bool OnWriteData(IContext context, Definitions.FieldDefine fieldDefine, Definitions.DataLinkDefine dataLink, com.miletra.expression.common.INameValueProvider rowDimValues, AbstractData data)
+        public bool OnWriteData(IContext context, ROL.Definitions.FieldDefine fieldDefine, ROL.Definitions.DataLinkDefine dataLink, com.miletra.expression.common.INameValueProvider rowDimValues, AbstractData data)
         {
             // The first handler that reports the write as handled stops the chain; false means
             // none took it.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Culture = CaltaFen.ROL.DefinitionImpl.ParamManageResource;
 using CaltaFen.ROL.Authority;
 using CaltaFen.JavaLib.Utilities;
 using CaltaFen.Library.DAO;

@@ -10,9 +10,6 @@ namespace CaltaFen.ROL.Definitions
     /// </summary>
     public interface IToolBarConfigRuntimeController
     {
-        bool Insert();
-        bool Update();
-        bool Delete();
         IDictionary<string, IDictionary<string, IList<ToolBarConfig>>> GetAllConfigs();
         void UpdateNewConfig(string value);
         bool Insert(string module, List<string> name);

@@ -4,6 +4,7 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.Log;
 using CaltaFen.Nep.DA;
 using CaltaFen.Library.DAO;
+using LogInfo = CaltaFen.ROL.Definitions.LogInfo;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -31,7 +32,7 @@ namespace CaltaFen.ROL.DefinitionImpl
 			return ParamTableProvider.GetTableName(ParamTableType.SYS_EVENT);
 		}
 
-		protected override void Log(IDao dao, LogInfo logInfo)
+		protected internal override void Log(IDao dao, LogInfo logInfo)
 		{
 			if (logInfo == null) { return; }
 			// A positive TaskId is kept as the event id; zero or negative takes the next value
