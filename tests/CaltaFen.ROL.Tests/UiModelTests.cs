@@ -7,6 +7,10 @@ using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
 using Xunit;
 
+// A web control's request (HttpContext) makes Mono's System.Web take over the configuration system
+// for good: the tests run one after another, and the web test hands the test config back.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>An engine model as the modules write them: Load, then the commands of the request.</summary>
 public class UiModelTestSumModel : CaltaFen.ROL.UI.Core.Model
 {
@@ -165,6 +169,56 @@ namespace CaltaFen.ROL.Tests
         {
             var blob = new TextBlob();
             Assert.Throws<ArgumentException>(() => blob.LoadData(Encoding.UTF8.GetBytes("no header here at all, none")));
+        }
+        private static void RunPageEvent(System.Web.UI.Control control, string method)
+        {
+            typeof(System.Web.UI.Control)
+                .GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void ImportLogControlShowsTheResultLeftInTheDomain()
+        {
+            var previous = System.Web.HttpContext.Current;
+            var configSystem = typeof(System.Configuration.ConfigurationManager).GetProperty("ConfigurationSystem",
+                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            var testConfig = configSystem == null ? null : configSystem.GetValue(null);
+            System.Web.HttpContext.Current = new System.Web.HttpContext(
+                new System.Web.HttpRequest("LogInfo.ascx", "http://localhost/LogInfo.ascx", ""),
+                new System.Web.HttpResponse(new System.IO.StringWriter()));
+            try
+            {
+                var domain = new CaltaFen.ROL.UI.Model.ModelDomain("DataImport");
+                domain.UserState["DataImportResult"] = "12 rows imported";
+                var control = new CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo { Domain = domain };
+
+                RunPageEvent(control, "OnInit");
+                RunPageEvent(control, "OnLoad");
+
+                var model = domain["WebFormModel"];
+                Assert.Same(model, Assert.Single(control.Models));
+                var provider = Assert.IsType<CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo.WebFormProvider>(model.Provider);
+                Assert.Equal("12 rows imported", provider.LogContent);
+
+                // two controls of one request, given no domain, share one and its models
+                var first = new CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo();
+                var second = new CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport.LogInfo();
+                RunPageEvent(first, "OnInit");
+                RunPageEvent(second, "OnInit");
+                Assert.Same(first.Domain, second.Domain);
+                Assert.Same(first.Models[0], second.Models[0]);
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = previous;
+                if (testConfig != null)
+                {
+                    typeof(System.Configuration.ConfigurationManager).GetMethod("ChangeConfigurationSystem",
+                        System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(null, new[] { testConfig });
+                }
+            }
         }
     }
 }
