@@ -1,3 +1,4 @@
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.StaticNames.FormulaCheck
 {
