@@ -42,6 +42,7 @@ namespace CaltaFen.ROL.UI.Controls.DataCollection { }
 namespace CaltaFen.ROL.UI.Controls.Db { }
 namespace CaltaFen.ROL.UI.Controls.Define { }
 namespace CaltaFen.ROL.UI.Controls.Editor { }
+namespace CaltaFen.ROL.UI.Controls.Event.Item { }
 namespace CaltaFen.ROL.UI.Controls.Events { }
 namespace CaltaFen.ROL.UI.Controls.Expressions { }
 namespace CaltaFen.ROL.UI.Controls.Extends.Positions { }
@@ -63,6 +64,7 @@ namespace CaltaFen.ROL.UI.Controls.PlugIn.Grid { }
 namespace CaltaFen.ROL.UI.Controls.PlugIn.Grid.WebGrid { }
 namespace CaltaFen.ROL.UI.Controls.Provider { }
 namespace CaltaFen.ROL.UI.Controls.Query { }
+namespace CaltaFen.ROL.UI.Controls.Resources { }
 namespace CaltaFen.ROL.UI.Controls.RowChangeBar { }
 namespace CaltaFen.ROL.UI.Controls.SystemUtils { }
 namespace CaltaFen.ROL.UI.Controls.Tool { }
