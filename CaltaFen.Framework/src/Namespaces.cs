@@ -134,3 +134,15 @@ namespace CaltaFen.Library.WordBuilder { }
 namespace CaltaFen.Library.WordBuilder.PageDef { }
 namespace CaltaFen.Library.XMLOper { }
 namespace CaltaFen.Library.Xml { }
+// Other namespace roots that parts import and nothing declares. Roots named like a type or a
+// namespace that code inside CaltaFen names simply (CaltaFen.Data, .Common, .Log, .Workflow,
+// .Parameter, .Definitions, .MultiStageDeploy) are left out: they would hide it.
+namespace CaltaFen.Base { }
+namespace CaltaFen.High6.DB { }
+namespace CaltaFen.High6.Extensions { }
+namespace CaltaFen.High6.Workflow.Extensions { }
+namespace CaltaFen.JavaScript { }
+namespace CaltaFen.JC6.DB { }
+namespace CaltaFen.JFCommon { }
+namespace CaltaFen.JoinEAP.Common { }
+namespace CaltaFen.ScriptProvider { }
