@@ -17,6 +17,7 @@ namespace CaltaFen.ROL.Tests
 
         private static void EnsureStarted()
         {
+            TestConfig.UseClientConfig();
             lock (Gate)
             {
                 if (!_started)

@@ -13,6 +13,7 @@ namespace CaltaFen.ROL.Tests
     {
         private static void EnsureStarted()
         {
+            TestConfig.UseClientConfig();
             try
             {
                 AppUtils.DoApplicationStart(null, context => { });

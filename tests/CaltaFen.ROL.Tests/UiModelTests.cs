@@ -8,7 +8,7 @@ using CaltaFen.ROL.UI.Window.Core;
 using Xunit;
 
 // A web control's request (HttpContext) makes Mono's System.Web take over the configuration system
-// for good: the tests run one after another, and the web test hands the test config back.
+// (see TestConfig): the tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>An engine model as the modules write them: Load, then the commands of the request.</summary>
@@ -181,9 +181,6 @@ namespace CaltaFen.ROL.Tests
         public void ImportLogControlShowsTheResultLeftInTheDomain()
         {
             var previous = System.Web.HttpContext.Current;
-            var configSystem = typeof(System.Configuration.ConfigurationManager).GetProperty("ConfigurationSystem",
-                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-            var testConfig = configSystem == null ? null : configSystem.GetValue(null);
             System.Web.HttpContext.Current = new System.Web.HttpContext(
                 new System.Web.HttpRequest("LogInfo.ascx", "http://localhost/LogInfo.ascx", ""),
                 new System.Web.HttpResponse(new System.IO.StringWriter()));
@@ -212,12 +209,7 @@ namespace CaltaFen.ROL.Tests
             finally
             {
                 System.Web.HttpContext.Current = previous;
-                if (testConfig != null)
-                {
-                    typeof(System.Configuration.ConfigurationManager).GetMethod("ChangeConfigurationSystem",
-                        System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
-                        .Invoke(null, new[] { testConfig });
-                }
+                TestConfig.UseClientConfig();
             }
         }
     }

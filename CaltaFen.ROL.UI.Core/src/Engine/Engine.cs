@@ -286,8 +286,8 @@ namespace CaltaFen.ROL.UI.Core.Engine
                         }
                         foreach (var candidate in types)
                         {
-                            if (candidate == null || candidate.IsAbstract || !typeof(Model).IsAssignableFrom(candidate)) continue;
-                            if (candidate.Name == modelId || candidate.FullName == modelId)
+                            if (candidate == null || (candidate.Name != modelId && candidate.FullName != modelId)) continue;
+                            if (!candidate.IsAbstract && typeof(Model).IsAssignableFrom(candidate))
                             {
                                 type = candidate;
                                 break;
