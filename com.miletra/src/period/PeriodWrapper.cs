@@ -157,6 +157,14 @@ namespace com.miletra.period
             }
         }
 
+        /// <summary>比较时期先后：先比年份，同类型比年内序号，不同类型比第一天</summary>
+        public int CompareTo(PeriodWrapper other)
+        {
+            if (Year != other.Year) return Year.CompareTo(other.Year);
+            if (Type == other.Type) return Period.CompareTo(other.Period);
+            return GetFirstDate().CompareTo(other.GetFirstDate());
+        }
+
         public override string ToString()
         {
             return makePeriodString(Year, Type, Period);
