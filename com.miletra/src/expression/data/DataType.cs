@@ -17,6 +17,17 @@ namespace com.miletra.expression.data
         public const int OBJECT = 8;
         /// <summary>无返回值</summary>
         public const int VOID = 9;
+        public const int GUID = 10;
+
+        // 数据格式（049 DataFormat）用的名称
+        public const int Number = FLOAT;
+        public const int Char = STRING;
+        public const int Integer = INTEGER;
+        public const int Boolean = BOOLEAN;
+        public const int Date = DATE;
+        public const int DateTime = DATETIME;
+        public const int Currency = CURRENCY;
+        public const int Guid = GUID;
 
         /// <summary>
         /// 是否数值类型（整数、浮点、货币）
