@@ -61,4 +61,12 @@ namespace com.miletra.dna.workflow.storage
 		/// <exception cref="WorkflowException"> </exception>
 		void setState(string guid, int state);
 	}
+	/// <summary>
+	/// The state values of getState/setState (interfaces here cannot declare fields).
+	/// </summary>
+	public struct WorkflowStorage_Fields
+	{
+		/// <summary>A disabled workflow: the engine refuses to open or start it.</summary>
+		public readonly static int CLOSE_STATE = 1;
+	}
 }

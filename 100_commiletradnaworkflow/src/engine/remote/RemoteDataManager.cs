@@ -7,7 +7,6 @@ using com.miletra.dna.workflow.define;
 using com.miletra.dna.workflow.engine.object_Renamed;
 using com.miletra.xml;
 using CaltaFen.JavaLib;
-using CaltaFen.Workflow;
 using System.Web;
 
 namespace com.miletra.dna.workflow.engine.remote

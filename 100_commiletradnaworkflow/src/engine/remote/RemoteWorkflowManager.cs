@@ -434,10 +434,10 @@ namespace com.miletra.dna.workflow.engine.remote {
                 ParameterMap m = ms[i];
                 if (m.MapType == MapType.IN || m.MapType == MapType.INOUT) {
                     String parameterString = null;
-                    if (m.ParamType == MapParameterType.PARAMETER_LITERAL_STRING) {
+                    if (m.ParamType == MapParameterType.PARAMETER) {
                         parameterString = RemoteDataManager.Default.encodeString((String) ((Object) proc.getParam(m.FlowParam, true)));
                     }
-                    else if (m.ParamType == MapParameterType.STRING) {
+                    else if (m.ParamType == MapParameterType.CONSTANT) {
                         parameterString = RemoteDataManager.Default.encodeString(m.FlowParam);
                     }
                     else if (m.ParamType == MapParameterType.EXPRESSION) {
@@ -517,9 +517,9 @@ namespace com.miletra.dna.workflow.engine.remote {
                 if (processList != null && processList.Count > 0) {
                     foreach (Process process in processList) {
                         switch (process.State.Value) {
-                            case EnumProcessState.valueConst_ACTIVE:
-                            case EnumProcessState.valueConst_PAUSING:
-                            case EnumProcessState.valueConst_STORING:
+                            case EnumProcessState.EnumValues.ACTIVE:
+                            case EnumProcessState.EnumValues.SUSPENDED:
+                            case EnumProcessState.EnumValues.INITIATED:
                                 err = "『工作流引擎』【流程重复发起】目标流程已经存在（" + ((Process) processList[0]).Guid + "）";
                                 System.Console.Error.WriteLine(err);
                                 throw new WorkflowIdentifiedErrorException(18087937, 2, err, callInfo);
