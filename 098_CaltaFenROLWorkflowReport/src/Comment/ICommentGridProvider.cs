@@ -5,15 +5,6 @@ using CaltaFen.ROL.UI.Model.Common;
 namespace CaltaFen.ROL.Workflow.Report.Comment
 {
     /// <summary>
-    /// Numbered from 1, so the default value 0 matches neither member.
-    /// </summary>
-    public enum CommentType
-    {
-        OneForm = 1,
-        MultiForms = 2
-    }
-
-    /// <summary>
     /// The attribute names the class that provides this grid's data.
     /// </summary>
     [ModelProvider(typeof(CommentGridProvider))]

@@ -1,0 +1,11 @@
+namespace CaltaFen.ROL.Workflow.Report.Comment
+{
+    /// <summary>
+    /// Numbered from 1, so the default value 0 matches neither member.
+    /// </summary>
+    public enum CommentType
+    {
+        OneForm = 1,
+        MultiForms = 2
+    }
+}
