@@ -17,5 +17,9 @@ namespace CaltaFen.ROL.Definitions
 		/// 代码标题结合显示
 		/// </summary>
 		de_CodeTitle=2,
+		/// <summary>
+		/// 显示名称（标题）
+		/// </summary>
+		Name=de_Title,
 	}
 }

@@ -33,5 +33,9 @@ namespace CaltaFen.ROL.Definitions
 		/// 重新计算
 		/// </summary>
 		fg_ReCalculate=6,
+		/// <summary>
+		/// 预设：没有指标可取汇总方式时
+		/// </summary>
+		ForeSee=7,
 	}
 }

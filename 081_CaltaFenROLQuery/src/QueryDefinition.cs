@@ -49,7 +49,11 @@ namespace CaltaFen.ROL.Query
         /// <summary>
         /// 网格生成设计的范围
         /// </summary>
-        qdt_GridField_Col = 9
+        qdt_GridField_Col = 9,
+        /// <summary>
+        /// 选择列表
+        /// </summary>
+        SelectList = 10
     }
     /// <summary>
     /// 数据项的类型
@@ -142,7 +146,11 @@ namespace CaltaFen.ROL.Query
         /// 最大值
         /// </summary>
         [LocalLanguageTitle(typeof(CaltaFen.Framework.frmLangResource), "Query_QueryDefinition_Max")]
-        fg_Max
+        fg_Max,
+        /// <summary>
+        /// 与指标的汇总方式相同
+        /// </summary>
+        SameAsField
     }
 
     /// <summary>
@@ -205,7 +213,11 @@ namespace CaltaFen.ROL.Query
         /// <summary>
         /// 条件
         /// </summary>
-        lyt_Condition = 3
+        lyt_Condition = 3,
+        /// <summary>
+        /// 单项
+        /// </summary>
+        Single = 4
     }
    
     /// <summary>
