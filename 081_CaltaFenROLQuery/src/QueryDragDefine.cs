@@ -64,6 +64,11 @@ namespace CaltaFen.ROL.Query
 
         public bool IsDigTemp { get; set; }
 
+        /// <summary>
+        /// 临时拖拽（不保存）
+        /// </summary>
+        public bool IsTemp { get; set; }
+
         public int DimItemCount { get; set; }
 
         public bool IsHidden { get; set; }
@@ -77,6 +82,31 @@ namespace CaltaFen.ROL.Query
         public bool HasSelectItem { get; set; }
 
         public QueryLevelDefine[] EnumLevels { get; set; }
+
+        /// <summary>
+        /// 复制拖拽：选择项和级次也各自复制，改副本的ID不影响原拖拽
+        /// </summary>
+        public QueryDragDefine Clone()
+        {
+            var drag = (QueryDragDefine)MemberwiseClone();
+            if (SelectList != null)
+            {
+                drag.SelectList = (string[])SelectList.Clone();
+            }
+            if (FieldGatherList != null)
+            {
+                drag.FieldGatherList = (FieldGatherType[])FieldGatherList.Clone();
+            }
+            if (SelectItems != null)
+            {
+                drag.SelectItems = Array.ConvertAll(SelectItems, item => item == null ? null : item.Clone());
+            }
+            if (EnumLevels != null)
+            {
+                drag.EnumLevels = Array.ConvertAll(EnumLevels, level => level == null ? null : level.Clone());
+            }
+            return drag;
+        }
 
         /// <summary>
         /// 本拖拽的级次集合
