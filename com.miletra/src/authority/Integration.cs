@@ -18,6 +18,20 @@ namespace com.miletra.authority
 
         public UserEntityLinkManager UserEntityLinkManager { get; protected set; }
 
+        private IUserLinkCache _userLinkCache;
+
+        /// <summary>用户所关联的参与者；没有另行设置时取参与者管理中用户的角色</summary>
+        public IUserLinkCache UserLinkCache
+        {
+            get
+            {
+                if (_userLinkCache == null && ActorManager != null)
+                    _userLinkCache = new UserRoleLinks(ActorManager);
+                return _userLinkCache;
+            }
+            protected set { _userLinkCache = value; }
+        }
+
         /// <summary>按资源类别代码取权限判断器，类别未登记时返回 null</summary>
         public virtual AuthorityJudger GetJudger(string code)
         {

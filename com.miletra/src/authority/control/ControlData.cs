@@ -33,11 +33,7 @@ namespace com.miletra.authority.control
         /// <summary>由控制串中的一个字符构造</summary>
         public ControlData(char packed)
         {
-            int bits = ControlDataPacking.getBits(packed);
-            AllowAct = (bits & 1) != 0;
-            RefuseAct = (bits & 2) != 0;
-            AllowGrant = (bits & 4) != 0;
-            RefuseGrant = (bits & 8) != 0;
+            PackedData = packed;
         }
 
         public bool AllowAct { get; private set; }
@@ -47,6 +43,32 @@ namespace com.miletra.authority.control
         public bool AllowGrant { get; private set; }
 
         public bool RefuseGrant { get; private set; }
+
+        /// <summary>允许管理，即允许授权</summary>
+        public bool AllowAdmin
+        {
+            get { return AllowGrant; }
+        }
+
+        /// <summary>拒绝管理，即拒绝授权</summary>
+        public bool RefuseAdmin
+        {
+            get { return RefuseGrant; }
+        }
+
+        /// <summary>控制串中的一个字符：四个标志打包（见 ControlDataPacking）</summary>
+        public char PackedData
+        {
+            get { return ControlDataPacking.getPackedData(this); }
+            set
+            {
+                int bits = ControlDataPacking.getBits(value);
+                AllowAct = (bits & 1) != 0;
+                RefuseAct = (bits & 2) != 0;
+                AllowGrant = (bits & 4) != 0;
+                RefuseGrant = (bits & 8) != 0;
+            }
+        }
 
         /// <summary>能否执行：允许且未被拒绝</summary>
         public bool isAllowAct()

@@ -8,7 +8,8 @@ namespace com.miletra.authority.resources
     /// <summary>
     /// 一类可授权的资源：子类给出资源树（根项、下级项、资源组及其上级）与控制串的存取。
     /// 判断权限时先问优先策略（按加入顺序，第一个不为 null 的结果为准），
-    /// 再取参与者对资源本身的控制串，没有设置时沿资源所属的组、组的上级组逐层向上找。
+    /// 再取参与者对资源本身的控制串，没有设置时沿资源所属的组、组的上级组逐层向上找，
+    /// 仍没有时按登记的派生定义取父资源上映射操作的权限。
     /// </summary>
     public abstract class ResourceCategory
     {
@@ -25,6 +26,9 @@ namespace com.miletra.authority.resources
         private bool _enableControlStringCache;
         private ControlStringDAO _dao;
         private readonly List<ResourceChangeListener> _listeners = new List<ResourceChangeListener>();
+        private readonly List<ResourceCategoryDerive> _derives = new List<ResourceCategoryDerive>();
+        private ControlStringManager _controlStringManager;
+        private IResourceLinksCacheConditonal _conditionalCache;
 
         protected ResourceCategory(string code, ResourceKeyType keyType)
         {
@@ -145,6 +149,120 @@ namespace com.miletra.authority.resources
 
         public abstract ControlStringDAO createControlStringDAO();
 
+        /// <summary>本类别的控制串存储（第一次用到时创建）</summary>
+        internal ControlStringDAO ControlStringDAO
+        {
+            get
+            {
+                if (_dao == null)
+                    _dao = createControlStringDAO();
+                return _dao;
+            }
+        }
+
+        /// <summary>读取控制串所用的加载器；默认即控制串存储，子类可换上合并其他来源的加载器</summary>
+        public virtual ControlStringLoader ControlStringLoader
+        {
+            get { return ControlStringDAO; }
+        }
+
+        /// <summary>控制串的维护</summary>
+        public ControlStringManager ControlStringManager
+        {
+            get
+            {
+                if (_controlStringManager == null)
+                    _controlStringManager = new ControlStringManager(this);
+                return _controlStringManager;
+            }
+        }
+
+        /// <summary>登记权限派生定义：本类别（子类别）的资源可从父类别的资源得到权限</summary>
+        public void addAuthorityDeriveDefinition(ResourceCategoryDerive derive)
+        {
+            lock (_derives)
+            {
+                _derives.Add(derive);
+            }
+        }
+
+        /// <summary>资源是否属于条件组；没有条件组的类别总为 false</summary>
+        public virtual bool isMatching(object resourceKey, object conditionGroupKey)
+        {
+            return false;
+        }
+
+        /// <summary>把条件组下的资源键加入 resourcesKey；没有条件组的类别不加入任何键</summary>
+        public virtual void getMatchingResources(object conditionGroupKey, IList resourcesKey)
+        {
+        }
+
+        /// <summary>把资源所属的条件组键加入 conditionGroupsKey；没有条件组的类别不加入任何键</summary>
+        public virtual void getMatchingConditionGroups(object resourceKey, IList conditionGroupsKey)
+        {
+        }
+
+        /// <summary>新建条件组匹配关系的缓存，默认缓存本类别自身的匹配结果</summary>
+        protected virtual IResourceLinksCacheConditonal GetNewResourceLinksCacheConditonal()
+        {
+            return new ResourceLinksCacheConditonal(this);
+        }
+
+        /// <summary>条件组匹配关系的缓存（第一次用到时创建，并监听本类别资源的变化）</summary>
+        protected IResourceLinksCacheConditonal conditionalCache
+        {
+            get
+            {
+                if (_conditionalCache == null)
+                {
+                    IResourceLinksCacheConditonal cache = GetNewResourceLinksCacheConditonal();
+                    addResourceChangeListener(cache);
+                    _conditionalCache = cache;
+                }
+                return _conditionalCache;
+            }
+        }
+
+        /// <summary>把操作者可见的所有资源（根项所包含的资源）的键加入 resources</summary>
+        public virtual void GetAllResources(int operatorKey, HashSet<object> resources)
+        {
+            IList rootKeys = new ArrayList();
+            foreach (IResItem item in getRootItems(operatorKey))
+                rootKeys.Add(item.ResKey);
+            IList keys = new ArrayList();
+            getIncludingResourceKeys(rootKeys, keys);
+            foreach (object key in keys)
+                resources.Add(key);
+        }
+
+        /// <summary>本类别资源的个数</summary>
+        public virtual int GetAllResourceCount()
+        {
+            HashSet<object> resources = new HashSet<object>();
+            GetAllResources(0, resources);
+            return resources.Count;
+        }
+
+        /// <summary>本类别的所有资源组：从根项起逐层取下级项中的组</summary>
+        public virtual IResourceGroup[] getAllGroups()
+        {
+            List<IResourceGroup> groups = new List<IResourceGroup>();
+            HashSet<object> visited = new HashSet<object>();
+            Queue<IResItem> pending = new Queue<IResItem>(getRootItems(0));
+            while (pending.Count > 0)
+            {
+                IResItem item = pending.Dequeue();
+                if (!isResGroupKey(item.ResKey) || !visited.Add(item.ResKey))
+                    continue;
+                IResourceGroup group = item as IResourceGroup ?? getResourceGroup(0, item.ResKey);
+                if (group != null)
+                    groups.Add(group);
+                foreach (IResItem child in getChildItems(0, item.ResKey))
+                    pending.Enqueue(child);
+            }
+            return groups.ToArray();
+        }
+
         /// <summary>
         /// 参与者对资源的某个操作的控制数据；没有任何设置时返回无设置的 ControlData。
         /// </summary>
@@ -181,6 +299,24 @@ namespace com.miletra.authority.resources
                     getGroupsParentKey(next, parents);
                 groups = parents;
             }
+
+            ResourceCategoryDerive[] derives;
+            lock (_derives)
+            {
+                derives = _derives.ToArray();
+            }
+            foreach (ResourceCategoryDerive derive in derives)
+            {
+                service.Operation parentOperation = derive.getParentOperation(operationId);
+                if (parentOperation == null)
+                    continue;
+                foreach (object parentResource in derive.getParentResource(resourceKey))
+                {
+                    ControlData data = derive.ParentCategory.GetControlData(actorKey, parentResource, parentOperation.Index);
+                    if (ControlDataPacking.getBits(ControlDataPacking.getPackedData(data)) != 0)
+                        return data;
+                }
+            }
             return new ControlData();
         }
 
@@ -194,19 +330,28 @@ namespace com.miletra.authority.resources
             return new ControlData(controlString[operationId]);
         }
 
+        /// <summary>去掉缓存的参与者对资源的控制串</summary>
+        internal void clearControlStringCache(int actorKey, object resItemKey)
+        {
+            string key = actorKey + "\u0001" + Convert.ToString(resItemKey, System.Globalization.CultureInfo.InvariantCulture);
+            lock (_controlStringCache)
+            {
+                _controlStringCache.Remove(key);
+            }
+        }
+
         private string GetControlString(int actorKey, object resItemKey)
         {
-            if (_dao == null)
-                _dao = createControlStringDAO();
+            ControlStringLoader loader = ControlStringLoader;
             if (!_enableControlStringCache)
-                return _dao.getControlString(actorKey, resItemKey);
+                return loader.getControlString(actorKey, resItemKey);
             string key = actorKey + "\u0001" + Convert.ToString(resItemKey, System.Globalization.CultureInfo.InvariantCulture);
             lock (_controlStringCache)
             {
                 string value;
                 if (!_controlStringCache.TryGetValue(key, out value))
                 {
-                    value = _dao.getControlString(actorKey, resItemKey);
+                    value = loader.getControlString(actorKey, resItemKey);
                     _controlStringCache[key] = value;
                 }
                 return value;
