@@ -74,7 +74,21 @@ namespace CaltaFen.ROL.BM.Common
         /// <summary>
         /// 表示改变通过JDBC从MD数据库中进行访问
         /// </summary>
-        pat_Md = 1
+        pat_Md = 1,
+        /// <summary>
+        /// 通过webservice访问（同 pat_Ws）
+        /// </summary>
+        WEBSERVICE = pat_Ws,
+        WebService = pat_Ws,
+        /// <summary>
+        /// 通过元数据库访问（同 pat_Md）
+        /// </summary>
+        METADATABASE = pat_Md,
+        SERVICE = 2,
+        Database = 3,
+        WebAccess = 4,
+        Runtime = 5,
+        Local = 6
     }
 
     public class BMVariable
