@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.Definitions.Formula.Variable;
 using WsEntityViewDefine = CaltaFen.ROL.Client.Webservice.EntityViewService.EntityViewDefine;
 using WsEntityCacheMode = CaltaFen.ROL.Client.Webservice.EntityViewService.EntityCacheMode;
+using WsFormulaVarDefine = CaltaFen.ROL.Client.Webservice.FormulaService.FormulaVarDefine;
+using WsVariableType = CaltaFen.ROL.Client.Webservice.FormulaService.VariableType;
+using WsVarInitType = CaltaFen.ROL.Client.Webservice.FormulaService.VarInitType;
 
 namespace CaltaFen.ROL.Client.Webservice.Convent
 {
@@ -89,6 +93,61 @@ namespace CaltaFen.ROL.Client.Webservice.Convent
                 }
             }
             return defines;
+        }
+
+        /// <summary>
+        /// 服务的公式变量定义转为本地定义
+        /// </summary>
+        public static FormulaVarDefine ToDBFormulaVarDefine(this WsFormulaVarDefine wsDefine)
+        {
+            if (wsDefine == null)
+            {
+                return null;
+            }
+            FormulaVarDefine define = new FormulaVarDefine();
+            define.ID = wsDefine.ID;
+            define.Title = wsDefine.Title;
+            define.Order = wsDefine.Order;
+            if (wsDefine.VarCode != null)
+            {
+                define.VarCode = wsDefine.VarCode;
+            }
+            define.VarType = (VariableType)wsDefine.VarType;
+            define.FractionDigits = wsDefine.FractionDigits;
+            define.VarLen = wsDefine.VarLen;
+            define.InitType = (VarInitType)wsDefine.InitType;
+            define.InitVal = wsDefine.InitVal;
+            define.EnumIdNumber = wsDefine.EnumIdNumber;
+            define.TaskId = wsDefine.TaskId;
+            define.UpdateTime = wsDefine.UpdateTime;
+            define.ServerCode = wsDefine.ServerCode;
+            return define;
+        }
+
+        /// <summary>
+        /// 本地公式变量定义转为服务的传输形式
+        /// </summary>
+        public static WsFormulaVarDefine ToWSFormulaVarDefine(this FormulaVarDefine define)
+        {
+            if (define == null)
+            {
+                return null;
+            }
+            WsFormulaVarDefine wsDefine = new WsFormulaVarDefine();
+            wsDefine.ID = define.ID;
+            wsDefine.Title = define.Title;
+            wsDefine.Order = define.Order;
+            wsDefine.VarCode = define.VarCode;
+            wsDefine.VarType = (WsVariableType)define.VarType;
+            wsDefine.FractionDigits = define.FractionDigits;
+            wsDefine.VarLen = define.VarLen;
+            wsDefine.InitType = (WsVarInitType)define.InitType;
+            wsDefine.InitVal = define.InitVal;
+            wsDefine.EnumIdNumber = define.EnumIdNumber;
+            wsDefine.TaskId = define.TaskId;
+            wsDefine.UpdateTime = define.UpdateTime;
+            wsDefine.ServerCode = define.ServerCode;
+            return wsDefine;
         }
     }
 }
