@@ -176,3 +176,4 @@ namespace CaltaFen.ROL.UI2.Extend { }
 namespace CaltaFen.ROL.UI2.NodeManager { }
 namespace CaltaFen.ROL.UI2.Script { }
 namespace CaltaFen.ROL.UI2.TypeConvert { }
+namespace CommonEntityProcess.InnerUtility { }
