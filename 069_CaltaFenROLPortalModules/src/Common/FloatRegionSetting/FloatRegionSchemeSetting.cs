@@ -20,6 +20,8 @@ using Portal.API;
 
 namespace CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting
 {
+    using FloatRegionSetting = CaltaFen.ROL.Definitions.FloatRegionSetting;
+
     /// <summary>
     /// 浮动区域设置
     /// </summary>
