@@ -2,7 +2,7 @@ namespace com.miletra.grid
 {
     /// <summary>
     /// 单元格的编辑模式。网页表格以数值读取 "iM" 属性：0 文本框 1 只读框 2 文本域 3 Checkbox 4 OrmDialog，
-    /// 其余为客户端表格的编辑器。
+    /// 其余为客户端表格的编辑器。Text 即文本框；Unknow 为未知的编辑模式，输出时按 Text 处理。
     /// </summary>
     public enum EditMode
     {
@@ -42,6 +42,8 @@ namespace com.miletra.grid
         emMiniTreeSel,
         emMiniMultiSel,
         emMiniExtTreeSel,
-        cmAdjunct
+        cmAdjunct,
+        Text = emEdit,
+        Unknow = -1
     }
 }
