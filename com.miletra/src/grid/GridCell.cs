@@ -101,6 +101,20 @@ namespace com.miletra.grid
         /// <summary>单元格的文本。</summary>
         public string CellData { get; set; }
 
+        /// <summary>日期单元格的日期：数据不是日期时为 <see cref="System.DateTime.MinValue"/>。</summary>
+        public DateTime DateTime
+        {
+            get
+            {
+                DateTime value;
+                if (!string.IsNullOrEmpty(CellData)
+                    && (DateTime.TryParse(CellData, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out value)
+                        || DateTime.TryParse(CellData, out value)))
+                    return value;
+                return DateTime.MinValue;
+            }
+        }
+
         /// <summary>没有文本或标为空的单元格为空单元格。</summary>
         public bool EmptyCell
         {
