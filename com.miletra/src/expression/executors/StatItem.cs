@@ -41,6 +41,13 @@ namespace com.miletra.expression.executors
             DataSource = dataSource;
         }
 
+        /// <summary>设置统计的数据与它自己的条件（条件可为 null）</summary>
+        public void setDataSource(DataReader dataSource, DataReader condition)
+        {
+            DataSource = dataSource;
+            AppendCondition(condition);
+        }
+
         /// <summary>追加一个条件（各条件都为真的行才计入）</summary>
         public void AppendCondition(DataReader condition)
         {
