@@ -29,7 +29,13 @@ namespace com.miletra.expression.functions.num
                 return v;
             if (v.dataType == DataType.CURRENCY)
                 return new CurrencyData(Math.Round(v.AsCurrency, digits, MidpointRounding.AwayFromZero));
-            return new FloatData((double)Math.Round((decimal)v.AsFloat, digits, MidpointRounding.AwayFromZero));
+            return new FloatData(RoundFloat(v.AsFloat, digits));
+        }
+
+        /// <summary>按小数位数四舍五入（中点远离零），如 0.125 保留两位为 0.13</summary>
+        public static double RoundFloat(double value, int digits)
+        {
+            return (double)Math.Round((decimal)value, digits, MidpointRounding.AwayFromZero);
         }
     }
 }
