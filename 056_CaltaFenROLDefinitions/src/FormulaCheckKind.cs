@@ -25,5 +25,8 @@ namespace CaltaFen.ROL.Definitions
 		/// 提示
 		/// </summary>
 		fc_Hint=1,
+		Must=fc_Error,
+		Should=fc_Warning,
+		MayNot=fc_Hint,
 	}
 }

@@ -24,6 +24,7 @@ namespace CaltaFen.ROL.Definitions {
         /// 错误
         /// </summary>
         Error = 48,
+        LOGKIND_ERROR = Error,
         /// <summary>
         /// 异常
         /// </summary>
