@@ -9,25 +9,6 @@ using CaltaFen.Util;
 namespace CaltaFen.ROL.UI.Common.DownLoad
 {
     /// <summary>
-    /// 限制文件下载的范围类型
-    /// </summary>
-    public enum DeleteType : byte
-    {
-        /// <summary>
-        /// 文件被下载一次后删除
-        /// </summary>
-        DeleteAfterOneDown,
-        /// <summary>
-        /// 文件被当前用户下载一次后删除
-        /// </summary>
-        DeleteAfterOneDownByUser,
-        /// <summary>
-        /// 永远保留文件
-        /// </summary>
-        NoDelete
-    }
-
-    /// <summary>
     /// 下载URL的定义
     /// </summary>
     public class DownloadUrlInfo
