@@ -1,0 +1,43 @@
+using System;
+using CaltaFen.Nep;
+using CaltaFen.ROL.UI.Common.DownLoad;
+using CaltaFen.ROL.UI.Common.Log;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    public class UiWeb3Tests
+    {
+        public class FirstLog : ILogWindowInfo
+        {
+            public string GetUserName(IContext context, WindowUrlParams urlParams) { return "first"; }
+            public DateTime OperStartTime(IContext context, WindowUrlParams urlParams) { return DateTime.MinValue; }
+            public bool IsOperFinished(IContext context, WindowUrlParams urlParams) { return true; }
+            public string OperFinishMsg(IContext context, WindowUrlParams urlParams) { return null; }
+            public LogWindowDefine LogWindowDef { get { return null; } }
+            public string GetOperLogInfos(IContext context, WindowUrlParams urlParams) { return null; }
+            public DownloadUrlInfo LogDownLoadInfo(IContext context, WindowUrlParams urlParams) { return null; }
+            public DownloadUrlInfo OtherFileDownLoadInfo(IContext context, WindowUrlParams urlParams) { return null; }
+        }
+
+        public class SecondLog : FirstLog { }
+
+        [Fact]
+        public void RegisteredLogWindowIsFoundByItsFlagUntilUnregistered()
+        {
+            var service = new LogWindowInfoService();
+            var first = new LogWindowExtension("UiWeb3Flag", typeof(FirstLog));
+            service.Register(typeof(UiWeb3Tests).Assembly, first);
+            // a later extension with the same flag does not replace the first
+            service.Register(typeof(UiWeb3Tests).Assembly, new LogWindowExtension("UiWeb3Flag", typeof(SecondLog)));
+
+            ILogWindowInfo info = LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag");
+            Assert.IsType<FirstLog>(info);
+            Assert.NotSame(info, LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag"));
+            Assert.Null(LogWindowInfoService.GetWindowLogInfo("UiWeb3Other"));
+
+            service.UnRegister(typeof(UiWeb3Tests).Assembly, first);
+            Assert.Null(LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag"));
+        }
+    }
+}
