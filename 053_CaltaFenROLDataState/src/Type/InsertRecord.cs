@@ -62,7 +62,7 @@ namespace CaltaFen.ROL.DataState.Type
 		/// <param name="comment">状态说明</param>
 		/// <param name="checkState">审核情况</param>
 		/// <param name="groupTag">组标识</param>
-		public InsertRecord(string entityKey, int formId, RolDataState dataState, string comment, CheckState checkState, string groupTag)
+		public InsertRecord(string entityKey, int formId, RolDataState dataState, string comment, CaltaFen.ROL.DataState.CheckState checkState, string groupTag)
 		{
 			EntityKey = entityKey;
 			FormId = formId;
