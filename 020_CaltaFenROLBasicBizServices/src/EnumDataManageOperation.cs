@@ -4,6 +4,7 @@ using CaltaFen.Nep.DA;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model;
 using System;
+using CaltaFen.ROL.UI.Model.Controls;
 
 namespace CaltaFen.ROL.BasicBizServices
 {

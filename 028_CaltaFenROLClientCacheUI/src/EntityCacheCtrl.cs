@@ -7,6 +7,7 @@ using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.ROL.CS.Cache.EntityCache;
 using CaltaFen.ROL.UI.EntityTree.New;
+using CaltaFen.ROL.SystemOption;
 
 
 namespace CaltaFen.ROL.Client.Cache.UI

@@ -14,6 +14,7 @@ using CaltaFen.ROL.Client.WinMain;
 using System.Threading;
 using CaltaFen.ROL.UI.Window;
 using com.miletra.expression.common;
+using CaltaFen.ROL.Query.ShowDetail;
 
 namespace CaltaFen.ROL.CS.CWExtraction
 {

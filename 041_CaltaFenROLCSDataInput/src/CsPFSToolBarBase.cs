@@ -12,6 +12,7 @@ using CaltaFen.CommonControl.Control.ToolItemText;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.Window.DataBind;
 using System.Linq;
+using CaltaFen.ROL.ResourceManager;
 
 namespace CaltaFen.ROL.CS.DataInput
 {

@@ -4,6 +4,7 @@ using com.miletra.expression.data;
 using com.miletra.text;
 using CaltaFen.Framework.Log;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.DataAccess
 {

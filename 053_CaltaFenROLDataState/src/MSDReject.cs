@@ -5,6 +5,7 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.MultiStageDeploy;
+using CaltaFen.ROL.SystemOption;
 
 /// <summary>
 /// 多级部署退回服务客户端

@@ -4,6 +4,7 @@ using CaltaFen.Library.DAO;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Library.Common;
 using CaltaFen.ROL.StaticNames;
+using CaltaFen.ROL.Exceptions;
 #pragma warning disable 1591
 
 namespace CaltaFen.ROL.Definitions

@@ -15,6 +15,7 @@ using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI;
 using CaltaFen.Library.Measures;
+using CaltaFen.ROL.SystemOption;
 namespace CaltaFen.ROL.Gather
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using CaltaFen.ROL.Maintain.Tenant;
 using CaltaFen.ROL.Maintain.SMS;
+using CaltaFen.ROL.Communicate;
 namespace CaltaFen.ROL.Maintain
 {
     /// <summary>

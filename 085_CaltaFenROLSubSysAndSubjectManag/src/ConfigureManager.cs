@@ -9,6 +9,7 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.Controls.Data;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.SubSysAndSubjectManager
 {

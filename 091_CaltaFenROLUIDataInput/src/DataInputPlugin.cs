@@ -12,6 +12,7 @@ using CaltaFen.ROL.UI.Common.Common;
 using CaltaFen.ROL.UI.Common.Authority;
 using CaltaFen.ROL.Authority;
 using CaltaFen.Nep;
+using CaltaFen.ROL.Query.DataAccess;
 
 namespace CaltaFen.ROL.UI.DataInput
 {

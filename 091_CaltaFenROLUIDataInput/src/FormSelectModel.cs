@@ -11,6 +11,7 @@ using CaltaFen.ROL.UI.Common.FormSelect;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.DataInput.SubmitByForm;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.CWExtractionInterface;
 
 namespace CaltaFen.ROL.UI.DataInput
 {

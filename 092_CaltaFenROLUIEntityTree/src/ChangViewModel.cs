@@ -12,6 +12,9 @@ using CaltaFen.ROL.Profile;
 using System.Collections.Generic;
 using System.Web;
 using CaltaFen.ROL.UI.EntityTree;
+using CaltaFen.ROL.BLL.EntityCommon;
+using CaltaFen.ROL.SystemOption;
+using CaltaFen.ROL.BLL.BSContext;
 namespace CaltaFen.ROL.UI.EntityTree
 {
     public class MSChangeView

@@ -1,4 +1,5 @@
 using System;
+using CaltaFen.ROL.UI.Controls.Resources;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

@@ -1,3 +1,4 @@
+using CaltaFen.ROL.UI.Model2;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

@@ -3,6 +3,7 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.Exceptions;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

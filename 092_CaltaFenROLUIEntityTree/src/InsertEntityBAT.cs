@@ -12,6 +12,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 
 using com.miletra.expression.common;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

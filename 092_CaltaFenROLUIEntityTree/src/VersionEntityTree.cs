@@ -11,6 +11,7 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {

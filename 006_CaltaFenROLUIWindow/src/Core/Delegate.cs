@@ -14,7 +14,11 @@ namespace CaltaFen.ROL.UI.Window.Core
         Info = 4,
         Undefined = 5,
         // set by designers on models that load on first use
-        Lazy = 6
+        Lazy = 6,
+        // set by designers; the engine sets the state when it runs the model
+        Normal = 7,
+        Idle = 8,
+        Common = 9
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

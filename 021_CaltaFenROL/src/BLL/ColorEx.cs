@@ -1,4 +1,5 @@
 using System;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.BLL
 {

@@ -16,6 +16,7 @@ using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DefinitionImpl;
+using CaltaFen.ROL.SystemOption;
 namespace CaltaFen.ROL.BLL
 {
     class DataMergeNDetchHelper

@@ -12,6 +12,7 @@ using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.StaticNames;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.BLL
 {

@@ -9,6 +9,7 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.DefinitionImpl;
 using CaltaFen.ROL.BLL.MultiDimInput;
 using CaltaFen.Nep;
+using CaltaFen.ROL.BLL.Datas;
 
 namespace CaltaFen.ROL.BLL
 {

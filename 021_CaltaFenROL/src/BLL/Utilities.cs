@@ -12,6 +12,7 @@ using CaltaFen.ROL.UI.Model;
 
 using System.Web.Services;
 using System.Web.UI;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.BLL
 {

@@ -8,6 +8,7 @@ using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
+using CaltaFen.ROL.SystemOption;
 namespace CaltaFen.ROL.FmlCheck
 {
     /// <summary>

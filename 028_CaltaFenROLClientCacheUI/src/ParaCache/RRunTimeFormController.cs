@@ -15,6 +15,7 @@ using CaltaFen.Library.Data;
 using com.miletra.dna.core;
 using com.miletra.dna.core.spi.database;
 using com.miletra.expression.common;
+using CaltaFen.ROL.SystemOption;
 #endregion
 
 namespace CaltaFen.ROL.Client.Cache.UI.ParaCache

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-
+using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.CS.Cache;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.DataBind;

@@ -6,6 +6,7 @@ using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
 using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.CommonControl;
+using CaltaFen.ROL.Query.ShowDetail;
 
 namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 {

@@ -10,6 +10,8 @@ using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.Client.EntityTree;
 using System.Drawing;
+using CaltaFen.ROL.Query.ShowDetail.CS;
+using CaltaFen.ROL.Portal.Modules.ShowGatherDetail;
 namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 {
 	public partial class PenetrateGrid : PenetrateBase

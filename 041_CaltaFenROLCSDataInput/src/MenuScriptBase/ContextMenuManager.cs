@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using CaltaFen.ROL.UI.DataInput.New.ContextMenuBase;
+using CaltaFen.ROL.ResourceManager;
 
 namespace CaltaFen.ROL.CS.DataInput.MenuScriptBase
 {

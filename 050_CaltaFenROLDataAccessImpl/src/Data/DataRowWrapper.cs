@@ -13,6 +13,7 @@ using System.Security.Cryptography;
 using CaltaFen.Nep.Special;
 using CaltaFen.Nep;
 using CaltaFen.ROL.ScriptProvider;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Data
 {

@@ -12,6 +12,7 @@ using com.miletra.expression.executors;
 using com.miletra.expression.data;
 using com.miletra.expression.nodes;
 using com.miletra.expression;
+using CaltaFen.ROL.DataAccess.Expressions;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Data
 {

@@ -7,6 +7,7 @@ using CaltaFen.ROL.Definitions;
 using com.miletra.authority;
 using com.miletra.authority.impl;
 using com.miletra.authority.resources;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Data {
 

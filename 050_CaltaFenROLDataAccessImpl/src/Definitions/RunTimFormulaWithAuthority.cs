@@ -5,6 +5,7 @@ using com.miletra.authority;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Nep;
+using CaltaFen.ROL.SystemOption;
 
 
 namespace CaltaFen.ROL.DataAccess.Impl.Definitions

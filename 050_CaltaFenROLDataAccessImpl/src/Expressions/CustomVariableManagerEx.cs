@@ -9,6 +9,7 @@ using CaltaFen.ROL.Definitions.Formula.Variable;
 using CaltaFen.Nep;
 using Context = CaltaFen.Nep.Context;
 using System;
+using CaltaFen.ROL.DataAccess.Definitions;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Expressions
 {

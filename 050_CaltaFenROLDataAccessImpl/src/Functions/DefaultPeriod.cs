@@ -10,6 +10,7 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Functions
 {

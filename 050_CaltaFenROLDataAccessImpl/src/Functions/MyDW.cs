@@ -17,6 +17,7 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Functions
 {

@@ -14,6 +14,7 @@ using com.miletra.expression.data;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.ScriptProvider;
+using CaltaFen.ROL.DataAccess.Impl.Cache;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Script
 {

@@ -12,6 +12,7 @@ using CaltaFen.ROL.DataTransfer.AscParam;
 using CaltaFen.ROL.DataTransfer.PublicClass;
 using CaltaFen.ROL.Definitions;
 using NPOI.SS.Util;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.DataTransfer.AscParamMap
 {

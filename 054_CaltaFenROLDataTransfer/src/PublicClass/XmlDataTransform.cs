@@ -20,6 +20,7 @@ using CaltaFen.ROL.UI.Common;
 using CaltaFen.Util;
 using CaltaFen.ROL.DataTransfer.Impl;
 using CaltaFen.ROL.DataTransfer.Interface;
+using CaltaFen.ROL.SystemOption;
 
 
 namespace CaltaFen.ROL.DataTransfer.PublicClass {

@@ -10,6 +10,7 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.TreeCtrl;
 using CaltaFen.ROL.UI.Gather;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Gather.CS
 {

@@ -1,5 +1,6 @@
 using CaltaFen.Library.File;
 using CaltaFen.Library.Process;
+using CaltaFen.ROL.UI.Controls.SystemUtils;
 
 namespace CaltaFen.ROL.TallaVo.DownLoad
 {

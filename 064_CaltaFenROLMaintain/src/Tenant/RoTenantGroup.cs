@@ -1,4 +1,5 @@
 using System;
+using CaltaFen.ROL.Communicate;
 
 
 namespace CaltaFen.ROL.Maintain.Tenant

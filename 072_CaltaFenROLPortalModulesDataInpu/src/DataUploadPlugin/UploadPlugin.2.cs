@@ -30,6 +30,10 @@ using CaltaFen.Library.Utilities;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Portal.Modules.DataInput.BasicPlugin;
 using com.miletra.authority.resources;
+using CaltaFen.ROL.Nep3;
+using CaltaFen.ROL.Nep3.Cwhz;
+using CaltaFen.ROL.Nep3.Gather;
+using CaltaFen.ROL.Nep3.Workflow.UI;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
 {

@@ -9,6 +9,7 @@ using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.EntityTree.New;
 using CaltaFen.ROL.Profile;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
 {

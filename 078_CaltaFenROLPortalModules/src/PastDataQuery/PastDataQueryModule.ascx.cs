@@ -12,6 +12,7 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
 {

@@ -11,6 +11,7 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Controls;
+using CaltaFen.ROL.Definitions.Basic;
 
 namespace CaltaFen.ROL.Portal.Modules.Wizard
 {

@@ -1,6 +1,7 @@
 using CaltaFen.Framework;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.Query.DataAccess;
 
 namespace CaltaFen.ROL.Query
 {

@@ -10,6 +10,7 @@ using CaltaFen.ROL.Survey.Controllers;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Survey.Definition;
 using CaltaFen.ROL.Survey.Topic;
+using CaltaFen.ROL.DataAccess.Design;
 
 namespace CaltaFen.ROL.Survey.Common
 {

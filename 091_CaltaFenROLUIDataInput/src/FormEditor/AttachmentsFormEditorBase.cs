@@ -5,6 +5,8 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess.Blob;
+using CaltaFen.ROL.BLL.Intf;
+using CaltaFen.ROL.Definitions.Intf;
 
 namespace CaltaFen.ROL.UI.DataInput.FormEditor
 {

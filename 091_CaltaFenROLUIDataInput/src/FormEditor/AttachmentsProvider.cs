@@ -5,6 +5,8 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.BLL;
 using com.miletra.io;
+using CaltaFen.ROL.BLL.Intf;
+using CaltaFen.ROL.Definitions.Intf;
 
 namespace CaltaFen.ROL.UI.DataInput.FormEditor
 {

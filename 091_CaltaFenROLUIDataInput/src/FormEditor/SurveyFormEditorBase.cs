@@ -20,6 +20,7 @@ using CaltaFen.ROL.UI2;
 using CaltaFen.Framework;
 using CaltaFen.ROL.Survey;
 using CaltaFen.ROL.Survey.Common;
+using CaltaFen.ROL.Query.DataAccess;
 
 namespace CaltaFen.ROL.UI.DataInput.FormEditor {
     public class SurveyFormEditorBase : FormEditorBase<ISurveyFormEditorProvider>, ISurveyFormEditor {

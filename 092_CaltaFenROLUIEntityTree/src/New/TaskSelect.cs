@@ -20,6 +20,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Script.Serialization;
 using System.Xml.Serialization;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.UI.EntityTree.New
 {

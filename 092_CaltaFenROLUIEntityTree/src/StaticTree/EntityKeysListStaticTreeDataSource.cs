@@ -8,6 +8,7 @@ using CaltaFen.ROL.DataState;
 using System.Web;
 using com.miletra.expression.common;
 using CaltaFen.ROL.BLL;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.UI.EntityTree.StaticTree
 {

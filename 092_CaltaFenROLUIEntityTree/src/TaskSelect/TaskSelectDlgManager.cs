@@ -9,6 +9,7 @@ using System.Collections;
 using System.Text;
 using Portal;
 using System.Web;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
 {

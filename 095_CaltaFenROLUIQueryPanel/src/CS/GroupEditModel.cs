@@ -11,6 +11,8 @@ using CaltaFen.ROL.UI.QueryPanel.Common;
 using System.Security.Principal;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Types;
+using CaltaFen.ROL.SystemOption;
+using CaltaFen.ROL.Query.DataAccess.Cache;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
     /// <summary>

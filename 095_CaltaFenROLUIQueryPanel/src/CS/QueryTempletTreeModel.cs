@@ -4,6 +4,7 @@ using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Core;
 using System;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.Query.DataAccess.Cache;
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {
     using Model = CaltaFen.ROL.UI.Core.Model;

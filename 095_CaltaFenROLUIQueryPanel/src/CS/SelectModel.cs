@@ -17,6 +17,7 @@ using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.UI.QueryPanel.MSG;
 using CaltaFen.ROL.UI2;
 using System.Text.RegularExpressions;
+using CaltaFen.ROL.Query.DataAccess.Cache;
 
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {

@@ -15,6 +15,7 @@ using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.UI.QueryPanel.MSG;
 using CaltaFen.ROL.UI2;
+using CaltaFen.ROL.Query.DataAccess.Cache;
 
 namespace CaltaFen.ROL.UI.QueryPanel.CS
 {

@@ -5,6 +5,7 @@ using CaltaFen.ROL.UI.QueryPanel.Block;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.QueryPanel.Workspace;
 using CaltaFen.Nep;
+using CaltaFen.ROL.UI.Model.CM;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Plugin
 {

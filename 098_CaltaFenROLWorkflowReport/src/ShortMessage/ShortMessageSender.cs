@@ -16,6 +16,8 @@ using Portal.API;
 using com.miletra.dna.workflow.define;
 using com.miletra.authority.actors;
 using com.miletra.dna.workflow.engine.object_Renamed;
+using CaltaFen.ROL.SystemOption;
+using CaltaFen.ROL.Workflow.MsgProcessor;
 
 namespace CaltaFen.ROL.Workflow.Report.ShortMessage
 {

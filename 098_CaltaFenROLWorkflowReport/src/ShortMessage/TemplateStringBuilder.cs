@@ -10,6 +10,7 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.BLL;
 using com.miletra.dna.workflow.engine;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Workflow.Report.ShortMessage
 {

@@ -12,6 +12,7 @@ using CaltaFen.ROL.Workflow.Report.TaskConfig;
 using CaltaFen.ROL.Workflow.Report.Workflow;
 using CaltaFen.ROL.SystemOption;
 using Portal.API;
+using CaltaFen.ROL.Workflow.MsgProcessor;
 
 namespace CaltaFen.ROL.Workflow.Report.StartWorkflow
 {

@@ -1,6 +1,7 @@
 using CaltaFen.ROL.BLL;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Workflow.Report.Action;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Workflow.Report.Workflow
 {

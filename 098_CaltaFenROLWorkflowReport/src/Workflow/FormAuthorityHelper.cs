@@ -29,6 +29,7 @@ using CaltaFen.ROL.Query.Common;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.Workflow.Report.TaskConfig;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Workflow.Report.Workflow
 {

@@ -8,6 +8,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Authority;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.FmlCheck.CheckBusiness
 {

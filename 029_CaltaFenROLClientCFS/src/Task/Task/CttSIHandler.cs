@@ -12,6 +12,7 @@ using CaltaFen.ROL.Client.WinMain.Common;
 using CaltaFen.ROL.UI.QueryPanel.CS;
 using AxJQGridViewControl;
 using JQGridViewControl;
+using CaltaFen.ROL.Communicate;
 
 namespace CaltaFen.ROL.Client.CFS.Task.Task
 {

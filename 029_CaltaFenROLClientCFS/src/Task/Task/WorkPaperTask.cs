@@ -9,6 +9,7 @@ using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.CFS.Service.Interfaces;
 using CaltaFen.ROL.CFS.Service.Company;
 using CaltaFen.ROL.CFS.Service.Common;
+using CaltaFen.ROL.Communicate;
 
 namespace CaltaFen.ROL.Client.CFS.Task.Task
 {

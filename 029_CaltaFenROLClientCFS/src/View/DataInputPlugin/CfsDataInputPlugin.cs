@@ -16,6 +16,7 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.Client.WinMain.Common;
+using CaltaFen.ROL.Communicate;
 
 namespace CaltaFen.ROL.Client.CFS.View.DataInputPlugin
 {

@@ -4,6 +4,7 @@ namespace CaltaFen.ROL.FmlRun.CalCulate
     using CaltaFen.ROL.FmlRun.Check;
     using global::Portal.API.Para;
     using System;
+using Portal.API.Para;
 
     public class BatchCalModuleParam : ModelParamType
     {

@@ -1,5 +1,6 @@
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
+using CaltaFen.ROL.UI2.DefaultBinding;
 
 namespace CaltaFen.ROL.ModelDefine.CheckCal
 {

@@ -13,6 +13,7 @@ using CaltaFen.ROL.UI.Model.Messaging;
 using CaltaFen.ROL.UI.Model.Util;
 using Portal.API;
 using CaltaFen.ROL.Authority;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
 {

@@ -6,6 +6,7 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.UI.DataInput.Plugin;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CS
 {

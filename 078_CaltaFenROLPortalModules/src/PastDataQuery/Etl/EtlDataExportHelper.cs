@@ -11,6 +11,7 @@ using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Common;
 using com.miletra.period;
 using com.miletra.expression.common;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.Etl
 {

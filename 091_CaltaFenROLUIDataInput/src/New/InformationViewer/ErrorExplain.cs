@@ -15,6 +15,7 @@ using CaltaFen.ROL.UI.DataInput.MSG;
 using CaltaFen.JavaLib;
 using CaltaFen.ROL.UI.DataInput.New.Global;
 using CaltaFen.ROL.FmlRun;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
 {

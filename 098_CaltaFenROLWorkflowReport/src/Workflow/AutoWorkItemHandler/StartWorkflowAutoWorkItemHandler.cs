@@ -8,6 +8,7 @@ using CaltaFen.ROL.Workflow.Report.StartWorkflow;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Workflow.Handler;
+using CaltaFen.ROL.Workflow.MsgProcessor;
 
 namespace CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler
 {

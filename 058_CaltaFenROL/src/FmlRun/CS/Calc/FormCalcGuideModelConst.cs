@@ -11,6 +11,7 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI2;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.MSG;
 using CaltaFen.ROL.UI2.DefaultBinding;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.FmlRun.CS.Calc
 {

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.FmlRun.CS.Check {
     /// <summary>

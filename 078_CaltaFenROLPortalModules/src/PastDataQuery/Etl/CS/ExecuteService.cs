@@ -7,6 +7,7 @@ using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
+using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.Etl.CS
 {
