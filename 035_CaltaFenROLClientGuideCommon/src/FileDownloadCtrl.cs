@@ -13,6 +13,7 @@ using CaltaFen.ROL.FmlRun.CS.GuideCommon;
 
 namespace CaltaFen.ROL.Client.GuideCommon
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// 文件下载界面
     /// </summary>

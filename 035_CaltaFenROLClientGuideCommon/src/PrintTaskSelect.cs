@@ -18,6 +18,7 @@ using CaltaFen.ROL.UI.Window.DataBind;
 
 namespace CaltaFen.ROL.Client.GuideCommon
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// 打印、导入导出、求值计划任务录入界面选择任务时期分区组件
     /// </summary>

@@ -3,6 +3,7 @@ using CaltaFen.ROL.UI.Window.DataBind;
 
 namespace CaltaFen.ROL.Client.GuideCommon
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     partial class ProgressToolBar
     {
         private System.ComponentModel.IContainer components;

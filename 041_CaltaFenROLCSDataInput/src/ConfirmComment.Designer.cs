@@ -3,6 +3,7 @@ using CaltaFen.ROL.UI.Window.DataBind;
 
 namespace CaltaFen.ROL.CS.DataInput
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     partial class ConfirmComment
     {
         private System.ComponentModel.IContainer components = null;

@@ -13,6 +13,7 @@ using CaltaFen.ROL.Workflow.Report.ToDo;
 
 namespace CaltaFen.ROL.CS.DataInput
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// Checkable tree of form groups limited to forms in CurrentWork. OK collects checked leaf
     /// nodes into SelectedForms.

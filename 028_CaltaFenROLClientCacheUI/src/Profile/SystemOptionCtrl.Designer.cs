@@ -3,6 +3,7 @@ using CaltaFen.ROL.UI.Window.Core;
 
 namespace CaltaFen.ROL.Client.Cache.UI.Profile
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     partial class SystemOptionCtrl
     {
         /// <summary> 

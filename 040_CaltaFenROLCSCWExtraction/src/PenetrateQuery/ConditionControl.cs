@@ -10,6 +10,7 @@ using CaltaFen.ROL.Query.ShowDetail;
 
 namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// Toolbar that binds task, period and error members to the ModelNPenetrateQueryRecode model
     /// and raises events when the period or the child option changes.

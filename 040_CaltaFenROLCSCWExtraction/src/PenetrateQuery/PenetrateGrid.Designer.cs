@@ -7,6 +7,7 @@ using System.ComponentModel;
 
 namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
 	partial class PenetrateGrid
 	{
 		/// <summary> 

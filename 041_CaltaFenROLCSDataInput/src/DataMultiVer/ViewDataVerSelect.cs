@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Forms;
 
 namespace CaltaFen.ROL.CS.DataInput.DataMultiVer {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     public class ViewDataVerSelect : UIControl {
 
         private IContainer components;

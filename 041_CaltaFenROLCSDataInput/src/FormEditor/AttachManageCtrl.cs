@@ -17,6 +17,7 @@ using CaltaFen.ROL.UI.Common;
 
 namespace CaltaFen.ROL.CS.DataInput.FormEditor
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     /// <summary>
     /// 附件管理界面
     /// </summary>

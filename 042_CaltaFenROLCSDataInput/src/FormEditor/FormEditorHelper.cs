@@ -10,6 +10,7 @@ using CaltaFen.ROL.UI.Window.EntityDataLocate;
 
 namespace CaltaFen.ROL.CS.DataInput.FormEditor
 {
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
     public partial class FormEditorHelper: CaltaFen.ROL.UI.Window.UIControl
     {
         private RegionDataLoadInfo _regionLoadinfo;
