@@ -105,6 +105,11 @@ namespace CaltaFen.ROL.BM.BusinessWSImpl
             return _businessService.NewStringOrder(count).ToList();
         }
 
+        public List<long> NewIntOrder(int count)
+        {
+            return _businessService.NewIntOrder(count).ToList();
+        }
+
         /// <summary>
         /// The service returns a jagged array, one inner array per group entry; the converter keeps
         /// that nesting as a list of lists.

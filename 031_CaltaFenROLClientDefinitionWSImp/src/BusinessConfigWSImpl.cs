@@ -121,5 +121,66 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
             return list;
         }
         #endregion
+
+        #region 泛型配置：经配置项（BusinessConfigIOProxy）的服务调用读写
+
+        public BusinessConfig<T> CreateConfig<T>()
+        {
+            // The ID is given by the service when the config is inserted.
+            return new BusinessConfig<T>();
+        }
+
+        public int InsertConfig<T>(BusinessConfig<T> config, Serialize<T> serializeDelegate)
+        {
+            return InsertConfig(ToProxy(config, serializeDelegate));
+        }
+
+        public void Update<T>(BusinessConfig<T> config, Serialize<T> serializeDelegate)
+        {
+            UpdateConfig(ToProxy(config, serializeDelegate));
+        }
+
+        public List<BusinessConfig<T>> QueryConfigByConfigKey<T>(string configKey, ConfigConvert<T> convertDelegate)
+        {
+            return QueryAllConfig().Where(proxy => proxy.ConfigKey == configKey)
+                .Select(proxy => FromProxy(proxy, convertDelegate)).ToList();
+        }
+
+        public BusinessConfig<T> QueryConfigByID<T>(int configID, ConfigConvert<T> convertDelegate)
+        {
+            BusinessConfigIOProxy found = QueryAllConfig().FirstOrDefault(proxy => proxy.ID == configID);
+            return found == null ? null : FromProxy(found, convertDelegate);
+        }
+
+        public BusinessConfig<T> QueryConfigByKeyInTask<T>(string configKey, int taskID, ConfigConvert<T> convertDelegate)
+        {
+            BusinessConfigIOProxy found = QueryConfigsByTaskID(taskID).FirstOrDefault(proxy => proxy.ConfigKey == configKey);
+            return found == null ? null : FromProxy(found, convertDelegate);
+        }
+
+        private static BusinessConfigIOProxy ToProxy<T>(BusinessConfig<T> config, Serialize<T> serializeDelegate)
+        {
+            BusinessConfigIOProxy proxy = new BusinessConfigIOProxy();
+            proxy.ID = config.ID;
+            proxy.ConfigKey = config.ConfigKey;
+            proxy.TaskID = config.TaskID;
+            proxy.Title = config.Title;
+            proxy.ConfigString = serializeDelegate(config.Config);
+            proxy.Desc = config.Desc;
+            return proxy;
+        }
+
+        private static BusinessConfig<T> FromProxy<T>(BusinessConfigIOProxy proxy, ConfigConvert<T> convertDelegate)
+        {
+            BusinessConfig<T> config = new BusinessConfig<T>();
+            config.ID = proxy.ID;
+            config.ConfigKey = proxy.ConfigKey;
+            config.TaskID = proxy.TaskID;
+            config.Title = proxy.Title;
+            config.Config = convertDelegate(proxy.ConfigString);
+            config.Desc = proxy.Desc;
+            return config;
+        }
+        #endregion
     }
 }

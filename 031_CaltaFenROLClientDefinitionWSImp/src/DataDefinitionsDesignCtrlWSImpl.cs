@@ -801,5 +801,81 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
         }
         #endregion
 
+        #region 枚举表结构、按编码与标题的查询、分组关联
+
+        public List<TableDefine> QueryAllTableDefineByTask(int taskId)
+        {
+            return this.dataService.QueryAllTableDefineByTask(taskId).ToDBTableDefines().ToList();
+        }
+
+        public void AddExtColumnForEnum(int tableDefineId, FieldDefine[] extFieldList)
+        {
+            ReturnObject result = this.dataService.AddExtColumnForEnum(tableDefineId, extFieldList.ToWSFieldDefines());
+            if (result.HasErr)
+            {
+                throw new Exception(result.ErrMessage);
+            }
+        }
+
+        public TableDefine CreateTaskPeriodEnum(int taskId, CaltaFen.ROL.Definitions.EnumDefineInfo enumDefineInfo)
+        {
+            return ViewTypeConvert.ToDBTableDefine(this.dataService.CreateTaskPeriodEnum(taskId, ViewTypeConvert.ToWSEnumDefineInfo(enumDefineInfo)));
+        }
+
+        public TableDefine CreateTableDefineForEnum(CaltaFen.ROL.Definitions.EnumDefineInfo enumDefineInfo)
+        {
+            return ViewTypeConvert.ToDBTableDefine(this.dataService.CreateTableDefineForEnum(ViewTypeConvert.ToWSEnumDefineInfo(enumDefineInfo)));
+        }
+
+        public void UpdateTableStructureForEnum(int tableId, CaltaFen.ROL.Definitions.EnumDefineInfo enumDefineInfo, string unDelFieldCodes)
+        {
+            ReturnObject result = this.dataService.UpdateTableStructureForEnum(tableId, ViewTypeConvert.ToWSEnumDefineInfo(enumDefineInfo), unDelFieldCodes);
+            if (result.HasErr)
+            {
+                throw new Exception("更新枚举表结构出错：" + result.ErrMessage);
+            }
+        }
+
+        public List<TableDefine> GetRefrencedTableByField(FieldDefine field)
+        {
+            return this.dataService.GetRefrencedTableByField(ViewTypeConvert.ToWSFieldDefine(field)).ToDBTableDefines().ToList();
+        }
+
+        public ICollection<FieldDefine> QueryFieldDefinesByCode(string fieldDefineCode)
+        {
+            return this.dataService.QueryFieldDefinesByCode(fieldDefineCode).ToDBFieldDefines().ToList();
+        }
+
+        public ICollection<FieldDefine> QueryFieldDefinesByTitle(string fieldDefineTitle)
+        {
+            return this.dataService.QueryFieldDefinesByTitle(fieldDefineTitle).ToDBFieldDefines().ToList();
+        }
+
+        public FieldDefine GetFilterUserDataFieldInDictionaryTable(int tableId)
+        {
+            return ViewTypeConvert.ToDBFieldDefine(this.dataService.GetFilterUserDataFieldInDictionaryTable(tableId));
+        }
+
+        public List<FieldDefine> GetFloatCodeFields(int taskId, int tableId)
+        {
+            return this.dataService.GetFloatCodeFields(taskId, tableId).ToDBFieldDefines().ToList();
+        }
+
+        public List<FieldGroup> GetAllFieldGroupByFieldId(int fieldId)
+        {
+            return this.dataService.GetAllFieldGroupByFieldId(fieldId).ToDBFieldGroups().ToList();
+        }
+
+        public List<FieldGroup> GetAllFieldGroupByFieldCode(string fieldCode)
+        {
+            return this.dataService.GetAllFieldGroupByFieldCode(fieldCode).ToDBFieldGroups().ToList();
+        }
+
+        public List<CaltaFen.ROL.Definitions.GroupDefine> GetAllFieldGroupLink()
+        {
+            return ViewTypeConvert.ToDBGroupDefines(this.dataService.GetAllFieldGroupLink()).ToList();
+        }
+        #endregion
+
     }
 }

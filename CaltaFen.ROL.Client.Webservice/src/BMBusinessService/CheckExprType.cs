@@ -1,0 +1,17 @@
+using System.Xml.Serialization;
+
+namespace CaltaFen.ROL.Client.Webservice.BMBusinessService
+{
+    /// <summary>
+    /// 公式语法检查的表达式类别（服务的传输形式，成员与本地同名）
+    /// </summary>
+    [XmlType(Namespace = BMBusinessService.ServiceNamespace)]
+    public enum CheckExprType
+    {
+        et_Evaluate,
+        et_Condition,
+        et_Check,
+        et_Calculate,
+        et_Balance
+    }
+}

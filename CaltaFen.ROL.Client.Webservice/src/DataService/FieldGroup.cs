@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace CaltaFen.ROL.Client.Webservice.DataService
+{
+    /// <summary>
+    /// 数据项分组在服务（webservice/DataService.asmx）上的传输形式，与本地的 FieldGroup 同形
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = DataService.ServiceNamespace)]
+    public class FieldGroup : CaltaFen.ROL.Definitions.FieldGroup
+    {
+    }
+}

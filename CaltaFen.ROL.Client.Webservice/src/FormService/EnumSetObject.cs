@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace CaltaFen.ROL.Client.Webservice.FormService
+{
+    /// <summary>
+    /// 枚举集数据链接及其表、数据项与表单在服务（webservice/FormService.asmx）上的传输形式，与本地的 EnumSetObject 同形
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = FormService.ServiceNamespace)]
+    public class EnumSetObject : CaltaFen.ROL.Definitions.Common.EnumSetObject
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace CaltaFen.ROL.Client.Webservice.TableAuthService
+{
+    /// <summary>
+    /// 调用参数（是否设计期、用户权限环）在服务（webservice/TableAuthService.asmx）上的传输形式，与本地的 ParamObject 同形
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = TableAuthService.ServiceNamespace)]
+    public class ParamObject : CaltaFen.ROL.Definitions.ParamObject
+    {
+    }
+}
