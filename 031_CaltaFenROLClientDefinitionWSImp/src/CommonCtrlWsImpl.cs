@@ -57,6 +57,21 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
         }
 
         /// <summary>
+        /// 校验数据库用户是否存在；与 Login 相同，失败时返回 false 并带回服务的信息
+        /// </summary>
+        public bool CheckDbUserValid(string userName, string pwd, out string error)
+        {
+            CaltaFen.ROL.Client.Webservice.CommonService.ReturnObject retResult = _commonService.CheckDbUserValid(userName, pwd);
+            bool ret = !retResult.HasErr;
+            error = "";
+            if (!ret)
+            {
+                error = retResult.ErrMessage;
+            }
+            return ret;
+        }
+
+        /// <summary>
         /// Same contract as Login: false with the service message on failure, "" otherwise.
         /// </summary>
         public bool ResetDataBase(out string error)

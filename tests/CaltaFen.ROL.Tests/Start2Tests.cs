@@ -130,5 +130,33 @@ namespace CaltaFen.ROL.Tests
                 listener.Stop();
             }
         }
+
+        [Fact]
+        public async Task AFormsReportDataIsReadFromTheServersFormService()
+        {
+            string url = "http://localhost:" + FreePort() + "/rol/webservice/FormService.asmx";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
+            listener.Start();
+            try
+            {
+                Task<string> served = ServeOnce(listener,
+                    "<QueryFormDefineByIdResponse xmlns=\"http://tempuri.org/\"><QueryFormDefineByIdResult>" +
+                    "<ID>5</ID><Title>资产负债表</Title><BinaryData>AQID</BinaryData>" +
+                    "</QueryFormDefineByIdResult></QueryFormDefineByIdResponse>");
+
+                string reportData = new DesignTimeViewCtrlWSImpl(null, url, null).GetReportDataFromForm(5);
+
+                Assert.Equal("AQID", reportData);
+                string request = await served;
+                Assert.StartsWith("/rol/webservice/FormService.asmx|", request);
+                Assert.Contains("http://tempuri.org/QueryFormDefineById", request);
+                Assert.Contains("<formId>5</formId>", request);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
     }
 }

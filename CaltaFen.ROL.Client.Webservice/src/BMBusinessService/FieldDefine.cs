@@ -7,7 +7,8 @@ namespace CaltaFen.ROL.Client.Webservice.BMBusinessService
     /// 数据项定义在业务建模服务（webservice/BMBusinessService.asmx）上的传输形式，与本地的 FieldDefine 同形
     /// </summary>
     [Serializable]
-    [XmlType(Namespace = BMBusinessService.ServiceNamespace)]
+    // 本地同名类型（基类）占用了服务命名空间中的类型名 FieldDefine，传输类型以 FieldDefineTransfer 为 XML 类型名
+    [XmlType(TypeName = "FieldDefineTransfer", Namespace = BMBusinessService.ServiceNamespace)]
     public class FieldDefine : CaltaFen.ROL.Definitions.FieldDefine
     {
     }

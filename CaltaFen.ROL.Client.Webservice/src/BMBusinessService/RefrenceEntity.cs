@@ -7,7 +7,8 @@ namespace CaltaFen.ROL.Client.Webservice.BMBusinessService
     /// 检查数据项引用的实体类别（可组合）（服务的传输形式，成员与本地同名）
     /// </summary>
     [Flags]
-    [XmlType(Namespace = BMBusinessService.ServiceNamespace)]
+    // 本地同名类型经定义类型的成员进入同一服务的序列化，传输类型以 RefrenceEntityTransfer 为 XML 类型名
+    [XmlType(TypeName = "RefrenceEntityTransfer", Namespace = BMBusinessService.ServiceNamespace)]
     public enum RefrenceEntity
     {
         re_Field = 1,

@@ -548,5 +548,192 @@ namespace CaltaFen.ROL.Client.Webservice.CommonService
             object[] results = Invoke("AutoUpdateCheckResultByLog", new object[] { logs, jobID });
             return (CheckLog[])results[0];
         }
+
+        /// <summary>
+        /// 把参数发布到数据区域，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "PublishParameterToDataArea", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid PublishParameterToDataArea(DataAreaDefine areaDefine, bool publisAssignedAreaOnly)
+        {
+            object[] results = Invoke("PublishParameterToDataArea", new object[] { areaDefine, publisAssignedAreaOnly });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 按数据表发布参数
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ParameterPublishByTable", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid ParameterPublishByTable(TableDefine[] tableDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        {
+            object[] results = Invoke("ParameterPublishByTable", new object[] { tableDefines, areaDefines, publisAssignedAreaOnly });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 按表单发布参数
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ParameterPublishByForm", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid ParameterPublishByForm(FormDefine[] formDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        {
+            object[] results = Invoke("ParameterPublishByForm", new object[] { formDefines, areaDefines, publisAssignedAreaOnly });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 按任务发布参数
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ParameterPublishByTask", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid ParameterPublishByTask(TaskDefine[] taskDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        {
+            object[] results = Invoke("ParameterPublishByTask", new object[] { taskDefines, areaDefines, publisAssignedAreaOnly });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 按任务导出参数包
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ExportParamPackageByTask", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ExportReturnType ExportParamPackageByTask(TaskDefine[] taskDefines, bool exportEntityData, string[] serverCode)
+        {
+            object[] results = Invoke("ExportParamPackageByTask", new object[] { taskDefines, exportEntityData, serverCode });
+            return (ExportReturnType)results[0];
+        }
+
+        /// <summary>
+        /// 按对象导出参数包
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ExportParamPackageByObject", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ExportReturnType ExportParamPackageByObject(ParamCheckInfo byObjectClass, bool exportEntityData, bool exportRelationObject, string[] serverCode)
+        {
+            object[] results = Invoke("ExportParamPackageByObject", new object[] { byObjectClass, exportEntityData, exportRelationObject, serverCode });
+            return (ExportReturnType)results[0];
+        }
+
+        /// <summary>
+        /// 按检查记录表导出参数包
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ExportParamPackageByCheckRecordTable", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ExportReturnType ExportParamPackageByCheckRecordTable(ParamCheckInfo byObjectClass, bool exportEntityData, bool exportRelationObject, string[] serverCode)
+        {
+            object[] results = Invoke("ExportParamPackageByCheckRecordTable", new object[] { byObjectClass, exportEntityData, exportRelationObject, serverCode });
+            return (ExportReturnType)results[0];
+        }
+
+        /// <summary>
+        /// 发出参数检查请求，返回作业标识
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "SendCheckRequest", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid SendCheckRequest(ParamCheckInfo checkInfo)
+        {
+            object[] results = Invoke("SendCheckRequest", new object[] { checkInfo });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 发出某类对象的全部检查请求
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "SendCheckAllRequestByType", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid SendCheckAllRequestByType(CaltaFen.ROL.ParamCheck.ParamCheck.ObjType objtype)
+        {
+            object[] results = Invoke("SendCheckAllRequestByType", new object[] { objtype });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 取主实体的关系数据（JSON）
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetRelationShipJsonString", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string GetRelationShipJsonString(int masterEntity, CaltaFen.ROL.ParamCheck.Enum.MasterEntityType entityType, SearchConfig config)
+        {
+            object[] results = Invoke("GetRelationShipJsonString", new object[] { masterEntity, entityType, config });
+            return (string)results[0];
+        }
+
+        /// <summary>
+        /// 直接发布公式与打印模板
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "PublishFormulaAndPrint", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public Guid PublishFormulaAndPrint(DirectCopyCollection dataItem)
+        {
+            object[] results = Invoke("PublishFormulaAndPrint", new object[] { dataItem });
+            return (Guid)results[0];
+        }
+
+        /// <summary>
+        /// 取表达式涉及的数据项
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetRelatedFields", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public FieldDefine[] GetRelatedFields(string expression, int defaultTaskId, string defaultTableName)
+        {
+            object[] results = Invoke("GetRelatedFields", new object[] { expression, defaultTaskId, defaultTableName });
+            return (FieldDefine[])results[0];
+        }
+
+        /// <summary>
+        /// 分段导出参数
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ExportParam", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ExpReturnType ExportParam(bool isDesign)
+        {
+            object[] results = Invoke("ExportParam", new object[] { isDesign });
+            return (ExpReturnType)results[0];
+        }
+
+        /// <summary>
+        /// 分段导出全部数据表
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ExportAllTables", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ExpReturnType ExportAllTables()
+        {
+            object[] results = Invoke("ExportAllTables", new object[0]);
+            return (ExpReturnType)results[0];
+        }
+
+        /// <summary>
+        /// 取导入导出作业的状态
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetImpExpJobState", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public JobStateWapper GetImpExpJobState(Guid jobID)
+        {
+            object[] results = Invoke("GetImpExpJobState", new object[] { jobID });
+            return (JobStateWapper)results[0];
+        }
+
+        /// <summary>
+        /// 取分段导出的下一段
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetExportResult", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ExpReturnType GetExportResult(int currentNum, bool isBackup)
+        {
+            object[] results = Invoke("GetExportResult", new object[] { currentNum, isBackup });
+            return (ExpReturnType)results[0];
+        }
+
+        /// <summary>
+        /// 校验数据库用户是否存在
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "CheckDbUserValid", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public ReturnObject CheckDbUserValid(string userName, string pwd)
+        {
+            object[] results = Invoke("CheckDbUserValid", new object[] { userName, pwd });
+            return (ReturnObject)results[0];
+        }
     }
 }

@@ -7,7 +7,8 @@ namespace CaltaFen.ROL.Client.Webservice.CommonService
     /// 参数对象的类别，与服务端同名枚举同形
     /// </summary>
     [Flags]
-    [XmlType(Namespace = CommonService.ServiceNamespace)]
+    // 本地同名类型经定义类型的成员进入同一服务的序列化，传输类型以 MasterEntityTypeTransfer 为 XML 类型名
+    [XmlType(TypeName = "MasterEntityTypeTransfer", Namespace = CommonService.ServiceNamespace)]
     public enum MasterEntityType
     {
         me_None = 1,

@@ -5,7 +5,8 @@ namespace CaltaFen.ROL.Client.Webservice.Convent
 {
     /// <summary>
     /// 服务传输类型与本地定义类型之间的逐成员复制：服务的传输类型承接本地定义类型的成员
-    /// （同名同型），复制两者共有的公共可读写属性与公共字段。null 复制为 null。
+    /// （同名同型），复制两者共有的公共可读写属性与公共字段；同名的枚举成员按名称转换。
+    /// null 复制为 null。
     /// </summary>
     public static class TransferCopy
     {
@@ -27,12 +28,20 @@ namespace CaltaFen.ROL.Client.Webservice.Convent
                     continue;
                 }
                 PropertyInfo sourceProp = sourceType.GetProperty(targetProp.Name, BindingFlags.Public | BindingFlags.Instance);
-                if (sourceProp == null || !sourceProp.CanRead || sourceProp.GetIndexParameters().Length > 0
-                    || !targetProp.PropertyType.IsAssignableFrom(sourceProp.PropertyType))
+                if (sourceProp == null || !sourceProp.CanRead || sourceProp.GetIndexParameters().Length > 0)
                 {
                     continue;
                 }
-                targetProp.SetValue(target, sourceProp.GetValue(source, null), null);
+                if (targetProp.PropertyType.IsAssignableFrom(sourceProp.PropertyType))
+                {
+                    targetProp.SetValue(target, sourceProp.GetValue(source, null), null);
+                }
+                else if (targetProp.PropertyType.IsEnum && sourceProp.PropertyType.IsEnum)
+                {
+                    // 服务的枚举与本地枚举成员同名：按名称（组合值按数值）转换
+                    object value = sourceProp.GetValue(source, null);
+                    targetProp.SetValue(target, Enum.Parse(targetProp.PropertyType, value.ToString()), null);
+                }
             }
             foreach (FieldInfo targetField in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
             {

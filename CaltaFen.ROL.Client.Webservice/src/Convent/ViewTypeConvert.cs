@@ -564,5 +564,239 @@ namespace CaltaFen.ROL.Client.Webservice.Convent
         {
             return TransferCopy.CopyAll<CaltaFen.ROL.Client.Webservice.TableAuthService.TableAuthorityDefine>(defines);
         }
+
+        // 公式方案、公式、公式脚本与编译错误的转换（FormulaService 的传输类型与本地同形）
+
+        /// <summary>
+        /// FormulaService.FormulaSchemeDefine 转为 FormulaSchemeDefine
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.FormulaSchemeDefine ToDBFormulaScheme(this CaltaFen.ROL.Client.Webservice.FormulaService.FormulaSchemeDefine define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Definitions.FormulaSchemeDefine>(define);
+        }
+
+        /// <summary>
+        /// FormulaSchemeDefine 转为 FormulaService.FormulaSchemeDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.FormulaService.FormulaSchemeDefine ToWSFormulaSchemeDefine(this CaltaFen.ROL.Definitions.FormulaSchemeDefine define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.FormulaService.FormulaSchemeDefine>(define);
+        }
+
+        /// <summary>
+        /// FormulaService.FormulaDefine 转为 FormulaDefine
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.FormulaDefine ToDBFormula(this CaltaFen.ROL.Client.Webservice.FormulaService.FormulaDefine define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Definitions.FormulaDefine>(define);
+        }
+
+        /// <summary>
+        /// FormulaDefine 转为 FormulaService.FormulaDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.FormulaService.FormulaDefine ToWsFormulaDefine(this CaltaFen.ROL.Definitions.FormulaDefine define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.FormulaService.FormulaDefine>(define);
+        }
+
+        /// <summary>
+        /// FormulaService.FormulaScriptDefine 转为 FormulaScriptDefine
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.FormulaScriptDefine ToDBFormulaScriptDefine(this CaltaFen.ROL.Client.Webservice.FormulaService.FormulaScriptDefine define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Definitions.FormulaScriptDefine>(define);
+        }
+
+        /// <summary>
+        /// FormulaScriptDefine 转为 FormulaService.FormulaScriptDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.FormulaService.FormulaScriptDefine ToWSFormulaScriptDefine(this CaltaFen.ROL.Definitions.FormulaScriptDefine define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.FormulaService.FormulaScriptDefine>(define);
+        }
+
+        /// <summary>
+        /// FormulaService.CompilerError 转为 CompilerError
+        /// </summary>
+        public static System.CodeDom.Compiler.CompilerError ToDBCompilerError(this CaltaFen.ROL.Client.Webservice.FormulaService.CompilerError define)
+        {
+            return TransferCopy.Copy<System.CodeDom.Compiler.CompilerError>(define);
+        }
+
+        /// <summary>
+        /// FormulaService.ReturnObject 转为 ReturnObject
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.ReturnObject ToDBReturnObjectInFormulaService(this CaltaFen.ROL.Client.Webservice.FormulaService.ReturnObject define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Definitions.ReturnObject>(define);
+        }
+
+        /// <summary>
+        /// 逐个把 FormulaService.FormulaSchemeDefine 转为 FormulaSchemeDefine
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.FormulaSchemeDefine[] ToDBFormulaSchemes(this CaltaFen.ROL.Client.Webservice.FormulaService.FormulaSchemeDefine[] defines)
+        {
+            return TransferCopy.CopyAll<CaltaFen.ROL.Definitions.FormulaSchemeDefine>(defines);
+        }
+
+        /// <summary>
+        /// 逐个把 FormulaService.FormulaDefine 转为 FormulaDefine
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.FormulaDefine[] ToDBFormulas(this CaltaFen.ROL.Client.Webservice.FormulaService.FormulaDefine[] defines)
+        {
+            return TransferCopy.CopyAll<CaltaFen.ROL.Definitions.FormulaDefine>(defines);
+        }
+
+        // 公共服务（CommonService）的检查、发布、导入导出与业务配置类型的转换
+
+        /// <summary>
+        /// ParamCheck.CheckLog 转为 CommonService.CheckLog
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.CheckLog ToCSCheckLog(this CaltaFen.ROL.ParamCheck.ParamCheck.CheckLog define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.CommonService.CheckLog>(define);
+        }
+
+        /// <summary>
+        /// CommonService.CheckLog 转为 ParamCheck.CheckLog
+        /// </summary>
+        public static CaltaFen.ROL.ParamCheck.ParamCheck.CheckLog ToDBCheckLog(this CaltaFen.ROL.Client.Webservice.CommonService.CheckLog define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.ParamCheck.ParamCheck.CheckLog>(define);
+        }
+
+        /// <summary>
+        /// CommonService.JobStateWapper 转为 ParamCheck.JobStateWapper
+        /// </summary>
+        public static CaltaFen.ROL.ParamCheck.ParamCheck.JobStateWapper ToDBJobStateWapper(this CaltaFen.ROL.Client.Webservice.CommonService.JobStateWapper define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.ParamCheck.ParamCheck.JobStateWapper>(define);
+        }
+
+        /// <summary>
+        /// Definitions.DataAreaDefine 转为 CommonService.DataAreaDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.DataAreaDefine ToCSDataAreaDefine(this CaltaFen.ROL.Definitions.DataAreaDefine define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.CommonService.DataAreaDefine>(define);
+        }
+
+        /// <summary>
+        /// BusinessConfig.BusinessConfigIOProxy 转为 CommonService.BusinessConfigIOProxy
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.BusinessConfigIOProxy ToWSBusinessConfigIOProxyInCommonService(this CaltaFen.ROL.Definitions.BusinessConfig.BusinessConfigIOProxy define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.CommonService.BusinessConfigIOProxy>(define);
+        }
+
+        /// <summary>
+        /// CommonService.BusinessConfigIOProxy 转为 BusinessConfig.BusinessConfigIOProxy
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.BusinessConfig.BusinessConfigIOProxy ToDBBusinessConfigIOProxyInCommonService(this CaltaFen.ROL.Client.Webservice.CommonService.BusinessConfigIOProxy define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Definitions.BusinessConfig.BusinessConfigIOProxy>(define);
+        }
+
+        /// <summary>
+        /// CommonService.ExpReturnType 转为 Common.ExpReturnType
+        /// </summary>
+        public static CaltaFen.ROL.ImportAndExport.Common.ExpReturnType ToDBExpReturnType(this CaltaFen.ROL.Client.Webservice.CommonService.ExpReturnType define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.ImportAndExport.Common.ExpReturnType>(define);
+        }
+
+        /// <summary>
+        /// CommonService.ExportReturnType 转为 Common.ExportReturnType
+        /// </summary>
+        public static CaltaFen.ROL.ParamIO.Common.ExportReturnType ToDBExportReturnType(this CaltaFen.ROL.Client.Webservice.CommonService.ExportReturnType define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.ParamIO.Common.ExportReturnType>(define);
+        }
+
+        /// <summary>
+        /// ParamCheck.ParamCheckInfo 转为 CommonService.ParamCheckInfo
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.ParamCheckInfo ToWSParamCheckInfo(this CaltaFen.ROL.ParamCheck.ParamCheck.ParamCheckInfo define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.CommonService.ParamCheckInfo>(define);
+        }
+
+        /// <summary>
+        /// Relation.SearchConfig 转为 CommonService.SearchConfig
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.SearchConfig ToWSSearchConfig(this CaltaFen.ROL.ParamCheck.Relation.SearchConfig define)
+        {
+            return TransferCopy.Copy<CaltaFen.ROL.Client.Webservice.CommonService.SearchConfig>(define);
+        }
+
+        /// <summary>
+        /// 逐个把 Definitions.DataAreaDefine 转为 CommonService.DataAreaDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.DataAreaDefine[] ToCSDataAreaDefines(this CaltaFen.ROL.Definitions.DataAreaDefine[] defines)
+        {
+            return TransferCopy.CopyAll<CaltaFen.ROL.Client.Webservice.CommonService.DataAreaDefine>(defines);
+        }
+
+        /// <summary>
+        /// 逐个把 Definitions.FormDefine 转为 CommonService.FormDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.FormDefine[] ToCSFormDefines(this CaltaFen.ROL.Definitions.FormDefine[] defines)
+        {
+            return TransferCopy.CopyAll<CaltaFen.ROL.Client.Webservice.CommonService.FormDefine>(defines);
+        }
+
+        /// <summary>
+        /// 逐个把 Definitions.TableDefine 转为 CommonService.TableDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.TableDefine[] ToCSTableDefines(this CaltaFen.ROL.Definitions.TableDefine[] defines)
+        {
+            return TransferCopy.CopyAll<CaltaFen.ROL.Client.Webservice.CommonService.TableDefine>(defines);
+        }
+
+        /// <summary>
+        /// 逐个把 Definitions.TaskDefine 转为 CommonService.TaskDefine
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.TaskDefine[] ToCSTaskDefines(this CaltaFen.ROL.Definitions.TaskDefine[] defines)
+        {
+            return TransferCopy.CopyAll<CaltaFen.ROL.Client.Webservice.CommonService.TaskDefine>(defines);
+        }
+
+        /// <summary>
+        /// 逐个把 CommonService.FieldDefine 转为 Definitions.FieldDefine
+        /// </summary>
+        public static CaltaFen.ROL.Definitions.FieldDefine[] ToDBFieldDefines(this CaltaFen.ROL.Client.Webservice.CommonService.FieldDefine[] defines)
+        {
+            return TransferCopy.CopyAll<CaltaFen.ROL.Definitions.FieldDefine>(defines);
+        }
+
+        /// <summary>
+        /// 参数检查的范围转为直接复制发布的范围：表、表单照搬，公式与打印模板的表单（任务、方案、表单）逐项转为明细项
+        /// </summary>
+        public static CaltaFen.ROL.Client.Webservice.CommonService.DirectCopyCollection ToWSDirectCopyCollection(this CaltaFen.ROL.ParamCheck.ParamCheck.ParamCheckInfo checkInfo)
+        {
+            if (checkInfo == null)
+            {
+                return null;
+            }
+            CaltaFen.ROL.Client.Webservice.CommonService.DirectCopyCollection collection = new CaltaFen.ROL.Client.Webservice.CommonService.DirectCopyCollection();
+            collection.IsCheckAllTables = checkInfo.IsCheckAllTables;
+            collection.CheckTables = checkInfo.CheckTables;
+            collection.IsCheckAllForms = checkInfo.IsCheckAllForms;
+            collection.CheckForms = checkInfo.CheckForms;
+            collection.IsCheckAllFormulaForms = checkInfo.IsCheckAllFormulaForms;
+            collection.CheckFormulaForms = ToDetailItems(checkInfo.CheckFormulaForms);
+            collection.IsCheckAllPrintTemplet = checkInfo.IsCheckAllPrintTemplet;
+            collection.CheckPrintTempletForms = ToDetailItems(checkInfo.CheckPrintTempletForms);
+            return collection;
+        }
+
+        private static List<DetailItem> ToDetailItems(List<CaltaFen.ROL.ParamCheck.ParamCheck.CheckFormInfo> forms)
+        {
+            if (forms == null)
+            {
+                return null;
+            }
+            return forms.ConvertAll(form => new DetailItem { TaskID = form.TaskID, SechemeID = form.SechemeID, FormID = form.FormID });
+        }
     }
 }

@@ -7,7 +7,8 @@ namespace CaltaFen.ROL.Client.Webservice.FormService
     /// 数据区域定义在服务（webservice/FormService.asmx）上的传输形式，与本地的 DataRegionDefine 同形
     /// </summary>
     [Serializable]
-    [XmlType(Namespace = FormService.ServiceNamespace)]
+    // 本地同名类型（基类）占用了服务命名空间中的类型名 DataRegionDefine，传输类型以 DataRegionDefineTransfer 为 XML 类型名
+    [XmlType(TypeName = "DataRegionDefineTransfer", Namespace = FormService.ServiceNamespace)]
     public class DataRegionDefine : CaltaFen.ROL.Definitions.DataRegionDefine
     {
     }

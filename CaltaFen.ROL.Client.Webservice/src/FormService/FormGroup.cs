@@ -7,7 +7,8 @@ namespace CaltaFen.ROL.Client.Webservice.FormService
     /// 表单分组在服务（webservice/FormService.asmx）上的传输形式，与本地的 FormGroup 同形
     /// </summary>
     [Serializable]
-    [XmlType(Namespace = FormService.ServiceNamespace)]
+    // 本地同名类型（基类）占用了服务命名空间中的类型名 FormGroup，传输类型以 FormGroupTransfer 为 XML 类型名
+    [XmlType(TypeName = "FormGroupTransfer", Namespace = FormService.ServiceNamespace)]
     public class FormGroup : CaltaFen.ROL.Definitions.FormGroup
     {
     }

@@ -7,7 +7,8 @@ namespace CaltaFen.ROL.Client.Webservice.FormService
     /// 调用参数（是否设计期、用户权限环）在服务（webservice/FormService.asmx）上的传输形式，与本地的 ParamObject 同形
     /// </summary>
     [Serializable]
-    [XmlType(Namespace = FormService.ServiceNamespace)]
+    // 本地同名类型（基类）占用了服务命名空间中的类型名 ParamObject，传输类型以 ParamObjectTransfer 为 XML 类型名
+    [XmlType(TypeName = "ParamObjectTransfer", Namespace = FormService.ServiceNamespace)]
     public class ParamObject : CaltaFen.ROL.Definitions.ParamObject
     {
     }

@@ -7,7 +7,8 @@ namespace CaltaFen.ROL.Client.Webservice.TaskService
     /// 任务的扩展定义在服务（webservice/TaskService.asmx）上的传输形式，与本地的 TaskExpandDefine 同形
     /// </summary>
     [Serializable]
-    [XmlType(Namespace = TaskService.ServiceNamespace)]
+    // 本地同名类型（基类）占用了服务命名空间中的类型名 TaskExpandDefine，传输类型以 TaskExpandDefineTransfer 为 XML 类型名
+    [XmlType(TypeName = "TaskExpandDefineTransfer", Namespace = TaskService.ServiceNamespace)]
     public class TaskExpandDefine : CaltaFen.ROL.Definitions.TaskExpandDefine
     {
     }
