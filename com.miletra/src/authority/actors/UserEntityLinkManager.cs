@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using CaltaFen.JavaLib.src.authority.actors;
 using com.miletra.authority.resources;
 
 namespace com.miletra.authority.actors

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using CaltaFen.JavaLib.src.authority.actors;
 
 namespace com.miletra.authority.actors
 {

@@ -24,6 +24,14 @@ namespace com.miletra.expression.executors
             }
         }
 
+        /// <summary>按批值缓存的统计结果（批处理执行时使用）</summary>
+        public StatItemReaders StatItemReaders
+        {
+            get { return _statItemReaders ?? (_statItemReaders = new StatItemReaders()); }
+        }
+
+        private StatItemReaders _statItemReaders;
+
         /// <summary>审核不通过时的处理者（审核执行时使用）</summary>
         public CheckErrorHandler HandleCheckError { get; set; }
 

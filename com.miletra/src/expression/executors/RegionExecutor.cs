@@ -34,7 +34,7 @@ namespace com.miletra.expression.executors
         }
 
         /// <summary>逐行展开的维度</summary>
-        public DimensionSet RegionDimensions { get; private set; }
+        public virtual DimensionSet RegionDimensions { get; private set; }
 
         /// <summary>区域读取的查询字段</summary>
         public QueryRegion QueryRegion { get; private set; }
@@ -107,17 +107,69 @@ namespace com.miletra.expression.executors
                 INameValueProvider keys = rowInfo as INameValueProvider;
                 if (keys != null && keys.Count == 0)
                     break;
-                if (keys != null)
-                    ExecContext.CurrentDimValues = keys as NameValueSet ?? new NameValueSet(keys);
-                foreach (SubExecutor sub in order)
-                {
-                    sub.reset();
-                    sub.execute(rowInfo);
-                }
+                bool somethingDone = false;
+                _order = order;
+                executeChildren(rowInfo, ref somethingDone);
             }
             bool result = doExecution(taskInfo);
             State = STATE_EXECUTED;
             return result;
+        }
+
+        private List<SubExecutor> _order;
+
+        /// <summary>
+        /// 执行一行：以行的维度值为当前维度值，依次执行区域内的执行器。somethingDone 表示有执行器执行过。
+        /// </summary>
+        public virtual bool executeChildren(object subTask, ref bool somethingDone)
+        {
+            INameValueProvider keys = subTask as INameValueProvider;
+            if (keys != null)
+                ExecContext.CurrentDimValues = keys as NameValueSet ?? new NameValueSet(keys);
+            foreach (SubExecutor sub in _order ?? SortByLinks(_subExecutors))
+            {
+                sub.reset();
+                sub.execute(subTask);
+                somethingDone = true;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 以 subTask 执行后继的区域执行器（按先后关系）。somethingDone 表示有区域执行过；
+        /// 都执行成功时返回 true。
+        /// </summary>
+        protected bool scheduleChildren(object subTask, ref bool somethingDone)
+        {
+            bool result = true;
+            List<RegionExecutor> children = new List<RegionExecutor>();
+            foreach (ExecutorBase successor in Successors)
+            {
+                RegionExecutor child = successor as RegionExecutor;
+                if (child != null)
+                    children.Add(child);
+            }
+            foreach (RegionExecutor child in SortByLinks(children))
+            {
+                child.reset();
+                if (!child.execute(subTask))
+                    result = false;
+                somethingDone = true;
+            }
+            return result;
+        }
+
+        /// <summary>以 childTask 执行后继的区域执行器，都执行成功时返回 true</summary>
+        protected bool scheduleChildrenTask(object childTask)
+        {
+            bool somethingDone = false;
+            return scheduleChildren(childTask, ref somethingDone);
+        }
+
+        /// <summary>区域的统计执行器（有统计项时），没有统计项时为 null</summary>
+        protected StatExecutor findStatExecutor()
+        {
+            return StatExecutor.Count > 0 ? StatExecutor : null;
         }
 
         protected override void doPreparation(object taskInfo)

@@ -26,6 +26,12 @@ namespace com.miletra.expression.executors
             get { return _items[index]; }
         }
 
+        /// <summary>全部统计项</summary>
+        public IList<StatItem> Items
+        {
+            get { return _items.AsReadOnly(); }
+        }
+
         public void add(StatItem item)
         {
             if (!_items.Contains(item))
@@ -43,6 +49,12 @@ namespace com.miletra.expression.executors
         {
             foreach (StatItem item in _items)
                 item.clear();
+        }
+
+        /// <summary>清除各统计项（一批数据统计完并取走结果后）</summary>
+        public void resetStatItems()
+        {
+            clearAll();
         }
 
         protected override bool doExecution(object taskInfo)

@@ -20,6 +20,7 @@ namespace com.miletra.expression.executors
         private double _sum;
         private int _count;
         private AbstractData _extreme;
+        private AbstractData _restored;
 
         public StatItem(int statKind, int dataType)
         {
@@ -92,13 +93,24 @@ namespace com.miletra.expression.executors
         /// <summary>清除统计结果</summary>
         public void clear()
         {
+            _restored = null;
             _sum = 0;
             _count = 0;
             _extreme = null;
         }
 
+        /// <summary>
+        /// 以保存过的统计结果为本项的结果（如批处理中按批值缓存的结果），直到下次 clear。
+        /// </summary>
+        public void restoreResult(AbstractData result)
+        {
+            _restored = result;
+        }
+
         public AbstractData readData()
         {
+            if (_restored != null)
+                return _restored;
             switch (StatKind)
             {
                 case COUNT:

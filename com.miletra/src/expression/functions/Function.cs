@@ -91,8 +91,13 @@ namespace com.miletra.expression.functions
             appendParameter(name, title, DataType.UNKNOWN, false, true, null, isNotRecordWrite);
         }
 
-        /// <summary>由参数推断结果类型</summary>
-        public abstract int judgeResultType(NodeList parameters);
+        /// <summary>
+        /// 由参数推断结果类型。自己建立节点（FunctionNodeCreator）的函数由其节点给出类型，缺省为未知。
+        /// </summary>
+        public virtual int judgeResultType(NodeList parameters)
+        {
+            return DataType.UNKNOWN;
+        }
 
         /// <summary>
         /// 计算函数值。实现 FunctionNodeCreator 的函数由自己建立的节点计算，不经过这里。

@@ -15,5 +15,11 @@ namespace com.miletra.expression.nodes
             : base(nodes)
         {
         }
+
+        /// <summary>在末尾加入一个节点</summary>
+        public void append(Node node)
+        {
+            Add(node);
+        }
     }
 }

@@ -332,15 +332,24 @@ namespace com.miletra.expression.parsing
 
         private Node ParsePrimary()
         {
+            Node node = ParsePrimaryCore();
+            // 名称后单独的 $ 交给子解析器（如取前一数据项所引用枚举的含义）
+            while (Current.type == Token.IDENTIFIER && Current.data == "$")
+                node = processAsDynamicData(Current.data, node);
+            return node;
+        }
+
+        private Node ParsePrimaryCore()
+        {
             Token token = Current;
             switch (token.type)
             {
                 case Token.NUMBER:
                     _index++;
-                    return new DataNode(token, ParseNumber(token));
+                    return new StaticDataNode(token, ParseNumber(token));
                 case Token.STRING:
                     _index++;
-                    return new DataNode(token, new StringData(token.data));
+                    return new StaticDataNode(token, new StringData(token.data));
                 case Token.LEFT_PAREN:
                     {
                         _index++;
@@ -349,31 +358,75 @@ namespace com.miletra.expression.parsing
                         return inner;
                     }
                 case Token.BRACKETED:
-                    _index++;
-                    return FindData(token, null, token.data);
+                    return processAsDynamicData(token.data, null);
                 case Token.IDENTIFIER:
-                    _index++;
-                    if (Current.type == Token.LEFT_PAREN)
-                        return ParseFunction(token);
-                    if (IsOperator(".") && (_tokens[_index + 1].type == Token.IDENTIFIER || _tokens[_index + 1].type == Token.BRACKETED))
+                    if (_tokens[_index + 1].type == Token.LEFT_PAREN)
                     {
                         _index++;
-                        Token item = _tokens[_index++];
-                        Token whole = new Token(Token.IDENTIFIER, token.data + "." + item.data, token.startPos, item.stopPos);
-                        return FindData(whole, token.data, item.data);
+                        return ParseFunction(token);
                     }
-                    switch (token.data.ToUpperInvariant())
+                    if (!IsQualifiedName(_index))
                     {
-                        case "TRUE": return new DataNode(token, BoolData.TRUE);
-                        case "FALSE": return new DataNode(token, BoolData.FALSE);
-                        case "NULL": return new DataNode(token, ObjectData.NULL);
+                        switch (token.data.ToUpperInvariant())
+                        {
+                            case "TRUE": _index++; return new StaticDataNode(token, BoolData.TRUE);
+                            case "FALSE": _index++; return new StaticDataNode(token, BoolData.FALSE);
+                            case "NULL": _index++; return new StaticDataNode(token, ObjectData.NULL);
+                        }
                     }
-                    return FindData(token, null, token.data);
+                    return processAsDynamicData(token.data, null);
                 case Token.END:
                     throw new ParseException(token, "表达式不完整");
                 default:
                     throw new ParseException(token, "不应出现'" + token.data + "'");
             }
+        }
+
+        /// <summary>位置 index 的名称后跟 .名称（分组.数据项）</summary>
+        private bool IsQualifiedName(int index)
+        {
+            Token dot = _tokens[index + 1];
+            if (dot.type != Token.OPERATOR || dot.data != ".")
+                return false;
+            int next = _tokens[index + 2].type;
+            return next == Token.IDENTIFIER || next == Token.BRACKETED;
+        }
+
+        /// <summary>
+        /// 把当前单元起的名称解析为数据节点：不带分组的名称先按注册顺序交给子解析器，
+        /// 子解析器都不能识别时，由查找器按 分组.数据项 或 数据项 查找。
+        /// prefix 是当前的名称，previousNode 是紧挨在前面的节点（没有时为 null）。
+        /// </summary>
+        public virtual Node processAsDynamicData(string prefix, Node previousNode)
+        {
+            Token token = Current;
+            bool qualified = IsQualifiedName(_index);
+            if (!qualified)
+            {
+                foreach (LocalParser parser in _substituteParsers)
+                {
+                    TokenList tokenList = new TokenList(_tokens, _index);
+                    Node node = parser.parseNext(this, tokenList, prefix, previousNode);
+                    if (node != null)
+                    {
+                        _index = tokenList.CurIndex + 1;
+                        if (node.Token == null)
+                            node.Token = token;
+                        return node;
+                    }
+                }
+            }
+            if (previousNode != null)
+                throw new ParseException(token, "无法识别的名称<" + token.data + ">");
+            _index++;
+            if (qualified)
+            {
+                _index++;
+                Token item = _tokens[_index++];
+                Token whole = new Token(Token.IDENTIFIER, token.data + "." + item.data, token.startPos, item.stopPos);
+                return FindData(whole, token.data, item.data);
+            }
+            return FindData(token, null, prefix);
         }
 
         private static AbstractData ParseNumber(Token token)
@@ -401,18 +454,26 @@ namespace com.miletra.expression.parsing
                 throw new ParseException(nameToken, "未定义的函数<" + nameToken.data + ">");
             Expect(Token.LEFT_PAREN, "缺少'('");
             NodeList parameters = new NodeList();
-            if (Current.type != Token.RIGHT_PAREN)
+            FunctionStack.Push(function);
+            try
             {
-                while (true)
+                if (Current.type != Token.RIGHT_PAREN)
                 {
-                    if (Current.type == Token.COMMA || Current.type == Token.RIGHT_PAREN)
-                        parameters.Add(new VoidNode(new Token(Token.IDENTIFIER, string.Empty, Current.startPos, Current.startPos)));
-                    else
-                        parameters.Add(ParseOr());
-                    if (Current.type != Token.COMMA)
-                        break;
-                    _index++;
+                    while (true)
+                    {
+                        if (Current.type == Token.COMMA || Current.type == Token.RIGHT_PAREN)
+                            parameters.Add(new VoidNode(new Token(Token.IDENTIFIER, string.Empty, Current.startPos, Current.startPos)));
+                        else
+                            parameters.Add(ParseOr());
+                        if (Current.type != Token.COMMA)
+                            break;
+                        _index++;
+                    }
                 }
+            }
+            finally
+            {
+                FunctionStack.Pop();
             }
             Token close = Expect(Token.RIGHT_PAREN, "函数" + function.Name + "的参数缺少')'");
             Token whole = new Token(Token.IDENTIFIER, nameToken.data, nameToken.startPos, close.stopPos);
@@ -436,9 +497,9 @@ namespace com.miletra.expression.parsing
                 if (p.DefaultValue == null)
                     continue;
                 if (i >= parameters.Count)
-                    parameters.Add(new DataNode(token, AbstractData.valueOf(p.DefaultValue)));
+                    parameters.Add(new StaticDataNode(token, AbstractData.valueOf(p.DefaultValue)));
                 else if (parameters[i] is VoidNode)
-                    parameters[i] = new DataNode(parameters[i].Token, AbstractData.valueOf(p.DefaultValue));
+                    parameters[i] = new StaticDataNode(parameters[i].Token, AbstractData.valueOf(p.DefaultValue));
             }
         }
     }

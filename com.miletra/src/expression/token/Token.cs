@@ -25,6 +25,18 @@ namespace com.miletra.expression.token
         public int startPos;
         public int stopPos;
 
+        /// <summary>不在表达式文本中的名称单元（如程序生成的节点）</summary>
+        public Token(string data)
+            : this(data, 0)
+        {
+        }
+
+        /// <summary>表达式文本 startPos 处的名称单元</summary>
+        public Token(string data, int startPos)
+            : this(IDENTIFIER, data, startPos, startPos + (data == null ? 0 : data.Length))
+        {
+        }
+
         public Token(int type, string data, int startPos, int stopPos)
         {
             this.type = type;

@@ -8,9 +8,15 @@ namespace com.miletra.expression.nodes
     /// <summary>
     /// 常量节点（数字、字符串、逻辑值）。
     /// </summary>
-    public class DataNode : Node
+    public class StaticDataNode : Node
     {
-        public DataNode(Token token, AbstractData value)
+        /// <summary>兼容写法 '',n 的统计方式：0 合计、1 计数、2 最大、3 最小</summary>
+        public static readonly StaticDataNode StatNodeSum = new StaticDataNode(new Token("0"), new IntData(0));
+        public static readonly StaticDataNode StatNodeCount = new StaticDataNode(new Token("1"), new IntData(1));
+        public static readonly StaticDataNode StatNodeMax = new StaticDataNode(new Token("2"), new IntData(2));
+        public static readonly StaticDataNode StatNodeMin = new StaticDataNode(new Token("3"), new IntData(3));
+
+        public StaticDataNode(Token token, AbstractData value)
             : base(token)
         {
             Value = value;
@@ -34,6 +40,12 @@ namespace com.miletra.expression.nodes
         }
 
         public override void generateSQLExpression(int databaseType, StringBuilder sqlBuffer, bool useNvlCalc, bool isAssign)
+        {
+            WriteSQLConstValue(databaseType, sqlBuffer, Value);
+        }
+
+        /// <summary>把常量写成 SQL 常量</summary>
+        public static void WriteSQLConstValue(int databaseType, StringBuilder sqlBuffer, AbstractData Value)
         {
             if (Value.isNull)
                 sqlBuffer.Append("NULL");

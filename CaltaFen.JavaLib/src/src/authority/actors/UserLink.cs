@@ -1,6 +1,6 @@
 using System;
 
-namespace com.miletra.authority.actors
+namespace CaltaFen.JavaLib.src.authority.actors
 {
     /// <summary>
     /// 用户与另一对象（职责、实体等）的一条关联：用户的 key 与被关联对象的 key。
