@@ -7,7 +7,6 @@ using CaltaFen.ROL.DataAccess.Impl.Data;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
-using DbType = CaltaFen.ROL.Definitions.DbType;
 using CaltaFen.ROL.DataAccess.Impl.Expressions;
 
 namespace CaltaFen.ROL.DataAccess.Impl

@@ -798,7 +798,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
         /// <summary>
         /// No version history is exposed for the combined view, so callers get null.
         /// </summary>
-        public Versions.VersionCollection Versions
+        public CaltaFen.ROL.DataAccess.Versions.VersionCollection Versions
         {
             get
             {

@@ -52,3 +52,8 @@ namespace CaltaFen.ROL.TallaVo.CS { }
 namespace CaltaFen.ROL.UserService.BLL { }
 namespace CaltaFen.ROL.Workflow.MsgProcessor { }
 namespace CaltaFen.ROL.freeConditionSelect { }
+namespace CaltaFen.Data { }
+namespace CaltaFen.ROL.DataAccess.Data { }
+namespace CaltaFen.ROL.DataAccess.Impl.Security { }
+namespace CaltaFen.ROL.Security { }
+namespace CaltaFen.ROL.Definitions.Expression.Nodes { }

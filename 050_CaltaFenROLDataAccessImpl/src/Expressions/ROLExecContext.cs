@@ -74,7 +74,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Expressions {
 
 		public string DataAreaCode { get; set; }
 
-		public Versions.VersionCollection Versions { get; set; }
+		public VersionCollection Versions { get; set; }
 
 		public bool DesignTimeData { get; set; }
 

@@ -1,3 +1,4 @@
+using com.miletra.expression.data;
 using com.miletra.expression.executors;
 using com.miletra.expression.functions;
 using com.miletra.expression.nodes;

@@ -1,4 +1,5 @@
 using System;
+using TaskLinkInfo = CaltaFen.ROL.DataAccess.Impl.Definitions.TaskLinkInfo;
 using System.Collections.Generic;
 using System.Collections;
 

@@ -43,7 +43,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser
         /// <returns>如果取数不成功，返回null</returns>
         /// <exception cref="System.ArgumentException">当参数无效时抛出异常</exception>
         /// <exception cref="ExpressionException">当出现 <see cref="ROLDataException"/> 异常时，解析器会将其转译为 <see cref="ExpressionException"/></exception>
-        public DynamicDataNode findItem(Int32 taskTag, String groupName, String itemName, String defaultGroupName)
+        public virtual DynamicDataNode findItem(Int32 taskTag, String groupName, String itemName, String defaultGroupName)
         {
             // Tag 0 means the current task, so no link lookup is done. Only a positive tag that
             // resolves to nothing is rejected; a negative tag with no link falls back to the
@@ -87,7 +87,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser
         /// <param name="rowCoord">行号</param>
         /// <param name="colCoord">列号</param>
         /// <returns>返回数据链结点；当数据链接无效时返回null</returns>
-        public DynamicDataNode findItem(Int32 taskTag, String groupName, Int32 rowCoord, Int32 colCoord)
+        public virtual DynamicDataNode findItem(Int32 taskTag, String groupName, Int32 rowCoord, Int32 colCoord)
         {
             // The same tag rule applies here: 0 or an unresolved negative tag uses this task, and
             // a positive tag must resolve to a link.
@@ -131,7 +131,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser
         /// 获取报表的所有didx前8位不为负的数据链接定义坐标。用于微观分析查找基表时使用（获取第一个出现的行列值）。
         /// </summary>
         /// <returns>报表一行一列的所有数据链接坐标的列表</returns>
-        public IntList[] findAllColRows(Int32 taskTag, String groupName)
+        public virtual IntList[] findAllColRows(Int32 taskTag, String groupName)
         {
             TaskLinkInfo link = taskTag == 0
                 ? null
@@ -163,7 +163,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser
         /// <param name="groupName">定义组名</param>
         /// <param name="colCoord">列号</param>
         /// <returns>返回匹配的行号列表</returns>
-        public IntList findMatchRows(Int32 taskTag, String groupName, Int32 colCoord)
+        public virtual IntList findMatchRows(Int32 taskTag, String groupName, Int32 colCoord)
         {
             TaskLinkInfo link = taskTag == 0
                 ? null
@@ -191,7 +191,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser
         /// <param name="groupName">定义组名</param>
         /// <param name="rowCoord">行号</param>
         /// <returns>返回匹配的列号列表</returns>
-        public IntList findMatchCols(Int32 taskTag, String groupName, Int32 rowCoord)
+        public virtual IntList findMatchCols(Int32 taskTag, String groupName, Int32 rowCoord)
         {
             TaskLinkInfo link = taskTag == 0
                 ? null

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.Nep;
-using CaltaFen.ROL.DataAccess.Functions.StatMode;
+using CaltaFen.ROL.DataAccess.Functions;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using com.miletra.expression;
 using com.miletra.expression.common;

@@ -4,6 +4,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Impl
 	using System.Collections.Generic;
 	using CaltaFen.Nep;
 	using CaltaFen.ROL.DataAccess.Impl.Definitions;
+	using CaltaFen.ROL.DataAccess.Impl.Expressions;
 	using CaltaFen.ROL.Definitions;
 	using CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Enums;
 
