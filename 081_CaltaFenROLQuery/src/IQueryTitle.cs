@@ -1,17 +1,6 @@
 namespace CaltaFen.ROL.Query
 {
     /// <summary>
-    /// Values are explicit 0–2, and qhaLeft is the value of an unset field.
-    /// </summary>
-    public enum QueryTitleAlign
-    {
-        qhaLeft = 0,
-
-        qhaCenter = 1,
-
-        qhaRight = 2
-    }
-    /// <summary>
     /// 表格表头表尾表左表右定义
     /// </summary>
     public interface IQueryTitle

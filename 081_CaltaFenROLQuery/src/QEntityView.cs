@@ -28,7 +28,7 @@ namespace CaltaFen.ROL.Query
             RefFieldId = view.RefFieldId;
         }
 
-        public string RefFields { get; set; }
+        public string RefFields { get; set; } = "";
 
         public int RefFieldId { get; set; }
     }

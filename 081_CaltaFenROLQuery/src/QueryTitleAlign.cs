@@ -1,10 +1,17 @@
 namespace CaltaFen.ROL.Query
 {
     /// <summary>
-    /// Numbering starts at one, so a zero byte matches no member.
+    /// The table positions number from one; the header alignments qhaLeft (also the value of an
+    /// unset field), qhaCenter and qhaRight are 0-2.
     /// </summary>
     public enum QueryTitleAlign : byte
     {
+        qhaLeft = 0,
+
+        qhaCenter = 1,
+
+        qhaRight = 2,
+
         /// <summary>
         /// Table_Up_Right
         /// </summary>

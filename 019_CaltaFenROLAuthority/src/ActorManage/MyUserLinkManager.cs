@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using actorDao = CaltaFen.ROL.Authority.ActorDao;
 using CaltaFen.JavaLib.src.authority.actors;
+using com.miletra.authority.actors;
 using CaltaFen.ROL.Authority.Actors;
 
 namespace CaltaFen.ROL.Authority.ActorManage

@@ -75,7 +75,7 @@ namespace CaltaFen.ROL.BLL
         public static MeasureConvertProfileDefine GetDefaultObject()
         {
             return new MeasureConvertProfileDefine(DefaultDivisor, DefaultFractionDigits,
-                DefaultUnit, AmountConversionInfo.ConversionManner.RoundIntegers, DefaultBalance,
+                DefaultUnit, AmountConversionInfo.ConversionManner.Round, DefaultBalance,
                 false);
         }
 	}

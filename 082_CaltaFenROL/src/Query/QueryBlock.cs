@@ -390,7 +390,7 @@ namespace CaltaFen.ROL.Query
             {
                 foreach (var dragInfo in _queryDrags)
                 {
-                    if (dragInfo.DragType == QueryDragType.Field)
+                    if (dragInfo.DragType == QueryDragType.qdt_Field)
                     {
                         return dragInfo.LayoutType;
                     }
@@ -413,7 +413,7 @@ namespace CaltaFen.ROL.Query
                 List<QueryDragDefine> contionDrags = GetContionDrags();
                 foreach (var drag in contionDrags)
                 {
-                    if (drag.DragType == QueryDragType.Entity)
+                    if (drag.DragType == QueryDragType.qdt_Entity)
                     {
                         IDataDefinitionsManager manager = DataDefinitionsManagerFactory.NewInstance();
                         IEntityViewRuntimeController viewContr = manager.GetEntityViewRuntimeController();
@@ -474,7 +474,7 @@ namespace CaltaFen.ROL.Query
             var entityDrags = new List<QueryDragDefine>();
             foreach (var queryDragDefine in _queryDrags)
             {
-                if (queryDragDefine.DragType == QueryDragType.Entity)
+                if (queryDragDefine.DragType == QueryDragType.qdt_Entity)
                 {
                     entityDrags.Add(queryDragDefine);
                 }
@@ -494,7 +494,7 @@ namespace CaltaFen.ROL.Query
                     if (drags.Any(t => t.ID == usableEntityDrag.ViewId))
                     {
                         isExists = true;
-                        if (usableEntityDrag.LayoutType == QueryLayoutType.Condition)
+                        if (usableEntityDrag.LayoutType == QueryLayoutType.lyt_Condition)
                         {
                             rowCount++;
                         }
@@ -532,21 +532,21 @@ namespace CaltaFen.ROL.Query
                     continue;
                 }
 
-                if (queryDragDefine.DragType == QueryDragType.Field)
+                if (queryDragDefine.DragType == QueryDragType.qdt_Field)
                 {
                     continue;
                 }
-                if (queryDragDefine.DragType == QueryDragType.Entity)
+                if (queryDragDefine.DragType == QueryDragType.qdt_Entity)
                 {
                     entityDrags.Add(queryDragDefine);
-                    if (queryDragDefine.LayoutType == QueryLayoutType.Col ||
-                        queryDragDefine.LayoutType == QueryLayoutType.Row)
+                    if (queryDragDefine.LayoutType == QueryLayoutType.lyt_Col ||
+                        queryDragDefine.LayoutType == QueryLayoutType.lyt_Row)
                     {
                         noShowRowcount++;
                     }
                 }
-                else if (queryDragDefine.LayoutType == QueryLayoutType.Col ||
-                         queryDragDefine.LayoutType == QueryLayoutType.Row)
+                else if (queryDragDefine.LayoutType == QueryLayoutType.lyt_Col ||
+                         queryDragDefine.LayoutType == QueryLayoutType.lyt_Row)
                 {
                     return false;
                 }
@@ -573,7 +573,7 @@ namespace CaltaFen.ROL.Query
                     if (drags.Any(t => t.ID == usableEntityDrag.ViewId))
                     {
                         isExists = true;
-                        if (usableEntityDrag.LayoutType == QueryLayoutType.Condition)
+                        if (usableEntityDrag.LayoutType == QueryLayoutType.lyt_Condition)
                         {
                             rowCount++;
                             if (usableEntityDrag.Prepose != QueryPreposeType.None && usableEntityDrag.Prepose != QueryPreposeType.Self)
@@ -781,7 +781,7 @@ namespace CaltaFen.ROL.Query
             {
                 if (drag != null)
                 {
-                    if (!drag.HideDrag && drag.LayoutType == QueryLayoutType.Row)
+                    if (!drag.HideDrag && drag.LayoutType == QueryLayoutType.lyt_Row)
                     {
                         rowDrags.Add(drag);
                     }
@@ -798,7 +798,7 @@ namespace CaltaFen.ROL.Query
             {
                 if (drag != null)
                 {
-                    if (!drag.HideDrag && drag.LayoutType == QueryLayoutType.Col)
+                    if (!drag.HideDrag && drag.LayoutType == QueryLayoutType.lyt_Col)
                     {
                         colDrags.Add(drag);
                     }
@@ -815,7 +815,7 @@ namespace CaltaFen.ROL.Query
             {
                 if (drag != null)
                 {
-                    if (!drag.HideDrag && drag.LayoutType == QueryLayoutType.Condition)
+                    if (!drag.HideDrag && drag.LayoutType == QueryLayoutType.lyt_Condition)
                     {
                         conditionDrags.Add(drag);
                     }
@@ -927,10 +927,10 @@ namespace CaltaFen.ROL.Query
         public QueryLayoutType GetFieldlayoutType()
         {
             CheckDrags();
-            var fielddrag = QueryLayoutType.None;
+            var fielddrag = QueryLayoutType.lyt_none;
             foreach (QueryDragDefine drag in _queryDrags)
             {
-                if (drag.DragType == QueryDragType.Field)
+                if (drag.DragType == QueryDragType.qdt_Field)
                 {
                     fielddrag = drag.LayoutType;
                     break;
@@ -1122,7 +1122,7 @@ namespace CaltaFen.ROL.Query
         {
             foreach (QueryDragDefine queryDragDefine in _queryDrags)
             {
-                if (queryDragDefine.DragType == QueryDragType.Field)
+                if (queryDragDefine.DragType == QueryDragType.qdt_Field)
                 {
                     return queryDragDefine;
                 }
@@ -1134,7 +1134,7 @@ namespace CaltaFen.ROL.Query
         {
             foreach (QueryDragDefine queryDragDefine in _queryDrags)
             {
-                if (queryDragDefine.DragType == QueryDragType.Entity)
+                if (queryDragDefine.DragType == QueryDragType.qdt_Entity)
                 {
                     return queryDragDefine;
                 }
@@ -1242,7 +1242,7 @@ namespace CaltaFen.ROL.Query
         {
             foreach (QueryDragDefine queryDragDefine in QueryDrags)
             {
-                if (queryDragDefine.DragType == QueryDragType.Field)
+                if (queryDragDefine.DragType == QueryDragType.qdt_Field)
                 {
                     return queryDragDefine;
                 }
@@ -1259,15 +1259,15 @@ namespace CaltaFen.ROL.Query
             QueryDragDefine qiedrag = null;
             foreach (QueryDragDefine queryDragDefine in QueryDrags)
             {
-                if (queryDragDefine.LayoutType == QueryLayoutType.Col ||
-                    queryDragDefine.LayoutType == QueryLayoutType.Row)
+                if (queryDragDefine.LayoutType == QueryLayoutType.lyt_Col ||
+                    queryDragDefine.LayoutType == QueryLayoutType.lyt_Row)
                 {
-                    if (!queryDragDefine.HideDrag && queryDragDefine.DragType != QueryDragType.Field)
+                    if (!queryDragDefine.HideDrag && queryDragDefine.DragType != QueryDragType.qdt_Field)
                     {
                         return false;
                     }
                 }
-                if (queryDragDefine.DragType == QueryDragType.Field)
+                if (queryDragDefine.DragType == QueryDragType.qdt_Field)
                 {
                     qiedrag = queryDragDefine;
                 }
@@ -1286,7 +1286,7 @@ namespace CaltaFen.ROL.Query
             {
                 if (queryDragDefine.LayoutType == type)
                 {
-                    if (!queryDragDefine.HideDrag && queryDragDefine.DragType != QueryDragType.Field)
+                    if (!queryDragDefine.HideDrag && queryDragDefine.DragType != QueryDragType.qdt_Field)
                     {
                         return false;
                     }
@@ -1300,10 +1300,10 @@ namespace CaltaFen.ROL.Query
             var ids = new List<int>();
             foreach (QueryDragDefine queryDragDefine in QueryDrags)
             {
-                if (queryDragDefine.LayoutType == QueryLayoutType.Col
-                    || queryDragDefine.LayoutType == QueryLayoutType.Row)
+                if (queryDragDefine.LayoutType == QueryLayoutType.lyt_Col
+                    || queryDragDefine.LayoutType == QueryLayoutType.lyt_Row)
                 {
-                    if (queryDragDefine.DragType != QueryDragType.Field)
+                    if (queryDragDefine.DragType != QueryDragType.qdt_Field)
                     {
                         ids.Add(queryDragDefine.Id);
                     }
@@ -1351,7 +1351,7 @@ namespace CaltaFen.ROL.Query
         {
             foreach (QueryDragDefine queryDragDefine in QueryDrags)
             {
-                if (queryDragDefine.DragType == QueryDragType.GridFieldRow)
+                if (queryDragDefine.DragType == QueryDragType.qdt_GridField_Row)
                 {
                     return queryDragDefine;
                 }
@@ -1363,7 +1363,7 @@ namespace CaltaFen.ROL.Query
         {
             foreach (QueryDragDefine queryDragDefine in QueryDrags)
             {
-                if (queryDragDefine.DragType == QueryDragType.GridFieldCol)
+                if (queryDragDefine.DragType == QueryDragType.qdt_GridField_Col)
                 {
                     return queryDragDefine;
                 }

@@ -8,6 +8,7 @@ using CaltaFen.Nep.Log;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Authority.Actors;
 using CaltaFen.JavaLib.src.authority.actors;
+using com.miletra.authority.actors;
 using System.Web;
 
 namespace CaltaFen.ROL.BLL.BaseDataAccess
