@@ -7,18 +7,6 @@ using System.Web;
 namespace CaltaFen.ROL.BLL
 {
     /// <summary>
-    /// 录入页面个性化策略接口
-    /// </summary>
-    /// <typeparam name="T"></typeparam>
-    public interface IDataInputProfileStrategy<T>
-    {
-        int SaveProfile(ProfileDef<T> profileDef);
-
-        T QueryProfile();
-        int DeleteProfile();
-    }
-
-    /// <summary>
     /// 录入页面个性策略--抽象类
     /// </summary>
     /// <typeparam name="T"></typeparam>

@@ -684,6 +684,20 @@ namespace CaltaFen.ROL.BLL
 		}
 
 		/// <summary>
+		/// 是否已存有版本记录，即有可作为上一版本的数据
+		/// </summary>
+		public bool IsExistPreVersionDataRecord()
+		{
+			IDao iDao = CaltaFen.Nep.AppUtils.CurrentContext.Dao;
+			object objectValue = iDao.ExecuteScalar(" select count(*) from " + GetDataVersionTableName());
+			if (objectValue == null || objectValue.Equals(DBNull.Value))
+			{
+				return false;
+			}
+			return Convert.ToInt32(objectValue) > 0;
+		}
+
+		/// <summary>
 		/// 是否存在版本数据记录
 		/// </summary>
 		/// <param name="mDataVersionDefine"></param>

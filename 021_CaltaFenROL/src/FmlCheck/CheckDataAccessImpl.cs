@@ -361,6 +361,31 @@ namespace CaltaFen.ROL.FmlCheck
         }
 
         /// <summary>
+        /// 读取某次审核的出错记录上已有的错误解释：解释按单位、公式、维度组合与通配符下标对应出错记录
+        /// </summary>
+        public IList<ICheckErrorExplain> ReadCheckErrorExplain(Guid checkId)
+        {
+            string token = this._Dao.DatabaseParameterToken;
+            StringBuilder sqlString = new StringBuilder("select distinct e.* from ");
+            sqlString.Append(TableSysCheckErrorExplain).Append(" e, ").Append(TableSysCheckErrorInfo).Append(" t where t.check_id = ").Append(token).Append("CHECKID");
+            sqlString.Append(" and e.ENTITY_KEY = t.ENTITY_KEY and e.FML_ID = t.FML_ID and e.DATAKEYINFO = t.DATAKEYINFO and e.WILDCARDNUMINFO = t.WILDCARDNUMINFO order by e.ADDTIME desc");
+
+            List<ICheckErrorExplain> explains = new List<ICheckErrorExplain>();
+            using (IDataReader dataReader = this._Dao.ExecuteReader(sqlString.ToString(), this._Dao.CreateParameter("CHECKID", DbType.String, checkId.ToString("N"))))
+            {
+                while (dataReader.Read())
+                {
+                    string userCode = dataReader[FieldUserCode] is DBNull ? string.Empty : dataReader[FieldUserCode].ToString();
+                    DateTime addTime = dataReader[FieldAddTime] is DBNull ? DateTime.MinValue : Convert.ToDateTime(dataReader[FieldAddTime]);
+                    string errorDesc = dataReader[FieldErrorDesc] is DBNull ? string.Empty : dataReader[FieldErrorDesc].ToString();
+                    explains.Add(new CheckErrorExplainInfo(dataReader[FieldDataKeyInfo].ToString(), Convert.ToInt32(dataReader[FieldFmlId]), errorDesc,
+                        dataReader[FieldEntityKey].ToString(), dataReader[FieldWildcardNumInfo].ToString(), addTime, userCode));
+                }
+            }
+            return explains;
+        }
+
+        /// <summary>
         /// 读取审核实体
         /// </summary>
         /// <returns></returns>
@@ -1855,7 +1880,7 @@ namespace CaltaFen.ROL.FmlCheck
         public IEntityErrorManager GetEntityErrorByFml(EntityErrorDetailQueryConditionByFormula condition)
         {
             IEntityErrorManager errorManager = new EntityErrorManagerImpl();
-            using (IDataReader dataReader = this.ExcuteReader(condition.GetEntityErrorInfoByFormulaSql(_Dao)))
+            using (IDataReader dataReader = this._Dao.ExecuteReader(condition.GetEntityErrorInfoByFormulaSql(_Dao), condition.GetEntityErrorInfoByFormulaParameters(_Dao)))
             {
                 while (dataReader.Read())
                 {
@@ -1887,7 +1912,7 @@ namespace CaltaFen.ROL.FmlCheck
         {
             int totalCount = 0;
             IDataReader dataReader = null;
-            using (dataReader = this.ExcuteReader(condition.GetEntityErrorCountByFormulaSql(_Dao)))
+            using (dataReader = this._Dao.ExecuteReader(condition.GetEntityErrorCountByFormulaSql(_Dao), condition.GetParameters(_Dao)))
             {
                 if (dataReader.Read())
                 {

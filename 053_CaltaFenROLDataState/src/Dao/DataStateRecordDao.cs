@@ -284,15 +284,15 @@ namespace CaltaFen.ROL.DataState.Dao
 
                     DataStateRecord record = new DataStateRecord();
                     // Optional columns fall back to placeholders: an unknown-user label, an empty
-                    // string, None or CheckNone, and DateTime.MinValue for a missing time.
+                    // string, Original or UnKnow, and DateTime.MinValue for a missing time.
                     record.UserName = reader[0] is DBNull ? "未知用户" : reader[0].ToString();
                     record.TaskId = Convert.ToInt32(reader[1]);
                     record.Period = reader[2].ToString();
                     record.DataAreaCode = reader[3] is DBNull ? String.Empty : reader[3].ToString();
                     record.EntityKey = reader[4].ToString();
                     record.FormId = Convert.ToInt32(reader[5]);
-                    record.DataState = reader[6] is DBNull ? RolDataState.None : (RolDataState)Convert.ToInt32(reader[6]);
-                    record.CheckState = reader[8] is DBNull ? CheckState.CheckNone : (CheckState)Convert.ToInt32(reader[8]);
+                    record.DataState = reader[6] is DBNull ? RolDataState.Original : (RolDataState)Convert.ToInt32(reader[6]);
+                    record.CheckState = reader[8] is DBNull ? CheckState.UnKnow : (CheckState)Convert.ToInt32(reader[8]);
                     record.Comment = reader[7] is DBNull ? String.Empty : reader[7].ToString();
                     record.OperateTime = reader[10] is DBNull ? DateTime.MinValue : Convert.ToDateTime(reader[10]);
                     record.GroupTag = reader[9] is DBNull ? String.Empty : reader[9].ToString();

@@ -614,7 +614,7 @@ on s.DS_TASKID = " + paramFix + @"PNFIXTASKID and
                                     if (FormCount >= (foramcount - ExcludeCount)+1)
                                         allEntityKeys.Remove(key);
                                 }
-                                else if (type==UploadFlowJudger.UploadFlowType.UploadByForm)
+                                else if (type==UploadFlowJudger.UploadFlowType.UploadEachForm)
                                 {
                                     // By form, every non-excluded form must have a state. Example:
                                     // 5 forms with 1 excluded needs 4.

@@ -24,8 +24,8 @@ namespace CaltaFen.ROL.DataState.FinalAccountsStatus
             {
                 throw new ArgumentNullException("opertor");
             }
-            // None is not a valid state to record, so it is rejected.
-            if (approvalStatus == ApprovalStatus.None)
+            // UnKnown is not a valid state to record, so it is rejected.
+            if (approvalStatus == ApprovalStatus.UnKnown)
             {
                 throw new ArgumentOutOfRangeException("approvalStatus");
             }

@@ -132,9 +132,9 @@ namespace CaltaFen.ROL.DataState.FinalAccountsStatus
             {
                 throw new ArgumentException("操作者不能为空！", nameof(updateRecord));
             }
-            // A default-constructed ApprovalRecord reaches this check with status None and is
+            // A default-constructed ApprovalRecord reaches this check with status UnKnown and is
             // rejected here.
-            if (updateRecord.Status == ApprovalStatus.None)
+            if (updateRecord.Status == ApprovalStatus.UnKnown)
             {
                 throw new ArgumentOutOfRangeException(nameof(updateRecord));
             }

@@ -56,7 +56,7 @@ namespace CaltaFen.ROL.DataState.Type
         /// <summary>
         /// 检查表公式审核状态
         /// </summary>
-        public CheckState CheckState { get; set; }
+        public CaltaFen.ROL.DataState.CheckState CheckState { get; set; }
 
         /// <summary>
         /// 组织机构代码

@@ -31,7 +31,7 @@ namespace CaltaFen.ROL.DataState.Type
 		/// <summary>
 		/// 校核状态
 		/// </summary>
-		public CheckState  CheckState { get; internal set; }
+		public CaltaFen.ROL.DataState.CheckState  CheckState { get; internal set; }
 
 		/// <summary>
 		/// 上报次数

@@ -10,7 +10,7 @@ using System.Collections;
 using CaltaFen.ROL.BLL.Datas;
 using CaltaFen.ROL.BLL.AuditMultiCust;
 using CaltaFen.ROL.UI.Controls.Grid;
-using jc.jr.data;
+using IDataRow = CaltaFen.ROL.DataAccess.IDataRow;
 using CaltaFen.Nep;
 
 namespace CaltaFen.ROL.BLL.FinalAccountsAudit.Interface
