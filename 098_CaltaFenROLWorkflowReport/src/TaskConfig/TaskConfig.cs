@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DbSource = CaltaFen.ROL.DB.TbDatabaseSource;
 using CaltaFen.ROL.TaskSetting;
 using static com.miletra.authority.Integration;
 
