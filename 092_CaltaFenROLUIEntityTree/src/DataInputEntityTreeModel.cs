@@ -29,7 +29,7 @@ namespace CaltaFen.ROL.UI.EntityTree
 
     using CaltaFen.ROL.Profile;
     using CaltaFen.ROL.SystemOption;
-using Portal.API;
+using global::Portal.API;
 
     #endregion
 

@@ -10,6 +10,7 @@ using CaltaFen.ROL.UI.Controls.Menu;
 using CaltaFen.ROL.UI.Controls.Menu.Items;
 using CaltaFen.ROL.UI.Model; //IModelContext
 using CaltaFen.ROL.UI.Model.Types;
+using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.Security;
 
 namespace CaltaFen.ROL.UI.EntityTree

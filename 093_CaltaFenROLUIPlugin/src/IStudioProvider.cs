@@ -1,4 +1,4 @@
-using CaltaFen.ROL.UI.Core.Model;
+using static CaltaFen.ROL.UI.Core.Model;
 using CaltaFen.ROL.UI.Model.Common;
 
 namespace CaltaFen.ROL.UI.Plugin

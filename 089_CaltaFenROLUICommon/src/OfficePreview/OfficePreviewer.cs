@@ -49,7 +49,7 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
         /// <param name="delOriginal">预览后，是否删除原始文件</param>
         /// <param name="width">预览窗口的宽度，值为0,窗口将最大化</param>
         /// <param name="height">预览窗口的高度，值为0,窗口将最大化</param>
-        public void Preview(Model.Model model, string officePath, bool delOriginal, int width, int height)
+        public void Preview(Model.Common.Model model, string officePath, bool delOriginal, int width, int height)
         {
             if (string.IsNullOrEmpty(officePath))
             {
@@ -93,7 +93,7 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
         }
 
 
-        protected WebWindowDefine GetOfficeWindow(Model.Model model, string winTitle, string fileName, int width, int height)
+        protected WebWindowDefine GetOfficeWindow(Model.Common.Model model, string winTitle, string fileName, int width, int height)
         {
             System.Random random = new Random();
             // The random number names the window and is also sent in the viewer URL.
@@ -136,7 +136,7 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
         /// <param name="winName"></param>
         /// <param name="model"></param>
         /// <returns>组织好的页面连接</returns>
-        private static string GetViewerPage(string fileName, string winName, Model.Model model)
+        private static string GetViewerPage(string fileName, string winName, Model.Common.Model model)
         {
             var sb = new StringBuilder("~/Modules/Common/OfficePriview/OfficeViewer.ascx?");
             // Only the file name is URL-encoded; the domain id and window name are appended as
@@ -157,7 +157,7 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
         /// <param name="windowWidth">预览窗口宽度，值为0,窗口将最大化</param>
         /// <param name="windowHeight">预览窗口高度，值为0,窗口将最大化</param>
         /// <remarks>文件将暂时存放于文件中转站中</remarks>
-        public void Preview(Model.Model model, string fileName, byte[] fileBt, int windowWidth, int windowHeight)
+        public void Preview(Model.Common.Model model, string fileName, byte[] fileBt, int windowWidth, int windowHeight)
         {
             if (model == null)
             {

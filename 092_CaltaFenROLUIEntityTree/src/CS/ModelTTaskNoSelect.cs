@@ -2,7 +2,7 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.Core;
-using CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel;
+using static CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel;
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,7 @@ using CaltaFen.ROL.BLL.EntityViewUtil;
 using CaltaFen.ROL.BLL.ToDo;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Core;
-using CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel;
+using static CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel;
 using CaltaFen.ROL.Workflow.Report.ToDo;
 using System;
 using System.Collections.Generic;

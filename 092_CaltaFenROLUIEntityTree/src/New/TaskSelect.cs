@@ -9,7 +9,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI;
 using CaltaFen.ROL.UI.Core;
-using CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel;
+using static CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI2.TypeConvert;
 using System;

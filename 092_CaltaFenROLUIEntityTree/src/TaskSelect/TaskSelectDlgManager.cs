@@ -13,7 +13,7 @@ using CaltaFen.ROL.SystemOption;
 
 namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
 {
-    using Model = CaltaFen.ROL.UI.Model.Model;
+    using Model = CaltaFen.ROL.UI.Model.Common.Model;
 
     /// <summary>
     /// 任务选择窗口管理类.

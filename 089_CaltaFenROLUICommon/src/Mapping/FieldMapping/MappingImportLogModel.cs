@@ -23,7 +23,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FieldMapping
         {
             return string.Format("~/Modules/Common/Mapping/FieldMapping/FieldMappingImportLog.ascx?Domain={0}&GuidInfo={1}&Type={2}", domain, guid.ToString("N").ToUpper(), type);
         }
-        public MappingImportLogModel(string name, Model.Model.ScopeCode scope) : base(name, scope)
+        public MappingImportLogModel(string name, CaltaFen.ROL.UI.Model.Model.ScopeCode scope) : base(name, scope)
         {
         }
         public override void OnLoad(HttpContext context)
@@ -130,7 +130,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FieldMapping
             base.HttpContext.Session["SessionFieldMappingData"] = value;
             base.SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldJqrnGridModelName()));
         }
-        internal static void PopWindow(Model.Common.Model model, string url, string title)
+        internal static void PopWindow(CaltaFen.ROL.UI.Model.Common.Model model, string url, string title)
         {
             WebWindowDefine msg = new WebWindowDefine(string.Empty, model.ResolveControlUrl(url), true)
             {

@@ -16,13 +16,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormMapping
     using CaltaFen.ROL.UI.Common.FormSelect;
     using CaltaFen.ROL.UI.Common.Mapping.EntityMapping;
 
-    /// <summary>
-    /// Form provider that also carries a message for the page to alert to the user.
-    /// </summary>
-    public interface IFormMappingProvider : IWebFormProvider
-    {
-        string AlertMessage { get; set; }
-    }
+    // IFormMappingProvider stands in IFormMappingProvider.cs.
 
     public class FormMappingProvider : WebFromProvider, IFormMappingProvider
     {

@@ -54,35 +54,5 @@ namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
         }
     }
 
-    /// <summary>
-    /// 选项属性对象
-    /// </summary>
-    public class FieldSelectItem
-    {
-        /// <summary>
-        /// 构造函数
-        /// </summary>
-        /// <param name="fieldId">属性Id</param>
-        /// <param name="fieldCode">属性编码</param>
-        /// <param name="fieldTitle">属性名称</param>
-        public FieldSelectItem(string fieldId,string fieldCode,string fieldTitle)
-        {
-            FieldId = fieldId;
-            FieldCode = fieldCode;
-            FieldTitle = fieldTitle;
-        }
-        /// <summary>
-        /// 属性Id
-        /// </summary>
-        public string FieldId { get; set; }
-        /// <summary>
-        /// 属性编码
-        /// </summary>
-        public string FieldCode { get; set; }
-        /// <summary>
-        /// 属性名称
-        /// </summary>
-        public string FieldTitle { get; set; }
-
-    }
+    // FieldSelectItem (id as Gid, code, title) stands in FieldSelectItem.cs.
 }
