@@ -17,7 +17,7 @@ using CaltaFen.ROL.CS.DataInput.Filter;
 using CaltaFen.ROL.CS.DataInput.ShowGatherDetail;
 using CaltaFen.ROL.Portal.Modules.ShowGatherDetail;
 using CaltaFen.ROL.CS.DataInput.ChartDataSource;
-using CaltaFen.ROL.CS.DataInput.ChartDataSource.DataSourceClass;
+using static CaltaFen.ROL.CS.DataInput.ChartDataSource.DataSourceClass;
 using CaltaFen.ROL.CS.DataInput.Upload;
 using CaltaFen.ROL.CS.DataInput.InsertRows;
 using CaltaFen.ROL.CS.Chart;

@@ -20,6 +20,7 @@ using CaltaFen.ROL.BLL;
 namespace CaltaFen.ROL.CS.DataInput
 {
     using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
+    using IFormSelector = CaltaFen.ROL.UI.DataInput.Plugin.IFormSelector;
     /// <summary>
     /// Tab strip pair for the data-entry screen: the upper strip lists top-level form groups and
     /// the lower strip lists the forms of the selected group. Form state is exchanged with the

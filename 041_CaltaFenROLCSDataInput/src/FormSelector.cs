@@ -22,10 +22,6 @@ using System.Windows.Forms;
 
 namespace CaltaFen.ROL.CS.DataInput
 {
-    public delegate void GoTheForm(int GroupId,int FormId,FormShowStyle FormShowStyle);
-    public delegate void StarTheForm(Dictionary<int,bool> dic);
-    public delegate void ChangeStyle(FormShowStyle FormShowStyle);
-    public delegate void HidenForm(bool key ,Dictionary<int,bool> dic,bool dic2);
     public partial class FormSelector : UIControl
     {
         private void TreeView_NodeMouseDoubleClick(TreeNode e)

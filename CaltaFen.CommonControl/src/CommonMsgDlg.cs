@@ -150,7 +150,28 @@ namespace CaltaFen.CommonControl
             }
         }
 
+        /// <summary>
+        /// Shows the dialog owned by the given window; without one it falls back to the active form.
+        /// </summary>
+        private static DialogResult ShowDlg(IWin32Window owner, string caption, string text, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            if (owner == null)
+            {
+                return ShowDlg(caption, text, buttons, icon);
+            }
+            using (CommonMsgDlg dlg = new CommonMsgDlg(caption, text, buttons, icon))
+            {
+                dlg.StartPosition = FormStartPosition.CenterParent;
+                return dlg.ShowDialog(owner);
+            }
+        }
+
         #region 提示
+
+        public static DialogResult MsgDlg(IWin32Window owner, string text)
+        {
+            return ShowDlg(owner, DefaultMsgCaption, text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
 
         public static DialogResult MsgDlg(string text)
         {

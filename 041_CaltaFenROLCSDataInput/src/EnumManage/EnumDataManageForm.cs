@@ -10,7 +10,7 @@ using JQGridViewControl;
 using CaltaFen.ROL.Definitions;
 using System.Runtime.Serialization.Json;
 using CaltaFen.ROL.UI.Window.Core;
-using CaltaFen.ROL.UI.DataInput.New.ModelConst;
+using static CaltaFen.ROL.UI.DataInput.New.ModelConst;
 using System.Drawing;
 using CaltaFen.ROL.Client.Cache.UI;
 using CaltaFen.JavaLib.src.grid.convertor;

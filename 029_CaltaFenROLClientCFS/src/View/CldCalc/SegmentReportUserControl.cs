@@ -9,6 +9,7 @@ using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.Client.CFS.Task.Task;
 using System.Data;
 using JQGridViewControl;
+using FontStyle = System.Drawing.FontStyle;
 using CaltaFen.ROL.Client.Query.SelectModel;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using com.miletra.grid;
