@@ -35,6 +35,7 @@ namespace CaltaFen.Framework
             UserName = userName;
             IsTemp = isTemp;
             EnvVariables = new VariableManager();
+            EnvironmentVariables.InitEmptyVariables(EnvVariables);
             CustomVariables = new VariableManager();
             _myTicketsVersion = _ticketsVersion;
         }
