@@ -14,6 +14,7 @@ namespace CaltaFen.Nep.DA
         Sqlite = 0x00000008,
         Odbc = 0x00000010,
         Access = 0x00000020,
-        Sybase = 0x00000040
+        Sybase = 0x00000040,
+        DM = 0x00000080
     }
 }

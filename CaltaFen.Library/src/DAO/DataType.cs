@@ -1,8 +1,8 @@
 namespace CaltaFen.Library.DAO
 {
     /// <summary>
-    /// The SQL type of a column (after the JDBC type list). String, Int, Int32 and DateTime are
-    /// other names that callers use for VarChar, Integer and Timestamp.
+    /// The SQL type of a column (after the JDBC type list). String, Int, Int32, DateTime, TimeStamp
+    /// and BOOL are other names that callers use for VarChar, Integer, Timestamp and Boolean.
     /// </summary>
     public enum DataType
     {
@@ -35,6 +35,8 @@ namespace CaltaFen.Library.DAO
         String = VarChar,
         Int = Integer,
         Int32 = Integer,
-        DateTime = Timestamp
+        DateTime = Timestamp,
+        TimeStamp = Timestamp,
+        BOOL = Boolean
     }
 }

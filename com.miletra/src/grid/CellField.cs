@@ -13,6 +13,12 @@ namespace com.miletra.grid
         public int right;
         public int bottom;
 
+        /// <summary>与 other 相同的区域</summary>
+        public CellField(CellField other)
+            : this(other.left, other.top, other.right, other.bottom)
+        {
+        }
+
         public CellField(int left, int top, int right, int bottom)
         {
             this.left = left;

@@ -77,6 +77,18 @@ namespace com.miletra.grid
         /// <summary>锁定（不随滚动）的顶部行数。</summary>
         public int LockTopRow { get; set; }
 
+        /// <summary>最后一个锁定的左侧列，没有锁定的列时为 -1。</summary>
+        public int lockTopCol()
+        {
+            return LockTopCol - 1;
+        }
+
+        /// <summary>最后一个锁定的顶部行，没有锁定的行时为 -1。</summary>
+        public int lockTopRow()
+        {
+            return LockTopRow - 1;
+        }
+
         /// <summary>
         /// (col, row) 处的单元格，区域字段填写为其所在的合并区域。
         /// </summary>

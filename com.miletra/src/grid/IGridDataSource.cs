@@ -7,6 +7,9 @@ namespace com.miletra.grid
     {
         string[] AttributeNames { get; }
 
+        /// <summary>数值按万分位（千分位分组）显示</summary>
+        bool IsPermillage { get; set; }
+
         GridData LoadGridData();
 
         string GetRegionKind(GridData gridData, int rowNum, int colNum);

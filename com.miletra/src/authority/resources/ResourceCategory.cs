@@ -29,11 +29,18 @@ namespace com.miletra.authority.resources
         private readonly List<ResourceCategoryDerive> _derives = new List<ResourceCategoryDerive>();
         private ControlStringManager _controlStringManager;
         private IResourceLinksCacheConditonal _conditionalCache;
+        private AuthorityJudger _resourceJudger;
 
         protected ResourceCategory(string code, ResourceKeyType keyType)
         {
             _code = code;
             KeyType = keyType;
+        }
+
+        /// <summary>判断本类别资源权限的判断器</summary>
+        public AuthorityJudger ResourceJudger
+        {
+            get { return _resourceJudger ?? (_resourceJudger = new AuthorityJudger(this)); }
         }
 
         /// <summary>类别代码</summary>

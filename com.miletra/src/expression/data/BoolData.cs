@@ -12,6 +12,11 @@ namespace com.miletra.expression.data
         private readonly bool _value;
         private readonly bool _isNull;
 
+        public BoolData(bool value)
+            : this(value, false)
+        {
+        }
+
         private BoolData(bool value, bool isNullValue)
         {
             _value = value;

@@ -29,6 +29,12 @@ namespace com.miletra.expression.data
         public const int Currency = CURRENCY;
         public const int Guid = GUID;
 
+        // 函数参数与结果类型用的名称
+        public const int BOOL = BOOLEAN;
+        public const int DATATYPE_STRING = STRING;
+        public const int DATATYPE_BOOLEAN = BOOLEAN;
+        public const int DATATYPE_NUMBER = FLOAT;
+
         /// <summary>
         /// 是否数值类型（整数、浮点、货币）
         /// </summary>

@@ -116,6 +116,65 @@ namespace com.miletra.expression.nodes
         }
 
         /// <summary>
+        /// 按先后关系排序（稳定）：写入某字段的表达式排在读取该字段的表达式之前（不计自身的读写）；
+        /// 互相依赖（成环）的表达式保持原有的先后。getAider 供表达式的描述使用，排序不用它。
+        /// </summary>
+        public static void SortExpressions(object getAider, List<Expression> expressions)
+        {
+            if (expressions == null || expressions.Count < 2)
+                return;
+            int n = expressions.Count;
+            // 各表达式在它之前必须执行的表达式数
+            int[] pending = new int[n];
+            List<int>[] successors = new List<int>[n];
+            for (int i = 0; i < n; i++)
+                successors[i] = new List<int>();
+            for (int i = 0; i < n; i++)
+            {
+                int uid = expressions[i].WriteFieldUID;
+                if (uid == 0)
+                    continue;
+                for (int j = 0; j < n; j++)
+                {
+                    if (j != i && expressions[j].ReadFieldUIDs.Contains(uid))
+                    {
+                        successors[i].Add(j);
+                        pending[j]++;
+                    }
+                }
+            }
+            List<Expression> sorted = new List<Expression>(n);
+            bool[] done = new bool[n];
+            while (sorted.Count < n)
+            {
+                // 取原顺序中第一个不再等待的表达式；都在等待（成环）时取第一个未排的
+                int next = -1;
+                for (int i = 0; i < n; i++)
+                {
+                    if (!done[i] && pending[i] == 0)
+                    {
+                        next = i;
+                        break;
+                    }
+                }
+                if (next < 0)
+                {
+                    for (int i = 0; i < n && next < 0; i++)
+                    {
+                        if (!done[i])
+                            next = i;
+                    }
+                }
+                done[next] = true;
+                sorted.Add(expressions[next]);
+                foreach (int j in successors[next])
+                    pending[j]--;
+            }
+            expressions.Clear();
+            expressions.AddRange(sorted);
+        }
+
+        /// <summary>
         /// 读取字段加入分配得到的各查询字段（查询全部维度），须在 AllocAllQueryFields 之后调用。
         /// </summary>
         public void ExpandReadFieldUIDs(QueryAllocator queryAllocator)

@@ -11,7 +11,8 @@ namespace com.miletra.expression.nodes
     /// </summary>
     public class FunctionNode : Node
     {
-        private NodeList _parameters = new NodeList();
+        /// <summary>参数（子节点）</summary>
+        protected NodeList parameters = new NodeList();
 
         public FunctionNode(Token token, Function function)
             : base(token)
@@ -29,18 +30,18 @@ namespace com.miletra.expression.nodes
 
         public NodeList Parameters
         {
-            get { return _parameters; }
-            set { _parameters = value ?? new NodeList(); }
+            get { return parameters; }
+            set { parameters = value ?? new NodeList(); }
         }
 
         public override int ChildCount
         {
-            get { return _parameters.Count; }
+            get { return parameters.Count; }
         }
 
         public override Node GetChild(int index)
         {
-            return _parameters[index];
+            return parameters[index];
         }
 
         public override AbstractData GetResult(ExprExecContext exprExecContext)

@@ -19,6 +19,12 @@ namespace com.miletra.expression.nodes
 
         public Node ConditionNode { get; private set; }
 
+        /// <summary>条件节点（同 ConditionNode）</summary>
+        public Node IfNode
+        {
+            get { return ConditionNode; }
+        }
+
         public Node ThenNode { get; private set; }
 
         public Node ElseNode { get; private set; }

@@ -197,7 +197,7 @@ namespace com.miletra.expression.parsing
         {
             FunctionNode functionNode;
             if (function is IfFunction)
-                return new IfThenElseNode(token, parameters[0], parameters[1], parameters.Count > 2 ? parameters[2] : null);
+                return new IfThenElseNode(token, parameters[0], parameters[1], parameters.Count > 2 && !(parameters[2] is VoidNode) ? parameters[2] : null);
             FunctionNodeCreator creator = function as FunctionNodeCreator;
             if (creator != null)
                 functionNode = creator.createFunctionNode(token, function, parameters);
@@ -462,7 +462,7 @@ namespace com.miletra.expression.parsing
                     while (true)
                     {
                         if (Current.type == Token.COMMA || Current.type == Token.RIGHT_PAREN)
-                            parameters.Add(new VoidNode(new Token(Token.IDENTIFIER, string.Empty, Current.startPos, Current.startPos)));
+                            parameters.Add(VoidNode.Omitted);
                         else
                             parameters.Add(ParseOr());
                         if (Current.type != Token.COMMA)
@@ -482,7 +482,8 @@ namespace com.miletra.expression.parsing
         }
 
         /// <summary>
-        /// 检查参数个数；省略的、有缺省值的参数补为缺省值。
+        /// 检查参数个数；末尾省略的参数补为 VoidNode.Omitted（与中间省略的参数相同），
+        /// 由函数按其缺省值处理。
         /// </summary>
         private static void CheckParameters(Token token, Function function, NodeList parameters)
         {
@@ -493,13 +494,8 @@ namespace com.miletra.expression.parsing
                 throw new ParseException(token, "函数" + function.Name + "最多只有" + total + "个参数");
             for (int i = 0; i < total; i++)
             {
-                FunctionParameter p = function.Parameters[i];
-                if (p.DefaultValue == null)
-                    continue;
                 if (i >= parameters.Count)
-                    parameters.Add(new StaticDataNode(token, AbstractData.valueOf(p.DefaultValue)));
-                else if (parameters[i] is VoidNode)
-                    parameters[i] = new StaticDataNode(parameters[i].Token, AbstractData.valueOf(p.DefaultValue));
+                    parameters.Add(VoidNode.Omitted);
             }
         }
     }

@@ -26,9 +26,9 @@ namespace com.miletra.expression.functions.date
 
         public override AbstractData callFunction(ExprExecContext context, NodeList parameters)
         {
-            if (parameters.Count == 0)
+            if (parameters.Count == 0 || parameters[0] is VoidNode)
                 return new DateTimeData(DateTime.Today, true);
-            if (parameters.Count < 3)
+            if (parameters.Count < 3 || parameters[1] is VoidNode || parameters[2] is VoidNode)
                 throw new ExpressionException("DATE函数需要年、月、日三个参数");
             return new DateTimeData(new DateTime(parameters[0].GetResult(context).AsInt,
                 parameters[1].GetResult(context).AsInt, parameters[2].GetResult(context).AsInt), true);

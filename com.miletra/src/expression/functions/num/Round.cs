@@ -24,7 +24,7 @@ namespace com.miletra.expression.functions.num
         public override AbstractData callFunction(ExprExecContext context, NodeList parameters)
         {
             AbstractData v = parameters[0].GetResult(context);
-            int digits = parameters[1].GetResult(context).AsInt;
+            int digits = parameters[1] is VoidNode ? System.Convert.ToInt32(Parameters[1].DefaultValue) : parameters[1].GetResult(context).AsInt;
             if (v.isNull)
                 return v;
             if (v.dataType == DataType.CURRENCY)
