@@ -146,3 +146,4 @@ namespace CaltaFen.JC6.DB { }
 namespace CaltaFen.JFCommon { }
 namespace CaltaFen.JoinEAP.Common { }
 namespace CaltaFen.ScriptProvider { }
+namespace jcmis.print { }

@@ -10,6 +10,25 @@ namespace CaltaFen.Library.DAO
         Index,
 
         Primary = PrimaryKey,
-        PK = PrimaryKey
+        PK = PrimaryKey,
+
+        // Other names and spellings the callers use
+        PRIMARY = PrimaryKey,
+        PRIMARYKEY = PrimaryKey,
+        PRIMARY_KEY = PrimaryKey,
+        Primarykey = PrimaryKey,
+        Prime = PrimaryKey,
+        P = PrimaryKey,
+        Key = PrimaryKey,
+        Parmary = PrimaryKey,
+        Paryma = PrimaryKey,
+        UNIQUE = Unique,
+        UN = Unique,
+        UniqueConstraint = Unique,
+        UniqueKey = Unique,
+        UniqueIndex = Unique,
+        Uniqune = Unique,
+        INDEX = Index,
+        NONCLUSTERED = Index
     }
 }

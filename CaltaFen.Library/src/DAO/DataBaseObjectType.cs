@@ -7,6 +7,11 @@ namespace CaltaFen.Library.DAO
     {
         Table,
         Sequence,
-        Trigger
+        Trigger,
+
+        // Other names the callers use
+        SEQUENCE = Sequence,
+        Seq = Sequence,
+        qo_SEQUENCE = Sequence
     }
 }

@@ -119,6 +119,12 @@ namespace com.miletra.grid
             return getCell(field.left, field.top);
         }
 
+        /// <summary>把单元格放回它自己的位置（ColNum, RowNum）</summary>
+        public void setCell(GridCell value)
+        {
+            setCell(value.ColNum, value.RowNum, value);
+        }
+
         public void setCell(int col, int row, GridCell value)
         {
             _rows[row][col] = value;

@@ -9,6 +9,9 @@ namespace com.miletra.expression.nodes
     /// </summary>
     public class VoidNode : Node
     {
+        /// <summary>共用的空节点（如没有值的运算数）</summary>
+        public static readonly VoidNode VOID = new VoidNode(null);
+
         /// <summary>省略的参数：解析器以这个共用的节点填在省略参数的位置上</summary>
         public static readonly VoidNode Omitted = new VoidNode(null);
 
