@@ -39,12 +39,6 @@ namespace CaltaFen.ROL.DataAccess
         int AddColumn(FieldDefine fieldDefine, com.miletra.period.PeriodModifier periodModifier, NameValueSet dimensionRestriction);
 
         int AddColumn(DataLinkDefine dataLink);
-        /// <summary>
-        /// 增加一个数据区域
-        /// </summary>
-        /// <param name="dataRegion"></param>
-        /// <returns></returns>
-        int AddColumn(DataRegionDefine dataRegion);
 
         int AddExpressionColumn(string expression);
         int AddExpressionColumn(string expression, string groupName);
@@ -134,28 +128,40 @@ namespace CaltaFen.ROL.DataAccess
     /// <summary>
     /// Aggregating query. Column indexes come back the same way as in ICommonQuery.
     /// </summary>
-    public interface IGroupingQuery
+    public interface IGroupingQuery : ICommonQuery
     {
-        int AddColumn(String fieldDefineCode, NameValueSet dimensionRestriction);
-
-        int AddColumn(FieldDefine fieldDefine, NameValueSet dimensionRestriction);
-
-        int AddSortedColumn(String fieldDefineCode, int sortType);
-
-        int AddSortedColumn(FieldDefine fieldDefine, int sortType);
-
-        int AddCountColumn();
-
-        int AddValueStaticsColumn(FieldDefine fieldDefine);
-
-        NameValueSet MasterKeys { get; set; }
+        event BeforeGroupExcuteHandler BeforeExcuteEvent;
 
         /// <summary>
-        /// Threshold for the summing SQL. What exceeding it leads to is left to the implementation.
+        /// 分组列定义（代替GroupingColumns与RollUp）
         /// </summary>
-        int SumSqlThresholds { get; set; }
+        GrpByColumnsDef GrpByColumns { get; set; }
 
-        IReadonlyTable ExecuteReader(IContext context);
+        List<int> GroupingColumns { get; }
+
+        bool RollUp { get; set; }
+
+        SummarizingMethod SummarizingMethod { get; set; }
+
+        bool WantDetail { get; set; }
+
+        bool SortGroupingAndDetailRows { get; set; }
+
+        FieldGatherType GetGatherType(int columnIndex);
+
+        void SetGatherType(int columnIndex, FieldGatherType gatherType);
+
+        void SetPagingInfo(int rowsPerPage, int pageIndex);
+
+        void AddAmountConversionInfo(AmountConversionInfo amountConversionInfo);
+
+        void ClearAmountConversionInfos();
+
+        void AddDataRegTotalInfo(DataRegTotalInfo dataRegTotalInfo);
+
+        void ClearDataRegTotalInfo();
+
+        IReadonlyTable ExecuteQuery(IContext context);
     }
 
     /// <summary>
@@ -173,16 +179,6 @@ namespace CaltaFen.ROL.DataAccess
         /// Enables paging: rowsPerPage rows starting at pageIndex.
         /// </summary>
         void SetPagingInfo(int rowsPerPage, int pageIndex);
-
-        void Prepare(Nep.IContext context, bool isExcuteReadOnly);
-
-        /// <summary>
-        /// deleteAllExistingData set to true means the update replaces what is stored instead of
-        /// merging with it.
-        /// </summary>
-        void PrepareForUpdate(Nep.IContext context, bool deleteAllExistingData);
-
-        HashSet<String> GetVariablesForSetted(int taskId);
 
         IReadonlyTable ExecuteReader(Nep.IContext context);
 

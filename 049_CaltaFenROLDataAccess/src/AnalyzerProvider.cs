@@ -747,16 +747,10 @@ namespace CaltaFen.ROL.DataAccess
     }
 
     /// <summary>
-    /// Each Accept returns a new controller for the given node, as a visitor does.
+    /// 按当前用户的权限过滤数据域的运行时数据域管理器
     /// </summary>
-    public interface IRunTimDataAreaCtrlWithAuth
+    public interface IRunTimDataAreaCtrlWithAuth : IDataAreaRuntimeManager
     {
-        /// <summary>
-        /// 检查公式方案保存控制器的几点
-        /// </summary>
-        /// <param name="node"></param>
-        /// <returns></returns>
-        IRunTimDataAreaCtrlWithAuth Accept(IRunTimeViewController node);
     }
 
     /// <summary>
@@ -765,11 +759,19 @@ namespace CaltaFen.ROL.DataAccess
     public interface IRunTimFormulaWithAuthority
     {
         /// <summary>
-        /// 分析报表控制并返回报表选择权限控制后新的公式定义(如果没有则返回空)
+        /// 按当前用户权限取公式方案，没有权限时返回null
         /// </summary>
-        /// <param name="node">报表设置中的</param>
-        /// <returns></returns>
-        IRunTimFormulaWithAuthority Accept(ICommonQuery node);
+        FormulaSchemeDefine QueryFormulaScheme(int lSchemeId);
+
+        /// <summary>
+        /// 任务中当前用户有权限的公式方案
+        /// </summary>
+        ICollection<FormulaSchemeDefine> GetAllSchemeInTask(int lTaskId);
+
+        /// <summary>
+        /// 当前用户有权限的方案中某表单的公式
+        /// </summary>
+        ICollection<FormulaDefine> GetFormulaByFormAndScheme(int lSchemeId, int lFormId);
     }
 
     /// <summary>
@@ -777,12 +779,55 @@ namespace CaltaFen.ROL.DataAccess
     /// </summary>
     public interface IRunTimeViewCtlWithAuthority
     {
+        IList<FormDefine> GetAllFormDefines();
+
+        FormGroup GetFormGroupByTask(int taskId);
+
+        IList<FormGroup> GetFormGroupsByTask(int taskId);
+
+        FormGroup QueryFormGroup(int formGroupId);
+
+        IList<FormDefine> GetAllFormByTask(int taskId);
+
+        IList<FormGroup> GetAllRootFormGroupsByTask(int taskId);
+
+        IList<FormGroup> GetFormGroupsByFormId(int formId);
+
+        IList<FormGroup> GetChildFormGroups(int formGroupId);
+
+        IList<FormGroup> GetRootFormGroupsByTask(int taskId);
+
+        IList<FormDefine> GetAllFormsInGroup(int formGroupId);
+
+        IList<FormDefine> GetAllFormsInGroup(int formGroupId, bool isRecursion);
+
+        IList<FormGroup> GetAllGroupsInGroup(int formGroupId);
+
+        FormDefine QueryFormById(int formId);
+
+        FormDefine QueryFormByCodeInTask(int taskId, string formDefineCode);
+
+        TaskDefine QueryTaskDefine(int taskId);
+
+        List<TaskDefine> GetAllTaskDefines();
+
+        TaskDefine QueryTaskDefineByCode(string code);
+
+        TaskDefine QueryTaskDefineWithoutProfile(int taskId);
+
+        List<TaskDefine> GetAllTaskDefinesWithoutProfile();
+
         /// <summary>
-        /// 应用权限控制器,
+        /// 当前用户能否看到表单
         /// </summary>
-        /// <param name="node">现有定义</param>
-        /// <returns>新的控制定义</returns>
-        IRunTimeViewCtlWithAuthority Accept(IRunTimeViewController node);
+        bool FormCanVisible(FormDefine formDef);
+
+        /// <summary>
+        /// 当前用户能否看到表单分组
+        /// </summary>
+        bool FormGroupCanVisible(FormGroup formGroup);
+
+        ICollection<FormulaSchemeDefine> GetAllFormulaSchemeDefines(int taskId);
     }
 
     /// <summary>

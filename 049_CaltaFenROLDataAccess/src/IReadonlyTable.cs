@@ -54,11 +54,6 @@ namespace CaltaFen.ROL.DataAccess
         DateTime QueryVersionStartDate { get; }
 
         /// <summary>
-        /// 是否只读
-        /// </summary>
-        bool IsReadOnly { get; }
-
-        /// <summary>
         /// 单一排序条件列的Index，没有则为-1
         /// </summary>
         int SingleOrderByFieldIndex { get; }
@@ -94,22 +89,12 @@ namespace CaltaFen.ROL.DataAccess
 
         IDataRow ExtraSearch(string fieldAsStringValue);
 
-        /// <summary>
-        /// 按行的REC_ID查找行
-        /// </summary>
-        void BuildRecIDSearch();
-
         IDataRow FindByRowRecID(object rowRecID);
 
         /// <summary>
         /// 解析一个在本表上计算的表达式
         /// </summary>
         Expression BuildExpression(string expression);
-
-        /// <summary>
-        /// 创建在本表上计算表达式的上下文
-        /// </summary>
-        ExprExecContext CreateExprExecContext(IContext newContext);
 
         /// <summary>
         /// 版本集合

@@ -688,6 +688,14 @@ namespace CaltaFen.ROL.DataAccess.Impl
 
 
         /// <summary>
+        /// 获取查询所涉及的自动计算公式。只有数据查询（明细与分组）对应数据域的公式，由其覆盖实现。
+        /// </summary>
+        public virtual List<Expression> GetIncludingAutoCalcFormulas(IContext context, int taskId, int schemeId, int formId)
+        {
+            throw new NotSupportedException("该查询不支持获取自动计算公式");
+        }
+
+        /// <summary>
         /// 获取数据相关的详细指标列表。
         /// </summary>
         /// <returns></returns>

@@ -284,6 +284,27 @@ namespace CaltaFen.ROL.DataAccess.Impl
             return new List<int>(results);
         }
 
+        /// <summary>
+        /// 历史时点的数据只读，不能打开更新。
+        /// </summary>
+        public IDataUpdator OpenForUpdate(CaltaFen.Nep.IContext context)
+        {
+            return OpenForUpdate(context, false);
+        }
+
+        public IDataUpdator OpenForUpdate(CaltaFen.Nep.IContext context, bool deleteAllExistingData)
+        {
+            throw new NotSupportedException("历史数据只读，不能更新");
+        }
+
+        /// <summary>
+        /// 计算公式要写入数据，历史时点的数据只读，没有可执行的计算公式。
+        /// </summary>
+        public List<int> GetRelatedCalcFormulaIds(CaltaFen.Nep.IContext context, int taskId, bool recursive)
+        {
+            throw new NotSupportedException("历史数据只读，不能执行计算公式");
+        }
+
         public IReadonlyTable ExecuteReader(CaltaFen.Nep.IContext context)
         {
             Definitions.DefinitionsCache rt = (Definitions.DefinitionsCache)Context.GetRolContext(context).Instance.CompiledCache;

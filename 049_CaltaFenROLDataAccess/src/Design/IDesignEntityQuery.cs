@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.DataAccess.Design
     /// <summary>
     /// 设计时的实体查询：按实体视图和列查询设计时的实体数据
     /// </summary>
-    public interface IDesignEntityQuery
+    public interface IDesignEntityQuery : IEntityQuery
     {
         EntityViewDefine EntityView { get; set; }
 
