@@ -29,15 +29,15 @@ namespace CaltaFen.ROL.Export
         /// Batch export: each form in formIds is exported for each entity in entityKeys within the
         /// given data area, task and period.
         /// </summary>
-        string ExportExcels(ExportExcelParameter exportExcelParameter, List<Export.FormInfo> formIds, List<EntityInfo> entityKeys, IContext rolContext, string dataAreaCode, int taskId, string period);
+        string ExportExcels(ExportExcelParameter exportExcelParameter, List<FormInfo> formIds, List<EntityInfo> entityKeys, IContext rolContext, string dataAreaCode, int taskId, string period);
         
-        string ExportExcels(ExportExcelParameter exportExcelParameter, List<Export.FormInfo> formIds, List<EntityInfo> entityKeys, IContext rolContext, string dataAreaCode, int taskId, string period, ref byte[] excelBuffer);
+        string ExportExcels(ExportExcelParameter exportExcelParameter, List<FormInfo> formIds, List<EntityInfo> entityKeys, IContext rolContext, string dataAreaCode, int taskId, string period, ref byte[] excelBuffer);
         
         /// <summary>
         /// Runs the batch in the background and returns a Guid for following its progress instead
         /// of a result string.
         /// </summary>
-        Guid ExportAsyncExcels(ExportExcelParameter exportExcelParameter, List<Export.FormInfo> forms, List<EntityInfo> entityInfos, IContext rolContext, string dataAreaCode, int taskId, string period);
+        Guid ExportAsyncExcels(ExportExcelParameter exportExcelParameter, List<FormInfo> forms, List<EntityInfo> entityInfos, IContext rolContext, string dataAreaCode, int taskId, string period);
         
         /// <summary>
         /// Each key in exportData names the grid that goes with it.

@@ -161,6 +161,11 @@ namespace CaltaFen.ROL.Query
             m_QueryModalGroupDAO.ExchangeQueryModalGroup(ModalGroupID1, ModalGroupID2);
         }
 
+        public QueryTitleDefine CreateQueryTitleDefine()
+        {
+            return new QueryTitleDefine();
+        }
+
         public int insertQueryTitleDefine(QueryTitleDefine QueryTitle)
         {
             return this.m_QueryTitleDefineDAO.InsertQueryTitleDefine(QueryTitle);
@@ -200,6 +205,11 @@ namespace CaltaFen.ROL.Query
         {
             // Titles are looked up by block id only.
             return this.m_QueryTitleDefineDAO.FindQueryTitleDefineByBlockID(BlockId);
+        }
+
+        public QueryDragDefine CreateQueryDragDefine()
+        {
+            return new QueryDragDefine();
         }
 
         public int insertQueryDragDefine(QueryDragDefine QueryDrag)

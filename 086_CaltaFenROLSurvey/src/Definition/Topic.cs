@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Survey.Definition
     /// dotted TopicNO values such as 1, 1.1, 2. Labels have no number and keep their list position
     /// through renumbering.
     /// </summary>
-    public class TopicCollection : ITopicEditCtrl,ITopicReadonlyCtrl
+    public class TopicCollection : ITopicEditCtrl,ITopicReadonlyCtrl, ITopicCollection
     {
         /// <summary>
         /// 按照Id索引试题，所有试题都包含在这个集合中
@@ -226,6 +226,22 @@ namespace CaltaFen.ROL.Survey.Definition
                 }
 
             }
+            return topic;
+        }
+
+        /// <summary>
+        /// 用同一Id的新试题替换原试题，保留原来的位置与题号；没有该Id的试题时返回null
+        /// </summary>
+        public ITopicBase UpdateTopic(ITopicBase topic)
+        {
+            ITopicBase old;
+            if (!this._topicFinder.TryGetValue(topic.Id, out old))
+            {
+                return null;
+            }
+            ((TopicBase)topic).TopicNO = old.TopicNO;
+            this._topicList[this._topicList.IndexOf(old)] = topic;
+            this._topicFinder[topic.Id] = topic;
             return topic;
         }
 

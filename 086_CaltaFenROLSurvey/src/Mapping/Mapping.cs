@@ -82,7 +82,7 @@ namespace CaltaFen.ROL.Survey.Mapping
             };
             // The JsonObject is converted back to a string on return, so ToString and the string
             // constructor can round-trip the four keys.
-            return new JsonObject(values);
+            return new JsonObject(values).ToString();
         }
         #endregion
     }
