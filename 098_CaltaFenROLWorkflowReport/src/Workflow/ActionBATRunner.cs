@@ -26,6 +26,8 @@ using com.miletra.expression.common;
 
 
 namespace CaltaFen.ROL.Workflow.Report.Workflow {
+  // The sibling namespace Report.Comment is found before the imported type, so the type is named here.
+  using Comment = CaltaFen.ROL.Workflow.Report.Comment.Comment;
   public class ActionBATRunner {
 
     private Action.Action _action;
