@@ -14,6 +14,7 @@ using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
 using CaltaFen.ROL.UI.Controls.Html;
 using CaltaFen.ROL.UI.Controls.Data;
+using Actions = CaltaFen.ROL.UI.Controls.Actions;
 
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
 {

@@ -10,6 +10,7 @@ using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
 using global::Portal.API;
+using Actions = CaltaFen.ROL.UI.Controls.Actions;
 
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
 {

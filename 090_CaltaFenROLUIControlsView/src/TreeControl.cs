@@ -23,6 +23,16 @@ namespace CaltaFen.ROL.UI.Controls.View
             set { Options[OPT_BINDS] = (JsonObject)value; }
         }
 
+        /// <summary>
+        /// How the tree shows its nodes, sent to the client as the option "treeMode" (the enum's
+        /// number); unset means ShowID.
+        /// </summary>
+        public TreeMode Mode
+        {
+            get { return Options.ContainsKey("treeMode") ? (TreeMode)System.Enum.Parse(typeof(TreeMode), Options["treeMode"].ToString()) : TreeMode.ShowID; }
+            set { Options["treeMode"] = ((int)value).ToString(); }
+        }
+
         public override void RenderBeginTag(HtmlTextWriter writer)
         {
             writer.Write("<div id='" + ClientID + "' class='" + CssClass + "' ");

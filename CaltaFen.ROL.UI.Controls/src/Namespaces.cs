@@ -177,3 +177,17 @@ namespace CaltaFen.ROL.UI2.NodeManager { }
 namespace CaltaFen.ROL.UI2.Script { }
 namespace CaltaFen.ROL.UI2.TypeConvert { }
 namespace CommonEntityProcess.InnerUtility { }
+namespace CaltaFen.ROL.UI.Controls.View.Services { }
+namespace CaltaFen.ROL.UI.QueryPanel.Common.Utils { }
+namespace CaltaFen.ROL.UI.QueryPanel.Data { }
+namespace CaltaFen.ROL.UI.QueryPanel.Form { }
+namespace CaltaFen.ROL.UI.QueryPanel.Report { }
+namespace CaltaFen.ROL.UI.QueryPanel.Utils { }
+namespace CaltaFen.ROL.UI2.Action { }
+namespace CaltaFen.ROL.UI2.App.Common { }
+namespace CaltaFen.ROL.UI2.App.Model.Common { }
+namespace CaltaFen.ROL.UI2.App.Model.ModelDefine.EntityResultForm { }
+namespace CaltaFen.ROL.UI2.Common.Components.ButtonControl.LeftMenu { }
+namespace CaltaFen.ROL.UI2.Controls.Grid { }
+namespace CaltaFen.ROL.UI2.Extend.Common { }
+namespace CaltaFen.ROL.UI.Services { }

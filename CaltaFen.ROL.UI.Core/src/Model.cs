@@ -54,6 +54,22 @@ namespace CaltaFen.ROL.UI.Core
         {
         }
 
+        /// <summary>登记按消息名接收消息的方法；同一域中以此名发送的消息都交给它。</summary>
+        /// <param name="messageName">消息名（通常是消息类型的全名）</param>
+        /// <param name="listener">接收方法</param>
+        public void RegMessageListener(String messageName, MessageListener listener)
+        {
+            Domain.RegMessageListener(messageName, listener);
+        }
+
+        /// <summary>以本模型的名义向域中按消息名登记的方法发送消息。</summary>
+        /// <param name="messageName">消息名</param>
+        /// <param name="message">消息</param>
+        public void SendMessage(String messageName, Object message)
+        {
+            Domain.SendMessage(Name, messageName, message);
+        }
+
         T IModel.Origin<T>()
         {
             return this as T;

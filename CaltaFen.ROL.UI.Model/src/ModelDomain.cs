@@ -165,17 +165,31 @@ namespace CaltaFen.ROL.UI.Model
         }
 
         /// <summary>
-        /// 发送消息：按登记顺序调用所有接收此消息类型（或其基类、接口）的方法。
+        /// 发送消息：按登记顺序调用所有接收此消息类型（或其基类、接口）的方法；打开窗口的消息还在
+        /// AfterScript 中加上在页面打开该窗口的脚本。
         /// </summary>
         public void SendMessage(Object message)
+        {
+            SendMessage(null, message);
+        }
+
+        /// <summary>
+        /// 以 sender（发送消息的模型）的名义发送消息，接收方法的第一个参数就是它。
+        /// </summary>
+        public void SendMessage(Object sender, Object message)
         {
             if (message == null) throw new ArgumentNullException("message");
             foreach (var pair in _listeners.ToArray())
             {
                 if (pair.Key.IsInstanceOfType(message))
                 {
-                    pair.Value.DynamicInvoke(message);
+                    pair.Value.DynamicInvoke(sender, message);
                 }
+            }
+            var windowOpen = message as CaltaFen.ROL.UI.Controls.MSGWindowOpen;
+            if (windowOpen != null && windowOpen.Window != null)
+            {
+                AfterScript += windowOpen.ToScript();
             }
         }
 

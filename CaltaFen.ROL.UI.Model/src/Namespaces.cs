@@ -70,3 +70,4 @@ namespace CaltaFen.ROL.UI.Model2 { }
 namespace CaltaFen.ROL.UI.Model2.Tasks { }
 namespace CaltaFen.ROL.UI.ModelEnum { }
 namespace CaltaFen.ROL.UI.Models.ChartModels { }
+namespace CaltaFen.ROL.UI.Model.Domain { }

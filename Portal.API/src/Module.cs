@@ -6,7 +6,7 @@ namespace Portal.API
     /// A module of the portal: a user control shown in a tab of the portal page. The page that
     /// loads it sets TabRef and ModuleRef; until then they are read from the request.
     /// </summary>
-    public class Module : UserControl
+    public class Module : System.Web.UI.UserControl
     {
         private string _tabRef;
         private string _moduleRef;

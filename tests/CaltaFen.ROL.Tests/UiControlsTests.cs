@@ -52,7 +52,7 @@ namespace CaltaFen.ROL.Tests
             var tree = new FormChooseTree { Provider = new TreeProvider(), Domain = domain };
             domain.Add(tree);
             MsgFormTreeSelect received = null;
-            domain.Register<MsgFormTreeSelect>(msg => received = msg);
+            domain.Register<MsgFormTreeSelect>((sender, msg) => received = msg);
 
             tree.Provider.SelectedItem = new TreeItem("12", "资产负债表", false);
             tree.Select();

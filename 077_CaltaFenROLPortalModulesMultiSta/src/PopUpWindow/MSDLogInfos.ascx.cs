@@ -12,6 +12,7 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.Nep;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
+using Actions = CaltaFen.ROL.UI.Controls.Actions;
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow
 {
     [UsingModels(typeof(MSDLogInfosModel))]

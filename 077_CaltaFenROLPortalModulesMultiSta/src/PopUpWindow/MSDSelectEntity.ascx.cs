@@ -11,6 +11,7 @@ using CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
+using Actions = CaltaFen.ROL.UI.Controls.Actions;
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow
 {
     [UsingModels(typeof(MSDSelectEntityModel))]

@@ -10,6 +10,7 @@ namespace CaltaFen.ROL.UI.Core.Engine
     {
         private readonly List<Model> _models = new List<Model>();
         private readonly Dictionary<String, Object> _userData;
+        private readonly Dictionary<String, List<MessageListener>> _listeners = new Dictionary<String, List<MessageListener>>();
 
         /// <summary>构造域</summary>
         /// <param name="name">域名</param>
@@ -78,6 +79,33 @@ namespace CaltaFen.ROL.UI.Core.Engine
         {
             Object value;
             return _userData.TryGetValue(key, out value) ? value : null;
+        }
+
+        /// <summary>按消息名登记接收方法。</summary>
+        public void RegMessageListener(String messageName, MessageListener listener)
+        {
+            if (listener == null) throw new ArgumentNullException("listener");
+            List<MessageListener> list;
+            if (!_listeners.TryGetValue(messageName, out list))
+            {
+                list = new List<MessageListener>();
+                _listeners[messageName] = list;
+            }
+            list.Add(listener);
+        }
+
+        /// <summary>把消息按登记顺序交给以 messageName 登记的方法；没有登记时什么也不做。</summary>
+        /// <param name="sender">发送消息的模型的实例名</param>
+        /// <param name="messageName">消息名</param>
+        /// <param name="message">消息</param>
+        public void SendMessage(String sender, String messageName, Object message)
+        {
+            List<MessageListener> list;
+            if (!_listeners.TryGetValue(messageName, out list)) return;
+            foreach (var listener in list.ToArray())
+            {
+                listener(sender, message);
+            }
         }
     }
 }

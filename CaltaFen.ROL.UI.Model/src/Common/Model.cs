@@ -105,7 +105,7 @@ namespace CaltaFen.ROL.UI.Model.Common
         /// <summary>向域中的模型发送消息。</summary>
         public void SendMessage(Object message)
         {
-            Domain.SendMessage(message);
+            Domain.SendMessage(this, message);
         }
 
         /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>

@@ -34,6 +34,7 @@ using CaltaFen.ROL.UI.EntityTree.Data;
 using com.miletra.gmcommon.EntityTree;
 using Portal;
 using CaltaFen.ROL.UI.Model.Common;
+using Actions = CaltaFen.ROL.UI.Controls.Actions;
 
 namespace CaltaFen.ROL.Portal.Modules.Common.EnumDataManage
 {
