@@ -22,6 +22,16 @@ namespace CaltaFen.ROL.UI.Controls
             HasChildren = hasChildren;
         }
 
+        public TreeItem(string key, string title, string imgClassName, bool hasChildren)
+            : this(key, title, imgClassName, null, null, hasChildren)
+        {
+        }
+
+        public TreeItem(string key, string title, string imgClassName, object tag, bool hasChildren)
+            : this(key, title, imgClassName, tag, null, hasChildren)
+        {
+        }
+
         public TreeItem(string key, string title, string imgClassName, object tag, string toolTip, bool hasChildren)
             : this(key, title, hasChildren)
         {
