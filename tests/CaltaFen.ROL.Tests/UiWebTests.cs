@@ -1,0 +1,33 @@
+using CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit;
+using CaltaFen.ROL.UI.Model;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// The web modules of branch ui-web: a module's model opening its window through the domain.
+    /// </summary>
+    public class UiWebTests
+    {
+        [Fact]
+        public void DataAreaMergeSplitPageOpensItsDialogOnTheFirstLoadOnly()
+        {
+            var domain = new ModelDomain("DaIndex");
+            var model = (DaIndex.DaIndexModel)domain.CreateModel(typeof(DaIndex.DaIndexModel));
+
+            model.OnLoad(null);
+
+            Assert.StartsWith("$.ui.window.open(", domain.AfterScript);
+            Assert.Contains("\"Url\":\"/Modules/Common/DataAreaMergerSplit/DataAreaMergerSplit.ascx\"", domain.AfterScript);
+            Assert.Contains("\"Name\":\"ConfigsShow\"", domain.AfterScript);
+            Assert.Contains("\"Width\":900", domain.AfterScript);
+            Assert.Contains("\"Modal\":true", domain.AfterScript);
+
+            var again = new ModelDomain("DaIndex");
+            var postBack = (DaIndex.DaIndexModel)again.CreateModel(typeof(DaIndex.DaIndexModel));
+            postBack.IsPostBack = true;
+            postBack.OnLoad(null);
+            Assert.Null(again.AfterScript);
+        }
+    }
+}
