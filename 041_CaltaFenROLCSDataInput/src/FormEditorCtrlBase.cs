@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using CaltaFen.ROL.UI.Controls.Grid;
+using com.miletra.grid;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.Window;
 using com.miletra.expression.common;

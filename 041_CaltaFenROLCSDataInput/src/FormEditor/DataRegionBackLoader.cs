@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CaltaFen.ROL.UI.Controls.Grid;
+using com.miletra.grid;
 using System;
 
 namespace CaltaFen.ROL.CS.DataInput.FormEditor
