@@ -19,6 +19,12 @@ namespace com.miletra.grid
         private readonly CellDataProperty _dataProperty = new CellDataProperty();
         private bool _emptyCell;
 
+        /// <summary>单元格的副本（属性数据与之共用）</summary>
+        public GridCell Clone()
+        {
+            return (GridCell)MemberwiseClone();
+        }
+
         public GridCell()
         {
             CanModify = true;

@@ -77,6 +77,15 @@ namespace com.miletra.grid
         /// <summary>锁定（不随滚动）的顶部行数。</summary>
         public int LockTopRow { get; set; }
 
+        /// <summary>显示在左端的第一列（滚动位置）。</summary>
+        public int ScrollTopCol { get; set; }
+
+        /// <summary>显示在顶端的第一行（滚动位置）。</summary>
+        public int ScrollTopRow { get; set; }
+
+        /// <summary>使用者给表格的分类标记（如区分表格的用途）。</summary>
+        public string DataClass { get; set; }
+
         /// <summary>最后一个锁定的左侧列，没有锁定的列时为 -1。</summary>
         public int lockTopCol()
         {
@@ -253,6 +262,78 @@ namespace com.miletra.grid
             }
             _merges.RemoveAll(f => f.right < f.left || (f.left == f.right && f.top == f.bottom));
             ShiftObjs(col, -count, true);
+        }
+
+        /// <summary>第 col 列是否隐藏（不显示的数据列）。</summary>
+        public bool getHideDataCol(int col)
+        {
+            return !getColVisible(col);
+        }
+
+        /// <summary>
+        /// 把第 first 到 last 行复制 times 份，依次插在第 destRow 行之前；行高、显示与整个落在这些行中的合并区域一并复制。
+        /// </summary>
+        public void duplicateRows(int first, int last, int times, int destRow)
+        {
+            if (times <= 0 || last < first)
+                return;
+            int band = last - first + 1;
+            List<List<GridCell>> rows = new List<List<GridCell>>();
+            List<int> heights = new List<int>();
+            List<bool> visible = new List<bool>();
+            for (int r = first; r <= last; r++)
+            {
+                rows.Add(new List<GridCell>(_rows[r]));
+                heights.Add(_rowHeights[r]);
+                visible.Add(_rowVisible[r]);
+            }
+            List<CellField> merges = _merges.FindAll(f => f.top >= first && f.bottom <= last)
+                .ConvertAll(f => new CellField(f));
+            insertRow(destRow, band * times);
+            for (int t = 0; t < times; t++)
+            {
+                int start = destRow + t * band;
+                for (int r = 0; r < band; r++)
+                {
+                    for (int c = 0; c < _colCount; c++)
+                        _rows[start + r][c] = rows[r][c] == null ? null : rows[r][c].Clone();
+                    _rowHeights[start + r] = heights[r];
+                    _rowVisible[start + r] = visible[r];
+                }
+                foreach (CellField f in merges)
+                    _merges.Add(new CellField(f.left, f.top - first + start, f.right, f.bottom - first + start));
+            }
+        }
+
+        /// <summary>
+        /// 把第 first 到 last 列复制 times 份，依次插在第 destCol 列之前；列宽、显示与整个落在这些列中的合并区域一并复制。
+        /// </summary>
+        public void duplicateCols(int first, int last, int times, int destCol)
+        {
+            if (times <= 0 || last < first)
+                return;
+            int band = last - first + 1;
+            List<List<GridCell>> cols = new List<List<GridCell>>();
+            foreach (List<GridCell> cells in _rows)
+                cols.Add(cells.GetRange(first, band));
+            List<int> widths = _colWidths.GetRange(first, band);
+            List<bool> visible = _colVisible.GetRange(first, band);
+            List<CellField> merges = _merges.FindAll(f => f.left >= first && f.right <= last)
+                .ConvertAll(f => new CellField(f));
+            insertCol(destCol, band * times);
+            for (int t = 0; t < times; t++)
+            {
+                int start = destCol + t * band;
+                for (int c = 0; c < band; c++)
+                {
+                    for (int r = 0; r < _rows.Count; r++)
+                        _rows[r][start + c] = cols[r][c] == null ? null : cols[r][c].Clone();
+                    _colWidths[start + c] = widths[c];
+                    _colVisible[start + c] = visible[c];
+                }
+                foreach (CellField f in merges)
+                    _merges.Add(new CellField(f.left - first + start, f.top, f.right - first + start, f.bottom));
+            }
         }
 
         public int getColWidths(int col)

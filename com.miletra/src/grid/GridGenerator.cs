@@ -143,9 +143,10 @@ namespace com.miletra.grid
                 writer.WriteStyleAttribute("font-style", "italic");
             if (cell.FontUnderLine || cell.FontStrikeOut)
                 writer.WriteStyleAttribute("text-decoration", (cell.FontUnderLine ? "underline " : string.Empty) + (cell.FontStrikeOut ? "line-through" : string.Empty));
-            if (cell.FontColor != 0)
+            // 负值是系统颜色（如窗口文本色），按默认颜色输出
+            if (cell.FontColor > 0)
                 writer.WriteStyleAttribute("color", ToHtmlColor(cell.FontColor));
-            if (cell.BackColor != 0)
+            if (cell.BackColor > 0)
                 writer.WriteStyleAttribute("background-color", ToHtmlColor(cell.BackColor));
             string align = HorzAlign(cell.HorzAlign);
             if (align != null)
@@ -175,7 +176,7 @@ namespace com.miletra.grid
             // 边框样式 0 为无边框，其余按细实线输出
             if (style <= 0)
                 return;
-            writer.WriteStyleAttribute(name, "1px solid " + ToHtmlColor(color));
+            writer.WriteStyleAttribute(name, "1px solid " + ToHtmlColor(color < 0 ? 0 : color));
         }
 
         /// <summary>表格的颜色（0x00BBGGRR）为 HTML 颜色 #RRGGBB</summary>

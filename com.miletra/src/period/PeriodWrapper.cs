@@ -157,6 +157,46 @@ namespace com.miletra.period
             }
         }
 
+        /// <summary>解析 toTitleString 给出的标题（如 2024年3月、2024年第3季）</summary>
+        public void parseTitleString(string title)
+        {
+            System.Text.RegularExpressions.Match m = title == null ? null
+                : System.Text.RegularExpressions.Regex.Match(title.Trim(), @"^(\d{4})年(?:(上|下)半年|第(\d+)(季|旬|周|日|期)|(\d+)月)?$");
+            if (m == null || !m.Success)
+                throw new FormatException("无效的时期标题<" + title + ">");
+            int year = int.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
+            int type;
+            int period;
+            if (m.Groups[2].Success)
+            {
+                type = PeriodType.HALF_YEAR;
+                period = m.Groups[2].Value == "上" ? 1 : 2;
+            }
+            else if (m.Groups[3].Success)
+            {
+                period = int.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture);
+                switch (m.Groups[4].Value)
+                {
+                    case "季": type = PeriodType.SEASON; break;
+                    case "旬": type = PeriodType.TENDAY; break;
+                    case "周": type = PeriodType.WEEK; break;
+                    case "日": type = PeriodType.DAY; break;
+                    default: type = PeriodType.IRREGULAR; break;
+                }
+            }
+            else if (m.Groups[5].Success)
+            {
+                type = PeriodType.MONTH;
+                period = int.Parse(m.Groups[5].Value, CultureInfo.InvariantCulture);
+            }
+            else
+            {
+                type = PeriodType.YEAR;
+                period = 0;
+            }
+            parseString(makePeriodString(year, type, period));
+        }
+
         /// <summary>比较时期先后：先比年份，同类型比年内序号，不同类型比第一天</summary>
         public int CompareTo(PeriodWrapper other)
         {

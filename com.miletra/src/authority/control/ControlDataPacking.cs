@@ -4,9 +4,23 @@ namespace com.miletra.authority.control
     /// 控制数据与控制串字符的转换：四个标志各占一位（允许执行、拒绝执行、允许授权、拒绝授权），
     /// 写成一位十六进制字符（'0'～'F'）。
     /// </summary>
-    public static class ControlDataPacking
+    public class ControlDataPacking
     {
         private const string Digits = "0123456789ABCDEF";
+
+        private readonly int _bits;
+
+        /// <summary>一位压缩的控制数据（控制串中一个操作的字符）</summary>
+        public ControlDataPacking(char packed)
+        {
+            _bits = getBits(packed);
+        }
+
+        /// <summary>能否操作：允许且未被拒绝</summary>
+        public bool isAllowAct()
+        {
+            return (_bits & 1) != 0 && (_bits & 2) == 0;
+        }
 
         public static char getPackedData(bool allowAct, bool refuseAct, bool allowGrant, bool refuseGrant)
         {

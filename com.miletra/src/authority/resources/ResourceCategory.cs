@@ -124,6 +124,22 @@ namespace com.miletra.authority.resources
             _priorityPolicies.Add(policy);
         }
 
+        /// <summary>优先策略的个数</summary>
+        public int PriorityPolicySize
+        {
+            get { return _priorityPolicies.Count; }
+        }
+
+        public ResourceCategoryPolicy getPriorityPolicy(int index)
+        {
+            return _priorityPolicies[index];
+        }
+
+        public bool removePriorityPolicy(ResourceCategoryPolicy policy)
+        {
+            return _priorityPolicies.Remove(policy);
+        }
+
         /// <summary>是否缓存控制串；关闭时清空缓存</summary>
         public void setEnableControlStringCache(bool enable)
         {

@@ -19,6 +19,18 @@ namespace com.miletra.expression.nodes
 
         public Node ConditionNode { get; private set; }
 
+        /// <summary>条件成立时的分支没有值（省略或空）</summary>
+        public bool IsThenVoid()
+        {
+            return ThenNode == null || ThenNode is VoidNode;
+        }
+
+        /// <summary>条件不成立时的分支没有值（省略或空）</summary>
+        public bool IsElseVoid()
+        {
+            return ElseNode == null || ElseNode is VoidNode;
+        }
+
         /// <summary>条件节点（同 ConditionNode）</summary>
         public Node IfNode
         {
