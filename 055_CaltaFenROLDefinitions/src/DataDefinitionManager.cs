@@ -224,6 +224,15 @@ namespace CaltaFen.ROL.Definitions
         /// Definitions are published one by one in list order. An exception from one stops the
         /// loop, and any already published stay published.
         /// </summary>
+        /// <summary>
+        /// 发布一个存储表定义（发布到全部数据域）
+        /// </summary>
+        public void PublishTableDefine(TableDefine tableDefine)
+        {
+            IParameterPublish publisher = DataDefinitionsManagerFactory.NewPublisher();
+            publisher.ParameterPublishByTable(new List<TableDefine> { tableDefine }, null);
+        }
+
         public void PublishTableDefines(List<TableDefine> tableDefineList)
         { 
             foreach(TableDefine tableDefine in tableDefineList)

@@ -13,6 +13,24 @@ namespace CaltaFen.ROL.Definitions
     /// </summary>
     class DesignTimeViewController : IDesignTimeViewController
     {
+        /// <summary>
+        /// 把设计区表单的分析数据、样式、标签同步到运行区：由运行时视图控制器完成
+        /// </summary>
+        public int SyncFormAnalyData(FormDefine formDefine)
+        {
+            return ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().SyncFormAnalyData(formDefine);
+        }
+
+        public int SyncFormStyle(FormDefine formDefine)
+        {
+            return ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().SyncFormStyle(formDefine);
+        }
+
+        public int SyncFormLabels(FormDefine formDefine)
+        {
+            return ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().SyncFormLabels(formDefine);
+        }
+
         private IFormDAO m_FormDAO;
         private IFormGroupDAO m_FormGroupDAO;
         private IFormGroupLinkDAO m_FormGroupLinkDAO;

@@ -10,7 +10,6 @@ using com.miletra.authority;
 using CaltaFen.ROL.MultiStageDeploy;
 using CaltaFen.ROL.Definitions.HistoryFieldLink;
 using CaltaFen.ROL.Authority;
-using DataAccess;
 using com.miletra.authority.proxy;
 using com.miletra.expression.common;
 using com.miletra.period;

@@ -19,16 +19,6 @@ namespace CaltaFen.ROL.Definitions
         /// <returns></returns>
         List<FieldDefine> GetAllFieldsInForm(int formId, int pageSize, int curPageIndex, int curRecordIndex);
 
-        /// <summary>
-        /// 库内表查询字段
-        /// </summary>
-        /// <param name="fromIDList"></param>
-        /// <param name="pageSize"></param>
-        /// <param name="curPageIndex"></param>
-        /// <param name="recordCount"></param>
-        /// <param name="pageCount"></param>
-        /// <returns></returns>
-        Dictionary<int, List<FieldDefine>> GetAllFieldsInFormList(List<int> formIds, int pageSize, int curPageIndex, ref int recordCount, ref int pageCount);
 
         /// <summary>
         /// 获取指定任务内的表内的字段

@@ -9,7 +9,5 @@ namespace CaltaFen.ROL.Definitions.Biz
         IFormBizDesignController GetFormBizDesignTimeController();
 
         void ReleaseDesignController();
-
-        void ReleaseRunController();
     }
 }

@@ -5,7 +5,6 @@ using CaltaFen.Nep.Log;
 using LogInfo = CaltaFen.ROL.Definitions.LogInfo;
 using CaltaFen.Nep.DA;
 using CaltaFen.Library.DAO;
-using LogInfo = CaltaFen.ROL.Definitions.LogInfo;
 using System;
 using System.Collections.Generic;
 using System.Text;
