@@ -4306,8 +4306,8 @@ namespace CaltaFen.ROL.BLL
                         // RegDataContent and RegFieldToDataLink must already exist; only
                         // RegTotalSetDic is created here.
                         exportCondition.RegDataContent[region.ID] = (totalSetDef.IsOnlySum
-                                                                         ? DataContent.TotalWithoutDetail
-                                                                         : DataContent.TotalWithDetail);
+                                                                         ? DataContent.Total
+                                                                         : DataContent.DetaiAndTotal);
                         exportCondition.RegFieldToDataLink[region.ID] = GetFieldToDataLinkInForm(formId);
                     }
                     if (!exportCondition.RegDataContent.ContainsKey(region.ID))

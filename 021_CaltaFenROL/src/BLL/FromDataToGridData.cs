@@ -1570,7 +1570,7 @@ namespace CaltaFen.ROL.BLL
                 }
                 // 根据浮动区域复制显示内容
                 ExpCondition.RegDataContent.Clear();
-                ExpCondition.RegDataContent.Add(dataReg.ID, floatRegSet.IsOnlyDisplayGatherNumber ? DataContent.TotalWithNoDetail : DataContent.Total);
+                ExpCondition.RegDataContent.Add(dataReg.ID, floatRegSet.IsOnlyDisplayGatherNumber ? DataContent.Total : DataContent.Total);
             }
 
             // With no export condition there is no query to run. The region only gets the

@@ -1,4 +1,5 @@
 using System;
+using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
 {
