@@ -1,7 +1,8 @@
 namespace CaltaFen.ROL.UI.Controls
 {
     /// <summary>
-    /// The provider of a web list: its entries (Items) and those the user selected.
+    /// The provider of a web list: its entries (Items), those the user selected, and the keys
+    /// (item names) of the entries to show selected.
     /// </summary>
     [CaltaFen.ROL.UI.Model.Common.ModelProvider(typeof(WebListProvider))]
     public interface IWebListProvider
@@ -9,5 +10,7 @@ namespace CaltaFen.ROL.UI.Controls
         WebListItem[] Items { get; set; }
 
         WebListItem[] SelectedItems { get; set; }
+
+        string[] SelectedKeys { get; set; }
     }
 }

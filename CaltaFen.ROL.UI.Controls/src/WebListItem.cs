@@ -30,5 +30,7 @@ namespace CaltaFen.ROL.UI.Controls
         public string Html { get; set; }
 
         public string Tag { get; set; }
+
+        public string ToolTip { get; set; }
     }
 }

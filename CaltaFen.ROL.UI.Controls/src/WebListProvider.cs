@@ -8,5 +8,7 @@ namespace CaltaFen.ROL.UI.Controls
         public WebListItem[] Items { get; set; }
 
         public WebListItem[] SelectedItems { get; set; }
+
+        public string[] SelectedKeys { get; set; }
     }
 }
