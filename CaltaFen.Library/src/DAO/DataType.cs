@@ -1,8 +1,8 @@
 namespace CaltaFen.Library.DAO
 {
     /// <summary>
-    /// The SQL type of a column (after the JDBC type list). String, Int, Int32 and DateTime are
-    /// other names that callers use for VarChar, Integer and Timestamp.
+    /// The SQL type of a column (after the JDBC type list). String, Int, Int32, DateTime, TimeStamp
+    /// and BOOL are other names that callers use for VarChar, Integer, Timestamp and Boolean.
     /// </summary>
     public enum DataType
     {
@@ -35,6 +35,60 @@ namespace CaltaFen.Library.DAO
         String = VarChar,
         Int = Integer,
         Int32 = Integer,
-        DateTime = Timestamp
+        DateTime = Timestamp,
+        TimeStamp = Timestamp,
+        BOOL = Boolean,
+
+        // Other names and spellings the callers use
+        INT = Integer,
+        INT32 = Integer,
+        INTEGER = Integer,
+        FixedLengthInteger = Integer,
+        DT_int4 = Integer,
+        qdt_int = Integer,
+        BIGINT = BigInt,
+        Int64 = BigInt,
+        Long = BigInt,
+        Num = Numeric,
+        NumericDataType = Numeric,
+        number = Numeric,
+        Character = Char,
+        DbCharacter = Char,
+        STRING = VarChar,
+        Str = VarChar,
+        StringDataType = VarChar,
+        AnsiString = VarChar,
+        VARCHAR = VarChar,
+        Varchar = VarChar,
+        varchar = VarChar,
+        DT_varchar = VarChar,
+        qdt_varchar = VarChar,
+        NCHAR = NChar,
+        NVARCHAR = NVarChar,
+        LongVarchar = LongVarChar,
+        LongVarcchar = LongVarChar,
+        CharLong = LongVarChar,
+        StringLong = LongVarChar,
+        LongText = LongVarChar,
+        Memo = LongVarChar,
+        TEXT = LongVarChar,
+        Text = LongVarChar,
+        Ntext = LongVarChar,
+        qdt_Text = LongVarChar,
+        DATETIME = Timestamp,
+        Datetime = Timestamp,
+        datetime = Timestamp,
+        DateTimeEx = Timestamp,
+        DateTimeNew = Timestamp,
+        TIMESTAMP = Timestamp,
+        timestamp = Timestamp,
+        TimeWithTimeZone = Timestamp,
+        qdt_DateTime = Timestamp,
+        qdt_Boolean = Boolean,
+        LongVarbinary = LongVarBinary,
+        Image = LongVarBinary,
+        CLOB = Clob,
+        clob = Clob,
+        Object = Other
     }
 }
