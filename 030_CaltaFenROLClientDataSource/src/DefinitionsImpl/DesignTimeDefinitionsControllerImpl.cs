@@ -107,5 +107,130 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl
         }
 
         #endregion
-    }
+    
+
+        public int[] GetDefintionsIds(DefinitionTableType dTableTye, int count)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(dTableTye);
+            parameterList.Add(count);
+            ModelCaller.MethodName = "GetDefintionsIds";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (int[])ModelCaller.Provider["Result"];
+        }
+
+        public void DeleteDefinitionsByIds(DefinitionTableType dTableTye, int[] ids)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(dTableTye);
+            parameterList.Add(ids);
+            ModelCaller.MethodName = "DeleteDefinitionsByIds";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public ServerInfo GetServerInfo()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetServerInfo";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (ServerInfo)ModelCaller.Provider["Result"];
+        }
+
+        public List<string> GetFormulaCodes(int FormulaSchemeId, string ServerCode, string FormIndexCode, int FromNum, int count)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(FormulaSchemeId);
+            parameterList.Add(ServerCode);
+            parameterList.Add(FormIndexCode);
+            parameterList.Add(FromNum);
+            parameterList.Add(count);
+            ModelCaller.MethodName = "GetFormulaCodes";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<string>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FormulaFunItem> GetFormulaFunItem(FormulaFunType funType)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(funType);
+            ModelCaller.MethodName = "GetFormulaFunItem";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FormulaFunItem>)ModelCaller.Provider["Result"];
+        }
+
+        public List<string> NewStringOrder(int count)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(count);
+            ModelCaller.MethodName = "NewStringOrder";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<string>)ModelCaller.Provider["Result"];
+        }
+
+        public List<long> NewIntOrder(int count)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(count);
+            ModelCaller.MethodName = "NewIntOrder";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<long>)ModelCaller.Provider["Result"];
+        }
+
+        public List<List<CaltaFen.ROL.Definitions.FieldDefine>> GetTableEnityKeysInGroup(int groupID)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(groupID);
+            ModelCaller.MethodName = "GetTableEnityKeysInGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<List<CaltaFen.ROL.Definitions.FieldDefine>>)ModelCaller.Provider["Result"];
+        }
+
+        public bool BatchMakeDefinition(byte[] datas)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(datas);
+            ModelCaller.MethodName = "BatchMakeDefinition";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool IsExistBizDataByFormId(int formId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formId);
+            ModelCaller.MethodName = "IsExistBizDataByFormId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool IsExistBizDataByTableId(int tableId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableId);
+            ModelCaller.MethodName = "IsExistBizDataByTableId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool IsExistBizDataByFieldId(int fieldId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldId);
+            ModelCaller.MethodName = "IsExistBizDataByFieldId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+}
 }

@@ -141,5 +141,318 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data
         }
 
         #endregion
-    }
+    
+
+        public List<DataAreaGroup> GetRootGroup()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetRootGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaGroup>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaGroup> GetAllGroup()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaGroup>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaGroup> GetChildGroup(int parentGroupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(parentGroupId);
+            ModelCaller.MethodName = "GetChildGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaGroup>)ModelCaller.Provider["Result"];
+        }
+
+        public void ExchangeGroup(int groupId1, int groupId2)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(groupId1);
+            parameterList.Add(groupId2);
+            ModelCaller.MethodName = "ExchangeGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public DataAreaGroup QueryGroupById(int groupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(groupId);
+            ModelCaller.MethodName = "QueryGroupById";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (DataAreaGroup)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaGroup> QueryGroupByTitle(string title)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(title);
+            ModelCaller.MethodName = "QueryGroupByTitle";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaGroup>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaGroup> QueryChildGroupByTitle(string title, int pId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(title);
+            parameterList.Add(pId);
+            ModelCaller.MethodName = "QueryChildGroupByTitle";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaGroup>)ModelCaller.Provider["Result"];
+        }
+
+        public int InsertGroup(DataAreaGroup group)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(group);
+            ModelCaller.MethodName = "InsertGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (int)ModelCaller.Provider["Result"];
+        }
+
+        public void UpdateGroup(DataAreaGroup group)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(group);
+            ModelCaller.MethodName = "UpdateGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void DelGroup(int groupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(groupId);
+            ModelCaller.MethodName = "DelGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public DataAreaDefine NewDataArea(DataAreaProperty dataAreaProperty)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(dataAreaProperty);
+            ModelCaller.MethodName = "NewDataArea";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (DataAreaDefine)ModelCaller.Provider["Result"];
+        }
+
+        public string GenerateNewCode(DataAreaProperty dataAreaProperty)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(dataAreaProperty);
+            ModelCaller.MethodName = "GenerateNewCode";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (string)ModelCaller.Provider["Result"];
+        }
+
+        public int InsertDataArea(DataAreaDefine dataAreaDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(dataAreaDefine);
+            ModelCaller.MethodName = "InsertDataArea";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (int)ModelCaller.Provider["Result"];
+        }
+
+        public void UpdateDataArea(DataAreaDefine dataAreaDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(dataAreaDefine);
+            ModelCaller.MethodName = "UpdateDataArea";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void DelDataAreaById(int id)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(id);
+            ModelCaller.MethodName = "DelDataAreaById";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void DelDataAreaByCode(string code)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(code);
+            ModelCaller.MethodName = "DelDataAreaByCode";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void ExchangeDataArea(int id1, int id2)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(id1);
+            parameterList.Add(id2);
+            ModelCaller.MethodName = "ExchangeDataArea";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public List<DataAreaDefine> GetChildAreasByGroup(int groupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(groupId);
+            ModelCaller.MethodName = "GetChildAreasByGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaDefine> GetChildAreasByGroup(int groupId, bool isRecursive)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(groupId);
+            parameterList.Add(isRecursive);
+            ModelCaller.MethodName = "GetChildAreasByGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaDefine> QueryDataAreaByTitle(string title)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(title);
+            ModelCaller.MethodName = "QueryDataAreaByTitle";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaDefine> QueryDataAreaInGroupByTitle(string title, int id)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(title);
+            parameterList.Add(id);
+            ModelCaller.MethodName = "QueryDataAreaInGroupByTitle";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public DataAreaDefine QueryDataAreaById(int id)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(id);
+            ModelCaller.MethodName = "QueryDataAreaById";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (DataAreaDefine)ModelCaller.Provider["Result"];
+        }
+
+        public void AddAreaToGroup(int areaId, int groupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(areaId);
+            parameterList.Add(groupId);
+            ModelCaller.MethodName = "AddAreaToGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void RemoveAreaFormGroup(int areaId, int groupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(areaId);
+            parameterList.Add(groupId);
+            ModelCaller.MethodName = "RemoveAreaFormGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void RemoveAllLinkByArea(int areaId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(areaId);
+            ModelCaller.MethodName = "RemoveAllLinkByArea";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void RemoveAllLinkByGroup(int groupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(groupId);
+            ModelCaller.MethodName = "RemoveAllLinkByGroup";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public List<int> GetAllLinkGroupIdByAreaId(int areaId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(areaId);
+            ModelCaller.MethodName = "GetAllLinkGroupIdByAreaId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<int>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaGroup> GetAllLinkGroupByAreaId(int areaId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(areaId);
+            ModelCaller.MethodName = "GetAllLinkGroupByAreaId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaGroup>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataAreaDefine> GetAllUnGroupedDataAreas()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllUnGroupedDataAreas";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataAreaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public void InitAllTable(DataAreaDefine area, bool clearData)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(area);
+            parameterList.Add(clearData);
+            ModelCaller.MethodName = "InitAllTable";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void SetAllTableKeyEnable(DataAreaDefine area, bool enable)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(area);
+            parameterList.Add(enable);
+            ModelCaller.MethodName = "SetAllTableKeyEnable";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public List<string> GetAllTableSpace()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllTableSpace";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<string>)ModelCaller.Provider["Result"];
+        }
+}
 }

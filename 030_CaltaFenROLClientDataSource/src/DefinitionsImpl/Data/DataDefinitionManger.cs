@@ -86,5 +86,85 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data
                 return _factoryDesc;
             }
         }
-    }
+    
+
+        public IDataAreaDesignTimeManager GetDataAreaDesignTimeController()
+        {
+            if (_dataAreaDesinController == null)
+            {
+                _dataAreaDesinController = new DataAreaDesignController();
+            }
+            return _dataAreaDesinController;
+        }
+
+        public IDataAreaRuntimeManager GetDataAreaRuntimeController()
+        {
+            if (_dataAreaRuntimeController == null)
+            {
+                _dataAreaRuntimeController = new DataAreaRuntimeController();
+            }
+            return _dataAreaRuntimeController;
+        }
+
+        public void ResetDesignTimeController()
+        {
+            _designControl = null;
+            _entityViewDesignContrl = null;
+        }
+
+        public void ResetRunTimeController()
+        {
+            _runtimeControl = null;
+            _entityViewRuntimeContrl = null;
+        }
+
+        public void PublishTableDefines(List<TableDefine> tableDefineList)
+        {
+            foreach (TableDefine tableDefine in tableDefineList)
+            {
+                PublishTableDefine(tableDefine);
+            }
+        }
+
+        // 以下为服务端的参数表、权限与发布功能，客户端的参数访问管理器不提供。
+        public IEntityViewRuntimeCtlWithAuth GetEntityViewRuntimeCtlWithAuth()
+        {
+            throw new System.NotSupportedException("GetEntityViewRuntimeCtlWithAuth: only on the server");
+        }
+
+        public ITableAuthDefineController GetTableAuthDesignTimeController()
+        {
+            throw new System.NotSupportedException("GetTableAuthDesignTimeController: only on the server");
+        }
+
+        public ITableAuthDefineController GetTableAuthRunTimeController()
+        {
+            throw new System.NotSupportedException("GetTableAuthRunTimeController: only on the server");
+        }
+
+        public IParamTableController GetParamTableController()
+        {
+            throw new System.NotSupportedException("GetParamTableController: only on the server");
+        }
+
+        public void CreateAllDefinitionTable()
+        {
+            throw new System.NotSupportedException("CreateAllDefinitionTable: only on the server");
+        }
+
+        public void CreateAllSequence()
+        {
+            throw new System.NotSupportedException("CreateAllSequence: only on the server");
+        }
+
+        public string ExamineTableDefine(TableDefine tableDefine)
+        {
+            throw new System.NotSupportedException("ExamineTableDefine: only on the server");
+        }
+
+        public void PublishTableDefine(TableDefine tableDefine)
+        {
+            throw new System.NotSupportedException("PublishTableDefine: only on the server");
+        }
+}
 }

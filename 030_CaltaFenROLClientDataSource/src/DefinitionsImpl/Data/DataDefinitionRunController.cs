@@ -361,5 +361,45 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data
         public FactoryDesc FactoryDesc { get; set; }
 
         #endregion
-    }
+    
+
+        public ICollection<TableDefine> QueryTableDefineByForm(int formId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formId);
+            ModelCaller.MethodName = "QueryTableDefineByForm";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (ICollection<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public FieldDefine GetFilterUserDataFieldInDictionaryTable(int tableId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableId);
+            ModelCaller.MethodName = "GetFilterUserDataFieldInDictionaryTable";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (FieldDefine)ModelCaller.Provider["Result"];
+        }
+
+        public List<TableDefine> GetAllFilterUserDataTable()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllFilterUserDataTable";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldDefine> GetRefrencedFieldsByField(FieldDefine field)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(field);
+            ModelCaller.MethodName = "GetRefrencedFieldsByField";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+}
 }

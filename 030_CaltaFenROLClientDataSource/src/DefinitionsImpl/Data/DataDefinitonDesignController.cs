@@ -693,5 +693,251 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data {
                 return this._controllerDesc;
             }
         }
-	}
+	
+
+        public List<TableDefine> QueryTableDefineByForm(int formId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formId);
+            ModelCaller.MethodName = "QueryTableDefineByForm";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<TableDefine> GetRefrencedTableByField(FieldDefine field)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(field);
+            ModelCaller.MethodName = "GetRefrencedTableByField";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<int> InsertTableDefines(TableDefine[] tableDefines)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableDefines);
+            ModelCaller.MethodName = "InsertTableDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<int>)ModelCaller.Provider["Result"];
+        }
+
+        public void UpdateTableDefines(TableDefine[] tableDefines)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableDefines);
+            ModelCaller.MethodName = "UpdateTableDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void DeleteTableDefines(int[] tableIds, bool delFieldDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableIds);
+            parameterList.Add(delFieldDefine);
+            ModelCaller.MethodName = "DeleteTableDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public List<TableDefine> CreateTableDefines(int count)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(count);
+            ModelCaller.MethodName = "CreateTableDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<TableDefine> QueryTableDefines(int[] tableIds)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableIds);
+            ModelCaller.MethodName = "QueryTableDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<TableDefine> QueryTableDefinesByTableKind(int[] tableIds, int tableKind)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableIds);
+            parameterList.Add(tableKind);
+            ModelCaller.MethodName = "QueryTableDefinesByTableKind";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<TableDefine> GetAllTableDefinesByTableKind(int tableKind)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableKind);
+            ModelCaller.MethodName = "GetAllTableDefinesByTableKind";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TableDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public ICollection<FieldDefine> QueryFieldDefinesByCode(string fieldDefineCode)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldDefineCode);
+            ModelCaller.MethodName = "QueryFieldDefinesByCode";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (ICollection<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public ICollection<FieldDefine> QueryFieldDefinesByTitle(string fieldDefineTitle)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldDefineTitle);
+            ModelCaller.MethodName = "QueryFieldDefinesByTitle";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (ICollection<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldDefine> GetAllFieldsInTableByFieldType(int tableId, int fieldType)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableId);
+            parameterList.Add(fieldType);
+            ModelCaller.MethodName = "GetAllFieldsInTableByFieldType";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldDefine> GetAllFieldsInForm(int formId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formId);
+            ModelCaller.MethodName = "GetAllFieldsInForm";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldDefine> GetRefrencedFieldByField(FieldDefine field)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(field);
+            ModelCaller.MethodName = "GetRefrencedFieldByField";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<int> InsertFieldDefines(FieldDefine[] fieldDefines)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldDefines);
+            ModelCaller.MethodName = "InsertFieldDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<int>)ModelCaller.Provider["Result"];
+        }
+
+        public void UpdateFieldDefines(FieldDefine[] fieldDefines)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldDefines);
+            ModelCaller.MethodName = "UpdateFieldDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void DeleteFieldDefines(int[] fieldIds)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldIds);
+            ModelCaller.MethodName = "DeleteFieldDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public List<FieldDefine> CreateFieldDefines(int count)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(count);
+            ModelCaller.MethodName = "CreateFieldDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldDefine> QueryFieldDefines(int[] fieldIds)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldIds);
+            ModelCaller.MethodName = "QueryFieldDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldDefine> QueryFieldDefinesByTables(int[] tableIds)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableIds);
+            ModelCaller.MethodName = "QueryFieldDefinesByTables";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldDefine> GetAllFields()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllFields";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<string> GetAllFieldCodes()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllFieldCodes";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<string>)ModelCaller.Provider["Result"];
+        }
+
+        public FieldDefine GetFilterUserDataFieldInDictionaryTable(int tableId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableId);
+            ModelCaller.MethodName = "GetFilterUserDataFieldInDictionaryTable";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (FieldDefine)ModelCaller.Provider["Result"];
+        }
+
+        public List<FieldGroup> GetAllFieldGroups()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllFieldGroups";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FieldGroup>)ModelCaller.Provider["Result"];
+        }
+
+        public List<GroupDefine> GetAllFieldGroupLink()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllFieldGroupLink";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<GroupDefine>)ModelCaller.Provider["Result"];
+        }
+}
 }

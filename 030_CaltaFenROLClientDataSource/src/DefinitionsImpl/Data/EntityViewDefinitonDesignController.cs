@@ -183,5 +183,64 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data {
             ModelCaller.ParameterList = list;
             ModelCaller.Call();
         }
-	}
+	
+
+        public List<EntityViewDefine> GetRefrencedEntityViewByField(FieldDefine field)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(field);
+            ModelCaller.MethodName = "GetRefrencedEntityViewByField";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<EntityViewDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<int> InsertEntityViewDefines(EntityViewDefine[] entityViewDefines)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(entityViewDefines);
+            ModelCaller.MethodName = "InsertEntityViewDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<int>)ModelCaller.Provider["Result"];
+        }
+
+        public void UpdateEntityViewDefines(EntityViewDefine[] entityViewDefines)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(entityViewDefines);
+            ModelCaller.MethodName = "UpdateEntityViewDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public void DeleteEntityViewDefines(int[] entityViewIds)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(entityViewIds);
+            ModelCaller.MethodName = "DeleteEntityViewDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public List<EntityViewDefine> CreateDataRegionDefines(int count)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(count);
+            ModelCaller.MethodName = "CreateDataRegionDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<EntityViewDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<EntityViewDefine> GetEntityViewsByTable(int[] tableIds)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(tableIds);
+            ModelCaller.MethodName = "GetEntityViewsByTable";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<EntityViewDefine>)ModelCaller.Provider["Result"];
+        }
+}
 }

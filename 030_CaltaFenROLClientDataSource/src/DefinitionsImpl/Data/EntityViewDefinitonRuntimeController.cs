@@ -218,5 +218,16 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data
             }
         }
         #endregion
-    }
+    
+
+        public List<EntityViewDefine> GetFilterUserDataEntityView(TableDefine table)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(table);
+            ModelCaller.MethodName = "GetFilterUserDataEntityView";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<EntityViewDefine>)ModelCaller.Provider["Result"];
+        }
+}
 }

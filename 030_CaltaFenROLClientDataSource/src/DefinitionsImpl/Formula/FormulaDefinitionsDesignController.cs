@@ -387,5 +387,340 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Formula
             }
         }
         #endregion
-    }
+    
+
+        public List<int> InsertFormulaDefines(FormulaDefine[] formulaDefines)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaDefines);
+            ModelCaller.MethodName = "InsertFormulaDefines";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<int>)ModelCaller.Provider["Result"];
+        }
+
+        public void UpdateFormulaDefines(FormulaDefine[] formulaDefines)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaDefines);
+            ModelCaller.MethodName = "UpdateFormulaDefines";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+        }
+
+        public void DeleteFormulaDefines(int[] formulaIds)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaIds);
+            ModelCaller.MethodName = "DeleteFormulaDefines";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+        }
+
+        public List<FormulaDefine> CreateFormulaDefines(int count)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(count);
+            ModelCaller.MethodName = "CreateFormulaDefines";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<FormulaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FormulaDefine> FindFormulaDefinesInScheme(string[] formulaDefineCodes, int schemeID)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaDefineCodes);
+            parameters.Add(schemeID);
+            ModelCaller.MethodName = "FindFormulaDefinesInScheme";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<FormulaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FormulaDefine> GetAllFormulasInForms(int formulaSchemeID, int[] formIDs)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaSchemeID);
+            parameters.Add(formIDs);
+            ModelCaller.MethodName = "GetAllFormulasInForms";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<FormulaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public void DeleteFormulaDefinesByForm(int formId)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formId);
+            ModelCaller.MethodName = "DeleteFormulaDefinesByForm";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+        }
+
+        public void DeleteFormulaDefinesByFormInScheme(int formulaSchemeID, int formId)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaSchemeID);
+            parameters.Add(formId);
+            ModelCaller.MethodName = "DeleteFormulaDefinesByFormInScheme";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+        }
+
+        public void DeleteFormulaDefinesByScheme(int formulaSchemeID)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaSchemeID);
+            ModelCaller.MethodName = "DeleteFormulaDefinesByScheme";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+        }
+
+        public void DeleteFormulaDefinesByTask(int taskId)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(taskId);
+            ModelCaller.MethodName = "DeleteFormulaDefinesByTask";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+        }
+
+        public List<FormulaDefine> GetAllFormulas()
+        {
+            List<object> parameters = new List<object>();
+            ModelCaller.MethodName = "GetAllFormulas";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<FormulaDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FormulaSchemeDefine> GetAllFormulaSchemes()
+        {
+            List<object> parameters = new List<object>();
+            ModelCaller.MethodName = "GetAllFormulaSchemes";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<FormulaSchemeDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<FormulaScriptDefine> GetAllFormulaScriptDefines()
+        {
+            List<object> parameters = new List<object>();
+            ModelCaller.MethodName = "GetAllFormulaScriptDefines";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<FormulaScriptDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public FormulaScriptDefine GetFormulaScriptDefineByTaskId(int taskId)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(taskId);
+            ModelCaller.MethodName = "GetFormulaScriptDefineByTaskId";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (FormulaScriptDefine)ModelCaller.Provider["Result"];
+        }
+
+        public bool InsertFormulaScriptDefine(FormulaScriptDefine formulaScriptDefine)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaScriptDefine);
+            ModelCaller.MethodName = "InsertFormulaScriptDefine";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool DeleteFormulaScriptDefineByTaskId(int taskId)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(taskId);
+            ModelCaller.MethodName = "DeleteFormulaScriptDefineByTaskId";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool UpdateFormulaScriptDefine(FormulaScriptDefine formulaScriptDefine)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaScriptDefine);
+            ModelCaller.MethodName = "UpdateFormulaScriptDefine";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public List<System.CodeDom.Compiler.CompilerError> CheckScript(int taskId, string script)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(taskId);
+            parameters.Add(script);
+            ModelCaller.MethodName = "CheckScript";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (List<System.CodeDom.Compiler.CompilerError>)ModelCaller.Provider["Result"];
+        }
+
+        public ReturnObject SynchronousScript(FormulaScriptDefine formulaScriptDefine)
+        {
+            List<object> parameters = new List<object>();
+            parameters.Add(formulaScriptDefine);
+            ModelCaller.MethodName = "SynchronousScript";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (ReturnObject)ModelCaller.Provider["Result"];
+        }
+
+        public FormulaScriptDefine CreateFormulaScriptDefine()
+        {
+            List<object> parameters = new List<object>();
+            ModelCaller.MethodName = "CreateFormulaScriptDefine";
+            ModelCaller.ParameterList = parameters;
+            try
+            {
+                ModelCaller.Call();
+            }
+            catch (Exception ex)
+            {
+                throw;
+            }
+            return (FormulaScriptDefine)ModelCaller.Provider["Result"];
+        }
+}
 }

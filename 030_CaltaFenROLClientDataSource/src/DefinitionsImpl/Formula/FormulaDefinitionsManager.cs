@@ -45,5 +45,26 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Formula
             }
             return _designControl;
         }
-    }
+    
+
+        public IFormulaDefinitionsController getRuntimeController()
+        {
+            // 客户端尚无公式定义运行时控制器(服务端的 IFormulaDefinitionsController)。
+            if (_runtimeControl == null)
+            {
+                throw new System.NotSupportedException("getRuntimeController: no client-side formula runtime controller");
+            }
+            return _runtimeControl;
+        }
+
+        public void ReleaseDesignController()
+        {
+            _designControl = null;
+        }
+
+        public void ReleaseRunController()
+        {
+            _runtimeControl = null;
+        }
+}
 }

@@ -1318,5 +1318,256 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.View
         }
 
         #endregion
-    }
+    
+
+        public List<TaskPeriodDurDefine> GetAllTaskPeriodDurDefines()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllTaskPeriodDurDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TaskPeriodDurDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public List<TaskPeriodDurDefine> GetTaskPeriodDurDefinesByTaskId(int taskId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskId);
+            ModelCaller.MethodName = "GetTaskPeriodDurDefinesByTaskId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TaskPeriodDurDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public TaskPeriodDurDefine GetTaskPeriodDurDefine(int taskId, string periodCode)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskId);
+            parameterList.Add(periodCode);
+            ModelCaller.MethodName = "GetTaskPeriodDurDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (TaskPeriodDurDefine)ModelCaller.Provider["Result"];
+        }
+
+        public bool AddTaskPeriodDurDefine(TaskPeriodDurDefine taskPeriodDurDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskPeriodDurDefine);
+            ModelCaller.MethodName = "AddTaskPeriodDurDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool InsertTaskPeriodDurDefines(TaskPeriodDurDefine[] taskPeriodDurDefines)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskPeriodDurDefines);
+            ModelCaller.MethodName = "InsertTaskPeriodDurDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool DelTaskPeriodDurDefine(TaskPeriodDurDefine taskPeriodDurDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskPeriodDurDefine);
+            ModelCaller.MethodName = "DelTaskPeriodDurDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool DelTaskPeriodDurDefinesByTaskId(int taskId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskId);
+            ModelCaller.MethodName = "DelTaskPeriodDurDefinesByTaskId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool UpdateTaskPeriodDurDefine(TaskPeriodDurDefine taskPeriodDurDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskPeriodDurDefine);
+            ModelCaller.MethodName = "UpdateTaskPeriodDurDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool DelTaskPeriodDurDefineByTaskNPeriodCode(int taskID, string periodCode)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskID);
+            parameterList.Add(periodCode);
+            ModelCaller.MethodName = "DelTaskPeriodDurDefineByTaskNPeriodCode";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public List<TaskExpandDefine> GetAllTaskExpandDefines()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllTaskExpandDefines";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<TaskExpandDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public TaskExpandDefine QueryTaskExpandDefineByTaskId(int taskId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskId);
+            ModelCaller.MethodName = "QueryTaskExpandDefineByTaskId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (TaskExpandDefine)ModelCaller.Provider["Result"];
+        }
+
+        public bool AddTaskExpandDefine(TaskExpandDefine taskExpandDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskExpandDefine);
+            ModelCaller.MethodName = "AddTaskExpandDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool DelTaskExpandDefine(TaskExpandDefine taskExpandDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskExpandDefine);
+            ModelCaller.MethodName = "DelTaskExpandDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool DelTaskExpandDefineByTaskId(int taskId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskId);
+            ModelCaller.MethodName = "DelTaskExpandDefineByTaskId";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public bool UpdateTaskExpandDefine(TaskExpandDefine taskExpandDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(taskExpandDefine);
+            ModelCaller.MethodName = "UpdateTaskExpandDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (bool)ModelCaller.Provider["Result"];
+        }
+
+        public int AddNewFormDefine(FormDefine formDefine, int ownerFormGroupId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formDefine);
+            parameterList.Add(ownerFormGroupId);
+            ModelCaller.MethodName = "AddNewFormDefine";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (int)ModelCaller.Provider["Result"];
+        }
+
+        public void UpdateFormDefineLabels(FormDefine formDefine, bool updateRuntimeFormTimeStamp)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formDefine);
+            parameterList.Add(updateRuntimeFormTimeStamp);
+            ModelCaller.MethodName = "UpdateFormDefineLabels";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+        }
+
+        public FormDefine QueryRuntimeFormDefineById(int formId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formId);
+            ModelCaller.MethodName = "QueryRuntimeFormDefineById";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (FormDefine)ModelCaller.Provider["Result"];
+        }
+
+        public List<FormDefine> GetAllFormDefinesExceptBinaryData()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllFormDefinesExceptBinaryData";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<FormDefine>)ModelCaller.Provider["Result"];
+        }
+
+        public Dictionary<int, List<FormDefine>> GetFormByField(List<FieldDefine> fieldDefines, int taskId)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(fieldDefines);
+            parameterList.Add(taskId);
+            ModelCaller.MethodName = "GetFormByField";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (Dictionary<int, List<FormDefine>>)ModelCaller.Provider["Result"];
+        }
+
+        public int SyncFormAnalyData(FormDefine formDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formDefine);
+            ModelCaller.MethodName = "SyncFormAnalyData";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (int)ModelCaller.Provider["Result"];
+        }
+
+        public int SyncFormStyle(FormDefine formDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(formDefine);
+            ModelCaller.MethodName = "SyncFormStyle";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (int)ModelCaller.Provider["Result"];
+        }
+
+        public int SyncFormLabels(FormDefine designtimeFormDefine)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(designtimeFormDefine);
+            ModelCaller.MethodName = "SyncFormLabels";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (int)ModelCaller.Provider["Result"];
+        }
+
+        public List<EnumSetObject> GetAllEnumsInForms(List<FormDefine> forms)
+        {
+            List<object> parameterList = new List<object>();
+            parameterList.Add(forms);
+            ModelCaller.MethodName = "GetAllEnumsInForms";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<EnumSetObject>)ModelCaller.Provider["Result"];
+        }
+
+        public List<DataLinkDefine> GetAllLinks()
+        {
+            List<object> parameterList = new List<object>();
+            ModelCaller.MethodName = "GetAllLinks";
+            ModelCaller.ParameterList = parameterList;
+            ModelCaller.Call();
+            return (List<DataLinkDefine>)ModelCaller.Provider["Result"];
+        }
+}
 }

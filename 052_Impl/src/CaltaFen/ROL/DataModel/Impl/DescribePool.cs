@@ -19,6 +19,22 @@ namespace CaltaFen.ROL.DataModel.Impl
                 return transactionId;
             }
         }
+
+        /// <summary>
+        /// 开始事务:分配新的事务标识
+        /// </summary>
+        public void BeginTransaction()
+        {
+            transactionId = Guid.NewGuid();
+        }
+
+        /// <summary>
+        /// 结束事务:清除事务标识
+        /// </summary>
+        public void EndTransaction()
+        {
+            transactionId = Guid.Empty;
+        }
     }
     
     /// <summary>
