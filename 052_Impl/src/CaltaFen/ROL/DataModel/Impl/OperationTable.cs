@@ -34,7 +34,51 @@ namespace CaltaFen.ROL.DataModel.Impl
         /// <summary>
         /// 在实体设计期
         /// </summary>
-        it_Designtime = 2
+        it_Designtime = 2,
+        /// <summary>
+        /// 设计期(同 it_Designtime)
+        /// </summary>
+        Design = it_Designtime,
+        /// <summary>
+        /// 运行期与设计期均可
+        /// </summary>
+        All = 3,
+        /// <summary>
+        /// 每次调用都新建控制器
+        /// </summary>
+        EveryTime = 4,
+        /// <summary>
+        /// 每次操作新建控制器(同 EveryTime)
+        /// </summary>
+        PerOperation = EveryTime,
+        /// <summary>
+        /// 每个会话一个控制器
+        /// </summary>
+        Session = 5,
+        /// <summary>
+        /// 每个会话一个控制器(同 Session)
+        /// </summary>
+        PerSession = Session,
+        /// <summary>
+        /// 由工厂创建
+        /// </summary>
+        Factory = 6,
+        /// <summary>
+        /// 由工厂创建(同 Factory)
+        /// </summary>
+        ByFactory = Factory,
+        /// <summary>
+        /// 由业务模型(BM)创建
+        /// </summary>
+        ByBM = 7,
+        /// <summary>
+        /// 单一实例,在整个环境中共用
+        /// </summary>
+        Instance = 8,
+        /// <summary>
+        /// 在整个环境中共用的实例(同 Instance)
+        /// </summary>
+        EnvirmentInstance = Instance
     }
 
     /// <summary>
