@@ -1,5 +1,6 @@
 // Namespaces that first-commit files import (using) but from which they name no type that
 // is written yet: declared here so that those using directives resolve.
+namespace BusinessInterface.Define { }
 namespace CaltaFen.ROL.CS.CWExtraction.FormulaSchemeSelect { }
 namespace CaltaFen.ROL.CS.Chart { }
 namespace CaltaFen.ROL.CS.DataInput.Filter { }
