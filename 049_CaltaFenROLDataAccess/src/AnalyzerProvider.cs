@@ -94,7 +94,8 @@ namespace CaltaFen.ROL.DataAccess
         /// <summary>
         /// 已加载了所有数据就不再加载
         /// </summary>
-        LoadAllIfNeed = 0x02
+        LoadAllIfNeed = 0x02,
+        All = LoadAllAtOnce
     }
 
     /// <summary>

@@ -21,5 +21,17 @@ namespace CaltaFen.ROL.Definitions
 		/// 显示名称（标题）
 		/// </summary>
 		Name=de_Title,
+		Code=de_Code,
+		Title=de_Title,
+		TitleCode=de_CodeTitle,
+		CodeAndTitle=de_CodeTitle,
+		/// <summary>
+		/// 树中选中代码（节点显示标题）
+		/// </summary>
+		Selected=3,
+		/// <summary>
+		/// 不关联的普通树（节点显示标题）
+		/// </summary>
+		NormalNoLinked=4,
 	}
 }

@@ -12,6 +12,7 @@ namespace CaltaFen.ROL.Definitions {
         /// 操作行为
         /// </summary>
         Action = 17,
+        Operation = Action,
         /// <summary>
         /// 调试信息
         /// </summary>

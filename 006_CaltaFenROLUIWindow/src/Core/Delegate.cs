@@ -18,7 +18,17 @@ namespace CaltaFen.ROL.UI.Window.Core
         // set by designers; the engine sets the state when it runs the model
         Normal = 7,
         Idle = 8,
-        Common = 9
+        Common = 9,
+        // further states that designers set; the engine overwrites them like the ones above
+        Vanish = 10,
+        Edit = 11,
+        Unchanged = 12,
+        Hidden = 13,
+        Create = 14,
+        Loaded = 15,
+        Finish = 16,
+        Show = 17,
+        Default = None
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -8,5 +8,8 @@ namespace CaltaFen.ROL.FmlRun.CS.GuideCommon
         TaltalixDownload = 0,
         TaltalixUpload = 1,
         ExportExcel = 2,
+        DownLoad = TaltalixDownload,
+        Upload = TaltalixUpload,
+        Export = ExportExcel,
     }
 }
