@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.UI.Core
         IModel FindModel(String name);
 
         /// <summary>查找第一个实现 T 的模型，找不到返回 null。</summary>
-        IModel FindModel<T>() where T : class;
+        IModel FindModel<T>();
 
         /// <summary>按实例名取模型的数据提供器，找不到返回 null。</summary>
         IProvider FindProvider(String name);

@@ -14,6 +14,6 @@ namespace CaltaFen.ROL.UI.Core
         IProvider Provider { get; }
 
         /// <summary>取模型实例本身，以它实现的接口 T 的形式。</summary>
-        T Origin<T>() where T : class;
+        T Origin<T>();
     }
 }

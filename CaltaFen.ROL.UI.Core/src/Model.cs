@@ -72,7 +72,7 @@ namespace CaltaFen.ROL.UI.Core
 
         T IModel.Origin<T>()
         {
-            return this as T;
+            return this is T ? (T)(object)this : default(T);
         }
     }
 }

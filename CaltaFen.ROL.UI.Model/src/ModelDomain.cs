@@ -102,14 +102,13 @@ namespace CaltaFen.ROL.UI.Model
         }
 
         /// <summary>第一个类型为 T 的模型，没有时为 null。</summary>
-        public T FindModel<T>() where T : class
+        public T FindModel<T>()
         {
             foreach (var model in _models)
             {
-                var found = model as T;
-                if (found != null) return found;
+                if (model is T) return (T)(object)model;
             }
-            return null;
+            return default(T);
         }
 
         /// <summary>域名，同域号。</summary>

@@ -46,7 +46,7 @@ namespace CaltaFen.ROL.UI.Core.Engine
         }
 
         /// <summary>查找第一个实现 T 的模型，找不到返回 null。</summary>
-        public IModel FindModel<T>() where T : class
+        public IModel FindModel<T>()
         {
             foreach (var model in _models)
             {

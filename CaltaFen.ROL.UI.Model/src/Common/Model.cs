@@ -134,7 +134,7 @@ namespace CaltaFen.ROL.UI.Model.Common
 
         T CaltaFen.ROL.UI.Core.IModel.Origin<T>()
         {
-            return this as T;
+            return this is T ? (T)(object)this : default(T);
         }
     }
 }

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
+using com.miletra.grid;
 
-namespace com.miletra.grid
+namespace CaltaFen.ROL.UI.Controls.Grid
 {
     /// <summary>
     /// 区域载入后的分页结果：页号（自 0 起）、每页行数、页数与记录数。
