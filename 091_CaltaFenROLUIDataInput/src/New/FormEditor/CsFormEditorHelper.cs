@@ -440,7 +440,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
             set;
         }
 
-        public Dictionary<string, Plugin.CellColorAttr> ColorChangedCells
+        public Dictionary<string, CellColorAttr> ColorChangedCells
         {
             get;set;
         }
@@ -464,7 +464,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
             this.IsForPrint = false;
             this.CellAttrs = null;
             this.UserData = new Dictionary<string, object>();
-            this.ColorChangedCells = new Dictionary<string, Plugin.CellColorAttr>();
+            this.ColorChangedCells = new Dictionary<string, CellColorAttr>();
         }
     }
     
