@@ -26,5 +26,12 @@ namespace com.miletra.authority
             ControlData data = _category.GetControlData(actorKey, resourceKey, operationId);
             return data != null && data.isAllowAct();
         }
+
+        /// <summary>参与者对资源的该操作能否管理（授权给他人）：允许授权且未被拒绝。</summary>
+        public bool canAdmin(int actorKey, object resourceKey, int operationId)
+        {
+            ControlData data = _category.GetControlData(actorKey, resourceKey, operationId);
+            return data != null && data.isAllowGrant();
+        }
     }
 }

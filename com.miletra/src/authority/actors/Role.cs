@@ -12,5 +12,11 @@ namespace com.miletra.authority.actors
             : base(key, code, title)
         {
         }
+
+        public string Description
+        {
+            get { return description; }
+            set { description = value; }
+        }
     }
 }
