@@ -327,6 +327,142 @@ namespace JQGridViewControl
 
         [global::System.Runtime.InteropServices.DispId(206)]
         void ApplyFont([global::System.Runtime.InteropServices.In()][global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)][global::System.Runtime.InteropServices.ComAliasName("stdole.IFontDisp")] stdole.IFontDisp AFont);
+        // Cell properties: DispIds 207-243 and 246-266 fill the gaps the methods leave.
+
+        [global::System.Runtime.InteropServices.DispId(207)]
+        int ColNum { get; }
+
+        [global::System.Runtime.InteropServices.DispId(208)]
+        int RowNum { get; }
+
+        [global::System.Runtime.InteropServices.DispId(209)]
+        int ColSpan { get; }
+
+        [global::System.Runtime.InteropServices.DispId(210)]
+        int RowSpan { get; }
+
+        [global::System.Runtime.InteropServices.DispId(211)]
+        string CellData { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(212)]
+        string CellScript { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(213)]
+        string Text { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(214)]
+        string ShowText { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(215)]
+        string EditText { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(216)]
+        global::JQGridViewControl.TxCellDataType DataType { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(217)]
+        global::JQGridViewControl.TxCellEditMode EditMode { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(218)]
+        global::JQGridViewControl.TxCellImeMode ImeMode { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(219)]
+        bool CanRead { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(220)]
+        bool CanWrite { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(221)]
+        bool CanModify { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(222)]
+        bool CanInput { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(223)]
+        bool CanSelect { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(224)]
+        bool EmptyCell { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(225)]
+        bool MultiLine { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(226)]
+        bool WrapLine { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(227)]
+        bool VertText { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(228)]
+        bool FitFontSize { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(229)]
+        bool SilverHead { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(230)]
+        bool EditFullJump { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(231)]
+        global::JQGridViewControl.TxCellTextAlign HorzAlign { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(232)]
+        global::JQGridViewControl.TxCellTextAlign VertAlign { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(233)]
+        int Indent { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(234)]
+        string FontName { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(235)]
+        int FontSize { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(236)]
+        int FontHeight { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(237)]
+        uint FontColor { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(238)]
+        bool FontBold { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(239)]
+        bool FontItalic { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(240)]
+        bool FontUnderLine { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(241)]
+        bool FontStrikeOut { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(242)]
+        uint BackColor { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(243)]
+        global::JQGridViewControl.TxCellBGStyle BackStyle { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(246)]
+        global::JQGridViewControl.TxCellEdgeStyle LEdgeStyle { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(247)]
+        global::JQGridViewControl.TxCellEdgeStyle TEdgeStyle { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(248)]
+        global::JQGridViewControl.TxCellEdgeStyle REdgeStyle { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(249)]
+        global::JQGridViewControl.TxCellEdgeStyle BEdgeStyle { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(250)]
+        uint LEdgeColor { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(251)]
+        uint TEdgeColor { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(252)]
+        uint REdgeColor { get; set; }
+
+        [global::System.Runtime.InteropServices.DispId(253)]
+        uint BEdgeColor { get; set; }
 
 
         /// <summary>
