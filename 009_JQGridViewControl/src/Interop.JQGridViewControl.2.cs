@@ -372,6 +372,19 @@ namespace JQGridViewControl
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [System.Runtime.InteropServices.DispIdAttribute(271)]
         void DeleteMultiCol(        [System.Runtime.InteropServices.In()] int idx,         [System.Runtime.InteropServices.In()] int cnt);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(272)]
+        int ColCount { [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] get; [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(273)]
+        int RowCount { [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] get; [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] set; }
+        
+        /// <summary>
+        /// Whether the row's height follows its content; written as the setter of an indexed property.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        [System.Runtime.InteropServices.DispIdAttribute(274)]
+        void set_RowAutoSize([System.Runtime.InteropServices.In()] int RowNum, [System.Runtime.InteropServices.In()] bool Value);
     }
     
     /// <summary>IJQGridGraphicCell Interface</summary>

@@ -422,6 +422,16 @@ namespace JQGridViewControl
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)]
         public virtual extern StdVCL.IStrings CreateRowStrings([System.Runtime.InteropServices.In] int RowNum);
+        
+        [System.Runtime.InteropServices.DispId(272)]
+        public virtual extern int ColCount { [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] get; [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] set; }
+        
+        [System.Runtime.InteropServices.DispId(273)]
+        public virtual extern int RowCount { [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] get; [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)] set; }
+        
+        [System.Runtime.InteropServices.DispId(274)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void set_RowAutoSize([System.Runtime.InteropServices.In] int RowNum, [System.Runtime.InteropServices.In] bool Value);
     }
     
     // JQGridViewControl.JQGridGraphicCellClass

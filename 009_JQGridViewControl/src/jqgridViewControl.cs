@@ -129,6 +129,23 @@ namespace JQGridViewControl
         cesStrong = 13,
         cesStrongDash = 14,
         cesStrongDot = 15,
+        // The same edge styles under the names the forms use.
+        txesDefault = cesAuto,
+        txesNone = cesNone,
+        tlNone = cesNone,
+        txesSingle = cesSingle,
+        txesDashed = cesSingleDash,
+        txesDotted = cesSingleDot,
+        txesDashDot = cesSingleDashDot,
+        txesDashDotDot = cesSingleDashDotDot,
+        txesDashedWide = cesThickDash,
+        txesDottedWide = cesThickDot,
+        txesDouble = cesDouble,
+        txesDoubleDashed = cesDoubleDash,
+        txesDoubleDotted = cesDoubleDot,
+        txesTriple = cesStrong,
+        txesTripleDashed = cesStrongDash,
+        txesTripleDotted = cesStrongDot,
     }
 
     [Guid("4DA453CF-1F1F-4CC4-BF11-F85F111D883E")]
@@ -185,6 +202,19 @@ namespace JQGridViewControl
         ctaSparse = 4,
         ctaExtend = 5,
         ctaMightBack = 6,
+        // The same alignments under the names the forms use.
+        txtaDefault = ctaAuto,
+        txtaLeft = ctaFore,
+        txtaRight = ctaBack,
+        txtaCenter = ctaCenter,
+        txtaSparse = ctaSparse,
+        txtaJustified = ctaExtend,
+        tlDefault = ctaAuto,
+        tlLeft = ctaFore,
+        tlRight = ctaBack,
+        tlCenter = ctaCenter,
+        tlSparse = ctaSparse,
+        tlAlign = ctaExtend,
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]
@@ -308,6 +338,9 @@ namespace JQGridViewControl
         ctcNormal = 0,
         ctcUpperCase = 1,
         ctcLowerCase = 2,
+        txtcDefault = ctcNormal,
+        txtcUpper = ctcUpperCase,
+        txtcLower = ctcLowerCase,
     }
 
     [Guid("AFD0C182-36F7-487B-BCE6-3005597514EB")]
