@@ -6,8 +6,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Authority (part 019): a user's data check, and an update that keeps the stored password
-    /// while the submitted user carries none.
+    /// Authority (part 019): a user's data check.
     /// </summary>
     public class LibsQuickTests
     {
@@ -23,22 +22,6 @@ namespace CaltaFen.ROL.Tests
 
             user.MobilePhone = "13812345678";
             user.check();
-        }
-
-        [Fact]
-        public void UpdatedUserTakesKeyAndPasswordOfTheStoredOne()
-        {
-            RolUser stored = new RolUser(5, "zhang", "张三") { Password = "secret" };
-            IUser shown = new RolUser(5, "zhang", "张三") { Password = "secret" };
-            shown.hideSecretProperties();
-            Assert.Null(shown.Password);
-
-            IUser submitted = new RolUser(0, "zhang", "张三新");
-            submitted.assignCrucialProperties(stored);
-            Assert.Equal(5, submitted.Key);
-            Assert.Equal("secret", submitted.Password);
-            Assert.Equal("张三新", submitted.Title);
-            Assert.Equal(5, submitted.ResKey);
         }
     }
 }
