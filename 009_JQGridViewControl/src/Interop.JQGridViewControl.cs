@@ -157,7 +157,15 @@ namespace JQGridViewControl
 
         Italic = 2,
 
-        Underline = 4
+        Underline = 4,
+        /// <summary>
+        /// regular (GridBlockCtrl)
+        /// </summary>
+        Regular = 8,
+        /// <summary>
+        /// strikeout (GridBlockCtrl)
+        /// </summary>
+        Strikeout = 16,
     }
 
     /// <summary>

@@ -108,6 +108,10 @@ namespace JQGridViewControl
         mbLeft = 0,
         mbRight = 1,
         mbMiddle = 2,
+        /// <summary>
+        /// mouse right (FormsFrm)
+        /// </summary>
+        mouseRight = 3,
     }
 
     [Guid("97F65289-4F5A-46B8-ADAD-9ED75D6B0DA9")]
@@ -146,6 +150,46 @@ namespace JQGridViewControl
         txesTriple = cesStrong,
         txesTripleDashed = cesStrongDash,
         txesTripleDotted = cesStrongDot,
+        /// <summary>
+        /// cls line e (CttSIUserControl.8)
+        /// </summary>
+        CLS_LineE = 16,
+        /// <summary>
+        /// cs classic (GridBlockCtrl)
+        /// </summary>
+        csClassic = 17,
+        /// <summary>
+        /// edge single (frmMarginAdjust)
+        /// </summary>
+        EDGE_SINGLE = 18,
+        /// <summary>
+        /// edge solid (frmMarginAdjust)
+        /// </summary>
+        EDGE_SOLID = 19,
+        /// <summary>
+        /// single (FmlViewInformationViewer)
+        /// </summary>
+        Single = 20,
+        /// <summary>
+        /// tx cell edge single (frmDetailQuery)
+        /// </summary>
+        txCellEdgeSingle = 21,
+        /// <summary>
+        /// tx cesingle (frmManualAdjustCtt)
+        /// </summary>
+        txCESingle = 22,
+        /// <summary>
+        /// tx cesingle dash (frmManualAdjustCtt)
+        /// </summary>
+        txCESingleDash = 23,
+        /// <summary>
+        /// txedge solid (InformationViewerForm)
+        /// </summary>
+        TXEDGE_SOLID = 24,
+        /// <summary>
+        /// txes connected (CellPorpDialog)
+        /// </summary>
+        txesConnected = 25,
     }
 
     [Guid("4DA453CF-1F1F-4CC4-BF11-F85F111D883E")]
@@ -215,6 +259,92 @@ namespace JQGridViewControl
         tlCenter = ctaCenter,
         tlSparse = ctaSparse,
         tlAlign = ctaExtend,
+        /// <summary>
+        /// aligh center (AnnotationForm)
+        /// </summary>
+        AlighCenter = 7,
+        /// <summary>
+        /// aligh left (AnnotationForm)
+        /// </summary>
+        AlighLeft = 8,
+        /// <summary>
+        /// align center (FmlViewInformationViewer)
+        /// </summary>
+        AlignCenter = 9,
+        /// <summary>
+        /// cell text align center (CttSIHandler)
+        /// </summary>
+        CellTextAlignCenter = 10,
+        /// <summary>
+        /// cell text align right (CttSIHandler)
+        /// </summary>
+        CellTextAlignRight = 11,
+        /// <summary>
+        /// dt center (EnumDataManageForm)
+        /// </summary>
+        DT_CENTER = 12,
+        /// <summary>
+        /// dt left (EnumDataManageForm)
+        /// </summary>
+        DT_LEFT = 13,
+        /// <summary>
+        /// ha right (SegmentReportUserControl)
+        /// </summary>
+        ha_right = 14,
+        /// <summary>
+        /// jg align center (CttSIUserControl.6)
+        /// </summary>
+        JG_ALIGN_CENTER = 15,
+        /// <summary>
+        /// jqal center (PluginRejectCtrl)
+        /// </summary>
+        jqalCenter = 16,
+        /// <summary>
+        /// ta center (frmMarginAdjust)
+        /// </summary>
+        TA_CENTER = 17,
+        TA_Center = TA_CENTER,
+        taCenter = TA_CENTER,
+        /// <summary>
+        /// tcta center (UploadPluginRejectComment)
+        /// </summary>
+        tctaCenter = 18,
+        /// <summary>
+        /// tcta left (UploadPluginRejectComment)
+        /// </summary>
+        tctaLeft = 19,
+        /// <summary>
+        /// te cell center (OperateStatisticsFrm)
+        /// </summary>
+        teCellCenter = 20,
+        /// <summary>
+        /// te cell right (OperateStatisticsFrm)
+        /// </summary>
+        teCellRight = 21,
+        /// <summary>
+        /// tx halig center (FormGridEditor)
+        /// </summary>
+        tx_HAligCENTER = 22,
+        /// <summary>
+        /// tx valig center (FormGridEditor)
+        /// </summary>
+        tx_VAligCENTER = 23,
+        /// <summary>
+        /// txalign center (InformationViewerForm)
+        /// </summary>
+        TXALIGN_CENTER = 24,
+        /// <summary>
+        /// tx cell align center (frmDetailQuery)
+        /// </summary>
+        txCellAlignCenter = 25,
+        /// <summary>
+        /// tx cell align right (frmDetailQuery)
+        /// </summary>
+        txCellAlignRight = 26,
+        /// <summary>
+        /// tx text halign center (frmManualAdjustCtt)
+        /// </summary>
+        txTextHAlignCenter = 27,
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]
@@ -252,6 +382,182 @@ namespace JQGridViewControl
         cbsRaised = 29,
         cbsTLSunken = 30,
         cbsSunken = 31,
+        /// <summary>
+        /// ba gray (frmMarginAdjust)
+        /// </summary>
+        BA_GRAY = 32,
+        /// <summary>
+        /// ba none (frmMarginAdjust)
+        /// </summary>
+        BA_NONE = 33,
+        /// <summary>
+        /// bs color (frmInputAdjust)
+        /// </summary>
+        BS_COLOR = 34,
+        /// <summary>
+        /// bs none (frmInputAdjust)
+        /// </summary>
+        BS_NONE = 35,
+        /// <summary>
+        /// cbg none (CttSIUserControl.9)
+        /// </summary>
+        cbgNone = 36,
+        /// <summary>
+        /// cbg translucence solid (CttSIUserControl.9)
+        /// </summary>
+        cbgTranslucenceSolid = 37,
+        /// <summary>
+        /// cell bg style color (EnumDataManageForm)
+        /// </summary>
+        CELL_BG_STYLE_COLOR = 38,
+        /// <summary>
+        /// tl blur smud (GridViewConFun)
+        /// </summary>
+        tlBlurSmud = 39,
+        /// <summary>
+        /// tl none (GridViewConFun)
+        /// </summary>
+        tlNone = 40,
+        /// <summary>
+        /// tx bkst solid (FormGridEditor)
+        /// </summary>
+        tx_BKST_SOLID = 41,
+        /// <summary>
+        /// txbs backslash (CellPorpDialog)
+        /// </summary>
+        txbsBackslash = 42,
+        /// <summary>
+        /// txbs chop dash (CellPorpDialog)
+        /// </summary>
+        txbsChopDash = 43,
+        /// <summary>
+        /// txbs chop dot (CellPorpDialog)
+        /// </summary>
+        txbsChopDot = 44,
+        /// <summary>
+        /// txbs chop dot1 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot1 = 45,
+        /// <summary>
+        /// txbs chop dot2 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot2 = 46,
+        /// <summary>
+        /// txbs chop dot3 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot3 = 47,
+        /// <summary>
+        /// txbs chop dot4 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot4 = 48,
+        /// <summary>
+        /// txbs chop dot5 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot5 = 49,
+        /// <summary>
+        /// txbs chop dot6 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot6 = 50,
+        /// <summary>
+        /// txbs chop dot7 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot7 = 51,
+        /// <summary>
+        /// txbs chop dot8 (CellPorpDialog)
+        /// </summary>
+        txbsChopDot8 = 52,
+        /// <summary>
+        /// txbs control solid (CellPorpDialog)
+        /// </summary>
+        txbsControlSolid = 53,
+        /// <summary>
+        /// txbs cross (CellPorpDialog)
+        /// </summary>
+        txbsCross = 54,
+        /// <summary>
+        /// txbs dots (CellPorpDialog)
+        /// </summary>
+        txbsDots = 55,
+        /// <summary>
+        /// txbs horizon (CellPorpDialog)
+        /// </summary>
+        txbsHorizon = 56,
+        /// <summary>
+        /// txbs horizon tiles (CellPorpDialog)
+        /// </summary>
+        txbsHorizonTiles = 57,
+        /// <summary>
+        /// txbs lattice (CellPorpDialog)
+        /// </summary>
+        txbsLattice = 58,
+        /// <summary>
+        /// txbs ltdown (CellPorpDialog)
+        /// </summary>
+        txbsLTDown = 59,
+        /// <summary>
+        /// txbs ltdown2 (CellPorpDialog)
+        /// </summary>
+        txbsLTDown2 = 60,
+        /// <summary>
+        /// txbs ltup (CellPorpDialog)
+        /// </summary>
+        txbsLTUp = 61,
+        /// <summary>
+        /// txbs ltup2 (CellPorpDialog)
+        /// </summary>
+        txbsLTUp2 = 62,
+        /// <summary>
+        /// txbs none (CellPorpDialog)
+        /// </summary>
+        txbsNone = 63,
+        /// <summary>
+        /// txbs plus dots (CellPorpDialog)
+        /// </summary>
+        txbsPlusDots = 64,
+        /// <summary>
+        /// txbs plus rules (CellPorpDialog)
+        /// </summary>
+        txbsPlusRules = 65,
+        /// <summary>
+        /// txbs plus tiles (CellPorpDialog)
+        /// </summary>
+        txbsPlusTiles = 66,
+        /// <summary>
+        /// txbs slash (CellPorpDialog)
+        /// </summary>
+        txbsSlash = 67,
+        /// <summary>
+        /// txbs solid (CellPorpDialog)
+        /// </summary>
+        txbsSolid = 68,
+        /// <summary>
+        /// txbs verticle (CellPorpDialog)
+        /// </summary>
+        txbsVerticle = 69,
+        /// <summary>
+        /// txbs verticle tiles (CellPorpDialog)
+        /// </summary>
+        txbsVerticleTiles = 70,
+        /// <summary>
+        /// txbs wide downward diagonals (CellPorpDialog)
+        /// </summary>
+        txbsWideDownwardDiagonals = 71,
+        /// <summary>
+        /// txbs wide upward diagonals (CellPorpDialog)
+        /// </summary>
+        txbsWideUpwardDiagonals = 72,
+        /// <summary>
+        /// txbs xrules (CellPorpDialog)
+        /// </summary>
+        txbsXRules = 73,
+        /// <summary>
+        /// xtp bgstyle bitmap stretch (CttSIUserControl.7)
+        /// </summary>
+        xtpBGStyleBitmapStretch = 74,
+        /// <summary>
+        /// xtp bgstyle color (CttSIUserControl.7)
+        /// </summary>
+        xtpBGStyleColor = 75,
     }
 
     [Guid("0B6E6906-1731-46A2-B22C-C19D90C91771")]
@@ -261,6 +567,22 @@ namespace JQGridViewControl
         ustPrefixName = 1,
         ustSuffixName = 2,
         ustPrefixTitle = 3,
+        /// <summary>
+        /// txust after no space (CellPorpDialog)
+        /// </summary>
+        txustAfterNoSpace = 4,
+        /// <summary>
+        /// txust after with space (CellPorpDialog)
+        /// </summary>
+        txustAfterWithSpace = 5,
+        /// <summary>
+        /// txust before no space (CellPorpDialog)
+        /// </summary>
+        txustBeforeNoSpace = 6,
+        /// <summary>
+        /// txust before with space (CellPorpDialog)
+        /// </summary>
+        txustBeforeWithSpace = 7,
     }
 
     /// <summary>
@@ -280,6 +602,10 @@ namespace JQGridViewControl
         cimOpen = 1,
         cimClose = 2,
         cimDisable = 3,
+        /// <summary>
+        /// tl default (GridViewConFun)
+        /// </summary>
+        tlDefault = 4,
     }
 
     [Guid("C1310803-07B8-4A7A-B8EE-96FAF4832116")]
@@ -287,6 +613,34 @@ namespace JQGridViewControl
     {
         csUnChecked = 0,
         csChecked = 1,
+        /// <summary>
+        /// ccs checked (CttSIUserControl.9)
+        /// </summary>
+        ccsChecked = 2,
+        /// <summary>
+        /// ccs on (frmInputAdjust)
+        /// </summary>
+        ccsOn = 3,
+        /// <summary>
+        /// cc state checked (CttSIUserControl)
+        /// </summary>
+        ccStateChecked = 4,
+        /// <summary>
+        /// cellcontrol enable (CttSIUserControl.6)
+        /// </summary>
+        CELLCONTROL_ENABLE = 5,
+        /// <summary>
+        /// jqccs checked (CttSIUserControl.8)
+        /// </summary>
+        jqccsChecked = 6,
+        /// <summary>
+        /// jqccs not checked (PluginRejectCtrl)
+        /// </summary>
+        jqccsNotChecked = 7,
+        /// <summary>
+        /// jqccs un checked (CttSIUserControl.8)
+        /// </summary>
+        jqccsUnChecked = 8,
     }
 
     /// <summary>
@@ -318,6 +672,111 @@ namespace JQGridViewControl
         cdtHotLink = 9,
         cdtControl = 10,
         cdtOLE = 11,
+        cdt_currency = cdtCurrency,
+        /// <summary>
+        /// cell data type string (EnumDataManageForm)
+        /// </summary>
+        CELL_DATA_TYPE_STRING = 12,
+        /// <summary>
+        /// cell datatype graphic (FormGridEditor)
+        /// </summary>
+        CELL_DATATYPE_GRAPHIC = 13,
+        /// <summary>
+        /// cell currency (OtherCompanyData)
+        /// </summary>
+        CellCurrency = 14,
+        /// <summary>
+        /// cell data number (CttSIHandler)
+        /// </summary>
+        CellDataNumber = 15,
+        /// <summary>
+        /// cell number (frmDetailQuery)
+        /// </summary>
+        cellNumber = 16,
+        /// <summary>
+        /// celltype checkbox (CttSIUserControl.6)
+        /// </summary>
+        CELLTYPE_CHECKBOX = 17,
+        /// <summary>
+        /// celltype hyperlink (CttSIUserControl.6)
+        /// </summary>
+        CELLTYPE_HYPERLINK = 18,
+        /// <summary>
+        /// celltype normal (CttSIUserControl.6)
+        /// </summary>
+        CELLTYPE_NORMAL = 19,
+        /// <summary>
+        /// cls cell int (CttSIUserControl.8)
+        /// </summary>
+        CLS_CellInt = 20,
+        /// <summary>
+        /// cls comple control check box multi state (CttSIUserControl.8)
+        /// </summary>
+        CLS_CompleControlCheckBoxMultiState = 21,
+        /// <summary>
+        /// ct string l (CttSIUserControl)
+        /// </summary>
+        ctStringL = 22,
+        /// <summary>
+        /// dc string (frmMarginAdjust)
+        /// </summary>
+        DC_STRING = 23,
+        /// <summary>
+        /// dt string (frmInputAdjust)
+        /// </summary>
+        DT_STRING = 24,
+        /// <summary>
+        /// jqdat enum drop (PluginRejectCtrl)
+        /// </summary>
+        jqdatEnumDrop = 25,
+        /// <summary>
+        /// td number (GridViewConFun)
+        /// </summary>
+        tdNumber = 26,
+        /// <summary>
+        /// td string (GridViewConFun)
+        /// </summary>
+        tdString = 27,
+        /// <summary>
+        /// tx number (FormGridEditor)
+        /// </summary>
+        tx_NUMBER = 28,
+        /// <summary>
+        /// tx textmulti (FormGridEditor)
+        /// </summary>
+        tx_TEXTMULTI = 29,
+        /// <summary>
+        /// txcd currency (CellPorpDialog)
+        /// </summary>
+        txcdCurrency = 30,
+        /// <summary>
+        /// txcd date time (CellPorpDialog)
+        /// </summary>
+        txcdDateTime = 31,
+        /// <summary>
+        /// txcd default (CellPorpDialog)
+        /// </summary>
+        txcdDefault = 32,
+        /// <summary>
+        /// txcd graphic (CellPorpDialog)
+        /// </summary>
+        txcdGraphic = 33,
+        /// <summary>
+        /// txcd hot link (CellPorpDialog)
+        /// </summary>
+        txcdHotLink = 34,
+        /// <summary>
+        /// txcd number (CellPorpDialog)
+        /// </summary>
+        txcdNumber = 35,
+        /// <summary>
+        /// txcd text (CellPorpDialog)
+        /// </summary>
+        txcdText = 36,
+        /// <summary>
+        /// txtype txt (InformationViewerForm)
+        /// </summary>
+        TXTYPE_TXT = 37,
     }
 
     [Guid("C9CEF371-690A-4ED5-84AE-28DBCF9DD127")]
@@ -330,6 +789,38 @@ namespace JQGridViewControl
         cemDropDown = 4,
         cemControl = 5,
         cemExternal = 6,
+        /// <summary>
+        /// tl on input (GridViewConFun)
+        /// </summary>
+        tlOnInput = 7,
+        /// <summary>
+        /// txem any (CellPorpDialog)
+        /// </summary>
+        txemAny = 8,
+        /// <summary>
+        /// txem calender (CellPorpDialog)
+        /// </summary>
+        txemCalender = 9,
+        /// <summary>
+        /// txem default (CellPorpDialog)
+        /// </summary>
+        txemDefault = 10,
+        /// <summary>
+        /// txem dialog (CellPorpDialog)
+        /// </summary>
+        txemDialog = 11,
+        /// <summary>
+        /// txem list (CellPorpDialog)
+        /// </summary>
+        txemList = 12,
+        /// <summary>
+        /// txem return char (CellPorpDialog)
+        /// </summary>
+        txemReturnChar = 13,
+        /// <summary>
+        /// txem tree (CellPorpDialog)
+        /// </summary>
+        txemTree = 14,
     }
 
     [Guid("11E0DAAF-ABD1-4F41-BAF5-C9A3C1D2680F")]
@@ -404,6 +895,38 @@ namespace JQGridViewControl
         emCalendar = 3,
         emDialog = 4,
         emEnumTree = 5,
+        /// <summary>
+        /// jx edit mode entity editor (GatherDetail)
+        /// </summary>
+        JxEditMode_EntityEditor = 6,
+        /// <summary>
+        /// tx em checktree (FormGridEditor)
+        /// </summary>
+        tx_EM_CHECKTREE = 7,
+        /// <summary>
+        /// tx em tree (FormGridEditor)
+        /// </summary>
+        tx_EM_TREE = 8,
+        /// <summary>
+        /// txed any (CellPorpDialog)
+        /// </summary>
+        txedAny = 9,
+        /// <summary>
+        /// txed calender n (CellPorpDialog)
+        /// </summary>
+        txedCalenderN = 10,
+        /// <summary>
+        /// txed default (CellPorpDialog)
+        /// </summary>
+        txedDefault = 11,
+        /// <summary>
+        /// txed list (CellPorpDialog)
+        /// </summary>
+        txedList = 12,
+        /// <summary>
+        /// txed tree (CellPorpDialog)
+        /// </summary>
+        txedTree = 13,
     }
 
     [Guid("436022E8-3173-4079-B25F-355B35D50BB6")]
@@ -438,6 +961,10 @@ namespace JQGridViewControl
         ssHorizontal = 1,
         ssVertical = 2,
         ssBoth = 3,
+        /// <summary>
+        /// ss both v (GridBlockCtrl)
+        /// </summary>
+        ssBothV = 4,
     }
 
     /// <summary>

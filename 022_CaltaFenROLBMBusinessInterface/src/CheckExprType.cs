@@ -24,6 +24,15 @@ namespace CaltaFen.ROL.BM.BusinessInterface
         /// <summary>
         /// 平衡关系式
         /// </summary>
-        et_Balance = 4
+        et_Balance = 4,
+        /// <summary>
+        /// ce default (SelectModelGuid)
+        /// </summary>
+        CE_DEFAULT = 5,
+        CONDITION = et_Condition,
+        /// <summary>
+        /// query (EntityGroupFrm)
+        /// </summary>
+        Query = 6,
     }
 }

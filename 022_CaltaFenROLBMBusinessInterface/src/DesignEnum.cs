@@ -282,7 +282,11 @@ namespace CaltaFen.ROL.BM.BusinessInterface
         /// <summary>
         /// 数据链
         /// </summary>
-        re_DataLink = 8
+        re_DataLink = 8,
+        /// <summary>
+        /// indicator set (TaskDesignCtrl)
+        /// </summary>
+        INDICATOR_SET = 16,
     }
 
     /// <summary>

@@ -30,7 +30,15 @@ namespace CaltaFen.ROL.CFS.ProBar
         /// <summary>
         /// 异常信息
         /// </summary>
-        Exception
+        Exception,
+        /// <summary>
+        /// information (UcManualCttNew)
+        /// </summary>
+        Information = 5,
+        /// <summary>
+        /// normal (CalcRtInfo)
+        /// </summary>
+        Normal = 6,
     }
     /// <summary>
     /// 带信息输出的进度条

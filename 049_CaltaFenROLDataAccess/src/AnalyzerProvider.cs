@@ -50,7 +50,27 @@ namespace CaltaFen.ROL.DataAccess
         /// <summary>
         /// 保存到内存文件和系统日志中
         /// </summary>
-        SaveAll = 7
+        SaveAll = 7,
+        /// <summary>
+        /// log none (AnalyzeParserErrorHandler)
+        /// </summary>
+        LogNone = 8,
+        /// <summary>
+        /// log to db (AnalyzeParserErrorHandler)
+        /// </summary>
+        LogToDb = 9,
+        /// <summary>
+        /// log to memory (AnalyzeParserErrorHandler)
+        /// </summary>
+        LogToMemory = 10,
+        /// <summary>
+        /// throw exception (AnalyzeParserErrorHandler)
+        /// </summary>
+        ThrowException = 11,
+        /// <summary>
+        /// throws matched anal formula (AnalyzeRunnerImpl)
+        /// </summary>
+        ThrowsMatchedAnalFormula = 12,
     }
 
     /// <summary>
@@ -69,7 +89,55 @@ namespace CaltaFen.ROL.DataAccess
         /// <summary>
         /// 执行全部校验
         /// </summary>
-        RunAllCheck
+        RunAllCheck,
+        /// <summary>
+        /// all (CheckProcess)
+        /// </summary>
+        All = 3,
+        /// <summary>
+        /// calc (CsDataInputFmlPlugin)
+        /// </summary>
+        Calc = 4,
+        /// <summary>
+        /// check (UploadPlugin.2)
+        /// </summary>
+        Check = 5,
+        /// <summary>
+        /// check entity (DataCheckFinish)
+        /// </summary>
+        CheckEntity = 6,
+        /// <summary>
+        /// formula check (CheckErrorProcesser)
+        /// </summary>
+        FormulaCheck = 7,
+        /// <summary>
+        /// formulas (FormulaSelector)
+        /// </summary>
+        FORMULAS = 8,
+        /// <summary>
+        /// grade warning (FormFormulaCache)
+        /// </summary>
+        GradeWarning = 9,
+        /// <summary>
+        /// hole task (ToolBarPlug)
+        /// </summary>
+        HoleTask = 10,
+        /// <summary>
+        /// normal (FormFormulaCache)
+        /// </summary>
+        Normal = 11,
+        /// <summary>
+        /// submit (DataInputFmlPlugin)
+        /// </summary>
+        Submit = 12,
+        /// <summary>
+        /// submit check (ToolBarPlugNew)
+        /// </summary>
+        SubmitCheck = 13,
+        /// <summary>
+        /// warn (DataInputFmlPlugin)
+        /// </summary>
+        Warn = 14,
     }
 
     /// <summary>
@@ -95,7 +163,324 @@ namespace CaltaFen.ROL.DataAccess
         /// 已加载了所有数据就不再加载
         /// </summary>
         LoadAllIfNeed = 0x02,
-        All = LoadAllAtOnce
+        All = LoadAllAtOnce,
+        /// <summary>
+        /// across single entity (GenerateServerXml)
+        /// </summary>
+        AcrossSingleEntity = 3,
+        /// <summary>
+        /// all keys (ReadonlyTableImpl)
+        /// </summary>
+        ALL_KEYS = 4,
+        /// <summary>
+        /// all rows reference (EntityQueryImpl)
+        /// </summary>
+        ALL_ROWS_REFERENCE = 5,
+        /// <summary>
+        /// all children (CheckEntity)
+        /// </summary>
+        AllChildren = 6,
+        /// <summary>
+        /// all data (CompareDataVerSelect)
+        /// </summary>
+        AllData = 7,
+        /// <summary>
+        /// all data load (EntityCacheTable)
+        /// </summary>
+        AllDataLoad = 8,
+        /// <summary>
+        /// all default rows (TestCode)
+        /// </summary>
+        AllDefaultRows = 9,
+        /// <summary>
+        /// all include css (UploadPlugin.2)
+        /// </summary>
+        AllIncludeCss = 10,
+        /// <summary>
+        /// allowholder (DataInputFmlPlugin)
+        /// </summary>
+        ALLOWHOLDER = 11,
+        /// <summary>
+        /// all row (EntityTableImpl)
+        /// </summary>
+        AllRow = 12,
+        /// <summary>
+        /// all rows (CheckDataAccessImpl)
+        /// </summary>
+        AllRows = 13,
+        /// <summary>
+        /// auth below (EntityManager)
+        /// </summary>
+        AuthBelow = 14,
+        /// <summary>
+        /// authed row (ImportTaltalix)
+        /// </summary>
+        AUTHED_ROW = 15,
+        /// <summary>
+        /// browse (ActionContextCollection)
+        /// </summary>
+        Browse = 16,
+        /// <summary>
+        /// caption only (FmlRunConstMethod)
+        /// </summary>
+        CaptionOnly = 17,
+        /// <summary>
+        /// cells paging (BatchExportExcelModel)
+        /// </summary>
+        CellsPaging = 18,
+        /// <summary>
+        /// children only (DataMergeNDetachService)
+        /// </summary>
+        CHILDREN_ONLY = 19,
+        /// <summary>
+        /// column (ExportManager)
+        /// </summary>
+        Column = 20,
+        /// <summary>
+        /// current (ExpressionInterpreter)
+        /// </summary>
+        Current = 21,
+        /// <summary>
+        /// current dimension (ModelTImportFromExcel)
+        /// </summary>
+        CurrentDimension = 22,
+        /// <summary>
+        /// data (PeriodTableFilterHelper)
+        /// </summary>
+        Data = 23,
+        /// <summary>
+        /// data only (DataInputImportSurvey)
+        /// </summary>
+        DataOnly = 24,
+        /// <summary>
+        /// default (AuditWriteBackHelper)
+        /// </summary>
+        DEFAULT = 25,
+        Default = DEFAULT,
+        /// <summary>
+        /// default entity (FinalAccountsHelper)
+        /// </summary>
+        DefaultEntity = 26,
+        /// <summary>
+        /// detail mode (ThreeMgerAuthorityMode)
+        /// </summary>
+        DetailMode = 27,
+        /// <summary>
+        /// el without use entity view filter (FieldDataCompare.ascx)
+        /// </summary>
+        EL_WITHOUT_USE_ENTITY_VIEW_FILTER = 28,
+        /// <summary>
+        /// el get nothing (EntityGenerater)
+        /// </summary>
+        elGetNothing = 29,
+        /// <summary>
+        /// entity full (UploadExceptions)
+        /// </summary>
+        EntityFull = 30,
+        /// <summary>
+        /// entity only (DefaultPeriod)
+        /// </summary>
+        EntityOnly = 31,
+        /// <summary>
+        /// explicit (ExportTable)
+        /// </summary>
+        Explicit = 32,
+        /// <summary>
+        /// filter row (EntityUtil)
+        /// </summary>
+        FilterRow = 33,
+        /// <summary>
+        /// first (ModelTFloatRegIncrmtDetail)
+        /// </summary>
+        First = 34,
+        /// <summary>
+        /// full (EntityFileForm.ascx)
+        /// </summary>
+        Full = 35,
+        /// <summary>
+        /// full data (PeriodParaDefine)
+        /// </summary>
+        FullData = 36,
+        /// <summary>
+        /// fullload (NBCompatibleParser)
+        /// </summary>
+        FULLLOAD = 37,
+        /// <summary>
+        /// full tree (EntityKeysListStaticTreeDataSource)
+        /// </summary>
+        FullTree = 38,
+        /// <summary>
+        /// key and caption (ImportExcelManager)
+        /// </summary>
+        KeyAndCaption = 39,
+        /// <summary>
+        /// key only (CheckErrorProcesser)
+        /// </summary>
+        KeyOnly = 40,
+        /// <summary>
+        /// largecount (XmlDataTransform)
+        /// </summary>
+        LARGECOUNT = 41,
+        /// <summary>
+        /// lm with parent (FormEditor.Research)
+        /// </summary>
+        LmWithParent = 42,
+        /// <summary>
+        /// load mode all (CopyChildrendData)
+        /// </summary>
+        LOAD_MODE_ALL = 43,
+        /// <summary>
+        /// load all (EnumDataHtmlGenerator)
+        /// </summary>
+        LoadAll = 44,
+        /// <summary>
+        /// load coded data (EntityQueryManager)
+        /// </summary>
+        LoadCodedData = 45,
+        /// <summary>
+        /// load origin entity (BatchPrintGuideModel)
+        /// </summary>
+        LoadOriginEntity = 46,
+        /// <summary>
+        /// load parent (InSameEg)
+        /// </summary>
+        LoadParent = 47,
+        /// <summary>
+        /// load row (FormEditorBase)
+        /// </summary>
+        LoadRow = 48,
+        /// <summary>
+        /// manually (EntityGroupQuery)
+        /// </summary>
+        MANUALLY = 49,
+        /// <summary>
+        /// many (ExportgridDatalHelper)
+        /// </summary>
+        Many = 50,
+        /// <summary>
+        /// master (HistoryQueryBuilder)
+        /// </summary>
+        Master = 51,
+        /// <summary>
+        /// master level (ViewDataVerSelect.ascx)
+        /// </summary>
+        MasterLevel = 52,
+        /// <summary>
+        /// minimum column (ImportExcelModel)
+        /// </summary>
+        MinimumColumn = 53,
+        /// <summary>
+        /// need refresh (ModelTDataMultiVer)
+        /// </summary>
+        NEED_REFRESH = 54,
+        /// <summary>
+        /// no entity code sort (ServerManager)
+        /// </summary>
+        NoEntityCodeSort = 55,
+        /// <summary>
+        /// none (DataInuptImport)
+        /// </summary>
+        None = 56,
+        /// <summary>
+        /// normal (TaskConfigExecutor)
+        /// </summary>
+        Normal = 57,
+        /// <summary>
+        /// no structure (FilterEnumTreeDataSource)
+        /// </summary>
+        NoStructure = 58,
+        /// <summary>
+        /// only caption (CheckCalInfo)
+        /// </summary>
+        OnlyCaption = 59,
+        /// <summary>
+        /// only rows (GatherAssistantTableGenerater)
+        /// </summary>
+        OnlyRows = 60,
+        /// <summary>
+        /// parent (AutoAuthorize)
+        /// </summary>
+        Parent = 61,
+        /// <summary>
+        /// partial (VersionedEntityResourceLinksCacheConditonal)
+        /// </summary>
+        Partial = 62,
+        /// <summary>
+        /// query all (Ps_WorkFlowParentEntity_Roles)
+        /// </summary>
+        QueryAll = 63,
+        /// <summary>
+        /// runtime view (Common)
+        /// </summary>
+        RuntimeView = 64,
+        /// <summary>
+        /// select all for insert (MsgSendingHelper)
+        /// </summary>
+        SelectAllForInsert = 65,
+        /// <summary>
+        /// selected only (EnumDataManage)
+        /// </summary>
+        SelectedOnly = 66,
+        /// <summary>
+        /// self (EntityViewUtil)
+        /// </summary>
+        SELF = 67,
+        /// <summary>
+        /// simple (AnalExecRegion)
+        /// </summary>
+        Simple = 68,
+        /// <summary>
+        /// some fields (AnalysisEntityHelper)
+        /// </summary>
+        SomeFields = 69,
+        /// <summary>
+        /// task (DataImportExport.aspx)
+        /// </summary>
+        Task = 70,
+        /// <summary>
+        /// tiled (GatherMgr)
+        /// </summary>
+        Tiled = 71,
+        /// <summary>
+        /// tree (PeriodHelper)
+        /// </summary>
+        Tree = 72,
+        /// <summary>
+        /// tree by defined master key (BatchUploadAndSynch.ascx)
+        /// </summary>
+        TreeByDefinedMasterKey = 73,
+        /// <summary>
+        /// tree leaf (CheckRepeatHelper)
+        /// </summary>
+        TreeLeaf = 74,
+        /// <summary>
+        /// tree nodes only (GatherParamsGetter)
+        /// </summary>
+        TreeNodesOnly = 75,
+        /// <summary>
+        /// tree rows (CheckDataAccessImpl)
+        /// </summary>
+        TreeRows = 76,
+        /// <summary>
+        /// whole (index.ascx)
+        /// </summary>
+        Whole = 77,
+        /// <summary>
+        /// whole table (FromDataToGridData)
+        /// </summary>
+        WholeTable = 78,
+        /// <summary>
+        /// with all parents (AutoResponse)
+        /// </summary>
+        WithAllParents = 79,
+        /// <summary>
+        /// without enum lookup (DataInputCommon)
+        /// </summary>
+        WithoutEnumLookup = 80,
+        /// <summary>
+        /// with result (UploadSynData)
+        /// </summary>
+        WithResult = 81,
     }
 
     /// <summary>
@@ -114,7 +499,95 @@ namespace CaltaFen.ROL.DataAccess
         /// <summary>
         /// 只需要具有只读或读写的权限
         /// </summary>
-        ReadOrWrite
+        ReadOrWrite,
+        /// <summary>
+        /// can read (FormSelectModel)
+        /// </summary>
+        CanRead = 3,
+        /// <summary>
+        /// data input (UploadComment.ascx)
+        /// </summary>
+        DataInput = 4,
+        /// <summary>
+        /// enable data area authority (CivilSelectPeriod.ascx)
+        /// </summary>
+        EnableDataAreaAuthority = 5,
+        /// <summary>
+        /// formscheme (PlanTaskExecutor)
+        /// </summary>
+        Formscheme = 6,
+        /// <summary>
+        /// multip dimension (FormTreeQueryByAuthority)
+        /// </summary>
+        MultipDimension = 7,
+        /// <summary>
+        /// none (CheckCalInfo)
+        /// </summary>
+        None = 8,
+        /// <summary>
+        /// one dimension (MutilSelectFormModel)
+        /// </summary>
+        OneDimension = 9,
+        /// <summary>
+        /// only authority (RunTimDataAreaCtrlWithAuth)
+        /// </summary>
+        OnlyAuthority = 10,
+        /// <summary>
+        /// only modify (RunTimDataAreaCtrlWithAuth)
+        /// </summary>
+        OnlyModify = 11,
+        /// <summary>
+        /// preference write (RunTimeViewCtlWithAuthority)
+        /// </summary>
+        PreferenceWrite = 12,
+        /// <summary>
+        /// read (ImportExcelParaSetting)
+        /// </summary>
+        Read = 13,
+        /// <summary>
+        /// read and submit (DataCheckRunTimeAuthority)
+        /// </summary>
+        ReadAndSubmit = 14,
+        /// <summary>
+        /// read and write (FormSelectModel)
+        /// </summary>
+        ReadAndWrite = 15,
+        /// <summary>
+        /// read exclude write (CsFormEditorHelper)
+        /// </summary>
+        ReadExcludeWrite = 16,
+        /// <summary>
+        /// read only (UpLoadAllForm)
+        /// </summary>
+        ReadOnly = 17,
+        /// <summary>
+        /// read write (GatherLog)
+        /// </summary>
+        ReadWrite = 18,
+        /// <summary>
+        /// rigorous (TaskConfigExecutor)
+        /// </summary>
+        Rigorous = 19,
+        /// <summary>
+        /// upload (ModelTFormUpload)
+        /// </summary>
+        Upload = 20,
+        /// <summary>
+        /// user authority (ColListFormTreeDataSet)
+        /// </summary>
+        UserAuthority = 21,
+        /// <summary>
+        /// view (FileUpload.ascx)
+        /// </summary>
+        View = 22,
+        /// <summary>
+        /// write (FmlRunConstMethod)
+        /// </summary>
+        Write = 23,
+        /// <summary>
+        /// write exclude read (CsFormEditorHelper)
+        /// </summary>
+        WriteExcludeRead = 24,
     }
 
     /// <summary>
@@ -277,7 +750,92 @@ namespace CaltaFen.ROL.DataAccess
         /// <summary>
         /// 调整公式表达式
         /// </summary>
-        et_Balance = 0x04
+        et_Balance = 0x04,
+        /// <summary>
+        /// arithmetic (UserFormulaManageModel)
+        /// </summary>
+        Arithmetic = 5,
+        Balance = et_Balance,
+        /// <summary>
+        /// bool (The_sd_project)
+        /// </summary>
+        BOOL = 6,
+        /// <summary>
+        /// boolean (QueryGlobalBase.ascx)
+        /// </summary>
+        Boolean = 7,
+        /// <summary>
+        /// calc expr (DataAssistImpl)
+        /// </summary>
+        CalcExpr = 8,
+        Calculate = et_Calculate,
+        Check = et_Check,
+        /// <summary>
+        /// check expr (DataAssistImpl)
+        /// </summary>
+        CheckExpr = 9,
+        /// <summary>
+        /// common (EntityGroupSetting.ascx)
+        /// </summary>
+        Common = 10,
+        /// <summary>
+        /// cond expr (DataAssistImpl)
+        /// </summary>
+        CondExpr = 11,
+        Condition = et_Condition,
+        /// <summary>
+        /// date (The_sd_project)
+        /// </summary>
+        DATE = 12,
+        /// <summary>
+        /// default (EntityFormulaModel)
+        /// </summary>
+        DEFAULT = 13,
+        /// <summary>
+        /// double (The_sd_project)
+        /// </summary>
+        DOUBLE = 14,
+        /// <summary>
+        /// eval expr (DataAssistImpl)
+        /// </summary>
+        EvalExpr = 15,
+        Evaluate = et_Evaluate,
+        /// <summary>
+        /// filter (CustomPlanFilter.ascx)
+        /// </summary>
+        Filter = 16,
+        /// <summary>
+        /// float (EntityGroupManagerModel)
+        /// </summary>
+        Float = 17,
+        /// <summary>
+        /// long (The_sd_project)
+        /// </summary>
+        LONG = 18,
+        /// <summary>
+        /// map expr (DataAssistImpl)
+        /// </summary>
+        MapExpr = 19,
+        /// <summary>
+        /// quantity (QueryGlobalBase.ascx)
+        /// </summary>
+        Quantity = 20,
+        /// <summary>
+        /// single value (FieldChooseForm)
+        /// </summary>
+        SingleValue = 21,
+        /// <summary>
+        /// sql (FormulaInfoWebForm)
+        /// </summary>
+        SQL = 22,
+        /// <summary>
+        /// string (The_sd_project)
+        /// </summary>
+        STRING = 23,
+        /// <summary>
+        /// symbol (SplitFormOption.ascx)
+        /// </summary>
+        SYMBOL = 24,
     };
 
     /// <summary>

@@ -12,6 +12,18 @@ namespace CaltaFen.ROL.DataAccess
         /// <summary>利用交叉条件(cube)</summary>
         Cube = 2,
         /// <summary>全部汇总</summary>
-        All = 3
+        All = 3,
+        /// <summary>
+        /// summarizing sum (DataInputCommon)
+        /// </summary>
+        SUMMARIZING_SUM = 4,
+        /// <summary>
+        /// try value of (DQ_SetSummarizingMethod)
+        /// </summary>
+        TryValueOf = 5,
+        /// <summary>
+        /// value of (SummarizingMethod)
+        /// </summary>
+        ValueOf = 6,
     }
 }

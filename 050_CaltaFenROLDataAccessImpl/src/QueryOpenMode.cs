@@ -17,6 +17,14 @@ namespace CaltaFen.ROL.DataAccess.Impl
 		/// <summary>
 		/// 以更新并清空的方式打开表;
 		/// </summary>
-		OpenUpdateAndTrunc = 2
+		OpenUpdateAndTrunc = 2,
+		/// <summary>
+		/// update all (DataQueryImpl)
+		/// </summary>
+		UpdateAll = 3,
+		/// <summary>
+		/// update data (DataQueryImpl)
+		/// </summary>
+		UpdateData = 4,
 	}
 }

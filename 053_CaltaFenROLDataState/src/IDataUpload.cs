@@ -38,7 +38,270 @@ namespace CaltaFen.ROL.DataState
         /// <summary>
         /// 所有状态
         /// </summary>
-        All = -1
+        All = -1,
+        /// <summary>
+        /// affirmed (UserUpLoadState)
+        /// </summary>
+        Affirmed = 17,
+        /// <summary>
+        /// alarms (WorkflowToolBarPlug)
+        /// </summary>
+        Alarms = 18,
+        ALL = All,
+        /// <summary>
+        /// approved (FinalAccountsHelper)
+        /// </summary>
+        APPROVED = 19,
+        /// <summary>
+        /// approved to reported (Utils)
+        /// </summary>
+        ApprovedToReported = 20,
+        /// <summary>
+        /// audited (GenerateServerXmlForUp)
+        /// </summary>
+        Audited = 21,
+        /// <summary>
+        /// audting (GenerateServerXmlForUp)
+        /// </summary>
+        Audting = 22,
+        /// <summary>
+        /// back (DataMultiVerServices)
+        /// </summary>
+        Back = 23,
+        /// <summary>
+        /// backed (OperateStatisticsFrm)
+        /// </summary>
+        Backed = 24,
+        /// <summary>
+        /// chcek (GatherMgr)
+        /// </summary>
+        Chcek = 25,
+        /// <summary>
+        /// checked (ModelTContextMenu)
+        /// </summary>
+        Checked = 26,
+        /// <summary>
+        /// confirm (CSWorkFlowToolBarPlug)
+        /// </summary>
+        Confirm = 27,
+        /// <summary>
+        /// data check fail (OperateUploadFrm)
+        /// </summary>
+        DataCheckFail = 28,
+        /// <summary>
+        /// delay backed (OperateStatisticsFrm)
+        /// </summary>
+        DelayBacked = 29,
+        /// <summary>
+        /// ds editing (GatherVerify)
+        /// </summary>
+        ds_Editing = 30,
+        /// <summary>
+        /// ds uploaded (GatherVerify)
+        /// </summary>
+        ds_Uploaded = 31,
+        /// <summary>
+        /// from direct (ToolBarPlugNew)
+        /// </summary>
+        FromDirect = 32,
+        /// <summary>
+        /// has complete (ModelTContextMenu)
+        /// </summary>
+        HasComplete = 33,
+        /// <summary>
+        /// init (FinalAccountsHelper)
+        /// </summary>
+        INIT = 34,
+        Init = INIT,
+        /// <summary>
+        /// init audited (OperateUploadFrm)
+        /// </summary>
+        InitAudited = 35,
+        /// <summary>
+        /// input saved (UpLoadFormChooseImpl)
+        /// </summary>
+        InputSaved = 36,
+        /// <summary>
+        /// invallid (ScriptHelper)
+        /// </summary>
+        Invallid = 37,
+        /// <summary>
+        /// is adjusting (CheckCalInfo)
+        /// </summary>
+        IsAdjusting = 38,
+        /// <summary>
+        /// locked by audited (ApplyManager)
+        /// </summary>
+        LockedByAudited = 39,
+        /// <summary>
+        /// locked by submitted (ApplyManager)
+        /// </summary>
+        LockedBySubmitted = 40,
+        /// <summary>
+        /// noapproved (FinalAccountsHelper)
+        /// </summary>
+        NOAPPROVED = 41,
+        /// <summary>
+        /// none (CSWorkFlowToolBarPlug)
+        /// </summary>
+        None = 42,
+        /// <summary>
+        /// non uploaded (ModelTUploadPluginRejectComment)
+        /// </summary>
+        NonUploaded = 43,
+        /// <summary>
+        /// no submit (DataUploadTab)
+        /// </summary>
+        NoSubmit = 44,
+        /// <summary>
+        /// not affirmed (UserUpLoadState)
+        /// </summary>
+        NotAffirmed = 45,
+        /// <summary>
+        /// not uploaded (EntityUtil)
+        /// </summary>
+        NotUploaded = 46,
+        /// <summary>
+        /// no upload (ModelTContextMenu)
+        /// </summary>
+        NoUpload = 47,
+        /// <summary>
+        /// opened (ModelTFormUpload)
+        /// </summary>
+        Opened = 48,
+        /// <summary>
+        /// operation check (CsDataInputPlugin)
+        /// </summary>
+        OperationCheck = 49,
+        /// <summary>
+        /// out bound (ParseEntityStatus)
+        /// </summary>
+        OutBound = 50,
+        /// <summary>
+        /// partial reject (DataUploadTab)
+        /// </summary>
+        PartialReject = 51,
+        /// <summary>
+        /// part return (BatchUploadAndSynch.ascx)
+        /// </summary>
+        PartReturn = 52,
+        /// <summary>
+        /// pass (DataUploadTab)
+        /// </summary>
+        Pass = 53,
+        /// <summary>
+        /// passed (ScriptHelper)
+        /// </summary>
+        Passed = 54,
+        /// <summary>
+        /// read (RecordQueryModel)
+        /// </summary>
+        Read = 55,
+        /// <summary>
+        /// read write (RecordQueryModel)
+        /// </summary>
+        ReadWrite = 56,
+        /// <summary>
+        /// reject (CSWorkFlowToolBarPlug)
+        /// </summary>
+        Reject = 57,
+        /// <summary>
+        /// report confirmed (UpLoadFormChooseImpl)
+        /// </summary>
+        ReportConfirmed = 58,
+        /// <summary>
+        /// reported (HistoryImportWizard)
+        /// </summary>
+        Reported = 59,
+        /// <summary>
+        /// reported to un reported (Utils)
+        /// </summary>
+        ReportedToUnReported = 60,
+        /// <summary>
+        /// report reject (UpLoadFormChooseImpl)
+        /// </summary>
+        ReportReject = 61,
+        /// <summary>
+        /// report uploaded (UpLoadFormChooseImpl)
+        /// </summary>
+        ReportUploaded = 62,
+        /// <summary>
+        /// return (CheckCalInfo)
+        /// </summary>
+        Return = 63,
+        /// <summary>
+        /// returned (WorkflowToolBarPlug)
+        /// </summary>
+        Returned = 64,
+        /// <summary>
+        /// rs confirm (DataPickup)
+        /// </summary>
+        RsConfirm = 65,
+        /// <summary>
+        /// rs upload (DataPickup)
+        /// </summary>
+        RsUpload = 66,
+        /// <summary>
+        /// submit (CheckCalInfo)
+        /// </summary>
+        Submit = 67,
+        /// <summary>
+        /// submited (HistoryImportWizard)
+        /// </summary>
+        Submited = 68,
+        /// <summary>
+        /// supplemented (WorkflowToolBarPlug)
+        /// </summary>
+        Supplemented = 69,
+        /// <summary>
+        /// task operator (GetErrorExplainStatus)
+        /// </summary>
+        TaskOperator = 70,
+        /// <summary>
+        /// unknow (ToolBarPlugNew)
+        /// </summary>
+        Unknow = 71,
+        /// <summary>
+        /// unknown (ToolBarPlug)
+        /// </summary>
+        Unknown = 72,
+        /// <summary>
+        /// un reported to reported (Utils)
+        /// </summary>
+        UnReportedToReported = 73,
+        /// <summary>
+        /// un submited (GenerateServerXmlForUp)
+        /// </summary>
+        UnSubmited = 74,
+        /// <summary>
+        /// un upload (ToolBarPlugNew)
+        /// </summary>
+        UnUpload = 75,
+        /// <summary>
+        /// un uploaded (ImportData)
+        /// </summary>
+        UnUploaded = 76,
+        /// <summary>
+        /// upload (CSWorkFlowToolBarPlug)
+        /// </summary>
+        Upload = 77,
+        /// <summary>
+        /// upload confirmed (GetErrorExplainStatus)
+        /// </summary>
+        UploadConfirmed = 78,
+        UPLOADED = Uploaded,
+        /// <summary>
+        /// uploaded by directly (ModelTUploadPluginRejectComment)
+        /// </summary>
+        UploadedByDirectly = 79,
+        /// <summary>
+        /// uploaded by superior (ModelTUploadPluginRejectComment)
+        /// </summary>
+        UploadedBySuperior = 80,
+        /// <summary>
+        /// wait upload (ModelTFormUpload)
+        /// </summary>
+        WaitUpload = 81,
     }
 
     #endregion
@@ -64,7 +327,39 @@ namespace CaltaFen.ROL.DataState
         /// <summary>
         /// 全部
         /// </summary>
-        All = -1
+        All = -1,
+        /// <summary>
+        /// have error (ToolBarPlug)
+        /// </summary>
+        HaveError = 3,
+        /// <summary>
+        /// no check (ImportData)
+        /// </summary>
+        NoCheck = 4,
+        /// <summary>
+        /// ok (UploadPlugin.2)
+        /// </summary>
+        Ok = 5,
+        /// <summary>
+        /// qualified (ImportData)
+        /// </summary>
+        Qualified = 6,
+        /// <summary>
+        /// un qualified (ImportData)
+        /// </summary>
+        UnQualified = 7,
+        /// <summary>
+        /// upload with error (ToolBarPlugNew)
+        /// </summary>
+        UploadWithError = 8,
+        /// <summary>
+        /// upload without error (ToolBarPlugNew)
+        /// </summary>
+        UploadWithoutError = 9,
+        /// <summary>
+        /// valid (ToolBarPlug)
+        /// </summary>
+        Valid = 10,
     }
     #endregion
 
@@ -101,7 +396,17 @@ namespace CaltaFen.ROL.DataState
         /// <summary>
         /// 批注为空
         /// </summary>
-        Null = 0
+        Null = 0,
+        CONFIRM = Confirm,
+        CONFIRM_ALL = ConfirmAll,
+        /// <summary>
+        /// return (DataUploadToolBar)
+        /// </summary>
+        RETURN = 7,
+        /// <summary>
+        /// return all (DataUploadToolBar)
+        /// </summary>
+        RETURN_ALL = 8,
     }
     #endregion
 

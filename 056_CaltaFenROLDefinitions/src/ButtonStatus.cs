@@ -17,6 +17,31 @@ namespace CaltaFen.ROL.Definitions
         /// 只读
         /// </summary>
         btn_OnlyRead = 2,
+        /// <summary>
+        /// accepted (ModuleButtonConfigDAO)
+        /// </summary>
+        Accepted = 3,
+        /// <summary>
+        /// denied (ModuleButtonConfigRuntimeManager)
+        /// </summary>
+        Denied = 4,
+        HIDE = btn_Hide,
+        /// <summary>
+        /// off (ToolbarPlugin)
+        /// </summary>
+        OFF = 5,
+        /// <summary>
+        /// on (ToolbarPlugin)
+        /// </summary>
+        ON = 6,
+        /// <summary>
+        /// show button (ButtonConfigModel)
+        /// </summary>
+        ShowButton = 7,
+        /// <summary>
+        /// un show button (ButtonConfigModel)
+        /// </summary>
+        UnShowButton = 8,
 
     }
 }

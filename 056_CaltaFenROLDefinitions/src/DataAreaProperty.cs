@@ -17,5 +17,29 @@ namespace CaltaFen.ROL.Definitions
         /// 用户数据区
         /// </summary>
         dp_User = 2,
+        /// <summary>
+        /// all (DataAraeRuntimeManager)
+        /// </summary>
+        All = 3,
+        /// <summary>
+        /// classical (DataAreaDefineLocalDAO)
+        /// </summary>
+        Classical = 4,
+        /// <summary>
+        /// flexible (DataAreaDefineLocalDAO)
+        /// </summary>
+        Flexible = 5,
+        /// <summary>
+        /// normal (DataMergeNDetachService)
+        /// </summary>
+        NORMAL = 6,
+        /// <summary>
+        /// split (DataAreaSplitOptions)
+        /// </summary>
+        split = 7,
+        /// <summary>
+        /// temporary (DataAraeRuntimeManager)
+        /// </summary>
+        Temporary = 8,
     }
 }

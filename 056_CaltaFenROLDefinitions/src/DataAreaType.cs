@@ -17,5 +17,17 @@ namespace CaltaFen.ROL.Definitions
         /// 物理分区
         /// </summary>
         dt_Physical = 2,
+        /// <summary>
+        /// configuration (DataMergeNDetachManager)
+        /// </summary>
+        Configuration = 3,
+        /// <summary>
+        /// physics (DataAraeRuntimeManager)
+        /// </summary>
+        PHYSICS = 4,
+        /// <summary>
+        /// sparse matrix (DataMergeNDetach)
+        /// </summary>
+        SPARSE_MATRIX = 5,
     }
 }

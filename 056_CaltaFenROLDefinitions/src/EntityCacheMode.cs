@@ -18,6 +18,10 @@ namespace CaltaFen.ROL.Definitions
         /// <summary>
         /// 完整模式
         /// </summary>
-        ec_Complete = 2
+        ec_Complete = 2,
+        /// <summary>
+        /// report (TaskDesignCtrl)
+        /// </summary>
+        REPORT = 3,
     }
 }

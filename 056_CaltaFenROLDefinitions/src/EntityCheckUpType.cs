@@ -36,6 +36,38 @@ namespace CaltaFen.ROL.Definitions
         /// <summary>
         /// 所有增加的行必须填写上年数
         /// </summary>
-        IncreaseHaveSndm = 8
+        IncreaseHaveSndm = 8,
+        /// <summary>
+        /// add (EntityCheckUpRecordDao)
+        /// </summary>
+        Add = 9,
+        /// <summary>
+        /// existed ydm (EntityCheckUpRecordDao)
+        /// </summary>
+        ExistedYDM = 10,
+        /// <summary>
+        /// exit (EntityCheckUpRecordDao)
+        /// </summary>
+        Exit = 11,
+        /// <summary>
+        /// invariant (EntityCheckUpManager)
+        /// </summary>
+        Invariant = 12,
+        /// <summary>
+        /// not existed ydm (EntityCheckUpRecordDao)
+        /// </summary>
+        NotExistedYDM = 13,
+        /// <summary>
+        /// not existed ydm2 (EntityCheckUpRecordDao)
+        /// </summary>
+        NotExistedYDM2 = 14,
+        /// <summary>
+        /// not found ydm (EntityCheckUpRecordDao)
+        /// </summary>
+        NotFoundYDM = 15,
+        /// <summary>
+        /// same dw (EntityCheckUpRecordDao)
+        /// </summary>
+        SameDW = 16,
     }
 }

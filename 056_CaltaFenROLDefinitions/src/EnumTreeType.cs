@@ -13,6 +13,14 @@ namespace CaltaFen.ROL.Definitions
         /// <summary>
         /// 上级控制
         /// </summary>
-        et_Parent = 1
+        et_Parent = 1,
+        /// <summary>
+        /// code rule tree (DataParamDesignControl)
+        /// </summary>
+        CodeRuleTree = 2,
+        /// <summary>
+        /// dep tree (DataParamDesignControl)
+        /// </summary>
+        DepTree = 3,
     }
 }

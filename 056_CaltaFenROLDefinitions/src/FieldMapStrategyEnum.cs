@@ -24,5 +24,13 @@ namespace CaltaFen.ROL.Definitions
 		/// 按自定义方式  指子类重写了 IMapHandle 方法时
 		/// </summary>
 		UserDefine=0x08,
+		/// <summary>
+		/// by ufomap (FieldLinkController)
+		/// </summary>
+		ByUFOMap = 16,
+		/// <summary>
+		/// name (FieldMapChainBuild)
+		/// </summary>
+		Name = 32,
 	}
 }

@@ -3,7 +3,15 @@ namespace CaltaFen.ROL.Definitions {
     /// Analysis is the only defined kind.
     /// </summary>
     public enum TaskDependFunType {
-        Analysis = 0
+        Analysis = 0,
+        /// <summary>
+        /// join hr (DataExportManager)
+        /// </summary>
+        JoinHr = 1,
+        /// <summary>
+        /// task model (AnalysisFormEditorBase)
+        /// </summary>
+        TASK_Model = 2,
     }
 
     /// <summary>

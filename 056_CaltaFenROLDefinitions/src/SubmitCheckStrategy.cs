@@ -10,6 +10,18 @@ namespace CaltaFen.ROL.Definitions {
 		/// <summary>
 		/// 表示，必须通过检查
 		/// </summary>
-		CheckMustPassed
+		CheckMustPassed,
+		/// <summary>
+		/// force submit (FormulaRunUtil)
+		/// </summary>
+		ForceSubmit = 2,
+		/// <summary>
+		/// must submit success (FmlCheckUtils)
+		/// </summary>
+		MustSubmitSuccess = 3,
+		/// <summary>
+		/// not allow explain (DataInputFmlPlugin)
+		/// </summary>
+		NotAllowExplain = 4,
 	}
 }

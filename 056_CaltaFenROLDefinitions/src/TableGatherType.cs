@@ -21,6 +21,44 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// 自定义汇总
         /// </summary>
-        tg_Custom = 3
+        tg_Custom = 3,
+        /// <summary>
+        /// external (GatherParamsGetter)
+        /// </summary>
+        External = 4,
+        /// <summary>
+        /// gathertype none (ParamTableProvider.2)
+        /// </summary>
+        GATHERTYPE_NONE = 5,
+        /// <summary>
+        /// gt classify (GatherExecuter)
+        /// </summary>
+        gt_Classify = 6,
+        /// <summary>
+        /// gt minus (GatherExecuter)
+        /// </summary>
+        gt_Minus = 7,
+        /// <summary>
+        /// gt none (GatherExecuter)
+        /// </summary>
+        gt_None = 8,
+        /// <summary>
+        /// gt normal (GatherExecuter)
+        /// </summary>
+        gt_Normal = 9,
+        TABLE_GATHER_TYPE_NONE = tg_None,
+        /// <summary>
+        /// table gather type normal (DataParamDesignControl)
+        /// </summary>
+        TableGatherType_Normal = 10,
+        /// <summary>
+        /// tablegathertype self (TaskDesignCtrl)
+        /// </summary>
+        TABLEGATHERTYPE_SELF = 11,
+        TGT_NONE = tg_None,
+        /// <summary>
+        /// tgt tree (ReadonlyTableImpl)
+        /// </summary>
+        TGT_TREE = 12,
     }
 }

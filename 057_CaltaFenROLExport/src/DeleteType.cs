@@ -11,6 +11,14 @@ namespace CaltaFen.ROL.Export
         /// <summary>删除文件所在的文件夹。</summary>
         Folder = 1,
         /// <summary>删除下载的文件。</summary>
-        File = 2
+        File = 2,
+        /// <summary>
+        /// delete (EntityManage)
+        /// </summary>
+        Delete = 3,
+        /// <summary>
+        /// logout (EntityManage)
+        /// </summary>
+        Logout = 4,
     }
 }

@@ -40,7 +40,19 @@ namespace CaltaFen.ROL.Gather
         /// <summary>
         /// 从归集表向差集表方向归集
         /// </summary>
-        cd_GatherToMinusTable
+        cd_GatherToMinusTable,
+        /// <summary>
+        /// cd group to table (GatherExecuter)
+        /// </summary>
+        cd_GroupToTable = 2,
+        /// <summary>
+        /// to group (NodeGatherCtrl)
+        /// </summary>
+        ToGroup = 3,
+        /// <summary>
+        /// to minus (NodeGatherCtrl)
+        /// </summary>
+        ToMinus = 4,
     }
 }
 

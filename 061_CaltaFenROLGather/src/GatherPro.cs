@@ -33,6 +33,10 @@ namespace CaltaFen.ROL.Gather
         //达到设置的数量
         se_ExecByCount,
         //立即执行
-        se_ExecImmediately
+        se_ExecImmediately,
+        /// <summary>
+        /// se exec classified (SqlExecute)
+        /// </summary>
+        se_ExecClassified = 3,
     }
 }

@@ -23,6 +23,10 @@ namespace CaltaFen.ROL.MsgSendingManager
         /// <summary>
         /// 首页公告
         /// </summary>
-        HomePageNotice = 3
+        HomePageNotice = 3,
+        /// <summary>
+        /// sms sender (ShortMessageSender)
+        /// </summary>
+        SmsSender = 4,
     }
 }

@@ -25,6 +25,22 @@ namespace CaltaFen.ROL.PortalIndexModules
         /// 用户提示
         /// </summary>
         [Description("用户提示")]
-        用户提示 = 4
+        用户提示 = 4,
+        /// <summary>
+        /// important notice (CSInfoControlModal)
+        /// </summary>
+        ImportantNotice = 5,
+        /// <summary>
+        /// information (CSInfoControlModal)
+        /// </summary>
+        Information = 6,
+        /// <summary>
+        /// rich text notice (CharacterListFormModel)
+        /// </summary>
+        RichTextNotice = 7,
+        /// <summary>
+        /// work notice (CSInfoControlModal)
+        /// </summary>
+        WorkNotice = 8,
     }
 }

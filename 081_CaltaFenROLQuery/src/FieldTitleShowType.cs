@@ -12,5 +12,13 @@ namespace CaltaFen.ROL.Query
         Code = 1,
         Title = 2,
         Description = 3,
+        /// <summary>
+        /// png (QueryBlockItem)
+        /// </summary>
+        Png = 4,
+        /// <summary>
+        /// short title (QueryBlock)
+        /// </summary>
+        ShortTitle = 8,
     }
 }

@@ -10,6 +10,14 @@ namespace CaltaFen.ROL.Query
         Percentage,
         Thousandths,
         ThoundMark,
-        MaxDetailOfPercentage
+        MaxDetailOfPercentage,
+        /// <summary>
+        /// percent (SurveyGridCommon)
+        /// </summary>
+        Percent = 5,
+        /// <summary>
+        /// percent number (SurveyGridCommon)
+        /// </summary>
+        PercentNumber = 6,
     }
 }

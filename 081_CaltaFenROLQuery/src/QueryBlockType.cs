@@ -7,6 +7,10 @@ namespace CaltaFen.ROL.Query {
         qbt_Table = 1,	//表格型
         qbt_Chart = 2,	//图片型
         qbt_TexT = 4,   //文本型
-        qbt_Picture = 8 //截屏型
+        qbt_Picture = 8, //截屏型
+        /// <summary>
+        /// matrix (QueryGlobalBase.ascx)
+        /// </summary>
+        Matrix = 16,
     }
 }

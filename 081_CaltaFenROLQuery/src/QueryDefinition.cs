@@ -53,7 +53,179 @@ namespace CaltaFen.ROL.Query
         /// <summary>
         /// 选择列表
         /// </summary>
-        SelectList = 10
+        SelectList = 10,
+        /// <summary>
+        /// biz caliber (EditQueryGlobalBase)
+        /// </summary>
+        BizCaliber = 11,
+        Caliber = qdt_Caliber,
+        /// <summary>
+        /// col drag (QueryDataCtrl)
+        /// </summary>
+        ColDrag = 12,
+        /// <summary>
+        /// col title (BlockEditorType)
+        /// </summary>
+        ColTitle = 13,
+        /// <summary>
+        /// conditional drag (QueryGlobalBase.2)
+        /// </summary>
+        ConditionalDrag = 14,
+        Custom = qdt_Custom,
+        /// <summary>
+        /// custom field (ConditionTree)
+        /// </summary>
+        CustomField = 15,
+        /// <summary>
+        /// custom formula (EditQueryGlobalBase)
+        /// </summary>
+        CustomFormula = 16,
+        /// <summary>
+        /// custom option (QueryBlockItemService)
+        /// </summary>
+        CustomOption = 17,
+        /// <summary>
+        /// detail float (EditQueryGlobalBase)
+        /// </summary>
+        DetailFloat = 18,
+        /// <summary>
+        /// dg (RecordQueryModel)
+        /// </summary>
+        Dg = 19,
+        /// <summary>
+        /// dim1 (EditQueryGlobalBase)
+        /// </summary>
+        Dim1 = 20,
+        /// <summary>
+        /// dim2 (EditQueryGlobalBase)
+        /// </summary>
+        Dim2 = 21,
+        /// <summary>
+        /// dimension set (QueryBlockItemService)
+        /// </summary>
+        DimensionSet = 22,
+        /// <summary>
+        /// dim item (EditQueryGlobalBase)
+        /// </summary>
+        DimItem = 23,
+        Entity = qdt_Entity,
+        /// <summary>
+        /// entity table (RecordQueryModel)
+        /// </summary>
+        EntityTable = 24,
+        /// <summary>
+        /// entity view (ExpModelBuilder)
+        /// </summary>
+        EntityView = 25,
+        Field = qdt_Field,
+        /// <summary>
+        /// filter field (EditQueryGlobalBase)
+        /// </summary>
+        FilterField = 26,
+        FloatDetail = qdt_FloatDetail,
+        /// <summary>
+        /// formula (WordPreview.aspx)
+        /// </summary>
+        Formula = 27,
+        /// <summary>
+        /// grid col (EditQueryGlobalBase)
+        /// </summary>
+        GridCol = 28,
+        GridFieldCol = qdt_GridField_Col,
+        GridFieldRow = qdt_GridField_Row,
+        /// <summary>
+        /// grid row (EditQueryGlobalBase)
+        /// </summary>
+        GridRow = 29,
+        /// <summary>
+        /// index (QueryWorkspace)
+        /// </summary>
+        Index = 30,
+        /// <summary>
+        /// linked view (ExpModelBuilder)
+        /// </summary>
+        LinkedView = 31,
+        /// <summary>
+        /// logic test drag (QueryBlockModelManager)
+        /// </summary>
+        LogicTestDrag = 32,
+        /// <summary>
+        /// measure caliber (QueryGlobalBase.4)
+        /// </summary>
+        MeasureCaliber = 33,
+        /// <summary>
+        /// measure field (QueryGlobalBase.4)
+        /// </summary>
+        MeasureField = 34,
+        /// <summary>
+        /// measure group (QueryGlobalBase.4)
+        /// </summary>
+        MeasureGroup = 35,
+        /// <summary>
+        /// mulit hier (QueryGlobalBase.4)
+        /// </summary>
+        MulitHier = 36,
+        /// <summary>
+        /// normal (QueryGlobalBase.2)
+        /// </summary>
+        Normal = 37,
+        /// <summary>
+        /// one hier (QueryGlobalBase.4)
+        /// </summary>
+        OneHier = 38,
+        /// <summary>
+        /// row (RecordQueryModel)
+        /// </summary>
+        Row = 39,
+        /// <summary>
+        /// row drag (QueryDataCtrl)
+        /// </summary>
+        RowDrag = 40,
+        /// <summary>
+        /// row title (BlockEditorType)
+        /// </summary>
+        RowTitle = 41,
+        /// <summary>
+        /// self defined (ExpModelBuilder)
+        /// </summary>
+        SelfDefined = 42,
+        /// <summary>
+        /// standard (QueryGlobalBase.2)
+        /// </summary>
+        Standard = 43,
+        /// <summary>
+        /// table (QueryWorkspace)
+        /// </summary>
+        Table = 44,
+        /// <summary>
+        /// time (GatherDetail)
+        /// </summary>
+        Time = 45,
+        time = Time,
+        /// <summary>
+        /// topic (SurveyGridCommon)
+        /// </summary>
+        Topic = 46,
+        /// <summary>
+        /// topic drag (RunTimeQueryController)
+        /// </summary>
+        TopicDrag = 47,
+        /// <summary>
+        /// user dim (QueryGlobalBase.4)
+        /// </summary>
+        UserDim = 48,
+        /// <summary>
+        /// value ranges (ConditionTree)
+        /// </summary>
+        ValueRanges = 49,
+        /// <summary>
+        /// view (DataQuery)
+        /// </summary>
+        VIEW = 50,
+        /// <summary>
+        /// zhibiao (RecordQueryModel)
+        /// </summary>
+        Zhibiao = 51,
     }
     /// <summary>
     /// 数据项的类型
@@ -150,7 +322,11 @@ namespace CaltaFen.ROL.Query
         /// <summary>
         /// 与指标的汇总方式相同
         /// </summary>
-        SameAsField
+        SameAsField,
+        /// <summary>
+        /// none (QueryBlockItemService)
+        /// </summary>
+        NONE = 7,
     }
 
     /// <summary>
@@ -189,7 +365,33 @@ namespace CaltaFen.ROL.Query
         /// <summary>
         /// 分散对齐
         /// </summary>
-        qha_Scatter = 8
+        qha_Scatter = 8,
+        Center = qha_Center,
+        /// <summary>
+        /// halign center (BlockSettingCtrl)
+        /// </summary>
+        HAlignCenter = 9,
+        /// <summary>
+        /// halign general (BlockSettingCtrl)
+        /// </summary>
+        HAlignGeneral = 10,
+        /// <summary>
+        /// halign justify (BlockSettingCtrl)
+        /// </summary>
+        HAlignJustify = 11,
+        /// <summary>
+        /// halign left (BlockSettingCtrl)
+        /// </summary>
+        HAlignLeft = 12,
+        /// <summary>
+        /// halign right (BlockSettingCtrl)
+        /// </summary>
+        HAlignRight = 13,
+        Left = qha_Left,
+        /// <summary>
+        /// stretch (QueryBlockItem)
+        /// </summary>
+        Stretch = 14,
     }
 
     /// <summary>
@@ -217,7 +419,92 @@ namespace CaltaFen.ROL.Query
         /// <summary>
         /// 单项
         /// </summary>
-        Single = 4
+        Single = 4,
+        /// <summary>
+        /// both (QueryGlobalBase.2)
+        /// </summary>
+        Both = 5,
+        /// <summary>
+        /// col (QueryBlockModelManager)
+        /// </summary>
+        Col = 6,
+        /// <summary>
+        /// column (RecordQueryModel)
+        /// </summary>
+        Column = 7,
+        /// <summary>
+        /// condition (GridBlockCtrl)
+        /// </summary>
+        Condition = 8,
+        /// <summary>
+        /// cond list box (QueryWorkspace)
+        /// </summary>
+        CondListBox = 9,
+        /// <summary>
+        /// crosstab (QueryGlobalBase.3)
+        /// </summary>
+        crosstab = 10,
+        /// <summary>
+        /// crosstable (ExpModelBuilder)
+        /// </summary>
+        Crosstable = 11,
+        /// <summary>
+        /// field (QueryGlobalBase.3)
+        /// </summary>
+        field = 12,
+        /// <summary>
+        /// form define (QueryDataCtrl)
+        /// </summary>
+        FormDefine = 13,
+        /// <summary>
+        /// hide (WordPreview.aspx)
+        /// </summary>
+        Hide = 14,
+        /// <summary>
+        /// lt column (GatherDetail)
+        /// </summary>
+        ltColumn = 15,
+        /// <summary>
+        /// lt filter (GatherDetail)
+        /// </summary>
+        ltFilter = 16,
+        /// <summary>
+        /// lt row (GatherDetail)
+        /// </summary>
+        ltRow = 17,
+        /// <summary>
+        /// nothing (RecordQueryModel)
+        /// </summary>
+        Nothing = 18,
+        /// <summary>
+        /// page (QueryBlockItemService)
+        /// </summary>
+        Page = 19,
+        /// <summary>
+        /// row (DataQuery)
+        /// </summary>
+        ROW = 20,
+        Row = ROW,
+        /// <summary>
+        /// row block (QueryGlobalBase.3)
+        /// </summary>
+        rowBlock = 21,
+        /// <summary>
+        /// static (TrackDataCtrl)
+        /// </summary>
+        Static = 22,
+        /// <summary>
+        /// tree (ExpModelBuilder)
+        /// </summary>
+        Tree = 23,
+        /// <summary>
+        /// un show dialog (QueryBlockModelManager)
+        /// </summary>
+        UnShowDialog = 24,
+        /// <summary>
+        /// user entities (QueryGlobalBase)
+        /// </summary>
+        UserEntities = 25,
     }
    
     /// <summary>
@@ -236,6 +523,14 @@ namespace CaltaFen.ROL.Query
         /// <summary>
         /// 不共享 
         /// </summary>
-        Not = 2  
+        Not = 2,  
+        /// <summary>
+        /// not share (ImportModalDataSet)
+        /// </summary>
+        NotShare = 3,
+        /// <summary>
+        /// share (GroupAndModalDS)
+        /// </summary>
+        Share = 4,
     }
 }

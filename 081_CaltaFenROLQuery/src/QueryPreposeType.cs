@@ -38,5 +38,34 @@ namespace CaltaFen.ROL.Query
         /// q_Contain
         /// </summary> 
         qpt_Contain = 7,
+        /// <summary>
+        /// du (RecordQueryModel)
+        /// </summary>
+        Du = 8,
+        /// <summary>
+        /// filter result (QueryWorkspace)
+        /// </summary>
+        FilterResult = 9,
+        None = qpt_None,
+        /// <summary>
+        /// self (QueryBlock)
+        /// </summary>
+        Self = 10,
+        /// <summary>
+        /// series (ExpModelBuilder)
+        /// </summary>
+        Series = 11,
+        /// <summary>
+        /// summary entity item code (QueryBlockItemService)
+        /// </summary>
+        SummaryEntityItemCode = 12,
+        /// <summary>
+        /// user variable (QueryGlobalBase)
+        /// </summary>
+        UserVariable = 13,
+        /// <summary>
+        /// week day (QueryBlockModelManager)
+        /// </summary>
+        WeekDay = 14,
     }
 }

@@ -8,5 +8,8 @@ namespace CaltaFen.ROL.Query
         qst_None = 0,
         qst_Asc = 1,
         qst_Desc = 2,
+        Asc = qst_Asc,
+        Desc = qst_Desc,
+        None = qst_None,
     }
 }

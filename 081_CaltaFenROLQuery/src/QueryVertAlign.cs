@@ -10,6 +10,7 @@ namespace CaltaFen.ROL.Query
         qva_Center=2,
         qva_Bottom=3,
         qva_TwoSide = 4,
-        qha_Scatter=5
+        qha_Scatter=5,
+        Top = qva_Top,
     }
 }

@@ -22,6 +22,14 @@ namespace CaltaFen.ROL.Survey
         Enumerate = 8,
         UpLoad = 9,
         Label = 10,
-        FillBlanks = 11
+        FillBlanks = 11,
+        /// <summary>
+        /// fill blank (TopicOptionInfoGetter)
+        /// </summary>
+        FillBlank = 12,
+        /// <summary>
+        /// text description (TopicOptionChooseItem)
+        /// </summary>
+        TextDescription = 13,
     }
 }

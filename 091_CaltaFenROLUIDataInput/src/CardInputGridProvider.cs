@@ -13,7 +13,11 @@ namespace CaltaFen.ROL.UI.DataInput
     public enum GridColorType 
     {
         gc_Cell,
-        gc_Record
+        gc_Record,
+        /// <summary>
+        /// key (FormGridEditorCtrl)
+        /// </summary>
+        Key = 2,
     }
 
 }

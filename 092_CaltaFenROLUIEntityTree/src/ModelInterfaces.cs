@@ -539,6 +539,10 @@ namespace CaltaFen.ROL.UI.EntityTree
 		AllTasks = 0,
 		AnalyzeTask = 1,
 		CommonTask = 2,
+		/// <summary>
+		/// un known task (TaskSelectModel)
+		/// </summary>
+		UnKnownTask = 3,
 	}
 
 	/// <summary>

@@ -28,7 +28,11 @@ namespace CaltaFen.ROL.UI.Window.Core
         Loaded = 15,
         Finish = 16,
         Show = 17,
-        Default = None
+        Default = None,
+        /// <summary>
+        /// alive (DataUploadToolBar.Designer)
+        /// </summary>
+        Alive = 18,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -15,6 +15,22 @@ namespace CaltaFen.Nep.DA
         Odbc = 0x00000010,
         Access = 0x00000020,
         Sybase = 0x00000040,
-        DM = 0x00000080
+        DM = 0x00000080,
+        /// <summary>
+        /// informix (GroupingQuerySqlBuilder)
+        /// </summary>
+        Informix = 256,
+        /// <summary>
+        /// ms sql (GatherAssistantTableGenerater)
+        /// </summary>
+        MsSQL = 512,
+        /// <summary>
+        /// openway (SqlInfo)
+        /// </summary>
+        OPENWAY = 1024,
+        /// <summary>
+        /// sql (TransConfig)
+        /// </summary>
+        Sql = 2048,
     }
 }

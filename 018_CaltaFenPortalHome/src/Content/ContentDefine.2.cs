@@ -42,6 +42,10 @@ namespace CaltaFen.Portal.Home.Content
         /// <summary>
         /// 其他文件
         /// </summary>
-        Other
+        Other,
+        /// <summary>
+        /// to lower (FileContent)
+        /// </summary>
+        ToLower = 3,
     }
 }

@@ -8,6 +8,26 @@ namespace CaltaFen.ROL.BLL
     {
         Skip = 0,
         Cover,
-        Merge
+        Merge,
+        /// <summary>
+        /// empty method (FormGridModel)
+        /// </summary>
+        EmptyMethod = 3,
+        /// <summary>
+        /// merge method (FormGridModel)
+        /// </summary>
+        MergeMethod = 4,
+        /// <summary>
+        /// merger (RecodeGridModel)
+        /// </summary>
+        Merger = 5,
+        /// <summary>
+        /// none (RecodeGridModel)
+        /// </summary>
+        None = 6,
+        /// <summary>
+        /// override method (FormGridModel)
+        /// </summary>
+        OverrideMethod = 7,
     }
 }

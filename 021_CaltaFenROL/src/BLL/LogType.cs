@@ -11,6 +11,22 @@ namespace CaltaFen.ROL.BLL
         Warming = 1,
         Error = 2,
         Info = 3,
-        Success = 4
+        Success = 4,
+        /// <summary>
+        /// config error (ConfigureDlg.ascx)
+        /// </summary>
+        CONFIG_ERROR = 5,
+        /// <summary>
+        /// config success (ConfigureDlg.ascx)
+        /// </summary>
+        CONFIG_SUCCESS = 6,
+        /// <summary>
+        /// definfo none (ConfigureDlg.ascx)
+        /// </summary>
+        DEFINFO_NONE = 7,
+        /// <summary>
+        /// warn (index.ascx)
+        /// </summary>
+        Warn = 8,
     }
 }

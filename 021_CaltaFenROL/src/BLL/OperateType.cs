@@ -12,6 +12,10 @@ namespace CaltaFen.ROL.BLL
         Null = 0,
         Insert = 1,
         Modify = 2,
-        Delete = 3
+        Delete = 3,
+        /// <summary>
+        /// unknown (DataMultiVerServices)
+        /// </summary>
+        Unknown = 4,
     }
 }

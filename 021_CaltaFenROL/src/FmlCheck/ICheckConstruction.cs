@@ -29,6 +29,18 @@ namespace CaltaFen.ROL.FmlCheck
     {
         ShowInUi,     // 界面
         ExportPdf,    // 导出pdf
-        Print         // 打印
+        Print,         // 打印
+        /// <summary>
+        /// class (GenerateDetailInfo)
+        /// </summary>
+        Class = 3,
+        /// <summary>
+        /// pdf (GenerateDetailInfo)
+        /// </summary>
+        PDF = 4,
+        /// <summary>
+        /// text defalut (GenerateDetailInfo)
+        /// </summary>
+        TextDefalut = 5,
     }
 }

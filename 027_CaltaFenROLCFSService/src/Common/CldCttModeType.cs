@@ -17,5 +17,21 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// </summary>
 		[Description("多对多")]
 		Muti,
+		/// <summary>
+		/// more comp mode (CttSIUserControl.3)
+		/// </summary>
+		MoreCompMode = 2,
+		/// <summary>
+		/// multi level (frmSingleSIr)
+		/// </summary>
+		MultiLevel = 3,
+		/// <summary>
+		/// one comp mode (CttSIUserControl.3)
+		/// </summary>
+		OneCompMode = 4,
+		/// <summary>
+		/// single level (frmSingleSIr)
+		/// </summary>
+		SingleLevel = 5,
 	}
 }

@@ -28,6 +28,26 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// <summary>
 		/// 修正
 		/// </summary>
-		Amended
+		Amended,
+		/// <summary>
+		/// ahead (frmManualAdjustCtt)
+		/// </summary>
+		Ahead = 6,
+		/// <summary>
+		/// current (frmManualAdjustCtt)
+		/// </summary>
+		Current = 7,
+		/// <summary>
+		/// records (CttSIUserControl.2)
+		/// </summary>
+		Records = 8,
+		/// <summary>
+		/// task (frmMarginAdjust)
+		/// </summary>
+		Task = 9,
+		/// <summary>
+		/// user (frmSingleSIr)
+		/// </summary>
+		User = 10,
     }
 }

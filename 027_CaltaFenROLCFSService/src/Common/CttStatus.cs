@@ -10,6 +10,18 @@ namespace CaltaFen.ROL.CFS.Service.Common
       /// </summary>
       UnCtted=0,
       Ctted=1,
-      Middle=2
+      Middle=2,
+      /// <summary>
+      /// aduit (frmSingleSIr)
+      /// </summary>
+      Aduit = 3,
+      /// <summary>
+      /// confirm (frmManualAdjustCtt)
+      /// </summary>
+      Confirm = 4,
+      /// <summary>
+      /// un ctt (CttSIUserControl.2)
+      /// </summary>
+      UnCtt = 5,
     }
 }

@@ -16,6 +16,11 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// 贷方
 		/// </summary>
 		[Description("贷方")]
-		Credit
+		Credit,
+		/// <summary>
+		/// de (frmMarginAdjust)
+		/// </summary>
+		De = 2,
+		debit = Debit,
 	}
 }

@@ -16,6 +16,10 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// 科目
 		/// </summary>
 		[Description("科目")]
-		None
+		None,
+		/// <summary>
+		/// no (frmSingleSIr)
+		/// </summary>
+		No = 2,
 	}
 }

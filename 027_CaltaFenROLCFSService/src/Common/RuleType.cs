@@ -23,6 +23,10 @@ namespace CaltaFen.ROL.CFS.Service.Common
         /// 投资类规则
         /// </summary>
         [Description("投资类规则")]
-        InvestRule
+        InvestRule,
+        /// <summary>
+        /// own (WorkPaperTask)
+        /// </summary>
+        Own = 3,
     }
 }

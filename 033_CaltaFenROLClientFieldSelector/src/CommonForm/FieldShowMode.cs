@@ -7,6 +7,10 @@ namespace CaltaFen.ROL.Client.FieldSelector.CommonForm
     {
         fsm_LinkNum,
         fsm_Code,
-        fsm_Title
+        fsm_Title,
+        /// <summary>
+        /// fsm code or title (FormsFrm)
+        /// </summary>
+        fsm_CodeOrTitle = 3,
     }
 }

@@ -15,5 +15,13 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
         View,
 
         Edit,
+        /// <summary>
+        /// modify record (CsDataInputPlugin)
+        /// </summary>
+        ModifyRecord = 3,
+        /// <summary>
+        /// new record (CsDataInputPlugin)
+        /// </summary>
+        NewRecord = 4,
     }
 }

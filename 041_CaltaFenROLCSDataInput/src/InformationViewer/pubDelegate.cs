@@ -24,7 +24,11 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
         /// <summary>
         /// 函数调试
         /// </summary>
-        FmlView
+        FmlView,
+        /// <summary>
+        /// check view (InformationViewerForm)
+        /// </summary>
+        CheckView = 3,
     }
 
     /// <summary>

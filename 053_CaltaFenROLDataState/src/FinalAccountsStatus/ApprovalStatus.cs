@@ -28,6 +28,22 @@ namespace CaltaFen.ROL.DataState.FinalAccountsStatus
         /// <summary>
         /// 已取消已确认（审批不许同意）
         /// </summary>
-        Canceled = 4
+        Canceled = 4,
+        /// <summary>
+        /// accomplished (FinalAccountsHelper)
+        /// </summary>
+        Accomplished = 5,
+        /// <summary>
+        /// completion (DataInputCommon)
+        /// </summary>
+        Completion = 6,
+        /// <summary>
+        /// confirmation (DataInputCommon)
+        /// </summary>
+        Confirmation = 7,
+        /// <summary>
+        /// issued (FinalAccountsHelper)
+        /// </summary>
+        Issued = 8,
     }
 }

@@ -24,6 +24,14 @@ namespace CaltaFen.ROL.DataState.UploadFlowJudger
         /// 未知
         /// </summary>
         Unknow,
+        /// <summary>
+        /// from unit level to int maneger (UploadFlowTypeJudgeOption)
+        /// </summary>
+        FromUnitLevelToIntManeger = 4,
+        /// <summary>
+        /// from unit leve to unit level next (UploadFlowTypeJudgeOption)
+        /// </summary>
+        FromUnitLeveToUnitLevelNext = 5,
 
         #endregion
     }

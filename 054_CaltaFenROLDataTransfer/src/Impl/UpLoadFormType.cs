@@ -16,6 +16,10 @@ namespace CaltaFen.ROL.DataTransfer.Impl
         /// <summary>
         /// 附件类型表格
         /// </summary>
-        ft_Attached
+        ft_Attached,
+        /// <summary>
+        /// compose (ServerXmlCach)
+        /// </summary>
+        Compose = 4,
     }
 }

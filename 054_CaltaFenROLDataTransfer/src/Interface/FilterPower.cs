@@ -21,5 +21,13 @@ namespace CaltaFen.ROL.DataTransfer.Interface
         /// 新建
         /// </summary>
         New = 3,
+        /// <summary>
+        /// create entity (GenerateServerXmlForUp)
+        /// </summary>
+        CreateEntity = 4,
+        /// <summary>
+        /// write rol (GenerateServerXmlForUp)
+        /// </summary>
+        WriteRol = 5,
     }
 }

@@ -68,7 +68,15 @@ namespace CaltaFen.ROL.ImportAndExport.Common
         /// <summary>
         /// 恢复
         /// </summary>
-        dt_Restoration
+        dt_Restoration,
+        /// <summary>
+        /// dt import big (TableImportExport)
+        /// </summary>
+        dt_Import_BIG = 4,
+        /// <summary>
+        /// dt import wt (TableImportExport)
+        /// </summary>
+        dt_Import_WT = 5,
     }
 
     // 枚举

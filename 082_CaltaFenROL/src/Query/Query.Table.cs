@@ -62,5 +62,6 @@ namespace CaltaFen.ROL.Query
         /// 口径分组
         /// </summary>
         qt_CaliberGroup,
+        QueryBlock = qt_QueryBlock,
     }
 }

@@ -17,6 +17,10 @@ namespace CaltaFen.ROL.Survey.Common
         ct_CheckBox = 6,
         ct_MastedTextBox = 7,
         ct_Radio = 8,
-        ct_DateTimePicker = 9
+        ct_DateTimePicker = 9,
+        /// <summary>
+        /// readonly (TopicOptionInfoGetter)
+        /// </summary>
+        Readonly = 10,
     }
 }

@@ -13,6 +13,22 @@ namespace CaltaFen.ROL.UI.Common.DownLoad
     {
         NoDelete = 0,
         DeleteParentFolder = 1,
-        DeleteFile = 2
+        DeleteFile = 2,
+        /// <summary>
+        /// file (DownLoadHandle)
+        /// </summary>
+        File = 3,
+        /// <summary>
+        /// file only (DataInputFmlPlugin)
+        /// </summary>
+        FileOnly = 4,
+        /// <summary>
+        /// folder (DownLoadHandle)
+        /// </summary>
+        Folder = 5,
+        /// <summary>
+        /// none (EntryPageFormatExport)
+        /// </summary>
+        None = 6,
     }
 }

@@ -12,7 +12,15 @@ namespace CaltaFen.ROL.UI.Common.FormSelect
         /// Starts at 1, so a zero default is not a valid mode.
         /// </summary>
         BySendMessage = 1,
-        ByDomainUserState = 2
+        ByDomainUserState = 2,
+        /// <summary>
+        /// client names (DataImportExport.aspx)
+        /// </summary>
+        ClientNames = 3,
+        /// <summary>
+        /// multi windows (EntryPageFormatExport)
+        /// </summary>
+        MultiWindows = 4,
     }
 
     /// <summary>

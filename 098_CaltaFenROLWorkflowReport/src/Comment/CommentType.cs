@@ -6,6 +6,10 @@ namespace CaltaFen.ROL.Workflow.Report.Comment
     public enum CommentType
     {
         OneForm = 1,
-        MultiForms = 2
+        MultiForms = 2,
+        /// <summary>
+        /// inputting (CSWorkFlowToolBarPlug)
+        /// </summary>
+        Inputting = 3,
     }
 }

@@ -29,6 +29,14 @@ namespace CaltaFen.Library.DAO
         UniqueIndex = Unique,
         Uniqune = Unique,
         INDEX = Index,
-        NONCLUSTERED = Index
+        NONCLUSTERED = Index,
+        /// <summary>
+        /// default (ParamTableProvider.29)
+        /// </summary>
+        Default = 3,
+        /// <summary>
+        /// un kown (TableImportExport)
+        /// </summary>
+        UnKown = 4,
     }
 }

@@ -44,6 +44,20 @@ namespace com.miletra.grid
         emMiniExtTreeSel,
         cmAdjunct,
         Text = emEdit,
-        Unknow = -1
+        Unknow = -1,
+        /// <summary>
+        /// cross area data (CardInputForm)
+        /// </summary>
+        CrossAreaData = 37,
+        EM_EDIT = emEdit,
+        /// <summary>
+        /// em none (FormEditorBaseHelper)
+        /// </summary>
+        EM_NONE = 38,
+        /// <summary>
+        /// mouse double click (CardInputHelper)
+        /// </summary>
+        MouseDoubleClick = 39,
+        None = EM_NONE,
     }
 }

@@ -28,6 +28,22 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         FormulaCheck = 2, //公式审核
         Query = 3, //查询
         Unkown = -1,
+        /// <summary>
+        /// batch check (AuditWriteBackHelper)
+        /// </summary>
+        BatchCheck = 4,
+        /// <summary>
+        /// entity check up (AuditWriteBackHelper)
+        /// </summary>
+        EntityCheckUp = 5,
+        /// <summary>
+        /// formula audit (CheckResultForm)
+        /// </summary>
+        FormulaAudit = 6,
+        /// <summary>
+        /// integrity check (AuditWriteBackHelper)
+        /// </summary>
+        IntegrityCheck = 7,
     }
 
     /// <summary>
@@ -40,6 +56,10 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         /// </summary>
         Reject = 0, //退回
         Pass = 1, //通过
+        /// <summary>
+        /// none (SingleWriteBackModel)
+        /// </summary>
+        None = 2,
     }
 
     /// <summary>
@@ -69,6 +89,14 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         YJYSDW = 1, //一级预算单位
         JCDW = 2, //基层单位
         Other = -1,
+        /// <summary>
+        /// independent (ApprovalToolBarPlug)
+        /// </summary>
+        Independent = 3,
+        /// <summary>
+        /// main or child (ApprovalToolBarPlug)
+        /// </summary>
+        MainOrChild = 4,
     }
 
     /// <summary>
@@ -82,6 +110,30 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         PrevPriority = 0, //优先显示上一级单位回复信息
         CurPriority = 1, // 优先显示当前单位回复信息
         BothShow = 2, //上下级单位回复信息都显示
+        /// <summary>
+        /// new only (SingleWriteBackModel)
+        /// </summary>
+        NewOnly = 3,
+        /// <summary>
+        /// not use system info (AuditWriteBackGridModel)
+        /// </summary>
+        NotUseSystemInfo = 4,
+        /// <summary>
+        /// original only (SingleWriteBackModel)
+        /// </summary>
+        OriginalOnly = 5,
+        /// <summary>
+        /// separated (SingleWriteBackModel)
+        /// </summary>
+        Separated = 6,
+        /// <summary>
+        /// use and modifiable system info (AuditWriteBackGridModel)
+        /// </summary>
+        UseAndModifiableSystemInfo = 7,
+        /// <summary>
+        /// use and un modifiable system info (AuditWriteBackGridModel)
+        /// </summary>
+        UseAndUnModifiableSystemInfo = 8,
     }
 
     /// <summary>

@@ -14,5 +14,21 @@ namespace CaltaFen.ROL.BLL.MultiDimInput
         Modified = 2, //修改数据
         DeleteOption = 3, //仅删除填报项的操作
         DeleteAll = 4, //clear整行,若仅含有填报项，则等同于DeleteOption
+        /// <summary>
+        /// active remove (FormEditor.Research)
+        /// </summary>
+        activeRemove = 5,
+        /// <summary>
+        /// del form dim row (FormEditorBaseHelper)
+        /// </summary>
+        DelFormDimRow = 6,
+        /// <summary>
+        /// del whole form dim row (FormEditorBaseHelper)
+        /// </summary>
+        DelWholeFormDimRow = 7,
+        /// <summary>
+        /// modify (FormEditorBase)
+        /// </summary>
+        Modify = 8,
     }
 }

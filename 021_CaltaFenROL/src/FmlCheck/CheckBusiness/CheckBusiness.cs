@@ -53,7 +53,23 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
     {
         NoShowAnyButton = 0,
         ShowWriteBackButton = 1,
-        ShowPassAndNoPassButton = 2
+        ShowPassAndNoPassButton = 2,
+        /// <summary>
+        /// all (CsDataInputFmlPlugin)
+        /// </summary>
+        All = 3,
+        /// <summary>
+        /// none (DataInputFmlPlugin)
+        /// </summary>
+        None = 4,
+        /// <summary>
+        /// write back always show (ManagerForm)
+        /// </summary>
+        WriteBackAlwaysShow = 5,
+        /// <summary>
+        /// write back and delete check and close (ManagerForm)
+        /// </summary>
+        WriteBackAndDeleteCheckAndClose = 6,
     }
 
     /// <summary>

@@ -17,5 +17,17 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
         /// 自己和所有子对象
         /// </summary>
         ed_SelfAllChild = 2,
+        /// <summary>
+        /// notify cancle (EditEntityTree)
+        /// </summary>
+        NOTIFY_CANCLE = 3,
+        /// <summary>
+        /// notify confirm with child (EditEntityTree)
+        /// </summary>
+        NOTIFY_CONFIRM_WITH_CHILD = 4,
+        /// <summary>
+        /// notify confirm without child (EditEntityTree)
+        /// </summary>
+        NOTIFY_CONFIRM_WITHOUT_CHILD = 5,
     }
 }

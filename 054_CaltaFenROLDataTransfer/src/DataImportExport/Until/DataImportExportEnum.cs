@@ -13,7 +13,11 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Until
         /// <summary>
         /// 构筑的中间库形式
         /// </summary>
-        ImportTypeMiddleDb
+        ImportTypeMiddleDb,
+        /// <summary>
+        /// middle db (DataImportConfig.aspx)
+        /// </summary>
+        MiddleDB = 2,
     }
 
     /// <summary>

@@ -16,6 +16,22 @@ namespace CaltaFen.ROL.Definitions.Formula.Variable
         /// <summary>
         /// 使用用户定义的处理器进行初始化
         /// </summary>
-        CustomerSupport = 0x02
+        CustomerSupport = 0x02,
+        /// <summary>
+        /// fixed (CustomVariableManagerEx)
+        /// </summary>
+        FIXED = 3,
+        /// <summary>
+        /// none (CustomVariableManagerEx)
+        /// </summary>
+        NONE = 4,
+        /// <summary>
+        /// select at run (DataQueryImpl)
+        /// </summary>
+        SelectAtRun = 5,
+        /// <summary>
+        /// user difference (CustomVariableManagerEx)
+        /// </summary>
+        USER_DIFFERENCE = 6,
     }
 }

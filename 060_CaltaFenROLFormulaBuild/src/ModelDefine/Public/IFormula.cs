@@ -17,6 +17,26 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
     {
         None = 0,
         ChooseCalField = 1,
-        ChooseNoCalField = 2
+        ChooseNoCalField = 2,
+        /// <summary>
+        /// choose data link (FieldChooseForm)
+        /// </summary>
+        ChooseDataLink = 3,
+        /// <summary>
+        /// choose field (FieldChooseForm)
+        /// </summary>
+        ChooseField = 4,
+        /// <summary>
+        /// choose survey topic (FieldChooseForm)
+        /// </summary>
+        ChooseSurveyTopic = 5,
+        /// <summary>
+        /// multi (SubjectInfoTableDataSet)
+        /// </summary>
+        Multi = 6,
+        /// <summary>
+        /// simple (FieldFilterModel)
+        /// </summary>
+        Simple = 7,
     }
 }

@@ -17,6 +17,18 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
         /// <summary>
         /// 手动生成分析结果
         /// </summary>
-        Manual=2
+        Manual=2,
+        /// <summary>
+        /// combine (DataInputFmlPlugin)
+        /// </summary>
+        Combine = 3,
+        /// <summary>
+        /// data source only (DataInputFmlPlugin)
+        /// </summary>
+        DataSourceOnly = 4,
+        /// <summary>
+        /// zonghefenxi luru (CsDataInputFmlPlugin)
+        /// </summary>
+        ZonghefenxiLuru = 5,
     }
 }
