@@ -18,24 +18,6 @@ using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.SubSysAndSubjectManager
 {
-    public interface IInitPageProvider : IWebFormProvider
-    {
-        /// <summary>
-        /// Title of the task shown on the init page.
-        /// </summary>
-        string DefaultTask { get; set; }
-
-        /// <summary>
-        /// 已经绑定的省份项
-        /// </summary>
-        string BindProvinceItems { get; set; }
-
-        /// <summary>
-        /// 被选中的省份项
-        /// </summary>
-        string GetSelectedProvince { get; set; }
-    }
-
     public class InitPageProvider : CaltaFen.ROL.UI.Controls.WebFromProvider, IInitPageProvider
     {
         public string DefaultTask { get; set; }

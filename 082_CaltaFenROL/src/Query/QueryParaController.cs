@@ -539,6 +539,86 @@ namespace CaltaFen.ROL.Query
 
         }
 
+        /// <summary>
+        /// The data of the view's table, as getTableDatasFromView gives it.
+        /// </summary>
+        public IList<QueryBaseInfo> getEntityDataFromView(int viewid)
+        {
+            TableDefine table = this.getTableDefineByView(viewid);
+            return table == null ? null : this.getTableDatasFromView(table.ID);
+        }
+
+        /// <summary>
+        /// The tasks that the range string names (see QTaskGroup.AnalRange); a task that no
+        /// longer exists is skipped.
+        /// </summary>
+        public IList<TaskDefine> GetTasksByParseRange(string range)
+        {
+            QTaskGroup taskgroup = new QTaskGroup();
+            taskgroup.Range = range;
+            taskgroup.AnalRange();
+            IRunTimeViewController viewctl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
+            List<TaskDefine> result = new List<TaskDefine>();
+            foreach (QTaskDefine task in taskgroup.TaskList)
+            {
+                TaskDefine taskdef = viewctl.QueryTaskDefine(task.ID);
+                if (taskdef != null)
+                {
+                    result.Add(taskdef);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The data regions under the range string: the regions it names, or, where it stops at a
+        /// task, group or form, every region below that (loaded as GetQTaskGroupByRange loads
+        /// them). Each region is given once.
+        /// </summary>
+        public IList<DataRegionDefine> GetAllRegionsByParseRange(string renge)
+        {
+            QTaskGroup taskgroup = new QTaskGroup();
+            taskgroup.Range = renge;
+            taskgroup.AnalRange();
+            List<DataRegionDefine> result = new List<DataRegionDefine>();
+            foreach (QTaskDefine task in taskgroup.TaskList)
+            {
+                if (task.TaskFormGroup.ChildLIst.Count == 0)
+                {
+                    foreach (FormGroup child in this.getFormGroupsbyTask(task.ID))
+                    {
+                        QFormGroup qgroup = new QFormGroup();
+                        qgroup.CopyFrom(child);
+                        task.TaskFormGroup.ChildLIst.Add(qgroup);
+                    }
+                }
+                foreach (QFormGroup group in task.TaskFormGroup.ChildLIst)
+                {
+                    this.QFormGroupLoadData(group);
+                    this.CollectRegions(group, result);
+                }
+            }
+            return result;
+        }
+
+        private void CollectRegions(QFormGroup group, List<DataRegionDefine> result)
+        {
+            foreach (QFormDefine form in group.FormList)
+            {
+                foreach (QDataRegion region in form.Valuelist)
+                {
+                    if (!result.Exists(r => r.ID == region.ID))
+                    {
+                        result.Add(region);
+                    }
+                }
+            }
+            foreach (QFormGroup child in group.ChildLIst)
+            {
+                this.CollectRegions(child, result);
+            }
+        }
+
         public IList<DataAreaDefine> getAllDataAreaDefines()
         {
             return DataDefinitionsManagerFactory.NewInstance().GetDataAreaRuntimeController().GetAllActiveDataAreas();

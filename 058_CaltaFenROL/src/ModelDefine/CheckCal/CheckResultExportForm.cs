@@ -17,25 +17,6 @@ using CaltaFen.ROL.UI2.App.Model.ModelDefine.EntityResultForm;
 
 namespace CaltaFen.ROL.ModelDefine.CheckCal
 {
-    /// <summary>
-    /// Values the page passes back to the client after a command: a message pair, export results
-    /// and the dialog title.
-    /// </summary>
-    public interface ICheckResultExportProvider : IWebFormProvider
-    {
-        /// <summary>
-        /// 输出导出或者打印错误信息
-        /// </summary>
-        string[] WarningMsg { get; set; }
-        /// <summary>
-        /// For txt and Excel a single "1"; for PDF/print three items: export flag, a constant
-        /// false, and the URL of the written HTML file.
-        /// </summary>
-        string[] ExportOutInfo { get; set; }
-
-        string ChangeTitle { get; set; }
-    }
-
     public class CheckResultExportProvider : WebFromProvider, ICheckResultExportProvider
     {
         /// <summary>

@@ -141,4 +141,12 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             return Convert.ToInt32(context.Request[FmlIdName]);
         }
     }
+
+    /// <summary>
+    /// 审核结果打印窗口的数据模型接口
+    /// </summary>
+    [ModelProvider(typeof(CheckResultExportPrint))]
+    public interface ICheckResultExportPrint : IWebFormProvider
+    {
+    }
 }

@@ -10,18 +10,6 @@ using CaltaFen.ROL.Definitions.Formula;
 
 namespace CaltaFen.ROL.FormulaBuild.Model.FormulaBuild
 {
-    public interface IFormulaPanelProvider : IWebFormProvider
-    {
-        string SurveyShowMode { get; set; }
-        string SurveyFormType { get; set; }
-        string SurveyFormGridHtml { get; set; }
-        string[] SurveyOptionJsons { get; set; }
-        string[] SurveyTreeAllNodeJsons { get; set; }
-        string SelectFormType { get; set; }
-        string ShowGridMode { get; set; }
-        string AlertMessage { get; set; }
-    }
-
     public class FormulaPanelProvider : WebFromProvider, IFormulaPanelProvider
     {
         public string SurveyShowMode { get; set; }

@@ -11,4 +11,12 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
         public FieldBtnWebFormProvider() : base()
         { }
     }
+
+    /// <summary>
+    /// 指标按钮表单的数据模型接口，只有表单本身的成员
+    /// </summary>
+    [CaltaFen.ROL.UI.Model.Common.ModelProvider(typeof(FieldBtnWebFormProvider))]
+    public interface IFieldBtnFormProvider : IWebFormProvider
+    {
+    }
 }

@@ -12,13 +12,6 @@ using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 {
-    public interface IFieldTableItemProvider:IWebTabProvider
-    {
-        string CommandName { get; set; }
-
-        string CommandArgs { get; set; }
-    }
-
     public class FieldTableItemProvider : WebTabProvider, IFieldTableItemProvider
     {
         public string CommandName { get; set; }

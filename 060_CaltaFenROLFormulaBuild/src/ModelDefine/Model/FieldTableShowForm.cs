@@ -11,15 +11,6 @@ using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 {
-    public interface IFieldTableShowFormProvider : IWebFormProvider
-    {
-        string selShowContext { get; set; }
-        string selDesStyle { get; set; }
-
-        bool ShowTaskSelect { get; set; }
-        string[] TaskOptions { get; set; }
-    }
-
     public class FieldTableShowFormProvider : WebFromProvider, IFieldTableShowFormProvider
     {
         public string selShowContext { get; set; }

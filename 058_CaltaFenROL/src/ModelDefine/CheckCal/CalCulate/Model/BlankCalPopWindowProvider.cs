@@ -13,4 +13,12 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
 
         public string TabRef { get; set; }
     }
+
+    /// <summary>
+    /// 计算弹出窗口的数据模型接口；模块参数（IModulePara）在打开窗口前写入UserState
+    /// </summary>
+    [CaltaFen.ROL.UI.Model.Common.ModelProvider(typeof(BlankCalPopWindowProvider))]
+    public interface IBlankCalPopWindowProvider : IWebFormProvider, IModulePara
+    {
+    }
 }

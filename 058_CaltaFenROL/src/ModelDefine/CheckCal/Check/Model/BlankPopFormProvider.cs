@@ -20,4 +20,12 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.Check.Model
         /// </summary>
         public string TabRef { get; set; }
     }
+
+    /// <summary>
+    /// 空白弹出窗口 数据模型接口；模块参数（IModulePara）在打开窗口前写入UserState
+    /// </summary>
+    [ModelProvider(typeof(BlankPopFormProvider))]
+    public interface IBlankPopFormProvider : IWebFormProvider, IModulePara
+    {
+    }
 }
