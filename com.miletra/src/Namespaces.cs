@@ -24,6 +24,7 @@ namespace com.miletra.authority.privilege.operationlog { }
 namespace com.miletra.authority.proxy { }
 namespace com.miletra.authority.secret { }
 namespace com.miletra.authority.security { }
+namespace com.miletra.authority.service { }
 namespace com.miletra.authority.sql { }
 namespace com.miletra.authority.user { }
 namespace com.miletra.authority.users { }

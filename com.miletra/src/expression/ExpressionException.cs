@@ -23,6 +23,12 @@ namespace com.miletra.expression
         {
         }
 
+        /// <summary>token 不是词法单元时消息不带位置</summary>
+        public ExpressionException(object token, string message)
+            : this(token as com.miletra.expression.token.Token, message)
+        {
+        }
+
         public ExpressionException(string message, Exception innerException)
             : base(message, innerException)
         {

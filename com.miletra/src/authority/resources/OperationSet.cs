@@ -1,6 +1,6 @@
 using System;
 using com.miletra.authority.control;
-using com.miletra.authority.service;
+
 
 namespace com.miletra.authority.resources
 {

@@ -330,7 +330,7 @@ namespace com.miletra.authority.resources
             }
             foreach (ResourceCategoryDerive derive in derives)
             {
-                service.Operation parentOperation = derive.getParentOperation(operationId);
+                Operation parentOperation = derive.getParentOperation(operationId);
                 if (parentOperation == null)
                     continue;
                 foreach (object parentResource in derive.getParentResource(resourceKey))

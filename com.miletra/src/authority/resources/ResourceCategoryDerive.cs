@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using com.miletra.authority.service;
+
 
 namespace com.miletra.authority.resources
 {

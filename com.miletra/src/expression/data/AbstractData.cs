@@ -118,7 +118,7 @@ namespace com.miletra.expression.data
                 case DataType.STRING: return StringData.NULL;
                 case DataType.INTEGER: return IntData.NULL;
                 case DataType.BOOLEAN: return BoolData.NULL;
-                case DataType.DATE:
+                case DataType.DATE: return DateData.NULL;
                 case DataType.DATETIME: return DateTimeData.NULL;
                 case DataType.CURRENCY: return CurrencyData.NULL;
                 case DataType.VOID: return VoidData.VOID;

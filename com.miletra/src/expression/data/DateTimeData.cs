@@ -6,7 +6,7 @@ namespace com.miletra.expression.data
     /// 日期时间值；只含日期时类型为 DATE。
     /// </summary>
     [Serializable]
-    public sealed class DateTimeData : AbstractData
+    public class DateTimeData : AbstractData
     {
         public static readonly DateTimeData NULL = new DateTimeData();
 
@@ -17,6 +17,13 @@ namespace com.miletra.expression.data
         private DateTimeData()
         {
             _isNull = true;
+        }
+
+        /// <summary>空值（dateOnly 时类型为 DATE）</summary>
+        protected DateTimeData(bool dateOnly)
+        {
+            _isNull = true;
+            _dateOnly = dateOnly;
         }
 
         public DateTimeData(DateTime value)

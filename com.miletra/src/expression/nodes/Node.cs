@@ -71,6 +71,26 @@ namespace com.miletra.expression.nodes
             return true;
         }
 
+        /// <summary>浏览器端（JS）重建本节点所用的类名；为 null 时本节点不能转换为 JS</summary>
+        public virtual string JsType
+        {
+            get { return null; }
+        }
+
+        /// <summary>能否转换为 JS 对象：本节点有 JS 类名且所有子节点都能转换时才能</summary>
+        public virtual bool canConvertToJS()
+        {
+            if (JsType == null)
+                return false;
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                Node child = GetChild(i);
+                if (child != null && !child.canConvertToJS())
+                    return false;
+            }
+            return true;
+        }
+
         /// <summary>生成 SQL 表达式</summary>
         public virtual void generateSQLExpression(int databaseType, StringBuilder sqlBuffer, bool useNvlCalc, bool isAssign)
         {

@@ -1,6 +1,6 @@
 using System;
 
-namespace com.miletra.authority.service
+namespace com.miletra.authority.resources
 {
     /// <summary>
     /// 对资源的一种操作（如查看、填报）；授予它时也须授予它所依赖的操作。
