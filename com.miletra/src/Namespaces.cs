@@ -132,6 +132,7 @@ namespace com.miletra.extend.expression.db { }
 namespace com.miletra.field { }
 namespace com.miletra.field.helper { }
 namespace com.miletra.gmcommon.Containers { }
+namespace com.miletra.gmcommon.EntityTree { }
 namespace com.miletra.il.framework.definitions { }
 namespace com.miletra.io { }
 namespace com.miletra.io.inifile { }

@@ -17,9 +17,16 @@ namespace com.miletra.expression.nodes
             target.markMightBeWrite();
         }
 
+        [JsConstruct(0)]
         public DynamicDataNode Target { get; private set; }
 
+        [JsConstruct(1)]
         public Node Value { get; private set; }
+
+        public override string JsType
+        {
+            get { return "AssignNode"; }
+        }
 
         public override int ChildCount
         {

@@ -27,6 +27,7 @@ namespace com.miletra.expression.nodes
         }
 
         /// <summary>语法树的根</summary>
+        [JsConstruct(0)]
         public Node MainNode { get; private set; }
 
         /// <summary>表达式原文</summary>
@@ -193,6 +194,28 @@ namespace com.miletra.expression.nodes
             HashSet<int> uids = ReadFieldUIDs;
             ICollection<string> codes = VarCodes;
             base.releaseParsingInfo();
+        }
+
+        public override string JsType
+        {
+            get { return "Expression"; }
+        }
+
+        public override bool canConvertToJS()
+        {
+            return MainNode != null && base.canConvertToJS();
+        }
+
+        /// <summary>
+        /// 能否作为界面表达式在浏览器端运行：能转换为 JS，不写入字段，结果是逻辑值（界面据以显示）。
+        /// </summary>
+        public bool canConvertToInterfaceJS()
+        {
+            if (!canConvertToJS())
+                return false;
+            HashSet<int> uids = new HashSet<int>();
+            MainNode.GetWriteFieldUIDs(uids);
+            return uids.Count == 0 && !(MainNode is AssignNode) && MainNode.GetResultType() == DataType.BOOLEAN;
         }
 
         public override int ChildCount

@@ -17,6 +17,7 @@ namespace com.miletra.expression.nodes
             ElseNode = elseNode;
         }
 
+        [JsConstruct(0)]
         public Node ConditionNode { get; private set; }
 
         /// <summary>条件成立时的分支没有值（省略或空）</summary>
@@ -37,9 +38,16 @@ namespace com.miletra.expression.nodes
             get { return ConditionNode; }
         }
 
+        [JsConstruct(1)]
         public Node ThenNode { get; private set; }
 
+        [JsConstruct(2)]
         public Node ElseNode { get; private set; }
+
+        public override string JsType
+        {
+            get { return "IfThenElseNode"; }
+        }
 
         public override int ChildCount
         {

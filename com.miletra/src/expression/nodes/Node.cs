@@ -1,4 +1,8 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using System.Text;
 using com.miletra.expression.data;
 using com.miletra.expression.executors;
@@ -89,6 +93,107 @@ namespace com.miletra.expression.nodes
                     return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// 写出在浏览器端重建本节点的 JS：先写出作为参数的子节点（变量名是 varName 加上 nameGenerator
+        /// 给出的名字），再写 "var varName = new JsType(参数…);"。参数是标了 JsConstruct 的属性，按
+        /// Index 排列；paramValues 收到本节点的各参数。
+        /// </summary>
+        public virtual void GenerateJavaScriptObj(StringBuilder jsBuilder, string varName, List<ConstructParamValue> paramValues, JsObjNameGenerator nameGenerator)
+        {
+            if (!canConvertToJS())
+                throw new ExpressionException(Token, "表达式<" + GetDescription(null) + ">不能转换为JS");
+            List<KeyValuePair<JsConstructAttribute, PropertyInfo>> props = new List<KeyValuePair<JsConstructAttribute, PropertyInfo>>();
+            foreach (PropertyInfo prop in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                JsConstructAttribute attr = (JsConstructAttribute)Attribute.GetCustomAttribute(prop, typeof(JsConstructAttribute), true);
+                if (attr != null && !attr.IsClassName)
+                    props.Add(new KeyValuePair<JsConstructAttribute, PropertyInfo>(attr, prop));
+            }
+            props.Sort((a, b) => a.Key.Index.CompareTo(b.Key.Index));
+            foreach (KeyValuePair<JsConstructAttribute, PropertyInfo> item in props)
+            {
+                object value = item.Value.GetValue(this, null);
+                string js = item.Key.HasParamType && item.Key.ParamType.ToString() == "STRING"
+                    ? ToJsString(value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture))
+                    : ToJsValue(value, jsBuilder, varName, nameGenerator);
+                paramValues.Add(new ConstructParamValue(item.Key.Index, js));
+            }
+            jsBuilder.Append("var ").Append(varName).Append(" = new ").Append(JsType).Append('(');
+            for (int i = 0; i < paramValues.Count; i++)
+            {
+                if (i > 0)
+                    jsBuilder.Append(", ");
+                jsBuilder.Append(paramValues[i].JsValue);
+            }
+            jsBuilder.Append(");");
+        }
+
+        /// <summary>把参数值写成 JS：节点先写成对象取其变量名，节点列表写成数组，其余写成常量</summary>
+        private static string ToJsValue(object value, StringBuilder jsBuilder, string varName, JsObjNameGenerator nameGenerator)
+        {
+            if (value == null)
+                return "null";
+            Node node = value as Node;
+            if (node != null)
+            {
+                string childName = varName + "_" + nameGenerator.NextName();
+                node.GenerateJavaScriptObj(jsBuilder, childName, new List<ConstructParamValue>(), nameGenerator);
+                return childName;
+            }
+            AbstractData data = value as AbstractData;
+            if (data != null)
+            {
+                if (data.isNull)
+                    return "null";
+                if (data.dataType == DataType.BOOLEAN)
+                    return data.AsBool ? "true" : "false";
+                if (DataType.IsNumber(data.dataType))
+                    return data.AsFloat.ToString("R", CultureInfo.InvariantCulture);
+                return ToJsString(data.AsString);
+            }
+            if (value is string)
+                return ToJsString((string)value);
+            if (value is bool)
+                return (bool)value ? "true" : "false";
+            if (value is Enum)
+                return Convert.ToInt64(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+            if (value is IEnumerable)
+            {
+                StringBuilder array = new StringBuilder("[");
+                foreach (object item in (IEnumerable)value)
+                {
+                    if (array.Length > 1)
+                        array.Append(", ");
+                    array.Append(ToJsValue(item, jsBuilder, varName, nameGenerator));
+                }
+                return array.Append(']').ToString();
+            }
+            if (value is IConvertible)
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
+            return ToJsString(value.ToString());
+        }
+
+        /// <summary>写成双引号括起的 JS 字符串</summary>
+        private static string ToJsString(string text)
+        {
+            if (text == null)
+                return "null";
+            StringBuilder sb = new StringBuilder(text.Length + 2).Append('"');
+            foreach (char c in text)
+            {
+                switch (c)
+                {
+                    case '\\': sb.Append("\\\\"); break;
+                    case '"': sb.Append("\\\""); break;
+                    case '\n': sb.Append("\\n"); break;
+                    case '\r': sb.Append("\\r"); break;
+                    case '\t': sb.Append("\\t"); break;
+                    default: sb.Append(c); break;
+                }
+            }
+            return sb.Append('"').ToString();
         }
 
         /// <summary>生成 SQL 表达式</summary>

@@ -22,7 +22,13 @@ namespace com.miletra.expression.nodes
             Value = value;
         }
 
+        [JsConstruct(0)]
         public AbstractData Value { get; private set; }
+
+        public override string JsType
+        {
+            get { return "StaticDataNode"; }
+        }
 
         public override AbstractData GetResult(ExprExecContext exprExecContext)
         {

@@ -21,14 +21,22 @@ namespace com.miletra.expression.operators
             Right = right;
         }
 
+        [JsConstruct(0)]
         public string Operator
         {
             get { return Token.data; }
         }
 
+        [JsConstruct(1)]
         public Node Left { get; private set; }
 
+        [JsConstruct(2)]
         public Node Right { get; private set; }
+
+        public override string JsType
+        {
+            get { return "BinaryOperatorNode"; }
+        }
 
         public override int ChildCount
         {

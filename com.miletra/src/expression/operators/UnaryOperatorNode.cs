@@ -18,12 +18,19 @@ namespace com.miletra.expression.operators
             Operand = operand;
         }
 
+        [JsConstruct(0)]
         public string Operator
         {
             get { return Token.data; }
         }
 
+        [JsConstruct(1)]
         public Node Operand { get; private set; }
+
+        public override string JsType
+        {
+            get { return "UnaryOperatorNode"; }
+        }
 
         public override int ChildCount
         {
