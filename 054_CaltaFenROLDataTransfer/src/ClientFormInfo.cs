@@ -1,4 +1,5 @@
 using System;
+using CaltaFen.ROL.DataTransfer.Impl;
 
 
 namespace CaltaFen.ROL.DataTransfer

@@ -69,7 +69,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
 
             // The upload-data table type is the default and is written without a "t" attribute;
             // any other type stores its enum number, for example a type with value 2 gives t="2".
-            if (tableInfo.TableType != TableType.上传数据表)
+            if (tableInfo.TableType != UpLoadFormType.Normal)
             {
                 tableNode.SetAttribute("t", ((int)tableInfo.TableType).ToString());
             }
@@ -96,7 +96,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
             tableNode.SetAttribute("dataName", tableInfo.DataName);
             tableNode.SetAttribute("dbTempTableName", tableInfo.DbTempTableName);
 
-            if (tableInfo.TableType != TableType.上传数据表)
+            if (tableInfo.TableType != UpLoadFormType.Normal)
             {
                 tableNode.SetAttribute("t", ((int)tableInfo.TableType).ToString());
             }
