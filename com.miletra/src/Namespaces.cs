@@ -24,6 +24,7 @@ namespace com.miletra.authority.privilege.operationlog { }
 namespace com.miletra.authority.proxy { }
 namespace com.miletra.authority.secret { }
 namespace com.miletra.authority.security { }
+namespace com.miletra.authority.service { }
 namespace com.miletra.authority.sql { }
 namespace com.miletra.authority.user { }
 namespace com.miletra.authority.users { }
@@ -131,6 +132,7 @@ namespace com.miletra.extend.expression.db { }
 namespace com.miletra.field { }
 namespace com.miletra.field.helper { }
 namespace com.miletra.gmcommon.Containers { }
+namespace com.miletra.gmcommon.EntityTree { }
 namespace com.miletra.il.framework.definitions { }
 namespace com.miletra.io { }
 namespace com.miletra.io.inifile { }
