@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
 using CaltaFen.ROL.SystemOption;
@@ -59,6 +64,63 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(20261213L, back.SynTime);
             Assert.Equal("S2", back.ObjectServer);
             Assert.Null(back.RootEntityKeys);
+        }
+
+        /// <summary>
+        /// The portal's login service (part 021): an asynchronous company login is answered by a
+        /// login service on this machine, and the completed event hands the service's answer to
+        /// the caller; against an address where no service answers, the event carries the error.
+        /// </summary>
+        [Fact]
+        public void CompanyLoginAnswerReachesTheCompletedEvent()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string url = "http://127.0.0.1:" + port + "/userlogin.asmx/";
+            string requestBody = null;
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var server = new Thread(() =>
+            {
+                HttpListenerContext ctx = listener.GetContext();
+                requestBody = new System.IO.StreamReader(ctx.Request.InputStream).ReadToEnd();
+                byte[] answer = Encoding.UTF8.GetBytes(
+                    "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
+                    "<CompLoginResponse xmlns=\"http://tempuri.org/\"><CompLoginResult>login-42</CompLoginResult></CompLoginResponse></soap:Body></soap:Envelope>");
+                ctx.Response.ContentType = "text/xml; charset=utf-8";
+                ctx.Response.OutputStream.Write(answer, 0, answer.Length);
+                ctx.Response.Close();
+            });
+            server.Start();
+            try
+            {
+                WstzUserLoginCheck service = WstzServicesManager.UserLoginServices();
+                service.Url = url;
+                CompLoginCompletedEventArgs done = null;
+                var finished = new ManualResetEvent(false);
+                service.CompLoginCompleted += (sender, e) => { done = e; finished.Set(); };
+                service.CompLoginAsync("c001", "secret", "report", "127.0.0.1");
+
+                Assert.True(finished.WaitOne(30000));
+                Assert.Null(done.Error);
+                Assert.Equal("login-42", done.Result);
+                Assert.Contains("<usercode>c001</usercode>", requestBody);
+
+                service.Url = "http://127.0.0.1:9/";
+                finished.Reset();
+                service.CompLoginAsync("c001", "secret", "report", "127.0.0.1");
+                Assert.True(finished.WaitOne(30000));
+                Assert.NotNull(done.Error);
+                Assert.Throws<System.Reflection.TargetInvocationException>(() => done.Result);
+            }
+            finally
+            {
+                server.Join(5000);
+                listener.Close();
+            }
         }
     }
 }

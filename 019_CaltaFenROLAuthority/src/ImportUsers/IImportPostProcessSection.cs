@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using com.miletra.authority.auth;
+using CaltaFen.ROL.Authority.Actors;
 
 namespace CaltaFen.ROL.Authority.ImportUsers
 {
