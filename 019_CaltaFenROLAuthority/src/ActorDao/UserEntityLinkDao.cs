@@ -14,7 +14,6 @@ using com.miletra.util;
 using CaltaFen.JavaLib.src.authority.actors;
 using CaltaFen.ROL.UserService;
 using CaltaFen.ROL.UI.Model.Actor;
-using CaltaFen.ROL.UI.Model.Actor.Identity;
 using System.Collections.Concurrent;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
 using CaltaFen.ROL.MultiStageDeploy;
