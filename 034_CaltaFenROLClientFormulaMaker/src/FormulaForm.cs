@@ -12,10 +12,11 @@ using CaltaFen.ROL.Client.FormulaMaker.Comm;
 using CaltaFen.ROL.Client.FormulaMaker.CommonClass;
 using CaltaFen.ROL.Definitions;
 using JQGridViewControl;
-using BusinessInterface = CaltaFen.ROL.BM.BusinessInterface;
 
 namespace CaltaFen.ROL.Client.FormulaMaker
 {
+    using BusinessInterface = CaltaFen.ROL.BM.BusinessInterface;
+
     public partial class FormulaForm : Form
     {
         /// <summary>

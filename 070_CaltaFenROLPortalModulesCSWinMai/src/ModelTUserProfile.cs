@@ -22,9 +22,9 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
                         userProfileClass = (UserProfileClass)this.Provider["UserProfile"];
                         bool success = false;
 
-                        int curUserId = Context.GetRolContext(this.Context).UserID;
+                        int curUserId = CaltaFen.Nep.Context.GetRolContext(this.Context).UserID;
 
-                        IUser user = com.miletra.authority.Integration.Default.ActorManager.findUser(Context.GetRolContext(this.Context).UserName) as IUser;
+                        IUser user = com.miletra.authority.Integration.Default.ActorManager.findUser(CaltaFen.Nep.Context.GetRolContext(this.Context).UserName) as IUser;
 
                         // 用户修改个人信息
                         if (!String.IsNullOrEmpty(userProfileClass.UserName))
@@ -44,7 +44,7 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
                             return;
                         }
                         user.EmailAddress = userProfileClass.UserEmail;
-                        bool result = com.miletra.authority.Integration.Default.ActorManager.updateUser(curUserId, user);
+                        bool result = com.miletra.authority.Integration.Default.ActorManager.updateUser(curUserId, (com.miletra.authority.actors.User)user);
 
                         // 修改密码
                         if (userProfileClass.IsSavePwdChange)
@@ -83,10 +83,10 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
             userProfileClass = new UserProfileClass();
             userProfileClass.IsSavePwdChange = false;
             //从Context中获取数据，生成新的UserProfileClass，再存储到Provider["UserProfile"] 作为上下都传递的数据
-            userProfileClass.LoginName = Context.GetRolContext(this.Context).UserName;
-            userProfileClass.UserName = Context.GetRolContext(this.Context).UserTitle;
+            userProfileClass.LoginName = CaltaFen.Nep.Context.GetRolContext(this.Context).UserName;
+            userProfileClass.UserName = CaltaFen.Nep.Context.GetRolContext(this.Context).UserTitle;
 
-            IUser user = com.miletra.authority.Integration.Default.ActorManager.findUser(Context.GetRolContext(this.Context).UserName) as IUser;
+            IUser user = com.miletra.authority.Integration.Default.ActorManager.findUser(CaltaFen.Nep.Context.GetRolContext(this.Context).UserName) as IUser;
 
             if (!user.AllowChangePwd)
             {

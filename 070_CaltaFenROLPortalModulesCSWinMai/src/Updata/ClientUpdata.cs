@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain.Updata {
     /// <summary>
     /// 客户端更新类
     /// </summary>
-    public class ClientUpdata:ICompareFile,IZipFiles {
+    public class ClientUpdata:ICompareFile,IZipFiles,ICSharpCode.SharpZipLib.Core.IScanFilter {
         Dictionary<string, bool> _fileFinder;
         /// <summary>
         /// 获取需要更新的文件
@@ -88,12 +88,16 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain.Updata {
                 kvs.Add(s, true);
             }
             _fileFinder = kvs;
-            zip.FilterFile = new ICSharpCode.SharpZipLib.Zip.DeleteFilterFile(OnFilterFile);
-            zip.CreateZip(zipFileName, srcFolder, true, null);
+            using (FileStream zipFile = File.Create(zipFileName)) {
+                zip.CreateZip(zipFile, srcFolder, true, this, null);
+            }
             System.Threading.Thread.CurrentThread.CurrentCulture = cur;
             //返回要压缩的字节数组
             byte[] zipStream = File.ReadAllBytes(zipFileName);
             return zipStream;
+        }
+        public bool IsMatch(string name) {
+            return OnFilterFile(name);
         }
         private bool OnFilterFile(string fileName) {
             if (_fileFinder != null) {
