@@ -151,5 +151,45 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("http://srv.example/rol", gotUrl);
             Assert.Equal(1, successes);
         }
+            // The server zips for a client update only the files whose fingerprint differs from the
+        // client's ini, the files the client lacks, and the server's fingerprint ini itself.
+        [Fact]
+        public void TheClientUpdateZipsOnlyTheFilesTheClientLacksOrHasInAnotherState()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "clientupdate-" + Guid.NewGuid().ToString("N"));
+            string server = Path.Combine(root, "server"), client = Path.Combine(root, "client");
+            Directory.CreateDirectory(server);
+            Directory.CreateDirectory(client);
+            try
+            {
+                File.WriteAllText(Path.Combine(server, "same.txt"), "one");
+                File.WriteAllText(Path.Combine(server, "changed.txt"), "new");
+                File.WriteAllText(Path.Combine(server, "added.txt"), "only on the server");
+                File.WriteAllText(Path.Combine(client, "same.txt"), "one");
+                File.WriteAllText(Path.Combine(client, "changed.txt"), "old");
+                string serverIni = Path.Combine(server, "AllUpdata.ini");
+                string clientIni = Path.Combine(root, "client.ini");
+                Assert.True(CaltaFen.ROL.Portal.Modules.CSWinMain.Updata.ClientIniFactory.CreateUpdateIni(serverIni, server));
+                Assert.True(CaltaFen.ROL.Portal.Modules.CSWinMain.Updata.ClientIniFactory.CreateUpdateIni(clientIni, client));
+
+                byte[] zip = CaltaFen.ROL.Portal.Modules.CSWinMain.Updata.ClientUpdataFactory.NewInstance()
+                    .GetDownLoadFiles(clientIni, serverIni, server, Path.Combine(root, "down.zip"));
+
+                var names = new System.Collections.Generic.List<string>();
+                using (var z = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip)))
+                {
+                    foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry e in z)
+                    {
+                        names.Add(e.Name);
+                    }
+                }
+                names.Sort(StringComparer.Ordinal);
+                Assert.Equal(new[] { "AllUpdata.ini", "added.txt", "changed.txt" }, names);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
