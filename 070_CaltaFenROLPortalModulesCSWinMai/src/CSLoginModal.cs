@@ -69,7 +69,7 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
                         this.Provider["UserName"] = user.Code;
                         //3.登录日志
                         this.Context.LogOutsideTransaction<LogInfo>(LogUtils.NewLogInfo(LogKind.Login, "登录", "登录名：" + UserName,
-                            Context.GetRolContext(Context).UserID, "客户端"));
+                            CaltaFen.Nep.Context.GetRolContext(Context).UserID, "客户端"));
                         this.Provider["IsLogined"] = true;
                         CheckCodeSetting(user.Code);
                         CsOnlineMgr.AddUser(this.Context, UserName.ToLower());

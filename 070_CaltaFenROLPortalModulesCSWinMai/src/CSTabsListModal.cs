@@ -19,7 +19,7 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
             {
                 case "LoadTabsList":
                     {
-                        int userId = Context.GetRolContext(Context).UserID;
+                        int userId = CaltaFen.Nep.Context.GetRolContext(Context).UserID;
                         if (userId <= 0)
                         {
                             this.Provider["Tabs"] = null;
