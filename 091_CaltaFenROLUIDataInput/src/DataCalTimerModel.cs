@@ -7,10 +7,6 @@ using CaltaFen.ROL.UI.Model.Types;
 
 namespace CaltaFen.ROL.UI.DataInput
 {
-    public interface IDataCalTimerProvider : ITimerProvider
-    {
-        string Guid { get; set; }
-    }
     public class DataCalTimerProvider : TimerProvider, IDataCalTimerProvider
     {
         #region IProvider Members
