@@ -128,7 +128,7 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis
             // The finish handler expects index 0 to hold the WizardParam. The other indexes are
             // read by AnalysisWizarParameters, which validates them.
             WizardParam wizardInitParam = eachStepResult[0] as WizardParam;
-            WizardParam wizardResult = wizardInitParam.WizardInitParam;
+            WizardParam wizardResult = wizardInitParam.WizardInitParam as WizardParam;
 
             #region 验证执行参数
             AnalysisWizarParameters exeParams = new AnalysisWizarParameters(eachStepResult, rolContext);
