@@ -11,7 +11,6 @@ using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.View;
-using CaltaFen.ROL.UI.Controls.Page;
 using CaltaFen.ROL.UI.Controls.WorkFlow;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Controls.Actions;

@@ -5,7 +5,6 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Controls;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.UI.ModelEnum;
-using CaltaFen.ROL.UI.Object.Obj;
 using CaltaFen.ROL.UI2;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.Controls.Grid;
-using CaltaFen.ROL.UI.Context;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.DataInput.Plugin.MSG;
 using CaltaFen.ROL.Definitions;

@@ -9,7 +9,6 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.BLL;
 
 
-using CaltaFen.ROL.UI.Context;
 using CaltaFen.ROL.DataAccess;
 using System.Web.UI.DataVisualization.Charting;
 using CaltaFen.ROL.UI.DataInput.Plugin.MSG;

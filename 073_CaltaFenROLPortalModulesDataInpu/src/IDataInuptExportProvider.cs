@@ -7,7 +7,6 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.BLL;
 
 
-using CaltaFen.ROL.UI.Context;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model.Model;

@@ -6,7 +6,6 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.DataInput.Plugin.MSG;
 using CaltaFen.ROL.UI.Controls.Actions;
-using CaltaFen.ROL.UI.Context;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.Gather;

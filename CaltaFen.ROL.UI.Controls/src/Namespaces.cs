@@ -96,9 +96,6 @@ namespace CaltaFen.ROL.UI.DataInput.SystemOption { }
 namespace CaltaFen.ROL.UI.DataInput.TaskProperties { }
 namespace CaltaFen.ROL.UI.DataInput.Win { }
 namespace CaltaFen.ROL.UI.DataInput.WorkFlow { }
-namespace CaltaFen.ROL.UI.Definitions { }
-namespace CaltaFen.ROL.UI.Definitions.Filter { }
-namespace CaltaFen.ROL.UI.Definitions.Widget { }
 namespace CaltaFen.ROL.UI.Domains.CheckHistory { }
 namespace CaltaFen.ROL.UI.Entity { }
 namespace CaltaFen.ROL.UI.EntityForm { }

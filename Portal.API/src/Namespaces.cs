@@ -2,3 +2,4 @@
 // is written yet: declared here so that those using directives resolve.
 namespace Portal.API.UserControl { }
 namespace Portal.API.Authority { }
+namespace Portal.API.Prototype { }

@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
+using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.UI.Controls;

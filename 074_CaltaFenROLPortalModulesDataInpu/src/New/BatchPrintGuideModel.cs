@@ -4,7 +4,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.DataInput.Plugin;
-using CaltaFen.ROL.UI.Resource;
 using System.Web;
 using com.miletra.grid;
 using com.miletra.expression.common;

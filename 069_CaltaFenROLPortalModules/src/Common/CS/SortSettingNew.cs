@@ -4,6 +4,7 @@ using System.Linq;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Common.SortFieldSetting;
 using CaltaFen.ROL.Portal.Modules.Common.SortFieldSetting;
+using Helper = CaltaFen.ROL.Portal.Modules.Common.SortFieldSetting.Helper;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using CaltaFen.ROL.UI.Common;

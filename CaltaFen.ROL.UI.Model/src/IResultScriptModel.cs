@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using CaltaFen.ROL.UI.Model;
 
-namespace CaltaFen.ROL.UI.Controls.Data
+namespace CaltaFen.ROL.UI.Model
 {
     /// <summary>
     /// A model whose data is sent to its client script as a sequence of result data, ending with
