@@ -7,5 +7,9 @@ namespace CaltaFen.ROL.UI.Controls
     [CaltaFen.ROL.UI.Model.Common.ModelProvider(typeof(TreeProvider))]
     public interface IWebTreeProvider : ITreeProvider
     {
+        /// <summary>
+        /// The key of the node the page selected, with the key of its parent (empty for a root).
+        /// </summary>
+        WebTreeKey SelectedKey { get; set; }
     }
 }

@@ -188,3 +188,10 @@ namespace CaltaFen.ROL.UI2.Common.Components.ButtonControl.LeftMenu { }
 namespace CaltaFen.ROL.UI2.Controls.Grid { }
 namespace CaltaFen.ROL.UI2.Extend.Common { }
 namespace CaltaFen.ROL.UI.Services { }
+namespace CaltaFen.ROL.UI.Controls.TreeView { }
+namespace CaltaFen.ROL.UI.Controls.Grid.Actions { }
+namespace CaltaFen.ROL.UI.Controls.Timer { }
+namespace CaltaFen.ROL.UI.Data { }
+namespace CaltaFen.ROL.UI.Utils { }
+namespace CaltaFen.ROL.UI.Util { }
+namespace CaltaFen.ROL.UI.Support.Web.Script.Serialization { }

@@ -14,5 +14,7 @@ namespace CaltaFen.ROL.UI.Controls
         public string[][] UnfoldedKeys { get; set; }
 
         public bool IsDefaultFirstSelected { get; set; }
+
+        public WebTreeKey SelectedKey { get; set; }
     }
 }

@@ -71,3 +71,5 @@ namespace CaltaFen.ROL.UI.Model2.Tasks { }
 namespace CaltaFen.ROL.UI.ModelEnum { }
 namespace CaltaFen.ROL.UI.Models.ChartModels { }
 namespace CaltaFen.ROL.UI.Model.Domain { }
+namespace CaltaFen.ROL.UI.Model.Report { }
+namespace CaltaFen.ROL.UI.Model.Actor.Identity { }

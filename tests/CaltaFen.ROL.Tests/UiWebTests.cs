@@ -1,4 +1,6 @@
 using CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit;
+using CaltaFen.ROL.Portal.Modules.DataInput.Plugin;
+using CaltaFen.ROL.UI.DataInput.Plugin.MSG;
 using CaltaFen.ROL.UI.Model;
 using Xunit;
 
@@ -28,6 +30,30 @@ namespace CaltaFen.ROL.Tests
             postBack.IsPostBack = true;
             postBack.OnLoad(null);
             Assert.Null(again.AfterScript);
+        }
+
+        [Fact]
+        public void DataInputExportDialogSendsTheChosenSettingsOnSubmitOnly()
+        {
+            var domain = new ModelDomain("DataInput");
+            var model = (DataInuptExportModel)domain.CreateModel(typeof(DataInuptExportModel));
+            DataInuptExportMSG sent = null;
+            object sender = null;
+            domain.Register<DataInuptExportMSG>((s, m) => { sender = s; sent = m; });
+
+            var provider = (DataInuptExportProvider)model.Provider;
+            provider.CommandName = "cancel";
+            provider.FileType = "xls";
+            provider.IsExpBackColor = true;
+            model.Command();
+            Assert.Null(sent);
+
+            provider.CommandName = "submit";
+            model.Command();
+            Assert.Same(model, sender);
+            Assert.Equal("xls", sent.FileType);
+            Assert.True(sent.IsExpBackColor);
+            Assert.False(sent.IsExpPrintLabel);
         }
     }
 }
