@@ -96,9 +96,6 @@ namespace CaltaFen.ROL.UI.DataInput.SystemOption { }
 namespace CaltaFen.ROL.UI.DataInput.TaskProperties { }
 namespace CaltaFen.ROL.UI.DataInput.Win { }
 namespace CaltaFen.ROL.UI.DataInput.WorkFlow { }
-namespace CaltaFen.ROL.UI.Definitions { }
-namespace CaltaFen.ROL.UI.Definitions.Filter { }
-namespace CaltaFen.ROL.UI.Definitions.Widget { }
 namespace CaltaFen.ROL.UI.Domains.CheckHistory { }
 namespace CaltaFen.ROL.UI.Entity { }
 namespace CaltaFen.ROL.UI.EntityForm { }
@@ -191,3 +188,10 @@ namespace CaltaFen.ROL.UI2.Common.Components.ButtonControl.LeftMenu { }
 namespace CaltaFen.ROL.UI2.Controls.Grid { }
 namespace CaltaFen.ROL.UI2.Extend.Common { }
 namespace CaltaFen.ROL.UI.Services { }
+namespace CaltaFen.ROL.UI.Controls.TreeView { }
+namespace CaltaFen.ROL.UI.Controls.Grid.Actions { }
+namespace CaltaFen.ROL.UI.Controls.Timer { }
+namespace CaltaFen.ROL.UI.Data { }
+namespace CaltaFen.ROL.UI.Utils { }
+namespace CaltaFen.ROL.UI.Util { }
+namespace CaltaFen.ROL.UI.Support.Web.Script.Serialization { }
