@@ -96,8 +96,8 @@ namespace com.miletra.expression.nodes
         }
 
         /// <summary>
-        /// 写出在浏览器端重建本节点的 JS：先写出作为参数的子节点（变量名是 varName 加上 nameGenerator
-        /// 给出的名字），再写 "var varName = new JsType(参数…);"。参数是标了 JsConstruct 的属性，按
+        /// 写出在浏览器端重建本节点的 JS：先写出作为参数的子节点（变量名由 nameGenerator
+        /// 给出），再写 "var varName = new JsType(参数…);"。参数是标了 JsConstruct 的属性，按
         /// Index 排列；paramValues 收到本节点的各参数。
         /// </summary>
         public virtual void GenerateJavaScriptObj(StringBuilder jsBuilder, string varName, List<ConstructParamValue> paramValues, JsObjNameGenerator nameGenerator)
@@ -115,7 +115,7 @@ namespace com.miletra.expression.nodes
             foreach (KeyValuePair<JsConstructAttribute, PropertyInfo> item in props)
             {
                 object value = item.Value.GetValue(this, null);
-                string js = item.Key.HasParamType && item.Key.ParamType.ToString() == "STRING"
+                string js = item.Key.HasParamType && item.Key.ParamType == CaltaFen.ROL.Definitions.ParamType.STRING
                     ? ToJsString(value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture))
                     : ToJsValue(value, jsBuilder, varName, nameGenerator);
                 paramValues.Add(new ConstructParamValue(item.Key.Index, js));
@@ -138,7 +138,7 @@ namespace com.miletra.expression.nodes
             Node node = value as Node;
             if (node != null)
             {
-                string childName = varName + "_" + nameGenerator.NextName();
+                string childName = nameGenerator.NextName();
                 node.GenerateJavaScriptObj(jsBuilder, childName, new List<ConstructParamValue>(), nameGenerator);
                 return childName;
             }
