@@ -1,10 +1,14 @@
 namespace com.miletra.expression.data
 {
     /// <summary>
-    /// 表达式的数据类型编码。
+    /// 表达式的数据类型编码（也以 ExprDataType 之名使用）。
     /// </summary>
-    public static class DataType
+    public class DataType
     {
+        protected DataType()
+        {
+        }
+
         /// <summary>未知（任意）类型</summary>
         public const int UNKNOWN = 0;
         public const int FLOAT = 1;
