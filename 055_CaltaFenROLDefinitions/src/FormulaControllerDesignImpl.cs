@@ -502,6 +502,47 @@ namespace CaltaFen.ROL.Definitions
             return m_Dao.CreateFormulaScriptDefine();
         }
 
+        /// <summary>
+        /// 检查脚本：在内存中编译任务的脚本（不写程序集文件、不注册），返回编译错误（编译通过时为空）
+        /// </summary>
+        public List<CompilerError> CheckScript(int taskId, string script)
+        {
+            List<CompilerError> errors = new List<CompilerError>();
+            CaltaFen.ROL.ScriptProvider.ScriptCompilerProvide provide =
+                new CaltaFen.ROL.ScriptProvider.ScriptCompilerProvide("Script_" + taskId, script);
+            try
+            {
+                provide.GetScriptComiler().BuildScript(null, provide.ScriptText, false, true);
+            }
+            catch (System.InvalidOperationException ex)
+            {
+                foreach (string line in ex.Message.Split(new char[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
+                {
+                    errors.Add(new CompilerError(string.Empty, 0, 0, string.Empty, line));
+                }
+            }
+            return errors;
+        }
+
+        /// <summary>
+        /// 执行脚本：把脚本同步到运行期（保存并刷新运行期缓存）
+        /// </summary>
+        public ReturnObject SynchronousScript(FormulaScriptDefine formulaScriptDefine)
+        {
+            int result = FormulaDefinitionsManagerFactory.NewInstance().getRuntimeController().SynchronousScript(formulaScriptDefine);
+            ReturnObject returnObject = new ReturnObject();
+            returnObject.HasErr = result != 0;
+            if (result == 9999)
+            {
+                returnObject.ErrMessage = "脚本所属的任务不存在";
+            }
+            else if (result != 0)
+            {
+                returnObject.ErrMessage = "脚本同步失败";
+            }
+            return returnObject;
+        }
+
 
         #endregion
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.DataAccess;
 using System.Data.Common;
-using CaltaFen.Common;
 using CaltaFen.Nep.License;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Utility;

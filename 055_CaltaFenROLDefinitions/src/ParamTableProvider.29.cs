@@ -31,7 +31,6 @@ using CaltaFen.ROL.UI.Model.Main;
 using CaltaFen.ROL.UI.Model.Personalization;
 using CaltaFen.ROL.UI.Model.Portal;
 using CaltaFen.ROL.UI.Model.Query;
-using CaltaFen.ROL.UI.Model.Report;
 using CaltaFen.ROL.UI.Model.Template;
 using CaltaFen.ROL.UI.Model.ToDo;
 using CaltaFen.ROL.UI.Model.WidgetManage;

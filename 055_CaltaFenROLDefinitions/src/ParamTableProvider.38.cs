@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _ent = CaltaFen.ROL.Entitys;
 using _dao = CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.Library.DAO;

@@ -1,5 +1,6 @@
 using com.miletra.authority;
 using com.miletra.authority.resources;
+using com.miletra.authority.service;
 
 namespace CaltaFen.ROL.DataAccess.Authority
 {

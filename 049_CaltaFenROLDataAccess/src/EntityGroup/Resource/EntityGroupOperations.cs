@@ -1,4 +1,5 @@
 using com.miletra.authority.resources;
+using com.miletra.authority.service;
 
 namespace CaltaFen.ROL.DataAccess.EntityGroup.Resource
 {

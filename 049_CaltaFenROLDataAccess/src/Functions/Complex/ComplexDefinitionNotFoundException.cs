@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.DataAccess.Functions.Complex
             : base(message, innerException)
         {
         }
-        protected ComplexDefinitionNotFoundException(object token, string message)
+        protected ComplexDefinitionNotFoundException(com.miletra.expression.token.Token token, string message)
             : base(token, message)
         {
         }

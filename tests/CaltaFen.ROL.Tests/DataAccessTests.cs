@@ -1,0 +1,29 @@
+using System.Linq;
+using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Data access (part 050): the FTP attachment store reads a server's directory listing (Unix
+    /// or Windows lines) to tell whether a file is there and to pick files and folders.
+    /// </summary>
+    public class DataAccessTests
+    {
+        [Fact]
+        public void FtpListingTellsFilesFromFoldersAndFiltersByExtension()
+        {
+            string listing = "-rw-r--r--   1 ftp ftp     1024 Dec 13 10:00 report.xls\r\n"
+                + "drwxr-xr-x   2 ftp ftp     4096 Dec 13 10:01 2026\r\n"
+                + "12-13-26  10:02AM                 2048 photo.jpg\r\n"
+                + "12-13-26  10:03AM       <DIR>          old\r\n";
+            FTPdirectory directory = new FTPdirectory(listing, "/attachments");
+
+            Assert.True(directory.FileExists("photo.jpg"));
+            Assert.False(directory.FileExists("Photo.jpg"));
+            Assert.Equal(new[] { "2026", "old" }, directory.GetDirectories().Select(d => d.Filename));
+            Assert.Equal(new[] { "report.xls" }, directory.GetFiles("xls").Select(f => f.Filename));
+            Assert.Equal(2, directory.GetFiles("").Count);
+        }
+    }
+}
