@@ -16,6 +16,12 @@ namespace CaltaFen.ROL.Definitions
     /// </summary>
     class DataAreaDaoHelper
     {
+        // Column names, as in ParamTableFieldConst.
+        public const string DA_ID = ParamTableFieldConst.DA_ID;
+        public const string DA_CODE = ParamTableFieldConst.DA_Code;
+        public const string DA_TITLE = ParamTableFieldConst.DA_Title;
+        public const string DA_ORDER = ParamTableFieldConst.DA_ORDER;
+        public const string DA_ACTIVE = ParamTableFieldConst.DA_Active;
         /// <summary>
         /// Builds the SET list of an UPDATE, each column assigned to a parameter of the same name,
         /// e.g. " T.DA_CODE=:DA_CODE, " when the token is ":" and the prefix is "T". DA_ORDER is

@@ -13,6 +13,8 @@ namespace CaltaFen.ROL.Definitions {
     /// 数据域组dao的sql帮助类
     /// </summary>
     internal class DataAreaGroupDaoHelper {
+        // Column names, as in ParamTableFieldConst.
+        public const string DG_ID = ParamTableFieldConst.DG_ID;
         #region 数据区域组持久化sql
         /// <summary>
         /// 获取更新sql

@@ -13,6 +13,14 @@ namespace CaltaFen.ROL.Definitions
     /// </summary>
     public class FieldDefineDaoHelper
     {
+        // Column names, as in ParamTableFieldConst.
+        public const string FD_ID = ParamTableFieldConst.FD_ID;
+        public const string FD_CODE = ParamTableFieldConst.FD_Code;
+        public const string FD_TITLE = ParamTableFieldConst.FD_Title;
+        public const string FD_ORDER = ParamTableFieldConst.FD_ORDER;
+        public const string FD_OWN_TABLEID = ParamTableFieldConst.FD_OwnerTableID;
+        public const string FD_REF_Field = ParamTableFieldConst.FD_ReferField;
+        public const string FD_VALUETYPE = ParamTableFieldConst.FD_ValueType;
         /// <summary>
         /// 获取Update语句的字段设置部分
         /// </summary>
