@@ -165,7 +165,7 @@ namespace CaltaFen.ROL.Definitions
 			// added.
 			if (!string.IsNullOrEmpty(text))
 			{
-				DboManager.AddConstraint(this.GetParmaryKeyName(tableName), ConstraintType.Primary, tableDescribe, text.TrimEnd(new char[]
+				DboManager.AddConstraint(GetParmaryKeyName(tableName), ConstraintType.Primary, tableDescribe, text.TrimEnd(new char[]
 				{
 					','
 				}));
@@ -190,8 +190,8 @@ namespace CaltaFen.ROL.Definitions
 			IStepByStepWorker worker = AppUtils.CurrentContext.ForStepByStep();
 			worker.DoStep(delegate(IContext e)
 			{
-				this.GetDAO().ExecuteNonQuery(text2);
-				this.GetDAO().ExecuteNonQuery(text3);
+				GetDAO().ExecuteNonQuery(text2);
+				GetDAO().ExecuteNonQuery(text3);
 			});
 		}
 		/// <summary>
@@ -200,7 +200,7 @@ namespace CaltaFen.ROL.Definitions
 		private void CreateTableProfile()
 		{
 			// The table and every column record the current DAO user as owner.
-			string userId = this.GetDAO().UserId;
+			string userId = GetDAO().UserId;
 			Dictionary<string, FieldItem> dictionary = new Dictionary<string, FieldItem>();
 			dictionary.Add("USERID", new FieldItem("USERID", "用户标识", 0, DataType.Int, null, true, 10, 0, "SYS_PROFILE", userId, false));
 			dictionary.Add("SECTION", new FieldItem("SECTION", "功能编码", 100, DataType.VarChar, null, true, 0, 0, "SYS_PROFILE", userId, false));

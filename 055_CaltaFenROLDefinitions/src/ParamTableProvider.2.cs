@@ -149,7 +149,7 @@ namespace CaltaFen.ROL.Definitions
             {
                 // The constraint is added after CreateTable, so the table must already exist when
                 // AddConstraint runs.
-                DboManager.AddConstraint(this.GetParmaryKeyName(tableName), ConstraintType.PRIMARY, tablea, keys.TrimEnd(','));
+                DboManager.AddConstraint(GetParmaryKeyName(tableName), ConstraintType.PRIMARY, tablea, keys.TrimEnd(','));
             }
 
             // This second early return also skips all of the metadata below. A database that has
@@ -222,7 +222,7 @@ namespace CaltaFen.ROL.Definitions
 
             if (!string.IsNullOrEmpty(keys))
             {
-                DboManager.AddConstraint(this.GetParmaryKeyName("DES_BBLX"), ConstraintType.PRIMARY, tableb, keys.TrimEnd(','));
+                DboManager.AddConstraint(GetParmaryKeyName("DES_BBLX"), ConstraintType.PRIMARY, tableb, keys.TrimEnd(','));
             }
             //2.2指标库
 

@@ -232,7 +232,7 @@ namespace CaltaFen.ROL.Definitions
             // When no field is marked IsKey, columnNames stays empty and no primary key is added.
             if (!string.IsNullOrEmpty(columnNames))
             {
-                DboManager.AddConstraint(this.GetParmaryKeyName(tableName), ConstraintType.PrimaryKey, table, columnNames.TrimEnd(','));
+                DboManager.AddConstraint(GetParmaryKeyName(tableName), ConstraintType.PrimaryKey, table, columnNames.TrimEnd(','));
             }
 
             // The indexer throws KeyNotFoundException if PG_TITLE is removed from the field list
@@ -242,7 +242,7 @@ namespace CaltaFen.ROL.Definitions
             {
                 // ConstraintType.Default is passed here to create the title index, named by
                 // GetIndexName from the table and column names.
-                DboManager.AddConstraint(this.GetIndexName(tableName, titleItem.ColumnDbName), ConstraintType.Default, table, titleItem.ColumnDbName);
+                DboManager.AddConstraint(GetIndexName(tableName, titleItem.ColumnDbName), ConstraintType.Default, table, titleItem.ColumnDbName);
             }
         }
 
