@@ -1,6 +1,7 @@
 using System;
 using CaltaFen.ROL.FormulaBuild.DataSet;
 using CaltaFen.ROL.FormulaBuild.Model.FieldChoose;
+using FieldSurveyTree = CaltaFen.ROL.FormulaBuild.Model.FieldChoose.FieldSurveyTree;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Model;
