@@ -159,11 +159,11 @@ namespace JQGridViewControl
 
         Underline = 4,
         /// <summary>
-        /// regular (GridBlockCtrl)
+        /// Regular: the value GridBlockCtrl.GetFont and SegmentReportUserControl.SetCellWidths use.
         /// </summary>
         Regular = 8,
         /// <summary>
-        /// strikeout (GridBlockCtrl)
+        /// Strikeout: the value GridBlockCtrl.GetFont uses.
         /// </summary>
         Strikeout = 16,
     }

@@ -108,10 +108,7 @@ namespace JQGridViewControl
         mbLeft = 0,
         mbRight = 1,
         mbMiddle = 2,
-        /// <summary>
-        /// mouse right (FormsFrm)
-        /// </summary>
-        mouseRight = 3,
+        mouseRight = mbRight,
     }
 
     [Guid("97F65289-4F5A-46B8-ADAD-9ED75D6B0DA9")]
@@ -151,45 +148,39 @@ namespace JQGridViewControl
         txesTripleDashed = cesStrongDash,
         txesTripleDotted = cesStrongDot,
         /// <summary>
-        /// cls line e (CttSIUserControl.8)
+        /// Cls line e: the value CttSIUserControl.GetImportGrid uses.
         /// </summary>
         CLS_LineE = 16,
         /// <summary>
-        /// cs classic (GridBlockCtrl)
+        /// Cs classic: the value GridBlockCtrl.AddGridData uses.
         /// </summary>
         csClassic = 17,
+        EDGE_SINGLE = cesSingle,
         /// <summary>
-        /// edge single (frmMarginAdjust)
+        /// Edge solid: the value frmMarginAdjust.LoadAdjustData uses.
         /// </summary>
-        EDGE_SINGLE = 18,
+        EDGE_SOLID = 18,
+        Single = cesSingle,
         /// <summary>
-        /// edge solid (frmMarginAdjust)
+        /// Tx cell edge single: the value frmDetailQuery.LoadData uses.
         /// </summary>
-        EDGE_SOLID = 19,
+        txCellEdgeSingle = 19,
         /// <summary>
-        /// single (FmlViewInformationViewer)
+        /// Tx cesingle: the value frmManualAdjustCtt.ShowGridInfo uses.
         /// </summary>
-        Single = 20,
+        txCESingle = 20,
         /// <summary>
-        /// tx cell edge single (frmDetailQuery)
+        /// Tx cesingle dash: the value frmManualAdjustCtt.ShowGridInfo uses.
         /// </summary>
-        txCellEdgeSingle = 21,
+        txCESingleDash = 21,
         /// <summary>
-        /// tx cesingle (frmManualAdjustCtt)
+        /// Txedge solid: the value InformationViewerForm.InitGridData uses.
         /// </summary>
-        txCESingle = 22,
+        TXEDGE_SOLID = 22,
         /// <summary>
-        /// tx cesingle dash (frmManualAdjustCtt)
+        /// Txes connected: the value CellPorpDialog.initBorderStyleCombo and CellPorpDialog.getStyleFromCombo use.
         /// </summary>
-        txCESingleDash = 23,
-        /// <summary>
-        /// txedge solid (InformationViewerForm)
-        /// </summary>
-        TXEDGE_SOLID = 24,
-        /// <summary>
-        /// txes connected (CellPorpDialog)
-        /// </summary>
-        txesConnected = 25,
+        txesConnected = 23,
     }
 
     [Guid("4DA453CF-1F1F-4CC4-BF11-F85F111D883E")]
@@ -260,91 +251,67 @@ namespace JQGridViewControl
         tlSparse = ctaSparse,
         tlAlign = ctaExtend,
         /// <summary>
-        /// aligh center (AnnotationForm)
+        /// Aligh center: the value AnnotationForm.SetInformationToWindow uses.
         /// </summary>
         AlighCenter = 7,
         /// <summary>
-        /// aligh left (AnnotationForm)
+        /// Aligh left: the value AnnotationForm.SetInformationToWindow uses.
         /// </summary>
         AlighLeft = 8,
         /// <summary>
-        /// align center (FmlViewInformationViewer)
+        /// Align center: the value FmlViewInformationViewer.SetInformationToWindow uses.
         /// </summary>
         AlignCenter = 9,
         /// <summary>
-        /// cell text align center (CttSIHandler)
+        /// Cell text align center: the value CttSIHandler.InitGridView uses.
         /// </summary>
         CellTextAlignCenter = 10,
         /// <summary>
-        /// cell text align right (CttSIHandler)
+        /// Cell text align right: the value CttSIHandler.SetMoneyCell uses.
         /// </summary>
         CellTextAlignRight = 11,
+        DT_CENTER = ctaCenter,
+        DT_LEFT = txtaLeft,
+        ha_right = txtaRight,
+        JG_ALIGN_CENTER = ctaCenter,
+        jqalCenter = ctaCenter,
+        TA_CENTER = ctaCenter,
+        TA_Center = ctaCenter,
+        taCenter = ctaCenter,
+        tctaCenter = ctaCenter,
+        tctaLeft = txtaLeft,
         /// <summary>
-        /// dt center (EnumDataManageForm)
+        /// Te cell center: the value OperateStatisticsFrm.GetInformations uses.
         /// </summary>
-        DT_CENTER = 12,
+        teCellCenter = 12,
         /// <summary>
-        /// dt left (EnumDataManageForm)
+        /// Te cell right: the value OperateStatisticsFrm.GetInformations uses.
         /// </summary>
-        DT_LEFT = 13,
+        teCellRight = 13,
         /// <summary>
-        /// ha right (SegmentReportUserControl)
+        /// Tx halig center: the value FormGridEditor and FormGridEditor.SetCellStyle use.
         /// </summary>
-        ha_right = 14,
+        tx_HAligCENTER = 14,
         /// <summary>
-        /// jg align center (CttSIUserControl.6)
+        /// Tx valig center: the value FormGridEditor and FormGridEditor.SetCellStyle use.
         /// </summary>
-        JG_ALIGN_CENTER = 15,
+        tx_VAligCENTER = 15,
         /// <summary>
-        /// jqal center (PluginRejectCtrl)
+        /// Txalign center: the value InformationViewerForm.InitGridData and InformationViewerForm.InitGridStyle use.
         /// </summary>
-        jqalCenter = 16,
+        TXALIGN_CENTER = 16,
         /// <summary>
-        /// ta center (frmMarginAdjust)
+        /// Tx cell align center: the value frmDetailQuery and frmDetailQuery.InitGridControl use.
         /// </summary>
-        TA_CENTER = 17,
-        TA_Center = TA_CENTER,
-        taCenter = TA_CENTER,
+        txCellAlignCenter = 17,
         /// <summary>
-        /// tcta center (UploadPluginRejectComment)
+        /// Tx cell align right: the value frmDetailQuery.LoadData uses.
         /// </summary>
-        tctaCenter = 18,
+        txCellAlignRight = 18,
         /// <summary>
-        /// tcta left (UploadPluginRejectComment)
+        /// Tx text halign center: the value frmManualAdjustCtt.ShowGridInfo uses.
         /// </summary>
-        tctaLeft = 19,
-        /// <summary>
-        /// te cell center (OperateStatisticsFrm)
-        /// </summary>
-        teCellCenter = 20,
-        /// <summary>
-        /// te cell right (OperateStatisticsFrm)
-        /// </summary>
-        teCellRight = 21,
-        /// <summary>
-        /// tx halig center (FormGridEditor)
-        /// </summary>
-        tx_HAligCENTER = 22,
-        /// <summary>
-        /// tx valig center (FormGridEditor)
-        /// </summary>
-        tx_VAligCENTER = 23,
-        /// <summary>
-        /// txalign center (InformationViewerForm)
-        /// </summary>
-        TXALIGN_CENTER = 24,
-        /// <summary>
-        /// tx cell align center (frmDetailQuery)
-        /// </summary>
-        txCellAlignCenter = 25,
-        /// <summary>
-        /// tx cell align right (frmDetailQuery)
-        /// </summary>
-        txCellAlignRight = 26,
-        /// <summary>
-        /// tx text halign center (frmManualAdjustCtt)
-        /// </summary>
-        txTextHAlignCenter = 27,
+        txTextHAlignCenter = 19,
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]
@@ -383,181 +350,175 @@ namespace JQGridViewControl
         cbsTLSunken = 30,
         cbsSunken = 31,
         /// <summary>
-        /// ba gray (frmMarginAdjust)
+        /// Ba gray: the value frmMarginAdjust.LoadAdjustData uses.
         /// </summary>
         BA_GRAY = 32,
         /// <summary>
-        /// ba none (frmMarginAdjust)
+        /// Ba none: the value frmMarginAdjust.LoadAdjustData uses.
         /// </summary>
         BA_NONE = 33,
         /// <summary>
-        /// bs color (frmInputAdjust)
+        /// Bs color: the value frmInputAdjust.LoadCommonSIGridData and frmInputAdjust.ApplyCommonSI use.
         /// </summary>
         BS_COLOR = 34,
         /// <summary>
-        /// bs none (frmInputAdjust)
+        /// Bs none: the value frmInputAdjust.LoadCommonSIGridData and frmInputAdjust.ApplyCommonSI use.
         /// </summary>
         BS_NONE = 35,
         /// <summary>
-        /// cbg none (CttSIUserControl.9)
+        /// Cbg none: the value CttSIUserControl.ForbidCtt uses.
         /// </summary>
         cbgNone = 36,
         /// <summary>
-        /// cbg translucence solid (CttSIUserControl.9)
+        /// Cbg translucence solid: the value CttSIUserControl.AllowCtt uses.
         /// </summary>
         cbgTranslucenceSolid = 37,
         /// <summary>
-        /// cell bg style color (EnumDataManageForm)
+        /// Cell bg style color: the value EnumDataManageForm.SetGridData and EnumDataManageForm.InsertRow use.
         /// </summary>
         CELL_BG_STYLE_COLOR = 38,
         /// <summary>
-        /// tl blur smud (GridViewConFun)
+        /// Tl blur smud: the value GridViewConFun.fontStrikeOut uses.
         /// </summary>
         tlBlurSmud = 39,
         /// <summary>
-        /// tl none (GridViewConFun)
+        /// Tl none: the value GridViewConFun.ResetRowColToDefaultStatus uses.
         /// </summary>
         tlNone = 40,
+        tx_BKST_SOLID = cbsSolid,
         /// <summary>
-        /// tx bkst solid (FormGridEditor)
+        /// Txbs backslash: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        tx_BKST_SOLID = 41,
+        txbsBackslash = 41,
         /// <summary>
-        /// txbs backslash (CellPorpDialog)
+        /// Txbs chop dash: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsBackslash = 42,
+        txbsChopDash = 42,
         /// <summary>
-        /// txbs chop dash (CellPorpDialog)
+        /// Txbs chop dot: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDash = 43,
+        txbsChopDot = 43,
         /// <summary>
-        /// txbs chop dot (CellPorpDialog)
+        /// Txbs chop dot1: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot = 44,
+        txbsChopDot1 = 44,
         /// <summary>
-        /// txbs chop dot1 (CellPorpDialog)
+        /// Txbs chop dot2: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot1 = 45,
+        txbsChopDot2 = 45,
         /// <summary>
-        /// txbs chop dot2 (CellPorpDialog)
+        /// Txbs chop dot3: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot2 = 46,
+        txbsChopDot3 = 46,
         /// <summary>
-        /// txbs chop dot3 (CellPorpDialog)
+        /// Txbs chop dot4: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot3 = 47,
+        txbsChopDot4 = 47,
         /// <summary>
-        /// txbs chop dot4 (CellPorpDialog)
+        /// Txbs chop dot5: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot4 = 48,
+        txbsChopDot5 = 48,
         /// <summary>
-        /// txbs chop dot5 (CellPorpDialog)
+        /// Txbs chop dot6: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot5 = 49,
+        txbsChopDot6 = 49,
         /// <summary>
-        /// txbs chop dot6 (CellPorpDialog)
+        /// Txbs chop dot7: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot6 = 50,
+        txbsChopDot7 = 50,
         /// <summary>
-        /// txbs chop dot7 (CellPorpDialog)
+        /// Txbs chop dot8: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot7 = 51,
+        txbsChopDot8 = 51,
         /// <summary>
-        /// txbs chop dot8 (CellPorpDialog)
+        /// Txbs control solid: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsChopDot8 = 52,
+        txbsControlSolid = 52,
         /// <summary>
-        /// txbs control solid (CellPorpDialog)
+        /// Txbs cross: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsControlSolid = 53,
+        txbsCross = 53,
         /// <summary>
-        /// txbs cross (CellPorpDialog)
+        /// Txbs dots: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsCross = 54,
+        txbsDots = 54,
         /// <summary>
-        /// txbs dots (CellPorpDialog)
+        /// Txbs horizon: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsDots = 55,
+        txbsHorizon = 55,
         /// <summary>
-        /// txbs horizon (CellPorpDialog)
+        /// Txbs horizon tiles: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsHorizon = 56,
+        txbsHorizonTiles = 56,
         /// <summary>
-        /// txbs horizon tiles (CellPorpDialog)
+        /// Txbs lattice: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsHorizonTiles = 57,
+        txbsLattice = 57,
         /// <summary>
-        /// txbs lattice (CellPorpDialog)
+        /// Txbs ltdown: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsLattice = 58,
+        txbsLTDown = 58,
         /// <summary>
-        /// txbs ltdown (CellPorpDialog)
+        /// Txbs ltdown2: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsLTDown = 59,
+        txbsLTDown2 = 59,
         /// <summary>
-        /// txbs ltdown2 (CellPorpDialog)
+        /// Txbs ltup: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsLTDown2 = 60,
+        txbsLTUp = 60,
         /// <summary>
-        /// txbs ltup (CellPorpDialog)
+        /// Txbs ltup2: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsLTUp = 61,
+        txbsLTUp2 = 61,
         /// <summary>
-        /// txbs ltup2 (CellPorpDialog)
+        /// Txbs none: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsLTUp2 = 62,
+        txbsNone = 62,
         /// <summary>
-        /// txbs none (CellPorpDialog)
+        /// Txbs plus dots: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsNone = 63,
+        txbsPlusDots = 63,
         /// <summary>
-        /// txbs plus dots (CellPorpDialog)
+        /// Txbs plus rules: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsPlusDots = 64,
+        txbsPlusRules = 64,
         /// <summary>
-        /// txbs plus rules (CellPorpDialog)
+        /// Txbs plus tiles: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsPlusRules = 65,
+        txbsPlusTiles = 65,
         /// <summary>
-        /// txbs plus tiles (CellPorpDialog)
+        /// Txbs slash: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsPlusTiles = 66,
+        txbsSlash = 66,
+        txbsSolid = cbsSolid,
         /// <summary>
-        /// txbs slash (CellPorpDialog)
+        /// Txbs verticle: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsSlash = 67,
+        txbsVerticle = 67,
         /// <summary>
-        /// txbs solid (CellPorpDialog)
+        /// Txbs verticle tiles: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsSolid = 68,
+        txbsVerticleTiles = 68,
         /// <summary>
-        /// txbs verticle (CellPorpDialog)
+        /// Txbs wide downward diagonals: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsVerticle = 69,
+        txbsWideDownwardDiagonals = 69,
         /// <summary>
-        /// txbs verticle tiles (CellPorpDialog)
+        /// Txbs wide upward diagonals: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsVerticleTiles = 70,
+        txbsWideUpwardDiagonals = 70,
         /// <summary>
-        /// txbs wide downward diagonals (CellPorpDialog)
+        /// Txbs xrules: the value CellPorpDialog.init and CellPorpDialog.getBgStyleForListBox use.
         /// </summary>
-        txbsWideDownwardDiagonals = 71,
+        txbsXRules = 71,
         /// <summary>
-        /// txbs wide upward diagonals (CellPorpDialog)
+        /// Xtp bgstyle bitmap stretch: the value CttSIUserControl.SetGridBackColor uses.
         /// </summary>
-        txbsWideUpwardDiagonals = 72,
+        xtpBGStyleBitmapStretch = 72,
         /// <summary>
-        /// txbs xrules (CellPorpDialog)
+        /// Xtp bgstyle color: the value CttSIUserControl.SetGridBackColor uses.
         /// </summary>
-        txbsXRules = 73,
-        /// <summary>
-        /// xtp bgstyle bitmap stretch (CttSIUserControl.7)
-        /// </summary>
-        xtpBGStyleBitmapStretch = 74,
-        /// <summary>
-        /// xtp bgstyle color (CttSIUserControl.7)
-        /// </summary>
-        xtpBGStyleColor = 75,
+        xtpBGStyleColor = 73,
     }
 
     [Guid("0B6E6906-1731-46A2-B22C-C19D90C91771")]
@@ -568,19 +529,19 @@ namespace JQGridViewControl
         ustSuffixName = 2,
         ustPrefixTitle = 3,
         /// <summary>
-        /// txust after no space (CellPorpDialog)
+        /// Txust after no space: the value CellPorpDialog.initPanels and CellPorpDialog.setCellProperty use.
         /// </summary>
         txustAfterNoSpace = 4,
         /// <summary>
-        /// txust after with space (CellPorpDialog)
+        /// Txust after with space: the value CellPorpDialog.initPanels and CellPorpDialog.setCellProperty use.
         /// </summary>
         txustAfterWithSpace = 5,
         /// <summary>
-        /// txust before no space (CellPorpDialog)
+        /// Txust before no space: the value CellPorpDialog.initPanels and CellPorpDialog.setCellProperty use.
         /// </summary>
         txustBeforeNoSpace = 6,
         /// <summary>
-        /// txust before with space (CellPorpDialog)
+        /// Txust before with space: the value CellPorpDialog.initPanels and CellPorpDialog.setCellProperty use.
         /// </summary>
         txustBeforeWithSpace = 7,
     }
@@ -603,7 +564,7 @@ namespace JQGridViewControl
         cimClose = 2,
         cimDisable = 3,
         /// <summary>
-        /// tl default (GridViewConFun)
+        /// Tl default: the value GridViewConFun.ResetCellToDefaultStatus uses.
         /// </summary>
         tlDefault = 4,
     }
@@ -613,34 +574,25 @@ namespace JQGridViewControl
     {
         csUnChecked = 0,
         csChecked = 1,
+        ccsChecked = csChecked,
         /// <summary>
-        /// ccs checked (CttSIUserControl.9)
+        /// Ccs on: the value frmInputAdjust.picDeleteAdjust_Click and frmInputAdjust.GetSelectedCommonSIIDList use.
         /// </summary>
-        ccsChecked = 2,
+        ccsOn = 2,
         /// <summary>
-        /// ccs on (frmInputAdjust)
+        /// Cc state checked: the value CttSIUserControl.jqgvSrcNonCtt_OnCellClick and CttSIUserControl.jqgvDstNonCtt_OnCellClick use.
         /// </summary>
-        ccsOn = 3,
+        ccStateChecked = 3,
         /// <summary>
-        /// cc state checked (CttSIUserControl)
+        /// Cellcontrol enable: the value CttSIUserControl.showGridInfo and CttSIUserControl.ShowCttSIList use.
         /// </summary>
-        ccStateChecked = 4,
+        CELLCONTROL_ENABLE = 4,
+        jqccsChecked = csChecked,
         /// <summary>
-        /// cellcontrol enable (CttSIUserControl.6)
+        /// Jqccs not checked: the value PluginRejectCtrl.axJQGridView1_OnSetEditData uses.
         /// </summary>
-        CELLCONTROL_ENABLE = 5,
-        /// <summary>
-        /// jqccs checked (CttSIUserControl.8)
-        /// </summary>
-        jqccsChecked = 6,
-        /// <summary>
-        /// jqccs not checked (PluginRejectCtrl)
-        /// </summary>
-        jqccsNotChecked = 7,
-        /// <summary>
-        /// jqccs un checked (CttSIUserControl.8)
-        /// </summary>
-        jqccsUnChecked = 8,
+        jqccsNotChecked = 5,
+        jqccsUnChecked = csUnChecked,
     }
 
     /// <summary>
@@ -674,109 +626,82 @@ namespace JQGridViewControl
         cdtOLE = 11,
         cdt_currency = cdtCurrency,
         /// <summary>
-        /// cell data type string (EnumDataManageForm)
+        /// Cell data type string: the value EnumDataManageForm.UpdateGridSize uses.
         /// </summary>
         CELL_DATA_TYPE_STRING = 12,
         /// <summary>
-        /// cell datatype graphic (FormGridEditor)
+        /// Cell datatype graphic: the value FormGridEditor and FormGridEditor.SetCellStyle use.
         /// </summary>
         CELL_DATATYPE_GRAPHIC = 13,
         /// <summary>
-        /// cell currency (OtherCompanyData)
+        /// Cell currency: the value OtherCompanyData.LoadOtherData uses.
         /// </summary>
         CellCurrency = 14,
         /// <summary>
-        /// cell data number (CttSIHandler)
+        /// Cell data number: the value CttSIHandler.SetMoneyCell uses.
         /// </summary>
         CellDataNumber = 15,
+        cellNumber = cdtNumber,
         /// <summary>
-        /// cell number (frmDetailQuery)
+        /// Celltype checkbox: the value CttSIUserControl.showGridInfo and CttSIUserControl.ShowCttSIList use.
         /// </summary>
-        cellNumber = 16,
+        CELLTYPE_CHECKBOX = 16,
         /// <summary>
-        /// celltype checkbox (CttSIUserControl.6)
+        /// Celltype hyperlink: the value CttSIUserControl.showGridInfo and CttSIUserControl.UpdateNonCttUI use.
         /// </summary>
-        CELLTYPE_CHECKBOX = 17,
+        CELLTYPE_HYPERLINK = 17,
         /// <summary>
-        /// celltype hyperlink (CttSIUserControl.6)
+        /// Celltype normal: the value CttSIUserControl.showGridInfo and CttSIUserControl.ShowCttSIList use.
         /// </summary>
-        CELLTYPE_HYPERLINK = 18,
+        CELLTYPE_NORMAL = 18,
         /// <summary>
-        /// celltype normal (CttSIUserControl.6)
+        /// Cls cell int: the value CttSIUserControl.FilterNonCttClick uses.
         /// </summary>
-        CELLTYPE_NORMAL = 19,
+        CLS_CellInt = 19,
         /// <summary>
-        /// cls cell int (CttSIUserControl.8)
+        /// Cls comple control check box multi state: the value CttSIUserControl.FilterNonCttClick uses.
         /// </summary>
-        CLS_CellInt = 20,
+        CLS_CompleControlCheckBoxMultiState = 20,
         /// <summary>
-        /// cls comple control check box multi state (CttSIUserControl.8)
+        /// Ct string l: the value CttSIUserControl.jqgvSrcNonCtt_OnDblClick and CttSIUserControl.jqgvDstNonCtt_OnDblClick use.
         /// </summary>
-        CLS_CompleControlCheckBoxMultiState = 21,
+        ctStringL = 21,
         /// <summary>
-        /// ct string l (CttSIUserControl)
+        /// Dc string: the value frmMarginAdjust.LoadAdjustData uses.
         /// </summary>
-        ctStringL = 22,
+        DC_STRING = 22,
         /// <summary>
-        /// dc string (frmMarginAdjust)
+        /// Dt string: the value frmInputAdjust.LoadCommonSIGridData and frmInputAdjust.ApplyCommonSI use.
         /// </summary>
-        DC_STRING = 23,
+        DT_STRING = 23,
         /// <summary>
-        /// dt string (frmInputAdjust)
+        /// Jqdat enum drop: the value PluginRejectCtrl.OnLoad uses.
         /// </summary>
-        DT_STRING = 24,
+        jqdatEnumDrop = 24,
+        tdNumber = cdtNumber,
         /// <summary>
-        /// jqdat enum drop (PluginRejectCtrl)
+        /// Td string: the value GridViewConFun.exportToExcel and GridViewConFun.ResetCellToDefaultStatus use.
         /// </summary>
-        jqdatEnumDrop = 25,
+        tdString = 25,
+        tx_NUMBER = cdtNumber,
         /// <summary>
-        /// td number (GridViewConFun)
+        /// Tx textmulti: the value FormGridEditor.SetCellStyle uses.
         /// </summary>
-        tdNumber = 26,
+        tx_TEXTMULTI = 26,
+        txcdCurrency = cdtCurrency,
+        txcdDateTime = cdtDateTime,
         /// <summary>
-        /// td string (GridViewConFun)
+        /// Txcd default: the value CellPorpDialog.init and CellPorpDialog.setCellProperty use.
         /// </summary>
-        tdString = 27,
+        txcdDefault = 27,
+        txcdGraphic = cdtGraphic,
+        txcdHotLink = cdtHotLink,
+        txcdNumber = cdtNumber,
+        txcdText = cdtText,
         /// <summary>
-        /// tx number (FormGridEditor)
+        /// Txtype txt: the value InformationViewerForm.InitGridData uses.
         /// </summary>
-        tx_NUMBER = 28,
-        /// <summary>
-        /// tx textmulti (FormGridEditor)
-        /// </summary>
-        tx_TEXTMULTI = 29,
-        /// <summary>
-        /// txcd currency (CellPorpDialog)
-        /// </summary>
-        txcdCurrency = 30,
-        /// <summary>
-        /// txcd date time (CellPorpDialog)
-        /// </summary>
-        txcdDateTime = 31,
-        /// <summary>
-        /// txcd default (CellPorpDialog)
-        /// </summary>
-        txcdDefault = 32,
-        /// <summary>
-        /// txcd graphic (CellPorpDialog)
-        /// </summary>
-        txcdGraphic = 33,
-        /// <summary>
-        /// txcd hot link (CellPorpDialog)
-        /// </summary>
-        txcdHotLink = 34,
-        /// <summary>
-        /// txcd number (CellPorpDialog)
-        /// </summary>
-        txcdNumber = 35,
-        /// <summary>
-        /// txcd text (CellPorpDialog)
-        /// </summary>
-        txcdText = 36,
-        /// <summary>
-        /// txtype txt (InformationViewerForm)
-        /// </summary>
-        TXTYPE_TXT = 37,
+        TXTYPE_TXT = 28,
     }
 
     [Guid("C9CEF371-690A-4ED5-84AE-28DBCF9DD127")]
@@ -790,35 +715,35 @@ namespace JQGridViewControl
         cemControl = 5,
         cemExternal = 6,
         /// <summary>
-        /// tl on input (GridViewConFun)
+        /// Tl on input: the value GridViewConFun.ResetCellToDefaultStatus uses.
         /// </summary>
         tlOnInput = 7,
         /// <summary>
-        /// txem any (CellPorpDialog)
+        /// Txem any: the value CellPorpDialog.init uses.
         /// </summary>
         txemAny = 8,
         /// <summary>
-        /// txem calender (CellPorpDialog)
+        /// Txem calender: the value CellPorpDialog.init uses.
         /// </summary>
         txemCalender = 9,
         /// <summary>
-        /// txem default (CellPorpDialog)
+        /// Txem default: the value CellPorpDialog.init uses.
         /// </summary>
         txemDefault = 10,
         /// <summary>
-        /// txem dialog (CellPorpDialog)
+        /// Txem dialog: the value CellPorpDialog.init uses.
         /// </summary>
         txemDialog = 11,
         /// <summary>
-        /// txem list (CellPorpDialog)
+        /// Txem list: the value CellPorpDialog.init uses.
         /// </summary>
         txemList = 12,
         /// <summary>
-        /// txem return char (CellPorpDialog)
+        /// Txem return char: the value CellPorpDialog.init uses.
         /// </summary>
         txemReturnChar = 13,
         /// <summary>
-        /// txem tree (CellPorpDialog)
+        /// Txem tree: the value CellPorpDialog.init uses.
         /// </summary>
         txemTree = 14,
     }
@@ -896,37 +821,34 @@ namespace JQGridViewControl
         emDialog = 4,
         emEnumTree = 5,
         /// <summary>
-        /// jx edit mode entity editor (GatherDetail)
+        /// Jx edit mode entity editor: the value GatherDetail.axJQGridView_AfterSelectCell uses.
         /// </summary>
         JxEditMode_EntityEditor = 6,
         /// <summary>
-        /// tx em checktree (FormGridEditor)
+        /// Tx em checktree: the value FormGridEditor.GetCellEditor uses.
         /// </summary>
         tx_EM_CHECKTREE = 7,
         /// <summary>
-        /// tx em tree (FormGridEditor)
+        /// Tx em tree: the value FormGridEditor.GetCellEditor and FormGridEditor.SetCellStyle use.
         /// </summary>
         tx_EM_TREE = 8,
         /// <summary>
-        /// txed any (CellPorpDialog)
+        /// Txed any: the value CellPorpDialog.okBtn_Click uses.
         /// </summary>
         txedAny = 9,
         /// <summary>
-        /// txed calender n (CellPorpDialog)
+        /// Txed calender n: the value CellPorpDialog.okBtn_Click uses.
         /// </summary>
         txedCalenderN = 10,
+        txedDefault = emDefault,
         /// <summary>
-        /// txed default (CellPorpDialog)
+        /// Txed list: the value CellPorpDialog.okBtn_Click uses.
         /// </summary>
-        txedDefault = 11,
+        txedList = 11,
         /// <summary>
-        /// txed list (CellPorpDialog)
+        /// Txed tree: the value CellPorpDialog.okBtn_Click uses.
         /// </summary>
-        txedList = 12,
-        /// <summary>
-        /// txed tree (CellPorpDialog)
-        /// </summary>
-        txedTree = 13,
+        txedTree = 12,
     }
 
     [Guid("436022E8-3173-4079-B25F-355B35D50BB6")]
@@ -962,7 +884,7 @@ namespace JQGridViewControl
         ssVertical = 2,
         ssBoth = 3,
         /// <summary>
-        /// ss both v (GridBlockCtrl)
+        /// Ss both v: the value GridBlockCtrl.AddGridData uses.
         /// </summary>
         ssBothV = 4,
     }

@@ -12,40 +12,40 @@ namespace CaltaFen.ROL.Authority
         Boolean = 5,
         Formula = 6,
         /// <summary>
-        /// array (TxtImportHelper)
+        /// Array: the value TxtImportModuleParameter and TxtImportModuleParameter.TaskParaDefine use.
         /// </summary>
         Array = 7,
         /// <summary>
-        /// bool (DataInputParamType)
+        /// Bool: the value DataInputParamType.ParaDefine uses.
         /// </summary>
         BOOL = 8,
         /// <summary>
-        /// enum type (EnumManageModuleParam)
+        /// Enum type: the value EnumManageModuleParam.EnumParaDefine uses.
         /// </summary>
         EnumType = 9,
         /// <summary>
-        /// expression (DataInputParamType)
+        /// Expression: the value DataInputParamType.ParaDefine uses.
         /// </summary>
         EXPRESSION = 10,
         /// <summary>
-        /// guid (AttachModuleParam)
+        /// Guid: the value AttachModuleParam uses.
         /// </summary>
         Guid = 11,
         /// <summary>
-        /// integer (CheckResultModulePara)
+        /// Integer: the value CheckResultModulePara.TaskGroupParaDefine and BatchCheckModuleParam.TaskGroupParaDefine use.
         /// </summary>
         INTEGER = 12,
         /// <summary>
-        /// multiple left join (PastDataQueryModule.ascx)
+        /// Multiple left join: the value PastDataQueryModuleParam.TaskGroupParaDefine uses.
         /// </summary>
         MultipleLeftJoin = 13,
         /// <summary>
-        /// radio (ModelParam)
+        /// Radio: the value ModelParam.ManageModeDefine and ModelParam.DefaultTaskDefine use.
         /// </summary>
         Radio = 14,
         STRING = String,
         /// <summary>
-        /// task group id (ExportExcelModuleParam)
+        /// Task group id: the value ExportExcelModuleParam.TaskGroupParaDefine uses.
         /// </summary>
         TaskGroupId = 15,
     }

@@ -26,12 +26,12 @@ namespace CaltaFen.ROL.BM.BusinessInterface
         /// </summary>
         et_Balance = 4,
         /// <summary>
-        /// ce default (SelectModelGuid)
+        /// Ce default: the value SelectModelGuid.GetCreateFormmulaDelegate uses.
         /// </summary>
         CE_DEFAULT = 5,
         CONDITION = et_Condition,
         /// <summary>
-        /// query (EntityGroupFrm)
+        /// Query: the value EntityGroupFrm.btnFormula_Click uses.
         /// </summary>
         Query = 6,
     }

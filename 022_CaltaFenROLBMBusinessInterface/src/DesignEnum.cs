@@ -284,7 +284,7 @@ namespace CaltaFen.ROL.BM.BusinessInterface
         /// </summary>
         re_DataLink = 8,
         /// <summary>
-        /// indicator set (TaskDesignCtrl)
+        /// Indicator set: the value TaskDesignCtrl.DelTask uses.
         /// </summary>
         INDICATOR_SET = 16,
     }

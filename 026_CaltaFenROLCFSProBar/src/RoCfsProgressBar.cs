@@ -32,11 +32,11 @@ namespace CaltaFen.ROL.CFS.ProBar
         /// </summary>
         Exception,
         /// <summary>
-        /// information (UcManualCttNew)
+        /// Information: the value UcManualCttNew.SetMsgInfoToForm uses.
         /// </summary>
         Information = 5,
         /// <summary>
-        /// normal (CalcRtInfo)
+        /// Normal: the value CalcRtInfo uses.
         /// </summary>
         Normal = 6,
     }

@@ -115,7 +115,11 @@ namespace CaltaFen.ROL.DataAccess
             /// <summary>
             /// 平衡式(总值误差控制在指定范围内)。
             /// </summary>
-            Balance = 1
+            Balance = 1,
+            /// <summary>
+            /// Divides the value by the divisor and rounds it to the fraction digits (AmountConversionExtenstions.DoConversion).
+            /// </summary>
+            ShrinkWithDivide = 2,
         }
 
         #endregion

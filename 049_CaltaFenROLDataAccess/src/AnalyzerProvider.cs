@@ -51,26 +51,14 @@ namespace CaltaFen.ROL.DataAccess
         /// 保存到内存文件和系统日志中
         /// </summary>
         SaveAll = 7,
+        LogNone = NotSaveAndContinue,
+        LogToDb = SaveToSystemLog,
+        LogToMemory = SaveToMemery,
+        ThrowException = NotSaveAndExcepted,
         /// <summary>
-        /// log none (AnalyzeParserErrorHandler)
+        /// Throws matched anal formula: the value AnalyzeRunnerImpl uses.
         /// </summary>
-        LogNone = 8,
-        /// <summary>
-        /// log to db (AnalyzeParserErrorHandler)
-        /// </summary>
-        LogToDb = 9,
-        /// <summary>
-        /// log to memory (AnalyzeParserErrorHandler)
-        /// </summary>
-        LogToMemory = 10,
-        /// <summary>
-        /// throw exception (AnalyzeParserErrorHandler)
-        /// </summary>
-        ThrowException = 11,
-        /// <summary>
-        /// throws matched anal formula (AnalyzeRunnerImpl)
-        /// </summary>
-        ThrowsMatchedAnalFormula = 12,
+        ThrowsMatchedAnalFormula = 8,
     }
 
     /// <summary>
@@ -91,51 +79,51 @@ namespace CaltaFen.ROL.DataAccess
         /// </summary>
         RunAllCheck,
         /// <summary>
-        /// all (CheckProcess)
+        /// All: the value CheckProcess and FormFormulaCache.ListFormulas use.
         /// </summary>
         All = 3,
         /// <summary>
-        /// calc (CsDataInputFmlPlugin)
+        /// Calc: the value CsDataInputFmlPlugin.RunWarnningFormulas and CsDataInputFmlPlugin.OnCheckBeforeUpload use.
         /// </summary>
         Calc = 4,
         /// <summary>
-        /// check (UploadPlugin.2)
+        /// Check: the value UploadPlugin.AutoExcuteCheck and DataInputFmlPlugin.FormulaCheck use.
         /// </summary>
         Check = 5,
         /// <summary>
-        /// check entity (DataCheckFinish)
+        /// Check entity: the value DataCheckFinish.DealLastStep uses.
         /// </summary>
         CheckEntity = 6,
         /// <summary>
-        /// formula check (CheckErrorProcesser)
+        /// Formula check: the value CheckErrorProgressWithStateAndDetail.LogCheckErrorEx and CheckErrorProgressWithStateAndDetail.CheckFinishedSingleWithEx use.
         /// </summary>
         FormulaCheck = 7,
         /// <summary>
-        /// formulas (FormulaSelector)
+        /// Formulas: the value FreedomFormulaFilter.RunJobKind uses.
         /// </summary>
         FORMULAS = 8,
         /// <summary>
-        /// grade warning (FormFormulaCache)
+        /// Grade warning: the value FormFormulaCache.ListFormulas uses.
         /// </summary>
         GradeWarning = 9,
         /// <summary>
-        /// hole task (ToolBarPlug)
+        /// Hole task: the value ToolBarPlug.OnSubChecked uses.
         /// </summary>
         HoleTask = 10,
         /// <summary>
-        /// normal (FormFormulaCache)
+        /// Normal: the value FormFormulaCache.ListFormulas uses.
         /// </summary>
         Normal = 11,
         /// <summary>
-        /// submit (DataInputFmlPlugin)
+        /// Submit: the value DataInputFmlPlugin.OnExportCheckResult and DataInputFmlPlugin.CheckBeforeUpload use.
         /// </summary>
         Submit = 12,
         /// <summary>
-        /// submit check (ToolBarPlugNew)
+        /// Submit check: the value ToolBarPlugNew.OnSubChecked uses.
         /// </summary>
         SubmitCheck = 13,
         /// <summary>
-        /// warn (DataInputFmlPlugin)
+        /// Warn: the value DataInputFmlPlugin.DataLoad and DataInputFmlPlugin.RunWarnningFormulas use.
         /// </summary>
         Warn = 14,
     }
@@ -165,322 +153,283 @@ namespace CaltaFen.ROL.DataAccess
         LoadAllIfNeed = 0x02,
         All = LoadAllAtOnce,
         /// <summary>
-        /// across single entity (GenerateServerXml)
+        /// Across single entity: the value GenerateServerXml.FilterEntitys uses.
         /// </summary>
         AcrossSingleEntity = 3,
         /// <summary>
-        /// all keys (ReadonlyTableImpl)
+        /// All keys: the value overrides.IsEnumCodeExist uses.
         /// </summary>
         ALL_KEYS = 4,
         /// <summary>
-        /// all rows reference (EntityQueryImpl)
+        /// All rows reference: the value EntityQueryImpl.ExecuteCacheQuery uses.
         /// </summary>
         ALL_ROWS_REFERENCE = 5,
         /// <summary>
-        /// all children (CheckEntity)
+        /// All children: the value CheckEntity and CheckEntitysForSequence use.
         /// </summary>
         AllChildren = 6,
+        AllData = LoadAllAtOnce,
+        AllDataLoad = LoadAllAtOnce,
         /// <summary>
-        /// all data (CompareDataVerSelect)
+        /// All default rows: the value TestCode.TestEntityQuery uses.
         /// </summary>
-        AllData = 7,
+        AllDefaultRows = 7,
         /// <summary>
-        /// all data load (EntityCacheTable)
+        /// All include css: the value UploadPlugin.GetEntityTable and UploadPlugin.NewEntityQuery use.
         /// </summary>
-        AllDataLoad = 8,
+        AllIncludeCss = 8,
         /// <summary>
-        /// all default rows (TestCode)
+        /// Allowholder: the value DataInputFmlPlugin.GetEntityCaption uses.
         /// </summary>
-        AllDefaultRows = 9,
+        ALLOWHOLDER = 9,
         /// <summary>
-        /// all include css (UploadPlugin.2)
+        /// All row: the value EntityTableImpl.LoadAllRows uses.
         /// </summary>
-        AllIncludeCss = 10,
+        AllRow = 10,
         /// <summary>
-        /// allowholder (DataInputFmlPlugin)
+        /// All rows: the value build.SequenceEntity and ATSBUtils.CreateSourceEntityQuery use.
         /// </summary>
-        ALLOWHOLDER = 11,
+        AllRows = 11,
         /// <summary>
-        /// all row (EntityTableImpl)
+        /// Auth below: the value EntityManager.GetEntityQuery and EntityManager.GetDesTimeEntityQuery use.
         /// </summary>
-        AllRow = 12,
+        AuthBelow = 12,
         /// <summary>
-        /// all rows (CheckDataAccessImpl)
+        /// Authed row: the value ImportDwActionHandler.LogImportEntiyForm uses.
         /// </summary>
-        AllRows = 13,
+        AUTHED_ROW = 13,
         /// <summary>
-        /// auth below (EntityManager)
+        /// Browse: the value ActionContextCollection.getUnitTable and ActionContextCollection.getPeriodTable use.
         /// </summary>
-        AuthBelow = 14,
+        Browse = 14,
         /// <summary>
-        /// authed row (ImportTaltalix)
+        /// Caption only: the value FmlRunConstMethod.GetDataTable uses.
         /// </summary>
-        AUTHED_ROW = 15,
+        CaptionOnly = 15,
         /// <summary>
-        /// browse (ActionContextCollection)
+        /// Cells paging: the value BatchExportExcelModel.GetEntityInfos uses.
         /// </summary>
-        Browse = 16,
+        CellsPaging = 16,
         /// <summary>
-        /// caption only (FmlRunConstMethod)
+        /// Children only: the value DataMergeNDetachService.GetDWTableData uses.
         /// </summary>
-        CaptionOnly = 17,
+        CHILDREN_ONLY = 17,
         /// <summary>
-        /// cells paging (BatchExportExcelModel)
+        /// Column: the value ExportManager.BuildPrintLabel uses.
         /// </summary>
-        CellsPaging = 18,
+        Column = 18,
         /// <summary>
-        /// children only (DataMergeNDetachService)
+        /// Current: the value ExpressionInterpreter.GetEntityInfoByKey uses.
         /// </summary>
-        CHILDREN_ONLY = 19,
+        Current = 19,
         /// <summary>
-        /// column (ExportManager)
+        /// Current dimension: the value ModelTImportFromExcel.getUnitTable uses.
         /// </summary>
-        Column = 20,
+        CurrentDimension = 20,
         /// <summary>
-        /// current (ExpressionInterpreter)
+        /// Data: the value PeriodTableFilterHelper.GetPeriodListByTask uses.
         /// </summary>
-        Current = 21,
+        Data = 21,
         /// <summary>
-        /// current dimension (ModelTImportFromExcel)
+        /// Data only: the value DataInputImportSurveyFormModel.SetEntityAndForm uses.
         /// </summary>
-        CurrentDimension = 22,
+        DataOnly = 22,
         /// <summary>
-        /// data (PeriodTableFilterHelper)
+        /// Default: the value AuditWriteBackHelper.GetEnityQuery and AuditWriteBackHelper.GetEnumValue use.
         /// </summary>
-        Data = 23,
-        /// <summary>
-        /// data only (DataInputImportSurvey)
-        /// </summary>
-        DataOnly = 24,
-        /// <summary>
-        /// default (AuditWriteBackHelper)
-        /// </summary>
-        DEFAULT = 25,
+        DEFAULT = 23,
         Default = DEFAULT,
         /// <summary>
-        /// default entity (FinalAccountsHelper)
+        /// Default entity: the value FinalAccountsHelper.GetEntityInfoByKey uses.
         /// </summary>
-        DefaultEntity = 26,
+        DefaultEntity = 24,
         /// <summary>
-        /// detail mode (ThreeMgerAuthorityMode)
+        /// Detail mode: the value ThreeMgerAuthorityMode.ApplyRootUnitConfig uses.
         /// </summary>
-        DetailMode = 27,
+        DetailMode = 25,
         /// <summary>
-        /// el without use entity view filter (FieldDataCompare.ascx)
+        /// El without use entity view filter: the value FieldDataCompareGridModel.LoadFormData uses.
         /// </summary>
-        EL_WITHOUT_USE_ENTITY_VIEW_FILTER = 28,
+        EL_WITHOUT_USE_ENTITY_VIEW_FILTER = 26,
         /// <summary>
-        /// el get nothing (EntityGenerater)
+        /// El get nothing: the value EntityGenerater.GetUpdateEntityTable uses.
         /// </summary>
-        elGetNothing = 29,
+        elGetNothing = 27,
         /// <summary>
-        /// entity full (UploadExceptions)
+        /// Loads the entities whole, as UploadExceptions' entity query does.
         /// </summary>
-        EntityFull = 30,
+        EntityFull = 28,
         /// <summary>
-        /// entity only (DefaultPeriod)
+        /// Entity only: the value DefaultPeriodNode.GetPeriodsInTask uses.
         /// </summary>
-        EntityOnly = 31,
+        EntityOnly = 29,
         /// <summary>
-        /// explicit (ExportTable)
+        /// Explicit: the value ReturnDataTableObjImpl.GetEntityTableWithAllRow uses.
         /// </summary>
-        Explicit = 32,
+        Explicit = 30,
         /// <summary>
-        /// filter row (EntityUtil)
+        /// Filter row: the value EntityUtil.NewEntityQuery and EntityUtil.QueryEntityTableWithoutAuthority use.
         /// </summary>
-        FilterRow = 33,
+        FilterRow = 31,
         /// <summary>
-        /// first (ModelTFloatRegIncrmtDetail)
+        /// First: the value ModelTFloatRegIncrmtDetail.LoadFloatFormData uses.
         /// </summary>
-        First = 34,
+        First = 32,
+        Full = LoadAllAtOnce,
+        FullData = LoadAllAtOnce,
+        FULLLOAD = LoadAllAtOnce,
+        FullTree = LoadByTree,
         /// <summary>
-        /// full (EntityFileForm.ascx)
+        /// Key and caption: the value ImportExcelManager.Import uses.
         /// </summary>
-        Full = 35,
+        KeyAndCaption = 33,
         /// <summary>
-        /// full data (PeriodParaDefine)
+        /// Key only: the value CheckErrorProcessBase.GetEntityTitle uses.
         /// </summary>
-        FullData = 36,
+        KeyOnly = 34,
         /// <summary>
-        /// fullload (NBCompatibleParser)
+        /// Largecount: the value XmlDataTransform.GetEntityTableWithAllRow uses.
         /// </summary>
-        FULLLOAD = 37,
+        LARGECOUNT = 35,
         /// <summary>
-        /// full tree (EntityKeysListStaticTreeDataSource)
+        /// Lm with parent: the value FormEditorBase.GetEntityQuery and FormEditorBase.FormulaGridData use.
         /// </summary>
-        FullTree = 38,
+        LmWithParent = 36,
+        LOAD_MODE_ALL = LoadAllAtOnce,
+        LoadAll = LoadAllAtOnce,
         /// <summary>
-        /// key and caption (ImportExcelManager)
+        /// Load coded data: the value EntityQueryManager.GetAllEntityRow and EntityQueryManager.NewEntityQuery use.
         /// </summary>
-        KeyAndCaption = 39,
+        LoadCodedData = 37,
         /// <summary>
-        /// key only (CheckErrorProcesser)
+        /// Load origin entity: the value BatchPrintGuideModel.FormulaGridData uses.
         /// </summary>
-        KeyOnly = 40,
+        LoadOriginEntity = 38,
         /// <summary>
-        /// largecount (XmlDataTransform)
+        /// Load parent: the value InSameEg.GetEntityTable uses.
         /// </summary>
-        LARGECOUNT = 41,
+        LoadParent = 39,
         /// <summary>
-        /// lm with parent (FormEditor.Research)
+        /// Load row: the value FormEditorBase.FormulaGridData uses.
         /// </summary>
-        LmWithParent = 42,
+        LoadRow = 40,
         /// <summary>
-        /// load mode all (CopyChildrendData)
+        /// Manually: the value EntityGroupQuery.GetEntityQuery and EntityGroupQuery.GetDefaultEntityQuery use.
         /// </summary>
-        LOAD_MODE_ALL = 43,
+        MANUALLY = 41,
         /// <summary>
-        /// load all (EnumDataHtmlGenerator)
+        /// Many: the value ExportgridDatalHelper.AnalyzelabelItemExpression uses.
         /// </summary>
-        LoadAll = 44,
+        Many = 42,
         /// <summary>
-        /// load coded data (EntityQueryManager)
+        /// Master: the value HistoryQueryBuilder.NewEntityQuery and HistoryQueryBuilder.GetTaskLinkedPeriods use.
         /// </summary>
-        LoadCodedData = 45,
+        Master = 43,
         /// <summary>
-        /// load origin entity (BatchPrintGuideModel)
+        /// Master level: the value DataVersionListDSModel.GetEntityInfoByKey uses.
         /// </summary>
-        LoadOriginEntity = 46,
+        MasterLevel = 44,
         /// <summary>
-        /// load parent (InSameEg)
+        /// Minimum column: the value ImportExcelModel.Submit uses.
         /// </summary>
-        LoadParent = 47,
+        MinimumColumn = 45,
         /// <summary>
-        /// load row (FormEditorBase)
+        /// Need refresh: the value ModelTDataMultiVer.LoadFormData uses.
         /// </summary>
-        LoadRow = 48,
+        NEED_REFRESH = 46,
         /// <summary>
-        /// manually (EntityGroupQuery)
+        /// No entity code sort: the value ServerManagerModel.GetEntityInfoByKey uses.
         /// </summary>
-        MANUALLY = 49,
+        NoEntityCodeSort = 47,
         /// <summary>
-        /// many (ExportgridDatalHelper)
+        /// None: the value DataInuptImportFormModel.SetEntity and DataInuptImportFormModel.GetEntityTable use.
         /// </summary>
-        Many = 50,
+        None = 48,
         /// <summary>
-        /// master (HistoryQueryBuilder)
+        /// Normal: the value TaskConfigExecutor.getUnitTable uses.
         /// </summary>
-        Master = 51,
+        Normal = 49,
         /// <summary>
-        /// master level (ViewDataVerSelect.ascx)
+        /// No structure: the value FilterEnumTreeDataSource.GetEntityTable uses.
         /// </summary>
-        MasterLevel = 52,
+        NoStructure = 50,
         /// <summary>
-        /// minimum column (ImportExcelModel)
+        /// Only caption: the value CheckCalInfo.GetDataTable uses.
         /// </summary>
-        MinimumColumn = 53,
+        OnlyCaption = 51,
         /// <summary>
-        /// need refresh (ModelTDataMultiVer)
+        /// Only rows: the value GatherAssistantTableGenerater.GenerateDataForNodeGatherEx uses.
         /// </summary>
-        NEED_REFRESH = 54,
+        OnlyRows = 52,
         /// <summary>
-        /// no entity code sort (ServerManager)
+        /// Parent: the value AutoAuthorize.GetAnalyzeEntityTable and AutoAuthorize.GetBaseEntityTable use.
         /// </summary>
-        NoEntityCodeSort = 55,
+        Parent = 53,
         /// <summary>
-        /// none (DataInuptImport)
+        /// Partial: the value VersionedEntityResourceLinksCacheConditonal.GetEntityTable uses.
         /// </summary>
-        None = 56,
+        Partial = 54,
+        QueryAll = LoadAllAtOnce,
         /// <summary>
-        /// normal (TaskConfigExecutor)
+        /// Runtime view: the value Common.SetEntityQueryAttr uses.
         /// </summary>
-        Normal = 57,
+        RuntimeView = 55,
         /// <summary>
-        /// no structure (FilterEnumTreeDataSource)
+        /// Select all for insert: the value MsgSendingHelper.GetEntityName uses.
         /// </summary>
-        NoStructure = 58,
+        SelectAllForInsert = 56,
         /// <summary>
-        /// only caption (CheckCalInfo)
+        /// Selected only: the value EnumDataGridModel.SetEntityQueryAttr uses.
         /// </summary>
-        OnlyCaption = 59,
+        SelectedOnly = 57,
         /// <summary>
-        /// only rows (GatherAssistantTableGenerater)
+        /// Self: the value EntityViewUtil.NewEntityQuery uses.
         /// </summary>
-        OnlyRows = 60,
+        SELF = 58,
         /// <summary>
-        /// parent (AutoAuthorize)
+        /// Simple: the value AnalExecRegion.QueryTitleForTotleRow and EntityCheckUpRecordDao.GetEntityTable use.
         /// </summary>
-        Parent = 61,
+        Simple = 59,
         /// <summary>
-        /// partial (VersionedEntityResourceLinksCacheConditonal)
+        /// Some fields: the value AnalysisEntityHelper.GetEntityTable uses.
         /// </summary>
-        Partial = 62,
+        SomeFields = 60,
         /// <summary>
-        /// query all (Ps_WorkFlowParentEntity_Roles)
+        /// Task: the value FormModel.GetEntityTable uses.
         /// </summary>
-        QueryAll = 63,
+        Task = 61,
         /// <summary>
-        /// runtime view (Common)
+        /// Tiled: the value GatherMgr.CheckEntityUploaded uses.
         /// </summary>
-        RuntimeView = 64,
+        Tiled = 62,
+        Tree = LoadByTree,
         /// <summary>
-        /// select all for insert (MsgSendingHelper)
+        /// Tree by defined master key: the value BatchUploadAndSynchModel.GetEntityInfoByKey and BatchUploadAndSynchModel.GetAllChildEntitysByKey use.
         /// </summary>
-        SelectAllForInsert = 65,
+        TreeByDefinedMasterKey = 63,
         /// <summary>
-        /// selected only (EnumDataManage)
+        /// Tree leaf: the value CheckRepeatHelper.GetDWList uses.
         /// </summary>
-        SelectedOnly = 66,
+        TreeLeaf = 64,
         /// <summary>
-        /// self (EntityViewUtil)
+        /// Tree nodes only: the value GatherParamsGetter.InitEntityQuery uses.
         /// </summary>
-        SELF = 67,
+        TreeNodesOnly = 65,
+        TreeRows = LoadByTree,
+        Whole = LoadAllAtOnce,
+        WholeTable = LoadAllAtOnce,
         /// <summary>
-        /// simple (AnalExecRegion)
+        /// With all parents: the value ExportFinish.GetEntityInfos uses.
         /// </summary>
-        Simple = 68,
+        WithAllParents = 66,
         /// <summary>
-        /// some fields (AnalysisEntityHelper)
+        /// Without enum lookup: the value DataInputCommon.GetEntityTable and DataInputCommon.GetBblx use.
         /// </summary>
-        SomeFields = 69,
+        WithoutEnumLookup = 67,
         /// <summary>
-        /// task (DataImportExport.aspx)
+        /// With result: the value UploadSynData.GetEntityTable uses.
         /// </summary>
-        Task = 70,
-        /// <summary>
-        /// tiled (GatherMgr)
-        /// </summary>
-        Tiled = 71,
-        /// <summary>
-        /// tree (PeriodHelper)
-        /// </summary>
-        Tree = 72,
-        /// <summary>
-        /// tree by defined master key (BatchUploadAndSynch.ascx)
-        /// </summary>
-        TreeByDefinedMasterKey = 73,
-        /// <summary>
-        /// tree leaf (CheckRepeatHelper)
-        /// </summary>
-        TreeLeaf = 74,
-        /// <summary>
-        /// tree nodes only (GatherParamsGetter)
-        /// </summary>
-        TreeNodesOnly = 75,
-        /// <summary>
-        /// tree rows (CheckDataAccessImpl)
-        /// </summary>
-        TreeRows = 76,
-        /// <summary>
-        /// whole (index.ascx)
-        /// </summary>
-        Whole = 77,
-        /// <summary>
-        /// whole table (FromDataToGridData)
-        /// </summary>
-        WholeTable = 78,
-        /// <summary>
-        /// with all parents (AutoResponse)
-        /// </summary>
-        WithAllParents = 79,
-        /// <summary>
-        /// without enum lookup (DataInputCommon)
-        /// </summary>
-        WithoutEnumLookup = 80,
-        /// <summary>
-        /// with result (UploadSynData)
-        /// </summary>
-        WithResult = 81,
+        WithResult = 68,
     }
 
     /// <summary>
@@ -500,94 +449,73 @@ namespace CaltaFen.ROL.DataAccess
         /// 只需要具有只读或读写的权限
         /// </summary>
         ReadOrWrite,
+        CanRead = OnlyRead,
         /// <summary>
-        /// can read (FormSelectModel)
+        /// Data input: the value RejectFormDataSet.GetFormTaskGroup uses.
         /// </summary>
-        CanRead = 3,
+        DataInput = 3,
         /// <summary>
-        /// data input (UploadComment.ascx)
+        /// Enable data area authority: the value CivilSelectPeriodModel.GetDataAreas uses.
         /// </summary>
-        DataInput = 4,
+        EnableDataAreaAuthority = 4,
         /// <summary>
-        /// enable data area authority (CivilSelectPeriod.ascx)
+        /// Formscheme: the value paramsClass.userFun uses.
         /// </summary>
-        EnableDataAreaAuthority = 5,
+        Formscheme = 5,
         /// <summary>
-        /// formscheme (PlanTaskExecutor)
+        /// Multip dimension: the value FormTreeQueryByAuthority and MutilSelectFormModel.AuthorityOptionConvertUtil use.
         /// </summary>
-        Formscheme = 6,
+        MultipDimension = 6,
         /// <summary>
-        /// multip dimension (FormTreeQueryByAuthority)
+        /// None: the value CheckCalInfo.HasEntityOnlyUploadPartialForm and MutilSelectFormModel.AuthorityOptionConvertUtil use.
         /// </summary>
-        MultipDimension = 7,
+        None = 7,
         /// <summary>
-        /// none (CheckCalInfo)
+        /// One dimension: the value MutilSelectFormModel.AuthorityOptionConvertUtil uses.
         /// </summary>
-        None = 8,
+        OneDimension = 8,
         /// <summary>
-        /// one dimension (MutilSelectFormModel)
+        /// Only authority: the value RunTimDataAreaCtrlWithAuth.CanGroupVisiable and RunTimDataAreaCtrlWithAuth.CanGroupVisible use.
         /// </summary>
-        OneDimension = 9,
+        OnlyAuthority = 9,
         /// <summary>
-        /// only authority (RunTimDataAreaCtrlWithAuth)
+        /// Only modify: the value RunTimDataAreaCtrlWithAuth.CanGroupVisiable and RunTimDataAreaCtrlWithAuth.CanGroupVisible use.
         /// </summary>
-        OnlyAuthority = 10,
+        OnlyModify = 10,
         /// <summary>
-        /// only modify (RunTimDataAreaCtrlWithAuth)
+        /// Preference write: the value RunTimeViewCtlWithAuthority.FormGropCanVisible and RunTimeViewCtlWithAuthority.FormCanVisible use.
         /// </summary>
-        OnlyModify = 11,
+        PreferenceWrite = 11,
+        Read = OnlyRead,
         /// <summary>
-        /// preference write (RunTimeViewCtlWithAuthority)
+        /// Read and submit: the value DataCheckRunTimeAuthority.GetFormConditionByDomains and DataCheckRunTimeAuthority.GetFmlFormByAuthority use.
         /// </summary>
-        PreferenceWrite = 12,
+        ReadAndSubmit = 12,
+        ReadAndWrite = ReadOrWrite,
         /// <summary>
-        /// read (ImportExcelParaSetting)
+        /// Read exclude write: the value CsFormEditorHelper.GetAllAuthorityItems uses.
         /// </summary>
-        Read = 13,
+        ReadExcludeWrite = 13,
+        ReadOnly = OnlyRead,
+        ReadWrite = ReadOrWrite,
         /// <summary>
-        /// read and submit (DataCheckRunTimeAuthority)
+        /// Rigorous: the value TaskConfigExecutor.Inner uses.
         /// </summary>
-        ReadAndSubmit = 14,
+        Rigorous = 14,
         /// <summary>
-        /// read and write (FormSelectModel)
+        /// Upload: the value ModelTFormUpload.GetAllBatchFormDefines uses.
         /// </summary>
-        ReadAndWrite = 15,
+        Upload = 15,
         /// <summary>
-        /// read exclude write (CsFormEditorHelper)
+        /// User authority: the value ColListFormTreeDataSet.GetScriptObjects and InitPageModel.SetTreeSelectedKey use.
         /// </summary>
-        ReadExcludeWrite = 16,
+        UserAuthority = 16,
+        View = OnlyRead,
+        Write = OnlyWrite,
         /// <summary>
-        /// read only (UpLoadAllForm)
+        /// Write exclude read: the value CsFormEditorHelper.GetAllAuthorityItems uses.
         /// </summary>
-        ReadOnly = 17,
-        /// <summary>
-        /// read write (GatherLog)
-        /// </summary>
-        ReadWrite = 18,
-        /// <summary>
-        /// rigorous (TaskConfigExecutor)
-        /// </summary>
-        Rigorous = 19,
-        /// <summary>
-        /// upload (ModelTFormUpload)
-        /// </summary>
-        Upload = 20,
-        /// <summary>
-        /// user authority (ColListFormTreeDataSet)
-        /// </summary>
-        UserAuthority = 21,
-        /// <summary>
-        /// view (FileUpload.ascx)
-        /// </summary>
-        View = 22,
-        /// <summary>
-        /// write (FmlRunConstMethod)
-        /// </summary>
-        Write = 23,
-        /// <summary>
-        /// write exclude read (CsFormEditorHelper)
-        /// </summary>
-        WriteExcludeRead = 24,
+        WriteExcludeRead = 17,
     }
 
     /// <summary>
@@ -752,88 +680,88 @@ namespace CaltaFen.ROL.DataAccess
         /// </summary>
         et_Balance = 0x04,
         /// <summary>
-        /// arithmetic (UserFormulaManageModel)
+        /// Arithmetic: the value UserFormulaManageModel.FormulaAccess uses.
         /// </summary>
         Arithmetic = 5,
         Balance = et_Balance,
         /// <summary>
-        /// bool (The_sd_project)
+        /// Bool: the value FormulaBuildWebForm.VerifyFormula uses.
         /// </summary>
         BOOL = 6,
         /// <summary>
-        /// boolean (QueryGlobalBase.ascx)
+        /// Boolean: the value QueryGlobalBase.PopConditionWindow and QueryGlobalBase.CheckFormulaValidate use.
         /// </summary>
         Boolean = 7,
         /// <summary>
-        /// calc expr (DataAssistImpl)
+        /// Calc expr: the value DataAssistImpl.SyntaxCheck uses.
         /// </summary>
         CalcExpr = 8,
         Calculate = et_Calculate,
         Check = et_Check,
         /// <summary>
-        /// check expr (DataAssistImpl)
+        /// Check expr: the value DataAssistImpl.SyntaxCheck uses.
         /// </summary>
         CheckExpr = 9,
         /// <summary>
-        /// common (EntityGroupSetting.ascx)
+        /// Common: the value EntityGroupFormModel.OnEditFormula uses.
         /// </summary>
         Common = 10,
         /// <summary>
-        /// cond expr (DataAssistImpl)
+        /// Cond expr: the value DataAssistImpl.SyntaxCheck uses.
         /// </summary>
         CondExpr = 11,
         Condition = et_Condition,
         /// <summary>
-        /// date (The_sd_project)
+        /// Date: the value FormulaBuildWebForm.OnLoad and FormulaBuildWebForm.VerifyFormula use.
         /// </summary>
         DATE = 12,
         /// <summary>
-        /// default (EntityFormulaModel)
+        /// Default: the value EntityFormulaModel.PopFormula and EntityFormulaModel.VerifyFormula use.
         /// </summary>
         DEFAULT = 13,
         /// <summary>
-        /// double (The_sd_project)
+        /// Double: the value FormulaBuildWebForm.VerifyFormula uses.
         /// </summary>
         DOUBLE = 14,
         /// <summary>
-        /// eval expr (DataAssistImpl)
+        /// Eval expr: the value DataAssistImpl.SyntaxCheck uses.
         /// </summary>
         EvalExpr = 15,
         Evaluate = et_Evaluate,
         /// <summary>
-        /// filter (CustomPlanFilter.ascx)
+        /// Filter: the value CustomPlanFilterGridModel.OnEditFormula uses.
         /// </summary>
         Filter = 16,
         /// <summary>
-        /// float (EntityGroupManagerModel)
+        /// Float: the value EntityGroupManagerModel.Command uses.
         /// </summary>
         Float = 17,
         /// <summary>
-        /// long (The_sd_project)
+        /// Long: the value FormulaBuildWebForm.VerifyFormula uses.
         /// </summary>
         LONG = 18,
         /// <summary>
-        /// map expr (DataAssistImpl)
+        /// Map expr: the value DataAssistImpl.SyntaxCheck uses.
         /// </summary>
         MapExpr = 19,
         /// <summary>
-        /// quantity (QueryGlobalBase.ascx)
+        /// Quantity: the value QueryGlobalBase.CustomFieldsManage and QueryGlobalBase.SelectCustomFields use.
         /// </summary>
         Quantity = 20,
         /// <summary>
-        /// single value (FieldChooseForm)
+        /// Single value: the value FieldChooseForm.SetFormular uses.
         /// </summary>
         SingleValue = 21,
         /// <summary>
-        /// sql (FormulaInfoWebForm)
+        /// Sql: the value FormulaInfoWebForm.onInitFormula uses.
         /// </summary>
         SQL = 22,
         /// <summary>
-        /// string (The_sd_project)
+        /// String: the value FormulaBuildWebForm.VerifyFormula uses.
         /// </summary>
         STRING = 23,
         /// <summary>
-        /// symbol (SplitFormOption.ascx)
+        /// Symbol: the value SplitFormOptionsModel.PopFormulaBuild uses.
         /// </summary>
         SYMBOL = 24,
     };

@@ -14,15 +14,15 @@ namespace CaltaFen.ROL.DataAccess
         /// <summary>全部汇总</summary>
         All = 3,
         /// <summary>
-        /// summarizing sum (DataInputCommon)
+        /// Summarizing sum: the value DataInputCommon.AddGradeFieldsByOrder uses.
         /// </summary>
         SUMMARIZING_SUM = 4,
         /// <summary>
-        /// try value of (DQ_SetSummarizingMethod)
+        /// Try value of: the value DQ_SetSummarizingMethodNode uses.
         /// </summary>
         TryValueOf = 5,
         /// <summary>
-        /// value of (SummarizingMethod)
+        /// Value of: the value SummarizingMethodExtensions.Instance uses.
         /// </summary>
         ValueOf = 6,
     }

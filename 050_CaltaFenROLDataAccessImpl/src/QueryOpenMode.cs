@@ -19,11 +19,11 @@ namespace CaltaFen.ROL.DataAccess.Impl
 		/// </summary>
 		OpenUpdateAndTrunc = 2,
 		/// <summary>
-		/// update all (DataQueryImpl)
+		/// Update all: the value DataQueryImpl.PrepareForUpdate uses.
 		/// </summary>
 		UpdateAll = 3,
 		/// <summary>
-		/// update data (DataQueryImpl)
+		/// Update data: the value DataQueryImpl.PrepareForUpdate uses.
 		/// </summary>
 		UpdateData = 4,
 	}

@@ -40,268 +40,265 @@ namespace CaltaFen.ROL.DataState
         /// </summary>
         All = -1,
         /// <summary>
-        /// affirmed (UserUpLoadState)
+        /// Affirmed: the value UserUpLoadState.GetUpLoadStatusStr uses.
         /// </summary>
         Affirmed = 17,
         /// <summary>
-        /// alarms (WorkflowToolBarPlug)
+        /// Alarms: the value WorkflowToolBarPlug.GetStatuTxt uses.
         /// </summary>
         Alarms = 18,
         ALL = All,
         /// <summary>
-        /// approved (FinalAccountsHelper)
+        /// Approved: the value FinalAccountsHelper.TryGetApprovalStatusToEntityColorStatus and FinalAccountsHelper.FilterAuthorityEntitysOutWorkFlow use.
         /// </summary>
         APPROVED = 19,
         /// <summary>
-        /// approved to reported (Utils)
+        /// Approved to reported: the value Utils.TranslateRolDataStateToActionId uses.
         /// </summary>
         ApprovedToReported = 20,
         /// <summary>
-        /// audited (GenerateServerXmlForUp)
+        /// Audited: the value GenerateServerXmlForUp.FilterEntityByAuthority uses.
         /// </summary>
         Audited = 21,
         /// <summary>
-        /// audting (GenerateServerXmlForUp)
+        /// Audting: the value GenerateServerXmlForUp.FilterEntityByAuthority uses.
         /// </summary>
         Audting = 22,
         /// <summary>
-        /// back (DataMultiVerServices)
+        /// Back: the value DataMultiVerServices.CreateDataVersionDefine uses.
         /// </summary>
         Back = 23,
         /// <summary>
-        /// backed (OperateStatisticsFrm)
+        /// Backed: the value OperateStatisticsFrm uses.
         /// </summary>
         Backed = 24,
         /// <summary>
-        /// chcek (GatherMgr)
+        /// Chcek: the value GatherMgr.CheckEntityUploaded and GatherMgr.ExecGatherByThread use.
         /// </summary>
         Chcek = 25,
         /// <summary>
-        /// checked (ModelTContextMenu)
+        /// Checked: the value ModelTContextMenu.GetUploadForms and CsDataInputPlugin.EntryIsUploaded use.
         /// </summary>
         Checked = 26,
         /// <summary>
-        /// confirm (CSWorkFlowToolBarPlug)
+        /// Confirm: the value CsWorkflowToolBarPlug.GetDataStateTitle and CsWorkflowToolBarPlug.GetStatuTxt use.
         /// </summary>
         Confirm = 27,
         /// <summary>
-        /// data check fail (OperateUploadFrm)
+        /// Data check fail: the value OperateUploadFrm.OperateUploadFrm_Load uses.
         /// </summary>
         DataCheckFail = 28,
         /// <summary>
-        /// delay backed (OperateStatisticsFrm)
+        /// Delay backed: the value OperateStatisticsFrm uses.
         /// </summary>
         DelayBacked = 29,
         /// <summary>
-        /// ds editing (GatherVerify)
+        /// Ds editing: the value GatherVerify.CheckUpload uses.
         /// </summary>
         ds_Editing = 30,
+        ds_Uploaded = Uploaded,
         /// <summary>
-        /// ds uploaded (GatherVerify)
+        /// From direct: the value ToolBarPlugNew.DataLoad and ToolBarPlugNew.SetButtonState use.
         /// </summary>
-        ds_Uploaded = 31,
+        FromDirect = 31,
         /// <summary>
-        /// from direct (ToolBarPlugNew)
+        /// Has complete: the value ModelTContextMenu.GetUploadForms uses.
         /// </summary>
-        FromDirect = 32,
+        HasComplete = 32,
         /// <summary>
-        /// has complete (ModelTContextMenu)
+        /// Init: the value FinalAccountsHelper.TryGetApprovalStatusToEntityColorStatus uses.
         /// </summary>
-        HasComplete = 33,
-        /// <summary>
-        /// init (FinalAccountsHelper)
-        /// </summary>
-        INIT = 34,
+        INIT = 33,
         Init = INIT,
         /// <summary>
-        /// init audited (OperateUploadFrm)
+        /// Init audited: the value OperateUploadFrm.OperateUploadFrm_Load uses.
         /// </summary>
-        InitAudited = 35,
+        InitAudited = 34,
         /// <summary>
-        /// input saved (UpLoadFormChooseImpl)
+        /// Input saved: the value UpLoadFormChooseImpl.GetFormDefinesByGroup and UpLoadFormChooseImpl.GetAllFormDefines use.
         /// </summary>
-        InputSaved = 36,
+        InputSaved = 35,
         /// <summary>
-        /// invallid (ScriptHelper)
+        /// Invallid: the value ScriptHelper.GetEntityState uses.
         /// </summary>
-        Invallid = 37,
+        Invallid = 36,
         /// <summary>
-        /// is adjusting (CheckCalInfo)
+        /// Is adjusting: the value CheckCalInfo.GetUnUpLoadEntitys uses.
         /// </summary>
-        IsAdjusting = 38,
+        IsAdjusting = 37,
         /// <summary>
-        /// locked by audited (ApplyManager)
+        /// Locked by audited: the value ApplyManager.IsFormUploaded uses.
         /// </summary>
-        LockedByAudited = 39,
+        LockedByAudited = 38,
         /// <summary>
-        /// locked by submitted (ApplyManager)
+        /// Locked by submitted: the value ApplyManager.IsFormUploaded uses.
         /// </summary>
-        LockedBySubmitted = 40,
+        LockedBySubmitted = 39,
         /// <summary>
-        /// noapproved (FinalAccountsHelper)
+        /// Noapproved: the value FinalAccountsHelper.TryGetApprovalStatusToEntityColorStatus uses.
         /// </summary>
-        NOAPPROVED = 41,
+        NOAPPROVED = 40,
         /// <summary>
-        /// none (CSWorkFlowToolBarPlug)
+        /// None: the value CsWorkflowToolBarPlug.GetDataStateTitle and CsWorkflowToolBarPlug.GetStatuTxt use.
         /// </summary>
-        None = 42,
+        None = 41,
         /// <summary>
-        /// non uploaded (ModelTUploadPluginRejectComment)
+        /// Non uploaded: the value CSTaskArray.SetRecordInfor uses.
         /// </summary>
-        NonUploaded = 43,
+        NonUploaded = 42,
         /// <summary>
-        /// no submit (DataUploadTab)
+        /// No submit: the value DataUploadTab.DataUploadTab_Load and DataUploadTab.Refresh use.
         /// </summary>
-        NoSubmit = 44,
+        NoSubmit = 43,
         /// <summary>
-        /// not affirmed (UserUpLoadState)
+        /// Not affirmed: the value UserUpLoadState.GetUpLoadStatusStr uses.
         /// </summary>
-        NotAffirmed = 45,
+        NotAffirmed = 44,
         /// <summary>
-        /// not uploaded (EntityUtil)
+        /// Not uploaded: the value EntityUtil.CreateWebTreeItem and GetErrorExplainStatus.CanErrorUpdate use.
         /// </summary>
-        NotUploaded = 46,
+        NotUploaded = 45,
         /// <summary>
-        /// no upload (ModelTContextMenu)
+        /// No upload: the value ModelTContextMenu.GetUploadForms uses.
         /// </summary>
-        NoUpload = 47,
+        NoUpload = 46,
         /// <summary>
-        /// opened (ModelTFormUpload)
+        /// Opened: the value ModelTFormUpload.Action uses.
         /// </summary>
-        Opened = 48,
+        Opened = 47,
         /// <summary>
-        /// operation check (CsDataInputPlugin)
+        /// Operation check: the value CsDataInputPlugin.DefaultToolItemClick uses.
         /// </summary>
-        OperationCheck = 49,
+        OperationCheck = 48,
         /// <summary>
-        /// out bound (ParseEntityStatus)
+        /// Out bound: the value ParseEntityStatus.JudgeCanTransfer uses.
         /// </summary>
-        OutBound = 50,
+        OutBound = 49,
         /// <summary>
-        /// partial reject (DataUploadTab)
+        /// Partial reject: the value DataUploadTab.Refresh and DataUploadTab.RefreshTab use.
         /// </summary>
-        PartialReject = 51,
+        PartialReject = 50,
         /// <summary>
-        /// part return (BatchUploadAndSynch.ascx)
+        /// Part return: the value MyTableItem uses.
         /// </summary>
-        PartReturn = 52,
+        PartReturn = 51,
         /// <summary>
-        /// pass (DataUploadTab)
+        /// Pass: the value DataUploadTab.Refresh and DataUploadTab.RefreshTab use.
         /// </summary>
-        Pass = 53,
+        Pass = 52,
         /// <summary>
-        /// passed (ScriptHelper)
+        /// Passed: the value ScriptHelper.CheckIsAllUpload and ScriptHelper.GetEntityState use.
         /// </summary>
-        Passed = 54,
+        Passed = 53,
         /// <summary>
-        /// read (RecordQueryModel)
+        /// Read: the value RecordQueryModel.GetCellEditState uses.
         /// </summary>
-        Read = 55,
+        Read = 54,
         /// <summary>
-        /// read write (RecordQueryModel)
+        /// Read write: the value RecordQueryModel.GetCellEditState uses.
         /// </summary>
-        ReadWrite = 56,
+        ReadWrite = 55,
         /// <summary>
-        /// reject (CSWorkFlowToolBarPlug)
+        /// Reject: the value CsWorkflowToolBarPlug.GetDataStateTitle and CsWorkflowToolBarPlug.GetStatuTxt use.
         /// </summary>
-        Reject = 57,
+        Reject = 56,
         /// <summary>
-        /// report confirmed (UpLoadFormChooseImpl)
+        /// Report confirmed: the value UpLoadFormChooseImpl.GetFormDefinesByGroup and UpLoadFormChooseImpl.GetAllFormDefines use.
         /// </summary>
-        ReportConfirmed = 58,
+        ReportConfirmed = 57,
         /// <summary>
-        /// reported (HistoryImportWizard)
+        /// Reported: the value HistoryImportWizard.EntityIsUploaded and UserUpLoadState.GetUpLoadStatusStr use.
         /// </summary>
-        Reported = 59,
+        Reported = 58,
         /// <summary>
-        /// reported to un reported (Utils)
+        /// Reported to un reported: the value Utils.TranslateRolDataStateToActionId uses.
         /// </summary>
-        ReportedToUnReported = 60,
+        ReportedToUnReported = 59,
         /// <summary>
-        /// report reject (UpLoadFormChooseImpl)
+        /// Report reject: the value UpLoadFormChooseImpl.GetFormDefinesByGroup and UpLoadFormChooseImpl.GetAllFormDefines use.
         /// </summary>
-        ReportReject = 61,
+        ReportReject = 60,
         /// <summary>
-        /// report uploaded (UpLoadFormChooseImpl)
+        /// Report uploaded: the value UpLoadFormChooseImpl.GetFormDefinesByGroup and UpLoadFormChooseImpl.GetAllFormDefines use.
         /// </summary>
-        ReportUploaded = 62,
+        ReportUploaded = 61,
         /// <summary>
-        /// return (CheckCalInfo)
+        /// Return: the value CheckCalInfo.GetUnUpLoadEntitys and is.GetToolItemImage use.
         /// </summary>
-        Return = 63,
+        Return = 62,
         /// <summary>
-        /// returned (WorkflowToolBarPlug)
+        /// Returned: the value WorkflowToolBarPlug.getDataStateTitle and WorkflowToolBarPlug.GetStatuTxt use.
         /// </summary>
-        Returned = 64,
+        Returned = 63,
         /// <summary>
-        /// rs confirm (DataPickup)
+        /// Rs confirm: the value DataPickup.CheckFormAuth uses.
         /// </summary>
-        RsConfirm = 65,
+        RsConfirm = 64,
         /// <summary>
-        /// rs upload (DataPickup)
+        /// Rs upload: the value DataPickup.CheckFormAuth uses.
         /// </summary>
-        RsUpload = 66,
+        RsUpload = 65,
         /// <summary>
-        /// submit (CheckCalInfo)
+        /// Submit: the value CheckCalInfo.GetUnUpLoadEntitys and CheckCalInfo.HasEntityOnlyUploadPartialForm use.
         /// </summary>
-        Submit = 67,
+        Submit = 66,
         /// <summary>
-        /// submited (HistoryImportWizard)
+        /// Submited: the value HistoryImportWizard.EntityIsUploaded uses.
         /// </summary>
-        Submited = 68,
+        Submited = 67,
         /// <summary>
-        /// supplemented (WorkflowToolBarPlug)
+        /// Supplemented: the value WorkflowToolBarPlug.GetStatuTxt uses.
         /// </summary>
-        Supplemented = 69,
+        Supplemented = 68,
         /// <summary>
-        /// task operator (GetErrorExplainStatus)
+        /// Task operator: the value GetErrorExplainStatus.CanErrorUpdate and GetErrorExplainStatus.CanUpdateBjgs use.
         /// </summary>
-        TaskOperator = 70,
+        TaskOperator = 69,
         /// <summary>
-        /// unknow (ToolBarPlugNew)
+        /// Unknow: the value ToolBarPlugNew.DataLoad and ToolBarPlugNew.SetButtonState use.
         /// </summary>
-        Unknow = 71,
+        Unknow = 70,
         /// <summary>
-        /// unknown (ToolBarPlug)
+        /// Unknown: the value ToolBarPlug.DataLoad and ToolBarPlug.SetButtonState use.
         /// </summary>
-        Unknown = 72,
+        Unknown = 71,
         /// <summary>
-        /// un reported to reported (Utils)
+        /// Un reported to reported: the value Utils.TranslateRolDataStateToActionId uses.
         /// </summary>
-        UnReportedToReported = 73,
+        UnReportedToReported = 72,
         /// <summary>
-        /// un submited (GenerateServerXmlForUp)
+        /// Un submited: the value GenerateServerXmlForUp.DealNotExistEntitys uses.
         /// </summary>
-        UnSubmited = 74,
+        UnSubmited = 73,
         /// <summary>
-        /// un upload (ToolBarPlugNew)
+        /// Un upload: the value ToolBarPlugNew.DataLoad and ToolBarPlugNew.SetButtonState use.
         /// </summary>
-        UnUpload = 75,
+        UnUpload = 74,
         /// <summary>
-        /// un uploaded (ImportData)
+        /// Un uploaded: the value ImportData.UploadItem uses.
         /// </summary>
-        UnUploaded = 76,
+        UnUploaded = 75,
         /// <summary>
-        /// upload (CSWorkFlowToolBarPlug)
+        /// Upload: the value CsWorkflowToolBarPlug.GetDataStateTitle and CsWorkflowToolBarPlug.GetStatuTxt use.
         /// </summary>
-        Upload = 77,
+        Upload = 76,
         /// <summary>
-        /// upload confirmed (GetErrorExplainStatus)
+        /// Upload confirmed: the value GetErrorExplainStatus.CanErrorUpdate and GetErrorExplainStatus.CanUpdateBjgs use.
         /// </summary>
-        UploadConfirmed = 78,
+        UploadConfirmed = 77,
         UPLOADED = Uploaded,
         /// <summary>
-        /// uploaded by directly (ModelTUploadPluginRejectComment)
+        /// Uploaded by directly: the value CSTaskArray.SetRecordInfor uses.
         /// </summary>
-        UploadedByDirectly = 79,
+        UploadedByDirectly = 78,
         /// <summary>
-        /// uploaded by superior (ModelTUploadPluginRejectComment)
+        /// Uploaded by superior: the value CSTaskArray.SetRecordInfor uses.
         /// </summary>
-        UploadedBySuperior = 80,
+        UploadedBySuperior = 79,
         /// <summary>
-        /// wait upload (ModelTFormUpload)
+        /// Wait upload: the value ModelTFormUpload.Action uses.
         /// </summary>
-        WaitUpload = 81,
+        WaitUpload = 80,
     }
 
     #endregion
@@ -329,35 +326,35 @@ namespace CaltaFen.ROL.DataState
         /// </summary>
         All = -1,
         /// <summary>
-        /// have error (ToolBarPlug)
+        /// Have error: the value ToolBarPlug.Upload and ToolBarPlug.OnSubmitByForm use.
         /// </summary>
         HaveError = 3,
         /// <summary>
-        /// no check (ImportData)
+        /// No check: the value ImportData.UploadItem uses.
         /// </summary>
         NoCheck = 4,
         /// <summary>
-        /// ok (UploadPlugin.2)
+        /// Ok: the value UploadPlugin.UploadEntityParentTask uses.
         /// </summary>
         Ok = 5,
         /// <summary>
-        /// qualified (ImportData)
+        /// Qualified: the value ImportData.UploadItem uses.
         /// </summary>
         Qualified = 6,
         /// <summary>
-        /// un qualified (ImportData)
+        /// Un qualified: the value ImportData.UploadItem uses.
         /// </summary>
         UnQualified = 7,
         /// <summary>
-        /// upload with error (ToolBarPlugNew)
+        /// Upload with error: the value ToolBarPlugNew.Upload and ToolBarPlugNew.OnSubmitByForm use.
         /// </summary>
         UploadWithError = 8,
         /// <summary>
-        /// upload without error (ToolBarPlugNew)
+        /// Upload without error: the value ToolBarPlugNew.Upload and ToolBarPlugNew.OnSubmitByForm use.
         /// </summary>
         UploadWithoutError = 9,
         /// <summary>
-        /// valid (ToolBarPlug)
+        /// Valid: the value ToolBarPlug.Upload and ToolBarPlug.OnSubmitByForm use.
         /// </summary>
         Valid = 10,
     }
@@ -400,11 +397,11 @@ namespace CaltaFen.ROL.DataState
         CONFIRM = Confirm,
         CONFIRM_ALL = ConfirmAll,
         /// <summary>
-        /// return (DataUploadToolBar)
+        /// Return: the value is.RejectConfirm uses.
         /// </summary>
         RETURN = 7,
         /// <summary>
-        /// return all (DataUploadToolBar)
+        /// Return all: the value is.GetToolItemImage uses.
         /// </summary>
         RETURN_ALL = 8,
     }

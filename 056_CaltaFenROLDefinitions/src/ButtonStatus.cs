@@ -18,28 +18,28 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         btn_OnlyRead = 2,
         /// <summary>
-        /// accepted (ModuleButtonConfigDAO)
+        /// Accepted: the value ModuleButtonConfigDAO.QueryAllButtons uses.
         /// </summary>
         Accepted = 3,
         /// <summary>
-        /// denied (ModuleButtonConfigRuntimeManager)
+        /// Denied: the value ModuleButtonConfigRuntimeManager.QueryUserConfigs uses.
         /// </summary>
         Denied = 4,
         HIDE = btn_Hide,
         /// <summary>
-        /// off (ToolbarPlugin)
+        /// Off: the value ToolbarPlugin.ButtonState and ToolbarPlugin.InitButton use.
         /// </summary>
         OFF = 5,
         /// <summary>
-        /// on (ToolbarPlugin)
+        /// On: the value ToolbarPlugin.ButtonState and ToolbarPlugin.InitButton use.
         /// </summary>
         ON = 6,
         /// <summary>
-        /// show button (ButtonConfigModel)
+        /// Show button: the value ButtonConfigModel.SaveConfigResult uses.
         /// </summary>
         ShowButton = 7,
         /// <summary>
-        /// un show button (ButtonConfigModel)
+        /// Un show button: the value ButtonConfigModel.SaveConfigResult uses.
         /// </summary>
         UnShowButton = 8,
 

@@ -18,27 +18,27 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         dp_User = 2,
         /// <summary>
-        /// all (DataAraeRuntimeManager)
+        /// All: the value DataAraeRuntimeManager.GenerateNewCode uses.
         /// </summary>
         All = 3,
         /// <summary>
-        /// classical (DataAreaDefineLocalDAO)
+        /// Classical: the value DataAreaDefineLocalDAO.GetMaxCode uses.
         /// </summary>
         Classical = 4,
         /// <summary>
-        /// flexible (DataAreaDefineLocalDAO)
+        /// Flexible: the value DataAreaDefineLocalDAO.GetMaxCode uses.
         /// </summary>
         Flexible = 5,
         /// <summary>
-        /// normal (DataMergeNDetachService)
+        /// Normal: the value DataMergeNDetachService.CheckNCreateDataArea uses.
         /// </summary>
         NORMAL = 6,
         /// <summary>
-        /// split (DataAreaSplitOptions)
+        /// Split: the value ParamCacheManager.AutoDataAreaCode uses.
         /// </summary>
         split = 7,
         /// <summary>
-        /// temporary (DataAraeRuntimeManager)
+        /// Temporary: the value DataAraeRuntimeManager.NewDataArea and DataAraeRuntimeManager.GenerateNewCode use.
         /// </summary>
         Temporary = 8,
     }

@@ -18,15 +18,15 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         dt_Physical = 2,
         /// <summary>
-        /// configuration (DataMergeNDetachManager)
+        /// Configuration: the value DataMergeNDetachManager.InitAllTable uses.
         /// </summary>
         Configuration = 3,
         /// <summary>
-        /// physics (DataAraeRuntimeManager)
+        /// Physics: the value DataAraeRuntimeManager.NewDataArea and DataAraeRuntimeManager.ClearArea use.
         /// </summary>
         PHYSICS = 4,
         /// <summary>
-        /// sparse matrix (DataMergeNDetach)
+        /// Sparse matrix: the value DataMergeNDetach.CreateNewDataArea uses.
         /// </summary>
         SPARSE_MATRIX = 5,
     }

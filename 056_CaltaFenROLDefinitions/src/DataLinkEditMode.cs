@@ -34,95 +34,95 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         dl_ReadOnly=6,
         /// <summary>
-        /// all to dictionary (Common)
+        /// All to dictionary: the value Common.IsEnumDataIsRefrencedAndHasData uses.
         /// </summary>
         AllToDictionary = 7,
         /// <summary>
-        /// choosefrombasedatatable (ROL.BLL)
+        /// Choosefrombasedatatable: the value GridDataDaoSource.GetAttrValue uses.
         /// </summary>
         CHOOSEFROMBASEDATATABLE = 8,
         /// <summary>
-        /// choosefrombasedatatablel (ROL.BLL)
+        /// Choosefrombasedatatablel: the value GridDataDaoSource.GetAttrValue uses.
         /// </summary>
         CHOOSEFROMBASEDATATABLEL = 9,
         /// <summary>
-        /// choosefrombasedatatablet (ROL.BLL)
+        /// Choosefrombasedatatablet: the value GridDataDaoSource.GetAttrValue uses.
         /// </summary>
         CHOOSEFROMBASEDATATABLET = 10,
         /// <summary>
-        /// conditional all to dictionary (Common)
+        /// Conditional all to dictionary: the value Common.IsEnumDataIsRefrencedAndHasData uses.
         /// </summary>
         ConditionalAllToDictionary = 11,
         /// <summary>
-        /// datalink edit mode pop refer (FormFormulaCache)
+        /// Datalink edit mode pop refer: the value FormFormulaCache.QueryEnumFormulas uses.
         /// </summary>
         DATALINK_EDIT_MODE_POP_REFER = 12,
         /// <summary>
-        /// datalink edit mode tree pop refer (FormFormulaCache)
+        /// Datalink edit mode tree pop refer: the value FormFormulaCache.QueryEnumFormulas uses.
         /// </summary>
         DATALINK_EDIT_MODE_TREE_POP_REFER = 13,
         /// <summary>
-        /// date selector (GridDaoExtend)
+        /// Date selector: the value GridDaoExtend.OnExtendGridCellAttribute uses.
         /// </summary>
         DateSelector = 14,
         /// <summary>
-        /// de limited (FormGridEditor)
+        /// De limited: the value FormGridEditor and FormGridEditor.SetCellStyle use.
         /// </summary>
         deLimited = 15,
         /// <summary>
-        /// dem read only (FormEditor.Research)
+        /// Dem read only: the value FormEditorBase.SetDataLinkReadOnly uses.
         /// </summary>
         DemReadOnly = 16,
         /// <summary>
-        /// disable (SaveFormDataBAT)
+        /// Disable: the value SaveFormDataBAT.ExecuteAll and SaveModeHelper use.
         /// </summary>
         Disable = 17,
         DLEM_READONLY = dl_ReadOnly,
         /// <summary>
-        /// dlem check (EditModeConvert)
+        /// Dlem check: the value EditModeConvert.GetEditMode uses.
         /// </summary>
         dlemCheck = 18,
         /// <summary>
-        /// dlem code (EditModeConvert)
+        /// Dlem code: the value EditModeConvert.GetEditMode uses.
         /// </summary>
         dlemCode = 19,
         /// <summary>
-        /// dlem edit (EditModeConvert)
+        /// Dlem edit: the value EditModeConvert.GetEditMode uses.
         /// </summary>
         dlemEdit = 20,
         /// <summary>
-        /// dlem multiline (EditModeConvert)
+        /// Dlem multiline: the value EditModeConvert.GetEditMode uses.
         /// </summary>
         dlemMultiline = 21,
         dlemNone = dl_None,
         /// <summary>
-        /// dlem select (EditModeConvert)
+        /// Dlem select: the value EditModeConvert.GetEditMode uses.
         /// </summary>
         dlemSelect = 22,
         /// <summary>
-        /// multi text (EnumDataManageOperation)
+        /// Multi text: the value EnumDataManageOperation.GetSqlString uses.
         /// </summary>
         MultiText = 23,
         None = dl_None,
         /// <summary>
-        /// null (CardInputFormModel)
+        /// Null: the value CardInputGridModel.SetDataLinkReadOnly uses.
         /// </summary>
         Null = 24,
         /// <summary>
-        /// number selector (GridDaoExtend)
+        /// Number selector: the value GridDaoExtend.OnExtendGridCellAttribute uses.
         /// </summary>
         NumberSelector = 25,
         ReadOnly = dl_ReadOnly,
         /// <summary>
-        /// selector (GridDaoExtend)
+        /// Selector: the value GridDaoExtend.OnExtendGridCellAttribute uses.
         /// </summary>
         Selector = 26,
         /// <summary>
-        /// subpage (ROL.BLL)
+        /// Subpage: the value GridDataDaoSource.GetAttrValue uses.
         /// </summary>
         SUBPAGE = 27,
         /// <summary>
-        /// unprotected (FormEditorBase)
+        /// Unprotected: the value FormEditorBase.SetDataLinkReadOnly uses.
         /// </summary>
         Unprotected = 28,
 	}

@@ -34,90 +34,78 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		NormalNoLinked=4,
 		/// <summary>
-		/// attachment (ROL.BLL)
+		/// Attachment: the value GridDataDaoSource.GetAttrValue uses.
 		/// </summary>
 		ATTACHMENT = 5,
 		/// <summary>
-		/// both (CardInputHelper)
+		/// Both: the value CardInputHelper.SetDataLinksProp uses.
 		/// </summary>
 		Both = 6,
 		/// <summary>
-		/// checkbox (ROL.BLL)
+		/// Checkbox: the value GridDataDaoSource.GetAttrValue uses.
 		/// </summary>
 		CHECKBOX = 7,
 		/// <summary>
-		/// code hyphen title (FloatRegIncrmtDetail.aspx)
+		/// Code hyphen title: the value FloatRegIncrmtDetailGridModel.LoadFormData uses.
 		/// </summary>
 		CodeHyphenTitle = 8,
 		/// <summary>
-		/// default (ROL.BLL)
+		/// Default: the value GridDataDaoSource.GetAttrValue uses.
 		/// </summary>
 		DEFAULT = 9,
+		des_code = de_Code,
 		/// <summary>
-		/// des code (QueryDragDefineDAO)
+		/// Display and value: the value TrackDataCtrl.DimAddLine and TrackDataCtrl.DimAdd use.
 		/// </summary>
-		des_code = 10,
-		/// <summary>
-		/// display and value (TrackDataCtrl)
-		/// </summary>
-		DisplayAndValue = 11,
+		DisplayAndValue = 10,
 		DLES_CODE_AND_TITLE = CodeAndTitle,
 		/// <summary>
-		/// dles none (FormEditorBaseHelper)
+		/// Dles none: the value FormEditorBaseHelper.PrepareDataLinks and FormEditorBaseHelper.GetEnumCellShowTitle use.
 		/// </summary>
-		DLES_NONE = 12,
+		DLES_NONE = 11,
 		DLES_TITLE = Title,
 		/// <summary>
-		/// en leak entity (GatherDetail)
+		/// En leak entity: the value GatherDetail.axJQGridView_AfterSelectCell uses.
 		/// </summary>
-		enLeakEntity = 13,
+		enLeakEntity = 12,
+		esCodeTitle = de_CodeTitle,
 		/// <summary>
-		/// es code title (FormGridEditor)
+		/// Es titile: the value FormGridEditor.GetCellEditorType uses.
 		/// </summary>
-		esCodeTitle = 14,
+		esTitile = 13,
 		/// <summary>
-		/// es titile (FormGridEditor)
+		/// Instance: the value ConfigureDlg.ConfigureDlg_Load and ConfigureDlg.ResetEntityKeyData use.
 		/// </summary>
-		esTitile = 15,
+		Instance = 14,
 		/// <summary>
-		/// instance (ConfigureDlg)
+		/// Jv: the value UnitEdit.InitializeStaticTree uses.
 		/// </summary>
-		Instance = 16,
+		JV = 15,
+		LINK_STYLE_TITLE = de_Title,
 		/// <summary>
-		/// jv (UnitEdit)
+		/// Link style titlecdoe: the value FromDataToGridData.FillGridDataSimple and FromDataToGridData.SetEnumValue use.
 		/// </summary>
-		JV = 17,
+		LINK_STYLE_TITLECDOE = 16,
 		/// <summary>
-		/// link style title (FromDataToGridData)
+		/// Only value: the value DataInputCommon.SetTotalCellData uses.
 		/// </summary>
-		LINK_STYLE_TITLE = 18,
+		ONLY_VALUE = 17,
 		/// <summary>
-		/// link style titlecdoe (FromDataToGridData)
+		/// Only caption: the value CardInputHelper.SetDataLinksProp and CardInputHelper.SetEnumValue use.
 		/// </summary>
-		LINK_STYLE_TITLECDOE = 19,
+		OnlyCaption = 18,
 		/// <summary>
-		/// only value (DataInputCommon)
+		/// Only code: the value CardInputHelper.SetDataLinksProp and CardInputHelper.SetEnumValue use.
 		/// </summary>
-		ONLY_VALUE = 20,
+		OnlyCode = 19,
 		/// <summary>
-		/// only caption (CardInputHelper)
+		/// Pure code: the value FloatRegIncrmtDetailGridModel.LoadFormData uses.
 		/// </summary>
-		OnlyCaption = 21,
+		PureCode = 20,
 		/// <summary>
-		/// only code (CardInputHelper)
+		/// Value: the value MultiDimHelper.GetEnumShowTitle uses.
 		/// </summary>
-		OnlyCode = 22,
-		/// <summary>
-		/// pure code (FloatRegIncrmtDetail.aspx)
-		/// </summary>
-		PureCode = 23,
-		/// <summary>
-		/// value (MultiDimHelper)
-		/// </summary>
-		Value = 24,
-		/// <summary>
-		/// value title (MultiDimHelper)
-		/// </summary>
-		Value_Title = 25,
+		Value = 21,
+		Value_Title = de_Title,
 	}
 }

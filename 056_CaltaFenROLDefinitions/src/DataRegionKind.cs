@@ -25,272 +25,272 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         dr_RowList,
         /// <summary>
-        /// both (GridDaoExtend)
+        /// Both: the value GridDaoExtend.GetFloadRegionId uses.
         /// </summary>
         Both = 4,
         /// <summary>
-        /// col float (EnumDataLinkManager)
+        /// Col float: the value DataLinkInfoWithData.CreateDataLinkEnumInfo and DataLinkTypeMap.GetDataLinkTypeStr use.
         /// </summary>
         ColFloat = 5,
         /// <summary>
-        /// col region (CellExport)
+        /// Col region: the value CellFormatInfo.GetFormat uses.
         /// </summary>
         ColRegion = 6,
         /// <summary>
-        /// common (CheckRepeatConfigHelper)
+        /// Common: the value CheckRepeatConfigHelper.GetTableDefineByForm uses.
         /// </summary>
         Common = 7,
         /// <summary>
-        /// data region col expand (FloatRegIncrmtDetail)
+        /// Data region col expand: the value FloatRegIncrmtDetail.LoadMethod and FloatRegIncrmtDetail.LoadFormData use.
         /// </summary>
         DATA_REGION_COL_EXPAND = 8,
         /// <summary>
-        /// data region col list (FieldMappingGridStyleSource)
+        /// Data region col list: the value FieldMappingGridStyleSource.GetRegionId and FieldMappingGridStyleSource.GetFloadRegionId use.
         /// </summary>
         DATA_REGION_COL_LIST = 9,
         /// <summary>
-        /// data region column float (FormStyleRegionInfo)
+        /// Data region column float: the value DataRegionStyleInfo.CompareDataRegionStyleInfo and DataRegionStyleInfo.GetRegionStyleInfos use.
         /// </summary>
         DATA_REGION_COLUMN_FLOAT = 10,
         /// <summary>
-        /// data region column list (ROL.BLL)
+        /// Data region column list: the value GridDataDaoSource.GetRegionId and GridDataDaoSource.GetFloadRegionId use.
         /// </summary>
         DATA_REGION_COLUMN_LIST = 11,
         /// <summary>
-        /// data region dssubsysitem (SubSysAndSubjectManager)
+        /// Data region dssubsysitem: the value SubSysAndSubjectManager.Command uses.
         /// </summary>
         DATA_REGION_DSSUBSYSITEM = 12,
         /// <summary>
-        /// data region fixed (DataMergeNDetachService)
+        /// Data region fixed: the value DataMergeNDetachService.GetAllFormsWithRegions and DataMergeNDetachService.CopyDataFromOriginalByFilter use.
         /// </summary>
         DATA_REGION_FIXED = 13,
         /// <summary>
-        /// data region group row (FloatRegIncrmtDetail)
+        /// Data region group row: the value FloatRegIncrmtDetail.LoadMethod and FloatRegIncrmtDetail.LoadFormData use.
         /// </summary>
         DATA_REGION_GROUP_ROW = 14,
         /// <summary>
-        /// data region row expand (FloatRegIncrmtDetail)
+        /// Data region row expand: the value FloatRegIncrmtDetail.LoadMethod and FloatRegIncrmtDetail.LoadFormData use.
         /// </summary>
         DATA_REGION_ROW_EXPAND = 15,
         /// <summary>
-        /// data region row float (FormStyleRegionInfo)
+        /// Data region row float: the value DataRegionStyleInfo.CompareDataRegionStyleInfo and DataRegionStyleInfo.GetRegionStyleInfos use.
         /// </summary>
         DATA_REGION_ROW_FLOAT = 16,
         /// <summary>
-        /// data region row header (FieldMappingGridStyleSource)
+        /// Data region row header: the value FieldMappingGridStyleSource.GetRegionId and FieldMappingGridStyleSource.GetFloadRegionId use.
         /// </summary>
         DATA_REGION_ROW_HEADER = 17,
         /// <summary>
-        /// data region row list (ROL.BLL)
+        /// Data region row list: the value GridDataDaoSource.GetFloadRegionId and GridDataDaoSource.GetRegionId use.
         /// </summary>
         DATA_REGION_ROW_LIST = 18,
+        DATA_REGION_SIMPLE = dr_Simple,
         /// <summary>
-        /// data region simple (SaveFormDataBAT)
+        /// Data region simple droplist: the value FormStyleRegionInfo uses.
         /// </summary>
-        DATA_REGION_SIMPLE = 19,
+        DATA_REGION_SIMPLE_DROPLIST = 19,
         /// <summary>
-        /// data region simple droplist (FormStyleRegionInfo)
+        /// Data region simple field gather: the value ApplyManager.UnapplySubject uses.
         /// </summary>
-        DATA_REGION_SIMPLE_DROPLIST = 20,
+        DATA_REGION_SIMPLE_FIELD_GATHER = 20,
         /// <summary>
-        /// data region simple field gather (ApplyManager)
+        /// Data region simple grid: the value FieldDataCompareGridModel.OnLoad and FieldDataCompareGridModel.OnFormSelectChange use.
         /// </summary>
-        DATA_REGION_SIMPLE_FIELD_GATHER = 21,
+        DATA_REGION_SIMPLE_GRID = 21,
         /// <summary>
-        /// data region simple grid (FieldDataCompare.ascx)
+        /// Data region unique: the value FloatRegIncrmtDetail.LoadMethod and FloatRegIncrmtDetail.LoadFormData use.
         /// </summary>
-        DATA_REGION_SIMPLE_GRID = 22,
-        /// <summary>
-        /// data region unique (FloatRegIncrmtDetail)
-        /// </summary>
-        DATA_REGION_UNIQUE = 23,
+        DATA_REGION_UNIQUE = 22,
         DATAREGION_COLUMN_LIST = DATA_REGION_COLUMN_LIST,
         /// <summary>
-        /// dataregion kind none (DataInputCommon)
+        /// Dataregion kind none: the value DataInputCommon.PrepareTotalInfo uses.
         /// </summary>
-        DATAREGION_KIND_NONE = 24,
+        DATAREGION_KIND_NONE = 23,
         /// <summary>
-        /// dataregion none (MultiDimHelper)
+        /// Dataregion none: the value MultiDimHelper.InitDimItemOption and MultiDimHelper.UpdateFloatRegDimValue use.
         /// </summary>
-        DATAREGION_NONE = 25,
+        DATAREGION_NONE = 24,
         DATAREGION_ROW_LIST = DATA_REGION_ROW_LIST,
         DATAREGION_ROWLIST = DATA_REGION_ROW_LIST,
         /// <summary>
-        /// data region free text (BatchExportCommon)
+        /// Data region free text: the value BatchExportCommon.BatchExportPDF uses.
         /// </summary>
-        DataRegionFreeText = 26,
+        DataRegionFreeText = 25,
         /// <summary>
-        /// data region not def (GatherParamsGetter)
+        /// Data region not def: the value GatherParamsGetter.GetTables uses.
         /// </summary>
-        DataRegionNotDef = 27,
-        DataRegionSimple = DATA_REGION_SIMPLE,
+        DataRegionNotDef = 26,
+        /// <summary>
+        /// Data region simple: the value CsMultiDimInputPlugin.SetMultiDimLinkReadOnly uses.
+        /// </summary>
+        DataRegionSimple = 27,
         DataRegionSimpleGrid = DATA_REGION_SIMPLE_GRID,
         /// <summary>
-        /// detail (FromDataToGridData)
+        /// Detail: the value FromDataToGridData.GetGridData uses.
         /// </summary>
         DETAIL = 28,
         /// <summary>
-        /// detail region (CellExport)
+        /// Detail region: the value CellFormatInfo.SetFormat and CellFormatInfo.GetFormat use.
         /// </summary>
         DetailRegion = 29,
         /// <summary>
-        /// dr fixed (FormGridEditorCtrl)
+        /// Dr fixed: the value FormGridEditorCtrl.DefaultBeforeDataSave uses.
         /// </summary>
         drFixed = 30,
         /// <summary>
-        /// drk horizontal (ModelTFloatRegIncrmtDetail)
+        /// Drk horizontal: the value ModelTFloatRegIncrmtDetail.InitFloatIncrmtDetail uses.
         /// </summary>
         DRK_HORIZONTAL = 31,
         /// <summary>
-        /// drk linear (ModelTFloatRegIncrmtDetail)
+        /// Drk linear: the value ModelTFloatRegIncrmtDetail.InitFloatIncrmtDetail uses.
         /// </summary>
         DRK_LINEAR = 32,
         /// <summary>
-        /// drk none (GatherExecuter)
+        /// Drk none: the value GatherExecuter.InitForms and GatherExecuter.InitGatherSetting use.
         /// </summary>
         drk_None = 33,
         /// <summary>
-        /// drk normal (MultDimensionGaherBinding)
+        /// Drk normal: the value MultDimensionGaherBinding.BeforeTableGathered uses.
         /// </summary>
         drk_Normal = 34,
         /// <summary>
-        /// drk normalgrid (ModelTFloatRegIncrmtDetail)
+        /// Drk normalgrid: the value ModelTFloatRegIncrmtDetail.InitFloatIncrmtDetail uses.
         /// </summary>
         DRK_NORMALGRID = 35,
         /// <summary>
-        /// drk sum (FormsFrm)
+        /// Drk sum: the value FormsFrm.SetDataRegion uses.
         /// </summary>
         drk_sum = 36,
         /// <summary>
-        /// drk vertical (ModelTFloatRegIncrmtDetail)
+        /// Drk vertical: the value ModelTFloatRegIncrmtDetail.InitFloatIncrmtDetail uses.
         /// </summary>
         DRK_VERTICAL = 37,
         /// <summary>
-        /// drkfree (VersionCompareImpl)
+        /// Drkfree: the value VersionCompareImpl.CompareVersionByForm and VersionCompareImpl.CompareVersionByDataLink use.
         /// </summary>
         DRKFree = 38,
         /// <summary>
-        /// drk frow (FormEditor.Research)
+        /// Drk frow: the value FormEditorBase.IsRowFloat and FormEditorBase.LoadForm use.
         /// </summary>
         DrkFRow = 39,
         /// <summary>
-        /// drk fsection (FormEditor.Research)
+        /// Drk fsection: the value FormEditorBase.PdfExport uses.
         /// </summary>
         DrkFSection = 40,
         /// <summary>
-        /// drk list (FormGridEditor)
+        /// Drk list: the value FormGridEditor.GetRegionInfos uses.
         /// </summary>
         drkList = 41,
         DrkNone = drk_None,
         /// <summary>
-        /// drk report horizon (FormGridEditor)
+        /// Drk report horizon: the value FormGridEditor.GetRegionInfos uses.
         /// </summary>
         drkReport_Horizon = 42,
         /// <summary>
-        /// drk simple table (FormGridEditor)
+        /// Drk simple table: the value FormGridEditor.GetAllRegions and FormGridEditor.GetRegionInfos use.
         /// </summary>
         drkSimpleTable = 43,
         /// <summary>
-        /// drt float col (FormulaForm)
+        /// Drt float col: the value FormulaForm.isFloatRow uses.
         /// </summary>
         drt_FloatCol = 44,
         /// <summary>
-        /// drt float row (FormulaForm)
+        /// Drt float row: the value FormulaForm.isFloatRow uses.
         /// </summary>
         drt_FloatRow = 45,
         /// <summary>
-        /// dr tail (FormsFrm)
+        /// Dr tail: the value FormsFrm.SetDataRegion uses.
         /// </summary>
         drTail = 46,
         /// <summary>
-        /// fix region (FromDataToGridData)
+        /// Fix region: the value FromDataToGridData.GetGridData and FromDataToGridData.GetSortedDataRegiionDefine use.
         /// </summary>
         FIX_REGION = 47,
         /// <summary>
-        /// fixed (CardInputHelper)
+        /// Fixed: the value CardInputHelper.SaveFormData and FormEditorBase.IsFloadRow use.
         /// </summary>
         Fixed = 48,
         /// <summary>
-        /// fixed cell (CheckRepeatHelper)
+        /// Fixed cell: the value CheckRepeatHelper.GetTableDefineByForm uses.
         /// </summary>
         Fixed_Cell = 49,
         FixRegion = FIX_REGION,
         /// <summary>
-        /// float (EnumDataManage)
+        /// Float: the value EnumDataGridDataSource.GetRegionKind uses.
         /// </summary>
         Float = 50,
         /// <summary>
-        /// floatregion (FloadDataChangeTracer)
+        /// Floatregion: the value FloadDataChangeTracer.OnRecordInsert and FloadDataChangeTracer.OnRecordDelete use.
         /// </summary>
         FLOATREGION = 51,
         FloatRegion = FLOATREGION,
         Free = DRKFree,
         /// <summary>
-        /// grid data region (BatchExportCommon)
+        /// Grid data region: the value BatchExportCommon.BatchExportPDF uses.
         /// </summary>
         GridDataRegion = 52,
         LIST = drkList,
         List = drkList,
         None = drk_None,
         /// <summary>
-        /// nsrk float column (ImportFromExcel)
+        /// Nsrk float column: the value DataRec.FloatCount and DataRecList.GetPrior use.
         /// </summary>
         NSRK_FloatColumn = 53,
         /// <summary>
-        /// nsrk float row (ImportFromExcel)
+        /// Nsrk float row: the value DataRec.FloatCount and DataRecList.GetPrior use.
         /// </summary>
         NSRK_FloatRow = 54,
         /// <summary>
-        /// nsrk normal (ImportFromExcel)
+        /// Nsrk normal: the value DataRecList.GetPrior and DataRecList.GetNext use.
         /// </summary>
         NSRK_Normal = 55,
         /// <summary>
-        /// row (FromDataToGridData)
+        /// Row: the value FromDataToGridData.GetGridData and FromDataToGridData.AddDefaultRow use.
         /// </summary>
         ROW = 56,
         /// <summary>
-        /// row bottom (FormEditorBase)
+        /// Row bottom: the value FormEditorBase.PdfExport uses.
         /// </summary>
         RowBottom = 57,
         /// <summary>
-        /// row float (EnumDataLinkManager)
+        /// Row float: the value DataLinkInfoWithData.CreateDataLinkEnumInfo and DataLinkTypeMap.GetDataLinkTypeStr use.
         /// </summary>
         RowFloat = 58,
         /// <summary>
-        /// row region (CellExport)
+        /// Row region: the value CellFormatInfo.GetFormat uses.
         /// </summary>
         RowRegion = 59,
         /// <summary>
-        /// row top (FormEditorBase)
+        /// Row top: the value FormEditorBase.PdfExport uses.
         /// </summary>
         RowTop = 60,
         Simple = dr_Simple,
         /// <summary>
-        /// simple region (CellExport)
+        /// Simple region: the value CellFormatInfo.SetFormat and CellFormatInfo.GetFormat use.
         /// </summary>
         SimpleRegion = 61,
         /// <summary>
-        /// sql region (CellExport)
+        /// Sql region: the value CellFormatInfo.GetFormat uses.
         /// </summary>
         SqlRegion = 62,
         /// <summary>
-        /// table data region no total (CopyChildrendData)
+        /// Table data region no total: the value CopyChildrendData.IsContainOrderBizKey and CopyChildrendData.GetAllFloatDataRegionsInForm use.
         /// </summary>
         TABLE_DATA_REGION_NO_TOTAL = 63,
         /// <summary>
-        /// table data region top fix (FixDataChangeTracer)
+        /// Table data region top fix: the value FixDataChangeTracer.OnRecordDelete and FixDataChangeTracer.AfterFieldModify use.
         /// </summary>
         TABLE_DATA_REGION_TOP_FIX = 64,
         /// <summary>
-        /// table reszie table (CustomPlanFilter.ascx)
+        /// Table reszie table: the value CustomPlanFilterGridDataSouse.GetRegionKind uses.
         /// </summary>
         TABLE_RESZIE_TABLE = 65,
         /// <summary>
-        /// tdrk float (FormEditorBaseHelper)
+        /// Tdrk float: the value FormEditorBaseHelper.IsFloadColumn and FormEditorBaseHelper.GetErrorCell use.
         /// </summary>
         TDRK_FLOAT = 66,
         /// <summary>
-        /// tdrk normal (SurveyDefCtrl)
+        /// Tdrk normal: the value SurveyDefCtrl.CreateBaseRegion and SurveyDefCtrl.CreateAssRegionAndLink use.
         /// </summary>
         TDRK_NORMAL = 67,
         Vertical = DRK_VERTICAL,

@@ -20,7 +20,7 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         ec_Complete = 2,
         /// <summary>
-        /// report (TaskDesignCtrl)
+        /// Report: the value TaskDesignCtrl.CreateDefPeriodTable and TaskDesignCtrl.CreateDefWdTable use.
         /// </summary>
         REPORT = 3,
     }

@@ -38,35 +38,35 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         IncreaseHaveSndm = 8,
         /// <summary>
-        /// add (EntityCheckUpRecordDao)
+        /// Add: the value EntityCheckUpRecordDao.GetErrorDesc and EntityCheckUpRecordDao.EntityCheckUp use.
         /// </summary>
         Add = 9,
         /// <summary>
-        /// existed ydm (EntityCheckUpRecordDao)
+        /// Existed ydm: the value EntityCheckUpRecordDao.EntityCheckUp and EntityCheckUpRecordDao.InitEntityCheckUpRecordObj use.
         /// </summary>
         ExistedYDM = 10,
         /// <summary>
-        /// exit (EntityCheckUpRecordDao)
+        /// Exit: the value EntityCheckUpRecordDao.EntityCheckUp and EntityCheckUpRecordDao.InitEntityCheckUpRecordObj use.
         /// </summary>
         Exit = 11,
         /// <summary>
-        /// invariant (EntityCheckUpManager)
+        /// Invariant: the value EntityCheckUpRuntimeManager.AnalysisEntityCheckUpRecord uses.
         /// </summary>
         Invariant = 12,
         /// <summary>
-        /// not existed ydm (EntityCheckUpRecordDao)
+        /// Not existed ydm: the value EntityCheckUpRecordDao.GetErrorDesc and EntityCheckUpRecordDao.EntityCheckUp use.
         /// </summary>
         NotExistedYDM = 13,
         /// <summary>
-        /// not existed ydm2 (EntityCheckUpRecordDao)
+        /// Not existed ydm2: the value EntityCheckUpRecordDao.GetErrorDesc and EntityCheckUpRecordDao.EntityCheckUp use.
         /// </summary>
         NotExistedYDM2 = 14,
         /// <summary>
-        /// not found ydm (EntityCheckUpRecordDao)
+        /// Not found ydm: the value EntityCheckUpRecordDao.GetErrorDesc and EntityCheckUpRecordDao.EntityCheckUp use.
         /// </summary>
         NotFoundYDM = 15,
         /// <summary>
-        /// same dw (EntityCheckUpRecordDao)
+        /// Same dw: the value EntityCheckUpRecordDao.EntityCheckUp and EntityCheckUpRecordDao.InitEntityCheckUpRecordObj use.
         /// </summary>
         SameDW = 16,
     }

@@ -15,11 +15,11 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         et_Parent = 1,
         /// <summary>
-        /// code rule tree (DataParamDesignControl)
+        /// Code rule tree: the value DataParamDesignControl.CreateTableDefineForEnum and DataParamDesignControl.UpdateTableStructureForEnum use.
         /// </summary>
         CodeRuleTree = 2,
         /// <summary>
-        /// dep tree (DataParamDesignControl)
+        /// Dep tree: the value DataParamDesignControl.CreateTableDefineForEnum and DataParamDesignControl.UpdateTableStructureForEnum use.
         /// </summary>
         DepTree = 3,
     }

@@ -38,140 +38,92 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		ForeSee=7,
 		/// <summary>
-		/// additional (GatherParamsGetter)
+		/// Additional: the value GatherParamsGetter.GetTables uses.
 		/// </summary>
 		Additional = 8,
 		/// <summary>
-		/// any (GroupingQueryBuilder)
+		/// Any: the value GroupingQueryBuilder.CheckFieldsGatherType uses.
 		/// </summary>
 		ANY = 9,
 		/// <summary>
-		/// average (GroupingQuerySqlBuilder)
+		/// Average: the value GroupingQuerySqlBuilder.GetFieldGatherFunc uses.
 		/// </summary>
 		Average = 10,
+		AVG = fg_Avg,
+		Avg = fg_Avg,
+		avg = fg_Avg,
 		/// <summary>
-		/// avg (GroupingQueryBuilder)
+		/// Balance: the value GatherParamsGetter.GetTables uses.
 		/// </summary>
-		AVG = 11,
-		Avg = AVG,
-		avg = AVG,
+		Balance = 11,
+		COUNT = fg_Count,
+		Count = fg_Count,
+		count = fg_Count,
 		/// <summary>
-		/// balance (GatherParamsGetter)
+		/// Each row: the value GroupingQueryBuilder.CheckFieldsGatherType uses.
 		/// </summary>
-		Balance = 12,
+		EACH_ROW = 12,
 		/// <summary>
-		/// count (GatherType)
+		/// Fg same: the value overrides.FixTotalFieldValue uses.
 		/// </summary>
-		COUNT = 13,
-		Count = COUNT,
-		count = COUNT,
+		FG_SAME = 13,
+		FGT_NONE = fg_None,
 		/// <summary>
-		/// each row (GroupingQueryBuilder)
+		/// Field gather type general: the value DataParamDesignControl.CreateFieldDefine and DataParamDesignControl.CreateOrderField use.
 		/// </summary>
-		EACH_ROW = 14,
+		FieldGatherType_General = 14,
 		/// <summary>
-		/// fg same (ReadonlyTableImpl)
+		/// Fieldgathertype normal: the value TaskDesignCtrl.CreateDefPeriodTable and TaskDesignCtrl.CreateDefWdTable use.
 		/// </summary>
-		FG_SAME = 15,
+		FIELDGATHERTYPE_NORMAL = 15,
 		/// <summary>
-		/// fgt none (AnalExecRegion)
+		/// Ft average: the value StatGroupCondition.GetStatWay uses.
 		/// </summary>
-		FGT_NONE = 16,
+		ftAverage = 16,
+		ftCount = fg_Count,
+		ftMax = fg_Max,
+		ftMin = fg_Min,
+		ftSum = fg_Sum,
+		gt_Avg = fg_Avg,
+		gt_Count = fg_Count,
+		gt_Max = fg_Max,
+		gt_Min = fg_Min,
+		gt_Sum = fg_Sum,
 		/// <summary>
-		/// field gather type general (DataParamDesignControl)
+		/// Keep: the value HistoryGroupingQueryBuilder.GetHistoryInfo uses.
 		/// </summary>
-		FieldGatherType_General = 17,
+		Keep = 17,
+		MAX = fg_Max,
+		Max = fg_Max,
+		max = fg_Max,
 		/// <summary>
-		/// fieldgathertype normal (TaskDesignCtrl)
+		/// Mean: the value EI_Avg.ToFieldGatherType uses.
 		/// </summary>
-		FIELDGATHERTYPE_NORMAL = 18,
+		MEAN = 18,
+		MIN = fg_Min,
+		Min = fg_Min,
+		min = fg_Min,
+		NONE = fg_None,
+		None = fg_None,
 		/// <summary>
-		/// ft average (StatGroupCondition)
+		/// Non gather: the value FloatSetting.CheckData uses.
 		/// </summary>
-		ftAverage = 19,
+		NonGather = 19,
+		RECALCULATE = fg_ReCalculate,
 		/// <summary>
-		/// ft count (StatGroupCondition)
+		/// Records count: the value SqlGeneraterBaseMysql.GetFieldsConnectStr and SqlGeneraterBaseMysql.GetSumFieldStr use.
 		/// </summary>
-		ftCount = 20,
+		RecordsCount = 20,
 		/// <summary>
-		/// ft max (StatGroupCondition)
+		/// Sql gather: the value GroupingQueryBuilder.CheckFieldsGatherType uses.
 		/// </summary>
-		ftMax = 21,
+		SQL_GATHER = 21,
+		SUM = fg_Sum,
+		Sum = fg_Sum,
+		sum = fg_Sum,
 		/// <summary>
-		/// ft min (StatGroupCondition)
+		/// Sum field value: the value SqlGeneraterBaseMysql.GetFieldsConnectStr and SqlGeneraterBaseMysql.GetSumFieldStr use.
 		/// </summary>
-		ftMin = 22,
-		/// <summary>
-		/// ft sum (StatGroupCondition)
-		/// </summary>
-		ftSum = 23,
-		/// <summary>
-		/// gt avg (SqlGeneraterBaseOld)
-		/// </summary>
-		gt_Avg = 24,
-		/// <summary>
-		/// gt count (SqlGeneraterBaseOld)
-		/// </summary>
-		gt_Count = 25,
-		/// <summary>
-		/// gt max (SqlGeneraterBaseOld)
-		/// </summary>
-		gt_Max = 26,
-		/// <summary>
-		/// gt min (SqlGeneraterBaseOld)
-		/// </summary>
-		gt_Min = 27,
-		/// <summary>
-		/// gt sum (SqlGeneraterBaseOld)
-		/// </summary>
-		gt_Sum = 28,
-		/// <summary>
-		/// keep (HistoryGroupingQueryBuilder)
-		/// </summary>
-		Keep = 29,
-		/// <summary>
-		/// max (GatherType)
-		/// </summary>
-		MAX = 30,
-		Max = MAX,
-		max = MAX,
-		/// <summary>
-		/// mean (GatherType)
-		/// </summary>
-		MEAN = 31,
-		/// <summary>
-		/// min (GatherType)
-		/// </summary>
-		MIN = 32,
-		Min = MIN,
-		min = MIN,
-		NONE = FGT_NONE,
-		None = FGT_NONE,
-		/// <summary>
-		/// non gather (GatherCondition)
-		/// </summary>
-		NonGather = 33,
-		/// <summary>
-		/// recalculate (GatherType)
-		/// </summary>
-		RECALCULATE = 34,
-		/// <summary>
-		/// records count (SqlGeneraterBaseMysql)
-		/// </summary>
-		RecordsCount = 35,
-		/// <summary>
-		/// sql gather (GroupingQueryBuilder)
-		/// </summary>
-		SQL_GATHER = 36,
-		/// <summary>
-		/// sum (GatherType)
-		/// </summary>
-		SUM = 37,
-		Sum = SUM,
-		sum = SUM,
-		/// <summary>
-		/// sum field value (SqlGeneraterBaseMysql)
-		/// </summary>
-		SumFieldValue = 38,
+		SumFieldValue = 22,
 	}
 }

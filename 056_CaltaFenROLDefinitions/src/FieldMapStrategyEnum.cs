@@ -25,11 +25,11 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		UserDefine=0x08,
 		/// <summary>
-		/// by ufomap (FieldLinkController)
+		/// By ufomap: the value FieldLinkController.BuildFieldLinksByTaskAndFieldsAutoMap and FieldLinkController.BuildFieldLinkByParamObjNotInDB use.
 		/// </summary>
 		ByUFOMap = 16,
 		/// <summary>
-		/// name (FieldMapChainBuild)
+		/// Name: the value FieldMapChainBuild.BuildFieldAutoMapStrategy and FieldTitleChain.GetMapField use.
 		/// </summary>
 		Name = 32,
 	}

@@ -50,175 +50,175 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		fv_UnitInfo=81,
 		/// <summary>
-		/// aggregate key (QueryParaController)
+		/// Aggregate key: the value QueryParaController.getSQEntityViewByTask uses.
 		/// </summary>
 		AggregateKey = 82,
 		/// <summary>
-		/// blob (FieldDefineHelper)
+		/// Blob: the value FieldDefineHelper.GetClassifiedFieldDefines and FieldDefineHelper.CanWrite use.
 		/// </summary>
 		BLOB = 83,
 		/// <summary>
-		/// calc (DesignDataDefinitionProvider)
+		/// Calc: the value DesignDataDefinitionProvider.IsFieldWritable uses.
 		/// </summary>
 		CALC = 84,
 		/// <summary>
-		/// calculate (TableChangesCommitter)
+		/// Calculate: the value TableChangesCommitter.InitValueArguments uses.
 		/// </summary>
 		Calculate = 85,
 		/// <summary>
-		/// char (HistoryQueryBuilder)
+		/// Char: the value HistoryQueryBuilder.GetAfterConvertQueryCols uses.
 		/// </summary>
 		Char = 86,
 		/// <summary>
-		/// code field (DataMergeNDetachService)
+		/// Code field: the value DataMergeNDetachService.IsAllowDuplicacyRow uses.
 		/// </summary>
 		CODE_FIELD = 87,
 		/// <summary>
-		/// date (PeriodHelper)
+		/// Date: the value PeriodHelper.IsPeriodEntity uses.
 		/// </summary>
 		Date = 88,
 		/// <summary>
-		/// field type date (FieldLinkController)
+		/// Field type date: the value FieldLinkController.IsDateEntity uses.
 		/// </summary>
 		FIELD_TYPE_DATE = 89,
 		/// <summary>
-		/// field type text (SaveModeHelper)
+		/// Field type text: the value SaveModeHelper._IsAllowBizkeyMore uses.
 		/// </summary>
 		FIELD_TYPE_TEXT = 90,
 		/// <summary>
-		/// field value datetime (ErrorExplainInfoOper)
+		/// Field value datetime: the value ErrorExplainInfoOper.GetDataKeyInfos uses.
 		/// </summary>
 		FIELD_VALUE_DATETIME = 91,
 		/// <summary>
-		/// field value file (AnalysisEntityHelper)
+		/// Field value file: the value AnalysisEntityHelper.IsFilterField uses.
 		/// </summary>
 		FIELD_VALUE_FILE = 92,
 		/// <summary>
-		/// field value resource (AnalysisEntityHelper)
+		/// Field value resource: the value AnalysisEntityHelper.IsFilterField uses.
 		/// </summary>
 		FIELD_VALUE_RESOURCE = 93,
 		/// <summary>
-		/// field value shield (FormEditorBaseHelper)
+		/// Field value shield: the value FormEditorBaseHelper.GetFloadCodeFieldList uses.
 		/// </summary>
 		FIELD_VALUE_SHIELD = 94,
 		/// <summary>
-		/// field value type order (DataDefinitionsCache.2)
+		/// Field value type order: the value TableRunInfo.BuildTableInfo uses.
 		/// </summary>
 		FIELD_VALUE_TYPE_ORDER = 95,
 		/// <summary>
-		/// field value type uuid (CopyChildrendData)
+		/// Field value type uuid: the value CopyChildrendData.IsAllowDuplicacyRow uses.
 		/// </summary>
 		FIELD_VALUE_TYPE_UUID = 96,
 		/// <summary>
-		/// field value biz key (FetchCoverCodeData)
+		/// Field value biz key: the value FetchCoverCodeData.GetAllFieldDefine uses.
 		/// </summary>
 		FieldValueBizKey = 97,
 		/// <summary>
-		/// fieldvaluetype common (TaskDesignCtrl)
+		/// Fieldvaluetype common: the value TaskDesignCtrl.CreateDefPeriodTable and TaskDesignCtrl.CreateDefWdTable use.
 		/// </summary>
 		FIELDVALUETYPE_COMMON = 98,
 		/// <summary>
-		/// field value type filter user data (DataParamDesignControl)
+		/// Field value type filter user data: the value DataParamDesignControl.UpdateTableDataForEnum uses.
 		/// </summary>
 		FieldValueType_FilterUserData = 99,
 		/// <summary>
-		/// field value type general (DataParamDesignControl)
+		/// Field value type general: the value DataParamDesignControl.CreateFieldDefine and DataParamDesignControl.CreateTableDefineForEnum use.
 		/// </summary>
 		FieldValueType_General = 100,
 		/// <summary>
-		/// field value type general order int (DataParamDesignControl)
+		/// Field value type general order int: the value DataParamDesignControl.CreateOrderField and DataParamDesignControl.GetFloatCodeFields use.
 		/// </summary>
 		FieldValueType_GeneralOrderInt = 101,
 		FieldValueType_Order = FIELD_VALUE_TYPE_ORDER,
 		/// <summary>
-		/// fieldvaluetype period (TaskDesignCtrl)
+		/// Fieldvaluetype period: the value TaskDesignCtrl.CreateDefPeriodTable and TaskDesignCtrl.IsPeriodTable use.
 		/// </summary>
 		FIELDVALUETYPE_PERIOD = 102,
 		/// <summary>
-		/// field value type period dict (DataParamDesignControl)
+		/// Field value type period dict: the value DataParamDesignControl.CreateTableDefineForEnum uses.
 		/// </summary>
 		FieldValueType_PeriodDict = 103,
 		fv_Period = FIELDVALUETYPE_PERIOD,
 		/// <summary>
-		/// int value (EntityManage)
+		/// Int value: the value EntityManage.SingleInput uses.
 		/// </summary>
 		IntValue = 104,
 		/// <summary>
-		/// master key refer (EntityUtil)
+		/// Master key refer: the value EntityUtil.ResetStaticEntityTreeCache uses.
 		/// </summary>
 		MASTER_KEY_REFER = 105,
 		/// <summary>
-		/// none (SurveyDefCtrl)
+		/// None: the value SurveyDefCtrl.CreateBaseTableDefine and SurveyDefCtrl.CreateDataLinkFromTopicRefView use.
 		/// </summary>
 		NONE = 106,
 		/// <summary>
-		/// null (ParamTableProvider.2)
+		/// Null: the value ParamTableProvider.CreateTableDW uses.
 		/// </summary>
 		NULL = 107,
 		Null = NULL,
 		ORDER = FIELD_VALUE_TYPE_ORDER,
 		Order = FIELD_VALUE_TYPE_ORDER,
 		/// <summary>
-		/// order no (GatherParamsGetter)
+		/// Order no: the value GatherParamsGetter.GetOrderField and GatherParamsGetter.GetAllFields use.
 		/// </summary>
 		OrderNo = 108,
 		/// <summary>
-		/// orgunit (FieldDefineHelper)
+		/// Orgunit: the value FieldDefineHelper.GetClassifiedFieldDefines and FieldDefineHelper.GetInputOrderField use.
 		/// </summary>
 		ORGUNIT = 109,
 		PERIOD = FIELDVALUETYPE_PERIOD,
 		Period = FIELDVALUETYPE_PERIOD,
 		/// <summary>
-		/// period id (DesignDataDefinitionProvider)
+		/// Period id: the value DesignDataDefinitionProvider.GetDimensionName and DesignDataDefinitionProvider.IsPeriodEntity use.
 		/// </summary>
 		PERIOD_ID = 110,
 		/// <summary>
-		/// period code (DefinitionSyncDAO)
+		/// Period code: the value DefinitionSyncDAO.GetPeriodTable uses.
 		/// </summary>
 		PeriodCode = 111,
 		/// <summary>
-		/// period type (FormAuthorityHelper)
+		/// Period type: the value FormAuthorityHelper.IsFieldCanWrite uses.
 		/// </summary>
 		PeriodType = 112,
 		/// <summary>
-		/// pk code (ParamTableProvider.2)
+		/// Pk code: the value ParamTableProvider.CreateTableDW uses.
 		/// </summary>
 		PK_CODE = 113,
 		/// <summary>
-		/// sequence (DataDefinitionsCache)
+		/// Sequence: the value DataDefinitionsCache.GetDimensionName uses.
 		/// </summary>
 		SEQUENCE = 114,
 		Sequence = SEQUENCE,
 		/// <summary>
-		/// serial number (DataDefinitionsCache)
+		/// Serial number: the value DataDefinitionsCache.IsFieldWritable uses.
 		/// </summary>
 		SERIAL_NUMBER = 115,
 		/// <summary>
-		/// sq (SurveyDefCtrl)
+		/// Sq: the value SurveyDefCtrl.CreateBaseTableDefine and SurveyDefCtrl.CreateAssTableDefine use.
 		/// </summary>
 		SQ = 116,
 		/// <summary>
-		/// string (QueryBuilderBase)
+		/// String: the value QueryBuilderBase.SetupRunner uses.
 		/// </summary>
 		String = 117,
 		/// <summary>
-		/// string order (ParamTableProvider.2)
+		/// String order: the value ParamTableProvider.CreateTableDW uses.
 		/// </summary>
 		STRING_ORDER = 118,
 		/// <summary>
-		/// table (FieldSelectModel)
+		/// Table: the value FieldSelectModel.InitItems uses.
 		/// </summary>
 		Table = 119,
 		/// <summary>
-		/// tableseqnum (DesignDataDefinitionProvider)
+		/// Tableseqnum: the value DesignDataDefinitionProvider.GetDimensionName uses.
 		/// </summary>
 		TABLESEQNUM = 120,
 		/// <summary>
-		/// time (FieldDefineNode)
+		/// Time: the value FieldDefineNode.GetResult uses.
 		/// </summary>
 		Time = 121,
 		/// <summary>
-		/// zb file upload (CheckErrorProcesser)
+		/// Zb file upload: the value CheckErrorProcessBase.GetErrorData uses.
 		/// </summary>
 		ZB_FileUpload = 122,
 	}

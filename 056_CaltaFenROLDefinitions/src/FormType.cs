@@ -34,304 +34,304 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         ft_CardInput = 6,
         /// <summary>
-        /// ftanalysis (FormEditor.Research)
+        /// Ftanalysis: the value FormEditorBase.DataExport and FormEditorBase.PdfExport use.
         /// </summary>
         _FTAnalysis = 7,
         Analysis = ft_Analysis,
         analysis = ft_Analysis,
         /// <summary>
-        /// analytic (BatchPrintGuide)
+        /// Analytic: the value BatchPrintGuide.selectGuide_GuideSelectStep uses.
         /// </summary>
         Analytic = 8,
         /// <summary>
-        /// asidata (DataCheckRunTimeAuthority)
+        /// Asidata: the value DataCheckRunTimeAuthority.GetFormConditionByDomains and DataCheckRunTimeAuthority.FilterAttachFormDefine use.
         /// </summary>
         ASIData = 9,
         /// <summary>
-        /// attachment (DataCheckRunTimeAuthority)
+        /// Attachment: the value DataCheckRunTimeAuthority.GetFormConditionByDomains and DataCheckRunTimeAuthority.FilterAttachFormDefine use.
         /// </summary>
         Attachment = 10,
         /// <summary>
-        /// attachments (FormSelectorBase)
+        /// Attachments: the value FormSelectorBase.IsFormReadOnly and FormSelectorBase.Select use.
         /// </summary>
         Attachments = 11,
         /// <summary>
-        /// composite (GeneralFormToTable)
+        /// Composite: the value GeneralFormToTable.GetFormInfo uses.
         /// </summary>
         Composite = 12,
         /// <summary>
-        /// custom (CsDataInputFmlPlugin)
+        /// Custom: the value CsDataInputFmlPlugin.RefreshButtonState uses.
         /// </summary>
         Custom = 13,
         /// <summary>
-        /// data collect (BatchPrintGuide)
+        /// Data collect: the value BatchPrintGuide.selectGuide_GuideSelectStep uses.
         /// </summary>
         DataCollect = 14,
         /// <summary>
-        /// db (DataMergeNDetachManager)
+        /// Db: the value DataMergeNDetachManager.FormType2DataObjectType uses.
         /// </summary>
         Db = 15,
         /// <summary>
-        /// document (FormSelectorBase)
+        /// Document: the value FormSelectorBase.Select uses.
         /// </summary>
         Document = 16,
         /// <summary>
-        /// empty (FormSelectModel)
+        /// Empty: the value FormSelectFilter uses.
         /// </summary>
         Empty = 17,
         /// <summary>
-        /// excle (CsDataInputFmlPlugin)
+        /// Excle: the value CsDataInputFmlPlugin.RefreshButtonState uses.
         /// </summary>
         Excle = 18,
         /// <summary>
-        /// filter (CsDataInputPlugin)
+        /// Filter: the value CsDataInputPlugin.Plugin_AfterDataLoad and CsDataInputPlugin.DefaultToolItemClick use.
         /// </summary>
         Filter = 19,
         /// <summary>
-        /// fix (FieldFilterModel)
+        /// Fix: the value FieldFilterModel.GetFormIds and FormTreeDataSet.GetScriptObjects use.
         /// </summary>
         Fix = 20,
         /// <summary>
-        /// fixed (FormSelectModel)
+        /// Fixed: the value FormSelectFilter and DataCheckRunTimeAuthority.GetFormConditionByDomains use.
         /// </summary>
         Fixed = 21,
         /// <summary>
-        /// fixed form (DataInuptImport)
+        /// Fixed form: the value DataInuptImportFormModel.OnLoad and DataCheckRunTimeAuthority.GetFormConditionByDomains use.
         /// </summary>
         FixedForm = 22,
         /// <summary>
-        /// fixed text (DataCheckRunTimeAuthority)
+        /// Fixed text: the value DataCheckRunTimeAuthority.GetFormConditionByDomains and DataCheckRunTimeAuthority.FilterTxtInfoFormDefine use.
         /// </summary>
         FixedText = 23,
         /// <summary>
-        /// float (DataAreaMergerSplit.ascx)
+        /// Float: the value DataAreaMegrAndSplitModel.GetFormFloagList and FormSelectFilter use.
         /// </summary>
         Float = 24,
         FloatForm = ft_FloatForm,
         /// <summary>
-        /// fmdm large (DataInputController)
+        /// Fmdm large: the value DataInputController.ReturnDataLinks uses.
         /// </summary>
         FMDM_LARGE = 25,
         /// <summary>
-        /// folder (DataMergeNDetachManager)
+        /// Folder: the value DataMergeNDetachManager.FormType2DataObjectType uses.
         /// </summary>
         Folder = 26,
         /// <summary>
-        /// form type attach (AttachmentsProvider)
+        /// Form type attach: the value AttachmentsProvider.GetSource uses.
         /// </summary>
         FORM_TYPE_ATTACH = 27,
         FORM_TYPE_ATTACHMENT = Attachment,
         /// <summary>
-        /// form type eledgersum (PrintTempletRuntimeController)
+        /// Form type eledgersum: the value PrintTempletRuntimeController.SynchonousPrintTemplet and PrintTempletRuntimeController.SynchonousPrintTemplets use.
         /// </summary>
         FORM_TYPE_ELEDGERSUM = 28,
         /// <summary>
-        /// form type file (DataMergeNDetachService)
+        /// Form type file: the value DataMergeNDetachService.GetAllFormDefineByType and DataMergeNDetachService.DataAreaDetach use.
         /// </summary>
         FORM_TYPE_FILE = 29,
         /// <summary>
-        /// form type fill (PrintTempletRuntimeController)
+        /// Form type fill: the value PrintTempletRuntimeController.SynchonousPrintTemplet and PrintTempletRuntimeController.SynchonousPrintTemplets use.
         /// </summary>
         FORM_TYPE_FILL = 30,
         FORM_TYPE_FIX = Fix,
         FORM_TYPE_FIXED = Fixed,
         FORM_TYPE_FLOAT = Float,
         /// <summary>
-        /// form type normal (DataMergeNDetachService)
+        /// Form type normal: the value DataMergeNDetachService.DataAreaDetach uses.
         /// </summary>
         FORM_TYPE_NORMAL = 31,
         /// <summary>
-        /// form type public (BatchExportCommon)
+        /// Form type public: the value BatchExportCommon.BatchExportPDF uses.
         /// </summary>
         FORM_TYPE_PUBLIC = 32,
         /// <summary>
-        /// form type select (BatchExportExcelModel)
+        /// Form type select: the value BatchExportExcelModel.GetDefaultForms uses.
         /// </summary>
         FORM_TYPE_SELECT = 33,
         FORMTYPE_ANALYSIS = ft_Analysis,
         /// <summary>
-        /// formtype fm other (TableDataWebGrid)
+        /// Formtype fm other: the value TableDataWebGrid.OnRefreshGrid uses.
         /// </summary>
         FORMTYPE_FM_OTHER = 34,
         /// <summary>
-        /// formtype fmdm (BatchPrintGuideModel)
+        /// Formtype fmdm: the value BatchPrintGuideModel.GetDefaultForms uses.
         /// </summary>
         FORMTYPE_FMDM = 35,
         /// <summary>
-        /// formtype input data card (RunTimeViewController)
+        /// Formtype input data card: the value RunTimeViewController.FilterCardInputForm uses.
         /// </summary>
         FORMTYPE_INPUT_DATA_CARD = 36,
         FORMTYPE_NORMAL = FORM_TYPE_NORMAL,
         FORMTYPE_SURVEY = ft_Survey,
         /// <summary>
-        /// form type analysis (DataExportManager)
+        /// Form type analysis: the value DataExportManager.QueryGridDatas and DataExportManager.QueryAnalysisForm use.
         /// </summary>
         FormTypeAnalysis = 37,
         /// <summary>
-        /// form type note (DataInputCommon)
+        /// Form type note: the value DataInputCommon.IsFormReadOnly and DataInputCommon.IsAttachedForm use.
         /// </summary>
         FormTypeNote = 38,
         /// <summary>
-        /// form type report (DataInputCommon)
+        /// Form type report: the value DataInputCommon.IsFormReadOnly uses.
         /// </summary>
         FormTypeReport = 39,
         /// <summary>
-        /// formula (DataMergeNDetachManager)
+        /// Formula: the value DataMergeNDetachManager.FormType2DataObjectType uses.
         /// </summary>
         Formula = 40,
         /// <summary>
-        /// free form (DataCheckRunTimeAuthority)
+        /// Free form: the value DataCheckRunTimeAuthority.GetFormConditionByDomains and DataCheckRunTimeAuthority.FilterAnalysisFormdefine use.
         /// </summary>
         FreeForm = 41,
         /// <summary>
-        /// ft base report (FormsFrm)
+        /// Ft base report: the value FormsFrm.load and FormsFrm.LoadFromToTab use.
         /// </summary>
         ft_BaseReport = 42,
         /// <summary>
-        /// ft dynamic (GatherExecuter)
+        /// Ft dynamic: the value GatherExecuter.InitGatherSetting uses.
         /// </summary>
         ft_Dynamic = 43,
         /// <summary>
-        /// ft dyna out link (GatherExecuter)
+        /// Ft dyna out link: the value GatherExecuter.InitForms uses.
         /// </summary>
         ft_DynaOutLink = 44,
         /// <summary>
-        /// ft report (FormsFrm)
+        /// Ft report: the value FormsFrm.load and FormsFrm.LoadFromToTab use.
         /// </summary>
         ft_Report = 45,
         FT_SURVEY = ft_Survey,
         /// <summary>
-        /// ft html editor (FormsFrm)
+        /// Ft html editor: the value FormsFrm.load uses.
         /// </summary>
         ftHtmlEditor = 46,
         /// <summary>
-        /// ft original report (FormsFrm)
+        /// Ft original report: the value FormsFrm.load uses.
         /// </summary>
         ftOriginalReport = 47,
         /// <summary>
-        /// group (FormEditorBase)
+        /// Group: the value FormEditorBase.ReportPrintLoad uses.
         /// </summary>
         Group = 48,
         /// <summary>
-        /// group total (CsDataInputPlugin)
+        /// Group total: the value CsDataInputPlugin.Plugin_OnAfterFormChange uses.
         /// </summary>
         GroupTotal = 49,
         /// <summary>
-        /// image (FormSelectorBase)
+        /// Image: the value FormSelectorBase.Select uses.
         /// </summary>
         image = 50,
         /// <summary>
-        /// internal survey (DataDesignOperation)
+        /// Internal survey: the value DataDesignOperation.FilterFormDefines and DataDesignOperation.FiltFormGroup use.
         /// </summary>
         InternalSurvey = 51,
         /// <summary>
-        /// letter form (FormSelectModel)
+        /// Letter form: the value skip.FilterFormDefines and skip.NewInit use.
         /// </summary>
         LetterForm = 52,
         /// <summary>
-        /// main (PrintTemplate.ascx)
+        /// Main: the value TableDataSet.GetScriptObjects uses.
         /// </summary>
         Main = 53,
         /// <summary>
-        /// mapping (DataMergeNDetachManager)
+        /// Mapping: the value DataMergeNDetachManager.FormType2DataObjectType uses.
         /// </summary>
         Mapping = 54,
         /// <summary>
-        /// module (PrintTemplate.ascx)
+        /// Module: the value TableDataSet.GetScriptObjects uses.
         /// </summary>
         Module = 55,
         /// <summary>
-        /// mutil dimention (FormSelectModel)
+        /// Mutil dimention: the value FormSelectFilter uses.
         /// </summary>
         MutilDimention = 56,
         /// <summary>
-        /// other forms (FormSelectorBase)
+        /// Other forms: the value FormSelectorBase.Select uses.
         /// </summary>
         OtherForms = 57,
         /// <summary>
-        /// query (BatchPrintGuide)
+        /// Query: the value BatchPrintGuide.selectGuide_GuideSelectStep and DataRunOperation.FilterFormDefines use.
         /// </summary>
         Query = 58,
         report = ft_Report,
         /// <summary>
-        /// search (DataRunOperation)
+        /// Search: the value DataRunOperation.FilterFormDefines and DataRunOperation.FiltFormGroup use.
         /// </summary>
         Search = 59,
         /// <summary>
-        /// simple form (DataCheckRunTimeAuthority)
+        /// Simple form: the value DataCheckRunTimeAuthority.GetFormConditionByDomains uses.
         /// </summary>
         SimpleForm = 60,
         /// <summary>
-        /// statement (CsDataInputPlugin)
+        /// Statement: the value CsDataInputPlugin.Plugin_AfterDataLoad and CsDataInputPlugin.DefaultToolItemClick use.
         /// </summary>
         Statement = 61,
         /// <summary>
-        /// static page (DataDesignOperation)
+        /// Static page: the value DataDesignOperation.FilterFormDefines and DataDesignOperation.FiltFormGroup use.
         /// </summary>
         StaticPage = 62,
         /// <summary>
-        /// statistic analysis (BatchPrintGuide)
+        /// Statistic analysis: the value BatchPrintGuide.selectGuide_GuideSelectStep uses.
         /// </summary>
         StatisticAnalysis = 63,
         /// <summary>
-        /// subjectinfoform (SubSysAndSubjectManager)
+        /// Subjectinfoform: the value SubSysAndSubjectManager.Command uses.
         /// </summary>
         SUBJECTINFOFORM = 64,
         /// <summary>
-        /// summary view (ErrorExplainFormModel)
+        /// Summary view: the value ErrorExplainFormModel.OnLoad uses.
         /// </summary>
         SummaryView = 65,
         Survey = ft_Survey,
         /// <summary>
-        /// survey form (SurveyTreeDataSetModel)
+        /// Survey form: the value FieldSurveyTreeDataSetModel.OnFormTabChange uses.
         /// </summary>
         SurveyForm = 66,
         /// <summary>
-        /// table (FormSelectorBase)
+        /// Table: the value FormSelectorBase.Select uses.
         /// </summary>
         table = 67,
         /// <summary>
-        /// template (BatchPrintGuide)
+        /// Template: the value BatchPrintGuide.selectGuide_GuideSelectStep uses.
         /// </summary>
         Template = 68,
         /// <summary>
-        /// tfm (DataMergeNDetachManager)
+        /// Tfm: the value DataMergeNDetachManager.FormType2DataObjectType uses.
         /// </summary>
         Tfm = 69,
         /// <summary>
-        /// vertical (CsDataInputPlugin)
+        /// Vertical: the value CsDataInputPlugin.PlugIn and CsDataInputPlugin.RefreshButtonState use.
         /// </summary>
         Vertical = 70,
         /// <summary>
-        /// vfc (CsDataInputPlugin)
+        /// Vfc: the value CsDataInputPlugin.RefreshButtonState uses.
         /// </summary>
         Vfc = 71,
         /// <summary>
-        /// vfg (CsDataInputPlugin)
+        /// Vfg: the value CsDataInputPlugin.RefreshButtonState uses.
         /// </summary>
         Vfg = 72,
         /// <summary>
-        /// vfl (CsDataInputPlugin)
+        /// Vfl: the value CsDataInputPlugin.RefreshButtonState uses.
         /// </summary>
         Vfl = 73,
         /// <summary>
-        /// vform group (CsDataInputPlugin)
+        /// Vform group: the value CsDataInputPlugin.PlugIn and CsDataInputPlugin.RefreshButtonState use.
         /// </summary>
         VFormGroup = 74,
         /// <summary>
-        /// virtual (FormSelectModel)
+        /// Virtual: the value FormSelectFilter uses.
         /// </summary>
         Virtual = 75,
         /// <summary>
-        /// window (DesignTimeViewController)
+        /// Window: the value DesignTimeViewController.CreateFormDefine uses.
         /// </summary>
         Window = 76,
         /// <summary>
-        /// word (CsDataInputFmlPlugin)
+        /// Word: the value CsDataInputFmlPlugin.RefreshButtonState uses.
         /// </summary>
         Word = 77,
         /// <summary>
-        /// word form (FormSelectorBase)
+        /// Word form: the value FormSelectorBase.Select uses.
         /// </summary>
         WordForm = 78,
 	}

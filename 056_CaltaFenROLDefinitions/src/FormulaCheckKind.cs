@@ -31,29 +31,29 @@ namespace CaltaFen.ROL.Definitions
 		ERROR = fc_Error,
 		Error = fc_Error,
 		/// <summary>
-		/// failed (DataInputFmlPlugin)
+		/// Failed: the value DataInputFmlPlugin.LogCheckError and DataInputFmlPlugin.TraverseCheckErrorDatas use.
 		/// </summary>
 		Failed = 16,
 		fc_General = fc_Warning,
 		fc_Prompt = fc_Hint,
 		fc_Serious = fc_Error,
 		FE_PROMPT = fc_Hint,
+		FE_TUOZHAN = fc_Error,
 		/// <summary>
-		/// fe tuozhan (DataOptions)
+		/// Verify (审核) check: DataOptions lists it only under "all types" of errors that may upload once explained.
 		/// </summary>
-		FE_TUOZHAN = 8,
-		FE_VERIFY = fc_Error,
+		FE_VERIFY = 8,
 		FE_WARNING = fc_Warning,
 		/// <summary>
-		/// fk business check (AutoCheckParent)
+		/// Fk business check: the value AutoCheckParent.LogCheckError uses.
 		/// </summary>
 		FkBusinessCheck = 32,
 		/// <summary>
-		/// fk credit check (AutoCheckParent)
+		/// Fk credit check: the value AutoCheckParent.LogCheckError uses.
 		/// </summary>
 		FkCreditCheck = 64,
 		/// <summary>
-		/// fk total formula (AutoCheckParent)
+		/// Fk total formula: the value AutoCheckParent.LogCheckError uses.
 		/// </summary>
 		FkTotalFormula = 128,
 		ForceAlert = fc_Hint,
@@ -66,7 +66,7 @@ namespace CaltaFen.ROL.Definitions
 		Reasonable = fc_Warning,
 		StrongCheck = fc_Error,
 		Tip = fc_Hint,
-		Verify = fc_Error,
+		Verify = FE_VERIFY,
 		Warn = fc_Warning,
 		Warning = fc_Warning,
 		WARNNING = fc_Warning,

@@ -5,11 +5,11 @@ namespace CaltaFen.ROL.Definitions {
     public enum TaskDependFunType {
         Analysis = 0,
         /// <summary>
-        /// join hr (DataExportManager)
+        /// Join hr: the value DataExportManager.GetModalIdsByFromIds uses.
         /// </summary>
         JoinHr = 1,
         /// <summary>
-        /// task model (AnalysisFormEditorBase)
+        /// Task model: the value AnalysisFormEditorBase.LoadData and AnalysisSelectModalModel.Submit use.
         /// </summary>
         TASK_Model = 2,
     }

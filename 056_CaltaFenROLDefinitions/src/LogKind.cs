@@ -31,476 +31,419 @@ namespace CaltaFen.ROL.Definitions {
         /// </summary>
         Exception = 49,
         /// <summary>
-        /// add subject (ManagerTab)
+        /// Add subject: the value ManagerToolBar.OnItemClick uses.
         /// </summary>
         AddSubject = 50,
         /// <summary>
-        /// asc version (AsiDownTransfer)
+        /// Asc version: the value AsiDownTransfer.LogAscDwzdmIsNullStr and AsiDownTransfer.LogGenerateAsiFileFinished use.
         /// </summary>
         AscVersion = 51,
         /// <summary>
-        /// bal (GenerateServerXml)
+        /// Bal: the value GenerateServerXml.LogAllNbFormsNotInRo and GenerateServerXml.LogNbFormNoInRo use.
         /// </summary>
         Bal = 52,
+        BDE_ERROR = Error,
         /// <summary>
-        /// bde error (FormulaCheckRunner)
+        /// Business: the value BatchExportExcelModel.Submit uses.
         /// </summary>
-        BDE_ERROR = 53,
+        Business = 53,
         /// <summary>
-        /// business (BatchExportExcelModel)
+        /// Calc index rel: the value EntityCacheField.DoRecalculate uses.
         /// </summary>
-        Business = 54,
+        CalcIndexRel = 54,
         /// <summary>
-        /// calc index rel (DataTableImpl)
+        /// Client: the value CsDataInputFmlPlugin.RunWarnningFormulas and CsDataInputFmlPlugin.RunFormulas use.
         /// </summary>
-        CalcIndexRel = 55,
+        Client = 55,
+        Code_17 = Action,
+        Code_48 = Error,
         /// <summary>
-        /// client (CsDataInputFmlPlugin)
+        /// Configuration: the value TemplateGroupTree.Action and Toolbar.OnClick use.
         /// </summary>
-        Client = 56,
+        Configuration = 56,
         /// <summary>
-        /// code 17 (ErrorExplainFormModel)
+        /// Configure: the value SubjectInfoTableDataSet.OnFieldSelected uses.
         /// </summary>
-        Code_17 = 57,
+        Configure = 57,
         /// <summary>
-        /// code 48 (ErrorExplainFormModel)
+        /// Create data: the value ImportUserRunner.WriteLog uses.
         /// </summary>
-        Code_48 = 58,
+        CreateData = 58,
         /// <summary>
-        /// configuration (PrintTemplate.ascx)
+        /// Create sub system: the value SubSystemModel.Command uses.
         /// </summary>
-        Configuration = 59,
+        CreateSubSystem = 59,
+        DATA_OPERATION = Action,
         /// <summary>
-        /// configure (SubjectInfoTableDataSet)
+        /// Database upgrade log (数据库升级) that DatabaseUpgrade's Manage writes.
         /// </summary>
-        Configure = 60,
+        DataBaseUpgrade = 60,
         /// <summary>
-        /// create data (ImportUserRunner)
+        /// Data format error: the value AscParser.LogFieldNotFind and AscParser.LogFieldIsFilterForNotInSelectedForm use.
         /// </summary>
-        CreateData = 61,
+        DataFormatError = 61,
         /// <summary>
-        /// create sub system (SubSystemModel)
+        /// Data input pasthistory pickup: the value HistoryImportWizard.HistoryImport uses.
         /// </summary>
-        CreateSubSystem = 62,
+        DataInputPasthistoryPickup = 62,
         /// <summary>
-        /// data operation (DataMergeNDetachService)
+        /// Data input run: the value FormulaRunUtil.LogAction uses.
         /// </summary>
-        DATA_OPERATION = 63,
+        DataInputRun = 63,
         /// <summary>
-        /// data base upgrade (Manage)
+        /// Data load: the value ImportIniFilesModel.Command uses.
         /// </summary>
-        DataBaseUpgrade = 64,
+        DataLoad = 64,
         /// <summary>
-        /// data format error (AscParamAdapter)
+        /// Data manager: the value ToolBarPlugNew.OnSubChecked uses.
         /// </summary>
-        DataFormatError = 65,
+        DataManager = 65,
         /// <summary>
-        /// data input pasthistory pickup (HistoryImportWizard)
+        /// Unit status sync error log that DaoUtil writes when the real-time state sync fails.
         /// </summary>
-        DataInputPasthistoryPickup = 66,
+        DataStatusSync = 66,
         /// <summary>
-        /// data input run (FormulaRunUtil)
+        /// Data transfer: the value AsiTransfer.LogAsiUpLoadStart and AsiTransfer.LogAsiDownSuccessed use.
         /// </summary>
-        DataInputRun = 67,
+        DataTransfer = 67,
         /// <summary>
-        /// data load (ImportIniFiles.ascx)
+        /// Delete: the value SubSysAndSubjectManager.EnumOperationHistoryManager and SubSysAndSubjectManager.CommonMethod use.
         /// </summary>
-        DataLoad = 68,
-        /// <summary>
-        /// data manager (ToolBarPlugNew)
-        /// </summary>
-        DataManager = 69,
-        /// <summary>
-        /// data status sync (DaoUtil)
-        /// </summary>
-        DataStatusSync = 70,
-        /// <summary>
-        /// data transfer (AsiTransfer)
-        /// </summary>
-        DataTransfer = 71,
-        /// <summary>
-        /// delete (SubSysAndSubjectManager)
-        /// </summary>
-        DELETE = 72,
+        DELETE = 68,
         Delete = DELETE,
         /// <summary>
-        /// delete code entity res (RunTimDataAreaCtrlWithAuth)
+        /// Delete code entity res: the value RunTimDataAreaCtrlWithAuth.DelDataAreaById and RunTimDataAreaCtrlWithAuth.ActivateDataArea use.
         /// </summary>
-        DeleteCodeEntityRes = 73,
+        DeleteCodeEntityRes = 69,
         /// <summary>
-        /// detail (FormCheckGuideModel)
+        /// Detail: the value FormCheckGuideModel.StringBuilder and ManagerForm.OnLoad use.
         /// </summary>
-        Detail = 74,
+        Detail = 70,
         /// <summary>
-        /// dyanmic oracle error (DataInputFmlPlugin)
+        /// Dyanmic oracle error: the value DataInputFmlPlugin.FormulaCalc uses.
         /// </summary>
-        DyanmicOracleError = 75,
+        DyanmicOracleError = 71,
         /// <summary>
-        /// entity info (ToolBarPlug)
+        /// Entity info: the value ToolBarPlug.OnSubChecked and ToolBarPlug.StartUpload use.
         /// </summary>
-        EntityInfo = 76,
+        EntityInfo = 72,
         /// <summary>
-        /// enum table (Common)
+        /// Enum table: the value Common.WritLog uses.
         /// </summary>
-        EnumTable = 77,
+        EnumTable = 73,
         /// <summary>
-        /// err process (ProcessModel)
+        /// Err process: the value ProviderConst.ShowProcess uses.
         /// </summary>
-        ERR_PROCESS = 78,
+        ERR_PROCESS = 74,
         /// <summary>
-        /// error explain (ErrorExplainInfoOper)
+        /// Error explain: the value ErrorExplainInfoOper.LogErrorExplainException and ErrorExplainInfoOper.LogNoMatchFml use.
         /// </summary>
-        ErrorExplain = 79,
+        ErrorExplain = 75,
         /// <summary>
-        /// error import txt data (ImportEntityDataModel)
+        /// Error import txt data: the value ImportEntityDataModel.Submit uses.
         /// </summary>
-        ErrorImportTxtData = 80,
+        ErrorImportTxtData = 76,
         /// <summary>
-        /// etl run (EtlProcess.ascx)
+        /// Etl run: the value EtlProcessModel.ExcuteTask uses.
         /// </summary>
-        EtlRun = 81,
+        EtlRun = 77,
         EXCEPTION = Exception,
+        ExceptionHappen = Exception,
         /// <summary>
-        /// exception happen (ModifyEntityMainKey)
+        /// Export import: the value FileConstant.JobCanceled and ImportDwActionHandler.LogImportFinished use.
         /// </summary>
-        ExceptionHappen = 82,
+        EXPORT_IMPORT = 78,
+        EXPORT_IMPORT_ERROR = Error,
         /// <summary>
-        /// export import (ImportTaltalix)
+        /// Export earchiving: the value WordPreviewModel.AddExpVal uses.
         /// </summary>
-        EXPORT_IMPORT = 83,
+        ExportEArchiving = 79,
         /// <summary>
-        /// export import error (ImportTaltalix)
+        /// Failure: the value CommonMethod.ExecutePlanTask uses.
         /// </summary>
-        EXPORT_IMPORT_ERROR = 84,
+        Failure = 80,
         /// <summary>
-        /// export earchiving (WordPreview.aspx)
+        /// Fast export label: the value FromDataToGridData.AnalyzelabelItemExpression uses.
         /// </summary>
-        ExportEArchiving = 85,
+        FastExportLabel = 81,
         /// <summary>
-        /// failure (CommonMethod)
+        /// Finance extract: the value BatchEfdcPostDataQueryModel.FinanceDataPick uses.
         /// </summary>
-        Failure = 86,
+        Finance_Extract = 82,
         /// <summary>
-        /// fast export label (FromDataToGridData)
+        /// Fix data link modify: the value FixDataChangeTracer.OnRecordDelete and FixDataChangeTracer.AfterFieldModify use.
         /// </summary>
-        FastExportLabel = 87,
+        FIX_DATA_LINK_MODIFY = 83,
         /// <summary>
-        /// finance extract (PastDataQuery.ascx)
+        /// Form info: the value EntityManage.Save and EntityManage._DeleteOrLogoutEntitys use.
         /// </summary>
-        Finance_Extract = 88,
+        FormInfo = 84,
         /// <summary>
-        /// fix data link modify (FixDataChangeTracer)
+        /// Form operation: the value GlobalBase.Load and FieldChooseForm.OnLoad use.
         /// </summary>
-        FIX_DATA_LINK_MODIFY = 89,
+        FormOperation = 85,
         /// <summary>
-        /// form info (EntityManage)
+        /// Formula: the value AutoCheckParent.CheckFinished uses.
         /// </summary>
-        FormInfo = 90,
+        Formula = 86,
         /// <summary>
-        /// form operation (GlobalBase)
+        /// Formula analisys: the value AnalyzeRunnerImpl.Execute uses.
         /// </summary>
-        FormOperation = 91,
+        FormulaAnalisys = 87,
         /// <summary>
-        /// formula (AutoCheckParent)
+        /// Formula error: the value AutoCheckParent.LogCheckError and AutoCheckParent.CheckFinished use.
         /// </summary>
-        Formula = 92,
+        FormulaError = 88,
+        Gather_Error = Error,
         /// <summary>
-        /// formula analisys (AnalyzeRunnerImpl)
+        /// Gather start: the value GatherMgr.PeriodWrapper and GatherMgr.ExecBatchPGZJZByThread use.
         /// </summary>
-        FormulaAnalisys = 93,
+        Gather_Start = 89,
+        General = Infomation,
         /// <summary>
-        /// formula error (AutoCheckParent)
+        /// History data import: the value WizardFormModel.Command uses.
         /// </summary>
-        FormulaError = 94,
+        HistoryDataImport = 90,
         /// <summary>
-        /// gather error (GatherMgr)
+        /// History data import finish: the value WizardFormModel.OnGetInfo uses.
         /// </summary>
-        Gather_Error = 95,
+        HistoryDataImportFinish = 91,
         /// <summary>
-        /// gather start (GatherMgr)
+        /// Idea error: the value ApprovalDocument.SetWriteBackDic uses.
         /// </summary>
-        Gather_Start = 96,
+        IdeaError = 92,
         /// <summary>
-        /// general (ExportManager)
+        /// Import txt data: the value ImportEntityDataModel.Submit uses.
         /// </summary>
-        General = 97,
-        /// <summary>
-        /// history data import (WizardFormModel)
-        /// </summary>
-        HistoryDataImport = 98,
-        /// <summary>
-        /// history data import finish (WizardFormModel)
-        /// </summary>
-        HistoryDataImportFinish = 99,
-        /// <summary>
-        /// idea error (ApprovalDocument)
-        /// </summary>
-        IdeaError = 100,
-        /// <summary>
-        /// import txt data (ImportEntityDataModel)
-        /// </summary>
-        ImportTxtData = 101,
+        ImportTxtData = 93,
         INFO = Infomation,
         Info = Infomation,
         Information = Infomation,
         /// <summary>
-        /// lk ajust data (ATSBLogWriter)
+        /// Lk ajust data: the value ATSBLogWriter.WriteExceptionLog uses.
         /// </summary>
-        LK_AJUST_DATA = 102,
+        LK_AJUST_DATA = 94,
         /// <summary>
-        /// lk common1 (GatherModel)
+        /// Lk common1: the value ProviderConst.Load uses.
         /// </summary>
-        lk_Common1 = 103,
+        lk_Common1 = 95,
         /// <summary>
-        /// lk delete data (ATSBLogWriter)
+        /// Lk delete data: the value ATSBLogWriter.WriteErrorLog uses.
         /// </summary>
-        LK_DELETE_DATA = 104,
+        LK_DELETE_DATA = 96,
         /// <summary>
-        /// lk execute (SqlExecute)
+        /// Lk execute: the value SqlExecute.WriteLog uses.
         /// </summary>
-        lk_Execute = 105,
+        lk_Execute = 97,
         /// <summary>
-        /// lk fatal (EntityCheckTransfer)
+        /// Lk fatal: the value EntityCheckTransfer.LogJsyyEnumConflictInRoNb and EntityCheckTransfer.LogCanntReadJsyyEnumInfo use.
         /// </summary>
-        LK_Fatal = 106,
+        LK_Fatal = 98,
         /// <summary>
-        /// lk prim table r (EntityCheckTransfer)
+        /// Lk prim table r: the value EntityCheckTransfer.LogTaskHasNoEntityCheckCondition and EntityCheckTransfer.LogEntityCheckUploadSuccess use.
         /// </summary>
-        LK_PrimTableR = 107,
+        LK_PrimTableR = 99,
         /// <summary>
-        /// lk task distribute (ATSBLogWriter)
+        /// Lk task distribute: the value ATSBLogWriter.WriteSuccessLog uses.
         /// </summary>
-        LK_TASK_DISTRIBUTE = 108,
+        LK_TASK_DISTRIBUTE = 100,
         LkError = Error,
+        LkOrdinary = Infomation,
         /// <summary>
-        /// lk ordinary (FormEditor.Research)
+        /// Log: the value UpdateEntity.LogCanntFindNewEntityToSetAuth and UpdateEntity.LogDwzdmValueIsEmpty use.
         /// </summary>
-        LkOrdinary = 109,
+        Log = 101,
         /// <summary>
-        /// log (UpdateEntity)
+        /// Log copt data: the value CopyChildrendData.WriteLog uses.
         /// </summary>
-        Log = 110,
+        LOG_COPT_DATA = 102,
+        LOG_ERR = Error,
         /// <summary>
-        /// log copt data (CopyChildrendData)
+        /// Log fetch cover code data: the value FetchCoverCodeData.WriteLog uses.
         /// </summary>
-        LOG_COPT_DATA = 111,
+        LOG_FETCH_COVER_CODE_DATA = 103,
+        LOG_OPER = Action,
+        LOGERR = Error,
         /// <summary>
-        /// log err (FormEditorBaseHelper)
+        /// Login: the value CSLoginModal.Action uses.
         /// </summary>
-        LOG_ERR = 112,
+        Login = 104,
         /// <summary>
-        /// log fetch cover code data (FetchCoverCodeData)
+        /// Logkind script: the value DataInputCommon.InvokeScriptMethod uses.
         /// </summary>
-        LOG_FETCH_COVER_CODE_DATA = 113,
+        Logkind_Script = 105,
         /// <summary>
-        /// log oper (FormEditorBaseHelper)
+        /// Modlue do: the value DataCalManager.OnLoad and DataCalManager.Command use.
         /// </summary>
-        LOG_OPER = 114,
-        LOGERR = LOG_ERR,
+        MODLUE_DO = 106,
+        MODULE_INFO = Infomation,
+        Normal = Infomation,
         /// <summary>
-        /// login (CSLoginModal)
+        /// Ok: the value ImportData.LogUpdateSuccess and ImportData.LogImportFinish use.
         /// </summary>
-        Login = 115,
+        Ok = 107,
+        Operate = Action,
         /// <summary>
-        /// logkind script (DataInputCommon)
+        /// Operate monitoring: the value ImportFormExcelPlanTaskInterfaceImplement.Run uses.
         /// </summary>
-        Logkind_Script = 116,
+        OperateMonitoring = 108,
         /// <summary>
-        /// modlue do (DataCalManager)
+        /// Operate report: the value ImportFormExcelPlanTaskInterfaceImplement.Run uses.
         /// </summary>
-        MODLUE_DO = 117,
+        OperateReport = 109,
+        Operator = Action,
         /// <summary>
-        /// module info (DataCalManager)
+        /// Other: the value RecordQueryModel.SaveAsModal and RecordQueryModel.Calculate use.
         /// </summary>
-        MODULE_INFO = 118,
+        Other = 110,
         /// <summary>
-        /// normal (ExportTable)
+        /// Other cause: the value FormFormulaCache.BuildCache and FormFormulaCache.BuildFormula use.
         /// </summary>
-        Normal = 119,
+        OTHER_CAUSE = 111,
         /// <summary>
-        /// ok (ImportData)
+        /// Others: the value ModifyEntityBizKey.Log uses.
         /// </summary>
-        Ok = 120,
+        Others = 112,
         /// <summary>
-        /// operate (FormEditorBase)
+        /// P2: the value AddContentFormModel.Command uses.
         /// </summary>
-        Operate = 121,
+        P2 = 113,
         /// <summary>
-        /// operate monitoring (ImportFormExcelPlanTaskInterfaceImplement)
+        /// Post query: the value ROQuery.Page_Load and ROQueryModel.OnLoad use.
         /// </summary>
-        OperateMonitoring = 122,
+        PostQuery = 114,
         /// <summary>
-        /// operate report (ImportFormExcelPlanTaskInterfaceImplement)
+        /// Row info: the value EntityManage.Save and EntityManage._DeleteOrLogoutOneRow use.
         /// </summary>
-        OperateReport = 123,
+        RowInfo = 115,
         /// <summary>
-        /// operator (RunTimeCharacterNoticeController)
+        /// Run: the value ExportManager.ExportWriteLog and ExportManager.LogGenerateExcelFailure use.
         /// </summary>
-        Operator = 124,
+        Run = 116,
         /// <summary>
-        /// other (RecordQueryModel)
+        /// Run error: the value EtlDataExportModel.NoticeEtlRun uses.
         /// </summary>
-        Other = 125,
+        RunError = 117,
         /// <summary>
-        /// other cause (FormFormulaCache)
+        /// Run scheduler task: the value EtlDataExportModel.NoticeEtlRun uses.
         /// </summary>
-        OTHER_CAUSE = 126,
+        RunSchedulerTask = 118,
         /// <summary>
-        /// others (ModifyEntityMainKey)
+        /// Run time: the value MsgSendingHelper.WriteConfigExceptionLog and MsgSendingHelper.NewLogInfo use.
         /// </summary>
-        Others = 127,
+        RunTime = 119,
         /// <summary>
-        /// p2 (AddContentForm)
+        /// Save data success: the value WordPreviewModel.SetPfLog uses.
         /// </summary>
-        P2 = 128,
+        SaveDataSuccess = 120,
         /// <summary>
-        /// post query (ROQuery.aspx)
+        /// Save formula setting: the value passes uses.
         /// </summary>
-        PostQuery = 129,
+        SaveFormulaSetting = 121,
         /// <summary>
-        /// row info (EntityManage)
+        /// Script call: the value ToolBarPlug.ConditionFormulaCheck uses.
         /// </summary>
-        RowInfo = 130,
+        ScriptCall = 122,
         /// <summary>
-        /// run (ExportManager)
+        /// Script exception: the value ActionBATRunner.Check uses.
         /// </summary>
-        Run = 131,
+        ScriptException = 123,
         /// <summary>
-        /// run error (EtlDataExport)
+        /// Sfanal: the value DataInputFmlPlugin.WriteAnalFormFailLog uses.
         /// </summary>
-        RunError = 132,
+        SFAnal = 124,
         /// <summary>
-        /// run scheduler task (EtlDataExport)
+        /// Smsg: the value MessageData.SendMessage uses.
         /// </summary>
-        RunSchedulerTask = 133,
+        Smsg = 125,
         /// <summary>
-        /// run time (MsgSendingHelper)
+        /// Success: the value FormCheckGuideModel.OnCheckFinished uses.
         /// </summary>
-        RunTime = 134,
+        Success = 126,
         /// <summary>
-        /// save data success (WordPreview.aspx)
+        /// Synch: the value CommonMethod.MSDRun uses.
         /// </summary>
-        SaveDataSuccess = 135,
+        Synch = 127,
         /// <summary>
-        /// save formula setting (FetchCoverCodeDao)
+        /// Synchronization schema: the value SynchronizationSchemeModel.Command and named use.
         /// </summary>
-        SaveFormulaSetting = 136,
+        SynchronizationSchema = 128,
         /// <summary>
-        /// script call (ToolBarPlug)
+        /// Sys: the value directly.Command and SynchronizationSchemeDSModel.OnSynchronizationSchemeOperate use.
         /// </summary>
-        ScriptCall = 137,
+        Sys = 129,
         /// <summary>
-        /// script exception (ActionBATRunner)
+        /// System 35: the value FloadDataChangeTracer.OnRecordInsert and FloadDataChangeTracer.OnRecordDelete use.
         /// </summary>
-        ScriptException = 138,
+        System_35 = 35,
+        SYSTEM_ERROR = Error,
+        SystemDebug = Debug,
         /// <summary>
-        /// sfanal (DataInputFmlPlugin)
+        /// System error: the value AnalyzeParserErrorHandler.SaveErrorMessage uses.
         /// </summary>
-        SFAnal = 139,
+        SystemError = 130,
         /// <summary>
-        /// smsg (ShortMessageSender)
+        /// System main: the value ServerManagerModel.Command and ServerTreeToolbarModel.ServerOperate use.
         /// </summary>
-        Smsg = 140,
+        SystemMain = 131,
         /// <summary>
-        /// success (FormCheckGuideModel)
+        /// System print manager: the value ExpressionInterpreter.FormulaGridData and ExpressionInterpreter.GetValList use.
         /// </summary>
-        Success = 141,
+        SystemPrintManager = 132,
         /// <summary>
-        /// synch (CommonMethod)
+        /// Task into log: the value DataCalFinish.CreateLogRecord and DataCheckFinish.CreateLogRecord use.
         /// </summary>
-        Synch = 142,
+        TaskIntoLog = 133,
         /// <summary>
-        /// synchronization schema (SynchronizationScheme.ascx)
+        /// Tip of full loading: the value PrepareFile.PrepareMapFile uses.
         /// </summary>
-        SynchronizationSchema = 143,
+        TipOfFullLoading = 134,
         /// <summary>
-        /// sys (SynchronizationManagerModel)
+        /// Transfer: the value ErrorExplainInfoOper.LogExistsNoMatchFml and ErrorExplainInfoOper.LogErrorExplainException use.
         /// </summary>
-        Sys = 144,
+        Transfer = 135,
         /// <summary>
-        /// system 35 (FloadDataChangeTracer)
+        /// Uichart: the value MSChartModel.OnReloadChart uses.
         /// </summary>
-        System_35 = 145,
+        UIChart = 136,
         /// <summary>
-        /// system error (ExportManagerFactory)
+        /// Undefined: the value ImportExcelModel.WriteLog uses.
         /// </summary>
-        SYSTEM_ERROR = 146,
+        Undefined = 137,
         /// <summary>
-        /// system debug (ExportTable)
+        /// Unexpected: the value CheckProcessForm.WriteLog uses.
         /// </summary>
-        SystemDebug = 147,
-        SystemError = SYSTEM_ERROR,
+        Unexpected = 138,
         /// <summary>
-        /// system main (ServerManager)
+        /// Un know: the value DefinitionsCache.BuildCalculation and DefinitionsCache.BuildAllDefaultValues use.
         /// </summary>
-        SystemMain = 148,
+        UnKnow = 139,
         /// <summary>
-        /// system print manager (ExpressionInterpreter)
+        /// Update: the value GroupEditModel.delteGroup and GroupEditModel.OnSubmit use.
         /// </summary>
-        SystemPrintManager = 149,
+        Update = 140,
         /// <summary>
-        /// task into log (DataCalFinish)
+        /// Use permission: the value AccessStaticService.WriteUpdateLog uses.
         /// </summary>
-        TaskIntoLog = 150,
+        UsePermission = 141,
         /// <summary>
-        /// tip of full loading (PrepareFile)
+        /// User excel import: the value DataInuptImportFormModel.WriteLog uses.
         /// </summary>
-        TipOfFullLoading = 151,
-        /// <summary>
-        /// transfer (ErrorExplainInfoOper)
-        /// </summary>
-        Transfer = 152,
-        /// <summary>
-        /// uichart (MSChartModel)
-        /// </summary>
-        UIChart = 153,
-        /// <summary>
-        /// undefined (ImportExcelModel)
-        /// </summary>
-        Undefined = 154,
-        /// <summary>
-        /// unexpected (CheckProcessForm)
-        /// </summary>
-        Unexpected = 155,
-        /// <summary>
-        /// un know (DefinitionsCache)
-        /// </summary>
-        UnKnow = 156,
-        /// <summary>
-        /// update (GroupEditModel)
-        /// </summary>
-        Update = 157,
-        /// <summary>
-        /// use permission (AccessServices)
-        /// </summary>
-        UsePermission = 158,
-        /// <summary>
-        /// user excel import (DataInuptImport)
-        /// </summary>
-        UserExcelImport = 159,
-        /// <summary>
-        /// user operation (WizardForm)
-        /// </summary>
-        UserOperation = 160,
-        /// <summary>
-        /// user operator (BatchDeleteData)
-        /// </summary>
-        UserOperator = 161,
-        /// <summary>
-        /// usually (CheckResultExportLog)
-        /// </summary>
-        Usually = 162,
+        UserExcelImport = 142,
+        UserOperation = Action,
+        UserOperator = Action,
+        Usually = Infomation,
         Warn = Warnning,
         WARNING = Warnning,
         Warning = Warnning,
         /// <summary>
-        /// when read hint (GenerateServerXmlForDown)
+        /// When read hint: the value GenerateServerXmlForDown.LogFilterEntityForNewEntity and GenerateServerXmlForUp.LogEntityFilterForNotChoosed use.
         /// </summary>
-        WhenReadHint = 163,
+        WhenReadHint = 143,
         Wranning = Warnning,
         /// <summary>
-        /// yjbb (FormSelectorBase)
+        /// Yjbb: the value FormSelectorBase.Select uses.
         /// </summary>
-        YJBB = 164,
+        YJBB = 144,
     }
 }

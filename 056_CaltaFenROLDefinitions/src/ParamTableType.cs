@@ -208,120 +208,120 @@ namespace CaltaFen.ROL.Definitions {
         /// </summary>
         pt_WebserviceLog,
         /// <summary>
-        /// access define (DefinitionSyncDAO)
+        /// Access define: the value DefinitionSyncDAO.SyncAssignedParameterRecord and DefinitionSyncDAO.SyncAssignedParameterGroupLinkRecord use.
         /// </summary>
         AccessDefine = 51,
         /// <summary>
-        /// applyform (ParamTableProvider.3)
+        /// Applyform: the value ParamTableProvider.DelParamTable uses.
         /// </summary>
         APPLYFORM = 52,
         ApplyState = pt_ApplyState,
         /// <summary>
-        /// auth dataupload (ParamTableProvider.3)
+        /// Auth dataupload: the value ParamTableProvider.DelParamTable uses.
         /// </summary>
         AUTH_DATAUPLOAD = 53,
         /// <summary>
-        /// auth privilege group (ParamTableProvider.3)
+        /// Auth privilege group: the value ParamTableProvider.DelParamTable uses.
         /// </summary>
         AUTH_PRIVILEGE_GROUP = 54,
         BusinessConfig = pt_BusinessConfig,
         ButtonConfig = pt_ButtonConfig,
         /// <summary>
-        /// calculate rule args (Helper)
+        /// Calculate rule args: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         CalculateRuleArgs = 55,
         /// <summary>
-        /// calculate rule command (Helper)
+        /// Calculate rule command: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         CalculateRuleCommand = 56,
         /// <summary>
-        /// calculate rule group (Helper)
+        /// Calculate rule group: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         CalculateRuleGroup = 57,
         /// <summary>
-        /// calculate rule item (Helper)
+        /// Calculate rule item: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         CalculateRuleItem = 58,
         /// <summary>
-        /// caliber define (Helper)
+        /// Caliber define: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         CaliberDefine = 59,
         /// <summary>
-        /// caliber group (Helper)
+        /// Caliber group: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         CaliberGroup = 60,
         /// <summary>
-        /// caliber item (Helper)
+        /// Caliber item: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         CaliberITEM = 61,
         CHECK_LOG = pt_CheckLog,
         /// <summary>
-        /// check form defined (ParamTableProvider.36)
+        /// Check form defined: the value ParamTableProvider.CreateSeqFormulaDefine uses.
         /// </summary>
         CheckFormDefined = 62,
         /// <summary>
-        /// dataarea (ParamTableProvider.3)
+        /// Dataarea: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         DATAAREA = 63,
         DataArea = DATAAREA,
         /// <summary>
-        /// data area defined (ParamTableProvider.36)
+        /// Data area defined: the value ParamTableProvider.CreateSeqDataAreaDefine uses.
         /// </summary>
         DataAreaDefined = 64,
         /// <summary>
-        /// data area group (ParamTableProvider)
+        /// Data area group: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
         DataAreaGroup = 65,
         DataAreaGroupLink = pt_DataAreaGroupLink,
         /// <summary>
-        /// data area record (DataAreaGroupLocalDAO)
+        /// Data area record: the value DataAreaGroupLocalDAO.GetAllDataAreaGroupByFieldId uses.
         /// </summary>
         DataAreaRecord = 66,
         DATALINK = pt_DataLink,
         DataLink = pt_DataLink,
         /// <summary>
-        /// data link define (ParamTableProvider)
+        /// Data link define: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
         DataLinkDefine = 67,
         /// <summary>
-        /// data link manager (TableDefineLocalDAO)
+        /// Data link manager: the value TableDefineLocalDAO.GetTableDefinesByForm uses.
         /// </summary>
         DataLinkManager = 68,
         /// <summary>
-        /// data modeling sys (DataMergeNDetach)
+        /// Data modeling sys: the value DataMergeNDetach.GetTableName uses.
         /// </summary>
         DataModeling_Sys = 69,
         /// <summary>
-        /// datamultiversion (ParamTableProvider.3)
+        /// Datamultiversion: the value ParamTableProvider.GetSeqName uses.
         /// </summary>
         DATAMULTIVERSION = 70,
         DATAREGION = pt_DataRegion,
         DataRegion = pt_DataRegion,
         /// <summary>
-        /// data region define (ParamTableProvider)
+        /// Data region define: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
         DataRegionDefine = 71,
         /// <summary>
-        /// data region link (FormDAO)
+        /// Data region link: the value FormDAO.GetFormByField uses.
         /// </summary>
         DataRegionLink = 72,
         /// <summary>
-        /// dataupload attach (ParamTableProvider.3)
+        /// Dataupload attach: the value ParamTableProvider.DelParamTable uses.
         /// </summary>
         DATAUPLOAD_ATTACH = 73,
         /// <summary>
-        /// dataupload split (ParamTableProvider.3)
+        /// Dataupload split: the value ParamTableProvider.DelParamTable uses.
         /// </summary>
         DATAUPLOAD_SPLIT = 74,
         DataVersion = pt_DataVersion,
         DeletedDataLog = pt_DeletedDataLog,
         DW = pt_DW,
         /// <summary>
-        /// emp attach (ParamTableProvider.3)
+        /// Emp attach: the value ParamTableProvider.DelParamTable uses.
         /// </summary>
         EMP_ATTACH = 75,
         /// <summary>
-        /// entity check up (ParamTableProvider)
+        /// Entity check up: the value ParamTableProvider.GetTableName and EntityCheckUpRecordDao.GetTableName use.
         /// </summary>
         EntityCheckUp = 76,
         EntityCheckUpPublic = pt_EntityCheckUpPublic,
@@ -329,424 +329,412 @@ namespace CaltaFen.ROL.Definitions {
         ENTITYVIEW = pt_EntityView,
         EntityView = pt_EntityView,
         /// <summary>
-        /// entity view define (DefinitionSyncDAO)
+        /// Entity view define: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
         EntityViewDefine = 77,
         /// <summary>
-        /// entity view defined (ParamTableProvider.36)
+        /// Entity view defined: the value ParamTableProvider.CreateSeqEntityViewDefine uses.
         /// </summary>
         EntityViewDefined = 78,
         /// <summary>
-        /// event (ParamTableProvider)
+        /// Event: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
         Event = 79,
         /// <summary>
-        /// ext data (Helper)
+        /// Ext data: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         ExtData = 80,
         /// <summary>
-        /// ext data unit (Helper)
+        /// Ext data unit: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         ExtDataUnit = 81,
         /// <summary>
-        /// field (ParamTableProvider.3)
+        /// Field: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         FIELD = 82,
         Field = FIELD,
         FieldDefine = pt_FieldDefine,
         /// <summary>
-        /// field defined (ParamTableProvider.36)
+        /// Field defined: the value ParamTableProvider.CreateSeqFieldDefine uses.
         /// </summary>
         FieldDefined = 83,
         /// <summary>
-        /// field defined group (ParamTableProvider.36)
+        /// Field defined group: the value ParamTableProvider.CreateSeqFieldGroup uses.
         /// </summary>
         FieldDefinedGroup = 84,
         FIELDGROUP = pt_FieldGroup,
         FieldGroup = pt_FieldGroup,
         /// <summary>
-        /// fieldgroup field (FieldGroupLocalDAO)
+        /// Fieldgroup field: the value FieldGroupLocalDAO.GetAllFieldGroupByFieldId uses.
         /// </summary>
         FIELDGROUP_FIELD = 85,
         FieldGroupLink = pt_FieldGroupLink,
         /// <summary>
-        /// fixed data increment (ParamTableProvider)
+        /// Fixed data increment: the value ParamTableProvider.GetTableName uses.
         /// </summary>
         FixedDataIncrement = 86,
         /// <summary>
-        /// float data increment (ParamTableProvider)
+        /// Float data increment: the value ParamTableProvider.GetTableName uses.
         /// </summary>
         FloatDataIncrement = 87,
         /// <summary>
-        /// fml define (DefinitionSyncDAO)
+        /// Fml define: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
         FmlDefine = 88,
         /// <summary>
-        /// fml scheme (DefinitionSyncDAO)
+        /// Fml scheme: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
         FmlScheme = 89,
         /// <summary>
-        /// fml variable define (DefinitionSyncDAO)
+        /// Fml variable define: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
         FmlVariableDefine = 90,
         /// <summary>
-        /// form (ParamTableProvider.3)
+        /// Form: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         FORM = 91,
         Form = FORM,
         FormDefine = pt_FormDefine,
         /// <summary>
-        /// form defined (ParamTableProvider.36)
+        /// Form defined: the value ParamTableProvider.CreateSeqFormDefine uses.
         /// </summary>
         FormDefined = 92,
         /// <summary>
-        /// form defined group (ParamTableProvider.36)
+        /// Form defined group: the value ParamTableProvider.CreateSeqFormGroup uses.
         /// </summary>
         FormDefinedGroup = 93,
         FORMGROUP = pt_FormGroup,
         FormGroup = pt_FormGroup,
         /// <summary>
-        /// form group define (DefinitionSyncDAO)
+        /// Form group define: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
         FormGroupDefine = 94,
         FormGroupLink = pt_FormGroupLink,
         /// <summary>
-        /// form scheme (ParamTableProvider.36)
+        /// Form scheme: the value ParamTableProvider.CreateSeqFormulaScheme uses.
         /// </summary>
         FormScheme = 95,
         /// <summary>
-        /// formula (ParamTableProvider.3)
+        /// Formula: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         FORMULA = 96,
         Formula = FORMULA,
         /// <summary>
-        /// formula var (FormulaVarDao)
+        /// Formula var: the value FormulaVarDao.CreateFormulaVarDefine uses.
         /// </summary>
         FORMULA_VAR = 97,
         /// <summary>
-        /// formula formula (ParamTableProvider)
+        /// Formula formula: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
         FormulaFormula = 98,
         /// <summary>
-        /// formulagroup (ParamTableProvider.3)
+        /// Formulagroup: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         FORMULAGROUP = 99,
         /// <summary>
-        /// formula id seq (FormulaControllerImpl)
+        /// Formula id seq: the value FormulaControllerImpl.CreateFormulaDefine uses.
         /// </summary>
         FormulaIdSeq = 100,
         /// <summary>
-        /// formulascheme (ParamTableProvider.3)
+        /// Formulascheme: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         FORMULASCHEME = 101,
         FormulaScheme = FORMULASCHEME,
         /// <summary>
-        /// formula scheme id seq (FormulaControllerImpl)
+        /// Formula scheme id seq: the value FormulaControllerImpl.CreateFormulaSchemeDefine uses.
         /// </summary>
         FormulaSchemeIdSeq = 102,
         FormulaScriptDefine = pt_FormulaScriptDefine,
         FORMULAVAR = FORMULA_VAR,
         FormulaVar = FORMULA_VAR,
         /// <summary>
-        /// frm script define (DefinitionSyncDAO)
+        /// Frm script define: the value DefinitionSyncDAO.SynchronizeParamTableData and DefinitionSyncDAO.GetKey use.
         /// </summary>
         FrmScriptDefine = 103,
         GATHER_TEMPLET = pt_GatherTemplet,
         /// <summary>
-        /// gather rule (Helper)
+        /// Gather rule: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         GatherRule = 104,
         GatherTemplet = pt_GatherTemplet,
         /// <summary>
-        /// grid info (DefinitionSyncDAO)
+        /// Grid info: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
         GridInfo = 105,
         /// <summary>
-        /// group (FormGroupDAO)
+        /// Group: the value FormGroupDAO.GetTableName and FormGroupDAO.InsertFormGroup use.
         /// </summary>
         Group = 106,
         /// <summary>
-        /// group form (TableDefineLocalDAO)
+        /// Group form: the value TableDefineLocalDAO.GetAllTableDefine uses.
         /// </summary>
         GroupForm = 107,
         /// <summary>
-        /// i splitsequence (ParamTableProvider.3)
+        /// I splitsequence: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
         I_SPLITSEQUENCE = 108,
         /// <summary>
-        /// log (SystemLogDAO)
+        /// Log: the value SystemLogDAO.AddParameter and SystemLogDAO.InsertLogToDb use.
         /// </summary>
         Log = 109,
         LOGIN_TEMPLATE = pt_LoginTemplate,
         LoginTemplate = pt_LoginTemplate,
         MailServers = pt_MailServers,
         /// <summary>
-        /// modify cur block rec (Helper)
+        /// Modify cur block rec: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         ModifyCurBlockRec = 110,
         /// <summary>
-        /// param print templet (PrintTempletRuntimeController)
+        /// Param print templet: the value PrintTempletRuntimeController.CreatePrintTemplet uses.
         /// </summary>
         PARAM_PRINT_TEMPLET = 111,
         /// <summary>
-        /// param print templet group (PrintTempletRuntimeController)
+        /// Param print templet group: the value PrintTempletRuntimeController.CreatePrintTempletGroup uses.
         /// </summary>
         PARAM_PRINT_TEMPLET_GROUP = 112,
         /// <summary>
-        /// param table formula (FormulaDAO)
+        /// Param table formula: the value FormulaDAO.AddFormula and FormulaDAO.FormulaTableName use.
         /// </summary>
         PARAM_TABLE_FORMULA = 113,
         /// <summary>
-        /// param table formula scheme (FormulaDAO)
+        /// Param table formula scheme: the value FormulaDAO.AddFormulaScheme and FormulaDAO.FormulaSchemeTableName use.
         /// </summary>
         PARAM_TABLE_FORMULA_SCHEME = 114,
         /// <summary>
-        /// param table formula script (FormulaDAO)
+        /// Param table formula script: the value FormulaDAO.CreateFormulaScriptDefine and FormulaDAO.FormulaScriptDefineTableName use.
         /// </summary>
         PARAM_TABLE_FORMULA_SCRIPT = 115,
         /// <summary>
-        /// paramtable type task (TaskDAO)
+        /// Paramtable type task: the value TaskDAO.AddTask and TaskDAO.TaskTableName use.
         /// </summary>
         PARAMTABLE_TYPE_TASK = 116,
         PlanTask = pt_PlanTask,
         /// <summary>
-        /// plantaskdefine (ParamTableProvider.3)
+        /// Plantaskdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
         PLANTASKDEFINE = 117,
         /// <summary>
-        /// printformat (ParamTableProvider.3)
+        /// Printformat: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         PRINTFORMAT = 118,
         /// <summary>
-        /// printformatgroup (ParamTableProvider.3)
+        /// Printformatgroup: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
         PRINTFORMATGROUP = 119,
         /// <summary>
-        /// print pgroup (DefinitionSyncDAO)
+        /// Print pgroup: the value DefinitionSyncDAO.SynchronizeParamTableData and DefinitionSyncDAO.GetWrightKeyValues use.
         /// </summary>
         PrintPGroup = 120,
         /// <summary>
-        /// print ptemplet (DefinitionSyncDAO)
+        /// Print ptemplet: the value DefinitionSyncDAO.SynchronizeParamTableData and DefinitionSyncDAO.GetWrightKeyValues use.
         /// </summary>
         PrintPTemplet = 121,
         PrintTemplet = pt_PrintTemplet,
         PrintTempletGroup = pt_PrintTempletGroup,
         /// <summary>
-        /// query block (Helper)
+        /// Query block: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryBlock = 122,
         /// <summary>
-        /// query caption (Helper)
+        /// Query caption: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryCaption = 123,
         /// <summary>
-        /// query data table (Helper)
+        /// Query data table: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryDataTable = 124,
         /// <summary>
-        /// query define table (Helper)
+        /// Query define table: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryDefineTable = 125,
         /// <summary>
-        /// query level (Helper)
+        /// Query level: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryLevel = 126,
         /// <summary>
-        /// query modal define (Helper)
+        /// Query modal define: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryModalDefine = 127,
         /// <summary>
-        /// query modal define group (Helper)
+        /// Query modal define group: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryModalDefineGroup = 128,
         /// <summary>
-        /// query modal service (Helper)
+        /// Query modal service: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         QueryModalService = 129,
         /// <summary>
-        /// report query data state (Helper)
+        /// Report query data state: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         ReportQueryDataState = 130,
         /// <summary>
-        /// report query service (Helper)
+        /// Report query service: the value Helper.GetTableName_AllParas uses.
         /// </summary>
         ReportQueryService = 131,
         Retrievepws = pt_Retrievepws,
         /// <summary>
-        /// rolplan task (TaskSettingControllerImpl)
+        /// Rolplan task: the value TaskSettingControllerImpl.CreatePlanTaskDefine uses.
         /// </summary>
         ROLPlanTask = 132,
         /// <summary>
-        /// roltask group (TaskSettingControllerImpl)
+        /// Roltask group: the value TaskSettingControllerImpl.CreateTaskGroupDefine uses.
         /// </summary>
         ROLTaskGroup = 133,
         /// <summary>
-        /// save token (ParamTableProvider)
+        /// Save token: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
         SaveToken = 134,
         /// <summary>
-        /// seq entity view (EntityViewRuntimeController)
+        /// Seq entity view: the value EntityViewRuntimeController.CreateEntityView uses.
         /// </summary>
         SEQ_ENTITY_VIEW = 135,
         SinglePointLogin = pt_SinglePointLogin,
         /// <summary>
-        /// smart login template (LoginTemplateDao)
+        /// Smart login template: the value LoginTemplateDao.GetTableName and LoginTemplateDao.Insert use.
         /// </summary>
         SmartLoginTemplate = 136,
         SPLITSCHEME = pt_SplitScheme,
         SplitScheme = pt_SplitScheme,
         SubjectInfo = pt_SubjectInfo,
+        SYS_BUSINESSCONFIG = pt_BusinessConfig,
         /// <summary>
-        /// sys businessconfig (ParamTableProvider.3)
+        /// Sys event: the value RoLogManager.GetTableName and RoLogManager.Log use.
         /// </summary>
-        SYS_BUSINESSCONFIG = 137,
+        SYS_EVENT = 137,
+        SYS_RETRIEVEPWS = pt_Retrievepws,
+        SYS_TASKLINK = pt_TaskLink,
         /// <summary>
-        /// sys event (RoLogManager)
+        /// T01 param splitscheme: the value serves.GetTableName and serves.InsertScheme use.
         /// </summary>
-        SYS_EVENT = 138,
+        T01_PARAM_SPLITSCHEME = 138,
         /// <summary>
-        /// sys retrievepws (ParamTableProvider.3)
+        /// T org formula: the value FormulaControllerDesignImpl.CreateFormulaDefine uses.
         /// </summary>
-        SYS_RETRIEVEPWS = 139,
+        T_ORG_FORMULA = 139,
         /// <summary>
-        /// sys tasklink (ParamTableProvider.3)
+        /// T org formulascheme: the value FormulaControllerDesignImpl.CreateFormulaSchemeDefine uses.
         /// </summary>
-        SYS_TASKLINK = 140,
+        T_ORG_FORMULASCHEME = 140,
         /// <summary>
-        /// t01 param splitscheme (SplitSchemeDao)
+        /// Tab grid col: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
-        T01_PARAM_SPLITSCHEME = 141,
+        TabGridCol = 141,
         /// <summary>
-        /// t org formula (FormulaControllerDesignImpl)
+        /// Tab grid expand: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
-        T_ORG_FORMULA = 142,
+        TabGridExpand = 142,
         /// <summary>
-        /// t org formulascheme (FormulaControllerDesignImpl)
+        /// Tab grid handle: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
-        T_ORG_FORMULASCHEME = 143,
+        TabGridHandle = 143,
         /// <summary>
-        /// tab grid col (DefinitionSyncDAO)
+        /// Table: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
-        TabGridCol = 144,
+        TABLE = 144,
         /// <summary>
-        /// tab grid expand (DefinitionSyncDAO)
+        /// Table auth: the value ParamTableProvider.GetAllSequenceName and ParamTableProvider.GetAllSynSequenceName use.
         /// </summary>
-        TabGridExpand = 145,
+        TABLE_AUTH = 145,
         /// <summary>
-        /// tab grid handle (DefinitionSyncDAO)
+        /// Table task relation: the value FormulaMapContext.GetAllTaskLinks uses.
         /// </summary>
-        TabGridHandle = 146,
-        /// <summary>
-        /// table (ParamTableProvider.3)
-        /// </summary>
-        TABLE = 147,
-        /// <summary>
-        /// table auth (ParamTableProvider.3)
-        /// </summary>
-        TABLE_AUTH = 148,
-        /// <summary>
-        /// table task relation (FormulaMapContext)
-        /// </summary>
-        Table_TaskRelation = 149,
+        Table_TaskRelation = 146,
         TableAuth = TABLE_AUTH,
         TableAuthDefine = pt_TableAuthDefine,
         TableDefine = pt_TableDefine,
         /// <summary>
-        /// table defined (ParamTableProvider.36)
+        /// Table defined: the value ParamTableProvider.CreateSeqTableDefine uses.
         /// </summary>
-        TableDefined = 150,
+        TableDefined = 147,
         /// <summary>
-        /// table defined auth (ParamTableProvider.36)
+        /// Table defined auth: the value ParamTableProvider.CreateSeqTableAuthDefine uses.
         /// </summary>
-        TableDefinedAuth = 151,
+        TableDefinedAuth = 148,
         /// <summary>
-        /// tablegroup (ParamTableProvider.3)
+        /// Tablegroup: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
-        TABLEGROUP = 152,
+        TABLEGROUP = 149,
         /// <summary>
-        /// table relation (DefinitionSyncDAO)
+        /// Table relation: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
-        TableRelation = 153,
+        TableRelation = 150,
         /// <summary>
-        /// task (DesignTimeViewController)
+        /// Task: the value DesignTimeViewController.CreateTaskDefine uses.
         /// </summary>
-        TASK = 154,
+        TASK = 151,
         Task = TASK,
         /// <summary>
-        /// task version (DataMultiVerDAO)
+        /// Task version: the value with.GetNewestDataRecord uses.
         /// </summary>
-        TASK_VERSION = 155,
+        TASK_VERSION = 152,
         TASKDEFINE = pt_TaskDefine,
         TaskDefine = pt_TaskDefine,
         /// <summary>
-        /// task defined (ParamTableProvider.36)
+        /// Task defined: the value ParamTableProvider.CreateSeqTaskDefine uses.
         /// </summary>
-        TaskDefined = 156,
+        TaskDefined = 153,
         /// <summary>
-        /// task depend (TaskDependDAO)
+        /// Task depend: the value TaskDependDAO.GetTableName and ParamTableProvider.GetTableName use.
         /// </summary>
-        TaskDepend = 157,
+        TaskDepend = 154,
         /// <summary>
-        /// task expand define table (TaskExpandDefineDAO)
+        /// Task expand define table: the value reads uses.
         /// </summary>
-        TaskExpandDefineTable = 158,
+        TaskExpandDefineTable = 155,
         /// <summary>
-        /// task extend define (ParamTableProvider)
+        /// Task extend define: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
-        TaskExtendDefine = 159,
+        TaskExtendDefine = 156,
         /// <summary>
-        /// task form group (FieldLinkDAO)
+        /// Task form group: the value FieldLinkDAO.QueryFieldsInForm and FieldLinkDAO.QueryFieldsInTask use.
         /// </summary>
-        TaskFormGroup = 160,
+        TaskFormGroup = 157,
         /// <summary>
-        /// task form link (FieldLinkDAO)
+        /// Task form link: the value FieldLinkDAO.QueryFieldsInForm and FieldLinkDAO.QueryFieldsInTask use.
         /// </summary>
-        TaskFormLink = 161,
+        TaskFormLink = 158,
         TaskGroup = pt_TaskGroup,
         /// <summary>
-        /// taskgroupdefine (ParamTableProvider.3)
+        /// Taskgroupdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
-        TASKGROUPDEFINE = 162,
+        TASKGROUPDEFINE = 159,
         TaskLink = pt_TaskLink,
         /// <summary>
-        /// task period dur (DefinitionSyncDAO)
+        /// Task period dur: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
-        TaskPeriodDur = 163,
+        TaskPeriodDur = 160,
         TaskPeriodDuration = pt_TaskPeriodDuration,
         /// <summary>
-        /// task period dur def (TaskPeriodDurDAO)
+        /// Task period dur def: the value TaskPeriodDurDAO.TaskPeriodDurationTableName uses.
         /// </summary>
-        TaskPeriodDurDef = 164,
+        TaskPeriodDurDef = 161,
         /// <summary>
-        /// task plan (ParamTableProvider)
+        /// Task plan: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
-        TaskPlan = 165,
+        TaskPlan = 162,
         /// <summary>
-        /// task relation (TaskLinkDao)
+        /// Task relation: the value TaskLinkDao.GetTableName and TaskLinkDao.InsertLink use.
         /// </summary>
-        TaskRelation = 166,
+        TaskRelation = 163,
         TaskState = pt_TaskState,
         /// <summary>
-        /// taskstatedefine (ParamTableProvider.3)
+        /// Taskstatedefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
-        TASKSTATEDEFINE = 167,
+        TASKSTATEDEFINE = 164,
         TaskType = pt_TaskType,
         /// <summary>
-        /// tasktypedefine (ParamTableProvider.3)
+        /// Tasktypedefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
-        TASKTYPEDEFINE = 168,
+        TASKTYPEDEFINE = 165,
+        TB_PlanTask = pt_PlanTask,
         /// <summary>
-        /// tb plan task (TaskTypeDAO)
+        /// Tb task type define: the value TaskTypeDAO.TaskTypeTableName and TaskTypeDAO.AddTaskType use.
         /// </summary>
-        TB_PlanTask = 169,
+        TB_TaskTypeDefine = 166,
         /// <summary>
-        /// tb task type define (TaskTypeDAO)
+        /// Version id: the value adds.CreateDataVersionDefine uses.
         /// </summary>
-        TB_TaskTypeDefine = 170,
-        /// <summary>
-        /// version id (DataMultiVerManager)
-        /// </summary>
-        VersionId = 171,
+        VersionId = 167,
         WEBSERVICE_LOG = pt_WebserviceLog,
     }
 
@@ -761,27 +749,27 @@ namespace CaltaFen.ROL.Definitions {
         pt_TempTime2,
         _designTime = pt_DesignTime,
         /// <summary>
-        /// business (ParamTableProvider.3)
+        /// Business: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.ResetAllParamTable use.
         /// </summary>
         Business = 4,
         /// <summary>
-        /// context (HistoryDWMappingController)
+        /// Context: the value HistoryDWMappingController uses.
         /// </summary>
         Context = 5,
         /// <summary>
-        /// current (TableImportExport)
+        /// Current: the value TableImportExport uses.
         /// </summary>
         Current = 6,
         /// <summary>
-        /// data area (DataMergeNDetach)
+        /// Data area: the value DataMergeNDetach.GetTableName uses.
         /// </summary>
         DataArea = 7,
         /// <summary>
-        /// database (RunTimeViewController)
+        /// Database: the value RunTimeViewController.AddTaskPeriodDurDefine and RunTimeViewController.DelTaskPeriodDurDefine use.
         /// </summary>
         Database = 8,
         /// <summary>
-        /// default (FieldLinkController)
+        /// Default: the value FieldLinkController and FieldLinkController.BuildFieldLinksByTaskAndFieldsAutoMap use.
         /// </summary>
         Default = 9,
         DES = pt_DesignTime,
@@ -792,36 +780,36 @@ namespace CaltaFen.ROL.Definitions {
         DESIGN_TIME = pt_DesignTime,
         DesignTime = pt_DesignTime,
         /// <summary>
-        /// design time storage (TaskDependDesignTimeManager)
+        /// Design time storage: the value TaskDependDesignTimeManager and SystemLogDesignTimeManager use.
         /// </summary>
         DesignTimeStorage = 10,
         /// <summary>
-        /// either temp or official (ParamTableProvider.3)
+        /// Either temp or official: the value ParamTableProvider.ResetAllParamTable uses.
         /// </summary>
         EitherTempOrOfficial = 11,
         FORMAL = pt_Runtime,
         /// <summary>
-        /// ini (LoginTemplateRunTimeController)
+        /// Ini: the value LoginTemplateRunTimeController uses.
         /// </summary>
         Ini = 12,
         /// <summary>
-        /// local (RunTimeViewController)
+        /// Local: the value RunTimeViewController.AddTaskPeriodDurDefine and RunTimeViewController.DelTaskPeriodDurDefine use.
         /// </summary>
         Local = 13,
         /// <summary>
-        /// new design (DefinitionSyncDAO)
+        /// New design: the value DefinitionSyncDAO.GetTableDefine and DefinitionSyncDAO.GetFieldDefineInTable use.
         /// </summary>
         NewDesign = 14,
         /// <summary>
-        /// new run time (DefinitionSyncDAO)
+        /// New run time: the value DefinitionSyncDAO.GetTableDefine and DefinitionSyncDAO.GetFieldDefineInTable use.
         /// </summary>
         NewRunTime = 15,
         /// <summary>
-        /// optional (TableImportExport)
+        /// Optional: the value TableImportExport uses.
         /// </summary>
         Optional = 16,
         /// <summary>
-        /// param (ParamTableProvider.2)
+        /// Param: the value ParamTableProvider.CreateTableDW uses.
         /// </summary>
         PARAM = 17,
         ptDesign = pt_DesignTime,
@@ -832,23 +820,23 @@ namespace CaltaFen.ROL.Definitions {
         RunTime = pt_Runtime,
         Runtime = pt_Runtime,
         /// <summary>
-        /// runtime storage (SystemLogRuntimeManager)
+        /// Runtime storage: the value SystemLogRuntimeManager and TaskDependRuntimeManager use.
         /// </summary>
         RuntimeStorage = 18,
         /// <summary>
-        /// server (DataAraeDesignTimeManager)
+        /// Server: the value DataAraeDesignTimeManager uses.
         /// </summary>
         Server = 19,
         /// <summary>
-        /// static (TaskExpandDefineDAO)
+        /// Static: the value reads uses.
         /// </summary>
         Static = 20,
         /// <summary>
-        /// string (SimpleDataNode)
+        /// String: the value SimpleDataNode uses.
         /// </summary>
         STRING = 21,
         /// <summary>
-        /// system (ParamTableProvider.3)
+        /// System: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.ResetAllParamTable use.
         /// </summary>
         System = 22,
         TempTime1 = pt_TempTime1,

@@ -12,15 +12,15 @@ namespace CaltaFen.ROL.Definitions {
 		/// </summary>
 		CheckMustPassed,
 		/// <summary>
-		/// force submit (FormulaRunUtil)
+		/// Force submit: the value for.CanMakeUploadFailedByExplain uses.
 		/// </summary>
 		ForceSubmit = 2,
 		/// <summary>
-		/// must submit success (FmlCheckUtils)
+		/// Must submit success: the value FmlCheckUtils.CanFmlCheckErrorMakeUploadFailed uses.
 		/// </summary>
 		MustSubmitSuccess = 3,
 		/// <summary>
-		/// not allow explain (DataInputFmlPlugin)
+		/// Not allow explain: the value DataInputFmlPlugin.LogCheckError uses.
 		/// </summary>
 		NotAllowExplain = 4,
 	}

@@ -30,52 +30,52 @@ namespace CaltaFen.ROL.Definitions {
 		/// </summary>
 		ta_CrossAuth = 4,
 		/// <summary>
-		/// check code entity (RunTimDataAreaCtrlWithAuth)
+		/// Check code entity: the value RunTimDataAreaCtrlWithAuth.AddEntityRes and RunTimDataAreaCtrlWithAuth.DelEntityRes use.
 		/// </summary>
 		CheckCodeEntity = 5,
 		/// <summary>
-		/// check code entity without data (RunTimDataAreaCtrlWithAuth)
+		/// Check code entity without data: the value RunTimDataAreaCtrlWithAuth.AddEntityRes and RunTimDataAreaCtrlWithAuth.DelEntityRes use.
 		/// </summary>
 		CheckCodeEntityWithoutData = 6,
 		Default = ta_Default,
 		/// <summary>
-		/// derive fields (DataAuthAssistImpl)
+		/// Derive fields: the value DataAuthAssistImpl.CanOperateRecord uses.
 		/// </summary>
 		DeriveFields = 7,
 		/// <summary>
-		/// dynamic dim collection (DataAuthority)
+		/// Dynamic dimension collection mode of every other table kind (DataAuthority.GetTableAuthMode).
 		/// </summary>
 		DynamicDimCollection = 8,
 		/// <summary>
-		/// field auth (FormFieldLinkCache)
+		/// Field auth: the value FormFieldLinkCache.BuildCache uses.
 		/// </summary>
 		FieldAuth = 9,
 		/// <summary>
-		/// has row iddimension (DataAuthAssistImpl)
+		/// Has row iddimension: the value DataAuthAssistImpl.CanOperateRecord uses.
 		/// </summary>
 		HasRowIDDimension = 10,
 		/// <summary>
-		/// none (DataAuthAssistImpl)
+		/// None: the value DataAuthAssistImpl.CanOperateRecord uses.
 		/// </summary>
 		None = 11,
 		/// <summary>
-		/// parent response (FormFieldLinkCache)
+		/// Parent response: the value FormFieldLinkCache.BuildCache uses.
 		/// </summary>
 		ParentResponse = 12,
 		/// <summary>
-		/// self (FormFieldLinkCache)
+		/// Self: the value FormFieldLinkCache.BuildCache uses.
 		/// </summary>
 		Self = 13,
 		/// <summary>
-		/// stand alone and3 dim resource (DataAuthority)
+		/// Single-dimension single-resource mode of an entity table queried in its own window (DataAuthority.GetTableAuthMode).
 		/// </summary>
 		StandAloneAnd3DimResource = 14,
 		/// <summary>
-		/// standard3 dim resource (DataAuthority)
+		/// Standard three-dimension resource mode of entity and re-entity tables (DataAuthority.GetTableAuthMode).
 		/// </summary>
 		Standard3DimResource = 15,
 		/// <summary>
-		/// table (DataAuthAssistImpl)
+		/// Table: the value DataAuthAssistImpl.CanOperateRecord uses.
 		/// </summary>
 		Table = 16,
 	}

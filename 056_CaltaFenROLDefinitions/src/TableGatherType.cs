@@ -23,42 +23,36 @@ namespace CaltaFen.ROL.Definitions {
         /// </summary>
         tg_Custom = 3,
         /// <summary>
-        /// external (GatherParamsGetter)
+        /// External: the value GatherParamsGetter.GetTables uses.
         /// </summary>
         External = 4,
         /// <summary>
-        /// gathertype none (ParamTableProvider.2)
+        /// Gathertype none: the value ParamTableProvider.CreateTableDW uses.
         /// </summary>
         GATHERTYPE_NONE = 5,
+        gt_Classify = tg_Classify,
         /// <summary>
-        /// gt classify (GatherExecuter)
+        /// Gt minus: the value GatherExecuter.ConvertGatherType2GatherEnum and GatherExecuter.InitGatherSetting use.
         /// </summary>
-        gt_Classify = 6,
+        gt_Minus = 6,
+        gt_None = tg_None,
         /// <summary>
-        /// gt minus (GatherExecuter)
+        /// Gt normal: the value GatherExecuter.ConvertGatherType2GatherEnum and GatherExecuter.InitGatherSetting use.
         /// </summary>
-        gt_Minus = 7,
-        /// <summary>
-        /// gt none (GatherExecuter)
-        /// </summary>
-        gt_None = 8,
-        /// <summary>
-        /// gt normal (GatherExecuter)
-        /// </summary>
-        gt_Normal = 9,
+        gt_Normal = 7,
         TABLE_GATHER_TYPE_NONE = tg_None,
         /// <summary>
-        /// table gather type normal (DataParamDesignControl)
+        /// Table gather type normal: the value DataParamDesignControl.CreateTableDefine and DataParamDesignControl.CreateTableDefineForEnum use.
         /// </summary>
-        TableGatherType_Normal = 10,
+        TableGatherType_Normal = 8,
         /// <summary>
-        /// tablegathertype self (TaskDesignCtrl)
+        /// Tablegathertype self: the value TaskDesignCtrl.CreateDefPeriodTable and TaskDesignCtrl.CreateDefWdTable use.
         /// </summary>
-        TABLEGATHERTYPE_SELF = 11,
+        TABLEGATHERTYPE_SELF = 9,
         TGT_NONE = tg_None,
         /// <summary>
-        /// tgt tree (ReadonlyTableImpl)
+        /// Tgt tree: the value overrides.FixTotalFieldValue uses.
         /// </summary>
-        TGT_TREE = 12,
+        TGT_TREE = 10,
     }
 }

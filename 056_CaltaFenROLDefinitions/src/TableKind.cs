@@ -33,303 +33,303 @@ namespace CaltaFen.ROL.Definitions {
 		/// </summary>
 		tk_UserProfile = 5,
 		/// <summary>
-		/// atomic data (ROLDataUtils)
+		/// Dictionary: the value DataDefinitionsCache.IsFieldWritable and DesignDataDefinitionProvider.IsFieldWritable use.
 		/// </summary>
-		AtomicData = 6,
+		DICTIONARY = 6,
 		/// <summary>
-		/// base (QuerySqlBuilder)
+		/// Fixed dictionary: the value SingleTableJudger.JudgeSingleTableAlias uses.
 		/// </summary>
-		Base = 7,
+		FIXED_DICTIONARY = 7,
 		/// <summary>
-		/// base data dw (ApplyManager)
+		/// Atomic data: the value ROLDataUtils.LookupDefaultEntityViewByTable uses.
 		/// </summary>
-		BASE_DATA_DW = 8,
+		AtomicData = 8,
 		/// <summary>
-		/// bd hori tree (EntityManager)
+		/// Base: the value QuerySqlBuilder.ClassifyTables and QuerySqlBuilder.GetRealTableName use.
 		/// </summary>
-		BD_HORI_TREE = 9,
+		Base = 9,
 		/// <summary>
-		/// biz data table (DefinitionSyncDAO)
+		/// Base data dw: the value ApplyManager.InitApplyState uses.
 		/// </summary>
-		BizDataTable = 10,
+		BASE_DATA_DW = 10,
 		/// <summary>
-		/// biz entity list (EntityUtil)
+		/// Bd hori tree: the value EntityManager.GetEntityQuery and EntityManager.GetDesTimeEntityQuery use.
 		/// </summary>
-		BizEntityList = 11,
+		BD_HORI_TREE = 11,
 		/// <summary>
-		/// biz entity tree (EntityUtil)
+		/// Biz data table: the value DefinitionSyncDAO.GetPeriodTable uses.
 		/// </summary>
-		BizEntityTree = 12,
+		BizDataTable = 12,
 		/// <summary>
-		/// business (QuerySqlBuilder)
+		/// Biz entity list: the value EntityUtil.NewEntityQuery and EntityUtil.ResetStaticEntityTreeCache use.
 		/// </summary>
-		Business = 13,
+		BizEntityList = 13,
 		/// <summary>
-		/// collection (ROLDatabase)
+		/// Biz entity tree: the value EntityUtil.ResetStaticEntityTreeCache and EntityUtil.ResetCache use.
 		/// </summary>
-		Collection = 14,
+		BizEntityTree = 14,
 		/// <summary>
-		/// common data (ROLDataUtils)
+		/// Business: the value QuerySqlBuilder.ClassifyTables and QuerySqlBuilder.GetRealTableName use.
 		/// </summary>
-		CommonData = 15,
+		Business = 15,
 		/// <summary>
-		/// common details (TableNameCache)
+		/// Collection: the value ROLDatabase.NeedSyncLock and ROLDatabase.NotifyRecordInsert use.
 		/// </summary>
-		CommonDetails = 16,
+		Collection = 16,
 		/// <summary>
-		/// configure (QuerySqlBuilder)
+		/// Common data: the value ROLDataUtils.LookupDefaultEntityViewByTable uses.
 		/// </summary>
-		Configure = 17,
+		CommonData = 17,
 		/// <summary>
-		/// css (HistoryQueryBuilder)
+		/// Common details: the value TableNameInfo.GetTableName uses.
 		/// </summary>
-		Css = 18,
+		CommonDetails = 18,
 		/// <summary>
-		/// data (QuerySqlBuilder)
+		/// Configure: the value QuerySqlBuilder.GetRealTableName uses.
 		/// </summary>
-		Data = 19,
+		Configure = 19,
 		/// <summary>
-		/// datatable (DWManageModel)
+		/// Css: the value HistoryQueryBuilder.NewEntityQuery uses.
 		/// </summary>
-		DATATABLE = 20,
+		Css = 20,
+		/// <summary>
+		/// Data: the value QuerySqlBuilder.ClassifyTables uses.
+		/// </summary>
+		Data = 21,
+		/// <summary>
+		/// Datatable: the value DWManageModel.ResetCache uses.
+		/// </summary>
+		DATATABLE = 22,
 		DataTable = DATATABLE,
 		/// <summary>
-		/// define (EntityGroupQuery)
+		/// Define: the value EntityGroupQuery.GetEntityQuery and EntityGroupQuery.IsDwzdmField use.
 		/// </summary>
-		Define = 21,
+		Define = 23,
 		/// <summary>
-		/// detail table (EntityTreeItemBuilder)
+		/// Detail table: the value EntityTreeItemBuilder.CreateWebTreeItem uses.
 		/// </summary>
-		DetailTable = 22,
-		DICTIONARY = tk_Dictionary,
-		Dictionary = tk_Dictionary,
+		DetailTable = 24,
+		Dictionary = DICTIONARY,
 		/// <summary>
-		/// dim table (DataDefinitionsCache.2)
+		/// Dim table: the value TableRunInfo.BuildTableInfo uses.
 		/// </summary>
-		DIM_TABLE = 23,
+		DIM_TABLE = 25,
 		/// <summary>
-		/// dimension (ExistDataBuilder)
+		/// Dimension: the value ExistDataBuilder.GetRealTableName uses.
 		/// </summary>
-		Dimension = 24,
+		Dimension = 26,
 		/// <summary>
-		/// enterprise dim field (ExistDataBuilder)
+		/// Enterprise dim field: the value ExistDataBuilder.GetRealTableName and ExistDataBuilder.ClassifyTables use.
 		/// </summary>
-		EnterpriseDimField = 25,
+		EnterpriseDimField = 27,
 		/// <summary>
-		/// enterprise dim value (ExistDataBuilder)
+		/// Enterprise dim value: the value ExistDataBuilder.GetRealTableName and ExistDataBuilder.ClassifyTables use.
 		/// </summary>
-		EnterpriseDimValue = 26,
+		EnterpriseDimValue = 28,
 		/// <summary>
-		/// enterprise table (ExistDataBuilder)
+		/// Enterprise table: the value ExistDataBuilder.ClassifyTables uses.
 		/// </summary>
-		EnterpriseTable = 27,
+		EnterpriseTable = 29,
 		ENTITY = tk_Entity,
 		Entity = tk_Entity,
 		/// <summary>
-		/// entity hierarchical (UserTreeModel.New)
+		/// Entity hierarchical: the value UserTreeModel.GetAllEntityViews uses.
 		/// </summary>
-		Entity_Hierarchical = 28,
+		Entity_Hierarchical = 30,
 		/// <summary>
-		/// entity info (DataPickup)
+		/// Entity info: the value DataPickup.Pickup uses.
 		/// </summary>
-		EntityInfo = 29,
+		EntityInfo = 31,
 		/// <summary>
-		/// entity table (EntityTreeModel)
+		/// Entity table: the value EntityTreeModel.Reload uses.
 		/// </summary>
-		EntityTable = 30,
+		EntityTable = 32,
 		/// <summary>
-		/// enum (TaskDesignCtrl)
+		/// Enum: the value TaskDesignCtrl.CreateDefWdTable and EntityCacheField.FindoutEntityCacheCalcExprs use.
 		/// </summary>
-		ENUM = 31,
+		ENUM = 33,
 		Enum = ENUM,
 		/// <summary>
-		/// enumeration (NbCompatibleParserBase)
+		/// Enumeration: the value NbCompatibleParserBase.parseNext uses.
 		/// </summary>
-		Enumeration = 32,
+		Enumeration = 34,
 		/// <summary>
-		/// enum table (Common)
+		/// Enum table: the value Common.GetEnumTables and DesignEntityQuery.EntityView use.
 		/// </summary>
-		EnumTable = 33,
+		EnumTable = 35,
 		/// <summary>
-		/// fixed dictionary (SingleTableJudger)
+		/// Form table: the value FormBizDesignControllerImpl.IsSameEntityTableOnly uses.
 		/// </summary>
-		FIXED_DICTIONARY = 34,
+		FormTable = 36,
 		/// <summary>
-		/// form table (FormBizDesignControllerImpl)
+		/// Hiberarchy: the value DesignEntityQuery.EntityView uses.
 		/// </summary>
-		FormTable = 35,
+		Hiberarchy = 37,
 		/// <summary>
-		/// hiberarchy (DesignEntityQuery)
+		/// Issue: the value TableChangesCommitter.GetRealTableName and TableChangesCommitter.DeleteRecords use.
 		/// </summary>
-		Hiberarchy = 36,
+		Issue = 38,
 		/// <summary>
-		/// issue (TableChangesCommitter)
+		/// Kind normal dic: the value ParamTableProvider.CreateTableDW uses.
 		/// </summary>
-		Issue = 37,
+		KIND_NORMAL_DIC = 39,
 		/// <summary>
-		/// kind normal dic (ParamTableProvider.2)
+		/// Kind pak ordinary: the value ParamTableProvider.CreateTableDW uses.
 		/// </summary>
-		KIND_NORMAL_DIC = 38,
+		KIND_PAK_ORDINARY = 40,
 		/// <summary>
-		/// kind pak ordinary (ParamTableProvider.2)
+		/// Master: the value DataUpdatorImpl.DeleteAll and TableNameInfo.GetTableName use.
 		/// </summary>
-		KIND_PAK_ORDINARY = 39,
+		Master = 41,
 		/// <summary>
-		/// master (DataUpdatorImpl)
+		/// Master details: the value DataUpdatorImpl.DeleteAll and TableNameInfo.GetTableName use.
 		/// </summary>
-		Master = 40,
+		MasterDetails = 42,
 		/// <summary>
-		/// master details (DataUpdatorImpl)
+		/// Master entity: the value FieldGroupDSModel.GetScriptObjects and FieldGroupDSModel.FindEntityTableDefines use.
 		/// </summary>
-		MasterDetails = 41,
+		MasterEntity = 43,
+		ORG_DICTIONARY = tk_Dictionary,
 		/// <summary>
-		/// master entity (FieldGroupDSModel)
-		/// </summary>
-		MasterEntity = 42,
-		/// <summary>
-		/// org dictionary (SingleTableJudger)
-		/// </summary>
-		ORG_DICTIONARY = 43,
-		/// <summary>
-		/// period indicator (Utility)
+		/// Period indicator: the value Utility.GetFieldName_Sq uses.
 		/// </summary>
 		PeriodIndicator = 44,
 		/// <summary>
-		/// property table (EntityManageToolBar)
+		/// Property table: the value EntityManageToolBar.OnRefreshToolbar uses.
 		/// </summary>
 		PropertyTable = 45,
 		/// <summary>
-		/// protocol (BatchDeleteData)
+		/// Protocol: the value BatchDeleteData.GetIsBizDictionary uses.
 		/// </summary>
 		Protocol = 46,
 		/// <summary>
-		/// ralation (DataParamRuntimeControl)
+		/// Ralation: the value DataParamRuntimeControl.GetFloatCodeFields uses.
 		/// </summary>
 		Ralation = 47,
 		/// <summary>
-		/// refertable (DWManageModel)
+		/// Refertable: the value DWManageModel.ResetCache uses.
 		/// </summary>
 		REFERTABLE = 48,
 		/// <summary>
-		/// setting (TableChangesCommitter)
+		/// Setting: the value TableChangesCommitter and TableChangesCommitter.GetRealTableName use.
 		/// </summary>
 		Setting = 49,
 		/// <summary>
-		/// setting prototype (TableChangesCommitter)
+		/// Setting prototype: the value TableChangesCommitter and TableChangesCommitter.GetRealTableName use.
 		/// </summary>
 		SettingPrototype = 50,
 		/// <summary>
-		/// single (EntityManage)
+		/// Single: the value EntityManage.ChangeEntity and EntityManage.ChangeEntityView use.
 		/// </summary>
 		Single = 51,
 		/// <summary>
-		/// state machine (EntityQueryManager)
+		/// State machine: the value EntityQueryManager.NewEntityQuery uses.
 		/// </summary>
 		StateMachine = 52,
 		/// <summary>
-		/// stlist (DesignTableRunInfo)
+		/// Stlist: the value DesignTableRunInfo.BuildTableInfo uses.
 		/// </summary>
 		STList = 53,
 		/// <summary>
-		/// table kind biz (DataMergeNDetachService)
+		/// Table kind biz: the value DataMergeNDetachService.QueryAllBizTableDefineByTaskId uses.
 		/// </summary>
 		TABLE_KIND_BIZ = 54,
 		TABLE_KIND_BUSINESS = Business,
 		/// <summary>
-		/// table kind cqrq (DataAuthority)
+		/// Table kind cqrq: the value DataAuthority.GetTableResKey uses.
 		/// </summary>
 		TABLE_KIND_CQRQ = 55,
 		TABLE_KIND_ENTITY = tk_Entity,
 		/// <summary>
-		/// table kind entity 1 (FormFormulaCache)
+		/// Table kind entity 1: the value FormFormulaCache.IsEntityFormulaOnly uses.
 		/// </summary>
 		TABLE_KIND_ENTITY_1 = 56,
 		TABLE_KIND_ENUM = ENUM,
 		/// <summary>
-		/// table kind etable (DataAuthority)
+		/// Entity table: DataAuthority.GetTableAuthMode gives it the stand-alone or the standard three-dimension mode.
 		/// </summary>
 		TABLE_KIND_ETABLE = 57,
 		/// <summary>
-		/// table kind fixed (FieldLinkController)
+		/// Table kind fixed: the value FieldLinkController.AutoFetchData uses.
 		/// </summary>
 		TABLE_KIND_FIXED = 58,
 		/// <summary>
-		/// table kind part view (VersionDataAccess)
+		/// Table kind part view: the value VersionDataAccess.InsertDataToEachForms and VersionDataAccess.DeleteVersionFromEachForms use.
 		/// </summary>
 		TABLE_KIND_PART_VIEW = 59,
 		/// <summary>
-		/// table kind retable (DataAuthority)
+		/// Re-entity table: DataAuthority.GetTableAuthMode always gives it the standard three-dimension mode.
 		/// </summary>
 		TABLE_KIND_RETABLE = 60,
 		/// <summary>
-		/// table kind tree (EntityViewUtil)
+		/// Table kind tree: the value EntityViewUtil.NewEntityQuery uses.
 		/// </summary>
 		TABLE_KIND_TREE = 61,
 		/// <summary>
-		/// table complex (ROLDataManager)
+		/// Table complex: the value ROLDataManager.RegisterEntityResource uses.
 		/// </summary>
 		TableComplex = 62,
 		/// <summary>
-		/// table kind custom dict (DataParamDesignControl)
+		/// Table kind custom dict: the value DataParamDesignControl.UpdateTableDataForEnum uses.
 		/// </summary>
 		TableKind_CustomDict = 63,
 		TABLEKIND_DATA = Data,
-		TABLEKIND_DICTIONARY = tk_Dictionary,
+		TABLEKIND_DICTIONARY = DICTIONARY,
 		TABLEKIND_ENTITY = tk_Entity,
 		TableKind_Enum = ENUM,
 		/// <summary>
-		/// table kind normal (DataParamDesignControl)
+		/// Table kind normal: the value DataParamDesignControl.CreateTableDefine uses.
 		/// </summary>
 		TableKind_Normal = 64,
 		/// <summary>
-		/// tb period (DataImportFormChooseImpl)
+		/// Tb period: the value DataImportFormChooseImpl.GetFieldName_Sq uses.
 		/// </summary>
 		TbPeriod = 65,
 		/// <summary>
-		/// tk biz md (SimpleAccessImpl)
+		/// Tk biz md: the value SimpleAccessImpl.ChangeBizDataKey and SimpleAccessImpl.UpdateDb use.
 		/// </summary>
 		TK_BIZ_MD = 66,
 		/// <summary>
-		/// tk biz md hie (SimpleAccessImpl)
+		/// Tk biz md hie: the value SimpleAccessImpl.ChangeBizDataKey and SimpleAccessImpl.UpdateDb use.
 		/// </summary>
 		TK_BIZ_MD_HIE = 67,
 		/// <summary>
-		/// tk biz md status (SimpleAccessImpl)
+		/// Tk biz md status: the value SimpleAccessImpl.UpdateDb uses.
 		/// </summary>
 		TK_BIZ_MD_STATUS = 68,
 		TK_DATA = Data,
 		/// <summary>
-		/// tk diatomic info (ReadonlyTableImpl)
+		/// Tk diatomic info: the value overrides.TryGetEntityViewByFiled uses.
 		/// </summary>
 		TK_DIATOMIC_INFO = 69,
 		TK_ENTITY = tk_Entity,
 		/// <summary>
-		/// tk general (SurveyDefCtrl)
+		/// Tk general: the value SurveyDefCtrl.CreateBaseTableDefine and SurveyDefCtrl.CreateAssTableDefine use.
 		/// </summary>
 		TK_GENERAL = 70,
 		/// <summary>
-		/// tk master info (ReadonlyTableImpl)
+		/// Tk master info: the value overrides.TryGetEntityViewByFiled uses.
 		/// </summary>
 		TK_MASTER_INFO = 71,
 		/// <summary>
-		/// tk catalog (FormEditor.Research)
+		/// Tk catalog: the value FormEditorBase.GetEntityQuery uses.
 		/// </summary>
 		TkCatalog = 72,
 		tkEntityTable = EntityTable,
 		/// <summary>
-		/// tk master table input (EntityGenerater)
+		/// Tk master table input: the value EntityGenerater.ResetDataArea uses.
 		/// </summary>
 		tkMasterTableInput = 73,
 		/// <summary>
-		/// tk special table (EntityGenerater)
+		/// Tk special table: the value EntityGenerater.ResetDataArea uses.
 		/// </summary>
 		tkSpecialTable = 74,
 		/// <summary>
-		/// tree entity table (UploadPlugin.2)
+		/// Tree entity table: the value UploadPlugin.NewEntityQuery uses.
 		/// </summary>
 		TreeEntityTable = 75,
 		/// <summary>
-		/// value set (EntityViewRuntimeController)
+		/// Value set: the value EntityViewRuntimeController.GetFilterUserDataEntityView uses.
 		/// </summary>
 		ValueSet = 76,
 	}

@@ -17,27 +17,27 @@ namespace CaltaFen.ROL.Definitions {
 		/// </summary>
 		tpw_ByDate = 2,
 		/// <summary>
-		/// cycle (TaskPeriodDurDAO)
+		/// Cycle: the value TaskPeriodDurDAO.String2WriteType and TaskPeriodDurDAO.WriteType2String use.
 		/// </summary>
 		CYCLE = 3,
 		/// <summary>
-		/// everyday (TaskPeriodDurDAO)
+		/// Everyday: the value TaskPeriodDurDAO.String2WriteType and TaskPeriodDurDAO.WriteType2String use.
 		/// </summary>
 		EVERYDAY = 4,
 		/// <summary>
-		/// inwrite (TaskPeriodDurDAO)
+		/// Inwrite: the value TaskPeriodDurDAO.String2WriteType and TaskPeriodDurDAO.WriteType2String use.
 		/// </summary>
 		INWRITE = 5,
 		/// <summary>
-		/// tp write type no (RunTimeViewController)
+		/// Tp write type no: the value RunTimeViewController.IsCurrentPeriodCanWrite uses.
 		/// </summary>
 		TP_WriteTypeNo = 6,
 		/// <summary>
-		/// tp write type none (RunTimeViewController)
+		/// Tp write type none: the value RunTimeViewController.GetTaskPeriodDurDefine and RunTimeViewController.IsCurrentPeriodCanWrite use.
 		/// </summary>
 		TP_WriteTypeNone = 7,
 		/// <summary>
-		/// wp write type user (RunTimeViewController)
+		/// Wp write type user: the value RunTimeViewController.IsCurrentPeriodCanWrite uses.
 		/// </summary>
 		WP_WriteTypeUser = 8,
 	}

@@ -52,184 +52,184 @@ namespace CaltaFen.ROL.Definitions {
 		/// </summary>
 		tr_TrackingSubmitAndApproveByBothUnitAndForm = 20,
 		/// <summary>
-		/// biz un readonly (GatherVerify)
+		/// Biz un readonly: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		BizUnReadonly = 21,
 		/// <summary>
-		/// data load (ModelTContextMenu)
+		/// Data load: the value ModelTContextMenu.GetUploadForms uses.
 		/// </summary>
 		DataLoad = 22,
 		/// <summary>
-		/// data update (ModelTContextMenu)
+		/// Data update: the value ModelTContextMenu.GetUploadForms uses.
 		/// </summary>
 		DataUpdate = 23,
 		/// <summary>
-		/// data upload (CSWorkFlowToolBarPlug)
+		/// Data upload: the value CsWorkflowToolBarPlug.GetStatuTxt uses.
 		/// </summary>
 		DataUpload = 24,
 		/// <summary>
-		/// default run options1 (DesignTimeViewController)
+		/// Default run options1: the value DesignTimeViewController.CreateTaskDefine uses.
 		/// </summary>
 		DefaultRunOptions1 = 25,
 		/// <summary>
-		/// differential final (ToolBarPlug)
+		/// Differential final: the value ToolBarPlug.RefreshButtonState and ToolBarPlug.OnRefreashState use.
 		/// </summary>
 		DifferentialFinal = 26,
 		/// <summary>
-		/// differential multi scheme final (ToolBarPlug)
+		/// Differential multi scheme final: the value ToolBarPlug.RefreshButtonState and ToolBarPlug.OnRefreashState use.
 		/// </summary>
 		DifferentialMultiSchemeFinal = 27,
 		/// <summary>
-		/// direct report (ModelTContextMenu)
+		/// Direct report: the value ModelTContextMenu.GetUploadForms uses.
 		/// </summary>
 		DirectReport = 28,
 		/// <summary>
-		/// entity and biz (GatherVerify)
+		/// Entity and biz: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		EntityAndBiz = 29,
 		/// <summary>
-		/// entity un readonly (GatherVerify)
+		/// Entity un readonly: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		EntityUnReadonly = 30,
 		/// <summary>
-		/// excel (OperateUploadFrm)
+		/// Excel: the value OperateUploadFrm.OperateUploadFrm_Load uses.
 		/// </summary>
 		Excel = 31,
 		/// <summary>
-		/// final statistics (OperateUploadFrm)
+		/// Final statistics: the value OperateUploadFrm.OperateUploadFrm_Load uses.
 		/// </summary>
 		FinalStatistics = 32,
 		/// <summary>
-		/// fixed area (ActionBATRunner)
+		/// Fixed area: the value ActionBATRunner._executeRun uses.
 		/// </summary>
 		FixedArea = 33,
 		/// <summary>
-		/// form and adjust (GatherVerify)
+		/// Form and adjust: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		FormAndAdjust = 34,
 		/// <summary>
-		/// form un readonly (GatherVerify)
+		/// Form un readonly: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		FormUnReadonly = 35,
 		/// <summary>
-		/// harmonious many data (CsDataInputFmlPlugin)
+		/// Harmonious many data: the value CsDataInputFmlPlugin.PlugIn and CsDataInputFmlPlugin.RefreshButtonState use.
 		/// </summary>
 		HarmoniousManyData = 36,
 		/// <summary>
-		/// many data (CsDataInputFmlPlugin)
+		/// Many data: the value CsDataInputFmlPlugin.PlugIn and CsDataInputFmlPlugin.RefreshButtonState use.
 		/// </summary>
 		ManyData = 37,
 		/// <summary>
-		/// memo (OperateUploadFrm)
+		/// Memo: the value OperateUploadFrm.OperateUploadFrm_Load uses.
 		/// </summary>
 		Memo = 38,
 		/// <summary>
-		/// multi scheme final (ToolBarPlug)
+		/// Multi scheme final: the value ToolBarPlug.RefreshButtonState and ToolBarPlug.OnRefreashState use.
 		/// </summary>
 		MultiSchemeFinal = 39,
 		None = tr_None,
 		/// <summary>
-		/// online local (TaskDesignCtrl)
+		/// Online local: the value TaskDesignCtrl.CreateTask uses.
 		/// </summary>
 		ONLINE_LOCAL = 40,
 		/// <summary>
-		/// parallel flow (FormSelectorBase)
+		/// Parallel flow: the value FormSelectorBase.GroupHidden uses.
 		/// </summary>
 		ParallelFlow = 41,
 		/// <summary>
-		/// public list (OperateUploadFrm)
+		/// Public list: the value OperateUploadFrm.OperateUploadFrm_Load uses.
 		/// </summary>
 		PublicList = 42,
 		/// <summary>
-		/// read only (DefaultGatherFuncBinding)
+		/// Read only: the value DefaultGatherFuncBinding.CheckEntityChildUpload uses.
 		/// </summary>
 		READ_ONLY = 43,
 		/// <summary>
-		/// run with multy version (ToolBarPlugNew)
+		/// Run with multy version: the value ToolBarPlugNew.RefreshButtonState and ToolBarPlugNew.Upload use.
 		/// </summary>
 		RunWithMultyVersion = 44,
 		/// <summary>
-		/// run with multy version read only (ToolBarPlugNew)
+		/// Run with multy version read only: the value ToolBarPlugNew.RefreshButtonState and ToolBarPlugNew.Upload use.
 		/// </summary>
 		RunWithMultyVersionReadOnly = 45,
 		/// <summary>
-		/// sentinel (OperateUploadFrm)
+		/// Sentinel: the value OperateUploadFrm.OperateUploadFrm_Load uses.
 		/// </summary>
 		Sentinel = 46,
 		/// <summary>
-		/// seria flow (FormSelectorBase)
+		/// Seria flow: the value FormSelectorBase.GroupHidden uses.
 		/// </summary>
 		SeriaFlow = 47,
 		/// <summary>
-		/// single table (DataInputCommon)
+		/// Single table: the value DataInputCommon.CanEditDataByFormState uses.
 		/// </summary>
 		SingleTable = 48,
 		/// <summary>
-		/// single table without check confirm (DataInputCommon)
+		/// Single table without check confirm: the value DataInputCommon.CanEditDataByFormState uses.
 		/// </summary>
 		SingleTableWithoutCheckConfirm = 49,
 		/// <summary>
-		/// single table with total (DataInputCommon)
+		/// Single table with total: the value DataInputCommon.CanEditDataByFormState uses.
 		/// </summary>
 		SingleTableWithTotal = 50,
 		/// <summary>
-		/// single table with total only sum (DataInputCommon)
+		/// Single table with total only sum: the value DataInputCommon.CanEditDataByFormState uses.
 		/// </summary>
 		SingleTableWithTotalOnlySum = 51,
 		/// <summary>
-		/// single table with total without check confirm (DataInputCommon)
+		/// Single table with total without check confirm: the value DataInputCommon.CanEditDataByFormState uses.
 		/// </summary>
 		SingleTableWithTotalWithoutCheckConfirm = 52,
 		/// <summary>
-		/// split form and diff (GatherVerify)
+		/// Split form and diff: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		SplitFormAndDiff = 53,
 		/// <summary>
-		/// split form readonly for ctrl (GatherVerify)
+		/// Split form readonly for ctrl: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		SplitFormReadonlyForCtrl = 54,
 		/// <summary>
-		/// split form un readnoly (GatherVerify)
+		/// Split form un readnoly: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		SplitFormUnReadnoly = 55,
 		/// <summary>
-		/// split form unreadonly for ctrl (GatherVerify)
+		/// Split form unreadonly for ctrl: the value GatherVerify.CheckUpload uses.
 		/// </summary>
 		SplitFormUnreadonlyForCtrl = 56,
 		/// <summary>
-		/// statistic (CSWorkFlowToolBarPlug)
+		/// Statistic: the value CsWorkflowToolBarPlug.GetStatuTxt uses.
 		/// </summary>
 		Statistic = 57,
 		/// <summary>
-		/// table (OperateUploadFrm)
+		/// Table: the value OperateUploadFrm.OperateUploadFrm_Load uses.
 		/// </summary>
 		Table = 58,
 		/// <summary>
-		/// to do workflow (ToolBarPlugNew)
+		/// To do workflow: the value ToolBarPlugNew.PlugIn and ToolBarPlugNew.SetButtonState use.
 		/// </summary>
 		ToDoWorkflow = 59,
 		/// <summary>
-		/// upload (DataInputFmlPlugin)
+		/// Upload: the value DataInputFmlPlugin.PlugIn and DataInputFmlPlugin.RefreshButtonState use.
 		/// </summary>
 		Upload = 60,
 		/// <summary>
-		/// upload audit (DataInputFmlPlugin)
+		/// Upload audit: the value DataInputFmlPlugin.PlugIn and DataInputFmlPlugin.RefreshButtonState use.
 		/// </summary>
 		UploadAudit = 61,
 		/// <summary>
-		/// upload audit public (DataInputFmlPlugin)
+		/// Upload audit public: the value DataInputFmlPlugin.PlugIn and DataInputFmlPlugin.RefreshButtonState use.
 		/// </summary>
 		UploadAuditPublic = 62,
 		/// <summary>
-		/// with data area list (ActionBATRunner)
+		/// With data area list: the value ActionBATRunner._executeRun uses.
 		/// </summary>
 		WithDataAreaList = 63,
 		/// <summary>
-		/// work item (FormSelectorBase)
+		/// Work item: the value FormSelectorBase.GroupHidden uses.
 		/// </summary>
 		WorkItem = 64,
 		/// <summary>
-		/// zb (CSWorkFlowToolBarPlug)
+		/// Zb: the value CsWorkflowToolBarPlug.GetStatuTxt uses.
 		/// </summary>
 		Zb = 65,
 

@@ -20,75 +20,75 @@ namespace CaltaFen.ROL.Definitions {
 		/// </summary>
 		ts_NoIgnore = 3,
 		/// <summary>
-		/// all (DataInputFmlPlugin)
+		/// All: the value DataInputFmlPlugin.SetCheckParam and CsDataInputFmlPlugin.SetCheckParam use.
 		/// </summary>
 		All = 4,
 		/// <summary>
-		/// all error formula (CheckProcess)
+		/// All error formula: the value CheckProcess uses.
 		/// </summary>
 		AllErrorFormula = 5,
 		/// <summary>
-		/// check form and link (DesignTimeViewController)
+		/// Check form and link: the value DesignTimeViewController.CreateTaskDefine uses.
 		/// </summary>
 		CheckFormAndLink = 6,
 		/// <summary>
-		/// err check hint check (DataInputFmlPlugin)
+		/// Err check hint check: the value DataInputFmlPlugin.LogCheckError and DataInputFmlPlugin.SetCheckParam use.
 		/// </summary>
 		ErrCheck_HintCheck = 7,
 		/// <summary>
-		/// err check warn check (DataInputFmlPlugin)
+		/// Err check warn check: the value DataInputFmlPlugin.LogCheckError and DataInputFmlPlugin.SetCheckParam use.
 		/// </summary>
 		ErrCheck_WarnCheck = 8,
 		/// <summary>
-		/// error (UploadPlugin.2)
+		/// Error: the value UploadPlugin.AutoExcuteCheck and FormulaRunUtil.InitCheckTypeParams use.
 		/// </summary>
 		Error = 9,
 		/// <summary>
-		/// error prompt warning (FormulaRunUtil)
+		/// Error prompt warning: the value FormulaRunUtil.InitCheckTypeParams uses.
 		/// </summary>
 		ErrorPromptWarning = 10,
 		/// <summary>
-		/// error warning (FormulaRunUtil)
+		/// Error warning: the value FormulaRunUtil.InitCheckTypeParams and for.IsIgnoreSpecificCheckKind use.
 		/// </summary>
 		ErrorWarning = 11,
 		/// <summary>
-		/// has checked any wrong (TaskDesignCtrl)
+		/// Has checked any wrong: the value TaskDesignCtrl.CreateTask uses.
 		/// </summary>
 		HasCheckedAnyWrong = 12,
 		/// <summary>
-		/// hint (FmlCheckUtils)
+		/// Hint: the value FmlCheckUtils.CanFmlCheckErrorMakeUploadFailed uses.
 		/// </summary>
 		Hint = 13,
 		/// <summary>
-		/// info (UploadPlugin.2)
+		/// Info: the value UploadPlugin.AutoExcuteCheck uses.
 		/// </summary>
 		Info = 14,
 		/// <summary>
-		/// lower value (FormulaRunUtil)
+		/// Lower value: the value FormulaRunUtil.InitCheckTypeParams and for.IsIgnoreSpecificCheckKind use.
 		/// </summary>
 		LowerValue = 15,
 		/// <summary>
-		/// none (CheckProcess)
+		/// None: the value CheckProcess and UploadPlugin.AutoExcuteCheck use.
 		/// </summary>
 		None = 16,
 		/// <summary>
-		/// not check (DataInputFmlPlugin)
+		/// Not check: the value DataInputFmlPlugin.LogCheckError and DataInputFmlPlugin.SetCheckParam use.
 		/// </summary>
 		NotCheck = 17,
 		/// <summary>
-		/// only critical error (CheckProcess)
+		/// Only critical error: the value CheckProcess uses.
 		/// </summary>
 		OnlyCriticalError = 18,
 		/// <summary>
-		/// only error (CheckProcess)
+		/// Only error: the value CheckProcess and CsDataInputFmlPlugin.SetCheckParam use.
 		/// </summary>
 		OnlyError = 19,
 		/// <summary>
-		/// only promp (CsDataInputFmlPlugin)
+		/// Only promp: the value CsDataInputFmlPlugin.SetCheckParam and CsDataInputFmlPlugin.LogCheckError use.
 		/// </summary>
 		OnlyPromp = 20,
 		/// <summary>
-		/// warn (UploadPlugin.2)
+		/// Warn: the value UploadPlugin.AutoExcuteCheck uses.
 		/// </summary>
 		Warn = 21,
 		Warning = Warn,

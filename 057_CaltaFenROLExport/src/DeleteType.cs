@@ -13,11 +13,11 @@ namespace CaltaFen.ROL.Export
         /// <summary>删除下载的文件。</summary>
         File = 2,
         /// <summary>
-        /// delete (EntityManage)
+        /// Delete: the value EntityManage.OnEntityChoose and EntityManage.DeleteSelf use.
         /// </summary>
         Delete = 3,
         /// <summary>
-        /// logout (EntityManage)
+        /// Logout: the value EntityManage.LogoutSelf and EntityManage.LogoutSelfAndDirectChildren use.
         /// </summary>
         Logout = 4,
     }

@@ -6,24 +6,21 @@ namespace CaltaFen.ROL.FormDataIO
         EXCEL = Excel,
         EXCEL2007 = Excel2007,
         /// <summary>
-        /// excel97 (BatchEditKeysModel)
+        /// Excel97: the value BatchEditKeysModel.BatchEditByImport uses.
         /// </summary>
         EXCEL97 = 4,
+        NEW_EXCEL = Excel,
         /// <summary>
-        /// new excel (ImportInsertEntityDataSource)
+        /// Nodefined: the value ImportInsertEntityDataSource uses.
         /// </summary>
-        NEW_EXCEL = 5,
+        NODEFINED = 5,
         /// <summary>
-        /// nodefined (ImportInsertEntityDataSource)
+        /// Null: the value BatchEditKeysModel.BatchEditByImport uses.
         /// </summary>
-        NODEFINED = 6,
+        NULL = 6,
         /// <summary>
-        /// null (BatchEditKeysModel)
+        /// Text: the value ImportInsertEntityDataSource uses.
         /// </summary>
-        NULL = 7,
-        /// <summary>
-        /// text (ImportInsertEntityDataSource)
-        /// </summary>
-        TEXT = 8,
+        TEXT = 7,
     }
 }

@@ -42,15 +42,15 @@ namespace CaltaFen.ROL.Gather
         /// </summary>
         cd_GatherToMinusTable,
         /// <summary>
-        /// cd group to table (GatherExecuter)
+        /// Cd group to table: the value GatherExecuter.ExecuteGather uses.
         /// </summary>
         cd_GroupToTable = 2,
         /// <summary>
-        /// to group (NodeGatherCtrl)
+        /// To group: the value NodeGatherCtrl.UI2Condition uses.
         /// </summary>
         ToGroup = 3,
         /// <summary>
-        /// to minus (NodeGatherCtrl)
+        /// To minus: the value NodeGatherCtrl.UI2Condition uses.
         /// </summary>
         ToMinus = 4,
     }

@@ -35,7 +35,7 @@ namespace CaltaFen.ROL.Gather
         //立即执行
         se_ExecImmediately,
         /// <summary>
-        /// se exec classified (SqlExecute)
+        /// Se exec classified: the value SqlExecute.ExecSql uses.
         /// </summary>
         se_ExecClassified = 3,
     }

@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.MsgSendingManager
         /// </summary>
         HomePageNotice = 3,
         /// <summary>
-        /// sms sender (ShortMessageSender)
+        /// Sms sender: the value MessageData.SendMessage uses.
         /// </summary>
         SmsSender = 4,
     }

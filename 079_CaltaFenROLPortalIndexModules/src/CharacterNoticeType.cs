@@ -27,19 +27,19 @@ namespace CaltaFen.ROL.PortalIndexModules
         [Description("用户提示")]
         用户提示 = 4,
         /// <summary>
-        /// important notice (CSInfoControlModal)
+        /// Important notice: the value CSInfoControlModal.Action and CharacterListFormModelModel.Command use.
         /// </summary>
         ImportantNotice = 5,
         /// <summary>
-        /// information (CSInfoControlModal)
+        /// Information: the value CSInfoControlModal.Action uses.
         /// </summary>
         Information = 6,
         /// <summary>
-        /// rich text notice (CharacterListFormModel)
+        /// Rich text notice: the value CharacterListFormModelModel.Command uses.
         /// </summary>
         RichTextNotice = 7,
         /// <summary>
-        /// work notice (CSInfoControlModal)
+        /// Work notice: the value CSInfoControlModal.Action and CharacterListFormModelModel.Command use.
         /// </summary>
         WorkNotice = 8,
     }

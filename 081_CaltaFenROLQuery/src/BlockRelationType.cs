@@ -11,67 +11,67 @@ namespace CaltaFen.ROL.Query
         Merge=3,
         Child=4,
         /// <summary>
-        /// all relate (BlockSettingCtrl)
+        /// All relate: the value BlockSettingCtrl and BlockSettingCtrl.cmbRelationType_SelectedIndexChanged use.
         /// </summary>
         ALL_RELATE = 5,
         /// <summary>
-        /// alone (QueryBlockModelManager)
+        /// Alone: the value QueryBlockModelManager.IsRelating uses.
         /// </summary>
         ALONE = 6,
         /// <summary>
-        /// condition relate (BlockSettingCtrl)
+        /// Condition relate: the value BlockSettingCtrl and BlockSettingCtrl.cmbRelationType_SelectedIndexChanged use.
         /// </summary>
         CONDITION_RELATE = 7,
         /// <summary>
-        /// cross table (QueryGlobalBase)
+        /// Cross table: the value QueryGlobalBase.ChangeModalId uses.
         /// </summary>
         CrossTable = 8,
         /// <summary>
-        /// group (QueryWorkspace)
+        /// Group: the value QueryWorkspace.FindQueryBlock uses.
         /// </summary>
         Group = 9,
         /// <summary>
-        /// inherit (RecordQueryModel)
+        /// Inherit: the value RecordQueryModel.InitBlockItem uses.
         /// </summary>
         Inherit = 10,
         /// <summary>
-        /// is (RecordQueryModel)
+        /// Is: the value RecordQueryModel.InitBlockItem and RecordQueryModel.ChangeGuid use.
         /// </summary>
         Is = 11,
         /// <summary>
-        /// links (RecordQueryModel)
+        /// Links: the value RecordQueryModel.InitBlockItem and RecordQueryModel.ReloadQueryDrags use.
         /// </summary>
         Links = 12,
         /// <summary>
-        /// merged (QueryBlockModelManager)
+        /// Merged: the value QueryBlockModelManager.CallExecute and QueryBlockModelManager.RefreshRelating use.
         /// </summary>
         Merged = 13,
         /// <summary>
-        /// no relate (BlockSettingCtrl)
+        /// No relate: the value BlockSettingCtrl and BlockSettingCtrl.cmbRelationType_SelectedIndexChanged use.
         /// </summary>
         NO_RELATE = 14,
         /// <summary>
-        /// normal (QueryWorkspace)
+        /// Normal: the value QueryWorkspace.FindQueryBlock uses.
         /// </summary>
         Normal = 15,
         /// <summary>
-        /// reference owner block (QueryBlockItemService)
+        /// Reference owner block: the value QueryBlockItemService.SaveAllBlocks uses.
         /// </summary>
         ReferenceOwnerBlock = 16,
         /// <summary>
-        /// related (QueryBlockModelManager)
+        /// Related: the value QueryBlockModelManager.QueryBlock and QueryBlockModelManager.IsShowPage use.
         /// </summary>
         Related = 17,
         /// <summary>
-        /// relating (QueryWorkspace)
+        /// Relating: the value QueryWorkspace.UpdateQueryBlock and QueryWorkspace.FindQueryBlock use.
         /// </summary>
         Relating = 18,
         /// <summary>
-        /// single (RunTimeQueryController)
+        /// Single: the value RunTimeQueryController.insertQueryBlock and RunTimeQueryController.SetQueryDragToBlock use.
         /// </summary>
         Single = 19,
         /// <summary>
-        /// user relation (QueryBlockModelManager)
+        /// User relation: the value QueryBlockModelManager.CallExecute and QueryBlockModelManager.RefreshRelating use.
         /// </summary>
         UserRelation = 20,
     }

@@ -13,11 +13,11 @@ namespace CaltaFen.ROL.Query
         Title = 2,
         Description = 3,
         /// <summary>
-        /// png (QueryBlockItem)
+        /// Png: the value QueryBlockItem uses.
         /// </summary>
         Png = 4,
         /// <summary>
-        /// short title (QueryBlock)
+        /// Short title: the value QueryBlock uses.
         /// </summary>
         ShortTitle = 8,
     }

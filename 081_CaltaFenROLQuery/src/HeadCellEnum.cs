@@ -12,11 +12,11 @@ namespace CaltaFen.ROL.Query
         ThoundMark,
         MaxDetailOfPercentage,
         /// <summary>
-        /// percent (SurveyGridCommon)
+        /// Percent: the value SurveyGridCommon.RecursiveInColDirect and SurveyGridCommon.RecursiveInRowDirect use.
         /// </summary>
         Percent = 5,
         /// <summary>
-        /// percent number (SurveyGridCommon)
+        /// Percent number: the value SurveyGridCommon.RecursiveInColDirect and SurveyGridCommon.RecursiveInRowDirect use.
         /// </summary>
         PercentNumber = 6,
     }

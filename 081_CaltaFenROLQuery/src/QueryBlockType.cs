@@ -9,7 +9,7 @@ namespace CaltaFen.ROL.Query {
         qbt_TexT = 4,   //文本型
         qbt_Picture = 8, //截屏型
         /// <summary>
-        /// matrix (QueryGlobalBase.ascx)
+        /// Matrix: the value QueryGlobalBase.OnFieldChoose uses.
         /// </summary>
         Matrix = 16,
     }

@@ -9,47 +9,47 @@ namespace CaltaFen.ROL.Query
         qcst_EveryRow = 2,
         qcst_SameRow = 3,
         /// <summary>
-        /// condition show default (BlockSettingCtrl)
+        /// Condition show default: the value BlockSettingCtrl.btnSubmit_Click uses.
         /// </summary>
         ConditionShowDefault = 4,
         /// <summary>
-        /// condition show in line (BlockSettingCtrl)
+        /// Condition show in line: the value BlockSettingCtrl uses.
         /// </summary>
         ConditionShowInLine = 5,
         /// <summary>
-        /// condition show new line (BlockSettingCtrl)
+        /// Condition show new line: the value BlockSettingCtrl uses.
         /// </summary>
         ConditionShowNewLine = 6,
         /// <summary>
-        /// condition show same line (BlockSettingCtrl)
+        /// Condition show same line: the value BlockSettingCtrl uses.
         /// </summary>
         ConditionShowSameLine = 7,
         /// <summary>
-        /// default (SelectModel)
+        /// Default: the value SelectModel.CreateBlock uses.
         /// </summary>
         Default = 8,
         /// <summary>
-        /// double (GridBlockCtrl)
+        /// Double: the value GridBlockCtrl.AddCondition uses.
         /// </summary>
         Double = 9,
         /// <summary>
-        /// hide (QueryGlobalBase.3)
+        /// Hide: the value QueryGlobalBase.CreateBlock uses.
         /// </summary>
         Hide = 10,
         /// <summary>
-        /// horizontal (TrackDataCtrl)
+        /// Horizontal: the value TrackDataCtrl.InitConditionDrag uses.
         /// </summary>
         Horizontal = 11,
         /// <summary>
-        /// show and table (QueryBlockItem)
+        /// Show and table: the value QueryBlockItem uses.
         /// </summary>
         ShowAndTable = 12,
         /// <summary>
-        /// single (GridBlockCtrl)
+        /// Single: the value GridBlockCtrl.AddCondition uses.
         /// </summary>
         Single = 13,
         /// <summary>
-        /// vertical (TrackDataCtrl)
+        /// Vertical: the value TrackDataCtrl.InitConditionDrag uses.
         /// </summary>
         Vertical = 14,
     };

@@ -55,175 +55,175 @@ namespace CaltaFen.ROL.Query
         /// </summary>
         SelectList = 10,
         /// <summary>
-        /// biz caliber (EditQueryGlobalBase)
+        /// Biz caliber: the value EditQueryGlobalBase.SetSelectItems and EditQueryGlobalBase.GetAllCalibers use.
         /// </summary>
         BizCaliber = 11,
         Caliber = qdt_Caliber,
         /// <summary>
-        /// col drag (QueryDataCtrl)
+        /// Col drag: the value QueryDataCtrl.GetSelectEntitys uses.
         /// </summary>
         ColDrag = 12,
         /// <summary>
-        /// col title (BlockEditorType)
+        /// Col title: the value BlockEditorType.InitExecuteBlockItem uses.
         /// </summary>
         ColTitle = 13,
         /// <summary>
-        /// conditional drag (QueryGlobalBase.2)
+        /// Conditional drag: the value QueryGlobalBase.UpdateBlockConditionDrags and QueryGlobalBase.PopSetSortLevelWindow use.
         /// </summary>
         ConditionalDrag = 14,
         Custom = qdt_Custom,
         /// <summary>
-        /// custom field (ConditionTree)
+        /// Custom field: the value ConditionTreeDS.GetScriptObjects uses.
         /// </summary>
         CustomField = 15,
         /// <summary>
-        /// custom formula (EditQueryGlobalBase)
+        /// Custom formula: the value EditQueryGlobalBase.SetSelectItems uses.
         /// </summary>
         CustomFormula = 16,
         /// <summary>
-        /// custom option (QueryBlockItemService)
+        /// Custom option: the value QueryBlockItemService.InitSelectCodeAndSelectTitle uses.
         /// </summary>
         CustomOption = 17,
         /// <summary>
-        /// detail float (EditQueryGlobalBase)
+        /// Detail float: the value EditQueryGlobalBase.SetSelectItems uses.
         /// </summary>
         DetailFloat = 18,
         /// <summary>
-        /// dg (RecordQueryModel)
+        /// Dg: the value RecordQueryModel.ReloadQueryDrags uses.
         /// </summary>
         Dg = 19,
         /// <summary>
-        /// dim1 (EditQueryGlobalBase)
+        /// Dim1: the value EditQueryGlobalBase.SetSelectItems uses.
         /// </summary>
         Dim1 = 20,
         /// <summary>
-        /// dim2 (EditQueryGlobalBase)
+        /// Dim2: the value EditQueryGlobalBase.SetSelectItems uses.
         /// </summary>
         Dim2 = 21,
         /// <summary>
-        /// dimension set (QueryBlockItemService)
+        /// Dimension set: the value QueryBlockItemService.InitSelectCodeAndSelectTitle uses.
         /// </summary>
         DimensionSet = 22,
         /// <summary>
-        /// dim item (EditQueryGlobalBase)
+        /// Dim item: the value EditQueryGlobalBase.SetSelectItems uses.
         /// </summary>
         DimItem = 23,
         Entity = qdt_Entity,
         /// <summary>
-        /// entity table (RecordQueryModel)
+        /// Entity table: the value RecordQueryModel.InitSelectItemsOfLinkTasks and RecordQueryModel.ReloadQueryDrags use.
         /// </summary>
         EntityTable = 24,
         /// <summary>
-        /// entity view (ExpModelBuilder)
+        /// Entity view: the value ExpModelBuilder.InitSleectitems and ExpModelBuilder.GetConditionSelectCode use.
         /// </summary>
         EntityView = 25,
         Field = qdt_Field,
         /// <summary>
-        /// filter field (EditQueryGlobalBase)
+        /// Filter field: the value EditQueryGlobalBase.OnDragTitleSet and EditQueryGlobalBase.SetSelectItems use.
         /// </summary>
         FilterField = 26,
         FloatDetail = qdt_FloatDetail,
         /// <summary>
-        /// formula (WordPreview.aspx)
+        /// Formula: the value WordPreviewModel.AddExpForBlockItem uses.
         /// </summary>
         Formula = 27,
         /// <summary>
-        /// grid col (EditQueryGlobalBase)
+        /// Grid col: the value EditQueryGlobalBase.onUpdateQueryBlock and EditQueryGlobalBase.GetSelectItems use.
         /// </summary>
         GridCol = 28,
         GridFieldCol = qdt_GridField_Col,
         GridFieldRow = qdt_GridField_Row,
         /// <summary>
-        /// grid row (EditQueryGlobalBase)
+        /// Grid row: the value EditQueryGlobalBase.GetSelectItems and EditQueryGlobalBase.UpdatePageSelectItems use.
         /// </summary>
         GridRow = 29,
         /// <summary>
-        /// index (QueryWorkspace)
+        /// Index: the value QueryWorkspace.CreatePanelDefine and QueryWorkspace.GetConditionSelectCode use.
         /// </summary>
         Index = 30,
         /// <summary>
-        /// linked view (ExpModelBuilder)
+        /// Linked view: the value ExpModelBuilder.InitSleectitems uses.
         /// </summary>
         LinkedView = 31,
         /// <summary>
-        /// logic test drag (QueryBlockModelManager)
+        /// Logic test drag: the value QueryBlockModelManager.QueryBlock uses.
         /// </summary>
         LogicTestDrag = 32,
         /// <summary>
-        /// measure caliber (QueryGlobalBase.4)
+        /// Measure caliber: the value QueryGlobalBase.GetAllCalibers uses.
         /// </summary>
         MeasureCaliber = 33,
         /// <summary>
-        /// measure field (QueryGlobalBase.4)
+        /// Measure field: the value QueryGlobalBase.HotFieldSetForm and QueryGlobalBase.GetAllItems use.
         /// </summary>
         MeasureField = 34,
         /// <summary>
-        /// measure group (QueryGlobalBase.4)
+        /// Measure group: the value QueryGlobalBase.HotFieldSetForm and QueryGlobalBase.GetAllItems use.
         /// </summary>
         MeasureGroup = 35,
         /// <summary>
-        /// mulit hier (QueryGlobalBase.4)
+        /// Mulit hier: the value QueryGlobalBase.GetAllItems uses.
         /// </summary>
         MulitHier = 36,
         /// <summary>
-        /// normal (QueryGlobalBase.2)
+        /// Normal: the value QueryGlobalBase.UpdateBlockConditionDrags uses.
         /// </summary>
         Normal = 37,
         /// <summary>
-        /// one hier (QueryGlobalBase.4)
+        /// One hier: the value QueryGlobalBase.HotFieldSetForm and QueryGlobalBase.GetAllItems use.
         /// </summary>
         OneHier = 38,
         /// <summary>
-        /// row (RecordQueryModel)
+        /// Row: the value RecordQueryModel.InitSelectItemsOfLinkTasks and RecordQueryModel.ReloadQueryDrags use.
         /// </summary>
         Row = 39,
         /// <summary>
-        /// row drag (QueryDataCtrl)
+        /// Row drag: the value QueryDataCtrl.GetSelectEntitys and QueryDataCtrl.GetSelectPeriods use.
         /// </summary>
         RowDrag = 40,
         /// <summary>
-        /// row title (BlockEditorType)
+        /// Row title: the value BlockEditorType.InitExecuteBlockItem uses.
         /// </summary>
         RowTitle = 41,
         /// <summary>
-        /// self defined (ExpModelBuilder)
+        /// Self defined: the value ExpModelBuilder.InitSleectitems uses.
         /// </summary>
         SelfDefined = 42,
         /// <summary>
-        /// standard (QueryGlobalBase.2)
+        /// Standard: the value QueryGlobalBase.UpdateBlockConditionDrags uses.
         /// </summary>
         Standard = 43,
         /// <summary>
-        /// table (QueryWorkspace)
+        /// Table: the value QueryWorkspace.FindQueryBlock and QueryWorkspace.CreatePanelDefine use.
         /// </summary>
         Table = 44,
         /// <summary>
-        /// time (GatherDetail)
+        /// Time: the value GatherDetail.SetLabelText and GatherDetail.cmbPeriod_SelectedIndexChanged use.
         /// </summary>
         Time = 45,
         time = Time,
         /// <summary>
-        /// topic (SurveyGridCommon)
+        /// Topic: the value SurveyGridCommon.FixGridDataForSurvey and SurveyGridCommon.IsSurveyQueryBlock use.
         /// </summary>
         Topic = 46,
         /// <summary>
-        /// topic drag (RunTimeQueryController)
+        /// Topic drag: the value RunTimeQueryController.SetQueryDragToBlock uses.
         /// </summary>
         TopicDrag = 47,
         /// <summary>
-        /// user dim (QueryGlobalBase.4)
+        /// User dim: the value QueryGlobalBase.GetAllItems uses.
         /// </summary>
         UserDim = 48,
         /// <summary>
-        /// value ranges (ConditionTree)
+        /// Value ranges: the value ConditionTreeDS.GetScriptObjects uses.
         /// </summary>
         ValueRanges = 49,
         /// <summary>
-        /// view (DataQuery)
+        /// View: the value ImportQueryDataFromExcelBAT.ToBlockItem uses.
         /// </summary>
         VIEW = 50,
         /// <summary>
-        /// zhibiao (RecordQueryModel)
+        /// Zhibiao: the value RecordQueryModel.OnPeriodSelect and RecordQueryModel.GetSelectFields use.
         /// </summary>
         Zhibiao = 51,
     }
@@ -324,7 +324,7 @@ namespace CaltaFen.ROL.Query
         /// </summary>
         SameAsField,
         /// <summary>
-        /// none (QueryBlockItemService)
+        /// None: the value QueryBlockItemService.QuerySelectItemOfTopic and QueryBlockItemService.CreateFormulaSelectItem use.
         /// </summary>
         NONE = 7,
     }
@@ -368,28 +368,28 @@ namespace CaltaFen.ROL.Query
         qha_Scatter = 8,
         Center = qha_Center,
         /// <summary>
-        /// halign center (BlockSettingCtrl)
+        /// Halign center: the value BlockSettingCtrl uses.
         /// </summary>
         HAlignCenter = 9,
         /// <summary>
-        /// halign general (BlockSettingCtrl)
+        /// Halign general: the value BlockSettingCtrl uses.
         /// </summary>
         HAlignGeneral = 10,
         /// <summary>
-        /// halign justify (BlockSettingCtrl)
+        /// Halign justify: the value BlockSettingCtrl uses.
         /// </summary>
         HAlignJustify = 11,
         /// <summary>
-        /// halign left (BlockSettingCtrl)
+        /// Halign left: the value BlockSettingCtrl uses.
         /// </summary>
         HAlignLeft = 12,
         /// <summary>
-        /// halign right (BlockSettingCtrl)
+        /// Halign right: the value BlockSettingCtrl uses.
         /// </summary>
         HAlignRight = 13,
         Left = qha_Left,
         /// <summary>
-        /// stretch (QueryBlockItem)
+        /// Stretch: the value QueryBlockItem uses.
         /// </summary>
         Stretch = 14,
     }
@@ -421,90 +421,78 @@ namespace CaltaFen.ROL.Query
         /// </summary>
         Single = 4,
         /// <summary>
-        /// both (QueryGlobalBase.2)
+        /// Both: the value QueryGlobalBase.PopSetSortLevelWindow uses.
         /// </summary>
         Both = 5,
+        Col = lyt_Col,
         /// <summary>
-        /// col (QueryBlockModelManager)
+        /// Column: the value RecordQueryModel.OnPeriodSelect and RecordQueryModel.OnEntitySelect use.
         /// </summary>
-        Col = 6,
+        Column = 6,
+        Condition = lyt_Condition,
         /// <summary>
-        /// column (RecordQueryModel)
+        /// Cond list box: the value QueryWorkspace.RefreshAllBlocks and QueryWorkspace.InitSelectItems use.
         /// </summary>
-        Column = 7,
+        CondListBox = 7,
         /// <summary>
-        /// condition (GridBlockCtrl)
+        /// Crosstab: the value QueryGlobalBase.OnPeriodChoose and QueryGlobalBase.OnEntityChoose use.
         /// </summary>
-        Condition = 8,
+        crosstab = 8,
         /// <summary>
-        /// cond list box (QueryWorkspace)
+        /// Crosstable: the value ExpModelBuilder.GetMaxCount uses.
         /// </summary>
-        CondListBox = 9,
+        Crosstable = 9,
         /// <summary>
-        /// crosstab (QueryGlobalBase.3)
+        /// Field: the value QueryGlobalBase.OnPeriodChoose and QueryGlobalBase.OnEntityChoose use.
         /// </summary>
-        crosstab = 10,
+        field = 10,
         /// <summary>
-        /// crosstable (ExpModelBuilder)
+        /// Form define: the value QueryDataCtrl.GetSelectEntitys uses.
         /// </summary>
-        Crosstable = 11,
+        FormDefine = 11,
         /// <summary>
-        /// field (QueryGlobalBase.3)
+        /// Hide: the value WordPreviewModel.AddExpForBlockItem uses.
         /// </summary>
-        field = 12,
+        Hide = 12,
         /// <summary>
-        /// form define (QueryDataCtrl)
+        /// Lt column: the value GatherDetail.btnTransfer_Click uses.
         /// </summary>
-        FormDefine = 13,
+        ltColumn = 13,
         /// <summary>
-        /// hide (WordPreview.aspx)
+        /// Lt filter: the value GatherDetail.SetLabelText and GatherDetail.cmbPeriod_SelectedIndexChanged use.
         /// </summary>
-        Hide = 14,
+        ltFilter = 14,
+        ltRow = lyt_Row,
         /// <summary>
-        /// lt column (GatherDetail)
+        /// Nothing: the value RecordQueryModel.OnPeriodSelect and RecordQueryModel.OnEntitySelect use.
         /// </summary>
-        ltColumn = 15,
+        Nothing = 15,
         /// <summary>
-        /// lt filter (GatherDetail)
+        /// Page: the value QueryBlockItemService.CreateDefaultDrags uses.
         /// </summary>
-        ltFilter = 16,
+        Page = 16,
+        ROW = lyt_Row,
+        Row = lyt_Row,
         /// <summary>
-        /// lt row (GatherDetail)
+        /// Row block: the value QueryGlobalBase.PrintExcel and QueryGlobalBase.GetMaxCount use.
         /// </summary>
-        ltRow = 17,
+        rowBlock = 17,
         /// <summary>
-        /// nothing (RecordQueryModel)
+        /// Static: the value TrackDataCtrl.InitConditionDrag and TrackDataCtrl.comboBox_SelectedValueChanged use.
         /// </summary>
-        Nothing = 18,
+        Static = 18,
         /// <summary>
-        /// page (QueryBlockItemService)
+        /// Tree: the value ExpModelBuilder.InitSleectitems uses.
         /// </summary>
-        Page = 19,
+        Tree = 19,
         /// <summary>
-        /// row (DataQuery)
+        /// Un show dialog: the value QueryBlockModelManager.CallExecute and QueryBlockModelManager.QueryBlock use.
         /// </summary>
-        ROW = 20,
-        Row = ROW,
+        UnShowDialog = 20,
         /// <summary>
-        /// row block (QueryGlobalBase.3)
+        /// User entities: the value QueryGlobalBase.ChangeModalId uses.
         /// </summary>
-        rowBlock = 21,
-        /// <summary>
-        /// static (TrackDataCtrl)
-        /// </summary>
-        Static = 22,
-        /// <summary>
-        /// tree (ExpModelBuilder)
-        /// </summary>
-        Tree = 23,
-        /// <summary>
-        /// un show dialog (QueryBlockModelManager)
-        /// </summary>
-        UnShowDialog = 24,
-        /// <summary>
-        /// user entities (QueryGlobalBase)
-        /// </summary>
-        UserEntities = 25,
+        UserEntities = 21,
     }
    
     /// <summary>
@@ -525,11 +513,11 @@ namespace CaltaFen.ROL.Query
         /// </summary>
         Not = 2,  
         /// <summary>
-        /// not share (ImportModalDataSet)
+        /// Not share: the value ImportModalDataSet.GetScriptObjects uses.
         /// </summary>
         NotShare = 3,
         /// <summary>
-        /// share (GroupAndModalDS)
+        /// Share: the value TreeItem.SharePolicy uses.
         /// </summary>
         Share = 4,
     }

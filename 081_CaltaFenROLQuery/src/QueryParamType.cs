@@ -11,47 +11,47 @@ namespace CaltaFen.ROL.Query
 		qpt_Runtime,
 		qpt_DesignTime,
 		/// <summary>
-		/// both (CaliberDAO)
+		/// Both: the value CaliberDAO and CaliberGroupDAO use.
 		/// </summary>
 		Both = 2,
 		/// <summary>
-		/// default (QuerySelectItemDAO)
+		/// Default: the value QuerySelectItemDAO and QueryLevelDefineDAO use.
 		/// </summary>
 		Default = 3,
 		/// <summary>
-		/// normal (QueryTitleDefineDAO)
+		/// Normal: the value QueryTitleDefineDAO uses.
 		/// </summary>
 		Normal = 4,
 		/// <summary>
-		/// pt common (CaliberItemDAO)
+		/// Pt common: the value CaliberItemDAO uses.
 		/// </summary>
 		PT_COMMON = 5,
 		/// <summary>
-		/// pt create (QueryTableProvider)
+		/// Pt create: the value QueryTableProvider.CreateAllQueryTable and QueryTableProvider.CreateTableAndSeq use.
 		/// </summary>
 		pt_Create = 6,
 		/// <summary>
-		/// pt query (QueryTableProvider)
+		/// Pt query: the value QueryTableProvider.GetTableName uses.
 		/// </summary>
 		pt_Query = 7,
 		/// <summary>
-		/// qp data (DesignTimeQueryController)
+		/// Qp data: the value DesignTimeQueryController uses.
 		/// </summary>
 		QP_Data = 8,
 		/// <summary>
-		/// qpt prepose (QueryDragDefineDAO)
+		/// Qpt prepose: the value QueryDragDefineDAO uses.
 		/// </summary>
 		qpt_Prepose = 9,
 		/// <summary>
-		/// query (QueryModalGroupDAO)
+		/// Query: the value QueryModalGroupDAO uses.
 		/// </summary>
 		Query = 10,
 		/// <summary>
-		/// sql (QueryModalDAO)
+		/// Sql: the value QueryModalDAO uses.
 		/// </summary>
 		Sql = 11,
 		/// <summary>
-		/// submit (QueryBlockDAO)
+		/// Submit: the value QueryBlockDAO uses.
 		/// </summary>
 		submit = 12,
 	}

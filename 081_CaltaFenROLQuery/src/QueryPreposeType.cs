@@ -39,32 +39,32 @@ namespace CaltaFen.ROL.Query
         /// </summary> 
         qpt_Contain = 7,
         /// <summary>
-        /// du (RecordQueryModel)
+        /// Du: the value RecordQueryModel.GetConditionSelectCode uses.
         /// </summary>
         Du = 8,
         /// <summary>
-        /// filter result (QueryWorkspace)
+        /// Filter result: the value QueryWorkspace.RefreshAllBlocks and QueryWorkspace.GetConditionSelectCode use.
         /// </summary>
         FilterResult = 9,
         None = qpt_None,
         /// <summary>
-        /// self (QueryBlock)
+        /// Self: the value QueryBlock.IsMaxDetail uses.
         /// </summary>
         Self = 10,
         /// <summary>
-        /// series (ExpModelBuilder)
+        /// Series: the value ExpModelBuilder.GetConditionSelectCode uses.
         /// </summary>
         Series = 11,
         /// <summary>
-        /// summary entity item code (QueryBlockItemService)
+        /// Summary entity item code: the value QueryBlockItemService.InitSelectCodeAndSelectTitle uses.
         /// </summary>
         SummaryEntityItemCode = 12,
         /// <summary>
-        /// user variable (QueryGlobalBase)
+        /// User variable: the value QueryGlobalBase.ChangeModalId uses.
         /// </summary>
         UserVariable = 13,
         /// <summary>
-        /// week day (QueryBlockModelManager)
+        /// Week day: the value QueryBlockModelManager.CallExecute uses.
         /// </summary>
         WeekDay = 14,
     }

@@ -61,100 +61,91 @@ namespace CaltaFen.ROL.Query
         /// </summary>
         qta_TableBottom_Left = 12,
         /// <summary>
-        /// align lower center (QueryGlobalBase.3)
+        /// Lower center: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        alignLowerCenter = 13,
+        lowerCenter = 13,
         /// <summary>
-        /// align lower left (QueryGlobalBase.3)
+        /// Lower left: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        alignLowerLeft = 14,
+        lowerLeft = 14,
         /// <summary>
-        /// align lower right (QueryGlobalBase.3)
+        /// Lower right: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        alignLowerRight = 15,
+        lowerRight = 15,
         /// <summary>
-        /// bottom left (GridBlockCtrl)
+        /// Upper center: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        BottomLeft = 16,
+        upperCenter = 16,
         /// <summary>
-        /// bottom mid (GridBlockCtrl)
+        /// Upper left: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        BottomMid = 17,
+        upperLeft = 17,
         /// <summary>
-        /// bottom right (GridBlockCtrl)
+        /// Upper right: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        BottomRight = 18,
+        upperRight = 18,
         /// <summary>
-        /// down left (GridBlockCtrl)
+        /// Align lower center: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        DownLeft = 19,
+        alignLowerCenter = 19,
         /// <summary>
-        /// down mid (GridBlockCtrl)
+        /// Align lower left: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        DownMid = 20,
+        alignLowerLeft = 20,
         /// <summary>
-        /// down right (GridBlockCtrl)
+        /// Align lower right: the value QueryGlobalBase.PrintExcel uses.
         /// </summary>
-        DownRight = 21,
+        alignLowerRight = 21,
         /// <summary>
-        /// fill center (QueryGlobalBase.3)
+        /// Bottom left: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
-        fillCenter = 22,
+        BottomLeft = 22,
         /// <summary>
-        /// fill left (QueryGlobalBase.3)
+        /// Bottom mid: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
-        fillLeft = 23,
+        BottomMid = 23,
         /// <summary>
-        /// fill right (QueryGlobalBase.3)
+        /// Bottom right: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
-        fillRight = 24,
+        BottomRight = 24,
         /// <summary>
-        /// lower center (QueryGlobalBase.3)
+        /// Down left: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
-        lowerCenter = 25,
+        DownLeft = 25,
         /// <summary>
-        /// lower left (QueryGlobalBase.3)
+        /// Down mid: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
-        lowerLeft = 26,
+        DownMid = 26,
         /// <summary>
-        /// lower right (QueryGlobalBase.3)
+        /// Down right: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
-        lowerRight = 27,
+        DownRight = 27,
+        fillCenter = qhaCenter,
+        fillLeft = qhaLeft,
+        fillRight = qhaRight,
         /// <summary>
-        /// top left (GridBlockCtrl)
+        /// Top left: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
         TopLeft = 28,
         /// <summary>
-        /// top mid (GridBlockCtrl)
+        /// Top mid: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
         TopMid = 29,
         /// <summary>
-        /// top right (GridBlockCtrl)
+        /// Top right: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
         TopRight = 30,
         /// <summary>
-        /// up left (GridBlockCtrl)
+        /// Up left: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
         UpLeft = 31,
         /// <summary>
-        /// up mid (GridBlockCtrl)
+        /// Up mid: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
         UpMid = 32,
         /// <summary>
-        /// upper center (QueryGlobalBase.3)
+        /// Up right: the value GridBlockCtrl.AddTitle uses.
         /// </summary>
-        upperCenter = 33,
-        /// <summary>
-        /// upper left (QueryGlobalBase.3)
-        /// </summary>
-        upperLeft = 34,
-        /// <summary>
-        /// upper right (QueryGlobalBase.3)
-        /// </summary>
-        upperRight = 35,
-        /// <summary>
-        /// up right (GridBlockCtrl)
-        /// </summary>
-        UpRight = 36,
+        UpRight = 33,
     }
 }

@@ -24,11 +24,11 @@ namespace CaltaFen.ROL.Survey
         Label = 10,
         FillBlanks = 11,
         /// <summary>
-        /// fill blank (TopicOptionInfoGetter)
+        /// Fill blank: the value TopicOptionInfoGetter uses.
         /// </summary>
         FillBlank = 12,
         /// <summary>
-        /// text description (TopicOptionChooseItem)
+        /// Text description: the value TopicOptionChooseItem uses.
         /// </summary>
         TextDescription = 13,
     }

@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.UI.DataInput
         gc_Cell,
         gc_Record,
         /// <summary>
-        /// key (FormGridEditorCtrl)
+        /// Key: the value FormGridEditorCtrl.GetRowKeyData uses.
         /// </summary>
         Key = 2,
     }

@@ -540,7 +540,7 @@ namespace CaltaFen.ROL.UI.EntityTree
 		AnalyzeTask = 1,
 		CommonTask = 2,
 		/// <summary>
-		/// un known task (TaskSelectModel)
+		/// Un known task: the value TaskSelectModelBase.FilterTask uses.
 		/// </summary>
 		UnKnownTask = 3,
 	}

@@ -30,7 +30,7 @@ namespace CaltaFen.ROL.UI.Window.Core
         Show = 17,
         Default = None,
         /// <summary>
-        /// alive (DataUploadToolBar.Designer)
+        /// Alive: the value DataUploadToolBar.InitializeComponent uses.
         /// </summary>
         Alive = 18,
     }

@@ -17,19 +17,19 @@ namespace CaltaFen.Nep.DA
         Sybase = 0x00000040,
         DM = 0x00000080,
         /// <summary>
-        /// informix (GroupingQuerySqlBuilder)
+        /// Informix: the value GroupingQuerySqlBuilder.BuildOrderBy and GroupingQuerySqlBuilder.ConnectSqlParts use.
         /// </summary>
         Informix = 256,
         /// <summary>
-        /// ms sql (GatherAssistantTableGenerater)
+        /// Ms sql: the value GatherAssistantTableGenerater.CreateTable uses.
         /// </summary>
         MsSQL = 512,
         /// <summary>
-        /// openway (SqlInfo)
+        /// Openway: the value SqlInfo.GetSqlFormOracleSql uses.
         /// </summary>
         OPENWAY = 1024,
         /// <summary>
-        /// sql (TransConfig)
+        /// Sql: the value TransConfigDataAccessBase.DeleteSchemeConfig and TransConfigDataAccessBase.CommitChange use.
         /// </summary>
         Sql = 2048,
     }

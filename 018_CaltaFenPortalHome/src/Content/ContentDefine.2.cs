@@ -44,7 +44,7 @@ namespace CaltaFen.Portal.Home.Content
         /// </summary>
         Other,
         /// <summary>
-        /// to lower (FileContent)
+        /// To lower: the value FileContent.GetFileType uses.
         /// </summary>
         ToLower = 3,
     }

@@ -10,27 +10,27 @@ namespace CaltaFen.ROL.BLL
         Total = 3,
         DetaiAndTotal = 2,
         /// <summary>
-        /// add total row (FormEditorBase)
+        /// Add total row: the value FormEditorBase.DataExport uses.
         /// </summary>
         AddTotalRow = 4,
         /// <summary>
-        /// dc all (FormEditor.Research)
+        /// Dc all: the value FormEditorBase.DataExport uses.
         /// </summary>
         DcAll = 5,
         /// <summary>
-        /// dc alternate (FormEditor.Research)
+        /// Dc alternate: the value FormEditorBase.DataExport uses.
         /// </summary>
         DcAlternate = 6,
         /// <summary>
-        /// dc none (FormEditor.Research)
+        /// Dc none: the value FormEditorBase.DataExport uses.
         /// </summary>
         DcNone = 7,
         /// <summary>
-        /// only show total row (FormEditorBase)
+        /// Only show total row: the value FormEditorBase.DataExport uses.
         /// </summary>
         OnlyShowTotalRow = 8,
         /// <summary>
-        /// original data (FormEditorBase)
+        /// Original data: the value FormEditorBase.DataExport uses.
         /// </summary>
         OriginalData = 9,
     }

@@ -10,23 +10,23 @@ namespace CaltaFen.ROL.BLL
         Cover,
         Merge,
         /// <summary>
-        /// empty method (FormGridModel)
+        /// Empty method: the value FormGridModel.LoadFormData and FormGridModel.SaveFormData use.
         /// </summary>
         EmptyMethod = 3,
         /// <summary>
-        /// merge method (FormGridModel)
+        /// Merge method: the value FormGridModel.LoadFormData and FormGridModel.SaveFormData use.
         /// </summary>
         MergeMethod = 4,
         /// <summary>
-        /// merger (RecodeGridModel)
+        /// Merger: the value RecodeGridModel.LoadFormData and RecodeGridModel.SaveFormData use.
         /// </summary>
         Merger = 5,
         /// <summary>
-        /// none (RecodeGridModel)
+        /// None: the value RecodeGridModel.LoadFormData and RecodeGridModel.SaveFormData use.
         /// </summary>
         None = 6,
         /// <summary>
-        /// override method (FormGridModel)
+        /// Override method: the value FormGridModel.LoadFormData and FormGridModel.SaveFormData use.
         /// </summary>
         OverrideMethod = 7,
     }

@@ -12,21 +12,15 @@ namespace CaltaFen.ROL.BLL
         Error = 2,
         Info = 3,
         Success = 4,
+        CONFIG_ERROR = Error,
+        CONFIG_SUCCESS = Success,
         /// <summary>
-        /// config error (ConfigureDlg.ascx)
+        /// Definfo none: the value ConfigureModel.UpConfigFileComplete and ConfigureModel.GetConfigInfoByImportFile use.
         /// </summary>
-        CONFIG_ERROR = 5,
+        DEFINFO_NONE = 5,
         /// <summary>
-        /// config success (ConfigureDlg.ascx)
+        /// Warn: the value DefaultModel.Import and AnalysisImportManager.DoImport use.
         /// </summary>
-        CONFIG_SUCCESS = 6,
-        /// <summary>
-        /// definfo none (ConfigureDlg.ascx)
-        /// </summary>
-        DEFINFO_NONE = 7,
-        /// <summary>
-        /// warn (index.ascx)
-        /// </summary>
-        Warn = 8,
+        Warn = 6,
     }
 }

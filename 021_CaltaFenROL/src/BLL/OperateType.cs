@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.BLL
         Modify = 2,
         Delete = 3,
         /// <summary>
-        /// unknown (DataMultiVerServices)
+        /// Unknown: the value DataMultiVerServices.InsertFloatTableIncrmtDefine uses.
         /// </summary>
         Unknown = 4,
     }

@@ -31,15 +31,15 @@ namespace CaltaFen.ROL.FmlCheck
         ExportPdf,    // 导出pdf
         Print,         // 打印
         /// <summary>
-        /// class (GenerateDetailInfo)
+        /// Class: the value GenerateDetailInfo uses.
         /// </summary>
         Class = 3,
         /// <summary>
-        /// pdf (GenerateDetailInfo)
+        /// Pdf: the value GenerateDetailInfo and CheckResultExportForm.ExportPrintTxt use.
         /// </summary>
         PDF = 4,
         /// <summary>
-        /// text defalut (GenerateDetailInfo)
+        /// Text defalut: the value GenerateDetailInfo and CheckResultTxtExport use.
         /// </summary>
         TextDefalut = 5,
     }

@@ -18,19 +18,19 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		[Description("多对多")]
 		Muti,
 		/// <summary>
-		/// more comp mode (CttSIUserControl.3)
+		/// More comp mode: the value CttSIUserControl.tsrBtnManual_Click uses.
 		/// </summary>
 		MoreCompMode = 2,
 		/// <summary>
-		/// multi level (frmSingleSIr)
+		/// Multi level: the value frmSingleSI.GenerateCttSI uses.
 		/// </summary>
 		MultiLevel = 3,
 		/// <summary>
-		/// one comp mode (CttSIUserControl.3)
+		/// One comp mode: the value CttSIUserControl.tsrBtnManual_Click uses.
 		/// </summary>
 		OneCompMode = 4,
 		/// <summary>
-		/// single level (frmSingleSIr)
+		/// Single level: the value frmSingleSI.GenerateCttSI uses.
 		/// </summary>
 		SingleLevel = 5,
 	}

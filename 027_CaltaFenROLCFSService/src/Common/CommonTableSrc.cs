@@ -30,23 +30,23 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// </summary>
 		Amended,
 		/// <summary>
-		/// ahead (frmManualAdjustCtt)
+		/// Ahead: the value frmManualAdjustCtt.GetCommonCldModelList uses.
 		/// </summary>
 		Ahead = 6,
 		/// <summary>
-		/// current (frmManualAdjustCtt)
+		/// Current: the value frmManualAdjustCtt.GetCommonCldModelList uses.
 		/// </summary>
 		Current = 7,
 		/// <summary>
-		/// records (CttSIUserControl.2)
+		/// Records: the value CttSIUserControl.tsrDelete_Click uses.
 		/// </summary>
 		Records = 8,
 		/// <summary>
-		/// task (frmMarginAdjust)
+		/// Task: the value frmMarginAdjust.GetAdjustSIList and frmMarginAdjust.jqgvMargin_AfterDataChange use.
 		/// </summary>
 		Task = 9,
 		/// <summary>
-		/// user (frmSingleSIr)
+		/// User: the value frmSingleSI.GetDetailInfo uses.
 		/// </summary>
 		User = 10,
     }

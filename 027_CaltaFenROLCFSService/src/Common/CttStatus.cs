@@ -12,15 +12,15 @@ namespace CaltaFen.ROL.CFS.Service.Common
       Ctted=1,
       Middle=2,
       /// <summary>
-      /// aduit (frmSingleSIr)
+      /// Aduit: the value frmSingleSI.GetDetailInfo uses.
       /// </summary>
       Aduit = 3,
       /// <summary>
-      /// confirm (frmManualAdjustCtt)
+      /// Confirm: the value frmManualAdjustCtt.GetCommonCldModelList uses.
       /// </summary>
       Confirm = 4,
       /// <summary>
-      /// un ctt (CttSIUserControl.2)
+      /// Un ctt: the value CttSIUserControl.tsrDelete_Click uses.
       /// </summary>
       UnCtt = 5,
     }

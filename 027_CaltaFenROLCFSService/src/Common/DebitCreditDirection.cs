@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		[Description("贷方")]
 		Credit,
 		/// <summary>
-		/// de (frmMarginAdjust)
+		/// De: the value frmMarginAdjust.LoadAdjustData uses.
 		/// </summary>
 		De = 2,
 		debit = Debit,

@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		[Description("科目")]
 		None,
 		/// <summary>
-		/// no (frmSingleSIr)
+		/// No: the value frmSingleSI.AddSubjectTree uses.
 		/// </summary>
 		No = 2,
 	}

@@ -31,48 +31,48 @@ namespace CaltaFen.ROL.CFS.Service.Common
         [Description("补录")]
         amended,
         /// <summary>
-        /// auto margin adjust (CttSIUserControl.2)
+        /// Auto margin adjust: the value CttSIUserControl.tsrBtnMarginAdjust_Click uses.
         /// </summary>
         AutoMarginAdjust = 4,
         /// <summary>
-        /// automatic (CttSIUserControl.7)
+        /// Automatic: the value CttSIUserControl.SetMergeCells uses.
         /// </summary>
         Automatic = 5,
         /// <summary>
-        /// auto produce (CttSIUserControl.4)
+        /// Auto produce: the value CttSIUserControl.FilterRecordInfo uses.
         /// </summary>
         AutoProduce = 6,
         /// <summary>
-        /// heterograph (CttSIUserControl.7)
+        /// Heterograph: the value CttSIUserControl.SetMergeCells uses.
         /// </summary>
         Heterograph = 7,
         /// <summary>
-        /// import (frmDetailQuery)
+        /// Import: the value frmDetailQuery.LoadData uses.
         /// </summary>
         import = 8,
         /// <summary>
-        /// input adjust (CttSIUserControl.2)
+        /// Input adjust: the value CttSIUserControl.tsrBtnInputAdjust_Click and CttSIUserControl.tsrBtnMarginAdjust_Click use.
         /// </summary>
         InputAdjust = 9,
         /// <summary>
-        /// input produce (CttSIUserControl.4)
+        /// Input produce: the value CttSIUserControl.FilterRecordInfo uses.
         /// </summary>
         InputProduce = 10,
         /// <summary>
-        /// man (frmDetailQuery)
+        /// Man: the value frmDetailQuery.LoadData uses.
         /// </summary>
         man = 11,
         Manual = manual,
         /// <summary>
-        /// manual produce (CttSIUserControl.4)
+        /// Manual produce: the value CttSIUserControl.FilterRecordInfo uses.
         /// </summary>
         ManualProduce = 12,
         /// <summary>
-        /// no reference (CttSIUserControl.3)
+        /// No reference: the value CttSIUserControl.tsrBtnManual_Click uses.
         /// </summary>
         NoReference = 13,
         /// <summary>
-        /// supply (CttSIUserControl.4)
+        /// Supply: the value CttSIUserControl.FilterRecordInfo uses.
         /// </summary>
         Supply = 14,
     }

@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
         [Description("投资类规则")]
         InvestRule,
         /// <summary>
-        /// own (WorkPaperTask)
+        /// Own: the value WorkPaperTask.GetInvestRuleList uses.
         /// </summary>
         Own = 3,
     }

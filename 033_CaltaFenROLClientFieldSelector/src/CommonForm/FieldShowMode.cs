@@ -9,7 +9,7 @@ namespace CaltaFen.ROL.Client.FieldSelector.CommonForm
         fsm_Code,
         fsm_Title,
         /// <summary>
-        /// fsm code or title (FormsFrm)
+        /// Fsm code or title: the value FormsFrm.FillFieldsInAxJQGridView uses.
         /// </summary>
         fsm_CodeOrTitle = 3,
     }

@@ -16,11 +16,11 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
 
         Edit,
         /// <summary>
-        /// modify record (CsDataInputPlugin)
+        /// Modify record: the value CsDataInputPlugin.DefaultToolItemClick uses.
         /// </summary>
         ModifyRecord = 3,
         /// <summary>
-        /// new record (CsDataInputPlugin)
+        /// New record: the value CsDataInputPlugin.DefaultToolItemClick uses.
         /// </summary>
         NewRecord = 4,
     }

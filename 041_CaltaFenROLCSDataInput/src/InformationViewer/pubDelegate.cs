@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
         /// </summary>
         FmlView,
         /// <summary>
-        /// check view (InformationViewerForm)
+        /// Check view: the value InformationViewerForm uses.
         /// </summary>
         CheckView = 3,
     }

@@ -30,19 +30,19 @@ namespace CaltaFen.ROL.DataState.FinalAccountsStatus
         /// </summary>
         Canceled = 4,
         /// <summary>
-        /// accomplished (FinalAccountsHelper)
+        /// Accomplished: the value FinalAccountsHelper.TryGetApprovalStatusToEntityColorStatus uses.
         /// </summary>
         Accomplished = 5,
         /// <summary>
-        /// completion (DataInputCommon)
+        /// Completion: the value DataInputCommon.JudgeFormReadOnlyByDataState uses.
         /// </summary>
         Completion = 6,
         /// <summary>
-        /// confirmation (DataInputCommon)
+        /// Confirmation: the value DataInputCommon.JudgeFormReadOnlyByDataState uses.
         /// </summary>
         Confirmation = 7,
         /// <summary>
-        /// issued (FinalAccountsHelper)
+        /// Issued: the value FinalAccountsHelper.TryGetApprovalStatusToEntityColorStatus uses.
         /// </summary>
         Issued = 8,
     }

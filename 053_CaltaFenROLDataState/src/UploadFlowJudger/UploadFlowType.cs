@@ -25,11 +25,11 @@ namespace CaltaFen.ROL.DataState.UploadFlowJudger
         /// </summary>
         Unknow,
         /// <summary>
-        /// from unit level to int maneger (UploadFlowTypeJudgeOption)
+        /// From unit level to int maneger: the value UploadFlowTypeJudgeOption.GetUploadFlowType uses.
         /// </summary>
         FromUnitLevelToIntManeger = 4,
         /// <summary>
-        /// from unit leve to unit level next (UploadFlowTypeJudgeOption)
+        /// From unit leve to unit level next: the value UploadFlowTypeJudgeOption.GetUploadFlowType uses.
         /// </summary>
         FromUnitLeveToUnitLevelNext = 5,
 

@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.DataTransfer.Impl
         /// </summary>
         ft_Attached,
         /// <summary>
-        /// compose (ServerXmlCach)
+        /// Compose: the value ServerXmlCach.AddPropertyToDwInfo and ServerXmlCach.CreateFmdmTable use.
         /// </summary>
         Compose = 4,
     }

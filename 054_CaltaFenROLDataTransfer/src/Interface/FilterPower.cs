@@ -22,11 +22,11 @@ namespace CaltaFen.ROL.DataTransfer.Interface
         /// </summary>
         New = 3,
         /// <summary>
-        /// create entity (GenerateServerXmlForUp)
+        /// Create entity: the value GenerateServerXmlForUp.DealNotExistEntitys uses.
         /// </summary>
         CreateEntity = 4,
         /// <summary>
-        /// write rol (GenerateServerXmlForUp)
+        /// Write rol: the value GenerateServerXmlForUp.FilterEntityByAuthority uses.
         /// </summary>
         WriteRol = 5,
     }

@@ -70,11 +70,11 @@ namespace CaltaFen.ROL.ImportAndExport.Common
         /// </summary>
         dt_Restoration,
         /// <summary>
-        /// dt import big (TableImportExport)
+        /// Dt import big: the value TableImportExport.Import_TableData uses.
         /// </summary>
         dt_Import_BIG = 4,
         /// <summary>
-        /// dt import wt (TableImportExport)
+        /// Dt import wt: the value TableImportExport.Import_TableData uses.
         /// </summary>
         dt_Import_WT = 5,
     }

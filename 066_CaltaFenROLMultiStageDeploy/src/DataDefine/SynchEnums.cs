@@ -56,15 +56,15 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
         Out = 2,
         UnKown = 0,
         /// <summary>
-        /// data upload (EntityTreeItemBuilder)
+        /// Data upload: the value EntityTreeItemBuilder.CreateWebTreeItem uses.
         /// </summary>
         DataUpload = 3,
         /// <summary>
-        /// up (ToolBarPlug)
+        /// Up: the value ToolBarPlug.GetStatuTxt and UserTreeModel.AddNodesToList use.
         /// </summary>
         Up = 4,
         /// <summary>
-        /// upload (BatchUploadAndSynch.ascx)
+        /// Upload: the value MyListTableDs.GetScriptObjects uses.
         /// </summary>
         Upload = 5,
     }
@@ -91,39 +91,39 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
         Pull = 1,
         Push = 2,
         /// <summary>
-        /// local to target (SynchronizationHistory.ascx)
+        /// Local to target: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         LocalToTarget = 3,
         /// <summary>
-        /// local to unit (SynchronizationManagerModel)
+        /// Local to unit: the value SynchronizationSchemeDSModel.GetScriptObjects uses.
         /// </summary>
         LocalToUnit = 4,
         /// <summary>
-        /// synch curr area data (SynchronizationScheme.ascx)
+        /// Synch curr area data: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchCurrAreaData = 5,
         /// <summary>
-        /// synch of local to server (SynchronizationHistoryModel)
+        /// Synch of local to server: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfLocalToServer = 6,
         /// <summary>
-        /// synch of server to local (SynchronizationHistoryModel)
+        /// Synch of server to local: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfServerToLocal = 7,
         /// <summary>
-        /// synch upload data (SynchronizationScheme.ascx)
+        /// Synch upload data: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchUploadData = 8,
         /// <summary>
-        /// target to local (SynchronizationHistory.ascx)
+        /// Target to local: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         TargetToLocal = 9,
         /// <summary>
-        /// unit to local (SynchronizationManagerModel)
+        /// Unit to local: the value SynchronizationSchemeDSModel.GetScriptObjects uses.
         /// </summary>
         UnitToLocal = 10,
         /// <summary>
-        /// upload (BatchUploadAndSynch.ascx)
+        /// Upload: the value ToolbarModel.OnBatchUploadAndSynConfirm uses.
         /// </summary>
         Upload = 11,
     }
@@ -139,19 +139,19 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
         BatchUpload = 4,
         EnumSyn = 5,
         /// <summary>
-        /// import (SynchronizationManagerModel)
+        /// Import: the value directly.Command uses.
         /// </summary>
         Import = 6,
         /// <summary>
-        /// manual synch (MSDWizard.aspx)
+        /// Manual synch: the value MSDWizardModel.Command uses.
         /// </summary>
         ManualSynch = 7,
         /// <summary>
-        /// msdtask (BatchUploadAndSynch.ascx)
+        /// Msdtask: the value ToolbarModel.OnBatchUploadAndSynConfirm uses.
         /// </summary>
         MSDTask = 8,
         /// <summary>
-        /// normal syn (TaskSelect.ascx)
+        /// Normal syn: the value TaskSelectModel.Submit uses.
         /// </summary>
         NormalSyn = 9,
     }
@@ -171,33 +171,33 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
         /// </summary>
         UnKnow = 0,
         /// <summary>
-        /// error success (SynchronizationHistoryModel)
+        /// Error success: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         ErrorSuccess = 6,
         /// <summary>
-        /// fail (SynchronizationHistory.ascx)
+        /// Fail: the value SynchRecordDSModel.GetScriptObjects and SynchronizationHistoryModel.InitServerData use.
         /// </summary>
         Fail = 7,
         /// <summary>
-        /// no state (SynchronizationHistory.ascx)
+        /// No state: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         NoState = 8,
         /// <summary>
-        /// processing (SynchronizationHistoryModel)
+        /// Processing: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         Processing = 9,
         /// <summary>
-        /// success state (CommonMethod)
+        /// Success state: the value CommonMethod.MSDRun uses.
         /// </summary>
         SuccessState = 10,
         TIMEOUT = Timeout,
         Unknow = UnKnow,
         /// <summary>
-        /// unknown (SynchRecord)
+        /// Unknown: the value SynchRecord.Check uses.
         /// </summary>
         Unknown = 11,
         /// <summary>
-        /// warn (SynchronizationHistory.ascx)
+        /// Warn: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         Warn = 12,
     }
@@ -224,127 +224,127 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
         /// </summary>
         UnKnow = 0,
         /// <summary>
-        /// base data (SynchronizationHistory.ascx)
+        /// Base data: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         BaseData = 11,
         /// <summary>
-        /// dwreport (BatchUploadAndSynch.ascx)
+        /// Dwreport: the value MyListTableDs.GetScriptObjects and ToolbarModel.OnBatchUploadAndSynConfirm use.
         /// </summary>
         DWReport = 12,
         /// <summary>
-        /// engage (SynchronizationHistory.ascx)
+        /// Engage: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         Engage = 13,
         /// <summary>
-        /// entity directly (UserTreeModel.New)
+        /// Entity directly: the value UserTreeModel.AddNodesToList uses.
         /// </summary>
         EntityDirectly = 14,
         /// <summary>
-        /// enum data (SynchronizationHistory.ascx)
+        /// Enum data: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         EnumData = 15,
         /// <summary>
-        /// generate incre data (EntityTreeItemBuilder)
+        /// Generate incre data: the value EntityTreeItemBuilder.CreateWebTreeItem uses.
         /// </summary>
         GenerateIncreData = 16,
         /// <summary>
-        /// none (MSDWizard.aspx)
+        /// None: the value MSDWizardModel.GetSynType uses.
         /// </summary>
         None = 17,
         /// <summary>
-        /// no task (MSDWizard.aspx)
+        /// No task: the value MSDWizardModel.OnSchemesSelected uses.
         /// </summary>
         NoTask = 18,
         /// <summary>
-        /// params (SynchronizationManagerModel)
+        /// Params: the value SynchronizationSchemeDSModel.GetScriptObjects uses.
         /// </summary>
         Params = 19,
         /// <summary>
-        /// print (SynchronizationHistory.ascx)
+        /// Print: the value SynchRecordDSModel.GetScriptObjects and SynchronizationSchemeDSModel.GetScriptObjects use.
         /// </summary>
         Print = 20,
         /// <summary>
-        /// rol (SynchronizationManagerModel)
+        /// Rol: the value SynchronizationSchemeDSModel.GetScriptObjects uses.
         /// </summary>
         Rol = 21,
         /// <summary>
-        /// server info (SynchronizationHistory.ascx)
+        /// Server info: the value SynchRecordDSModel.GetScriptObjects uses.
         /// </summary>
         ServerInfo = 22,
         /// <summary>
-        /// synch all bud (SynchronizationScheme.ascx)
+        /// Synch all bud: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchAllBud = 23,
         /// <summary>
-        /// synch all servers (SynchronizationScheme.ascx)
+        /// Synch all servers: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchAllServers = 24,
         /// <summary>
-        /// synch all servers new (SynchronizationScheme.ascx)
+        /// Synch all servers new: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchAllServers_New = 25,
         /// <summary>
-        /// synch appoint bud (SynchronizationScheme.ascx)
+        /// Synch appoint bud: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchAppointBud = 26,
         /// <summary>
-        /// synch appoint servers (SynchronizationScheme.ascx)
+        /// Synch appoint servers: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchAppointServers = 27,
         /// <summary>
-        /// synch appoint servers new (SynchronizationScheme.ascx)
+        /// Synch appoint servers new: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchAppointServers_New = 28,
         /// <summary>
-        /// synch based org (SynchronizationScheme.ascx)
+        /// Synch based org: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchBasedOrg = 29,
         /// <summary>
-        /// synch based org new (SynchronizationScheme.ascx)
+        /// Synch based org new: the value SynchronizationSchemeModel.OnLoad and SynchronizationSchemeModel.Command use.
         /// </summary>
         SynchBasedOrg_New = 30,
         /// <summary>
-        /// synch of data (SynchronizationHistoryModel)
+        /// Synch of data: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfData = 31,
         /// <summary>
-        /// synch of duty (SynchronizationHistoryModel)
+        /// Synch of duty: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfDuty = 32,
         /// <summary>
-        /// synch of enum data (SynchronizationHistoryModel)
+        /// Synch of enum data: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfEnumData = 33,
         /// <summary>
-        /// synch of formula (SynchronizationHistoryModel)
+        /// Synch of formula: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfFormula = 34,
         /// <summary>
-        /// synch of info parameter (SynchronizationHistoryModel)
+        /// Synch of info parameter: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfInfoParameter = 35,
         /// <summary>
-        /// synch of print (SynchronizationHistoryModel)
+        /// Synch of print: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfPrint = 36,
         /// <summary>
-        /// synch of product (SynchronizationHistoryModel)
+        /// Synch of product: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfProduct = 37,
         /// <summary>
-        /// synch of server info (SynchronizationHistoryModel)
+        /// Synch of server info: the value SynchronizationHistoryModel.InitServerData uses.
         /// </summary>
         SynchOfServerInfo = 38,
         /// <summary>
-        /// task (MSDWizard.aspx)
+        /// Task: the value MSDWizardModel.Command uses.
         /// </summary>
         Task = 39,
         /// <summary>
-        /// task data (ToolBarPlug)
+        /// Task data: the value ToolBarPlug.GetStatuTxt uses.
         /// </summary>
         TaskData = 40,
         /// <summary>
-        /// unit (SynchronizationHistory.ascx)
+        /// Unit: the value SynchRecordDSModel.GetScriptObjects and SynchronizationSchemeDSModel.GetScriptObjects use.
         /// </summary>
         Unit = 41,
     }

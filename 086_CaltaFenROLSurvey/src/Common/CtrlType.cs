@@ -19,7 +19,7 @@ namespace CaltaFen.ROL.Survey.Common
         ct_Radio = 8,
         ct_DateTimePicker = 9,
         /// <summary>
-        /// readonly (TopicOptionInfoGetter)
+        /// Readonly: the value TopicOptionInfoGetter uses.
         /// </summary>
         Readonly = 10,
     }

@@ -15,19 +15,19 @@ namespace CaltaFen.ROL.UI.Common.DownLoad
         DeleteParentFolder = 1,
         DeleteFile = 2,
         /// <summary>
-        /// file (DownLoadHandle)
+        /// File: the value DownLoadHandle.ProcessRequest uses.
         /// </summary>
         File = 3,
         /// <summary>
-        /// file only (DataInputFmlPlugin)
+        /// File only: the value DataInputFmlPlugin.ExportCheckResultToExcel uses.
         /// </summary>
         FileOnly = 4,
         /// <summary>
-        /// folder (DownLoadHandle)
+        /// Folder: the value DownLoadHandle.ProcessRequest uses.
         /// </summary>
         Folder = 5,
         /// <summary>
-        /// none (EntryPageFormatExport)
+        /// None: the value EntryModel.DownloadInfo uses.
         /// </summary>
         None = 6,
     }

@@ -14,11 +14,11 @@ namespace CaltaFen.ROL.UI.Common.FormSelect
         BySendMessage = 1,
         ByDomainUserState = 2,
         /// <summary>
-        /// client names (DataImportExport.aspx)
+        /// Client names: the value FormModel.PopForm uses.
         /// </summary>
         ClientNames = 3,
         /// <summary>
-        /// multi windows (EntryPageFormatExport)
+        /// Multi windows: the value EntryModel.OnTaskSelected uses.
         /// </summary>
         MultiWindows = 4,
     }

@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Workflow.Report.Comment
         OneForm = 1,
         MultiForms = 2,
         /// <summary>
-        /// inputting (CSWorkFlowToolBarPlug)
+        /// Inputting: the value CsWorkflowToolBarPlug.OnComment uses.
         /// </summary>
         Inputting = 3,
     }

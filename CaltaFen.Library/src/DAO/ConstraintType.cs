@@ -31,11 +31,11 @@ namespace CaltaFen.Library.DAO
         INDEX = Index,
         NONCLUSTERED = Index,
         /// <summary>
-        /// default (ParamTableProvider.29)
+        /// Default: the value ParamTableProvider.CreateTablePrintTempletGroup uses.
         /// </summary>
         Default = 3,
         /// <summary>
-        /// un kown (TableImportExport)
+        /// Un kown: the value TableImportExport.GetConstraintType uses.
         /// </summary>
         UnKown = 4,
     }

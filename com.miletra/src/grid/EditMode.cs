@@ -46,16 +46,16 @@ namespace com.miletra.grid
         Text = emEdit,
         Unknow = -1,
         /// <summary>
-        /// cross area data (CardInputForm)
+        /// Cross area data: the value CardInputForm.axJQGridView_OnDblClick uses.
         /// </summary>
         CrossAreaData = 37,
         EM_EDIT = emEdit,
         /// <summary>
-        /// em none (FormEditorBaseHelper)
+        /// Em none: the value FormEditorBaseHelper.PrepareDataLinks uses.
         /// </summary>
         EM_NONE = 38,
         /// <summary>
-        /// mouse double click (CardInputHelper)
+        /// Mouse double click: the value CardInputHelper.SetDataLinksProp uses.
         /// </summary>
         MouseDoubleClick = 39,
         None = EM_NONE,

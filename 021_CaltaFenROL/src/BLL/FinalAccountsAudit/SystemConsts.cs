@@ -29,19 +29,19 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         Query = 3, //查询
         Unkown = -1,
         /// <summary>
-        /// batch check (AuditWriteBackHelper)
+        /// Batch check: the value AuditWriteBackHelper.GetAuditModel uses.
         /// </summary>
         BatchCheck = 4,
         /// <summary>
-        /// entity check up (AuditWriteBackHelper)
+        /// Entity check up: the value AuditWriteBackHelper.GetAuditModel uses.
         /// </summary>
         EntityCheckUp = 5,
         /// <summary>
-        /// formula audit (CheckResultForm)
+        /// Formula audit: the value CheckResultForm.DealWriteBack uses.
         /// </summary>
         FormulaAudit = 6,
         /// <summary>
-        /// integrity check (AuditWriteBackHelper)
+        /// Integrity check: the value AuditWriteBackHelper.GetAuditModel uses.
         /// </summary>
         IntegrityCheck = 7,
     }
@@ -57,7 +57,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         Reject = 0, //退回
         Pass = 1, //通过
         /// <summary>
-        /// none (SingleWriteBackModel)
+        /// None: the value SingleWriteBackModel.Command uses.
         /// </summary>
         None = 2,
     }
@@ -90,11 +90,11 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         JCDW = 2, //基层单位
         Other = -1,
         /// <summary>
-        /// independent (ApprovalToolBarPlug)
+        /// Independent: the value ApprovalToolBarPlug.IsXjEntity uses.
         /// </summary>
         Independent = 3,
         /// <summary>
-        /// main or child (ApprovalToolBarPlug)
+        /// Main or child: the value ApprovalToolBarPlug.IsCurUserCanApprove and ApprovalToolBarPlug.IsXjEntity use.
         /// </summary>
         MainOrChild = 4,
     }
@@ -111,27 +111,27 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         CurPriority = 1, // 优先显示当前单位回复信息
         BothShow = 2, //上下级单位回复信息都显示
         /// <summary>
-        /// new only (SingleWriteBackModel)
+        /// New only: the value SingleWriteBackModel.OnLoad uses.
         /// </summary>
         NewOnly = 3,
         /// <summary>
-        /// not use system info (AuditWriteBackGridModel)
+        /// Not use system info: the value AuditWriteBackGridModel.SetCellData uses.
         /// </summary>
         NotUseSystemInfo = 4,
         /// <summary>
-        /// original only (SingleWriteBackModel)
+        /// Original only: the value SingleWriteBackModel.OnLoad uses.
         /// </summary>
         OriginalOnly = 5,
         /// <summary>
-        /// separated (SingleWriteBackModel)
+        /// Separated: the value SingleWriteBackModel.OnLoad uses.
         /// </summary>
         Separated = 6,
         /// <summary>
-        /// use and modifiable system info (AuditWriteBackGridModel)
+        /// Use and modifiable system info: the value AuditWriteBackGridModel.SetCellData uses.
         /// </summary>
         UseAndModifiableSystemInfo = 7,
         /// <summary>
-        /// use and un modifiable system info (AuditWriteBackGridModel)
+        /// Use and un modifiable system info: the value AuditWriteBackGridModel.SetCellData uses.
         /// </summary>
         UseAndUnModifiableSystemInfo = 8,
     }

@@ -15,19 +15,19 @@ namespace CaltaFen.ROL.BLL.MultiDimInput
         DeleteOption = 3, //仅删除填报项的操作
         DeleteAll = 4, //clear整行,若仅含有填报项，则等同于DeleteOption
         /// <summary>
-        /// active remove (FormEditor.Research)
+        /// Active remove: the value FormEditorBase.ResetMultiDimTempValue uses.
         /// </summary>
         activeRemove = 5,
         /// <summary>
-        /// del form dim row (FormEditorBaseHelper)
+        /// Del form dim row: the value FormEditorBaseHelper.DeleteFormData uses.
         /// </summary>
         DelFormDimRow = 6,
         /// <summary>
-        /// del whole form dim row (FormEditorBaseHelper)
+        /// Del whole form dim row: the value FormEditorBaseHelper.DeleteFormData uses.
         /// </summary>
         DelWholeFormDimRow = 7,
         /// <summary>
-        /// modify (FormEditorBase)
+        /// Modify: the value FormEditorBase.SaveFormData uses.
         /// </summary>
         Modify = 8,
     }

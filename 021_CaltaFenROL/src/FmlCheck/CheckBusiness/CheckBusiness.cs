@@ -55,19 +55,19 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
         ShowWriteBackButton = 1,
         ShowPassAndNoPassButton = 2,
         /// <summary>
-        /// all (CsDataInputFmlPlugin)
+        /// All: the value CsDataInputFmlPlugin.ViewErrorExpler uses.
         /// </summary>
         All = 3,
         /// <summary>
-        /// none (DataInputFmlPlugin)
+        /// None: the value DataInputFmlPlugin.ShowCheckResult uses.
         /// </summary>
         None = 4,
         /// <summary>
-        /// write back always show (ManagerForm)
+        /// Write back always show: the value ManagerForm.GetCheckResultUrl uses.
         /// </summary>
         WriteBackAlwaysShow = 5,
         /// <summary>
-        /// write back and delete check and close (ManagerForm)
+        /// Write back and delete check and close: the value ManagerForm.GetCheckResultUrl uses.
         /// </summary>
         WriteBackAndDeleteCheckAndClose = 6,
     }

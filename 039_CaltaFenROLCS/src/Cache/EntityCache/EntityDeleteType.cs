@@ -18,15 +18,15 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
         /// </summary>
         ed_SelfAllChild = 2,
         /// <summary>
-        /// notify cancle (EditEntityTree)
+        /// Notify cancle: the value EditEntityTree.DeleteTreeNode uses.
         /// </summary>
         NOTIFY_CANCLE = 3,
         /// <summary>
-        /// notify confirm with child (EditEntityTree)
+        /// Notify confirm with child: the value EditEntityTree.DeleteTreeNode uses.
         /// </summary>
         NOTIFY_CONFIRM_WITH_CHILD = 4,
         /// <summary>
-        /// notify confirm without child (EditEntityTree)
+        /// Notify confirm without child: the value EditEntityTree.DeleteTreeNode uses.
         /// </summary>
         NOTIFY_CONFIRM_WITHOUT_CHILD = 5,
     }

@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Until
         /// </summary>
         ImportTypeMiddleDb,
         /// <summary>
-        /// middle db (DataImportConfig.aspx)
+        /// Middle db: the value FormModel.Insert uses.
         /// </summary>
         MiddleDB = 2,
     }

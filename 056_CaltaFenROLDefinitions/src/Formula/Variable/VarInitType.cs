@@ -18,19 +18,19 @@ namespace CaltaFen.ROL.Definitions.Formula.Variable
         /// </summary>
         CustomerSupport = 0x02,
         /// <summary>
-        /// fixed (CustomVariableManagerEx)
+        /// Fixed: the value CustomVariableManagerEx.InitCustomVariables uses.
         /// </summary>
         FIXED = 3,
         /// <summary>
-        /// none (CustomVariableManagerEx)
+        /// None: the value CustomVariableManagerEx.InitCustomVariables uses.
         /// </summary>
         NONE = 4,
         /// <summary>
-        /// select at run (DataQueryImpl)
+        /// Select at run: the value DataQueryImpl.GetVariablesForSetted uses.
         /// </summary>
         SelectAtRun = 5,
         /// <summary>
-        /// user difference (CustomVariableManagerEx)
+        /// User difference: the value CustomVariableManagerEx.GetVarCodesForSetting and CustomVariableManagerEx.SetVariablesValues use.
         /// </summary>
         USER_DIFFERENCE = 6,
     }

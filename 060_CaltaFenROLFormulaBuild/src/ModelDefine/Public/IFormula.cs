@@ -19,23 +19,23 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
         ChooseCalField = 1,
         ChooseNoCalField = 2,
         /// <summary>
-        /// choose data link (FieldChooseForm)
+        /// Choose data link: the value FieldChooseForm.OnLoad uses.
         /// </summary>
         ChooseDataLink = 3,
         /// <summary>
-        /// choose field (FieldChooseForm)
+        /// Choose field: the value FieldChooseForm.OnLoad uses.
         /// </summary>
         ChooseField = 4,
         /// <summary>
-        /// choose survey topic (FieldChooseForm)
+        /// Choose survey topic: the value FieldChooseForm.OnLoad uses.
         /// </summary>
         ChooseSurveyTopic = 5,
         /// <summary>
-        /// multi (SubjectInfoTableDataSet)
+        /// Multi: the value SubjectInfoTableDataSet.OnTableItemClick uses.
         /// </summary>
         Multi = 6,
         /// <summary>
-        /// simple (FieldFilterModel)
+        /// Simple: the value FieldFilterModel.PopUpFieldSelector uses.
         /// </summary>
         Simple = 7,
     }

@@ -19,15 +19,15 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
         /// </summary>
         Manual=2,
         /// <summary>
-        /// combine (DataInputFmlPlugin)
+        /// Combine: the value DataInputFmlPlugin.TryAnalBeforeCalculate uses.
         /// </summary>
         Combine = 3,
         /// <summary>
-        /// data source only (DataInputFmlPlugin)
+        /// Data source only: the value DataInputFmlPlugin.AllowShowAnalFunc and DataInputFmlPlugin.HaveAnalForm use.
         /// </summary>
         DataSourceOnly = 4,
         /// <summary>
-        /// zonghefenxi luru (CsDataInputFmlPlugin)
+        /// Zonghefenxi luru: the value CsDataInputFmlPlugin.AllowShowAnalFunc uses.
         /// </summary>
         ZonghefenxiLuru = 5,
     }
