@@ -16,6 +16,7 @@ using com.miletra.authority.actors;
 using com.miletra.period;
 using com.miletra.expression.intf;
 using CaltaFen.Portal.Home;
+using NoticeManager = CaltaFen.Portal.Home.NoticeManager;
 
 namespace CaltaFen.ROL.DataState
 {

@@ -879,7 +879,7 @@ namespace CaltaFen.ROL.DataState.Dao
                 // Each call gets a fresh name from the order generator with the TMP__ prefix.
                 // Concurrent readers therefore never share a table, and DropTempTables recognises
                 // it by that prefix.
-                tableName = DaoConst.TMP_TABLE_PREFIX + OrderGeneratorForDao.NewStringOrder();
+                tableName = DaoConst.TMP_TABLE_PREFIX + com.miletra.util.OrderGenerator.NewStringOrder();
 
                 IDdlOps ddlOps = dao.ForDdlOps();
                 String sql = String.Format("CREATE  TABLE {0} ({1} {2})", tableName, colName, colType);

@@ -930,7 +930,7 @@ on s.DS_TASKID = " + paramFix + @"PNFIXTASKID and
         {
             IDao dao = context.Dao;
             // The unique TMP__ prefix is what DropTempTables checks for before it drops anything.
-            tableName = "TMP__" + OrderGeneratorForDao.NewStringOrder();
+            tableName = "TMP__" + com.miletra.util.OrderGenerator.NewStringOrder();
             try
             {
                 var dl = dao.ForDdlOps();

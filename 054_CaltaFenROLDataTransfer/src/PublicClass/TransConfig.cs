@@ -659,7 +659,7 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass
             {
                 _defaultConfig.Add(TransConfig.TaltalixUpLoadOutTime, "10");
                 _defaultConfig.Add(TransConfig.TaltalixDownLoadOutTime, "10");
-                _defaultConfig.Add(TransConfig.UpdateEntityMode, BLL.EntityUpdateMode.DefaultUpdateMode.ToString());
+                _defaultConfig.Add(TransConfig.UpdateEntityMode, CaltaFen.ROL.BLL.EntityUpdateMode.DefaultUpdateMode.ToString());
                 _defaultConfig.Add(TransConfig.TaltalixIsUpLoad, "0");
                 _defaultConfig.Add(TransConfig.TaltalixCantUpdataWhenUpLoad, "1");
                 _defaultConfig.Add(TransConfig.Taltalix_EnumShowCodeTitles, "");

@@ -35,7 +35,7 @@ namespace CaltaFen.ROL.Workflow.Participant
         /// Undefined or combined values are ignored rather than rejected; a null or empty array
         /// gives 0.
         /// </summary>
-        public static int GetParameterTypes(int[] parameterTypes)
+        public static int GetParameterTypes(params int[] parameterTypes)
         {
             int intTypes = 0;
             if (parameterTypes != null)

@@ -49,7 +49,7 @@ namespace CaltaFen.ROL.Workflow.Report.Participant
             {
                 List<com.miletra.authority.actors.User> users = new List<com.miletra.authority.actors.User>();
                 Integration.Default.ActorManager.getRoleLinkedUsers(role, users);
-                foreach (IUser user in users)
+                foreach (CaltaFen.ROL.UserService.IUser user in users)
                 {
                     if (!userKeys.Contains(user.Key))
                     {
@@ -90,9 +90,9 @@ namespace CaltaFen.ROL.Workflow.Report.Participant
             // Unit keys are strings and role keys ints; the two lists cannot be swapped.
             foreach (string entity in entityKeys)
             {
-                IList users = new List<IUser>();
+                IList users = new List<CaltaFen.ROL.UserService.IUser>();
                 Integration.Default.UserEntityLinkManager.getEntityLinkedUsers(entity, users);
-                foreach (IUser user in users)
+                foreach (CaltaFen.ROL.UserService.IUser user in users)
                 {
                     if (tmp.Contains(user.Key) && !userKeys.Contains(user.Key))
                     {

@@ -58,7 +58,7 @@ namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
             List<User> list = new List<User>(users.Count);
             foreach (com.miletra.authority.actors.User user in users)
             {
-                IUser u = (IUser)user;
+                CaltaFen.ROL.UserService.IUser u = (CaltaFen.ROL.UserService.IUser)user;
                 list.Add(new UserImpl(u));
             }
 
@@ -90,7 +90,7 @@ namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
                 List<User> list = new List<User>(users.Count);
                 foreach (com.miletra.authority.actors.User user in users)
                 {
-                    IUser u = (IUser)user;
+                    CaltaFen.ROL.UserService.IUser u = (CaltaFen.ROL.UserService.IUser)user;
                     list.Add(new UserImpl(u));
                 }
                 sw.Stop();

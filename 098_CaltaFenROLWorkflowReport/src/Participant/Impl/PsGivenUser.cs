@@ -51,7 +51,7 @@ namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
             {
                 // Unlike execute, this does not skip unknown keys, so a deleted user's key is
                 // passed on as a null wrap.
-                list.Add(new UserImpl(Integration.Default.ActorManager.queryUser(1, userKey) as IUser));
+                list.Add(new UserImpl(Integration.Default.ActorManager.queryUser(1, userKey) as CaltaFen.ROL.UserService.IUser));
             }
             return list;
         }
@@ -78,7 +78,7 @@ namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
                 // list.
                 if (user != null)
                 {
-                    list.Add(new UserImpl((IUser)user));
+                    list.Add(new UserImpl((CaltaFen.ROL.UserService.IUser)user));
                 }
             }
             return list;
