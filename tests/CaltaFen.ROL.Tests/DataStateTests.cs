@@ -1,0 +1,47 @@
+using System.IO;
+using System.Linq;
+using CaltaFen.ROL.DataTransfer.Impl;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Data transfer (part 054): reading a client upload package the way TransferFactory opens it.
+    /// </summary>
+    public class DataStateTests
+    {
+        [Fact]
+        public void ClientPackageGivesRootFormsFieldsAndUnits()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "datastate-client-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path,
+                "<root taskSign=\"RW01\" period=\"2026\" IsErrorCheck=\"1\" dataAreaCode=\"11\">" +
+                "<forms><T01><fd v=\"B01\" r=\"B02\"/><fd v=\"B03\"/></T01><T02/></forms>" +
+                "<entitys GC=\"DWDM\" isEnforceReport=\"1\"><E v=\"1001\"/><E v=\"1002\"/></entitys></root>");
+            try
+            {
+                var parser = new ClientParseLoadXml(path, true);
+
+                var root = parser.GetLoadRootInfo();
+                Assert.Equal("RW01", root.TaskSign);
+                Assert.Equal("2026", root.Period);
+                Assert.True(root.IsErrorCheck);
+                Assert.Equal("11", root.DataAreaCode);
+
+                Assert.Equal(new[] { "T01", "T02" }, parser.GetAllTables().Select(t => t.Code).ToArray());
+                var field = parser.GetFieldInfo(0, "T01");
+                Assert.Equal("B01", field.FieldCode);
+                Assert.Equal("T01[B02]", field.RelationFieldFullName);
+                Assert.Null(parser.GetFieldInfo(2, "T01"));
+
+                Assert.True(parser.HasEntityInfo());
+                Assert.Equal("1002", parser.GetEntityInfo(1).DWZDM);
+                Assert.True(parser.GetEntityConstraint().IsEnforceReport);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
