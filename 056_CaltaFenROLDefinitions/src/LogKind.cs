@@ -445,5 +445,9 @@ namespace CaltaFen.ROL.Definitions {
         /// Yjbb: the value FormSelectorBase.Select uses.
         /// </summary>
         YJBB = 144,
+        /// <summary>
+        /// The only kind that LogInfoForShow.LogExToDb saves to the database.
+        /// </summary>
+        LK_Transfer_ReleaseSucceed_NoAccided = 145,
     }
 }

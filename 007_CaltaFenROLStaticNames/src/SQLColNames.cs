@@ -1,4 +1,6 @@
-namespace CaltaFen.ROL.Definitions
+using CaltaFen.ROL.Definitions;
+
+namespace CaltaFen.ROL.StaticNames
 {
     /// <summary>
     /// Column names of the entity view table; the values are those of ParamTableFieldConst.
