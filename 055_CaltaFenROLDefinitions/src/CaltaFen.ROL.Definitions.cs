@@ -85,7 +85,7 @@ namespace CaltaFen.ROL.Definitions
             {
                 // One composite primary key is created over every column marked IsKey, so a scheme
                 // is identified by its id together with its task.
-                DboManager.AddConstraint(this.GetParmaryKeyName(tableName), ConstraintType.Primary, table, constraintField.TrimEnd(new char[] { ',' }));
+                DboManager.AddConstraint(GetParmaryKeyName(tableName), ConstraintType.Primary, table, constraintField.TrimEnd(new char[] { ',' }));
             }
         }
 

@@ -60,7 +60,7 @@ namespace CaltaFen.ROL.Definitions
         /// the token is the parameter marker, otherwise it is the optional table prefix. Both calls
         /// must use the same includeId so the two lists line up.
         /// </summary>
-        public static string GetSqlStrOfInsert(bool paraMode, bool includeId, string tableNamePre)
+        public static string GetSqlStrOfInsert(bool paraMode, bool includeId, string tableNamePre = null)
         {
             StringBuilder strb = new StringBuilder();
             string token = paraMode ? new DatabaseHelper(AppUtils.CurrentContext).ParameterToken : (string.IsNullOrEmpty(tableNamePre) ? "" : tableNamePre + ".");

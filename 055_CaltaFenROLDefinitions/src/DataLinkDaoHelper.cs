@@ -11,6 +11,8 @@ namespace CaltaFen.ROL.Definitions
 {
     public class DataLinkDaoHelper
     {
+        public const string dl_dataRegionId = ParamTableFieldConst.DL_DATAREGIONID;
+        public const string dl_linkExpression = ParamTableFieldConst.DL_LINKEXPRESSION;
         /// <summary>
         /// Builds the SET list for an UPDATE of a data-link row. Each entry is
         /// "column=tokencolumn", so the parameter names must equal the column names used in

@@ -10,6 +10,8 @@ namespace CaltaFen.ROL.Definitions
 {
     internal class DataRegionDaoHelper
     {
+        public const string dr_id = ParamTableFieldConst.DR_ID;
+        public const string dr_formId = ParamTableFieldConst.DR_FORMID;
         /// <summary>
         /// Builds the SET list for an UPDATE. Each item reads prefix + column = token + column. For
         /// example, with prefix "T" and token P, one item reads " T.dr_title=Pdr_title, ". dr_order

@@ -27,7 +27,7 @@ namespace CaltaFen.ROL.Definitions
         /// <param name="includeId">是否包含“FD_ID”字段</param>
         /// <param name="tableNamePre">sql语句中的表名前缀</param>
         /// <returns>sql语句”= ?”的形式(参数化)</returns>
-        public static string GetSqlStrOfUpdate(bool includeId, string tableNamePre)
+        public static string GetSqlStrOfUpdate(bool includeId, string tableNamePre = null)
         {
             // Builds the SET list of an UPDATE statement. Each column is bound to a parameter with
             // the same name, so the text must stay in step with the names given in GetFieldParas.
@@ -137,7 +137,7 @@ namespace CaltaFen.ROL.Definitions
         /// <param name="includeId">是否包含“FD_ID”字段</param>
         /// <param name="tableNamePre">sql语句中的表名前缀</param>
         /// <returns>Insert sql语句中的字段设置部分</returns>
-        public static string GetSqlStrOfInsert(bool paraMode, bool includeId, string tableNamePre)
+        public static string GetSqlStrOfInsert(bool paraMode, bool includeId, string tableNamePre = null)
         {
             // Builds a comma-separated column list, in the same order as the parameter arrays from
             // GetFieldParas. FD_ORDER is always present, so the matching parameters must be built

@@ -10,6 +10,7 @@ namespace CaltaFen.ROL.Definitions {
 	/// 主要用于生成CRUD的SQL片段，以及把Reader的数据装载到FieldGroup对象中
 	/// </summary>
 	class FieldGroupDaoHelper {
+		public const string FG_TaskId = ParamTableFieldConst.FG_TaskId;
 
 		/// <summary>
 		/// Builds the "col=token col" SET list; the ID assignment comes first when included, and

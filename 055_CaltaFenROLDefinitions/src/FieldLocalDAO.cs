@@ -251,11 +251,11 @@ namespace CaltaFen.ROL.Definitions
             // The alias "s" is needed so the correlated subquery can refer back to the outer row.
             sql.Append(" s where ");
             sql.AppendFormat(" exists (select 1 from {0} t where s.{1} = t.{2} and t.{3} = {4}{3})",
-                this.GetTableDefineTableName(), FieldDefineDaoHelper.FD_OWN_TABLEID, TableDefineDAOHelper.TD_ID,
-                TableDefineDAOHelper.TD_TaskId, Helper.ParameterToken);
+                this.GetTableDefineTableName(), FieldDefineDaoHelper.FD_OWN_TABLEID, TableDefineDaoHelper.TD_ID,
+                TableDefineDaoHelper.TD_TaskId, Helper.ParameterToken);
 
             IDao dao = this.Context.Dao;
-            IDaParameter para = dao.CreateParameter(TableDefineDAOHelper.TD_TaskId, DbType.Int32, taskId);
+            IDaParameter para = dao.CreateParameter(TableDefineDaoHelper.TD_TaskId, DbType.Int32, taskId);
             dao.ExecuteNonQuery(sql.ToString(), para);
         }
 
@@ -586,7 +586,7 @@ namespace CaltaFen.ROL.Definitions
             sql.Append(FieldDefineDaoHelper.FD_ID);
             sql.Append(" in ");
             sql.Append("(select t1.");
-            sql.Append(DataLinkDAOHelper.dl_linkExpression);
+            sql.Append(DataLinkDaoHelper.dl_linkExpression);
             sql.Append(" from ");
             sql.Append(ParamTableProvider.GetTableName(ParamTableType.DataLink, _ParamType));
             sql.Append(" t1 where ");
@@ -597,31 +597,31 @@ namespace CaltaFen.ROL.Definitions
                 // On Oracle the expression is kept only when it has no non-digit character, so it
                 // can be compared to a numeric id.
                 sql.Append(" REGEXP_INSTR(t1.");
-                sql.Append(DataLinkDAOHelper.dl_linkExpression);
+                sql.Append(DataLinkDaoHelper.dl_linkExpression);
                 sql.Append(", '[^[:digit:]]') <= 0 and ");
             }
             else if (Context.Dao.DatabaseType == DatabaseType.MySql)
             {
                 sql.Append(" t1.");
-                sql.Append(DataLinkDAOHelper.dl_linkExpression);
+                sql.Append(DataLinkDaoHelper.dl_linkExpression);
                 // The MySQL filter keeps expressions that contain at least one digit, which is
                 // looser than the Oracle one.
                 sql.Append(" regexp '[0-9]' <> 0 and ");
             }
 
             sql.Append("t1.");
-            sql.Append(DataLinkDAOHelper.dl_dataRegionId);
+            sql.Append(DataLinkDaoHelper.dl_dataRegionId);
             sql.Append(" in ");
             sql.Append(" (select t2.");
-            sql.Append(DataRegionDAOHelper.dr_id);
+            sql.Append(DataRegionDaoHelper.dr_id);
             sql.Append(" from ");
             sql.Append(ParamTableProvider.GetTableName(ParamTableType.DataRegion, _ParamType));
             sql.Append(" t2 where t2.");
-            sql.AppendFormat(" {1}={0}{1} ", this.Helper.ParameterToken, DataRegionDAOHelper.dr_formId);
+            sql.AppendFormat(" {1}={0}{1} ", this.Helper.ParameterToken, DataRegionDaoHelper.dr_formId);
             sql.Append("))");
 
             IDao dao = this.Context.Dao;
-            IDaParameter para = dao.CreateParameter(DataRegionDAOHelper.dr_formId, DbType.Int32, formId);
+            IDaParameter para = dao.CreateParameter(DataRegionDaoHelper.dr_formId, DbType.Int32, formId);
 
             List<FieldDefine> fields = new List<FieldDefine>();
             using (IDataReader dr = dao.ExecuteReader(sql.ToString(), para))
@@ -900,12 +900,12 @@ namespace CaltaFen.ROL.Definitions
             sql.Append(" s where ");
             sql.AppendFormat(" exists (select 1 from {0} t1, {1} t2 where s.{2} = t1.{2} and t1.{3} = t2.{4} and t2.{5} = {6}{5})",
                 this.GetTableName(), this.GetTableDefineTableName(), FieldGroupLinkDAOHelper.FD_ID, FieldDefineDaoHelper.FD_OWN_TABLEID,
-                 TableDefineDAOHelper.TD_ID, TableDefineDAOHelper.TD_TaskId, Helper.ParameterToken);
+                 TableDefineDaoHelper.TD_ID, TableDefineDaoHelper.TD_TaskId, Helper.ParameterToken);
             sql.AppendFormat(" or exists (select 1 from {0} t1 where s.{1} = t1.{1} and t1.{2} = {3}{2})",
-                this.GetFieldGroupTableName(), FieldGroupLinkDAOHelper.FG_ID, FieldGroupDAOHelper.FG_TaskId, Helper.ParameterToken);
+                this.GetFieldGroupTableName(), FieldGroupLinkDAOHelper.FG_ID, FieldGroupDaoHelper.FG_TaskId, Helper.ParameterToken);
 
             IDao dao = this.Context.Dao;
-            IDaParameter para = dao.CreateParameter(TableDefineDAOHelper.TD_TaskId, DbType.Int32, taskId);
+            IDaParameter para = dao.CreateParameter(TableDefineDaoHelper.TD_TaskId, DbType.Int32, taskId);
             dao.ExecuteNonQuery(sql.ToString(), para);
         }
 
@@ -922,7 +922,7 @@ namespace CaltaFen.ROL.Definitions
             sql.Append(" s where ");
             sql.AppendFormat(" exists (select 1 from {0} t1, {1} t2 where s.{2} = t1.{2} and t1.{3} = t2.{4} )",
                 this.GetTableName(), this.GetTableDefineTableName(), FieldGroupLinkDAOHelper.FD_ID, FieldDefineDaoHelper.FD_OWN_TABLEID,
-                 TableDefineDAOHelper.TD_ID);
+                 TableDefineDaoHelper.TD_ID);
             sql.AppendFormat(" or exists (select 1 from {0} t1 where s.{1} = t1.{1} )",
                 this.GetFieldGroupTableName(), FieldGroupLinkDAOHelper.FG_ID);
 

@@ -15,6 +15,8 @@ namespace CaltaFen.ROL.Definitions
     /// </summary>
     internal class TableDefineDaoHelper
     {
+        public const string TD_ID = ParamTableFieldConst.TD_ID;
+        public const string TD_TaskId = ParamTableFieldConst.TD_TaskId;
         /// <summary>
         /// 获得更新语句
         /// </summary>
@@ -156,7 +158,7 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         /// <param name="includeId"></param>
         /// <returns></returns>
-        public static string GetSqlStrOfInsert(bool paraMode, bool includeId, string tableNamePre)
+        public static string GetSqlStrOfInsert(bool paraMode, bool includeId, string tableNamePre = null)
         {
             // In parameter mode every name gets the parameter token, which gives the VALUES list.
             // Otherwise it gets the optional table prefix, which gives the column list. Calling it
