@@ -197,7 +197,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
         internal static bool ContainsVariableDataNode(Node currentNode)
         {
             // Precondition: currentNode must not be null. The search stops at the first match.
-            if (currentNode is VariableDataNodeContext)
+            if (currentNode is ContextVariableDataNode)
             {
                 return true;
             }

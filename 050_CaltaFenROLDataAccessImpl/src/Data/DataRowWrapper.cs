@@ -784,7 +784,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 }
                 else
                 {
-                    NodeContainer defValueExpr = cache.GetFieldDefaultValue(fieldDefine.ID);
+                    Expression defValueExpr = cache.GetFieldDefaultValue(fieldDefine.ID);
                     // A default is used only when its expression reads no query fields and no
                     // statistic data, so it can be worked out from the context alone. In every
                     // other case the column is left as it is.

@@ -160,7 +160,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
             {
                 // A variable in the view filter makes a cached result depend on variable values,
                 // so the node is recorded on the view and flagged.
-                if (_rowFilterNode.FindNode(typeof(com.miletra.expression.nodes.VariableDataNode)) != null || _rowFilterNode.FindNode(typeof(com.miletra.expression.nodes.VariableDataNodeContext))!=null)
+                if (_rowFilterNode.FindNode(typeof(com.miletra.expression.nodes.VariableDataNode)) != null || _rowFilterNode.FindNode(typeof(com.miletra.expression.nodes.ContextVariableDataNode))!=null)
                 {//不能以包含变量 /@变量/ 的形式 过滤实体视图数据以便进行实体缓存
                     _entityWrapper.EntityView.RowFilterContainsVariable = _rowFilterNode;
                     _rowFilterContainsVariable = true;

@@ -1,4 +1,5 @@
 using System;
+using com.miletra.expression;
 using com.miletra.expression.executors;
 using com.miletra.expression.functions;
 using com.miletra.expression.nodes;

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using com.miletra.expression;
 using com.miletra.expression.executors;
 using com.miletra.expression.functions;
 using com.miletra.expression.nodes;

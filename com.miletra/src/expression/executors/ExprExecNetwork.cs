@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using com.miletra.expression.common;
 using com.miletra.expression.nodes;
@@ -13,6 +14,7 @@ namespace com.miletra.expression.executors
     {
         private readonly List<RegionExecutor> _executors = new List<RegionExecutor>();
         private readonly RegionExecutorCreator _executorCreator;
+        private readonly Dictionary<string, RegionExecutor> _namedRegions = new Dictionary<string, RegionExecutor>();
 
         /// <summary>数据区域到区域执行器</summary>
         protected readonly RegionSearchList _regionSearch = new RegionSearchList();
@@ -99,6 +101,82 @@ namespace com.miletra.expression.executors
             QueryFields fields = container.QueryFields;
             RegionExecutor executor = GetRegionExecutor(fields.GetExecRegion(MasterDimensions));
             executor.QueryRegion.AddQueryFields(fields);
+            return executor;
+        }
+
+        /// <summary>
+        /// 取得以 code 命名的区域执行器（按 regionDimensions 逐行展开），没有时建立。
+        /// 命名区域不按数据区域查找，如多个统计共用的区域。
+        /// </summary>
+        public RegionExecutor GetRegionByCode(DimensionSet regionDimensions, string code)
+        {
+            RegionExecutor executor;
+            if (!_namedRegions.TryGetValue(code, out executor))
+            {
+                if (_executorCreator == null)
+                    throw new ExecuteException("执行网络没有区域执行器的建立方法");
+                executor = _executorCreator(Context, MasterDimensions, regionDimensions ?? DimensionSet.Empty);
+                _namedRegions.Add(code, executor);
+                add(executor);
+            }
+            return executor;
+        }
+
+        /// <summary>
+        /// 为 nodes 中各启用的分析节点建立统计：每个源节点在其区域求值，由节点的统计项统计；
+        /// 返回这些区域执行器（要先于使用统计结果的区域执行）。
+        /// </summary>
+        public ArrayList CreateStatItems(NodeContainer nodes)
+        {
+            ArrayList precursors = new ArrayList();
+            CreateStatItems(nodes, precursors);
+            return precursors;
+        }
+
+        /// <summary>同上，统计所在的区域执行器加入 precursors</summary>
+        public void CreateStatItems(NodeContainer nodes, ArrayList precursors)
+        {
+            for (int i = 0, n = nodes.ChildCount; i < n; i++)
+            {
+                Node child = nodes.GetChild(i);
+                if (child == null)
+                    continue;
+                AnalFunctionNode analNode = child as AnalFunctionNode;
+                if (analNode != null && analNode.IsEnable)
+                {
+                    List<Node> sources = analNode.GetAnalSourceNodes();
+                    for (int j = 0; j < sources.Count; j++)
+                    {
+                        RegionExecutor executor = ArrangeCondExpressionForRegion(sources[j]);
+                        StatItem statItem = analNode.StatItems[j];
+                        statItem.setDataSource(executor.EvalExecutor[executor.EvalExecutor.Count - 1]);
+                        executor.StatExecutor.add(statItem);
+                        if (!precursors.Contains(executor))
+                            precursors.Add(executor);
+                    }
+                }
+                else
+                {
+                    CreateStatItems(child, precursors);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 安排 nodes 读取的字段所在区域的执行器，precursors 中的执行器都排在它之前；返回该执行器。
+        /// </summary>
+        public RegionExecutor SetupExepression(NodeContainer nodes, ArrayList precursors)
+        {
+            RegionExecutor executor = CreateExecutorFor(nodes);
+            if (precursors != null)
+            {
+                foreach (object precursor in precursors)
+                {
+                    ExecutorBase p = precursor as ExecutorBase;
+                    if (p != null && p != executor && !executor.Precursors.Contains(p))
+                        createLink(p, executor);
+                }
+            }
             return executor;
         }
 

@@ -5,13 +5,14 @@ using com.miletra.expression.token;
 namespace com.miletra.expression.nodes
 {
     /// <summary>
-    /// 赋值：目标 = 值（运算公式）。计算时把值写入目标，结果为 VOID。
+    /// 赋值：目标 = 值（运算公式），Operand1 是目标、Operand2 是值。计算时把值写入目标，结果为 VOID。
     /// </summary>
-    public class AssignNode : Node
+    public class AssignNode : OperatorNode
     {
         public AssignNode(Token token, DynamicDataNode target, Node value)
-            : base(token)
+            : base(token, operators.Assign.ASSIGN)
         {
+            setOperand(target, value);
             Target = target;
             Value = value;
             target.markMightBeWrite();

@@ -20,6 +20,12 @@ namespace com.miletra.expression.nodes
         /// <summary>统计限定（统计的值与条件），没有时为 null</summary>
         public StatisticInfo StatisticInfo { get; set; }
 
+        /// <summary>有统计限定的数据节点是统计数据</summary>
+        public override bool ContainsStatisticData
+        {
+            get { return StatisticInfo != null || base.ContainsStatisticData; }
+        }
+
         /// <summary>本节点可能被写入（作为赋值目标出现过）</summary>
         public virtual bool MightBeWrite
         {

@@ -14,6 +14,9 @@ namespace com.miletra.expression.nodes
         private HashSet<int> _readFieldUIDs;
         private HashSet<string> _varCodes;
 
+        /// <summary>空表达式（值为 VOID），如只为占一个执行区域</summary>
+        public static readonly Expression VoidExpression = new Expression(VoidNode.VOID);
+
         public Expression(Node mainNode)
             : this(mainNode, null)
         {
@@ -28,7 +31,7 @@ namespace com.miletra.expression.nodes
 
         /// <summary>语法树的根</summary>
         [JsConstruct(0)]
-        public Node MainNode { get; private set; }
+        public Node MainNode { get; set; }
 
         /// <summary>表达式原文</summary>
         public string Text { get; private set; }

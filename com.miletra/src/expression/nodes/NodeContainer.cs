@@ -20,6 +20,77 @@ namespace com.miletra.expression.nodes
             throw new System.ArgumentOutOfRangeException("index");
         }
 
+        /// <summary>是否引用了需要运行时取数的数据（如指标、变量）</summary>
+        public virtual bool ContainsDynamicData
+        {
+            get
+            {
+                for (int i = 0, n = ChildCount; i < n; i++)
+                {
+                    Node child = GetChild(i);
+                    if (child != null && child.ContainsDynamicData)
+                        return true;
+                }
+                return false;
+            }
+        }
+
+        /// <summary>是否含有统计数据（带统计限定的数据节点）</summary>
+        public virtual bool ContainsStatisticData
+        {
+            get
+            {
+                for (int i = 0, n = ChildCount; i < n; i++)
+                {
+                    Node child = GetChild(i);
+                    if (child != null && child.ContainsStatisticData)
+                        return true;
+                }
+                return false;
+            }
+        }
+
+        /// <summary>本对象（是节点时）或所包含的节点中第一个 type 类型的节点，没有时为 null</summary>
+        public Node FindNode(System.Type type)
+        {
+            Node self = this as Node;
+            if (self != null && type.IsInstanceOfType(self))
+                return self;
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                Node child = GetChild(i);
+                Node found = child == null ? null : child.FindNode(type);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>对所包含的每个节点（逐层，先父后子）调用 processor</summary>
+        public void ForAllChild<T>(ExpressionNodeProcessor<T> processor, T data)
+        {
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                Node child = GetChild(i);
+                if (child != null)
+                {
+                    processor(child, data);
+                    child.ForAllChild(processor, data);
+                }
+            }
+        }
+
+        /// <summary>释放只在解析时需要的信息</summary>
+        public virtual void releaseParsingInfo()
+        {
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                Node child = GetChild(i);
+                if (child != null)
+                    child.releaseParsingInfo();
+            }
+        }
+
         /// <summary>
         /// 用全局环境初始化所包含的每个节点。
         /// </summary>

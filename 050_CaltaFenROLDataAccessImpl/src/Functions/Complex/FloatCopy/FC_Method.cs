@@ -1,3 +1,4 @@
+using com.miletra.expression.functions;
 using com.miletra.expression.nodes;
 using com.miletra.expression.parsing;
 using com.miletra.expression.token;

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using com.miletra.expression.data;
+using com.miletra.expression.nodes;
+
+namespace com.miletra.expression.functions.stat
+{
+    /// <summary>MIN(数据,...)：最小值，空值不计</summary>
+    public class Min : StatFunction
+    {
+        public Min()
+            : base("MIN", "最小值")
+        {
+            Description = "MIN(数据,...)：最小值，空值不计";
+        }
+
+        public override int judgeResultType(NodeList parameters)
+        {
+            return parameters.Count == 0 ? DataType.UNKNOWN : parameters[0].GetResultType();
+        }
+
+        protected override AbstractData Calculate(List<AbstractData> values)
+        {
+            return Extreme(values, -1);
+        }
+    }
+}
