@@ -26,8 +26,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             : base("INEG", "实体属于实体分组", "其它函数")
         {
             this.Description = "给定实体主代码，判断实体是否属于给定的实体分组下";
-            this.appendParameter("ENTITYKEY", "实体主代码", StdDataType.CHAR);
-            this.appendParameter("EGNAME", "实体分组名称", StdDataType.CHAR);
+            this.appendParameter("ENTITYKEY", "实体主代码", DataType.STRING);
+            this.appendParameter("EGNAME", "实体分组名称", DataType.STRING);
         }
         #endregion
 
@@ -73,7 +73,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
         /// <returns></returns>
         public override int judgeResultType(com.miletra.expression.nodes.NodeList parameters)
         {
-            return StdDataType.BOOL;
+            return DataType.BOOL;
         }
 
         #endregion

@@ -29,8 +29,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             // Registered as INSAMEEG with the same parameter order as INEG: entity key, then group
             // name.
             this.Description = "根据实体分组过滤浮动行数据";
-            this.appendParameter("ENTITYKEY", "实体主代码", StdDataType.CHAR);
-            this.appendParameter("EGNAME", "实体分组名称", StdDataType.CHAR);
+            this.appendParameter("ENTITYKEY", "实体主代码", DataType.STRING);
+            this.appendParameter("EGNAME", "实体分组名称", DataType.STRING);
         }
 
         #endregion
@@ -49,7 +49,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
         /// <returns></returns>
         public override int judgeResultType(com.miletra.expression.nodes.NodeList parameters)
         {
-            return StdDataType.BOOL;
+            return DataType.BOOL;
         }
 
         public override AbstractData callFunction(ExprExecContext context, com.miletra.expression.nodes.NodeList parameters)

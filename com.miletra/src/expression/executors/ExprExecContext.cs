@@ -20,7 +20,7 @@ namespace com.miletra.expression.executors
             GlobalContext = parent.GlobalContext;
             LocalContext = parent.LocalContext;
             if (parent.CurrentDimValues != null)
-                CurrentDimValues = parent.CurrentDimValues.Clone();
+                CurrentDimValues = new NameValueSet(parent.CurrentDimValues);
         }
 
         public ExprGlobalContext GlobalContext { get; private set; }
@@ -29,6 +29,6 @@ namespace com.miletra.expression.executors
         public object LocalContext { get; set; }
 
         /// <summary>当前各维度的值</summary>
-        public NameValueSet CurrentDimValues { get; set; }
+        public INameValueProvider CurrentDimValues { get; set; }
     }
 }

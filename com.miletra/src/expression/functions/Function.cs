@@ -23,6 +23,12 @@ namespace com.miletra.expression.functions
         /// <summary>函数名</summary>
         public string Name { get; protected set; }
 
+        /// <summary>函数名（Name）</summary>
+        public string name
+        {
+            get { return Name; }
+        }
+
         /// <summary>标题</summary>
         public string Title { get; protected set; }
 

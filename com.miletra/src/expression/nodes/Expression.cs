@@ -13,6 +13,7 @@ namespace com.miletra.expression.nodes
     {
         private HashSet<int> _readFieldUIDs;
         private HashSet<string> _varCodes;
+        private QueryFields _sharedDynamicFields;
 
         /// <summary>空表达式（值为 VOID），如只为占一个执行区域</summary>
         public static readonly Expression VoidExpression = new Expression(VoidNode.VOID);
@@ -189,6 +190,25 @@ namespace com.miletra.expression.nodes
                 if (field != null && field.UID != 0)
                     uids.Add(field.UID);
             }
+        }
+
+        /// <summary>
+        /// 共用的表达式（数据链接、计算指标，被别的公式以 ExpressionDataNode 引用）读取的查询字段：
+        /// 须在 AllocAllQueryFields 之后调用，第一次调用时列出并保存，此后表达式列出的就是保存的字段。
+        /// </summary>
+        public QueryFields GetSharedDynamicFields()
+        {
+            if (_sharedDynamicFields == null)
+                _sharedDynamicFields = QueryFields;
+            return _sharedDynamicFields;
+        }
+
+        protected override void ListDynamicFields(QueryFields fields)
+        {
+            if (_sharedDynamicFields != null)
+                fields.AddRange(_sharedDynamicFields);
+            else
+                base.ListDynamicFields(fields);
         }
 
         public override void releaseParsingInfo()
