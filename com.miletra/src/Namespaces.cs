@@ -81,7 +81,6 @@ namespace com.miletra.expression.calc { }
 namespace com.miletra.expression.classtypes { }
 namespace com.miletra.expression.common.math { }
 namespace com.miletra.expression.common.sqlmodel { }
-namespace com.miletra.expression.compute { }
 namespace com.miletra.expression.core.iface { }
 namespace com.miletra.expression.data.objects { }
 namespace com.miletra.expression.db { }

@@ -4,6 +4,7 @@ using System.Linq;
 using com.miletra.expression;
 using com.miletra.expression.common;
 using com.miletra.expression.data;
+using com.miletra.expression.executors;
 using com.miletra.expression.nodes;
 using com.miletra.expression.query;
 using com.miletra.expression.sections;

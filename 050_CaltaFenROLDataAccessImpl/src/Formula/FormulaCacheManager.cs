@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using com.miletra.expression.nodes;
+using com.miletra.expression.query;
 using com.miletra.lists;
 using CaltaFen.Framework.Database;
 using CaltaFen.JavaLib.CacheSynchronization;

@@ -22,7 +22,7 @@ namespace com.miletra.expression.common
             object Deserialize(string value);
         }
 
-        private sealed class MarkValue : IDimValueSerializer
+        private sealed class MarkValue : SpecialValue, IDimValueSerializer
         {
             private readonly string _text;
 

@@ -99,6 +99,13 @@ namespace com.miletra.expression.operators
 
         private static bool Compare(string op, AbstractData l, AbstractData r)
         {
+            if (CompareOptions.CompareNullAsZero)
+            {
+                if (l.isNull && !r.isNull && DataType.IsNumber(r.dataType))
+                    l = new IntData(0);
+                else if (r.isNull && !l.isNull && DataType.IsNumber(l.dataType))
+                    r = new IntData(0);
+            }
             int c = AbstractData.compare(l, r);
             switch (op)
             {
