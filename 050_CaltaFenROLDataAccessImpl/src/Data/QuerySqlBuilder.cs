@@ -2318,7 +2318,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 return true;
             }
 
-            DimValueSet dimensionRestriction = table.DimensionRestriction;
+            NameValueSet dimensionRestriction = table.DimensionRestriction;
             for (int i = 0, j = MasterDimensions.Count; i < j; ++i)
             {
                 string masterDimension = MasterDimensions[i];

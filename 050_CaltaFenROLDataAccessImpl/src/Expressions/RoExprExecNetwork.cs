@@ -64,7 +64,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Expressions
                 // executor bound to the region's first dimension set.
                 if (executor is FormulaExecRegionBatch && executor.QueryRegion.NeedDivideIfLoop)
                 {
-                    DimensionSet wantDimension = executor.QueryRegion.Dimensions[0];
+                    string wantDimension = executor.QueryRegion.Dimensions[0];
                     FormulaExecRegionBatchV executorV = new FormulaExecRegionBatchV(context, this.MasterDimensions, DimensionSet.Empty,
                         definitionsCache.DataDefinitions, wantDimension);
                     // Moves the old executor's content and its precursors onto the new one. The

@@ -22,6 +22,12 @@ namespace com.miletra.period
             get { return _yearOffset == 0 && _periodOffset == 0 && _fixedYear == 0 && _fixedPeriod == 0; }
         }
 
+        /// <summary>副本</summary>
+        public PeriodModifier Clone1()
+        {
+            return (PeriodModifier)MemberwiseClone();
+        }
+
         /// <summary>读入一项修正（与已有的修正合并）</summary>
         public void parsePeriodModifier(string item)
         {

@@ -131,6 +131,35 @@ namespace com.miletra.expression.common
             }
         }
 
+        /// <summary>各维度的值取自 source（source 中没有的为 null）</summary>
+        public override void Assign(INameValueProvider source)
+        {
+            foreach (string dim in _dimensions)
+                base[dim] = source == null ? null : source[dim];
+        }
+
+        public override NameValueSet Clone1()
+        {
+            return new DimValueSet(_dimensions, this);
+        }
+
+        /// <summary>
+        /// 本键值集合是否包含 other 所指的行：本集合的每个维度，或者不限定（空值、NoStrictDimValue），
+        /// 或者与 other 中该维度的值相等。
+        /// </summary>
+        public bool IsWiderOrEqual(DimValueSet other)
+        {
+            foreach (string dim in _dimensions)
+            {
+                object v = base[dim];
+                if (IsNullValue(v) || ReferenceEquals(v, NoStrictDimValue))
+                    continue;
+                if (other == null || !Equals(v, other[dim]))
+                    return false;
+            }
+            return true;
+        }
+
         public override void Add(string name, object value)
         {
             this[name] = value;

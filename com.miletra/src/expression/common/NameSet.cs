@@ -8,9 +8,20 @@ namespace com.miletra.expression.common
     /// 名称的集合（如维度名、表别名）：保持加入的顺序，同一名称只出现一次。
     /// CompareTo 先比名称个数，个数相同时依次比较各名称（序数比较）。
     /// </summary>
-    public class NameSet : IEnumerable<string>, IComparable<NameSet>
+    public class NameSet : IEnumerable<string>, IComparable<NameSet>, INameCollection
     {
-        private readonly List<string> _names = new List<string>();
+        private readonly List<string> _names;
+
+        public NameSet()
+        {
+            _names = new List<string>();
+        }
+
+        /// <summary>预留 capacity 个名称的空间</summary>
+        public NameSet(int capacity)
+        {
+            _names = new List<string>(capacity);
+        }
 
         public int Count
         {

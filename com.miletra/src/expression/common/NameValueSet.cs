@@ -158,6 +158,51 @@ namespace com.miletra.expression.common
             }
         }
 
+        /// <summary>dimensions 中有维度没有值（或值为空）</summary>
+        public bool HasAnyNull(DimensionSet dimensions)
+        {
+            foreach (string dim in dimensions)
+            {
+                if (IsNullValue(this[dim]))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>名称的序号，没有时为 -1</summary>
+        public int IndexOfName(string name)
+        {
+            return _names.IndexOf(name);
+        }
+
+        /// <summary>以 source 的内容代替本集合的内容（复制，不保留与 source 的联系）</summary>
+        public virtual void Assign(INameValueProvider source)
+        {
+            Clear();
+            CopyValues(source, true, false);
+        }
+
+        /// <summary>同类型的副本</summary>
+        public virtual NameValueSet Clone1()
+        {
+            return Clone();
+        }
+
+        /// <summary>维度 name 的值：restriction 限定了该维度时取限定的值，否则取 values 中的值</summary>
+        public static object GetValue(string name, INameValueProvider restriction, INameValueProvider values)
+        {
+            if (restriction != null && restriction.Dimensions.Contains(name))
+                return restriction[name];
+            return values == null ? null : values[name];
+        }
+
+        /// <summary>values 本身是维度值集合时返回它，否则以其名称为维度建立</summary>
+        public static DimValueSet ToDimValueSet(INameValueProvider values)
+        {
+            DimValueSet dimValues = values as DimValueSet;
+            return dimValues ?? new DimValueSet(values.Dimensions, values);
+        }
+
         public bool HasAnyNull()
         {
             foreach (object v in _values)
@@ -178,7 +223,7 @@ namespace com.miletra.expression.common
             return true;
         }
 
-        private static bool IsNullValue(object value)
+        internal static bool IsNullValue(object value)
         {
             if (value == null || value is DBNull)
                 return true;

@@ -40,6 +40,57 @@ namespace com.miletra.expression.nodes
             get { return _queryFieldImpl; }
         }
 
+        /// <summary>解析时的查询信息，分配后不能再改</summary>
+        private QueryFieldBuilder RequireBuilder()
+        {
+            QueryFieldBuilder builder = _queryField as QueryFieldBuilder;
+            if (builder == null || _queryFieldImpl != null)
+                throw new ExpressionException(Token, GetDescription(null) + "已分配查询字段，不能再设置限定");
+            return builder;
+        }
+
+        /// <summary>设置时期修正与维度限定（与已有的合并）</summary>
+        public void setNodeSpecification(com.miletra.period.PeriodModifier periodModifier, common.NameValueSet dimensionRestriction)
+        {
+            if ((periodModifier == null || periodModifier.IsEmpty) && (dimensionRestriction == null || dimensionRestriction.Count == 0))
+                return;
+            QueryFieldBuilder builder = RequireBuilder();
+            builder.CombinePeriodModifier(periodModifier);
+            builder.CombineRestriction(dimensionRestriction);
+        }
+
+        /// <summary>有时期修正时设置时期修正与维度限定（如关联任务与本任务时期不同时）</summary>
+        public void setNodeSpecificationIfHasPeriod(com.miletra.period.PeriodModifier periodModifier, common.NameValueSet dimensionRestriction)
+        {
+            if (periodModifier != null && !periodModifier.IsEmpty)
+                setNodeSpecification(periodModifier, dimensionRestriction);
+        }
+
+        /// <summary>查询时 dimension 维度的值经 field 指标转换（如关联任务的主键对照）</summary>
+        public void SetDimensionTranslate(string dimension, string field)
+        {
+            RequireBuilder().SetDimensionTranslate(dimension, field);
+        }
+
+        /// <summary>
+        /// 没有条件的统计改为汇总查询：表中主维度以外的维度都限定为汇总，统计限定随之去掉。
+        /// 有条件的统计不能改写，保持不变。
+        /// </summary>
+        public void ModifyStatNodeToSumMerge(common.DimensionSet masterDimensions)
+        {
+            if (StatisticInfo == null || StatisticInfo.condNode != null)
+                return;
+            QueryFieldBuilder builder = _queryField as QueryFieldBuilder;
+            if (builder == null || _queryFieldImpl != null)
+                return;
+            foreach (string dim in builder.TableDimensions)
+            {
+                if (masterDimensions == null || !masterDimensions.Contains(dim))
+                    builder.SetMergeDimension(dim);
+            }
+            StatisticInfo = null;
+        }
+
         /// <summary>字段的数据类型</summary>
         public int DataType
         {

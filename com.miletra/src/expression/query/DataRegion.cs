@@ -10,9 +10,20 @@ namespace com.miletra.expression.query
         public DataRegion(DimensionSet dimensions)
         {
             Dimensions = dimensions ?? DimensionSet.Empty;
+            TableAliases = new NameSet();
+        }
+
+        /// <summary>区域中数据所在的查询表（别名）</summary>
+        public DataRegion(DimensionSet dimensions, NameSet tableAliases)
+            : this(dimensions)
+        {
+            TableAliases = tableAliases ?? new NameSet();
         }
 
         public DimensionSet Dimensions { get; private set; }
+
+        /// <summary>区域中数据所在的查询表的别名（不参与区域的比较）</summary>
+        public INameCollection TableAliases { get; private set; }
 
         public override bool Equals(object obj)
         {

@@ -141,7 +141,12 @@ namespace com.miletra.expression.query
                 || field is QueryField && ((QueryField)field).IsLj;
             lock (this)
             {
-                QueryTable table = AllocTable(field.TableName, field.TableDimensions, field.PeriodModifier, field.DimensionRestriction);
+                QueryFieldBuilder builder = field as QueryFieldBuilder;
+                QueryField allocated = field as QueryField;
+                string translateDimension = builder != null ? builder.TranslateDimension : allocated != null ? allocated.Table.TranslateDimension : null;
+                string translateField = builder != null ? builder.TranslateField : allocated != null ? allocated.Table.TranslateField : null;
+                QueryTable table = AllocTable(field.TableName, field.TableDimensions, field.PeriodModifier, field.DimensionRestriction,
+                    translateDimension, translateField);
                 string key = table.Alias + "." + field.FieldName.ToUpperInvariant() + (isLj ? "#LJ" : "");
                 QueryField queryField;
                 if (_fields.TryGetValue(key, out queryField))
@@ -162,7 +167,8 @@ namespace com.miletra.expression.query
             }
         }
 
-        private QueryTable AllocTable(string tableName, DimensionSet tableDimensions, PeriodModifier periodModifier, NameValueSet dimensionRestriction)
+        private QueryTable AllocTable(string tableName, DimensionSet tableDimensions, PeriodModifier periodModifier, NameValueSet dimensionRestriction,
+            string translateDimension, string translateField)
         {
             if (periodModifier != null && periodModifier.IsEmpty)
                 periodModifier = null;
@@ -177,12 +183,16 @@ namespace com.miletra.expression.query
             if (dimensionRestriction != null && dimensionRestriction.Count == 0)
                 dimensionRestriction = null;
             string key = QueryTable.MakeKey(tableName, periodModifier, dimensionRestriction);
+            if (translateDimension != null)
+                key += "[" + translateDimension + "->" + translateField + "]";
             QueryTable table;
             if (!_tables.TryGetValue(key, out table))
             {
                 string alias = "T" + (_tables.Count + 1).ToString(CultureInfo.InvariantCulture);
                 table = new QueryTable(tableName, tableDimensions, periodModifier,
                     dimensionRestriction == null ? null : dimensionRestriction.Clone(), alias);
+                table.TranslateDimension = translateDimension;
+                table.TranslateField = translateField;
                 _tables.Add(key, table);
                 _tablesByAlias.Add(alias, table);
             }

@@ -36,6 +36,23 @@ namespace com.miletra.expression.query
                 Add(field);
         }
 
+        /// <summary>各字段都在一张表中时是该表的别名（由 SQL 生成判断后设置），否则为 null</summary>
+        public string SingleTableAlias { get; set; }
+
+        /// <summary>生成 SQL 时加在这些字段的表别名后的后缀（如嵌套查询中区分同名别名）</summary>
+        public string AliasSuffix { get; set; }
+
+        /// <summary>字段名（不区分大小写）为 fieldName 的第一个字段的序号，没有时为 -1</summary>
+        public int IndexOfFieldName(string fieldName)
+        {
+            for (int i = 0; i < _fields.Count; i++)
+            {
+                if (string.Equals(_fields[i].FieldName, fieldName, System.StringComparison.OrdinalIgnoreCase))
+                    return i;
+            }
+            return -1;
+        }
+
         /// <summary>是否有带时期修正或维度限定的字段</summary>
         public bool HasSpecifiedField()
         {
@@ -51,9 +68,13 @@ namespace com.miletra.expression.query
         public DataRegion GetDataRegion()
         {
             List<string> dims = new List<string>();
+            NameSet aliases = new NameSet();
             foreach (QueryField field in _fields)
+            {
                 dims.AddRange(field.Table.OpenDimensions);
-            return new DataRegion(DimensionSet.ValueOf(dims));
+                aliases.Add(field.Table.Alias);
+            }
+            return new DataRegion(DimensionSet.ValueOf(dims), aliases);
         }
 
         /// <summary>

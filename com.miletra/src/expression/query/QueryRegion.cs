@@ -109,6 +109,12 @@ namespace com.miletra.expression.query
             get { return DivideSeperately().Count > 1; }
         }
 
+        /// <summary>区域要逐行展开（有维度）且其表不能在一个查询中连接</summary>
+        public bool NeedDivideIfLoop
+        {
+            get { return Dimensions.Count > 0 && NeedDivide; }
+        }
+
         /// <summary>
         /// 按表逐行展开的维度把区域分为可以各自查询的子区域（维度相同的表在一起，保持表的先后）；
         /// 各子区域带上其表的字段、可写标记、关联取值与 SQL 表达式列。

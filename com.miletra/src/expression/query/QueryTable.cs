@@ -48,6 +48,38 @@ namespace com.miletra.expression.query
         /// <summary>维度限定，没有时为 null</summary>
         public NameValueSet DimensionRestriction { get; private set; }
 
+        /// <summary>维度转换的维度，没有时为 null</summary>
+        public string TranslateDimension { get; internal set; }
+
+        /// <summary>维度转换所用的指标</summary>
+        public string TranslateField { get; internal set; }
+
+        /// <summary>是否有维度在汇总（维度限定为 DimValueSet.SumMergeDimValue）</summary>
+        public bool HasSumMerge()
+        {
+            if (DimensionRestriction == null)
+                return false;
+            for (int i = 0; i < DimensionRestriction.Count; i++)
+            {
+                if (ReferenceEquals(DimensionRestriction[i], DimValueSet.SumMergeDimValue))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>是否有维度转换</summary>
+        public bool HasDimensionTranslate()
+        {
+            return TranslateDimension != null;
+        }
+
+        /// <summary>维度转换所用的指标，translateDimension 得到转换的维度；没有时都为 null</summary>
+        public string GetDimensionTranslate(out string translateDimension)
+        {
+            translateDimension = TranslateDimension;
+            return TranslateField;
+        }
+
         /// <summary>区分查询表的键：表名、时期修正、维度限定（按名称排序）</summary>
         internal static string MakeKey(string tableName, PeriodModifier periodModifier, NameValueSet dimensionRestriction)
         {
