@@ -8,6 +8,11 @@ namespace com.miletra.expression.data
     [Serializable]
     public class DataTypeError : ExpressionException
     {
+        public DataTypeError()
+            : base("数据类型不符")
+        {
+        }
+
         public DataTypeError(string message)
             : base(message)
         {

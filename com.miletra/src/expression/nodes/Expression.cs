@@ -75,6 +75,16 @@ namespace com.miletra.expression.nodes
         }
 
         /// <summary>写入的字段也被本表达式读取（如 A = A + 1）</summary>
+        /// <summary>表达式本身就是赋值（不在条件分支中），执行时总会写入</summary>
+        public bool IsAlwaysWrite
+        {
+            get
+            {
+                OperatorNode op = MainNode as OperatorNode;
+                return op != null && op.Operator.isAssign();
+            }
+        }
+
         public bool SelfReadWrite
         {
             get { return WriteFieldUID != 0 && ReadFieldUIDs.Contains(WriteFieldUID); }

@@ -28,6 +28,26 @@ namespace com.miletra.expression.nodes
 
         public Function Function { get; private set; }
 
+        /// <summary>用全局环境初始化 container 所包含的全部节点（函数节点由此取得执行时的环境）</summary>
+        public static void InitNodeContext(NodeContainer container, ExprGlobalContext context)
+        {
+            container.InitContext(context);
+        }
+
+        /// <summary>同上，container 的各直接子节点以 owner 为其所在的容器</summary>
+        public static void InitNodeContext(NodeContainer owner, NodeContainer container, ExprGlobalContext context)
+        {
+            for (int i = 0, n = container.ChildCount; i < n; i++)
+            {
+                Node child = container.GetChild(i);
+                if (child != null)
+                {
+                    child.InitContext(owner, context);
+                    child.InitContext(context);
+                }
+            }
+        }
+
         public NodeList Parameters
         {
             get { return parameters; }

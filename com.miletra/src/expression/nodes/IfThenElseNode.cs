@@ -17,6 +17,20 @@ namespace com.miletra.expression.nodes
             ElseNode = elseNode;
         }
 
+        /// <summary>先建立节点，再由 setIfThenElse 给出条件与分支</summary>
+        public IfThenElseNode(Token token)
+            : this(token, null, VoidNode.VOID, null)
+        {
+        }
+
+        /// <summary>设置条件与分支；没有值的分支（null）以 VoidNode.VOID 代替，条件成立时什么也不做</summary>
+        public void setIfThenElse(Node condition, Node thenNode, Node elseNode)
+        {
+            ConditionNode = condition;
+            ThenNode = thenNode ?? VoidNode.VOID;
+            ElseNode = elseNode;
+        }
+
         [JsConstruct(0)]
         public Node ConditionNode { get; private set; }
 

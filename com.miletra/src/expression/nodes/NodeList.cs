@@ -16,6 +16,17 @@ namespace com.miletra.expression.nodes
         {
         }
 
+        /// <summary>能否转换为 SQL：每个节点都能转换时才能</summary>
+        public bool canConvertToSQL(int databaseType)
+        {
+            foreach (Node node in this)
+            {
+                if (node != null && !node.canConvertToSQL(databaseType))
+                    return false;
+            }
+            return true;
+        }
+
         /// <summary>在末尾加入一个节点</summary>
         public void append(Node node)
         {

@@ -53,6 +53,13 @@ namespace com.miletra.expression.parsing
             syntax.registerFunction(new functions.str.Upper());
             syntax.registerFunction(new functions.str.Lower());
             syntax.registerFunction(new functions.date.Date());
+            syntax.registerFunction(new functions.str.Str());
+            syntax.registerFunction(new functions.str.InList());
+            syntax.registerFunction(new functions.stat.Sum());
+            syntax.registerFunction(new functions.stat.Min());
+            syntax.registerFunction(new functions.stat.Max());
+            syntax.registerFunction(new functions.stat.Count());
+            syntax.registerFunction(new functions.stat.Avg());
         }
 
         /// <summary>重建缺省函数表</summary>

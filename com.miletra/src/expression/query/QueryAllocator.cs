@@ -19,6 +19,7 @@ namespace com.miletra.expression.query
         private readonly Dictionary<int, QueryField> _fieldsByUID = new Dictionary<int, QueryField>();
         private readonly Dictionary<int, QueryField> _tracedFields = new Dictionary<int, QueryField>();
         private readonly Dictionary<string, QuerySqlExpr> _sqlExprs = new Dictionary<string, QuerySqlExpr>(StringComparer.Ordinal);
+        private readonly Dictionary<long, int> _lookupUIDs = new Dictionary<long, int>();
         private int _lastUID;
 
         /// <summary>分配表的全部维度下、没有修正和限定的字段</summary>
@@ -116,6 +117,29 @@ namespace com.miletra.expression.query
         /// <summary>
         /// 分配查询表上的 SQL 表达式列：同一表上相同的表达式只分配一次，UID 与查询字段不重复。
         /// </summary>
+        /// <summary>
+        /// 关联取值（以 keyUID 字段的值为键，取 valueUID 字段的值）的标识：同一对字段得到同一标识，
+        /// 与查询字段、SQL 表达式列的 UID 不重复。
+        /// </summary>
+        public int AllocLookupUID(int keyUID, int valueUID)
+        {
+            lock (this)
+            {
+                long key = ((long)keyUID << 32) | (uint)valueUID;
+                int uid;
+                if (!_lookupUIDs.TryGetValue(key, out uid))
+                {
+                    do
+                    {
+                        _lastUID++;
+                    } while (_fieldsByUID.ContainsKey(_lastUID) || _tracedFields.ContainsKey(_lastUID));
+                    uid = _lastUID;
+                    _lookupUIDs.Add(key, uid);
+                }
+                return uid;
+            }
+        }
+
         public QuerySqlExpr AllocSqlExpr(QueryTable table, string sqlExpr, int dataType)
         {
             lock (this)

@@ -8,7 +8,7 @@ namespace com.miletra.expression.var
     /// <summary>
     /// 变量表。名称不区分大小写（按大写保存）；作为数据查找器时，只解析不带任务与分组的名称。
     /// </summary>
-    public class VariableManager : DynamicDataFinder
+    public class VariableManager : DynamicDataFinder, IEnumerable<Variable>
     {
         protected readonly Dictionary<string, Variable> _variables = new Dictionary<string, Variable>();
 
@@ -23,6 +23,17 @@ namespace com.miletra.expression.var
         }
 
         /// <summary>加入变量，同名的变量被替换</summary>
+        /// <summary>逐个取出全部变量</summary>
+        public IEnumerator<Variable> GetEnumerator()
+        {
+            return _variables.Values.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
         public virtual void add(Variable variable)
         {
             _variables[variable.VarName.ToUpper()] = variable;
