@@ -147,7 +147,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
                 if (childrenRows != null)
                 {
-                    foreach (IResource r in childrenRows)
+                    foreach (com.miletra.authority.resources.IResource r in childrenRows)
                     {
                         if (ResourceJudger.canAct(operatorKey, r.ResKey, VirtualGroupOpType.Admin))
                             items.Add(r);
@@ -273,7 +273,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                 }
             }
             finally { _entityCacheLock.ReleaseReaderLock(); }
-            foreach (IResource r in childrenRows)
+            foreach (com.miletra.authority.resources.IResource r in childrenRows)
             {
                 resourcesKey.Add(r.ResKey);
             }
@@ -315,7 +315,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     if (itemKey == AllResCode)
                     {
                         resourcesKey.Clear();
-                        foreach (IResource r in _entityCache.EntityTable.GetAllRows())
+                        foreach (com.miletra.authority.resources.IResource r in _entityCache.EntityTable.GetAllRows())
                             resourcesKey.Add(r.ResKey);
                         return;
                     }
@@ -324,7 +324,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                         if (itemKey.StartsWith(VirtualGroupPrefix))
                         {
                             var entityKey = itemKey.Substring(VirtualGroupPrefix.Length);
-                            foreach (IResource r in _entityCache.EntityTable.GetAllChildRows(entityKey))
+                            foreach (com.miletra.authority.resources.IResource r in _entityCache.EntityTable.GetAllChildRows(entityKey))
                                 resourcesKey.Add(r.ResKey);
                         }
                         else

@@ -56,6 +56,16 @@ namespace com.miletra.authority
             }
         }
 
+        /// <summary>把登记的全部资源类别加入 categories</summary>
+        public virtual void getAllResourceCategories(System.Collections.IList categories)
+        {
+            lock (_categories)
+            {
+                foreach (ResourceCategory category in _categories.Values)
+                    categories.Add(category);
+            }
+        }
+
         public virtual ResourceCategory getResourceCategory(string code)
         {
             lock (_categories)

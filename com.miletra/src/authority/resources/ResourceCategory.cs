@@ -22,6 +22,8 @@ namespace com.miletra.authority.resources
 
         private readonly string _code;
         private readonly List<ResourceCategoryPolicy> _priorityPolicies = new List<ResourceCategoryPolicy>();
+        private readonly List<ResourceCategoryPolicy> _standbyPolicies = new List<ResourceCategoryPolicy>();
+        private ResourceLinksCache _linksCache;
         private readonly Dictionary<string, string> _controlStringCache = new Dictionary<string, string>();
         private bool _enableControlStringCache;
         private ControlStringDAO _dao;
@@ -133,6 +135,53 @@ namespace com.miletra.authority.resources
         public ResourceCategoryPolicy getPriorityPolicy(int index)
         {
             return _priorityPolicies[index];
+        }
+
+        /// <summary>加入后备策略：资源、所属组与派生都没有设置时，依次问后备策略</summary>
+        public void addStandbyPolicy(ResourceCategoryPolicy policy)
+        {
+            _standbyPolicies.Add(policy);
+        }
+
+        /// <summary>外部（如定义的维护）告知：资源或资源组已删除</summary>
+        public void resourceDeleted(object resItemKey, bool isGroup)
+        {
+            notifyResourceDeleted(resItemKey, isGroup);
+        }
+
+        /// <summary>外部告知：资源加入了资源组</summary>
+        public void resourceLinkCreated(object resourceKey, object resGroupKey)
+        {
+            foreach (ResourceChangeListener listener in Listeners())
+                listener.resourceLinkCreated(resourceKey, resGroupKey);
+        }
+
+        /// <summary>外部告知：资源离开了资源组</summary>
+        public void resourceLinkDeleted(object resourceKey, object resGroupKey)
+        {
+            foreach (ResourceChangeListener listener in Listeners())
+                listener.resourceLinkDeleted(resourceKey, resGroupKey);
+        }
+
+        /// <summary>
+        /// 资源与组的关系的缓存（EnableLinksCache 时有，第一次用到时建立并监听本类别的变化），否则为 null。
+        /// </summary>
+        protected ResourceLinksCache linksCache
+        {
+            get
+            {
+                if (!EnableLinksCache)
+                    return null;
+                lock (_listeners)
+                {
+                    if (_linksCache == null)
+                    {
+                        _linksCache = new ResourceLinksCache();
+                        _listeners.Add(_linksCache);
+                    }
+                    return _linksCache;
+                }
+            }
         }
 
         public bool removePriorityPolicy(ResourceCategoryPolicy policy)
@@ -339,6 +388,12 @@ namespace com.miletra.authority.resources
                     if (ControlDataPacking.getBits(ControlDataPacking.getPackedData(data)) != 0)
                         return data;
                 }
+            }
+            foreach (ResourceCategoryPolicy policy in _standbyPolicies)
+            {
+                ControlData data = policy.GetControlData(actorKey, resourceKey, operationId);
+                if (data != null)
+                    return data;
             }
             return new ControlData();
         }

@@ -141,9 +141,9 @@ namespace com.miletra.expression.common
         }
 
         /// <summary>
-        /// 从 source 复制值：overwrite 为 false 时不覆盖已有的名称；ignoreNull 为 true 时跳过空值。
+        /// 从 source 复制值：bOverideOld 为 false 时不覆盖已有的名称；ignoreNull 为 true 时跳过空值。
         /// </summary>
-        public void CopyValues(INameValueProvider source, bool overwrite, bool ignoreNull)
+        public void CopyValues(INameValueProvider source, bool bOverideOld, bool ignoreNull = false)
         {
             if (source == null)
                 return;
@@ -153,7 +153,7 @@ namespace com.miletra.expression.common
                 if (ignoreNull && IsNullValue(value))
                     continue;
                 string name = source.GetName(i);
-                if (overwrite || !_names.Contains(name))
+                if (bOverideOld || !_names.Contains(name))
                     this[name] = value;
             }
         }
