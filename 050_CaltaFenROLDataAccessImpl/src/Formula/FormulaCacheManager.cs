@@ -11,6 +11,7 @@ using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.Expression;
 using System.Reflection;
+using FormCache = CaltaFen.ROL.DataAccess.Impl.Definitions.FormCache;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Formula
 {
@@ -423,7 +424,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
         {
             List<int> dataLinkIds = new List<int>();
 
-            DefinitionsCache definitionsCache = (DefinitionsCache)((CaltaFen.Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
+            DefinitionsCache definitionsCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
 
             FormDefine form = definitionsCache.ViewDefinitions.GetForm(formId);
             FormCache formCache = definitionsCache.ViewDefinitions.FindFormCache(form);
@@ -533,7 +534,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
             // at the same time.
             if (cache != null && !cache.Initialized)
             {
-                DefinitionsCache definitionCache = (DefinitionsCache)((CaltaFen.Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
+                DefinitionsCache definitionCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
                 com.miletra.expression.parsing.Parser parser = definitionCache.CreateFormulaParserEBDA(taskId, true);
                 cache.BuildCache(context, parser, isCalc, _sysFmlCache);
             }
@@ -648,7 +649,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
                 // is read. The loop stops at the first cache that has a grade warning.
                 if (!cache1.Initialized)
                 {
-                    DefinitionsCache definitionCache = (DefinitionsCache)((CaltaFen.Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
+                    DefinitionsCache definitionCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
                     com.miletra.expression.parsing.Parser parser = definitionCache.CreateFormulaParserEBDA(taskId, true);
                     cache1.BuildCache(context, parser, false, _sysFmlCache);
                 }
