@@ -747,6 +747,13 @@ namespace CaltaFen.ROL.DataAccess.Impl {
         }
 
         /// <summary>
+        /// 创建不属于任何任务的ROL公式解析器（任务ID为0，同定义缓存的数据链接解析器）。
+        /// </summary>
+        protected Parser CreateParser() {
+            return CreateParser(0, null);
+        }
+
+        /// <summary>
         /// 判断表达式的计算结果类型。
         /// </summary>
         /// <param name="taskId">任务ID。</param>

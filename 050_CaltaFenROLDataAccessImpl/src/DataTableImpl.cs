@@ -158,7 +158,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 			this.DataRowAdded(dataRowObj);
 
 			// 追踪数据变化
-			DataChangeTracerList tracerList = Context.GetRolContext(Context).Get<DataChangeTracerList>();
+			DataChangeTracerList tracerList = Nep.Context.GetRolContext(Context).Get<DataChangeTracerList>();
 			if (tracerList != null)
 				tracerList.OnRecordInsert(this, dataRowObj);
 
@@ -188,7 +188,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 			this.InitDataRow(dataRowObj, dataRow, initDefaultValues);
 
 			// 追踪数据变化
-			DataChangeTracerList tracerList = Context.GetRolContext(Context).Get<DataChangeTracerList>();
+			DataChangeTracerList tracerList = Nep.Context.GetRolContext(Context).Get<DataChangeTracerList>();
 			if (tracerList != null)
 				tracerList.OnRecordInsert(this, dataRowObj);
 
@@ -468,7 +468,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 
 		private void FindoutEntityCacheCalcExprs(IContext context)
 		{
-			EntityCacheManager cacheManager = (EntityCacheManager)Context.GetRolContext(context).Instance.EntityCache;
+			EntityCacheManager cacheManager = (EntityCacheManager)Nep.Context.GetRolContext(context).Instance.EntityCache;
 			_cacheCalcExprs = new Dictionary<int, EntityCacheField>();
 
 			foreach (Expression calcExpr in TableWrapper._calcExprs)
@@ -666,7 +666,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 				catch (Exception ex)
 				{
 					LogInfo logInfo = LogUtils.NewLogInfo(LogKind.CalcIndexRel, "维护指标间计算关系时发生异常",
-						ex.ToString(), Context.GetRolContext(Context).UserID,
+						ex.ToString(), Nep.Context.GetRolContext(Context).UserID,
 						"数据管理", DefaultTaskId, DataAreaCode);
 					Context.LogOutsideTransaction(logInfo);
 				}
@@ -799,7 +799,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 			if (this.MasterKeys.Count == 0 && rowKeys.IsAllNull())
 				throw new IncorrectQueryException("不支持删除所有记录");
 
-			DataChangeTracerList tracerList = Context.GetRolContext(Context).Get<DataChangeTracerList>();
+			DataChangeTracerList tracerList = Nep.Context.GetRolContext(Context).Get<DataChangeTracerList>();
 
 			// 完整的行主键对应一个行，执行快速操作方式
 			if (!rowKeys.HasAnyNull())
@@ -885,7 +885,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 			// An index outside _dataRows throws ArgumentOutOfRangeException from the list.
 			DataRowImpl dataRowObj = this._dataRows[index];
 
-			DataChangeTracerList tracerList = Context.GetRolContext(Context).Get<DataChangeTracerList>();
+			DataChangeTracerList tracerList = Nep.Context.GetRolContext(Context).Get<DataChangeTracerList>();
 			if (tracerList != null)
 				tracerList.OnRecordDelete(this, dataRowObj);
 
@@ -915,7 +915,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 
 			// 跟踪，通过描述层发起
 			{
-				DataChangeTracerList tracerList = Context.GetRolContext(Context).Get<DataChangeTracerList>();
+				DataChangeTracerList tracerList = Nep.Context.GetRolContext(Context).Get<DataChangeTracerList>();
 				for (int j = 0, jCount = _dataRows.Count; j < jCount; j++)
 				{
 					DataRowImpl dataRowObj = _dataRows[j];
@@ -1057,7 +1057,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 			this._extraSearchFieldIndex = -1;
 
 			// 先删除未填入合法关键词的行
-			DataChangeTracerList tracerList = Context.GetRolContext(Context).Get<DataChangeTracerList>();
+			DataChangeTracerList tracerList = Nep.Context.GetRolContext(Context).Get<DataChangeTracerList>();
 			// Rows created by NewEmptyRow that never received valid keys are deleted at this
 			// point. They were never in _dataRows, so the collection loop above did not see them,
 			// and they must not reach the database.

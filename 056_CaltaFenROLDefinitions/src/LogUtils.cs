@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.Definitions
         /// taskId.ToString() always passes.
         /// </summary>
         public static LogInfo NewLogInfo(LogKind logKind, string message, string detail,
-            int userId, string moduleName, int taskId, string dataAreaCode)
+            int userId, string moduleName, int taskId, string dataAreaCode = null)
         {
             LogInfo result = NewLogInfo(logKind, message, detail, userId, moduleName);
 

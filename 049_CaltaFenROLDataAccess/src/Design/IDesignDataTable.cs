@@ -3,12 +3,9 @@ using System;
 namespace CaltaFen.ROL.DataAccess.Design
 {
     /// <summary>
-    /// 设计时的数据表
+    /// 设计时的数据表：在设计时的定义上提供与运行时相同的数据表功能
     /// </summary>
-    public interface IDesignDataTable : IDesignDataAssist, IDisposable
+    public interface IDesignDataTable : IDataTable, IDesignDataAssist, IDisposable
     {
-        int Count { get; }
-
-        IDataRow this[int index] { get; }
     }
 }

@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 	/// <summary>
 	/// 实现字段类型与数据库类型，公式类型的相互转换
 	/// </summary>
-	public class ROLConvert
+	public static class ROLConvert
 	{
 		#region Fields
 		/// <summary>
@@ -225,7 +225,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 		/// </summary>
 		/// <param name="fieldType">系统字段类型</param>
 		/// <returns>数据库类型</returns>
-		public static DbType ToDbType(FieldType fieldType)
+		public static DbType ToDbType(this FieldType fieldType)
 		{
 			// A field type whose byte value is 20 or more throws IndexOutOfRangeException here,
 			// before the sentinel check.
@@ -257,7 +257,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 		/// </summary>
 		/// <param name="expressionType">公式类型</param>
 		/// <returns>系统定义字段类型</returns>
-		public static FieldType ToFieldType(int expressionType)
+		public static FieldType ToFieldType(this int expressionType)
 		{
 			// An expression type outside 0..127 throws IndexOutOfRangeException.
 			FieldType type = ExprType2FieldType[expressionType];

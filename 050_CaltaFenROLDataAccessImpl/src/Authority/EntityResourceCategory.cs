@@ -100,7 +100,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         }
 
         /// <summary>根据用户ID更新缓存数据。用于多线程环境下保障读写一致性。</summary>
-        protected void UpdateCache(int userId)
+        protected void UpdateCache(int userId = 0)
         {
             // Zero means refresh under the current context; any other value must be an existing
             // user, whose context the refresh then runs in.

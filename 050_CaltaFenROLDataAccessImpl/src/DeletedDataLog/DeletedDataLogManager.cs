@@ -45,7 +45,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DeletedDataLog
 
         #endregion
 
-        internal static void LogDeletedData(IDao dao, string tableName, INameValueProvider masterKeys, INameValueProvider rowKeys, DateTime? verBeginDate)
+        internal static void LogDeletedData(IDao dao, string tableName, INameValueProvider masterKeys, INameValueProvider rowKeys, DateTime? verBeginDate = null)
         {
             using (IDaCommand logCmd = dao.CreateCommand(SqlInfoManager.GetSqlInfo(dao).Deleted_data_logging_sql))
             {

@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
         /// </summary>
         public void ListFormulas(IContext context, FormulaSelector selector, FormulaListor listMethod, bool isForCalc, SystemFormulaCache sysFmlCache)
         {
-            DefinitionsCache definitionCache = (DefinitionsCache)((RolContext)Context.GetRolContext(context)).Instance.CompiledCache;
+            DefinitionsCache definitionCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
             com.miletra.expression.parsing.Parser parser = definitionCache.CreateFormulaParserEBDA(selector.TaskId, true);
             // This loop runs without the lock, and caches are built lazily as it goes. Selected
             // caches are visited in insertion order, which follows form order.

@@ -422,7 +422,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
         {
             List<int> dataLinkIds = new List<int>();
 
-            DefinitionsCache definitionsCache = (DefinitionsCache)((RolContext)Context.GetRolContext(context)).Instance.CompiledCache;
+            DefinitionsCache definitionsCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
 
             FormDefine form = definitionsCache.ViewDefinitions.GetForm(formId);
             FormCache formCache = definitionsCache.ViewDefinitions.FindFormCache(form);
@@ -532,7 +532,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
             // at the same time.
             if (cache != null && !cache.Initialized)
             {
-                DefinitionsCache definitionCache = (DefinitionsCache)((RolContext)Context.GetRolContext(context)).Instance.CompiledCache;
+                DefinitionsCache definitionCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
                 com.miletra.expression.parsing.Parser parser = definitionCache.CreateFormulaParserEBDA(taskId, true);
                 cache.BuildCache(context, parser, isCalc, _sysFmlCache);
             }
@@ -647,7 +647,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
                 // is read. The loop stops at the first cache that has a grade warning.
                 if (!cache1.Initialized)
                 {
-                    DefinitionsCache definitionCache = (DefinitionsCache)((RolContext)Context.GetRolContext(context)).Instance.CompiledCache;
+                    DefinitionsCache definitionCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
                     com.miletra.expression.parsing.Parser parser = definitionCache.CreateFormulaParserEBDA(taskId, true);
                     cache1.BuildCache(context, parser, false, _sysFmlCache);
                 }

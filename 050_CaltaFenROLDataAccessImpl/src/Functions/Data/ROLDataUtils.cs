@@ -39,7 +39,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Data
         /// </summary>
         internal static DefinitionsCache GetDefinitionsCache(CaltaFen.Nep.IContext context)
         {
-            CaltaFen.Nep.Context.Rol rolContext = CaltaFen.Nep.Context.GetRolContext(context);
+            CaltaFen.Framework.ROLContext rolContext = CaltaFen.Nep.Context.GetRolContext(context);
             // The compiled cache is stored on the ROL context instance; the cast assumes it is a
             // DefinitionsCache.
             DefinitionsCache cache = (DefinitionsCache)rolContext.Instance.CompiledCache;
