@@ -7,6 +7,6 @@ namespace CaltaFen.ROL.DataAccess
     /// </summary>
     public interface IMasterKeyChangedListener
     {
-        void OnChanged(IContext context, MasterKeyChangedEventArgs eventArgs);
+        void OnMasterKeyChanged(IContext context, MasterKeyChangedEventArgs eventArgs);
     }
 }

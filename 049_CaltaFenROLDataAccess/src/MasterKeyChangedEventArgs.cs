@@ -3,7 +3,7 @@ using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.DataAccess
 {
-    /// <summary>维度筛选条件发生变化时 <see cref="IMasterKeyChangedListener.OnChanged"/> 所用的第二参数类型。</summary>
+    /// <summary>维度筛选条件发生变化时 <see cref="IMasterKeyChangedListener.OnMasterKeyChanged"/> 所用的第二参数类型。</summary>
 	public sealed class MasterKeyChangedEventArgs
 	{
 		private readonly string _dataAreaCode;

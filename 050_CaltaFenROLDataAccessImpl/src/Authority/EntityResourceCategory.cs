@@ -83,7 +83,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     if (_entityCache.IsOverdue)
                     {
                         var manager = (EntityCacheManager)_instance.EntityCache;
-                        var newCache = manager.GetCache(context, _entityCache.EntityTable.EntityView, _entityCache.EntityTable.EntityTableDefine, _dataAreaCode, Definitions.TableDefine.DateVersionForAll, Definitions.TableDefine.DateVersionInvalidValue);
+                        var newCache = manager.GetCache(context, _entityCache.EntityTable.EntityView, _entityCache.EntityTable.EntityTableDefine, _dataAreaCode, ROL.Definitions.TableDefine.DateVersionForAll, ROL.Definitions.TableDefine.DateVersionInvalidValue);
                         _entityCache = newCache;
                     }
                 }
@@ -199,7 +199,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                 {
                     AuthorityOperations = 0,//禁用权限，继承缓存
                 };
-                table.Initialize(_entityCache, Definitions.TableDefine.DateVersionMinValue, Definitions.TableDefine.DateVersionForAll);
+                table.Initialize(_entityCache, ROL.Definitions.TableDefine.DateVersionMinValue, ROL.Definitions.TableDefine.DateVersionForAll);
                 rootRows = table.GetRootRows();
             }
             finally
@@ -306,7 +306,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         protected override com.miletra.authority.resources.IResourceLinksCacheConditonal GetNewResourceLinksCacheConditonal()
         {
-            var manager = Definitions.DataDefinitionsManagerFactory.NewInstance();
+            var manager = ROL.Definitions.DataDefinitionsManagerFactory.NewInstance();
             var view = manager.GetEntityViewRuntimeController().QueryEntityView(_entityViewId);
             if (view == null)
                 throw new System.Exception("实体视图" + _entityViewId + "不存在");

@@ -1351,7 +1351,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
         /// <param name="defaultTaskId"></param>
         /// <param name="defaultTableName"></param>
         /// <returns>直接相关指标列表</returns>
-        public List<FieldDefine> GetRelatedFields(string expression, int defaultTaskId, string defaultTableName)
+        public List<FieldDefine> GetRelatedFields(string expression, int defaultTaskId, string defaultTableName = null)
         {
             Parser parser = this.CreateFormulaParser(defaultTaskId, true);
             parser.DefaultGroupName = defaultTableName;

@@ -10,6 +10,7 @@ using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.Expression;
 using System.Reflection;
+using FormCache = CaltaFen.ROL.DataAccess.Impl.Definitions.FormCache;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Formula
 {

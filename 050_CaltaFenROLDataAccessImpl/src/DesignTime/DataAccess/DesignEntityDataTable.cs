@@ -91,7 +91,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess {
             get { return _dataFormat; }
         }
 
-        public DesignTableRunInfo EntityTableRunInfo {
+        public CaltaFen.ROL.DataAccess.Impl.Definitions.TableRunInfo EntityTableRunInfo {
             get { return _entityQueryHelper.EntityTableRunInfo; }
         }
 

@@ -661,7 +661,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess
                 while (true)
                 {
                     object currentParentKey = currentEntityRow.InternalGet(parentKeyFieldColumnIndex);
-                    currentEntityRow = this._entityTable.FindByEntityKey(currentParentKey) as DesignEntityRow;
+                    currentEntityRow = ((DesignEntityTable)this._entityTable).FindByEntityKey(currentParentKey) as DesignEntityRow;
                     if (currentEntityRow == null)
                     {
                         break;

@@ -449,7 +449,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess
             {
                 // Inserts pass true to GetCanWrite, and updates below pass false. The two sets can
                 // differ, which is why each operation has its own list.
-                if (fieldsInfoImpl.GetCanWrite(i, bCanAddAndUpdateDetails: true))
+                if (fieldsInfoImpl.GetCanWrite(i, insertMode: true))
                 {
                     FieldDefine fieldDefine = fieldsInfoImpl.GetFieldDefine(i);
                     if (fieldsDefinesDic.ContainsKey(fieldDefine.ID)) { continue; }
@@ -472,7 +472,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess
             List<FieldDefine> updateFieldDefines = new List<FieldDefine>(fieldsInfoImpl.FieldCount);
             for (int i = 0, j = fieldsInfoImpl.FieldCount; i < j; i++)
             {
-                if (fieldsInfoImpl.GetCanWrite(i, bCanAddAndUpdateDetails: false))
+                if (fieldsInfoImpl.GetCanWrite(i, insertMode: false))
                 {
                     FieldDefine fieldDefine = fieldsInfoImpl.GetFieldDefine(i);
                     //去掉Row主键列,行字段不能更新

@@ -14,6 +14,7 @@ using CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.Expression;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
+using TaskLinkInfo = CaltaFen.ROL.DataAccess.Impl.Definitions.TaskLinkInfo;
 
 namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.FormulaParser
 {

@@ -56,15 +56,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Data
         }
 
         /// <summary>
-        /// Returns a copy of the struct. Writes made through it only reach the field's dictionary
-        /// if that dictionary already exists, because a copy that creates its own on first set
-        /// keeps it to itself.
+        /// Returns the field itself by reference, so a write made through it reaches the field's
+        /// dictionary even when the first set creates it.
         /// </summary>
-        internal FunctionCaches FunctionCache
+        internal ref FunctionCaches FunctionCache
         {
             get
             {
-                return this._functionCaches;
+                return ref this._functionCaches;
             }
         }
 

@@ -22,7 +22,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Data
     ///     为了避免循环依赖,本黑匣子所需要的数据查询从ROL运算表达式数据访问提供器中分离出来
     ///     所涉及的读取逻辑与数据访问提供器保持一致
     /// </remarks>
-    internal sealed class EntityDataManager : IEntityDataManager
+    internal sealed class EntityDataManager : IEntityDataManager, IDisposable
     {
         /// <summary>
         /// Bound on first use to the context's DefinitionsCache; any later call from a context with

@@ -5,6 +5,8 @@ using CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Enums;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery
 {
+    using SummarizingMethod = CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Enums.SummarizingMethod;
+
     /// <summary>
     /// 设置查询的分组合计方法的函数
     /// </summary>

@@ -43,7 +43,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Impl
                 throw new ArgumentNullException("rolExecContext");
             _dataQueryDefine = dataQueryDefine;
             _execContext = rolExecContext;
-            groupingQuery = new GroupingQueryImpl(CaltaFen.Nep.Context.GetRolContext(rolExecContext.Context).Instance.CompiledCache);
+            groupingQuery = new GroupingQueryImpl((Definitions.DefinitionsCache)CaltaFen.Nep.Context.GetRolContext(rolExecContext.Context).Instance.CompiledCache);
         }
 
         public CaltaFen.ROL.DataAccess.ICommonQuery GetQueryInfo()
