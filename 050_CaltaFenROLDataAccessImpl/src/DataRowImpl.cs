@@ -1037,7 +1037,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
                     if (entityKey != null)
                     {
                         if (!DataAuthority.CanOperateEntity(_table.Context,
-                            realEntityDefine, _table.DataAreaCode, entityKey, OperateType.Modify,
+                            realEntityDefine, _table.DataAreaCode, entityKey, CaltaFen.ROL.DataAccess.Authority.EntityOperations.Update,
                             _table.QueryVersionStartDate, _table.QueryVersionDate))
                             throw new AuthorizationException();
                     }

@@ -8,6 +8,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Security;
 using CaltaFen.Nep.Components;
+using IResource = com.miletra.authority.resources.IResource;
 
 // ReSharper disable CheckNamespace
 namespace CaltaFen.ROL.DataAccess.Impl.Authority
