@@ -97,9 +97,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     // Fields used by formulas are only added when their table is already part of
                     // this query, so formulas never pull new tables into the join.
                     HashSet<QueryTable> queryTables = new HashSet<QueryTable>();
-                    foreach (QueryField field in _queryFields)
+                    foreach (QueryField @field in _queryFields)
                     {
-                        queryTables.Add(field.Table);
+                        queryTables.Add(@field.Table);
                     }
 
                     QueryFields us;
@@ -107,11 +107,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     foreach (Expression calcExpr in _calcExprs)
                     {
                         us = calcExpr.QueryFields;
-                        foreach (QueryField field in us)
+                        foreach (QueryField @field in us)
                         {
-                            if (queryTables.Contains(field.Table))
+                            if (queryTables.Contains(@field.Table))
                             {
-                                _queryFields.Add(field);
+                                _queryFields.Add(@field);
                             }
                         }
                         // The field a calculation writes to is also queried, so its current value
@@ -126,11 +126,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     foreach (Expression verifyExpr in _verifyExprs)
                     {
                         us = verifyExpr.QueryFields;
-                        foreach (QueryField field in us)
+                        foreach (QueryField @field in us)
                         {
-                            if (queryTables.Contains(field.Table))
+                            if (queryTables.Contains(@field.Table))
                             {
-                                _queryFields.Add(field);
+                                _queryFields.Add(@field);
                             }
                         }
                     }
