@@ -28,7 +28,7 @@ namespace CaltaFen.ROL.Definitions
             get { return new DatabaseHelper(Context); }
         }
 
-        public DataLinkDAO(ParamType paramType)
+        public DataLinkDAO(ParamType paramType = ParamType.RunTime)
         {
             _paramType = paramType;
         }

@@ -80,7 +80,7 @@ namespace CaltaFen.ROL.Definitions
             tableDefine.Kind = TableKind.TableKind_Normal;
             tableDefine.GatherType = TableGatherType.TableGatherType_Normal;
             tableDefine.NeedSynchronize = true;
-            tableDefine.ID = ParamTableProvider.GetSeqValueForNext(DefinesType.TableDefine);
+            tableDefine.ID = ParamTableProvider.GetSeqValueForNext(ParamTableType.TABLE);
 
             return tableDefine;
         }
@@ -393,7 +393,7 @@ namespace CaltaFen.ROL.Definitions
             fieldDefine.FractionDigits = 0;    //小数位数
             fieldDefine.ValueType = FieldValueType.FieldValueType_General;
             fieldDefine.GatherType = FieldGatherType.FieldGatherType_General;
-            fieldDefine.ID = ParamTableProvider.GetSeqValueForNext(DefinesType.FieldDefine);
+            fieldDefine.ID = ParamTableProvider.GetSeqValueForNext(ParamTableType.FIELD);
             return fieldDefine;
         }
 
@@ -861,7 +861,7 @@ namespace CaltaFen.ROL.Definitions
         public FieldGroup CreateFieldGroup()
         {
             FieldGroup fieldGroup = new FieldGroup();
-            fieldGroup.ID = (int)ParamTableProvider.GetSeqValueForNext(DefinesType.FieldGroupsDefine);
+            fieldGroup.ID = (int)ParamTableProvider.GetSeqValueForNext(ParamTableType.FIELDGROUP);
 
             return fieldGroup;
         }

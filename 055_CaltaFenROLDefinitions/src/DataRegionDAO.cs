@@ -33,7 +33,7 @@ namespace CaltaFen.ROL.Definitions {
             get { return new DatabaseHelper(Context); }
         }
 
-        public DataRegionDAO(ParamType paramType) {
+        public DataRegionDAO(ParamType paramType = ParamType.RunTime) {
             this._paramType = paramType;
         }
 

@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.Definitions
         /// is never part of this list, so an update leaves the stored order alone. GetFieldParas
         /// must then be called with includeOrder false.
         /// </summary>
-        public static string GetSqlStrOfUpdate(bool includeId, string tableNamePre)
+        public static string GetSqlStrOfUpdate(bool includeId = true, string tableNamePre = null)
         {
             StringBuilder strSql = new StringBuilder();
 
@@ -65,7 +65,7 @@ namespace CaltaFen.ROL.Definitions
         /// ignored. paraMode false gives the column list, with the optional table prefix. Both
         /// calls must use the same includeId so that the two lists line up one to one.
         /// </summary>
-        public static string GetSqlStrOfInsert(bool paraMode, bool includeId, string tableNamePre)
+        public static string GetSqlStrOfInsert(bool paraMode = true, bool includeId = true, string tableNamePre = null)
         {
             StringBuilder strSql = new StringBuilder();
 

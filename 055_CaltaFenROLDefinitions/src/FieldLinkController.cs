@@ -852,7 +852,7 @@ namespace CaltaFen.ROL.Definitions
         /// <param name="tarTaskCodes">目标任务CODE集合</param>
         public void AddPeriodValueToTask(string curTaskCode, IList<string> tarTaskCodes)
         {
-            ISimpleAccess simpleAccess = this.RolContext.Dao;
+            ISimpleAccess simpleAccess = DefaultDataAccessProvider.NewSimpleAccess(this.RolContext);
             List<TaskDefine> tasks = taskDAO.GetAllTasks();
             Dictionary<string, TaskDefine> taskDefines = new Dictionary<string, TaskDefine>();
             foreach (TaskDefine task in tasks)

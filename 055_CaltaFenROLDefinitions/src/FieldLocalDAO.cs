@@ -51,7 +51,7 @@ namespace CaltaFen.ROL.Definitions
         #endregion 内部私有成员/方法
 
         #region 构造方法
-        public FieldLocalDAO(ParamType paramType)
+        public FieldLocalDAO(ParamType paramType = ParamType.RunTime)
         {
             _ParamType = paramType;
         }

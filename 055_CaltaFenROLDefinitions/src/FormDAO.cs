@@ -35,7 +35,7 @@ namespace CaltaFen.ROL.Definitions {
 		/// 构造函数
 		/// </summary>
 		/// <param name="paramType">参数类型</param>
-		public FormDAO(ParamType paramType) {
+		public FormDAO(ParamType paramType = ParamType.RunTime) {
 			this._paramType = paramType;
 		}
 

@@ -44,7 +44,7 @@ namespace CaltaFen.ROL.Definitions
 		/// paramType is fixed for the life of this instance, so one instance always works against
 		/// the same table.
 		/// </summary>
-		public FormGroupDAO(ParamType paramType)
+		public FormGroupDAO(ParamType paramType = ParamType.RunTime)
 		{
 			_paramType = paramType;
 		}

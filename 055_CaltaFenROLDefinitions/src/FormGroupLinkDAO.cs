@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.Definitions
 		/// FormGroupLinkDAO的构造器。
 		/// </summary>
 		/// <param name="paramType">库类型，当前系统采用了两个库，一个为定义设计库，一个为运行期库</param>
-		public FormGroupLinkDAO(ParamType paramType)
+		public FormGroupLinkDAO(ParamType paramType = ParamType.RunTime)
 		{
 			_paramType = paramType;
 		}

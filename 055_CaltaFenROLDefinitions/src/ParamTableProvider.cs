@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.Definitions
         /// stage prefix. For example, FieldDefine at DesignTime gives "DES_SYS_FieldDefine", and at
         /// TempTime1 it gives "TMP1_SYS_FieldDefine".
         /// </summary>
-        public static string GetTableName(ParamTableType tableType, ParamType paramType)
+        public static string GetTableName(ParamTableType tableType, ParamType paramType = ParamType.RunTime)
         {
             string tableName;
             // Each base name is fixed text, and several differ from their enum member's name
@@ -180,6 +180,9 @@ namespace CaltaFen.ROL.Definitions
                     break;
                 case ParamTableType.BusinessConfig:
                     tableName = "BUSINESS_CONFIG";
+                    break;
+                case ParamTableType.SYS_EVENT:
+                    tableName = "EVENT";
                     break;
                 default:
                     // Any table kind without a case here throws, so a new ParamTableType member

@@ -39,7 +39,7 @@ namespace CaltaFen.ROL.Definitions
             get { return new CaltaFen.Library.DAO.DatabaseHelper(Context); }
         }
 
-        public TaskDAO(ParamType type)
+        public TaskDAO(ParamType type = ParamType.RunTime)
         {
             _paramType = type;
         }

@@ -29,7 +29,7 @@ namespace CaltaFen.ROL.Definitions
         /// <summary>
         /// 构造器
         /// </summary>
-        public TaskPeriodDurDAO(ParamType type)
+        public TaskPeriodDurDAO(ParamType type = ParamType.RunTime)
         {
             _paramType = type;
         }

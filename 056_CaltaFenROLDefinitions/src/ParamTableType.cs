@@ -841,6 +841,7 @@ namespace CaltaFen.ROL.Definitions {
         System = 22,
         TempTime1 = pt_TempTime1,
         TempTime2 = pt_TempTime2,
+        缺省 = pt_Runtime,
     }
 
     /// <summary>

@@ -31,5 +31,34 @@ namespace CaltaFen.Nep.DA
 			return Convert.ToInt32(dao.ExecuteScalar(sql, daParameters)) > 0;
 		}
 
+		// 按指定的命令类型执行，返回受影响的行数。
+		public static int ExecuteNonQuery(this IDao dao, String sql, System.Data.CommandType commandType, params IDaParameter[] daParameters)
+		{
+			return dao.ExecuteNonQuery(CreateCommand(dao, sql, commandType, daParameters));
+		}
+
+		// 按指定的命令类型执行，返回第一行第一列。
+		public static object ExecuteScalar(this IDao dao, String sql, System.Data.CommandType commandType, params IDaParameter[] daParameters)
+		{
+			return dao.ExecuteScalar(CreateCommand(dao, sql, commandType, daParameters));
+		}
+
+		// 按指定的命令类型执行，返回读取器。
+		public static IDaReader ExecuteReader(this IDao dao, String sql, System.Data.CommandType commandType, params IDaParameter[] daParameters)
+		{
+			return dao.ExecuteReader(CreateCommand(dao, sql, commandType, daParameters));
+		}
+
+		private static IDaCommand CreateCommand(IDao dao, String sql, System.Data.CommandType commandType, IDaParameter[] daParameters)
+		{
+			if(dao == null)
+			{
+				throw new ArgumentNullException("dao");
+			}
+			IDaCommand command = dao.CreateCommand(sql, daParameters ?? new IDaParameter[0]);
+			command.CommandType = DaCommandType.ValueOf(commandType);
+			return command;
+		}
+
 	}
 }

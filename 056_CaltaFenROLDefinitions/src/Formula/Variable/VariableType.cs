@@ -31,6 +31,10 @@ namespace CaltaFen.ROL.Definitions.Formula.Variable
         /// <summary>
         /// 金额类型
         /// </summary>
-        Currency = 0x0E
+        Currency = 0x0E,
+        /// <summary>
+        /// 常量（新建公式变量的缺省类型）
+        /// </summary>
+        常量 = 0x01
     }
 }

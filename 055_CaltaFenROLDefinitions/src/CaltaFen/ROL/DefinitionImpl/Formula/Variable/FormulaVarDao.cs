@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.DefinitionImpl.Formula.Variable {
 
 		private ParamType TblType { get; set; }
 
-		public FormulaVarDao(ParamType tblType) {
+		public FormulaVarDao(ParamType tblType = ParamType.RunTime) {
 			Context = AppUtils.CurrentContext;
 			TblType = tblType;
 			VarDbHelper = new VarDbHelper(Context, tblType);
