@@ -796,7 +796,7 @@ namespace CaltaFen.ROL.DataAccess
         /// <param name="defaultTaskId">缺省的任务ID</param>
         /// <param name="defaultTableName">缺省的所属报表编码</param>
         /// <returns>字段定义</returns>
-        FieldDefine ExtractFieldDefine(string expression, int defaultTaskId, string defaultTableName);
+        FieldDefine ExtractFieldDefine(string expression, int defaultTaskId, string defaultTableName = null);
 
         /// <summary>
         /// 从数据表达式中提取出数据链接信息(如果有报错则抛出异常ExpressionException异常)

@@ -842,6 +842,7 @@ namespace CaltaFen.ROL.Definitions {
         TempTime1 = pt_TempTime1,
         TempTime2 = pt_TempTime2,
         缺省 = pt_Runtime,
+        CommonParamType = pt_Runtime,
     }
 
     /// <summary>

@@ -16,6 +16,19 @@ namespace CaltaFen.ROL.Definitions
 			_code = code ?? string.Empty;
 		}
 
+		/// <summary>
+		/// The server's stage in the multi-stage tree: the number of CodeLength segments in the
+		/// code, so a top-level server is stage 1 and the empty (root) code is stage 0.
+		/// </summary>
+		public int Stage
+		{
+			get
+			{
+				int length = ServerCodeRules.CurrentRule.CodeLength;
+				return length <= 0 ? 0 : _code.Length / length;
+			}
+		}
+
 		public override string ToString()
 		{
 			return _code;

@@ -82,13 +82,13 @@ namespace CaltaFen.ROL.TaskSetting
                 // after.
                 RetryCount--;
                 // 更新节点的重试次数
-                OperateXml.XmlOperateMethod.UpdateXmlRetryCount(PlanTaskIds);
+                XmlOperateMethod.UpdateXmlRetryCount(PlanTaskIds);
                 // Only exactly zero ends retries; a schedule created with RetryCount 0 goes
                 // negative and keeps retrying.
                 if (RetryCount == 0)
                 {
                     TaskSetting.ThreadManager.RetryPlanTaskHashtable.Remove(Id);//清除hashtable里的对应节点
-                    OperateXml.XmlOperateMethod.DeleteXmlOption("RetryTask", PlanTaskIds);//删除Xml里的对应节点
+                    XmlOperateMethod.DeleteXmlOption("RetryTask", PlanTaskIds);//删除Xml里的对应节点
                 }
                 else
                 {

@@ -88,7 +88,7 @@ namespace CaltaFen.ROL.TaskSetting
         /// </summary>
         /// <param name="dr">数据读取代理</param>
         /// <returns>当前定义对象实例，无记录时为null</returns>
-        public static implicit operator TaskStateDefine(CaltaFen.ROL.Definitions.DataReaderProxy dr)
+        public static implicit operator TaskStateDefine(DataReaderProxy dr)
         {
             TaskStateDefine result = null;
             // Consumes exactly one row from the reader, so a caller reusing the same reader

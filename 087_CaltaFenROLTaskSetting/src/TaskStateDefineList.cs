@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.TaskSetting
         /// Reads every remaining row with the same column order as the single-row conversion; an
         /// empty reader gives an empty list, never null.
         /// </summary>
-        public static implicit operator TaskStateDefineList(CaltaFen.ROL.Definitions.DataReaderProxy dr)
+        public static implicit operator TaskStateDefineList(DataReaderProxy dr)
         {
 			TaskStateDefineList result = new TaskStateDefineList();
 			while (dr.Read())

@@ -94,7 +94,7 @@ namespace CaltaFen.ROL.TaskSetting
         /// </summary>
         /// <param name="dr">数据读取代理</param>
         /// <returns>当前定义对象实例，无记录时为null</returns>
-        public static implicit operator TaskTypeDefine(CaltaFen.ROL.Definitions.DataReaderProxy dr)
+        public static implicit operator TaskTypeDefine(DataReaderProxy dr)
         {
             TaskTypeDefine result = null;
             // Returns null when the reader has no row left; callers must check before use.

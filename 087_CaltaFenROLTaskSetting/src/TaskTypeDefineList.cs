@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.TaskSetting
         /// <summary>
         /// Drains the reader into the list; an empty result gives an empty list rather than null.
         /// </summary>
-        public static implicit operator TaskTypeDefineList(CaltaFen.ROL.Definitions.DataReaderProxy dr)
+        public static implicit operator TaskTypeDefineList(DataReaderProxy dr)
         {
 			TaskTypeDefineList result = new TaskTypeDefineList();
 			while (dr.Read())

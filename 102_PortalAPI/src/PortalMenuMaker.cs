@@ -82,7 +82,7 @@ namespace Portal.API
             // User id 1 is treated as admin. Admin sees only module types that allow admin access.
             bool isAdmin = userId == 1;
             ArrayList items = new ArrayList();
-            AuthorityJudger judger = Integration.Default.GetJudger(PortalResourceCategory.Code);
+            com.miletra.authority.AuthorityJudger judger = Integration.Default.GetJudger(PortalResourceCategory.Code);
             if (judger == null)
             {
                 return items;
@@ -145,7 +145,7 @@ namespace Portal.API
         private static bool CsEnable(string type, bool isAdmin)
         {
             PortalDecribption pd = PortalDecribption.Load();
-            ArrayList modeuleGroups = pd.ModuleGroups;
+            IList<RolModuleGroup> modeuleGroups = pd.ModuleGroups;
             foreach (RolModuleGroup group in modeuleGroups)
             {
                 foreach (RolModule module in group.Modules)

@@ -227,7 +227,7 @@ namespace CaltaFen.ROL.DataState.HistoryVersion
                 CaltaFen.ROL.DataAccess.IDataTable table = this.FloatForms[areakey];
                 for (int i = 0; i < table.Count; i++)
                 {
-                    CaltaFen.ROL.DataAccess.IReadonlyDataGrid grid = table[i];
+                    CaltaFen.ROL.DataAccess.IDataRow grid = table[i];
                 }
             }
             return results.ToArray();

@@ -2,7 +2,7 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
 {
     class CellAttr
     {
-        public CaltaFen.ROL.Definitions.DataLink DataLink { get; set; }
+        public CaltaFen.ROL.Definitions.DataLinkDefine DataLink { get; set; }
         int _index = -1;
         /// <summary>
         /// >=0 表示所属的DataRow区域的序号

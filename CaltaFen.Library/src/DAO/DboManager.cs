@@ -136,6 +136,26 @@ namespace CaltaFen.Library.DAO
         }
 
         /// <summary>
+        /// Adds one constraint or index given as its items, one per column (all with the same
+        /// name and type); the columns go in their OrdinalPosition order.
+        /// </summary>
+        public static void AddConstraint(TableDescribe table, Dictionary<string, ConstraintItem> constraints)
+        {
+            if (constraints == null || constraints.Count == 0)
+            {
+                return;
+            }
+            var items = new List<ConstraintItem>(constraints.Values);
+            items.Sort((a, b) => ToInt(a.OrdinalPosition).CompareTo(ToInt(b.OrdinalPosition)));
+            var columns = new List<string>();
+            foreach (ConstraintItem item in items)
+            {
+                columns.Add(item.ColumnName);
+            }
+            AddConstraint(items[0].ConstraintName, items[0].ConstraintType, table, string.Join(",", columns.ToArray()));
+        }
+
+        /// <summary>
         /// Adds a primary key or unique constraint, or an index, named constraintName, over the
         /// comma-separated columns.
         /// </summary>

@@ -42,6 +42,15 @@ namespace CaltaFen.Library.DAO
         /// <summary>The column's title, kept as its comment.</summary>
         public string ColumnName { get; set; }
 
+        /// <summary>
+        /// 字段注释：与 ColumnName 是同一个值（建表时以 ColumnName 写注释，读表结构时注释读回 ColumnName）。
+        /// </summary>
+        public string Comments
+        {
+            get { return ColumnName; }
+            set { ColumnName = value; }
+        }
+
         public DataType DbDataType { get; set; }
 
         public int ColumnSize { get; set; }
