@@ -54,5 +54,9 @@ namespace CaltaFen.ROL.Query
 		/// Submit: the value QueryBlockDAO uses.
 		/// </summary>
 		submit = 12,
+		/// <summary>
+		/// Authority: the value QueryServiceDAO's parameterless constructor uses (the plain table).
+		/// </summary>
+		QP_Authority = 13,
 	}
 }
