@@ -151,7 +151,7 @@ namespace CaltaFen.ROL.DataAccess.State
 		/// <param name="code">返回代码</param>
 		/// <param name="message">返回提示</param>
 		/// <param name="error">发生的异常</param>
-		public void FinishJob(Int32 code, String message, Exception error)
+		public void FinishJob(Int32 code, String message, Exception error = null)
 		{
 			// IsFinished is set after the result fields, so a reader that sees it finished also
 			// sees the results.
