@@ -841,6 +841,8 @@ namespace CaltaFen.ROL.Definitions {
         System = 22,
         TempTime1 = pt_TempTime1,
         TempTime2 = pt_TempTime2,
+        缺省 = pt_Runtime,
+        CommonParamType = pt_Runtime,
     }
 
     /// <summary>
