@@ -321,7 +321,7 @@ namespace CaltaFen.ROL.DataAccess
         /// </summary>
         ///<param name="initDefaultValues">是否初始化默认值</param>
         /// <returns></returns>
-        IDataRow NewEmptyRow(bool initDefaultValues);
+        IDataRow NewEmptyRow(bool initDefaultValues = true);
 
         /// <summary>
         /// Revoke, delete and back out are three separate row operations. Each takes the keys or
@@ -360,7 +360,7 @@ namespace CaltaFen.ROL.DataAccess
         /// </summary>
         /// <param name="abandonDataTable">本次保存以后是否关闭当前打开的数据表(Dispose)</param>
         /// <returns>如果未全部提交或更新则返回false</returns>
-        Boolean CommitChanges(Boolean abandonDataTable);
+        Boolean CommitChanges(Boolean abandonDataTable = false);
 
         /// <summary>
         ///     保存全部数据表的变化到缓存或数据库中

@@ -430,6 +430,8 @@ namespace CaltaFen.ROL.DataAccess
         /// With result: the value UploadSynData.GetEntityTable uses.
         /// </summary>
         WithResult = 68,
+        IncludingBlobField = 69,
+        Single = 70,
     }
 
     /// <summary>
@@ -1266,6 +1268,11 @@ namespace CaltaFen.ROL.DataAccess
     /// </summary>
     public interface IRunTimeViewCtlWithAuthority
     {
+        /// <summary>
+        /// 权限方式，查询前设置
+        /// </summary>
+        AuthorityOptions Authority { get; set; }
+
         IList<FormDefine> GetAllFormDefines();
 
         FormGroup GetFormGroupByTask(int taskId);

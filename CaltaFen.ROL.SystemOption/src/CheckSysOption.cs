@@ -5,9 +5,31 @@ namespace CaltaFen.ROL.SystemOption
     /// results, the colours of entities, forms and extracted (EFDC) cells, and how results are
     /// shown and checks are split into parallel groups.
     /// </summary>
-    public static class CheckSysOption
+    public class CheckSysOption
     {
         private const string GroupName = "审核运算汇总";
+
+        private readonly string _taskId;
+
+        /// <summary>The options as the task taskId uses them.</summary>
+        public CheckSysOption(int taskId)
+        {
+            _taskId = taskId.ToString();
+        }
+
+        /// <summary>How many of the latest check records of the task are shown.</summary>
+        [SystemOption("ShowCheckCount", "查看的审核记录条数", GroupName, 10, 115, MinValue = 1)]
+        public int ShowCheckCount
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<int>("ShowCheckCount", GroupName, _taskId); }
+        }
+
+        /// <summary>Whether the check results of the task show the pass and unpass buttons.</summary>
+        [SystemOption("IsShowPassUnpassButton", "审核结果显示通过不通过按钮", GroupName, false, 116)]
+        public bool IsShowPassUnpassButton
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<bool>("IsShowPassUnpassButton", GroupName, _taskId); }
+        }
 
         [SystemOption("CheckErrorColor", "审核错误颜色", GroupName, "#FF0000", 100)]
         public static string ErrorColor

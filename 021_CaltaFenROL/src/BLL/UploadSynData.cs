@@ -254,7 +254,7 @@ namespace CaltaFen.ROL.BLL
         /// <returns></returns>
         private TaskDefine GetTaskDefine(int task, IContext context)
         {
-            IRunTimeViewController runtimeController = DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(context);
+            IRunTimeViewCtlWithAuthority runtimeController = DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(context);
             return runtimeController.QueryTaskDefine(task);
         }
 

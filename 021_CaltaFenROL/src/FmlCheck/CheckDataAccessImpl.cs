@@ -775,7 +775,7 @@ namespace CaltaFen.ROL.FmlCheck
             }
             IEntityQuery entityQuery = DefaultDataAccessProvider.NewEntityQuery(context);
             entityQuery.FilterRowByAuthority = false;
-            entityQuery.AuthorityOperations = OperationType.None;
+            entityQuery.AuthorityOperations = DataAccess.Authority.EntityOperations.None;
             entityQuery.MasterKeys = new NameValueSet();
             // The master key "时期" carries the period so the tree is read as of that period.
             entityQuery.MasterKeys["时期"] = period;

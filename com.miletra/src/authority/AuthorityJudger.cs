@@ -27,6 +27,12 @@ namespace com.miletra.authority
             return data != null && data.isAllowAct();
         }
 
+        /// <summary>参与者在 fromDate 至 toDate 期间对资源的该操作是否允许执行；控制数据不分时期，与不带时期的判断相同。</summary>
+        public bool canAct(int actorKey, object resourceKey, int operationId, System.DateTime fromDate, System.DateTime toDate)
+        {
+            return canAct(actorKey, resourceKey, operationId);
+        }
+
         /// <summary>参与者对资源的该操作能否管理（授权给他人）：允许授权且未被拒绝。</summary>
         public bool canAdmin(int actorKey, object resourceKey, int operationId)
         {

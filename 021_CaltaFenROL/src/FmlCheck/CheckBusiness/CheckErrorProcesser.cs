@@ -4,6 +4,7 @@ using System.Text;
 
 using CaltaFen.ROL.DataAccess;
 
+using com.miletra.expression;
 using com.miletra.expression.nodes;
 using com.miletra.expression.common;
 

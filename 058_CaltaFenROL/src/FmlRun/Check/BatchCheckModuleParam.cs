@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.FmlRun.Check
             : base("BatchCheck",
                    new ParaDefine[]
                        {
-                           new TaskGroupParaDefine(TaskGroupParaDefine.ParamName_TaskGroup, ParaDataType.INTEGER),
+                           new TaskGroupParaDefine(ModuleParamConst.ParamName_TaskGrp, ParaDataType.INTEGER),
                            new TaskParaDefine(ParamName_TaskId, ParaDataType.INTEGER),
                            new FormulaSchemeParaDefine(ParamName_FormulaScheme, ParaDataType.INTEGER, "公式方案"),
                        })

@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.FmlRun.CheckResult
                 new ParaDefine[]
                 {
                     new TaskGroupParaDefine(
-                        TaskGroupParaDefine.ParamName_TaskGroup,
+                        ModuleParamConst.ParamName_TaskGrp,
                         ParaDataType.INTEGER
                         ),
                 })

@@ -48,21 +48,6 @@ namespace com.miletra.expression.nodes
         {
         }
 
-        /// <summary>是否引用了需要运行时取数的数据（如指标、变量）</summary>
-        public virtual bool ContainsDynamicData
-        {
-            get
-            {
-                for (int i = 0, n = ChildCount; i < n; i++)
-                {
-                    Node child = GetChild(i);
-                    if (child != null && child.ContainsDynamicData)
-                        return true;
-                }
-                return false;
-            }
-        }
-
         /// <summary>能否转换为 SQL 表达式：所有子节点都能转换时才能</summary>
         public virtual bool canConvertToSQL(int databaseType)
         {
