@@ -312,6 +312,11 @@ namespace JQGridViewControl
         /// Tx text halign center: the value frmManualAdjustCtt.ShowGridInfo uses.
         /// </summary>
         txTextHAlignCenter = 19,
+        txHorzCenter = ctaCenter,
+        txVertCenter = ctaCenter,
+        tcaCenter = ctaCenter,
+        cta_Center = ctaCenter,
+        tcaMiddle = ctaCenter,
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]
@@ -593,6 +598,9 @@ namespace JQGridViewControl
         /// </summary>
         jqccsNotChecked = 5,
         jqccsUnChecked = csUnChecked,
+        mcsChecked = csChecked,
+        mcsUnchecked = csUnChecked,
+        ccsUnchecked = csUnChecked,
     }
 
     /// <summary>
@@ -702,6 +710,9 @@ namespace JQGridViewControl
         /// Txtype txt: the value InformationViewerForm.InitGridData uses.
         /// </summary>
         TXTYPE_TXT = 28,
+        cdtBool = cdtBoolean,
+        txDataGraphic = cdtGraphic,
+        xdStringType = cdtText,
     }
 
     [Guid("C9CEF371-690A-4ED5-84AE-28DBCF9DD127")]

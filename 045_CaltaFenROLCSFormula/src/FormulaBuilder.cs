@@ -186,12 +186,12 @@ namespace CaltaFen.ROL.CS.Formula
         }
         private IList<FieldGroup> QueryAllRootFieldGroups()
         {
-            return _dataRunTimeController.QueryAllRootFieldGroups();
+            return new List<FieldGroup>(_dataRunTimeController.QueryAllRootFieldGroups());
         }
 
         private IList<FieldGroup> GetChildFieldGroups(int groupid)
         {
-            return _dataRunTimeController.GetChildFieldGroups(groupid);
+            return new List<FieldGroup>(_dataRunTimeController.GetChildFieldGroups(groupid));
         }
 
         private List<FieldGroup> QueryAllFieldGroups()
@@ -207,7 +207,7 @@ namespace CaltaFen.ROL.CS.Formula
         }
         private IList<TableDefine> QueryTableDefineByGroupId(int groupid)
         {
-            return _dataRunTimeController.QueryTableDefineByGroupId(groupid);
+            return new List<TableDefine>(_dataRunTimeController.QueryTableDefineByGroupId(groupid));
         }
         private FieldGroup QueryFieldGroup(int id)
         {
@@ -231,11 +231,11 @@ namespace CaltaFen.ROL.CS.Formula
 
         private List<FieldDefine> GetAllFieldsInGroup(int id)
         {
-            return _dataRunTimeController.GetAllFieldsInGroup((int)id);
+            return new List<FieldDefine>(_dataRunTimeController.GetAllFieldsInGroup((int)id));
         }
         private List<FieldDefine> GetAllFieldsInTable(int id)
         {
-            return _dataRunTimeController.GetAllFieldsInTable((int)id);
+            return new List<FieldDefine>(_dataRunTimeController.GetAllFieldsInTable((int)id));
         }
         private List<FormGroup> QueryRootGroups()
         {

@@ -120,6 +120,10 @@ namespace CaltaFen.ROL.DataAccess
             /// Divides the value by the divisor and rounds it to the fraction digits (AmountConversionExtenstions.DoConversion).
             /// </summary>
             ShrinkWithDivide = 2,
+            /// <summary>
+            /// 四舍五入 as MeasureConversion names it: the same as Round.
+            /// </summary>
+            RoundOff = Round,
         }
 
         #endregion

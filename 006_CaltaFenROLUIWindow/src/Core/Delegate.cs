@@ -33,6 +33,14 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// Alive: the value DataUploadToolBar.InitializeComponent uses.
         /// </summary>
         Alive = 18,
+        /// <summary>
+        /// NonLazy: loads with its form, not on first use (ReportSelector's designer).
+        /// </summary>
+        NonLazy = 19,
+        /// <summary>
+        /// 新状态 (new): the value MeasureConversion's designer sets.
+        /// </summary>
+        新状态 = 20,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -33,15 +33,15 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                 DocumentSummaryInformation dsi = PropertySetFactory.CreateDocumentSummaryInformation();
                 //创建属性集并附属到HSSFWorkbook
                 dsi.Company = "示例公司";
-                ((POIDocument)_workbook).DocumentSummaryInformation = dsi;
+                ((NPOI.POIDocument)_workbook).DocumentSummaryInformation = dsi;
                 SummaryInformation si = PropertySetFactory.CreateSummaryInformation();
                 //扩展属性
                 si.Subject = "审核结果导出";
-                ((POIDocument)_workbook).SummaryInformation = si;
+                ((NPOI.POIDocument)_workbook).SummaryInformation = si;
 
                 IFont font = _workbook.CreateFont();
                 //设置字体颜色01
-                font.Color = HSSFColor.BLACK.index;
+                font.Color = HSSFColor.Black.Index;
                 //设置字体大小
                 font.FontHeightInPoints = 12;
                 // Bold weight here is 2, not the usual bold value of 700, so the header font may
@@ -52,12 +52,12 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                 headerStyle.SetFont(font);
                 /* 第一行数据为标题行,采用居中格式 */
                 //设置水平居中
-                headerStyle.Alignment = HorizontalAlignment.CENTER;
+                headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
                 //第二行以下数据，常规格式
                 //设置字体和字体大小    
                 IFont bfont = _workbook.CreateFont();
                 //设置字体颜色01
-                bfont.Color = HSSFColor.BLACK.index;
+                bfont.Color = HSSFColor.Black.Index;
                 //设置字体大小
                 bfont.FontHeightInPoints = 12;
                 //设置为“宋体”
@@ -66,10 +66,10 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                 dataStyle = _workbook.CreateCellStyle();
                 // These borders and the 宋体 font are overwritten, because every row later gets a
                 // colour style without borders.
-                dataStyle.BorderBottom = BorderStyle.THIN;
-                dataStyle.BorderLeft = BorderStyle.THIN;
-                dataStyle.BorderRight = BorderStyle.THIN;
-                dataStyle.BorderTop = BorderStyle.THIN;
+                dataStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
+                dataStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+                dataStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+                dataStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
                 dataStyle.WrapText = true;
                 dataStyle.SetFont(bfont);
             AppendSheet(excelData, fileName);
@@ -111,7 +111,7 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                     // styles, so large exports can exceed that limit.
                     IFont fontcolor = _workbook.CreateFont();
                     //设置字体颜色
-                    fontcolor.Color = HSSFColor.DARK_YELLOW.index;
+                    fontcolor.Color = HSSFColor.DarkYellow.Index;
                     ICellStyle fontstyle = _workbook.CreateCellStyle();
                     fontstyle.WrapText = true;
                     fontstyle.SetFont(fontcolor);
@@ -121,7 +121,7 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                 {
                     IFont fontcolor = _workbook.CreateFont();
                     //设置字体颜色
-                    fontcolor.Color = HSSFColor.BROWN.index;
+                    fontcolor.Color = HSSFColor.Brown.Index;
                     ICellStyle fontstyle = _workbook.CreateCellStyle();
                     fontstyle.WrapText = true;
                     fontstyle.SetFont(fontcolor);
@@ -131,7 +131,7 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                 {
                     IFont fontcolor = _workbook.CreateFont();
                     //设置字体颜色
-                    fontcolor.Color = HSSFColor.BLUE.index;
+                    fontcolor.Color = HSSFColor.Blue.Index;
                     ICellStyle fontstyle = _workbook.CreateCellStyle();
                     fontstyle.WrapText = true;
                     fontstyle.SetFont(fontcolor);
@@ -141,7 +141,7 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                 {
                     IFont fontcolor = _workbook.CreateFont();
                     //设置字体颜色
-                    fontcolor.Color = HSSFColor.BLUE_GREY.index;
+                    fontcolor.Color = HSSFColor.BlueGrey.Index;
                     ICellStyle fontstyle = _workbook.CreateCellStyle();
                     fontstyle.WrapText = true;
                     fontstyle.SetFont(fontcolor);

@@ -38,23 +38,23 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
             _workbook.SummaryInformation = si;
 
             IFont font = _workbook.CreateFont();
-            font.Color = HSSFColor.BLACK.index;
+            font.Color = HSSFColor.Black.Index;
             font.FontHeightInPoints = 12;
             font.Boldweight = 2;
             // headerStyle is built here but no cell in AppendSheet is given it.
             headerStyle = _workbook.CreateCellStyle();
             headerStyle.SetFont(font);
-            headerStyle.Alignment = HorizontalAlignment.CENTER;
+            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
             IFont dataFont = _workbook.CreateFont();
-            dataFont.Color = HSSFColor.BLACK.index;
+            dataFont.Color = HSSFColor.Black.Index;
             dataFont.FontHeightInPoints = 12;
             dataFont.FontName = "宋体";
             dataStyle = _workbook.CreateCellStyle();
-            dataStyle.BorderBottom = BorderStyle.THIN;
-            dataStyle.BorderLeft = BorderStyle.THIN;
-            dataStyle.BorderRight = BorderStyle.THIN;
-            dataStyle.BorderTop = BorderStyle.THIN;
+            dataStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
+            dataStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+            dataStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+            dataStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
             dataStyle.WrapText = true;
             dataStyle.SetFont(dataFont);
 
@@ -90,7 +90,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                     // A new font and style are created per row; the .xls format caps the number of
                     // cell styles, so very long inputs can hit that limit.
                     IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.DARK_YELLOW.index;
+                    dataFont.Color = HSSFColor.DarkYellow.Index;
                     ICellStyle cellStyle = _workbook.CreateCellStyle();
                     cellStyle.WrapText = true;
                     cellStyle.SetFont(dataFont);
@@ -99,7 +99,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                 else if (item.Contains("？"))
                 {
                     IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.BROWN.index;
+                    dataFont.Color = HSSFColor.Brown.Index;
                     ICellStyle cellStyle = _workbook.CreateCellStyle();
                     cellStyle.WrapText = true;
                     cellStyle.SetFont(dataFont);
@@ -108,7 +108,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                 else if (n > 8)
                 {
                     IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.BLUE.index;
+                    dataFont.Color = HSSFColor.Blue.Index;
                     ICellStyle cellStyle = _workbook.CreateCellStyle();
                     cellStyle.WrapText = true;
                     cellStyle.SetFont(dataFont);
@@ -117,7 +117,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                 else
                 {
                     IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.BLUE_GREY.index;
+                    dataFont.Color = HSSFColor.BlueGrey.Index;
                     ICellStyle cellStyle = _workbook.CreateCellStyle();
                     cellStyle.WrapText = true;
                     cellStyle.SetFont(dataFont);
