@@ -549,5 +549,17 @@ namespace JQGridViewControl
 
         [global::System.Runtime.InteropServices.DispId(206)]
         void ApplyFont([global::System.Runtime.InteropServices.In()][global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)][global::System.Runtime.InteropServices.ComAliasName("stdole.IFontDisp")] stdole.IFontDisp AFont);
+
+        /// <summary>
+        /// Writable state of every cell of the range, under the single cell's DispId (220).
+        /// </summary>
+        [global::System.Runtime.InteropServices.DispId(220)]
+        bool CanWrite { get; set; }
+
+        /// <summary>
+        /// Grey heading look of every cell of the range, under the single cell's DispId (229).
+        /// </summary>
+        [global::System.Runtime.InteropServices.DispId(229)]
+        bool SilverHead { get; set; }
     }
 }

@@ -299,6 +299,22 @@ namespace CaltaFen.ROL.DataState
         /// Wait upload: the value ModelTFormUpload.Action uses.
         /// </summary>
         WaitUpload = 80,
+        /// <summary>
+        /// 审核状态: confirming, as SelectUploadType names Confirm (DataUploadToolBar passes Confirm).
+        /// </summary>
+        审核状态 = Confirm,
+        /// <summary>
+        /// 审批状态: sending back, as SelectUploadType names Return (DataUploadToolBar passes Return).
+        /// </summary>
+        审批状态 = Return,
+        /// <summary>
+        /// 发布状态: publishing, a case of SelectUploadType that keeps the default texts.
+        /// </summary>
+        发布状态 = 81,
+        /// <summary>
+        /// 锁定状态: locking, a case of SelectUploadType that keeps the default texts.
+        /// </summary>
+        锁定状态 = 82,
     }
 
     #endregion

@@ -88,7 +88,7 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
                 this.RowFilter = rowFilter;
                 this.FormPara = null;
                 this.Action("ModelNFormEditorHelper.GetFloatDatas");
-                return (FormDataFloadRegion)this.FloatDatas;
+                return new FormDataFloadRegion(this.FloatDatas.ToArray());
             }
             catch
             {

@@ -34,6 +34,15 @@ namespace CaltaFen.ROL.UI.Model.Types
             set { base[key] = value; }
         }
 
+        /// <summary>键对应的值的文本（ToString，值为 null 时为 null）；键不存在时返回 false。</summary>
+        public bool TryGetValue(String key, out String value)
+        {
+            Object obj;
+            bool found = TryGetValue(key, out obj);
+            value = obj == null ? null : obj.ToString();
+            return found;
+        }
+
         /// <summary>解析 JSON 对象文本；null 或空文本得到 null。</summary>
         public static JsonObject Parse(String json)
         {
