@@ -317,6 +317,8 @@ namespace JQGridViewControl
         tcaCenter = ctaCenter,
         cta_Center = ctaCenter,
         tcaMiddle = ctaCenter,
+        cellTextCenter = ctaCenter,
+        cellTextLeft = ctaFore,
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]

@@ -41,6 +41,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// 新状态 (new): the value MeasureConversion's designer sets.
         /// </summary>
         新状态 = 20,
+        /// <summary>
+        /// Browse: the value CheckRejectForms' designer sets.
+        /// </summary>
+        Browse = 21,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
