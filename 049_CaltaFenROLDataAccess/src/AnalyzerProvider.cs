@@ -1266,6 +1266,11 @@ namespace CaltaFen.ROL.DataAccess
     /// </summary>
     public interface IRunTimeViewCtlWithAuthority
     {
+        /// <summary>
+        /// 权限方式
+        /// </summary>
+        AuthorityOptions Authority { get; set; }
+
         IList<FormDefine> GetAllFormDefines();
 
         FormGroup GetFormGroupByTask(int taskId);

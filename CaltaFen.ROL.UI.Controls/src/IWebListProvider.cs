@@ -12,5 +12,8 @@ namespace CaltaFen.ROL.UI.Controls
         WebListItem[] SelectedItems { get; set; }
 
         string[] SelectedKeys { get; set; }
+
+        /// <summary>A value the list's model keeps with it between requests.</summary>
+        object Tag { get; set; }
     }
 }

@@ -5,5 +5,6 @@ namespace CaltaFen.ROL.UI.Controls
     /// </summary>
     public class TimerProvider : ITimerProvider
     {
+        public int Interval { get; set; }
     }
 }

@@ -10,5 +10,7 @@ namespace CaltaFen.ROL.UI.Controls
         public WebListItem[] SelectedItems { get; set; }
 
         public string[] SelectedKeys { get; set; }
+
+        public object Tag { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.UI.Controls
         {
         }
 
-        public WebTabItem(string name, string text, bool canClick)
+        public WebTabItem(string name, string text, bool canClick = true)
         {
             Name = name;
             Text = text;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Web.UI;
 
 namespace Portal.API
@@ -27,6 +28,29 @@ namespace Portal.API
         {
             get { return _moduleRef ?? RequestValue("ModuleRef"); }
             set { _moduleRef = value; }
+        }
+
+        /// <summary>
+        /// The parameters the portal definition gives the module moduleRef of the tab tabRef;
+        /// empty when the tab or the module is not found.
+        /// </summary>
+        public static List<global::Portal.ModulePara> GetModuleParas(string tabRef, string moduleRef)
+        {
+            List<global::Portal.ModulePara> result = new List<global::Portal.ModulePara>();
+            global::Portal.PortalDefinition.Tab tab = global::Portal.PortalDefinition.Load().GetTab(tabRef);
+            global::Portal.PortalDefinition.Module module = tab == null || moduleRef == null ? null : tab.GetModule(moduleRef);
+            if (module != null && module.paras != null)
+            {
+                foreach (object para in module.paras)
+                {
+                    global::Portal.ModulePara modulePara = para as global::Portal.ModulePara;
+                    if (modulePara != null)
+                    {
+                        result.Add(modulePara);
+                    }
+                }
+            }
+            return result;
         }
 
         private string RequestValue(string name)

@@ -264,7 +264,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                     cell.CanRead = true;
                     cell.CanInput = canEdit;
                     cell.CanWrite = canEdit;
-                    cell.DataType = (int)DataTypes.NUMBER_TYPE;
+                    cell.DataType = (int)CellType.Number;
 
                     // The last column is left blank in the grid even though it holds the value;
                     // LoadFormData fills it through the form data.

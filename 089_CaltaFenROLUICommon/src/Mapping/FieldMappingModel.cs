@@ -498,7 +498,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                     }
                 }
 
-                SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldLanvorioGridModelName()));
+                SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldJqrnGridModelName()));
             }
         }
 
@@ -556,7 +556,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                         // Clearing replaces the session mapping with an empty one, including the
                         // flag entry an INI import would add.
                         HttpContext.Current.Session["SessionFieldMappingData"] = new FieldMappingData(new Dictionary<string, KeyValueDic>());
-                        SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldLanvorioGridModelName()));
+                        SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldJqrnGridModelName()));
                         break;
                     }
                 case "InputFile":
@@ -615,7 +615,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                             }
                         }
 
-                        SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldLanvorioGridModelName()));
+                        SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldJqrnGridModelName()));
                         // The new tab index is recorded only after saving, so the next change
                         // saves the tab that was shown.
                         Provider.OldTabIndex = FieldMapping.FieldMappingArgConst.GetTabIndex(Domain).ToString();
@@ -641,7 +641,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                             }
                         }
 
-                        SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldLanvorioGridModelName()));
+                        SendMessage(new MsgRefreshTable(FieldMappingConst.GetFieldJqrnGridModelName()));
                         // The new form id is recorded after the refresh, so the next switch saves
                         // the right form.
                         Provider.SetOldFormId = FieldMapping.FieldMappingArgConst.GetFormId(Domain).ToString();

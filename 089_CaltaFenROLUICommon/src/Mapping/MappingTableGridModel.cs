@@ -68,7 +68,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                 throw new NullReferenceException("无法保存数据，FormData为空，请先在脚本中调用StoreData()");
             }
 
-            return gridModel.SaveFormData(gridModel.Provider.FormData);
+            return gridModel.SaveFormData((FormData)gridModel.Provider.FormData);
         }
 
         protected void OnChangePage(object sender, MsgPageChange msg)

@@ -91,7 +91,7 @@ namespace CaltaFen.ROL.UI.Model.Common
         }
 
         /// <summary>在窗口中加载的用户控件的地址，同 ResolveUrl。</summary>
-        protected String ResolveControlUrl(String url)
+        public String ResolveControlUrl(String url)
         {
             return ResolveUrl(url);
         }

@@ -180,7 +180,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.EntityMapping
             /// <summary>
             /// One shared instance for the pseudo form "0", with id 0.
             /// </summary>
-            private static readonly FormDefineInfo FormDefineInfo0 = new FormDefineInfo(0, FormulaMappingConst.FormDefine0Code);
+            private static readonly FormDefineInfo FormDefineInfo0 = new FormDefineInfo(0, FormDefine0Code);
             internal int Id { get; private set; }
             internal string Code { get; private set; }
             internal FormDefineInfo(int id, string code)
@@ -203,7 +203,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.EntityMapping
             /// <param name="formCode">表单代码</param>
             internal static bool Is0FormDefineInfo(string formCode)
             {
-                return formCode == FormulaMappingConst.FormDefine0Code;
+                return formCode == FormDefine0Code;
             }
         }
     }

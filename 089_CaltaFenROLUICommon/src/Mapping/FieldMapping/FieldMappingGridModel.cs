@@ -76,7 +76,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FieldMapping
             {
                 throw new NullReferenceException("无法保存数据，FormData为空，请先在脚本中调用StoreData()");
             }
-            gridModel.SaveFormData(gridModel.Provider.FormData, formId, tabIndex);
+            gridModel.SaveFormData((FormData)gridModel.Provider.FormData, formId, tabIndex);
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormulaMapping
                 throw new NullReferenceException("无法保存数据，FormData为空，请先在脚本中调用StoreData()");
             }
 
-            model.SaveFormData(model.Provider.FormData, formCode, schemeId);
+            model.SaveFormData((FormData)model.Provider.FormData, formCode, schemeId);
         }
 
         public override void OnLoad(System.Web.HttpContext context)

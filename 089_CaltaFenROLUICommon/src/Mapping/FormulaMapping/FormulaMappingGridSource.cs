@@ -396,7 +396,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormulaMapping
                     cell.CanRead = true;
                     cell.CanInput = canEdit;
                     cell.CanWrite = canEdit;
-                    cell.DataType = (int)DataType.ftString;
+                    cell.DataType = (int)com.miletra.grid.CellType.Char;
                     if (colNum != colCount)
                     {
                         cell.ShowText = FormulaMappingDataManager.GetCellValue(_mappingData,

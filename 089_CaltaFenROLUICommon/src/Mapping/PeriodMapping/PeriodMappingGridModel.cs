@@ -170,7 +170,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.PeriodMapping
                 // 这里提示客户端StoreData
                 return false;
             }
-            return gridModel.SaveFormData(gridModel.Provider.FormData);
+            return gridModel.SaveFormData((FormData)gridModel.Provider.FormData);
         }
 
         #endregion

@@ -384,7 +384,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.PeriodMapping
                     cell.CanInput = canEdit;
                     cell.CanWrite = canEdit;
                     //这样可以将编辑框的行为以数字限制(多大的数字，或者不能输入数字)
-                    cell.DataType = (int)TextDataType.Number;
+                    cell.DataType = (int)CellType.Number;
                     // The last column is left blank here. Its value comes from the form data in
                     // LoadFormData, not from the grid data.
                     if (colIndex != vColCount)
