@@ -294,5 +294,8 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         TDRK_NORMAL = 67,
         Vertical = DRK_VERTICAL,
+        ROW_LIST = dr_RowList,
+        ROW_FLOAT = RowFloat,
+        DRKIND_FLOAT = Float,
     }
 }

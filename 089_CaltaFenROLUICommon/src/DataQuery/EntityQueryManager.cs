@@ -99,7 +99,7 @@ namespace CaltaFen.ROL.UI.Common.DataQuery
         /// <returns></returns>
         private static TableDefine GetTableDefine(int tableId)
         {
-            IDefinitionRuntimeController runCtrl = DataDefinitionsManagerFactory.NewInstance().GetRuntimeController();
+            IDataDefinitionsRuntimeController runCtrl = DataDefinitionsManagerFactory.NewInstance().GetRuntimeController();
             TableDefine tableDefine = runCtrl.QueryTableDefine(tableId);
             if (tableDefine == null)
             {

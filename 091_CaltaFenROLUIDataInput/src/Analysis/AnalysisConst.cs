@@ -126,7 +126,7 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis
         public class AnalysisModuleParam : CaltaFen.ROL.Authority.ModelParamType
         {
             public AnalysisModuleParam()
-                : base("DataAnalysis", new[] {new Portal.API.Para.TaskGroupParaDefine("TaskGroup",CaltaFen.ROL.Authority.ParaDataType.Guid
+                : base("DataAnalysis", new[] {new global::Portal.API.Para.TaskGroupParaDefine("TaskGroup",CaltaFen.ROL.Authority.ParaDataType.Guid
                                    ),})
             {
 

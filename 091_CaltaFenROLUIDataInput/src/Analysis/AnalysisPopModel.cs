@@ -169,7 +169,7 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis
             AnalyzeParams analyParams = new AnalyzeParams(10123);
             
             // After the wizard finishes it returns to the portal's default page.
-            string returnPage = Portal.API.Config.SSOGetDefultPageUrl();
+            string returnPage = global::Portal.API.Config.SSOGetDefultPageUrl();
 
             // The wizard settings are serialised into UserState under "StepTempConfig" so that
             // WizardForm.ascx can read them when it loads in the popup.

@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.UI.Controls.Grid
     /// (LoadFormData), and the "save" command hands the data the client posted to SaveFormData,
     /// whose answer is the CommandResult.
     /// </summary>
-    public class GridForm<TProvider> : Model<TProvider>
+    public class GridForm<TProvider> : Model<TProvider>, IGrid
         where TProvider : IGridProvider
     {
         public const string SaveCommand = "save";

@@ -48,7 +48,7 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
         {
             // Loads the form by ID and defers to the context-based overload, so a missing form
             // fails here with an ArgumentException before any analysis check runs.
-            IViewRuntimeController ctrl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
+            IRunTimeViewController ctrl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
             FormDefine form = ctrl.QueryFormById(formId);
             if (form == null)
             {
@@ -259,7 +259,7 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
         /// <returns>是否需要用户手动输入单位区域。</returns>
         internal static bool NeedSelectEmbeddedAnalEntityArea(int formId)
         {
-            IViewRuntimeController ctrl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
+            IRunTimeViewController ctrl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
             FormDefine form = ctrl.QueryFormById(formId);
             if (form == null)
             {
@@ -281,7 +281,7 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
         /// <returns>分析的单位区域。</returns>
         public static IList<string> GetEmbeddedAnalEntityArea(IContext context, int taskId, string period, string dataArea, string unitKey, int formId)
         {
-            IViewRuntimeController ctrl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
+            IRunTimeViewController ctrl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
             FormDefine form = ctrl.QueryFormById(formId);
             if (form == null)
             {

@@ -115,10 +115,10 @@ namespace CaltaFen.ROL.UI.DataInput.New.EntitySelector
             Provider["OldEntityKeys"] = Provider["EntityKeys"].ToString();
             _onEntitySelect.Invoke(EntityKeys, int.Parse(Provider["EntityTableId"].ToString()), newEntityId, Provider["EntityTitle"]);
 
-            Context.GetRolContext(Context).EnvVariables.find(EnvironmentVariables.CurDw).Value = newEntityId;
-            Context.GetRolContext(Context).EnvVariables.find(EnvironmentVariables.CurSq).Value = period;
+            Context.GetRolContext().EnvVariables.find(EnvironmentVariables.CurDw).Value = newEntityId;
+            Context.GetRolContext().EnvVariables.find(EnvironmentVariables.CurSq).Value = period;
 
-            Context.GetRolContext(Context).EnvVariables.find(EnvironmentVariables.SYS_UNITTITLE).Value = Provider["EntityTitle"];
+            Context.GetRolContext().EnvVariables.find(EnvironmentVariables.SYS_UNITTITLE).Value = Provider["EntityTitle"];
 
 
             SendMessage("test", new EntityChange(Provider["EntityKeys"].ToString()));
