@@ -8,7 +8,6 @@ using CaltaFen.JavaLib.text;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataAccess;
-using DataTable = CaltaFen.ROL.DataAccess.DataTable;
 
 
 namespace CaltaFen.ROL.UI.Common
