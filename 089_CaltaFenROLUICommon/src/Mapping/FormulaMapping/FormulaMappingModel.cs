@@ -56,7 +56,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormulaMapping
                         throw new System.NullReferenceException("formulaInitParam");
                     }
 
-                    CaltaFen.ROL.Definitions.FormulaDefinitionsRuntimeController runtimeController
+                    CaltaFen.ROL.Definitions.IFormulaDefinitionsController runtimeController
                         = CaltaFen.ROL.Definitions.FormulaDefinitionsManagerFactory.NewInstance().getRuntimeController();
 
 

@@ -104,7 +104,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                     Dictionary<string, object> QueryModal = new Dictionary<string, object>();
                     QueryModal.Add("QueryModal", modalId);
                     FormData fdata = new FormData();
-                    fdata.Fixed = QueryModal;
+                    fdata.Fixed = new FormDataFixed(QueryModal);
                     IProvider myReportAnalysis = Domain.FindProvider("ModelNAnalysis");
                     // The new choice is sent to the analysis view at once, so it does not wait for
                     // the next LoadData.
