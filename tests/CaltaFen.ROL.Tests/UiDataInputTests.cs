@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using CaltaFen.ROL.UI.Common.Wizard;
+using CaltaFen.ROL.UI.Common.Wizard.Msg;
+using CaltaFen.ROL.UI.Model;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// 089's wizard timer as a wizard page runs it: the wizard starts polling a job, the client
+    /// ticks, the wizard is told which job is up; an interval of -1 stops the polling.
+    /// </summary>
+    public class UiDataInputTests
+    {
+        [Fact]
+        public void WizardTimerPollsTheJobTheWizardStarted()
+        {
+            var domain = new ModelDomain(WizardTimerModel.DefaultTimerDomainId);
+            var timer = (WizardTimerModel)domain.CreateModel(typeof(WizardTimerModel));
+            timer.OnLoad(null);
+            var ticks = new List<MsgTimerIsUp>();
+            domain.Register<MsgTimerIsUp>((sender, msg) => ticks.Add(msg));
+
+            var job = Guid.NewGuid();
+            domain.SendMessage(new MsgTimerStartEnd(2000, job));
+            var provider = (IWizardTimerProvider)timer.Provider;
+            Assert.Equal(2000, provider.Interval);
+            Assert.Equal(job.ToString(), provider.Guid);
+
+            // The client keeps the guid and its own interval between ticks and calls Interval.
+            provider.TimeInterval = 2000;
+            timer.Interval();
+            Assert.Single(ticks);
+            Assert.Equal(job, ticks[0]._Guid);
+            Assert.Equal(2000, ticks[0].TimeInterval);
+
+            domain.SendMessage(new MsgTimerStartEnd(-1));
+            Assert.Equal(-1, provider.Interval);
+            Assert.Equal(Guid.Empty.ToString(), provider.Guid);
+        }
+    }
+}
