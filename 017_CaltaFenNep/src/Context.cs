@@ -73,6 +73,15 @@ namespace CaltaFen.Nep
 			}
 			return rolCtx;
 		}
+
+		/// <summary>
+		/// The ROLContext of the given context. Models call it as Context.GetRolContext(ctx), where
+		/// Context is their own IContext property rather than this class.
+		/// </summary>
+		public static ROLContext GetRolContext(this IContext self, IContext context)
+		{
+			return context.GetRolContext();
+		}
 		
 		/// <summary>
 		/// Runs the handle with the effective user switched to userName, restoring the previous

@@ -332,5 +332,6 @@ namespace CaltaFen.ROL.Definitions {
 		/// Value set: the value EntityViewRuntimeController.GetFilterUserDataEntityView uses.
 		/// </summary>
 		ValueSet = 76,
+		Original = TK_GENERAL,
 	}
 }

@@ -13,7 +13,8 @@ namespace CaltaFen.ROL.Definitions.Common
         public enum TaskType
         {
             tt_Normal,
-            tt_Survey
+            tt_Survey,
+            TASK_SURVEY = tt_Survey
         }
         public static string DefTaskCode( TaskType taskType )
         {

@@ -264,7 +264,7 @@ namespace CaltaFen.ROL.Survey.Controllers
             }
 
             BatchDefinitionsUpdater updater = new BatchDefinitionsUpdater();
-            CaltaFen.ROL.Definitions.EntityView entityView = DesignCtrl.EntityViewCtrl.QueryEntityView(viewId);
+            CaltaFen.ROL.Definitions.EntityViewDefine entityView = DesignCtrl.EntityViewCtrl.QueryEntityView(viewId);
             int f_dm_tableId = entityView.TableID;
             foreach (CaltaFen.ROL.Definitions.FormDefine form in forms)
             {

@@ -1625,7 +1625,7 @@ namespace CaltaFen.ROL.Survey.HtmlEditor
                 sb.Append(string.Format("<span style='margin-top:5px;margin-right:20px'><input type='checkbox' style='vertical-align: middle;'  id='isRequiredValue' tabindex='-1' title='用户在填写问卷时必须回答这道题' {0}/><label style='vertical-align: middle;margin-left:3px;'>必答题&nbsp;&nbsp;</label></span>", fillBlanks.Required ? " checked='checked' " : string.Empty));
             }
 
-            string isSelection = fillBlanks.LastSelect;
+            string isSelection = fillBlanks.LastSelect.ToString();
 
             sb.Append("<a id='insertBlank' style='margin-left:20px;text-decoration:underline;' href='javascript:void(0);' title='填空用连续超过三个的下划线'_ _ _'表示'><b>插入填空</b></a><span style='margin-left:20px'>空格属性：<select id='fillBlanksOptions'>");
 

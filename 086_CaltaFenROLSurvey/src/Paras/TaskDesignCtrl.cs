@@ -8,6 +8,7 @@ using System.Text;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.IM;
 using static CaltaFen.Nep.AppUtils;
+using CaltaFen.Nep;
 
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.Definitions;

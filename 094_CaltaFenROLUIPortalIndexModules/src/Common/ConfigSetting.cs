@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using CaltaFen.Nep;
 using CaltaFen.Log;
-using CaltaFen.ROL.UI.Plugin.User;
 using CaltaFen.Nep.DA;
 using CaltaFen.Library.DAO;
 
