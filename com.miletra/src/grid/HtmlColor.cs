@@ -3,16 +3,17 @@ using System.Drawing;
 namespace com.miletra.grid
 {
     /// <summary>
-    /// HTML 颜色（"#RRGGBB"、颜色名、系统颜色名）与表格单元格颜色（0x00BBGGRR，见 GridCell.FontColor、BackColor）之间的转换。
+    /// HTML 颜色与单元格颜色（FontColor、BackColor 等的 OLE 取值：红在低字节，蓝在高字节）之间的转换。
     /// </summary>
     public static class HtmlColor
     {
         /// <summary>
-        /// 把 HTML 颜色转为单元格颜色；系统颜色（如 "buttonface"）为负值，输出时按默认颜色。
+        /// 把 HTML 颜色（"#RRGGBB" 或颜色名，如 "buttonface"）变为单元格颜色，例如 "#0000FF" 为 0xFF0000。
         /// </summary>
         public static int Parse(string htmlColor)
         {
-            return ColorTranslator.ToOle(ColorTranslator.FromHtml(htmlColor));
+            Color color = ColorTranslator.FromHtml(htmlColor);
+            return color.R | (color.G << 8) | (color.B << 16);
         }
     }
 }
