@@ -83,5 +83,13 @@ namespace CaltaFen.ROL.UI.Model
                 model.OnLoad(Context);
             }
         }
+
+        /// <summary>在页面中引用一个脚本文件，同一 key 只引用一次。</summary>
+        /// <param name="key">脚本的键</param>
+        /// <param name="url">脚本的地址</param>
+        protected void RegisterScriptInclude(String key, String url)
+        {
+            Page.ClientScript.RegisterClientScriptInclude(GetType(), key, url);
+        }
     }
 }

@@ -95,7 +95,7 @@ namespace CaltaFen.ROL.Portal.Modules.FieldChoose
             if (Provider.CommandName == "AllClear")
             {
                 Provider.InitSelect = new string[] { };
-                LoadForm((int)Provider.CommandArgs);
+                LoadForm(Convert.ToInt32(Provider.CommandArgs));
                 LoadData();
             }
         }
