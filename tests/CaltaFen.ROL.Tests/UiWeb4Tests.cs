@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using CaltaFen.Framework.Cache;
+using CaltaFen.ROL.FormDataIO.ImportFromExcel;
+using CaltaFen.ROL.Portal.Modules.ImportFromExcel.CS;
+using ICSharpCode.SharpZipLib.Zip;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    public class UiWeb4Tests
+    {
+        private static FileUploadModel Upload(string fileName, byte[] content)
+        {
+            string guid = Guid.NewGuid().ToString("N");
+            CacheMgr.Add(guid, new List<byte>(content));
+            var model = new FileUploadModel();
+            model.Provider["FileName"] = fileName;
+            model.Provider["FileGuid"] = guid;
+            model.Action("FileUpload");
+            return model;
+        }
+
+        [Fact]
+        public void UploadedXlsLandsInANewImportFolderNamedBackToThePage()
+        {
+            byte[] xls = Encoding.ASCII.GetBytes("xls bytes");
+            var model = Upload("Report.xls", xls);
+
+            var folder = new FileManage((string)model.Provider["FolderName"]);
+            Assert.Equal(new[] { "Report.xls" }, folder.GetFiles());
+            Assert.Equal(xls, File.ReadAllBytes(Path.Combine(folder.FullFolderPath, "Report.xls")));
+            Assert.Null(model.Provider["AlertMessage"]);
+            folder.DeleteAll();
+            // every upload gets its own folder
+            Assert.NotEqual(model.Provider["FolderName"], Upload("Report.xls", xls).Provider["FolderName"]);
+        }
+
+        [Fact]
+        public void UploadedZipIsUnpackedWithoutItsDirectoriesAndOtherTypesAreRefused()
+        {
+            var ms = new MemoryStream();
+            using (var zip = new ZipOutputStream(ms))
+            {
+                zip.IsStreamOwner = false;
+                foreach (var name in new[] { "a.xls", "sub/b.xls" })
+                {
+                    zip.PutNextEntry(new ZipEntry(name));
+                    byte[] data = Encoding.ASCII.GetBytes(name);
+                    zip.Write(data, 0, data.Length);
+                }
+            }
+            var model = Upload("Data.ZIP", ms.ToArray());
+            var folder = new FileManage((string)model.Provider["FolderName"]);
+            var files = folder.GetFiles();
+            Array.Sort(files);
+            Assert.Equal(new[] { "a.xls", "b.xls" }, files);
+            Assert.Equal("sub/b.xls", File.ReadAllText(Path.Combine(folder.FullFolderPath, "b.xls")));
+            folder.DeleteAll();
+
+            var refused = Upload("Data.txt", new byte[1]);
+            Assert.Equal("文件格式不正确。", refused.Provider["AlertMessage"]);
+            Assert.Null(refused.Provider["FolderName"]);
+        }
+    }
+}
