@@ -434,5 +434,6 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		ZB_FIELD = 63,
 		ZBXX_DATE = ft_Date,
+		ZB = ZB_FIELD,
 	}
 }

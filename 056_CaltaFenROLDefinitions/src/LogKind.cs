@@ -449,5 +449,7 @@ namespace CaltaFen.ROL.Definitions {
         /// The only kind that LogInfoForShow.LogExToDb saves to the database.
         /// </summary>
         LK_Transfer_ReleaseSucceed_NoAccided = 145,
+        公式生成器 = 146,
+        子系统 = 147,
     }
 }

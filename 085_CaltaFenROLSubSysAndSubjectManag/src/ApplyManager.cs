@@ -91,10 +91,10 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                     throw new Exception("未找到应用时子系统及过滤对应的指标！");
                 var subSystemCode = applyFields[taskCode].Split('|')[0];
                 var commonMethod = new CommonMethod();
-                var field = commonMethod.GetFieldDefineInForm(FormDefine.ID, subSystemCode);
-                if (field == null)
+                var @field = commonMethod.GetFieldDefineInForm(FormDefine.ID, subSystemCode);
+                if (@field == null)
                     throw new Exception("未找到应用时子系统对应的指标！");
-                return field;
+                return @field;
             }
         }
 
@@ -122,10 +122,10 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 // Part 1 of the same "sub|mode|filter" setting.
                 var businessModeCode = applyFields[taskCode].Split('|')[1];
                 var commonMethod = new CommonMethod();
-                var field = commonMethod.GetFieldDefineInForm(FormDefine.ID, businessModeCode);
-                if (field == null)
+                var @field = commonMethod.GetFieldDefineInForm(FormDefine.ID, businessModeCode);
+                if (@field == null)
                     throw new Exception("未找到应用时业务模式对应的指标！");
-                return field;
+                return @field;
             }
         }
 
@@ -141,10 +141,10 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 // Part 2 of the same "sub|mode|filter" setting.
                 var filterCode = applyFields[taskCode].Split('|')[2];
                 var commonMethod = new CommonMethod();
-                var field = commonMethod.GetFieldDefineInForm(FormDefine.ID, filterCode);
-                if (field == null)
+                var @field = commonMethod.GetFieldDefineInForm(FormDefine.ID, filterCode);
+                if (@field == null)
                     throw new Exception("未找到应用时过滤对应的指标！");
-                return field;
+                return @field;
             }
         }
 

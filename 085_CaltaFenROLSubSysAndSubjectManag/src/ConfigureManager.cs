@@ -229,7 +229,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
         public int GetManageMode(string tabRef, string moduleRef)
         {
             // Reads portal module parameters; the first holds the manage mode.
-            var paras = Portal.API.Module.GetModuleParas(tabRef, moduleRef);
+            var paras = global::Portal.API.Module.GetModuleParas(tabRef, moduleRef);
             if (paras.Count < 1)
             {
                 return -1;
@@ -252,7 +252,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
         {
             // Needs at least two parameters; the second holds the default-task mode, and -1 means
             // it is not set.
-            var paras = Portal.API.Module.GetModuleParas(tabRef, moduleRef);
+            var paras = global::Portal.API.Module.GetModuleParas(tabRef, moduleRef);
             if (paras.Count < 2)
             {
                 return -1;

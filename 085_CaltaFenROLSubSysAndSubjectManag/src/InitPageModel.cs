@@ -231,7 +231,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
 
                 // The offset of 10 is the length of "returnurl=", so jumpUrl is everything after
                 // it; an empty value closes the window instead.
-                Domain.AfterScript += "var CurrentUrl=window.location.href;if(CurrentUrl.toLowerCase().indexOf('sso=1')!=-1){if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1){var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);if(jumpUrl!=''){window.location.href=jumpUrl;}else{window.open('','_self','');window.close();}}else{" + Portal.API.Config.SSOGetDefultPageUrl() + "}}else{" + Portal.API.Config.GetDefultPageUrl() + "}";
+                Domain.AfterScript += "var CurrentUrl=window.location.href;if(CurrentUrl.toLowerCase().indexOf('sso=1')!=-1){if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1){var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);if(jumpUrl!=''){window.location.href=jumpUrl;}else{window.open('','_self','');window.close();}}else{" + global::Portal.API.Config.SSOGetDefultPageUrl() + "}}else{" + global::Portal.API.Config.GetDefultPageUrl() + "}";
             }
         }
     }

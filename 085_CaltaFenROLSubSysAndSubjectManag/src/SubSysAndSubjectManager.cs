@@ -1203,7 +1203,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                          "{if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1)" +
                          "{var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);" +
                          "if(jumpUrl!=''){window.location.href=jumpUrl;}else{window.open('','_self','');window.close();}}else{" +
-                         Portal.API.Config.SSOGetDefultPageUrl() + "}}else{" + Portal.API.Config.GetDefultPageUrl() + "}");
+                         global::Portal.API.Config.SSOGetDefultPageUrl() + "}}else{" + global::Portal.API.Config.GetDefultPageUrl() + "}");
                 }
 
                 #endregion

@@ -9,5 +9,8 @@ namespace CaltaFen.ROL.UI.Controls
         WebTabItem[] Items { get; set; }
 
         int SelectedIndex { get; set; }
+
+        /// <summary>The selected tab: Items[SelectedIndex], null when none is selected.</summary>
+        WebTabItem SelectedItem { get; }
     }
 }

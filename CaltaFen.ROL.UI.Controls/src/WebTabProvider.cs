@@ -8,5 +8,13 @@ namespace CaltaFen.ROL.UI.Controls
         public WebTabItem[] Items { get; set; }
 
         public int SelectedIndex { get; set; }
+
+        public WebTabItem SelectedItem
+        {
+            get
+            {
+                return Items != null && SelectedIndex >= 0 && SelectedIndex < Items.Length ? Items[SelectedIndex] : null;
+            }
+        }
     }
 }

@@ -29,6 +29,25 @@ namespace Portal.API
             set { _moduleRef = value; }
         }
 
+        /// <summary>
+        /// The parameters of the module moduleRef in the tab tabRef, as the portal definition
+        /// holds them; empty when the tab or the module is not found.
+        /// </summary>
+        public static System.Collections.Generic.List<global::Portal.ModulePara> GetModuleParas(string tabRef, string moduleRef)
+        {
+            var result = new System.Collections.Generic.List<global::Portal.ModulePara>();
+            global::Portal.PortalDefinition.Tab tab = global::Portal.PortalDefinition.Load().GetTab(tabRef);
+            global::Portal.PortalDefinition.Module module = tab == null || moduleRef == null ? null : tab.GetModule(moduleRef);
+            if (module != null && module.paras != null)
+            {
+                foreach (global::Portal.ModulePara para in module.paras)
+                {
+                    result.Add(para);
+                }
+            }
+            return result;
+        }
+
         private string RequestValue(string name)
         {
             System.Web.HttpContext context = Context;
