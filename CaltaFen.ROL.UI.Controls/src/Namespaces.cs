@@ -48,6 +48,7 @@ namespace CaltaFen.ROL.UI.Controls.Expressions { }
 namespace CaltaFen.ROL.UI.Controls.Extends.Positions { }
 namespace CaltaFen.ROL.UI.Controls.Extension { }
 namespace CaltaFen.ROL.UI.Controls.Extensions { }
+namespace CaltaFen.ROL.UI.Controls.File { }
 namespace CaltaFen.ROL.UI.Controls.Grid.Cell { }
 namespace CaltaFen.ROL.UI.Controls.Grid.DatePickers { }
 namespace CaltaFen.ROL.UI.Controls.Grid.New { }
