@@ -1322,9 +1322,6 @@ namespace CaltaFen.ROL.DataAccess
         bool FormGroupCanVisible(FormGroup formGroup);
 
         ICollection<FormulaSchemeDefine> GetAllFormulaSchemeDefines(int taskId);
-
-        /// <summary>权限方式：读写表单时按哪种权限判断</summary>
-        AuthorityOptions Authority { get; set; }
     }
 
     /// <summary>

@@ -107,21 +107,6 @@ namespace com.miletra.expression.nodes
             }
         }
 
-        /// <summary>是否引用了需要运行时取数的数据（如指标、变量），所包含的任一节点引用即是</summary>
-        public virtual bool ContainsDynamicData
-        {
-            get
-            {
-                for (int i = 0, n = ChildCount; i < n; i++)
-                {
-                    Node child = GetChild(i);
-                    if (child != null && child.ContainsDynamicData)
-                        return true;
-                }
-                return false;
-            }
-        }
-
         /// <summary>所包含的节点读取的查询字段（每次取得新的集合）</summary>
         public virtual QueryFields QueryFields
         {
