@@ -37,7 +37,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 
 				DataAccessProvider.InitInstance(context);
 
-				Authority.AuthorityMode.AuthorityMode.CurrentMode.ApplyConfiguration();
+				CaltaFen.ROL.Authority.AuthorityMode.AuthorityMode.CurrentMode.ApplyConfiguration();
 			}
 			catch (System.Exception)
 			{
