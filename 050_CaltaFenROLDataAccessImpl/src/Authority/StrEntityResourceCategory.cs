@@ -148,7 +148,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
                 if (childrenRows != null)
                 {
-                    foreach (IResource r in childrenRows)
+                    foreach (com.miletra.authority.resources.IResource r in childrenRows)
                     {
                         if (ResourceJudger.canAct(operatorKey, r.ResKey, VirtualGroupOpType.Admin))
                             items.Add(r);
@@ -274,7 +274,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                 }
             }
             finally { _entityCacheLock.ReleaseReaderLock(); }
-            foreach (IResource r in childrenRows)
+            foreach (com.miletra.authority.resources.IResource r in childrenRows)
             {
                 resourcesKey.Add(r.ResKey);
             }
@@ -316,7 +316,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     if (itemKey == AllResCode)
                     {
                         resourcesKey.Clear();
-                        foreach (IResource r in _entityCache.EntityTable.GetAllRows())
+                        foreach (com.miletra.authority.resources.IResource r in _entityCache.EntityTable.GetAllRows())
                             resourcesKey.Add(r.ResKey);
                         return;
                     }
@@ -325,7 +325,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                         if (itemKey.StartsWith(VirtualGroupPrefix))
                         {
                             var entityKey = itemKey.Substring(VirtualGroupPrefix.Length);
-                            foreach (IResource r in _entityCache.EntityTable.GetAllChildRows(entityKey))
+                            foreach (com.miletra.authority.resources.IResource r in _entityCache.EntityTable.GetAllChildRows(entityKey))
                                 resourcesKey.Add(r.ResKey);
                         }
                         else
