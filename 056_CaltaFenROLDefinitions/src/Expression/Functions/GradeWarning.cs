@@ -1,0 +1,35 @@
+using com.miletra.expression.data;
+using com.miletra.expression.functions;
+using com.miletra.expression.nodes;
+using com.miletra.expression.token;
+
+namespace CaltaFen.ROL.Definitions.Expression.Functions
+{
+    /// <summary>
+    /// 分级预警审核：GRADEWARNING(值, 基础级别, 警戒值1, 级别1, 警戒值2, 级别2, ...)。
+    /// 值不低于某警戒值时取该档级别，低于所有警戒值时取基础级别；级别为0时审核通过。
+    /// 计算见 GradeWarningNode。
+    /// </summary>
+    public class GradeWarning : Function, FunctionNodeCreator
+    {
+        public GradeWarning()
+            : base("GRADEWARNING", "分级预警", "其它函数")
+        {
+            Description = "按警戒值分档给出预警级别，级别为0时审核通过";
+            appendParameter("Value", "预警值", DataType.FLOAT);
+            appendParameter("BaseLevel", "基础级别", DataType.INTEGER);
+            appendParameter("Threshold", "警戒值", DataType.FLOAT);
+            appendParameter("Level", "级别", DataType.INTEGER, true);
+            IsInfiniteParameter = true;
+        }
+
+        public FunctionNode createFunctionNode(Token token, Function function, NodeList parameters)
+        {
+            GradeWarningNode node = new GradeWarningNode(token, function);
+            node.Parameters = parameters;
+            // 参数都不是动态数据时，建立节点时即排好各档警戒值
+            node.ExtractParameters();
+            return node;
+        }
+    }
+}
