@@ -85,6 +85,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Expressions {
 
 		public ReadWriteTrace FieldsReadWrite { get; set; }
 
+		/// <summary>公式调试日志（调试运行时由调用方设置），公式运行结束时释放；没有设置时为 null</summary>
+		public IDisposable DebugLogger { get; set; }
+
 		/// <summary>
 		/// Switching master keys rebinds the period variables, and when a task is running it drops
 		/// the cached function data, which belonged to the previous keys.
