@@ -70,9 +70,13 @@ namespace CaltaFen.ROL.UI.Model
             if (modelType == null) throw new ArgumentNullException("modelType");
             var name = modelType.Name;
             var ctor = modelType.GetConstructor(new[] { typeof(String), typeof(Common.Model.ScopeCode) });
+            // Models written against CaltaFen.ROL.UI.Model.Model take its ScopeCode struct.
+            var structCtor = ctor != null ? null : modelType.GetConstructor(new[] { typeof(String), typeof(Model.ScopeCode) });
             var model = ctor != null
                 ? (Common.Model)ctor.Invoke(new Object[] { name, Common.Model.ScopeCode.Page })
-                : (Common.Model)Activator.CreateInstance(modelType, true);
+                : structCtor != null
+                    ? (Common.Model)structCtor.Invoke(new Object[] { name, Model.ScopeCode.Page })
+                    : (Common.Model)Activator.CreateInstance(modelType, true);
             if (String.IsNullOrEmpty(model.Name)) model.Name = name;
             model.Domain = this;
             model.CreateProvider();

@@ -1,0 +1,39 @@
+using CaltaFen.ROL.UI.Controls;
+using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// The web modules of branch ui-tree: the portal index layout designer (094).
+    /// </summary>
+    public class UiTreeTests
+    {
+        [Fact]
+        public void ChoosingALayoutTypeTellsTheAddSchemeFormWhetherItEditsOrAdds()
+        {
+            var domain = new ModelDomain("IndexLayoutDesign");
+            var form = domain.CreateModel(typeof(AddLayoutSchemeFormModel));
+            form.Name = "AddLayoutSchemeForm";
+            var types = (LayoutTypeModel)domain.CreateModel(typeof(LayoutTypeModel));
+            var provider = domain.GetProvider<AddLayoutSchemeFormProvider>("AddLayoutSchemeForm");
+
+            // Nothing selected: the form is left as it is.
+            types.Provider.SelectedItems = new WebListItem[0];
+            types.Select();
+            Assert.False(provider.IsModify);
+
+            // The flag set before the choice is used once, then dropped.
+            types.Provider.SelectedItems = new[] { new WebListItem("1", "1") };
+            domain.UserState["TypeIsModify"] = false;
+            types.Select();
+            Assert.False(provider.IsModify);
+            Assert.False(domain.UserState.ContainsKey("TypeIsModify"));
+
+            // Without a flag the choice edits.
+            types.Select();
+            Assert.True(provider.IsModify);
+        }
+    }
+}
