@@ -17,13 +17,5 @@ namespace CaltaFen.ROL.DataAccess
         /// Summarizing sum: the value DataInputCommon.AddGradeFieldsByOrder uses.
         /// </summary>
         SUMMARIZING_SUM = 4,
-        /// <summary>
-        /// Try value of: the value DQ_SetSummarizingMethodNode uses.
-        /// </summary>
-        TryValueOf = 5,
-        /// <summary>
-        /// Value of: the value SummarizingMethodExtensions.Instance uses.
-        /// </summary>
-        ValueOf = 6,
     }
 }
