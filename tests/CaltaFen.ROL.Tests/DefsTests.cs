@@ -1,0 +1,53 @@
+using System;
+using System.Data;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.TaskSetting;
+using Xunit;
+using DataReaderProxy = CaltaFen.ROL.TaskSetting.DataReaderProxy;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Definitions (055) and task setting (087): the run-time names the business-config DAO and the
+    /// event log write to, and a task state read from the row TaskStateDAO selects.
+    /// </summary>
+    public class DefsTests
+    {
+        [Fact]
+        public void RunTimeTablesCarryOnlyTheSysPrefix()
+        {
+            Assert.Equal("SYS_BUSINESS_CONFIG", ParamTableProvider.GetTableName(ParamTableType.BusinessConfig));
+            Assert.Equal("SYS_EVENT", ParamTableProvider.GetTableName(ParamTableType.SYS_EVENT));
+            Assert.Equal("DES_SYS_BUSINESS_CONFIG", ParamTableProvider.GetTableName(ParamTableType.BusinessConfig, ParamType.DesignTime));
+        }
+
+        [Fact]
+        public void TaskStateIsReadFromOneRowAndANullEndTimeReadsAsMinValue()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("TS_TaskStateId", typeof(decimal));
+            table.Columns.Add("TS_PlanTaskId", typeof(decimal));
+            table.Columns.Add("TS_TaskState", typeof(decimal));
+            table.Columns.Add("TS_TaskBeginTime", typeof(DateTime));
+            table.Columns.Add("TS_TaskEndTime", typeof(DateTime));
+            table.Columns.Add("TS_TaskDetail", typeof(string));
+            DateTime begin = new DateTime(2026, 12, 13, 8, 30, 0);
+            table.Rows.Add(7m, 12m, 2m, begin, DBNull.Value, "running");
+
+            using (IDataReader reader = table.CreateDataReader())
+            {
+                DataReaderProxy proxy = new DataReaderProxy(reader);
+                TaskStateDefine state = (TaskStateDefine)proxy;
+                Assert.Equal(7, state.ID);
+                Assert.Equal(12, state.PlanTaskID);
+                Assert.Equal(2, state.TaskState);
+                Assert.Equal(begin, state.TaskBeginTime);
+                Assert.Equal(DateTime.MinValue, state.TaskEndTime);
+                Assert.Equal("running", state.TaskDetail);
+
+                // The one row is used up, so a second read finds none.
+                Assert.Null((TaskStateDefine)proxy);
+            }
+        }
+    }
+}
