@@ -102,13 +102,13 @@ namespace CaltaFen.ROL.BasicBizServices.CivilConfig
                 string set_key = string.Format("{0}{2}{1}{2}{3}",//转换方向
                         targetPeriod,
                         sourePeriod,
-                        PeriodTableFilterHelper.SplitItemKey,
-                        PeriodTableFilterHelper.IdentSet).ToLower();
+                        PeriodTableFilterIniConst.Const_IdentSplit,
+                        PeriodTableFilterIniConst.Const_Set).ToLower();
                 string filter_key = string.Format("{0}{2}{1}{2}{3}",//转换方向
                         targetPeriod,
                         sourePeriod,
-                        PeriodTableFilterHelper.SplitItemKey,
-                        PeriodTableFilterHelper.IdentFilter).ToLower();
+                        PeriodTableFilterIniConst.Const_IdentSplit,
+                        PeriodTableFilterIniConst.Const_Filter).ToLower();
                 // A set entry takes precedence; the filter entry is only consulted when no set
                 // entry exists for this period pair.
                 if (periodPickupTables.ContainsKey(set_key))

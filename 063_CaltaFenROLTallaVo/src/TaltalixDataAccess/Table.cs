@@ -39,7 +39,7 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDataAccess
 			}
 		}
 
-		internal void AddField(Field field, bool isPrimary)
+		internal void AddField(Field field, bool isPrimary = false)
 		{
 			if (FieldSearch.ContainsKey(field.Name))
 			{

@@ -470,7 +470,7 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess
             List<DataAttribute> attributes = new List<DataAttribute>();
             while (enumerator.MoveNext())
             {
-                DataAttribute dataAttribute = new DataAttribute(enumerator.Current.Key, DataAttributeType.Unknow,
+                DataAttribute dataAttribute = new DataAttribute(enumerator.Current.Key, com.miletra.expression.data.DataType.UNKNOWN,
                     simpleAccess.Evaluate(0, enumerator.Current.Value, null).AsString);
                 attributes.Add(dataAttribute);
             }
