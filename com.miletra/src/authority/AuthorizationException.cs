@@ -3,13 +3,13 @@ using System;
 namespace com.miletra.authority
 {
     /// <summary>
-    /// 当前用户没有对数据执行该操作的权限。
+    /// 没有执行某个操作（如读写数据）的权限。
     /// </summary>
     [Serializable]
     public class AuthorizationException : AuthorityException
     {
         public AuthorizationException()
-            : base("没有操作权限")
+            : base("没有权限")
         {
         }
 

@@ -229,17 +229,6 @@ namespace com.miletra.expression.nodes
             return this;
         }
 
-        /// <summary>释放只在解析时需要的信息</summary>
-        public virtual void releaseParsingInfo()
-        {
-            for (int i = 0, n = ChildCount; i < n; i++)
-            {
-                Node child = GetChild(i);
-                if (child != null)
-                    child.releaseParsingInfo();
-            }
-        }
-
         /// <summary>节点的文字描述</summary>
         public virtual string GetDescription(object getAider)
         {
