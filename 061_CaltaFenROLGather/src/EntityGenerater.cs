@@ -192,7 +192,7 @@ namespace CaltaFen.ROL.Gather
                 if (!fieldDic.ContainsKey(fieldDefine.Code.ToUpper()))
                     fieldDic.Add(fieldDefine.Code.ToUpper(), fieldDefine);
             }
-            IList<FieldDefine> fDefines = GatherParamsGetter.DataCtrl.GetAllFieldsInTable(tableDefine.ID);
+            ICollection<FieldDefine> fDefines = GatherParamsGetter.DataCtrl.GetAllFieldsInTable(tableDefine.ID);
             foreach (FieldDefine define in fDefines)
             {
                 // Non-nullable fields are added so that new rows pass ValidateAll. Duplicates are

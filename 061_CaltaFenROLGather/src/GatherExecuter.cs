@@ -561,7 +561,7 @@ namespace CaltaFen.ROL.Gather
             }
 
 
-            FloatSetting fg;
+            FloatSetting fg = null;
             // The float setting for a region is looked up by the region ID. When it is missing, or
             // has no group fields, the table's own gather type decides the kind.
             bool f = _Condition.FloatGatherSetting != null && _Condition.FloatGatherSetting.TryGetValue(gtTable.DataRegion.ID,out fg);

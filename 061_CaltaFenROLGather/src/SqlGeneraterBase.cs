@@ -443,7 +443,7 @@ namespace CaltaFen.ROL.Gather
         /// <summary>
         /// Leaves the column names unprefixed and unaliased (namePre null).
         /// </summary>
-        protected string GetFieldsConnectStr(IList<FieldDefine> gatherFields, string tablePre, bool isSum, bool isMinus, string xsFieldName) {
+        protected string GetFieldsConnectStr(IList<FieldDefine> gatherFields, string tablePre, bool isSum, bool isMinus, string xsFieldName = null) {
             return GetFieldsConnectStr(gatherFields, tablePre,null, isSum, isMinus, xsFieldName);
         }
         /// <summary>

@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.Gather
         /// </summary>
         protected string BuildGroupSqlForChildren(
             GatherTableInfo gtTable, GatherAssistantTable assTable,
-            string periodValues, SqlType sqlType, bool enableOrderField, bool listGather)
+            string periodValues, SqlType sqlType, bool enableOrderField, bool listGather = false)
         {
             StringBuilder sbBuilder = new StringBuilder();
             sbBuilder.Append(" select ");
@@ -494,7 +494,7 @@ namespace CaltaFen.ROL.Gather
             lsSql.Add(sbDest.ToString());
             return lsSql.ToArray();
         }
-        protected string GetFieldsConnectStr(IList<FieldDefine> gatherFields, string tablePre, bool isSum, bool isMinus, string xsFieldName)
+        protected string GetFieldsConnectStr(IList<FieldDefine> gatherFields, string tablePre = null, bool isSum = false, bool isMinus = false, string xsFieldName = null)
         {
             return GetFieldsConnectStr(gatherFields, tablePre, null, isSum,isMinus, xsFieldName);
         }
