@@ -76,6 +76,7 @@ namespace CaltaFen.ROL.UI.Controls.UIComponent { }
 namespace CaltaFen.ROL.UI.Controls.UIDataQuery { }
 namespace CaltaFen.ROL.UI.Controls.View.ViewCollections { }
 namespace CaltaFen.ROL.UI.Controls.ViewModel { }
+namespace CaltaFen.ROL.UI.Controls.Web { }
 namespace CaltaFen.ROL.UI.Controls.WebButton { }
 namespace CaltaFen.ROL.UI.Controls.Window { }
 namespace CaltaFen.ROL.UI.Controls.WorkFlow { }

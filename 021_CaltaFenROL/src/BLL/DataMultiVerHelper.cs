@@ -16,7 +16,7 @@ namespace CaltaFen.ROL.BLL {
         /// 获取数据版本的部分SQL语句，形如：a=:a,b=:b,c=:c
         /// </summary>
         /// <param name="tableNamePre">参数或字段的前缀，一般是表名，如果为空，则不需要前缀</param>
-        public static string GetDataVersionSqlStrOfUpdate(string tableNamePre) {
+        public static string GetDataVersionSqlStrOfUpdate(string tableNamePre = null) {
             // Builds "col=:col" pairs, so each bind name equals its column name, e.g. "
             // T.VERSION_ID=:VERSION_ID, ". The last pair has no trailing comma, so the result can
             // be followed directly by a WHERE clause.
@@ -42,7 +42,7 @@ namespace CaltaFen.ROL.BLL {
         /// </summary>
         /// <param name="paramMode">是否参数化模式</param>
         /// <param name="tableNamePre">前缀</param>
-        public static string GetDataVersionSqlStrOfInsert(bool paramMode, string tableNamePre) {
+        public static string GetDataVersionSqlStrOfInsert(bool paramMode, string tableNamePre = null) {
             // The column order here must match the value order produced by the same method,
             // because INSERT pairs columns and values by position.
             StringBuilder sb = new StringBuilder();
@@ -172,7 +172,7 @@ namespace CaltaFen.ROL.BLL {
         /// 获取固定表的部分SQL语句，形如：a=:a,b=:b,c=:c
         /// </summary>
         /// <param name="tableNamePre">参数或字段的前缀，一般是表名，如果为空，则不需要前缀</param>
-        public static string GetFixedTableSqlStrOfUpdate(string tableNamePre) {
+        public static string GetFixedTableSqlStrOfUpdate(string tableNamePre = null) {
             StringBuilder sb = new StringBuilder();
 
             // Same layout as the version clause, but with the fixed-table columns: nine pairs,
@@ -196,7 +196,7 @@ namespace CaltaFen.ROL.BLL {
         /// </summary>
         /// <param name="paramMode">是否参数化模式</param>
         /// <param name="tableNamePre">前缀</param>
-        public static string GetFixedTableSqlStrOfInsert(bool paramMode, string tableNamePre) {
+        public static string GetFixedTableSqlStrOfInsert(bool paramMode, string tableNamePre = null) {
             StringBuilder sb = new StringBuilder();
             // Same rule as the version insert list: in parameter mode the table prefix is ignored.
             // Columns and values must stay in the same order.
@@ -326,7 +326,7 @@ namespace CaltaFen.ROL.BLL {
         /// 获取浮动表的部分SQL语句，形如：a=:a,b=:b,c=:c
         /// </summary>
         /// <param name="tableNamePre">参数或字段的前缀，一般是表名，如果为空，则不需要前缀</param>
-        public static string GetFloatTableSqlStrOfUpdate(string tableNamePre) {
+        public static string GetFloatTableSqlStrOfUpdate(string tableNamePre = null) {
             StringBuilder sb = new StringBuilder();
 
             // Float-table clause: eight pairs, with no comma after the last.
@@ -348,7 +348,7 @@ namespace CaltaFen.ROL.BLL {
         /// </summary>
         /// <param name="paramMode">是否参数化模式</param>
         /// <param name="tableNamePre">前缀</param>
-        public static string GetFloatTableSqlStrOfInsert(bool paramMode, string tableNamePre) {
+        public static string GetFloatTableSqlStrOfInsert(bool paramMode, string tableNamePre = null) {
             StringBuilder sb = new StringBuilder();
             // In parameter mode the prefix is ignored. The order must match the value list.
             string prex = paramMode ? DataMulVerFieldConst.SQL_PARAM_MARK : (string.IsNullOrEmpty(tableNamePre) ? "" : tableNamePre + ".");

@@ -1044,7 +1044,7 @@ namespace CaltaFen.ROL.BLL
         /// <returns></returns>
         public bool InsertFixedTableIncrmtDefine(IContext rolContext, FixedDataIncrmtDefine mNewFixedTableIncrmtDefine)
         {
-            IDataAccess accessor = rolContext.Dao;
+            CaltaFen.Nep.DA.IDao accessor = rolContext.Dao;
             try
             {
                 bool returnBool = false;
@@ -1111,7 +1111,7 @@ namespace CaltaFen.ROL.BLL
         public bool InsertFixedTableIncrmtDefines(IContext rolContext, List<FixedDataIncrmtDefine> mFixedTableIncrmtDefines)
         {
             bool isSuccess = false;
-            IDataAccess accessor = rolContext.Dao;
+            CaltaFen.Nep.DA.IDao accessor = rolContext.Dao;
             try
             {
                 foreach (FixedDataIncrmtDefine mFixedTableIncrmtDefine in mFixedTableIncrmtDefines)
@@ -1242,7 +1242,7 @@ namespace CaltaFen.ROL.BLL
                 throw new Exception("当前新增数据的操作类型不明确，请确认！");
             }
 
-            IDataAccess accessor = rolContext.Dao;
+            CaltaFen.Nep.DA.IDao accessor = rolContext.Dao;
             try
             {
                 bool returnBool = false;
@@ -1417,7 +1417,7 @@ namespace CaltaFen.ROL.BLL
         public bool InsertFloatTableIncrmtDefines(IContext rolContext, List<FloatDataIncrmtDefine> mFloatTableIncrmtDefines)
         {
             bool isSuccess = false;
-            IDataAccess accessor = rolContext.Dao;
+            CaltaFen.Nep.DA.IDao accessor = rolContext.Dao;
             try
             {
                 foreach (FloatDataIncrmtDefine mFloatTableIncrmtDefine in mFloatTableIncrmtDefines)

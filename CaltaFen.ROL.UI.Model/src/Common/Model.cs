@@ -108,6 +108,12 @@ namespace CaltaFen.ROL.UI.Model.Common
             Domain.SendMessage(this, message);
         }
 
+        /// <summary>向域中的模型发送 TMessage 类型的消息。</summary>
+        public void SendMessage<TMessage>(TMessage message)
+        {
+            SendMessage((Object)message);
+        }
+
         /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>
         internal virtual void CreateProvider()
         {
