@@ -1,0 +1,28 @@
+using CaltaFen.ROL.FmlCheck.CheckBusiness;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Formula checking (part 021): a check error of a formula written with wildcards is shown
+    /// with the formula as it was run for the erring cell, the row and column of the wildcard
+    /// value put in place of each '*', and a reference that names only a row given the column.
+    /// </summary>
+    public class BizRest2Tests
+    {
+        [Fact]
+        public void CheckErrorShowsTheWildcardFormulaForTheErringCell()
+        {
+            string shown = CheckErrorProcessBase.GetFmlReplaceByWild("[*,B]+[A,*]=[C]", "3,2");
+
+            Assert.Equal("[3,B]+[A,2]=[C,2]", shown);
+        }
+
+        [Fact]
+        public void FormulaWithoutWildcardPositionIsShownAsWritten()
+        {
+            Assert.Equal("[A,*]>0", CheckErrorProcessBase.GetFmlReplaceByWild("[A,*]>0", "0,0"));
+            Assert.Equal("[A,*]>0", CheckErrorProcessBase.GetFmlReplaceByWild("[A,*]>0", null));
+        }
+    }
+}
