@@ -80,7 +80,7 @@ namespace CaltaFen.ROL.UI.Model.Common
         /// <summary>
         /// 把应用程序相对地址（"~/..."）变为从站点根开始的地址；其他地址原样返回。
         /// </summary>
-        protected String ResolveUrl(String url)
+        public String ResolveUrl(String url)
         {
             if (String.IsNullOrEmpty(url) || !url.StartsWith("~"))
             {
