@@ -3,7 +3,7 @@ using CaltaFen.ROL.Profile;
 namespace CaltaFen.ROL.BLL
 {
     /// <summary>
-    /// 汇总设置个性化策略：汇总配置序列化后存于用户在该报表区域下的 "TotalSet" 段。
+    /// 个性化策略：数据录入区域的汇总设置（TotalSet），按用户、表单和数据区域保存
     /// </summary>
     public class DataInputTotalSetProfileStrategy : DataInputProfileStrategy<TotalSetDef>
     {
@@ -24,15 +24,16 @@ namespace CaltaFen.ROL.BLL
             {
                 throw new ProfileException("保存个性化信息参数不能为空（userID,sectionInfo）。");
             }
-            string curSection = this.SectionInfo.GetRegSectionInfo("TotalSet");
+            string curSection = this.SectionInfo.GetRegSectionInfo(SectionConst.DataInupt_TotalSetting);
             if (string.IsNullOrEmpty(curSection))
             {
                 throw new ProfileException("获取个性化信息模块失败。");
             }
-            profileDef.UserID = UserId;
-            profileDef.Section = curSection;
-            profileDef.IsSerialize = true;
-            return _profileServices.SaveProfile<TotalSetDef>(profileDef);
+            ProfileDef<TotalSetDef> profiDef = profileDef;
+            profiDef.UserID = UserId;
+            profiDef.Section = curSection;
+            profiDef.IsSerialize = true;
+            return _profileServices.SaveProfile<TotalSetDef>(profiDef);
         }
 
         public override TotalSetDef QueryProfile()
@@ -41,7 +42,7 @@ namespace CaltaFen.ROL.BLL
             {
                 throw new ProfileException("查询个性化信息参数不能为空（userID,sectionInfo）。");
             }
-            string curSection = this.SectionInfo.GetRegSectionInfo("TotalSet");
+            string curSection = this.SectionInfo.GetRegSectionInfo(SectionConst.DataInupt_TotalSetting);
             if (string.IsNullOrEmpty(curSection))
             {
                 throw new ProfileException("获取个性化信息模块失败。");
@@ -51,7 +52,7 @@ namespace CaltaFen.ROL.BLL
             profiDef.Section = curSection;
             profiDef.IsSerialize = true;
             var retVal = _profileServices.QueryProfile<TotalSetDef>(profiDef);
-            return retVal != null ? retVal.Contents : null;
+            return retVal == null ? null : retVal.Contents;
         }
 
         public override int DeleteProfile()
@@ -60,7 +61,7 @@ namespace CaltaFen.ROL.BLL
             {
                 throw new ProfileException("查询个性化信息参数不能为空（userID,sectionInfo）。");
             }
-            string curSection = this.SectionInfo.GetRegSectionInfo("TotalSet");
+            string curSection = this.SectionInfo.GetRegSectionInfo(SectionConst.DataInupt_TotalSetting);
             if (string.IsNullOrEmpty(curSection))
             {
                 throw new ProfileException("获取个性化信息模块失败。");

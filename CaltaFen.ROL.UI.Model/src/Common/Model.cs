@@ -80,7 +80,7 @@ namespace CaltaFen.ROL.UI.Model.Common
         /// <summary>
         /// 把应用程序相对地址（"~/..."）变为从站点根开始的地址；其他地址原样返回。
         /// </summary>
-        protected String ResolveUrl(String url)
+        public String ResolveUrl(String url)
         {
             if (String.IsNullOrEmpty(url) || !url.StartsWith("~"))
             {
@@ -106,6 +106,12 @@ namespace CaltaFen.ROL.UI.Model.Common
         public void SendMessage(Object message)
         {
             Domain.SendMessage(this, message);
+        }
+
+        /// <summary>向域中的模型发送 TMessage 类型的消息。</summary>
+        public void SendMessage<TMessage>(TMessage message)
+        {
+            SendMessage((Object)message);
         }
 
         /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>
