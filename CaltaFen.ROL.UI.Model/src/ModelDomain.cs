@@ -177,10 +177,19 @@ namespace CaltaFen.ROL.UI.Model
         /// </summary>
         public void SendMessage(Object sender, Object message)
         {
+            SendMessage(sender, message, true);
+        }
+
+        /// <summary>
+        /// 以 sender 的名义发送消息；inherit 为 true 时接收此消息类型的基类、接口的方法也收到它，
+        /// 为 false 时只有接收此消息类型本身的方法收到它。
+        /// </summary>
+        public void SendMessage(Object sender, Object message, bool inherit)
+        {
             if (message == null) throw new ArgumentNullException("message");
             foreach (var pair in _listeners.ToArray())
             {
-                if (pair.Key.IsInstanceOfType(message))
+                if (inherit ? pair.Key.IsInstanceOfType(message) : pair.Key == message.GetType())
                 {
                     pair.Value.DynamicInvoke(sender, message);
                 }
