@@ -3,8 +3,9 @@ using System;
 namespace CaltaFen.ROL.Profile
 {
     /// <summary>
-    /// 个性化信息（Profile）存取失败：参数不全，或取不到所在的模块。
+    /// 保存或查询个性化信息失败：参数为空或取不到个性化信息模块。
     /// </summary>
+    [Serializable]
     public class ProfileException : Exception
     {
         public ProfileException(string message)

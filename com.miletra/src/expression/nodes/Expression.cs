@@ -13,6 +13,10 @@ namespace com.miletra.expression.nodes
     {
         private HashSet<int> _readFieldUIDs;
         private HashSet<string> _varCodes;
+        private QueryFields _sharedDynamicFields;
+
+        /// <summary>空表达式（值为 VOID），如只为占一个执行区域</summary>
+        public static readonly Expression VoidExpression = new Expression(VoidNode.VOID);
 
         public Expression(Node mainNode)
             : this(mainNode, null)
@@ -28,7 +32,7 @@ namespace com.miletra.expression.nodes
 
         /// <summary>语法树的根</summary>
         [JsConstruct(0)]
-        public Node MainNode { get; private set; }
+        public Node MainNode { get; set; }
 
         /// <summary>表达式原文</summary>
         public string Text { get; private set; }
@@ -71,6 +75,16 @@ namespace com.miletra.expression.nodes
         }
 
         /// <summary>写入的字段也被本表达式读取（如 A = A + 1）</summary>
+        /// <summary>表达式本身就是赋值（不在条件分支中），执行时总会写入</summary>
+        public bool IsAlwaysWrite
+        {
+            get
+            {
+                OperatorNode op = MainNode as OperatorNode;
+                return op != null && op.Operator.isAssign();
+            }
+        }
+
         public bool SelfReadWrite
         {
             get { return WriteFieldUID != 0 && ReadFieldUIDs.Contains(WriteFieldUID); }
@@ -186,6 +200,25 @@ namespace com.miletra.expression.nodes
                 if (field != null && field.UID != 0)
                     uids.Add(field.UID);
             }
+        }
+
+        /// <summary>
+        /// 共用的表达式（数据链接、计算指标，被别的公式以 ExpressionDataNode 引用）读取的查询字段：
+        /// 须在 AllocAllQueryFields 之后调用，第一次调用时列出并保存，此后表达式列出的就是保存的字段。
+        /// </summary>
+        public QueryFields GetSharedDynamicFields()
+        {
+            if (_sharedDynamicFields == null)
+                _sharedDynamicFields = QueryFields;
+            return _sharedDynamicFields;
+        }
+
+        protected override void ListDynamicFields(QueryFields fields)
+        {
+            if (_sharedDynamicFields != null)
+                fields.AddRange(_sharedDynamicFields);
+            else
+                base.ListDynamicFields(fields);
         }
 
         public override void releaseParsingInfo()
