@@ -1240,6 +1240,10 @@ namespace CaltaFen.ROL.DataAccess
     /// </summary>
     public interface IRunTimDataAreaCtrlWithAuth : IDataAreaRuntimeManager
     {
+        /// <summary>
+        /// 权限方式，查询前设置
+        /// </summary>
+        AuthorityOptions Authority { get; set; }
     }
 
     /// <summary>

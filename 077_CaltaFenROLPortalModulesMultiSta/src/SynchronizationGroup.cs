@@ -116,7 +116,7 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                         //新增方案分组向权限管理器中注册资源并强制授权权限
                         try
                         {
-                            ResourceCategory resCategory = Integration.Default.getResourceCategory(SynchronizationResourceCategory.Code);
+                            ResourceCategory resCategory = com.miletra.authority.Integration.Default.getResourceCategory(SynchronizationResourceCategory.Code);
                             if (resCategory != null)
                             {
                                 // Forces owner rights for the creating user on the new group's

@@ -177,10 +177,19 @@ namespace CaltaFen.ROL.UI.Model
         /// </summary>
         public void SendMessage(Object sender, Object message)
         {
+            SendMessage(sender, message, true);
+        }
+
+        /// <summary>
+        /// 以 sender 的名义发送消息；inherit 为 false 时只交给 sender 自己登记的接收方法，
+        /// 为 true 时交给域中所有接收此消息类型的方法。
+        /// </summary>
+        public void SendMessage(Object sender, Object message, Boolean inherit)
+        {
             if (message == null) throw new ArgumentNullException("message");
             foreach (var pair in _listeners.ToArray())
             {
-                if (pair.Key.IsInstanceOfType(message))
+                if (pair.Key.IsInstanceOfType(message) && (inherit || pair.Value.Target == sender))
                 {
                     pair.Value.DynamicInvoke(sender, message);
                 }

@@ -108,6 +108,12 @@ namespace CaltaFen.ROL.UI.Model.Common
             Domain.SendMessage(this, message);
         }
 
+        /// <summary>向域中发送消息；inherit 为 false 时只交给本模型自己登记的接收方法。</summary>
+        public void SendMessage(Object message, Boolean inherit)
+        {
+            Domain.SendMessage(this, message, inherit);
+        }
+
         /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>
         internal virtual void CreateProvider()
         {
