@@ -510,7 +510,7 @@ namespace CaltaFen.ROL.BLL
         /// <param name="measureConvertPro"></param>
         /// <returns></returns>
         public static IList<AmountUnitDefine>
-            BuildAmountUnitList(MeasureConvertProfileDefine measureConvertPro)
+            BuildAmountUnitList(MeasureConvertProfileDefine measureConvertPro = null)
         {
             AmountUnitDefine[] sysUnit = GetAllUnits();
             IList<AmountUnitDefine> list =

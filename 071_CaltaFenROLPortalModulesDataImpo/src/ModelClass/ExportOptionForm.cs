@@ -98,7 +98,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass
 
         private static string GetUserName(IContext context)
         {
-            ROLContext rolContext = Context.GetRolContext(context);
+            ROLContext rolContext = CaltaFen.Nep.Context.GetRolContext(context);
 
             return rolContext.UserName;
         }

@@ -234,7 +234,7 @@ namespace CaltaFen.ROL.Portal.Modules.Wizard
         {
             bool isChoose = msg.IsChoose;
             string[] formIdStrs = ((FormChooseForm)this.Domain["FormChooseForm"]).Provider.ResultId;
-            WizardReturnInfo infoMsg = new WizardReturnInfo(null, formIdStrs, isChoose);
+            PastDataQuery.WizardReturnInfo infoMsg = new PastDataQuery.WizardReturnInfo(null, formIdStrs, isChoose);
             this.SendMessage(infoMsg);
             Provider.CloseWindow = "success";
         }
