@@ -114,6 +114,12 @@ namespace CaltaFen.ROL.UI.Model.Common
             SendMessage((Object)message);
         }
 
+        /// <summary>向域中发送消息；inherit 为 false 时只有接收此消息类型本身的方法收到它。</summary>
+        public void SendMessage(Object message, Boolean inherit)
+        {
+            Domain.SendMessage(this, message, inherit);
+        }
+
         /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>
         internal virtual void CreateProvider()
         {
