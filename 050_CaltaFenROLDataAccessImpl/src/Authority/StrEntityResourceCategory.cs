@@ -8,6 +8,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.Security;
 using CaltaFen.Nep.Components;
+using IResource = com.miletra.authority.resources.IResource;
 
 // ReSharper disable CheckNamespace
 namespace CaltaFen.ROL.DataAccess.Impl.Authority
@@ -147,7 +148,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
                 if (childrenRows != null)
                 {
-                    foreach (IResource r in childrenRows)
+                    foreach (com.miletra.authority.resources.IResource r in childrenRows)
                     {
                         if (ResourceJudger.canAct(operatorKey, r.ResKey, VirtualGroupOpType.Admin))
                             items.Add(r);
@@ -273,7 +274,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                 }
             }
             finally { _entityCacheLock.ReleaseReaderLock(); }
-            foreach (IResource r in childrenRows)
+            foreach (com.miletra.authority.resources.IResource r in childrenRows)
             {
                 resourcesKey.Add(r.ResKey);
             }
@@ -315,7 +316,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     if (itemKey == AllResCode)
                     {
                         resourcesKey.Clear();
-                        foreach (IResource r in _entityCache.EntityTable.GetAllRows())
+                        foreach (com.miletra.authority.resources.IResource r in _entityCache.EntityTable.GetAllRows())
                             resourcesKey.Add(r.ResKey);
                         return;
                     }
@@ -324,7 +325,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                         if (itemKey.StartsWith(VirtualGroupPrefix))
                         {
                             var entityKey = itemKey.Substring(VirtualGroupPrefix.Length);
-                            foreach (IResource r in _entityCache.EntityTable.GetAllChildRows(entityKey))
+                            foreach (com.miletra.authority.resources.IResource r in _entityCache.EntityTable.GetAllChildRows(entityKey))
                                 resourcesKey.Add(r.ResKey);
                         }
                         else
