@@ -297,5 +297,7 @@ namespace CaltaFen.ROL.Definitions
         ROW_LIST = dr_RowList,
         ROW_FLOAT = RowFloat,
         DRKIND_FLOAT = Float,
+        列表 = dr_RowList,
+        横表 = dr_ColList,
     }
 }

@@ -45,5 +45,17 @@ namespace CaltaFen.ROL.DataState.FinalAccountsStatus
         /// Issued: the value FinalAccountsHelper.TryGetApprovalStatusToEntityColorStatus uses.
         /// </summary>
         Issued = 8,
+        /// <summary>
+        /// 待批复 (ScriptHelper.GetApprovalStatusTxt): the same state as UnApprovaled.
+        /// </summary>
+        UnRescripte = UnApprovaled,
+        /// <summary>
+        /// 已批复: the same state as Approvaled.
+        /// </summary>
+        Rescripted = Approvaled,
+        /// <summary>
+        /// 已撤销: the same state as Canceled.
+        /// </summary>
+        Revoked = Canceled,
     }
 }

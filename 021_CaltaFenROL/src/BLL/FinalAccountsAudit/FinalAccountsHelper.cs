@@ -6,6 +6,7 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataState.FinalAccountsStatus;
+using CaltaFen.ROL.BLL.FinalAccountsAudit.Interface;
 using CaltaFen.ROL.BLL.FormOperation;
 using com.miletra.expression.common;
 using static com.miletra.authority.Integration;
@@ -16,6 +17,7 @@ using Portal;
 using System.Linq.Expressions;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.UI.Controls;
+using Role = com.miletra.authority.actors.Role;
 
 namespace CaltaFen.ROL.BLL.FinalAccountsAudit
 {
@@ -1504,7 +1506,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
             // INIT is the default. False is returned only for tasks that are not rescriptum tasks.
             // Statuses not listed below still return true with INIT.
             dataState = RolDataState.INIT;
-            IFinalAccountsService procRuleForFinalAccounts = FinalAccountsFactory.GetServiceForFinalAccounts();
+            IFinalAccounts procRuleForFinalAccounts = FinalAccountsFactory.GetServiceForFinalAccounts();
             bool flag = procRuleForFinalAccounts.IsRescriptumTask(taskId);
             if (!flag)
             {

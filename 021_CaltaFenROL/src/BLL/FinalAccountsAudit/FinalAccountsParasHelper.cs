@@ -495,19 +495,19 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
                 switch (rangeValue)
                 {
                     case "0":
-                        _auditRanges.Add(shsx, AuditRanges.CurEntity);
+                        _auditRanges.Add(shsx, FinalAccountsAudit.AuditRanges.CurEntity);
                         break;
                     case "1":
-                        _auditRanges.Add(shsx, AuditRanges.CurEntityWithDirChildren);
+                        _auditRanges.Add(shsx, FinalAccountsAudit.AuditRanges.CurEntityWithDirChildren);
                         break;
                     default:
-                        _auditRanges.Add(shsx, AuditRanges.CurEntityWithAllChildren);
+                        _auditRanges.Add(shsx, FinalAccountsAudit.AuditRanges.CurEntityWithAllChildren);
                         break;
                 }
             }
             else
             {
-                _auditRanges.Add(shsx, AuditRanges.CurEntityWithAllChildren);
+                _auditRanges.Add(shsx, FinalAccountsAudit.AuditRanges.CurEntityWithAllChildren);
             }
         }
 
