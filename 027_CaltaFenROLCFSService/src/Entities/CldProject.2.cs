@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
     /// <summary>
     /// A consolidation company version for one task, period and data area.
     /// </summary>
-    public class CldProject : ComMemberAuth
+    public partial class CldProject : ComMemberAuth
     {
         /// <summary>
         /// The version id. ICldProjectDao.DeleteProject removes a project by an int id.
@@ -20,14 +20,6 @@ namespace CaltaFen.ROL.CFS.Service.Entities
         /// 版本名称
         /// </summary>
         public string VersionName
-        {
-            get;
-            set;
-        }
-        /// <summary>
-        /// 任务ID
-        /// </summary>
-        public int TaskId
         {
             get;
             set;

@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
     /// 当前合并项目
     /// </summary>
 	[Serializable]
-    public class CldProject
+    public partial class CldProject
     {
         private int _id;
         /// <summary>

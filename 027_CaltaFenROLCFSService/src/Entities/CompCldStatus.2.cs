@@ -3,7 +3,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
     /// <summary>
     /// 公司合并状态类
     /// </summary>
-    public  class CompCldStatus : ComMemberAuth
+    public  partial class CompCldStatus : ComMemberAuth
     {
         /// <summary>
         /// 版本和主体合并状态
@@ -25,9 +25,5 @@ namespace CaltaFen.ROL.CFS.Service.Entities
         /// 期间
         /// </summary>
         public string Period;
-        /// <summary>
-        /// 资料区域编码
-        /// </summary>
-        public string DataArea;
     }
 }

@@ -9,7 +9,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
     /// CldCompanyStatus
     /// </summary>
     [Serializable]
-    public class CompCldStatus
+    public partial class CompCldStatus
     {
 
         /// <summary>
