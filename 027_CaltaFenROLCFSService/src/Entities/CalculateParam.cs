@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
         /// <summary>
         /// 规则Id
         /// </summary>
-        public Dictionary<CalcRuleGroupInfo, List<int>> RuleId;
+        public Dictionary<CFSRuleGroup, List<int>> RuleId;
         /// <summary>
         /// 数据体系编码
         /// </summary>
