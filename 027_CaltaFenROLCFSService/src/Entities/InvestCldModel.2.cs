@@ -28,7 +28,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
     /// <summary>
     /// 投资底稿的合并模型,用到了对象池
     /// </summary>
-    public class InvestCldModel
+    public partial class InvestCldModel
     {
         /// <summary>
         ///投资公司

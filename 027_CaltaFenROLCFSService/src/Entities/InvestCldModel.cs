@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
     /// <summary>
     /// 投资抵销模型
     /// </summary>
-    public class InvestCldModel
+    public partial class InvestCldModel
     {
         /// <summary>
         /// 表名称
