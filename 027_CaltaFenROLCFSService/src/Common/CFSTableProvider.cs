@@ -331,7 +331,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
                 IDataDefinitionsManager manager = DataDefinitionsManagerFactory.NewInstance();
                 IDataDefinitionsRuntimeController dataDefinitionsRuntimeController = manager.GetRuntimeController();
                 IEntityViewRuntimeController entityViewRuntimeController = manager.GetEntityViewRuntimeController();
-                IDataAccessProvider dataAccessProvider = DefaultDataAccessProvider.NewSimpleAccess(rolContext);
+                ISimpleAccess dataAccessProvider = DefaultDataAccessProvider.NewSimpleAccess(rolContext);
                 IDataDefinitionsRuntimeController runtimeController = CaltaFen.ROL.Definitions.DataDefinitionsManagerFactory.NewInstance().GetRuntimeController();
                 foreach (int fieldId in table.BizKeyFieldsID)
                 {
