@@ -297,5 +297,7 @@ namespace CaltaFen.ROL.Definitions
         ROW_LIST = dr_RowList,
         ROW_FLOAT = RowFloat,
         DRKIND_FLOAT = Float,
+        列表 = List,
+        横表 = DRK_HORIZONTAL,
     }
 }

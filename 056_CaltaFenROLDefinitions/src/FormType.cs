@@ -334,5 +334,6 @@ namespace CaltaFen.ROL.Definitions
         /// Word form: the value FormSelectorBase.Select uses.
         /// </summary>
         WordForm = 78,
+        默认表单 = ft_FixForm,
 	}
 }

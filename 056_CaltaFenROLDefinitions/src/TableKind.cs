@@ -333,5 +333,7 @@ namespace CaltaFen.ROL.Definitions {
 		/// </summary>
 		ValueSet = 76,
 		Original = TK_GENERAL,
+		肥瘦表 = tk_BizData,
+		字典表 = tk_Dictionary,
 	}
 }
