@@ -45,5 +45,8 @@ namespace CaltaFen.ROL.DataState.FinalAccountsStatus
         /// Issued: the value FinalAccountsHelper.TryGetApprovalStatusToEntityColorStatus uses.
         /// </summary>
         Issued = 8,
+        UnRescripte = UnApprovaled,
+        Rescripted = Approvaled,
+        Revoked = Canceled,
     }
 }

@@ -11,6 +11,7 @@ using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.DataState.Type;
 using CaltaFen.ROL.SystemOption;
+using FinalAccountsStatus = CaltaFen.ROL.DataState.FinalAccountsStatus;
 
 namespace CaltaFen.ROL.BLL.FinalAccountsAudit
 {
