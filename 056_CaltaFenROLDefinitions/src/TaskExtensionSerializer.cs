@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.Definitions
        /// <typeparam name="T"></typeparam>
        /// <param name="json"></param>
        /// <returns></returns>
-       public static object Deserialize<T>(string json)
+       public static T Deserialize<T>(string json)
        {
            return MJsonManager.BenchmarkDeserializeMethod<T>(SerializeMethod.JavaScriptSerializer, json);
        }

@@ -107,6 +107,9 @@ namespace com.miletra.grid
         /// <summary>单元格的文本。</summary>
         public string CellData { get; set; }
 
+        /// <summary>单元格的文本：与 <see cref="CellData"/> 同一个值。</summary>
+        public string String { get { return CellData; } set { CellData = value; } }
+
         /// <summary>日期单元格的日期：数据不是日期时为 <see cref="System.DateTime.MinValue"/>。</summary>
         public DateTime DateTime
         {
