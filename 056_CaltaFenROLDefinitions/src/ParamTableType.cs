@@ -349,9 +349,9 @@ namespace CaltaFen.ROL.Definitions {
         /// </summary>
         ExtDataUnit = 81,
         /// <summary>
-        /// Field: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
+        /// Field definitions (SEQ_FIELDDEFINE in GetSeqName; GetTableName names them FieldDefine).
         /// </summary>
-        FIELD = 82,
+        FIELD = pt_FieldDefine,
         Field = FIELD,
         FieldDefine = pt_FieldDefine,
         /// <summary>
@@ -628,9 +628,9 @@ namespace CaltaFen.ROL.Definitions {
         /// </summary>
         TabGridHandle = 143,
         /// <summary>
-        /// Table: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
+        /// Table definitions (SEQ_TABLEDEFINE in GetSeqName; GetTableName names them TableDefine).
         /// </summary>
-        TABLE = 144,
+        TABLE = pt_TableDefine,
         /// <summary>
         /// Table auth: the value ParamTableProvider.GetAllSequenceName and ParamTableProvider.GetAllSynSequenceName use.
         /// </summary>

@@ -18,6 +18,9 @@ namespace CaltaFen.ROL.Tests
         {
             Assert.Equal("SYS_BUSINESS_CONFIG", ParamTableProvider.GetTableName(ParamTableType.BusinessConfig));
             Assert.Equal("SYS_EVENT", ParamTableProvider.GetTableName(ParamTableType.SYS_EVENT));
+            // the table the sequence look-up and DelParamTable name FIELD/TABLE is the definitions' own table
+            Assert.Equal("SYS_FieldDefine", ParamTableProvider.GetTableName(ParamTableType.FIELD));
+            Assert.Equal("SYS_TableDefine", ParamTableProvider.GetTableName(ParamTableType.TABLE));
             Assert.Equal("DES_SYS_BUSINESS_CONFIG", ParamTableProvider.GetTableName(ParamTableType.BusinessConfig, ParamType.DesignTime));
         }
 
