@@ -37,7 +37,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
         public ThreeMgerAuthorityMode()
         {
             this.ModeAttributes = new ThreeMgerAuthorityModeAttributes();
-            String configPath = HostingEnvironment.MapPath(this.ConfigFilePath);
+            String configPath = HostingEnvironment.MapPath(ConfigFilePath);
             if (!File.Exists(configPath))
             {
                 return;
@@ -349,7 +349,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
         /// </summary>
         private void ApplyRootUnitConfig()
         {
-            String configPath = HostingEnvironment.MapPath(this.ConfigFilePath);
+            String configPath = HostingEnvironment.MapPath(ConfigFilePath);
             if (!File.Exists(configPath))
             {
                 return;

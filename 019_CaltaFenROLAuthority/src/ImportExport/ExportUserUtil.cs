@@ -109,7 +109,7 @@ namespace CaltaFen.ROL.Authority.ImportExport
                 if (_entityTable != null)
                     return _entityTable;
 
-                IEntityQuery query = DataAccess.DefaultDataAccessProvider.NewEntityQuery(_context);
+                IEntityQuery query = ROL.DataAccess.DefaultDataAccessProvider.NewEntityQuery(_context);
                 query.EntityView = GetDefaultView();
                 _entityTable = query.ExecuteReader(_context);
                 // The full tree is built before lookups so FindByEntityKey can resolve any unit
