@@ -409,6 +409,12 @@ namespace com.miletra.grid
             }
         }
 
+        /// <summary>把表格以 gridToBytes 的形式存入文件（dat 文件），已有的文件被覆盖。</summary>
+        public void saveToFile(string fileName)
+        {
+            File.WriteAllBytes(fileName, gridToBytes(this));
+        }
+
         public static string gridToBase64(GridData grid)
         {
             return Convert.ToBase64String(gridToBytes(grid));

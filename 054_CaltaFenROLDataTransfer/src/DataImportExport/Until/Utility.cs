@@ -221,7 +221,7 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Until
             var reports = project.report;
             if (reports != null && reports.Count > 0)
             {
-                foreach (CaltaFen.ROL.DataTransfer.DataImportExport.Report report in reports)
+                foreach (CaltaFen.ROL.DataTransfer.DataImportExport.Until.Report report in reports)
                 {
                     //表名转换
                     var baseTable = report.basetable;
