@@ -52,7 +52,7 @@ namespace CaltaFen.ROL.Workflow.Report.Common
                     {
                         bool isTaskIdMatch = taskId > 0, isPeriodMatch = !string.IsNullOrEmpty(period);
 
-                        List<ModulePara> modulePara = Portal.API.Module.GetModuleParas(tab.reference, module.reference);
+                        List<ModulePara> modulePara = global::Portal.API.Module.GetModuleParas(tab.reference, module.reference);
                         foreach (ModulePara mp in modulePara)
                         {
                             if (mp.name == "TaskId" && mp.value == taskId.ToString()) isTaskIdMatch = true;
@@ -121,7 +121,7 @@ namespace CaltaFen.ROL.Workflow.Report.Common
                     // The flags are reset for each module, so both parameters must come from the
                     // same module to match.
                     bool isTaskIdMatch = false, isPeriodMatch = false;
-                    List<ModulePara> modulePara = Portal.API.Module.GetModuleParas(tab.reference, module.reference);
+                    List<ModulePara> modulePara = global::Portal.API.Module.GetModuleParas(tab.reference, module.reference);
                     foreach (ModulePara mp in modulePara)
                     {
                         if (mp.name == "TaskId" && mp.value == taskId.ToString()) isTaskIdMatch = true;
@@ -171,7 +171,7 @@ namespace CaltaFen.ROL.Workflow.Report.Common
         {
             var context = AppUtils.CurrentContext;
             var rolContext = context.GetRolContext();
-            IRolContextWindow rcw = rolContext.Instance;
+            CaltaFen.Framework.ROLInstance rcw = rolContext.Instance;
             IScriptManager scs = (IScriptManager)rcw.ScriptCache;
             // The final-accounts codes apply only when a script instance exists and the service
             // reports final-accounts business.

@@ -155,14 +155,14 @@ namespace CaltaFen.ROL.Workflow.Report.ShortMessage
         /// </summary>
         private List<MessageData> classToMessageData()
         {
-            if (AutoWorkItemHandler.ShortMessageAutoWorkItemHandler.WorkItems == null)
+            if (Workflow.AutoWorkItemHandler.ShortMessageAutoWorkItemHandler.WorkItems == null)
             {
                 return new List<MessageData>();
             }
 
 
             var list = new Dictionary<string, MessageData>();
-            foreach (WorkItem item in AutoWorkItemHandler.ShortMessageAutoWorkItemHandler.WorkItems)
+            foreach (WorkItem item in Workflow.AutoWorkItemHandler.ShortMessageAutoWorkItemHandler.WorkItems)
             {
                 var decoder = new WorkItemDecoder(item);
                 MessageData messageData;

@@ -145,7 +145,7 @@ namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
                 }
                 if (canWrite)
                 {
-                    var user = Integration.Default.ActorManager.queryUser(1, userKey) as IUser;
+                    var user = Integration.Default.ActorManager.queryUser(1, userKey) as CaltaFen.ROL.UserService.IUser;
                     //用户、单位、职责关联关系
                     if (user != null)
                     {
@@ -188,7 +188,7 @@ namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
                     : this.resourceCategory_unit.ResourceJudger.canAct(userKey, entitykey, 0);
                 if (canWrite)
                 {
-                    var user = Integration.Default.ActorManager.queryUser(1, userKey) as IUser;
+                    var user = Integration.Default.ActorManager.queryUser(1, userKey) as CaltaFen.ROL.UserService.IUser;
                     //用户、单位、职责关联关系
                     if (user != null)
                     {
