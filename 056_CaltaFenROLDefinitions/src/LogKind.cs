@@ -451,5 +451,6 @@ namespace CaltaFen.ROL.Definitions {
         LK_Transfer_ReleaseSucceed_NoAccided = 145,
         公式生成器 = 146,
         子系统 = 147,
+        TransError = Error,
     }
 }

@@ -33,6 +33,20 @@ namespace com.miletra.authority
             return canAct(actorKey, resourceKey, operationId);
         }
 
+        /// <summary>本类别的资源中参与者能执行该操作的资源的键。</summary>
+        public System.Collections.Generic.HashSet<object> getCanActResourceKeys(int actorKey, int operationId)
+        {
+            System.Collections.Generic.HashSet<object> all = new System.Collections.Generic.HashSet<object>();
+            _category.GetAllResources(0, all);
+            System.Collections.Generic.HashSet<object> keys = new System.Collections.Generic.HashSet<object>();
+            foreach (object resourceKey in all)
+            {
+                if (canAct(actorKey, resourceKey, operationId))
+                    keys.Add(resourceKey);
+            }
+            return keys;
+        }
+
         /// <summary>参与者对资源的该操作能否管理（授权给他人）：允许授权且未被拒绝。</summary>
         public bool canAdmin(int actorKey, object resourceKey, int operationId)
         {

@@ -141,9 +141,9 @@ namespace com.miletra.expression.common
         }
 
         /// <summary>
-        /// 从 source 复制值：bOverideOld 为 false 时不覆盖已有的名称；ignoreNull 为 true 时跳过空值。
+        /// 从 source 复制值：bOverideOld 为 false 时不覆盖已有的名称（不给时覆盖）；ignoreNull 为 true 时跳过空值。
         /// </summary>
-        public void CopyValues(INameValueProvider source, bool bOverideOld, bool ignoreNull = false)
+        public void CopyValues(INameValueProvider source, bool bOverideOld = true, bool ignoreNull = false)
         {
             if (source == null)
                 return;
