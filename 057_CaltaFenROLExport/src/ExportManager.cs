@@ -24,6 +24,7 @@ using CaltaFen.ROL.BLL.ExportManager.DataType;
 using CaltaFen.ROL.BLL.FormOperation;
 using CaltaFen.ROL.Export.EnumConfig;
 using CaltaFen.ROL.SystemOption;
+using Font = System.Drawing.Font;
 
 namespace CaltaFen.ROL.Export {
 	/// <summary>
@@ -1714,7 +1715,7 @@ namespace CaltaFen.ROL.Export {
 			private static void Zip(string strFile, ICSharpCode.SharpZipLib.Zip.ZipOutputStream s, string staticFile) {
 				if (strFile[strFile.Length - 1] != Path.DirectorySeparatorChar)
 					strFile += Path.DirectorySeparatorChar;
-				ICSharpCode.SharpZipLib.Checksums.Crc32 crc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+				ICSharpCode.SharpZipLib.Checksum.Crc32 crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
 				string[] filenames = Directory.GetFileSystemEntries(strFile);
 				foreach (string file in filenames) {
 					if (Directory.Exists(file)) {
