@@ -212,7 +212,7 @@ namespace CaltaFen.ROL.Gather
         /// <param name="id"></param>
         /// <param name="type"></param>
         /// <param name="values"></param>
-        public static void AddCheckError(IContext context, int id, int type, string[] values)
+        public static void AddCheckError(IContext context, int id, int type, params string[] values)
         {
             // Order strings are the array indexes "0", "1", …, so rows are read back in insertion
             // order, subject to the text sorting of gc_Order.

@@ -31,5 +31,7 @@ namespace CaltaFen.ROL.Survey
         /// Text description: the value TopicOptionChooseItem uses.
         /// </summary>
         TextDescription = 13,
+        Matrix = 14, // a matrix topic, as ISurveyTree reads it: shown in the formula tree, not chosen
+        FillInnerBlank = 15, // a topic of blanks inside its text, as FormulaSurveyTree reads it
     }
 }

@@ -26,6 +26,7 @@ namespace CaltaFen.ROL.UI.Common.Salve { }
 namespace CaltaFen.ROL.UI.Common.SelectUI.FormSearchForm { }
 namespace CaltaFen.ROL.UI.Common.Selector { }
 namespace CaltaFen.ROL.UI.Common.Tree { }
+namespace CaltaFen.ROL.UI.Common.TreeHelper { }
 namespace CaltaFen.ROL.UI.Common.ViewPublish { }
 namespace CaltaFen.ROL.UI.Common.ViewTab { }
 namespace CaltaFen.ROL.UI.CommonForm { }
@@ -37,10 +38,12 @@ namespace CaltaFen.ROL.UI.Controls.CheckErrorQuery { }
 namespace CaltaFen.ROL.UI.Controls.Common { }
 namespace CaltaFen.ROL.UI.Controls.Common.Events { }
 namespace CaltaFen.ROL.UI.Controls.Components { }
+namespace CaltaFen.ROL.UI.Controls.Controls { }
 namespace CaltaFen.ROL.UI.Controls.Data.Schema { }
 namespace CaltaFen.ROL.UI.Controls.DataCollection { }
 namespace CaltaFen.ROL.UI.Controls.Db { }
 namespace CaltaFen.ROL.UI.Controls.Define { }
+namespace CaltaFen.ROL.UI.Controls.Design { }
 namespace CaltaFen.ROL.UI.Controls.Editor { }
 namespace CaltaFen.ROL.UI.Controls.Event.Item { }
 namespace CaltaFen.ROL.UI.Controls.Events { }
@@ -159,6 +162,7 @@ namespace CaltaFen.ROL.UI.UIHelper.ReportViewInstance { }
 namespace CaltaFen.ROL.UI.UMC.Core { }
 namespace CaltaFen.ROL.UI.Upload { }
 namespace CaltaFen.ROL.UI.Utility { }
+namespace CaltaFen.ROL.UI.View { }
 namespace CaltaFen.ROL.UI.Window.Common { }
 namespace CaltaFen.ROL.UI.Window.EntityDataLocate { }
 namespace CaltaFen.ROL.UI.Window.Events { }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using Font = System.Drawing.Font;
 using com.miletra.grid;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;

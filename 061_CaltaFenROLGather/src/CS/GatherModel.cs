@@ -5,7 +5,6 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.View;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.UI.Control;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.TreeCtrl;

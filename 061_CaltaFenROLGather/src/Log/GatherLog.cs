@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using CaltaFen.JavaLib.src.util;
+using ArrayUtil = CaltaFen.JavaLib.src.util.ArrayUtil;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.BLL;

@@ -22,5 +22,6 @@ namespace CaltaFen.ROL.Survey.Common
         /// Readonly: the value TopicOptionInfoGetter uses.
         /// </summary>
         Readonly = 10,
+        TextArea = 11, // a multi-line text box, as FormulaSurveyTree reads it
     }
 }

@@ -21,7 +21,7 @@ namespace CaltaFen.ROL.UI.Common.DownLoad
         /// <param name="path">文件的绝对路径</param>
         /// <param name="fileName">文件的文件名(可为空）</param>
         /// <param name="deleteType">获取下载文件后是否自动删除文件</param>
-        public DownloadUrlInfo(string path, string fileName, DeleteType deleteType)
+        public DownloadUrlInfo(string path, string fileName, DeleteType deleteType = DeleteType.NoDelete)
         {
             if (string.IsNullOrEmpty(path))
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Font = System.Drawing.Font;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

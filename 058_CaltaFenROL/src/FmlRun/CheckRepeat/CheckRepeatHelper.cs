@@ -17,6 +17,7 @@ using System.Web;
 using System.Resources;
 using System.Windows.Forms;
 using System.Drawing;
+using Font = System.Drawing.Font;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.UI;

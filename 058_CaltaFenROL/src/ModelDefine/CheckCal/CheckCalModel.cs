@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
 
     }
 
-    [Common.Model]
+    [Model]
     public class FmlChooseForm : WebForm<IFmlChooseFormProvider>
     {
         public FmlChooseForm(string name, Model.ScopeCode scope) : base(name, scope)

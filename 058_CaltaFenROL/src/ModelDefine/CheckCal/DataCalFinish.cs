@@ -44,7 +44,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             
             IFormulaBatchRunner formulaBatchRunner = DefaultDataAccessProvider.NewFormulaBatchRunner(iContext);
             formulaBatchRunner.Prepare(_periodTaskStepResult.DataAreaCode,fmlCalcParams);
-            DataAccess.State.JobState state = formulaBatchRunner.BatchExecute(dicSelectEntity, title);
+            CaltaFen.ROL.DataAccess.State.JobState state = formulaBatchRunner.BatchExecute(dicSelectEntity, title);
             model.SendMessage(new MsgPopProcess());
             // Calculation progress is polled every 500 ms, more often than the check wizard's 1500
             // ms.

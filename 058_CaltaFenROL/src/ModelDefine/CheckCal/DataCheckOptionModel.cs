@@ -34,7 +34,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
     /// <summary>
     /// Collects which check levels to run and a status title for the check run.
     /// </summary>
-    [Common.Model]
+    [Model]
     public class DataCheckOptionForm : WebForm<IDataCheckOptionProvider>
     {
         public const string ErrorCheckKey = "cbErrorCheck";

@@ -6,6 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;
+using CaltaFen.ROL.UI.Model.Common;
 using System.Text;
 using System.Collections;
 using com.miletra.expression.common;

@@ -49,7 +49,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
     /// Base form chooser; fills option lists from the task, a form group, or explicit ids, and
     /// answers result requests.
     /// </summary>
-    [Common.Model]
+    [Model]
     public class FormChooseBase<T> : WebForm<T> where T : class, IFormChooseFormProvider
     {
         public FormChooseBase(string name, Model.ScopeCode scope) : base(name, scope) { }
@@ -185,7 +185,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             }
 
             Provider.AddSelectItems = optionBuilder.ToString();
-            Provider.CloseTree = msg.SelectKey.Tag;
+            Provider.CloseTree = Convert.ToString(msg.SelectKey.Tag);
         }
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
     /// <summary>
     /// Batch print chooser; adds the print-empty-form flag and an amount unit stored in session.
     /// </summary>
-    [Common.Model]
+    [Model]
     public class FormChooseFormForPrint : FormChooseBase<IFormChooseFormNullPrintProvider>
     {
         public FormChooseFormForPrint(string name, Model.ScopeCode scope) : base(name, scope) { }
@@ -310,13 +310,13 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
         }
 
     }
-    [Common.Model]
+    [Model]
     public class FormChooseForm : FormChooseBase<IFormChooseFormProvider>
     {
         public FormChooseForm(string name, Model.ScopeCode scope) : base(name, scope) { }
     }
 
-    [Common.Model]
+    [Model]
     public class FormChooseTree : TreeModel, CaltaFen.ROL.UI.Controls.Actions.ISelect
     {
         public override void OnLoad(HttpContext context)
