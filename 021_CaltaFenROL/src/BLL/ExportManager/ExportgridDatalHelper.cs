@@ -777,7 +777,7 @@ namespace CaltaFen.ROL.BLL.ExportManager
             int num = taskDefine.MasterEntitiyCount;
             for (int index = 0; index < num; ++index)
             {
-                string entityId = taskDefine.MasterEntitiesID[index];
+                int entityId = taskDefine.MasterEntitiesID[index];
                 EntityViewDefine entityViewDefine = entityViewRuntimeController.QueryEntityView(entityId);
                 if (!simpleAccess.IsPeriodEntity(entityViewDefine.TableID))
                 {

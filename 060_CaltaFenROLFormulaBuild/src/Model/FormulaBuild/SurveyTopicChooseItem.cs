@@ -1,6 +1,7 @@
 using CaltaFen.ROL.FormulaBuild.ModelDefine.Model;
 using CaltaFen.ROL.Survey;
 using CaltaFen.ROL.Survey.Common;
+using CaltaFen.ROL.Survey.Definition;
 using System;
 
 namespace CaltaFen.ROL.FormulaBuild.Model.FormulaBuild
