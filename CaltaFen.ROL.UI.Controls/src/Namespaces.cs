@@ -15,6 +15,7 @@ namespace CaltaFen.ROL.UI.Common.FormSelect.FormSearchForm { }
 namespace CaltaFen.ROL.UI.Common.Grid { }
 namespace CaltaFen.ROL.UI.Common.Interface { }
 namespace CaltaFen.ROL.UI.Common.Mapping.Merge { }
+namespace CaltaFen.ROL.UI.Common.Mapping.Tool.Data { }
 namespace CaltaFen.ROL.UI.Common.Mapping.Tool.Merge { }
 namespace CaltaFen.ROL.UI.Common.Menu { }
 namespace CaltaFen.ROL.UI.Common.ModelDefType { }
