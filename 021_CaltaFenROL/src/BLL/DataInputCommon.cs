@@ -2554,7 +2554,7 @@ namespace CaltaFen.ROL.BLL
         /// <param name="taskId">任务ID</param>
         /// <param name="isPeriodEntity">是否为时期实体</param>
         /// <returns>主控实体的Key值</returns>
-        public static string GetEntityFieldKey(IContext context, int taskId, bool isPeriodEntity)
+        public static string GetEntityFieldKey(IContext context, int taskId, bool isPeriodEntity = false)
         {
             string keyName = "";
 

@@ -580,7 +580,7 @@ namespace CaltaFen.ROL.BLL
                                 positionRow = x;
                                 positionCol = 1;
                                 GridCell yscell = gridData.getCell(positionCol, positionRow);
-                                yscell.HorzAlign = (int)Align.LEFT;
+                                yscell.HorzAlign = (int)ALIGN.A_LEFT;
                                 yscell = CreateGridCell(yscell, item);
                                 gridData.setCell(yscell);
                                 break;
@@ -593,7 +593,7 @@ namespace CaltaFen.ROL.BLL
                                     // columns gives column 3.
                                     positionCol = printCol % 2 == 0 ? (printCol / 2) : ((printCol + 1) / 2);
                                     GridCell ysmcell = gridData.getCell(positionCol, positionRow);
-                                    ysmcell.HorzAlign = (int)Align.CENTER;
+                                    ysmcell.HorzAlign = (int)ALIGN.A_CENTER;
                                     ysmcell = CreateGridCell(ysmcell, item);
                                     gridData.setCell(ysmcell);
                                 }
@@ -604,7 +604,7 @@ namespace CaltaFen.ROL.BLL
                                     // by a run of spaces.
                                     positionCol = 2;
                                     GridCell ysmcell = gridData.getCell(positionCol, positionRow);
-                                    ysmcell.HorzAlign = (int)Align.RIGHT;
+                                    ysmcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     ysmcell.FontName = item.Font.Name;
                                     ysmcell.FontSize = item.Font.Size;
                                     ysmcell.RowHeight = SetRowHeight(item);
@@ -619,14 +619,14 @@ namespace CaltaFen.ROL.BLL
                                 if (printCol > 2)
                                 {
                                     GridCell ysrcell = gridData.getCell(positionCol, positionRow);
-                                    ysrcell.HorzAlign = (int)Align.RIGHT;
+                                    ysrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     ysrcell = CreateGridCell(ysrcell, item);
                                     gridData.setCell(ysrcell);
                                 }
                                 else
                                 {
                                     GridCell ysrcell = gridData.getCell(positionCol, positionRow);
-                                    ysrcell.HorzAlign = (int)Align.RIGHT;
+                                    ysrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     ysrcell.FontName = item.Font.Name;
                                     ysrcell.FontSize = item.Font.Size;
                                     ysrcell.RowHeight = SetRowHeight(item);
@@ -642,7 +642,7 @@ namespace CaltaFen.ROL.BLL
                                 positionRow = (ysRowCount + bsRowCount) - (x - 1);
                                 positionCol = 1;
                                 GridCell bscell = gridData.getCell(positionCol, positionRow);
-                                bscell.HorzAlign = (int)Align.LEFT;
+                                bscell.HorzAlign = (int)ALIGN.A_LEFT;
                                 bscell = CreateGridCell(bscell, item);
                                 gridData.setCell(bscell);
                                 break;
@@ -652,7 +652,7 @@ namespace CaltaFen.ROL.BLL
                                 {
                                     positionCol = printCol % 2 == 0 ? (printCol / 2) : ((printCol + 1) / 2);
                                     GridCell bsmcell = gridData.getCell(positionCol, positionRow);
-                                    bsmcell.HorzAlign = (int)Align.CENTER;
+                                    bsmcell.HorzAlign = (int)ALIGN.A_CENTER;
                                     bsmcell = CreateGridCell(bsmcell, item);
                                     gridData.setCell(bsmcell);
                                 }
@@ -660,7 +660,7 @@ namespace CaltaFen.ROL.BLL
                                 {
                                     positionCol = 2;
                                     GridCell bsmcell = gridData.getCell(positionCol, positionRow);
-                                    bsmcell.HorzAlign = (int)Align.RIGHT;
+                                    bsmcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     bsmcell.FontName = item.Font.Name;
                                     bsmcell.FontSize = item.Font.Size;
                                     bsmcell.RowHeight = SetRowHeight(item);
@@ -675,14 +675,14 @@ namespace CaltaFen.ROL.BLL
                                 if (printCol > 2)
                                 {
                                     GridCell bsrcell = gridData.getCell(positionCol, positionRow);
-                                    bsrcell.HorzAlign = (int)Align.RIGHT;
+                                    bsrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     bsrcell = CreateGridCell(bsrcell, item);
                                     gridData.setCell(bsrcell);
                                 }
                                 else
                                 {
                                     GridCell bsrcell = gridData.getCell(positionCol, positionRow);
-                                    bsrcell.HorzAlign = (int)Align.RIGHT;
+                                    bsrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     bsrcell.FontName = item.Font.Name;
                                     bsrcell.FontSize = item.Font.Size;
                                     bsrcell.RowHeight = SetRowHeight(item);
@@ -698,7 +698,7 @@ namespace CaltaFen.ROL.BLL
                                 positionRow = (gridData.RowCount - 1 - bxRowCount - yxRowCount) + x;
                                 positionCol = 1;
                                 GridCell bxcell = gridData.getCell(positionCol, positionRow);
-                                bxcell.HorzAlign = (int)Align.LEFT;
+                                bxcell.HorzAlign = (int)ALIGN.A_LEFT;
                                 bxcell = CreateGridCell(bxcell, item);
                                 gridData.setCell(bxcell);
                                 break;
@@ -708,7 +708,7 @@ namespace CaltaFen.ROL.BLL
                                 {
                                     positionCol = printCol % 2 == 0 ? (printCol / 2) : ((printCol + 1) / 2);
                                     GridCell bxmcell = gridData.getCell(positionCol, positionRow);
-                                    bxmcell.HorzAlign = (int)Align.CENTER;
+                                    bxmcell.HorzAlign = (int)ALIGN.A_CENTER;
                                     bxmcell = CreateGridCell(bxmcell, item);
                                     gridData.setCell(bxmcell);
                                 }
@@ -716,7 +716,7 @@ namespace CaltaFen.ROL.BLL
                                 {
                                     positionCol = 2;
                                     GridCell bxmcell = gridData.getCell(positionCol, positionRow);
-                                    bxmcell.HorzAlign = (int)Align.RIGHT;
+                                    bxmcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     bxmcell.FontName = item.Font.Name;
                                     bxmcell.FontSize = item.Font.Size;
                                     bxmcell.RowHeight = SetRowHeight(item);
@@ -731,14 +731,14 @@ namespace CaltaFen.ROL.BLL
                                 if (printCol > 2)
                                 {
                                     GridCell bxrcell = gridData.getCell(positionCol, positionRow);
-                                    bxrcell.HorzAlign = (int)Align.RIGHT;
+                                    bxrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     bxrcell = CreateGridCell(bxrcell, item);
                                     gridData.setCell(bxrcell);
                                 }
                                 else
                                 {
                                     GridCell bxrcell = gridData.getCell(positionCol, positionRow);
-                                    bxrcell.HorzAlign = (int)Align.RIGHT;
+                                    bxrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     bxrcell.FontName = item.Font.Name;
                                     bxrcell.FontSize = item.Font.Size;
                                     bxrcell.RowHeight = SetRowHeight(item);
@@ -752,7 +752,7 @@ namespace CaltaFen.ROL.BLL
                                 positionRow = (gridData.RowCount - 1 - yxRowCount) + x;
                                 positionCol = 1;
                                 GridCell yxcell = gridData.getCell(positionCol, positionRow);
-                                yxcell.HorzAlign = (int)Align.LEFT;
+                                yxcell.HorzAlign = (int)ALIGN.A_LEFT;
                                 yxcell = CreateGridCell(yxcell, item);
                                 gridData.setCell(yxcell);
                                 break;
@@ -762,7 +762,7 @@ namespace CaltaFen.ROL.BLL
                                 {
                                     positionCol = printCol % 2 == 0 ? (printCol / 2) : ((printCol + 1) / 2);
                                     GridCell yxmcell = gridData.getCell(positionCol, positionRow);
-                                    yxmcell.HorzAlign = (int)Align.CENTER;
+                                    yxmcell.HorzAlign = (int)ALIGN.A_CENTER;
                                     yxmcell = CreateGridCell(yxmcell, item);
                                     gridData.setCell(yxmcell);
                                 }
@@ -770,7 +770,7 @@ namespace CaltaFen.ROL.BLL
                                 {
                                     positionCol = 2;
                                     GridCell yxmcell = gridData.getCell(positionCol, positionRow);
-                                    yxmcell.HorzAlign = (int)Align.RIGHT;
+                                    yxmcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     yxmcell.FontName = item.Font.Name;
                                     yxmcell.FontSize = item.Font.Size;
                                     yxmcell.RowHeight = SetRowHeight(item);
@@ -785,14 +785,14 @@ namespace CaltaFen.ROL.BLL
                                 if (printCol > 2)
                                 {
                                     GridCell yxrcell = gridData.getCell(positionCol, positionRow);
-                                    yxrcell.HorzAlign = (int)Align.RIGHT;
+                                    yxrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     yxrcell = CreateGridCell(yxrcell, item);
                                     gridData.setCell(yxrcell);
                                 }
                                 else
                                 {
                                     GridCell yxrcell = gridData.getCell(positionCol, positionRow);
-                                    yxrcell.HorzAlign = (int)Align.RIGHT;
+                                    yxrcell.HorzAlign = (int)ALIGN.A_RIGHT;
                                     yxrcell.FontName = item.Font.Name;
                                     yxrcell.FontSize = item.Font.Size;
                                     yxrcell.RowHeight = SetRowHeight(item);
@@ -936,7 +936,7 @@ namespace CaltaFen.ROL.BLL
                             {
                                 if (exMes != "[sys_unittitle]")
                                 {
-                                    if (checker.CheckEvaluateSyntax(exMes, out var _))
+                                    if (checker.CheckEvaluateSyntax(exMes, out string _))
                                     {
                                         int sequence = query.AddExpressionColumn(exMes);
                                         // Only one query column is recorded per label. If a label
@@ -2104,7 +2104,7 @@ namespace CaltaFen.ROL.BLL
         /// <param name="cell">             当前单元格 </param>
         private void SetCalaCellColor(IReadonlyTable rTable, DataLinkDefine dataLinkitem, GridCell cell)
         {
-            DataLinkInfo info = rTable.GetDataLinkInfo(dataLinkitem.ID);
+            DataLinkInfo info = ((IDataAssist)rTable).GetDataLinkInfo(dataLinkitem.ID);
             if (info != null)
             {
                 if (info.FieldDefine == null)

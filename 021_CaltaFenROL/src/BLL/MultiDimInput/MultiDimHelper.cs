@@ -688,7 +688,7 @@ namespace CaltaFen.ROL.BLL.MultiDimInput
         /// <param name="dataRegId">数据区域ID</param>
         /// <param name="multiDimSet">维度项集合</param>
         /// <param name="newDataRecord">是否新增</param>
-        public static void UpdateDataQuery(IDataQuery dataQuery, CaltaFen.Nep.IContext context, int dataRegId, IList<MultiDimItem> multiDimSet, bool newDataRecord)
+        public static void UpdateDataQuery(IDataQuery dataQuery, CaltaFen.Nep.IContext context, int dataRegId, IList<MultiDimItem> multiDimSet, bool newDataRecord = false)
         {
             // A null set leaves the query unchanged. A null query with a non-null set throws.
             if (multiDimSet == null)
