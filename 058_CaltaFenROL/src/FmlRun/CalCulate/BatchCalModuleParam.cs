@@ -4,7 +4,6 @@ namespace CaltaFen.ROL.FmlRun.CalCulate
     using CaltaFen.ROL.FmlRun.Check;
     using global::Portal.API.Para;
     using System;
-using Portal.API.Para;
 
     public class BatchCalModuleParam : ModelParamType
     {

@@ -120,7 +120,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                 do
                 {
                     bt=new Bitmap(this.PageWidth, this.PageHeight);
-                    objWebBrowser.DrawToBitmap(bt, new Rectangle(0, 0, this.PageWidth, offSetY));
+                    objWebBrowser.DrawToBitmap(bt, new System.Drawing.Rectangle(0, 0, this.PageWidth, offSetY));
                     Bitmaps.Add(bt);
                     //滚动下一页
                     Count++;
@@ -178,7 +178,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                     string FileName = string.Format("{0}.bmp",i++);
                     string savepath = Path.Combine(Directorypath, FileName);
                     bmp.Save(savepath);
-                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(bmp, ImageFormat.Bmp);
+                    iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(File.ReadAllBytes(savepath));
                     // Scales a 760-pixel-wide shot to 570 points, which fits inside the A4 width
                     // of 595 minus the 27 points of side margins.
                     img.ScalePercent((float)75);
