@@ -183,7 +183,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput
                     _studio.Services.DataAreaCode,
                     unitKey,
                     true,
-                      out readOnlyReaonList);
+                      ref readOnlyReaonList);
                 }
                 else
                 {
@@ -195,7 +195,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput
                     _studio.Services.DataAreaCode,
                     unitKey,
                     true,
-                      out readOnlyReaonList);
+                      ref readOnlyReaonList);
                 }
 
                 // A missing UserData entry counts as false. A value that is present but is not a

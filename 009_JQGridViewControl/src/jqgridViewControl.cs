@@ -319,6 +319,7 @@ namespace JQGridViewControl
         tcaMiddle = ctaCenter,
         cellTextCenter = ctaCenter,
         cellTextLeft = ctaFore,
+        Align_Center = ctaCenter,
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]

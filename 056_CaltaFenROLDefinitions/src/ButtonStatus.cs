@@ -42,6 +42,10 @@ namespace CaltaFen.ROL.Definitions
         /// Un show button: the value ButtonConfigModel.SaveConfigResult uses.
         /// </summary>
         UnShowButton = 8,
+        /// <summary>
+        /// 隐藏 (hide): the name ModelButtonConfig uses for btn_Hide.
+        /// </summary>
+        隐藏 = btn_Hide,
 
     }
 }

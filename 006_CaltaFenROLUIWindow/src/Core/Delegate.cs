@@ -45,6 +45,14 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// Browse: the value CheckRejectForms' designer sets.
         /// </summary>
         Browse = 21,
+        /// <summary>
+        /// Ready: the value ModelButtonConfig's designer sets.
+        /// </summary>
+        Ready = 22,
+        /// <summary>
+        /// Unknown: the value CommentFrom's designer sets.
+        /// </summary>
+        Unknown = 23,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
