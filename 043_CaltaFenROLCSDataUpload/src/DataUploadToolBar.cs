@@ -8,6 +8,7 @@ using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
 using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.CommonControl;
+using CaltaFen.ROL.CS.DataInput;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -40,3 +40,5 @@ namespace CaltaFen.ROL.Client.Util { }
 namespace CaltaFen.ROL.Client.Webservice.Convent { }
 namespace CaltaFen.ROL.Client.WinMain.Common.Helper { }
 namespace CaltaFen.ROL.Client.WinMain.Common.UI { }
+namespace CaltaFen.ROL.Client.CFS.Common.Manager { }
+namespace CaltaFen.ROL.Client.Common.QueryPanel.Control.Sql { }

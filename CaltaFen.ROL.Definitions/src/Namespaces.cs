@@ -57,3 +57,5 @@ namespace CaltaFen.ROL.DataAccess.Data { }
 namespace CaltaFen.ROL.DataAccess.Impl.Security { }
 namespace CaltaFen.ROL.Security { }
 namespace CaltaFen.ROL.Definitions.Expression.Nodes { }
+namespace CaltaFen.ROL.DataState.Common { }
+namespace CaltaFen.ROL.Dimension { }

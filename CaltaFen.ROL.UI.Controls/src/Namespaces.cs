@@ -197,3 +197,4 @@ namespace CaltaFen.ROL.UI.Data { }
 namespace CaltaFen.ROL.UI.Utils { }
 namespace CaltaFen.ROL.UI.Util { }
 namespace CaltaFen.ROL.UI.Support.Web.Script.Serialization { }
+namespace CaltaFen.ROL.UI.Controls.Controls { }
