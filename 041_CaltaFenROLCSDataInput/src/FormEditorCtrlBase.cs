@@ -154,7 +154,7 @@ namespace CaltaFen.ROL.CS.DataInput
         private PriorityEvent<AttachedFileNotify> _onDownLoadAttachedFile = new PriorityEvent<AttachedFileNotify>();
         private readonly PriorityEvent<AttachedFileNotify> _onPreviewAttachedFile = new PriorityEvent<AttachedFileNotify>();
         private IContainer components;
-        private ProviderSource providerSource1;
+        private CaltaFen.ROL.UI.Window.DataBind.ProviderSource providerSource1;
         private PriorityEvent<FormLoadedNotify> _formLoaded = new PriorityEvent<FormLoadedNotify>();
 
         public FormEditorCtrlBase()
