@@ -121,6 +121,16 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FieldMapping
             // page from the updated data.
             base.SendMessage(new MsgRefreshPage(mappingData.CurrentPage, mappingData.TotalPage, entityMappingConst.ModelName));
         }
+        private void FormulaMappingSet(string valuePath)
+        {
+            BaseMappingConst formulaMappingConst = BaseMappingConst.FormulaMappingConst;
+            FormulaInitParam formulaInitParam = (FormulaInitParam)formulaMappingConst.GetInitParam();
+            // Formula mapping reads every section of the file (one per form code) and replaces
+            // the session data of the task completely.
+            FormulaMappingData value = FormulaMappingDataManager.GetDataFormFile(valuePath, formulaInitParam.TaskId);
+            base.HttpContext.Session[formulaMappingConst.SessionSource] = new FormulaInitParam(formulaInitParam.TaskId, value);
+            base.SendMessage(new MsgRefreshTable(formulaMappingConst.GetTableGridName()));
+        }
         private void FieldMappingSet(string valuePath)
         {
             IniReader iniReader = new IniReader(valuePath);

@@ -577,6 +577,43 @@ namespace CaltaFen.ROL.UI.Common.Mapping.MappingSource
             }
         }
 
+        /// <summary>
+        /// Checks that every mapped value of the data has the online-report field format; the
+        /// bad ones are listed in errorMsg, one line each. Returns the data that was checked.
+        /// </summary>
+        public static FieldMappingData CheckFieldMappingData(FieldMappingData fieldMappingData, out string errorMsg, out bool hasError)
+        {
+            if (fieldMappingData == null)
+            {
+                errorMsg = "没有指标映射数据";
+                hasError = true;
+                return null;
+            }
+
+            StringBuilder errorMsgBuilder = new StringBuilder();
+            foreach (var formKeyValue in fieldMappingData._formMappingData)
+            {
+                if (formKeyValue.Key == FieldMappingFlagSection)
+                {
+                    continue;
+                }
+
+                foreach (var key in formKeyValue.Value.GetAllKeys())
+                {
+                    string mappingVal = formKeyValue.Value.GetMappingValue(key);
+                    if (!string.IsNullOrEmpty(mappingVal) && !FieldMappingModel.NbMapping.nbFieldRegex.IsMatch(mappingVal))
+                    {
+                        errorMsgBuilder.Append("表单").Append(formKeyValue.Key).Append("中指标").Append(key)
+                            .Append("对应的映射值").Append(mappingVal).Append("格式不正确").AppendLine();
+                    }
+                }
+            }
+
+            errorMsg = errorMsgBuilder.ToString();
+            hasError = errorMsgBuilder.Length > 0;
+            return fieldMappingData;
+        }
+
         // 构造函数
         public FieldMappingData(Dictionary<string, KeyValueDic> formMappingData)
         {
