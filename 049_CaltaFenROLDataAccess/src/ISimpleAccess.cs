@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.DataAccess
         /// </summary>
         NameValueSet RowLocator { get; set; }
 
-        AbstractData Evaluate(int taskId, string expression, IEnumerable<DynamicDataFinder> externalDataFinders);
+        AbstractData Evaluate(int taskId, string expression, IEnumerable<DynamicDataFinder> externalDataFinders = null);
 
         Expression BuildExpression(int taskId, string expression, IEnumerable<DynamicDataFinder> externalDataFinders);
 

@@ -451,5 +451,7 @@ namespace CaltaFen.ROL.Definitions {
         LK_Transfer_ReleaseSucceed_NoAccided = 145,
         公式生成器 = 146,
         子系统 = 147,
+        EntityAttachedDataNotification = 148,
+        EntityAttachedDataNotificationFail = 149,
     }
 }

@@ -42,5 +42,11 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             }
             set { base[regionId] = value; }
         }
+
+        /// <summary>是否有这个区域的数据（不建立区域）</summary>
+        public bool HasRegion(String regionId)
+        {
+            return ContainsKey(regionId);
+        }
     }
 }
