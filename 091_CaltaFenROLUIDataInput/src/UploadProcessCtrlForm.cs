@@ -8,7 +8,6 @@ using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.Nep.Util;
 using CaltaFen.Nep.Expression;
 
-using CaltaFen.ROL.UI.Resources;
 using CaltaFen.ROL.DataState;
 
 namespace CaltaFen.ROL.UI.DataInput

@@ -1,7 +1,6 @@
 using System.Web;
 
 using CaltaFen.Nep;
-using CaltaFen.ROL.UI.Common.EntityTree;
 using CaltaFen.ROL.UI.Common.Wizard;
 using CaltaFen.ROL.UI.Common.Wizard.Service;
 using CaltaFen.ROL.DataAccess;

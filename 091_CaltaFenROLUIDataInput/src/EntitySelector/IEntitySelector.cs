@@ -1,6 +1,5 @@
 using CaltaFen.Nep.Util;
 using CaltaFen.ROL.UI.Model.Common;
-using CaltaFen.ROL.UI.Resources;
 
 namespace CaltaFen.ROL.UI.DataInput.EntitySelector
 {
