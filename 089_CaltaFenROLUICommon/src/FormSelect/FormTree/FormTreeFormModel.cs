@@ -9,14 +9,19 @@ using CaltaFen.ROL.UI.Common.Mapping.Msg;
 namespace CaltaFen.ROL.UI.Common.FormSelect.FormTree
 {
     /// <summary>
-    /// Form model of the form tree (FormTree.ascx), named by the page that hosts it. A
-    /// MsgInitFormTreeForm sent to its name sets the task whose forms it shows and clears the
-    /// selection; the "Select" command tells the page, with MsgFormTreeSelect under its name,
-    /// which form node was selected. The static getters read the selection by model name.
+    /// Form model of the form tree (FormTree.ascx), named by the page that hosts it; its tree
+    /// (FormTreeModel) and data set (FormTreeDataSet) are named after it (FormTreeConst). A
+    /// MsgInitFormTreeForm sent to its name sets the task whose forms the tree shows and has the
+    /// tree load them. The static getters read the form selected in the tree, by model name.
     /// </summary>
     [ModelAttribute]
     public class FormTreeFormModel : WebForm<IFormTreeFormProvider>
     {
+        public FormTreeFormModel(string name, ScopeCode scope)
+            : base(name, scope)
+        {
+        }
+
         public override void OnLoad(HttpContext context)
         {
             base.OnLoad(context);
@@ -30,26 +35,27 @@ namespace CaltaFen.ROL.UI.Common.FormSelect.FormTree
                 return;
             }
             Provider.TaskId = msg.TaskId;
-            Provider.SelectedItem = null;
-        }
-
-        public override void Command()
-        {
-            if (Provider.CommandName == "Select" && Provider.SelectedItem != null)
+            TreeModel tree = Domain[FormTreeConst.GetFormTreeModelName(Name)] as TreeModel;
+            if (tree != null)
             {
-                SendMessage(new MsgFormTreeSelect(Provider.SelectedItem, Name));
+                tree.Provider.SelectedItem = null;
+            }
+            FormTreeDataSet dataSet = Domain[FormTreeConst.GetFormTreeDataSetModelName(Name)] as FormTreeDataSet;
+            if (dataSet != null)
+            {
+                dataSet.Reload();
             }
         }
 
-        private static HtmlTreeItem GetSelectItem(ModelDomain domain, string modelName)
+        private static TreeItem GetSelectItem(ModelDomain domain, string modelName)
         {
             if (domain == null)
                 throw new ArgumentNullException("domain");
 
-            FormTreeFormModel model = domain[modelName] as FormTreeFormModel;
-            if (model == null)
+            TreeModel tree = domain[FormTreeConst.GetFormTreeModelName(modelName)] as TreeModel;
+            if (tree == null)
                 throw new NullReferenceException("类型转换失败，无法查询到表单树模型" + modelName);
-            return model.Provider.SelectedItem;
+            return tree.Provider.SelectedItem;
         }
 
         /// <summary>
@@ -57,7 +63,7 @@ namespace CaltaFen.ROL.UI.Common.FormSelect.FormTree
         /// </summary>
         public static bool IsSelectFormCode(ModelDomain domain, string modelName)
         {
-            HtmlTreeItem item = GetSelectItem(domain, modelName);
+            TreeItem item = GetSelectItem(domain, modelName);
             return item != null && !string.IsNullOrEmpty(item.Key);
         }
 
