@@ -3,3 +3,5 @@
 namespace CaltaFen.ROL.UI.Common.Mapping.FormTree { }
 namespace CaltaFen.ROL.UI.Common.Resource { }
 namespace CaltaFen.ROL.UI.Common.Common { }
+namespace CaltaFen.ROL.UI.Common.Component { }
+namespace CaltaFen.ROL.UI.Common.Navigate.Model { }
