@@ -452,5 +452,7 @@ namespace CaltaFen.ROL.Definitions {
         公式生成器 = 146,
         子系统 = 147,
         TransError = Error,
+        EntityAttachedDataNotification = 148,
+        EntityAttachedDataNotificationFail = 149,
     }
 }
