@@ -1,5 +1,7 @@
 // Namespaces that first-commit files import (using) but from which they name no type that
 // is written yet: declared here so that those using directives resolve.
+namespace CaltaFen.ROL.DataInput.Plugin { }
+namespace CaltaFen.ROL.MultiStageDeploy.Module { }
 namespace CaltaFen.ROL.UI.Assemblies.BLL { }
 namespace CaltaFen.ROL.UI.Authority.Authority { }
 namespace CaltaFen.ROL.UI.Chart.MSChart.Setting.Chart { }
@@ -8,6 +10,7 @@ namespace CaltaFen.ROL.UI.Common.Analysis.Msg { }
 namespace CaltaFen.ROL.UI.Common.Authority { }
 namespace CaltaFen.ROL.UI.Common.CodeHelper { }
 namespace CaltaFen.ROL.UI.Common.CommData { }
+namespace CaltaFen.ROL.UI.Common.Component { }
 namespace CaltaFen.ROL.UI.Common.Constant { }
 namespace CaltaFen.ROL.UI.Common.FilterTrees { }
 namespace CaltaFen.ROL.UI.Common.FormSelect.CommonQuery.DataSet { }
@@ -19,6 +22,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.Tool.Merge { }
 namespace CaltaFen.ROL.UI.Common.Menu { }
 namespace CaltaFen.ROL.UI.Common.ModelDefType { }
 namespace CaltaFen.ROL.UI.Common.ModelHelper.NC { }
+namespace CaltaFen.ROL.UI.Common.Navigate.Model { }
 namespace CaltaFen.ROL.UI.Common.Notification { }
 namespace CaltaFen.ROL.UI.Common.Pages { }
 namespace CaltaFen.ROL.UI.Common.ParameterTransform { }
@@ -26,8 +30,10 @@ namespace CaltaFen.ROL.UI.Common.Salve { }
 namespace CaltaFen.ROL.UI.Common.SelectUI.FormSearchForm { }
 namespace CaltaFen.ROL.UI.Common.Selector { }
 namespace CaltaFen.ROL.UI.Common.Tree { }
+namespace CaltaFen.ROL.UI.Common.Tree.Model { }
 namespace CaltaFen.ROL.UI.Common.ViewPublish { }
 namespace CaltaFen.ROL.UI.Common.ViewTab { }
+namespace CaltaFen.ROL.UI.Common.Web { }
 namespace CaltaFen.ROL.UI.CommonForm { }
 namespace CaltaFen.ROL.UI.CommonQuery { }
 namespace CaltaFen.ROL.UI.Components { }
@@ -102,6 +108,7 @@ namespace CaltaFen.ROL.UI.Domains.CheckHistory { }
 namespace CaltaFen.ROL.UI.Entity { }
 namespace CaltaFen.ROL.UI.EntityForm { }
 namespace CaltaFen.ROL.UI.EntitySelector { }
+namespace CaltaFen.ROL.UI.EntityTree.Data { }
 namespace CaltaFen.ROL.UI.EntityTree.EntityDatasControl { }
 namespace CaltaFen.ROL.UI.EntityTree.EntitySelect { }
 namespace CaltaFen.ROL.UI.EntityTree.Global { }

@@ -1,5 +1,6 @@
 using CaltaFen.ROL.Export;
 using CaltaFen.ROL.UI.Common.DownLoad;
+using DownloadUrlInfo = CaltaFen.ROL.UI.Common.DownLoad.DownloadUrlInfo;
 using CaltaFen.ROL.UI.Common.Log;
 using CaltaFen.Nep;
 using System;

@@ -11,6 +11,7 @@ using CaltaFen.ROL.UI.Controls.Data;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
+using Model = CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.UI.Common;

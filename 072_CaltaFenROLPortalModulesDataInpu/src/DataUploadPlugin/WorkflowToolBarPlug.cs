@@ -15,7 +15,7 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Versions;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.DataState;
-using CaltaFen.ROL.DataState.DataStatusManager;
+using static CaltaFen.ROL.DataState.DataStatusManager;
 using CaltaFen.ROL.DataState.FinalAccountsStatus;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.DataInput.MSG;

@@ -26,6 +26,11 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
 
         }
 
+        public virtual void Request()
+        {
+            ((TaskSelectModel)_domain[_modelName]).Submit(false);
+        }
+
         public virtual StepInfo Response(object info)
         {
             // If the message is not an MSGTaskSelect, msg is null and the TaskSelectInfo

@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
     /// <summary>
     /// 表单检索服务类
     /// </summary>
-    class FormTreeWithSearchService
+    public class FormTreeWithSearchService
     {
         public static readonly int FormSearchChooseWidth = 400;
 

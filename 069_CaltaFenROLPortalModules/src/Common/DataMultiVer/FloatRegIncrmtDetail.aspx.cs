@@ -876,6 +876,22 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
                 get { return new string[0]; }
             }
 
+            // The grid is loaded by the grid model's own LoadGridData, and no
+            // cell attributes are named, so these are never asked for a value.
+            public GridData LoadGridData()
+            {
+                return null;
+            }
+
+            public string GetAttrValue(GridData gridData, int rowNum, int colNum, string attrName)
+            {
+                return null;
+            }
+
+            public void SetAttrValue(GridData gridData, int rowNum, int colNum, string attrName, string attrValue)
+            {
+            }
+
             #endregion
         }
 

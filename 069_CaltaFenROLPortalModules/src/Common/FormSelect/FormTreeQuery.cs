@@ -626,6 +626,52 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
 			return hs;
 		}
 
+		/// <summary>
+		/// Keys of the direct children; the empty leaf shown without a task has no key.
+		/// </summary>
+		public virtual HashSet<string> GetDirChildsKey(string parentKey)
+		{
+			HashSet<string> keys = new HashSet<string>();
+			foreach (var item in GetDirChilds(parentKey))
+			{
+				if (item.Key != null)
+				{
+					keys.Add(item.Key);
+				}
+			}
+			return keys;
+		}
+
+		/// <summary>
+		/// All nodes under parentKey, each followed by its own children, with ParentId set.
+		/// </summary>
+		public virtual ICollection<MTreeItem> GetAllChilds(string parentKey)
+		{
+			List<MTreeItem> items = new List<MTreeItem>();
+			foreach (var item in GetDirChilds(parentKey))
+			{
+				if (item.Key == null)
+				{
+					continue;
+				}
+				if (item.ParentId == null && !string.IsNullOrEmpty(parentKey))
+				{
+					item.ParentId = parentKey;
+				}
+				items.Add(item);
+				if (item.HasChildren)
+				{
+					items.AddRange(GetAllChilds(item.Key));
+				}
+			}
+			return items;
+		}
+
+		public virtual ICollection<MTreeItem> GetAllNodes()
+		{
+			return GetAllChilds(null);
+		}
+
    		#endregion
 
 		#endregion

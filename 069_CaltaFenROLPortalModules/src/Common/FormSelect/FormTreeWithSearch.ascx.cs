@@ -5,6 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Portal.API;
+using Module = Portal.API.Module;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Common.FormSelect;
 using CaltaFen.ROL.UI.Controls.PlugIn.FormUIPlugIn;
@@ -94,7 +95,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
     /// Derives model names from the URL prefix, parses form id lists and builds tree queries by
     /// reflection. The name helpers here must stay in step with the IDs set in Page_Load.
     /// </summary>
-    public class FormTreeWithSearchService : CaltaFen.ROL.UI.Common.FormSelect.FormSearchForm.FormTreeWithSearchService
+    public class FormTreeWithSearchService : CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FormTreeWithSearchService
     {
         /// <summary>
         /// 根据Guid得到选中的表单们的值

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.DataState;
-using CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.PageModel.LTUploadOption;
+using static CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.PageModel.LTUploadOption;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 
