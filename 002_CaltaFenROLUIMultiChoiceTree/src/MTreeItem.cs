@@ -13,6 +13,9 @@ namespace CaltaFen.ROL.UI.MultiChoiceTree
 
         public string RState { get; set; }
 
+        /// <summary>Check state shown by the multi-choice tree: 0 not chosen, 2 chosen.</summary>
+        public int State { get; set; }
+
         public ICollection<MTreeItem> ChildrenNodes { get; set; }
 
         public MTreeItem()

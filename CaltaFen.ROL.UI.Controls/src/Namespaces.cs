@@ -2,6 +2,8 @@
 // is written yet: declared here so that those using directives resolve.
 namespace CaltaFen.ROL.DataInput.Plugin { }
 namespace CaltaFen.ROL.MultiStageDeploy.Module { }
+namespace CaltaFen.ROL.UI.Application.UserFormulaManageControl.Model { }
+namespace CaltaFen.ROL.UI.Application.UserFormulaManageControl.Providers { }
 namespace CaltaFen.ROL.UI.Assemblies.BLL { }
 namespace CaltaFen.ROL.UI.Authority.Authority { }
 namespace CaltaFen.ROL.UI.Chart.MSChart.Setting.Chart { }
@@ -10,6 +12,7 @@ namespace CaltaFen.ROL.UI.Common.Analysis.Msg { }
 namespace CaltaFen.ROL.UI.Common.Authority { }
 namespace CaltaFen.ROL.UI.Common.CodeHelper { }
 namespace CaltaFen.ROL.UI.Common.CommData { }
+namespace CaltaFen.ROL.UI.Common.CommonModelDefine.Model { }
 namespace CaltaFen.ROL.UI.Common.Component { }
 namespace CaltaFen.ROL.UI.Common.Constant { }
 namespace CaltaFen.ROL.UI.Common.FilterTrees { }
@@ -27,6 +30,7 @@ namespace CaltaFen.ROL.UI.Common.Notification { }
 namespace CaltaFen.ROL.UI.Common.Pages { }
 namespace CaltaFen.ROL.UI.Common.ParameterTransform { }
 namespace CaltaFen.ROL.UI.Common.Salve { }
+namespace CaltaFen.ROL.UI.Common.SelectUI.CommonModelDefine.Model { }
 namespace CaltaFen.ROL.UI.Common.SelectUI.FormSearchForm { }
 namespace CaltaFen.ROL.UI.Common.Selector { }
 namespace CaltaFen.ROL.UI.Common.Tree { }
@@ -36,6 +40,7 @@ namespace CaltaFen.ROL.UI.Common.ViewTab { }
 namespace CaltaFen.ROL.UI.Common.Web { }
 namespace CaltaFen.ROL.UI.CommonForm { }
 namespace CaltaFen.ROL.UI.CommonQuery { }
+namespace CaltaFen.ROL.UI.CommonQuery.Model.DataSet { }
 namespace CaltaFen.ROL.UI.Components { }
 namespace CaltaFen.ROL.UI.Controls.Actions.Conditions { }
 namespace CaltaFen.ROL.UI.Controls.Adapter { }
