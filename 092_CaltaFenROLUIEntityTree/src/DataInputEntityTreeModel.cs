@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.UI.EntityTree
     using CaltaFen.ROL.UI.Model.Common;
     using CaltaFen.ROL.Workflow.Report;
     using CaltaFen.ROL.Workflow.Report.ToDo;
-    using Portal;
+    using global::Portal;
     using global::Portal.API;
     using System;
     using System.Collections;
@@ -86,7 +86,7 @@ using global::Portal.API;
         {
             IProfileServices profileServices = new ProfileServices();
             ProfileDef<String> profileDef = new ProfileDef<String>();
-            profileDef.UserID = Context.GetRolContext(context).UserID;
+            profileDef.UserID = CaltaFen.Nep.Context.GetRolContext(context).UserID;
             profileDef.Section = DefaultEntity;
             profileDef.IsSerialize = false;
             profileDef.Contents = entityKeyData;
@@ -102,7 +102,7 @@ using global::Portal.API;
         {
             IProfileServices profileServices = new ProfileServices();
             ProfileDef<String> profileDef = new ProfileDef<String>();
-            profileDef.UserID = Context.GetRolContext(context).UserID;
+            profileDef.UserID = CaltaFen.Nep.Context.GetRolContext(context).UserID;
             profileDef.Section = DefaultEntity;
             profileDef.IsSerialize = false;
             profileDef = profileServices.QueryProfile(profileDef);
@@ -250,7 +250,7 @@ using global::Portal.API;
             // 获取单位视图关联表查询操作实体
             IEntityGroupQuery entityGroupQuery = EntityGroupFactory.GetEntityGroupQueryInstance();
 
-            IActorEntityGroupLink actorEntityGroupLinkInstance = ActorEntityViewLinkManagerFactory.GetActorEntityGroupLinkInstance();
+            IActorEntityGroupLinkManager actorEntityGroupLinkInstance = ActorEntityViewLinkManagerFactory.GetActorEntityGroupLinkInstance();
             // The link is read before deleting: its group id is the target of both removals below.
             ActorEntityGroupLink actorEntityGroupLink = actorEntityGroupLinkInstance.GetUserLinkedEntityGroup(this.Context, Provider.GetTaskInfo.TaskId, Context.GetRolContext(this.Context).UserID);
 
@@ -470,13 +470,13 @@ using global::Portal.API;
             }
             else
             {
-                System.Collections.Generic.List<Portal.ModulePara> paras = Module.GetModuleParas(Provider.DataInputModuleTabRef, Provider.DataInputModuleRef);
+                System.Collections.Generic.List<global::Portal.ModulePara> paras = Module.GetModuleParas(Provider.DataInputModuleTabRef, Provider.DataInputModuleRef);
 
                 if (paras != null && paras.Count > 0)
                 {
                     decoder = new EntityParams();
 
-                    foreach (Portal.ModulePara para in paras)
+                    foreach (global::Portal.ModulePara para in paras)
                     {
                         switch (para.name)
                         {
@@ -1727,7 +1727,7 @@ using global::Portal.API;
         /// </summary>
         public void OnSelectChanged()
         {
-            IEntityData entityData = Provider.CurrentEntity;
+            EntityData entityData = Provider.CurrentEntity;
             if (entityData == null)
             {
                 return;

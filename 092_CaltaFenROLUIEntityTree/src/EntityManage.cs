@@ -568,10 +568,10 @@ namespace CaltaFen.ROL.UI.EntityTree
                           "window.close();" +
                        "}" +
                     "}else{" +
-                        Portal.API.Config.SSOGetDefultPageUrl() +
+                        global::Portal.API.Config.SSOGetDefultPageUrl() +
                     "}" +
                 "}else{" +
-                    Portal.API.Config.GetDefultPageUrl() +
+                    global::Portal.API.Config.GetDefultPageUrl() +
                 "}";
                 base.Provider.EvalScript = Script;
                 return;

@@ -6,34 +6,6 @@ using System.Collections;
 
 namespace CaltaFen.ROL.UI.EntityTree
 {
-    /// <summary>
-    /// Model Provider Interface
-    /// </summary>
-    public interface IEntitySelectForDeleteProvider : IWebFormProvider
-    {
-        #region Model context properties
-        /// <summary>
-        /// an ArrayList include the CheckedEntity
-        /// </summary>
-        System.Collections.ArrayList CheckedEntity
-        {
-            get;
-            set;
-        }
-        /// <summary>
-        /// whether delete user
-        /// </summary>
-        bool IsDeleteUser
-        {
-            get;
-            set;
-        }
-
-        string CloseWindow { get; set; }
-        #endregion
-    }
-
-
     #region Model Provider
     /// <summary>
     /// Web model provider class

@@ -31,6 +31,8 @@ namespace CaltaFen.ROL.UI.EntityTree
         private EntityViewDefine _entityViewdefine;
         private IEntityTable _entityTable;
         private EntityTreeItemBuilder _treeItemBuilder;
+        // 强制视图切换的键标识，随 MSGResetEntityTree 传来
+        private string ForceViewKey { get; set; }
 
         public EntityTreeDSModel(string name, Model.Model.ScopeCode scope)          
         {
@@ -89,6 +91,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                 // getters below do not query again for this reload.
                 _entityViewdefine = data.EntityViewDefine;
                 _entityTable = data.EntityTable;
+                ForceViewKey = data.ForceViewKey;
 
                 ReloadEx(data.SelectedKeys);
             }

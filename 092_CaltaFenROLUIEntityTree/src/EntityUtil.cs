@@ -642,7 +642,7 @@ namespace CaltaFen.ROL.UI.EntityTree
         /// <returns></returns>
         public static bool EntityViewCanAct(int operatorKey, EntityViewDefine entityView)
         {
-            AuthorityJudger aj = AuthorityJudgerProvider.GetJudger("EntityView");
+            AuthorityJudger aj = Default.GetJudger("EntityView");
             bool result = aj.canAct(operatorKey, entityView.ResKey, 0);
             return result;
         }
@@ -655,7 +655,7 @@ namespace CaltaFen.ROL.UI.EntityTree
         /// <returns></returns>
         public static bool EntityGroupCanAct(int actorKey, EntityGroupDefine entityGroup)
         {
-            AuthorityJudger aj = AuthorityJudgerProvider.GetJudger("EntityGroupResc");
+            AuthorityJudger aj = Default.GetJudger("EntityGroupResc");
             bool result = aj.canAct(actorKey, entityGroup.ResKey, 0);
             return result;
         }

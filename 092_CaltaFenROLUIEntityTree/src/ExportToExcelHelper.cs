@@ -49,15 +49,15 @@ namespace CaltaFen.ROL.UI.EntityTree
 
             //实体文件格式化
             IFont titleFont = _workbook.CreateFont();
-            titleFont.Color = HSSFColor.BLACK.index;
+            titleFont.Color = HSSFColor.Black.Index;
             titleFont.FontHeightInPoints = 12;
             titleFont.Boldweight = 2;
             headerStyle = _workbook.CreateCellStyle();
             headerStyle.SetFont(titleFont);
-            headerStyle.Alignment = HorizontalAlignment.CENTER;
+            headerStyle.Alignment = HorizontalAlignment.Center;
 
             IFont font = _workbook.CreateFont();
-            font.Color = HSSFColor.BLACK.index;
+            font.Color = HSSFColor.Black.Index;
             font.FontHeightInPoints = 12;
             font.FontName = "宋体";
             dataStyle = _workbook.CreateCellStyle();

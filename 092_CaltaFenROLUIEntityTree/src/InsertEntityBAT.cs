@@ -281,7 +281,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                                 // Access is checked for each row here because the queries above
                                 // turned off filtering by authority. temp can be null if the key
                                 // has disappeared since the first query.
-                                if (!DataAuthority.CanOperateEntity(Context, view, displaceTable.DataAreaCode, temp.EntityKeyData, DataOperatorType.Modify, TableDefine.DateVersionForAll))
+                                if (!DataAuthority.CanOperateEntity(Context, view, displaceTable.DataAreaCode, temp.EntityKeyData, CaltaFen.ROL.DataAccess.Authority.EntityOperations.Update, TableDefine.DateVersionForAll))
                                 {
                                     ErrorInfo.Add(string.Format("行{0}:{1}", displaceSrcIndex + 1, "单位信息无权限修改"));
                                     continue;
@@ -358,13 +358,13 @@ namespace CaltaFen.ROL.UI.EntityTree
         /// <summary>
         /// 获取任务状态信息
         /// </summary>
-        public DataAccess.State.MemJobState JobState
+        public CaltaFen.ROL.DataAccess.State.MemJobState JobState
         {
             get
             {
                 // This looks the job up on every access and returns null until StartJob has
                 // registered it.
-                return DataAccess.State.JobStateManager.GetJobState(this._jobGuid) as DataAccess.State.MemJobState;
+                return CaltaFen.ROL.DataAccess.State.JobStateManager.GetJobState(this._jobGuid) as CaltaFen.ROL.DataAccess.State.MemJobState;
             }
         }
 
@@ -388,9 +388,9 @@ namespace CaltaFen.ROL.UI.EntityTree
         /// <param name="title"></param>
         private void StartJob(string title)
         {
-            DataAccess.State.MemJobState jobState = new DataAccess.State.MemJobState(this.JobGuid, title);
+            CaltaFen.ROL.DataAccess.State.MemJobState jobState = new CaltaFen.ROL.DataAccess.State.MemJobState(this.JobGuid, title);
             jobState.TotalStepCount = 100;
-            DataAccess.State.JobStateManager.AddJobState(jobState);
+            CaltaFen.ROL.DataAccess.State.JobStateManager.AddJobState(jobState);
         }
 
         /// <summary>

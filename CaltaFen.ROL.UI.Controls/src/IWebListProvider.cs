@@ -15,5 +15,8 @@ namespace CaltaFen.ROL.UI.Controls
 
         /// <summary>A value the list's model keeps with it between requests.</summary>
         object Tag { get; set; }
+
+        /// <summary>A message for the user.</summary>
+        string AlertMessage { get; set; }
     }
 }

@@ -49,5 +49,8 @@ namespace CaltaFen.ROL.UI.Controls
         public string ToolTip { get; set; }
 
         public bool IsVirtualNode { get; set; }
+
+        /// <summary>Named values sent to the client with the node.</summary>
+        public System.Collections.Generic.Dictionary<string, string> CustomDatas { get; set; }
     }
 }

@@ -12,5 +12,7 @@ namespace CaltaFen.ROL.UI.Controls
         public string[] SelectedKeys { get; set; }
 
         public object Tag { get; set; }
+
+        public string AlertMessage { get; set; }
     }
 }

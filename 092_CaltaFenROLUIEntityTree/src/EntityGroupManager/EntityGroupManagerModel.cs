@@ -193,7 +193,7 @@ namespace CaltaFen.ROL.UI.EntityTree.EntityGroupManager
                         }
                         else
                         {
-                            List<TaskDefine> tasks = DataAccess.DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(Context).GetAllTaskDefines();
+                            List<TaskDefine> tasks = CaltaFen.ROL.DataAccess.DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(Context).GetAllTaskDefines();
                             foreach (TaskDefine task in tasks)
                             {
                                 taskIds.Add(task.ID);

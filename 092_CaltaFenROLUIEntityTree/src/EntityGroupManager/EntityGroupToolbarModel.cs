@@ -418,7 +418,7 @@ namespace CaltaFen.ROL.UI.EntityTree.EntityGroupManager
                 itemKey = parentGroup.ID;
             }
             // The list was built leaf first, so it is reversed to put the root first.
-            return str.Split(',').Reverse().ToArray();
+            return Enumerable.Reverse(str.Split(',')).ToArray();
         }
     }
 }

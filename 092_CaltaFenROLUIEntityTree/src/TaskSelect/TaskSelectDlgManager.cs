@@ -711,7 +711,7 @@ namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
         /// <returns>任务分组名字</returns>
         private static string GetTaskGroupNameFromModule(string tabRef, string moduleRef)
         {
-            List<ModulePara> paras = Portal.API.Module.GetModuleParas(tabRef, moduleRef);
+            List<ModulePara> paras = global::Portal.API.Module.GetModuleParas(tabRef, moduleRef);
             for (int paraIndex = 0; paraIndex < paras.Count; paraIndex++)
             {
                 if (paras[paraIndex].name == ParamName_TaskGroup)
@@ -734,7 +734,7 @@ namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
         private static PeriodFrom TryGetTaskAndPeriodFromModule(string tabRef, string moduleRef, CaltaFen.Nep.IContext context,
             out TaskPeriodDataArea taskPeriodDataArea, out string taskGroupName, out int taskId)
         {
-            List<ModulePara> paras = Portal.API.Module.GetModuleParas(tabRef, moduleRef);
+            List<ModulePara> paras = global::Portal.API.Module.GetModuleParas(tabRef, moduleRef);
             CurrentTask currentTaskId = new CurrentTask();
             int count = 0;
             taskId = -1;

@@ -120,6 +120,16 @@ namespace CaltaFen.ROL.UI.Model.Common
             Domain.SendMessage(this, message, inherit);
         }
 
+        /// <summary>
+        /// 刷新页面状态栏：statusTxt 为状态文字（null 时不改），details 为状态明细；脚本在处理后执行。
+        /// </summary>
+        public void RefreshStatus(String statusTxt, params String[] details)
+        {
+            var serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
+            Domain.AfterScript += "$.ui.status.refresh(" + serializer.Serialize(statusTxt) + ","
+                + serializer.Serialize(details ?? new String[0]) + ");";
+        }
+
         /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>
         internal virtual void CreateProvider()
         {
