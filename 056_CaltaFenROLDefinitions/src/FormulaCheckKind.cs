@@ -71,5 +71,9 @@ namespace CaltaFen.ROL.Definitions
 		Warning = fc_Warning,
 		WARNNING = fc_Warning,
 		WeakCheck = fc_Warning,
+		/// <summary>
+		/// The check FormFormulaCache builds from a field's own rules (required, enum code in list, leaf code): an error, so FormulaSelector runs it with the errors.
+		/// </summary>
+		FORMULA_CHECK_XML = fc_Error,
 	}
 }
