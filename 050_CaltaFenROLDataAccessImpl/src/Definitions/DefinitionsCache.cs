@@ -1025,7 +1025,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
             }
             // Result type 0 marks the error expression set by SetDataLinkError. Its token holds
             // the message.
-            if (dataLinkInfo.ExpressionNode.GetResultType() == 0)
+            if (dataLinkInfo.ExpressionNode.GetResultType() == GeneralResultType.Void)
             {
                 throw new ExpressionException(dataLinkInfo.ExpressionNode.MainNode.Token.data);
             }
