@@ -1023,7 +1023,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
                     this.BuildExpressionDataLink(_dataLinkParser.cloneSettings(), dataLink);
                 }
             }
-            // Result type 0 marks the error expression set by SetDataLinkError. Its token holds
+            // Result type Void marks the error expression set by SetDataLinkError. Its token holds
             // the message.
             if (dataLinkInfo.ExpressionNode.GetResultType() == GeneralResultType.Void)
             {
