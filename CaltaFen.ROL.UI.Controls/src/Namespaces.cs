@@ -80,7 +80,6 @@ namespace CaltaFen.ROL.UI.Controls.Web { }
 namespace CaltaFen.ROL.UI.Controls.WebButton { }
 namespace CaltaFen.ROL.UI.Controls.Window { }
 namespace CaltaFen.ROL.UI.Controls.WorkFlow { }
-namespace CaltaFen.ROL.UI.DataAccess { }
 namespace CaltaFen.ROL.UI.DataBase { }
 namespace CaltaFen.ROL.UI.DataInput.Base { }
 namespace CaltaFen.ROL.UI.DataInput.FormPanel { }

@@ -741,6 +741,11 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
             throw new NotSupportedException();
         }
 
+        public void LoadData(Dictionary<string, object> loadDataSetting)
+        {
+            throw new NotSupportedException();
+        }
+
         public void PrintTaskBegin(bool isCustomTemplet)
         {
             throw new NotSupportedException();
