@@ -42,6 +42,7 @@ namespace CaltaFen.ROL.Portal.Service { }
 namespace CaltaFen.ROL.Query.DataAccess { }
 namespace CaltaFen.ROL.Query.DataAccess.Authority { }
 namespace CaltaFen.ROL.Query.DataAccess.Cache { }
+namespace CaltaFen.ROL.Query.DataAccess.Caliber.Data { }
 namespace CaltaFen.ROL.Query.DataAccess.ConvertQuery { }
 namespace CaltaFen.ROL.Query.DataAccess.Manager { }
 namespace CaltaFen.ROL.Query.QueryModal { }

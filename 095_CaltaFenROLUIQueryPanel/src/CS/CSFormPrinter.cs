@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
     /// <summary>
     /// Takes all of its behaviour from Printer and adds no members of its own.
     /// </summary>
-    public class CSFormPrinter : Printer, CSIFormPrinter
+    public class CSFormPrinter : CaltaFen.ROL.UI.Controls.Printer, CSIFormPrinter
     {
     }
 }
