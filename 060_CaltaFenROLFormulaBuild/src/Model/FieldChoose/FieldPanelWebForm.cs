@@ -49,13 +49,13 @@ namespace CaltaFen.ROL.FormulaBuild.Model.FieldChoose
         {
             // The tab-change handler is registered on every load, postbacks included, so the panel
             // receives the message whenever the selected form changes.
-            this.Register<FormulaBuild.ModelDefine.MSG.MsgFormTabChange>(OnFormTabChange);
+            this.Register<MsgFormTabChange>(OnFormTabChange);
 
             if (!IsPostBack)
             {
                 // Initial defaults are set only on the first load, so a postback keeps whatever
                 // the page has already chosen.
-                Provider.SurveyFormType = ((int)SurveyFormType_Type.SurveyForm).ToString();
+                Provider.SurveyFormType = ((int)CaltaFen.ROL.Definitions.FormType.SurveyForm).ToString();
                 //默认使用Grid表格显示模式
                 Provider.ShowGridMode = ShowGridModeType.Grid.ToString();
             }
@@ -65,7 +65,7 @@ namespace CaltaFen.ROL.FormulaBuild.Model.FieldChoose
         {
             //此处对各类表单界面进行区分
             Provider.SelectFormType = msg.FormTabName.FormType.ToString();
-            if (msg.FormTabName.FormType == (int)SurveyFormType_Type.SurveyForm)
+            if (msg.FormTabName.FormType == (int)CaltaFen.ROL.Definitions.FormType.SurveyForm)
             {
                 bool ifRunTime = DataOperationManager.CheckIsRunTimeOrNot(this.Domain);
                 SurveyInfoGetter siGetter = new SurveyInfoGetter(ifRunTime, msg.FormTabName.Id, msg.FormTabName.Code, this.Context);

@@ -72,7 +72,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
         {
             try
             {
-                if (msg.FormTabName.FormType == (int)ROLEnums.FormType.FMT_SURVEY)
+                if (msg.FormTabName.FormType == (int)CaltaFen.ROL.Definitions.FormType.SurveyForm)
                 {
                     return;
                 }

@@ -153,7 +153,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
         /// <param name="isCreateNew">是否允许新建表达式，当选择单任务时，当不存在公式列表(公式列表为null)时，此参数必需为true</param>
         /// <param name="defaultShowFormId">表达式默认显示的Form</param>
         /// <param name="eType">业务类型</param>
-        public FormulaAccessList( List<FormulaAccess> formulaAccesses,  int taskId, bool isMulti,bool isCreateNew, int defaultShowFormId, ExprType eType)
+        public FormulaAccessList( List<FormulaAccess> formulaAccesses,  int taskId, bool isMulti,bool isCreateNew, int defaultShowFormId = -1, ExprType eType = ExprType.DEFAULT)
         {
             // The list may be null or empty only when isCreateNew is true; otherwise the editor
             // would have nothing to show and nothing it could add.
