@@ -103,7 +103,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
 
                 // Sorting uses the first field, which the add and update code also treat as the
                 // subject code; field order therefore matters.
-                query.AddSortNoItem(_runTimeFields.ElementAt(0), false, SortType.ST_CODE);
+                query.AddSortNoItem(_runTimeFields.ElementAt(0), false, EntityQuerySortMode.Order);
 
                 return query;
             }
@@ -147,7 +147,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 // the runtime one.
                 query.DesignTimeData = true;
 
-                query.AddSortNoItem(_desTimeFields.ElementAt(0), false, SortType.ST_CODE);
+                query.AddSortNoItem(_desTimeFields.ElementAt(0), false, EntityQuerySortMode.Order);
 
                 return query;
             }
