@@ -197,3 +197,7 @@ namespace CaltaFen.ROL.UI.Data { }
 namespace CaltaFen.ROL.UI.Utils { }
 namespace CaltaFen.ROL.UI.Util { }
 namespace CaltaFen.ROL.UI.Support.Web.Script.Serialization { }
+namespace CaltaFen.ROL.UI.Controls.EntityTree { }
+namespace CaltaFen.ROL.UI.Core.Controls.Grid { }
+namespace CaltaFen.ROL.UI.EntityTree.Options { }
+namespace CaltaFen.ROL.UI.Model2.Common { }
