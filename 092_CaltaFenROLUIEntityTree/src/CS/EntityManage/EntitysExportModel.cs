@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
             {
                 // Flush must run before ToByteArray so that buffered text reaches the returned
                 // bytes.
-                IExport formExport = new Export(new EntityFormDataAdapter());
+                IExport formExport = new CaltaFen.ROL.FormDataIO.Export(new EntityFormDataAdapter());
                 formExport.Init(fields);
                 formExport.AppendEntityDatas(allRows);
                 formExport.Flush();

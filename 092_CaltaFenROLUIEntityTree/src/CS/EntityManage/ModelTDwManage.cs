@@ -53,7 +53,7 @@ namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
             IDataDefinitionsManager manager = DataDefinitionsManagerFactory.NewInstance();
             IDataDefinitionsRuntimeController controller = manager.GetRuntimeController();
             int dwtableID = controller.QueryTableDefineByCode("DW").ID;
-            IDataAccessProvider provider = DefaultDataAccessProvider.NewDataAssist(Context);
+            IDataAssist provider = DefaultDataAccessProvider.NewDataAssist(Context);
             provider.ResetEntityCache(dwtableID, dataAreaCode);
         }
     }
