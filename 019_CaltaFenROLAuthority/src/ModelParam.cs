@@ -21,7 +21,7 @@ namespace CaltaFen.ROL.Authority {
 		public ModelParamType() { }
 
 
-		public ModelParamType(string code,ParaDefine[]  moduleParams )
+		public ModelParamType(string code,params ParaDefine[]  moduleParams )
 		{
 			Code = code;
 			Params = moduleParams;

@@ -878,7 +878,7 @@ namespace CaltaFen.ROL.DataState
         /// <param name="entityKey">实体键</param>
         /// <param name="forms">表代码列表</param>
         /// <returns>数据状态</returns>
-        RolDataState GetEntityState(int taskid, string period, string areaCode, string entityKey, int[] forms);
+        RolDataState GetEntityState(int taskid, string period, string areaCode, string entityKey, int[] forms = null);
 
         /// <summary>
         /// 获取单位各表数据状态

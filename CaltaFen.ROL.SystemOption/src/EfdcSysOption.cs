@@ -2,11 +2,26 @@ namespace CaltaFen.ROL.SystemOption
 {
     /// <summary>
     /// System options of the EFDC and ETL interfaces: the service addresses, the ETL export task,
-    /// and whether cells filled by EFDC extraction stay editable.
+    /// and whether cells filled by EFDC extraction stay editable; per task, the ETL task it runs.
     /// </summary>
-    public static class EfdcSysOption
+    public class EfdcSysOption
     {
         private const string GroupName = "接口";
+
+        private readonly string _taskId;
+
+        /// <summary>The options as the task taskId uses them.</summary>
+        public EfdcSysOption(int taskId)
+        {
+            _taskId = taskId.ToString();
+        }
+
+        /// <summary>The ETL task that the task's ETL extraction runs.</summary>
+        [SystemOption("EtlTaskName", "ETL任务名称", GroupName, "", 106)]
+        public string EtlTaskName
+        {
+            get { return SystemOptionManager.GetSystemOptionValue<string>("EtlTaskName", GroupName, _taskId); }
+        }
 
         [SystemOption("EfdcHttpUrl", "EFDC服务地址", GroupName, "", 100)]
         public static string EfdcHttpUrl

@@ -26,6 +26,11 @@ namespace CaltaFen.ROL.UI.Controls.Data
         }
 
         /// <summary>
+        /// The result data (a node, or DataItem.ON_SUCCESS) the data set last gave its script.
+        /// </summary>
+        public ResultData ResultScriptData { get; set; }
+
+        /// <summary>
         /// Has the client load the tree again.
         /// </summary>
         protected void ReloadEx()
