@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.UI.Controls
     /// The provider of a web toolbar: its buttons (Items); per button name, whether it is visible
     /// and enabled (ItemStates, element 0 the visibility, element 1 whether it can be clicked) and
     /// the value it shows or keeps (ItemDatas); and the name of the button the client clicked
-    /// (ClickedItem).
+    /// (ClickedItem); a message for the user (AlertMessage).
     /// </summary>
     [CaltaFen.ROL.UI.Model.Common.ModelProvider(typeof(WebToolbarProvider))]
     public interface IWebToolbarProvider
@@ -18,5 +18,7 @@ namespace CaltaFen.ROL.UI.Controls
         Dictionary<string, object> ItemDatas { get; set; }
 
         string ClickedItem { get; set; }
+
+        string AlertMessage { get; set; }
     }
 }

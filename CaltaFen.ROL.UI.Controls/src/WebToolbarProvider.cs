@@ -20,5 +20,7 @@ namespace CaltaFen.ROL.UI.Controls
         public Dictionary<string, object> ItemDatas { get; set; }
 
         public string ClickedItem { get; set; }
+
+        public string AlertMessage { get; set; }
     }
 }
