@@ -47,5 +47,8 @@ namespace CaltaFen.ROL.UI.Controls
         public string MenuGroupOrder { get; set; }
 
         public string MenuOrder { get; set; }
+
+        /// <summary>Whether the button stands at the right end of the toolbar.</summary>
+        public bool FloatRight { get; set; }
     }
 }

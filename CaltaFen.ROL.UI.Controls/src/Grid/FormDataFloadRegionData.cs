@@ -5,7 +5,7 @@ using CaltaFen.ROL.UI.Model.Types;
 namespace CaltaFen.ROL.UI.Controls.Grid
 {
     /// <summary>
-    /// 浮动区域的一行：行键（Key）、行状态（State，StateCode 的值）、扩展信息（ExtentInfo），
+    /// 浮动区域的一行：行键（Key）、行状态（State，StateCode 的值）、行序号（Index）、扩展信息（ExtentInfo），
     /// 其余的键是数据链接号，对应单元格。
     /// </summary>
     [Serializable]
@@ -14,6 +14,7 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         public const string KeyName = "Key";
         public const string StateName = "State";
         public const string ExtentInfoName = "ExtentInfo";
+        public const string IndexName = "Index";
 
         /// <summary>行状态；同一状态在各处有几个名字</summary>
         public enum StateCode
@@ -70,6 +71,17 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             set { base[StateName] = value; }
         }
 
+        /// <summary>行在区域中的序号</summary>
+        public int Index
+        {
+            get
+            {
+                object value = base[IndexName];
+                return value == null ? 0 : Convert.ToInt32(value);
+            }
+            set { base[IndexName] = value; }
+        }
+
         /// <summary>行的扩展信息，取时不存在则建立</summary>
         public Dictionary<String, Object> ExtentInfo
         {
@@ -84,7 +96,7 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             set { base[dataLink] = value; }
         }
 
-        /// <summary>行中的数据链接号（行键、状态、扩展信息之外的键）</summary>
+        /// <summary>行中的数据链接号（行键、状态、序号、扩展信息之外的键）</summary>
         public ICollection<String> DataLinks
         {
             get
@@ -92,7 +104,7 @@ namespace CaltaFen.ROL.UI.Controls.Grid
                 List<String> links = new List<String>();
                 foreach (String key in Keys)
                 {
-                    if (key != KeyName && key != StateName && key != ExtentInfoName)
+                    if (key != KeyName && key != StateName && key != IndexName && key != ExtentInfoName)
                     {
                         links.Add(key);
                     }
