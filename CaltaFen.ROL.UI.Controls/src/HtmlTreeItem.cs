@@ -13,6 +13,6 @@ namespace CaltaFen.ROL.UI.Controls
 
         public string Title { get; set; }
 
-        public object Tag { get; set; }
+        public string Tag { get; set; }
     }
 }

@@ -27,12 +27,12 @@ namespace CaltaFen.ROL.UI.Controls
         {
         }
 
-        public TreeItem(string key, string title, string imgClassName, object tag, bool hasChildren)
+        public TreeItem(string key, string title, string imgClassName, string tag, bool hasChildren)
             : this(key, title, imgClassName, tag, null, hasChildren)
         {
         }
 
-        public TreeItem(string key, string title, string imgClassName, object tag, string toolTip, bool hasChildren)
+        public TreeItem(string key, string title, string imgClassName, string tag, string toolTip, bool hasChildren)
             : this(key, title, hasChildren)
         {
             ImgClassName = imgClassName;

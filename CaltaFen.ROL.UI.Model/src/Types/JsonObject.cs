@@ -57,7 +57,7 @@ namespace CaltaFen.ROL.UI.Model.Types
         }
 
         /// <summary>对象的 JSON 文本。</summary>
-        public static explicit operator String(JsonObject json)
+        public static implicit operator String(JsonObject json)
         {
             return json == null ? null : json.ToString();
         }
