@@ -94,6 +94,8 @@ namespace CaltaFen.ROL.UI.Controls.WorkFlow { }
 namespace CaltaFen.ROL.UI.DataAccess { }
 namespace CaltaFen.ROL.UI.DataBase { }
 namespace CaltaFen.ROL.UI.DataInput.Base { }
+namespace CaltaFen.ROL.UI.DataInput.Export { }
+namespace CaltaFen.ROL.UI.DataInput.ExportExcel.Power.Model { }
 namespace CaltaFen.ROL.UI.DataInput.FormPanel { }
 namespace CaltaFen.ROL.UI.DataInput.Impl { }
 namespace CaltaFen.ROL.UI.DataInput.LeftTree { }
