@@ -1,7 +1,6 @@
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.DataInput;
-using CaltaFen.ROL.UI.Common.Model;
 
 namespace CaltaFen.ROL.CS.DataInput
 {

@@ -3,7 +3,6 @@ using CaltaFen.CommonControl;
 using CaltaFen.Library;
 using CaltaFen.Library.UIClient.TreeControlEx;
 using CaltaFen.ROL.Client.Util;
-using CaltaFen.ROL.CS.EntityData;
 using CaltaFen.ROL.CS.Formula.common;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Common;
