@@ -23,7 +23,7 @@ namespace CaltaFen.ROL.CS.DataUpload
 
         MenuScriptServer _menuScriptServer = new MenuScriptServer();
 
-        Dictionary<int, ToolStripItem> _toolStripItemDic = new Dictionary<int, ToolStripItem>();
+        Dictionary<string, ToolStripItem> _toolStripItemDic = new Dictionary<string, ToolStripItem>();
 
         private List<ToolItem> _closeItem = new List<ToolItem>();
 
