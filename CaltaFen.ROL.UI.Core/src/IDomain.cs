@@ -21,5 +21,8 @@ namespace CaltaFen.ROL.UI.Core
 
         /// <summary>读取请求的用户数据，没有时返回 null。</summary>
         Object GetUserData(String key);
+
+        /// <summary>以 sender（模型实例名）的名义把消息交给以 messageName 接收它的方法。</summary>
+        void SendMessage(String sender, String messageName, Object message);
     }
 }

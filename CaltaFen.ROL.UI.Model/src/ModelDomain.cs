@@ -41,6 +41,12 @@ namespace CaltaFen.ROL.UI.Model
             get { return Find(name) as Common.Model; }
         }
 
+        /// <summary>按加入的顺序取域中的第 index 个模型。</summary>
+        public Common.Model this[int index]
+        {
+            get { return _models[index] as Common.Model; }
+        }
+
         /// <summary>读取随域保存的状态数据，没有时为 null。</summary>
         public Object GetUserData(String key)
         {
@@ -203,6 +209,12 @@ namespace CaltaFen.ROL.UI.Model
             {
                 AfterScript += windowOpen.ToScript();
             }
+        }
+
+        /// <summary>按消息类型发送：域中的消息以类型区分，messageName 不另作区分。</summary>
+        void CaltaFen.ROL.UI.Core.IDomain.SendMessage(String sender, String messageName, Object message)
+        {
+            SendMessage(sender, message);
         }
 
         private class MessageHandler<TMessage> : IMessageHandler<TMessage>

@@ -353,7 +353,7 @@ namespace CaltaFen.ROL.Workflow.Report.Workflow {
         var checkMsg = new CheckMsg();
         checkMsg.ActionContexts = ActionContexts;
         var domain = (IDomain)_clientDomain;
-        domain.SendMessage("CheckBeforeUpload", domain.Name, checkMsg);
+        domain.SendMessage(domain.Name, "CheckBeforeUpload", checkMsg);
         // Unlike the in-process branch, unexplained errors are tested only when a check is
         // required.
         if (ActionContexts.IsMustCheckSucceeded || ActionContexts.IsMustWarnCheckSucceeded) {

@@ -130,6 +130,12 @@ namespace CaltaFen.ROL.UI.Model.Common
                 + serializer.Serialize(details ?? new String[0]) + ");";
         }
 
+        /// <summary>刷新页面上的待办事项；脚本在处理后执行。</summary>
+        public void RefreshToDo()
+        {
+            Domain.AfterScript += "$.ui.todo.refresh();";
+        }
+
         /// <summary>模型加入域时调用：还没有数据提供器时按提供器类型创建。</summary>
         internal virtual void CreateProvider()
         {
