@@ -20,6 +20,11 @@ namespace CaltaFen.ROL.FmlCheck
         public readonly Guid CheckId;
 
         /// <summary>
+        /// 公式ID取此值时查全部公式的出错记录（不按公式过滤）
+        /// </summary>
+        public const int AllFormula = -1;
+
+        /// <summary>
         /// 公式ID
         /// </summary>
         public readonly int FmlId;
@@ -88,7 +93,8 @@ namespace CaltaFen.ROL.FmlCheck
         {
             List<IDaParameter> parameters = new List<IDaParameter>();
             parameters.Add(dao.CreateParameter("CHECKID", DbType.String, CheckId.ToString("N")));
-            parameters.Add(dao.CreateParameter("FMLID", DbType.Int32, FmlId));
+            if (FmlId != AllFormula)
+                parameters.Add(dao.CreateParameter("FMLID", DbType.Int32, FmlId));
             if (EntityKeys != null)
             {
                 for (int i = 0; i < EntityKeys.Length; i++)
@@ -126,8 +132,9 @@ namespace CaltaFen.ROL.FmlCheck
         {
             sql.Append("where t.check_id = b.check_id and t.check_id = f.check_id and b.fml_id = f.fml_id ")
                .Append("and t.entity_key = b.entity_key ")
-               .Append("and t.check_id = ").Append(token).Append("CHECKID ")
-               .Append("and b.fml_id = ").Append(token).Append("FMLID ");
+               .Append("and t.check_id = ").Append(token).Append("CHECKID ");
+            if (FmlId != AllFormula)
+                sql.Append("and b.fml_id = ").Append(token).Append("FMLID ");
             if (EntityKeys != null && EntityKeys.Length > 0)
             {
                 // Oracle takes at most 1000 items in one IN list, so the keys go in groups joined

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 
 namespace CaltaFen.ROL.UI.EntityTree.StaticTree
@@ -23,6 +24,39 @@ namespace CaltaFen.ROL.UI.EntityTree.StaticTree
                 foreach (string key in _cache.Keys.Where(k => k.Contains(keyWord)).ToList())
                     _cache.Remove(key);
             }
+        }
+
+        /// <summary>
+        /// 删除全部静态树缓存
+        /// </summary>
+        public static void DelAllStaticTreeCahce()
+        {
+            lock (_cache)
+            {
+                _cache.Clear();
+            }
+        }
+
+        /// <summary>
+        /// 取实体视图的静态树脚本（UTF-8 字节）：缓存中没有或 rebuild 为真时由 EnumDataHtmlGenerator 生成并存入缓存。
+        /// 缓存键含实体视图 ID，DelStaticTreeCacheByKeyWord 按视图 ID 删除它。
+        /// reserved：调用方都传 0，不使用。
+        /// </summary>
+        public static byte[] GetStaticTreeInfoByEntityViewId(CaltaFen.Nep.IContext context, int entityViewId, bool rebuild = false, int reserved = 0)
+        {
+            string key = "entity_" + entityViewId;
+            byte[] info;
+            lock (_cache)
+            {
+                if (!rebuild && _cache.TryGetValue(key, out info))
+                    return info;
+            }
+            info = Encoding.UTF8.GetBytes(new CaltaFen.ROL.BLL.EnumDataHtmlGenerator(context).GetStaticTreeInfoByEntityViewId(entityViewId));
+            lock (_cache)
+            {
+                _cache[key] = info;
+            }
+            return info;
         }
 
         /// <summary>

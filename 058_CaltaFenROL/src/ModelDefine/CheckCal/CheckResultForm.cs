@@ -723,7 +723,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
 
         private void InvokeAfterRun(IContext context, int taskId, string period, Dictionary<string, Dictionary<string, string>> maps, List<string> entitiess)
         {
-            IScriptManager scriptCache = CaltaFen.Nep.Context.GetRolContext(base.Context).Instance.ScriptCache;
+            IScriptManager scriptCache = (IScriptManager)CaltaFen.Nep.Context.GetRolContext(base.Context).Instance.ScriptCache;
             object scriptInstance = scriptCache.GetScriptInstance(base.Context, 0, "FormulaAudit");
             if (scriptInstance != null)
             {

@@ -549,10 +549,10 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             string period = CheckResultForm.GetPeriod(domain);
 
             string tabRef = null;
-            var tabs = Portal.PortalDefinition.Load().FindAllTabByModuleType("DataInput");
+            var tabs = global::Portal.PortalDefinition.Load().FindAllTabByModuleType("DataInput");
             foreach (var tab in tabs)
             {
-                var actable = context.GetRolContext().CanAct(Portal.API.PortalResourceCategory.Code, tab.ResKey, 0);
+                var actable = context.GetRolContext().CanAct(global::Portal.API.PortalResourceCategory.Code, tab.ResKey, 0);
                 if (actable)
                 {
                     tabRef = tab.reference;

@@ -11,6 +11,7 @@ using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.Nep;
+using FormCalcGuideConst = CaltaFen.ROL.FmlRun.CS.Calc.FormCalcGuideModelConst;
 
 namespace CaltaFen.ROL.FmlRun.CS.Calc {
     /// <summary>
@@ -24,7 +25,7 @@ namespace CaltaFen.ROL.FmlRun.CS.Calc {
             // OnCalcFinished is hooked up on Load, so the finish message is handled only after
             // Load has run.
             this.RegMessageListener("ProcessModel",
-                new OnMessageHandler(OnCalcFinished));
+                new MessageListener(OnCalcFinished));
         }
 
         private int GetUserId(IContext context) {

@@ -22,7 +22,6 @@ using CaltaFen.ROL.UI.FormConfig;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.Workflow.Report;
-using MessageCodeUtils = CaltaFen.ROL.Common.Utils.MessageCodeUtils;
 
 namespace CaltaFen.ROL.ModelDefine.CheckCal.Check.Model
 {
