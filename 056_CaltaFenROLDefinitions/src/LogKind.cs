@@ -455,5 +455,8 @@ namespace CaltaFen.ROL.Definitions {
         EntityAttachedDataNotification = 148,
         EntityAttachedDataNotificationFail = 149,
         ErrorInfo = Error,
+        DataModify = 150,
+        DataModifyError = Error,
+        DataModifyException = Exception,
     }
 }

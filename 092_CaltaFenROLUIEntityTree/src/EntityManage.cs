@@ -1000,7 +1000,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                 //执行步骤
                 TableDefine tableDefine = EntityUtil.GetTableDefine(TableId);
                 entityDataSource.MasterFieldName = EntityUtil.GetFieldDefine(tableDefine.BizKeyFieldsID[0]).FieldName;
-                List<ColumnMapItem> cacheslist = entityDataSource.Import.Rows;
+                var cacheslist = entityDataSource.Import.Rows;
                 InsertEntityBAT insert = new InsertEntityBAT(base.Context, CreateEntityViewDefine().ID, GetQueryVersionDate(), entityDataSource);
                 using (insert)
                 {
