@@ -454,5 +454,9 @@ namespace CaltaFen.ROL.Definitions {
         TransError = Error,
         EntityAttachedDataNotification = 148,
         EntityAttachedDataNotificationFail = 149,
+        ErrorInfo = Error,
+        DataModify = 150,
+        DataModifyError = Error,
+        DataModifyException = Exception,
     }
 }
