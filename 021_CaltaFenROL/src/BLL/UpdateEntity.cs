@@ -663,7 +663,7 @@ namespace CaltaFen.ROL.BLL
                                 }
                                 break;
                             //只更新单位内容不增加新单位
-                            case 5:
+                            //case 5: (duplicate label of mode 5 above; this block's meaning is mode 4's, handled above)
                                 if (isRowExist)
                                 {
                                 }
