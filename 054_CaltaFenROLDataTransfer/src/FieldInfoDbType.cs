@@ -66,6 +66,9 @@ namespace CaltaFen.ROL.DataTransfer
             ft_Text=16,				//文本格式
             ft_Picture=17,			//图片格式
             ft_Binary = 18,			//二进制格式
+            Clob = ft_Text,
+            Blob = ft_Picture,
+            BlobSet = ft_Binary,
         }
         
     }

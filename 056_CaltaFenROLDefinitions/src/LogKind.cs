@@ -454,5 +454,6 @@ namespace CaltaFen.ROL.Definitions {
         TransError = Error,
         EntityAttachedDataNotification = 148,
         EntityAttachedDataNotificationFail = 149,
+        ImportExport = EXPORT_IMPORT,
     }
 }
