@@ -1,4 +1,4 @@
-namespace CaltaFen.ROL.DataTransfer
+namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
 {
     /// <summary>
     /// 生成服务端xml时过滤表单、单位、指标的日志标题与原因。带 {n} 的按各处 string.Format / FormatWith 的参数顺序填写。
