@@ -458,5 +458,6 @@ namespace CaltaFen.ROL.Definitions {
         DataModify = 150,
         DataModifyError = Error,
         DataModifyException = Exception,
+        ImportExport = EXPORT_IMPORT,
     }
 }
