@@ -1421,10 +1421,10 @@ namespace CaltaFen.ROL.Query
                 string subAttribute = directions[2];
                 if (BlockId.ToString() == masterId && block.BlockId.ToString() == subId)
                 {
-                    return subAttribute == "1" ? MergeDirection.Horizontal : MergeDirection.Vertical;
+                    return subAttribute == "1" ? Query.MergeDirection.Horizontal : Query.MergeDirection.Vertical;
                 }
             }
-            return MergeDirection.Vertical;
+            return Query.MergeDirection.Vertical;
         }
 
         #endregion
