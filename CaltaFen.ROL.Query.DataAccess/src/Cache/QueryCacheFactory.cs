@@ -16,6 +16,15 @@ namespace CaltaFen.ROL.Query.DataAccess.Cache
         }
 
         /// <summary>
+        /// 运行时统计控制器 for the user of the context. It reads templates, groups and calibers
+        /// through the cache above.
+        /// </summary>
+        public static IRunTimeQueryController GetAuthQueryController(CaltaFen.Nep.IContext context)
+        {
+            return QueryDefinitionsManagerFactory.NewInstance().GetRuntimeQueryController();
+        }
+
+        /// <summary>
         /// 清空缓存, so the next request reads again from the database.
         /// </summary>
         public static void ClearCache()
