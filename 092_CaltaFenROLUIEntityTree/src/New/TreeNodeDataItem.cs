@@ -61,6 +61,14 @@ namespace CaltaFen.ROL.UI.EntityTree.New
             }
         }
 
+        /// <summary>
+        /// A node one level below the last key of its path, in state 0 and with no tag.
+        /// </summary>
+        public TreeNodeDataItem(string entityCss, string entityKeyData, string[] parentsEntityKeyDataPath, string rowCaption, int nodesCount)
+            : this(entityCss, entityKeyData, parentsEntityKeyDataPath, rowCaption, nodesCount, parentsEntityKeyDataPath.Length + 1, 0, null)
+        {
+        }
+
         public TreeNodeDataItem(string entityCss, string entityKeyData, string[] parentsEntityKeyDataPath, string rowCaption, int nodesCount, int level, int state, bool isMsdServer, string lastMsdTime, object tag)
         {
             this.EntityCss = entityCss;
