@@ -345,7 +345,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormSelector
                 }
             }
 
-			var model = Domain.FindModel<IEntitySelector>();
+			var model = Domain.FindModel<CaltaFen.ROL.UI.DataInput.Plugin.IEntitySelector>();
 			// Handlers are added on every load, postbacks included.
 			model.OnTaskSelect.Add(OnTaskChangeNotify);
 			model.OnEntitySelect.Add(OnEntitySelectNotify);

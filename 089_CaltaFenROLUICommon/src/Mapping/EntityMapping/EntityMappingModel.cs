@@ -617,7 +617,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.EntityMapping
             EntityViewDefine entityViewDefine = QueryCommon.GetEntityViewDefine(
                 taskId,
                 Context);
-            string viewKey = entityViewDefine.ID;
+            string viewKey = entityViewDefine.ID.ToString();
             //假定选择实体树时按最新版本选择
             DateTime versionDate = TableDefine.AllVersionsDate;
             // The version date is passed to the selector URL in DateTime.ToBinary form.
