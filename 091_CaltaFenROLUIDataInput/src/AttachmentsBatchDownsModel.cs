@@ -369,7 +369,7 @@ namespace CaltaFen.ROL.UI.DataInput
         {
             ModelInfo wizardFormInfo = new ModelInfo("UIWizardForm", "CaltaFen.ROL.UI.Common.Wizard.WizardForm", "CaltaFen.ROL.UI.Common.Wizard.IWizardProvider", this.Domain.Id, "UIClientWizard");
             AnalyzeParams anayParams = new AnalyzeParams(10123);
-            string backUrl = Portal.API.Config.SSOGetDefultPageUrl();
+            string backUrl = global::Portal.API.Config.SSOGetDefultPageUrl();
             WizardParam wizPara = new WizardParam(stepParams, null, anayParams, "附件批量下载", backUrl, wizardFormInfo);
             // The wizard reads its configuration from this user-state key, so it must be set
             // before the window opens.

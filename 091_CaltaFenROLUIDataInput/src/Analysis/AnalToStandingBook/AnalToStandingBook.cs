@@ -131,7 +131,7 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.AnalToStandingBook
                 DataAccess.AnalyzeParams ap = null;
 
                 // When the wizard ends, it returns to the SSO default page.
-                string mainFormUrl = Portal.API.Config.SSOGetDefultPageUrl();
+                string mainFormUrl = global::Portal.API.Config.SSOGetDefultPageUrl();
 
                 WizardParam wizarFormParam = new WizardParam(stepParams,
                     processParam, ap, "台账数据提取", mainFormUrl, wizarFormdModelInfo);
