@@ -1,6 +1,7 @@
 using CaltaFen.ROL.Export;
 using CaltaFen.ROL.UI.Common.DownLoad;
 using DownloadUrlInfo = CaltaFen.ROL.UI.Common.DownLoad.DownloadUrlInfo;
+using DeleteType = CaltaFen.ROL.UI.Common.DownLoad.DeleteType;
 using CaltaFen.ROL.UI.Common.Log;
 using CaltaFen.Nep;
 using System;

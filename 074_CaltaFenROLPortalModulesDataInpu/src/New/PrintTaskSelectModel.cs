@@ -185,7 +185,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
                     periodEntitySelectInfo = Provider["PeriodEntitySelectInfo"].ToString();
                     periodTitle = Provider["PeriodTitle"].ToString();
                 }
-                var ss = new DataInputEntityTreeModel.TaskInfo(taskId, taskTitle, hasPeriodTable, periodViewId,
+                var ss = new CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel.TaskInfo(taskId, taskTitle, hasPeriodTable, periodViewId,
                     periodTableId, periodKeyData, periodEntitySelectInfo, periodTitle, dataAreaCode, dataAreaTitle,
                     EntityUtil.GetDefaultEntityView(Context, taskId).ID);
                 Provider["TaskSelectInfo"] = ss;

@@ -30,5 +30,9 @@ namespace CaltaFen.ROL.UI.Common.DownLoad
         /// None: the value EntryModel.DownloadInfo uses.
         /// </summary>
         None = 6,
+        /// <summary>
+        /// One: the single temporary file ExportLogInfo.LogDownLoadInfo builds; deleted like DeleteFile.
+        /// </summary>
+        One = DeleteFile,
     }
 }
