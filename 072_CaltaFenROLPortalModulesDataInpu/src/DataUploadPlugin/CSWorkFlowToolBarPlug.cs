@@ -17,7 +17,7 @@ using CaltaFen.Framework.Host;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataState;
-using CaltaFen.ROL.Portal.Modules.DataInput.BasicPlugin;
+using CaltaFen.ROL.Portal.Modules.DataInput;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 
 using CaltaFen.ROL.Workflow.Report.ToDo;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.ROL.BLL;
-using CaltaFen.ROL.Portal.Modules.DataInput.BasicPlugin;
+using CaltaFen.ROL.Portal.Modules.DataInput;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.DataInput;

@@ -28,7 +28,7 @@ using static com.miletra.authority.Integration;
 using com.miletra.period;
 using CaltaFen.Library.Utilities;
 using CaltaFen.Nep;
-using CaltaFen.ROL.Portal.Modules.DataInput.BasicPlugin;
+using CaltaFen.ROL.Portal.Modules.DataInput;
 using com.miletra.authority.resources;
 using CaltaFen.ROL.Nep3;
 using CaltaFen.ROL.Nep3.Cwhz;

@@ -24,6 +24,8 @@ using CaltaFen.ROL.UI.Model.Types.Validate;
 
 using CaltaFen.ROL.BasicBizServices.CivilConfig;
 using CaltaFen.ROL.DataAccess;
+using CaltaFen.Framework;
+using TaskSelect = CaltaFen.ROL.UI.EntityTree.TaskSelect;
 
 namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CivilPickUp
 {
