@@ -16,6 +16,7 @@ using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Model;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.MultiStageDeploy;
+using CaltaFen.ROL.MultiStageDeploy.ImportExportManage.Interface;
 using CaltaFen.Library.DAO;
 using CaltaFen.Library.ServiceInterface;
 using CaltaFen.ROL.MultiStageDeploy.DataDefine;
