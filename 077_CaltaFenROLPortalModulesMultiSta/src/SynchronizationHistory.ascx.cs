@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Portal.API;
 
 using CaltaFen.Nep;
-using CaltaFen.MultiStageDeploy;
+using CaltaFen.ROL.MultiStageDeploy;
 using Portal.API.Prototype;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Model;
