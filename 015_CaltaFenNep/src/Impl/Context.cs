@@ -12,7 +12,7 @@ namespace CaltaFen.Nep.Impl
 	/// <summary>
 	/// 上下文对象，需支持线程安全
 	/// </summary>
-	internal sealed class Context : IContext, IAsyncHandler, IKeyValue
+	internal sealed class Context : IRunTimeContext, IAsyncHandler, IKeyValue
 	{
         /// <summary>
         /// 上下文种类

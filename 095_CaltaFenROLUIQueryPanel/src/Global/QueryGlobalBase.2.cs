@@ -50,7 +50,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
     /// </remarks>
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase, IPluggableQueryStudio where T : IQueryGlobalBaseProvider
+    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase, IPluggableQueryStudio where T : class, IQueryGlobalBaseProvider
     {
         /// <summary>
         /// 重新建立条件数据源，并合并指标项缓存中的数据

@@ -35,7 +35,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
     /// </summary>
     public partial class QueryGlobalBase<T> : StudioBase<T>,
         IPluggableQueryStudio, IQueryGlobalBase
-        where T : IQueryGlobalBaseProvider
+        where T : class, IQueryGlobalBaseProvider
     {
         /// <summary>
         /// Builds one default rule per topic item, keyed by the item's Guid. Items that are not

@@ -30,7 +30,7 @@ using CaltaFen.ROL.UI.QueryPanel.ControlServices;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Global
 {
-    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase, IPluggableQueryStudio, IStudio, IQueryServices, IPluginModel where T : IQueryGlobalBaseProvider
+    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase, IPluggableQueryStudio, IStudio, IQueryServices, IPluginModel where T : class, IQueryGlobalBaseProvider
     {
         public void HotFieldSetForm()
         {

@@ -28,7 +28,7 @@ using CaltaFen.ROL.UI.QueryPanel.Global;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Global
 {
-    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase where T : IQueryGlobalBaseProvider
+    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase where T : class, IQueryGlobalBaseProvider
     {
         /// <summary>
         /// 指标查改

@@ -28,7 +28,7 @@ using com.miletra.expression.nodes;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Global
 {
-    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase where T : IQueryGlobalBaseProvider
+    public partial class QueryGlobalBase<T> : StudioBase<T>, IQueryGlobalBase where T : class, IQueryGlobalBaseProvider
     {
         #region --成员变量--
         private readonly HashSet<string> _scriptKeys = new HashSet<string>();
