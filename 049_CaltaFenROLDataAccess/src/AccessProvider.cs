@@ -377,8 +377,9 @@ namespace CaltaFen.ROL.DataAccess
         /// <param name="ignoreLogicCheck">是否忽略逻辑性校验</param>
         /// <param name="abandonDataTable">本次保存以后是否关闭当前打开的数据表(Dispose)</param>
         /// <param name="cascadeDeletion">是否级联删除指定表关联的子表数据</param>
+        /// <param name="doValidateAll">提交前是否对新增与修改的行执行ValidateAll校验</param>
         /// <returns>如果未全部提交或更新则返回false</returns>
-        Boolean CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion);
+        Boolean CommitChanges(bool ignoreLogicCheck, bool abandonDataTable = false, bool cascadeDeletion = true, bool doValidateAll = true);
     }
 
     /// <summary>

@@ -950,17 +950,17 @@ namespace CaltaFen.ROL.DataAccess.Impl
 		}
 
 		/// <inheritdoc/>
-		public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion)
+		public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion, bool doValidateAll = true)
 		{
 			// Tables marked for period versioning must commit through a path that supplies a
 			// period and task; this generic entry point is rejected for them.
 			if (_isX_AddEntityVersionAndModifyDeleteOldVersionsByPeriod)
 				throw new InvalidOperationException("使用了错误的提交方法。");
 
-			return DoCommitChanges(ignoreLogicCheck, abandonDataTable, null, InvalidTaskId, cascadeDeletion);
+			return DoCommitChanges(ignoreLogicCheck, abandonDataTable, null, InvalidTaskId, cascadeDeletion, doValidateAll);
 		}
 
-		protected bool DoCommitChanges(bool ignoreLogicCheck, bool abandonDataTable, string period, int taskId, bool cascadeDeletion)
+		protected bool DoCommitChanges(bool ignoreLogicCheck, bool abandonDataTable, string period, int taskId, bool cascadeDeletion, bool doValidateAll = true)
 		{
 			// Period and task ID must be given together or not at all; the XOR throws when exactly
 			// one of them is set, so a period without a task (or the reverse) never reaches the
@@ -1009,7 +1009,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 						dataRowObj._dataRow.RowState == DataRowState.Modified ||
 						dataRowObj._dataRow.RowState == DataRowState.Unchanged)
 					{
-						dataRowObj.ValidateAll(ignoreLogicCheck);
+						if (doValidateAll) dataRowObj.ValidateAll(ignoreLogicCheck);
 						insertRows.Add(dataRowObj);
 					}
 					else
@@ -1029,13 +1029,13 @@ namespace CaltaFen.ROL.DataAccess.Impl
 					case DataRowState.Added:
 						hasChanges = true;
 						// 正常录入的记录需要执行下面代码（避免处理被查询生成的记录、或被新建而未被录入就被撤销而没有改变的记录）
-						dataRowObj.ValidateAll(ignoreLogicCheck);
+						if (doValidateAll) dataRowObj.ValidateAll(ignoreLogicCheck);
 						insertRows.Add(dataRowObj);
 						continue;
 					case DataRowState.Modified:
 						hasChanges = true;
 						updateRowsKey.Add(dataRowObj.RowKeys); // 必须加入这个键表
-						dataRowObj.ValidateAll(ignoreLogicCheck);
+						if (doValidateAll) dataRowObj.ValidateAll(ignoreLogicCheck);
 						updateRows.Add(dataRowObj);
 						continue;
 					case DataRowState.Deleted:

@@ -635,7 +635,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 		/// <param name="abandonDataTable">修改是否成功都放弃对象不再继续使用</param>
          /// <param name="cascadeDeletion">如果是实体表删除实体时候是否一起删除子节点</param>
 		/// <returns>成功返回true</returns>
-		public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion) {
+		public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion, bool doValidateAll = true) {
 			throw new InvalidOperationException("EntityTableFromCache不能修改");
 		}
 		#endregion

@@ -826,7 +826,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
             throw new NotImplementedException();
         }
 
-        public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion)
+        public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion, bool doValidateAll = true)
         {
             throw new NotImplementedException();
         }

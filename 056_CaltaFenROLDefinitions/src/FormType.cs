@@ -335,5 +335,13 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         WordForm = 78,
         默认表单 = ft_FixForm,
+        /// <summary>
+        /// Form type flow: the value FormHtmlGenerator.GeneratorAllFormHtml uses (no static page).
+        /// </summary>
+        FORM_TYPE_FLOW = 79,
+        /// <summary>
+        /// Form type miletra: the value FormHtmlGenerator.GeneratorAllFormHtml uses (no static page).
+        /// </summary>
+        FORM_TYPE_MILETRA = 80,
 	}
 }

@@ -9,7 +9,6 @@ using CaltaFen.ROL.Export;
 using CaltaFen.ROL.SystemOption;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
-using CaltaFen.ROL.UI.Controls.Form;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.UI.Controls.RowChangeBar;
 using CaltaFen.ROL.UI.Model;

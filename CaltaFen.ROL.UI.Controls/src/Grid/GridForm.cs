@@ -1,5 +1,6 @@
 using System;
 using CaltaFen.ROL.UI.Model;
+using com.miletra.grid;
 
 namespace CaltaFen.ROL.UI.Controls.Grid
 {
@@ -9,6 +10,11 @@ namespace CaltaFen.ROL.UI.Controls.Grid
     public class GridForm : GridForm<IGridProvider>
     {
         public GridForm()
+        {
+        }
+
+        public GridForm(GridHtmlConvertor.ModeCode mode)
+            : base(mode)
         {
         }
 

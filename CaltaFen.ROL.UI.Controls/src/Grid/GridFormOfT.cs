@@ -22,13 +22,25 @@ namespace CaltaFen.ROL.UI.Controls.Grid
 
         protected GridData gridData;
 
+        /// <summary>
+        /// Turns the loaded grid into HTML in the grid's mode.
+        /// </summary>
+        protected GridHtmlConvertor _convertor;
+
         public GridForm()
+            : this(default(GridHtmlConvertor.ModeCode))
         {
+        }
+
+        public GridForm(GridHtmlConvertor.ModeCode mode)
+        {
+            _convertor = new GridHtmlConvertor(mode);
         }
 
         public GridForm(String name, ScopeCode scope)
             : base(name, scope)
         {
+            _convertor = new GridHtmlConvertor(default(GridHtmlConvertor.ModeCode));
         }
 
         /// <summary>

@@ -544,7 +544,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess {
             return DoCommitChanges(ignoreLogicCheck, abandonDataTable);
         }
 
-        public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion) {
+        public bool CommitChanges(bool ignoreLogicCheck, bool abandonDataTable, bool cascadeDeletion, bool doValidateAll = true) {
             throw new NotSupportedException("设计期实体访问不支持级联删除");
         }
 
