@@ -40,7 +40,7 @@ namespace CaltaFen.ROL.CS.TallaVo
 
         public string PeriodTitle { get; set; }
 
-        public DataInputEntityTreeModel.TaskInfo TaskSelectInfo { get; set; }
+        public CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel.TaskInfo TaskSelectInfo { get; set; }
 
         public List<TaltalixTempletGroupItem> TaltalixTempletGroup { get; set; }
         public Guid CurrentTaltalixTemplet { get; set; }

@@ -53,6 +53,11 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// Unknown: the value CommentFrom's designer sets.
         /// </summary>
         Unknown = 23,
+        /// <summary>
+        /// Uninitialized: the value TaltalixTempletSelect's designer sets; Uninited names the same state.
+        /// </summary>
+        Uninitialized = 24,
+        Uninited = Uninitialized,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
