@@ -16,7 +16,6 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
 {
     public partial class CttSIUserControl : CfsUserControlBaseNew
     {
-        public CttQueryArgs QueryArgs { get; set; }
 
         /// <summary>
         /// 手工对冲按钮

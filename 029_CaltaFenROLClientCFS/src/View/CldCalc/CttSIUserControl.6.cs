@@ -29,7 +29,7 @@ using CaltaFen.ROL.Client.CFS.ProBar;
 
 namespace CaltaFen.ROL.Client.CFS.View.CldCalc
 {
-    public partial class CttSIUserControl : CaltaFen.ROL.Client.CFS.View.CfsUserControlBaseNew
+    public partial class CttSIUserControl : CaltaFen.ROL.Client.CFS.CfsUserControlBaseNew
     {
         #region 授信业务逻辑处理
 
