@@ -335,5 +335,9 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         WordForm = 78,
         默认表单 = ft_FixForm,
+        事实 = 79,
+        数据集 = 80,
+        自定义 = Custom,
+        多维动态表 = 81,
 	}
 }

@@ -459,5 +459,7 @@ namespace CaltaFen.ROL.Definitions {
         DataModifyError = Error,
         DataModifyException = Exception,
         ImportExport = EXPORT_IMPORT,
+        异常 = Exception,
+        追踪 = 151,
     }
 }

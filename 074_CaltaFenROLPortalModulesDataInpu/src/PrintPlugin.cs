@@ -22,6 +22,7 @@ using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Editor;
+using CaltaFen.ROL.UI.Controls.Html;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin
 {

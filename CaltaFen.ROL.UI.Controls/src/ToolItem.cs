@@ -50,5 +50,8 @@ namespace CaltaFen.ROL.UI.Controls
 
         /// <summary>Whether the button stands at the right end of the toolbar.</summary>
         public bool FloatRight { get; set; }
+
+        /// <summary>Question the user confirms before the click runs; none: no question.</summary>
+        public string ConfirmMessage { get; set; }
     }
 }
