@@ -10,6 +10,7 @@ using com.miletra.expression.common;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.BLL.ExportManager;
 using CaltaFen.ROL.BLL.ExportManager.DataType;
+using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.New;
 using CaltaFen.ROL.UI.DataInput.New.FormEditor;
 
@@ -138,7 +139,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
 						dataPara.DataArea = dataArea;
 						dataPara.IsForPrint = true;
 						dataPara.ExportCondition = new ExportCondition(); //初始化各类导出条件类
-						DataExportManager dem = new DataExportManager(dataPara);
+						DataExportManager dem = new DataExportManager((ExportParameter)dataPara);
 						string msg = "";
 						Dictionary<int, ExportData> exportDataDic = dem.QueryGridDatas(ref msg);//将数据转换成GridData格式
 						if (!string.IsNullOrEmpty(msg))
