@@ -343,5 +343,9 @@ namespace CaltaFen.ROL.Definitions
         /// Form type miletra: the value FormHtmlGenerator.GeneratorAllFormHtml uses (no static page).
         /// </summary>
         FORM_TYPE_MILETRA = 80,
+        事实 = 81,
+        数据集 = 82,
+        自定义 = Custom,
+        多维动态表 = 83,
 	}
 }
