@@ -253,8 +253,8 @@ namespace CaltaFen.ROL.Export
                                 // background export is on.
                                 if (jqCell.SilverHead)
                                 {
-                                    spCell.CellStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-                                    spCell.CellStyle.FillForegroundColor = (short)NPOI.HSSF.Util.HSSFColor.GREY_25_PERCENT.index;
+                                    spCell.CellStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+                                    spCell.CellStyle.FillForegroundColor = (short)NPOI.HSSF.Util.HSSFColor.Grey25Percent.Index;
                                 }
                                 else
                                 {
@@ -268,7 +268,7 @@ namespace CaltaFen.ROL.Export
                                         if (jqCell.BackStyle != 0 || jqCell.BackColor == -16777201 || jqCell.BackColor == -16777211 ||
                                             jqCell.BackColor == -16777208)
                                         {
-                                            spCell.CellStyle.FillPattern = Excel.FillPatternType.SOLID_FOREGROUND;
+                                            spCell.CellStyle.FillPattern = Excel.FillPattern.SolidForeground;
 
                                             // The xls format can only hold a palette index. The
                                             // xlsx style takes an RGB colour instead.
@@ -283,8 +283,8 @@ namespace CaltaFen.ROL.Export
                                         }
                                         else
                                         {
-                                            spCell.CellStyle.FillPattern = Excel.FillPatternType.NO_FILL;
-                                            spCell.CellStyle.FillForegroundColor = (short)NPOI.HSSF.Util.HSSFColor.AUTOMATIC.index;
+                                            spCell.CellStyle.FillPattern = Excel.FillPattern.NoFill;
+                                            spCell.CellStyle.FillForegroundColor = (short)NPOI.HSSF.Util.HSSFColor.Automatic.Index;
                                         }
                                     }
                                 }
@@ -830,7 +830,7 @@ namespace CaltaFen.ROL.Export
                     {
                         hssfPradefinedColor = (_workbook as NPOI.HSSF.UserModel.HSSFWorkbook).GetCustomPalette().FindSimilarColor(System.Convert.ToByte(rgb[0]), System.Convert.ToByte(rgb[1]), System.Convert.ToByte(rgb[2]));
                     }
-                    resultVal = hssfPradefinedColor.GetIndex();
+                    resultVal = hssfPradefinedColor.Indexed;
                 }
                 else // 2007文件
                 {

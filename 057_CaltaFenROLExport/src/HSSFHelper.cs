@@ -258,7 +258,7 @@ namespace CaltaFen.ROL.Export
                 hssfCell.CellStyle.VerticalAlignment = Excel.VerticalAlignment.Center;
                 // An empty cell's dash is always centred both ways, ignoring the cell's own
                 // alignment.
-                hssfCell.CellStyle.Alignment = Excel.HorizontalAlignment.Centered;
+                hssfCell.CellStyle.Alignment = Excel.HorizontalAlignment.Center;
             }
             else
             {
@@ -270,7 +270,7 @@ namespace CaltaFen.ROL.Export
                     switch (jqCell.DataType)
                     {
                         case 4: // 字符串
-                            hssfCell.CellStyle.Alignment = Excel.HorizontalAlignment.Centered;
+                            hssfCell.CellStyle.Alignment = Excel.HorizontalAlignment.Center;
                             break;
                         case 2: // 数值
                         case 3: // 货币
@@ -289,7 +289,7 @@ namespace CaltaFen.ROL.Export
                     // spread across the cell.
                     if (jqCell.HorzAlign == 4)
                     {
-                        hssfCell.CellStyle.JustifyDistributed = true;
+                        hssfCell.CellStyle.Alignment = Excel.HorizontalAlignment.Distributed;
                     }
                 }
             }
@@ -327,7 +327,7 @@ namespace CaltaFen.ROL.Export
             // 下划线
             if (jqCell.FontUnderLine)
             {
-                hssfCellFont.Underline = NPOI.SS.UserModel.FontUnderline.SINGLE.ByteValue;
+                hssfCellFont.Underline = NPOI.SS.UserModel.FontUnderlineType.Single;
             }
             // 加粗
             hssfCellFont.Boldweight = (short)(jqCell.FontBold ? 700 : 400);
@@ -441,7 +441,7 @@ namespace CaltaFen.ROL.Export
                 case 1:
                     return NPOI.SS.UserModel.HorizontalAlignment.Left; 
                 case 3:
-                    return NPOI.SS.UserModel.HorizontalAlignment.Centered;
+                    return NPOI.SS.UserModel.HorizontalAlignment.Center;
                 case 2:
                     return NPOI.SS.UserModel.HorizontalAlignment.Right;
                 case 5: // 两端对齐
@@ -449,7 +449,7 @@ namespace CaltaFen.ROL.Export
                 case 4: // 分散对齐
                     return NPOI.SS.UserModel.HorizontalAlignment.Distributed;
                 default:
-                    return NPOI.SS.UserModel.HorizontalAlignment.Centered;
+                    return NPOI.SS.UserModel.HorizontalAlignment.Center;
             }
         }
         #endregion
