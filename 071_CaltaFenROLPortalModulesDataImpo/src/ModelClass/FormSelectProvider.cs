@@ -3,7 +3,6 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.Nep.Data;
 using CaltaFen.Nep.Engine.Probes;
-using CaltaFen.Library.Exception;
 using CaltaFen.ROL.UI.Controls.Tree;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Controls;
