@@ -285,8 +285,8 @@ namespace CaltaFen.ROL.Export
                 {
                     hssfCell.CellStyle.Alignment = HSSFHelper.JQHalign2HssfHalign(jqCell.HorzAlign);
 
-                    // Distributed alignment also needs JustifyDistributed set for the text to
-                    // spread across the cell.
+                    // Distributed alignment: NPOI 2.7 has no JustifyDistributed flag, so the distributed
+                    // alignment itself spreads the text across the cell.
                     if (jqCell.HorzAlign == 4)
                     {
                         hssfCell.CellStyle.Alignment = Excel.HorizontalAlignment.Distributed;
