@@ -12,11 +12,7 @@ using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using Portal.API;
-using MSDTaskPeriod;
-using MSDPlanTaskParameter;
 using CaltaFen.ROL.DataAccess;
-using MSDSchemeSelect;
-using T4PopUp;
 using CaltaFen.ROL.MultiStageDeploy;
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow.PlanTask
 {
