@@ -591,7 +591,7 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                         current_serverId = parentServer.ID;
                     }
                 } while (true);
-                return server_path.Split(',').Reverse().ToArray();
+                return Enumerable.Reverse(server_path.Split(',')).ToArray();
             }
 
             /// <summary>
@@ -742,11 +742,11 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                         {
                             var theServer = MSDManagerFactory.GetDataManageInstance().ServerManager.QueryServer(int.Parse(selectedItem.Key));
 
-                            Domain.UserState["P_SetAuthorityByResource_ResourceCategoryKey"] = Resource.ServerResourceCategory.Code;
+                            Domain.UserState["P_SetAuthorityByResource_ResourceCategoryKey"] = CaltaFen.ROL.MultiStageDeploy.Resource.ServerResourceCategory.Code;
                             Domain.UserState["P_SetAuthorityByResource_ResourceKey"] = theServer.ResKey;
                             Domain.UserState["P_SetAuthorityByResource_ActorKey"] = userID;
 
-                            var window_define = new WebWindowDefine("服务器共享", ResolveControlUrl(AuthorityWindowAddress), true);
+                            window_define = new WebWindowDefine("服务器共享", ResolveControlUrl(AuthorityWindowAddress), true);
                             window_define.Name = ServerManager.ItemName_ShareServer;
                             window_define.Height = 540;
                             window_define.Width = 850;
