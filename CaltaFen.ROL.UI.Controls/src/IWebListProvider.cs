@@ -18,5 +18,8 @@ namespace CaltaFen.ROL.UI.Controls
 
         /// <summary>A message for the user.</summary>
         string AlertMessage { get; set; }
+
+        /// <summary>The text now in the list's box: the chosen entry's text, or what the user typed.</summary>
+        string CurrentText { get; set; }
     }
 }

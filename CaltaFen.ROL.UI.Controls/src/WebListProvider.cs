@@ -14,5 +14,7 @@ namespace CaltaFen.ROL.UI.Controls
         public object Tag { get; set; }
 
         public string AlertMessage { get; set; }
+
+        public string CurrentText { get; set; }
     }
 }

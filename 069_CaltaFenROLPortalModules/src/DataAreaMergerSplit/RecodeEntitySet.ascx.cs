@@ -9,27 +9,21 @@ using System.Web.UI.WebControls.WebParts;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.BLL;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.DataAccess.DataSource;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FormulaBuild;
 using CaltaFen.ROL.Portal.Modules.Common;
 using CaltaFen.ROL.Portal.Modules.Common.Entity;
 using CaltaFen.ROL.Portal.Modules.EntityTree;
-using CaltaFen.ROL.Portal.Utility;
-using CaltaFen.ROL.Portal.Utility.Context;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.QueryImpl;
-using CaltaFen.ROL.UI.Control;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using CaltaFen.ROL.UI.Model.Model;
-using CaltaFen.ROL.Util;
 using CaltaFen.ROL.UI.Common;
 using CaltaFen.ROL.Portal.Modules.Common.AreaSelector;
 using CaltaFen.ROL.UI;
-using CaltaFen.ROL.UI.Attribute;
 using CaltaFen.ROL.Portal.Service;
 namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
 {
