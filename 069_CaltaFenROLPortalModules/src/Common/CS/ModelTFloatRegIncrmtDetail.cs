@@ -9,7 +9,6 @@ using CaltaFen.Framework;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.Common.DataMultiVer;
-using QueryConstants = CaltaFen.ROL.UI.Common.QueryExeute.QueryConstants;
 using System;
 using com.miletra.expression.common;
 using com.miletra.expression.data;
