@@ -836,7 +836,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                             {
                                 if (!string.IsNullOrEmpty(version1))
                                 {
-                                    IEntityRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(version1);
+                                    IDataRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(version1);
                                     if (tempRow != null)
                                     {
                                         fdData["5"].Value = tempRow.RowCaption;
@@ -848,7 +848,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                                 }
                                 if (!string.IsNullOrEmpty(version2))
                                 {
-                                    IEntityRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(version2);
+                                    IDataRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(version2);
                                     if (tempRow != null)
                                     {
                                         fdData["6"].Value = tempRow.RowCaption;
@@ -936,7 +936,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                                     diffList[i].DiffData.TryGetValue(_versionIdS[j], out temp);
                                     if (bSelector)
                                     {
-                                        IEntityRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(temp);
+                                        IDataRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(temp);
                                         if (tempRow != null)
                                         {
                                             fdData[(j + 5).ToString()].Value = tempRow.RowCaption;
@@ -971,7 +971,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                                 if (bSelector)
                                 {
                                     string v = originalData;
-                                    IEntityRow tempRow1 = dictViews[dataLinkDefine.ID].FindByEntityKey(v);
+                                    IDataRow tempRow1 = dictViews[dataLinkDefine.ID].FindByEntityKey(v);
                                     if (tempRow1 != null)
                                     {
                                         fdData["5"].Value = tempRow1.RowCaption;
@@ -987,7 +987,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                                     diffList[i].DiffData.TryGetValue(_versionIdS[j], out temp);
                                     if (bSelector)
                                     {
-                                        IEntityRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(temp);
+                                        IDataRow tempRow = dictViews[dataLinkDefine.ID].FindByEntityKey(temp);
                                         if (tempRow != null)
                                         {
                                             fdData[(j + 6).ToString()].Value = tempRow.RowCaption;

@@ -1008,7 +1008,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
                                     {
                                         // A key with no matching selector row leaves the cell
                                         // empty rather than showing the raw key.
-                                        IEntityRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalFirstValue);
+                                        IDataRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalFirstValue);
 
                                         if (entityRow != null)
                                         {
@@ -1022,7 +1022,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
 
                                     if (!string.IsNullOrEmpty(originalSecondValue))
                                     {
-                                        IEntityRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalSecondValue);
+                                        IDataRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalSecondValue);
 
                                         if (entityRow != null)
                                         {
@@ -1123,7 +1123,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
 
                                         if (isHasEntity)
                                         {
-                                            IEntityRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalValue);
+                                            IDataRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalValue);
 
                                             if (entityRow != null)
                                             {
@@ -1157,7 +1157,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
                                     if (isHasEntity)
                                     {
                                         string originalCurrValue = strCurrDataValue;
-                                        IEntityRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalCurrValue);
+                                        IDataRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalCurrValue);
 
                                         if (entityRow != null)
                                         {
@@ -1179,7 +1179,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
 
                                         if (isHasEntity)
                                         {
-                                            IEntityRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalValue);
+                                            IDataRow entityRow = dicEntityTables[dataLinkDefine.ID].FindByEntityKey(originalValue);
 
                                             if (entityRow != null)
                                             {
