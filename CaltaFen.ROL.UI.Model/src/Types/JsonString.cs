@@ -1,5 +1,5 @@
 using System;
-using System.Text;
+using CaltaFen.Web.Json;
 
 namespace CaltaFen.ROL.UI.Model.Types
 {
@@ -19,27 +19,9 @@ namespace CaltaFen.ROL.UI.Model.Types
 
         public override String ToString()
         {
-            if (_value == null)
-                return "null";
-            StringBuilder sb = new StringBuilder(_value.Length + 2).Append('"');
-            foreach (char c in _value)
-            {
-                switch (c)
-                {
-                    case '\\': sb.Append("\\\\"); break;
-                    case '"': sb.Append("\\\""); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    case '\t': sb.Append("\\t"); break;
-                    default:
-                        if (c < ' ')
-                            sb.Append("\\u").Append(((int)c).ToString("x4"));
-                        else
-                            sb.Append(c);
-                        break;
-                }
-            }
-            return sb.Append('"').ToString();
+            JsonWriter writer = new JsonWriter(null);
+            writer.WriteString(_value);
+            return writer.ToString();
         }
 
         public static explicit operator String(JsonString json)
