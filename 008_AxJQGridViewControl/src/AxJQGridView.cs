@@ -2455,6 +2455,17 @@ namespace AxJQGridViewControl
             }
             catch (Exception)
             {
+                // The stand-in of stubs/JQGridViewControl has no connection point: its events,
+                // named as the methods of IJQGridViewEvents, are joined to the sink's methods.
+                if (this.ocx != null && this.eventMulticaster != null)
+                {
+                    foreach (System.Reflection.MethodInfo method in typeof(IJQGridViewEvents).GetMethods())
+                    {
+                        System.Reflection.EventInfo e = this.ocx.GetType().GetEvent(method.Name);
+                        if (e != null)
+                            e.AddEventHandler(this.ocx, Delegate.CreateDelegate(e.EventHandlerType, this.eventMulticaster, method.Name));
+                    }
+                }
             }
         }
 
@@ -2471,6 +2482,25 @@ namespace AxJQGridViewControl
             }
             catch (Exception)
             {
+            }
+        }
+
+        /// <summary>
+        /// Where the grid's COM class is not registered, its stand-in (stubs/JQGridViewControl,
+        /// CaltaFen.ROL.GridStandIn.dll beside the program) is created in its place.
+        /// </summary>
+        protected override object CreateInstanceCore(Guid clsid)
+        {
+            try
+            {
+                return base.CreateInstanceCore(clsid);
+            }
+            catch (Exception)
+            {
+                Type standIn = Type.GetType("JQGridViewControl.JQGridViewStandIn, CaltaFen.ROL.GridStandIn");
+                if (standIn == null)
+                    throw;
+                return Activator.CreateInstance(standIn);
             }
         }
 
