@@ -34,16 +34,6 @@ namespace JQGridViewControl
             throw Unsupported("ConvertToText");
         }
 
-        JQGridNumberCell IJQGridCell.ConvertToNumber()
-        {
-            throw Unsupported("ConvertToNumber");
-        }
-
-        JQGridCurrencyCell IJQGridCell.ConvertToCurrency()
-        {
-            throw Unsupported("ConvertToCurrency");
-        }
-
         JQGridGraphicCell IJQGridCell.ConvertToGraphic()
         {
             throw Unsupported("ConvertToGraphic");

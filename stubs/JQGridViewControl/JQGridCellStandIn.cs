@@ -313,6 +313,20 @@ namespace JQGridViewControl
             this.data.EndUpdate();
         }
 
+        /// <summary>Makes the cell a number cell and gives its number format.</summary>
+        public JQGridNumberCell ConvertToNumber()
+        {
+            this.DataType = TxCellDataType.cdtNumber;
+            return new JQGridCurrencyCellStandIn(this.data, this.col, this.row);
+        }
+
+        /// <summary>Makes the cell a currency cell and gives its number format.</summary>
+        public JQGridCurrencyCell ConvertToCurrency()
+        {
+            this.DataType = TxCellDataType.cdtCurrency;
+            return new JQGridCurrencyCellStandIn(this.data, this.col, this.row);
+        }
+
         private static System.NotSupportedException Unsupported(string member)
         {
             return new System.NotSupportedException("The grid's stand-in cell has no " + member + ".");
