@@ -19,11 +19,14 @@ namespace JQGridViewControl
         private int curRow = -1;
         private GridField? selection;
         private int updateCount;
+        private bool painting;
         private uint color = 0xFFFFFF;
         private TxBorderStyle borderStyle = TxBorderStyle.bsSingle;
         private TxScrollStyle scrollBars = TxScrollStyle.ssBoth;
         private bool transparent;
-        private bool editing;
+        private TextBox editor;
+        private int editCol;
+        private int editRow;
         private int actOptions;
         private bool autoHeadLock;
         private int tailColCount;
@@ -40,6 +43,7 @@ namespace JQGridViewControl
             this.Resize += (s, e) => { if (this.OnResize != null) this.OnResize(); };
             this.KeyDown += (s, e) => this.RaiseKey(this.OnKeyDown, e);
             this.KeyUp += (s, e) => this.RaiseKey(this.OnKeyUp, e);
+            this.KeyPress += (s, e) => { if (!char.IsControl(e.KeyChar)) this.BeginEdit(e.KeyChar.ToString()); };
         }
 
         /// <summary>The grid behind the control; SetWebGrid, LoadFromFile and Reset replace it.</summary>
@@ -48,6 +52,7 @@ namespace JQGridViewControl
             get { return this.grid; }
             set
             {
+                this.EndEdit(false);
                 this.grid = value;
                 this.curCol = this.curRow = -1;
                 this.selection = null;
@@ -55,10 +60,13 @@ namespace JQGridViewControl
             }
         }
 
-        /// <summary>Repaints unless an update is under way (BeginUpdate … EndUpdate).</summary>
+        /// <summary>
+        /// Repaints unless an update is under way (BeginUpdate … EndUpdate) or the change is a
+        /// BeforeDrawCell handler's, made for the drawing under way.
+        /// </summary>
         internal void Changed()
         {
-            if (this.updateCount == 0)
+            if (this.updateCount == 0 && !this.painting)
                 this.Invalidate();
         }
 
@@ -106,10 +114,17 @@ namespace JQGridViewControl
             set { base.DoubleBuffered = value; }
         }
 
+        /// <summary>Whether the current cell is being edited; set false, the edit is entered.</summary>
         bool IJQGridView.Editing
         {
-            get { return this.editing; }
-            set { this.editing = value; }
+            get { return this.editor != null && this.editor.Visible; }
+            set
+            {
+                if (value)
+                    this.BeginEdit(null);
+                else
+                    this.EndEdit(true);
+            }
         }
 
         int IJQGridView.ActOptions
@@ -501,12 +516,16 @@ namespace JQGridViewControl
             return state;
         }
 
-        /// <summary>Moves the current cell with the arrow keys.</summary>
+        /// <summary>Moves the current cell with the arrow keys; F2 or Enter edits it.</summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
+            if (((IJQGridView)this).Editing)
+                return base.ProcessCmdKey(ref msg, keyData);
             int col = this.curCol, row = this.curRow;
             switch (keyData)
             {
+                case Keys.F2:
+                case Keys.Enter: this.BeginEdit(null); return true;
                 case Keys.Left: col--; break;
                 case Keys.Right: col++; break;
                 case Keys.Up: row--; break;
@@ -520,6 +539,73 @@ namespace JQGridViewControl
 
         #endregion
 
+        #region editing
+
+        /// <summary>
+        /// Opens a text box over the current cell, with text or else the cell's edit data, where
+        /// the cell takes input (not a head, not read-only).
+        /// </summary>
+        private void BeginEdit(string text)
+        {
+            if (this.curCol < 0 || this.curRow < 0 || ((IJQGridView)this).Editing)
+                return;
+            GridCell cell = this.grid.getCell(this.curCol, this.curRow);
+            Rectangle bounds = this.CellBounds(this.curCol, this.curRow);
+            if (cell.SilverHead || cell.ReadOnly || !cell.CanInput || bounds.IsEmpty)
+                return;
+            if (this.editor == null)
+            {
+                this.editor = new TextBox { BorderStyle = System.Windows.Forms.BorderStyle.None, Visible = false };
+                this.editor.KeyDown += this.EditorKeyDown;
+                this.editor.Leave += (s, e) => this.EndEdit(true);
+                this.Controls.Add(this.editor);
+            }
+            this.editCol = this.curCol;
+            this.editRow = this.curRow;
+            this.editor.Bounds = bounds;
+            this.editor.Text = text ?? ((IJQGridView)this).GetEditData(this.curCol, this.curRow);
+            this.editor.Visible = true;
+            this.editor.Focus();
+            this.editor.SelectionStart = this.editor.Text.Length;
+        }
+
+        /// <summary>Closes the text box; with commit its text is entered through SetEditData.</summary>
+        private void EndEdit(bool commit)
+        {
+            if (this.editor == null || !this.editor.Visible)
+                return;
+            this.editor.Visible = false;
+            if (commit)
+                ((IJQGridView)this).SetEditData(this.editCol, this.editRow, this.editor.Text, true);
+            this.Focus();
+        }
+
+        private void EditorKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape)
+            {
+                this.EndEdit(e.KeyCode == Keys.Enter);
+                e.Handled = e.SuppressKeyPress = true;
+            }
+        }
+
+        /// <summary>Where (col, row) is drawn; empty where it is hidden.</summary>
+        private Rectangle CellBounds(int col, int row)
+        {
+            if (!this.grid.getColVisible(col) || !this.grid.getRowVisible(row))
+                return Rectangle.Empty;
+            int x = 0, y = 0;
+            for (int i = 0; i < col; i++)
+                if (this.grid.getColVisible(i))
+                    x += this.grid.getColWidths(i);
+            for (int i = 0; i < row; i++)
+                if (this.grid.getRowVisible(i))
+                    y += this.grid.getRowHeights(i);
+            return new Rectangle(x, y, this.grid.getColWidths(col), this.grid.getRowHeights(row));
+        }
+
+        #endregion
+
         #region painting
 
         /// <summary>
@@ -529,7 +615,19 @@ namespace JQGridViewControl
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            Graphics g = e.Graphics;
+            this.painting = true;
+            try
+            {
+                this.PaintCells(e.Graphics);
+            }
+            finally
+            {
+                this.painting = false;
+            }
+        }
+
+        private void PaintCells(Graphics g)
+        {
             int y = 0;
             for (int row = 0; row < this.grid.RowCount && y < this.Height; row++)
             {
