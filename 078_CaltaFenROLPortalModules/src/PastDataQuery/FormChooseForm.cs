@@ -71,7 +71,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
         int[] FormResultIds { get; set; }
     }
 
-    public class FormChooseFormProvider : WebFromProvider, IFormChooseFormProvider, IWebFormProvider, IFormChooseResult
+    public class FormChooseFormProvider : WebFromProvider, IFormChooseFormProvider, IWebFormProvider, IFormChooseResult, CaltaFen.ROL.Portal.Modules.Wizard.IFormChooseFormProvider
     {
         public int StepNum { get; set; }
 

@@ -7,7 +7,7 @@ namespace CaltaFen.ROL.Portal.Modules.Wizard
     /// Provider for form selection in the wizard; each attribute is the client script run when the
     /// property is read or written.
     /// </summary>
-    [CaltaFen.ROL.UI.Model.Common.ModelProviderAttribute(typeof(CaltaFen.ROL.Portal.Modules.Wizard.FormChooseFormProvider))]
+    [CaltaFen.ROL.UI.Model.Common.ModelProviderAttribute(typeof(CaltaFen.ROL.Portal.Modules.PastDataQuery.FormChooseFormProvider))]
     public interface IFormChooseFormProvider : IWebFormProvider, IFormChooseResult
     {
         #region 引导流程步数
