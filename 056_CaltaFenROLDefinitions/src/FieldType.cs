@@ -435,5 +435,11 @@ namespace CaltaFen.ROL.Definitions
 		ZB_FIELD = 63,
 		ZBXX_DATE = ft_Date,
 		ZB = ZB_FIELD,
+		/// <summary>
+		/// Fixed text (a string of set length) and free text (long text): the values SortSetting's FieldTypeConverter shows as 字符.
+		/// </summary>
+		FixedText = ft_String,
+		FreeText = ft_Text,
+		File = FIELDTYPE_FILE,
 	}
 }
