@@ -19,6 +19,9 @@ namespace CaltaFen.ROL.UI.Controls
 
         string ClickedItem { get; set; }
 
+        /// <summary>The command the toolbar's client sends, other than a button click.</summary>
+        string CommandName { get; set; }
+
         string AlertMessage { get; set; }
     }
 }

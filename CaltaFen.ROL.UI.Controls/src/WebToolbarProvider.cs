@@ -21,6 +21,8 @@ namespace CaltaFen.ROL.UI.Controls
 
         public string ClickedItem { get; set; }
 
+        public string CommandName { get; set; }
+
         public string AlertMessage { get; set; }
     }
 }

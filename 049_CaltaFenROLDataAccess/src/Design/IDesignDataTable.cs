@@ -7,5 +7,9 @@ namespace CaltaFen.ROL.DataAccess.Design
     /// </summary>
     public interface IDesignDataTable : IDataTable, IDesignDataAssist, IDisposable
     {
+        /// <summary>
+        /// 数据表所属实体表的定义
+        /// </summary>
+        CaltaFen.ROL.Definitions.TableDefine EntityTableDefine { get; }
     }
 }

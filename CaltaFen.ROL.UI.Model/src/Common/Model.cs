@@ -160,6 +160,12 @@ namespace CaltaFen.ROL.UI.Model.Common
             get { return ProviderObject as CaltaFen.ROL.UI.Core.IProvider; }
         }
 
+        /// <summary>本模型作为 T；不是 T 时为 null。</summary>
+        public T As<T>() where T : Model
+        {
+            return this as T;
+        }
+
         T CaltaFen.ROL.UI.Core.IModel.Origin<T>()
         {
             return this is T ? (T)(object)this : default(T);

@@ -459,7 +459,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
             {
                 FormDataFloadRegionData floadRegionData = new FormDataFloadRegionData();
                 floadRegionData.Key = "";
-                floadRegionData.State = RowState.Original;
+                floadRegionData.State = (int)FormDataFloadRegionData.StateCode.Origin;
                 foreach (DataLinkDefine dataLinkDefine in dataLinkDefines)
                 {
                     FormDataCell cell = floadRegionData[dataLinkDefine.ID.ToString()];

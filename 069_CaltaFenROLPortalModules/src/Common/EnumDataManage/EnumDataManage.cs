@@ -35,6 +35,7 @@ using com.miletra.gmcommon.EntityTree;
 using Portal;
 using CaltaFen.ROL.UI.Model.Common;
 using Actions = CaltaFen.ROL.UI.Controls.Actions;
+using VersionEntityTree = CaltaFen.ROL.Portal.Modules.EntityTree.VersionEntityTree;
 
 namespace CaltaFen.ROL.Portal.Modules.Common.EnumDataManage
 {
