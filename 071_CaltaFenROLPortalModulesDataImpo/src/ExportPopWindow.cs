@@ -8,9 +8,7 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass;
 using CaltaFen.ROL.UI.Common.Tree;
 using CaltaFen.ROL.Definitions;
-using Conf = CaltaFen.ROL.DataTransfer.DataImportExport.Until.ConfigParameters.ParameterInputSet;
 using Define = CaltaFen.ROL.ModelDefine.CheckCal;
-using Util = CaltaFen.ROL.UI.Common.Util.CommonUtil;
 
 namespace CaltaFen.ROL.Portal.Modules.DataImportExport
 {

@@ -43,6 +43,11 @@ namespace CaltaFen.ROL.BLL
         public bool IsExportPrintLabel { get; set; }
 
         /// <summary>
+        /// 是否导出表样格式
+        /// </summary>
+        public bool IsExportFormStyle { get; set; }
+
+        /// <summary>
         /// 是否按指标类型设置单元格类型
         /// </summary>
         public bool IsSetCellTypeByFieldType { get; set; }

@@ -263,6 +263,23 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.ModelClass
 		}
 
 		/// <summary>
+		/// 各步骤默认时所需执行过程：实体选择步骤（2）按提供器直接补完；其余步骤向该步的页面请求结果，
+		/// 结果经 OnGetInfo 进入 DefaultResponse
+		/// </summary>
+		private void DefaultExcute()
+		{
+			if (defaultStep == 0)
+				return;
+			if (defaultStep == 2)
+			{
+				DefaultResponse(null);
+				return;
+			}
+			this.wizardManager.GetCurrentStep(defaultStep);
+			this.wizardManager.Request(defaultStep);
+		}
+
+		/// <summary>
 		/// 转换旧的消息至新的结构
 		/// </summary>
 		/// <param name="msg"></param>
