@@ -3,17 +3,15 @@ using System.Web;
 using System.Web.Script.Serialization;
 using System.Web.UI.HtmlControls;
 using CaltaFen.ROL.DataAccess;
-using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.UI.Model.Common;
 
 namespace CaltaFen.ROL.Portal.Modules.EntityTree.TaskSelect
 {
     /// <summary>
     /// 任务期间选择页（TaskSelect.ascx）：服务端只按请求参数生成客户端脚本读取的选项对象，
-    /// 任务、期间与数据分区的选择由 TaskSelectClient 模型完成。
+    /// 任务、期间与数据分区的选择由页面所用的模型完成（派生的页面以 UsingModels 声明，
+    /// 如向导的 TaskPeriod 用 TaskSelectClient，SourDesTaskPeriod 用源与目标两个模型）。
     /// </summary>
-    [UsingModels(typeof(TaskSelectModel), typeof(DataAreaModel), typeof(TaskModel))]
     public class TaskSelect : ModelUserControl
     {
         protected HtmlGenericControl MainEntryDiv;
