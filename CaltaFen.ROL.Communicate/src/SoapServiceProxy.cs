@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
+using System.Web.Services.Protocols;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace CaltaFen.ROL.Communicate
+{
+    /// <summary>
+    /// 服务接口的代理：接口方法的一次调用是对 &lt;server&gt;/webservice/&lt;服务名&gt;.asmx 的一次
+    /// SOAP 1.1 调用（document/literal、wrapped，命名空间 http://tempuri.org/，与
+    /// CaltaFen.ROL.Client.Webservice 下的代理相同），服务名为接口名去掉开头的 I。
+    /// 参数按形参名、返回值按 &lt;方法名&gt;Result 序列化；ref/out 参数随应答带回。
+    /// </summary>
+    internal class SoapServiceProxy : RealProxy
+    {
+        private const string ServiceNamespace = "http://tempuri.org/";
+        private const string SoapEnvelopeNamespace = "http://schemas.xmlsoap.org/soap/envelope/";
+
+        private static readonly Dictionary<MethodInfo, XmlSerializer[]> _serializers = new Dictionary<MethodInfo, XmlSerializer[]>();
+
+        private readonly string _url;
+        private readonly CookieContainer _cookies;
+
+        public SoapServiceProxy(Type interfaceType, string serverUrl, CookieContainer cookies)
+            : base(interfaceType)
+        {
+            _url = serverUrl + "/webservice/" + ServiceName(interfaceType) + ".asmx";
+            _cookies = cookies;
+        }
+
+        /// <summary>
+        /// 服务地址
+        /// </summary>
+        public string Url
+        {
+            get { return _url; }
+        }
+
+        private static string ServiceName(Type interfaceType)
+        {
+            string name = interfaceType.Name;
+            if (name.Length > 1 && name[0] == 'I' && char.IsUpper(name[1]))
+            {
+                return name.Substring(1);
+            }
+            return name;
+        }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            IMethodCallMessage call = (IMethodCallMessage)msg;
+            MethodInfo method = (MethodInfo)call.MethodBase;
+            try
+            {
+                if (method.DeclaringType == typeof(object))
+                {
+                    object value = method.Invoke(this, call.Args);
+                    return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+                }
+                object[] outArgs;
+                object ret = Call(method, call.Args, out outArgs);
+                return new ReturnMessage(ret, outArgs, outArgs.Length, call.LogicalCallContext, call);
+            }
+            catch (TargetInvocationException ex)
+            {
+                return new ReturnMessage(ex.InnerException, call);
+            }
+            catch (Exception ex)
+            {
+                return new ReturnMessage(ex, call);
+            }
+        }
+
+        private object Call(MethodInfo method, object[] args, out object[] outArgs)
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            XmlSerializer[] serializers = GetSerializers(method, parameters);
+
+            List<object> requestValues = new List<object>();
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                if (!parameters[i].IsOut)
+                {
+                    requestValues.Add(args[i]);
+                }
+            }
+
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_url);
+            request.Method = "POST";
+            request.ContentType = "text/xml; charset=utf-8";
+            request.Headers["SOAPAction"] = "\"" + ServiceNamespace + method.Name + "\"";
+            request.CookieContainer = _cookies;
+            using (Stream stream = request.GetRequestStream())
+            using (XmlWriter writer = XmlWriter.Create(stream, new XmlWriterSettings { Encoding = new UTF8Encoding(false) }))
+            {
+                writer.WriteStartDocument();
+                writer.WriteStartElement("soap", "Envelope", SoapEnvelopeNamespace);
+                writer.WriteStartElement("soap", "Body", SoapEnvelopeNamespace);
+                serializers[0].Serialize(writer, requestValues.ToArray());
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.WriteEndDocument();
+            }
+
+            WebResponse response;
+            try
+            {
+                response = request.GetResponse();
+            }
+            catch (WebException ex)
+            {
+                // 服务端异常以 HTTP 500 带回 SOAP Fault
+                if (ex.Response == null)
+                {
+                    throw;
+                }
+                response = ex.Response;
+            }
+
+            object[] results;
+            using (response)
+            using (Stream stream = response.GetResponseStream())
+            using (XmlReader reader = XmlReader.Create(stream))
+            {
+                if (!reader.ReadToFollowing("Body", SoapEnvelopeNamespace))
+                {
+                    throw new InvalidOperationException("服务 " + _url + " 的应答不是 SOAP 消息");
+                }
+                reader.ReadStartElement();
+                reader.MoveToContent();
+                if (reader.LocalName == "Fault" && reader.NamespaceURI == SoapEnvelopeNamespace)
+                {
+                    ThrowFault(reader);
+                }
+                results = (object[])serializers[1].Deserialize(reader);
+            }
+
+            int next = 0;
+            object ret = null;
+            if (method.ReturnType != typeof(void))
+            {
+                ret = results[next++];
+            }
+            outArgs = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                if (parameters[i].ParameterType.IsByRef)
+                {
+                    outArgs[i] = results[next++];
+                }
+            }
+            return ret;
+        }
+
+        private void ThrowFault(XmlReader reader)
+        {
+            string code = string.Empty;
+            string message = string.Empty;
+            using (XmlReader fault = reader.ReadSubtree())
+            {
+                while (fault.Read())
+                {
+                    if (fault.NodeType != XmlNodeType.Element)
+                    {
+                        continue;
+                    }
+                    if (fault.LocalName == "faultcode")
+                    {
+                        code = fault.ReadElementContentAsString();
+                    }
+                    else if (fault.LocalName == "faultstring")
+                    {
+                        message = fault.ReadElementContentAsString();
+                    }
+                }
+            }
+            int colon = code.IndexOf(':');
+            throw new SoapException(message, new XmlQualifiedName(colon >= 0 ? code.Substring(colon + 1) : code, SoapEnvelopeNamespace), _url);
+        }
+
+        /// <summary>
+        /// 方法的请求与应答序列化器，第一次调用时生成并缓存
+        /// </summary>
+        private static XmlSerializer[] GetSerializers(MethodInfo method, ParameterInfo[] parameters)
+        {
+            lock (_serializers)
+            {
+                XmlSerializer[] serializers;
+                if (_serializers.TryGetValue(method, out serializers))
+                {
+                    return serializers;
+                }
+                List<XmlReflectionMember> requestMembers = new List<XmlReflectionMember>();
+                List<XmlReflectionMember> responseMembers = new List<XmlReflectionMember>();
+                if (method.ReturnType != typeof(void))
+                {
+                    responseMembers.Add(new XmlReflectionMember { MemberName = method.Name + "Result", MemberType = method.ReturnType });
+                }
+                foreach (ParameterInfo parameter in parameters)
+                {
+                    Type type = parameter.ParameterType.IsByRef ? parameter.ParameterType.GetElementType() : parameter.ParameterType;
+                    if (!parameter.IsOut)
+                    {
+                        requestMembers.Add(new XmlReflectionMember { MemberName = parameter.Name, MemberType = type });
+                    }
+                    if (parameter.ParameterType.IsByRef)
+                    {
+                        responseMembers.Add(new XmlReflectionMember { MemberName = parameter.Name, MemberType = type });
+                    }
+                }
+                XmlReflectionImporter importer = new XmlReflectionImporter(ServiceNamespace);
+                XmlMembersMapping requestMapping = importer.ImportMembersMapping(method.Name, ServiceNamespace, requestMembers.ToArray(), true);
+                XmlMembersMapping responseMapping = importer.ImportMembersMapping(method.Name + "Response", ServiceNamespace, responseMembers.ToArray(), true);
+                serializers = XmlSerializer.FromMappings(new XmlMapping[] { requestMapping, responseMapping });
+                _serializers.Add(method, serializers);
+                return serializers;
+            }
+        }
+    }
+}
