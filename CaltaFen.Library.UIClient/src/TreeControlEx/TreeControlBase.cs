@@ -149,6 +149,11 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
         /// </summary>
         public string[] SearchTexts { get; set; }
 
+        /// <summary>
+        /// 节点文字前加上节点的主键（代码），用于显示单位代码
+        /// </summary>
+        public bool ShowCode { get; set; }
+
         private int BatchSize
         {
             get
@@ -237,6 +242,10 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
                 }
             }
             TreeNodeDataItem item = node.Tag as TreeNodeDataItem;
+            if (ShowCode && item != null && !string.IsNullOrEmpty(item.EntityKeyData) && !node.Text.StartsWith(item.EntityKeyData))
+            {
+                node.Text = item.EntityKeyData + " " + node.Text;
+            }
             if (node.Nodes.Count == 0 && item != null && item.NodesCount > 0)
             {
                 node.Nodes.Add(new TreeNode { Name = DummyNodeName });

@@ -47,7 +47,7 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
             _lstFilter.SelectedIndexChanged += LstFilter_SelectedIndexChanged;
             _treeView.AfterSelect += TreeView_AfterSelect;
             _treeView.BeforeSelect += TreeView_BeforeSelect;
-            _treeView.NodeMouseClick += (s, e) => MouseClicks = e.Clicks;
+            _treeView.NodeMouseClick += TreeView_NodeMouseClick;
             _treeView.NodeMouseDoubleClick += TreeView_NodeMouseDoubleClick;
             _treeView.DrawNode += TreeView_DrawNode;
 
@@ -127,6 +127,11 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
         /// 双击节点时发生（“更多...”节点除外）
         /// </summary>
         public event DelegateOnTreeViewNodeMouseDoubleClick TreeViewNodeMouseDoubleClick;
+
+        /// <summary>
+        /// 在节点上按下鼠标右键时发生
+        /// </summary>
+        public event TreeNodeMouseClickEventHandler OnTreeViewNodeRightMouseClick;
 
         /// <summary>
         /// 检索结果列表中选中项的位置，-1 为无
@@ -234,6 +239,15 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
         }
 
         /// <summary>
+        /// 重新加载树，showCode 为 true 时节点文字前显示节点的代码
+        /// </summary>
+        public void Reload(bool showCode)
+        {
+            _treeControlBase.ShowCode = showCode;
+            Init();
+        }
+
+        /// <summary>
         /// 显示或隐藏检索栏
         /// </summary>
         public void SetSearchPanel(bool visible)
@@ -312,6 +326,15 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
                 _treeControlBase.ExpandByNodePath(found.Name);
             }
             _treeControlBase.CurrentSearchNode = _treeView.SelectedNode;
+        }
+
+        private void TreeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            MouseClicks = e.Clicks;
+            if (e.Button == MouseButtons.Right && OnTreeViewNodeRightMouseClick != null)
+            {
+                OnTreeViewNodeRightMouseClick(this, e);
+            }
         }
 
         private void TreeView_BeforeSelect(object sender, TreeViewCancelEventArgs e)
