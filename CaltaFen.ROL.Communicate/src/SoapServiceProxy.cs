@@ -165,19 +165,20 @@ namespace CaltaFen.ROL.Communicate
             string message = string.Empty;
             using (XmlReader fault = reader.ReadSubtree())
             {
-                while (fault.Read())
+                fault.Read();
+                while (!fault.EOF)
                 {
-                    if (fault.NodeType != XmlNodeType.Element)
-                    {
-                        continue;
-                    }
-                    if (fault.LocalName == "faultcode")
+                    if (fault.NodeType == XmlNodeType.Element && fault.LocalName == "faultcode")
                     {
                         code = fault.ReadElementContentAsString();
                     }
-                    else if (fault.LocalName == "faultstring")
+                    else if (fault.NodeType == XmlNodeType.Element && fault.LocalName == "faultstring")
                     {
                         message = fault.ReadElementContentAsString();
+                    }
+                    else
+                    {
+                        fault.Read();
                     }
                 }
             }

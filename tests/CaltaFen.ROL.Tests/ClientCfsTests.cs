@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using System.Web.Services.Protocols;
+using CaltaFen.ROL.CFS.Service.Interfaces;
+using CaltaFen.ROL.Client.CFS.Task.Web_References;
+using CaltaFen.ROL.Communicate;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    public class ClientCfsTests
+    {
+        private const string Envelope =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>{0}</soap:Body></soap:Envelope>";
+
+        private static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        // Answers one SOAP call per body (status 500 for a soap:Fault) and returns path|SOAPAction|request of each.
+        private static Task<List<string>> Serve(HttpListener listener, params string[] bodies)
+        {
+            return Task.Run(() =>
+            {
+                List<string> requests = new List<string>();
+                foreach (string body in bodies)
+                {
+                    HttpListenerContext ctx = listener.GetContext();
+                    using (StreamReader reader = new StreamReader(ctx.Request.InputStream))
+                    {
+                        requests.Add(ctx.Request.Url.AbsolutePath + "|" + ctx.Request.Headers["SOAPAction"] + "|" + reader.ReadToEnd());
+                    }
+                    byte[] bytes = Encoding.UTF8.GetBytes(string.Format(Envelope, body));
+                    ctx.Response.StatusCode = body.Contains("soap:Fault") ? 500 : 200;
+                    ctx.Response.ContentType = "text/xml; charset=utf-8";
+                    ctx.Response.ContentLength64 = bytes.Length;
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+                return requests;
+            });
+        }
+
+        [Fact]
+        public async Task TheCalcFormLogsInAndAsksTheServerWhetherTheUserMayCalculate()
+        {
+            string prefix = "http://127.0.0.1:" + FreePort() + "/rol/";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            try
+            {
+                Task<List<string>> served = Serve(listener,
+                    "<NewLoginResponse xmlns=\"http://tempuri.org/\"><NewLoginResult><HasErr>false</HasErr></NewLoginResult></NewLoginResponse>",
+                    "<IsCanCalcResponse xmlns=\"http://tempuri.org/\"><IsCanCalcResult>true</IsCanCalcResult></IsCanCalcResponse>");
+
+                Assert.True(ManualCalcServiceNew.Login("alice", "5EBE2294", prefix));
+                Assert.True(ManualCalcServiceNew.CanOperaor());
+
+                List<string> requests = await served;
+                Assert.StartsWith("/rol/webservice/commonservice.asmx|\"http://tempuri.org/NewLogin\"|", requests[0]);
+                Assert.Contains("<userName>alice</userName>", requests[0]);
+                Assert.StartsWith("/rol/webservice/ManualCalcOpProvider.asmx|\"http://tempuri.org/IsCanCalc\"|", requests[1]);
+                Assert.Contains("<soap:Body><IsCanCalc ", requests[1]);
+            }
+            finally
+            {
+                listener.Stop();
+                Proxy.Logout();
+            }
+        }
+
+        [Fact]
+        public async Task AServiceCallSendsItsArgumentsAndReportsTheServersFault()
+        {
+            string prefix = "http://127.0.0.1:" + FreePort() + "/rol";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix + "/");
+            listener.Start();
+            try
+            {
+                Task<List<string>> served = Serve(listener,
+                    "<NewLoginResponse xmlns=\"http://tempuri.org/\"><NewLoginResult><HasErr>false</HasErr></NewLoginResult></NewLoginResponse>",
+                    "<soap:Fault><faultcode>soap:Server</faultcode><faultstring>体系不存在</faultstring></soap:Fault>");
+
+                Assert.True(Proxy.Login("alice", "5EBE2294", prefix).Result);
+                SoapException ex = Assert.Throws<SoapException>(() => Proxy.GetInstance<ICldSystem>().GetCldSystemById(7));
+
+                Assert.Equal("体系不存在", ex.Message);
+                List<string> requests = await served;
+                Assert.StartsWith("/rol/webservice/CldSystem.asmx|\"http://tempuri.org/GetCldSystemById\"|", requests[1]);
+                Assert.Contains("<id>7</id></GetCldSystemById>", requests[1]);
+            }
+            finally
+            {
+                listener.Stop();
+                Proxy.Logout();
+            }
+        }
+
+        [Fact]
+        public void TheLoginReportsTheServersReasonAndGivesNoServices()
+        {
+            string prefix = "http://127.0.0.1:" + FreePort() + "/rol/";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            try
+            {
+                Serve(listener, "<NewLoginResponse xmlns=\"http://tempuri.org/\"><NewLoginResult><HasErr>true</HasErr><ErrMessage>密码错误</ErrMessage></NewLoginResult></NewLoginResponse>");
+
+                LoginResult result = Proxy.Login("alice", "x", prefix);
+
+                Assert.False(result.Result);
+                Assert.Equal("密码错误", result.Message);
+                Assert.Throws<InvalidOperationException>(() => Proxy.GetInstance<ICldSystem>());
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+    }
+}
