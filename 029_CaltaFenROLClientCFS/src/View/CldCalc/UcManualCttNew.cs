@@ -15,6 +15,7 @@ using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.CFS.ProBar;
 using CaltaFen.ROL.CFS.Service.Company;
 using AxJQGridViewControl;
+using JQGridViewControl;
 using CaltaFen.Library.UIClient.TreeControlEx;
 using CaltaFen.ROL.Client.CFS.CalcEventArgs;
 using CaltaFen.ROL.Client.EntityTree;
