@@ -347,7 +347,7 @@ namespace CaltaFen.ROL.UI.DataInput
                 // a region from top 5 to bottom 6 gives 2 lines per record.
                 int atRegionRowsCount = currentFormDataRegion.RegionBottom - currentFormDataRegion.RegionTop + 1;
                 //当前区域下的浮动数据
-                FormDataFloadRegion formDataFloadReg = formDataFload[regionkey] as FormDataFloadRegion;
+                FormDataFloadRegion pasteFloadReg = formDataFload[regionkey] as FormDataFloadRegion;
                 // j0 and j1 hold the starting position of the paste. They stay fixed while
                 // areaInindex and rowIndex advance, and the range test below measures against
                 // them.
@@ -374,13 +374,13 @@ namespace CaltaFen.ROL.UI.DataInput
                     var isInNewArea = i - fixRowNum <= (rowIndex * atRegionRowsCount - (j1 * atRegionRowsCount - j0));//当前行是否在区域范围内
                     if (isInNewArea)
                     {
-                        if (!formDataFloadReg.Has(rowIndex))//判断是否有此行
+                        if (!pasteFloadReg.Has(rowIndex))//判断是否有此行
                         {
                             isInNewArea = false;
                         }
                         else
                         {
-                            var rowData = formDataFloadReg[rowIndex] as FormDataFloadRegionData;
+                            var rowData = pasteFloadReg[rowIndex] as FormDataFloadRegionData;
                             if (rowData.State == 3)//有行删除时，直接粘下一行
                             {
                                 // Taking one off i cancels the loop's increment, so the same
@@ -396,7 +396,7 @@ namespace CaltaFen.ROL.UI.DataInput
                     //是否在区域内
                     if (isInNewArea)
                     {
-                        var rowData = formDataFloadReg[rowIndex] as FormDataFloadRegionData;
+                        var rowData = pasteFloadReg[rowIndex] as FormDataFloadRegionData;
                         if (rowData.State == 0)
                         {
                             // 标识 新增的
@@ -415,9 +415,9 @@ namespace CaltaFen.ROL.UI.DataInput
                     }
                     else
                     {
-                        if (formDataFloadReg.Has(rowIndex))
+                        if (pasteFloadReg.Has(rowIndex))
                         {
-                            var rowData = formDataFloadReg[rowIndex] as FormDataFloadRegionData;
+                            var rowData = pasteFloadReg[rowIndex] as FormDataFloadRegionData;
                             if (rowData.State == 9)//状态为9的行不做粘贴处理
                             {
                                 continue;
@@ -432,7 +432,7 @@ namespace CaltaFen.ROL.UI.DataInput
                             formDataRowData.Key = arrkeys[k0].ToString();
                             k0++;
                             formDataRowData.State = 1;
-                            formDataFloadReg.Insert(rowIndex, formDataRowData);//本行数据没有时进行添加
+                            pasteFloadReg.Insert(rowIndex, formDataRowData);//本行数据没有时进行添加
                         }
                     }
                     #endregion
@@ -440,7 +440,7 @@ namespace CaltaFen.ROL.UI.DataInput
                     //粘贴数据开始
                     bool flagIsEmpty = true;
                     var cols = 0;
-                    FormDataFloadRegionData pastedSetrowData = formDataFloadReg[rowIndex] as FormDataFloadRegionData;
+                    FormDataFloadRegionData pastedSetrowData = pasteFloadReg[rowIndex] as FormDataFloadRegionData;
                     for (int j = 0; j < listTD[i].Count; j++)//td
                     {
                         // A pasted line fills at most as many columns as the datalinks entry for
@@ -478,7 +478,7 @@ namespace CaltaFen.ROL.UI.DataInput
                         pastedSetrowData.State = 0;
                     }
 
-                    formDataFloadReg[rowIndex] = pastedSetrowData;
+                    pasteFloadReg[rowIndex] = pastedSetrowData;
 
                     areaInindex++;
                 }

@@ -35,7 +35,7 @@ namespace CaltaFen.ROL.BLL
         /// Returns null, not an empty array, when there are no files. Sections that yield no item
         /// are left out.
         /// </summary>
-        public static JsonArray SetFilesData(FileItemType fileType, BlobFiles blobFiles, bool getDetailInfo)
+        public static JsonArray SetFilesData(FileItemType fileType, BlobFiles blobFiles, bool getDetailInfo = false)
         {
             if (blobFiles == null || blobFiles.FileCount < 1)
             {

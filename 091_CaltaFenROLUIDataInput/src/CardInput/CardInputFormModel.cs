@@ -18,6 +18,7 @@ using com.miletra.expression.common;
 using com.miletra.grid;
 using CaltaFen.ROL.UI.Plugin;
 using System.Collections;
+using Blob = CaltaFen.ROL.DataAccess.Blob;
 
 namespace CaltaFen.ROL.UI.DataInput.CardInput
 {
@@ -372,7 +373,7 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
 
                 //仅当系统选项允许被公式运行修改时，才设置浮动区公式中公式对应的链接只读(表间公式是存储在设计参数中,所以
                 //在参数变化后不会自动重新设置只读属性)
-                bool cellAllEdit = SystemOption.EfdcSysOption.EfdcCellAllEdit;
+                bool cellAllEdit = CaltaFen.ROL.SystemOption.EfdcSysOption.EfdcCellAllEdit;
                 // With the cell-all-edit option on, formula cells stay editable, but links whose
                 // edit mode is Null are never made editable.
                 foreach (int dataLinkId in fmlDataLinkId)

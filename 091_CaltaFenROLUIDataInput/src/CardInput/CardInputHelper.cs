@@ -301,7 +301,7 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
                 var queryDataLinkAddIndex = new Dictionary<int, int>();               //数据链接添加到查询器的queryDataLink中的索引
                 var queryCaptionColumnAddIndex = new Dictionary<int, int>();         //CaptionLookup列添加到查询器的queryCaptionColumnAdd中的索引
 
-                var filterEditMode = (DataLinkEditMode)Constant_DataLinkEditMode.FORM;
+                var filterEditMode = DataLinkEditMode.DLEM_READONLY;
                 if (dataReg.RegionKind == DataRegionKind.Fixed && formData.HasFixed)
                 {
                     // The query is built over the card-input region, not over dataReg. The
@@ -827,7 +827,7 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
 
             // Links that are not backed by a field, such as row numbers, get the row-number
             // colour.
-            var dataLinkInfo = rTable.GetDataLinkInfo(dataLinkItem.ID);
+            var dataLinkInfo = ((IDataAssist)rTable).GetDataLinkInfo(dataLinkItem.ID);
             if (dataLinkInfo != null && dataLinkInfo.FieldDefine == null)
             {
                 return SystemOptionConst.Color_RowNumber;

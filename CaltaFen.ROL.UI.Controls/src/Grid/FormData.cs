@@ -59,9 +59,9 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         }
 
         /// <summary>区域数据，按区域号存放</summary>
-        public JsonObject Regions
+        public FormDataRegions Regions
         {
-            get { return FormDataView.Child(this, RegionsName, d => new JsonObject(d)); }
+            get { return FormDataView.Child(this, RegionsName, d => new FormDataRegions(d)); }
             set { base[RegionsName] = value; }
         }
 

@@ -35,5 +35,11 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             }
             set { base[index] = value; }
         }
+
+        /// <summary>是否有第 index 行</summary>
+        public bool Has(int index)
+        {
+            return index >= 0 && index < Count;
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System.Drawing.Printing;
+using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.New;
+using CaltaFen.ROL.UI.DataInput.Plugin;
 
 namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 {

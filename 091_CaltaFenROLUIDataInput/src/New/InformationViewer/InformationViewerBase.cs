@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
     /// Collects Information messages and the view open and close requests, and publishes them
     /// through Provider keys.
     /// </summary>
-    public class InformationViewerBase : Model, IInformationViewer
+    public class InformationViewerBase : Model, CaltaFen.ROL.UI.DataInput.Plugin.IInformationViewer
     {
         public override void Load()
         {
