@@ -60,3 +60,4 @@ namespace CaltaFen.ROL.Security { }
 namespace CaltaFen.ROL.Definitions.Expression.Nodes { }
 namespace CaltaFen.ROL.DataState.Common { }
 namespace CaltaFen.ROL.Dimension { }
+namespace CaltaFen.ROL.Definitions.Services { }

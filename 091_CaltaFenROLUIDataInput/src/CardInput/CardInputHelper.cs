@@ -287,7 +287,7 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
         } 
         #endregion
 		#region [保存表单数据]
-        internal static bool SaveFormData(FormData formData, IContext context, NameValueSet masterKeys, int taskId, int formId, string dataArea, DataRegionDefine cardInputRegion, ref string curRowKey, string operateType, bool isWebRequest)
+        internal static bool SaveFormData(FormData formData, IContext context, NameValueSet masterKeys, int taskId, int formId, string dataArea, DataRegionDefine cardInputRegion, ref string curRowKey, string operateType, bool isWebRequest = false)
         {
             var dataRegions = ViewGetter.GetAllRegionsInForm(formId);
 
