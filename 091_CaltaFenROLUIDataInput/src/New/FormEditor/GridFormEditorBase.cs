@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CaltaFen.ROL.UI.Controls.Grid;
+using CaltaFen.ROL.UI.DataInput.Plugin;
 
 namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 {
