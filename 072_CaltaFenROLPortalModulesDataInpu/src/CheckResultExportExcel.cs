@@ -166,9 +166,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
                 ICellStyle style = _hssfworkbook.CreateCellStyle();
                 style = GetStyle(style, 0);
                 style.Alignment = HorizontalAlignment.Center;
-                style.FillForegroundColor = HSSFColor.GREY_25_PERCENT.index;
-                style.FillPattern = FillPatternType.SQUARES;
-                style.FillBackgroundColor = HSSFColor.GREY_25_PERCENT.index;
+                style.FillForegroundColor = HSSFColor.Grey25Percent.Index;
+                style.FillPattern = FillPattern.Squares;
+                style.FillBackgroundColor = HSSFColor.Grey25Percent.Index;
                 hssfCell.CellStyle = style;
                 if (i != 1)
                 {

@@ -42,16 +42,16 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
             // Replaces the empty item built on the line above; only this instance is added to the
             // toolbar.
             item = new ToolItem() { Name = "print_print", Title = "打印", ImageCssClass = "datainput datainput-print", Target = "default", Style = "defaultGroupStyle", Group = "Group_Unit", SubGroup = "Group_Print", SubGroupTitle = "打印", IsClickByGroup = true, Order = "11" };
-            _studio.ToolBar.AddItem(item);
+            _studio.ToolBar.AddItem(item, null);
             //打印全部
             item = new ToolItem() { Name = "DataInput_PrintAll", Title = "批量打印", ImageCssClass = "datainput datainput-print-batch", Target = "default", Style = "defaultGroupStyle", Group = "Group_Unit", SubGroup = "Group_Print", SubGroupTitle = "打印", Order = "11" };
-            _studio.ToolBar.AddItem(item);
+            _studio.ToolBar.AddItem(item, null);
             var fd = _studio.FormSelector.ActiveFormDefine;
             // A null active form definition counts as not a form, so both buttons start disabled
             // when no form is selected.
             var isForm = (fd != null && (fd.FormType == FormType.事实 || fd.FormType == FormType.数据集 || fd.FormType == FormType.自定义));
-            _studio.ToolBar.UpdateItemState("print_print", isForm);
-            _studio.ToolBar.UpdateItemState("DataInput_PrintAll", isForm);
+            _studio.ToolBar.UpdateItemState("print_print", true, isForm);
+            _studio.ToolBar.UpdateItemState("DataInput_PrintAll", true, isForm);
             // Once services are initialised the toolbar is left as is, and the explicit redraw
             // happens only before that.
             if (!_studio.Services.Inited)
