@@ -435,5 +435,28 @@ namespace CaltaFen.ROL.Definitions
 		ZB_FIELD = 63,
 		ZBXX_DATE = ft_Date,
 		ZB = ZB_FIELD,
+		SmallInt = FT_SHORT,
+		BigInt = FT_LONG,
+		VarChar = ft_String,
+		/// <summary>
+		/// Unicode variable-length string (SQL nvarchar): the value FilterSettingFrmProvider.FieldTypeConverter uses.
+		/// </summary>
+		NVarChar = 64,
+		/// <summary>
+		/// Unicode fixed-length string (SQL nchar): the value FilterSettingFrmProvider.FieldTypeConverter uses.
+		/// </summary>
+		NChar = 65,
+		/// <summary>
+		/// Small date and time (SQL smalldatetime): the value FilterSettingFrmProvider.FieldTypeConverter uses.
+		/// </summary>
+		SmallDateTime = 66,
+		/// <summary>
+		/// Asset: the value FilterSettingFrmProvider.FieldTypeConverter uses.
+		/// </summary>
+		Asset = 67,
+		/// <summary>
+		/// Variable-length binary (SQL varbinary): the value FilterSettingFrmProvider.FieldTypeConverter uses.
+		/// </summary>
+		VarBinary = 68,
 	}
 }
