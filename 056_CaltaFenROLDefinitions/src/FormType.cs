@@ -347,5 +347,13 @@ namespace CaltaFen.ROL.Definitions
         数据集 = 82,
         自定义 = Custom,
         多维动态表 = 83,
+        /// <summary>
+        /// 定量表: a form type ImportFromExcel's index.DefaultModel.Import imports.
+        /// </summary>
+        定量表 = 84,
+        /// <summary>
+        /// 定性表: a form type ImportFromExcel's index.DefaultModel.Import imports.
+        /// </summary>
+        定性表 = 85,
 	}
 }

@@ -18,5 +18,16 @@ namespace CaltaFen.ROL.UI.Controls
         string[][] UnfoldedKeys { get; set; }
 
         bool IsDefaultFirstSelected { get; set; }
+
+        /// <summary>
+        /// Keys of the checked group nodes whose whole subtree is taken (as "G" + group id in the
+        /// import's form tree).
+        /// </summary>
+        IList<string> RichSelectedKeys { get; set; }
+
+        /// <summary>
+        /// Keys of the checked plain nodes taken one by one.
+        /// </summary>
+        IList<string> NormalSelectedKeys { get; set; }
     }
 }

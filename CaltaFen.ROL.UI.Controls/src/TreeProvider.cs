@@ -15,6 +15,10 @@ namespace CaltaFen.ROL.UI.Controls
 
         public bool IsDefaultFirstSelected { get; set; }
 
+        public IList<string> RichSelectedKeys { get; set; }
+
+        public IList<string> NormalSelectedKeys { get; set; }
+
         public WebTreeKey SelectedKey { get; set; }
     }
 }

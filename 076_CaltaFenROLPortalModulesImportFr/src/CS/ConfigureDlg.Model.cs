@@ -102,7 +102,7 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel.CS
         private void GetPeriodInfoByTaskDefine(TaskDefine taskDefine, ref Dictionary<int, HashSet<KeyValue>> periodItems)
         {
 
-            IRuntimeContext env = Context;
+            CaltaFen.Nep.IContext env = Context;
             HashSet<KeyValue> pis = null;
             if (periodItems.TryGetValue(taskDefine.ID, out pis))
                 return;
@@ -178,32 +178,32 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel.CS
             IRow headerRow = sheet1.CreateRow(RowIndex);                      
             //表头 
             ICellStyle fristRowStyle = hssfworkbook.CreateCellStyle();
-            fristRowStyle.Alignment = HorizontalAlignment.LEFT;            
-            fristRowStyle.FillForegroundColor = HSSFColor.LIGHT_GREEN.index;
-            fristRowStyle.FillPattern = FillPatternType.SOLID_FOREGROUND;           
-            fristRowStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.THIN;
-            fristRowStyle.TopBorderColor = HSSFColor.BLACK.index;
-            fristRowStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.THIN;
-            fristRowStyle.RightBorderColor = HSSFColor.BLACK.index;
-            fristRowStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.THIN;
-            fristRowStyle.BottomBorderColor = HSSFColor.BLACK.index;
-            fristRowStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.THIN;
-            fristRowStyle.LeftBorderColor = HSSFColor.BLACK.index;
+            fristRowStyle.Alignment = HorizontalAlignment.Left;            
+            fristRowStyle.FillForegroundColor = HSSFColor.LightGreen.Index;
+            fristRowStyle.FillPattern = FillPattern.SolidForeground;           
+            fristRowStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
+            fristRowStyle.TopBorderColor = HSSFColor.Black.Index;
+            fristRowStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+            fristRowStyle.RightBorderColor = HSSFColor.Black.Index;
+            fristRowStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
+            fristRowStyle.BottomBorderColor = HSSFColor.Black.Index;
+            fristRowStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+            fristRowStyle.LeftBorderColor = HSSFColor.Black.Index;
             IFont headerFont = hssfworkbook.CreateFont();
             headerFont.FontHeightInPoints = 12;
             headerFont.Boldweight = 600;
             fristRowStyle.SetFont(headerFont);
 
             ICellStyle headerStyle = hssfworkbook.CreateCellStyle();
-            headerStyle.Alignment = HorizontalAlignment.LEFT;
-            headerStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.THIN;
-            headerStyle.TopBorderColor = HSSFColor.BLACK.index;
-            headerStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.THIN;
-            headerStyle.RightBorderColor = HSSFColor.BLACK.index;
-            headerStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.THIN;
-            headerStyle.BottomBorderColor = HSSFColor.BLACK.index;
-            headerStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.THIN;
-            headerStyle.LeftBorderColor = HSSFColor.BLACK.index;
+            headerStyle.Alignment = HorizontalAlignment.Left;
+            headerStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
+            headerStyle.TopBorderColor = HSSFColor.Black.Index;
+            headerStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+            headerStyle.RightBorderColor = HSSFColor.Black.Index;
+            headerStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
+            headerStyle.BottomBorderColor = HSSFColor.Black.Index;
+            headerStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+            headerStyle.LeftBorderColor = HSSFColor.Black.Index;
             IFont rowFont = hssfworkbook.CreateFont();
             rowFont.FontHeightInPoints = 11;
             headerStyle.SetFont(rowFont);

@@ -84,7 +84,7 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel.CS
         
         public void Import(int taskId, string periodKeyData, string dataAreaCode, bool isAppendMode, List<KeyValue> EntityKeyData, HashSet<int> selecteForms)
         {
-            IRuntimeContext env = this.Context;
+            IContext env = this.Context;
             TaskDefine taskDefine = EntityUtil.QueryTaskDefine(Context, taskId);
             EntityViewDefine unitView = null;
             EntityViewDefine periodView = null;
