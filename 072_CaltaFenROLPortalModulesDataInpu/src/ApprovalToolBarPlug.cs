@@ -4,6 +4,7 @@ using System.Linq;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.DataState;
+using FinalAccountsStatus = CaltaFen.ROL.DataState.FinalAccountsStatus;
 using CaltaFen.ROL.BLL.FinalAccountsAudit;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.BLL;

@@ -34,5 +34,13 @@ namespace CaltaFen.ROL.DataState.UploadFlowJudger
         FromUnitLeveToUnitLevelNext = 5,
 
         #endregion
+
+        /// <summary>
+        /// Names the toolbar plug-ins use for the same modes.
+        /// </summary>
+        None = Unknow,
+        ByForm = UploadEachForm,
+        ByEntity = UploadWholly,
+        Both = UploadBothByEntityAndForm,
     }
 }
