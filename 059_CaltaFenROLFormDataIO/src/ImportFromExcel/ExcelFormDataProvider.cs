@@ -55,7 +55,7 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
             {
                 DataRecs.Add(new DataRec { OriginalItem = region, DataLinks = viewCtl.GetAllLinksInRegion(region.ID) });
             }
-            Layout(GridData.bytesToGrid(formDefine.BinaryData), entityKeyData);
+            Layout(entityKeyData);
         }
 
         public NameValueSet MasterKeys { get; private set; }
@@ -135,10 +135,12 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
         /// Finds where each float list ends in the sheet, top to bottom, and sets the actual
         /// bounds of every DataRec (0-based sheet rows and columns).
         /// </summary>
-        private void Layout(GridData template, string entityKeyData)
+        private void Layout(string entityKeyData)
         {
             var linkCells = new HashSet<long>(DataRecs.SelectMany(r => r.DataLinks).Select(l => CellKey(l.PosX, l.PosY)));
             var floats = DataRegions.Where(IsFloat).OrderBy(r => r.RegionTop).ToList();
+            // The form's grid is only needed to find where float lists end.
+            GridData template = floats.Count > 0 ? GridData.bytesToGrid(FormDefine.BinaryData) : null;
             for (int i = 0; i < floats.Count; i++)
             {
                 DataRegionDefine region = floats[i];
