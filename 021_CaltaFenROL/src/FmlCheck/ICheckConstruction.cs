@@ -31,16 +31,16 @@ namespace CaltaFen.ROL.FmlCheck
         ExportPdf,    // 导出pdf
         Print,         // 打印
         /// <summary>
-        /// Class: the value GenerateDetailInfo uses.
+        /// Class: the value GenerateDetailInfo uses; the class markup of ShowInUi (ErrorInfo.InstanceWithClass).
         /// </summary>
-        Class = 3,
+        Class = ShowInUi,
         /// <summary>
-        /// Pdf: the value GenerateDetailInfo and CheckResultExportForm.ExportPrintTxt use.
+        /// Pdf: the value GenerateDetailInfo and CheckResultExportForm.ExportPrintTxt use; the ExportPdf style (ErrorInfo.InstanceWithPdf).
         /// </summary>
-        PDF = 4,
+        PDF = ExportPdf,
         /// <summary>
-        /// Text defalut: the value GenerateDetailInfo and CheckResultTxtExport use.
+        /// Text defalut: the value GenerateDetailInfo and CheckResultTxtExport use; the inline style of Print (ErrorInfo.InstanceWithStyle).
         /// </summary>
-        TextDefalut = 5,
+        TextDefalut = Print,
     }
 }
