@@ -57,12 +57,17 @@ namespace com.miletra.expression.operators
 
         public override int GetResultType()
         {
-            string op = Operator;
+            return ResultType(Operator, Left, Right);
+        }
+
+        /// <summary>运算 op 作用于 left、right 时的结果类型（BinaryOperator 也用它）</summary>
+        internal static int ResultType(string op, Node left, Node right)
+        {
             if (IsCompare(op) || op == "AND" || op == "OR")
                 return DataType.BOOLEAN;
             if (op == "&")
                 return DataType.STRING;
-            int l = Left.GetResultType(), r = Right.GetResultType();
+            int l = left.GetResultType(), r = right.GetResultType();
             if (op == "+" && (l == DataType.STRING || r == DataType.STRING))
                 return DataType.STRING;
             if ((op == "+" || op == "-") && (l == DataType.DATE || l == DataType.DATETIME) && DataType.IsNumber(r))
@@ -82,14 +87,19 @@ namespace com.miletra.expression.operators
 
         public override AbstractData GetResult(ExprExecContext exprExecContext)
         {
-            string op = Operator;
-            if (op == "AND")
-                return BoolData.valueOf(Left.GetResult(exprExecContext).AsBool && Right.GetResult(exprExecContext).AsBool);
-            if (op == "OR")
-                return BoolData.valueOf(Left.GetResult(exprExecContext).AsBool || Right.GetResult(exprExecContext).AsBool);
+            return Evaluate(Operator, exprExecContext, Left, Right);
+        }
 
-            AbstractData l = Left.GetResult(exprExecContext);
-            AbstractData r = Right.GetResult(exprExecContext);
+        /// <summary>计算 left op right（BinaryOperator 也用它）</summary>
+        internal static AbstractData Evaluate(string op, ExprExecContext exprExecContext, Node left, Node right)
+        {
+            if (op == "AND")
+                return BoolData.valueOf(left.GetResult(exprExecContext).AsBool && right.GetResult(exprExecContext).AsBool);
+            if (op == "OR")
+                return BoolData.valueOf(left.GetResult(exprExecContext).AsBool || right.GetResult(exprExecContext).AsBool);
+
+            AbstractData l = left.GetResult(exprExecContext);
+            AbstractData r = right.GetResult(exprExecContext);
             if (IsCompare(op))
                 return BoolData.valueOf(Compare(op, l, r));
             if (op == "&")

@@ -8,7 +8,7 @@ namespace com.miletra.expression.operators
     public class Not : Operator
     {
         public Not()
-            : base("!")
+            : base("!", "非")
         {
         }
 

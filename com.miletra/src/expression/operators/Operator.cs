@@ -10,12 +10,39 @@ namespace com.miletra.expression.operators
     public abstract class Operator
     {
         protected Operator(string name)
+            : this(name, null)
+        {
+        }
+
+        protected Operator(string name, string title)
         {
             Name = name;
+            Title = title;
         }
 
         /// <summary>运算符的写法</summary>
         public string Name { get; private set; }
+
+        /// <summary>运算符的中文说明（公式构建界面上显示）</summary>
+        public string Title { get; private set; }
+
+        /// <summary>运算符的写法（同 Name）</summary>
+        public string Sign
+        {
+            get { return Name; }
+        }
+
+        /// <summary>同 Sign</summary>
+        public string sign
+        {
+            get { return Name; }
+        }
+
+        /// <summary>同 Title</summary>
+        public string title
+        {
+            get { return Title; }
+        }
 
         /// <summary>是否是赋值运算</summary>
         public virtual bool isAssign()

@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
 using com.miletra.expression.functions;
+using com.miletra.expression.operators;
 
 namespace com.miletra.expression.parsing
 {
     /// <summary>
-    /// 解析器可用的函数表，函数名不区分大小写。
+    /// 解析器可用的函数表，函数名不区分大小写；以及解析器接受的运算符表（按登记顺序）。
     /// </summary>
     public class ExpressionSyntax
     {
         private readonly Dictionary<string, Function> _functions = new Dictionary<string, Function>(StringComparer.OrdinalIgnoreCase);
+
+        private readonly List<Operator> _operators = new List<Operator>();
 
         /// <summary>注册函数，同名的函数被替换</summary>
         public void registerFunction(Function function)
@@ -43,12 +46,29 @@ namespace com.miletra.expression.parsing
             functions.AddRange(all);
         }
 
-        /// <summary>复制一份函数表</summary>
+        /// <summary>登记运算符，同写法的运算符被替换</summary>
+        public void registerOperator(Operator oper)
+        {
+            int index = _operators.FindIndex(o => string.Equals(o.Name, oper.Name, StringComparison.OrdinalIgnoreCase));
+            if (index >= 0)
+                _operators[index] = oper;
+            else
+                _operators.Add(oper);
+        }
+
+        /// <summary>把所有运算符按登记顺序加入 operators</summary>
+        public void listOperators(List<Operator> operators)
+        {
+            operators.AddRange(_operators);
+        }
+
+        /// <summary>复制一份函数表与运算符表</summary>
         public ExpressionSyntax Clone()
         {
             ExpressionSyntax copy = new ExpressionSyntax();
             foreach (KeyValuePair<string, Function> pair in _functions)
                 copy._functions.Add(pair.Key, pair.Value);
+            copy._operators.AddRange(_operators);
             return copy;
         }
     }

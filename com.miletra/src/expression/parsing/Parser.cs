@@ -41,9 +41,24 @@ namespace com.miletra.expression.parsing
             return syntax;
         }
 
-        /// <summary>注册内置函数</summary>
+        /// <summary>注册内置函数与解析器接受的运算符</summary>
         public static void initDefaultSyntax(ExpressionSyntax syntax)
         {
+            syntax.registerOperator(new BinaryOperator("=", "等于"));
+            syntax.registerOperator(new BinaryOperator("+", "加上"));
+            syntax.registerOperator(new BinaryOperator("-", "减去"));
+            syntax.registerOperator(new BinaryOperator("*", "乘以"));
+            syntax.registerOperator(new BinaryOperator("/", "除以"));
+            syntax.registerOperator(new BinaryOperator("%", "取余"));
+            syntax.registerOperator(new BinaryOperator(">", "大于"));
+            syntax.registerOperator(new BinaryOperator(">=", "大于等于"));
+            syntax.registerOperator(new BinaryOperator("<", "小于"));
+            syntax.registerOperator(new BinaryOperator("<=", "小于等于"));
+            syntax.registerOperator(new BinaryOperator("<>", "不等于"));
+            syntax.registerOperator(new BinaryOperator("&", "连加"));
+            syntax.registerOperator(new BinaryOperator("AND", "并且"));
+            syntax.registerOperator(new BinaryOperator("OR", "或"));
+            syntax.registerOperator(new Not());
             syntax.registerFunction(new IfFunction());
             syntax.registerFunction(new functions.num.Abs());
             syntax.registerFunction(new functions.num.Round());

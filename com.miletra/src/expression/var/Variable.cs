@@ -31,6 +31,12 @@ namespace com.miletra.expression.var
 
         public string Title { get; set; }
 
+        /// <summary>变量的中文标题（同 Title）</summary>
+        public string VarTitle
+        {
+            get { return Title; }
+        }
+
         public bool IsReadOnly { get; private set; }
 
         /// <summary>显示时所在的分组</summary>
