@@ -392,7 +392,7 @@ namespace CaltaFen.ROL.DataTransfer.ErrorExplain
 		/// One line per explanation: unit, form, rule code, expression, floating-row key,
 		/// explanation, tab-separated, in dictionary order. An existing file is overwritten.
 		/// </summary>
-		public void WriteErrorExplainToTxt( Dictionary<string, ErrorExplainInfo> errorExplainInfos, string fileName, FormulaMappingData formulaMappingData, List<KeyValue> formMap )
+		public void WriteErrorExplainToTxt( Dictionary<string, ErrorExplainInfo> errorExplainInfos, string fileName, FormulaMappingData formulaMappingData, IList<KeyValue> formMap )
 		{
 
 			if( errorExplainInfos == null || errorExplainInfos.Count == 0 )

@@ -821,7 +821,7 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
             query.MasterKeys["时期"] = _period;
             IEntityTable enityTable = query.ExecuteReader(context);
             //准备工作完成，正式开始————查询实体，实现排序，剔除需要被过滤的实体
-            using ((IDataAssist)enityTable)
+            using ((IDisposable)enityTable)
             {
                 FieldDefine dwOrderField = dwdwlxFieldDefine;
                 EntitySorted entitySorted = new EntitySorted();
