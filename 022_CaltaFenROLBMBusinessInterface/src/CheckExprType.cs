@@ -34,5 +34,17 @@ namespace CaltaFen.ROL.BM.BusinessInterface
         /// Query: the value EntityGroupFrm.btnFormula_Click uses.
         /// </summary>
         Query = 6,
+        /// <summary>
+        /// 审核检查（FormulaForm 检查公式的审核用途）
+        /// </summary>
+        CET_Verify = et_Check,
+        /// <summary>
+        /// 运算检查
+        /// </summary>
+        CET_Calc = et_Calculate,
+        /// <summary>
+        /// 平衡调整检查
+        /// </summary>
+        CET_Balance = et_Balance,
     }
 }

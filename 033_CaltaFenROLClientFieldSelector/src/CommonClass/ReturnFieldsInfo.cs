@@ -51,5 +51,21 @@ namespace CaltaFen.ROL.Client.FieldSelector.CommonClass
         /// 字段对象；链接没有字段对象，为null
         /// </summary>
         public FieldDefine Field = null;
+
+        /// <summary>
+        /// 初始化属性：各字段回到初始值
+        /// </summary>
+        public void Clear()
+        {
+            FieldId = 0;
+            FieldOwner = default(FieldsOwnerType);
+            OwnerId = 0;
+            OwnerCode = null;
+            FieldCodeStr = "";
+            FieldName = "";
+            FieldCode = "";
+            OwnerName = "";
+            Field = null;
+        }
     }
 }
