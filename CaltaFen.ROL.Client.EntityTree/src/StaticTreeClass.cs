@@ -21,5 +21,17 @@ namespace CaltaFen.ROL.Client.EntityTree
         /// 取静态树时的操作
         /// </summary>
         public static int Operation { get; set; }
+
+        /// <summary>
+        /// 取实体视图的实体树字符串。byState 为真时按本类的当前期间与操作取（服务器据此按状态生成树），
+        /// 否则取缓存的静态树。
+        /// </summary>
+        public static string GetEntityStr(int entityViewId, bool byState)
+        {
+            var staticTree = new StaticTree.StaticTree();
+            return byState
+                ? staticTree.GetEntityStr(entityViewId, CurPeriod, Operation)
+                : staticTree.GetEntityStr(entityViewId, null, 0);
+        }
     }
 }

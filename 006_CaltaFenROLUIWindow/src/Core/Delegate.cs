@@ -58,6 +58,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// </summary>
         Uninitialized = 24,
         Uninited = Uninitialized,
+        /// <summary>
+        /// none: the value CheckErrorViewCtrl's designer sets; the same state as None.
+        /// </summary>
+        none = None,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -72,10 +72,10 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
             // Bits are OR-ed in so options already set from the designer state remain.
             axJQGridView.ActOptions |= 4096;
             axJQGridView.ActOptions |= 2048;
-            axJQGridView.OnCellClick += new IJQGridViewEvents_OnCellClickEventHandler(axJQGridView_OnCellClick);
-            axJQGridView.OnMouseDown += new IJQGridViewEvents_OnMouseDownEventHandler(axJQGridView_OnMouseDown);
+            axJQGridView.OnCellClick += new AxJQGridViewControl.IJQGridViewEvents_OnCellClickEventHandler(axJQGridView_OnCellClick);
+            axJQGridView.OnMouseDown += new AxJQGridViewControl.IJQGridViewEvents_OnMouseDownEventHandler(axJQGridView_OnMouseDown);
             axJQGridView.OnDblClick += new EventHandler(axJQGridView_OnDblClick);
-            axJQGridView.AfterSelectCell += new IJQGridViewEvents_AfterSelectCellEventHandler(axJQGridView_AfterSelectCell);
+            axJQGridView.AfterSelectCell += new AxJQGridViewControl.IJQGridViewEvents_AfterSelectCellEventHandler(axJQGridView_AfterSelectCell);
         }
 
         /// <summary>
