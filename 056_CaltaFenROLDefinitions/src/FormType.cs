@@ -347,5 +347,25 @@ namespace CaltaFen.ROL.Definitions
         数据集 = 82,
         自定义 = Custom,
         多维动态表 = 83,
+        /// <summary>
+        /// Common: the value PickUpGuide offers (with Record) for prior-period pick-up.
+        /// </summary>
+        Common = 84,
+        /// <summary>
+        /// Record: the value PickUpGuide offers (with Common) for prior-period pick-up.
+        /// </summary>
+        Record = 85,
+        /// <summary>
+        /// One to one: the value PickUpGuide leaves out of prior-period pick-up.
+        /// </summary>
+        OneToOne = 86,
+        /// <summary>
+        /// Common sub: the value PickUpGuide leaves out of prior-period pick-up.
+        /// </summary>
+        CommonSub = 87,
+        /// <summary>
+        /// Facet: the value PickUpGuide leaves out of prior-period pick-up.
+        /// </summary>
+        Facet = 88,
 	}
 }
