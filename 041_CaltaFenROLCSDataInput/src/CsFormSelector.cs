@@ -206,7 +206,7 @@ namespace CaltaFen.ROL.CS.DataInput
             // call therefore sees a difference only when the dialog hands back a different
             // instance with other values.
             _initialValue = _showstyle;
-            FormSelect.FormSelector formselect = new FormSelect.FormSelector(_showstyle, 0, 0);
+            FormSelector formselect = new FormSelector(_showstyle, 0, 0);
             formselect.SetParentWindow(this);
             formselect.GroupFormItems = FormGroupItem;
             formselect.GroupHidden = GroupHidden;
@@ -1491,7 +1491,7 @@ namespace CaltaFen.ROL.CS.DataInput
 
         public bool FormTabsHide { get; set; }
 
-        public List<MultiDimInput.MultiDimItem> MultiDimSet { get; set; }
+        public List<BLL.MultiDimInput.MultiDimItem> MultiDimSet { get; set; }
 
         public bool IsCurFormReadOnly { get; set; }
 
