@@ -76,11 +76,25 @@ namespace CaltaFen.ROL.Client.Webservice.Convent
         }
 
         /// <summary>
-        /// 按名称转换枚举值（服务的枚举与本地枚举成员同名）
+        /// 按名称转换枚举值（服务的枚举与本地枚举成员同名）。A local value with several names
+        /// (an alias such as CET_Balance = et_Balance) may print as a name the service does not
+        /// have: then the name of that value which the service knows is taken.
         /// </summary>
         public static TEnum ToEnum<TEnum>(Enum value) where TEnum : struct
         {
-            return (TEnum)Enum.Parse(typeof(TEnum), value.ToString());
+            string name = value.ToString();
+            if (!Enum.IsDefined(typeof(TEnum), name))
+            {
+                foreach (string other in Enum.GetNames(value.GetType()))
+                {
+                    if (Enum.IsDefined(typeof(TEnum), other) && value.Equals(Enum.Parse(value.GetType(), other)))
+                    {
+                        name = other;
+                        break;
+                    }
+                }
+            }
+            return (TEnum)Enum.Parse(typeof(TEnum), name);
         }
     }
 }
