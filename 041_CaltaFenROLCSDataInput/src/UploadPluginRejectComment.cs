@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using AxJQGridViewControl;
 using JQGridViewControl;
 using CaltaFen.ROL.UI.Window;
-using CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.ModelTUploadPluginRejectComment;
+using static CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.ModelTUploadPluginRejectComment;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.JavaLib.src.grid.convertor;
 

@@ -4,7 +4,7 @@ using CaltaFen.CommonControl;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CaltaFen.ROL.UI.EntityTree.CS.EntityGroup.ModelTEntityGroup;
+using static CaltaFen.ROL.UI.EntityTree.CS.EntityGroup.ModelTEntityGroup;
 using CaltaFen.ROL.Client.EntityTree;
 using System.Drawing;
 using CaltaFen.ROL.BM.BusinessInterface;
