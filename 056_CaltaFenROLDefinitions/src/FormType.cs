@@ -355,5 +355,25 @@ namespace CaltaFen.ROL.Definitions
         /// 定性表: a form type ImportFromExcel's index.DefaultModel.Import imports.
         /// </summary>
         定性表 = 85,
+        /// <summary>
+        /// Common: the value PickUpGuide offers (with Record) for prior-period pick-up.
+        /// </summary>
+        Common = 86,
+        /// <summary>
+        /// Record: the value PickUpGuide offers (with Common) for prior-period pick-up.
+        /// </summary>
+        Record = 87,
+        /// <summary>
+        /// One to one: the value PickUpGuide leaves out of prior-period pick-up.
+        /// </summary>
+        OneToOne = 88,
+        /// <summary>
+        /// Common sub: the value PickUpGuide leaves out of prior-period pick-up.
+        /// </summary>
+        CommonSub = 89,
+        /// <summary>
+        /// Facet: the value PickUpGuide leaves out of prior-period pick-up.
+        /// </summary>
+        Facet = 90,
 	}
 }
