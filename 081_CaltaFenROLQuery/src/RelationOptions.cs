@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace CaltaFen.ROL.Query
@@ -36,6 +37,41 @@ namespace CaltaFen.ROL.Query
         public bool ContainField(int fieldItemId)
         {
             return FieldItemIds != null && FieldItemIds.Contains(fieldItemId);
+        }
+
+        /// <summary>
+        /// 区块的行、列拖放项中参与关联的那些；Drags 为空时全部参与
+        /// </summary>
+        public List<QueryDragDefine> GetUsableDrags(IQueryBlock block)
+        {
+            List<QueryDragDefine> drags = new List<QueryDragDefine>(block.GetRowDrags());
+            drags.AddRange(block.GetColDrags());
+            if (Drags == null || Drags.Length == 0)
+            {
+                return drags;
+            }
+            return drags.Where(d => Drags.Contains(d.Id)).ToList();
+        }
+
+        /// <summary>
+        /// 区块复制后拖放项换了ID：把旧ID换成新ID
+        /// </summary>
+        public void ReplaceDrag(int oldId, int newId)
+        {
+            Drags = Replace(Drags, oldId, newId);
+        }
+
+        /// <summary>
+        /// 区块复制后指标项换了ID：把旧ID换成新ID
+        /// </summary>
+        public void ReplaceField(int oldId, int newId)
+        {
+            FieldItemIds = Replace(FieldItemIds, oldId, newId);
+        }
+
+        private static int[] Replace(int[] ids, int oldId, int newId)
+        {
+            return ids == null ? new int[] { } : ids.Select(id => id == oldId ? newId : id).ToArray();
         }
 
         public RelationOptions Clone()

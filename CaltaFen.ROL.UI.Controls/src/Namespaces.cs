@@ -35,6 +35,7 @@ namespace CaltaFen.ROL.UI.Common.SelectUI.CommonModelDefine.Model { }
 namespace CaltaFen.ROL.UI.Common.SelectUI.FormSearchForm { }
 namespace CaltaFen.ROL.UI.Common.Selector { }
 namespace CaltaFen.ROL.UI.Common.Tree { }
+namespace CaltaFen.ROL.UI.Common.Util { }
 namespace CaltaFen.ROL.UI.Common.TreeHelper { }
 namespace CaltaFen.ROL.UI.Common.Tree.Model { }
 namespace CaltaFen.ROL.UI.Common.ViewPublish { }
@@ -161,7 +162,6 @@ namespace CaltaFen.ROL.UI.QueryPanel.InputArray { }
 namespace CaltaFen.ROL.UI.QueryPanel.MSG.Print { }
 namespace CaltaFen.ROL.UI.QueryPanel.OutputParam { }
 namespace CaltaFen.ROL.UI.QueryPanel.Plugin.QueryStudioServices { }
-namespace CaltaFen.ROL.UI.QueryPanel.Query { }
 namespace CaltaFen.ROL.UI.QueryPanel.Region { }
 namespace CaltaFen.ROL.UI.QueryPanel.Reminder { }
 namespace CaltaFen.ROL.UI.QueryPanel.Service.Common.Helper { }

@@ -96,8 +96,15 @@ namespace CaltaFen.ROL.UI.Model.Common
             return ResolveUrl(url);
         }
 
-        /// <summary>在域中登记消息接收方法。</summary>
-        protected IMessageHandler<TMessage> Register<TMessage>(MessageListener<TMessage> listener)
+        /// <summary>同 ResolveControlUrl；encode 为 true 时地址再经 URL 路径编码（查询串中的中文与空格）。</summary>
+        public String ResolveControlUrl(String url, bool encode)
+        {
+            String resolved = ResolveControlUrl(url);
+            return encode ? System.Web.HttpUtility.UrlPathEncode(resolved) : resolved;
+        }
+
+        /// <summary>在域中登记消息接收方法；模型的管理类（如查询块的 QueryBlockModelManager）也替模型登记。</summary>
+        public IMessageHandler<TMessage> Register<TMessage>(MessageListener<TMessage> listener)
         {
             return Domain.Register(listener);
         }
