@@ -5,7 +5,7 @@ namespace CaltaFen.ROL.Query
     /// </summary>
     public enum HideType
     {
-        None = 0,
+        Show = 0,
 
         HideRow = 1,
 

@@ -226,6 +226,11 @@ namespace CaltaFen.ROL.Query
         /// Zhibiao: the value RecordQueryModel.OnPeriodSelect and RecordQueryModel.GetSelectFields use.
         /// </summary>
         Zhibiao = 51,
+        MEASURE = MeasureField,
+        /// <summary>
+        /// 调研表查询的拖放项
+        /// </summary>
+        SURVEY_GRID_QUERY = 52,
     }
     /// <summary>
     /// 数据项的类型

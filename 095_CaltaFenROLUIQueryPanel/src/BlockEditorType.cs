@@ -90,7 +90,7 @@ namespace CaltaFen.ROL.UI.QueryPanel
                     items[i] = drag.SelectItems[i].Clone();
                 }
 
-                blockItem.GridField = new Query.Common.GridFieldWrapper(drag.DimItemCount, drag2.DimItemCount, items);
+                blockItem.GridField = new global::CaltaFen.ROL.Query.Common.GridFieldWrapper(drag.DimItemCount, drag2.DimItemCount, items);
                 //隐藏项
                 var hideRows = new List<int>();
                 var hideCols = new List<int>();

@@ -153,7 +153,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Plugin
         public virtual string GetDataAreaItemData(string defaultArea)
         {
             StringBuilder buff = new StringBuilder();
-            IList<CaltaFen.ROL.Definitions.DataAreaDefine> list = Query.QueryDefinitionsManagerFactory.NewInstance().GetRuntimeParaController().getAllDataAreaDefines();
+            IList<CaltaFen.ROL.Definitions.DataAreaDefine> list = global::CaltaFen.ROL.Query.QueryDefinitionsManagerFactory.NewInstance().GetRuntimeParaController().getAllDataAreaDefines();
             for (int i = 0; i < list.Count; i++)
             {
                 Definitions.DataAreaDefine define = list[i];
@@ -267,7 +267,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Plugin
                 // message appears only when there is none.
                 foreach (var drag in block.BlockModelManager.BlockItem.QueryDrags)
                 {
-                    if (drag.DragType == Query.QueryDragType.VIEW && EntityTree.EntityUtil.IsPeriodView(Services.Context
+                    if (drag.DragType == global::CaltaFen.ROL.Query.QueryDragType.VIEW && EntityTree.EntityUtil.IsPeriodView(Services.Context
                         , drag.ViewId))
                     {
                         this.Services.SelectPeriod(block.BlockModelManager.BlockItem, drag);
@@ -304,12 +304,12 @@ namespace CaltaFen.ROL.UI.QueryPanel.Plugin
                 // found is handled.
                 foreach (var drag in block.BlockModelManager.BlockItem.QueryDrags)
                 {
-                    if (drag.DragType == Query.QueryDragType.MEASURE)
+                    if (drag.DragType == global::CaltaFen.ROL.Query.QueryDragType.MEASURE)
                     {
                         this.Services.SelectField(block.BlockModelManager.BlockItem, drag);
                         select = true;
                     }
-                    else if (drag.DragType == Query.QueryDragType.SURVEY_GRID_QUERY)
+                    else if (drag.DragType == global::CaltaFen.ROL.Query.QueryDragType.SURVEY_GRID_QUERY)
                     { //调研表查询拖拉项
                         this.Services.SelectGridField(block.BlockModelManager.BlockItem, drag);
                         select = true;

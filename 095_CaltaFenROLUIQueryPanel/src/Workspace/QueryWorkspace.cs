@@ -10,6 +10,7 @@ using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Model;
+using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.QueryPanel.Block;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.UI.QueryPanel.MSG;
