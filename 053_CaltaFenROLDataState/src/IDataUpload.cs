@@ -315,6 +315,8 @@ namespace CaltaFen.ROL.DataState
         /// 锁定状态: locking, a case of SelectUploadType that keeps the default texts.
         /// </summary>
         锁定状态 = 82,
+        Audit = Audited,
+        Up = Uploaded,
     }
 
     #endregion

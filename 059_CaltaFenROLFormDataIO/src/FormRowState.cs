@@ -5,6 +5,7 @@ namespace CaltaFen.ROL.FormDataIO
         None = 0,
         Insert = 1,
         Update = 2,
-        Delete = 3
+        Delete = 3,
+        Normal = None
     }
 }

@@ -231,6 +231,7 @@ namespace CaltaFen.ROL.Query
         /// 调研表查询的拖放项
         /// </summary>
         SURVEY_GRID_QUERY = 52,
+        TABLE_FIELD = Field,
     }
     /// <summary>
     /// 数据项的类型
@@ -332,6 +333,7 @@ namespace CaltaFen.ROL.Query
         /// None: the value QueryBlockItemService.QuerySelectItemOfTopic and QueryBlockItemService.CreateFormulaSelectItem use.
         /// </summary>
         NONE = 7,
+        DoNothing = NONE,
     }
 
     /// <summary>
@@ -498,6 +500,8 @@ namespace CaltaFen.ROL.Query
         /// User entities: the value QueryGlobalBase.ChangeModalId uses.
         /// </summary>
         UserEntities = 21,
+        COLUMN = lyt_Col,
+        SINGLE = Single,
     }
    
     /// <summary>

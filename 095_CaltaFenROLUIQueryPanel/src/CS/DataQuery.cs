@@ -297,7 +297,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
             }
             // The import writes every row against one period code, so a period drag laid out any
             // other way than SINGLE is rejected.
-            if (period.LayoutType != Query.QueryLayoutType.SINGLE)
+            if (period.LayoutType != global::CaltaFen.ROL.Query.QueryLayoutType.SINGLE)
             {
                 this.HasError = true;
                 this.Message = "只能有一个时期";
@@ -595,7 +595,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
                     if (!isPeiodView)
                     {
                         drag.LayoutType = QueryLayoutType.ROW;
-                        List<Query.QuerySelectItem> items = new List<Query.QuerySelectItem>();
+                        List<global::CaltaFen.ROL.Query.QuerySelectItem> items = new List<global::CaltaFen.ROL.Query.QuerySelectItem>();
                         List<IDataRow> datarows = new List<IDataRow>();
                         for (int i = 0; i < Import.RowCount; i++)
                         {
