@@ -43,7 +43,9 @@ namespace CaltaFen.ROL.Query.DataAccess { }
 namespace CaltaFen.ROL.Query.DataAccess.Authority { }
 namespace CaltaFen.ROL.Query.DataAccess.Cache { }
 namespace CaltaFen.ROL.Query.DataAccess.Caliber.Data { }
+namespace CaltaFen.ROL.Query.DataAccess.Common.DimElementGetter { }
 namespace CaltaFen.ROL.Query.DataAccess.ConvertQuery { }
+namespace CaltaFen.ROL.Query.DataAccess.Impl.Utils { }
 namespace CaltaFen.ROL.Query.DataAccess.Manager { }
 namespace CaltaFen.ROL.Query.QueryModal { }
 namespace CaltaFen.ROL.Query.QueryModal.SortFieldDefine { }

@@ -14,6 +14,7 @@ namespace CaltaFen.ROL.UI.Common.CodeHelper { }
 namespace CaltaFen.ROL.UI.Common.CommData { }
 namespace CaltaFen.ROL.UI.Common.CommonModelDefine.Model { }
 namespace CaltaFen.ROL.UI.Common.Component { }
+namespace CaltaFen.ROL.UI.Common.Export { }
 namespace CaltaFen.ROL.UI.Common.Constant { }
 namespace CaltaFen.ROL.UI.Common.FilterTrees { }
 namespace CaltaFen.ROL.UI.Common.FormSelect.CommonQuery.DataSet { }
@@ -36,6 +37,7 @@ namespace CaltaFen.ROL.UI.Common.SelectUI.FormSearchForm { }
 namespace CaltaFen.ROL.UI.Common.Selector { }
 namespace CaltaFen.ROL.UI.Common.Tree { }
 namespace CaltaFen.ROL.UI.Common.Util { }
+namespace CaltaFen.ROL.UI.Common.Utils { }
 namespace CaltaFen.ROL.UI.Common.TreeHelper { }
 namespace CaltaFen.ROL.UI.Common.Tree.Model { }
 namespace CaltaFen.ROL.UI.Common.ViewPublish { }

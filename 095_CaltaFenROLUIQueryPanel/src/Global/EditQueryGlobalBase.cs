@@ -24,7 +24,7 @@ using CaltaFen.ROL.UI.Controls.Data;
 namespace CaltaFen.ROL.UI.QueryPanel.Global
 {
     public class EditQueryGlobalBase<T> : QueryGlobalBase<T>,IEditQueryGlobalBase
-        where T : IEditQueryGlobalBaseProvider
+        where T : class, IEditQueryGlobalBaseProvider
     {
         public const int PerPageCount = 20;
         

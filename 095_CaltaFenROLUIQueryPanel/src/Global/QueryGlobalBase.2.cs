@@ -21,7 +21,6 @@ using CaltaFen.ROL.FormulaBuild.ModelDefine.Public;
 using CaltaFen.ROL.UI.Common.SortFieldSetting;
 using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.Query.DataAccess;
-using CaltaFen.ROL.UI.QueryPanel.Query;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataState;
 using CaltaFen.ROL.UI.QueryPanel.Form;

@@ -24,8 +24,7 @@ using CaltaFen.ROL.Query.DataAccess.Cache;
 using CaltaFen.ROL.UI.Model.DataBind;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.UI.QueryPanel.Common;
-using CaltaFen.ROL.UI.Controls.Data.WebDataSet;
-using CaltaFen.ROL.UI.Controls.Data.WebDataSet.Rows;
+using static CaltaFen.ROL.UI.Controls.Data.WebDataSet;
 using CaltaFen.ROL.UI.QueryPanel.ControlServices;
 
 namespace CaltaFen.ROL.UI.QueryPanel.Global
