@@ -41,6 +41,64 @@ namespace CaltaFen.ROL.UI.QueryPanel.BatchExport
         }
         #endregion
 
+        #region 导出构建
+        /// <summary>
+        /// 分析表（查询模板）的导出数据：FormDic 的每个报表段对应一个查询模板，模板的每个块按导出参数的
+        /// 任务、单位与时期设好条件后查询（不分页，最多 GetMaxCount 行），块标题与其表格为一项
+        /// </summary>
+        public override Dictionary<int, ExportData> QueryAnalysisFormGrids(ModalParameter dataParameter, ref string message)
+        {
+            var exportDatas = new Dictionary<int, ExportData>();
+            if (dataParameter == null || dataParameter.FormDic == null)
+            {
+                return exportDatas;
+            }
+            IContext context = dataParameter.Context;
+            IRunTimeQueryController controller = QueryCacheFactory.GetAuthQueryController(context);
+            foreach (KeyValuePair<int, int> form in dataParameter.FormDic)
+            {
+                var grids = new List<KeyValuePair<string, com.miletra.grid.GridData>>();
+                // A copy: the stored query setting of the template is cached and stays untouched.
+                IQueryInfo stored = controller.FindOneQueryService(form.Value);
+                IQueryInfo queryInfo = new QueryInfo
+                {
+                    ModalId = form.Value,
+                    Condition = stored == null ? null : stored.Condition,
+                    Range = stored == null ? null : stored.Range,
+                    TaskIds = new int[] { dataParameter.TaskId },
+                    DataArea = dataParameter.DataArea
+                };
+                foreach (IQueryBlock block in controller.FindQueryBlockByModal(form.Value))
+                {
+                    try
+                    {
+                        block.QueryInfo = queryInfo;
+                        bool done;
+                        IQueryBlock queryBlock = InitSleectitems(block, context, dataParameter.TaskId, out done, dataParameter.EntityKey, dataParameter.Period);
+                        QueryData queryData = new QueryDig(context, queryInfo.TaskIds, queryInfo.DataArea, queryBlock, GetMaxCount(queryBlock), 0, DigInfo.Empty).QueryData;
+                        queryData.IsExportGrid = true;
+                        queryData.LoadData(context, 0);
+                        grids.Add(new KeyValuePair<string, com.miletra.grid.GridData>(queryBlock.BlockTitle, queryData.GridData));
+                    }
+                    catch (Exception err)
+                    {
+                        message += block.BlockTitle + ":" + err.Message + Environment.NewLine;
+                    }
+                }
+                exportDatas.Add(form.Key, new ExportData(null, grids));
+            }
+            return exportDatas;
+        }
+
+        /// <summary>
+        /// 常规报表不由本构建器导出（见 CommonFormDataBuilder），结果总为空
+        /// </summary>
+        public override Dictionary<int, ExportData> QueryCommonFormGrids(ExportParameter dataParameter, ref string message)
+        {
+            return new Dictionary<int, ExportData>();
+        }
+        #endregion
+
         #region 获取初始化参数方法
         /// <summary>
         /// 获取最大数据条数
