@@ -1,0 +1,49 @@
+using CaltaFen.ROL.Query;
+using CaltaFen.ROL.UI.QueryPanel.Block;
+using CaltaFen.ROL.UI.QueryPanel.Common;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Query panel (095): transposing a query block swaps its rows and columns in place.
+    /// </summary>
+    public class QueryEngineTests
+    {
+        [Fact]
+        public void TransposeSwapsHeadCountsMergesAndRowColDrags()
+        {
+            QueryBlockItem item = new QueryBlockItem();
+            item.CellProps.Headinfo.HeadRowCount = 2;
+            item.CellProps.Headinfo.HeadColCount = 3;
+            item.CellProps.Headinfo.InsertBeforeRowCount = 1;
+            item.CellProps.Headinfo.InsertAfterColCount = 4;
+            QueryMergeCells merge = new QueryMergeCells { Left = 1, Top = 2, Right = 3, Bottom = 5 };
+            merge.Add(new QueryMergeCell { Col = 1, Row = 2, Name = "A2" });
+            item.CellProps.MergeCells.Add(merge);
+            item.QueryDrags = new[]
+            {
+                new QueryDragDefine { Id = 1, LayoutType = QueryLayoutType.lyt_Row },
+                new QueryDragDefine { Id = 2, LayoutType = QueryLayoutType.lyt_Col },
+                new QueryDragDefine { Id = 3, LayoutType = QueryLayoutType.lyt_Condition }
+            };
+
+            QueryBlockItem result = QueryBlockModelManager.Transpose(item);
+
+            Assert.Same(item, result);
+            Assert.Equal(3, item.CellProps.Headinfo.HeadRowCount);
+            Assert.Equal(2, item.CellProps.Headinfo.HeadColCount);
+            Assert.Equal(0, item.CellProps.Headinfo.InsertBeforeRowCount);
+            Assert.Equal(1, item.CellProps.Headinfo.InsertBeforeColCount);
+            Assert.Equal(4, item.CellProps.Headinfo.InsertAfterRowCount);
+            Assert.Equal(0, item.CellProps.Headinfo.InsertAfterColCount);
+            Assert.Equal(new[] { 2, 1, 5, 3 }, new[] { merge.Left, merge.Top, merge.Right, merge.Bottom });
+            Assert.Equal(2, merge.Cells[0].Col);
+            Assert.Equal(1, merge.Cells[0].Row);
+            Assert.Null(merge.Cells[0].Name);
+            Assert.Equal(QueryLayoutType.lyt_Col, item.QueryDrags[0].LayoutType);
+            Assert.Equal(QueryLayoutType.lyt_Row, item.QueryDrags[1].LayoutType);
+            Assert.Equal(QueryLayoutType.lyt_Condition, item.QueryDrags[2].LayoutType);
+        }
+    }
+}
