@@ -47,5 +47,25 @@ namespace CaltaFen.ROL.Query
         /// 条件拖放区（设计器用）
         /// </summary>
         public QueryDragDefine[] ConditionDrags { get; set; }
+
+        /// <summary>
+        /// 任务ID以 separator 连接成空间范围的文本，如 joinIntArray(";", {3, 5}) 得 "3;5"
+        /// </summary>
+        public static string joinIntArray(string separator, int[] values)
+        {
+            return values == null ? string.Empty : string.Join(separator, Array.ConvertAll(values, v => v.ToString()));
+        }
+
+        /// <summary>
+        /// joinIntArray(";", ...) 的逆：空间范围文本中以“;”或“,”分开的任务ID，空文本得空数组
+        /// </summary>
+        public static int[] toIntArray(string range)
+        {
+            if (string.IsNullOrEmpty(range))
+            {
+                return new int[0];
+            }
+            return Array.ConvertAll(range.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries), s => int.Parse(s.Trim()));
+        }
     }
 }

@@ -20,6 +20,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
     using CaltaFen.ROL.Query.DataAccess.Authority;
     using CaltaFen.ROL.Query.DataAccess.Common;
     using CaltaFen.ROL.SystemOption;
+    using CaltaFen.ROL.UI.Controls;
     using CaltaFen.ROL.UI.Controls.Grid;
     using CaltaFen.ROL.UI.Controls.New;
     using CaltaFen.ROL.UI.Core;

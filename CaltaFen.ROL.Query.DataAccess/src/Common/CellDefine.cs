@@ -19,6 +19,16 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
         public string DimisionKey { get; set; }
 
         /// <summary>
+        /// 引用字段的代码（单元格的值）
+        /// </summary>
+        public string EnumCode { get; set; }
+
+        /// <summary>
+        /// 引用字段的代码在所引用实体视图中的标题
+        /// </summary>
+        public string EnumMean { get; set; }
+
+        /// <summary>
         /// 该指标在这一行上可否写回
         /// </summary>
         public bool CanWrite { get; set; }

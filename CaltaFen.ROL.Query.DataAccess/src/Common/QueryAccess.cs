@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
+using CaltaFen.ROL.Query.Common;
 using CaltaFen.ROL.Definitions.Formula.Variable;
 using CaltaFen.ROL.Query.QueryModal;
 
@@ -19,6 +20,10 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
         private readonly IQueryBlock _block;
 
         private readonly int[] _taskIds;
+
+        private DummyLevels _cols;
+
+        private DummyLevels _rows;
 
         private readonly Dictionary<string, QueryFormularVarDefine> _formularVarList = new Dictionary<string, QueryFormularVarDefine>();
 
@@ -53,6 +58,120 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
         public Dictionary<string, QueryFormularVarDefine> FormularVarList
         {
             get { return _formularVarList; }
+        }
+
+        /// <summary>
+        /// 记录沿行排列（QueryData 的表格），按行分页
+        /// </summary>
+        public PageDirect PageDirect
+        {
+            get { return PageDirect.Row; }
+        }
+
+        /// <summary>
+        /// 列表头：一层，每个指标一个节点（NodeIndex 为指标的次序）
+        /// </summary>
+        public DummyLevels Cols
+        {
+            get
+            {
+                if (_cols == null)
+                {
+                    List<KeyValuePair<string, string>> nodes = new List<KeyValuePair<string, string>>();
+                    foreach (QuerySelectItem item in GetFieldItems())
+                    {
+                        nodes.Add(new KeyValuePair<string, string>(item.Code, item.Title));
+                    }
+                    _cols = BuildLevels(nodes);
+                }
+                return _cols;
+            }
+        }
+
+        /// <summary>
+        /// 行表头：一层，加载的每条记录一个节点（名称为记录的维度键）；未加载时没有节点
+        /// </summary>
+        public DummyLevels Rows
+        {
+            get
+            {
+                if (_rows == null)
+                {
+                    _rows = BuildLevels(new List<KeyValuePair<string, string>>());
+                }
+                return _rows;
+            }
+        }
+
+        public int ColLevelCount
+        {
+            get { return Cols.LevelCount; }
+        }
+
+        public int RowLevelCount
+        {
+            get { return Rows.LevelCount; }
+        }
+
+        public int ColLeafCount
+        {
+            get { return Cols.LeafCount; }
+        }
+
+        public int RowLeafCount
+        {
+            get { return Rows.LeafCount; }
+        }
+
+        /// <summary>
+        /// 加载数据后由 QueryData 给出记录：名称（维度键）与标题
+        /// </summary>
+        internal void SetRecords(List<KeyValuePair<string, string>> records)
+        {
+            _rows = BuildLevels(records);
+        }
+
+        /// <summary>
+        /// 表格 (col, row) 处单元格的名称：列表头为指标节点名，行表头为记录节点名，数据单元格为两者以“;”相连；
+        /// 表头交角与表格之外为 null
+        /// </summary>
+        public string GetName(int col, int row)
+        {
+            LevelNode colNode = GetLeaf(Cols, col - QueryData.FirstDataCol);
+            LevelNode rowNode = GetLeaf(Rows, row - QueryData.FirstDataRow);
+            if (row == QueryData.FirstDataRow - 1)
+            {
+                return colNode == null ? null : colNode.Name;
+            }
+            if (col == QueryData.FirstDataCol - 1)
+            {
+                return rowNode == null ? null : rowNode.Name;
+            }
+            return colNode == null || rowNode == null ? null : rowNode.Name + ";" + colNode.Name;
+        }
+
+        private static LevelNode GetLeaf(DummyLevels levels, int index)
+        {
+            List<LevelNode> leaves = levels.GetLeafLevelNodes();
+            return leaves == null || index < 0 || index >= leaves.Count ? null : leaves[index];
+        }
+
+        private static DummyLevels BuildLevels(List<KeyValuePair<string, string>> nodes)
+        {
+            DummyLevels levels = new DummyLevels();
+            DummyLevel level = levels.AddLevels(false);
+            HashSet<string> names = new HashSet<string>();
+            foreach (KeyValuePair<string, string> pair in nodes)
+            {
+                // 节点名在层中须唯一：重复的名称加上序号
+                string name = pair.Key ?? string.Empty;
+                for (int i = 2; !names.Add(name); i++)
+                {
+                    name = pair.Key + "#" + i;
+                }
+                level.AddNode(new LevelNode { Name = name, Title = pair.Value });
+            }
+            return levels;
         }
 
         private int DefaultTaskId

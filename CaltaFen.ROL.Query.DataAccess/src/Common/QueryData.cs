@@ -101,6 +101,7 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
             {
                 grid.setCellData(FirstDataCol + i, FirstDataRow - 1, fieldItems[i].Title);
             }
+            List<KeyValuePair<string, string>> records = new List<KeyValuePair<string, string>>();
             using (IReadonlyTable table = query.ExecuteReader(context))
             {
                 QueryCount = Math.Max(table.TotalCount, table.Count);
@@ -125,6 +126,7 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
                             FieldDefine = table.FieldsInfo.GetFieldDefine(c),
                             DimisionKey = dimisionKey,
                             CanWrite = CanEdit && table.FieldsInfo.GetCanWrite(c, false),
+                            EnumCode = values[c],
                             IsPicture = table.FieldsInfo.GetDataType(c) == FieldType.ft_Picture
                         };
                         _cells.Add(cell);
@@ -135,9 +137,50 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
                     }
                     _rowKeys.Add(keys);
                     _values.Add(values);
+                    records.Add(new KeyValuePair<string, string>(dimisionKey, dataRow.RowCaption));
                 }
             }
+            FillEnumMeans(context, pageIndex);
+            grid.PageCount = _pageRowCount > 0 ? _pageCount : 1;
+            _access.SetRecords(records);
             GridData = grid;
+        }
+
+        /// <summary>
+        /// 引用字段（ReferField 为其实体视图）的单元格另查一次同一页，取代码对应的标题为 EnumMean
+        /// </summary>
+        private void FillEnumMeans(IContext context, int pageIndex)
+        {
+            List<CellDefine> referCells = _cells.Where(c => c.FieldDefine != null && c.FieldDefine.ReferField > 0).ToList();
+            if (referCells.Count == 0)
+            {
+                return;
+            }
+            IDataQuery query = _access.GetDataQuery(_dataArea);
+            Dictionary<int, int> captionColumns = new Dictionary<int, int>();
+            foreach (CellDefine cell in referCells)
+            {
+                int fieldIndex = cell.Col - FirstDataCol;
+                if (!captionColumns.ContainsKey(fieldIndex))
+                {
+                    captionColumns.Add(fieldIndex, query.AddCaptionLookupColumn(cell.FieldDefine, cell.FieldDefine.ReferField));
+                }
+            }
+            if (_pageRowCount > 0)
+            {
+                query.SetPagingInfo(_pageRowCount, pageIndex);
+            }
+            using (IReadonlyTable table = query.ExecuteReader(context))
+            {
+                foreach (CellDefine cell in referCells)
+                {
+                    int record = cell.Row - FirstDataRow;
+                    if (record < table.Count)
+                    {
+                        cell.EnumMean = table[record].GetAsString(captionColumns[cell.Col - FirstDataCol]);
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -183,6 +226,14 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
         public CellDefine GetCellDefine(int col, int row)
         {
             return _cells.FirstOrDefault(c => c.Col == col && c.Row == row);
+        }
+
+        /// <summary>
+        /// 表格 (col, row) 处单元格的名称，见 QueryAccess.GetName
+        /// </summary>
+        public string GetName(int col, int row)
+        {
+            return _access.GetName(col, row);
         }
 
         /// <summary>

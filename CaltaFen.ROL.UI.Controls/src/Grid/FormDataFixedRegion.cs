@@ -26,6 +26,12 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             set { base[dataLink] = value; }
         }
 
+        /// <summary>区域中有该数据链接号（或“行_列”键）的单元格</summary>
+        public bool Has(String dataLink)
+        {
+            return ContainsKey(dataLink);
+        }
+
         /// <summary>区域中的数据链接号</summary>
         public ICollection<String> DataLinks
         {

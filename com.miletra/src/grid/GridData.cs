@@ -86,6 +86,9 @@ namespace com.miletra.grid
         /// <summary>使用者给表格的分类标记（如区分表格的用途）。</summary>
         public string DataClass { get; set; }
 
+        /// <summary>表格所显示数据的总页数（不分页时为 1）。</summary>
+        public int PageCount { get; set; }
+
         /// <summary>最后一个锁定的左侧列，没有锁定的列时为 -1。</summary>
         public int lockTopCol()
         {
