@@ -242,6 +242,87 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
         }
 
         /// <summary>
+        /// 导出excel：每个块重新查询（同打印），一块一页，块标题为页名，合并的单元格照样合并
+        /// </summary>
+        public void ExportsExcel()
+        {
+            NPOI.HSSF.UserModel.HSSFWorkbook workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            foreach (QueryBlockItem item in Workspace.GetAllQueryBlocks())
+            {
+                IQueryBlock block = QueryBlockItemService.ItemToBlock(item);
+                GridData gridData = GetBlockGridData(block);
+                string sheetName = string.IsNullOrEmpty(block.BlockTitle) ? "Sheet" + (workbook.NumberOfSheets + 1) : block.BlockTitle;
+                NPOI.SS.UserModel.ISheet sheet = workbook.CreateSheet(NPOI.SS.Util.WorkbookUtil.CreateSafeSheetName(sheetName + (workbook.GetSheet(sheetName) == null ? "" : "(" + (workbook.NumberOfSheets + 1) + ")")));
+                for (int row = 1; row < gridData.RowCount; row++)
+                {
+                    NPOI.SS.UserModel.IRow sheetRow = sheet.CreateRow(row - 1);
+                    for (int col = 1; col < gridData.ColCount; col++)
+                    {
+                        GridCell cell = gridData.getCell(col, row);
+                        if (cell.CellLeft != col || cell.CellTop != row)
+                        {
+                            continue;
+                        }
+                        sheetRow.CreateCell(col - 1).SetCellValue(cell.CellData ?? "");
+                        if (cell.CellRight > col || cell.CellBottom > row)
+                        {
+                            sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(row - 1, cell.CellBottom - 1, col - 1, cell.CellRight - 1));
+                        }
+                    }
+                }
+            }
+            DownloadExport(".xls", stream => workbook.Write(stream));
+        }
+
+        /// <summary>
+        /// 导出word：每个块重新查询（同打印），块标题与其表格依次写成一个 Word 可打开的 mht 文档
+        /// </summary>
+        public void ExportsWord()
+        {
+            CaltaFen.ROL.UI.QueryPanel.ExporWord.HtmlStructure html = new CaltaFen.ROL.UI.QueryPanel.ExporWord.HtmlStructure("Query");
+            foreach (QueryBlockItem item in Workspace.GetAllQueryBlocks())
+            {
+                IQueryBlock block = QueryBlockItemService.ItemToBlock(item);
+                GridData gridData = GetBlockGridData(block);
+                StringBuilder table = new StringBuilder();
+                table.Append("<p>").Append(HttpUtility.HtmlEncode(block.BlockTitle)).Append("</p><table border=\"1\" cellspacing=\"0\">");
+                for (int row = 1; row < gridData.RowCount; row++)
+                {
+                    table.Append("<tr>");
+                    for (int col = 1; col < gridData.ColCount; col++)
+                    {
+                        GridCell cell = gridData.getCell(col, row);
+                        if (cell.CellLeft != col || cell.CellTop != row)
+                        {
+                            continue;
+                        }
+                        table.Append("<td colspan=\"").Append(cell.CellRight - col + 1).Append("\" rowspan=\"").Append(cell.CellBottom - row + 1).Append("\">")
+                            .Append(HttpUtility.HtmlEncode(cell.CellData ?? "")).Append("</td>");
+                    }
+                    table.Append("</tr>");
+                }
+                table.Append("</table>");
+                html.AddHtml(table.ToString());
+            }
+            CaltaFen.ROL.UI.QueryPanel.ExporWord.CreateWord word = new CaltaFen.ROL.UI.QueryPanel.ExporWord.CreateWord(html);
+            DownloadExport(".doc", stream => { byte[] bytes = word.GetBytes(); stream.Write(bytes, 0, bytes.Length); });
+        }
+
+        /// <summary>
+        /// 导出文件写到 Data/TmpFile 下，再由浏览器下载（同 ExportToTxt）
+        /// </summary>
+        private void DownloadExport(string extension, Action<System.IO.Stream> write)
+        {
+            string fileName = string.Concat("QueryExport", com.miletra.util.OrderGenerator.NewStringOrder(), extension);
+            string tempDir = System.IO.Path.Combine(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), "TmpFile");
+            using (System.IO.FileStream stream = System.IO.File.Create(System.IO.Path.Combine(tempDir, fileName)))
+            {
+                write(stream);
+            }
+            Domain.AfterScript = CaltaFen.ROL.ModelDefine.CheckCal.CheckCalInfo.GetCheckResultDownloadUrl(System.Web.HttpContext.Current.Request, fileName, "Query" + extension);
+        }
+
+        /// <summary>
         /// 打印Excel
         /// </summary>
         private void PrintExcel(GridData gridData, IQueryBlock CurrBlock)
