@@ -16,6 +16,12 @@ namespace CaltaFen.ROL.UI.Controls
         {
         }
 
+        /// <summary>模态窗口</summary>
+        public WebWindowDefine(string title, string url)
+            : this(title, url, true)
+        {
+        }
+
         public WebWindowDefine(string title, string url, bool modal)
         {
             Title = title;

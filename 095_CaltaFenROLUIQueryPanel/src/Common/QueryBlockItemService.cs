@@ -129,7 +129,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Common
         /// </summary>
         /// <param name="block"></param>
         /// <returns></returns>
-        public static QueryBlockItem BlockToItem(IQueryBlock block)
+        public static QueryBlockItem BlockToItem(this IQueryBlock block)
         {
             if (block == null)
             {

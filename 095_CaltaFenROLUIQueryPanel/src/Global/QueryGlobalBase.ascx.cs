@@ -177,7 +177,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                 newMsg.FieldArray = msg.result;
                 //添加选定的基础实体
                 newMsg.SelectEntitys = Provider.SelectUnits;
-                newMsg.ModalType = QueryBlockType.Matrix;
+                newMsg.ModalType = (int)QueryBlockType.Matrix;
                 newMsg.TaskIds = Provider.TaskIds;
                 // The new block and tasks go into the session before the redirect so the reloaded
                 // page can pick them up.

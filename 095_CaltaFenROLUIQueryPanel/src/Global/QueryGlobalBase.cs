@@ -368,7 +368,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                     Expression exp = analyser.GetParserExpression(Condition);
                     if (exp != null && exp.VarCodes != null)
                     {
-                        IList<string> varCodes = exp.VarCodes;
+                        IList<string> varCodes = new List<string>(exp.VarCodes);
                         IFormulaVarRuntimeController managerV = FormulaVarManagerFactory.NewInstance().GetRuntimeController();
                         foreach (String varCode in varCodes)
                         {

@@ -89,6 +89,9 @@ namespace com.miletra.grid
         /// <summary>表格所显示数据的总页数（不分页时为 1）。</summary>
         public int PageCount { get; set; }
 
+        /// <summary>表格控件读取表格时是否把颜色设置的数组反转（控件的颜色字节序与表格相反时）。</summary>
+        public bool ReverseColorWhenGet { get; set; }
+
         /// <summary>最后一个锁定的左侧列，没有锁定的列时为 -1。</summary>
         public int lockTopCol()
         {
