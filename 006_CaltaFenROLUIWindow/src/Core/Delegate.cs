@@ -58,6 +58,7 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// </summary>
         Uninitialized = 24,
         Uninited = Uninitialized,
+        Empty = None,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -15,5 +15,9 @@ namespace CaltaFen.ROL.UI.Window.Registory
         NonModelDialog,
         Embed,
         InnerChild,
+        /// <summary>
+        /// A plain window: neither a dialog nor embedded in the main form.
+        /// </summary>
+        Normal,
     }
 }
