@@ -21,6 +21,8 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
 
         private readonly int[] _taskIds;
 
+        private readonly List<int> _fieldColumns = new List<int>();
+
         private DummyLevels _cols;
 
         private DummyLevels _rows;
@@ -204,6 +206,14 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
         }
 
         /// <summary>
+        /// 最近一次 GetDataQuery 中各指标（次序同 GetFieldItems）在查询中的列号
+        /// </summary>
+        public List<int> FieldColumns
+        {
+            get { return _fieldColumns; }
+        }
+
+        /// <summary>
         /// 块的数据查询：每个指标一列（列号同 GetFieldItems 的次序），并带上块的全部条件。
         /// 块中没有指标时无从查询。
         /// </summary>
@@ -213,9 +223,10 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
             IDataQuery query = DefaultDataAccessProvider.NewDataQuery(_context);
             query.DataAreaCode = dataArea;
             query.DefaultTaskId = DefaultTaskId;
+            _fieldColumns.Clear();
             foreach (QuerySelectItem item in fieldItems)
             {
-                query.AddColumn(item.Code);
+                _fieldColumns.Add(query.AddColumn(item.Code));
             }
             SetQueryCondition(query);
             return query;

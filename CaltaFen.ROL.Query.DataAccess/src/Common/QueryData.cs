@@ -87,6 +87,7 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
                 throw new Exception("没有要查询的内容");
             }
             IDataQuery query = _access.GetDataQuery(_dataArea);
+            List<int> columns = new List<int>(_access.FieldColumns);
             if (_pageRowCount > 0)
             {
                 query.SetPagingInfo(_pageRowCount, pageIndex);
@@ -117,17 +118,17 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
                     grid.setCellData(FirstDataCol - 1, gridRow, dataRow.RowCaption);
                     for (int c = 0; c < fieldItems.Count; c++)
                     {
-                        values[c] = dataRow.GetAsString(c);
+                        values[c] = dataRow.GetAsString(columns[c]);
                         grid.setCellData(FirstDataCol + c, gridRow, values[c]);
                         CellDefine cell = new CellDefine
                         {
                             Row = gridRow,
                             Col = FirstDataCol + c,
-                            FieldDefine = table.FieldsInfo.GetFieldDefine(c),
+                            FieldDefine = table.FieldsInfo.GetFieldDefine(columns[c]),
                             DimisionKey = dimisionKey,
-                            CanWrite = CanEdit && table.FieldsInfo.GetCanWrite(c, false),
+                            CanWrite = CanEdit && table.FieldsInfo.GetCanWrite(columns[c], false),
                             EnumCode = values[c],
-                            IsPicture = table.FieldsInfo.GetDataType(c) == FieldType.ft_Picture
+                            IsPicture = table.FieldsInfo.GetDataType(columns[c]) == FieldType.ft_Picture
                         };
                         _cells.Add(cell);
                         if (cell.CanWrite && SetCell != null && !IsExportGrid)
