@@ -62,6 +62,7 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// none: the value CheckErrorViewCtrl's designer sets; the same state as None.
         /// </summary>
         none = None,
+        Empty = None,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
