@@ -36,6 +36,8 @@ namespace com.miletra.grid
             FontSize = 9;
             // 系统的窗口文本色：导出时按默认颜色输出
             FontColor = -16777208;
+            // 系统的窗口背景色
+            BackColor = -16777211;
         }
 
         public int ColNum { get; set; }

@@ -128,7 +128,6 @@ namespace CaltaFen.ROL.GridToPdf
             titleCell.FontBold = true;
             titleCell.FontSize = 16;
             titleCell.HorzAlign = (int)ALIGN.A_CENTER;
-            titleCell.BackColor = 0xFFFFFF;
             PdfPTable table = new PdfPTable(1);
             table.WidthPercentage = 100f;
             table.SpacingAfter = 8f;
