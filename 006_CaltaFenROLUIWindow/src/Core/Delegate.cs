@@ -63,6 +63,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// </summary>
         none = None,
         Empty = None,
+        /// <summary>
+        /// 未加载模型 (model not loaded): the value PenetrateGrid's designer sets; the same state as Uninited.
+        /// </summary>
+        未加载模型 = Uninited,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
