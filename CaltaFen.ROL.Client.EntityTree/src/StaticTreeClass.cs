@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace CaltaFen.ROL.Client.EntityTree
 {
@@ -32,6 +33,40 @@ namespace CaltaFen.ROL.Client.EntityTree
             return byState
                 ? staticTree.GetEntityStr(entityViewId, CurPeriod, Operation)
                 : staticTree.GetEntityStr(entityViewId, null, 0);
+        }
+
+        /// <summary>
+        /// 静态树脚本中的一项："实体键":"标题"（标题中的双引号以 \" 转义）
+        /// </summary>
+        private static readonly Regex EntityEntry = new Regex("\"((?:[^\"\\\\]|\\\\.)*)\":\"((?:[^\"\\\\]|\\\\.)*)\"");
+
+        /// <summary>
+        /// 取实体视图的键值表（实体键 → 标题），来自缓存的静态树脚本；取不到时返回 null。
+        /// </summary>
+        public static HashList<string, string> GetHashList(int entityViewId)
+        {
+            return ParseHashList(GetEntityStr(entityViewId, false));
+        }
+
+        /// <summary>
+        /// 从实体树脚本中读出各项的键与标题，一个键只取第一次出现的标题。
+        /// </summary>
+        public static HashList<string, string> ParseHashList(string entityStr)
+        {
+            if (entityStr == null)
+            {
+                return null;
+            }
+            var hashList = new HashList<string, string>();
+            foreach (Match match in EntityEntry.Matches(entityStr))
+            {
+                string key = match.Groups[1].Value.Replace("\\\"", "\"");
+                if (!hashList.ContainsKey(key))
+                {
+                    hashList.Add(key, match.Groups[2].Value.Replace("\\\"", "\""));
+                }
+            }
+            return hashList;
         }
     }
 }
