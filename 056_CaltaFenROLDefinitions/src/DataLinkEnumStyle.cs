@@ -107,5 +107,9 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		Value = 21,
 		Value_Title = de_Title,
+		/// <summary>
+		/// 静态树（条件树的节点显示标题）: the value GridBlockCtrl uses for a condition tree built from static text.
+		/// </summary>
+		Static = 22,
 	}
 }

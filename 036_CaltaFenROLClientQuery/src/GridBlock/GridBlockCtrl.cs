@@ -10,6 +10,8 @@ using IJQGridViewEvents_OnSetCellDataEventHandler = AxJQGridViewControl.IJQGridV
 using IJQGridViewEvents_AfterSelectCellEventHandler = AxJQGridViewControl.IJQGridViewEvents_AfterSelectCellEventHandler;
 using IJQGridViewEvents_OnGetCellDataEventHandler = AxJQGridViewControl.IJQGridViewEvents_OnGetCellDataEventHandler;
 using IJQGridViewEvents_OnConvertShowTextEventHandler = AxJQGridViewControl.IJQGridViewEvents_OnConvertShowTextEventHandler;
+using IJQGridViewEvents_OnMouseUpEventHandler = AxJQGridViewControl.IJQGridViewEvents_OnMouseUpEventHandler;
+using FontStyle = System.Drawing.FontStyle;
 using CaltaFen.CommonControl;
 using CaltaFen.CommonControl.Control.DragPanel;
 using CaltaFen.ROL.CS.EntityDataManager;
