@@ -48,7 +48,7 @@ namespace CaltaFen.ROL.CS.DataInput
 
         public string OldEntityKeys { get; set; }
 
-        private readonly Dictionary<int, ToolStripItem> _entityMenuDic = new Dictionary<int, ToolStripItem>();
+        private readonly Dictionary<string, ToolStripItem> _entityMenuDic = new Dictionary<string, ToolStripItem>();
         public ContextMenuStrip EntityMenuStrip;
 
         public bool HasChild { get; set; }

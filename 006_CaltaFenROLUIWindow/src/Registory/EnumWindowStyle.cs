@@ -15,5 +15,9 @@ namespace CaltaFen.ROL.UI.Window.Registory
         NonModelDialog,
         Embed,
         InnerChild,
+        /// <summary>
+        /// Editer: the style CsEntitySelectBase's designer sets on its entity tree.
+        /// </summary>
+        Editer,
     }
 }
