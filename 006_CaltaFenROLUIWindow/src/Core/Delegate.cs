@@ -62,6 +62,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// none: the value CheckErrorViewCtrl's designer sets; the same state as None.
         /// </summary>
         none = None,
+        /// <summary>
+        /// UnInit: the value EntityGroupFrm's designer sets; the same state as Uninitialized.
+        /// </summary>
+        UnInit = Uninitialized,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -19,5 +19,9 @@ namespace CaltaFen.ROL.UI.Window.Registory
         /// Editer: the style CsEntitySelectBase's designer sets on its entity tree.
         /// </summary>
         Editer,
+        /// <summary>
+        /// Popup: the style EntityGroupFrm's designer sets.
+        /// </summary>
+        Popup,
     }
 }
