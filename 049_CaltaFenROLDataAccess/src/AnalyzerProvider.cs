@@ -518,6 +518,10 @@ namespace CaltaFen.ROL.DataAccess
         /// Write exclude read: the value CsFormEditorHelper.GetAllAuthorityItems uses.
         /// </summary>
         WriteExcludeRead = 17,
+        /// <summary>
+        /// Print: the option BatchPrintGuide filters its forms with.
+        /// </summary>
+        Print = 18,
     }
 
     /// <summary>

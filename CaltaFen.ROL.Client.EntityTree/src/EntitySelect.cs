@@ -30,7 +30,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             AddButton(pnlButtons, "所有下级", (s, e) => AddByModel(EntitySelectConst.EntitySelectModelConst.ActionAllChild));
             AddButton(pnlButtons, "全选", (s, e) => AddByModel(EntitySelectConst.EntitySelectModelConst.ActionAllSelect));
             AddButton(pnlButtons, "移除", (s, e) => RemoveSelection());
-            AddButton(pnlButtons, "清空", (s, e) => _lstSelected.Items.Clear());
+            AddButton(pnlButtons, "清空", (s, e) => { _lstSelected.Items.Clear(); SyncSelected(); });
 
             TableLayoutPanel layout = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 1 };
             layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
@@ -193,10 +193,20 @@ namespace CaltaFen.ROL.Client.EntityTree
         }
 
         /// <summary>
-        /// 提交列表中的实体：记入 SelectedEntityKeyDatasMember，是否全选，再由模型发出选择的消息。
+        /// 提交列表中的实体：由模型发出选择的消息。
         /// 模型有提示时显示提示并返回 false。
         /// </summary>
         public bool Submit()
+        {
+            SyncSelected();
+            RunModelAction(EntitySelectConst.EntitySelectModelConst.ActionSubmit);
+            return ShowAlert();
+        }
+
+        /// <summary>
+        /// 列表改变后：SelectedEntityKeyDatasMember 为列表中的实体，列表含全部实体时为全选
+        /// </summary>
+        private void SyncSelected()
         {
             List<string> keys = new List<string>();
             foreach (ListBoxItem item in _lstSelected.Items)
@@ -205,8 +215,6 @@ namespace CaltaFen.ROL.Client.EntityTree
             }
             SelectedEntityKeyDatasMember = keys;
             IsAllCheckedMember = AllEntityCount > 0 && keys.Count == AllEntityCount;
-            RunModelAction(EntitySelectConst.EntitySelectModelConst.ActionSubmit);
-            return ShowAlert();
         }
 
         private void RunModelAction(string action)
@@ -231,6 +239,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             if (node != null && !string.IsNullOrEmpty(node.Name))
             {
                 AddItem(DataInputEntityTree.GetEntityKeyData(node), DataInputEntityTree.GetEntityTitle(node));
+                SyncSelected();
             }
         }
 
@@ -267,6 +276,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             {
                 _lstSelected.EndUpdate();
             }
+            SyncSelected();
         }
 
         /// <summary>
@@ -295,6 +305,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             {
                 _lstSelected.Items.Remove(item);
             }
+            SyncSelected();
         }
     }
 }
