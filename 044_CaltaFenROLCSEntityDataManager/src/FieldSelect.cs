@@ -14,6 +14,15 @@ namespace CaltaFen.ROL.CS.EntityDataManager
     /// </summary>
     public class FieldSelect : UIControl
     {
+        /// <summary>
+        /// 字段选择模型（ModelTFieldSelect）的数据项：引擎按本类的属性名收发模型的各项
+        /// </summary>
+        public class Provider
+        {
+            public int TableId { get; set; }
+            public List<FieldSelectItem> FieldItems { get; set; }
+        }
+
         private readonly CheckedListBox _lstFields;
         private readonly CheckBox _chkAll;
 
@@ -38,7 +47,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
             var modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
             modelDefine.Name = EntityManageConst.FieldSelectConst.ModelName;
             modelDefine.ModelType = EntityManageConst.FieldSelectConst.ModelType;
-            modelDefine.ProviderType = typeof(FieldSelect).FullName;
+            modelDefine.ProviderType = typeof(Provider).FullName;
             modelDefine.Provider = provider;
             modelDefine.IsPostBack = false;
             Models.Add(modelDefine);

@@ -19,6 +19,38 @@ namespace CaltaFen.ROL.Client.EntityTree
     /// </summary>
     public class DataInputEntityTree : UIControl
     {
+        /// <summary>
+        /// 数据录入实体树模型（ModelTDataInputEntityTree）的数据项：引擎按本类的属性名收发模型的各项
+        /// </summary>
+        public class Provider
+        {
+            public CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel.TaskInfo TaskInfo { get; set; }
+            public int AllEntityCount { get; set; }
+            public int EntityViewCount { get; set; }
+            public string CurrentEntityViewId { get; set; }
+            public bool IsAll { get; set; }
+            public EntityData CurrentEntity { get; set; }
+            public List<string> SelectedEntityKeyDatas { get; set; }
+            public string DefaultPathString { get; set; }
+        }
+
+        /// <summary>
+        /// 任务选择模型（ModelTTaskSelect）的数据项
+        /// </summary>
+        public class TaskSelectProvider
+        {
+            public ListItems TaskChange { get; set; }
+            public ListItems TaskItems { get; set; }
+            public ListItems PeriodItems { get; set; }
+            public ListItems DataAreaItems { get; set; }
+            public string TaskId { get; set; }
+            public string PeriodKeyData { get; set; }
+            public string PeriodEntitySelectInfo { get; set; }
+            public string PeriodTitle { get; set; }
+            public string DataAreaCode { get; set; }
+            public string DataAreaTitle { get; set; }
+        }
+
         private const string TaskSelectModelName = "ModelNTaskSelect";
         private readonly Label _lblTask;
         private readonly Label _lblEntity;
@@ -46,7 +78,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             AddBinding(provider, DataInputEntityTreeModelConst.CurrentEntity, "CurrentEntityMember");
             AddBinding(provider, DataInputEntityTreeModelConst.SelectedEntityKeyDatas, "SelectedEntityKeyDatasMember");
             AddBinding(provider, DataInputEntityTreeModelConst.DefaultPathString, "DefaultPathStringMember");
-            AddModel(provider, DataInputEntityTreeModelConst.ModelName, DataInputEntityTreeModelConst.ModelType);
+            AddModel(provider, DataInputEntityTreeModelConst.ModelName, DataInputEntityTreeModelConst.ModelType, typeof(Provider));
 
             var taskProvider = new ProviderSource();
             AddBinding(taskProvider, "TaskChange", "TaskChange");
@@ -59,7 +91,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             AddBinding(taskProvider, "PeriodTitle", "PeriodTitle");
             AddBinding(taskProvider, "DataAreaCode", "DataAreaCode");
             AddBinding(taskProvider, "DataAreaTitle", "DataAreaTitle");
-            AddModel(taskProvider, TaskSelectModelName, "ModelTTaskSelect");
+            AddModel(taskProvider, TaskSelectModelName, "ModelTTaskSelect", typeof(TaskSelectProvider));
         }
 
         private void AddBinding(ProviderSource provider, string name, string member)
@@ -71,12 +103,12 @@ namespace CaltaFen.ROL.Client.EntityTree
             provider.Bindings.Add(binding);
         }
 
-        private void AddModel(ProviderSource provider, string name, string type)
+        private void AddModel(ProviderSource provider, string name, string type, Type providerType)
         {
             var modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
             modelDefine.Name = name;
             modelDefine.ModelType = type;
-            modelDefine.ProviderType = typeof(DataInputEntityTree).FullName;
+            modelDefine.ProviderType = providerType.FullName;
             modelDefine.Provider = provider;
             modelDefine.IsPostBack = false;
             Models.Add(modelDefine);

@@ -16,6 +16,24 @@ namespace CaltaFen.ROL.Client.EntityTree
     /// </summary>
     public class EntitySelect : UIControl
     {
+        /// <summary>
+        /// 实体选择模型（ModelTEntitySelect）的数据项：引擎按本类的属性名收发模型的各项
+        /// </summary>
+        public class Provider
+        {
+            public int EntityViewId { get; set; }
+            public int TaskId { get; set; }
+            public int AllEntityCount { get; set; }
+            public string CurrentEntityKeyData { get; set; }
+            public List<string> SelectedEntityKeyDatas { get; set; }
+            public Dictionary<string, string> AddedItems { get; set; }
+            public bool IsAllChecked { get; set; }
+            public string AlertMessage { get; set; }
+            public string PeriodStr { get; set; }
+            public string DataAreaCode { get; set; }
+            public string OperateName { get; set; }
+        }
+
         private readonly EntityTree _entityTree;
         private readonly ListBox _lstSelected;
 
@@ -58,7 +76,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             var modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
             modelDefine.Name = EntitySelectConst.EntitySelectModelConst.ModelName;
             modelDefine.ModelType = EntitySelectConst.EntitySelectModelConst.ModelType;
-            modelDefine.ProviderType = typeof(EntitySelect).FullName;
+            modelDefine.ProviderType = typeof(Provider).FullName;
             modelDefine.Provider = provider;
             modelDefine.IsPostBack = false;
             Models.Add(modelDefine);

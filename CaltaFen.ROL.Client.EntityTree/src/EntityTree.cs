@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using CaltaFen.CommonControl;
 using CaltaFen.Library.UIClient.TreeControlEx;
 using CaltaFen.ROL.DataState;
+using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.EntityTree.New;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.DataBind;
@@ -30,10 +31,41 @@ namespace CaltaFen.ROL.Client.EntityTree
         /// </summary>
         public delegate void EntityViewChangedHandler(int entityViewId);
 
+        /// <summary>
+        /// 实体树模型（ModelTEntityTree）的数据项：引擎按本类的属性名收发模型的各项，
+        /// 各项与 EntityTree 的同名（或 XxxMember）属性绑定。
+        /// </summary>
+        public class Provider
+        {
+            public string CurrentNode { get; set; }
+            public List<EntityTreeNodeDataItem> ChildNodes { get; set; }
+            public List<EntityTreeNodeDataItem> FilterResult { get; set; }
+            public string KeyWords { get; set; }
+            public string ModelNameBase { get; set; }
+            public string EntityViewId { get; set; }
+            public int TaskId { get; set; }
+            public string PeriodId { get; set; }
+            public string AreaCode { get; set; }
+            public int Index { get; set; }
+            public bool IsLoadedAllNodes { get; set; }
+            public int GenerateSize { get; set; }
+            public string FilterNodeName { get; set; }
+            public List<string> SelectedEntityKeyDatas { get; set; }
+            public List<string> TreeRoots { get; set; }
+            public int FilterIndex { get; set; }
+            public int FilterPageCount { get; set; }
+            public int EntityGroupId { get; set; }
+            public Dictionary<int, string> AllEntityViews { get; set; }
+            public string ExpandNodeKey { get; set; }
+            public List<string> ExpandNodesPath { get; set; }
+            public DateTime QueryVersionDate { get; set; }
+        }
+
         private readonly TreeControlEx _userTree;
         private readonly Button _btnRefresh;
         private readonly Button _btnEntityViewChange;
         private readonly ContextMenuStrip _menuViews;
+        private DateTime _queryVersionDate = TableDefine.DateVersionForAll;
 
         public EntityTree()
         {
@@ -87,7 +119,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             var modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
             modelDefine.Name = EntityTreeControlConst.ModelName;
             modelDefine.ModelType = EntityTreeControlConst.ModelType;
-            modelDefine.ProviderType = typeof(EntityTree).FullName;
+            modelDefine.ProviderType = typeof(Provider).FullName;
             modelDefine.Provider = provider;
             modelDefine.IsPostBack = false;
             Models.Add(modelDefine);
@@ -251,9 +283,13 @@ namespace CaltaFen.ROL.Client.EntityTree
         public List<string> ExpandNodesPath { get; set; }
 
         /// <summary>
-        /// 取实体的版本时间
+        /// 取实体的版本时间；未给出（DateTime 的默认值）时为全部版本（TableDefine.DateVersionForAll）
         /// </summary>
-        public DateTime QueryVersionDate { get; set; }
+        public DateTime QueryVersionDate
+        {
+            get { return _queryVersionDate; }
+            set { _queryVersionDate = value == default(DateTime) ? TableDefine.DateVersionForAll : value; }
+        }
 
         /// <summary>
         /// 是否处于检索状态
