@@ -67,6 +67,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// 未加载模型 (model not loaded): the value PenetrateGrid's designer sets; the same state as Uninited.
         /// </summary>
         未加载模型 = Uninited,
+        /// <summary>
+        /// UnInit: the value EntityGroupFrm's designer sets; the same state as Uninitialized.
+        /// </summary>
+        UnInit = Uninitialized,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

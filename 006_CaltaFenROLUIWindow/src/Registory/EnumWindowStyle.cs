@@ -19,5 +19,13 @@ namespace CaltaFen.ROL.UI.Window.Registory
         /// A plain window: neither a dialog nor embedded in the main form.
         /// </summary>
         Normal,
+        /// <summary>
+        /// Editer: the style CsEntitySelectBase's designer sets on its entity tree.
+        /// </summary>
+        Editer,
+        /// <summary>
+        /// Popup: the style EntityGroupFrm's designer sets.
+        /// </summary>
+        Popup,
     }
 }
