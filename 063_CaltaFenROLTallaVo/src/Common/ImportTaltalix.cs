@@ -116,7 +116,7 @@ namespace CaltaFen.ROL.TallaVo.Common
             {
                 foreach (ServerFieldInfo serverFieldInfo in serverTableInfo.Fields)
                 {
-                    if (serverFieldInfo.DbType >= DataTransfer.DataType.BlobImage)
+                    if (serverFieldInfo.DbType >= DataTransfer.FieldInfoDbType.Type.Blob)
                     {
                         fieldInfos.Add(serverFieldInfo.FieldFullName, serverFieldInfo);
                     }
