@@ -33,7 +33,6 @@ namespace CaltaFen.ROL.TallaVo.DownLoad
             IntPtr hWnd = FindNbExeWindow();
             if (hWnd == IntPtr.Zero)
             {
-                TaltalixNbExeManager.TraceMsg(string.Format("SendMessage {0}: NB window not found", taskType));
                 return (int)TaltalixTaskManager.TaltalixDeployStatus.NoResponse;
             }
             COPYDATASTRUCT data = new COPYDATASTRUCT();
