@@ -75,5 +75,10 @@ namespace CaltaFen.ROL.Definitions
 		/// The check FormFormulaCache builds from a field's own rules (required, enum code in list, leaf code): an error, so FormulaSelector runs it with the errors.
 		/// </summary>
 		FORMULA_CHECK_XML = fc_Error,
+		/// <summary>
+		/// Kind of a single-form comment entry in WorkflowToolBarPlug.OnComment: no check kind, as the
+		/// client twin CsWorkflowToolBarPlug.OnComment sets None at the same place.
+		/// </summary>
+		InputComment = fc_None,
 	}
 }

@@ -232,6 +232,13 @@ namespace CaltaFen.ROL.Definitions {
 		/// Zb: the value CsWorkflowToolBarPlug.GetStatuTxt uses.
 		/// </summary>
 		Zb = 65,
+		/// <summary>
+		/// The names WorkflowToolBarPlug.GetStatuTxt gives, in the same test and order, to the run
+		/// options its client twin CsWorkflowToolBarPlug.GetStatuTxt names DataUpload, Statistic and Zb.
+		/// </summary>
+		可上传一表多实体 = DataUpload,
+		可上传一表单实体一期 = Statistic,
+		可上传录入一表多实体 = Zb,
 
 	}
 }

@@ -35,6 +35,8 @@ using Action = CaltaFen.ROL.Workflow.Report.Action.Action;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
 {
+    // The sibling namespace FmlPlugin.Comment is found before the imported type, so the type is named here.
+    using Comment = CaltaFen.ROL.Workflow.Report.Comment.Comment;
     /// <summary>
     /// 业务流程
     /// </summary>
@@ -1006,7 +1008,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             {
                 return;
             }
-            ActionBATRunner runner = new ActionBATRunner(currentAction, this.studio.Services.CurrentWork, msg.WorkItems, this.studio.Services.ModelDomain);
+            ActionBATRunner runner = new ActionBATRunner(currentAction, this.studio.Services.CurrentWork, msg.WorkItems, this.studio.Services.ModelDomain as ModelDomain);
             runner.MultiComment = msg.MultiContent;
             runner.EachComments = msg.EachContents;
 

@@ -11,5 +11,9 @@ namespace CaltaFen.ROL.Workflow.Report.Comment
         /// Inputting: the value CsWorkflowToolBarPlug.OnComment uses.
         /// </summary>
         Inputting = 3,
+        /// <summary>
+        /// 多表 (WorkflowToolBarPlug.OnComment): the same as MultiForms.
+        /// </summary>
+        多表 = MultiForms,
     }
 }
