@@ -770,6 +770,7 @@ namespace CaltaFen.ROL.DataAccess
         /// Symbol: the value SplitFormOptionsModel.PopFormulaBuild uses.
         /// </summary>
         SYMBOL = 24,
+        FILTER = Filter,
     };
 
     /// <summary>

@@ -167,9 +167,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                     reportId = ipfsServices.WorkingTask.ID;
                 }
 
-                var accessList = new CaltaFen.ROL.FormulaBuild.ModelDefine.Public.FormulaAccessList(null, reportId, allowSetResultName: false, allowSetMultiExpr: true, defaultFormId: formId, exprType: CaltaFen.ROL.DataAccess.ExprType.FILTER);
+                var accessList = new CaltaFen.ROL.FormulaBuild.ModelDefine.Public.FormulaAccessList(null, reportId, isMulti: false, isCreateNew: true, defaultShowFormId: formId, eType: CaltaFen.ROL.DataAccess.ExprType.FILTER);
                 accessList.SetShowFormList(new List<int>() { formId });//显示指定表单的字段
-                CaltaFen.ROL.FormulaBuild.ModelDefine.Public.FormulaAccess formula = new FormulaBuild.ModelDefine.Public.FormulaAccess(Provider.FormulaStr, DataAccess.ExprType.FILTER);
+                CaltaFen.ROL.FormulaBuild.ModelDefine.Public.FormulaAccess formula = new CaltaFen.ROL.FormulaBuild.ModelDefine.Public.FormulaAccess(Provider.FormulaStr, DataAccess.ExprType.FILTER);
                 accessList.Add(formula);
 
                 // The identify flag set here comes back on MsgFormulaResultReturn, and

@@ -1,6 +1,8 @@
 // Namespaces that first-commit files import (using) but from which they name no type that
 // is written yet: declared here so that those using directives resolve.
+namespace CaltaFen.ROL.DataInput.Data { }
 namespace CaltaFen.ROL.DataInput.Plugin { }
+namespace CaltaFen.ROL.FormulaBuild.Utils { }
 namespace CaltaFen.ROL.MultiStageDeploy.Module { }
 namespace CaltaFen.ROL.UI.Application.UserFormulaManageControl.Model { }
 namespace CaltaFen.ROL.UI.Application.UserFormulaManageControl.Providers { }
