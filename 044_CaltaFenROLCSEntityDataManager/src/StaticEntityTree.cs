@@ -70,7 +70,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                 treeView.Height = 150;
         }
 
-        private static string RemoveOtherString(string jsStr)
+        internal static string RemoveOtherString(string jsStr)
         {
             // '.' does not match a newline, so the match stays within one line. Being greedy, it
             // deletes up to the last ']' on that line.
@@ -150,7 +150,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
         /// <param name="childItems">数据</param>
         /// <param name="itemFinder">按代码查找节点</param>
         /// <returns>根节点列表</returns>
-        private static List<TreeItem> BuildTree(List<TreeItem> childItems, Dictionary<string, TreeItem> itemFinder)
+        internal static List<TreeItem> BuildTree(List<TreeItem> childItems, Dictionary<string, TreeItem> itemFinder)
         {
             // Each item is linked under its parent key. Items whose parent has no entry, including
             // parents dropped by date filtering, become top-level rather than being lost. Children
@@ -179,7 +179,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
         /// Only the text between the first and second '=' is read as the value. itemFinder.Add
         /// throws ArgumentException when an entry key occurs twice, even under different parents.
         /// </summary>
-        private static List<TreeItem> GetTreeItems(string[] entityList, bool maxTree, out Dictionary<string, TreeItem> itemFinder)
+        internal static List<TreeItem> GetTreeItems(string[] entityList, bool maxTree, out Dictionary<string, TreeItem> itemFinder)
         {
             itemFinder = new Dictionary<string, TreeItem>();
             // This is decided once for the whole input by a case-sensitive substring test. As a
@@ -534,7 +534,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
         /// Unknown styles fall back to the title alone. For example, TitleCode with code "01" and
         /// title "A" gives "01|A".
         /// </summary>
-        private static string GetCaption(string code, string title, DataLinkEnumStyle captionStyle)
+        internal static string GetCaption(string code, string title, DataLinkEnumStyle captionStyle)
         {
             switch (captionStyle)
             {
@@ -595,7 +595,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
         /// GetTreeItems builds these items and BuildTree fills Childs. A null or empty Parent marks
         /// a top-level item.
         /// </summary>
-        private class TreeItem
+        internal class TreeItem
         {
             public string Parent;
             public string Key;

@@ -22,5 +22,14 @@ namespace CaltaFen.ROL.Client.EntityTree
             }
             return default(TKey);
         }
+
+        /// <summary>
+        /// 键 key 的值；没有该键时返回值类型的默认值（字符串为 null）。
+        /// </summary>
+        public TValue ValueOf(TKey key)
+        {
+            TValue value;
+            return key != null && TryGetValue(key, out value) ? value : default(TValue);
+        }
     }
 }

@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using AxJQGridViewControl;
+using CaltaFen.ROL.CS.EntityDataManager;
+using CaltaFen.ROL.Definitions;
+using JQGridViewControl;
 
 namespace CaltaFen.ROL.Client.EntityTree
 {
@@ -67,6 +72,87 @@ namespace CaltaFen.ROL.Client.EntityTree
                 }
             }
             return hashList;
+        }
+
+        /// <summary>
+        /// 取实体视图（按当前期间与操作）的多版本实体树的各项：版本按 Time 取当时有效的标题，
+        /// allEdition 为真时取各实体的最后一个版本；取不到树时返回 null。
+        /// </summary>
+        private static List<StaticEntityTree.TreeItem> GetVersionItems(int entityViewId, bool allEdition)
+        {
+            string entityStr = GetEntityStr(entityViewId, true);
+            if (string.IsNullOrEmpty(entityStr))
+            {
+                return null;
+            }
+            StaticEntityTree.Time = Time;
+            Dictionary<string, StaticEntityTree.TreeItem> finder;
+            var items = StaticEntityTree.GetTreeItems(StaticEntityTree.RemoveOtherString(entityStr).Split('\n'), allEdition, out finder);
+            return StaticEntityTree.BuildTree(items, finder);
+        }
+
+        /// <summary>
+        /// 取实体视图的键值表（实体键 → 该版本的标题），见 GetVersionItems；取不到时返回 null。
+        /// </summary>
+        public static HashList<string, string> GetVersionHashList(int entityViewId, bool allEdition)
+        {
+            var roots = GetVersionItems(entityViewId, allEdition);
+            if (roots == null)
+            {
+                return null;
+            }
+            var hashList = new HashList<string, string>();
+            AddToHashList(hashList, roots);
+            return hashList;
+        }
+
+        private static void AddToHashList(HashList<string, string> hashList, List<StaticEntityTree.TreeItem> items)
+        {
+            foreach (var item in items)
+            {
+                if (!hashList.ContainsKey(item.Key))
+                {
+                    hashList.Add(item.Key, item.Title);
+                }
+                AddToHashList(hashList, item.Childs);
+            }
+        }
+
+        /// <summary>
+        /// 为表格单元格 (col, row) 建下拉树编辑器，装入实体视图的实体树（标题按 style，版本见
+        /// GetVersionItems）并设到该单元格上。nodesAdded 在树中装入了节点时置为真。取不到树时返回 null。
+        /// </summary>
+        public static TreeEditor GenerateTreeEditor(AxJQGridView gridView, int col, int row, int entityViewId,
+            DataLinkEnumStyle style, bool allEdition, ref bool nodesAdded)
+        {
+            var roots = GetVersionItems(entityViewId, allEdition);
+            if (roots == null)
+            {
+                return null;
+            }
+            object editor = gridView.CreateEditor(TxEditMode.emDropTree);
+            ITreeEditor treeEditor = gridView.Editor2TreeEditor(editor);
+            treeEditor.BeginUpdate();
+            try
+            {
+                nodesAdded = AddTreeNodes(treeEditor, 0, roots, style) || nodesAdded;
+            }
+            finally
+            {
+                treeEditor.EndUpdate();
+            }
+            gridView.SetEditor(col, row, col, row, editor);
+            return editor as TreeEditor;
+        }
+
+        private static bool AddTreeNodes(ITreeEditor treeEditor, int parent, List<StaticEntityTree.TreeItem> items, DataLinkEnumStyle style)
+        {
+            foreach (var item in items)
+            {
+                int node = treeEditor.Add(parent, StaticEntityTree.GetCaption(item.Key, item.Title, style));
+                AddTreeNodes(treeEditor, node, item.Childs, style);
+            }
+            return items.Count > 0;
         }
     }
 }

@@ -71,6 +71,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// UnInit: the value EntityGroupFrm's designer sets; the same state as Uninitialized.
         /// </summary>
         UnInit = Uninitialized,
+        /// <summary>
+        /// OnlyBinding: the value ConfigureDlg's designer sets (the model only carries bindings).
+        /// </summary>
+        OnlyBinding = 25,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
