@@ -453,6 +453,12 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
         }
 
         /// <summary>
+        /// Names under which the page registers the template tree and its data set in the domain.
+        /// </summary>
+        protected const string DefaultModalTreeModelName = "ModalTree";
+        protected const string DefaultModalTreeDSModelName = "ModalTreeDS";
+
+        /// <summary>
         /// 初始化模板树
         /// </summary>
         public void InitModalTree()

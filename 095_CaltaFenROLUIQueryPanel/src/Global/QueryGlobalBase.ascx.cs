@@ -109,7 +109,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                         {
                             //非叶子节点（系统指标）
                             ChooseItem cItem = new ChooseItem();
-                            cItem.ChooseType = ChooseType.FORM_DATA_ITEM;
+                            cItem.ChooseType = FieldSelectType.Formular;
                             cItem.Code = item.Code;
                             cItem.IsCal = true;
                             cItem.Title = item.Title;

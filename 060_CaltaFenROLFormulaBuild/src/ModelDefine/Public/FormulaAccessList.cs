@@ -93,7 +93,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
             _jsonData = jsonData;
         }
 
-        internal FormulaAccessList(List<FormulaAccess> formulaAccesses, string identify)
+        internal FormulaAccessList(List<FormulaAccess> formulaAccesses, string identify = null)
         {
             _jsonData = new Dictionary<string, object>();
             if (formulaAccesses != null && formulaAccesses.Count != 0)
