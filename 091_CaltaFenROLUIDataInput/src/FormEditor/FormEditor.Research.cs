@@ -40,7 +40,10 @@ using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.BLL.ExportManager;
 using CaltaFen.ROL.GridToPdf;
 using CaltaFen.Workflow;
-using CaltaFen.ROL.UI.DataInput.Workflow.Nep;
+using CaltaFen.ROL.Workflow.Report.ToDo;
+using DownLoadConst = CaltaFen.ROL.UI.Common.DownLoad.DownLoadConst;
+using DownloadUrlInfo = CaltaFen.ROL.UI.Common.DownLoad.DownloadUrlInfo;
+using DeleteType = CaltaFen.ROL.UI.Common.DownLoad.DeleteType;
 
 namespace CaltaFen.ROL.UI.DataInput.FormEditor
 {
@@ -284,6 +287,48 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Loads data with the given load settings (paging, filter, sorting, ... as a FormSetting).
+        /// </summary>
+        public virtual void LoadData(Dictionary<string, object> loadDataSetting)
+        {
+            if (loadDataSetting != null)
+            {
+                FormSetting setting = loadDataSetting as FormSetting;
+                if (setting == null)
+                {
+                    setting = new FormSetting();
+                    foreach (KeyValuePair<string, object> item in loadDataSetting) setting[item.Key] = item.Value;
+                }
+                LoadDataSetting = setting;
+            }
+            LoadData();
+        }
+
+        /// <summary>
+        /// 清空报表数据
+        /// </summary>
+        public void ClearData()
+        {
+            Provider.FormData = null;
+            DataModified = false;
+        }
+
+        private readonly Dictionary<int, string> _dataLinkScripts = new Dictionary<int, string>();
+
+        /// <summary>
+        /// 获取对应数据链接的采集脚本
+        /// </summary>
+        public string this[int dataLinkId]
+        {
+            get
+            {
+                string script;
+                return _dataLinkScripts.TryGetValue(dataLinkId, out script) ? script : null;
+            }
+            set { _dataLinkScripts[dataLinkId] = value; }
         }
 
         public override void LoadData()
@@ -1856,7 +1901,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             if (ipfs.IsSupportWorkflow)
             {
                 bool isReadOnly = false;
-                NepWorkItem workItem = ipfs.CurrentWork;
+                WorkItemsInfo workItem = ipfs.CurrentWork;
                 if (workItem != null && ipfs.CurrentWorkItem != null)
                 {
                     // Under workflow, the form is editable only when both a current work and a

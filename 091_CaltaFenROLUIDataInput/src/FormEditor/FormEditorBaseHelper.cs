@@ -2096,7 +2096,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             {
                 if (dataCell.Attributes == null)
                 {
-                    dataCell.Attributes = new Dictionary<string, string>();
+                    dataCell.Attributes = new CaltaFen.ROL.UI.Model.Types.JsonObject();
                 }
                 dataCell.Attributes.Add(cellColorAttr.DelAttrName, "1");
             }
@@ -2228,7 +2228,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         /// <param name="dataCell">单元格数据</param>
         private void SetCalcFieldCellColor(IReadonlyTable rTable, DataLinkDefine dataLink, FormDataCell dataCell)
         {
-            DataLinkInfo dataLinkInfo = rTable.GetDataLinkInfo(dataLink.ID);
+            DataLinkInfo dataLinkInfo = ((CaltaFen.ROL.DataAccess.IDataAssist)rTable).GetDataLinkInfo(dataLink.ID);
             // A link that has info but no field is a calculated link. It is greyed and made
             // read-only.
             if (dataLinkInfo != null && dataLinkInfo.FieldDefine == null)

@@ -47,5 +47,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         public Dictionary<int, bool> RegNewRecordMark { get; set; }
 
         public Dictionary<int, string> DataRegRowKeys { get; set; }
+
+        public string TempFormStyle { get; set; }
+
+        public ChangeInfo[] incrementFromData { get; set; }
     }
 }

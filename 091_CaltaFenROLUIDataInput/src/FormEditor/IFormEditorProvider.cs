@@ -154,5 +154,15 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor {
         /// 数据行的的主键
         /// </summary>
         Dictionary<int, string> DataRegRowKeys{ get; set; }
+
+        /// <summary>
+        /// The xslt form style URL (with its cache tick) of the form shown before
+        /// </summary>
+        string TempFormStyle { get; set; }
+
+        /// <summary>
+        /// The incremental changes the page sent back
+        /// </summary>
+        CaltaFen.ROL.UI.Controls.Grid.ChangeInfo[] incrementFromData { get; set; }
     }
 }

@@ -7,6 +7,8 @@ namespace CaltaFen.ROL.UI.Controls.Grid
     {
         Cell,
         InsertRowData,
-        DeleteRowData
+        DeleteRowData,
+        RowAdd = InsertRowData,
+        RowDelete = DeleteRowData
     }
 }

@@ -19,6 +19,8 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         public const string RegionsName = "Regions";
         public const string FormIDName = "FormID";
         public const string IsPasteName = "IsPaste";
+        public const string CurPeriodName = "CurPeriod";
+        public const string StateName = "State";
 
         public FormData()
         {
@@ -101,6 +103,24 @@ namespace CaltaFen.ROL.UI.Controls.Grid
                 return value != null && Convert.ToBoolean(value);
             }
             set { base[IsPasteName] = value; }
+        }
+
+        /// <summary>数据的时期</summary>
+        public string CurPeriod
+        {
+            get { return FormDataView.AsString(base[CurPeriodName]); }
+            set { base[CurPeriodName] = value; }
+        }
+
+        /// <summary>数据的状态：1 为保存失败（页面保留所填的数据）</summary>
+        public int State
+        {
+            get
+            {
+                object value = base[StateName];
+                return value == null ? 0 : Convert.ToInt32(value);
+            }
+            set { base[StateName] = value; }
         }
     }
 }

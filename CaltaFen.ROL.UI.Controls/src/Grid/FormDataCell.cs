@@ -72,6 +72,7 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         public JsonObject Attributes
         {
             get { return FormDataView.Child(this, AttributesName, d => new JsonObject(d)); }
+            set { base[AttributesName] = value; }
         }
 
         /// <summary>单元格的值</summary>

@@ -58,6 +58,12 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         public IGridDataSource GridDataSource { get; set; }
 
         /// <summary>
+        /// The load settings of the form's data: paging, filter, outline, sorting and totaling by
+        /// region, and the rows that failed the check.
+        /// </summary>
+        public FormSetting LoadDataSetting { get; set; } = new FormSetting();
+
+        /// <summary>
         /// The id of the form loaded last.
         /// </summary>
         public virtual int FormId
