@@ -32,6 +32,14 @@ namespace CaltaFen.ROL.UI.Plugin
             base.Dispose();
         }
         /// <summary>
+        /// Unplugs the plugins before the studio goes; Dispose then has none left to unplug.
+        /// </summary>
+        public virtual void UnLoad()
+        {
+            PluginOut();
+            _plugins = null;
+        }
+        /// <summary>
         /// All plugins are plugged in before any is initialised, so Initialize sees every sibling
         /// attached.
         /// </summary>

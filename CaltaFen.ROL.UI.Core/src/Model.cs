@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.UI.Core
     /// 引擎模型的基类。引擎按请求中的模型类型创建实例，把提供器的值放入 Provider，
     /// 调用 Load，再按表达式调用 Action；Provider 中的值随应答返回客户端。
     /// </summary>
-    public class Model : IModel, IDisposable
+    public class Model : IModel, IDisposable, Entitys.IModelEntity
     {
         private readonly ProviderValues _provider = new ProviderValues();
 

@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.UI.Model.Common
     /// OnInit、OnLoad 在页面加载时调用，Command 处理页面发来的命令。
     /// 带数据提供器的模型见 <see cref="CaltaFen.ROL.UI.Model.Model{TProvider}"/>。
     /// </summary>
-    public abstract class Model : IDomainModel, CaltaFen.ROL.UI.Core.IModel
+    public abstract class Model : IDomainModel, CaltaFen.ROL.UI.Core.IModel, CaltaFen.ROL.UI.Core.Entitys.IModelEntity
     {
         /// <summary>
         /// 模型实例的生存范围。

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using CaltaFen.ROL.UI.Context;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.Model;
@@ -20,7 +19,7 @@ using CaltaFen.ROL.UI.Model;
 
 namespace CaltaFen.ROL.UI.DataInput.New.Global
 {
-    public class GlobalBase:StudioBase2,IGlobal
+    public class GlobalBase:StudioBase2,IGlobal,IPFSServices
     {
         public GlobalBase() : base(typeof (IPluggableFormStudioNew))
         {
