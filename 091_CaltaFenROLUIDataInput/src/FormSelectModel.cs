@@ -475,6 +475,23 @@ namespace CaltaFen.ROL.UI.DataInput
 
         #region Implementation of IFormChooseParam
 
+        /// <summary>
+        /// The form-choose implementations read the selection (Period, AreaCode, EntityKey,
+        /// OperateType) from the user state of this domain.
+        /// </summary>
+        public ModelDomain FormChooseDomain
+        {
+            get
+            {
+                ModelDomain domain = new ModelDomain(Domain.Name);
+                domain.UserState["Period"] = Period;
+                domain.UserState["AreaCode"] = AreaCode;
+                domain.UserState["EntityKey"] = EntityKey;
+                domain.UserState["OperateType"] = OperateType;
+                return domain;
+            }
+        }
+
         public IContext RolContext
         {
             get { return Context; }
