@@ -41,9 +41,9 @@ using CaltaFen.ROL.BLL.ExportManager;
 using CaltaFen.ROL.GridToPdf;
 using CaltaFen.Workflow;
 using CaltaFen.ROL.Workflow.Report.ToDo;
-using DownLoadConst = CaltaFen.ROL.UI.Common.DownLoad.DownLoadConst;
-using DownloadUrlInfo = CaltaFen.ROL.UI.Common.DownLoad.DownloadUrlInfo;
-using DeleteType = CaltaFen.ROL.UI.Common.DownLoad.DeleteType;
+using DownLoadConst = CaltaFen.ROL.Export.DownLoadConst;
+using DownloadUrlInfo = CaltaFen.ROL.Export.DownloadUrlInfo;
+using DeleteType = CaltaFen.ROL.Export.DeleteType;
 
 namespace CaltaFen.ROL.UI.DataInput.FormEditor
 {

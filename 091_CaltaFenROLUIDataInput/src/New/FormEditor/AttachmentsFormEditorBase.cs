@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
     /// Form editor for attachments: lists the files stored for this form, entity keys, data area
     /// and working task.
     /// </summary>
-    public class AttachmentsFormEditorBase : FormEditorBase, IAttachmentsFormEditor
+    public class AttachmentsFormEditorBase : FormEditorBase, ICsAttachmentsFormEditor
     {
         private const string ModifyTimeTag = "ModifyTime";
         private const string DescriptionTag = "Description";

@@ -1807,6 +1807,48 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
             set { Provider["DataModified"] = value; }
         }
 
+        /// <summary>
+        /// Loads data with the given load settings (paging, filter, sorting, ... as a FormSetting).
+        /// </summary>
+        public virtual void LoadData(Dictionary<string, object> loadDataSetting)
+        {
+            if (loadDataSetting != null)
+            {
+                FormSetting setting = loadDataSetting as FormSetting;
+                if (setting == null)
+                {
+                    setting = new FormSetting();
+                    foreach (KeyValuePair<string, object> item in loadDataSetting) setting[item.Key] = item.Value;
+                }
+                LoadDataSetting = setting;
+            }
+            LoadData();
+        }
+
+        /// <summary>
+        /// 清空报表数据
+        /// </summary>
+        public void ClearData()
+        {
+            Provider["FormData"] = null;
+            DataModified = false;
+        }
+
+        private readonly Dictionary<int, string> _dataLinkScripts = new Dictionary<int, string>();
+
+        /// <summary>
+        /// 获取对应数据链接的采集脚本
+        /// </summary>
+        public string this[int dataLinkId]
+        {
+            get
+            {
+                string script;
+                return _dataLinkScripts.TryGetValue(dataLinkId, out script) ? script : null;
+            }
+            set { _dataLinkScripts[dataLinkId] = value; }
+        }
+
         public object MesureShiftInfo { get; set; }
 
 
