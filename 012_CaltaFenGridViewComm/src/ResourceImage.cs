@@ -1,6 +1,5 @@
 using System.Drawing;
-using System.Globalization;
-using System.Resources;
+using CaltaFen.Library.UIClient;
 
 namespace CaltaFen.GridViewComm
 {
@@ -11,31 +10,11 @@ namespace CaltaFen.GridViewComm
     /// </summary>
     internal static class ResourceImage
     {
-        private static System.Resources.ResourceManager resourceMan;
-
-        private static System.Resources.ResourceManager Resources
-        {
-            get
-            {
-                if (resourceMan == null)
-                {
-                    resourceMan = new System.Resources.ResourceManager("CaltaFen.GridViewComm.ResourceImage", typeof(ResourceImage).Assembly);
-                }
-                return resourceMan;
-            }
-        }
+        private static readonly ResourcePictures pictures = new ResourcePictures("CaltaFen.GridViewComm.ResourceImage", typeof(ResourceImage).Assembly);
 
         private static Image GetPicture(string name)
         {
-            Image image = null;
-            try
-            {
-                image = Resources.GetObject(name, CultureInfo.CurrentUICulture) as Image;
-            }
-            catch (MissingManifestResourceException)
-            {
-            }
-            return image ?? new Bitmap(16, 16);
+            return pictures.Get(name);
         }
 
         internal static Image Search

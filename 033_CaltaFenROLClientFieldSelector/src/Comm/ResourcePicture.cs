@@ -1,6 +1,5 @@
 using System.Drawing;
-using System.Globalization;
-using System.Resources;
+using CaltaFen.Library.UIClient;
 
 namespace CaltaFen.ROL.Client.FieldSelector.Comm
 {
@@ -12,31 +11,11 @@ namespace CaltaFen.ROL.Client.FieldSelector.Comm
     /// </summary>
     internal static class ResourcePicture
     {
-        private static System.Resources.ResourceManager resourceMan;
-
-        private static System.Resources.ResourceManager Resources
-        {
-            get
-            {
-                if (resourceMan == null)
-                {
-                    resourceMan = new System.Resources.ResourceManager("CaltaFen.ROL.Client.FieldSelector.Comm.ResourcePicture", typeof(ResourcePicture).Assembly);
-                }
-                return resourceMan;
-            }
-        }
+        private static readonly ResourcePictures pictures = new ResourcePictures("CaltaFen.ROL.Client.FieldSelector.Comm.ResourcePicture", typeof(ResourcePicture).Assembly);
 
         private static Image GetPicture(string name)
         {
-            Image image = null;
-            try
-            {
-                image = Resources.GetObject(name, CultureInfo.CurrentUICulture) as Image;
-            }
-            catch (MissingManifestResourceException)
-            {
-            }
-            return image ?? new Bitmap(16, 16);
+            return pictures.Get(name);
         }
 
         internal static Image VirtualGroupPic

@@ -1,5 +1,5 @@
 using System.Drawing;
-using System.Globalization;
+using CaltaFen.Library.UIClient;
 
 namespace CaltaFen.ROL.Client.Query.Properties
 {
@@ -10,33 +10,11 @@ namespace CaltaFen.ROL.Client.Query.Properties
     /// </summary>
     internal class Resources
     {
-        private static System.Resources.ResourceManager resourceMan;
-
-        internal static System.Resources.ResourceManager ResourceManager
-        {
-            get
-            {
-                if (resourceMan == null)
-                {
-                    resourceMan = new System.Resources.ResourceManager("CaltaFen.ROL.Client.Query.Properties.Resources", typeof(Resources).Assembly);
-                }
-                return resourceMan;
-            }
-        }
-
-        internal static CultureInfo Culture { get; set; }
+        private static readonly ResourcePictures pictures = new ResourcePictures("CaltaFen.ROL.Client.Query.Properties.Resources", typeof(Resources).Assembly);
 
         private static Bitmap GetBitmap(string name)
         {
-            Bitmap bitmap = null;
-            try
-            {
-                bitmap = ResourceManager.GetObject(name, Culture) as Bitmap;
-            }
-            catch (System.Resources.MissingManifestResourceException)
-            {
-            }
-            return bitmap ?? new Bitmap(16, 16);
+            return pictures.Get(name);
         }
 
         internal static Bitmap export
