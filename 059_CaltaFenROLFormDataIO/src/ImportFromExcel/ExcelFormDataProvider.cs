@@ -35,6 +35,9 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
         private readonly Dictionary<int, List<int>> _detailRecords = new Dictionary<int, List<int>>();
         // Rows added below each float list, by the grid row of its last template row.
         private readonly List<KeyValuePair<int, int>> _shifts = new List<KeyValuePair<int, int>>();
+        // The export's total-row fill colours as RRGGBB (DataInputConst.ExportStyle_TotalRow).
+        private static readonly HashSet<string> TotalColours = new HashSet<string>(DataInputConst.ExportStyle_TotalRow.Values
+            .Select(s => s.Substring(s.IndexOf('#') + 1, 6).ToUpperInvariant()));
 
         public ExcelFormDataProvider(int taskId, string period, string dataAreaCode, string entityKeyData, NameValueSet masterKeys,
             FormDefine formDefine, ISheet sheet, IContext context, string fileName)
@@ -213,8 +216,6 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
         /// </summary>
         private bool IsGatherRecord(int bandTop, int height)
         {
-            var totalColours = new HashSet<string>(DataInputConst.ExportStyle_TotalRow.Values
-                .Select(s => s.Substring(s.IndexOf('#') + 1, 6).ToUpperInvariant()));
             for (int rowNum = bandTop; rowNum < bandTop + height; rowNum++)
             {
                 IRow row = _sheet.GetRow(rowNum);
@@ -224,7 +225,7 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
                 {
                     IColor colour = cell.CellStyle == null ? null : cell.CellStyle.FillForegroundColorColor;
                     byte[] rgb = colour == null ? null : colour.RGB;
-                    if (rgb != null && rgb.Length >= 3 && totalColours.Contains(string.Format("{0:X2}{1:X2}{2:X2}", rgb[0], rgb[1], rgb[2])))
+                    if (rgb != null && rgb.Length >= 3 && TotalColours.Contains(string.Format("{0:X2}{1:X2}{2:X2}", rgb[0], rgb[1], rgb[2])))
                         return true;
                 }
             }
