@@ -97,11 +97,7 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
             _rowKeys.Clear();
             _values.Clear();
 
-            GridData grid = new GridData(FirstDataCol + fieldItems.Count, FirstDataRow);
-            for (int i = 0; i < fieldItems.Count; i++)
-            {
-                grid.setCellData(FirstDataCol + i, FirstDataRow - 1, fieldItems[i].Title);
-            }
+            GridData grid = NewGrid(fieldItems, FirstDataRow);
             List<KeyValuePair<string, string>> records = new List<KeyValuePair<string, string>>();
             using (IReadonlyTable table = query.ExecuteReader(context))
             {
@@ -145,6 +141,19 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
             grid.PageCount = _pageRowCount > 0 ? _pageCount : 1;
             _access.SetRecords(records);
             GridData = grid;
+        }
+
+        /// <summary>
+        /// 块的表格：表头固定区与指标标题行，共 rowCount 行（QueryGridData 的静态表格也由此做出）
+        /// </summary>
+        internal static GridData NewGrid(List<QuerySelectItem> fieldItems, int rowCount)
+        {
+            GridData grid = new GridData(FirstDataCol + fieldItems.Count, rowCount);
+            for (int i = 0; i < fieldItems.Count; i++)
+            {
+                grid.setCellData(FirstDataCol + i, FirstDataRow - 1, fieldItems[i].Title);
+            }
+            return grid;
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Drawing;
 using CaltaFen.Nep;
 using com.miletra.grid;
@@ -21,12 +20,7 @@ namespace CaltaFen.ROL.Query.DataAccess.Common
         public GridData MakeStaicGrid(IContext context, IQueryBlock block, int pageRowCount, int pageIndex)
         {
             Access = new QueryAccess(context, block);
-            List<QuerySelectItem> fieldItems = Access.GetFieldItems();
-            GridData grid = new GridData(QueryData.FirstDataCol + fieldItems.Count, QueryData.FirstDataRow + 1);
-            for (int i = 0; i < fieldItems.Count; i++)
-            {
-                grid.setCellData(QueryData.FirstDataCol + i, QueryData.FirstDataRow - 1, fieldItems[i].Title);
-            }
+            GridData grid = QueryData.NewGrid(Access.GetFieldItems(), QueryData.FirstDataRow + 1);
             grid.PageCount = 1;
             return grid;
         }
