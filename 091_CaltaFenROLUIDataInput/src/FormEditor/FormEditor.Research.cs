@@ -290,24 +290,6 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         }
 
         /// <summary>
-        /// Loads data with the given load settings (paging, filter, sorting, ... as a FormSetting).
-        /// </summary>
-        public virtual void LoadData(Dictionary<string, object> loadDataSetting)
-        {
-            if (loadDataSetting != null)
-            {
-                FormSetting setting = loadDataSetting as FormSetting;
-                if (setting == null)
-                {
-                    setting = new FormSetting();
-                    foreach (KeyValuePair<string, object> item in loadDataSetting) setting[item.Key] = item.Value;
-                }
-                LoadDataSetting = setting;
-            }
-            LoadData();
-        }
-
-        /// <summary>
         /// 清空报表数据
         /// </summary>
         public void ClearData()

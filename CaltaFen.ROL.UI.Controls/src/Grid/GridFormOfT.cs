@@ -90,6 +90,24 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             Provider.FormData = LoadFormData();
         }
 
+        /// <summary>
+        /// Loads data with the given load settings (paging, filter, sorting, ... as a FormSetting).
+        /// </summary>
+        public virtual void LoadData(Dictionary<string, object> loadDataSetting)
+        {
+            if (loadDataSetting != null)
+            {
+                FormSetting setting = loadDataSetting as FormSetting;
+                if (setting == null)
+                {
+                    setting = new FormSetting();
+                    foreach (KeyValuePair<string, object> item in loadDataSetting) setting[item.Key] = item.Value;
+                }
+                LoadDataSetting = setting;
+            }
+            LoadData();
+        }
+
         public virtual GridData LoadGridData()
         {
             return GridDataSource.LoadGridData();
