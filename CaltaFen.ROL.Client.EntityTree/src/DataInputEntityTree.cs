@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.Client.EntityTree
     /// 任务由服务器的任务选择模型（ModelNTaskSelect）给出并提交，提交后数据录入实体树模型
     /// （ModelNDataInputEntityTree）得到任务信息、当前实体视图与默认实体路径，再据此加载实体树。
     /// </summary>
-    public class DataInputEntityTree : UIControl
+    public class DataInputEntityTree : ModelBoundControl
     {
         /// <summary>
         /// 数据录入实体树模型（ModelTDataInputEntityTree）的数据项：引擎按本类的属性名收发模型的各项
@@ -92,26 +92,6 @@ namespace CaltaFen.ROL.Client.EntityTree
             AddBinding(taskProvider, "DataAreaCode", "DataAreaCode");
             AddBinding(taskProvider, "DataAreaTitle", "DataAreaTitle");
             AddModel(taskProvider, TaskSelectModelName, "ModelTTaskSelect", typeof(TaskSelectProvider));
-        }
-
-        private void AddBinding(ProviderSource provider, string name, string member)
-        {
-            var binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = name;
-            provider.Bindings.Add(binding);
-        }
-
-        private void AddModel(ProviderSource provider, string name, string type, Type providerType)
-        {
-            var modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
-            modelDefine.Name = name;
-            modelDefine.ModelType = type;
-            modelDefine.ProviderType = providerType.FullName;
-            modelDefine.Provider = provider;
-            modelDefine.IsPostBack = false;
-            Models.Add(modelDefine);
         }
 
         #region 事件

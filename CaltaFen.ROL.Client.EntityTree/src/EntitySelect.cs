@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.Client.EntityTree
     /// 加入列表或从列表移除。数据由服务器的实体选择模型（ModelNEntitySelect，见 EntitySelectConst）给出，
     /// 提交时模型发出实体选择的消息。
     /// </summary>
-    public class EntitySelect : UIControl
+    public class EntitySelect : ModelBoundControl
     {
         /// <summary>
         /// 实体选择模型（ModelTEntitySelect）的数据项：引擎按本类的属性名收发模型的各项
@@ -73,13 +73,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             AddBinding(provider, EntitySelectConst.EntitySelectModelConst.PeriodStr, "PeriodStrMember");
             AddBinding(provider, EntitySelectConst.EntitySelectModelConst.DataAreaCode, "DataAreaCodeMember");
             AddBinding(provider, EntitySelectConst.EntitySelectModelConst.OperateName, "OperateName");
-            var modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
-            modelDefine.Name = EntitySelectConst.EntitySelectModelConst.ModelName;
-            modelDefine.ModelType = EntitySelectConst.EntitySelectModelConst.ModelType;
-            modelDefine.ProviderType = typeof(Provider).FullName;
-            modelDefine.Provider = provider;
-            modelDefine.IsPostBack = false;
-            Models.Add(modelDefine);
+            AddModel(provider, EntitySelectConst.EntitySelectModelConst.ModelName, EntitySelectConst.EntitySelectModelConst.ModelType, typeof(Provider));
         }
 
         private static void AddButton(Control parent, string text, EventHandler click)
@@ -87,15 +81,6 @@ namespace CaltaFen.ROL.Client.EntityTree
             Button button = new Button { Text = text, Width = 80 };
             button.Click += click;
             parent.Controls.Add(button);
-        }
-
-        private void AddBinding(ProviderSource provider, string name, string member)
-        {
-            var binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = name;
-            provider.Bindings.Add(binding);
         }
 
         #region 属性

@@ -19,7 +19,7 @@ namespace CaltaFen.ROL.Client.EntityTree
     /// 节点由服务器的实体树模型（ModelNEntityTree，见 EntityTreeControlConst）按需加载：
     /// 本控件以 XxxMember 等属性与模型的同名项绑定，调用模型的 LoadRoot、LoadChildNodes、Filter 等动作。
     /// </summary>
-    public class EntityTree : UIControl
+    public class EntityTree : ModelBoundControl
     {
         /// <summary>
         /// 选中实体节点后
@@ -116,22 +116,7 @@ namespace CaltaFen.ROL.Client.EntityTree
             AddBinding(provider, EntityTreeControlConst.ExpandNodeKey, "ExpandNodeKey");
             AddBinding(provider, EntityTreeControlConst.ExpandNodesPath, "ExpandNodesPath");
             AddBinding(provider, EntityTreeControlConst.QueryVersionDate, "QueryVersionDate");
-            var modelDefine = new CaltaFen.ROL.UI.Window.Core.ModelDefine();
-            modelDefine.Name = EntityTreeControlConst.ModelName;
-            modelDefine.ModelType = EntityTreeControlConst.ModelType;
-            modelDefine.ProviderType = typeof(Provider).FullName;
-            modelDefine.Provider = provider;
-            modelDefine.IsPostBack = false;
-            Models.Add(modelDefine);
-        }
-
-        private void AddBinding(ProviderSource provider, string name, string member)
-        {
-            var binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = name;
-            provider.Bindings.Add(binding);
+            AddModel(provider, EntityTreeControlConst.ModelName, EntityTreeControlConst.ModelType, typeof(Provider));
         }
 
         #region 事件
