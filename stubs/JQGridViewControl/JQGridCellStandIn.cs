@@ -299,8 +299,7 @@ namespace JQGridViewControl
         /// <summary>Clears the cell: its data and its properties.</summary>
         public void Clear()
         {
-            this.data.Owner.Grid.setCell(this.col, this.row, null);
-            this.Changed();
+            this.data.Clear(this.col, this.row, this.col, this.row, true);
         }
 
         public void BeginUpdate()
