@@ -317,6 +317,10 @@ namespace CaltaFen.ROL.DataState
         锁定状态 = 82,
         Audit = Audited,
         Up = Uploaded,
+        /// <summary>
+        /// All uploaded: the state that, with Uploaded, lets a child pass DefaultGatherFuncBinding.CheckEntityChildUpload; ScriptHelper.CheckIsAllUpload passes Passed and Uploaded in the same check.
+        /// </summary>
+        AllUploaded = Passed,
     }
 
     #endregion

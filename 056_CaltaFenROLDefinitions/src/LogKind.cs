@@ -461,5 +461,7 @@ namespace CaltaFen.ROL.Definitions {
         ImportExport = EXPORT_IMPORT,
         异常 = Exception,
         追踪 = 151,
+        OperateSuccess = Success,
+        OperateFailure = Failure,
     }
 }

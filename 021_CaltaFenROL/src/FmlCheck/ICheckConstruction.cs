@@ -42,5 +42,9 @@ namespace CaltaFen.ROL.FmlCheck
         /// Text defalut: the value GenerateDetailInfo and CheckResultTxtExport use; the inline style of Print (ErrorInfo.InstanceWithStyle).
         /// </summary>
         TextDefalut = Print,
+        /// <summary>
+        /// No wait: the style FormCheckResultModel.ExportData exports with; its web twin CheckResultExportForm.ExportPrintTxt uses PDF in the same place.
+        /// </summary>
+        NoWait = ExportPdf,
     }
 }

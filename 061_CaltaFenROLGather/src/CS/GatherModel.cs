@@ -96,7 +96,7 @@ namespace CaltaFen.ROL.Gather.CS
 					Gather(condition, true);
 					break;
 				case ModelConst.ActionGetCheckError:
-					GetCheckError();
+					ShowCheckError();
 					break;
 				case ModelConst.ActionCheckUpload:
 					CheckTargetUploaded(condition);

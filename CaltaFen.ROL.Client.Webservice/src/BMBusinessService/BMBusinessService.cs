@@ -338,5 +338,69 @@ namespace CaltaFen.ROL.Client.Webservice.BMBusinessService
             object[] results = Invoke("IsExistBizDataByFieldId", new object[] { fieldId });
             return (bool)results[0];
         }
+
+        /// <summary>
+        /// 改变系统状态，同时给出当前消息
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ChangeState", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void ChangeState(SystemStateDefine state, string message)
+        {
+            Invoke("ChangeState", new object[] { state, message });
+        }
+
+        /// <summary>
+        /// 当前系统状态
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetCurrentState", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public SystemStateDefine GetCurrentState()
+        {
+            object[] results = Invoke("GetCurrentState", new object[0]);
+            return (SystemStateDefine)results[0];
+        }
+
+        /// <summary>
+        /// 设置是否允许用户登录
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "ChangeLoginSetting", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public void ChangeLoginSetting(bool allowULogin)
+        {
+            Invoke("ChangeLoginSetting", new object[] { allowULogin });
+        }
+
+        /// <summary>
+        /// 当前是否允许用户登录
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetCurrentLoginSetting", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public bool GetCurrentLoginSetting()
+        {
+            object[] results = Invoke("GetCurrentLoginSetting", new object[0]);
+            return (bool)results[0];
+        }
+
+        /// <summary>
+        /// 当前消息
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetCurrentMessage", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public string GetCurrentMessage()
+        {
+            object[] results = Invoke("GetCurrentMessage", new object[0]);
+            return (string)results[0];
+        }
+
+        /// <summary>
+        /// 数据库的当前日期
+        /// </summary>
+        [SoapDocumentMethod(ServiceNamespace + "GetDbDate", RequestNamespace = ServiceNamespace, ResponseNamespace = ServiceNamespace,
+            Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public System.DateTime GetDbDate()
+        {
+            object[] results = Invoke("GetDbDate", new object[0]);
+            return (System.DateTime)results[0];
+        }
     }
 }

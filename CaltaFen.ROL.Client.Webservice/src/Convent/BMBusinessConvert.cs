@@ -69,5 +69,15 @@ namespace CaltaFen.ROL.Client.WebService.Convent
         {
             return TransferCopy.Copy<ServerInfo>(wsInfo);
         }
+
+        public static Ws.SystemStateDefine ToWsSystemStateDefine(CaltaFen.ROL.UI.Model.SystemStateDefine state)
+        {
+            return TransferCopy.ToEnum<Ws.SystemStateDefine>(state);
+        }
+
+        public static CaltaFen.ROL.UI.Model.SystemStateDefine ToDbSystemStateDefine(Ws.SystemStateDefine wsState)
+        {
+            return TransferCopy.ToEnum<CaltaFen.ROL.UI.Model.SystemStateDefine>(wsState);
+        }
     }
 }

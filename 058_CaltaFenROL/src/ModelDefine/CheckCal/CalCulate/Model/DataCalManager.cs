@@ -182,9 +182,9 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
 
                             StepInfo[] allStepInfo = GetStepInfo(Provider.AllStepInfo);
                             Dictionary<string, object> info = (Dictionary<string, object>)allStepInfo[Step_TaskSelect]._info;
-                            int taskId = Convert.ToInt32(info[MSGTaskSelect.TaskId]);
-                            string periodKeyData = info[MSGTaskSelect.PeriodKeyData].ToString();
-                            string dataAreaCode = info[MSGTaskSelect.DataAreaCode].ToString();
+                            int taskId = Convert.ToInt32(info[nameof(MSGTaskSelect.TaskId)]);
+                            string periodKeyData = info[nameof(MSGTaskSelect.PeriodKeyData)].ToString();
+                            string dataAreaCode = info[nameof(MSGTaskSelect.DataAreaCode)].ToString();
                             string warning;
                             if (CheckCalInfo.HasEntityOnlyUploadPartialForm(Context, havePeriodText, taskId, periodKeyData, dataAreaCode, out warning))
                             {
@@ -242,14 +242,14 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
         private StepInfo ChangePeriodType(MSGTaskSelect msg)
         {
             Dictionary<string, object> info = new Dictionary<string, object>();
-            info.Add(MSGTaskSelect.HasPeriodTable, msg.HasPeriodTable);
-            info.Add(MSGTaskSelect.PeriodEntitySelectInfo, msg.PeriodEntitySelectInfo);
-            info.Add(MSGTaskSelect.PeriodKeyData, msg.PeriodKeyData);
-            info.Add(MSGTaskSelect.PeriodTableId, msg.PeriodTableId);
-            info.Add(MSGTaskSelect.PeriodTitle, msg.PeriodTitle);
-            info.Add(MSGTaskSelect.PeriodViewId, msg.PeriodViewId);
-            info.Add(MSGTaskSelect.TaskId, msg.TaskId);
-            info.Add(MSGTaskSelect.TaskTitle, msg.TaskTitle);
+            info.Add(nameof(MSGTaskSelect.HasPeriodTable), msg.HasPeriodTable);
+            info.Add(nameof(MSGTaskSelect.PeriodEntitySelectInfo), msg.PeriodEntitySelectInfo);
+            info.Add(nameof(MSGTaskSelect.PeriodKeyData), msg.PeriodKeyData);
+            info.Add(nameof(MSGTaskSelect.PeriodTableId), msg.PeriodTableId);
+            info.Add(nameof(MSGTaskSelect.PeriodTitle), msg.PeriodTitle);
+            info.Add(nameof(MSGTaskSelect.PeriodViewId), msg.PeriodViewId);
+            info.Add(nameof(MSGTaskSelect.TaskId), msg.TaskId);
+            info.Add(nameof(MSGTaskSelect.TaskTitle), msg.TaskTitle);
             return new StepInfo(Step_TaskSelect, info);
         }
 
@@ -509,7 +509,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
         private StepInfo GetDefaultPeriod()
         {
             Dictionary<string, object> dic = new Dictionary<string, object>();
-            dic[MSGTaskSelect.TaskId] = 1;
+            dic[nameof(MSGTaskSelect.TaskId)] = 1;
             StepInfo stepInfo = new StepInfo(Step_TaskSelect, dic);
             return stepInfo;
         }
@@ -521,7 +521,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
         private StepInfo GetDefaultForm(StepInfo[] allStepInfo)
         {
             Dictionary<string, object> info = (Dictionary<string, object>)allStepInfo[Step_TaskSelect]._info;
-            int taskId = Convert.ToInt32(info[MSGTaskSelect.TaskId]);
+            int taskId = Convert.ToInt32(info[nameof(MSGTaskSelect.TaskId)]);
             object[] formIds = DataCheckRunTimeAuthority.GetAllFormDefineIdArray(taskId, Context, Domain.Id);
             StepInfo stepInfo = new StepInfo(Step_FormSelect, formIds);
             return stepInfo;
@@ -530,7 +530,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
         private StepInfo GetDefaultFml(StepInfo[] allStepInfo)
         {
             Dictionary<string, object> info = (Dictionary<string, object>)allStepInfo[Step_TaskSelect]._info;
-            return GetDefaultFml(Convert.ToInt32(info[MSGTaskSelect.TaskId]));
+            return GetDefaultFml(Convert.ToInt32(info[nameof(MSGTaskSelect.TaskId)]));
         }
 
         /// <summary>
@@ -539,7 +539,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
         /// </summary>
         private StepInfo GetDefaultFml(int taskId)
         {
-            IRunTimeViewControllerWithAuthority runTimeViewController = DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(Context);
+            IRunTimeViewCtlWithAuthority runTimeViewController = DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(Context);
             ICollection<FormulaSchemeDefine> formulaSchemes = runTimeViewController.GetAllFormulaSchemeDefines(taskId);
 
             if (formulaSchemes == null || formulaSchemes.Count == 0)
@@ -735,9 +735,9 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
                     }
                     StepInfo[] allStepInfo = GetStepInfo(Provider.AllStepInfo);
                     Dictionary<string, object> info = (Dictionary<string, object>)allStepInfo[Step_TaskSelect]._info;
-                    int taskId = Convert.ToInt32(info[MSGTaskSelect.TaskId]);
-                    string periodKeyData = info[MSGTaskSelect.PeriodKeyData].ToString();
-                    string dataAreaCode = info[MSGTaskSelect.DataAreaCode].ToString();
+                    int taskId = Convert.ToInt32(info[nameof(MSGTaskSelect.TaskId)]);
+                    string periodKeyData = info[nameof(MSGTaskSelect.PeriodKeyData)].ToString();
+                    string dataAreaCode = info[nameof(MSGTaskSelect.DataAreaCode)].ToString();
                     string warning;
                     if (CheckCalInfo.HasEntityOnlyUploadPartialForm(Context, havePeriodText, taskId, periodKeyData, dataAreaCode, out warning))
                     {
@@ -834,7 +834,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
             string stepInfoString = Provider.AllStepInfo[Step_InitPara];
             StepInfo info = (StepInfo)stepInfoString;
             Dictionary<string, object> cMetaData = (Dictionary<string, object>)info._info;
-            int taskId = Convert.ToInt32(cMetaData[MSGTaskSelect.TaskId]);
+            int taskId = Convert.ToInt32(cMetaData[nameof(MSGTaskSelect.TaskId)]);
             return taskId;
         }
 
@@ -843,9 +843,9 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
             string stepInfoString = Provider.AllStepInfo[Step_InitPara];
             StepInfo info = (StepInfo)stepInfoString;
             Dictionary<string, object> cMetaData = (Dictionary<string, object>)info._info;
-            if (cMetaData[MSGTaskSelect.DataAreaCode] != null)
+            if (cMetaData[nameof(MSGTaskSelect.DataAreaCode)] != null)
             {
-                return cMetaData[MSGTaskSelect.DataAreaCode].ToString();
+                return cMetaData[nameof(MSGTaskSelect.DataAreaCode)].ToString();
             }
             return null;
         }
@@ -855,9 +855,9 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal.CalCulate.Model
             string stepInfoString = Provider.AllStepInfo[Step_InitPara];
             StepInfo info = (StepInfo)stepInfoString;
             Dictionary<string, object> cMetaData = (Dictionary<string, object>)info._info;
-            if (cMetaData[MSGTaskSelect.DataAreaCode] != null)
+            if (cMetaData[nameof(MSGTaskSelect.DataAreaCode)] != null)
             {
-                return cMetaData[MSGTaskSelect.PeriodKeyData].ToString();
+                return cMetaData[nameof(MSGTaskSelect.PeriodKeyData)].ToString();
             }
             return null;
         }

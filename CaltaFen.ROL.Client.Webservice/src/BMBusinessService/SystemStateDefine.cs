@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace CaltaFen.ROL.Client.Webservice.BMBusinessService
+{
+    /// <summary>
+    /// 系统状态（服务的传输形式，成员与本地 UI.Model.SystemStateDefine 同名）
+    /// </summary>
+    [XmlType(TypeName = "SystemStateDefineTransfer", Namespace = BMBusinessService.ServiceNamespace)]
+    public enum SystemStateDefine
+    {
+    }
+}
