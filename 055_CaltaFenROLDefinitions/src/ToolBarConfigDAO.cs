@@ -21,6 +21,7 @@ namespace CaltaFen.ROL.Definitions
         /// <summary>
         /// 本 DAO 所用的表
         /// </summary>
+        // value chosen here: table and column names and types (the first commit gives no schema for this DAO)
         public static readonly string[] CreateTablesSql =
         {
             "create table SYS_TOOLBARCONFIG (TC_TABREF varchar(100), TC_MODULEREF varchar(100), TC_MODULE varchar(100), " +
