@@ -681,7 +681,7 @@ namespace CaltaFen.ROL.Portal.Modules.PostQuery
 
         #region IFormPrivider 成员
 
-        public IPFSServices Services
+        public IQueryServices Services
         {
             get
             {

@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.Portal.Modules.PostQuery
 
     public interface IPostQueryStudio : IPluggableQueryStudio, IStudio
     {
-        IPFSServices Services { get; }
+        IQueryServices Services { get; }
     }
 
     public enum RefType
