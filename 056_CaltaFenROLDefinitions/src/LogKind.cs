@@ -461,5 +461,6 @@ namespace CaltaFen.ROL.Definitions {
         ImportExport = EXPORT_IMPORT,
         异常 = Exception,
         追踪 = 151,
+        用户操作日志 = UserOperation,
     }
 }

@@ -52,5 +52,9 @@ namespace CaltaFen.ROL.Query
         /// Vertical: the value TrackDataCtrl.InitConditionDrag uses.
         /// </summary>
         Vertical = 14,
+        /// <summary>
+        /// 结点选择 (PostQuery's detail block)
+        /// </summary>
+        结点选择 = 15, // value chosen here: next free
     };
 }

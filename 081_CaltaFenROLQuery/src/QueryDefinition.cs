@@ -232,6 +232,16 @@ namespace CaltaFen.ROL.Query
         /// </summary>
         SURVEY_GRID_QUERY = 52,
         TABLE_FIELD = Field,
+        单位 = Entity,
+        指标 = Field,
+        /// <summary>
+        /// 维度 (PostQuery's dimension drag over an entity view)
+        /// </summary>
+        维度 = 53, // value chosen here: next free
+        /// <summary>
+        /// 枚举 (PostQuery's enum drag, captions from its SelectList)
+        /// </summary>
+        枚举 = 54, // value chosen here: next free
     }
     /// <summary>
     /// 数据项的类型
@@ -502,6 +512,9 @@ namespace CaltaFen.ROL.Query
         UserEntities = 21,
         COLUMN = lyt_Col,
         SINGLE = Single,
+        行布局 = lyt_Row,
+        列布局 = lyt_Col,
+        条件选择 = lyt_Condition,
     }
    
     /// <summary>

@@ -38,6 +38,9 @@ namespace CaltaFen.ROL.UI.Core
         /// <summary>模型所在的域。</summary>
         public EngineDomain Domain { get; internal set; }
 
+        /// <summary>打开本模型的模型（本模型问不到的数据转问它）；引擎按请求创建的模型为 null。</summary>
+        public Model Parent { get; set; }
+
         /// <summary>每次请求时，在执行命令之前调用。</summary>
         public virtual void Load()
         {

@@ -165,5 +165,16 @@ namespace CaltaFen.ROL.DataAccess.State
 
 			Changed();
 		}
+
+		/// <summary>
+		/// 结束作业，保留已有的返回代码、提示与异常
+		/// </summary>
+		public void FinishJob()
+		{
+			EndTime = DateTime.Now;
+			IsFinished = true;
+
+			Changed();
+		}
 	}
 }

@@ -11,13 +11,12 @@ using CaltaFen.ROL.UI.QueryPanel.Plugin;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using CaltaFen.ROL.UI.EntityTree;
 using System.Linq;
-using CaltaFen.ROL.UI.EntityTree.Model;
 using CaltaFen.ROL.UI.DataInput.Static;
-using CaltaFen.ROL.UI.QueryPanel.Export;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.QueryPanel.InputArray;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.QueryPanel.Utils;
+using CaltaFen.ROL.Query.DataAccess.Cache;
 
 namespace CaltaFen.ROL.Portal.Modules.PostQuery
 {

@@ -375,7 +375,7 @@ namespace CaltaFen.ROL.Portal.Modules.PostQuery
 
                 if (ur != null)
                 {
-                    string psw = ur.Password;
+                    string psw = ((IUser)ur).Password;
                     //MD5加密
                     string haspsw = FormsAuthentication.HashPasswordForStoringInConfigFile(psw, @"MD5");
 
