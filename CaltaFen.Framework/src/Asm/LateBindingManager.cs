@@ -71,7 +71,7 @@ namespace CaltaFen.Framework.Asm
                 {
                     if (type != contract && type.IsClass && !type.IsAbstract
                         && !type.IsDefined(typeof(CompilerGeneratedAttribute), false)
-                        && !type.ContainsGenericParameters && contract.IsAssignableFrom(type)
+                        && !type.ContainsGenericParameters && IsAssignable(contract, type)
                         && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     {
                         found.Add(type);
@@ -85,6 +85,22 @@ namespace CaltaFen.Framework.Asm
                 leaves.Add(contract);
             }
             return leaves.ToArray();
+        }
+
+        /// <summary>
+        /// A type whose base cannot be loaded (its library absent where the program runs) is no
+        /// implementation, as LoadableTypes leaves out the types GetTypes cannot load.
+        /// </summary>
+        private static bool IsAssignable(Type contract, Type type)
+        {
+            try
+            {
+                return contract.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         private static IEnumerable<Type> LoadableTypes(Assembly assembly)

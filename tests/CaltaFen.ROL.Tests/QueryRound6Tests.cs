@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using CaltaFen.ROL.Query;
+using CaltaFen.ROL.Query.DataAccess.Common;
+using CaltaFen.ROL.Survey.Statistical;
+using CaltaFen.ROL.UI.QueryPanel.Common;
+using com.miletra.grid;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Survey query grids (095 SurveyGridCommon): the header a topic's statistics rule gives is
+    /// laid over the grid's column head.
+    /// </summary>
+    public class QueryRound6Tests
+    {
+        private static QueryBlock SurveyBlock(QuerySelectItem topicItem, Dictionary<string, StatiscalBase> rules)
+        {
+            var fields = new QueryDragDefine { Id = 1, DragType = QueryDragType.Field, LayoutType = QueryLayoutType.lyt_Row };
+            fields.SelectItems = new[]
+            {
+                new QuerySelectItem { Code = "101", Title = "c1", Selected = true },
+                new QuerySelectItem { Code = "102", Title = "c2", Selected = true },
+                new QuerySelectItem { Code = "103", Title = "c3", Selected = true },
+            };
+            var topics = new QueryDragDefine { Id = 2, DragType = QueryDragType.Topic, LayoutType = QueryLayoutType.lyt_Col };
+            topics.SelectItems = new[] { topicItem };
+            return new QueryBlock { QueryDrags = new List<QueryDragDefine> { fields, topics }, TopicRules = rules };
+        }
+
+        [Fact]
+        public void SurveyGridHeadIsTopicOverOptionsOverStatisticKinds()
+        {
+            var item = new QuerySelectItemOfTopic("t1") { Title = "满意度", TaskId = 1, TopicId = 5, SurveyId = 3 };
+            var rule = new Choice { Guid = "t1", Title = "满意度" };
+            rule.Options.Add(new OptionModel { Title = "满意", OptionKey = "A", Type = StataisType.Frequency | StataisType.Percentage });
+            rule.Options.Add(new OptionModel { Title = "不满意", OptionKey = "B", Type = StataisType.Percentage });
+            QueryBlock block = SurveyBlock(item, new Dictionary<string, StatiscalBase> { { "t1", rule } });
+            Assert.True(SurveyGridCommon.IsSurveyQueryBlock(block, null));
+
+            var grid = new GridData(5, 4);
+            grid.setCellData(2, 1, "满意度");
+            grid.setCellData(2, 2, "12");
+            SurveyGridCommon.FixGridDataForSurvey(false, new QueryAccess(null, block, new[] { 1 }), grid, null);
+
+            Assert.Equal(6, grid.RowCount);
+            Assert.Equal("满意度", grid.getCellData(2, 1));
+            Assert.Equal(3, grid.getCell(2, 1).ColSpan);
+            Assert.Equal("满意", grid.getCellData(2, 2));
+            Assert.Equal(2, grid.getCell(2, 2).ColSpan);
+            Assert.Equal("频数", grid.getCellData(2, 3));
+            Assert.Equal("百分比", grid.getCellData(3, 3));
+            Assert.Equal("不满意", grid.getCellData(4, 2));
+            Assert.Equal(2, grid.getCell(4, 2).RowSpan);
+            Assert.Equal("12", grid.getCellData(2, 4));
+        }
+
+        [Fact]
+        public void TopicDragOfPlainItemsIsNoSurveyBlock()
+        {
+            QueryBlock block = SurveyBlock(new QuerySelectItem { Code = "9", Title = "x" }, null);
+            Assert.False(SurveyGridCommon.IsSurveyQueryBlock(block, null));
+        }
+    }
+}
