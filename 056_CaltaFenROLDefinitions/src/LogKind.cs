@@ -463,5 +463,6 @@ namespace CaltaFen.ROL.Definitions {
         追踪 = 151,
         OperateSuccess = Success,
         OperateFailure = Failure,
+        用户操作日志 = UserOperation,
     }
 }
