@@ -1652,6 +1652,18 @@ namespace AxJQGridViewControl
             this.ocx.CallExportToExcelEx(fileName, sheetName);
         }
 
+        /// <summary>
+        /// The data of one cell, column first, as the grid's data gives it (GridData.get_CellData).
+        /// </summary>
+        public virtual string get_CellData(int colNum, int rowNum)
+        {
+            if (this.ocx == null)
+            {
+                throw new AxHost.InvalidActiveXStateException("get_CellData", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            return this.ocx.GridData.get_CellData(colNum, rowNum);
+        }
+
         public virtual int GetCellTextIndex(int colNum, int rowNum, int x, int y)
         {
             if (this.ocx == null)

@@ -9,7 +9,7 @@ namespace JQGridViewControl
     [ComImport]
     [Guid("68EAE19C-8D19-4D68-98AD-739DFFB994E1")]
     [CoClass(typeof(JQGridCellClass))]
-    public interface JQGridCell : IJQGridCell, IJQGridCellEvents_Event
+    public interface JQGridCell : IJQGridCell, IJQGridCellEvents_Event, IJQGridCellDispatch
     {
     }
 }

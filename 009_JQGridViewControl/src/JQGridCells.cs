@@ -9,7 +9,7 @@ namespace JQGridViewControl
     [ComImport]
     [Guid("41D02B49-86B4-42F0-92AC-00465239BE3C")]
     [CoClass(typeof(JQGridCellsClass))]
-    public interface JQGridCells : IJQGridCells, IJQGridCellsEvents_Event
+    public interface JQGridCells : IJQGridCells, IJQGridCellsEvents_Event, IJQGridCellsDispatch
     {
     }
 }

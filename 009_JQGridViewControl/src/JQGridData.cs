@@ -9,7 +9,7 @@ namespace JQGridViewControl
     [ComImport]
     [Guid("674E3A3D-1A9B-4D31-B4A3-38D098C54E18")]
     [CoClass(typeof(JQGridDataClass))]
-    public interface JQGridData : IJQGridData, IJQGridDataEvents_Event
+    public interface JQGridData : IJQGridData, IJQGridDataEvents_Event, IJQGridDataDispatch
     {
     }
 }

@@ -9,7 +9,7 @@ namespace JQGridViewControl
     [ComImport]
     [Guid("5146538D-2D0D-4DD3-9EEE-8D49DA73FDDC")]
     [CoClass(typeof(JQGridGraphicCellClass))]
-    public interface JQGridGraphicCell : IJQGridGraphicCell
+    public interface JQGridGraphicCell : IJQGridGraphicCell, IJQGridGraphicCellDispatch
     {
     }
 }

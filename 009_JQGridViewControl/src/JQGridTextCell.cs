@@ -11,5 +11,8 @@ namespace JQGridViewControl
         TxCellTextCase CharCase { get; set; }
 
         int MaxLength { get; set; }
+
+        /// <summary>The text cell's own multi-line flag, which AttachManageCtrl sets beside AllowMultiLine.</summary>
+        bool MultiLine { get; set; }
     }
 }

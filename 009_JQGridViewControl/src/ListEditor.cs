@@ -9,7 +9,7 @@ namespace JQGridViewControl
     [ComImport]
     [Guid("87A79082-3906-4941-A2E7-41A779822F5A")]
     [CoClass(typeof(ListEditorClass))]
-    public interface ListEditor : IListEditor, IListEditorEvents_Event
+    public interface ListEditor : IListEditor, IListEditorEvents_Event, IListEditorDispatch
     {
     }
 }

@@ -9,7 +9,7 @@ namespace JQGridViewControl
     [ComImport]
     [Guid("51E2DB85-F296-405F-B50F-D8EC2DB698D7")]
     [CoClass(typeof(TreeEditorClass))]
-    public interface TreeEditor : ITreeEditor, ITreeEditorEvents_Event
+    public interface TreeEditor : ITreeEditor, ITreeEditorEvents_Event, ITreeEditorDispatch
     {
     }
 }

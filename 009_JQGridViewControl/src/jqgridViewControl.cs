@@ -320,6 +320,8 @@ namespace JQGridViewControl
         cellTextCenter = ctaCenter,
         cellTextLeft = ctaFore,
         Align_Center = ctaCenter,
+        txHorzLeft = ctaFore,
+        txHorzRight = ctaBack,
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]
@@ -527,6 +529,10 @@ namespace JQGridViewControl
         /// Xtp bgstyle color: the value CttSIUserControl.SetGridBackColor uses.
         /// </summary>
         xtpBGStyleColor = 73,
+        /// <summary>
+        /// Tx back quote: the value AttachManageCtrl uses for the description cell.
+        /// </summary>
+        txBackQuote = 74, // value chosen here: the next free value
     }
 
     [Guid("0B6E6906-1731-46A2-B22C-C19D90C91771")]
@@ -604,6 +610,9 @@ namespace JQGridViewControl
         mcsChecked = csChecked,
         mcsUnchecked = csUnChecked,
         ccsUnchecked = csUnChecked,
+        ccsUnChecked = csUnChecked,
+        cctsOpen = csUnChecked,
+        cctsSelected = csChecked,
     }
 
     /// <summary>
@@ -716,6 +725,11 @@ namespace JQGridViewControl
         cdtBool = cdtBoolean,
         txDataGraphic = cdtGraphic,
         xdStringType = cdtText,
+        dtCheckBox = cdtControl,
+        IsCheckBox = cdtControl,
+        cdtControlCell = cdtControl,
+        IsText = cdtText,
+        txDataMemo = cdtText,
     }
 
     [Guid("C9CEF371-690A-4ED5-84AE-28DBCF9DD127")]
@@ -863,6 +877,7 @@ namespace JQGridViewControl
         /// Txed tree: the value CellPorpDialog.okBtn_Click uses.
         /// </summary>
         txedTree = 12,
+        em_normal = emDefault,
     }
 
     [Guid("436022E8-3173-4079-B25F-355B35D50BB6")]
@@ -966,6 +981,15 @@ namespace JQGridViewControl
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(206)]
         public virtual extern int count();
+        // Members of IListEditorDispatch: no DispId, so they are called by name (see there).
+
+        public virtual extern bool ReadOnly
+        {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            get;
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            set;
+        }
     }
 
     /// <summary>
@@ -1024,6 +1048,37 @@ namespace JQGridViewControl
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(219)]
         public virtual extern int AddAsHasChild([In] int Parent, [MarshalAs(UnmanagedType.BStr), In] string Text);
+        // Members of ITreeEditorDispatch: no DispId, so they are called by name (see there).
+
+        public virtual extern int TotalCount
+        {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            get;
+        }
+
+        public virtual extern bool TreeLeafOnly
+        {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            get;
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            set;
+        }
+
+        public virtual extern bool MultiSelect
+        {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            get;
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            set;
+        }
+
+        public virtual extern int ShowLineCount
+        {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            get;
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType = System.Runtime.CompilerServices.MethodCodeType.Runtime)]
+            set;
+        }
     }
 
     /// <summary>

@@ -53,13 +53,13 @@ namespace JQGridViewControl
         public string Text
         {
             get { return this.Cell.CellData; }
-            set { this.Cell.CellData = value; this.Changed(); }
+            set { this.Cell.CellData = value; this.data.Owner.Modified = true; this.Changed(); }
         }
 
         public string CellData
         {
             get { return this.Cell.CellData; }
-            set { this.Cell.CellData = value; this.Changed(); }
+            set { this.Cell.CellData = value; this.data.Owner.Modified = true; this.Changed(); }
         }
 
         public string CellScript

@@ -65,6 +65,7 @@ namespace JQGridViewControl
         public void set_CellData(int ColNum, int RowNum, string Value)
         {
             this.Grid.setCellData(ColNum, RowNum, Value);
+            this.owner.Modified = true;
             this.owner.Changed();
         }
 

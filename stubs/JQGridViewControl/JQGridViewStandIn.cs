@@ -31,6 +31,7 @@ namespace JQGridViewControl
         private bool autoHeadLock;
         private int tailColCount;
         private int tailRowCount;
+        private bool modified;
 
         public JQGridViewStandIn()
         {
@@ -56,6 +57,7 @@ namespace JQGridViewControl
                 this.grid = value;
                 this.curCol = this.curRow = -1;
                 this.selection = null;
+                this.modified = false;
                 this.Changed();
             }
         }
@@ -64,6 +66,16 @@ namespace JQGridViewControl
         /// Repaints unless an update is under way (BeginUpdate … EndUpdate) or the change is a
         /// BeforeDrawCell handler's, made for the drawing under way.
         /// </summary>
+        /// <summary>
+        /// Whether cell data has been entered or written since the grid was loaded or replaced
+        /// (GridData.Modified); the caller may also set or clear it.
+        /// </summary>
+        internal bool Modified
+        {
+            get { return this.modified; }
+            set { this.modified = value; }
+        }
+
         internal void Changed()
         {
             if (this.updateCount == 0 && !this.painting)
@@ -264,6 +276,7 @@ namespace JQGridViewControl
             if (!canChange)
                 return;
             this.grid.getCell(ColNum, RowNum).EditText = Value;
+            this.modified = true;
             this.Changed();
             if (this.AfterDataChange != null)
                 this.AfterDataChange(ColNum, RowNum);
