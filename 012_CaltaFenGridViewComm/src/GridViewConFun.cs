@@ -101,7 +101,7 @@ namespace CaltaFen.GridViewComm
             _Menu = menu;
             HideCol = new List<int>();
             // This overload uses the caller's menu and shows it on right click.
-            AXJQGridView.OnMouseDown += new IJQGridViewEvents_OnMouseDownEventHandler(AXJQGridView_OnMouseDown);
+            AXJQGridView.OnMouseDown += new AxJQGridViewControl.IJQGridViewEvents_OnMouseDownEventHandler(AXJQGridView_OnMouseDown);
             
         }
         private void setMenu()
