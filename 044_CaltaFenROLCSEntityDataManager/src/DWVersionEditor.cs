@@ -10,6 +10,7 @@ using CaltaFen.ROL.UI.Window.Registory;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.Client.EntityTree;
 using CaltaFen.ROL.UI.EntityTree.New;
+using EntityData = CaltaFen.ROL.UI.EntityTree.New.EntityData;
 
 namespace CaltaFen.ROL.CS.EntityDataManager
 {

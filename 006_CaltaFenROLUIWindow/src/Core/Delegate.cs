@@ -75,6 +75,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// OnlyBinding: the value ConfigureDlg's designer sets (the model only carries bindings).
         /// </summary>
         OnlyBinding = 25,
+        /// <summary>
+        /// LOAD: the value DWVersionEditor's designer sets; the same state as Loaded.
+        /// </summary>
+        LOAD = Loaded,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

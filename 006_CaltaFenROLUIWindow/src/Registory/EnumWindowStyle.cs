@@ -27,5 +27,9 @@ namespace CaltaFen.ROL.UI.Window.Registory
         /// Popup: the style EntityGroupFrm's designer sets.
         /// </summary>
         Popup,
+        /// <summary>
+        /// None: the style DWVersionEditor's designer sets on its entity tree (no window style of its own).
+        /// </summary>
+        None, // value chosen here: the next after Popup
     }
 }
