@@ -79,6 +79,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// LOAD: the value DWVersionEditor's designer sets; the same state as Loaded.
         /// </summary>
         LOAD = Loaded,
+        /// <summary>
+        /// ModelUnInited: the value FormulaSchemeControl's designer sets; the same state as Uninited.
+        /// </summary>
+        ModelUnInited = Uninited,
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
