@@ -7,6 +7,7 @@ namespace JQGridViewControl
 {
     using System;
     using System.Drawing;
+    using System.Drawing.Drawing2D;
     using System.IO;
     using System.Windows.Forms;
     using com.miletra.grid;
@@ -684,9 +685,92 @@ namespace JQGridViewControl
                 back = SystemColors.Highlight;
             using (Brush brush = new SolidBrush(back))
                 g.FillRectangle(brush, bounds);
-            g.DrawRectangle(SystemPens.ControlDark, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
-            TextRenderer.DrawText(g, text, this.Font, bounds, FromOle((uint)cell.FontColor),
-                TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.Left);
+            int right = bounds.Right - 1, bottom = bounds.Bottom - 1;
+            PaintEdge(g, cell.getLEdgeStyle(), cell.getLEdgeColor(), bounds.X, bounds.Y, bounds.X, bottom);
+            PaintEdge(g, cell.getTEdgeStyle(), cell.getTEdgeColor(), bounds.X, bounds.Y, right, bounds.Y);
+            PaintEdge(g, cell.REdgeStyle, cell.REdgeColor, right, bounds.Y, right, bottom);
+            PaintEdge(g, cell.BEdgeStyle, cell.BEdgeColor, bounds.X, bottom, right, bottom);
+            System.Drawing.FontStyle style = (cell.FontBold ? System.Drawing.FontStyle.Bold : 0)
+                | (cell.FontItalic ? System.Drawing.FontStyle.Italic : 0)
+                | (cell.FontUnderLine ? System.Drawing.FontStyle.Underline : 0)
+                | (cell.FontStrikeOut ? System.Drawing.FontStyle.Strikeout : 0);
+            using (System.Drawing.Font font = new System.Drawing.Font(string.IsNullOrEmpty(cell.FontName) ? this.Font.FontFamily.Name : cell.FontName,
+                cell.FontSize > 0 ? cell.FontSize : this.Font.SizeInPoints, style))
+                TextRenderer.DrawText(g, text, font, bounds, FromOle((uint)cell.FontColor),
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | HorzFlags((TxCellTextAlign)cell.HorzAlign));
+        }
+
+        /// <summary>
+        /// Where the text goes across the cell. The names the forms use for centre and right,
+        /// whichever value they carry, go there too; automatic and the rest go left.
+        /// </summary>
+        private static TextFormatFlags HorzFlags(TxCellTextAlign align)
+        {
+            switch (align)
+            {
+                case TxCellTextAlign.ctaCenter:
+                case TxCellTextAlign.AlighCenter:
+                case TxCellTextAlign.AlignCenter:
+                case TxCellTextAlign.CellTextAlignCenter:
+                case TxCellTextAlign.teCellCenter:
+                case TxCellTextAlign.tx_HAligCENTER:
+                case TxCellTextAlign.TXALIGN_CENTER:
+                case TxCellTextAlign.txCellAlignCenter:
+                case TxCellTextAlign.txTextHAlignCenter:
+                    return TextFormatFlags.HorizontalCenter;
+                case TxCellTextAlign.ctaBack:
+                case TxCellTextAlign.CellTextAlignRight:
+                case TxCellTextAlign.teCellRight:
+                case TxCellTextAlign.txCellAlignRight:
+                    return TextFormatFlags.Right;
+                default:
+                    return TextFormatFlags.Left;
+            }
+        }
+
+        /// <summary>
+        /// One edge of a cell: automatic is the grid's thin line, none is no line, the others are
+        /// drawn in the edge's colour, thick and double ones 2 pixels wide, strong ones 3, dashed
+        /// and dotted as their names say.
+        /// </summary>
+        private static void PaintEdge(Graphics g, int style, int color, int x1, int y1, int x2, int y2)
+        {
+            TxCellEdgeStyle edge = (TxCellEdgeStyle)style;
+            if (edge == TxCellEdgeStyle.cesNone)
+                return;
+            if (edge == TxCellEdgeStyle.cesAuto)
+            {
+                g.DrawLine(SystemPens.ControlDark, x1, y1, x2, y2);
+                return;
+            }
+            float width = edge >= TxCellEdgeStyle.cesStrong && edge <= TxCellEdgeStyle.cesStrongDot ? 3
+                : edge >= TxCellEdgeStyle.cesThick && edge <= TxCellEdgeStyle.cesDoubleDot ? 2 : 1;
+            using (Pen pen = new Pen(FromOle((uint)color), width))
+            {
+                switch (edge)
+                {
+                    case TxCellEdgeStyle.cesSingleDash:
+                    case TxCellEdgeStyle.cesThickDash:
+                    case TxCellEdgeStyle.cesDoubleDash:
+                    case TxCellEdgeStyle.cesStrongDash:
+                    case TxCellEdgeStyle.txCESingleDash:
+                        pen.DashStyle = DashStyle.Dash;
+                        break;
+                    case TxCellEdgeStyle.cesSingleDot:
+                    case TxCellEdgeStyle.cesThickDot:
+                    case TxCellEdgeStyle.cesDoubleDot:
+                    case TxCellEdgeStyle.cesStrongDot:
+                        pen.DashStyle = DashStyle.Dot;
+                        break;
+                    case TxCellEdgeStyle.cesSingleDashDot:
+                        pen.DashStyle = DashStyle.DashDot;
+                        break;
+                    case TxCellEdgeStyle.cesSingleDashDotDot:
+                        pen.DashStyle = DashStyle.DashDotDot;
+                        break;
+                }
+                g.DrawLine(pen, x1, y1, x2, y2);
+            }
         }
 
         /// <summary>An OLE_COLOR (0x00BBGGRR, or 0x800000nn for a system colour) as a Color.</summary>

@@ -1,0 +1,72 @@
+using System.Reflection;
+using AxJQGridViewControl;
+using CaltaFen.GridViewComm;
+using JQGridViewControl;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Part 012's grid helper GridViewConFun over 008's AxJQGridView, whose control is the grid
+    /// stand-in (Mono's AxHost hosts no control, so the wrapper is handed the stand-in as its
+    /// control, as its AttachInterfaces would).
+    /// </summary>
+    public class GridMembersTests
+    {
+        private static AxJQGridView Grid(int cols, int rows)
+        {
+            var ax = new AxJQGridView();
+            var control = new JQGridViewStandIn();
+            typeof(AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ax, control);
+            ax.GridData.Reset(cols, rows);
+            return ax;
+        }
+
+        [Fact]
+        public void ResetRowTakesTheHeaderLookAndClearsTheLinesCells()
+        {
+            AxJQGridView ax = Grid(4, 4);
+            JQGridCell corner = ax.GridData.GetCell(0, 0);
+            corner.BackColor = 0x00C0C0;
+            corner.FontBold = true;
+            // a line copied from another: data, class, object, colours, right alignment
+            JQGridCell body = ax.GridData.GetCell(2, 2);
+            body.CellData = "12.5";
+            body.CellClass = "money";
+            body.Obj = new object();
+            body.TEdgeColor = 0xFF;
+            body.HorzAlign = TxCellTextAlign.ctaBack;
+            body.FontSize = 14;
+            ax.GridData.GetCells(1, 3, 3, 3).BackColor = 0x00FF00;
+
+            new GridViewConFun { AXJQGridView = ax }.ResetRowColToDefaultStatus(2, true);
+
+            JQGridCell head = ax.GridData.GetCell(0, 2);
+            Assert.Equal(0x00C0C0u, head.BackColor);
+            Assert.True(head.FontBold);
+            body = ax.GridData.GetCell(2, 2);
+            Assert.True(string.IsNullOrEmpty(body.CellData));
+            Assert.Null(body.CellClass);
+            Assert.Null(body.Obj);
+            Assert.Equal(4278190095u, body.TEdgeColor);
+            Assert.Equal(TxCellEdgeStyle.tlNone, body.TEdgeStyle);
+            Assert.Equal(TxCellTextAlign.tlDefault, body.HorzAlign);
+            Assert.Equal(9, body.FontSize);
+            // the next line keeps its own colour
+            Assert.Equal(0x00FF00u, ax.GridData.GetCells(1, 3, 3, 3).BackColor);
+        }
+
+        [Fact]
+        public void TableDefaultRowHeightGivesEveryRowThatHeight()
+        {
+            AxJQGridView ax = Grid(3, 5);
+            ax.GridData.set_RowHeights(2, 40);
+
+            new GridViewConFun { AXJQGridView = ax }.setTableRowHeight(26);
+
+            Assert.Equal(26, ax.GridData.DftRowHeight);
+            for (int row = 0; row < 5; row++)
+                Assert.Equal(26, ax.GridData.get_RowHeights(row));
+        }
+    }
+}
