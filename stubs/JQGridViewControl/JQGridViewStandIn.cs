@@ -773,11 +773,31 @@ namespace JQGridViewControl
             }
         }
 
-        /// <summary>An OLE_COLOR (0x00BBGGRR, or 0x800000nn for a system colour) as a Color.</summary>
+        /// <summary>
+        /// An OLE_COLOR (0x00BBGGRR, or 0x800000nn for a system colour) as a Color. The grid's
+        /// cells also carry system colours as 0xFF0000nn (a new GridCell's window back colour
+        /// -16777211, the 4278190085/4278190088 GridViewConFun resets cells to).
+        /// </summary>
         private static Color FromOle(uint value)
         {
+            // Mono's ColorTranslator.FromOle reads a system colour's index as red (window: black),
+            // so the index is looked up here, in the order of the Windows COLOR_ indexes
+            uint high = value & 0xFF000000;
+            if ((high == 0x80000000 || high == 0xFF000000) && (value & 0xFFFFFF) < SystemColorsByIndex.Length)
+                return SystemColorsByIndex[value & 0xFFFFFF];
             return ColorTranslator.FromOle((int)value);
         }
+
+        private static readonly Color[] SystemColorsByIndex =
+        {
+            SystemColors.ScrollBar, SystemColors.Desktop, SystemColors.ActiveCaption, SystemColors.InactiveCaption,
+            SystemColors.Menu, SystemColors.Window, SystemColors.WindowFrame, SystemColors.MenuText,
+            SystemColors.WindowText, SystemColors.ActiveCaptionText, SystemColors.ActiveBorder, SystemColors.InactiveBorder,
+            SystemColors.AppWorkspace, SystemColors.Highlight, SystemColors.HighlightText, SystemColors.Control,
+            SystemColors.ControlDark, SystemColors.GrayText, SystemColors.ControlText, SystemColors.InactiveCaptionText,
+            SystemColors.ControlLightLight, SystemColors.ControlDarkDark, SystemColors.ControlLight, SystemColors.InfoText,
+            SystemColors.Info,
+        };
 
         #endregion
 
