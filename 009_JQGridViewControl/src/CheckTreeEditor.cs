@@ -9,7 +9,7 @@ namespace JQGridViewControl
     [ComImport]
     [Guid("51E2DB85-F296-405F-B50F-D8EC2DB698D7")]
     [CoClass(typeof(CheckTreeEditorClass))]
-    public interface CheckTreeEditor : ITreeEditor
+    public interface CheckTreeEditor : ITreeEditor, ITreeEditorDispatch
     {
     }
 }
