@@ -76,6 +76,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// </summary>
         OnlyBinding = 25,
         /// <summary>
+        /// LOAD: the value DWVersionEditor's designer sets; the same state as Loaded.
+        /// </summary>
+        LOAD = Loaded,
+        /// <summary>
         /// ModelUnInited: the value FormulaSchemeControl's designer sets; the same state as Uninited.
         /// </summary>
         ModelUnInited = Uninited,
