@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
     /// Editor for analysis forms; it only records the form id and publishes which analysis template
     /// is chosen for that form.
     /// </summary>
-    public class AnalysisFormEditorBase : FormEditorBase<IAnalysisFormEditorProvider>, IAnalysisFormEditor
+    public class AnalysisFormEditorBase : FormEditorBase<IFormEditorProvider>, IDocumentFormEditor
     {
         public AnalysisFormEditorBase() : base("analysis") { }
 

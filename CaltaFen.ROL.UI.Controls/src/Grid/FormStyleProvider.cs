@@ -20,5 +20,21 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             writer.Write(style.Content);
             writer.Write("</div>");
         }
+
+        /// <summary>
+        /// 写成 XSLT 样式表：作用于表单数据的 XML（root），输出与 WriteFormStyle 相同的容器，
+        /// 其中的表格（style.Content）由数据填充；xsl 为表格所用的模板。
+        /// </summary>
+        public static void WriteXsltFormStyle(HttpContext context, FormStyle style, String theme, TextWriter writer, String xsl)
+        {
+            writer.Write("<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
+            writer.Write("<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\">");
+            writer.Write("<xsl:output method=\"html\" encoding=\"UTF-8\"/>");
+            writer.Write("<xsl:template match=\"/root\">");
+            WriteFormStyle(context, style, theme, writer);
+            writer.Write("</xsl:template>");
+            writer.Write(xsl);
+            writer.Write("</xsl:stylesheet>");
+        }
     }
 }

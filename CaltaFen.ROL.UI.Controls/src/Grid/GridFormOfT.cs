@@ -53,9 +53,15 @@ namespace CaltaFen.ROL.UI.Controls.Grid
 
         /// <summary>
         /// Answers the regions, data links and floating regions of the grid's cells, and loads the
-        /// grid unless the form loads it itself.
+        /// grid unless the form loads it itself; the convertor places the form's data by it.
         /// </summary>
-        public IGridDataSource GridDataSource { get; set; }
+        public IGridDataSource GridDataSource
+        {
+            get { return _gridDataSource; }
+            set { _gridDataSource = value; _convertor.DataSource = value; }
+        }
+
+        private IGridDataSource _gridDataSource;
 
         /// <summary>
         /// The load settings of the form's data: paging, filter, outline, sorting and totaling by

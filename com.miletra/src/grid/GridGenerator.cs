@@ -31,6 +31,12 @@ namespace com.miletra.grid
         /// <summary>向行的 style 写入样式</summary>
         public delegate void ExtendGridTrStyle(int rowNum, GridData gridData, HtmlTextWriter writer);
 
+        /// <summary>写出单元格的内容；返回 true 时不再输出单元格自身的文字</summary>
+        public delegate bool WriteGridCellContent(int rowNum, int colNum, GridData gridData, HtmlTextWriter writer);
+
+        /// <summary>在行标记之前或之后写入内容（如把几行包在一起）</summary>
+        public delegate void WriteGridTrOuter(int rowNum, GridData gridData, HtmlTextWriter writer);
+
         /// <summary>表格输入窗口的配置（按窗口名称），供页面脚本使用</summary>
         public static Dictionary<string, object> GridJsConfigSourceDic = new Dictionary<string, object>();
 
@@ -42,6 +48,9 @@ namespace com.miletra.grid
         public ExtendGridTableStype OnExtendGridTableStype;
         public ExtendGridTrAttribute OnExtendGridTrAttribute;
         public ExtendGridTrStyle OnExtendGridTrStyle;
+        public WriteGridCellContent OnWriteGridCellContent;
+        public WriteGridTrOuter OnBeforeGridTr;
+        public WriteGridTrOuter OnAfterGridTr;
 
         public GridGenerator(GridData gridData)
         {
@@ -84,6 +93,8 @@ namespace com.miletra.grid
             {
                 if (!_gridData.getRowVisible(row))
                     continue;
+                if (OnBeforeGridTr != null)
+                    OnBeforeGridTr(row, _gridData, writer);
                 writer.WriteBeginTag("tr");
                 if (OnExtendGridTrAttribute != null)
                     OnExtendGridTrAttribute(row, _gridData, writer);
@@ -103,6 +114,8 @@ namespace com.miletra.grid
                     WriteCell(writer, cell, row, col);
                 }
                 writer.WriteEndTag("tr");
+                if (OnAfterGridTr != null)
+                    OnAfterGridTr(row, _gridData, writer);
             }
             writer.WriteEndTag("table");
         }
@@ -166,6 +179,8 @@ namespace com.miletra.grid
             writer.Write(HtmlTextWriter.TagRightChar);
 
             string text = cell.ShowText;
+            if (OnWriteGridCellContent != null && OnWriteGridCellContent(row, col, _gridData, writer))
+                text = null;
             if (!string.IsNullOrEmpty(text))
                 writer.Write(HttpUtility.HtmlEncode(text).Replace("\r\n", "<br/>").Replace("\n", "<br/>"));
             writer.WriteEndTag("td");
