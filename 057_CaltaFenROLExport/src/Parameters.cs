@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.Export
         /// <summary>
         /// Only this constructor sets ExcelType; the others leave it at its default value.
         /// </summary>
-        public ExportExcelParameter(string fileName, ExcelType excelType, ModelDomain domain, string applicationPath)
+        public ExportExcelParameter(string fileName, ExcelType excelType, ModelDomain domain = null, string applicationPath = null)
         {
             this.FileName = FileUtil.ReplaceInvalidCharsInFilename(fileName);
             this.Domain = domain;

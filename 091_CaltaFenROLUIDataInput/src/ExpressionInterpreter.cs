@@ -41,7 +41,7 @@ namespace CaltaFen.ROL.UI.DataInput
         /// <param name="formDefine"></param>
         /// <param name="baseParam"></param>
         /// <param name="measureConvertProfileDefine"></param>
-        public static void FormulaGridData(PrintLabels printLabels, FormDefine formDefine, PrintBaseParam baseParam, MeasureConvertProfileDefine measureConvertProfileDefine)
+        public static void FormulaGridData(PrintLabels printLabels, FormDefine formDefine, PrintBaseParam baseParam, MeasureConvertProfileDefine measureConvertProfileDefine = null)
         {
             if (null == printLabels) { return; }
 

@@ -119,11 +119,11 @@ namespace CaltaFen.ROL.UI.Core.Engine
                     {
                         // 应用程序已启动时，请求在引擎会话对应的应用程序会话与上下文中处理。
                         CaltaFen.Nep.AppUtils.DoRequest(GetSessionX(sessionId),
-                            (context, arg) => ProcessDomains(contentRequest.Domains, userData, context, domains), 0);
+                            (context, arg) => ProcessDomains(contentRequest.Domains, userData, context, domains, sessionId), 0);
                     }
                     else
                     {
-                        ProcessDomains(contentRequest.Domains, userData, null, domains);
+                        ProcessDomains(contentRequest.Domains, userData, null, domains, sessionId);
                     }
                 }
                 result.StatusCode = 200;
@@ -145,11 +145,11 @@ namespace CaltaFen.ROL.UI.Core.Engine
             response.Flush();
         }
 
-        private void ProcessDomains(ClientDomain[] requested, Dictionary<String, Object> userData, CaltaFen.Nep.IContext context, List<ClientDomain> domains)
+        private void ProcessDomains(ClientDomain[] requested, Dictionary<String, Object> userData, CaltaFen.Nep.IContext context, List<ClientDomain> domains, String sessionId)
         {
             foreach (var domain in requested)
             {
-                domains.Add(ProcessDomain(domain, userData, context));
+                domains.Add(ProcessDomain(domain, userData, context, sessionId));
             }
         }
 
@@ -181,9 +181,9 @@ namespace CaltaFen.ROL.UI.Core.Engine
             }
         }
 
-        private ClientDomain ProcessDomain(ClientDomain domain, Dictionary<String, Object> userData, CaltaFen.Nep.IContext context)
+        private ClientDomain ProcessDomain(ClientDomain domain, Dictionary<String, Object> userData, CaltaFen.Nep.IContext context, String sessionId)
         {
-            var engineDomain = new EngineDomain(domain.Name, userData);
+            var engineDomain = new EngineDomain(domain.Name, userData) { Session = new EngineSession(sessionId) };
             var results = new List<ClientModel>();
             var created = new List<KeyValuePair<Model, ClientModel>>();
             try

@@ -24,6 +24,9 @@ namespace CaltaFen.ROL.UI.Core.Engine
         /// <summary>域名。</summary>
         public String Name { get; private set; }
 
+        /// <summary>处理请求的引擎会话。</summary>
+        public EngineSession Session { get; internal set; }
+
         /// <summary>域中的模型，按请求中的顺序。</summary>
         public IList<Model> Models
         {

@@ -46,7 +46,7 @@ namespace com.miletra.grid
             }
         }
 
-        public static explicit operator Regions(Dictionary<string, object> values)
+        public static implicit operator Regions(Dictionary<string, object> values)
         {
             return values == null ? null : new Regions(values);
         }

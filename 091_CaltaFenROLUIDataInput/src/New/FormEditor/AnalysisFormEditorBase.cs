@@ -57,7 +57,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                     dic.Add("QueryModal", QueryModal);
                     // Published as the fixed header data only when a host service is found;
                     // otherwise FormData is left untouched.
-                    FormData dicHeadData = new FormData() { Fixed = dic };
+                    FormData dicHeadData = new FormData() { Fixed = new FormDataFixed(dic) };
                     Provider["FormData"] = dicHeadData;
                 }
             }

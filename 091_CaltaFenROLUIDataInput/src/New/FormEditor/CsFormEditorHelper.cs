@@ -15,6 +15,7 @@ using com.miletra.grid;
 using System.Web;
 using System.Web.Caching;
 using com.miletra.dataQuery;
+using com.miletra.expression.common;
 
 namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 {

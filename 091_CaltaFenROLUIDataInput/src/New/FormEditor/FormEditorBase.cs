@@ -41,7 +41,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
     /*
      * 分层模式，同级发送消息，注册自己的MVC
      */
-    public class FormEditorBase : GridForm, IFormEditor, IPFSFormEditor, DA.IFormEditRunInfoProvider
+    public class FormEditorBase : CaltaFen.ROL.UI.Controls.Grid.New.GridForm, IFormEditor, IPFSFormEditor, DA.IFormEditRunInfoProvider
     {
         private readonly IDataDefinitionsRuntimeController _dataDefineRuntimeCtl =
             DataDefinitionsManagerFactory.NewInstance().GetRuntimeController();
@@ -913,7 +913,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
         public override void Command()
         {
             base.Command();
-            object success = ((GridProvider)Provider).CommandResult;
+            object success = Provider["CommandResult"];
             // AfterDataSave runs only after a "save" command whose CommandResult is true. A cancel
             // from a listener is swallowed here.
             if (Provider["CommandName"].ToString() == "save" && success != null && (bool)success)
@@ -1325,7 +1325,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                     else
                         if (!string.IsNullOrEmpty(label) && label[0] != '#')
                     {
-                        if (!checker.CheckEvaluateSyntax(label, out var _))
+                        if (!checker.CheckEvaluateSyntax(label, out string _))
                         {
                             errorlabel += "{" + label + "}";
                         }
