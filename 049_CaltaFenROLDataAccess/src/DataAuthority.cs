@@ -128,6 +128,13 @@ namespace CaltaFen.ROL.DataAccess
             return assist.CanOperateTask(taskId, operationId);
         }
 
+        /// <summary>Whether the user may read or write the task.</summary>
+        public static bool CanOperateTask(IContext context, int taskId, AccessState state)
+        {
+            IDataAuthAssist assist = GetAuthAssist(context);
+            return assist.CanOperateTask(taskId, (int)state);
+        }
+
         public static bool CanUseTask(IContext context, int taskId)
         {
             IDataAuthAssist assist = GetAuthAssist(context);
