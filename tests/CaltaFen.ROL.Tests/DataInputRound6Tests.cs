@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Xml;
 using System.Xml.Xsl;
 using CaltaFen.ROL.UI.Controls.Grid;
 using com.miletra.grid;
@@ -72,10 +71,13 @@ namespace CaltaFen.ROL.Tests
             var xslt = new StringWriter();
             FormStyleProvider.WriteXsltFormStyle(null, style, "blue", xslt, convertor.XsltStr);
 
-            var transform = new XslCompiledTransform();
-            transform.Load(XmlReader.Create(new StringReader(xslt.ToString())));
+            // the plain XSLT processor: loads the style sheet without compiling it
+#pragma warning disable 618
+            var transform = new XslTransform();
+#pragma warning restore 618
+            transform.Load(new System.Xml.XPath.XPathDocument(new StringReader(xslt.ToString())));
             var html = new StringWriter();
-            transform.Transform(XmlReader.Create(new StringReader(Data)), null, html);
+            transform.Transform(new System.Xml.XPath.XPathDocument(new StringReader(Data)), null, html);
             string page = html.ToString();
 
             Assert.Contains("formId='12'", page.Replace("\"", "'"));
