@@ -480,7 +480,7 @@ namespace CaltaFen.ROL.DataState
         /// <param name="checkState">校核状态</param>
         /// <param name="judge">没有用</param>
         /// <param name="judgePara">没有用</param>
-        void Upload(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, CheckState checkState, VirtualAuthJudge judge, object judgePara);
+        void Upload(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, CheckState checkState, VirtualAuthJudge judge, object judgePara = null);
 
         /// <summary>
         /// 单户确认
@@ -508,7 +508,7 @@ namespace CaltaFen.ROL.DataState
         /// <param name="comment">批注</param>
         /// <param name="judge">没有用</param>
         /// <param name="judgePara">没有用</param>
-        void Reject(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, VirtualAuthJudge judge, object judgePara);
+        void Reject(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, VirtualAuthJudge judge, object judgePara = null);
 
         /// <summary>
         /// 表间批量上报

@@ -461,5 +461,15 @@ namespace CaltaFen.ROL.Definitions {
         ImportExport = EXPORT_IMPORT,
         异常 = Exception,
         追踪 = 151,
+        /// <summary>
+        /// Entries of the gather module (CaltaFen.ROL.Gather), e.g. UploadPluginManager's automatic
+        /// calculation and check before upload.
+        /// </summary>
+        CaltaFen_ROL_Gather = 152,
+        /// <summary>
+        /// Entries of the data entry module (CaltaFen.ROL.UI.DataEntry), e.g. cascading send-back
+        /// in UploadPluginManager.
+        /// </summary>
+        CaltaFen_ROL_UI_DataEntry = 153,
     }
 }

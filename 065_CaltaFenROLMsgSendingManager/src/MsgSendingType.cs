@@ -28,5 +28,9 @@ namespace CaltaFen.ROL.MsgSendingManager
         /// Sms sender: the value MessageData.SendMessage uses.
         /// </summary>
         SmsSender = 4,
+        /// <summary>
+        /// 短信消息 (UploadPluginManager.SendMobileMsg): the same as Sms.
+        /// </summary>
+        SMS = Sms,
     }
 }

@@ -151,7 +151,7 @@ namespace CaltaFen.ROL.DataState.DataUploadManageImpl
 		/// <param name="checkState">校验状态</param>
 		/// <param name="judge">判断上传的权限函数委托</param>
 		/// <param name="judgePara">判断上传的权限函数参数</param>
-		public void Upload(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, CheckState checkState, VirtualAuthJudge judge, object judgePara)
+		public void Upload(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, CheckState checkState, VirtualAuthJudge judge, object judgePara = null)
 		{
             VirtualAuthJudgeResult judgeResult = 0;
             if (judge != null)
@@ -476,7 +476,7 @@ namespace CaltaFen.ROL.DataState.DataUploadManageImpl
         /// <param name="comment">邮注</param>
         /// <param name="judge">判断接口委托</param>
         /// <param name="judgePara">判断上传的权限函数参数</param>
-		public void Reject(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, VirtualAuthJudge judge, object judgePara)
+		public void Reject(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, VirtualAuthJudge judge, object judgePara = null)
 		{
             VirtualAuthJudgeResult judgeResult = 0;
             if (judge != null)

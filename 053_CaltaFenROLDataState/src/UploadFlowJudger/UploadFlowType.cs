@@ -42,5 +42,16 @@ namespace CaltaFen.ROL.DataState.UploadFlowJudger
         ByForm = UploadEachForm,
         ByEntity = UploadWholly,
         Both = UploadBothByEntityAndForm,
+        /// <summary>
+        /// Names UploadPluginManager uses: submission form by form, and of the whole unit.
+        /// </summary>
+        SubmitEntityByForm = UploadEachForm,
+        SubmitEntity = UploadWholly,
+        /// <summary>
+        /// Further modes UploadPluginManager tests for (Select: counted as by-form and by-user
+        /// upload; SelectAndUploadEntity: by-user upload). No judger gives them yet.
+        /// </summary>
+        Select = 6,
+        SelectAndUploadEntity = 7,
     }
 }

@@ -16,6 +16,8 @@ using CaltaFen.ROL.UI.Plugin.WorkingField;
 using CaltaFen.ROL.UserService;
 using CaltaFen.ROL.Workflow.Report;
 using CaltaFen.ROL.Authority;
+using ActorManage = CaltaFen.ROL.Authority.ActorManage;
+using UploadFlowJudger = CaltaFen.ROL.DataState.UploadFlowJudger;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
