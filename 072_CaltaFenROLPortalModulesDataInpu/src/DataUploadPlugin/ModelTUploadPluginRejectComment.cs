@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.Definitions;
+using Intelligent.UploadPlugin.DataState;
 using System.Web.UI.WebControls;
 using System.Collections;
 using CaltaFen.ROL.DataState;

@@ -1,0 +1,4 @@
+// Namespaces that first-commit files of Portal.Modules.DataInput (FmlPlugin) import (using) but
+// from which they name no type that is written yet: declared here so that those using directives
+// resolve.
+namespace Intelligent.UploadPlugin.DataState { }
