@@ -152,7 +152,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         /// <param name="entityKey"></param>
         /// <param name="forms"></param>
         /// <returns></returns>
-        bool CheckParentUploaded(int taskId, string period, string areaCode, string entityKey, int[] forms);
+        bool CheckParentUploaded(int taskId, string period, string areaCode, string entityKey, int[] forms = null);
 
         /// <summary>
         /// 获取任务状态

@@ -1627,7 +1627,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         /// <param name="entityKey"></param>
         /// <param name="forms"></param>
         /// <returns>true 父级已上报；false 父级未上报</returns>
-        public bool CheckParentUploaded(int taskId, string period, string areaCode, string entityKey, int[] forms)
+        public bool CheckParentUploaded(int taskId, string period, string areaCode, string entityKey, int[] forms = null)
         {
             // Only the immediate parent and the grandparent are checked, not the full ancestor
             // chain.
