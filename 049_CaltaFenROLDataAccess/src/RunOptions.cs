@@ -10,6 +10,7 @@ namespace CaltaFen.ROL.DataAccess
     /// </summary>
     public enum RunOptions
     {
+        // value chosen here: which of the six numbers each name takes (the numbers are SystemParameterJudger's).
         SelectiveSubmitFromTask = 3,
         SelectiveSubmitFromForm = 4,
         SelectivSubmitFromTaskCanGathered = 7,

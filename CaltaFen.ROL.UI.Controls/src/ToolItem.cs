@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace CaltaFen.ROL.UI.Controls
 {
@@ -53,5 +54,9 @@ namespace CaltaFen.ROL.UI.Controls
 
         /// <summary>Question the user confirms before the click runs; none: no question.</summary>
         public string ConfirmMessage { get; set; }
+
+        /// <summary>Further attributes of the button for the page's toolbar script, e.g.
+        /// "beforeclickscript" (script run before the click; false stops it).</summary>
+        public Dictionary<string, string> CustomAttrbutes { get; set; }
     }
 }

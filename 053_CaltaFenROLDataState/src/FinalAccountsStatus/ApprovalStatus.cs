@@ -57,5 +57,12 @@ namespace CaltaFen.ROL.DataState.FinalAccountsStatus
         /// 已撤销: the same state as Canceled.
         /// </summary>
         Revoked = Canceled,
+        /// <summary>
+        /// Names ApprovalToolBarPlug uses: 已审批（同意） Approvaled; 审批不许同意 Canceled
+        /// (written on revoking an approval); published (to the unit): the same as Issued.
+        /// </summary>
+        Approved = Approvaled,
+        Rejected = Canceled,
+        Published = Issued,
     }
 }

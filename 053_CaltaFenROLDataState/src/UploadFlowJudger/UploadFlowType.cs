@@ -51,6 +51,7 @@ namespace CaltaFen.ROL.DataState.UploadFlowJudger
         /// Further modes UploadPluginManager tests for (Select: counted as by-form and by-user
         /// upload; SelectAndUploadEntity: by-user upload). No judger gives them yet.
         /// </summary>
+        // value chosen here: the next free numbers.
         Select = 6,
         SelectAndUploadEntity = 7,
     }

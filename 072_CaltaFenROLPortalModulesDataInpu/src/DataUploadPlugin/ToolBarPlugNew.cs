@@ -20,6 +20,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
     using System.Collections.Generic;
     using System.Linq;
     using MSG = CaltaFen.ROL.UI.DataInput.MSG;
+    using UploadFlowJudger = CaltaFen.ROL.DataState.UploadFlowJudger;
+    using MultiStageDeploy = CaltaFen.ROL.MultiStageDeploy;
 
     public class ToolBarPlugNew : IPlugin, ICheckErrorProcessor
     {

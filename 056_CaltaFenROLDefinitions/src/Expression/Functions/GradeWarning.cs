@@ -12,6 +12,12 @@ namespace CaltaFen.ROL.Definitions.Expression.Functions
     /// </summary>
     public class GradeWarning : Function, FunctionNodeCreator
     {
+        /// <summary>
+        /// Back colour of a cell by its warning level (the index): level 0 passes and has none.
+        /// </summary>
+        // value chosen here: levels 1-3 take the check colours of CheckSysOption (prompt, warning, error).
+        public static readonly string[] WarningLevelColors = { "", "#0000FF", "#FF9900", "#FF0000" };
+
         public GradeWarning()
             : base("GRADEWARNING", "分级预警", "其它函数")
         {
