@@ -24,6 +24,26 @@ namespace CaltaFen.ROL.DataAccess
     {
         public const string FieldResKey = "sys_fields";
 
+        /// <summary>
+        /// Entity operation ids (ToolBarPlugNew): data input is the entity commit right, data
+        /// approve the entity reject right (4 and 5, as ToolBarPlug's OperType at the same place).
+        /// </summary>
+        public static class Operate
+        {
+            public const int DataInput = 4;
+            public const int DataApprove = 5;
+        }
+
+        /// <summary>
+        /// Form operation ids (ToolBarPlugNew): upload and the audit return right (2), audit
+        /// return and approve (3), as ToolBarPlug's OperType Form_Commit/Form_Reject at the same place.
+        /// </summary>
+        public static class Right
+        {
+            public const int UploadAduitReturn = 2;
+            public const int AduitReturnApprove = 3;
+        }
+
         public const string FormResKey = "sys_forms";
 
         public const string DesFormResKey = "sys_des_forms";

@@ -317,6 +317,11 @@ namespace CaltaFen.ROL.DataState
         锁定状态 = 82,
         Audit = Audited,
         Up = Uploaded,
+        /// <summary>
+        /// A return that is pending (ToolBarPlugNew shows it as returned).
+        /// </summary>
+        // value chosen here: the next free number.
+        WillReject = 83,
     }
 
     #endregion

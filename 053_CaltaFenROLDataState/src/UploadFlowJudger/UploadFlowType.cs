@@ -54,5 +54,15 @@ namespace CaltaFen.ROL.DataState.UploadFlowJudger
         // value chosen here: the next free numbers.
         Select = 6,
         SelectAndUploadEntity = 7,
+        /// <summary>
+        /// Names ToolBarPlugNew uses: by form and confirmed by the system is SubmitEntityByForm; by
+        /// form and chosen by the user is Select (the by-form and by-user mode); whole unit
+        /// confirmed by the system is SubmitEntity and chosen by the user SelectAndUploadEntity
+        /// (both by-user, as UploadPluginManager counts them).
+        /// </summary>
+        SubmitByFormConfirmBySystem = SubmitEntityByForm,
+        SubmitByFormConfirmByUser = Select,
+        SubmitWhollyConfirmBySystem = SubmitEntity,
+        SubmitWhollyConfirmByUser = SelectAndUploadEntity,
     }
 }

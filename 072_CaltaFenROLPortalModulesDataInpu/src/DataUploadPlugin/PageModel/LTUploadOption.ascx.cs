@@ -11,7 +11,7 @@ using CaltaFen.ROL.MsgSendingManager;
 using CaltaFen.ROL.StaticNames;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Actions;
-using CaltaFen.ROL.UI.Common.Controls;
+// using CaltaFen.ROL.UI.Common.Controls; -- the namespace is not in the tree, and declaring it would hide UI.Controls from the UI.Common files that name it Controls.X; DomainMsgKey stands in DataUploadPlugin
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
