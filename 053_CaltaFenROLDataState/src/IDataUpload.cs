@@ -322,6 +322,10 @@ namespace CaltaFen.ROL.DataState
         /// </summary>
         // value chosen here: the next free number.
         WillReject = 83,
+        /// <summary>
+        /// All uploaded: the state that, with Uploaded, lets a child pass DefaultGatherFuncBinding.CheckEntityChildUpload; ScriptHelper.CheckIsAllUpload passes Passed and Uploaded in the same check.
+        /// </summary>
+        AllUploaded = Passed,
     }
 
     #endregion

@@ -471,5 +471,7 @@ namespace CaltaFen.ROL.Definitions {
         /// in UploadPluginManager.
         /// </summary>
         CaltaFen_ROL_UI_DataEntry = 153,
+        OperateSuccess = Success,
+        OperateFailure = Failure,
     }
 }
