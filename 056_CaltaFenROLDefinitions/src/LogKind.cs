@@ -465,6 +465,7 @@ namespace CaltaFen.ROL.Definitions {
         /// Entries of the gather module (CaltaFen.ROL.Gather), e.g. UploadPluginManager's automatic
         /// calculation and check before upload.
         /// </summary>
+        // value chosen here: the next free numbers (152, 153).
         CaltaFen_ROL_Gather = 152,
         /// <summary>
         /// Entries of the data entry module (CaltaFen.ROL.UI.DataEntry), e.g. cascading send-back
