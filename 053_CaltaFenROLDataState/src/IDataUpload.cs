@@ -318,6 +318,11 @@ namespace CaltaFen.ROL.DataState
         Audit = Audited,
         Up = Uploaded,
         /// <summary>
+        /// A return that is pending (ToolBarPlugNew shows it as returned).
+        /// </summary>
+        // value chosen here: the next free number.
+        WillReject = 83,
+        /// <summary>
         /// All uploaded: the state that, with Uploaded, lets a child pass DefaultGatherFuncBinding.CheckEntityChildUpload; ScriptHelper.CheckIsAllUpload passes Passed and Uploaded in the same check.
         /// </summary>
         AllUploaded = Passed,
@@ -484,7 +489,7 @@ namespace CaltaFen.ROL.DataState
         /// <param name="checkState">校核状态</param>
         /// <param name="judge">没有用</param>
         /// <param name="judgePara">没有用</param>
-        void Upload(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, CheckState checkState, VirtualAuthJudge judge, object judgePara);
+        void Upload(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, CheckState checkState, VirtualAuthJudge judge, object judgePara = null);
 
         /// <summary>
         /// 单户确认
@@ -512,7 +517,7 @@ namespace CaltaFen.ROL.DataState
         /// <param name="comment">批注</param>
         /// <param name="judge">没有用</param>
         /// <param name="judgePara">没有用</param>
-        void Reject(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, VirtualAuthJudge judge, object judgePara);
+        void Reject(IContext context, int taskid, string period, string areaCode, string entityId, int formId, string comment, VirtualAuthJudge judge, object judgePara = null);
 
         /// <summary>
         /// 表间批量上报

@@ -42,5 +42,27 @@ namespace CaltaFen.ROL.DataState.UploadFlowJudger
         ByForm = UploadEachForm,
         ByEntity = UploadWholly,
         Both = UploadBothByEntityAndForm,
+        /// <summary>
+        /// Names UploadPluginManager uses: submission form by form, and of the whole unit.
+        /// </summary>
+        SubmitEntityByForm = UploadEachForm,
+        SubmitEntity = UploadWholly,
+        /// <summary>
+        /// Further modes UploadPluginManager tests for (Select: counted as by-form and by-user
+        /// upload; SelectAndUploadEntity: by-user upload). No judger gives them yet.
+        /// </summary>
+        // value chosen here: the next free numbers.
+        Select = 6,
+        SelectAndUploadEntity = 7,
+        /// <summary>
+        /// Names ToolBarPlugNew uses: by form and confirmed by the system is SubmitEntityByForm; by
+        /// form and chosen by the user is Select (the by-form and by-user mode); whole unit
+        /// confirmed by the system is SubmitEntity and chosen by the user SelectAndUploadEntity
+        /// (both by-user, as UploadPluginManager counts them).
+        /// </summary>
+        SubmitByFormConfirmBySystem = SubmitEntityByForm,
+        SubmitByFormConfirmByUser = Select,
+        SubmitWhollyConfirmBySystem = SubmitEntity,
+        SubmitWhollyConfirmByUser = SelectAndUploadEntity,
     }
 }
