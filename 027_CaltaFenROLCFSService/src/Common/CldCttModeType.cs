@@ -33,5 +33,13 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// Single level: the value frmSingleSI.GenerateCttSI uses.
 		/// </summary>
 		SingleLevel = 5,
+		/// <summary>
+		/// 复合型：两条以上分录，同 frmSingleSI.GenerateCttSI 的 MultiLevel
+		/// </summary>
+		复合型 = MultiLevel,
+		/// <summary>
+		/// 单条：一借一贷两条分录，同 SingleLevel
+		/// </summary>
+		单条 = SingleLevel,
 	}
 }

@@ -49,5 +49,9 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// User: the value frmSingleSI.GetDetailInfo uses.
 		/// </summary>
 		User = 10,
+		/// <summary>
+		/// 输入调整：手工输入的分录，同 Input
+		/// </summary>
+		输入调整 = Input,
     }
 }

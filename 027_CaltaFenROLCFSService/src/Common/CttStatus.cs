@@ -23,5 +23,9 @@ namespace CaltaFen.ROL.CFS.Service.Common
       /// Un ctt: the value CttSIUserControl.tsrDelete_Click uses.
       /// </summary>
       UnCtt = 5,
+      /// <summary>
+      /// 未审核：frmInputAdjust 新生成的分录
+      /// </summary>
+      未审核 = 6, // value chosen here: next free value after UnCtt
     }
 }

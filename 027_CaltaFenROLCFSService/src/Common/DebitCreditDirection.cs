@@ -22,5 +22,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
 		/// </summary>
 		De = 2,
 		debit = Debit,
+		借方 = Debit,
+		贷方 = Credit,
 	}
 }

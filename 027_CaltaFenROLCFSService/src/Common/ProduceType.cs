@@ -75,5 +75,9 @@ namespace CaltaFen.ROL.CFS.Service.Common
         /// Supply: the value CttSIUserControl.FilterRecordInfo uses.
         /// </summary>
         Supply = 14,
+        /// <summary>
+        /// 人机交互：输入调整界面 frmInputAdjust 生成的分录，CttSIUserControl.tsrBtnInputAdjust_Click 以 InputAdjust 认出它
+        /// </summary>
+        人机交互 = InputAdjust,
     }
 }

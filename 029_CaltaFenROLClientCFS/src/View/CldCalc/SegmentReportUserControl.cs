@@ -10,6 +10,7 @@ using CaltaFen.ROL.Client.CFS.Task.Task;
 using System.Data;
 using JQGridViewControl;
 using FontStyle = System.Drawing.FontStyle;
+using Font = System.Drawing.Font;
 using CaltaFen.ROL.Client.Query.SelectModel;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using com.miletra.grid;

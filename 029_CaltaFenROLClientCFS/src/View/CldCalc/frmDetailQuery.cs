@@ -12,6 +12,7 @@ using System.IO;
 using CaltaFen.ROL.CFS.Service.Common;
 using CaltaFen.ROL.Client.CFS.View.Controls;
 using JQGridViewControl;
+using FontStyle = System.Drawing.FontStyle;
 namespace CaltaFen.ROL.Client.CFS.View.CldCalc
 {
     /// <summary>
