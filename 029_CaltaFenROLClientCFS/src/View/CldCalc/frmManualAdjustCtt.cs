@@ -216,10 +216,10 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 }
                 Task.Task.CttSIHandler.SetMoneyCell(moneyCell, infoList[j].Ccct_Money.ToString(), infoList[j].FractionDigits_Money);
 
-                this.jqgvManualCtt.GridData.GetCell(7, i).LEdgeColor = GridViewComm.GridViewHelper.ColorToUint(Color.Blue);
-                this.jqgvManualCtt.GridData.GetCell(7, i).REdgeColor = GridViewComm.GridViewHelper.ColorToUint(Color.Blue);
-                this.jqgvManualCtt.GridData.GetCell(7, i).TEdgeColor = GridViewComm.GridViewHelper.ColorToUint(Color.Blue);
-                this.jqgvManualCtt.GridData.GetCell(7, i).BEdgeColor = GridViewComm.GridViewHelper.ColorToUint(Color.Blue);
+                this.jqgvManualCtt.GridData.GetCell(7, i).LEdgeColor = GridViewHelper.ColorToUint(Color.Blue);
+                this.jqgvManualCtt.GridData.GetCell(7, i).REdgeColor = GridViewHelper.ColorToUint(Color.Blue);
+                this.jqgvManualCtt.GridData.GetCell(7, i).TEdgeColor = GridViewHelper.ColorToUint(Color.Blue);
+                this.jqgvManualCtt.GridData.GetCell(7, i).BEdgeColor = GridViewHelper.ColorToUint(Color.Blue);
                 this.jqgvManualCtt.GridData.GetCell(7, i).LEdgeStyle = TxCellEdgeStyle.txCESingle;
                 this.jqgvManualCtt.GridData.GetCell(7, i).REdgeStyle = TxCellEdgeStyle.txCESingle;
                 this.jqgvManualCtt.GridData.GetCell(7, i).TEdgeStyle = TxCellEdgeStyle.txCESingleDash;

@@ -195,6 +195,32 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
         }
 
         /// <summary>
+        /// 设置第 1 行的单位、科目下拉树：单位树以当前合并单位为根，其下是 allCompInfo 各组里按 ParentDwzdm
+        /// 挂在它下面的单位；科目树从无上级科目的科目起。其余行由 setCellInfo(gridView, rowIndex) 照第 1 行复制。
+        /// </summary>
+        private void setCellInfo(AxJQGridView gridView, Dictionary<string, Dictionary<string, CldCompanyModel>> allCompInfo,
+            CldCompanyModel cldCompInfo, Dictionary<string, Subject> subjectList)
+        {
+            List<CldCompanyModel> companies = allCompInfo.Values.SelectMany(s => s.Values)
+                .GroupBy(s => s.DWZDM).Select(s => s.First()).ToList();
+            object compEditor = gridView.CreateEditor(TxEditMode.emDropTree);
+            TreeEditor compTree = (TreeEditor)compEditor;
+            compTree.BeginUpdate();
+            int root = compTree.Add(0, cldCompInfo.CompanyName.Trim() + "|" + cldCompInfo.DWZDM);
+            AddCompTree(compTree, root, cldCompInfo.DWZDM, companies);
+            compTree.EndUpdate();
+            gridView.SetEditor(1, 1, 1, 1, compEditor);
+
+            object subjectEditor = gridView.CreateEditor(TxEditMode.emDropTree);
+            TreeEditor subjectTree = (TreeEditor)subjectEditor;
+            subjectTree.BeginUpdate();
+            AddSubjectTree(subjectTree, 0, null, subjectList);
+            AddSubjectTree(subjectTree, 0, string.Empty, subjectList);
+            subjectTree.EndUpdate();
+            gridView.SetEditor(2, 1, 2, 1, subjectEditor);
+        }
+
+        /// <summary>
         /// 绑定规则分组
         /// </summary>
         /// <param name="rgId">需要被选中的主键ID</param>
