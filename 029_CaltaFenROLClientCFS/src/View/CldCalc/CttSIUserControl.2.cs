@@ -444,7 +444,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 var gridBar = GetImportGrid(jqgvCttSI, jqgvCttSICttIdCol, new List<int>() { jqgvCttSIDebitMoneyCol, jqgvCttSICreditMoneyCol, jqgvCttSISubMoneyCol });
                 if (gridBar != null)
                 {
-                    gridBar.ExportToExcelEx(sfileDialog.FileName, lblCttSi.Text);
+                    gridBar.CallExportToExcelEx(sfileDialog.FileName, lblCttSi.Text);
                     gridsumHelper.ExportFootSumToExcel(sfileDialog.FileName, gridBar, 0, 1);
                     // Amount column indexes are shifted down by one for the exported sheet, which
                     // suggests GetImportGrid drops the leading column. For example, a debit column
@@ -458,7 +458,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 var grid = GetImportGrid(jqgvSrcNonCtt, jqgvNonCttFlagCol, new List<int>() { jqgvNonCttDebitMoneyCol, jqgvNonCttCreditMoneyCol });
                 if (grid != null)
                 {
-                    grid.ExportToExcelEx(sfileDialog.FileName, lblSrcNonCtt.Text);
+                    grid.CallExportToExcelEx(sfileDialog.FileName, lblSrcNonCtt.Text);
                     gridsumHelper.ExportFootSumToExcel(sfileDialog.FileName, grid, 0, 1);
                     jeColIds.Add(new List<int>() { jqgvNonCttDebitMoneyCol - 1, jqgvNonCttCreditMoneyCol - 1 });
                     rows.Add(grid.RowCount);
@@ -471,7 +471,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                     grid = GetImportGrid(jqgvDstNonCtt, jqgvNonCttFlagCol, new List<int>() { jqgvNonCttDebitMoneyCol, jqgvNonCttCreditMoneyCol });
                     if (grid != null)
                     {
-                        grid.ExportToExcelEx(sfileDialog.FileName, grpDstNonCtt.Text);
+                        grid.CallExportToExcelEx(sfileDialog.FileName, grpDstNonCtt.Text);
                         gridsumHelper.ExportFootSumToExcel(sfileDialog.FileName, grid, 0, 1);
                         jeColIds.Add(new List<int>() { jqgvNonCttDebitMoneyCol - 1, jqgvNonCttCreditMoneyCol - 1 });
                         rows.Add(grid.RowCount);

@@ -124,7 +124,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 }
 
                 //只显示抵销方0--借方，1--贷方 -1--不存在于科目规则方向中
-                IJQGridCell debitMoneyCell = null;
+                JQGridCell debitMoneyCell = null;
 
                 // A subject with no rule entry goes to the debit money column. Otherwise index 0
                 // of the rule entry gives the direction and picks the column.
@@ -377,7 +377,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 }
 
                 //只显示抵销方0--借方，1--贷方 -1--不存在于科目规则方向中
-                IJQGridCell debitMoneyCell = null;
+                JQGridCell debitMoneyCell = null;
 
                 if (!subjectDirecRuleGroup.ContainsKey(dr.Cfs_T1Code) ||
                     ((DebitCreditDirection)subjectDirecRuleGroup[dr.Cfs_T1Code][0]).Equals(DebitCreditDirection.Debit))

@@ -75,7 +75,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
             {
                 // A row is repainted only if its select cell is checked, the same ticked state the
                 // state-based id lookup reads.
-                if (((IJQControlCell)(jqgvCttSI.GridData.GetCell(jqgvCttSISelectCol, row)).ConvertToControlCell()).state == TControlCellStatus.ccsChecked)
+                if (((JQControlCell)(jqgvCttSI.GridData.GetCell(jqgvCttSISelectCol, row)).ConvertToControlCell()).state == TControlCellStatus.ccsChecked)
                 {
                     // Only rows currently painted red are restored; checked rows that are already
                     // allowed keep their colours.
@@ -109,7 +109,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
             jqgvCttSI.BeginUpdate();
             for (int row = 1; row < jqgvCttSI.RowCount; ++row)
             {
-                if (((IJQControlCell)(jqgvCttSI.GridData.GetCell(jqgvCttSISelectCol, row)).ConvertToControlCell()).state == TControlCellStatus.ccsChecked)
+                if (((JQControlCell)(jqgvCttSI.GridData.GetCell(jqgvCttSISelectCol, row)).ConvertToControlCell()).state == TControlCellStatus.ccsChecked)
                 {
                     // Rows already red are skipped, so forbidding the same row twice changes
                     // nothing.
