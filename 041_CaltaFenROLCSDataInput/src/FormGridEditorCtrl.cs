@@ -75,7 +75,7 @@ namespace CaltaFen.ROL.CS.DataInput {
             axJQGridView1.Dock = DockStyle.Fill;
 			((System.ComponentModel.ISupportInitialize)(this.axJQGridView1)).EndInit();     		
 			
-			this._formGridEditor = new CaltaFen.ROL.CS.DataInput.FormEditor.FormGridEditor(axJQGridView1);
+			this._formGridEditor = new CaltaFen.ROL.CS.DataInput.FormGridEditor(axJQGridView1);
 			
 			this._formGridEditor.BackGroundDataProvder = new CaltaFen.ROL.Client.GridEditor.DelegateBackGroundDataProvider(this.BackGroundLoadData);
 			

@@ -43,6 +43,15 @@ namespace CaltaFen.ROL.UI.Controls.Grid
             set { base[regionId] = value; }
         }
 
+        /// <summary>
+        /// IDs of the regions that have records here (a copy, so regions can be changed while
+        /// going through it).
+        /// </summary>
+        public ICollection<String> Regions
+        {
+            get { return new List<String>(Keys); }
+        }
+
         /// <summary>是否有这个区域的数据（不建立区域）</summary>
         public bool HasRegion(String regionId)
         {
