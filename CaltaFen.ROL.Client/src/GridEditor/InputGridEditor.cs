@@ -860,6 +860,20 @@ namespace CaltaFen.ROL.Client.GridEditor
             }
             JQGridCell gridCell = _gridView.GridData.GetCell(e.col, e.row);
             FormDataCell cell;
+            if (!_dataWritable)
+            {
+                cell = InternalGetFormDataCell(info, linkId);
+                _loading = true;
+                try
+                {
+                    gridCell.CellData = cell == null ? null : cell.Value;
+                }
+                finally
+                {
+                    _loading = false;
+                }
+                return;
+            }
             if (info.IsFixed)
             {
                 cell = ((FormDataFixedRegion)info.RegionData)[linkId];
@@ -868,7 +882,7 @@ namespace CaltaFen.ROL.Client.GridEditor
             {
                 RegionExtInfo region = GetRegionInfo(info.RegionId);
                 FormDataFloadRegionData rec = (FormDataFloadRegionData)info.RegionData;
-                if (rec == null && _dataWritable)
+                if (rec == null)
                 {
                     FormDataFloadRegion data = _formData.Fload[info.RegionId];
                     while (region.Records.Count <= info.RecIndex)
@@ -879,21 +893,11 @@ namespace CaltaFen.ROL.Client.GridEditor
                         region.Records.Add(rec);
                     }
                 }
-                if (rec == null)
-                {
-                    gridCell.CellData = null;
-                    return;
-                }
                 if (rec.State == (int)FormDataFloadRegionData.StateCode.SC_NORMAL)
                 {
                     rec.State = (int)FormDataFloadRegionData.StateCode.SC_MODIFIED;
                 }
                 cell = rec[linkId];
-            }
-            if (!_dataWritable)
-            {
-                gridCell.CellData = cell.Value;
-                return;
             }
             cell.Value = gridCell.CellData;
             cell.Modified = true;
