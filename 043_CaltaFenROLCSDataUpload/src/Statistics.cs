@@ -186,7 +186,7 @@ namespace CaltaFen.ROL.CS.DataUpload
 
             if (args != null)
             {
-                TreeNodeDataItem data = args.Node.Tag as TreeNodeDataItem;
+                CaltaFen.Library.UIClient.TreeControlEx.TreeNodeDataItem data = args.Node.Tag as CaltaFen.Library.UIClient.TreeControlEx.TreeNodeDataItem;
                 if (data != null)
                 {
                     // Server flags come from the clicked node, and the toolbar gets them so later

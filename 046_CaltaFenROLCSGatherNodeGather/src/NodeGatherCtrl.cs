@@ -9,7 +9,7 @@ using CaltaFen.ROL.Client.EntityTree;
 using CaltaFen.ROL.Client.GuideCommon;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FmlRun.CS;
-using CaltaFen.ROL.Gather.CS.GatherModel;
+using static CaltaFen.ROL.Gather.CS.GatherModel;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
 using AxJQGridViewControl;

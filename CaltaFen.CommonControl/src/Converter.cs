@@ -19,7 +19,7 @@ namespace CaltaFen.CommonControl
                 return null;
             }
             return new ControlTreeNodeDataItem(item.EntityCss, item.EntityKeyData, item.ParentsEntityKeyDataPath,
-                item.RowCaption, item.NodesCount, item.Level, item.State, item.Tag);
+                item.RowCaption, item.NodesCount, item.Level, item.State, item.Tag) { IsMsdServer = item.IsMsdSever };
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace CaltaFen.CommonControl
                 return null;
             }
             return new TreeNodeDataItem(item.EntityCss, item.EntityKeyData, item.ParentsEntityKeyDataPath,
-                item.RowCaption, item.NodesCount, item.Level, item.State, item.Tag);
+                item.RowCaption, item.NodesCount, item.Level, item.State, item.Tag) { IsMsdSever = item.IsMsdServer };
         }
 
         /// <summary>

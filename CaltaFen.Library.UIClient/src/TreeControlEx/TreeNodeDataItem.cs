@@ -23,6 +23,11 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
 
         public int State { get; set; }
 
+        /// <summary>
+        /// 是否符合服务器提交条件（实体树数据的 IsMsdSever 随 Converter 带过来）
+        /// </summary>
+        public bool IsMsdServer { get; set; }
+
         public object Tag { get; set; }
 
         public TreeNodeDataItem(string entityCss, string entityKeyData, string[] parentsEntityKeyDataPath, string rowCaption, int nodesCount, int level, int state, object tag)
