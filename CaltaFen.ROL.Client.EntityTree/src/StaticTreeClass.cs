@@ -145,6 +145,29 @@ namespace CaltaFen.ROL.Client.EntityTree
             return editor as TreeEditor;
         }
 
+        /// <summary>
+        /// 把实体视图的实体树（标题按 style，版本见 GetVersionItems）装入已设在表格单元格 (col, row)
+        /// 上的树编辑器（下拉树或多选树）。装入了节点时返回真；编辑器为空或取不到树时返回假。
+        /// </summary>
+        public static bool GenerateTreeEditor(ITreeEditor treeEditor, int col, int row, int entityViewId,
+            DataLinkEnumStyle style, bool allEdition)
+        {
+            var roots = treeEditor == null ? null : GetVersionItems(entityViewId, allEdition);
+            if (roots == null)
+            {
+                return false;
+            }
+            treeEditor.BeginUpdate();
+            try
+            {
+                return AddTreeNodes(treeEditor, 0, roots, style);
+            }
+            finally
+            {
+                treeEditor.EndUpdate();
+            }
+        }
+
         private static bool AddTreeNodes(ITreeEditor treeEditor, int parent, List<StaticEntityTree.TreeItem> items, DataLinkEnumStyle style)
         {
             foreach (var item in items)

@@ -75,6 +75,14 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// OnlyBinding: the value ConfigureDlg's designer sets (the model only carries bindings).
         /// </summary>
         OnlyBinding = 25,
+        /// <summary>
+        /// FormLoading: the value EnumDataManageForm's designer sets (the model runs as its form loads).
+        /// </summary>
+        FormLoading = 26, // value chosen here: next free value
+        /// <summary>
+        /// Valid: the value CardInputForm's designer sets.
+        /// </summary>
+        Valid = 27, // value chosen here: next free value
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

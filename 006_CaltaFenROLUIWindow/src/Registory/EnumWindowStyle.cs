@@ -27,5 +27,9 @@ namespace CaltaFen.ROL.UI.Window.Registory
         /// Popup: the style EntityGroupFrm's designer sets.
         /// </summary>
         Popup,
+        /// <summary>
+        /// MainForm: the style EnumDataManageForm's designer sets on its entity tree.
+        /// </summary>
+        MainForm, // value chosen here: next member
     }
 }

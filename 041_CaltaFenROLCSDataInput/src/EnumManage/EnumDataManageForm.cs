@@ -131,9 +131,9 @@ namespace CaltaFen.ROL.CS.DataInput.EnumManage
             this.entityTree.UserTreeMember.TreeViewBeforeSelect += new CaltaFen.Library.UIClient.TreeControlEx.DelegateOnTreeViewBeforeSelect(EntityTreeBeforeSelect);
             this.pageSelect.SelectPage += new CaltaFen.CommonControl.Control.PageSelect.DelegatePageSelect(pageSelect_SelectPage);
             this.pageSelect.BeforePageSelect += new CaltaFen.CommonControl.Control.PageSelect.BeforePageSelectHandler(pageSelect_BeforePageSelect);
-            this.axJQGridView.AfterSelectCell += new IJQGridViewEvents_AfterSelectCellEventHandler(axJQGridView_AfterSelectCell);
-            this.axJQGridView.AfterDataChange += new IJQGridViewEvents_AfterDataChangeEventHandler(axJQGridView_AfterDataChange);
-            this.axJQGridView.OnSetCellData += new IJQGridViewEvents_OnSetCellDataEventHandler(axJQGridView_OnSetCellData);
+            this.axJQGridView.AfterSelectCell += new AxJQGridViewControl.IJQGridViewEvents_AfterSelectCellEventHandler(axJQGridView_AfterSelectCell);
+            this.axJQGridView.AfterDataChange += new AxJQGridViewControl.IJQGridViewEvents_AfterDataChangeEventHandler(axJQGridView_AfterDataChange);
+            this.axJQGridView.OnSetCellData += new AxJQGridViewControl.IJQGridViewEvents_OnSetCellDataEventHandler(axJQGridView_OnSetCellData);
         }
 
         /// <summary>
@@ -442,7 +442,7 @@ namespace CaltaFen.ROL.CS.DataInput.EnumManage
                 if (cell.Attributes.ContainsKey("fieldLength"))
                 {
                     int colWidth;
-                    if (int.TryParse(cell.Attributes["fieldLength"], out length))
+                    if (int.TryParse(Convert.ToString(cell.Attributes["fieldLength"]), out length))
                     {
                         // The width is 120 plus the field length, capped at 240. For example,
                         // fieldLength 30 gives 150, and 150 gives 240. The max input length is

@@ -123,7 +123,7 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
             UpdateStatusLabelWidth();
             // The form-parameter cache is created once per window and used by every InitFormData
             // call.
-            _formCache = DataController.CsDataInputCacheManager.NewFormParaCache();
+            _formCache = DataCache.DataController.CsDataInputCacheManager.NewFormParaCache();
             InitGrid();
             // Paging starts at the first record. LoadData(Add) later moves this to page 0.
             PageIndex = 1;

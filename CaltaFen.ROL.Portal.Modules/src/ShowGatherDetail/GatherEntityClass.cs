@@ -45,6 +45,11 @@ namespace CaltaFen.ROL.Portal.Modules.ShowGatherDetail
         public string SelectedEntity { get; set; }
 
         /// <summary>
+        /// 选中的时期（时期实体的键）
+        /// </summary>
+        public List<string> SelectedPeriod { get; set; }
+
+        /// <summary>
         /// 选中单元格的查询项，按数据关联ID分组
         /// </summary>
         public Dictionary<string, List<ShowItem>> SamePeriodLinks { get; set; }

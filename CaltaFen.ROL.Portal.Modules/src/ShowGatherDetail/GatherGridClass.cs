@@ -27,5 +27,10 @@ namespace CaltaFen.ROL.Portal.Modules.ShowGatherDetail
         /// 取数参照
         /// </summary>
         public Global.RefType ReferenceType { get; set; }
+
+        /// <summary>
+        /// 显示哪些单位（同级、直接下级或全部下级）
+        /// </summary>
+        public ShowEntityEnum ShowDirectChildOnly { get; set; }
     }
 }

@@ -19,6 +19,15 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         {
         }
 
+        /// <summary>
+        /// IDs of the fixed regions held here (a copy, so regions can be changed while going
+        /// through it).
+        /// </summary>
+        public ICollection<String> Areas
+        {
+            get { return new List<String>(Keys); }
+        }
+
         /// <summary>区域的数据，不存在时建立</summary>
         public new FormDataFixedRegion this[String regionId]
         {
