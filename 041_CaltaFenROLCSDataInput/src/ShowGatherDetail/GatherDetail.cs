@@ -619,7 +619,7 @@ namespace CaltaFen.ROL.CS.DataInput.ShowGatherDetail
                 string entityViewStr;
                 if (EntityViewFinder.TryGetValue(key, out entityViewStr))
                 {
-                    axJQGridView.SetEditorMode(col, row, col, row, (int)TxEditMode.JxEditMode_EntityEditor);
+                    axJQGridView.SetEditorMode(col, row, col, row, TxEditMode.JxEditMode_EntityEditor);
                     // The finder value has the form "viewId-editType". For example, "12-17" gives
                     // view 12 and edit type "17". A value without a '-' fails at the second Split
                     // index further down.
