@@ -76,6 +76,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// </summary>
         OnlyBinding = 25,
         /// <summary>
+        /// LOAD: the value DWVersionEditor's designer sets; the same state as Loaded.
+        /// </summary>
+        LOAD = Loaded,
+        /// <summary>
         /// FormLoading: the value EnumDataManageForm's designer sets (the model runs as its form loads).
         /// </summary>
         FormLoading = 26, // value chosen here: next free value
