@@ -80,6 +80,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// </summary>
         LOAD = Loaded,
         /// <summary>
+        /// ModelUnInited: the value FormulaSchemeControl's designer sets; the same state as Uninited.
+        /// </summary>
+        ModelUnInited = Uninited,
+        /// <summary>
         /// FormLoading: the value EnumDataManageForm's designer sets (the model runs as its form loads).
         /// </summary>
         FormLoading = 26, // value chosen here: next free value
