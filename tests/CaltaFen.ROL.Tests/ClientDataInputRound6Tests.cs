@@ -3,6 +3,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using AxJQGridViewControl;
 using CaltaFen.ROL.CS.DataInput;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Controls.Grid;
+using CaltaFen.ROL.UI.DataInput.New.FormEditor;
 using JQGridViewControl;
 using Xunit;
 
@@ -46,6 +49,53 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(new Dictionary<int, string> { { 7, "已核对" }, { 8, "已核对" }, { 9, "已核对" } }, Call(form, "GetEachContext"));
                 Assert.False(grid.GridData.GetCell(2, 4).CanModify);
             }
+        }
+    
+        [Fact]
+        public void FormEditorShowsTheFixedDataAndLocksReadOnlyAndCalculatedLinks()
+        {
+            var grid = new AxJQGridView();
+            typeof(AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(grid, new JQGridViewStandIn());
+            grid.GridData.Reset(4, 4);
+            string style = grid.GetWebGrid();
+
+            var pkg = new FormParaPackage
+            {
+                FormDefine = new FormDefine { ID = 5 },
+                Regions = new Dictionary<int, DataRegionDefine>
+                {
+                    { 1, new DataRegionDefine { ID = 1, RegionKind = DataRegionKind.drkSimpleTable, RegionLeft = 1, RegionTop = 1, RegionRight = 3, RegionBottom = 3 } }
+                },
+                DataLinks = new Dictionary<int, DataLinkDefine>
+                {
+                    { 11, new DataLinkDefine { ID = 11, DataRegionID = 1, PosX = 1, PosY = 1 } },
+                    { 12, new DataLinkDefine { ID = 12, DataRegionID = 1, PosX = 2, PosY = 1 } },
+                    { 13, new DataLinkDefine { ID = 13, DataRegionID = 1, PosX = 3, PosY = 1, LinkExpression = "[11]+[12]" } }
+                },
+                Fields = new Dictionary<int, FieldDefine>(),
+                Tables = new Dictionary<int, TableDefine>(),
+                EnityViews = new Dictionary<int, int>()
+            };
+            var fixedRegion = new FormDataFixedRegion();
+            fixedRegion["11"].Value = "100";
+            fixedRegion["12"].Value = "250";
+            var data = new FormData();
+            data.Fixed["1"] = fixedRegion;
+
+            var editor = new FormGridEditor(grid)
+            {
+                ParaHelper = pkg,
+                DataLinkEditable = new Dictionary<string, object> { { "12", true } },
+                DataLinkFontColor = new Dictionary<string, object> { { "11", "#FF0000" } }
+            };
+            editor.Load(data, style);
+
+            Assert.Equal("100", grid.GridData.GetCell(1, 1).CellData);
+            Assert.Equal("250", grid.GridData.GetCell(2, 1).CellData);
+            Assert.True(grid.GridData.GetCell(1, 1).CanModify);
+            Assert.False(grid.GridData.GetCell(2, 1).CanModify);
+            Assert.False(grid.GridData.GetCell(3, 1).CanModify);
+            Assert.Equal("11", editor.GetLinkId(new CaltaFen.ROL.Client.GridEditor.LinkPos { Col = 1, Row = 1 }));
         }
     }
 }
