@@ -83,6 +83,14 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// ModelUnInited: the value FormulaSchemeControl's designer sets; the same state as Uninited.
         /// </summary>
         ModelUnInited = Uninited,
+        /// <summary>
+        /// FormLoading: the value EnumDataManageForm's designer sets (the model runs as its form loads).
+        /// </summary>
+        FormLoading = 26, // value chosen here: next free value
+        /// <summary>
+        /// Valid: the value CardInputForm's designer sets.
+        /// </summary>
+        Valid = 27, // value chosen here: next free value
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -31,5 +31,9 @@ namespace CaltaFen.ROL.UI.Window.Registory
         /// None: the style DWVersionEditor's designer sets on its entity tree (no window style of its own).
         /// </summary>
         None, // value chosen here: the next after Popup
+        /// <summary>
+        /// MainForm: the style EnumDataManageForm's designer sets on its entity tree.
+        /// </summary>
+        MainForm, // value chosen here: next member
     }
 }
