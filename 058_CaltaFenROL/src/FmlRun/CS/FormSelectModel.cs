@@ -33,7 +33,7 @@ namespace CaltaFen.ROL.FmlRun.CS
         {
             
         }
-        public ListBoxFormItem(int id, string title, string key, object tag)
+        public ListBoxFormItem(int id, string title, string key, object tag = null)
         {
             this.Id = id;
             this.Title = title;
