@@ -798,7 +798,7 @@ background-image:url(../Images/survey_bar.gif);
             // Subscribers run only after a successful save and before the success message and the
             // reload.
             if (AfterDataSave != null) {
-                AfterDataSave(FormId, EntityKeys);
+                AfterDataSave.Invoke(FormId, EntityKeys);
             }
             Provider.AlertMessage = "保存成功";
             Provider.DataModified = false;
