@@ -39,6 +39,33 @@ namespace CaltaFen.ROL.Client.Query
             _treeLoaded = true;
         }
 
+        /// <summary>
+        /// 新建查询模板时的时期
+        /// </summary>
+        public string Period { get; private set; }
+
+        /// <summary>
+        /// 以给定的查询块新建一个(未保存的)查询模板并显示在右边：任务组、条件表达式、时期
+        /// </summary>
+        public void SetNewModalProperty(CaltaFen.ROL.UI.QueryPanel.Common.QueryBlockItem queryBlockItem, int[] taskIds, string condition, string period)
+        {
+            var queryDataCtrl = new QueryDataCtrl();
+            queryDataCtrl.Dock = DockStyle.Fill;
+            queryDataCtrl.ModalId = 0;
+            queryDataCtrl.FunType = FunType;
+            queryDataCtrl.QueryItems = new System.Collections.Generic.List<CaltaFen.ROL.UI.QueryPanel.Common.QueryBlockItem> { queryBlockItem };
+            queryDataCtrl.CurrentQueryIndex = 0;
+            queryDataCtrl.QueryItemInfo = new CaltaFen.ROL.Query.QueryInfo
+            {
+                TaskIds = taskIds,
+                Range = CaltaFen.ROL.Query.QueryInfo.joinIntArray(";", taskIds),
+                Condition = condition
+            };
+            Period = period;
+            splitContainer.Panel2.Controls.Clear();
+            splitContainer.Panel2.Controls.Add(queryDataCtrl);
+        }
+
         private void QueryForm_Load(object sender, EventArgs e)
         {
             if (!DesignMode && !_treeLoaded)

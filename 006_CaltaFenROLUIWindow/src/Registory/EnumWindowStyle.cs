@@ -35,5 +35,9 @@ namespace CaltaFen.ROL.UI.Window.Registory
         /// MainForm: the style EnumDataManageForm's designer sets on its entity tree.
         /// </summary>
         MainForm, // value chosen here: next member
+        /// <summary>
+        /// Default: the style CalcMainForm's designer sets on its hosted CFS user controls.
+        /// </summary>
+        Default, // value chosen here: next member
     }
 }

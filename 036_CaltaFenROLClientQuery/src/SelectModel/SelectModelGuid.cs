@@ -373,6 +373,45 @@ namespace CaltaFen.ROL.Client.Query.SelectModel
 
         #endregion
 
+        #region 【三】指标选择
+
+        /// <summary>
+        /// 初始化指标选择窗体：选中的指标存入ReturnFieldsInfoList，并转成FieldAccesses供Submit使用
+        /// </summary>
+        private void InitFieldSelect()
+        {
+            int taskId = this.SelectedTasks[0];
+            this._chooseFieldGuide = new ChooseFieldFrm(taskId, false);
+            this._chooseFieldGuide.GetCreateFormmula = GetCreateFormmulaDelegate;
+            this._chooseFieldGuide.GetAllFieldsInForm = GetAllFieldsInFormDelegate;
+            this._chooseFieldGuide.GetAllFieldsInTable = GetAllFieldsInTableDelegate;
+            this._chooseFieldGuide.GetAllFieldsInGroup = GetAllFieldsInGroupDelegate;
+            this._chooseFieldGuide.QueryAllFieldGroups = QueryAllFieldGroupsDelegate;
+            this._chooseFieldGuide.QueryAllTableDefine = QueryAllTableDefineDelegate;
+            this._chooseFieldGuide.QueryRootGroups = QueryRootGroupsDelegate;
+            this._chooseFieldGuide.QueryRootGroupsByTask = QueryRootGroupsByTaskDelegate;
+            this._chooseFieldGuide.GetAllFormsInGroup = CacheMgr.RuntimeFormController.GetAllFormsInGroup;
+            this._chooseFieldGuide.QueryAllFormDefines = CacheMgr.RuntimeFormController.QueryAllFormDefines;
+            this._chooseFieldGuide.QueryAllFormDefinesByTask = CacheMgr.RuntimeFormController.QueryAllFormDefinesByTask;
+            this._chooseFieldGuide.GetAllLinksInForm = CacheMgr.RuntimeFormController.GetAllLinksInForm;
+            if (this._chooseFieldGuide.ShowDialog() == DialogResult.OK)
+            {
+                IsCancle = false;
+                this.ReturnFieldsInfoList = this._chooseFieldGuide.GetAllFieldsSelectedInfo();
+                // 公式指标按自定义指标传递：Id为任务，Code为表达式（与DataQuery.CreateSelectItems一致）
+                this.FieldAccesses = this.ReturnFieldsInfoList.Select(f => f.FieldOwner == FieldsOwnerType.fot_Formula
+                    ? new QuerySelectFieldItem { FieldType = QuerySelectFieldType.CustomField, Id = taskId, Code = f.FieldCode, Title = f.FieldCodeStr }
+                    : new QuerySelectFieldItem { FieldType = QuerySelectFieldType.Field, Id = f.FieldId, Code = f.FieldCode, Title = f.FieldName }).ToList();
+            }
+            else
+            {
+                IsCancle = true;
+                base.FormClose();
+            }
+        }
+
+        #endregion
+
         #endregion
 
 

@@ -730,6 +730,19 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
             }
         }
 
+        /// <summary>
+        /// 版本比较中不一致的单元格：列、行 -> {重算结果, 当前版本, 历史版本}（未参与比较的版本为null）
+        /// </summary>
+        private readonly Dictionary<Point, string[]> _historyCompareCells = new Dictionary<Point, string[]>();
+
+        /// <summary>
+        /// 记录版本比较中不一致单元格的各版本数据
+        /// </summary>
+        private void SetHistoryGridData(int col, int row, string calculateData, string currentData, string historyData)
+        {
+            _historyCompareCells[new Point(col, row)] = new[] { calculateData, currentData, historyData };
+        }
+
         private void listEditor_OnClick()
         {
 
