@@ -1,26 +1,35 @@
 using System.Globalization;
+using System.IO;
 using JQGridViewControl;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
 
 namespace CaltaFen.ROL.Client.CFS.UIComps
 {
     /// <summary>
-    /// 表格合计：在表格末尾加一行脚注合计后导出到Excel
+    /// 表格脚注合计：表格导出到Excel（CallExportToExcelEx）之后，在刚导出的工作表末尾加一行合计
     /// </summary>
     public class GridSumHelper
     {
         /// <summary>
-        /// 在表格末尾加一行合计（从sumStartCol列起，各列自dataStartRow行起全部为数字时求和），再把表格导出到fileName
+        /// 在fileName最后一个工作表的末尾写一行合计：表格从firstCol列起（对应工作表第0列），
+        /// 各列自firstRow行起的数据全部为数字时写其和，第一个非数字列写“合计”
         /// </summary>
-        public void ExportFootSumToExcel(string fileName, JQGridView grid, int sumStartCol, int dataStartRow)
+        public void ExportFootSumToExcel(string fileName, JQGridView grid, int firstCol, int firstRow)
         {
-            int footRow = grid.RowCount;
-            grid.RowCount = footRow + 1;
+            IWorkbook workbook;
+            using (FileStream input = File.OpenRead(fileName))
+            {
+                workbook = new HSSFWorkbook(input);
+            }
+            ISheet sheet = workbook.GetSheetAt(workbook.NumberOfSheets - 1);
+            IRow footRow = sheet.CreateRow(sheet.LastRowNum + 1);
             bool labelSet = false;
-            for (int col = sumStartCol; col < grid.ColCount; col++)
+            for (int col = firstCol; col < grid.ColCount; col++)
             {
                 decimal sum = 0;
                 bool numeric = false;
-                for (int row = dataStartRow; row < footRow; row++)
+                for (int row = firstRow; row < grid.RowCount; row++)
                 {
                     string text = grid.GridData.get_CellData(col, row);
                     if (string.IsNullOrEmpty(text))
@@ -38,15 +47,18 @@ namespace CaltaFen.ROL.Client.CFS.UIComps
                 }
                 if (numeric)
                 {
-                    grid.GridData.set_CellData(col, footRow, sum.ToString(CultureInfo.InvariantCulture));
+                    footRow.CreateCell(col - firstCol).SetCellValue((double)sum);
                 }
-                else if (!labelSet && col > 0)
+                else if (!labelSet)
                 {
-                    grid.GridData.set_CellData(col, footRow, "合计");
+                    footRow.CreateCell(col - firstCol).SetCellValue("合计");
                     labelSet = true;
                 }
             }
-            grid.CallExportToExcel(fileName);
+            using (FileStream output = File.Create(fileName))
+            {
+                workbook.Write(output);
+            }
         }
     }
 }
