@@ -220,6 +220,27 @@ namespace CaltaFen.CommonControl
             return ShowDlg(caption, text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
         }
 
+        /// <summary>
+        /// Yes/No question whose default (Enter, focus) is the given button: Button1 Yes, Button2 No.
+        /// </summary>
+        public static DialogResult YesNoDlg(string text, MessageBoxDefaultButton defaultButton)
+        {
+            using (CommonMsgDlg dlg = new CommonMsgDlg(DefaultAskCaption, text, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
+            {
+                if (defaultButton == MessageBoxDefaultButton.Button2)
+                {
+                    dlg.AcceptButton = dlg.CancelButton;
+                    dlg.ActiveControl = (System.Windows.Forms.Control)dlg.CancelButton;
+                }
+                Form owner = Form.ActiveForm;
+                if (owner != null && !owner.InvokeRequired && owner.Visible)
+                {
+                    return dlg.ShowDialog(owner);
+                }
+                return dlg.ShowDialog();
+            }
+        }
+
         public static DialogResult YesNoCancelDlg(string text)
         {
             return YesNoCancelDlg(DefaultAskCaption, text);

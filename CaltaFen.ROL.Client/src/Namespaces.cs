@@ -8,7 +8,6 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor.MultiDimension { }
 namespace CaltaFen.ROL.CS.DataInput.InsertRows { }
 namespace CaltaFen.ROL.CS.DataInput.SortSetting { }
 namespace CaltaFen.ROL.CS.DataInput.Total { }
-namespace CaltaFen.ROL.CS.FmlRun.Check { }
 namespace CaltaFen.ROL.CS.Formula.Operator { }
 namespace CaltaFen.ROL.CS.Formula.common { }
 namespace CaltaFen.ROL.Client.CFS.Cal { }

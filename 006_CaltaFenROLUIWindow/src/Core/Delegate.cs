@@ -91,6 +91,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// Valid: the value CardInputForm's designer sets.
         /// </summary>
         Valid = 27, // value chosen here: next free value
+        /// <summary>
+        /// Required: the value NodeGatherCtrl's designer sets (its models must be present).
+        /// </summary>
+        Required = 28, // value chosen here: next free value
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础

@@ -15,6 +15,9 @@ namespace CaltaFen.ROL.DataState.CSModel
         /// <summary>单位key</summary>
         public string Gid { get; set; }
 
+        /// <summary>单位代码（检查结果、退回表单按它查）</summary>
+        public string EntityCode { get; set; }
+
         /// <summary>单位名称</summary>
         public string EntityName { get; set; }
 

@@ -322,7 +322,11 @@ namespace CaltaFen.ROL.Gather.CS
 		{
 			mb_Warnning,
 			mb_Info,
-			mb_YesNo
+			mb_YesNo,
+			/// <summary>Message: a warning with OK only (NodeGatherCtrl's name for mb_Warnning).</summary>
+			Message = mb_Warnning,
+			/// <summary>Confirm: a yes/no question (NodeGatherCtrl's name for mb_YesNo).</summary>
+			Confirm = mb_YesNo
 		}
 	}
 }
