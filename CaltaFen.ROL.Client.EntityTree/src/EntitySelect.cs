@@ -167,6 +167,22 @@ namespace CaltaFen.ROL.Client.EntityTree
             get { return _lstSelected.Items.Count; }
         }
 
+        /// <summary>
+        /// 列表中的实体：主键 - 名称
+        /// </summary>
+        [Browsable(false)]
+        public Dictionary<string, string> SelectedEntities
+        {
+            get
+            {
+                Dictionary<string, string> entities = new Dictionary<string, string>();
+                foreach (ListBoxItem item in _lstSelected.Items)
+                {
+                    entities[item.Name] = item.Text;
+                }
+                return entities;
+            }
+        }
         #endregion
 
         /// <summary>

@@ -95,6 +95,10 @@ namespace CaltaFen.ROL.UI.Window.Core
         /// Required: the value NodeGatherCtrl's designer sets (its models must be present).
         /// </summary>
         Required = 28, // value chosen here: next free value
+        /// <summary>
+        /// Init: the value UploadPluginRejectComment's designer sets.
+        /// </summary>
+        Init = 29, // value chosen here: next free value
     }
     /// <summary>
     /// UIWindow窗体中的IProvider实现基础
