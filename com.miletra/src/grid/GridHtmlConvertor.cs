@@ -117,7 +117,8 @@ namespace com.miletra.grid
                     writer.WriteAttribute("reg", DataSource.GetRegionId(gridData, rowNum, colNum), true);
                     writer.WriteAttribute("lid", lid, true);
                 }
-                WriteCellAttributes(rowNum, colNum, gridData, writer);
+                // 属性值中的花括号在 XSLT 中是属性值模板，须成对写出
+                WriteCellAttributes(rowNum, colNum, gridData, writer, true);
             };
             generator.OnWriteGridCellContent = delegate(int rowNum, int colNum, GridData gridData, HtmlTextWriter writer)
             {
@@ -146,19 +147,8 @@ namespace com.miletra.grid
                 if (region != null && region != NextRegion(rowRegions, rowNum, gridData))
                     writer.Write("</xsl:for-each>");
             };
-            // 属性值中的花括号在 XSLT 中是属性值模板，须成对写出
-            _isXslt = true;
-            try
-            {
-                return WithState(generator.ToString());
-            }
-            finally
-            {
-                _isXslt = false;
-            }
+            return WithState(generator.ToString());
         }
-
-        private bool _isXslt;
 
         private static string PreviousRegion(string[] rowRegions, int row, GridData gridData)
         {
@@ -187,13 +177,19 @@ namespace com.miletra.grid
 
         private void WriteCellAttributes(int rowNum, int colNum, GridData gridData, HtmlTextWriter writer)
         {
+            WriteCellAttributes(rowNum, colNum, gridData, writer, false);
+        }
+
+        /// <summary>forXslt 时属性值中的花括号成对写出（XSLT 的属性值模板）</summary>
+        private void WriteCellAttributes(int rowNum, int colNum, GridData gridData, HtmlTextWriter writer, bool forXslt)
+        {
             for (int i = 0; i < _attributeNames.Length && i < _attributeAdapters.Length; i++)
             {
                 if (_attributeAdapters[i] == null)
                     continue;
                 string value = _attributeAdapters[i].GetAttrValue(gridData, rowNum, colNum, _attributeNames[i]);
                 if (!string.IsNullOrEmpty(value))
-                    writer.WriteAttribute(_attributeNames[i], _isXslt ? value.Replace("{", "{{").Replace("}", "}}") : value, true);
+                    writer.WriteAttribute(_attributeNames[i], forXslt ? value.Replace("{", "{{").Replace("}", "}}") : value, true);
             }
         }
     }
