@@ -105,7 +105,7 @@ namespace CaltaFen.ROL.Query
                 {
                     return;
                 }
-                // A display count of 0 shows every rank, one per option.
+                // value chosen here: a display count of 0 shows every rank, one per option.
                 int rankCount = ((Sort)rule).DisplayCount > 0 ? ((Sort)rule).DisplayCount : topic.OptionsX.Count;
                 foreach (MultiChoiceDefine option in topic.OptionsX)
                 {

@@ -13,6 +13,7 @@ namespace CaltaFen.ROL.UI.Common.FormulaVar
         // value chosen here: the variable input page's address (the page itself is not in the first commit)
         private const string VariableInputUrl = "~/Modules/Common/FormulaVar/VariableInput.ascx";
 
+        // value chosen here: the window's title
         private const string VariableInputTitle = "参变量输入";
 
         // value chosen here: window size in pixels
