@@ -80,5 +80,13 @@ namespace CaltaFen.ROL.Definitions
 		/// client twin CsWorkflowToolBarPlug.OnComment sets None at the same place.
 		/// </summary>
 		InputComment = fc_None,
+		/// <summary>
+		/// No check option: DataInputFmlPlugin returns it when the unit has no work item, and FormulaRunUtil reads None as "no workflow check kind".
+		/// </summary>
+		Normal = fc_None,
+		/// <summary>
+		/// No check option set on the workflow node (CsDataInputFmlPlugin.CanUploadIfExplainedInWorkflow): None, as FormulaRunUtil reads it.
+		/// </summary>
+		UnSpecific = fc_None,
 	}
 }

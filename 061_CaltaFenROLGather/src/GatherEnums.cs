@@ -53,6 +53,14 @@ namespace CaltaFen.ROL.Gather
         /// To minus: the value NodeGatherCtrl.UI2Condition uses.
         /// </summary>
         ToMinus = 4,
+        /// <summary>
+        /// Down: the ordinary node gather of the children into the parent (CsDataInputFmlPlugin.PreparaAndGather), to the group table.
+        /// </summary>
+        Down = cd_GatherToGroupTable,
+        /// <summary>
+        /// Up: the upward gather that CsDataInputFmlPlugin.PreparaAndGather fills the report-type flags for.
+        /// </summary>
+        Up = 5, // value chosen here: distinct from the other directions
     }
 }
 

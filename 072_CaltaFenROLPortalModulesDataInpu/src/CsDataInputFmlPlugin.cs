@@ -385,7 +385,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
             gatherChildren.Group = "Group_UnitApplication";
             gatherChildren.SubGroup = "Group_UnitApplication";
             gatherChildren.Order = "2";
-            _studio.ToolBar.AddItem(gatherChildren, OnGatherNode);
+            _studio.ToolBar.AddItem(gatherChildren, OnGatherChildren);
 
             var gatherAllChildren = new ToolItem();
             gatherAllChildren.Name = "DataInput_Gather_Children_All";
@@ -398,7 +398,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
             gatherAllChildren.Group = "Group_UnitApplication";
             gatherAllChildren.SubGroup = "Group_UnitApplication";
             gatherAllChildren.Order = "2";
-            _studio.ToolBar.AddItem(gatherAllChildren, OnGatherNodeAll);
+            _studio.ToolBar.AddItem(gatherAllChildren, OnGatherAllChildren);
 
             var copyAllChildData = new ToolItem();
             copyAllChildData.Name = "DataInput_CopyChildenData";
@@ -933,9 +933,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
         }
         private void EnableButton(string buttonname, bool enabled)
         {
-            if (_studio.ToolBar is WebToolbar)
+            if (_studio.ToolBar is CaltaFen.ROL.UI.Controls.New.WebToolbar)
             {
-                var toolBar = _studio.ToolBar as WebToolbar;
+                var toolBar = _studio.ToolBar as CaltaFen.ROL.UI.Controls.New.WebToolbar;
                 toolBar.SetItemEnable(buttonname, enabled);
             }
             return;

@@ -1193,7 +1193,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
         /// (element 0) is kept.
         /// </summary>
         private void EnableButton(string buttonname, bool enabled) {
-            var dic = ((WebToolbarProvider)this._studio.ToolBar.Provider).ItemStates;
+            var dic = ((WebToolbarProvider)((WebToolbar)this._studio.ToolBar).Provider).ItemStates;
             if (dic.ContainsKey(buttonname))
             {
                 _studio.ToolBar.UpdateItemState(buttonname, dic[buttonname][0], enabled);

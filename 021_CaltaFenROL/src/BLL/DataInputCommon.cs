@@ -4042,7 +4042,7 @@ namespace CaltaFen.ROL.BLL
         /// <param name="taskId">任务ID</param>
         /// <param name="getPeriodDimName">是否获取时期维度名</param>
         /// <returns>主控实体的ID</returns>
-        public static string GetEntityDimName(IContext context, int taskId, bool getPeriodDimName)
+        public static string GetEntityDimName(IContext context, int taskId, bool getPeriodDimName = false)
         {
             if (context == null)
             {
