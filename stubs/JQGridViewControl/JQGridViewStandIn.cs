@@ -64,10 +64,6 @@ namespace JQGridViewControl
         }
 
         /// <summary>
-        /// Repaints unless an update is under way (BeginUpdate … EndUpdate) or the change is a
-        /// BeforeDrawCell handler's, made for the drawing under way.
-        /// </summary>
-        /// <summary>
         /// Whether cell data has been entered or written since the grid was loaded or replaced
         /// (GridData.Modified); the caller may also set or clear it.
         /// </summary>
@@ -77,6 +73,10 @@ namespace JQGridViewControl
             set { this.modified = value; }
         }
 
+        /// <summary>
+        /// Repaints unless an update is under way (BeginUpdate … EndUpdate) or the change is a
+        /// BeforeDrawCell handler's, made for the drawing under way.
+        /// </summary>
         internal void Changed()
         {
             if (this.updateCount == 0 && !this.painting)
