@@ -320,8 +320,8 @@ namespace JQGridViewControl
         cellTextCenter = ctaCenter,
         cellTextLeft = ctaFore,
         Align_Center = ctaCenter,
-        txHorzLeft = ctaFore,
-        txHorzRight = ctaBack,
+        txHorzLeft = ctaFore, // value chosen here: left, as cellTextLeft
+        txHorzRight = ctaBack, // value chosen here: right, the other end from ctaFore
     }
 
     [Guid("3B6E3529-9E42-47F3-90DA-39CB272B75E7")]
@@ -610,9 +610,9 @@ namespace JQGridViewControl
         mcsChecked = csChecked,
         mcsUnchecked = csUnChecked,
         ccsUnchecked = csUnChecked,
-        ccsUnChecked = csUnChecked,
-        cctsOpen = csUnChecked,
-        cctsSelected = csChecked,
+        ccsUnChecked = csUnChecked, // value chosen here: ccsUnchecked spelt with a capital C
+        cctsOpen = csUnChecked, // value chosen here: UcManualCttNew toggles it with cctsSelected, so it is the unchecked state
+        cctsSelected = csChecked, // value chosen here: the checked state UcManualCttNew toggles cctsOpen with
     }
 
     /// <summary>
@@ -725,11 +725,11 @@ namespace JQGridViewControl
         cdtBool = cdtBoolean,
         txDataGraphic = cdtGraphic,
         xdStringType = cdtText,
-        dtCheckBox = cdtControl,
-        IsCheckBox = cdtControl,
-        cdtControlCell = cdtControl,
-        IsText = cdtText,
-        txDataMemo = cdtText,
+        dtCheckBox = cdtControl, // value chosen here: a check box is a control cell
+        IsCheckBox = cdtControl, // value chosen here: a check box is a control cell
+        cdtControlCell = cdtControl, // value chosen here: the control cell by its longer name
+        IsText = cdtText, // value chosen here: plain text
+        txDataMemo = cdtText, // value chosen here: text (AttachManageCtrl makes the memo cell multi-line itself)
     }
 
     [Guid("C9CEF371-690A-4ED5-84AE-28DBCF9DD127")]
@@ -877,7 +877,7 @@ namespace JQGridViewControl
         /// Txed tree: the value CellPorpDialog.okBtn_Click uses.
         /// </summary>
         txedTree = 12,
-        em_normal = emDefault,
+        em_normal = emDefault, // value chosen here: the normal edit mode is the default one
     }
 
     [Guid("436022E8-3173-4079-B25F-355B35D50BB6")]

@@ -22,7 +22,7 @@ namespace CaltaFen.GridViewComm
             Label label = new Label() { Text = caption + "(像素)", Location = new Point(12, 17), AutoSize = true };
             _numSize = new NumericUpDown();
             _numSize.Minimum = 0;
-            _numSize.Maximum = 10000;
+            _numSize.Maximum = 10000; // value chosen here
             _numSize.SetBounds(90, 14, 100, 21);
             Button btnOk = new Button() { Text = "确定" };
             btnOk.SetBounds(34, 48, 75, 23);

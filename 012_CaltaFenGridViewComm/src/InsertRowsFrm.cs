@@ -16,7 +16,7 @@ namespace CaltaFen.GridViewComm
             Label label = new Label() { Text = "数量", Location = new Point(12, 17), AutoSize = true };
             NUM_RowCount = new NumericUpDown();
             NUM_RowCount.Minimum = 1;
-            NUM_RowCount.Maximum = 10000;
+            NUM_RowCount.Maximum = 10000; // value chosen here
             NUM_RowCount.Value = 1;
             NUM_RowCount.SetBounds(60, 14, 120, 21);
             Button btnOk = new Button() { Text = "确定", DialogResult = DialogResult.OK };

@@ -44,7 +44,7 @@ namespace CaltaFen.GridViewComm
         {
             Label label = new Label() { Text = caption, Location = new Point(12, 17 + line * 28), AutoSize = true };
             num.Minimum = 0;
-            num.Maximum = 100000;
+            num.Maximum = 100000; // value chosen here
             num.SetBounds(100, 14 + line * 28, 100, 21);
             this.Controls.Add(label);
             this.Controls.Add(num);

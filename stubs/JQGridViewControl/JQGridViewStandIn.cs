@@ -744,7 +744,7 @@ namespace JQGridViewControl
                 return;
             }
             float width = edge >= TxCellEdgeStyle.cesStrong && edge <= TxCellEdgeStyle.cesStrongDot ? 3
-                : edge >= TxCellEdgeStyle.cesThick && edge <= TxCellEdgeStyle.cesDoubleDot ? 2 : 1;
+                : edge >= TxCellEdgeStyle.cesThick && edge <= TxCellEdgeStyle.cesDoubleDot ? 2 : 1; // value chosen here: the pen widths
             using (Pen pen = new Pen(FromOle((uint)color), width))
             {
                 switch (edge)
