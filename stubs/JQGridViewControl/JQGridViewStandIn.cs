@@ -64,10 +64,6 @@ namespace JQGridViewControl
         }
 
         /// <summary>
-        /// Repaints unless an update is under way (BeginUpdate … EndUpdate) or the change is a
-        /// BeforeDrawCell handler's, made for the drawing under way.
-        /// </summary>
-        /// <summary>
         /// Whether cell data has been entered or written since the grid was loaded or replaced
         /// (GridData.Modified); the caller may also set or clear it.
         /// </summary>
@@ -77,6 +73,10 @@ namespace JQGridViewControl
             set { this.modified = value; }
         }
 
+        /// <summary>
+        /// Repaints unless an update is under way (BeginUpdate … EndUpdate) or the change is a
+        /// BeforeDrawCell handler's, made for the drawing under way.
+        /// </summary>
         internal void Changed()
         {
             if (this.updateCount == 0 && !this.painting)
@@ -744,7 +744,7 @@ namespace JQGridViewControl
                 return;
             }
             float width = edge >= TxCellEdgeStyle.cesStrong && edge <= TxCellEdgeStyle.cesStrongDot ? 3
-                : edge >= TxCellEdgeStyle.cesThick && edge <= TxCellEdgeStyle.cesDoubleDot ? 2 : 1;
+                : edge >= TxCellEdgeStyle.cesThick && edge <= TxCellEdgeStyle.cesDoubleDot ? 2 : 1; // value chosen here: the pen widths
             using (Pen pen = new Pen(FromOle((uint)color), width))
             {
                 switch (edge)
