@@ -12,7 +12,6 @@ using CaltaFen.ROL.UI.DataInput.MSG;
 
 using CaltaFen.ROL.UI.DataInput.Win;
 using com.miletra.authority.accredit.authtarget;
-using CaltaFen.ROL.UI.Definitions.Filter;
 using CaltaFen.Framework.Host;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Authority;
@@ -35,32 +34,20 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Query.DataAccess;
 using CaltaFen.ROL.Query.DataAccess.ConvertQuery;
-using CaltaFen.ROL.UI.DataInput.QueryResult.Mapping;
 using CaltaFen.ROL.UI.DataInput.QueryResult.FromGraph;
 using CaltaFen.ROL.UI.DataInput.QueryResult.ORMap;
 using CaltaFen.ROL.UI.DataInput.QueryResult.ToGraph;
 using CaltaFen.ROL.UI.DataInput.QueryResult;
 using CaltaFen.ROL.UI.DataInput.FormPanel;
-using CaltaFen.ROL.UI.DataAccess;
 using CaltaFen.ROL.Export;
-using CaltaFen.ROL.UI.Definitions;
 
 using com.miletra.expression.common;
-using CaltaFen.ROL.UI.Definitions.Widget;
 using CaltaFen.ROL.UI;
-using CaltaFen.ROL.UI.DataInput.Web;
-using CaltaFen.ROL.UI.DataInput.Web.JSON;
-using CaltaFen.ROL.UI.DataInput.UI.Common.Data;
 using CaltaFen.ROL.UI.Controls.View;
 using CaltaFen.ROL.UI.Common;
 using com.miletra.analyzer.formula.check.dna;
-using CaltaFen.ROL.UI.DataInput.Web.JSON.Serialize;
 using com.miletra.analyzer.formula.check;
-using CaltaFen.ROL.UI.DataInput.UI.Common;
 using CaltaFen.ROL.UI.Model;
-using CaltaFen.ROL.UI.DataInput.Forms;
-using CaltaFen.ROL.UI.DataInput.UI.Common.Utils;
-using CaltaFen.ROL.UI.DataInput.Web.Cell;
 using com.miletra.dna.core.type;
 using com.miletra.dna.core.def.query;
 using com.miletra.dna.core;
@@ -68,6 +55,8 @@ using com.miletra.dna.core;
 
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
 {
+    // The sibling namespace FmlPlugin.Comment is found before the imported type, so the type is named here.
+    using Comment = CaltaFen.ROL.Workflow.Report.Comment.Comment;
     #region 数据上传方式下的工作流菜单插件
     /// <summary>
     /// 数据上传方式下的工作流菜单插件
