@@ -104,6 +104,10 @@ namespace CaltaFen.ROL.Query {
         /// Template counterpart of GetRootQueryModalGroups for one funType.
         /// </summary>
         List<QueryModalDefine> GetRootQueryModals(int funType);
+        /// <summary>
+        /// The shared templates listed for one share type.
+        /// </summary>
+        List<QueryModalDefine> QueryShareModal(QueryShareType shareType);
         #endregion
 
         #region QueryInfo

@@ -26,6 +26,14 @@ namespace CaltaFen.ROL.Query
 
         public QueryModalShareType ShareType { get; set; }
 
+        /// <summary>
+        /// The key of the template's node in a template tree: a two-character prefix before the ID.
+        /// </summary>
+        public string GenTreeId()
+        {
+            return "m#" + ID; // value chosen here: prefix of template nodes, beside "g#" of groups
+        }
+
         private string _Description;
         public string Description
         {

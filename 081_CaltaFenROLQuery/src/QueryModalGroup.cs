@@ -39,6 +39,15 @@ namespace CaltaFen.ROL.Query
         public QueryModalShareType ShareType { get; set; }
 
         /// <summary>
+        /// The key of the group's node in a template tree: a two-character prefix before the ID,
+        /// which the tree reads back when the node is expanded.
+        /// </summary>
+        public string GenTreeId()
+        {
+            return "g#" + ID; // value chosen here: prefix of group nodes, beside the root key "0#"
+        }
+
+        /// <summary>
         /// Title must be non-empty and 1 to 255 characters. Description is checked for the same
         /// length range.
         /// </summary>

@@ -52,5 +52,16 @@ namespace CaltaFen.ROL.UI.Controls
 
         /// <summary>Named values sent to the client with the node.</summary>
         public System.Collections.Generic.Dictionary<string, string> CustomDatas { get; set; }
+
+        /// <summary>A number the tree keeps with the node, e.g. what kind of node it is.</summary>
+        public int Value { get; set; }
+
+        /// <summary>Further data sent to the client with the node.</summary>
+        public object ExtData { get; set; }
+
+        public object ExtData2 { get; set; }
+
+        /// <summary>Named attributes sent to the client with the node.</summary>
+        public System.Collections.Generic.Dictionary<string, object> Attrs { get; set; }
     }
 }

@@ -53,6 +53,15 @@ namespace Portal.API
             return result;
         }
 
+        /// <summary>
+        /// The parameters of the module the current request shows (its TabRef and ModuleRef).
+        /// </summary>
+        public static List<global::Portal.ModulePara> GetCurrentModuleParas()
+        {
+            System.Web.HttpRequest request = System.Web.HttpContext.Current.Request;
+            return GetModuleParas(request["TabRef"], request["ModuleRef"]);
+        }
+
         private string RequestValue(string name)
         {
             System.Web.HttpContext context = Context;

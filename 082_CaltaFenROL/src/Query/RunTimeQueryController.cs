@@ -291,6 +291,14 @@ namespace CaltaFen.ROL.Query
             return Query.DataAccess.Cache.QueryCacheFactory.QueryCaches.GetRootQueryModals(funType);
         }
 
+        /// <summary>
+        /// The templates of the FunType the share type stands for that are set to be shared.
+        /// </summary>
+        public List<QueryModalDefine> QueryShareModal(QueryShareType shareType)
+        {
+            return GetAllQueryModalDefines((int)shareType).FindAll(m => m.ShareType == QueryModalShareType.Yes);
+        }
+
 
         public int GetSeqForNextByQueryModalDefine()
         {

@@ -62,7 +62,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Base
                 if (_moduleParas == null)
                 {
                     _moduleParas =
-                        Portal.API.Module.GetCurrentModuleParas();
+                        global::Portal.API.Module.GetCurrentModuleParas();
                 }
                 return _moduleParas;
             }
@@ -131,7 +131,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Base
                 //显示分组内容
                 var c = QueryCacheFactory.GetAuthQueryController(this.Context);
 
-                var groups = c.QueryChildModalGroups(this.RealParentId);
+                var groups = c.GetChildQueryModalGroups(this.RealParentId, this.FunType);
                 bool hasGroups = false;
 
                 foreach (var group in groups)
@@ -172,7 +172,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Base
                         var modalTreeItem = new TreeItem();
                         modalTreeItem.Key = modDefine.GenTreeId() + "0";
                         modalTreeItem.HasChildren = false;
-                        modalTreeItem.ExtData = modDefine.ResourceId;
+                        modalTreeItem.ExtData = modDefine.ResKey;
                         modalTreeItem.Title = modDefine.Title;
                         modalTreeItem.ImgClassName = "entitymanage_treeitem_define";
                         modalTreeItem.ToolTip = modDefine.Title;
@@ -186,13 +186,13 @@ namespace CaltaFen.ROL.UI.QueryPanel.Base
                     // 9, two items are produced.
                     var taskIdDict = new Dictionary<int, string>();
    
-                    foreach (var modalDefine in c.QueryChildModals(this.RealParentId))
+                    foreach (var modalDefine in c.GetQueryModalByGroupID(this.RealParentId, this.FunType))
                     {
-                        if (this.FunType == ((int)modalDefine.Preference.FormType))
+                        if (this.FunType == ((int)modalDefine.FunType))
                         {
                             // Assumes every model has at least one task ID; an empty TaskIds list
                             // throws.
-                            int taskId = modalDefine.TaskIds[0];
+                            int taskId = c.FindOneQueryService(modalDefine.ID).TaskIds[0];
                             if (taskIdDict.ContainsKey(taskId))
                             {
                                 continue;
@@ -210,15 +210,15 @@ namespace CaltaFen.ROL.UI.QueryPanel.Base
                             modalTreeItem.ToolTip = modalDefine.Title;
                             modalTreeItem.Value = 0;
 
-                            var param = new PageParam(modalDefine.ModalId);
+                            var param = new PageParam(modalDefine.ID);
                             param.Name = modalDefine.Title;
-                            param.Type = (int)modalDefine.Preference.FormType;
-                            param.TaskId = modalDefine.TaskIds[0];
+                            param.Type = (int)modalDefine.FunType;
+                            param.TaskId = taskId;
 
                             modalTreeItem.ExtData = ViewType.HTML.ToString();
                             modalTreeItem.ExtData2 = param;
                             modalTreeItem.Attrs = new Dictionary<string, object>();
-                            modalTreeItem.Attrs.Add("key1", modalDefine.ResourceId);
+                            modalTreeItem.Attrs.Add("key1", modalDefine.ResKey);
 
                             yield return modalTreeItem;
                      
