@@ -118,34 +118,32 @@ namespace CaltaFen.ROL.UI.Controls.New
 
         private Dictionary<string, bool> States(string key)
         {
-            Dictionary<string, bool> states = Provider[key] as Dictionary<string, bool>;
-            if (states == null)
-            {
-                states = new Dictionary<string, bool>();
-                IDictionary sent = Provider[key] as IDictionary;
-                if (sent != null)
-                {
-                    foreach (DictionaryEntry e in sent) states[Convert.ToString(e.Key)] = Convert.ToBoolean(e.Value);
-                }
-                Provider[key] = states;
-            }
-            return states;
+            return Entries(key, Convert.ToBoolean);
         }
 
         private Dictionary<string, object> Values(string key)
         {
-            Dictionary<string, object> values = Provider[key] as Dictionary<string, object>;
-            if (values == null)
+            return Entries(key, value => value);
+        }
+
+        /// <summary>
+        /// The map kept under key: as set here, else built from what the client sent (each value
+        /// converted), else empty; it is kept under key for the rest of the request.
+        /// </summary>
+        private Dictionary<string, T> Entries<T>(string key, Func<object, T> convert)
+        {
+            Dictionary<string, T> entries = Provider[key] as Dictionary<string, T>;
+            if (entries == null)
             {
-                values = new Dictionary<string, object>();
+                entries = new Dictionary<string, T>();
                 IDictionary sent = Provider[key] as IDictionary;
                 if (sent != null)
                 {
-                    foreach (DictionaryEntry e in sent) values[Convert.ToString(e.Key)] = e.Value;
+                    foreach (DictionaryEntry e in sent) entries[Convert.ToString(e.Key)] = convert(e.Value);
                 }
-                Provider[key] = values;
+                Provider[key] = entries;
             }
-            return values;
+            return entries;
         }
     }
 }
