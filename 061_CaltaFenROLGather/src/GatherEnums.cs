@@ -56,7 +56,7 @@ namespace CaltaFen.ROL.Gather
         /// <summary>
         /// Down: the ordinary node gather of the children into the parent (CsDataInputFmlPlugin.PreparaAndGather), to the group table.
         /// </summary>
-        Down = cd_GatherToGroupTable,
+        Down = cd_GatherToGroupTable, // value chosen here: no source names the member Down stands for
         /// <summary>
         /// Up: the upward gather that CsDataInputFmlPlugin.PreparaAndGather fills the report-type flags for.
         /// </summary>
