@@ -1190,13 +1190,13 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
         }
         /// <summary>
         /// Only buttons already known to the toolbar are touched, and their current visibility
-        /// (element 0) is kept.
+        /// is kept.
         /// </summary>
         private void EnableButton(string buttonname, bool enabled) {
-            var dic = ((WebToolbarProvider)((WebToolbar)this._studio.ToolBar).Provider).ItemStates;
+            var dic = ((CaltaFen.ROL.UI.Controls.New.WebToolbar)this._studio.ToolBar).VisibleStates;
             if (dic.ContainsKey(buttonname))
             {
-                _studio.ToolBar.UpdateItemState(buttonname, dic[buttonname][0], enabled);
+                _studio.ToolBar.UpdateItemState(buttonname, dic[buttonname], enabled);
             }
         }
     

@@ -82,6 +82,14 @@ namespace CaltaFen.ROL.UI.Controls.New
             States("EnabledStates")[name] = enable;
         }
 
+        /// <summary>
+        /// Whether each known item is visible, by name.
+        /// </summary>
+        public Dictionary<string, bool> VisibleStates
+        {
+            get { return States("VisibleStates"); }
+        }
+
         public void SetItemEnable(string name, bool enable)
         {
             States("EnabledStates")[name] = enable;
