@@ -141,13 +141,21 @@ namespace CaltaFen.CommonControl
         {
             using (CommonMsgDlg dlg = new CommonMsgDlg(caption, text, buttons, icon))
             {
-                Form owner = Form.ActiveForm;
-                if (owner != null && !owner.InvokeRequired && owner.Visible)
-                {
-                    return dlg.ShowDialog(owner);
-                }
-                return dlg.ShowDialog();
+                return ShowOverActiveForm(dlg);
             }
+        }
+
+        /// <summary>
+        /// Shows the dialog owned by the active form when that form can own it, else unowned.
+        /// </summary>
+        private static DialogResult ShowOverActiveForm(CommonMsgDlg dlg)
+        {
+            Form owner = Form.ActiveForm;
+            if (owner != null && !owner.InvokeRequired && owner.Visible)
+            {
+                return dlg.ShowDialog(owner);
+            }
+            return dlg.ShowDialog();
         }
 
         /// <summary>
@@ -232,12 +240,7 @@ namespace CaltaFen.CommonControl
                     dlg.AcceptButton = dlg.CancelButton;
                     dlg.ActiveControl = (System.Windows.Forms.Control)dlg.CancelButton;
                 }
-                Form owner = Form.ActiveForm;
-                if (owner != null && !owner.InvokeRequired && owner.Visible)
-                {
-                    return dlg.ShowDialog(owner);
-                }
-                return dlg.ShowDialog();
+                return ShowOverActiveForm(dlg);
             }
         }
 
