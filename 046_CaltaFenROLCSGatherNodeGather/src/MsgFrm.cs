@@ -51,6 +51,7 @@ namespace CaltaFen.ROL.CS.Gather.NodeGather
         {
             get
             {
+                // value chosen here: the wording; the range and direction texts are NodeGatherCtrl's radio button captions
                 string forms = CurrentForm == null
                     ? string.Format("全部表单（{0}张）", AllFormCount)
                     : string.Format("选中的{0}张表单", CurrentForm.Length);

@@ -51,7 +51,7 @@ namespace CaltaFen.ROL.Client.CFS.UIComps
                 }
                 else if (!labelSet)
                 {
-                    footRow.CreateCell(col - firstCol).SetCellValue("合计");
+                    footRow.CreateCell(col - firstCol).SetCellValue("合计"); // value chosen here: the foot row's label
                     labelSet = true;
                 }
             }
