@@ -1,4 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
+using CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Core.Engine;
 using CaltaFen.ROL.UI.DataInput.MSG;
@@ -41,6 +47,49 @@ namespace CaltaFen.ROL.Tests
             domain.SendMessage("GlobalBase", TaskChangeMsg.MsgTypeStr, new TaskChangeMsg());
             Assert.Empty((Dictionary<string, bool>)toolbar.Provider["EnabledStates"]);
             Assert.Equal("DataInput_Fml_CalcForm", Assert.Single((ToolItem[])toolbar.Provider["Items"]).Name);
+        }
+        /// <summary>A data-entry studio whose only answer is its toolbar.</summary>
+        private class Studio : RealProxy
+        {
+            private readonly IPFSToolBar _toolbar;
+
+            public Studio(IPFSToolBar toolbar) : base(typeof(IPluggableFormStudio)) { _toolbar = toolbar; }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                object result = call.MethodName == "get_ToolBar" ? _toolbar : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void FormulaPluginTurnsOffItsButtonsOnThePagesToolbarKeepingTheirVisibility()
+        {
+            var domain = new EngineDomain("DataInput", new Dictionary<string, object>());
+            var toolbar = new ToolbarBase();
+            typeof(CaltaFen.ROL.UI.Core.Model).GetProperty("Domain").SetValue(toolbar, domain);
+            toolbar.Load();
+            IPFSToolBar plugged = toolbar;
+            plugged.AddItem(new ToolItem { Name = "DataInput_Fml_CalcForm", CanClick = true }, name => { });
+            plugged.AddItem(new ToolItem { Name = "DataInput_Fml_CheckAll", CanClick = true }, name => { });
+            plugged.UpdateItemState("DataInput_Fml_CalcForm", true, true);
+            plugged.UpdateItemState("DataInput_Fml_CheckAll", false, true);
+
+            var plugin = (DataInputFmlPlugin)FormatterServices.GetUninitializedObject(typeof(DataInputFmlPlugin));
+            typeof(DataInputFmlPlugin).GetField("_studio", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(plugin, new Studio(toolbar).GetTransparentProxy());
+            typeof(DataInputFmlPlugin).GetMethod("EnabledButtonState", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(plugin, new object[] { false });
+
+            var visible = (Dictionary<string, bool>)toolbar.Provider["VisibleStates"];
+            var enabled = (Dictionary<string, bool>)toolbar.Provider["EnabledStates"];
+            Assert.False(enabled["DataInput_Fml_CalcForm"]);
+            Assert.False(enabled["DataInput_Fml_CheckAll"]);
+            Assert.True(visible["DataInput_Fml_CalcForm"]);
+            Assert.False(visible["DataInput_Fml_CheckAll"]);
+            // buttons the toolbar does not know (upload, export, delete) are not added
+            Assert.Equal(2, enabled.Count);
         }
     }
 }
