@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.Tests
         private const string Envelope =
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>{0}</soap:Body></soap:Envelope>";
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -28,7 +28,7 @@ namespace CaltaFen.ROL.Tests
         }
 
         // Answers one SOAP call per body (status 500 for a soap:Fault) and returns path|SOAPAction|request of each.
-        private static Task<List<string>> Serve(HttpListener listener, params string[] bodies)
+        internal static Task<List<string>> Serve(HttpListener listener, params string[] bodies)
         {
             return Task.Run(() =>
             {
