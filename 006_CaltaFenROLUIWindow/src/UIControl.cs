@@ -266,6 +266,19 @@ namespace CaltaFen.ROL.UI.Window
             form?.Close();
         }
 
+        /// <summary>
+        /// Closes the form that holds this control with the given result.
+        /// </summary>
+        protected void FormClose(DialogResult result)
+        {
+            Form form = ParentForm;
+            if (form != null)
+            {
+                form.DialogResult = result;
+                form.Close();
+            }
+        }
+
         public virtual void Init(object[] args)
         {
         }

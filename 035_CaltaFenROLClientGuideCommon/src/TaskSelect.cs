@@ -31,7 +31,7 @@ namespace CaltaFen.ROL.Client.GuideCommon
             btnOK = new Button { Text = "确定", DialogResult = DialogResult.None };
             btnCancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel };
             btnOK.Click += btnOK_Click;
-            btnCancel.Click += (sender, e) => CloseWith(DialogResult.Cancel);
+            btnCancel.Click += (sender, e) => FormClose(DialogResult.Cancel);
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
             buttons.Controls.Add(btnCancel);
             buttons.Controls.Add(btnOK);
@@ -50,16 +50,7 @@ namespace CaltaFen.ROL.Client.GuideCommon
                 CommonMsgDlg.WarnDlg(errstr);
                 return;
             }
-            CloseWith(DialogResult.OK);
-        }
-
-        private void CloseWith(DialogResult result)
-        {
-            Form form = FindForm();
-            if (form != null)
-            {
-                form.DialogResult = result;
-            }
+            FormClose(DialogResult.OK);
         }
     }
 }

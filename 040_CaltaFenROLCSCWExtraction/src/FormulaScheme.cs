@@ -178,22 +178,12 @@ namespace CaltaFen.ROL.CS.CWExtraction
                 StartDateTime = FormulaSchemeControl.GetPeriodBeginEndDay(StartPeriod).Split(',')[0];
                 EndDateTime = FormulaSchemeControl.GetPeriodBeginEndDay(EndPeriod).Split(',')[1];
             }
-            CloseWith(DialogResult.OK);
+            FormClose(DialogResult.OK);
         }
 
         private void BtnCancelClick(object sender, EventArgs e)
         {
-            CloseWith(DialogResult.Cancel);
-        }
-
-        private void CloseWith(DialogResult result)
-        {
-            Form form = this.FindForm();
-            if (form != null)
-            {
-                form.DialogResult = result;
-                form.Close();
-            }
+            FormClose(DialogResult.Cancel);
         }
     }
 }

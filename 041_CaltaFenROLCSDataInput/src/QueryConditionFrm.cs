@@ -32,24 +32,15 @@ namespace CaltaFen.ROL.CS.DataInput
             btnOK.Click += (sender, e) =>
             {
                 EntityKeyValue = entitySelect.SelectedEntities;
-                CloseWith(DialogResult.OK);
+                FormClose(DialogResult.OK);
             };
-            btnCancel.Click += (sender, e) => CloseWith(DialogResult.Cancel);
+            btnCancel.Click += (sender, e) => FormClose(DialogResult.Cancel);
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
             buttons.Controls.Add(btnCancel);
             buttons.Controls.Add(btnOK);
             Controls.Add(entitySelect);
             Controls.Add(buttons);
             Size = new System.Drawing.Size(560, 400);
-        }
-
-        private void CloseWith(DialogResult result)
-        {
-            Form form = FindForm();
-            if (form != null)
-            {
-                form.DialogResult = result;
-            }
         }
     }
 }

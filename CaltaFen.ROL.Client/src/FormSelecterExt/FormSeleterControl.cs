@@ -57,22 +57,12 @@ namespace CaltaFen.ROL.Client.FormSelecterExt
         private void BtnOkClick(object sender, EventArgs e)
         {
             FormDefineList = FormSelect.SelectedForms;
-            CloseWith(DialogResult.OK);
+            FormClose(DialogResult.OK);
         }
 
         private void BtnCancelClick(object sender, EventArgs e)
         {
-            CloseWith(DialogResult.Cancel);
-        }
-
-        private void CloseWith(DialogResult result)
-        {
-            Form form = this.FindForm();
-            if (form != null)
-            {
-                form.DialogResult = result;
-                form.Close();
-            }
+            FormClose(DialogResult.Cancel);
         }
     }
 }
