@@ -103,13 +103,7 @@ namespace CaltaFen.ROL.UI.Controls.Grid
         {
             if (loadDataSetting != null)
             {
-                FormSetting setting = loadDataSetting as FormSetting;
-                if (setting == null)
-                {
-                    setting = new FormSetting();
-                    foreach (KeyValuePair<string, object> item in loadDataSetting) setting[item.Key] = item.Value;
-                }
-                LoadDataSetting = setting;
+                LoadDataSetting = loadDataSetting as FormSetting ?? new FormSetting(loadDataSetting);
             }
             LoadData();
         }

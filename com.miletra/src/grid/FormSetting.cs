@@ -8,6 +8,15 @@ namespace com.miletra.grid
     /// </summary>
     public class FormSetting : Dictionary<string, object>
     {
+        public FormSetting()
+        {
+        }
+
+        /// <summary>载入设置：取名值表中的各项。</summary>
+        public FormSetting(IDictionary<string, object> values) : base(values)
+        {
+        }
+
         private Dictionary<string, object> Section(string name)
         {
             object value;
