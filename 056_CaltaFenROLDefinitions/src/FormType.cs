@@ -116,10 +116,7 @@ namespace CaltaFen.ROL.Definitions
         /// Folder: the value DataMergeNDetachManager.FormType2DataObjectType uses.
         /// </summary>
         Folder = 26,
-        /// <summary>
-        /// Form type attach: the value AttachmentsProvider.GetSource uses.
-        /// </summary>
-        FORM_TYPE_ATTACH = 27,
+        FORM_TYPE_ATTACH = Attachment,
         FORM_TYPE_ATTACHMENT = Attachment,
         /// <summary>
         /// Form type eledgersum: the value PrintTempletRuntimeController.SynchonousPrintTemplet and PrintTempletRuntimeController.SynchonousPrintTemplets use.
