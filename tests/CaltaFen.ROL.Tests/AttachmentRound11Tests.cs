@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
+using System.Web;
+using CaltaFen.ROL.DataAccess.Blob;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.DataInput.FormEditor;
+using CaltaFen.ROL.UI.ResourceManager;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// 091's AttachmentsProvider: the page asks for one template file of an attachment form by
+    /// formId and attach (the file's FileGuid); the form's binary data is a BlobFiles container.
+    /// </summary>
+    public class AttachmentRound11Tests
+    {
+        /// <summary>Answers QueryFormById with the one form given (any other call: null).</summary>
+        private class Views : RealProxy
+        {
+            private readonly FormDefine _form;
+
+            public Views(FormDefine form) : base(typeof(IRunTimeViewController)) { _form = form; }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                object result = call.MethodName == "QueryFormById" && (int)call.Args[0] == _form.ID ? _form : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        private static byte[] Get(AttachmentsProvider provider, string query)
+        {
+            var context = new HttpContext(new HttpRequest("", "http://127.0.0.1/res.axd", query), new HttpResponse(new StringWriter()));
+            var response = (ResourceResponse.ByteResponse)provider.GetSource(context);
+            return (byte[])typeof(ResourceResponse.ByteResponse)
+                .GetField("_content", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(response);
+        }
+
+        [Fact]
+        public void AttachmentTemplateFileIsServedByItsGuid()
+        {
+            var files = new BlobFiles();
+            var first = new BlobSection { FileName = "a.txt", DataStream = new MemoryStream(Encoding.UTF8.GetBytes("first file")) };
+            var second = new BlobSection { FileName = "b.txt", DataStream = new MemoryStream(Encoding.UTF8.GetBytes("the second")) };
+            files.AddFile(first);
+            files.AddFile(second);
+            var form = new FormDefine();
+            form.ID = 12;
+            form.FormType = FormType.FORM_TYPE_ATTACHMENT;
+            form.BinaryData = files.DataBytes;
+
+            var provider = new AttachmentsProvider();
+            typeof(AttachmentsProvider).GetField("m_SyncDao", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(provider, new Views(form).GetTransparentProxy());
+            try
+            {
+                Assert.Equal("the second", Encoding.UTF8.GetString(Get(provider, "formId=12&attach=" + second.FileGuid)));
+                Assert.Equal("first file", Encoding.UTF8.GetString(Get(provider, "formId=12&attach=" + first.FileGuid)));
+                Assert.Empty(Get(provider, "formId=12&attach=" + Guid.NewGuid()));
+            }
+            finally
+            {
+                TestConfig.UseClientConfig();
+            }
+        }
+    }
+}
