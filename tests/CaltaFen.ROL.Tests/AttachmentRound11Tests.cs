@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Text;
 using System.Web;
+using System.Web.SessionState;
 using CaltaFen.ROL.DataAccess.Blob;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.DataInput.FormEditor;
@@ -14,6 +16,8 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
+    /// 060's form pop-up over given forms (TableItemWebTab, FieldTableItemTab): the URL's InitForms
+    /// value is the session key under which 069's FormTreeWithSearch page reads the forms.
     /// 091's AttachmentsProvider: the page asks for one template file of an attachment form by
     /// formId and attach (the file's FileGuid); the form's binary data is a BlobFiles container.
     /// </summary>
@@ -66,6 +70,31 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
+                TestConfig.UseClientConfig();
+            }
+        }
+
+        [Fact]
+        public void FormPopUpOverGivenFormsFindsThemUnderItsInitFormsKey()
+        {
+            var current = HttpContext.Current;
+            try
+            {
+                var http = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+                SessionStateUtility.AddHttpSessionStateToContext(http, new HttpSessionStateContainer("s", new SessionStateItemCollection(),
+                    new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+                HttpContext.Current = http;
+
+                string url = CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FormTreeWithSearchService
+                    .GetFormTreeWithSearchUrl("d1", "formula", new List<int> { 5, 7 });
+                string key = HttpUtility.ParseQueryString(url.Substring(url.IndexOf('?') + 1))["InitForms"];
+                var forms = (List<int>)typeof(CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchService)
+                    .GetMethod("GetInItForms", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { key });
+                Assert.Equal(new[] { 5, 7 }, forms.ToArray());
+            }
+            finally
+            {
+                HttpContext.Current = current;
                 TestConfig.UseClientConfig();
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Web;
 
 namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 {
@@ -59,7 +60,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 
         /// <summary>
         /// With a form-id list the URL carries InitForms and no TaskId, so the pop-up is limited to
-        /// those forms.
+        /// those forms. The list is kept in the session under the InitForms value, where the page reads it.
         /// </summary>
         public static string GetFormTreeWithSearchUrl(string domainId, string prefixModelName, List<int> onlyShowFormIds)
         {
@@ -68,12 +69,15 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
                 throw new ArgumentNullException("onlyShowFormIds");
             }
 
+            // 页面按 InitForms 的值从 Session 取表单列表，所以列表存在这个 key 下
+            string formIdStr = GetFormIdStr(onlyShowFormIds);
+            HttpContext.Current.Session[formIdStr] = onlyShowFormIds;
             string formUrl =
                 "~/Modules/Common/FormSelect/FormTreeWithSearch.ascx?{0}={1}&{2}={3}&{4}={5}";
             return string.Format(formUrl
                 , DomainId, domainId
                 , PrefixDomainName, prefixModelName
-                , InitForms, GetFormIdStr(onlyShowFormIds));
+                , InitForms, formIdStr);
         }
 
 
