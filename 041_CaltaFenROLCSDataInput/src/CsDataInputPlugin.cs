@@ -792,7 +792,7 @@ namespace CaltaFen.ROL.CS.DataInput
         /// 数据修改后处理
         /// </summary>
         /// <param name="formeditor"></param>
-        private void Plugin_OnDataChange(IFormEditor formeditor, string state, object data)
+        private void Plugin_OnDataChange(CaltaFen.ROL.UI.DataInput.FormEditor.IFormEditor formeditor, string state, object data)
         {
             UpdateToolBarItemState();
             // Any edit disables adding or removing dimension options until the data is saved and

@@ -1384,20 +1384,20 @@ namespace CaltaFen.ROL.CS.DataInput
         #endregion
 
         #region 解释事件到WebAction
-        public void Command()
+        public bool Command()
         {
             // _currentItemCode is set by a click and cleared after the action. A second Command()
             // call without a new click does nothing.
             if (string.IsNullOrEmpty(_currentItemCode) || !_itemsDic.ContainsKey(_currentItemCode))
             {
-                return;
+                return false;
             }
             ToolItem toolItem = _itemsDic[_currentItemCode];
 
             //半闭合状态下,结点是不可选中的,所以工具栏项是可见的,但是也不可点击
             if (!toolItem.CanClick)
             {
-                return;
+                return false;
             }
 
             // The action string is looked up by the item Name under the "ModelNCsToolBarBase" key.
@@ -1408,6 +1408,7 @@ namespace CaltaFen.ROL.CS.DataInput
             this.Action(action);
 
             _currentItemCode = string.Empty;
+            return true;
         }
 
         /// <summary>

@@ -21,6 +21,9 @@ namespace CaltaFen.ROL.UI.DataInput.Plugin
         /// </summary>
         System.Windows.Forms.ToolStripItem SetToolItemStyle(string name, out ToolItem toolItem);
 
-        void Command();
+        /// <summary>
+        /// Runs the action of the clicked item; false when there is no clickable item to run.
+        /// </summary>
+        bool Command();
     }
 }
