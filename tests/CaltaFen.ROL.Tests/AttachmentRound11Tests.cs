@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Text;
 using System.Web;
 using System.Web.SessionState;
@@ -23,21 +21,6 @@ namespace CaltaFen.ROL.Tests
     /// </summary>
     public class AttachmentRound11Tests
     {
-        /// <summary>Answers QueryFormById with the one form given (any other call: null).</summary>
-        private class Views : RealProxy
-        {
-            private readonly FormDefine _form;
-
-            public Views(FormDefine form) : base(typeof(IRunTimeViewController)) { _form = form; }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                object result = call.MethodName == "QueryFormById" && (int)call.Args[0] == _form.ID ? _form : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         private static byte[] Get(AttachmentsProvider provider, string query)
         {
             var context = new HttpContext(new HttpRequest("", "http://127.0.0.1/res.axd", query), new HttpResponse(new StringWriter()));
@@ -61,7 +44,7 @@ namespace CaltaFen.ROL.Tests
 
             var provider = new AttachmentsProvider();
             typeof(AttachmentsProvider).GetField("m_SyncDao", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(provider, new Views(form).GetTransparentProxy());
+                .SetValue(provider, Stand.Of<IRunTimeViewController>((name, args) => name == "QueryFormById" && (int)args[0] == form.ID ? form : null));
             try
             {
                 Assert.Equal("the second", Encoding.UTF8.GetString(Get(provider, "formId=12&attach=" + second.FileGuid)));

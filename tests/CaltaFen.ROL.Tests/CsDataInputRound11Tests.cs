@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Text;
 using CaltaFen.Framework;
 using CaltaFen.Nep;
@@ -30,31 +28,6 @@ namespace CaltaFen.ROL.Tests
     /// </summary>
     public class CsDataInputRound11Tests
     {
-        /// <summary>An interface whose calls the given function answers by method name.</summary>
-        private class Stand : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-
-            private Stand(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-
-            public static T Of<T>(Func<string, object[], object> answer)
-            {
-                return (T)new Stand(typeof(T), answer).GetTransparentProxy();
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                object result = _answer(call.MethodName, call.Args);
-                Type returns = ((MethodInfo)call.MethodBase).ReturnType;
-                if (result == null && returns.IsValueType && returns != typeof(void))
-                {
-                    result = Activator.CreateInstance(returns);
-                }
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         /// <summary>A task with no master entities (so no period among the entity keys).</summary>
         private class Task : TaskDefine
         {
