@@ -13,7 +13,19 @@ namespace CaltaFen.ROL.CS.CWExtraction.ETL
     /// </summary>
     public class ETLModel : UIControl
     {
+        /// <summary>
+        /// 取数模型的数据项（EtlProcess.IEtlProcessProvider 中本窗口收发的各项）：引擎按本类的属性名收发模型的各项
+        /// </summary>
+        public class Provider
+        {
+            public string DefaultTaskId { get; set; }
+            public string DataAreaCode { get; set; }
+            public string EntityKeys { get; set; }
+            public string ExcuteMsg { get; set; }
+        }
+
         // value chosen here: the model name/type of the server model EtlProcessModel, after the ModelN/ModelT naming of the client windows.
+        // EtlProcessModel is a web WebForm (UI.Model), not a UI.Core.Model, so the client engine finds no class for this type.
         private const string ModelName = "ModelNEtlProcess";
         private const string ModelType = "ModelTEtlProcess";
 
@@ -21,16 +33,16 @@ namespace CaltaFen.ROL.CS.CWExtraction.ETL
 
         private ETLModel()
         {
-            Bind("DefaultTaskIdMember", "DefaultTaskId");
-            Bind("DataAreaCode", "DataAreaCode");
-            Bind("EntityKeysMember", "EntityKeys");
-            Bind("Msg", "ExcuteMsg");
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "DefaultTaskIdMember", Name = "DefaultTaskId" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "DataAreaCode", Name = "DataAreaCode" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "EntityKeysMember", Name = "EntityKeys" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "Msg", Name = "ExcuteMsg" });
             ModelDefine modelDefine = new ModelDefine();
             modelDefine.IsPostBack = false;
             modelDefine.ModelType = ModelType;
             modelDefine.Name = ModelName;
             modelDefine.Provider = _providerSource;
-            modelDefine.ProviderType = "CaltaFen.ROL.CS.CWExtraction.ETL.ETLModel.Provider";
+            modelDefine.ProviderType = typeof(Provider).FullName;
             modelDefine.References = null;
             modelDefine.State = CaltaFen.ROL.UI.Window.Core.ModelStateCode.Show;
             Models.Add(modelDefine);
@@ -74,15 +86,6 @@ namespace CaltaFen.ROL.CS.CWExtraction.ETL
         public void ProcessETL()
         {
             Action(ModelName + ".EtlMain");
-        }
-
-        private void Bind(string member, string name)
-        {
-            PropertyBinding binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = name;
-            _providerSource.Bindings.Add(binding);
         }
     }
 }

@@ -16,19 +16,31 @@ namespace CaltaFen.ROL.CS.DataInput.FileAttach
     /// </summary>
     public class UpLoadProcess : UIControl
     {
+        /// <summary>
+        /// 文件处理模型的数据项（ProviderConst.FileProcessProviderConst 的各项）：引擎按本类的属性名收发模型的各项。
+        /// The tree's FileProcessProviderConst.ProviderType "UI.CS.DataInput.FileProcess.Provider" names no type,
+        /// so the model's provider define is this class.
+        /// </summary>
+        public class Provider
+        {
+            public List<CsFileInfo> FileBuffers { get; set; }
+            public string FileSaveFolder { get; set; }
+            public List<CsFileInfo> DownLoadFileInfo { get; set; }
+        }
+
         private readonly ProviderSource _providerSource = new ProviderSource();
 
         public UpLoadProcess()
         {
-            Bind(ProviderConst.FileProcessProviderConst.FileBuffer, "FileBuffers");
-            Bind(ProviderConst.FileProcessProviderConst.FileSaveFolder, "FileSaveFolder");
-            Bind(ProviderConst.FileProcessProviderConst.DownLoadFileInfo, "DownLoadFileInfo");
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FileBuffers", Name = ProviderConst.FileProcessProviderConst.FileBuffer });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FileSaveFolder", Name = ProviderConst.FileProcessProviderConst.FileSaveFolder });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "DownLoadFileInfo", Name = ProviderConst.FileProcessProviderConst.DownLoadFileInfo });
             ModelDefine modelDefine = new ModelDefine();
             modelDefine.IsPostBack = false;
             modelDefine.ModelType = ModelConst.FileProcessConst.ModelType;
             modelDefine.Name = ModelConst.FileProcessConst.ModelName;
             modelDefine.Provider = _providerSource;
-            modelDefine.ProviderType = ProviderConst.FileProcessProviderConst.ProviderType;
+            modelDefine.ProviderType = typeof(Provider).FullName;
             modelDefine.References = null;
             modelDefine.State = CaltaFen.ROL.UI.Window.Core.ModelStateCode.Show;
             Models.Add(modelDefine);
@@ -68,15 +80,6 @@ namespace CaltaFen.ROL.CS.DataInput.FileAttach
             {
                 File.WriteAllBytes(Path.Combine(FileSaveFolder, fileInfo.FileName + fileInfo.DataType), fileInfo.FileBuffer ?? new byte[0]);
             }
-        }
-
-        private void Bind(string name, string member)
-        {
-            PropertyBinding binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = name;
-            _providerSource.Bindings.Add(binding);
         }
     }
 }

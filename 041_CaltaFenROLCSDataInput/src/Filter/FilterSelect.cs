@@ -15,9 +15,23 @@ namespace CaltaFen.ROL.CS.DataInput.Filter
     /// </summary>
     public class FilterSelect : UIControl
     {
-        // value chosen here: the model name/type of the server model CS/FilterSelect, after the ModelN/ModelT naming of the client windows.
+        /// <summary>
+        /// 筛选模型的数据项（FilterSelectModelConst 的各项）：引擎按本类的属性名收发模型的各项
+        /// </summary>
+        public class Provider
+        {
+            public int RegId { get; set; }
+            public int TaskId { get; set; }
+            public int FormId { get; set; }
+            public List<FormulaItemInfo> FormulaList { get; set; }
+            public string FormulaStr { get; set; }
+            public bool FloadOnlySum { get; set; }
+        }
+
+        // The model name as FilterSelectModelConst gives it; its ModelType "ModelTFilterSelect" names no class,
+        // so the type is the server model's full name, by which the engine finds it.
         private const string ModelName = "ModelNFilterSelect";
-        private const string ModelType = "ModelTFilterSelect";
+        private const string ModelType = "CaltaFen.ROL.Portal.Modules.DataInput.Plugin.CS.FilterSelect";
 
         private readonly ProviderSource _providerSource = new ProviderSource();
         private readonly ComboBox _cmbFormula = new ComboBox();
@@ -54,18 +68,18 @@ namespace CaltaFen.ROL.CS.DataInput.Filter
             Controls.Add(_btnCancel);
             Size = new System.Drawing.Size(400, 116);
 
-            Bind("RegIdMember", "RegId");
-            Bind("TaskIdMember", "TaskId");
-            Bind("FormIdMember", "FormId");
-            Bind("FormulaListMember", "FormulaList");
-            Bind("FormulaStrMember", "FormulaStr");
-            Bind("FloadOnlySumMember", "FloadOnlySum");
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "RegIdMember", Name = "RegId" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "TaskIdMember", Name = "TaskId" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FormIdMember", Name = "FormId" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FormulaListMember", Name = "FormulaList" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FormulaStrMember", Name = "FormulaStr" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FloadOnlySumMember", Name = "FloadOnlySum" });
             ModelDefine modelDefine = new ModelDefine();
             modelDefine.IsPostBack = false;
             modelDefine.ModelType = ModelType;
             modelDefine.Name = ModelName;
             modelDefine.Provider = _providerSource;
-            modelDefine.ProviderType = "CaltaFen.ROL.CS.DataInput.Filter.FilterSelect.Provider";
+            modelDefine.ProviderType = typeof(Provider).FullName;
             modelDefine.References = null;
             modelDefine.State = CaltaFen.ROL.UI.Window.Core.ModelStateCode.Show;
             Models.Add(modelDefine);
@@ -89,15 +103,6 @@ namespace CaltaFen.ROL.CS.DataInput.Filter
 
         /// <summary>只显示汇总数据</summary>
         public bool FloadOnlySumMember { get; set; }
-
-        private void Bind(string member, string name)
-        {
-            PropertyBinding binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = name;
-            _providerSource.Bindings.Add(binding);
-        }
 
         private void FilterSelect_Load(object sender, EventArgs e)
         {

@@ -68,10 +68,10 @@ namespace CaltaFen.ROL.CS.DataInput.Print
             Controls.Add(_formPrint);
             Size = new System.Drawing.Size(360, 88);
 
-            Bind("PrintTempletGroup");
-            Bind("CurrentPrintTemplet");
-            Bind("IsCustomTemplet");
-            Bind("AlertMsg");
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "PrintTempletGroup", Name = "PrintTempletGroup" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "CurrentPrintTemplet", Name = "CurrentPrintTemplet" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "IsCustomTemplet", Name = "IsCustomTemplet" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "AlertMsg", Name = "AlertMsg" });
             ModelDefine modelDefine = new ModelDefine();
             modelDefine.IsPostBack = false;
             modelDefine.ModelType = ModelType;
@@ -95,15 +95,6 @@ namespace CaltaFen.ROL.CS.DataInput.Print
 
         /// <summary>提示信息</summary>
         public string AlertMsg { get; set; }
-
-        private void Bind(string member)
-        {
-            PropertyBinding binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = member;
-            _providerSource.Bindings.Add(binding);
-        }
 
         private void PrintTempletSelect_Load(object sender, EventArgs e)
         {

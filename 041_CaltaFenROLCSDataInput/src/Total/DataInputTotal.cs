@@ -15,9 +15,20 @@ namespace CaltaFen.ROL.CS.DataInput.Total
     /// </summary>
     public class DataInputTotal : UIControl
     {
-        // Model name and type as TotalModelConst gives them for the server model.
+        /// <summary>
+        /// 合计模型的数据项（TotalModelConst 的各项）：引擎按本类的属性名收发模型的各项
+        /// </summary>
+        public class Provider
+        {
+            public string FloadTotal { get; set; }
+            public string FloadGrade { get; set; }
+            public bool FloadOnlySum { get; set; }
+        }
+
+        // The model name as TotalModelConst gives it; its ModelType "ModelTDataInputTotal" names no class,
+        // so the type is the server model's full name, by which the engine finds it.
         private const string ModelName = "ModelNDataInputTotal";
-        private const string ModelType = "ModelTDataInputTotal";
+        private const string ModelType = "CaltaFen.ROL.Portal.Modules.DataInput.Plugin.CS.TotalModel";
 
         private readonly ProviderSource _providerSource = new ProviderSource();
         private readonly TreeView _tvGrades = new TreeView();
@@ -45,15 +56,15 @@ namespace CaltaFen.ROL.CS.DataInput.Total
             Controls.Add(_btnCancel);
             Size = new System.Drawing.Size(346, 306);
 
-            Bind("FloadTotal", "FloadTotal");
-            Bind("FloadGrade", "FloadGrade");
-            Bind("FloadOnlySum", "FloadOnlySum");
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FloadTotal", Name = "FloadTotal" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FloadGrade", Name = "FloadGrade" });
+            _providerSource.Bindings.Add(new PropertyBinding { Control = this, Member = "FloadOnlySum", Name = "FloadOnlySum" });
             ModelDefine modelDefine = new ModelDefine();
             modelDefine.IsPostBack = false;
             modelDefine.ModelType = ModelType;
             modelDefine.Name = ModelName;
             modelDefine.Provider = _providerSource;
-            modelDefine.ProviderType = "CaltaFen.ROL.CS.DataInput.Total.DataInputTotal.Provider";
+            modelDefine.ProviderType = typeof(Provider).FullName;
             modelDefine.References = null;
             modelDefine.State = CaltaFen.ROL.UI.Window.Core.ModelStateCode.Show;
             Models.Add(modelDefine);
@@ -71,15 +82,6 @@ namespace CaltaFen.ROL.CS.DataInput.Total
 
         /// <summary>各指标及其级次（服务端给出）</summary>
         public string FloadTotal { get; set; }
-
-        private void Bind(string member, string name)
-        {
-            PropertyBinding binding = new PropertyBinding();
-            binding.Control = this;
-            binding.Member = member;
-            binding.Name = name;
-            _providerSource.Bindings.Add(binding);
-        }
 
         private void DataInputTotal_Load(object sender, EventArgs e)
         {
