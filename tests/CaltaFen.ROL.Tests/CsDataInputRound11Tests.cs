@@ -31,7 +31,7 @@ namespace CaltaFen.ROL.Tests
     public class CsDataInputRound11Tests
     {
         /// <summary>An interface whose calls the given function answers by method name.</summary>
-        private class Stand : RealProxy
+        internal class Stand : RealProxy
         {
             private readonly Func<string, object[], object> _answer;
 
@@ -111,7 +111,7 @@ namespace CaltaFen.ROL.Tests
             return Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null);
         }
 
-        private static T Swap<T>(Type factory, string field, T value)
+        internal static T Swap<T>(Type factory, string field, T value)
         {
             FieldInfo info = factory.GetField(field, BindingFlags.Static | BindingFlags.NonPublic);
             T before = (T)info.GetValue(null);
