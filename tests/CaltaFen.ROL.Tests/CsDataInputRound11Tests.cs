@@ -84,7 +84,7 @@ namespace CaltaFen.ROL.Tests
             return Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null);
         }
 
-        private static T Swap<T>(Type factory, string field, T value)
+        internal static T Swap<T>(Type factory, string field, T value)
         {
             FieldInfo info = factory.GetField(field, BindingFlags.Static | BindingFlags.NonPublic);
             T before = (T)info.GetValue(null);
