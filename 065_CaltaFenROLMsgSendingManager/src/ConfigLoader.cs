@@ -60,9 +60,7 @@ namespace CaltaFen.ROL.MsgSendingManager
                 XmlAttribute attri = node.Attributes[i];
                 if (attri != null)
                 {
-                    // Once defaultConfig has been seen, configName stays set. Every later
-                    // attribute therefore runs the add again, and a second Add of the same key
-                    // throws.
+                    // The named setting node is read once, as soon as defaultConfig is seen.
                     if (attri.Name.Equals(ConstPara.DefaultConfig))
                     {
                         configName = attri.Value;
@@ -71,6 +69,7 @@ namespace CaltaFen.ROL.MsgSendingManager
                     {
                         configDic.Add(ConstPara.DefaultConfig, configName);
                         GetConfigDic(xmlDocument, nodePath, configName, configDic);
+                        break;
                     }
                 }
             }

@@ -29,6 +29,10 @@ namespace CaltaFen.ROL.MsgSendingManager
         {
             try
             {
+                if (_msgSenderInstances == null)
+                {
+                    InitInstance();
+                }
                 MsgSenderRegister sendingModel = (MsgSenderRegister)attribute;
                 KeyValuePair<MsgSendingType, System.Type> item = new KeyValuePair<MsgSendingType, Type>(sendingModel.MsgType, sendingModel.SenderType);
                 lock (SenderTypes)

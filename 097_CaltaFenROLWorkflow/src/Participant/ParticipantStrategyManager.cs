@@ -116,6 +116,10 @@ namespace CaltaFen.ROL.Workflow.Participant
         {
             try
             {
+                if (_participantStrategyInstances == null)
+                {
+                    InitInstance();
+                }
                 var parStgyRegistor = (ParticipantStrategyRegistor)attribute;
                 lock (ParticipantStrategyTypes)
                 {

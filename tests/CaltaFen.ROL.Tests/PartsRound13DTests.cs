@@ -1,0 +1,257 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using CaltaFen.Framework.Asm;
+using CaltaFen.Nep;
+using CaltaFen.Nep.Special;
+using CaltaFen.ROL.MsgSendingManager;
+using CaltaFen.ROL.UI.Plugin;
+using CaltaFen.ROL.UserService;
+using CaltaFen.ROL.Workflow.Participant;
+using com.miletra.dna.workflow.engine;
+using com.miletra.dna.workflow.orgauth;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Round 13, parts 065 (message senders), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// participant strategies): each job run the way the program joins it.
+    /// </summary>
+    public class PartsRound13DTests
+    {
+        /// <summary>
+        /// Runs the action with a settings engine holding the test assembly, as the program's
+        /// start makes one, and puts the engine there before back afterwards.
+        /// </summary>
+        private static void WithEngine(Action action)
+        {
+            FieldInfo current = typeof(SettingsEngine).GetField("_current", BindingFlags.NonPublic | BindingFlags.Static);
+            object before = current.GetValue(null);
+            try
+            {
+                new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, new[] { typeof(PartsRound13DTests).Assembly }, null, false);
+                action();
+            }
+            finally
+            {
+                current.SetValue(null, before);
+            }
+        }
+
+        private static void EnsureStarted()
+        {
+            TestConfig.UseClientConfig();
+            try
+            {
+                AppUtils.DoApplicationStart(null, context => { });
+            }
+            catch (ObjectAlreadyExistsException)
+            {
+                // another test class started the application first
+            }
+        }
+
+        // ---- 065 MsgSendingManager ----
+
+        public class MailSender : MsgSender
+        {
+            internal static readonly ManualResetEvent Sent = new ManualResetEvent(false);
+            internal static List<KeyValuePair<int, string>> Got;
+            internal static MsgSendingType GotType;
+
+            public override string GetSenderName() { return "mail"; }
+
+            public override Dictionary<string, string> GetMsgConfig(IContext context)
+            {
+                return new Dictionary<string, string> { { "defaultConfig", "mailA" } };
+            }
+
+            public override bool SendMsg(IContext context, List<KeyValuePair<int, string>> msgList, MsgBaseParam msgBaseParam, out string message)
+            {
+                Got = msgList;
+                GotType = SendingType;
+                message = "ok";
+                Sent.Set();
+                return true;
+            }
+        }
+
+        [Fact]
+        public void MsgSender_RegisteredThroughTheEngine_IsFoundByItsTypeAndSendsInTheBackground()
+        {
+            EnsureStarted();
+            WithEngine(() =>
+            {
+                new MsgSendingManager.MsgSendingManager().Register(typeof(MailSender).Assembly, new MsgSenderRegister(MsgSendingType.Email, typeof(MailSender)));
+
+                IMsgSender sender = MsgSendingManager.MsgSendingManager.GetMsgSenderInstance(MsgSendingType.Email);
+                Assert.NotNull(sender);
+                Assert.Contains(MsgSendingType.Email, MsgSendingManager.MsgSendingManager.GetAllSenderMsgTypes());
+                bool sent = false;
+                AppUtilx.ExecProcedure(ctx =>
+                {
+                    sender.DoSend(ctx, new List<KeyValuePair<int, string>> { new KeyValuePair<int, string>(7, "hello") }, new MsgBaseParam { ModuleName = "t", CurrentUserId = 1 });
+                    sent = MailSender.Sent.WaitOne(5000);
+                });
+                Assert.True(sent);
+                Assert.Equal(7, MailSender.Got[0].Key);
+                Assert.Equal("hello", MailSender.Got[0].Value);
+                Assert.Equal(MsgSendingType.Email, MailSender.GotType);
+            });
+        }
+
+        [Fact]
+        public void ConfigLoader_ReadsTheDefaultConfigNodeOfTheRoot_WhateverOtherAttributesTheRootHas()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "r13d");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "sms.xml"),
+                "<SmsConfig defaultConfig=\"smsA\" version=\"1\"><!-- a note --><smsA url=\"http://127.0.0.1/sms\" user=\"u1\" /><smsB url=\"x\" /></SmsConfig>");
+            var config = new Dictionary<string, string>();
+
+            ConfigLoader.LoadConfig("~/r13d/sms.xml", "SmsConfig", config, null);
+
+            Assert.Equal("smsA", config["defaultConfig"]);
+            Assert.Equal("http://127.0.0.1/sms", config["url"]);
+            Assert.Equal("u1", config["user"]);
+            Assert.Equal(3, config.Count);
+
+            var none = new Dictionary<string, string>();
+            ConfigLoader.LoadConfig("~/r13d/missing.xml", "SmsConfig", none, null);
+            Assert.Empty(none);
+        }
+
+        // ---- 093 UI.Plugin ----
+
+        public class AStudio : IStudio
+        {
+            public TPluginModel FindPluginModel<TPluginModel>() where TPluginModel : IPluginModel { return default(TPluginModel); }
+        }
+
+        public abstract class TestPlugin : IPlugin
+        {
+            public void PlugIn(IContext context, IStudio studio) { }
+            public void Initialize(IContext context, IStudio studio) { }
+            public void PlugOut(IContext context, IStudio studio) { }
+        }
+
+        [PluginInfo(LoadOrder = "20")] public class LatePlugin : TestPlugin { }
+        [PluginInfo(LoadOrder = "10")] public class EarlyPlugin : TestPlugin { }
+        [PluginInfo(LoadOrder = "15")] public class MiddlePlugin : TestPlugin { }
+
+        [Fact]
+        public void Plugins_RegisteredForAStudio_AreMadeNewInTheirLoadOrder_AndAnUnregisteredOneIsGone()
+        {
+            var service = new PluginService();
+            Assembly asm = typeof(AStudio).Assembly;
+            var middle = new PluginDefine(typeof(AStudio), typeof(MiddlePlugin));
+            service.Register(asm, new PluginDefine(typeof(AStudio), typeof(LatePlugin)));
+            service.Register(asm, new PluginDefine(typeof(AStudio), typeof(EarlyPlugin)));
+            service.Register(asm, middle);
+
+            List<IPlugin> plugins = PluginService.GetPlugins(typeof(AStudio));
+            Assert.Equal(new[] { typeof(EarlyPlugin), typeof(MiddlePlugin), typeof(LatePlugin) }, plugins.ConvertAll(p => p.GetType()).ToArray());
+            Assert.NotSame(plugins[0], PluginService.GetPlugins(typeof(AStudio))[0]);
+
+            service.UnRegister(asm, middle);
+            Assert.Equal(new[] { typeof(EarlyPlugin), typeof(LatePlugin) }, PluginService.GetPlugins(typeof(AStudio)).ConvertAll(p => p.GetType()).ToArray());
+            Assert.Empty(PluginService.GetPlugins(typeof(PartsRound13DTests)));
+        }
+
+        [Fact]
+        public void PriorityEvent_CallsHigherPriorityFirst_AndAHandlersErrorStopsTheRestUnwrapped()
+        {
+            var calls = new List<string>();
+            var ev = new PriorityEvent<Action<string>>();
+            ev.Add(s => calls.Add("low" + s), PriorityEvent<Action<string>>.PriorityLow);
+            ev.Add(s => calls.Add("normal" + s));
+            ev.Add(s => calls.Add("high" + s), PriorityEvent<Action<string>>.PriorityHigh);
+            ev.Invoke("!");
+            Assert.Equal(new[] { "high!", "normal!", "low!" }, calls.ToArray());
+
+            calls.Clear();
+            ev.Add(s => { throw new InvalidOperationException("stop"); }, PriorityEvent<Action<string>>.PriorityNormal);
+            var error = Record.Exception(() => ev.Invoke("?"));
+            Assert.IsType<InvalidOperationException>(error);
+            Assert.Equal(new[] { "high?", "normal?" }, calls.ToArray());
+        }
+
+        // ---- 096 UserService ----
+
+        [Fact]
+        public void UserServerProxy_HandsOutTheAuthorityPasswordManager_FoundByItsName()
+        {
+            // (CreateRoUserManager finds MyUserManager the same way, but its UserDao cannot be made
+            // on the tests' SQLite database: no sequence SQL for that database type.)
+            Assert.Same(CaltaFen.ROL.Authority.PasswordManage.Instance, UserServerProxy.CreatePasswordManage());
+        }
+
+        // ---- 097 Workflow ----
+
+        public class GivenGroupStrategy : IParticipantStrategy
+        {
+            public string Name { get { return "given group"; } }
+            public int Id { get { return 9713; } }
+            public int ParameterTypes { get { return ParticipantStrategyParameterType.ROLES; } }
+            public IList execute(object env, WorkflowEngine engine, ProcessInstance process, string expr) { return new ArrayList(); }
+            public string toString(com.miletra.dna.workflow.define.Workflow workflow, string expr) { return expr; }
+            public IList<User> ParsePotentialUsers(object env, string expr) { return new List<User>(); }
+        }
+
+        [Fact]
+        public void ParticipantStrategy_RegisteredThroughTheEngine_IsFoundByItsId_AndASecondOfThatIdIsRefused()
+        {
+            WithEngine(() =>
+            {
+                var manager = new ParticipantStrategyManager();
+                var registor = new ParticipantStrategyRegistor(9713, typeof(GivenGroupStrategy));
+                manager.Register(typeof(GivenGroupStrategy).Assembly, registor);
+                try
+                {
+                    Assert.IsType<GivenGroupStrategy>(ParticipantStrategyManager.GetParticipantStrategyInstance(9713));
+                    var again = Record.Exception(() => manager.Register(typeof(GivenGroupStrategy).Assembly, new ParticipantStrategyRegistor(9713, typeof(GivenGroupStrategy))));
+                    Assert.Contains("不能重复注册", again.Message);
+                }
+                finally
+                {
+                    manager.UnRegister(typeof(GivenGroupStrategy).Assembly, registor);
+                }
+                Assert.DoesNotContain(ParticipantStrategyManager.GetAllParticipantStrategy(), s => s is GivenGroupStrategy);
+            });
+        }
+
+        [Fact]
+        public void ParticipantParameters_WrittenByToString_AreReadBackByParse()
+        {
+            var parameters = new ParticipantStrategyParameterCollection();
+            parameters.EntityKeys.AddRange(new[] { "0101", "0102" });
+            parameters.RoleKeys.AddRange(new[] { 3, 4 });
+            parameters.UserKeys.Add(7);
+            parameters.UserKeyForEntity = 9;
+            int all = ParticipantStrategyParameterType.GetParameterTypes(ParticipantStrategyParameterType.ENTITYS, ParticipantStrategyParameterType.ROLES,
+                ParticipantStrategyParameterType.USERS, ParticipantStrategyParameterType.USER_FOR_ENTITY);
+
+            string text = parameters.ToString(all);
+            Assert.Equal("En[0101;0102]Ro[3;4]Us[7]UsFE[9]", text);
+            ParticipantStrategyParameterCollection back = ParticipantStrategyParameterCollection.Parse(text);
+            Assert.Equal(new[] { "0101", "0102" }, back.EntityKeys.ToArray());
+            Assert.Equal(new[] { 3, 4 }, back.RoleKeys.ToArray());
+            Assert.Equal(new[] { 7 }, back.UserKeys.ToArray());
+            Assert.Equal(9, back.UserKeyForEntity);
+            Assert.Equal("Ro[3;4]", parameters.ToString(ParticipantStrategyParameterType.ROLES));
+        }
+
+        [Fact]
+        public void ParticipantParameterCheck_RefusesAMissingOrEmptySectionOfARequiredType()
+        {
+            int roles = ParticipantStrategyParameterType.ROLES;
+            ParticipantStrategyParameterCollection.Check(roles, "Ro[3]");
+            Assert.Equal("参数为空，不可执行。", Record.Exception(() => ParticipantStrategyParameterCollection.Check(roles, "Ro[]")).Message);
+            Assert.Equal("参数字符串格式错误。", Record.Exception(() => ParticipantStrategyParameterCollection.Check(roles | ParticipantStrategyParameterType.USERS, "Ro[3]")).Message);
+        }
+    }
+}
