@@ -8,6 +8,7 @@ using CaltaFen.Framework.Asm;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Special;
 using CaltaFen.ROL.MsgSendingManager;
+using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UserService;
 using CaltaFen.ROL.Workflow.Participant;
@@ -18,7 +19,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Round 13, parts 065 (message senders), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// Round 13, parts 065 (message senders), 080 (user profiles), 093 (UI plug-ins), 096 (user service), 097 (workflow
     /// participant strategies): each job run the way the program joins it.
     /// </summary>
     public class PartsRound13DTests
@@ -123,6 +124,52 @@ namespace CaltaFen.ROL.Tests
             var none = new Dictionary<string, string>();
             ConfigLoader.LoadConfig("~/r13d/missing.xml", "SmsConfig", none, null);
             Assert.Empty(none);
+        }
+
+        // ---- 080 Profile ----
+
+        [Fact]
+        public void Profile_SavedTwiceForAUserAndSection_KeepsOneRowWithTheLastContents_AndIsReadBack()
+        {
+            EnsureStarted();
+            // The profile table of the server's schema; on SQLite the schema (owner) is "main".
+            FieldInfo provider = typeof(ProfileServices).Assembly.GetType("CaltaFen.ROL.Profile.ProfileManager")
+                .GetField("_profileDao", BindingFlags.NonPublic | BindingFlags.Static);
+            object before = provider.GetValue(null);
+            provider.SetValue(null, new ProfileInfoProviderDB { Owner = "main" });
+            try
+            {
+                int first = 0, second = 0;
+                object rows = null;
+                ProfileDef<Dictionary<string, int>> back = null;
+                ProfileDef<int> none = null;
+                // (The Dao of part 016 makes a DDL helper when a context that wrote closes, and has
+                // none for SQLite; that close error, after the work, is the only one let pass here.
+                // The Dao refuses "CREATE " in its DML methods, the table is made with a newline.)
+                Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(ctx =>
+                {
+                    ctx.Dao.ExecuteNonQuery("create\ntable SYS_PROFILE (USERID REAL, SECTION TEXT, ISSERIALIZE INTEGER, SERIALIZEMODE NUMERIC, CONTENT TEXT)");
+                    var services = new ProfileServices();
+                    first = services.SaveProfile(new ProfileDef<Dictionary<string, int>> { UserID = 5, Section = "PageSet", IsSerialize = true, Contents = new Dictionary<string, int> { { "rows", 20 } } });
+                    second = services.SaveProfile(new ProfileDef<Dictionary<string, int>> { UserID = 5, Section = "PageSet", IsSerialize = true, Contents = new Dictionary<string, int> { { "rows", 50 } } });
+                    rows = ctx.Dao.ExecuteScalar("select count(*) from SYS_PROFILE");
+                    back = services.QueryProfile(new ProfileDef<Dictionary<string, int>> { UserID = 5, Section = "PageSet", IsSerialize = true });
+                    none = services.QueryIntProfile(new ProfileDef<int> { UserID = 5, Section = "SortSet", Contents = 3 });
+                }));
+                var closeErrors = closing as MultiInnersException;
+                Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+                Assert.Equal(1, first);
+                Assert.Equal(1, second);
+                Assert.Equal(1L, Convert.ToInt64(rows));
+                Assert.Equal(5, back.UserID);
+                Assert.True(back.IsSerialize);
+                Assert.Equal(50, back.Contents["rows"]);
+                Assert.Equal(0, none.Contents);
+            }
+            finally
+            {
+                provider.SetValue(null, before);
+            }
         }
 
         // ---- 093 UI.Plugin ----
