@@ -8,6 +8,7 @@ using CaltaFen.Framework.Asm;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Special;
 using CaltaFen.ROL.MsgSendingManager;
+using CaltaFen.ROL.PortalIndexModules.DAO;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UserService;
@@ -19,7 +20,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Round 13, parts 065 (message senders), 080 (user profiles), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// Round 13, parts 065 (message senders), 079 (home-page layout schemes), 080 (user profiles), 093 (UI plug-ins), 096 (user service), 097 (workflow
     /// participant strategies): each job run the way the program joins it.
     /// </summary>
     public class PartsRound13DTests
@@ -124,6 +125,37 @@ namespace CaltaFen.ROL.Tests
             var none = new Dictionary<string, string>();
             ConfigLoader.LoadConfig("~/r13d/missing.xml", "SmsConfig", none, null);
             Assert.Empty(none);
+        }
+
+        // ---- 079 PortalIndexModules ----
+
+        [Fact]
+        public void LayoutSchemes_AddedToTheTable_ListInTheirOrder_AndExchangeSwapsThem()
+        {
+            // (The controller above this DAO also logs each change, and the tests have no log
+            // manager; the DAO is run as the controller runs it.)
+            EnsureStarted();
+            List<string> listed = null, afterExchange = null;
+            PortalIndexModules.LayoutScheme.LayoutScheme one = null;
+            // (On closing, the Dao of part 016 has no DDL helper for SQLite; that close error alone
+            // is let pass. "create" is followed by a newline, the Dao refuses "CREATE " in DML.)
+            Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_LAYOUTSCHEME (ls_id INTEGER, ls_title TEXT, ls_schemestyle TEXT, ls_schemepageurl TEXT, ls_schemepageselectlayout TEXT, ls_order TEXT)");
+                var dao = new LayoutSchemeDAO();
+                Assert.Equal(9791, dao.InsertLayoutScheme(new PortalIndexModules.LayoutScheme.LayoutScheme { ID = 9791, Title = "first", SchemePageUrl = "a.aspx" }));
+                Assert.Equal(9792, dao.InsertLayoutScheme(new PortalIndexModules.LayoutScheme.LayoutScheme { ID = 9792, Title = "second" }));
+                listed = dao.GetAllLayoutScheme().ConvertAll(l => l.Title);
+                dao.ExchangeLayoutScheme(9791, 9792);
+                afterExchange = dao.GetAllLayoutScheme().ConvertAll(l => l.Title);
+                one = dao.GetOneLayoutScheme(9791);
+            }));
+            var closeErrors = closing as MultiInnersException;
+            Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+            Assert.Equal(new[] { "first", "second" }, listed.ToArray());
+            Assert.Equal(new[] { "second", "first" }, afterExchange.ToArray());
+            Assert.Equal("first", one.Title);
+            Assert.Equal("a.aspx", one.SchemePageUrl);
         }
 
         // ---- 080 Profile ----
