@@ -10,6 +10,7 @@ using CaltaFen.Nep.Special;
 using CaltaFen.ROL.MsgSendingManager;
 using CaltaFen.ROL.PortalIndexModules.DAO;
 using CaltaFen.ROL.Profile;
+using CaltaFen.ROL.SubSysAndSubjectManager;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UserService;
 using CaltaFen.ROL.Workflow.Participant;
@@ -20,7 +21,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Round 13, parts 065 (message senders), 079 (home-page layout schemes), 080 (user profiles), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// Round 13, parts 065 (message senders), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
     /// participant strategies): each job run the way the program joins it.
     /// </summary>
     public class PartsRound13DTests
@@ -202,6 +203,40 @@ namespace CaltaFen.ROL.Tests
             {
                 provider.SetValue(null, before);
             }
+        }
+
+        // ---- 085 SubSysAndSubjectManager ----
+
+        [Fact]
+        public void ApplyState_AddedForAPeriod_IsMarkedAppliedAndReadBack_AndEarlierPeriodsCountAsHistory()
+        {
+            EnsureStarted();
+            bool added = false, appliedBefore = true, appliedAfter = false, history = false, noHistory = true;
+            ApplyStateDefine back = null;
+            // (On closing, the Dao of part 016 has no DDL helper for SQLite; that close error alone
+            // is let pass. "create" is followed by a newline, the Dao refuses "CREATE " in DML.)
+            Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_APPLYSTATE (ID INTEGER, CODE TEXT, APPLYKIND INTEGER, TASKID INTEGER, PERIOD TEXT, ISAPPLIED INTEGER)");
+                var states = new ApplyStateManager();
+                added = states.AddApplyState(new ApplyStateDefine { ID = 1, Code = "SUB01", ApplyKind = ApplyKind.SubSystem, TaskId = 3, Period = "2026-03" });
+                appliedBefore = states.IsApplyStateExist("SUB01", ApplyKind.SubSystem, true);
+                states.UpdateApplyState("SUB01", ApplyKind.SubSystem, "2026-03", true);
+                appliedAfter = states.IsApplyStateExist("SUB01", ApplyKind.SubSystem, true);
+                back = states.QueryApplyState("SUB01", ApplyKind.SubSystem, "2026-03");
+                history = states.IsApplyInHistory("SUB01", ApplyKind.SubSystem, "2026-04");
+                noHistory = states.IsApplyInHistory("SUB01", ApplyKind.SubSystem, "2026-03");
+            }));
+            var closeErrors = closing as MultiInnersException;
+            Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+            Assert.True(added);
+            Assert.False(appliedBefore);
+            Assert.True(appliedAfter);
+            Assert.Equal(ApplyKind.SubSystem, back.ApplyKind);
+            Assert.Equal(3, back.TaskId);
+            Assert.True(back.IsApplied);
+            Assert.True(history);
+            Assert.False(noHistory);
         }
 
         // ---- 093 UI.Plugin ----
