@@ -9,7 +9,9 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.Special;
 using CaltaFen.ROL.MsgSendingManager;
 using CaltaFen.ROL.PortalIndexModules.DAO;
+using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Profile;
+using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.SubSysAndSubjectManager;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UserService;
@@ -21,7 +23,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Round 13, parts 065 (message senders), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// Round 13, parts 065 (message senders), 074 (data-input print buttons), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
     /// participant strategies): each job run the way the program joins it.
     /// </summary>
     public class PartsRound13DTests
@@ -126,6 +128,49 @@ namespace CaltaFen.ROL.Tests
             var none = new Dictionary<string, string>();
             ConfigLoader.LoadConfig("~/r13d/missing.xml", "SmsConfig", none, null);
             Assert.Empty(none);
+        }
+
+        // ---- 074 PrintPlugin ----
+
+        /// <summary>Plugs the print plug-in into a data-input studio showing a form of the given
+        /// type (none for null); gives the buttons added, their states and the redraws.</summary>
+        private static List<string> PlugPrintInto(FormType? activeForm, bool servicesInited)
+        {
+            var seen = new List<string>();
+            var toolBar = Stand.Of<IPFSToolBar>((name, args) =>
+            {
+                if (name == "AddItem") seen.Add("add " + ((CaltaFen.ROL.UI.Controls.ToolItem)args[0]).Name);
+                if (name == "UpdateItemState") seen.Add(args[0] + " visible=" + args[1] + " enabled=" + args[2]);
+                if (name == "Update") seen.Add("redraw");
+                return null;
+            });
+            var selector = Stand.Of<IFormSelector>((name, args) =>
+                name == "get_ActiveFormDefine" && activeForm.HasValue ? new FormDefine { FormType = activeForm.Value } : null);
+            var services = Stand.Of<IPFSServices>((name, args) => name == "get_Inited" ? (object)servicesInited : null);
+            var studio = Stand.Of<IPluggableFormStudioNew>((name, args) =>
+                name == "get_ToolBar" ? toolBar : name == "get_FormSelector" ? selector : name == "get_Services" ? (object)services : null);
+            new Portal.Modules.DataInput.PrintPlugin.New.PrintPlugin().PlugIn(null, studio);
+            return seen;
+        }
+
+        [Fact]
+        public void PrintPlugin_AddsThePrintButtonsToTheDataInputToolbar_AndRedrawsItBeforeTheServicesAreUp()
+        {
+            Assert.Equal(new[]
+            {
+                "add print_print", "add DataInput_PrintAll",
+                "print_print visible=True enabled=True", "DataInput_PrintAll visible=True enabled=True", "redraw"
+            }, PlugPrintInto(FormType.事实, false).ToArray());
+            Assert.DoesNotContain("redraw", PlugPrintInto(FormType.事实, true));
+        }
+
+        [Fact]
+        public void PrintPlugin_EnablesPrintingOnlyForAFactDatasetOrCustomForm()
+        {
+            Assert.Contains("print_print visible=True enabled=True", PlugPrintInto(FormType.数据集, true));
+            Assert.Contains("print_print visible=True enabled=True", PlugPrintInto(FormType.自定义, true));
+            Assert.Contains("print_print visible=True enabled=False", PlugPrintInto(FormType.ft_TextInfo, true));
+            Assert.Contains("DataInput_PrintAll visible=True enabled=False", PlugPrintInto(null, true));
         }
 
         // ---- 079 PortalIndexModules ----
