@@ -35,6 +35,9 @@ using CaltaFen.ROL.Client.CFS.View.Controls;
 using CaltaFen.Framework.Logger;
 using CaltaFen.Framework;
 
+// 主界面"合并计算"菜单(CfsMainForm)打开的窗口，嵌在主界面里（关闭时把主界面标题改回"主界面"）
+[assembly: Window("CfsMainForm", typeof(CaltaFen.ROL.Client.CFS.CalcMainForm), EnumWindowStyle.InnerChild)]
+
 namespace CaltaFen.ROL.Client.CFS
 {
     /// <summary>

@@ -11,6 +11,10 @@ using CaltaFen.ROL.Client.WinMain.Common.WorkFlow;
 using CaltaFen.ROL.UI.EntityTree.New;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
+using CaltaFen.ROL.UI.Window.Registory;
+
+// 主界面"批量上报"菜单(DataState)打开的窗口，嵌在主界面里（工作流待办由 IniChildForm 接上）
+[assembly: Window("DataUpload", typeof(CaltaFen.ROL.CS.DataUpload.Statistics), EnumWindowStyle.InnerChild)]
 
 namespace CaltaFen.ROL.CS.DataUpload
 {

@@ -15,6 +15,10 @@ using CaltaFen.ROL.UI.Window.Core;
 using AxJQGridViewControl;
 using CaltaFen.ROL.UI.Window.DataBind;
 using System.Drawing;
+using CaltaFen.ROL.UI.Window.Registory;
+
+// 主界面"节点汇总"菜单(NodeGather)打开的窗口
+[assembly: Window("NodeGather", typeof(CaltaFen.ROL.CS.Gather.NodeGather.NodeGatherCtrl))]
 
 namespace CaltaFen.ROL.CS.Gather.NodeGather
 {

@@ -5,6 +5,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.ROL.Client.GuideCommon;
+using CaltaFen.ROL.UI.Window.Registory;
+
+// 主界面"Excel导入"菜单(ImportFromExcel)打开的窗口
+[assembly: Window("FileUpload", typeof(CaltaFen.ROL.CS.ImportFromExcel.FileUpload))]
 
 namespace CaltaFen.ROL.CS.ImportFromExcel
 {

@@ -19,6 +19,9 @@ using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Registory;
 
 
+// 主界面"枚举数据管理"菜单(EnumDataManage)打开的窗口
+[assembly: Window("EnumDataManage", typeof(CaltaFen.ROL.CS.DataInput.EnumManage.EnumDataManageForm))]
+
 namespace CaltaFen.ROL.CS.DataInput.EnumManage
 {
     /// <summary>

@@ -13,7 +13,11 @@ using CaltaFen.ROL.UI.Window.DataBind;
 using CaltaFen.ROL.FmlRun.CS;
 using CaltaFen.ROL.Definitions;
 using DraviLio;
+using CaltaFen.ROL.UI.Window.Registory;
 
+
+// 主界面"批量打印"菜单(BatchPrint)打开的窗口
+[assembly: Window("BatchPrintCtrl", typeof(CaltaFen.ROL.CS.DataInput.Print.BatchPrintGuide))]
 
 namespace CaltaFen.ROL.CS.DataInput.Print
 {
