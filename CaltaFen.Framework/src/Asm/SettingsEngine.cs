@@ -144,9 +144,9 @@ namespace CaltaFen.Framework.Asm
                 return;
             }
             // The assembly's own extension points learn the extensions taken in before it.
-            foreach (Type type in assembly.GetTypes())
+            foreach (Type type in GetLoadableTypes(assembly))
             {
-                if (typeof(ExtensionPoint).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                if (IsExtensionPoint(type))
                 {
                     ExtensionPoint point = (ExtensionPoint)Activator.CreateInstance(type, true);
                     foreach (VersionAssembly other in GetVersionAssemblys())
@@ -156,7 +156,7 @@ namespace CaltaFen.Framework.Asm
                         {
                             foreach (ExtensionAttribute attribute in GetExtensionAttributes(current))
                             {
-                                point.Register(current, attribute);
+                                Hand(point, current, attribute);
                             }
                         }
                     }
@@ -175,7 +175,7 @@ namespace CaltaFen.Framework.Asm
             {
                 foreach (ExtensionPoint point in GetExtensionPoints())
                 {
-                    point.Register(assembly, attribute);
+                    Hand(point, assembly, attribute);
                 }
             }
         }
@@ -201,6 +201,51 @@ namespace CaltaFen.Framework.Asm
             lock (_extensionPoints)
             {
                 return _extensionPoints.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Most extension points cast the attribute to their own kind (HomeBlockTypeManager,
+        /// AccessManager...) or reject other kinds (MasterKeyChangedListenerExtensionPoint), so a
+        /// point that throws on an attribute does not take that kind; the other points still get it.
+        /// </summary>
+        private static void Hand(ExtensionPoint point, Assembly assembly, ExtensionAttribute attribute)
+        {
+            try
+            {
+                point.Register(assembly, attribute);
+            }
+            catch (System.Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The assembly's types, less those that refer to an assembly the runtime lacks (e.g.
+        /// System.Web.DataVisualization under Mono): they are left out instead of failing the start.
+        /// </summary>
+        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return Array.FindAll(ex.Types, type => type != null);
+            }
+        }
+
+        private static bool IsExtensionPoint(Type type)
+        {
+            try
+            {
+                return typeof(ExtensionPoint).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+            }
+            catch (TypeLoadException)
+            {
+                // A type whose base or fields refer to a missing assembly cannot be made.
+                return false;
             }
         }
 

@@ -1,0 +1,69 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CaltaFen.Framework.Asm;
+using CaltaFen.ROL.Client.WinMain;
+using CaltaFen.ROL.CS.DataUpload;
+using CaltaFen.ROL.CS.Gather.NodeGather;
+using CaltaFen.ROL.CS.ImportFromExcel;
+using CaltaFen.ROL.UI.Window.Core;
+using CaltaFen.ROL.UI.Window.Registory;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// The client's extension start (SettingsEngine with entry type EngineForm, as EngineForm.LoadDll
+    /// starts it) hands the library's [assembly: Window] registrations to WindowRegistory, so the
+    /// tags the main menu gets from MenuMgrClass open their windows through MainForm's
+    /// WindowRegistory.NewWindow(tag, params).
+    /// </summary>
+    public class WindowRegistrationRound13Tests
+    {
+        [Fact]
+        public void MenuTagsOpenTheirRegisteredWindows()
+        {
+            new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
+
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            object[] opened = new object[4];
+            string[] tags = new string[4];
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                    int i = 0;
+                    foreach (string code in new[] { "DataState", "NodeGather", "ImportFromExcel", "BatchCheck" })
+                    {
+                        tags[i] = (string)tagCode.Invoke(menuMgr, new object[] { code });
+                        opened[i] = WindowRegistory.NewWindow(tags[i], null);
+                        i++;
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
+
+            Assert.Equal(new[] { "DataUpload", "NodeGather", "FileUpload", "FormCheckGuide" }, tags);
+            // 批量上报 is embedded in the main form; the others open as dialogs
+            Assert.IsType<Statistics>(opened[0]);
+            Assert.Equal(EnumWindowStyle.InnerChild, ((IWindow)opened[0]).WindowStyle);
+            Assert.IsType<NodeGatherCtrl>(opened[1]);
+            Assert.Equal(EnumWindowStyle.ModalDialog, ((IWindow)opened[1]).WindowStyle);
+            Assert.IsType<FileUpload>(opened[2]);
+            Assert.Equal(EnumWindowStyle.ModalDialog, ((IWindow)opened[2]).WindowStyle);
+            // the check guide's window is in no assembly: MainForm falls back to the web page
+            Assert.Null(opened[3]);
+            // QueryForm is registered too, but its template tree's image resources did not come
+            Assert.Subset(new System.Collections.Generic.HashSet<string>(WindowRegistory.WindowNames),
+                new System.Collections.Generic.HashSet<string> { "simplequery", "EnumDataManage", "BatchPrintCtrl", "CfsMainForm" });
+        }
+    }
+}
