@@ -208,6 +208,8 @@ namespace CaltaFen.Framework.Asm
         /// Most extension points cast the attribute to their own kind (HomeBlockTypeManager,
         /// AccessManager...) or reject other kinds (MasterKeyChangedListenerExtensionPoint), so a
         /// point that throws on an attribute does not take that kind; the other points still get it.
+        /// Points wrap their cast errors in errors of their own (ParticipantStrategyManager), so the
+        /// kind cannot be told from the error: an error of a point on a kind it does take is dropped too.
         /// </summary>
         private static void Hand(ExtensionPoint point, Assembly assembly, ExtensionAttribute attribute)
         {
