@@ -28,8 +28,8 @@ namespace CaltaFen.ROL.Tests
 
             MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
                 .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
-            object[] opened = new object[5];
-            string[] tags = new string[5];
+            object[] opened = new object[6];
+            string[] tags = new string[6];
             Exception error = null;
             var ui = new Thread(() =>
             {
@@ -37,7 +37,7 @@ namespace CaltaFen.ROL.Tests
                 {
                     object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
                     int i = 0;
-                    foreach (string code in new[] { "DataState", "NodeGather", "ImportFromExcel", "BatchCheck", "EnumDataManage" })
+                    foreach (string code in new[] { "DataState", "NodeGather", "ImportFromExcel", "BatchCheck", "EnumDataManage", "simplequery" })
                     {
                         tags[i] = (string)tagCode.Invoke(menuMgr, new object[] { code });
                         opened[i] = WindowRegistory.NewWindow(tags[i], null);
@@ -51,7 +51,7 @@ namespace CaltaFen.ROL.Tests
             Assert.True(ui.Join(20000), "UI thread hung");
             if (error != null) throw new Exception("UI thread failed", error);
 
-            Assert.Equal(new[] { "DataUpload", "NodeGather", "FileUpload", "FormCheckGuide", "EnumDataManage" }, tags);
+            Assert.Equal(new[] { "DataUpload", "NodeGather", "FileUpload", "FormCheckGuide", "EnumDataManage", "simplequery" }, tags);
             // 批量上报 is embedded in the main form; the others open as dialogs
             Assert.IsType<Statistics>(opened[0]);
             Assert.Equal(EnumWindowStyle.InnerChild, ((IWindow)opened[0]).WindowStyle);
@@ -63,8 +63,10 @@ namespace CaltaFen.ROL.Tests
             Assert.Null(opened[3]);
             // its designer reads the grid's saved state from its (empty) resources: it opens without it
             Assert.IsType<CaltaFen.ROL.CS.DataInput.EnumManage.EnumDataManageForm>(opened[4]);
+            // the query window's template tree names the images of its image list: blank ones stand in
+            Assert.IsType<CaltaFen.ROL.Client.Query.QueryForm>(opened[5]);
             Assert.Subset(new System.Collections.Generic.HashSet<string>(WindowRegistory.WindowNames),
-                new System.Collections.Generic.HashSet<string> { "simplequery", "BatchPrintCtrl", "CfsMainForm" });
+                new System.Collections.Generic.HashSet<string> { "BatchPrintCtrl", "CfsMainForm" });
         }
     }
 }
