@@ -252,7 +252,7 @@ namespace CaltaFen.ROL.BM.BusinessInterface
                             // the call instead of raising an error.
                             if (Oprator.ObjectId > 0 && formId > 0)
                             {
-                                CaltaFen.ROL.Definitions.ViewDefinitionsManagerFactory.NewInstance().GetDesignTimeViewController().AddFormToGroup(Oprator.ObjectId, formId);
+                                CaltaFen.ROL.Definitions.ViewDefinitionsManagerFactory.NewInstance().GetDesignTimeViewController().AddFormToGroup(formId, Oprator.ObjectId);
                             }
                         }
                         break;
@@ -268,7 +268,7 @@ namespace CaltaFen.ROL.BM.BusinessInterface
                             int fieldId = DefinitionTranstor<int>.GetObj(paralist.GetFirtParaData());
                             if (Oprator.ObjectId > 0 && fieldId > 0)
                             {
-                                CaltaFen.ROL.Definitions.DataDefinitionsManagerFactory.NewInstance().GetDesignTimeController().AddFieldToGroup(Oprator.ObjectId, fieldId);
+                                CaltaFen.ROL.Definitions.DataDefinitionsManagerFactory.NewInstance().GetDesignTimeController().AddFieldToGroup(fieldId, Oprator.ObjectId);
                             }
                         }
                         break;
@@ -687,7 +687,7 @@ namespace CaltaFen.ROL.BM.BusinessInterface
                             {
                                 // The flag picks which controller listing method runs, and both
                                 // receive the same recursion setting.
-                                if (isWithoutBinaryData)
+                                if (!isWithoutBinaryData)
                                 {
                                     Forms = CaltaFen.ROL.Definitions.ViewDefinitionsManagerFactory.NewInstance().GetDesignTimeViewController().GetAllFormsInGroup(Oprator.ObjectId, isRecursion);
                                 }
@@ -820,7 +820,7 @@ namespace CaltaFen.ROL.BM.BusinessInterface
                             int formId = DefinitionTranstor<int>.GetObj(paralist.GetFirtParaData());
                             if (Oprator.ObjectId > 0 && formId > 0)
                             {
-                                CaltaFen.ROL.Definitions.ViewDefinitionsManagerFactory.NewInstance().GetDesignTimeViewController().RemoveFormFromGroup(Oprator.ObjectId, formId);
+                                CaltaFen.ROL.Definitions.ViewDefinitionsManagerFactory.NewInstance().GetDesignTimeViewController().RemoveFormFromGroup(formId, Oprator.ObjectId);
                             }
                         }
                         break;
@@ -835,7 +835,7 @@ namespace CaltaFen.ROL.BM.BusinessInterface
                             int fieldId = DefinitionTranstor<int>.GetObj(paralist.GetFirtParaData());
                             if (Oprator.ObjectId > 0 && fieldId > 0)
                             {
-                                CaltaFen.ROL.Definitions.DataDefinitionsManagerFactory.NewInstance().GetDesignTimeController().RemoveFieldFromGroup(Oprator.ObjectId, fieldId);
+                                CaltaFen.ROL.Definitions.DataDefinitionsManagerFactory.NewInstance().GetDesignTimeController().RemoveFieldFromGroup(fieldId, Oprator.ObjectId);
                             }
                         }
                         break;

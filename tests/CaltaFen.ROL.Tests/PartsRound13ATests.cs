@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Web;
+using System.Web.SessionState;
+using CaltaFen.Addin.Gac;
+using CaltaFen.CacheSynchronization.CacheSynLib.Impl;
+using CaltaFen.Framework.Asm;
+using CaltaFen.Nep;
+using CaltaFen.Nep.DA;
+using CaltaFen.Nep.Special;
+using CaltaFen.ROL.BM.BusinessInterface;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Admin;
+using CaltaFen.ROL.UI.MultiChoiceTree;
+using CaltaFen.ROL.UI.MultiChoiceTree.Operates;
+using CaltaFen.ROL.UI.Window;
+using CaltaFen.ROL.UI.Window.Core;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
+
+    /// <summary>A plug-in of the add-in host (005): counts its connections in the host's context.</summary>
+    public class PartsRound13APlugin : Plugin
+    {
+        public override void OnConnection() { Context["connected"] = (int)(Context["connected"] ?? 0) + 1; }
+
+        public override void OnDisconnection() { Context["disconnected"] = (int)(Context["disconnected"] ?? 0) + 1; }
+    }
+
+    /// <summary>
+    /// Round 13, branch ta: the jobs of parts 001, 002, 005, 011, 016 and 022, each run the way
+    /// the program runs it.
+    /// </summary>
+    public class PartsRound13ATests
+    {
+        /// <summary>The values the assembly manager page exchanges with its model.</summary>
+        public class AssemblyItems
+        {
+            public List<AssemblyDefine> Assemblys { get; set; }
+        }
+
+        private class Values : IProvider
+        {
+            public readonly Dictionary<string, object> Items = new Dictionary<string, object>();
+
+            public object this[string key]
+            {
+                get { object value; Items.TryGetValue(key, out value); return value; }
+                set { Items[key] = value; }
+            }
+
+            public void Getting(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine) { }
+
+            public void Setted(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine) { }
+        }
+
+        // 001: the assembly manager page asks its model for the loaded assemblies (GetAssemblys).
+        [Fact]
+        public void AssemblyManagerListsTheEnginesAssembliesWithTheOneInUse()
+        {
+            FieldInfo current = typeof(SettingsEngine).GetField("_current", BindingFlags.Static | BindingFlags.NonPublic);
+            object before = current.GetValue(null);
+            try
+            {
+                Assembly xunit = typeof(Assert).Assembly;
+                new SettingsEngine(Path.GetTempPath(), Path.GetTempPath(), new[] { xunit }, null, false);
+                var provider = new Values();
+                var control = new UIControl { DomainName = "Admin" };
+                control.Models.Add(new ModelDefine { Name = "ModelNAsm", ModelType = typeof(AssemblyManager).FullName, ProviderType = typeof(AssemblyItems).FullName, Provider = provider });
+                using (new UIEngine(null, false))
+                {
+                    control.Action("ModelNAsm.GetAssemblys");
+                }
+                var listed = Assert.Single((List<AssemblyDefine>)provider["Assemblys"]);
+                Assert.Equal(xunit.GetName().Name, listed.Name);
+                Assert.Equal(xunit.GetName().Version, listed.Version);
+                Assert.True(listed.Apply);
+            }
+            finally
+            {
+                current.SetValue(null, before);
+            }
+        }
+
+        /// <summary>A tree 1 (Root) > 11 (A) > 111 (A1), 1 > 12 (B), as a tree's data source gives it.</summary>
+        private class Tree : ITreeDBQuery
+        {
+            private readonly MTreeItem[] _items =
+            {
+                new MTreeItem("1", "Root", true), new MTreeItem("11", "A", true) { ParentId = "1" },
+                new MTreeItem("111", "A1", false) { ParentId = "11" }, new MTreeItem("12", "B", false) { ParentId = "1" },
+            };
+
+            public HashSet<string> SelectedNodes { get; set; }
+
+            public MTreeItem GetSingleNode(string key) { return _items.FirstOrDefault(i => i.Key == key); }
+
+            public ICollection<MTreeItem> GetDirChilds(string parentKey)
+            {
+                return _items.Where(i => i.ParentId == (string.IsNullOrEmpty(parentKey) ? null : parentKey)).ToList();
+            }
+
+            public HashSet<string> GetDirChildsKey(string parentKey) { return new HashSet<string>(GetDirChilds(parentKey).Select(i => i.Key)); }
+
+            public ICollection<MTreeItem> GetAllChilds(string parentKey)
+            {
+                var all = new List<MTreeItem>();
+                foreach (var child in GetDirChilds(parentKey)) { all.Add(child); all.AddRange(GetAllChilds(child.Key)); }
+                return all;
+            }
+
+            public HashSet<string> GetAllChildsKey(string parentKey) { return new HashSet<string>(GetAllChilds(parentKey).Select(i => i.Key)); }
+
+            public ICollection<MTreeItem> GetAllNodes() { return _items; }
+
+            public HashSet<string> GetAllNodesKey() { return new HashSet<string>(_items.Select(i => i.Key)); }
+
+            public string GetMatchPath(string matchStr, int searchIndex, object selfSeter) { return MTreeHelper.GetMatchPath(this, matchStr, searchIndex); }
+        }
+
+        private static OperationCmd Cmd(string name, string node) { return new OperationCmd { CmdName = name, NodeId = node }; }
+
+        // 002: the multi-choice tree replays the page's commands over the selection kept in the session.
+        [Fact]
+        public void MultiChoiceTreeReplaysTheCommandsOverTheSessionsSelection()
+        {
+            var previous = HttpContext.Current;
+            try
+            {
+                var http = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+                SessionStateUtility.AddHttpSessionStateToContext(http, new HttpSessionStateContainer("s", new SessionStateItemCollection(),
+                    new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+                HttpContext.Current = http;
+                var tree = new Tree();
+                MTreeHelper.SetInitNodes("forms", new HashSet<string> { "12" });
+
+                var chosen = MTreeHelper.GetNodesByExecCmd(new[] { Cmd("select", "11"), Cmd("singleClear", "12") }, tree, "forms");
+                Assert.Equal(new[] { "11", "111" }, chosen.OrderBy(k => k));
+
+                // steps run in order: an invert after a cascading clear of the root selects all
+                chosen = MTreeHelper.GetNodesByExecCmd(new[] { Cmd("clear", "1"), Cmd("invertSelect", null), Cmd("clearDirChilds", "1") }, tree, "forms");
+                Assert.Equal(new[] { "1", "111" }, chosen.OrderBy(k => k));
+            }
+            finally
+            {
+                HttpContext.Current = previous;
+            }
+        }
+
+        // 002: "find next" gives the path of the n-th match, node first, depth first in tree order.
+        [Fact]
+        public void TreeSearchFindsTheNthMatchAndItsPath()
+        {
+            var tree = new Tree();
+            Assert.Equal("11/1", MTreeHelper.GetMatchPath(tree, "A", 0));
+            Assert.Equal("111/11/1", MTreeHelper.GetMatchPath(tree, "A", 1));
+            Assert.Equal("12/1", MTreeHelper.GetMatchPath(tree, "^12$", 0));
+            Assert.Equal("null", MTreeHelper.GetMatchPath(tree, "Z", 0));
+            Assert.Equal("", MTreeHelper.GetMatchPath(tree, "A", 2));
+        }
+
+        // 005: the add-in host loads the plug-ins its context lists, "Type,AssemblyFile", and disconnects them on Dispose.
+        [Fact]
+        public void AddinRunnerConnectsTheListedPluginsAndSkipsTheBadEntries()
+        {
+            var items = new Dictionary<string, object>();
+            var written = new List<string>();
+            string file = Path.GetFileName(typeof(PartsRound13APlugin).Assembly.Location);
+            IPluginContext context = Stand.Of<IPluginContext>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "get_BasePath": return Path.GetDirectoryName(typeof(PartsRound13APlugin).Assembly.Location);
+                    case "get_Plugins": return new[] { typeof(PartsRound13APlugin).FullName + "," + file, "NoComma", "Any.Type,missing.dll" };
+                    case "get_Item": object value; items.TryGetValue((string)args[0], out value); return value;
+                    case "set_Item": items[(string)args[0]] = args[1]; return null;
+                    case "Wirte": written.Add((string)args[0]); return null;
+                }
+                return null;
+            });
+
+            var runner = new PluginRunner(context);
+            Assert.Equal(1, items["connected"]);
+            Assert.Contains("missing.dll", Assert.Single(written));
+
+            runner.Dispose();
+            runner.Dispose();
+            Assert.Equal(1, items["disconnected"]);
+        }
+
+        private static readonly object Gate = new object();
+        private static bool _started;
+
+        private static void InSession(Action<IContext> work)
+        {
+            TestConfig.UseClientConfig();
+            lock (Gate)
+            {
+                if (!_started)
+                {
+                    try { AppUtils.DoApplicationStart(null, context => { }); }
+                    catch (ObjectAlreadyExistsException) { }
+                    _started = true;
+                }
+            }
+            try
+            {
+                AppUtilx.ExecProcedure(ctx => work(ctx));
+            }
+            catch (MultiInnersException)
+            {
+                // The session's end completes the Dao's transaction and hands its handlers a DDL
+                // helper, which 016 makes for Oracle and MySQL only, not for the tests' SQLite.
+            }
+        }
+
+        /// <summary>A table of the in-memory database, made on the session Dao's own connection (the Dao takes DML only).</summary>
+        private static void CreateTable(IDao dao, string sql)
+        {
+            var transaction = (System.Data.Common.DbTransaction)dao.GetType().GetProperty("Transaction", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dao);
+            using (var command = transaction.Connection.CreateCommand())
+            {
+                command.Transaction = transaction;
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            }
+        }
+
+        // 011 over 016: the cache synchronisation registers its host in SysCollect and finds the main host there.
+        [Fact]
+        public void CacheSyncRegistersHostsAndFindsTheMainOne()
+        {
+            string main = null, none = "unset";
+            bool added = false, known = false, unknown = true;
+            InSession(ctx =>
+            {
+                CreateTable(ctx.Dao, "create table SysCollect (SysCollectIP varchar(32), SysCollectPort varchar(8), SysCollectIsMain int, SysCollectIsUse int, SysCollectWsAddress varchar(128))");
+                var info = new SysCollectionInfo();
+                none = info.SelectWcfCollect(ctx.Dao);
+                added = info.InsertSysCollect("127.0.0.2", "8002", "http://127.0.0.2/ws", false, ctx.Dao)
+                    & info.InsertSysCollect("127.0.0.1", "8001", "http://127.0.0.1/ws", true, ctx.Dao);
+                main = info.SelectWcfCollect(ctx.Dao);
+                known = info.SelectSysCollectByIp("127.0.0.2", ctx.Dao);
+                unknown = info.SelectSysCollectByIp("127.0.0.3'", ctx.Dao);
+            });
+            Assert.Null(none);
+            Assert.True(added);
+            Assert.Equal("127.0.0.1", main);
+            Assert.True(known);
+            Assert.False(unknown);
+        }
+
+        // 016: the session's Dao runs commands with parameters and reads them back in the same transaction.
+        [Fact]
+        public void DaoRunsParameterisedCommandsAndReadsThemBack()
+        {
+            var names = new List<string>();
+            object count = null;
+            int updated = 0;
+            InSession(ctx =>
+            {
+                IDao dao = ctx.Dao;
+                CreateTable(dao, "create table T (ID int, NAME varchar(20))");
+                foreach (var row in new[] { new object[] { 1, "one" }, new object[] { 2, "two" } })
+                {
+                    dao.ExecuteNonQuery("insert into T (ID, NAME) values (:ID, :NAME)",
+                        dao.CreateParameter("ID", DbType.Int32, row[0]), dao.CreateParameter("NAME", DbType.String, row[1]));
+                }
+                using (IDaCommand command = dao.CreateCommand("update T set NAME = :NAME where ID = :ID"))
+                {
+                    command.Parameters.Add(dao.CreateParameter("NAME", DbType.String, "deux"));
+                    command.Parameters.Add(dao.CreateParameter("ID", DbType.Int32, 2));
+                    updated = dao.ExecuteNonQuery(command);
+                }
+                count = dao.ExecuteScalar("select count(*) from T where ID > :ID", dao.CreateParameter("ID", DbType.Int32, 0));
+                using (IDataReader reader = dao.ExecuteReader("select NAME from T order by ID"))
+                {
+                    while (reader.Read()) names.Add((string)reader["NAME"]);
+                }
+            });
+            Assert.Equal(1, updated);
+            Assert.Equal(2L, Convert.ToInt64(count));
+            Assert.Equal(new[] { "one", "deux" }, names);
+        }
+
+        // 022: the designer's batch of definition operations: an insert replies with the new key, an
+        // update has no reply, a form-group link adds the form to the group.
+        [Fact]
+        public void DefinitionBatchInsertsUpdatesAndLinksThroughTheDesignController()
+        {
+            var calls = new List<string>();
+            IDesignTimeViewController controller = Stand.Of<IDesignTimeViewController>((name, args) =>
+            {
+                calls.Add(name + "(" + string.Join(",", args.Select(a => a is TaskDefine ? ((TaskDefine)a).Title : Convert.ToString(a))) + ")");
+                return name == "InsertTaskDefine" ? (object)42 : null;
+            });
+            var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+                Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
+            try
+            {
+                var paras = new DefinitionParaList();
+                paras.Add(new DefinitionParaObject { Code = "formId", Data = DefinitionTranstor<int>.GetData(5) });
+                var batch = new DefinitionOpratorList();
+                batch.AddOprator(new DefinitionOprator { Id = 1, OptType = DefinitionOpratorType.OptInsert, Table = DefinitionTableType.dtt_Task, ObjectData = DefinitionTranstor<TaskDefine>.GetData(new TaskDefine { Title = "Budget" }) });
+                batch.AddOprator(new DefinitionOprator { Id = 2, OptType = DefinitionOpratorType.OptUpdate, Table = DefinitionTableType.dtt_Task, ObjectData = DefinitionTranstor<TaskDefine>.GetData(new TaskDefine { Title = "Plan" }) });
+                batch.AddOprator(new DefinitionOprator { Id = 3, OptType = DefinitionOpratorType.OptInsert, Table = DefinitionTableType.dtt_FormGroupLink, ObjectId = 9, ParaData = DefinitionTranstor<DefinitionParaList>.GetData(paras) });
+
+                var replies = DefinitionOpratorManager.NewInstance().BacthMakeDefintion(DefinitionOpratorManager.GetData(batch));
+
+                Assert.Equal(new[] { 1, 3 }, replies.Select(r => r.Id));
+                Assert.Equal(42, replies[0].ObjectId);
+                Assert.Null(replies[0].ObjectData);
+                Assert.Equal(new[] { "InsertTaskDefine(Budget)", "UpdateTaskDefine(Plan)", "AddFormToGroup(5,9)" }, calls);
+            }
+            finally
+            {
+                CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+            }
+        }
+
+        // 022: a form-group link names the group by ObjectId and the form by the first parameter;
+        // a link query asks for the group's forms with or without their binary data.
+        [Fact]
+        public void FormGroupLinksPassFormAndGroupInTheControllersOrder()
+        {
+            var calls = new List<string>();
+            IDesignTimeViewController controller = Stand.Of<IDesignTimeViewController>((name, args) =>
+            {
+                calls.Add(name + "(" + string.Join(",", args) + ")");
+                return name.StartsWith("GetAllForms") ? new List<FormDefine> { new FormDefine { ID = 5 } } : null;
+            });
+            var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+                Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
+            try
+            {
+                Func<string, object, byte[]> para = (code, value) =>
+                {
+                    var list = new DefinitionParaList();
+                    list.Add(new DefinitionParaObject { Code = code, Data = value is bool ? DefinitionTranstor<bool>.GetData((bool)value) : DefinitionTranstor<int>.GetData((int)value) });
+                    return DefinitionTranstor<DefinitionParaList>.GetData(list);
+                };
+                var manager = DefinitionOpratorManager.NewInstance();
+                manager.DoOprator(new DefinitionOprator { OptType = DefinitionOpratorType.OptDelete, Table = DefinitionTableType.dtt_FormGroupLink, ObjectId = 9, ParaData = para("formId", 5) });
+                var reply = manager.DoOprator(new DefinitionOprator { OptType = DefinitionOpratorType.OptQuery, Table = DefinitionTableType.dtt_FormGroupLink, ObjectId = 9, ParaData = para("withoutBinaryData", true) });
+                manager.DoOprator(new DefinitionOprator { OptType = DefinitionOpratorType.OptQuery, Table = DefinitionTableType.dtt_FormGroupLink, ObjectId = 9, ParaData = para("isRecursion", true) });
+
+                Assert.Equal(new[] { "RemoveFormFromGroup(5,9)", "GetAllFormsInGroupWithoutBinaryData(9,False)", "GetAllFormsInGroup(9,True)" }, calls);
+                Assert.Equal(5, Assert.Single(DefinitionTranstor<List<FormDefine>>.GetObj(reply.ReturnData)).ID);
+            }
+            finally
+            {
+                CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+            }
+        }
+    }
+}
