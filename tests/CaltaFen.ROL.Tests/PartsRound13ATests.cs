@@ -14,6 +14,7 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.Special;
 using CaltaFen.ROL.BM.BusinessInterface;
+using CaltaFen.ROL.BasicBizServices.FieldFilter;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Admin;
 using CaltaFen.ROL.UI.MultiChoiceTree;
@@ -288,6 +289,34 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(1, updated);
             Assert.Equal(2L, Convert.ToInt64(count));
             Assert.Equal(new[] { "one", "deux" }, names);
+        }
+
+        // 020: data entry asks for the task's filter fields of a period and data area (SYS_FILTERFIELD).
+        [Fact]
+        public void FilterFieldsOfATaskPeriodComeFromTheStoredList()
+        {
+            IDataDefinitionsRuntimeController runtime = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+                name == "QueryFieldDefine" && (int)args[0] != 99 ? new FieldDefine { ID = (int)args[0] } : null);
+            var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
+                Stand.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? runtime : null));
+            IList<FieldDefine> fields = null, otherPeriod = null;
+            try
+            {
+                InSession(ctx =>
+                {
+                    CreateTable(ctx.Dao, "create table SYS_FILTERFIELD (FF_TASKID int, FF_PERIOD varchar(20), FF_DATAAREA varchar(20), FF_FIELDS varchar(200))");
+                    ctx.Dao.ExecuteNonQuery("insert into SYS_FILTERFIELD (FF_TASKID, FF_PERIOD, FF_DATAAREA, FF_FIELDS) values (7, '2026', 'default', '12,,15,x,99')");
+                    fields = new FieldFilterHelper().GetFilterFields(ctx, 7, "2026", null);
+                    otherPeriod = new FieldFilterHelper().GetFilterFields(ctx, 7, "2025", null);
+                });
+            }
+            finally
+            {
+                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+            }
+            // the list of the default data area; ids that are empty, not numbers or no field are left out
+            Assert.Equal(new[] { 12, 15 }, fields.Select(f => f.ID));
+            Assert.Empty(otherPeriod);
         }
 
         // 022: the designer's batch of definition operations: an insert replies with the new key, an
