@@ -291,6 +291,19 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { "one", "deux" }, names);
         }
 
+        // 016: the catalogue queries (AreaManager, DataMultiVerDAO) take the table owner from the Dao's
+        // user: the connection's User Id or Uid, in any case, trimmed, up to the next ';'.
+        [Fact]
+        public void DaoUserIsTheConnectionsUserId()
+        {
+            Type daoType = typeof(IDao).Assembly.GetType("CaltaFen.Nep.DA.Impl.DaoExtension");
+            Func<string, string> user = connection => ((IDao)Activator.CreateInstance(daoType, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { new Microsoft.Practices.EnterpriseLibrary.Data.GenericDatabase(connection, System.Data.Common.DbProviderFactories.GetFactory("Mono.Data.Sqlite")), 1L }, null)).UserId;
+            Assert.Equal("scott", user("Data Source=orcl;user id= scott ;Password=p"));
+            Assert.Equal("ROL", user("Data Source=orcl;Password=p;UID=ROL"));
+            Assert.Equal("", user("Data Source=:memory:"));
+        }
+
         // 020: data entry asks for the task's filter fields of a period and data area (SYS_FILTERFIELD).
         [Fact]
         public void FilterFieldsOfATaskPeriodComeFromTheStoredList()
