@@ -258,6 +258,45 @@ namespace CaltaFen.ROL.Tests
             Assert.False(unknown);
         }
 
+        /// <summary>A cache that another server's change reloads.</summary>
+        public class FormCache
+        {
+            public readonly List<string> Reloaded = new List<string>();
+
+            public void Reload(string key, int version) { Reloaded.Add(key + "@" + version); }
+        }
+
+        // 011: a change on another server arrives through the WCF callback (Synchronization) and
+        // runs the registered cache's method with the sent arguments; an unregistered cache is not run.
+        [Fact]
+        public void CacheSyncCallbackRunsTheRegisteredCachesMethod()
+        {
+            var manager = CaltaFen.JavaLib.CacheSynchronization.CacheSynchronizationManager.CacheSyncManager;
+            FieldInfo notifier = manager.GetType().GetField("_notifier", BindingFlags.Instance | BindingFlags.NonPublic);
+            object notifierBefore = notifier.GetValue(manager);
+            var synchronizerBefore = CacheSynPublic.Synchronizer;
+            try
+            {
+                var cache = new FormCache();
+                string guid = Guid.NewGuid().ToString();
+                manager.Register(cache, guid);
+                CacheSynPublic.Synchronizer = new CacheSyncServiceProvider();
+                var side = new CacheSynPublic();
+                MethodInfo serialize = typeof(CacheSynPublic).GetMethod("SerializeData", BindingFlags.Instance | BindingFlags.NonPublic);
+                Func<string, ParameterData> request = id => new ParameterData(serialize.Invoke(side, new object[] { new CaltaFen.JavaLib.CacheSynchronization.WcfParameter(
+                    new CaltaFen.JavaLib.CacheSynchronization.SyncMethodInfo(id, "Reload", BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod), new object[] { "forms", 3 }) }));
+
+                Assert.True(side.Synchronization(request(guid)));
+                Assert.False(side.Synchronization(request(Guid.NewGuid().ToString())));
+                Assert.Equal(new[] { "forms@3" }, cache.Reloaded);
+            }
+            finally
+            {
+                CacheSynPublic.Synchronizer = synchronizerBefore;
+                notifier.SetValue(manager, notifierBefore);
+            }
+        }
+
         // 016: the session's Dao runs commands with parameters and reads them back in the same transaction.
         [Fact]
         public void DaoRunsParameterisedCommandsAndReadsThemBack()
