@@ -14,7 +14,9 @@ using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 using CaltaFen.Nep.Special;
 using CaltaFen.ROL.BM.BusinessInterface;
+using CaltaFen.ROL.BasicBizServices.CivilConfig;
 using CaltaFen.ROL.BasicBizServices.FieldFilter;
+using CaltaFen.ROL.Definitions.BusinessConfig;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Admin;
 using CaltaFen.ROL.UI.MultiChoiceTree;
@@ -369,6 +371,60 @@ namespace CaltaFen.ROL.Tests
             // the list of the default data area; ids that are empty, not numbers or no field are left out
             Assert.Equal(new[] { 12, 15 }, fields.Select(f => f.ID));
             Assert.Empty(otherPeriod);
+        }
+
+        // 020: the past-data import saves the task's period-table filter as a business config (insert,
+        // then update), and the pick-up reads it back: one stored config shows the pick-up button.
+        [Fact]
+        public void PeriodTableFilterIsSavedAsTheTasksConfigAndReadByThePickUp()
+        {
+            var stored = new Dictionary<string, string>();
+            int updates = 0;
+            IBusinessConfigController controller = Stand.Of<IBusinessConfigController>((name, args) =>
+            {
+                if (name == "InsertConfig" || name == "Update")
+                {
+                    object config = args[0];
+                    string key = (string)config.GetType().GetProperty("ConfigKey").GetValue(config) + "/" + config.GetType().GetProperty("TaskID").GetValue(config);
+                    stored[key] = (string)((Delegate)args[1]).DynamicInvoke(config.GetType().GetProperty("Config").GetValue(config));
+                    if (name == "Update") updates++;
+                    return name == "Update" ? null : (object)1;
+                }
+                if (name == "QueryConfigByKeyInTask")
+                {
+                    string text;
+                    if (!stored.TryGetValue(args[0] + "/" + args[1], out text)) return null;
+                    object config = Activator.CreateInstance(typeof(BusinessConfig<>).MakeGenericType(args[2].GetType().GetGenericArguments()));
+                    config.GetType().GetProperty("ConfigKey").SetValue(config, args[0]);
+                    config.GetType().GetProperty("TaskID").SetValue(config, args[1]);
+                    config.GetType().GetProperty("Config").SetValue(config, ((Delegate)args[2]).DynamicInvoke(text));
+                    return config;
+                }
+                return null;
+            });
+            FieldInfo instance = typeof(BusinessConfigManagerFactory).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+            object before = instance.GetValue(null);
+            instance.SetValue(null, Stand.Of<IBusinessConfigControllerManager>((name, args) => name == "GetController" ? controller : null));
+            try
+            {
+                var helper = new PeriodTableFilterHelper();
+                Assert.False(new CivilPickUpHelper(7).IsShowPickUpButton());
+                helper.UpdateConfig(7, new Dictionary<string, List<string>> { { "2026_2025_set", new List<string> { "t1", "t2" } } }, false);
+                Assert.True(helper.HasPeriodTableConfig(7));
+                Assert.False(helper.IsTaskFieldFilterEnable(7));
+                Assert.True(new CivilPickUpHelper(7).IsShowPickUpButton());
+
+                helper.UpdateConfig(7, new Dictionary<string, List<string>> { { "2026_2025_filter", new List<string> { "t3" } } }, true);
+                var config = helper.QueryConfig(7);
+                Assert.Equal(1, updates);
+                Assert.True(config.EnablePeriodTableFilter);
+                Assert.Equal(new[] { "t3" }, Assert.Single(config.PeriodTableFilters, f => f.Key == "2026_2025_filter").Value);
+                Assert.Null(helper.QueryConfig(8));
+            }
+            finally
+            {
+                instance.SetValue(null, before);
+            }
         }
 
         // 022: the designer's batch of definition operations: an insert replies with the new key, an
