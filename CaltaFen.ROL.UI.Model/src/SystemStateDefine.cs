@@ -5,5 +5,7 @@ namespace CaltaFen.ROL.UI.Model
     /// </summary>
     public enum SystemStateDefine
     {
+        // value chosen here: the one named state (0, the default); the serializer needs a member to build the BMBusinessService proxy at all
+        Normal = 0
     }
 }

@@ -8,5 +8,7 @@ namespace CaltaFen.ROL.Client.Webservice.BMBusinessService
     [XmlType(TypeName = "SystemStateDefineTransfer", Namespace = BMBusinessService.ServiceNamespace)]
     public enum SystemStateDefine
     {
+        // value chosen here: the one named state (0, the default); the serializer needs a member to build the BMBusinessService proxy at all
+        Normal = 0
     }
 }

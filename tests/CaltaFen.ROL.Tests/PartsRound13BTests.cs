@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using CaltaFen.ROL.BM.BusinessInterface;
+using CaltaFen.ROL.BM.Common;
+using CaltaFen.ROL.BM.ParamAccess;
+using CaltaFen.ROL.CFS.ProBar;
+using CaltaFen.ROL.CS.Cache.Common;
+using CaltaFen.ROL.CS.Cache.EntityCache;
+using CaltaFen.ROL.CS.Gache.Tree;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Jobs of parts 023 (BM business service clients), 024 (shared BM settings), 025 (the
+    /// parameter access factory), 026 (the calculation progress log) and 039 (the client caches).
+    /// </summary>
+    public class PartsRound13BTests
+    {
+        /// <summary>
+        /// 045 FormulaBuilder.CheckFormula: the login URL and web-service mode go into the shared
+        /// BM settings (024), the factory (025) hands out the web-service manager, whose enum
+        /// controller (023) sends the expression to BMBusinessService and returns its answer.
+        /// </summary>
+        [Fact]
+        public async Task FormulaSyntaxCheckGoesToTheBusinessServiceAtTheLoginUrl()
+        {
+            string prefix = "http://127.0.0.1:" + ClientCfsTests.FreePort() + "/rol";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix + "/");
+            listener.Start();
+            BMVariable info = LocalFactory.GetInfoVariable();
+            ParamAccessType typeBefore = info.CurParamType;
+            string urlBefore = info.CurUrl;
+            try
+            {
+                Task<List<string>> served = ClientCfsTests.Serve(listener,
+                    "<SyntaxCheckResponse xmlns=\"http://tempuri.org/\"><SyntaxCheckResult>未知指标 A9</SyntaxCheckResult></SyntaxCheckResponse>");
+
+                info.CurParamType = ParamAccessType.WebService;
+                info.CurUrl = prefix;
+                ParamAccessFactory.NewInstance().Accesstype = ParamAccessType.WebService;
+                string answer = ParamAccessFactory.NewInstance().GetEnumDataDesignController()
+                    .SyntaxCheck(CheckExprType.et_Check, 7, 5, "A9>0", "");
+
+                Assert.Equal("未知指标 A9", answer);
+                string request = (await served).Single();
+                Assert.StartsWith("/rol/webservice/BMBusinessService.asmx|\"http://tempuri.org/SyntaxCheck\"|", request);
+                Assert.Contains("<exprType>et_Check</exprType><taskId>7</taskId><formId>5</formId><mainExpression>A9&gt;0</mainExpression>", request);
+            }
+            finally
+            {
+                listener.Stop();
+                info.CurParamType = typeBefore;
+                info.CurUrl = urlBefore;
+            }
+        }
+
+        /// <summary>
+        /// 025: the manager follows the current access type (metadata or web service) and one
+        /// manager is kept while its access type still matches.
+        /// </summary>
+        [Fact]
+        public void ParamAccessFactoryPicksTheManagerOfTheAccessTypeAndKeepsIt()
+        {
+            BMVariable info = LocalFactory.GetInfoVariable();
+            ParamAccessType before = info.CurParamType;
+            try
+            {
+                info.CurParamType = ParamAccessType.METADATABASE;
+                IParamAccessManager md = ParamAccessFactory.NewInstance();
+                md.Accesstype = ParamAccessType.METADATABASE;
+                Assert.IsType<MdParamAccessManager>(md);
+                Assert.Same(md, ParamAccessFactory.NewInstance());
+
+                info.CurParamType = ParamAccessType.WebService;
+                Assert.IsType<WsParamAccessManager>(ParamAccessFactory.NewInstance());
+            }
+            finally
+            {
+                info.CurParamType = before;
+            }
+        }
+
+        private static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? Find<T>(c);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 026 as 029 CompletedCalc uses it: each calculation message is logged with its kind's
+        /// prefix and moves the bar by its step; Clear starts a new run.
+        /// </summary>
+        [Fact]
+        public void ProgressLogPrefixesEachMessageAndAdvancesTheBar()
+        {
+            using (var bar = new RoCfsProgressBar { ProgressMin = 0, ProgressMax = 100 })
+            {
+                RichTextBox log = Find<RichTextBox>(bar);
+                ProgressBar progress = Find<ProgressBar>(bar);
+
+                bar.AddMsg(MessageType.Message, "开始计算", 10);
+                bar.AddMsg(MessageType.Error, "服务连接失败", 30);
+                bar.AddMsg(MessageType.None, "完成", 0);
+
+                Assert.Equal(new[] { "【信息】:开始计算", "【错误】:服务连接失败", "完成", "" }, log.Text.Replace("\r", "").Split('\n'));
+                Assert.Equal(40, progress.Value);
+
+                bar.Clear();
+                Assert.Equal("", log.Text);
+                Assert.Equal(0, progress.Value);
+            }
+        }
+
+        /// <summary>026: the range stays non-empty whichever bound is set past the other.</summary>
+        [Fact]
+        public void ProgressRangeKeepsMinimumBelowMaximum()
+        {
+            using (var bar = new RoCfsProgressBar { ProgressMin = 0, ProgressMax = 100 })
+            {
+                bar.ProgressMin = 150;
+                Assert.Equal(99, bar.ProgressMin);
+                bar.ProgressMax = 50;
+                Assert.Equal(100, bar.ProgressMax);
+            }
+        }
+
+        /// <summary>
+        /// 039 PeriodCacheImpl as 028 CacheMgr.PeriodCache serves 032 UnitEdit: the task's entity
+        /// and period views come from one load of the id table, the names from one load of the
+        /// name table, the task's periods are asked once, and CacheCenter's clear-all (on logout)
+        /// makes the next read ask again.
+        /// </summary>
+        [Fact]
+        public void PeriodCacheLoadsEachTableOnceUntilTheCachesAreCleared()
+        {
+            var calls = new List<string>();
+            var periods = new[] { new[] { "2026", "12" } };
+            IPeriodDataProvider provider = Stand.Of<IPeriodDataProvider>((name, args) =>
+            {
+                calls.Add(name);
+                switch (name)
+                {
+                    case "GetAllEntityViewIds": return new[] { new[] { "7", "12", "30" }, new[] { "8", "13", "31" } };
+                    case "GetAllDimensionNames": return new Dictionary<int, string> { { 12, "单位" }, { 30, "期间" }, { 31, "月份" } };
+                    case "GetPeriodsByTaskId": return (int)args[0] == 7 ? periods : null;
+                }
+                return null;
+            });
+            CacheCenter.UnRegCache("Period");
+            try
+            {
+                var cache = new PeriodCacheImpl();
+                cache.SetDataProvider(provider);
+
+                Assert.Equal(12, cache.GetEntityViewIdOfEntity(7));
+                Assert.Equal(31, cache.GetEntityViewIdOfPeriod(8));
+                Assert.Equal("单位", cache.GetDimensionNameOfEntity(7));
+                Assert.Equal("期间", cache.GetDimensionNameOfPeriod(7));
+                Assert.Same(periods, cache.GetPeriodByTaskId(7));
+                Assert.Same(periods, cache.GetPeriodByTaskId(7));
+                Assert.Equal(new[] { "GetAllEntityViewIds", "GetAllDimensionNames", "GetPeriodsByTaskId" }, calls);
+
+                CacheCenter.ClearAllCache();
+                Assert.Same(periods, cache.GetPeriodByTaskId(7));
+                Assert.Equal(2, calls.Count(c => c == "GetPeriodsByTaskId"));
+            }
+            finally
+            {
+                CacheCenter.UnRegCache("Period");
+            }
+        }
+
+        /// <summary>
+        /// 039 CacheList, under every parameter cache: the first item of a key wins, lookups and
+        /// the ordered list agree after a removal.
+        /// </summary>
+        [Fact]
+        public void CacheListKeepsTheFirstItemOfAKeyAndRemovesFromBothViews()
+        {
+            var list = new CacheList();
+            list.AddRange(new[]
+            {
+                new CacheItemBase { Key = "1", Value = "a" },
+                new CacheItemBase { Key = "2", Value = "b" },
+                new CacheItemBase { Key = "1", Value = "c" },
+                new CacheItemBase { Key = "3", Value = "d" }
+            });
+            Assert.Equal("a", list.FindCacheItemBy("1").Value);
+
+            list.RemoveByKey("2");
+            Assert.Null(list.FindCacheItemBy("2"));
+            Assert.Equal(new[] { "a", "d" }, list.GetCacheList().Select(i => i.Value).ToArray());
+        }
+    }
+}
