@@ -84,11 +84,13 @@ namespace CaltaFen.ROL.BM.Common
         /// 通过元数据库访问（同 pat_Md）
         /// </summary>
         METADATABASE = pat_Md,
-        SERVICE = 2,
-        Database = 3,
-        WebAccess = 4,
-        Runtime = 5,
-        Local = 6
+        // value chosen here: the client caches (028) and FormulaBuilder (045) set these and then ask
+        // the factory for runtime controllers, which only the metadata manager (pat_Md) gives
+        SERVICE = pat_Md,
+        Database = pat_Md,
+        WebAccess = pat_Md,
+        Runtime = pat_Md,
+        Local = pat_Md
     }
 
     public class BMVariable

@@ -8,9 +8,11 @@ using CaltaFen.ROL.BM.BusinessInterface;
 using CaltaFen.ROL.BM.Common;
 using CaltaFen.ROL.BM.ParamAccess;
 using CaltaFen.ROL.CFS.ProBar;
+using CaltaFen.ROL.Client.Cache.UI;
 using CaltaFen.ROL.CS.Cache.Common;
 using CaltaFen.ROL.CS.Cache.EntityCache;
 using CaltaFen.ROL.CS.Gache.Tree;
+using CaltaFen.ROL.Definitions;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -79,10 +81,70 @@ namespace CaltaFen.ROL.Tests
 
                 info.CurParamType = ParamAccessType.WebService;
                 Assert.IsType<WsParamAccessManager>(ParamAccessFactory.NewInstance());
+
+                // the client caches (028) and the formula builder (045) ask these types for runtime
+                // controllers, which only the metadata manager gives
+                foreach (var runtime in new[] { ParamAccessType.Runtime, ParamAccessType.Database, ParamAccessType.Local, ParamAccessType.SERVICE, ParamAccessType.WebAccess })
+                {
+                    info.CurParamType = runtime;
+                    ParamAccessFactory.NewInstance().Accesstype = runtime;
+                    Assert.IsType<MdParamAccessManager>(ParamAccessFactory.NewInstance());
+                }
             }
             finally
             {
                 info.CurParamType = before;
+            }
+        }
+
+        /// <summary>
+        /// 028 CacheMgr.RuntimeDataController, the client's data-definition cache (036 query,
+        /// 041 data entry): created after logout, it loads the group tree and the tables once,
+        /// finds a table by code and a field by code in it from one load of that table's fields;
+        /// a table whose group is not loaded is not found.
+        /// </summary>
+        [Fact]
+        public void ClientDataDefinitionCacheLoadsTablesOnceAndFieldsPerTable()
+        {
+            var calls = new List<string>();
+            IDataDefinitionsRuntimeController source = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+            {
+                calls.Add(name);
+                switch (name)
+                {
+                    case "QueryAllFieldGroups": return new List<FieldGroup> { new FieldGroup { ID = 1, ParentID = 0, Title = "资产" } };
+                    case "GetAllTableDefine": return new List<TableDefine>
+                    {
+                        new TableDefine { ID = 10, Code = "T1", OwnerGroupID = 1 },
+                        new TableDefine { ID = 20, Code = "T2", OwnerGroupID = 9 }
+                    };
+                    case "GetAllFieldsInTable": return (int)args[0] == 10
+                        ? new List<FieldDefine> { new FieldDefine { ID = 11, Code = "F1", OwnerTableID = 10 }, new FieldDefine { ID = 12, Code = "F2", OwnerTableID = 10 } }
+                        : new List<FieldDefine>();
+                }
+                return null;
+            });
+            BMVariable info = LocalFactory.GetInfoVariable();
+            ParamAccessType before = info.CurParamType;
+            IParamAccessManager manager = Stand.Of<IParamAccessManager>((name, args) =>
+                name == "get_Accesstype" ? (object)info.CurParamType : name == "GetDataDefinitionsRunTimeController" ? source : null);
+            CacheMgr.ClearCache();
+            var managerBefore = CsDataInputRound11Tests.Swap(typeof(ParamAccessFactory), "_paraAccess", manager);
+            try
+            {
+                IDataDefinitionsRuntimeController cache = CacheMgr.RuntimeDataController;
+
+                Assert.Equal(10, cache.QueryTableDefineByCode("T1").ID);
+                Assert.Equal(12, cache.QueryFieldByCodeInTable("F2", 10).ID);
+                Assert.Equal(11, cache.QueryFieldByCodeInTable("F1", 10).ID);
+                Assert.Null(cache.QueryTableDefineByCode("T2"));
+                Assert.Equal(new[] { "QueryAllFieldGroups", "GetAllTableDefine", "GetAllFieldsInTable" }, calls);
+            }
+            finally
+            {
+                CsDataInputRound11Tests.Swap(typeof(ParamAccessFactory), "_paraAccess", managerBefore);
+                info.CurParamType = before;
+                CacheMgr.ClearCache();
             }
         }
 
