@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using CaltaFen.ROL.BM.BusinessInterface;
@@ -9,10 +11,12 @@ using CaltaFen.ROL.BM.Common;
 using CaltaFen.ROL.BM.ParamAccess;
 using CaltaFen.ROL.CFS.ProBar;
 using CaltaFen.ROL.Client.Cache.UI;
+using CaltaFen.ROL.Client.EvaluateValue;
 using CaltaFen.ROL.CS.Cache.Common;
 using CaltaFen.ROL.CS.Cache.EntityCache;
 using CaltaFen.ROL.CS.Gache.Tree;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Window.Core;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -146,6 +150,59 @@ namespace CaltaFen.ROL.Tests
                 info.CurParamType = before;
                 CacheMgr.ClearCache();
             }
+        }
+
+        /// <summary>Stands for the server model behind 032 UnitEdit (ModelTUpdate, not in the tree).</summary>
+        public class ModelTUpdate : CaltaFen.ROL.UI.Core.Model
+        {
+            public static string Received;
+
+            public override void Action(string name)
+            {
+                Received = name + "|" + Provider["EuconfigId"] + "|" + Provider["Uniteunit"] + "|" + Provider["Evaluateunit"] + "|" + Provider["Unevaluateunit"];
+                Provider["Info"] = "";
+            }
+        }
+
+        /// <summary>
+        /// 032 UnitEdit, the evaluation-unit editor: submit in "Update" mode sends the three chosen
+        /// units with the configuration id to its model as ModelNUpdate.Update, takes the
+        /// model's answer back and marks itself changed.
+        /// </summary>
+        [Fact]
+        public void UnitEditorSubmitsTheThreeUnitsToItsModel()
+        {
+            bool changed = false;
+            Exception error = null;
+            ModelTUpdate.Received = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    using (new UIEngine(null, false))
+                    using (var edit = new UnitEdit { EuconfigId = "3", SelectAction = "Update", Info = "旧消息" })
+                    {
+                        Set(edit, "textBoxMasterUnit", "01|集团");
+                        Set(edit, "textBoxEvaluateUnit", "0101|子公司");
+                        Set(edit, "textBoxNotInUnit", "0102|分公司");
+                        edit.Controls.OfType<Button>().Single(b => b.Name == "buttonOK").PerformClick();
+                        changed = edit.Changed && edit.Info == "";
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
+
+            Assert.Equal("Update|3|01|集团|0101|子公司|0102|分公司", ModelTUpdate.Received);
+            Assert.True(changed);
+        }
+
+        private static void Set(Control owner, string box, string text)
+        {
+            ((TextBox)owner.GetType().GetField(box, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner)).Text = text;
         }
 
         private static T Find<T>(Control parent) where T : Control
