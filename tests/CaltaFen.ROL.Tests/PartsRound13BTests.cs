@@ -205,6 +205,50 @@ namespace CaltaFen.ROL.Tests
             ((TextBox)owner.GetType().GetField(box, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner)).Text = text;
         }
 
+        /// <summary>Stands for the server's period cache model (ModelTPeriodCache, not in the tree).</summary>
+        public class ModelTPeriodCache : CaltaFen.ROL.UI.Core.Model
+        {
+            public override void Action(string name)
+            {
+                if (name == "GetAllEntityViewIds") Provider["Periods"] = new[] { new[] { "7", "12", "30" }, new[] { "8", "13", "31" } };
+                if (name == "GetPeriodByTask") Provider["Periods"] = new[] { new[] { "task " + Provider["TaskId"], "2026-12" } };
+            }
+        }
+
+        /// <summary>
+        /// 028 CacheMgr.PeriodCache as 032 UnitEdit reads it: the period cache's control asks its
+        /// model (ModelNPeriodCache) through UIEngine for the task-to-view table and for a task's
+        /// periods, and the answers come back through the control's bindings.
+        /// </summary>
+        [Fact]
+        public void ClientPeriodCacheAsksItsModelThroughTheEngine()
+        {
+            int entityView = 0;
+            string[][] periods = null;
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    using (new UIEngine(null, false))
+                    {
+                        CacheMgr.ClearCache();
+                        entityView = CacheMgr.PeriodCache.GetEntityViewIdOfEntity(8);
+                        periods = CacheMgr.PeriodCache.GetPeriodByTaskId(7);
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+                finally { CacheMgr.ClearCache(); }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
+
+            Assert.Equal(13, entityView);
+            Assert.Equal("task 7", periods.Single()[0]);
+        }
+
         private static T Find<T>(Control parent) where T : Control
         {
             foreach (Control c in parent.Controls)
