@@ -23,7 +23,8 @@ namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Jobs of parts 023 (BM business service clients), 024 (shared BM settings), 025 (the
-    /// parameter access factory), 026 (the calculation progress log) and 039 (the client caches).
+    /// parameter access factory), 026 (the calculation progress log), 028 (the client caches
+    /// behind CacheMgr), 032 (the evaluation-unit editor) and 039 (the cache classes).
     /// </summary>
     public class PartsRound13BTests
     {
