@@ -112,6 +112,8 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
             this.FloatDatas = null;
             this.RegionDataLoadInfo = null;
             this.EntityKeys = null;
+            // The binding drops a null answer, so an unknown form would return the last form loaded.
+            this.FormPara = null;
             this.Action("ModelNFormEditorHelper.GetFormParas");
             return this.FormPara;
         }
