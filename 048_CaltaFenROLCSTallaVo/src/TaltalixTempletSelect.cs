@@ -263,25 +263,6 @@ namespace CaltaFen.ROL.CS.TallaVo
             this.label1 = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
-            // providerTaltalixTempletSelect
-            // 
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding1);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding2);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding3);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding4);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding5);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding6);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding7);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding8);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding9);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding10);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding11);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding12);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding13);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding14);
-            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding15);
-            this.providerTaltalixTempletSelect.CanSetNull = false;
-            // 
             // propertyBinding1
             // 
             propertyBinding1.Control = this;
@@ -371,6 +352,26 @@ namespace CaltaFen.ROL.CS.TallaVo
             propertyBinding15.Control = this;
             propertyBinding15.Member = "IsTaltalixUp";
             propertyBinding15.Name = "IsTaltalixUp";
+            // 
+            // providerTaltalixTempletSelect
+            // 
+            // Added once Control and Member are set: Add reads whether each binding can be read and written.
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding1);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding2);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding3);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding4);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding5);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding6);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding7);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding8);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding9);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding10);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding11);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding12);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding13);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding14);
+            this.providerTaltalixTempletSelect.Bindings.Add(propertyBinding15);
+            this.providerTaltalixTempletSelect.CanSetNull = false;
 
             // 
             // lblDataArea

@@ -3,9 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Net;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using CaltaFen.ROL.Communicate;
 using CaltaFen.ROL.CS.DataInput.DataCache.DataController;
 using CaltaFen.ROL.CS.DataInput.FormEditor;
@@ -24,6 +26,44 @@ using Xunit;
 /// </summary>
 public class ModelTFormEditorHelper : CaltaFen.ROL.UI.DataInput.New.FormEditor.CsFormEditorHelper
 {
+}
+
+/// <summary>
+/// In-process stand-in for the TallaVo scheme chooser's server model (the tree has none): two
+/// schemes, each with its own task, period and data-area lists; it keeps what it was asked.
+/// </summary>
+public class ModelTTaltalixTempletSelect : CaltaFen.ROL.UI.Core.Model
+{
+    public static readonly Guid SchemeA = new Guid("0a000000-0000-0000-0000-00000000000a");
+    public static readonly Guid SchemeB = new Guid("0b000000-0000-0000-0000-00000000000b");
+    public static readonly List<string> Asked = new List<string>();
+
+    private static CaltaFen.ROL.UI.EntityTree.New.ListItems List(int selected, params string[] items)
+    {
+        var list = new CaltaFen.ROL.UI.EntityTree.New.ListItems { Items = new List<string>(items), Id = new List<int>(), Code = new List<string>(), KeyData = new List<string>(), EntitySelectInfo = new List<string>(), SelectedIndex = selected };
+        for (int i = 0; i < items.Length; i++) { list.Id.Add(i + 1); list.Code.Add("C" + i); list.KeyData.Add("2026Y"); list.EntitySelectInfo.Add(""); }
+        return list;
+    }
+
+    public override void Action(string name)
+    {
+        Asked.Add(name + "|" + Provider["CurrentTaltalixTemplet"] + "|" + Provider["TaskId"]);
+        if (name == "Init")
+        {
+            Provider["TaltalixTempletGroup"] = new List<CaltaFen.ROL.CS.TallaVo.TaltalixTempletGroupItem>
+            {
+                new CaltaFen.ROL.CS.TallaVo.TaltalixTempletGroupItem(SchemeA, "月报方案"),
+                new CaltaFen.ROL.CS.TallaVo.TaltalixTempletGroupItem(SchemeB, "年报方案"),
+            };
+        }
+        if (name == "Init" || name == "TaltalixTempletChange")
+        {
+            bool b = name != "Init" && (Guid)Provider["CurrentTaltalixTemplet"] == SchemeB;
+            Provider["TaskItems"] = b ? List(1, "年报任务一", "年报任务二") : List(0, "月报任务");
+            Provider["PeriodItems"] = b ? List(0, "2026年") : List(0, "2026年12月");
+            Provider["DataAreaItems"] = List(0, "本部");
+        }
+    }
 }
 
 namespace UI.CS.DataInput.FormEditor
@@ -234,6 +274,70 @@ namespace CaltaFen.ROL.Tests
                 Assert.Null(cache.GetFormParas(8));
                 Assert.Equal(new[] { 7, 7, 8, 8 }, asked);
             });
+        }
+
+        /// <summary>The scheme chooser's provider define (designer's ProviderType): the bound members.</summary>
+        public class TallaVoSelectProvider
+        {
+            public CaltaFen.ROL.UI.EntityTree.New.ListItems TaskItems { get; set; }
+            public CaltaFen.ROL.UI.EntityTree.New.ListItems PeriodItems { get; set; }
+            public CaltaFen.ROL.UI.EntityTree.New.ListItems DataAreaItems { get; set; }
+            public CaltaFen.ROL.UI.EntityTree.New.ListItems TaskChange { get; set; }
+            public string TaskId { get; set; }
+            public string PeriodKeyData { get; set; }
+            public string DataAreaCode { get; set; }
+            public string PeriodEntitySelectInfo { get; set; }
+            public string DataAreaTitle { get; set; }
+            public string PeriodTitle { get; set; }
+            public CaltaFen.ROL.UI.EntityTree.DataInputEntityTreeModel.TaskInfo TaskSelectInfo { get; set; }
+            public List<CaltaFen.ROL.CS.TallaVo.TaltalixTempletGroupItem> TaltalixTempletGroup { get; set; }
+            public Guid CurrentTaltalixTemplet { get; set; }
+            public string AlertMessage { get; set; }
+            public bool IsTaltalixUp { get; set; }
+        }
+
+        /// <summary>
+        /// 048: the TallaVo export's scheme chooser loads the schemes and the first scheme's task,
+        /// period and data-area lists through its model on load; picking another scheme sends it
+        /// to the model with the selections cleared and shows that scheme's lists.
+        /// </summary>
+        [Fact]
+        public void TallaVoSchemeChooserShowsTheListsOfTheSchemePicked()
+        {
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    using (var engine = new UIEngine(null, false))
+                    using (var form = new UIForm())
+                    {
+                        engine.DefineServer.Register("CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect.Provider",
+                            engine.DefineServer.GetDefine(typeof(TallaVoSelectProvider).FullName));
+                        ModelTTaltalixTempletSelect.Asked.Clear();
+                        var chooser = new CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect();
+                        form.Controls.Add(chooser);
+                        form.Show();
+                        Application.DoEvents();
+                        ComboBox Combo(string name) => (ComboBox)chooser.Controls[name];
+
+                        Assert.Equal(new object[] { "月报方案", "年报方案" }, Combo("cmbTaltalixList").Items.Cast<object>().Select(i => i.ToString()));
+                        Assert.Equal("月报任务", Combo("cmbTaskList").Text);
+
+                        Combo("cmbTaltalixList").SelectedIndex = 1;
+
+                        Assert.Equal("TaltalixTempletChange|" + ModelTTaltalixTempletSelect.SchemeB + "|", ModelTTaltalixTempletSelect.Asked.Last());
+                        Assert.Equal(new[] { "年报任务一", "年报任务二" }, Combo("cmbTaskList").Items.Cast<string>());
+                        Assert.Equal("年报任务二", Combo("cmbTaskList").Text);
+                        Assert.Equal("2026年", Combo("cmbPeriodList").Text);
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
         }
     }
 }
