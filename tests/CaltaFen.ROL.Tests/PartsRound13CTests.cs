@@ -66,6 +66,25 @@ public class ModelTTaltalixTempletSelect : CaltaFen.ROL.UI.Core.Model
     }
 }
 
+/// <summary>
+/// The import form selector's model type as the server's definitions name it: the server model
+/// 076 ImportFormSelectorModel.
+/// </summary>
+public class ModelTImportFormSelector : CaltaFen.ROL.Portal.Modules.ImportFromExcel.CS.ImportFormSelectorModel
+{
+}
+
+namespace UI.CS.ImportFromSelector
+{
+    /// <summary>The import form selector's provider define (designer's ProviderType): the bound members.</summary>
+    public class Provider
+    {
+        public int TaskId { get; set; }
+        public List<CaltaFen.ROL.Portal.Modules.ImportFromExcel.CS.FormItem> FormGroups { get; set; }
+        public string AlertMsg { get; set; }
+    }
+}
+
 namespace UI.CS.DataInput.FormEditor
 {
     /// <summary>The form-editor helper's provider define (designer's ProviderType): the bound members.</summary>
@@ -274,6 +293,76 @@ namespace CaltaFen.ROL.Tests
                 Assert.Null(cache.GetFormParas(8));
                 Assert.Equal(new[] { 7, 7, 8, 8 }, asked);
             });
+        }
+
+        /// <summary>
+        /// Task 7's forms as the user may see them: group 1 holds form 11 and subgroup 2, which
+        /// holds form 12 and form 11 again.
+        /// </summary>
+        private static CaltaFen.ROL.DataAccess.IDataAccessProvider TaskSevenForms()
+        {
+            var view = Stand.Of<CaltaFen.ROL.DataAccess.IRunTimeViewCtlWithAuthority>((name, args) =>
+            {
+                int id = (int)args[0];
+                switch (name)
+                {
+                    case "GetRootFormGroupsByTask":
+                        return id == 7 ? new List<FormGroup> { new FormGroup { ID = 1, Title = "利润表组" } } : new List<FormGroup>();
+                    case "GetChildFormGroups":
+                        return id == 1 ? new List<FormGroup> { new FormGroup { ID = 2, Title = "明细" } } : new List<FormGroup>();
+                    case "GetAllFormsInGroup":
+                        var income = new FormDefine { ID = 11, Code = "F01", Title = "利润表" };
+                        return id == 1 ? new List<FormDefine> { income } : new List<FormDefine> { new FormDefine { ID = 12, Code = "F02", Title = "明细表" }, income };
+                }
+                return null;
+            });
+            return Stand.Of<CaltaFen.ROL.DataAccess.IDataAccessProvider>((name, args) => name == "NewRunTimeViewCtlWithAuthority" ? view : null);
+        }
+
+        /// <summary>
+        /// 047: the Excel import's form selector asks the server (076 ImportFormSelectorModel,
+        /// in-process) for the task's form groups, shows them as a tree with every form checked,
+        /// and Submit gives the checked forms' ids, a form under two groups once.
+        /// </summary>
+        [Fact]
+        public void ImportFormSelectorShowsTheTasksFormsCheckedAndSubmitsTheirIds()
+        {
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                var access = CsDataInputRound11Tests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", TaskSevenForms());
+                try
+                {
+                    using (new UIEngine(null, false))
+                    using (var form = new UIForm())
+                    {
+                        var selector = new CaltaFen.ROL.CS.ImportFromExcel.ImportFormSelector { TaskId = 7 };
+                        form.Controls.Add(selector);
+                        form.Show();
+                        selector.ReloadForms();
+                        var tree = (TreeView)selector.Controls["treeView"];
+
+                        TreeNode group = tree.Nodes["1"];
+                        Assert.Equal("利润表组", group.Text);
+                        Assert.Equal(new[] { "[F01]利润表", "明细" }, group.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                        Assert.Equal(new[] { "[F02]明细表", "[F01]利润表" }, group.Nodes["2"].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                        Assert.True(group.Nodes["2"].Nodes["12"].Checked);
+
+                        group.Nodes["2"].Nodes["12"].Checked = false;
+                        selector.Submit();
+                        Assert.Equal(new[] { 11 }, selector.SelectedForms);
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+                finally
+                {
+                    CsDataInputRound11Tests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", access);
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
         }
 
         /// <summary>The scheme chooser's provider define (designer's ProviderType): the bound members.</summary>
