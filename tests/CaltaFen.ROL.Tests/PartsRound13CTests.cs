@@ -319,13 +319,8 @@ namespace CaltaFen.ROL.Tests
             return Stand.Of<CaltaFen.ROL.DataAccess.IDataAccessProvider>((name, args) => name == "NewRunTimeViewCtlWithAuthority" ? view : null);
         }
 
-        /// <summary>
-        /// 047: the Excel import's form selector asks the server (076 ImportFormSelectorModel,
-        /// in-process) for the task's form groups, shows them as a tree with every form checked,
-        /// and Submit gives the checked forms' ids, a form under two groups once.
-        /// </summary>
-        [Fact]
-        public void ImportFormSelectorShowsTheTasksFormsCheckedAndSubmitsTheirIds()
+        /// <summary>Runs the body on an STA thread with task 7's form selector loaded in a window.</summary>
+        private static void WithTaskSevenSelector(Action<CaltaFen.ROL.CS.ImportFromExcel.ImportFormSelector, TreeNode> body)
         {
             Exception error = null;
             var ui = new Thread(() =>
@@ -340,17 +335,7 @@ namespace CaltaFen.ROL.Tests
                         form.Controls.Add(selector);
                         form.Show();
                         selector.ReloadForms();
-                        var tree = (TreeView)selector.Controls["treeView"];
-
-                        TreeNode group = tree.Nodes["1"];
-                        Assert.Equal("利润表组", group.Text);
-                        Assert.Equal(new[] { "[F01]利润表", "明细" }, group.Nodes.Cast<TreeNode>().Select(n => n.Text));
-                        Assert.Equal(new[] { "[F02]明细表", "[F01]利润表" }, group.Nodes["2"].Nodes.Cast<TreeNode>().Select(n => n.Text));
-                        Assert.True(group.Nodes["2"].Nodes["12"].Checked);
-
-                        group.Nodes["2"].Nodes["12"].Checked = false;
-                        selector.Submit();
-                        Assert.Equal(new[] { 11 }, selector.SelectedForms);
+                        body(selector, ((TreeView)selector.Controls["treeView"]).Nodes["1"]);
                     }
                 }
                 catch (Exception ex) { error = ex; }
@@ -363,6 +348,51 @@ namespace CaltaFen.ROL.Tests
             ui.Start();
             Assert.True(ui.Join(20000), "UI thread hung");
             if (error != null) throw new Exception("UI thread failed", error);
+        }
+
+        /// <summary>
+        /// 047: the Excel import's form selector asks the server (076 ImportFormSelectorModel,
+        /// in-process) for the task's form groups, shows them as a tree with every form checked,
+        /// and Submit gives the checked forms' ids, a form under two groups once.
+        /// </summary>
+        [Fact]
+        public void ImportFormSelectorShowsTheTasksFormsCheckedAndSubmitsTheirIds()
+        {
+            WithTaskSevenSelector((selector, group) =>
+            {
+                Assert.Equal("利润表组", group.Text);
+                Assert.Equal(new[] { "[F01]利润表", "明细" }, group.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "[F02]明细表", "[F01]利润表" }, group.Nodes["2"].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.True(group.Nodes["2"].Nodes["12"].Checked);
+
+                group.Nodes["2"].Nodes["12"].Checked = false;
+                selector.Submit();
+                Assert.Equal(new[] { 11 }, selector.SelectedForms);
+            });
+        }
+
+        /// <summary>
+        /// 047 check rule: unchecking a form keeps its group while a sibling is checked and clears
+        /// it with the last one; checking a form checks its groups up to the root again.
+        /// </summary>
+        [Fact]
+        public void ImportFormSelectorGroupsFollowTheChecksOfTheirForms()
+        {
+            WithTaskSevenSelector((selector, group) =>
+            {
+                TreeNode detail = group.Nodes["2"];
+                group.Nodes["11"].Checked = false;
+                detail.Nodes["12"].Checked = false;
+                Assert.True(detail.Checked && group.Checked);
+
+                detail.Nodes["11"].Checked = false;
+                Assert.False(detail.Checked);
+                Assert.False(group.Checked);
+
+                detail.Nodes["12"].Checked = true;
+                Assert.True(detail.Checked && group.Checked);
+                Assert.False(detail.Nodes["11"].Checked);
+            });
         }
 
         /// <summary>The scheme chooser's provider define (designer's ProviderType): the bound members.</summary>
