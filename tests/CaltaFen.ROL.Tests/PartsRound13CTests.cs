@@ -85,6 +85,26 @@ namespace UI.CS.ImportFromSelector
     }
 }
 
+/// <summary>
+/// In-process stand-in for the report selector's server model (the tree has only its constants,
+/// 058 FormSelectModelConst): two groups; Init lists both forms, GroupChange the chosen group's.
+/// </summary>
+public class ModelTReportSelector : CaltaFen.ROL.UI.Core.Model
+{
+    public static readonly List<string> Asked = new List<string>();
+
+    public override void Action(string name)
+    {
+        Asked.Add(name + "|" + Provider["TaskId"] + "|" + Provider["GroupId"]);
+        var forms = new Dictionary<int, CaltaFen.ROL.FmlRun.CS.ListBoxFormItem>();
+        object group = Provider["GroupId"];
+        if (name == "Init" || (int)group != 2) forms.Add(11, new CaltaFen.ROL.FmlRun.CS.ListBoxFormItem(11, "资产负债表", "F01"));
+        forms.Add(12, new CaltaFen.ROL.FmlRun.CS.ListBoxFormItem(12, "利润表", "F02"));
+        if (name == "Init") Provider["GroupList"] = new Dictionary<int, string> { { 1, "资产类" }, { 2, "损益类" } };
+        Provider["FormList"] = forms;
+    }
+}
+
 namespace UI.CS.DataInput.FormEditor
 {
     /// <summary>The form-editor helper's provider define (designer's ProviderType): the bound members.</summary>
@@ -393,6 +413,70 @@ namespace CaltaFen.ROL.Tests
                 Assert.True(detail.Checked && group.Checked);
                 Assert.False(detail.Nodes["11"].Checked);
             });
+        }
+
+        /// <summary>The report selector's provider define (designer's ProviderType): the bound members.</summary>
+        public class ReportSelectorProvider
+        {
+            public int TaskId { get; set; }
+            public int GroupId { get; set; }
+            public Dictionary<int, string> GroupList { get; set; }
+            public Dictionary<int, CaltaFen.ROL.FmlRun.CS.ListBoxFormItem> FormList { get; set; }
+            public bool HasFormFormula { get; set; }
+            public bool HasDocument { get; set; }
+            public bool HasTextInfoForm { get; set; }
+            public bool IsOnlyWrite { get; set; }
+            public int AllFormCount { get; set; }
+        }
+
+        /// <summary>
+        /// 046: the node-gather form selector of a whole-task gather (type 1) loads the task's
+        /// groups and forms through its model on load and has every listed form chosen; picking
+        /// a group asks the model for that group's forms and lists only them, the choice kept;
+        /// OK hands the chosen form ids to the gather.
+        /// </summary>
+        [Fact]
+        public void GatherFormSelectorChoosesAllFormsOfTheTaskAndFiltersByGroup()
+        {
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    using (var engine = new UIEngine(null, false))
+                    using (var form = new UIForm())
+                    {
+                        engine.DefineServer.Register("CaltaFen.ROL.Client.GuideCommon.ReportSelector.Provider",
+                            engine.DefineServer.GetDefine(typeof(ReportSelectorProvider).FullName));
+                        ModelTReportSelector.Asked.Clear();
+                        var selector = new CaltaFen.ROL.CS.Gather.NodeGather.FormSelector(1) { TaskId = 7 };
+                        form.Controls.Add(selector);
+                        form.Show();
+                        Application.DoEvents();
+                        Control Find(string name) => selector.Controls.Find(name, true).Single();
+                        var groups = (ComboBox)Find("cmbFormGroup");
+                        var list = (ListBox)Find("lstFormList");
+                        var chosen = (ListBox)Find("lstResult");
+
+                        Assert.Equal(new[] { "所有表单", "资产类", "损益类" }, groups.Items.Cast<object>().Select(i => i.ToString()));
+                        Assert.Equal(2, list.Items.Count);
+                        Assert.Equal(new[] { 11, 12 }, selector.FormSelectResult.Keys);
+
+                        groups.SelectedIndex = 2;
+                        Assert.Equal("GroupChange|7|2", ModelTReportSelector.Asked.Last());
+                        Assert.Equal(new[] { 12 }, list.Items.Cast<CaltaFen.ROL.FmlRun.CS.ListBoxFormItem>().Select(i => i.Id));
+                        Assert.Equal(2, chosen.Items.Count);
+
+                        ((Button)Find("btnConfirm")).PerformClick();
+                        Assert.Equal(new[] { "11", "12" }, selector.FormIdList);
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
         }
 
         /// <summary>The scheme chooser's provider define (designer's ProviderType): the bound members.</summary>
