@@ -105,6 +105,24 @@ public class ModelTReportSelector : CaltaFen.ROL.UI.Core.Model
     }
 }
 
+/// <summary>
+/// The to-do panel's model type as the server's definitions name it: the server model 092
+/// ModleTodoPanel.
+/// </summary>
+public class ModelTTodoPanel : CaltaFen.ROL.UI.EntityTree.CS.ModleTodoPanel
+{
+}
+
+namespace UI.CS.TodoPanel
+{
+    /// <summary>The to-do panel's provider define (designer's ProviderType): the bound members.</summary>
+    public class Provider
+    {
+        public List<CaltaFen.ROL.BLL.ToDo.IToDoItem> TodoItems { get; set; }
+        public bool BOffen { get; set; }
+    }
+}
+
 namespace UI.CS.DataInput.FormEditor
 {
     /// <summary>The form-editor helper's provider define (designer's ProviderType): the bound members.</summary>
@@ -472,6 +490,72 @@ namespace CaltaFen.ROL.Tests
                     }
                 }
                 catch (Exception ex) { error = ex; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
+        }
+
+        /// <summary>A to-do item of a test source: only its text and source matter here.</summary>
+        private class Todo : CaltaFen.ROL.BLL.ToDo.IToDoItem
+        {
+            public object Id { get; set; }
+            public string Abbreviation { get { return Information; } }
+            public string Information { get; set; }
+            public DateTime DeadLine { get { return DateTime.MaxValue; } }
+            public string ToDoSourceCode { get; set; }
+            public void Resolve(CaltaFen.ROL.UI.Model.ModelDomain domain, CaltaFen.ROL.UI.Model.Common.Model control, CaltaFen.ROL.DataAccess.EnvironmentParameter environmentParameter) { }
+        }
+
+        /// <summary>A registered to-do source that hands out the given texts.</summary>
+        private class Source : CaltaFen.ROL.BLL.ToDo.ToDoSource
+        {
+            private readonly string _code;
+            private readonly string[] _texts;
+            public Source(string code, params string[] texts) { _code = code; _texts = texts; }
+            public override string ToDoResourceCode { get { return _code; } }
+            public override void GetAllToDoItems(CaltaFen.Nep.IContext context, List<CaltaFen.ROL.BLL.ToDo.IToDoItem> items)
+            {
+                foreach (string text in _texts) items.Add(new Todo { Id = text, Information = text, ToDoSourceCode = _code });
+            }
+        }
+
+        /// <summary>
+        /// 043: the main window's to-do fetch (ModelTaskTodo.GetTodoItems) asks the to-do panel
+        /// model (092 ModleTodoPanel, in-process) for the items of every registered to-do source,
+        /// in source order, and hands them back without raising ModelTaskTodoDone, which is for
+        /// pushed lists only.
+        /// </summary>
+        [Fact]
+        public void TaskTodoFetchGivesTheItemsOfEveryToDoSourceWithoutRaisingDone()
+        {
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                var todo = CaltaFen.ROL.BLL.ToDo.ToDoItemIntegration.Default;
+                todo.Register(new Source("h13-upload", "上报：月报", "上报：季报"));
+                todo.Register(new Source("h13-audit", "审核：年报"));
+                try
+                {
+                    using (new UIEngine(null, false))
+                    {
+                        var raised = new List<int>();
+                        var fetch = new CaltaFen.ROL.CS.DataUpload.ModelTaskTodo();
+                        fetch.ModelTaskTodoDone += list => raised.Add(list.Count);
+
+                        List<CaltaFen.ROL.BLL.ToDo.IToDoItem> items = fetch.GetTodoItems();
+
+                        Assert.Equal(new[] { "上报：月报", "上报：季报", "审核：年报" }, items.Where(i => i.ToDoSourceCode.StartsWith("h13-")).Select(i => i.Information));
+                        Assert.Empty(raised);
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+                finally
+                {
+                    todo.UnRegister("h13-upload");
+                    todo.UnRegister("h13-audit");
+                }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
