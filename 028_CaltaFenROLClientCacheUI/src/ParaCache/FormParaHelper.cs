@@ -30,6 +30,8 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
         {
             // FormId is bound to the model, so it must be set before the action reads it.
             FormId = formId;
+            // The binding drops a null answer, so an unknown form would return the last form loaded.
+            FormPara = null;
             Action("ModelNFormEditorHelper.GetFormParas");
             return FormPara;
         }

@@ -58,9 +58,9 @@ namespace CaltaFen.ROL.Gather.CS
 			Int32 taskId = Int32.Parse(Provider[ProviderConst.GatherTaskId].ToString());
 			List<CheckErrorItem> datas = GatherMgr.GetErrorItem(Context, taskId);
 			List<CheckErrorItem> newDatas = new List<CheckErrorItem>();
-			// PageCount is never below 1. For example, 45 errors with a page size of 20 give 45/20
-			// = 2.
-			pageInfo.PageCount = datas.Count / pageInfo.PageSize > 1 ? datas.Count / pageInfo.PageSize : 1;
+			// PageCount is never below 1, and a partial last page counts. For example, 45 errors with
+			// a page size of 20 give 3 pages.
+			pageInfo.PageCount = (datas.Count + pageInfo.PageSize - 1) / pageInfo.PageSize > 1 ? (datas.Count + pageInfo.PageSize - 1) / pageInfo.PageSize : 1;
 			if (datas.Count > 0 && datas.Count > pageInfo.PageSize)
 			{
 				int begin = 0;
