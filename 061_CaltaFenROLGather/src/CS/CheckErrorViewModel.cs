@@ -60,7 +60,7 @@ namespace CaltaFen.ROL.Gather.CS
 			List<CheckErrorItem> newDatas = new List<CheckErrorItem>();
 			// PageCount is never below 1, and a partial last page counts. For example, 45 errors with
 			// a page size of 20 give 3 pages.
-			pageInfo.PageCount = (datas.Count + pageInfo.PageSize - 1) / pageInfo.PageSize > 1 ? (datas.Count + pageInfo.PageSize - 1) / pageInfo.PageSize : 1;
+			pageInfo.PageCount = Math.Max(1, (datas.Count + pageInfo.PageSize - 1) / pageInfo.PageSize);
 			if (datas.Count > 0 && datas.Count > pageInfo.PageSize)
 			{
 				int begin = 0;
