@@ -14,8 +14,7 @@ namespace CaltaFen.ROL.Workflow.Participant
     public class ParticipantStrategyManager : ExtensionPoint
     {
         /// <summary>
-        /// Stays null until the first lookup or InitInstance; Register locks on this field, so
-        /// registering before that lookup throws and the error is rewrapped.
+        /// Stays null until the first lookup or registration runs InitInstance.
         /// </summary>
         private static Dictionary<int, IParticipantStrategy> _participantStrategyInstances = null;
 
