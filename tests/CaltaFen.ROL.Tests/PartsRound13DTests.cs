@@ -47,19 +47,6 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
-        private static void EnsureStarted()
-        {
-            TestConfig.UseClientConfig();
-            try
-            {
-                AppUtils.DoApplicationStart(null, context => { });
-            }
-            catch (ObjectAlreadyExistsException)
-            {
-                // another test class started the application first
-            }
-        }
-
         // ---- 065 MsgSendingManager ----
 
         public class MailSender : MsgSender
@@ -88,7 +75,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void MsgSender_RegisteredThroughTheEngine_IsFoundByItsTypeAndSendsInTheBackground()
         {
-            EnsureStarted();
+            RolContextTests.EnsureStarted();
             WithEngine(() =>
             {
                 new MsgSendingManager.MsgSendingManager().Register(typeof(MailSender).Assembly, new MsgSenderRegister(MsgSendingType.Email, typeof(MailSender)));
@@ -180,7 +167,7 @@ namespace CaltaFen.ROL.Tests
         {
             // (The controller above this DAO also logs each change, and the tests have no log
             // manager; the DAO is run as the controller runs it.)
-            EnsureStarted();
+            RolContextTests.EnsureStarted();
             List<string> listed = null, afterExchange = null;
             PortalIndexModules.LayoutScheme.LayoutScheme one = null;
             // (On closing, the Dao of part 016 has no DDL helper for SQLite; that close error alone
@@ -209,7 +196,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void Profile_SavedTwiceForAUserAndSection_KeepsOneRowWithTheLastContents_AndIsReadBack()
         {
-            EnsureStarted();
+            RolContextTests.EnsureStarted();
             // The profile table of the server's schema; on SQLite the schema (owner) is "main".
             FieldInfo provider = typeof(ProfileServices).Assembly.GetType("CaltaFen.ROL.Profile.ProfileManager")
                 .GetField("_profileDao", BindingFlags.NonPublic | BindingFlags.Static);
@@ -255,7 +242,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void ApplyState_AddedForAPeriod_IsMarkedAppliedAndReadBack_AndEarlierPeriodsCountAsHistory()
         {
-            EnsureStarted();
+            RolContextTests.EnsureStarted();
             bool added = false, appliedBefore = true, appliedAfter = false, history = false, noHistory = true;
             ApplyStateDefine back = null;
             // (On closing, the Dao of part 016 has no DDL helper for SQLite; that close error alone

@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.Tests
     /// </summary>
     public class RolContextTests
     {
-        private static void EnsureStarted()
+        internal static void EnsureStarted()
         {
             TestConfig.UseClientConfig();
             try
