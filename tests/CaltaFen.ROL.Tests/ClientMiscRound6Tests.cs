@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.Tests
     /// </summary>
     public class ClientMiscRound6Tests
     {
-        private static void RunUi(Action action)
+        internal static void RunUi(Action action)
         {
             Exception error = null;
             Thread ui = new Thread(() =>

@@ -5,7 +5,6 @@ using System.Configuration;
 using System.Net;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using CaltaFen.ROL.Communicate;
@@ -262,8 +261,7 @@ namespace CaltaFen.ROL.Tests
         /// <summary>Runs the body on an STA thread inside an in-process engine, with form 7's definitions.</summary>
         private static void WithFormSeven(List<int> asked, Action body)
         {
-            Exception error = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
                 var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", FormSeven(asked));
                 var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", TableThirty());
@@ -275,7 +273,6 @@ namespace CaltaFen.ROL.Tests
                         body();
                     }
                 }
-                catch (Exception ex) { error = ex; }
                 finally
                 {
                     CsDataInputCacheManager.NewFormParaCache().Clear();
@@ -283,10 +280,6 @@ namespace CaltaFen.ROL.Tests
                     CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
                 }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
         }
 
         /// <summary>
@@ -360,8 +353,7 @@ namespace CaltaFen.ROL.Tests
         /// <summary>Runs the body on an STA thread with task 7's form selector loaded in a window.</summary>
         private static void WithTaskSevenSelector(Action<CaltaFen.ROL.CS.ImportFromExcel.ImportFormSelector, TreeNode> body)
         {
-            Exception error = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
                 var access = CsDataInputRound11Tests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", TaskSevenForms());
                 try
@@ -376,16 +368,11 @@ namespace CaltaFen.ROL.Tests
                         body(selector, ((TreeView)selector.Controls["treeView"]).Nodes["1"]);
                     }
                 }
-                catch (Exception ex) { error = ex; }
                 finally
                 {
                     CsDataInputRound11Tests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", access);
                 }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
         }
 
         /// <summary>
@@ -456,45 +443,36 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void GatherFormSelectorChoosesAllFormsOfTheTaskAndFiltersByGroup()
         {
-            Exception error = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
-                try
+                using (var engine = new UIEngine(null, false))
+                using (var form = new UIForm())
                 {
-                    using (var engine = new UIEngine(null, false))
-                    using (var form = new UIForm())
-                    {
-                        engine.DefineServer.Register("CaltaFen.ROL.Client.GuideCommon.ReportSelector.Provider",
-                            engine.DefineServer.GetDefine(typeof(ReportSelectorProvider).FullName));
-                        ModelTReportSelector.Asked.Clear();
-                        var selector = new CaltaFen.ROL.CS.Gather.NodeGather.FormSelector(1) { TaskId = 7 };
-                        form.Controls.Add(selector);
-                        form.Show();
-                        Application.DoEvents();
-                        Control Find(string name) => selector.Controls.Find(name, true).Single();
-                        var groups = (ComboBox)Find("cmbFormGroup");
-                        var list = (ListBox)Find("lstFormList");
-                        var chosen = (ListBox)Find("lstResult");
+                    engine.DefineServer.Register("CaltaFen.ROL.Client.GuideCommon.ReportSelector.Provider",
+                        engine.DefineServer.GetDefine(typeof(ReportSelectorProvider).FullName));
+                    ModelTReportSelector.Asked.Clear();
+                    var selector = new CaltaFen.ROL.CS.Gather.NodeGather.FormSelector(1) { TaskId = 7 };
+                    form.Controls.Add(selector);
+                    form.Show();
+                    Application.DoEvents();
+                    Control Find(string name) => selector.Controls.Find(name, true).Single();
+                    var groups = (ComboBox)Find("cmbFormGroup");
+                    var list = (ListBox)Find("lstFormList");
+                    var chosen = (ListBox)Find("lstResult");
 
-                        Assert.Equal(new[] { "所有表单", "资产类", "损益类" }, groups.Items.Cast<object>().Select(i => i.ToString()));
-                        Assert.Equal(2, list.Items.Count);
-                        Assert.Equal(new[] { 11, 12 }, selector.FormSelectResult.Keys);
+                    Assert.Equal(new[] { "所有表单", "资产类", "损益类" }, groups.Items.Cast<object>().Select(i => i.ToString()));
+                    Assert.Equal(2, list.Items.Count);
+                    Assert.Equal(new[] { 11, 12 }, selector.FormSelectResult.Keys);
 
-                        groups.SelectedIndex = 2;
-                        Assert.Equal("GroupChange|7|2", ModelTReportSelector.Asked.Last());
-                        Assert.Equal(new[] { 12 }, list.Items.Cast<CaltaFen.ROL.FmlRun.CS.ListBoxFormItem>().Select(i => i.Id));
-                        Assert.Equal(2, chosen.Items.Count);
+                    groups.SelectedIndex = 2;
+                    Assert.Equal("GroupChange|7|2", ModelTReportSelector.Asked.Last());
+                    Assert.Equal(new[] { 12 }, list.Items.Cast<CaltaFen.ROL.FmlRun.CS.ListBoxFormItem>().Select(i => i.Id));
+                    Assert.Equal(2, chosen.Items.Count);
 
-                        ((Button)Find("btnConfirm")).PerformClick();
-                        Assert.Equal(new[] { "11", "12" }, selector.FormIdList);
-                    }
+                    ((Button)Find("btnConfirm")).PerformClick();
+                    Assert.Equal(new[] { "11", "12" }, selector.FormIdList);
                 }
-                catch (Exception ex) { error = ex; }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
         }
 
         /// <summary>A to-do item of a test source: only its text and source matter here.</summary>
@@ -530,8 +508,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void TaskTodoFetchGivesTheItemsOfEveryToDoSourceWithoutRaisingDone()
         {
-            Exception error = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
                 var todo = CaltaFen.ROL.BLL.ToDo.ToDoItemIntegration.Default;
                 todo.Register(new Source("h13-upload", "上报：月报", "上报：季报"));
@@ -550,17 +527,12 @@ namespace CaltaFen.ROL.Tests
                         Assert.Empty(raised);
                     }
                 }
-                catch (Exception ex) { error = ex; }
                 finally
                 {
                     todo.UnRegister("h13-upload");
                     todo.UnRegister("h13-audit");
                 }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
         }
 
         /// <summary>The scheme chooser's provider define (designer's ProviderType): the bound members.</summary>
@@ -591,40 +563,31 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void TallaVoSchemeChooserShowsTheListsOfTheSchemePicked()
         {
-            Exception error = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
-                try
+                using (var engine = new UIEngine(null, false))
+                using (var form = new UIForm())
                 {
-                    using (var engine = new UIEngine(null, false))
-                    using (var form = new UIForm())
-                    {
-                        engine.DefineServer.Register("CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect.Provider",
-                            engine.DefineServer.GetDefine(typeof(TallaVoSelectProvider).FullName));
-                        ModelTTaltalixTempletSelect.Asked.Clear();
-                        var chooser = new CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect();
-                        form.Controls.Add(chooser);
-                        form.Show();
-                        Application.DoEvents();
-                        ComboBox Combo(string name) => (ComboBox)chooser.Controls[name];
+                    engine.DefineServer.Register("CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect.Provider",
+                        engine.DefineServer.GetDefine(typeof(TallaVoSelectProvider).FullName));
+                    ModelTTaltalixTempletSelect.Asked.Clear();
+                    var chooser = new CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect();
+                    form.Controls.Add(chooser);
+                    form.Show();
+                    Application.DoEvents();
+                    ComboBox Combo(string name) => (ComboBox)chooser.Controls[name];
 
-                        Assert.Equal(new object[] { "月报方案", "年报方案" }, Combo("cmbTaltalixList").Items.Cast<object>().Select(i => i.ToString()));
-                        Assert.Equal("月报任务", Combo("cmbTaskList").Text);
+                    Assert.Equal(new object[] { "月报方案", "年报方案" }, Combo("cmbTaltalixList").Items.Cast<object>().Select(i => i.ToString()));
+                    Assert.Equal("月报任务", Combo("cmbTaskList").Text);
 
-                        Combo("cmbTaltalixList").SelectedIndex = 1;
+                    Combo("cmbTaltalixList").SelectedIndex = 1;
 
-                        Assert.Equal("TaltalixTempletChange|" + ModelTTaltalixTempletSelect.SchemeB + "|", ModelTTaltalixTempletSelect.Asked.Last());
-                        Assert.Equal(new[] { "年报任务一", "年报任务二" }, Combo("cmbTaskList").Items.Cast<string>());
-                        Assert.Equal("年报任务二", Combo("cmbTaskList").Text);
-                        Assert.Equal("2026年", Combo("cmbPeriodList").Text);
-                    }
+                    Assert.Equal("TaltalixTempletChange|" + ModelTTaltalixTempletSelect.SchemeB + "|", ModelTTaltalixTempletSelect.Asked.Last());
+                    Assert.Equal(new[] { "年报任务一", "年报任务二" }, Combo("cmbTaskList").Items.Cast<string>());
+                    Assert.Equal("年报任务二", Combo("cmbTaskList").Text);
+                    Assert.Equal("2026年", Combo("cmbPeriodList").Text);
                 }
-                catch (Exception ex) { error = ex; }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
         }
     }
 }

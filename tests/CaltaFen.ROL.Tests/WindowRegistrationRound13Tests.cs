@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using CaltaFen.Framework.Asm;
 using CaltaFen.ROL.Client.WinMain;
@@ -30,26 +29,17 @@ namespace CaltaFen.ROL.Tests
                 .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             object[] opened = new object[6];
             string[] tags = new string[6];
-            Exception error = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
-                try
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                int i = 0;
+                foreach (string code in new[] { "DataState", "NodeGather", "ImportFromExcel", "BatchCheck", "EnumDataManage", "simplequery" })
                 {
-                    object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                    int i = 0;
-                    foreach (string code in new[] { "DataState", "NodeGather", "ImportFromExcel", "BatchCheck", "EnumDataManage", "simplequery" })
-                    {
-                        tags[i] = (string)tagCode.Invoke(menuMgr, new object[] { code });
-                        opened[i] = WindowRegistory.NewWindow(tags[i], null);
-                        i++;
-                    }
+                    tags[i] = (string)tagCode.Invoke(menuMgr, new object[] { code });
+                    opened[i] = WindowRegistory.NewWindow(tags[i], null);
+                    i++;
                 }
-                catch (Exception ex) { error = ex; }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
 
             Assert.Equal(new[] { "DataUpload", "NodeGather", "FileUpload", "FormCheckGuide", "EnumDataManage", "simplequery" }, tags);
             // 批量上报 is embedded in the main form; the others open as dialogs
