@@ -160,6 +160,19 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("DataInput_PrintAll visible=True enabled=False", PlugPrintInto(null, true));
         }
 
+        /// <summary>
+        /// Runs the work in a session of the started application (the tests' SQLite database).
+        /// On closing, the Dao of part 016 makes a DDL helper for a context that wrote, and has
+        /// none for SQLite; that close error, after the work, is the only one let pass. (The Dao
+        /// refuses "CREATE " in its DML methods: the tables are made with "create\ntable".)
+        /// </summary>
+        private static void InSqliteSession(Action<IContext> work)
+        {
+            Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(work));
+            var closeErrors = closing as MultiInnersException;
+            Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+        }
+
         // ---- 079 PortalIndexModules ----
 
         [Fact]
@@ -170,9 +183,7 @@ namespace CaltaFen.ROL.Tests
             RolContextTests.EnsureStarted();
             List<string> listed = null, afterExchange = null;
             PortalIndexModules.LayoutScheme.LayoutScheme one = null;
-            // (On closing, the Dao of part 016 has no DDL helper for SQLite; that close error alone
-            // is let pass. "create" is followed by a newline, the Dao refuses "CREATE " in DML.)
-            Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(ctx =>
+            InSqliteSession(ctx =>
             {
                 ctx.Dao.ExecuteNonQuery("create\ntable SYS_LAYOUTSCHEME (ls_id INTEGER, ls_title TEXT, ls_schemestyle TEXT, ls_schemepageurl TEXT, ls_schemepageselectlayout TEXT, ls_order TEXT)");
                 var dao = new LayoutSchemeDAO();
@@ -182,9 +193,7 @@ namespace CaltaFen.ROL.Tests
                 dao.ExchangeLayoutScheme(9791, 9792);
                 afterExchange = dao.GetAllLayoutScheme().ConvertAll(l => l.Title);
                 one = dao.GetOneLayoutScheme(9791);
-            }));
-            var closeErrors = closing as MultiInnersException;
-            Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+            });
             Assert.Equal(new[] { "first", "second" }, listed.ToArray());
             Assert.Equal(new[] { "second", "first" }, afterExchange.ToArray());
             Assert.Equal("first", one.Title);
@@ -208,10 +217,7 @@ namespace CaltaFen.ROL.Tests
                 object rows = null;
                 ProfileDef<Dictionary<string, int>> back = null;
                 ProfileDef<int> none = null;
-                // (The Dao of part 016 makes a DDL helper when a context that wrote closes, and has
-                // none for SQLite; that close error, after the work, is the only one let pass here.
-                // The Dao refuses "CREATE " in its DML methods, the table is made with a newline.)
-                Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(ctx =>
+                InSqliteSession(ctx =>
                 {
                     ctx.Dao.ExecuteNonQuery("create\ntable SYS_PROFILE (USERID REAL, SECTION TEXT, ISSERIALIZE INTEGER, SERIALIZEMODE NUMERIC, CONTENT TEXT)");
                     var services = new ProfileServices();
@@ -220,9 +226,7 @@ namespace CaltaFen.ROL.Tests
                     rows = ctx.Dao.ExecuteScalar("select count(*) from SYS_PROFILE");
                     back = services.QueryProfile(new ProfileDef<Dictionary<string, int>> { UserID = 5, Section = "PageSet", IsSerialize = true });
                     none = services.QueryIntProfile(new ProfileDef<int> { UserID = 5, Section = "SortSet", Contents = 3 });
-                }));
-                var closeErrors = closing as MultiInnersException;
-                Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+                });
                 Assert.Equal(1, first);
                 Assert.Equal(1, second);
                 Assert.Equal(1L, Convert.ToInt64(rows));
@@ -245,9 +249,7 @@ namespace CaltaFen.ROL.Tests
             RolContextTests.EnsureStarted();
             bool added = false, appliedBefore = true, appliedAfter = false, history = false, noHistory = true;
             ApplyStateDefine back = null;
-            // (On closing, the Dao of part 016 has no DDL helper for SQLite; that close error alone
-            // is let pass. "create" is followed by a newline, the Dao refuses "CREATE " in DML.)
-            Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(ctx =>
+            InSqliteSession(ctx =>
             {
                 ctx.Dao.ExecuteNonQuery("create\ntable SYS_APPLYSTATE (ID INTEGER, CODE TEXT, APPLYKIND INTEGER, TASKID INTEGER, PERIOD TEXT, ISAPPLIED INTEGER)");
                 var states = new ApplyStateManager();
@@ -258,9 +260,7 @@ namespace CaltaFen.ROL.Tests
                 back = states.QueryApplyState("SUB01", ApplyKind.SubSystem, "2026-03");
                 history = states.IsApplyInHistory("SUB01", ApplyKind.SubSystem, "2026-04");
                 noHistory = states.IsApplyInHistory("SUB01", ApplyKind.SubSystem, "2026-03");
-            }));
-            var closeErrors = closing as MultiInnersException;
-            Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+            });
             Assert.True(added);
             Assert.False(appliedBefore);
             Assert.True(appliedAfter);
