@@ -5,7 +5,7 @@ namespace CaltaFen.ROL.UI.Model
     /// </summary>
     public enum SystemStateDefine
     {
-        // value chosen here: the one named state (0, the default); the serializer needs a member to build the BMBusinessService proxy at all
+        // value chosen here: the transfer enum's one state (0, the default); GetCurrentState converts the service's answer by name (TransferCopy.ToEnum)
         Normal = 0
     }
 }
