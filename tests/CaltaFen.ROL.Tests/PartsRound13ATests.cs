@@ -402,9 +402,8 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            FieldInfo instance = typeof(BusinessConfigManagerFactory).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-            object before = instance.GetValue(null);
-            instance.SetValue(null, Stand.Of<IBusinessConfigControllerManager>((name, args) => name == "GetController" ? controller : null));
+            var before = CsDataInputRound11Tests.Swap(typeof(BusinessConfigManagerFactory), "instance",
+                Stand.Of<IBusinessConfigControllerManager>((name, args) => name == "GetController" ? controller : null));
             try
             {
                 var helper = new PeriodTableFilterHelper();
@@ -423,7 +422,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                instance.SetValue(null, before);
+                CsDataInputRound11Tests.Swap(typeof(BusinessConfigManagerFactory), "instance", before);
             }
         }
 
