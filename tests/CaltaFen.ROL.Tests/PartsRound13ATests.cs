@@ -198,30 +198,11 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(1, items["disconnected"]);
         }
 
-        private static readonly object Gate = new object();
-        private static bool _started;
-
+        /// <summary>The work in one session over the in-memory database, the application started (see InSqliteSession).</summary>
         private static void InSession(Action<IContext> work)
         {
-            TestConfig.UseClientConfig();
-            lock (Gate)
-            {
-                if (!_started)
-                {
-                    try { AppUtils.DoApplicationStart(null, context => { }); }
-                    catch (ObjectAlreadyExistsException) { }
-                    _started = true;
-                }
-            }
-            try
-            {
-                AppUtilx.ExecProcedure(ctx => work(ctx));
-            }
-            catch (MultiInnersException)
-            {
-                // The session's end completes the Dao's transaction and hands its handlers a DDL
-                // helper, which 016 makes for Oracle and MySQL only, not for the tests' SQLite.
-            }
+            RolContextTests.EnsureStarted();
+            PartsRound13DTests.InSqliteSession(work);
         }
 
         /// <summary>A table of the in-memory database, made on the session Dao's own connection (the Dao takes DML only).</summary>

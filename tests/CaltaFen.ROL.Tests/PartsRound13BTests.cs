@@ -174,28 +174,19 @@ namespace CaltaFen.ROL.Tests
         public void UnitEditorSubmitsTheThreeUnitsToItsModel()
         {
             bool changed = false;
-            Exception error = null;
             ModelTUpdate.Received = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
-                try
+                using (new UIEngine(null, false))
+                using (var edit = new UnitEdit { EuconfigId = "3", SelectAction = "Update", Info = "旧消息" })
                 {
-                    using (new UIEngine(null, false))
-                    using (var edit = new UnitEdit { EuconfigId = "3", SelectAction = "Update", Info = "旧消息" })
-                    {
-                        Set(edit, "textBoxMasterUnit", "01|集团");
-                        Set(edit, "textBoxEvaluateUnit", "0101|子公司");
-                        Set(edit, "textBoxNotInUnit", "0102|分公司");
-                        edit.Controls.OfType<Button>().Single(b => b.Name == "buttonOK").PerformClick();
-                        changed = edit.Changed && edit.Info == "";
-                    }
+                    Set(edit, "textBoxMasterUnit", "01|集团");
+                    Set(edit, "textBoxEvaluateUnit", "0101|子公司");
+                    Set(edit, "textBoxNotInUnit", "0102|分公司");
+                    edit.Controls.OfType<Button>().Single(b => b.Name == "buttonOK").PerformClick();
+                    changed = edit.Changed && edit.Info == "";
                 }
-                catch (Exception ex) { error = ex; }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
 
             Assert.Equal("Update|3|01|集团|0101|子公司|0102|分公司", ModelTUpdate.Received);
             Assert.True(changed);
@@ -226,8 +217,7 @@ namespace CaltaFen.ROL.Tests
         {
             int entityView = 0;
             string[][] periods = null;
-            Exception error = null;
-            var ui = new Thread(() =>
+            ClientMiscRound6Tests.RunUi(() =>
             {
                 try
                 {
@@ -238,13 +228,8 @@ namespace CaltaFen.ROL.Tests
                         periods = CacheMgr.PeriodCache.GetPeriodByTaskId(7);
                     }
                 }
-                catch (Exception ex) { error = ex; }
                 finally { CacheMgr.ClearCache(); }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(20000), "UI thread hung");
-            if (error != null) throw new Exception("UI thread failed", error);
 
             Assert.Equal(13, entityView);
             Assert.Equal("task 7", periods.Single()[0]);

@@ -166,7 +166,7 @@ namespace CaltaFen.ROL.Tests
         /// none for SQLite; that close error, after the work, is the only one let pass. (The Dao
         /// refuses "CREATE " in its DML methods: the tables are made with "create\ntable".)
         /// </summary>
-        private static void InSqliteSession(Action<IContext> work)
+        internal static void InSqliteSession(Action<IContext> work)
         {
             Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(work));
             var closeErrors = closing as MultiInnersException;

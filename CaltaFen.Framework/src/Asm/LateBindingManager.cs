@@ -103,7 +103,7 @@ namespace CaltaFen.Framework.Asm
             }
         }
 
-        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        internal static IEnumerable<Type> LoadableTypes(Assembly assembly)
         {
             try
             {

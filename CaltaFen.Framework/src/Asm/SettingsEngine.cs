@@ -144,7 +144,9 @@ namespace CaltaFen.Framework.Asm
                 return;
             }
             // The assembly's own extension points learn the extensions taken in before it.
-            foreach (Type type in GetLoadableTypes(assembly))
+            // Types that refer to an assembly the runtime lacks (System.Web.DataVisualization under Mono)
+            // are left out instead of failing the start.
+            foreach (Type type in LateBindingManager.LoadableTypes(assembly))
             {
                 if (IsExtensionPoint(type))
                 {
@@ -219,22 +221,6 @@ namespace CaltaFen.Framework.Asm
             }
             catch (System.Exception)
             {
-            }
-        }
-
-        /// <summary>
-        /// The assembly's types, less those that refer to an assembly the runtime lacks (e.g.
-        /// System.Web.DataVisualization under Mono): they are left out instead of failing the start.
-        /// </summary>
-        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException ex)
-            {
-                return Array.FindAll(ex.Types, type => type != null);
             }
         }
 
