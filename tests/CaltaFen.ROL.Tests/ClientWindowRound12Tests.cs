@@ -49,21 +49,6 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
-        private class Values : IProvider
-        {
-            public readonly Dictionary<string, object> Items = new Dictionary<string, object>();
-
-            public object this[string key]
-            {
-                get { object value; Items.TryGetValue(key, out value); return value; }
-                set { Items[key] = value; }
-            }
-
-            public void Getting(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine) { }
-
-            public void Setted(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine) { }
-        }
-
         /// <summary>Data table T1 whose field F2 refers to an enumeration of two levels and a code.</summary>
         private static IDataDefinitionsManager Definitions()
         {
@@ -103,9 +88,9 @@ namespace CaltaFen.ROL.Tests
             var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
                 Stand.Of<IViewDefinitionsManager>((n, a) => n == "GetRuntimeViewController" ? Stand.Of<IRunTimeViewController>((m, b) => null) : null));
             var userData = new Dictionary<string, object> { { "FloadCode", "T1[F2]" }, { "FloadGrade", "22" }, { "FloadOnlySum", "true" } };
-            var global = new Values();
-            global.Items["UserData"] = userData;
-            var listener = new Values();
+            var global = new UiModelTests.ValuesProvider();
+            global.Values["UserData"] = userData;
+            var listener = new UiModelTests.ValuesProvider();
             string[] levels = null;
             bool[] checkedBefore = null;
             bool onlySum = false;
@@ -120,7 +105,7 @@ namespace CaltaFen.ROL.Tests
                     using (var form = new Form())
                     {
                         // the data-entry services window with the models the total model finds in its domain
-                        services.Models.Add(Define("ModelNEntitySelectorBase", typeof(EntitySelectorBase), null, new Values()));
+                        services.Models.Add(Define("ModelNEntitySelectorBase", typeof(EntitySelectorBase), null, new UiModelTests.ValuesProvider()));
                         services.Models.Add(Define("ModelNGlobalBase", typeof(GlobalBase), typeof(GlobalItems), global));
                         services.Models.Add(Define("ModelNTotalListener", typeof(TotalSettingListener), typeof(ListenerItems), listener));
 
@@ -160,8 +145,8 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { false, true, false }, checkedBefore);
             Assert.True(onlySum);
             // the plug-in hears the area's code with the levels now ticked; the services forget the code
-            Assert.Equal("T1[F2]|21,22|True", listener.Items["Received"]);
-            Assert.Null(((Dictionary<string, object>)global.Items["UserData"])["FloadCode"]);
+            Assert.Equal("T1[F2]|21,22|True", listener.Values["Received"]);
+            Assert.Null(((Dictionary<string, object>)global.Values["UserData"])["FloadCode"]);
         }
     }
 }

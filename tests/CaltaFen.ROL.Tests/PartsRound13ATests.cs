@@ -49,21 +49,6 @@ namespace CaltaFen.ROL.Tests
             public List<AssemblyDefine> Assemblys { get; set; }
         }
 
-        private class Values : IProvider
-        {
-            public readonly Dictionary<string, object> Items = new Dictionary<string, object>();
-
-            public object this[string key]
-            {
-                get { object value; Items.TryGetValue(key, out value); return value; }
-                set { Items[key] = value; }
-            }
-
-            public void Getting(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine) { }
-
-            public void Setted(ModelDefine modelDefine, CaltaFen.ROL.UI.Core.Defines.ProviderDefine providerDefine) { }
-        }
-
         // 001: the assembly manager page asks its model for the loaded assemblies (GetAssemblys).
         [Fact]
         public void AssemblyManagerListsTheEnginesAssembliesWithTheOneInUse()
@@ -74,7 +59,7 @@ namespace CaltaFen.ROL.Tests
             {
                 Assembly xunit = typeof(Assert).Assembly;
                 new SettingsEngine(Path.GetTempPath(), Path.GetTempPath(), new[] { xunit }, null, false);
-                var provider = new Values();
+                var provider = new UiModelTests.ValuesProvider();
                 var control = new UIControl { DomainName = "Admin" };
                 control.Models.Add(new ModelDefine { Name = "ModelNAsm", ModelType = typeof(AssemblyManager).FullName, ProviderType = typeof(AssemblyItems).FullName, Provider = provider });
                 using (new UIEngine(null, false))

@@ -76,7 +76,7 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
-        private class ValuesProvider : IProvider
+        internal class ValuesProvider : IProvider
         {
             public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
