@@ -306,7 +306,8 @@ namespace CaltaFen.ROL.Tests
 
         /// <summary>
         /// 042 cache rule: a reload asks the server again and replaces the cached package; a form
-        /// the server does not know gives null and is not cached, so the next ask tries again.
+        /// the server does not know gives null and is not cached, so the next ask tries again
+        /// (also in 028's twin, after a known form).
         /// </summary>
         [Fact]
         public void FormParaCacheReloadReplacesTheFormAndDoesNotKeepAnUnknownOne()
@@ -322,7 +323,11 @@ namespace CaltaFen.ROL.Tests
                 Assert.Same(reloaded, cache.GetFormParas(7));
                 Assert.Null(cache.GetFormParas(8));
                 Assert.Null(cache.GetFormParas(8));
-                Assert.Equal(new[] { 7, 7, 8, 8 }, asked);
+                // 028's twin cache (the client's runtime form controller) asks through its own helper
+                var clientCache = new CaltaFen.ROL.Client.Cache.UI.ParaCache.FormParaCache();
+                Assert.NotNull(clientCache.GetFormParas(7));
+                Assert.Null(clientCache.GetFormParas(8));
+                Assert.Equal(new[] { 7, 7, 8, 8, 7, 8 }, asked);
             });
         }
 
