@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using CaltaFen.Nep;
+using CaltaFen.Nep.DA;
+using CaltaFen.Nep.Special;
+using CaltaFen.ROL.Gather;
+using CaltaFen.ROL.Gather.CS;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Round 14, part 061: the gather's check-error viewer, run the way the program runs it.
+    /// </summary>
+    public class GatherRound14Tests
+    {
+        /// <summary>An interface whose calls go to the target, but for those the function answers (it gives Pass for the rest).</summary>
+        private class Over : RealProxy
+        {
+            internal static readonly object Pass = new object();
+            private readonly object _target;
+            private readonly Func<IMethodCallMessage, object> _answer;
+
+            private Over(Type type, object target, Func<IMethodCallMessage, object> answer) : base(type) { _target = target; _answer = answer; }
+
+            public static T Of<T>(T target, Func<IMethodCallMessage, object> answer)
+            {
+                return (T)new Over(typeof(T), target, answer).GetTransparentProxy();
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                try
+                {
+                    object result = _answer(call);
+                    if (result == Pass) result = ((MethodInfo)call.MethodBase).Invoke(_target, call.Args);
+                    return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+                }
+                catch (TargetInvocationException e)
+                {
+                    return new ReturnMessage(e.InnerException, call);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The session's context as the gather's DAO uses it, over the one connection of the
+        /// in-memory database: whether a table exists is asked on the session's connection (the
+        /// data extension opens a new connection, i.e. another, empty in-memory database), and a
+        /// step runs in this session (the program's step runs on its own connection).
+        /// </summary>
+        private static IContext OneConnection(IContext ctx)
+        {
+            IDao dao = Over.Of(ctx.Dao, call => call.MethodName != "ExistsTable" ? Over.Pass
+                : (object)(Convert.ToInt64(ctx.Dao.ExecuteScalar("select count(*) from sqlite_master where type = 'table' and name = " + ctx.Dao.DatabaseParameterToken + "name",
+                    ctx.Dao.CreateParameter("name", System.Data.DbType.String, call.Args[0]))) > 0));
+            IContext one = null;
+            IStepByStepWorker steps = Over.Of<IStepByStepWorker>(null, call =>
+                ((Delegate)call.Args[0]).DynamicInvoke(new object[] { one }.Concat(call.Args.Skip(1)).ToArray()));
+            one = Over.Of(ctx, call => call.MethodName == "get_Dao" ? dao : call.MethodName == "ForStepByStep" ? steps : Over.Pass);
+            return one;
+        }
+
+        /// <summary>
+        /// 061: a check job's errors are stored through GatherCheckManager.AddCheckErrorItem
+        /// (GatherCheckDao over the session's Dao); the error viewer's model (CheckErrorViewModel,
+        /// action GetCheckError, asked by 046's CheckErrorViewCtrl with 10 a page) gives 15 errors
+        /// as 2 pages, and page 2 holds the 5 errors that page 1 does not show.
+        /// </summary>
+        [Fact]
+        public void CheckErrorViewer_FifteenErrorsAtTenAPage_GiveTwoPages_AndPageTwoHoldsTheFiveNotOnPageOne()
+        {
+            RolContextTests.EnsureStarted();
+            List<CheckErrorItem> stored = Enumerable.Range(1, 15)
+                .Select(i => new CheckErrorItem { EntityRowKey = "E" + i.ToString("00"), EntityTitle = "unit " + i, FormId = 3, FormTitle = "form", PeriodString = "2026-11" })
+                .ToList();
+            var pages = new List<CheckErrorViewModel.PageInfo>();
+            var shown = new List<List<CheckErrorItem>>();
+            PartsRound13DTests.InSqliteSession(session =>
+            {
+                IContext ctx = OneConnection(session);
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_GATHERERROR (gc_TaskId INTEGER, gc_Type INTEGER, gc_Order TEXT, gc_Value TEXT, gc_ExtInfo TEXT)");
+                typeof(CheckErrorViewModel).Assembly.GetType("CaltaFen.ROL.Gather.GatherCheckManager")
+                    .GetMethod("AddCheckErrorItem").Invoke(null, new object[] { ctx, 4, stored });
+                foreach (int page in new[] { 1, 2 })
+                {
+                    // As the engine does: the model gets the request's context and provider values, then the action.
+                    var model = new CheckErrorViewModel();
+                    typeof(CaltaFen.ROL.UI.Core.Model).GetProperty("Context").SetValue(model, ctx);
+                    var pageInfo = new CheckErrorViewModel.PageInfo { PageSize = 10, CurPage = page };
+                    model.Provider[CheckErrorViewModel.ProviderConst.GatherTaskId] = "4";
+                    model.Provider[CheckErrorViewModel.ProviderConst.PageInfo] = pageInfo;
+                    model.Action(CheckErrorViewModel.ModelConst.ActionGetCheckError);
+                    pages.Add(pageInfo);
+                    shown.Add((List<CheckErrorItem>)model.Provider[CheckErrorViewModel.ProviderConst.CheckErrors]);
+                }
+            });
+            Assert.Equal(2, pages[1].PageCount);
+            Assert.Equal(10, shown[0].Count);
+            Assert.Equal(5, shown[1].Count);
+            Assert.Equal(stored.Select(e => e.EntityRowKey).OrderBy(k => k),
+                shown[0].Concat(shown[1]).Select(e => e.EntityRowKey).OrderBy(k => k));
+        }
+    }
+}
