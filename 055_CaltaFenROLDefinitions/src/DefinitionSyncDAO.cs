@@ -1750,6 +1750,24 @@ namespace CaltaFen.ROL.Definitions
             }
         }
 
+        private bool _allKindsToRun;
+
+        /// <summary>
+        /// As CreateAllDesEnumTableToRun, for tables of every kind (the publish of new tables).
+        /// </summary>
+        public void CreateDesTablesToRun(List<TableDefine> tables)
+        {
+            _allKindsToRun = true;
+            try
+            {
+                CreateAllDesEnumTableToRun(tables);
+            }
+            finally
+            {
+                _allKindsToRun = false;
+            }
+        }
+
         /// <summary>
         /// Copies enum tables, and business tables that have a period-code field, from design to
         /// runtime. It then creates the physical table when it does not exist yet. A null list
@@ -1775,7 +1793,7 @@ namespace CaltaFen.ROL.Definitions
 
             foreach (TableDefine item in tables)
             {
-                if (item.Kind == TableKind.EnumTable)
+                if (item.Kind == TableKind.EnumTable || _allKindsToRun)
                 {
                     enums.Add(item);
                 }
