@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Services;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.Definitions.BusinessConfig;
+using CaltaFen.ROL.ParamCheck.ParamCheck;
+
+namespace CaltaFen.ROL.WebService
+{
+    /// <summary>
+    /// 公共服务（webservice/commonservice.asmx）：参数发布、参数检查、业务配置、缓存与表的维护、导入导出。
+    /// </summary>
+    [WebService(Namespace = "http://tempuri.org/")]
+    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
+    public class CommonService : CaltaFen.Nep.Web.Services.WebService
+    {
+        // issue 24: the common service's other operations
+
+        /// <summary>
+        /// A failure is answered in the result object (its error flag and message), as the callers read it.
+        /// </summary>
+        private ReturnObject Report(Action work)
+        {
+            try
+            {
+                Do(ctx => work());
+                return new ReturnObject { HasErr = false };
+            }
+            catch (Exception ex)
+            {
+                return new ReturnObject { HasErr = true, ErrMessage = ex.Message };
+            }
+        }
+
+        #region 参数发布
+
+        private static IParameterPublish Publisher(bool publisAssignedAreaOnly)
+        {
+            IParameterPublish publisher = DataDefinitionsManagerFactory.NewPublisher();
+            publisher.PublisAssignedAreaOnly = publisAssignedAreaOnly;
+            publisher.NoSyncParameter = false;
+            return publisher;
+        }
+
+        [WebMethod]
+        public Guid Publish()
+        {
+            return Do(ctx => Publisher(false).ParameterPublish());
+        }
+
+        [WebMethod]
+        public Guid PublishParameterToDataArea(DataAreaDefine areaDefine, bool publisAssignedAreaOnly)
+        {
+            return Do(ctx => Publisher(publisAssignedAreaOnly).PublishParameterToDataArea(areaDefine));
+        }
+
+        [WebMethod]
+        public Guid ParameterPublishByTable(TableDefine[] tableDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        {
+            return Do(ctx => Publisher(publisAssignedAreaOnly).ParameterPublishByTable(tableDefines.ToList(), areaDefines == null ? null : areaDefines.ToList()));
+        }
+
+        [WebMethod]
+        public Guid ParameterPublishByForm(FormDefine[] formDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        {
+            return Do(ctx => Publisher(publisAssignedAreaOnly).ParameterPublishByForm(formDefines.ToList(), areaDefines == null ? null : areaDefines.ToList()));
+        }
+
+        [WebMethod]
+        public Guid ParameterPublishByTask(TaskDefine[] taskDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        {
+            return Do(ctx => Publisher(publisAssignedAreaOnly).ParameterPublishByTask(taskDefines.ToList(), areaDefines == null ? null : areaDefines.ToList()));
+        }
+
+        [WebMethod]
+        public Guid PublishFormulaAndPrint(DirectCopyCollection dataItem)
+        {
+            return Do(ctx => Publisher(false).PublishFormulaAndPrint(dataItem));
+        }
+
+        /// <summary>
+        /// The publisher's false comes back as an error with its message.
+        /// </summary>
+        [WebMethod]
+        public ReturnObject ReconstructDictionaryTable(string tableCode, bool isDeleteTable)
+        {
+            return Report(() =>
+            {
+                IParameterPublish publisher = DataDefinitionsManagerFactory.NewPublisher();
+                if (!publisher.ReconstructDictionaryTable(tableCode, isDeleteTable))
+                    throw new Exception(publisher.GetPublishErrorAndWarningMessage());
+            });
+        }
+
+        /// <summary>
+        /// The last publish's result and warnings; empty before any publish.
+        /// </summary>
+        [WebMethod]
+        public string GetPublishLogByState()
+        {
+            try
+            {
+                return DataDefinitionsManagerFactory.NewPublisher().GetPublishErrorAndWarningMessage();
+            }
+            catch (InvalidOperationException)
+            {
+                return "";
+            }
+        }
+
+        #endregion
+
+        #region 参数检查
+
+        private static ICheckManager Checks
+        {
+            get { return CaltaFen.ROL.ParamCheck.Data.DataDefinitionsManagerFactory.NewCheckManager(); }
+        }
+
+        private static ICheckLogDAO CheckLogs
+        {
+            get { return CaltaFen.ROL.ParamCheck.Data.DataDefinitionsManagerFactory.NewCheckLogDao(); }
+        }
+
+        [WebMethod]
+        public Guid SendCheckAllRequest()
+        {
+            return Do(ctx => Checks.SendCheckAllRequest());
+        }
+
+        [WebMethod]
+        public Guid SendCheckRequest(ParamCheckInfo checkInfo)
+        {
+            return Do(ctx => Checks.SendCheckRequest(checkInfo));
+        }
+
+        [WebMethod]
+        public Guid SendCheckAllRequestByType(ObjType objtype)
+        {
+            return Do(ctx => Checks.SendCheckAllRequest(objtype));
+        }
+
+        [WebMethod]
+        public void SendStopCheckRequest(Guid jobID)
+        {
+            Checks.SendStopCheckRequest(jobID);
+        }
+
+        [WebMethod]
+        public JobStateWapper GetJobState(Guid jobID)
+        {
+            return Checks.GetJobState(jobID);
+        }
+
+        /// <summary>
+        /// Every job of this server keeps its state in the one job list: an import's too.
+        /// </summary>
+        [WebMethod]
+        public JobStateWapper GetJobStateForParamImport(Guid jobID)
+        {
+            return Checks.GetJobState(jobID);
+        }
+
+        [WebMethod]
+        public CheckLog[] GetCheckLogs(Guid jobID)
+        {
+            return Do(ctx => Checks.GetCheckLogs(jobID).ToArray());
+        }
+
+        [WebMethod]
+        public bool DeleteCheckLogsByJobID(Guid jobID)
+        {
+            return Do(ctx => CheckLogs.DeleteCheckLogByJobID(jobID));
+        }
+
+        [WebMethod]
+        public bool DeleteAllCheckLogs()
+        {
+            return Do(ctx => CheckLogs.DeleteAllCheckLogs());
+        }
+
+        [WebMethod]
+        public bool GetJobCanPublish(Guid jobID)
+        {
+            return Do(ctx => Checks.GetJobCanPublish(jobID));
+        }
+
+        [WebMethod]
+        public CheckLog[] AutoUpdateCheckResultByLog(CheckLog[] logs, Guid jobID)
+        {
+            return Do(ctx => Checks.AutoUpdateCheckResultByLog(logs.ToList(), jobID).ToArray());
+        }
+
+        [WebMethod]
+        public void ClearUpdateCheckResultByJobID(Guid jobID)
+        {
+            Do(ctx => Checks.ClearUpdateCheckResultByJobID(jobID));
+        }
+
+        [WebMethod]
+        public string GetCheckSysOptionErrorTitle()
+        {
+            return CaltaFen.ROL.SystemOption.CheckSysOption.ErrorTitle;
+        }
+
+        [WebMethod]
+        public string GetCheckSysOptionWarningTitle()
+        {
+            return CaltaFen.ROL.SystemOption.CheckSysOption.WarningTitle;
+        }
+
+        [WebMethod]
+        public string GetCheckSysOptionPromptTitle()
+        {
+            return CaltaFen.ROL.SystemOption.CheckSysOption.PromptTitle;
+        }
+
+        #endregion
+
+        #region 业务配置
+
+        private static IBusinessConfigController Configs
+        {
+            get { return BusinessConfigManagerFactory.NewInstance().GetController(); }
+        }
+
+        [WebMethod]
+        public BusinessConfigIOProxy[] QueryConfigsByTaskID(int taskID)
+        {
+            return Do(ctx => Configs.QueryConfigsByTaskID(taskID).ToArray());
+        }
+
+        [WebMethod]
+        public BusinessConfigIOProxy[] QueryAllConfig()
+        {
+            return Do(ctx => Configs.QueryAllConfig().ToArray());
+        }
+
+        [WebMethod]
+        public int InsertConfig(BusinessConfigIOProxy config)
+        {
+            return Do(ctx => Configs.InsertConfig(config));
+        }
+
+        [WebMethod]
+        public void UpdateConfig(BusinessConfigIOProxy config)
+        {
+            Do(ctx => Configs.UpdateConfig(config));
+        }
+
+        [WebMethod]
+        public void DeleteConfig(int configID)
+        {
+            Do(ctx => Configs.DeleteConfig(configID));
+        }
+
+        [WebMethod]
+        public void DeleteConfigsByTaskId(int taskId)
+        {
+            Do(ctx => Configs.DeleteConfigsByTaskId(taskId));
+        }
+
+        #endregion
+
+        #region 维护
+
+        /// <summary>
+        /// Creates the system's parameter tables and sequences that are missing.
+        /// </summary>
+        [WebMethod]
+        public ReturnObject InitAllTable()
+        {
+            return Report(() =>
+            {
+                IDataDefinitionsManager definitions = DataDefinitionsManagerFactory.NewInstance();
+                DataDefinitionManager manager = (DataDefinitionManager)definitions;
+                manager.CreateAllSequence();
+                manager.CreateAllDefinitionTable();
+            });
+        }
+
+        /// <summary>
+        /// The data access instance is built again (its caches, the authority tickets).
+        /// </summary>
+        [WebMethod]
+        public ReturnObject ResetDataBase()
+        {
+            return Report(() => CaltaFen.ROL.DataAccess.DefaultDataAccessProvider.ResetInstanceCache(CaltaFen.Nep.AppUtils.CurrentContext));
+        }
+
+        [WebMethod]
+        public ReturnObject ResetCacheManual()
+        {
+            return Do(ctx => new CaltaFen.ROL.UI.EntityTree.ModifyEntityBizKey().ResetCacheManual(ctx));
+        }
+
+        /// <summary>
+        /// The static enumeration trees are dropped, to be built again on their next use.
+        /// </summary>
+        [WebMethod]
+        public ReturnObject EnumMaint()
+        {
+            return Report(() => CaltaFen.ROL.UI.EntityTree.StaticTree.StaticTreeCacheManager.DelAllStaticTreeCahce());
+        }
+
+        /// <summary>
+        /// The generated form styles (FormStylePath, by default ~/Data/FormStyle/) are dropped, to be
+        /// generated again on their next use, as the portal's entity manager does.
+        /// </summary>
+        [WebMethod]
+        public ReturnObject FormHtmlGenerate()
+        {
+            string styleFolderPath = System.Configuration.ConfigurationManager.AppSettings["FormStylePath"] ?? "~/Data/FormStyle/";
+            string path = Server.MapPath(styleFolderPath);
+            return Report(() =>
+            {
+                if (System.IO.Directory.Exists(path))
+                    new CaltaFen.ROL.BLL.FormHtmlGenerator().DeleteAllFiles(path);
+            });
+        }
+
+        #endregion
+
+        #region 导入导出
+
+        private static CaltaFen.ROL.ImportAndExport.Interface.IImportExportController ImpExp
+        {
+            get { return CaltaFen.ROL.ImportAndExport.ImportExportFactory.NewImportExport().GetImportExportController(); }
+        }
+
+        [WebMethod]
+        public Guid ImportParam(byte[] importData, int currentCount, int readLength, int totalCount)
+        {
+            return Do(ctx => ImpExp.ImportParam(importData, currentCount, readLength, totalCount));
+        }
+
+        [WebMethod]
+        public Guid ImportAllTables(byte[] importData, int currentCount, int readLength, int totalCount)
+        {
+            return Do(ctx => ImpExp.ImportAllTables(importData, currentCount, readLength, totalCount));
+        }
+
+        [WebMethod]
+        public void SendStopImpExpRequest(Guid jobID)
+        {
+            Do(ctx => ImpExp.SendStopImpExpRequest(jobID));
+        }
+
+        [WebMethod]
+        public CaltaFen.ROL.ImportAndExport.Common.ExpReturnType ExportParam(bool isDesign)
+        {
+            return Do(ctx => ImpExp.ExportParam(isDesign));
+        }
+
+        [WebMethod]
+        public CaltaFen.ROL.ImportAndExport.Common.ExpReturnType ExportAllTables()
+        {
+            return Do(ctx => ImpExp.ExportAllTables());
+        }
+
+        [WebMethod]
+        public JobStateWapper GetImpExpJobState(Guid jobID)
+        {
+            return Do(ctx => ImpExp.GetImpExpJobState(jobID));
+        }
+
+        [WebMethod]
+        public CaltaFen.ROL.ImportAndExport.Common.ExpReturnType GetExportResult(int currentNum, bool isBackup)
+        {
+            return Do(ctx => ImpExp.GetExportResult(currentNum, isBackup));
+        }
+
+        #endregion
+    }
+}
