@@ -462,6 +462,9 @@ namespace CaltaFen.ROL.Definitions
                     name = "SEQ_SYS_LoginTemplate"; break;
                 case ParamTableType.WEBSERVICE_LOG:
                     name = "SEQ_WebsreviceLog"; break;
+                case ParamTableType.SinglePointLogin:
+                    // value chosen here: SEQ_ and the table's name, as the others; nothing reads it yet
+                    name = "SEQ_SINGLEPOINTLOGIN"; break;
                 case ParamTableType.CHECK_LOG:
                     name = "SEQ_CheckLog"; break;
                 default:

@@ -258,7 +258,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Check form defined: the value ParamTableProvider.CreateSeqFormulaDefine uses.
         /// </summary>
-        CheckFormDefined = 62,
+        CheckFormDefined = FORMULA,
         /// <summary>
         /// Dataarea: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
@@ -267,7 +267,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Data area defined: the value ParamTableProvider.CreateSeqDataAreaDefine uses.
         /// </summary>
-        DataAreaDefined = 64,
+        DataAreaDefined = DATAAREA,
         /// <summary>
         /// Data area group: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
@@ -335,7 +335,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Entity view defined: the value ParamTableProvider.CreateSeqEntityViewDefine uses.
         /// </summary>
-        EntityViewDefined = 78,
+        EntityViewDefined = ENTITYVIEW,
         /// <summary>
         /// Event: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
@@ -357,11 +357,11 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Field defined: the value ParamTableProvider.CreateSeqFieldDefine uses.
         /// </summary>
-        FieldDefined = 83,
+        FieldDefined = FIELD,
         /// <summary>
         /// Field defined group: the value ParamTableProvider.CreateSeqFieldGroup uses.
         /// </summary>
-        FieldDefinedGroup = 84,
+        FieldDefinedGroup = FIELDGROUP,
         FIELDGROUP = pt_FieldGroup,
         FieldGroup = pt_FieldGroup,
         /// <summary>
@@ -398,11 +398,11 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Form defined: the value ParamTableProvider.CreateSeqFormDefine uses.
         /// </summary>
-        FormDefined = 92,
+        FormDefined = FORM,
         /// <summary>
         /// Form defined group: the value ParamTableProvider.CreateSeqFormGroup uses.
         /// </summary>
-        FormDefinedGroup = 93,
+        FormDefinedGroup = FORMGROUP,
         FORMGROUP = pt_FormGroup,
         FormGroup = pt_FormGroup,
         /// <summary>
@@ -413,7 +413,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Form scheme: the value ParamTableProvider.CreateSeqFormulaScheme uses.
         /// </summary>
-        FormScheme = 95,
+        FormScheme = FORMULASCHEME,
         /// <summary>
         /// Formula: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
@@ -508,7 +508,7 @@ namespace CaltaFen.ROL.Definitions {
         /// Paramtable type task: the value TaskDAO.AddTask and TaskDAO.TaskTableName use.
         /// </summary>
         PARAMTABLE_TYPE_TASK = 116,
-        PlanTask = pt_PlanTask,
+        PlanTask = PLANTASKDEFINE,
         /// <summary>
         /// Plantaskdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
@@ -529,8 +529,8 @@ namespace CaltaFen.ROL.Definitions {
         /// Print ptemplet: the value DefinitionSyncDAO.SynchronizeParamTableData and DefinitionSyncDAO.GetWrightKeyValues use.
         /// </summary>
         PrintPTemplet = 121,
-        PrintTemplet = pt_PrintTemplet,
-        PrintTempletGroup = pt_PrintTempletGroup,
+        PrintTemplet = PRINTFORMAT,
+        PrintTempletGroup = PRINTFORMATGROUP,
         /// <summary>
         /// Query block: the value Helper.GetTableName_AllParas uses.
         /// </summary>
@@ -645,11 +645,11 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Table defined: the value ParamTableProvider.CreateSeqTableDefine uses.
         /// </summary>
-        TableDefined = 147,
+        TableDefined = TABLE,
         /// <summary>
         /// Table defined auth: the value ParamTableProvider.CreateSeqTableAuthDefine uses.
         /// </summary>
-        TableDefinedAuth = 148,
+        TableDefinedAuth = TABLE_AUTH,
         /// <summary>
         /// Tablegroup: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
@@ -672,7 +672,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Task defined: the value ParamTableProvider.CreateSeqTaskDefine uses.
         /// </summary>
-        TaskDefined = 153,
+        TaskDefined = TASKDEFINE,
         /// <summary>
         /// Task depend: the value TaskDependDAO.GetTableName and ParamTableProvider.GetTableName use.
         /// </summary>
@@ -693,7 +693,7 @@ namespace CaltaFen.ROL.Definitions {
         /// Task form link: the value FieldLinkDAO.QueryFieldsInForm and FieldLinkDAO.QueryFieldsInTask use.
         /// </summary>
         TaskFormLink = 158,
-        TaskGroup = pt_TaskGroup,
+        TaskGroup = TASKGROUPDEFINE,
         /// <summary>
         /// Taskgroupdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
@@ -716,12 +716,12 @@ namespace CaltaFen.ROL.Definitions {
         /// Task relation: the value TaskLinkDao.GetTableName and TaskLinkDao.InsertLink use.
         /// </summary>
         TaskRelation = 163,
-        TaskState = pt_TaskState,
+        TaskState = TASKSTATEDEFINE,
         /// <summary>
         /// Taskstatedefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
         TASKSTATEDEFINE = 164,
-        TaskType = pt_TaskType,
+        TaskType = TASKTYPEDEFINE,
         /// <summary>
         /// Tasktypedefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
