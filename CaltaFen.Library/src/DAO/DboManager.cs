@@ -504,7 +504,8 @@ namespace CaltaFen.Library.DAO
                         case DataType.Numeric:
                         case DataType.Decimal: return "decimal" + number;
                         case DataType.Char:
-                        case DataType.NChar: return "char(" + size + ")";
+                        // MySQL keeps a char column to 255 characters; a longer one (as Oracle allows) is a varchar
+                        case DataType.NChar: return (field.ColumnSize > 255 ? "varchar(" : "char(") + size + ")";
                         case DataType.VarChar:
                         case DataType.NVarChar: return "varchar(" + size + ")";
                         case DataType.LongVarChar:
