@@ -92,7 +92,9 @@ namespace CaltaFen.Library.DAO
                 sql.Append(field.ColumnDbName).Append(' ').Append(SqlType(databaseType, field));
                 if (!string.IsNullOrEmpty(field.Defaultvalue))
                 {
-                    sql.Append(" default ").Append(field.Defaultvalue);
+                    // MySQL has no SYSTIMESTAMP (Oracle's current time): its own current time stands for it
+                    sql.Append(" default ").Append(databaseType == DatabaseType.MySql && string.Equals(field.Defaultvalue, "SYSTIMESTAMP", StringComparison.OrdinalIgnoreCase)
+                        ? "CURRENT_TIMESTAMP" : field.Defaultvalue);
                 }
                 if (!field.AllowDBNull)
                 {
