@@ -92,9 +92,11 @@ namespace CaltaFen.Library.DAO
                 sql.Append(field.ColumnDbName).Append(' ').Append(SqlType(databaseType, field));
                 if (!string.IsNullOrEmpty(field.Defaultvalue))
                 {
-                    // MySQL has no SYSTIMESTAMP (Oracle's current time): its own current time stands for it
+                    // MySQL has no SYSTIMESTAMP (Oracle's current time): its own current time stands for it;
+                    // a character column's default is a string literal (such as "@")
+                    bool text = field.DbDataType == DataType.Char || field.DbDataType == DataType.NChar || field.DbDataType == DataType.VarChar || field.DbDataType == DataType.NVarChar;
                     sql.Append(" default ").Append(databaseType == DatabaseType.MySql && string.Equals(field.Defaultvalue, "SYSTIMESTAMP", StringComparison.OrdinalIgnoreCase)
-                        ? "CURRENT_TIMESTAMP" : field.Defaultvalue);
+                        ? "CURRENT_TIMESTAMP" : text && !field.Defaultvalue.StartsWith("'") ? Quote(field.Defaultvalue) : field.Defaultvalue);
                 }
                 if (!field.AllowDBNull)
                 {
