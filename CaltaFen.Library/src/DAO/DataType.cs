@@ -89,6 +89,6 @@ namespace CaltaFen.Library.DAO
         Image = LongVarBinary,
         CLOB = Clob,
         clob = Clob,
-        Object = Other
+        Object = Clob
     }
 }
