@@ -507,7 +507,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Paramtable type task: the value TaskDAO.AddTask and TaskDAO.TaskTableName use.
         /// </summary>
-        PARAMTABLE_TYPE_TASK = 116,
+        PARAMTABLE_TYPE_TASK = TASK,
         PlanTask = PLANTASKDEFINE,
         /// <summary>
         /// Plantaskdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
