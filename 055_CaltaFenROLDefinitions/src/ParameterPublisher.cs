@@ -113,7 +113,10 @@ namespace CaltaFen.ROL.Definitions
                 HashSet<int> chosen = tables == null ? null : new HashSet<int>(tables.Select(t => t.ID));
 
                 List<TableDefine> added = sync.GetTableDefineAdded(ParamType.DesignTime, ParamType.RunTime).Where(t => chosen == null || chosen.Contains(t.ID)).ToList();
-                List<TableDefine> modified = sync.GetTableDefineModified(ParamType.DesignTime, ParamType.RunTime).Where(t => chosen == null || chosen.Contains(t.ID)).ToList();
+                // The changed tables: at runtime too, with another update time (GetAllTableDefine; MySQL
+                // keeps one reader a connection, where GetTableDefineModified nests two)
+                List<TableDefine> modified = sync.GetAllTableDefine(ParamType.DesignTime, ParamType.RunTime)
+                    .Where(t => (chosen == null || chosen.Contains(t.ID)) && added.All(a => a.ID != t.ID)).ToList();
                 job.TotalStepCount = added.Count + modified.Count + 2;
                 job.CurrentMessage = "正在发布新存储表";
                 sync.CreateDesTablesToRun(added);
@@ -152,7 +155,7 @@ namespace CaltaFen.ROL.Definitions
                 foreach (DataAreaDefine area in areas ?? new List<DataAreaDefine>())
                 {
                     job.CurrentMessage = "正在发布数据区：" + area.Code;
-                    CreateAreaTables(area, tables ?? sync.GetAllTableDefine(ParamType.RunTime, ParamType.RunTime), warnings);
+                    CreateAreaTables(area, tables ?? DataDefinitionsManagerFactory.NewInstance().GetRuntimeController().GetAllTableDefine().ToList(), warnings);
                 }
                 return "发布完成：新存储表" + added.Count + "个，更新存储表" + modified.Count + "个" + warnings;
             });
@@ -259,7 +262,7 @@ namespace CaltaFen.ROL.Definitions
             {
                 IDao dao = Dao;
                 string prefix = areaDefine.Code + (areaDefine.AreaType == DataAreaType.PHYSICS ? "_" : ".");
-                foreach (TableDefine table in new DefinitionSyncDAO().GetAllTableDefine(ParamType.RunTime, ParamType.RunTime))
+                foreach (TableDefine table in DataDefinitionsManagerFactory.NewInstance().GetRuntimeController().GetAllTableDefine())
                 {
                     if (dao.ExistsTable(prefix + table.Code))
                         dao.ExecuteNonQuery("delete from " + prefix + table.Code);

@@ -174,12 +174,12 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
                 IDataDefinitionsDesignController data = definitions.GetDesignTimeController();
                 IDesignTimeViewController view = ViewDefinitionsManagerFactory.NewInstance().GetDesignTimeViewController();
 
-                List<TableDefine> allTables = data.GetAllTableDefine();
+                List<TableDefine> allTables = data.GetAllTableDefine() ?? new List<TableDefine>();
                 List<TableDefine> tables = info.IsCheckAllTables ? allTables : info.CheckTables ?? new List<TableDefine>();
                 List<FormDefine> forms = info.IsCheckAllForms ? view.GetAllFormDefinesWithoutBinaryData() : info.CheckForms ?? new List<FormDefine>();
                 job.TotalStepCount = tables.Count + forms.Count + (info.IsCheckAllFormulaForms || info.CheckFormulaForms != null ? 1 : 0);
 
-                HashSet<int> groupIds = new HashSet<int>(data.GetAllFieldGroups().Select(g => g.ID));
+                HashSet<int> groupIds = new HashSet<int>((data.GetAllFieldGroups() ?? new List<FieldGroup>()).Select(g => g.ID));
                 foreach (TableDefine table in tables)
                 {
                     if (StopAsked(job.Guid)) break;
@@ -187,7 +187,7 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
                     CheckTable(job.Guid, data, table, allTables, groupIds, found);
                     job.CurrentStep++;
                 }
-                HashSet<int> taskIds = new HashSet<int>(view.GetAllTaskDefines().Select(t => t.ID));
+                HashSet<int> taskIds = new HashSet<int>((view.GetAllTaskDefines() ?? new List<TaskDefine>()).Select(t => t.ID));
                 foreach (FormDefine form in forms)
                 {
                     if (StopAsked(job.Guid)) break;
