@@ -11,7 +11,8 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
 {
     /// <summary>
     /// The check log rows in SYS_CHECKLOGTABLE, numbered from the sequence SEQ_CHECKLOG; the job id
-    /// is stored as its text.
+    /// is stored as its text. Values go as parameters in the database's own token (SQL_PARAM_MARK is
+    /// Oracle's).
     /// </summary>
     public class CheckLogDAO : ICheckLogDAO
     {
@@ -64,7 +65,7 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
                 .Append(string.Join(",", Columns)).Append(") values (");
             for (int i = 0; i < Columns.Length; i++)
             {
-                sql.Append(i == 0 ? "" : ",").Append(C.SQL_PARAM_MARK).Append(Columns[i]);
+                sql.Append(i == 0 ? "" : ",").Append(dao.DatabaseParameterToken).Append(Columns[i]);
             }
             sql.Append(")");
             return dao.ExecuteNonQuery(sql.ToString(), Parameters(dao, checkLog)) > 0;
@@ -83,7 +84,7 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
         public CheckLog GetCheckLogById(int LogId)
         {
             IDao dao = Dao;
-            List<CheckLog> logs = Read(dao, " where " + C.CL_Id + "=" + C.SQL_PARAM_MARK + C.CL_Id,
+            List<CheckLog> logs = Read(dao, " where " + C.CL_Id + "=" + dao.DatabaseParameterToken + C.CL_Id,
                 dao.CreateParameter(C.CL_Id, DbType.Int32, LogId));
             return logs.Count == 0 ? null : logs[0];
         }
@@ -91,14 +92,14 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
         public List<CheckLog> GetCheckLogs(Guid mJobId)
         {
             IDao dao = Dao;
-            return Read(dao, " where " + C.CL_JobId + "=" + C.SQL_PARAM_MARK + C.CL_JobId + " order by " + C.CL_Id,
+            return Read(dao, " where " + C.CL_JobId + "=" + dao.DatabaseParameterToken + C.CL_JobId + " order by " + C.CL_Id,
                 dao.CreateParameter(C.CL_JobId, DbType.String, mJobId.ToString()));
         }
 
         public bool DeleteCheckLog(int LogId)
         {
             IDao dao = Dao;
-            return dao.ExecuteNonQuery("delete from " + C.CHECK_LOG_TABLE_NAME + " where " + C.CL_Id + "=" + C.SQL_PARAM_MARK + C.CL_Id,
+            return dao.ExecuteNonQuery("delete from " + C.CHECK_LOG_TABLE_NAME + " where " + C.CL_Id + "=" + dao.DatabaseParameterToken + C.CL_Id,
                 dao.CreateParameter(C.CL_Id, DbType.Int32, LogId)) > 0;
         }
 
@@ -109,16 +110,16 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
             StringBuilder sql = new StringBuilder("update ").Append(C.CHECK_LOG_TABLE_NAME).Append(" set ");
             for (int i = 0; i < Columns.Length; i++)
             {
-                sql.Append(i == 0 ? "" : ",").Append(Columns[i]).Append("=").Append(C.SQL_PARAM_MARK).Append(Columns[i]);
+                sql.Append(i == 0 ? "" : ",").Append(Columns[i]).Append("=").Append(dao.DatabaseParameterToken).Append(Columns[i]);
             }
-            sql.Append(" where ").Append(C.CL_Id).Append("=").Append(C.SQL_PARAM_MARK).Append(C.CL_Id);
+            sql.Append(" where ").Append(C.CL_Id).Append("=").Append(dao.DatabaseParameterToken).Append(C.CL_Id);
             return dao.ExecuteNonQuery(sql.ToString(), Parameters(dao, checkLog)) > 0;
         }
 
         public bool DeleteCheckLogByJobID(Guid jobID)
         {
             IDao dao = Dao;
-            dao.ExecuteNonQuery("delete from " + C.CHECK_LOG_TABLE_NAME + " where " + C.CL_JobId + "=" + C.SQL_PARAM_MARK + C.CL_JobId,
+            dao.ExecuteNonQuery("delete from " + C.CHECK_LOG_TABLE_NAME + " where " + C.CL_JobId + "=" + dao.DatabaseParameterToken + C.CL_JobId,
                 dao.CreateParameter(C.CL_JobId, DbType.String, jobID.ToString()));
             return true;
         }
