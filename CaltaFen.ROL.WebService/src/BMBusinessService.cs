@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Services;
+using System.Xml.Serialization;
 using CaltaFen.ROL.BM.BusinessInterface;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Model;
@@ -11,6 +12,7 @@ namespace CaltaFen.ROL.WebService
     /// <summary>
     /// 业务建模服务（webservice/BMBusinessService.asmx）：字典数据、公式语法检查、定义的标识分配与业务数据检查，
     /// 交给业务工厂（BusinessFactoryProvider）的控制器；系统状态、登录设置与提示信息由服务保持。
+    /// Arrays carry their items under the proxy's transfer type names (…Transfer).
     /// </summary>
     [WebService(Namespace = "http://tempuri.org/")]
     [WebServiceBinding(Name = "BMBusinessServiceSoap", ConformsTo = WsiProfiles.BasicProfile1_1)]
@@ -57,12 +59,14 @@ namespace CaltaFen.ROL.WebService
         }
 
         [WebMethod]
+        [return: XmlArrayItem("EnumClassTransfer")]
         public EnumClass[] GetEnumDatasByTable(int[] tableIds)
         {
             return Do(ctx => EnumData.GetEnumDatasByTable(tableIds.ToList()).ToArray());
         }
 
         [WebMethod]
+        [return: XmlArrayItem("EnumClassTransfer")]
         public EnumClass[] GetEnumDatasByEntityView(int[] entityViewIds)
         {
             return Do(ctx => EnumData.GetEnumDatasByEntityView(entityViewIds.ToList()).ToArray());
@@ -75,7 +79,7 @@ namespace CaltaFen.ROL.WebService
         }
 
         [WebMethod]
-        public ReturnObject SaveEnumDatas(EnumClass[] ecs)
+        public ReturnObject SaveEnumDatas([XmlArrayItem("EnumClassTransfer")] EnumClass[] ecs)
         {
             return Report(() => EnumData.SaveEnumDatas(ecs.ToList()));
         }
@@ -112,13 +116,14 @@ namespace CaltaFen.ROL.WebService
         }
 
         [WebMethod]
-        public string[] FormulasSyntaxCheck(CheckExprType[] exprs, int taskId, int formId, string[] mainExpres, string[] subExpres)
+        public string[] FormulasSyntaxCheck([XmlArrayItem("CheckExprTypeTransfer")] CheckExprType[] exprs, int taskId, int formId, string[] mainExpres, string[] subExpres)
         {
             return Do(ctx => EnumData.FormulasSyntaxCheck(exprs.ToList(), taskId, formId, mainExpres.ToList(), subExpres == null ? null : subExpres.ToList()).ToArray());
         }
 
         [WebMethod]
-        public FieldRefrenceInfo[] GetFieldRefrenceInfo(FieldDefine[] fieldDefines, bool miniMode, RefrenceEntity checkEntity)
+        [return: XmlArrayItem("FieldRefrenceInfoTransfer")]
+        public FieldRefrenceInfo[] GetFieldRefrenceInfo([XmlArrayItem("FieldDefineTransfer")] FieldDefine[] fieldDefines, bool miniMode, RefrenceEntity checkEntity)
         {
             return Do(ctx => EnumData.GetFieldRefrenceInfo(fieldDefines.ToList(), miniMode, checkEntity).ToArray());
         }
@@ -176,12 +181,14 @@ namespace CaltaFen.ROL.WebService
         }
 
         [WebMethod]
+        [return: XmlArrayItem("FormulaFunItemTransfer")]
         public FormulaFunItem[] GetAllFormulaFunItems()
         {
             return Do(ctx => Definitions.GetAllFormulaFunItems().ToArray());
         }
 
         [WebMethod]
+        [return: XmlArrayItem("FormulaFunItemTransfer")]
         public FormulaFunItem[] GetFormulaFunItem(FormulaFunType funType)
         {
             return Do(ctx => Definitions.GetFormulaFunItem(funType).ToArray());
@@ -200,6 +207,8 @@ namespace CaltaFen.ROL.WebService
         }
 
         [WebMethod]
+        [return: XmlArrayItem("ArrayOfFieldDefineTransfer")]
+        [return: XmlArrayItem("FieldDefineTransfer", NestingLevel = 1)]
         public FieldDefine[][] GetTableEnityKeysInGroup(int groupID)
         {
             return Do(ctx => Definitions.GetTableEnityKeysInGroup(groupID).Select(keys => keys.ToArray()).ToArray());

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Services;
+using System.Xml.Serialization;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.BusinessConfig;
 using CaltaFen.ROL.ParamCheck.ParamCheck;
@@ -56,19 +57,19 @@ namespace CaltaFen.ROL.WebService
         }
 
         [WebMethod]
-        public Guid ParameterPublishByTable(TableDefine[] tableDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        public Guid ParameterPublishByTable([XmlArrayItem("TableDefineTransfer")] TableDefine[] tableDefines, [XmlArrayItem("DataAreaDefineTransfer")] DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
         {
             return Do(ctx => Publisher(publisAssignedAreaOnly).ParameterPublishByTable(tableDefines.ToList(), areaDefines == null ? null : areaDefines.ToList()));
         }
 
         [WebMethod]
-        public Guid ParameterPublishByForm(FormDefine[] formDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        public Guid ParameterPublishByForm([XmlArrayItem("FormDefineTransfer")] FormDefine[] formDefines, [XmlArrayItem("DataAreaDefineTransfer")] DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
         {
             return Do(ctx => Publisher(publisAssignedAreaOnly).ParameterPublishByForm(formDefines.ToList(), areaDefines == null ? null : areaDefines.ToList()));
         }
 
         [WebMethod]
-        public Guid ParameterPublishByTask(TaskDefine[] taskDefines, DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
+        public Guid ParameterPublishByTask([XmlArrayItem("TaskDefineTransfer")] TaskDefine[] taskDefines, [XmlArrayItem("DataAreaDefineTransfer")] DataAreaDefine[] areaDefines, bool publisAssignedAreaOnly)
         {
             return Do(ctx => Publisher(publisAssignedAreaOnly).ParameterPublishByTask(taskDefines.ToList(), areaDefines == null ? null : areaDefines.ToList()));
         }
