@@ -65,6 +65,19 @@ namespace CaltaFen.ROL.Tests
                 Assert.All(asked.GetRange(1, asked.Count - 1), a => Assert.Equal("QueryAllTableDefineByTask|7", a));
                 Assert.NotNull(refused);
                 Assert.Contains("无授权许可", refused.Message);
+
+                // in one assembly the factory may hand out the client's own caller (030): that
+                // comes back to ParameterModel, which says so instead of calling itself without end
+                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", (IDataDefinitionsManager)new DataDefinitionManger());
+                ClientMiscRound6Tests.RunUi(() =>
+                {
+                    using (var engine = new UIEngine(null, false))
+                    {
+                        engine.DefineServer.Register("ParamProvider", engine.DefineServer.GetDefine(typeof(ParamProviderDefine).FullName));
+                        refused = Record.Exception(() => new DataDefinitionManger().GetRuntimeController().QueryTableDefine(5));
+                    }
+                });
+                Assert.Contains("ParameterModel", refused.Message);
             }
             finally
             {

@@ -13,7 +13,29 @@ namespace CaltaFen.ROL.DataModel.Impl
     /// </summary>
     public class ParameterModel : CaltaFen.ROL.UI.Core.Model
     {
+        /// <summary>
+        /// 本线程正在执行的调用：工厂给出的若是客户端经 ParamModelCaller 转来的实现（030，与服务端实现同在一个程序集），
+        /// 它会再请求本模型，没有尽头。
+        /// </summary>
+        [ThreadStatic]
+        private static bool _running;
+
         public override void Action(string name)
+        {
+            if (_running)
+                throw new MethodInvokeException("服务端的 " + name + " 又转回了 ParameterModel：工厂给出的是客户端的调用者，不是服务端的实现");
+            _running = true;
+            try
+            {
+                Run(name);
+            }
+            finally
+            {
+                _running = false;
+            }
+        }
+
+        private void Run(string name)
         {
             var factoryDesc = (FactoryDesc)Provider["FactoryDesc"];
             var controllerDesc = (ControllerDesc)Provider["ControllerDesc"];
