@@ -1,9 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using CaltaFen.Framework.Asm;
 using CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data;
+using CaltaFen.ROL.Client.WinMain;
 using CaltaFen.ROL.DataModel.Impl;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Window.Core;
+using CaltaFen.ROL.UI.Window.Registory;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -83,6 +89,76 @@ namespace CaltaFen.ROL.Tests
             {
                 CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
             }
+        }
+    
+
+        /// <summary>The engine's configuration that holds the registrations of the client's models and providers.</summary>
+        internal static string EngineConfig()
+        {
+            return Environment.GetEnvironmentVariable("ROL_ENGINE_CONFIG");
+        }
+
+        /// <summary>
+        /// 047's Excel import window, opened by the tag the main menu gives the code ImportFromExcel
+        /// (MenuMgrClass, WindowRegistory as the main form opens it), reaches its model on the
+        /// engine configured with the registrations: its first request finds ModelTFileUpload and the
+        /// provider UI.CS.FileUpload.Provider, and the upload of a file that is no Excel or zip file
+        /// comes back with the model's answer.
+        /// </summary>
+        [Fact]
+        public void MenuWindowReachesItsModelThroughTheRegistrations()
+        {
+            new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            ModelStateCode state = ModelStateCode.Uninited;
+            bool postedBack = false;
+            string alert = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "ImportFromExcel" });
+                using (new UIEngine(EngineConfig(), false))
+                {
+                    var window = (CaltaFen.ROL.CS.ImportFromExcel.FileUpload)WindowRegistory.NewWindow(tag, null);
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.Show();
+                    Application.DoEvents();
+                    state = window.Models[0].State;
+                    postedBack = window.Models[0].IsPostBack;
+                    window.FileName = "数据.txt";
+                    window.Action("ModelNFileUpload.FileUpload");
+                    alert = window.AlertMessage;
+                    window.Close();
+                }
+            });
+
+            Assert.Equal(ModelStateCode.None, state);
+            Assert.True(postedBack);
+            Assert.Equal("文件格式不正确。", alert);
+        }
+    
+
+        /// <summary>
+        /// 028's system option cache asks ModelTSystemOptionCache for the values of its keys, as
+        /// "code|group" or "code|group|task": each comes back in its place, a stored one from
+        /// SYS_OPTION, one not stored as null (the client then takes the declared default).
+        /// </summary>
+        [Fact]
+        public void SystemOptionCacheModelGivesEachKeysValueInItsPlace()
+        {
+            RolContextTests.EnsureStarted();
+            object[] values = null;
+            PartsRound13DTests.InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_OPTION (S_ID INTEGER, S_GROUP TEXT, S_CODE TEXT, S_VALUE TEXT)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_OPTION (S_ID, S_GROUP, S_CODE, S_VALUE) values (1, 'DataInput', 'PageRows', '50')");
+                var model = new CaltaFen.ROL.CS.CacheModels.SystemOptionCacheModel();
+                model.Provider["Keys"] = new[] { "PageRows|DataInput", "Unknown|DataInput", "PageRows|DataInput|7" };
+                model.Action("GetOptions");
+                values = (object[])model.Provider["ResultOptionValues"];
+            });
+            Assert.Equal(new object[] { "50", null, "50" }, values);
         }
     }
 }
