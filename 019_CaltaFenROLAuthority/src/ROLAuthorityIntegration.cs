@@ -42,6 +42,7 @@ namespace CaltaFen.ROL.Authority
         private static ROLAuthorityIntegration NewIntegration()
         {
             var integration = new ROLAuthorityIntegration();
+            integration.ActorManager = new ActorManage.MyActorManager();
 #pragma warning disable 618
             IContext context = AppUtils.CurrentContext;
 #pragma warning restore 618

@@ -6,7 +6,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
     public abstract class AuthorityMode
     {
         public object ModeAttributes { get; protected set; }
-        protected const string ConfigFilePath = "\\WebConfig\\Authority.config";
+        protected const string ConfigFilePath = "/WebConfig/Authority.config";
         public abstract void ApplyConfiguration();
         internal abstract void OnCategoryRegister(com.miletra.authority.Integration integration, com.miletra.authority.resources.ResourceCategory resourceCategory);
         public abstract void OnUnitCreated(ROL.DataAccess.IDataRow dataRow);

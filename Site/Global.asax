@@ -1,0 +1,1 @@
+<%@ Application Inherits="CaltaFen.ROL.WebService.Global" Language="C#" %>
