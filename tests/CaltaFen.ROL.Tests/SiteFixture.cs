@@ -127,7 +127,7 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
-        private static string FindSiteFolder()
+        internal static string FindSiteFolder()
         {
             for (string dir = AppDomain.CurrentDomain.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
             {
