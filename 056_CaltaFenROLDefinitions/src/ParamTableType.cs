@@ -282,7 +282,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Data link define: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
-        DataLinkDefine = 67,
+        DataLinkDefine = pt_DataLink,
         /// <summary>
         /// Data link manager: the value TableDefineLocalDAO.GetTableDefinesByForm uses.
         /// </summary>
@@ -300,11 +300,11 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Data region define: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
-        DataRegionDefine = 71,
+        DataRegionDefine = pt_DataRegion,
         /// <summary>
         /// Data region link: the value FormDAO.GetFormByField uses.
         /// </summary>
-        DataRegionLink = 72,
+        DataRegionLink = pt_DataLink,
         /// <summary>
         /// Dataupload attach: the value ParamTableProvider.DelParamTable uses.
         /// </summary>
@@ -392,7 +392,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Form: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
-        FORM = 91,
+        FORM = pt_FormDefine,
         Form = FORM,
         FormDefine = pt_FormDefine,
         /// <summary>
@@ -417,16 +417,16 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Formula: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
-        FORMULA = 96,
-        Formula = FORMULA,
+        FORMULA = pt_FormularDefine,
+        Formula = pt_FormularVar,
         /// <summary>
         /// Formula var: the value FormulaVarDao.CreateFormulaVarDefine uses.
         /// </summary>
-        FORMULA_VAR = 97,
+        FORMULA_VAR = pt_FormularVar,
         /// <summary>
         /// Formula formula: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
-        FormulaFormula = 98,
+        FormulaFormula = pt_FormularDefine,
         /// <summary>
         /// Formulagroup: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
@@ -434,16 +434,16 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Formula id seq: the value FormulaControllerImpl.CreateFormulaDefine uses.
         /// </summary>
-        FormulaIdSeq = 100,
+        FormulaIdSeq = pt_FormularDefine,
         /// <summary>
         /// Formulascheme: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
-        FORMULASCHEME = 101,
+        FORMULASCHEME = pt_FormularScheme,
         FormulaScheme = FORMULASCHEME,
         /// <summary>
         /// Formula scheme id seq: the value FormulaControllerImpl.CreateFormulaSchemeDefine uses.
         /// </summary>
-        FormulaSchemeIdSeq = 102,
+        FormulaSchemeIdSeq = pt_FormularScheme,
         FormulaScriptDefine = pt_FormulaScriptDefine,
         FORMULAVAR = FORMULA_VAR,
         FormulaVar = FORMULA_VAR,
@@ -464,7 +464,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Group: the value FormGroupDAO.GetTableName and FormGroupDAO.InsertFormGroup use.
         /// </summary>
-        Group = 106,
+        Group = pt_FormGroup,
         /// <summary>
         /// Group form: the value TableDefineLocalDAO.GetAllTableDefine uses.
         /// </summary>
@@ -487,27 +487,27 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Param print templet: the value PrintTempletRuntimeController.CreatePrintTemplet uses.
         /// </summary>
-        PARAM_PRINT_TEMPLET = 111,
+        PARAM_PRINT_TEMPLET = pt_PrintTemplet,
         /// <summary>
         /// Param print templet group: the value PrintTempletRuntimeController.CreatePrintTempletGroup uses.
         /// </summary>
-        PARAM_PRINT_TEMPLET_GROUP = 112,
+        PARAM_PRINT_TEMPLET_GROUP = pt_PrintTempletGroup,
         /// <summary>
         /// Param table formula: the value FormulaDAO.AddFormula and FormulaDAO.FormulaTableName use.
         /// </summary>
-        PARAM_TABLE_FORMULA = 113,
+        PARAM_TABLE_FORMULA = pt_FormularDefine,
         /// <summary>
         /// Param table formula scheme: the value FormulaDAO.AddFormulaScheme and FormulaDAO.FormulaSchemeTableName use.
         /// </summary>
-        PARAM_TABLE_FORMULA_SCHEME = 114,
+        PARAM_TABLE_FORMULA_SCHEME = pt_FormularScheme,
         /// <summary>
         /// Param table formula script: the value FormulaDAO.CreateFormulaScriptDefine and FormulaDAO.FormulaScriptDefineTableName use.
         /// </summary>
-        PARAM_TABLE_FORMULA_SCRIPT = 115,
+        PARAM_TABLE_FORMULA_SCRIPT = pt_FormulaScriptDefine,
         /// <summary>
         /// Paramtable type task: the value TaskDAO.AddTask and TaskDAO.TaskTableName use.
         /// </summary>
-        PARAMTABLE_TYPE_TASK = 116,
+        PARAMTABLE_TYPE_TASK = pt_TaskDefine,
         PlanTask = pt_PlanTask,
         /// <summary>
         /// Plantaskdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
@@ -516,11 +516,11 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Printformat: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
-        PRINTFORMAT = 118,
+        PRINTFORMAT = pt_PrintTemplet,
         /// <summary>
         /// Printformatgroup: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
-        PRINTFORMATGROUP = 119,
+        PRINTFORMATGROUP = pt_PrintTempletGroup,
         /// <summary>
         /// Print pgroup: the value DefinitionSyncDAO.SynchronizeParamTableData and DefinitionSyncDAO.GetWrightKeyValues use.
         /// </summary>
@@ -587,7 +587,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Seq entity view: the value EntityViewRuntimeController.CreateEntityView uses.
         /// </summary>
-        SEQ_ENTITY_VIEW = 135,
+        SEQ_ENTITY_VIEW = pt_EntityView,
         SinglePointLogin = pt_SinglePointLogin,
         /// <summary>
         /// Smart login template: the value LoginTemplateDao.GetTableName and LoginTemplateDao.Insert use.
@@ -610,11 +610,11 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// T org formula: the value FormulaControllerDesignImpl.CreateFormulaDefine uses.
         /// </summary>
-        T_ORG_FORMULA = 139,
+        T_ORG_FORMULA = pt_FormularDefine,
         /// <summary>
         /// T org formulascheme: the value FormulaControllerDesignImpl.CreateFormulaSchemeDefine uses.
         /// </summary>
-        T_ORG_FORMULASCHEME = 140,
+        T_ORG_FORMULASCHEME = pt_FormularScheme,
         /// <summary>
         /// Tab grid col: the value DefinitionSyncDAO.GetKey and DefinitionSyncDAO.GetTableColumns use.
         /// </summary>
@@ -638,7 +638,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Table task relation: the value FormulaMapContext.GetAllTaskLinks uses.
         /// </summary>
-        Table_TaskRelation = 146,
+        Table_TaskRelation = pt_TaskLink,
         TableAuth = TABLE_AUTH,
         TableAuthDefine = pt_TableAuthDefine,
         TableDefine = pt_TableDefine,
@@ -661,7 +661,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Task: the value DesignTimeViewController.CreateTaskDefine uses.
         /// </summary>
-        TASK = 151,
+        TASK = pt_TaskDefine,
         Task = TASK,
         /// <summary>
         /// Task version: the value with.GetNewestDataRecord uses.
@@ -680,11 +680,11 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Task expand define table: the value reads uses.
         /// </summary>
-        TaskExpandDefineTable = 155,
+        TaskExpandDefineTable = pt_TaskExpandDefine,
         /// <summary>
         /// Task extend define: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
-        TaskExtendDefine = 156,
+        TaskExtendDefine = pt_TaskExpandDefine,
         /// <summary>
         /// Task form group: the value FieldLinkDAO.QueryFieldsInForm and FieldLinkDAO.QueryFieldsInTask use.
         /// </summary>
@@ -707,7 +707,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Task period dur def: the value TaskPeriodDurDAO.TaskPeriodDurationTableName uses.
         /// </summary>
-        TaskPeriodDurDef = 161,
+        TaskPeriodDurDef = pt_TaskPeriodDuration,
         /// <summary>
         /// Task plan: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
@@ -715,7 +715,7 @@ namespace CaltaFen.ROL.Definitions {
         /// <summary>
         /// Task relation: the value TaskLinkDao.GetTableName and TaskLinkDao.InsertLink use.
         /// </summary>
-        TaskRelation = 163,
+        TaskRelation = pt_TaskLink,
         TaskState = pt_TaskState,
         /// <summary>
         /// Taskstatedefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.

@@ -16,7 +16,13 @@ namespace CaltaFen.ROL.WebService
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class EntityViewService : CaltaFen.Nep.Web.Services.WebService
     {
-        private readonly IEntityViewDesigntimeController _controller = new EntityViewDesignTimeController();
+        /// <summary>
+        /// Made anew in each call, inside its context: the DAOs take the current context when made.
+        /// </summary>
+        private static IEntityViewDesigntimeController Controller
+        {
+            get { return new EntityViewDesignTimeController(); }
+        }
 
         /// <summary>
         /// 新建一个实体视图定义（未保存）
@@ -24,7 +30,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.EntityViewDefine CreateEntityView()
         {
-            return Run(() => ViewTypeConvert.ToWSEntityViewDefine(_controller.CreateEntityView()));
+            return Run(() => ViewTypeConvert.ToWSEntityViewDefine(Controller.CreateEntityView()));
         }
 
         /// <summary>
@@ -33,7 +39,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertEntityView(Ws.EntityViewDefine entityView)
         {
-            return Result(() => _controller.InsertEntityView(ViewTypeConvert.ToDBEntityViewDefine(entityView)));
+            return Result(() => Controller.InsertEntityView(ViewTypeConvert.ToDBEntityViewDefine(entityView)));
         }
 
         /// <summary>
@@ -42,7 +48,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateEntityView(Ws.EntityViewDefine entityView)
         {
-            return Result(() => _controller.UpdateEntityView(ViewTypeConvert.ToDBEntityViewDefine(entityView)));
+            return Result(() => Controller.UpdateEntityView(ViewTypeConvert.ToDBEntityViewDefine(entityView)));
         }
 
         /// <summary>
@@ -51,7 +57,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteEntityView(int entityViewId)
         {
-            return Result(() => _controller.DeleteEntityView(entityViewId));
+            return Result(() => Controller.DeleteEntityView(entityViewId));
         }
 
         /// <summary>
@@ -60,7 +66,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.EntityViewDefine QueryEntityViewById(int entityViewId)
         {
-            return Run(() => ViewTypeConvert.ToWSEntityViewDefine(_controller.QueryEntityView(entityViewId)));
+            return Run(() => ViewTypeConvert.ToWSEntityViewDefine(Controller.QueryEntityView(entityViewId)));
         }
 
         /// <summary>
@@ -69,7 +75,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.EntityViewDefine[] GetAllEntityView()
         {
-            return Run(() => ToWS(_controller.GetAllEntityView()));
+            return Run(() => ToWS(Controller.GetAllEntityView()));
         }
 
         /// <summary>
@@ -78,7 +84,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.EntityViewDefine[] GetEntityViewByTable(int tableId)
         {
-            return Run(() => ToWS(_controller.GetEntityViewByTable(tableId)));
+            return Run(() => ToWS(Controller.GetEntityViewByTable(tableId)));
         }
 
         /// <summary>
@@ -87,7 +93,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.EntityViewDefine[] GetEntityViewsByTable(int[] tableIds)
         {
-            return Run(() => ToWS(_controller.GetEntityViewsByTable(tableIds)));
+            return Run(() => ToWS(Controller.GetEntityViewsByTable(tableIds)));
         }
 
         /// <summary>
@@ -96,7 +102,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertEntityViewDefines(Ws.EntityViewDefine[] entityViewDefines)
         {
-            return Result(() => string.Join(",", _controller.InsertEntityViewDefines(ViewTypeConvert.ToEntityViewDefines(entityViewDefines).ToArray())));
+            return Result(() => string.Join(",", Controller.InsertEntityViewDefines(ViewTypeConvert.ToEntityViewDefines(entityViewDefines).ToArray())));
         }
 
         /// <summary>
@@ -105,7 +111,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateEntityViewDefines(Ws.EntityViewDefine[] entityViewDefines)
         {
-            return Result(() => _controller.UpdateEntityViewDefines(ViewTypeConvert.ToEntityViewDefines(entityViewDefines).ToArray()));
+            return Result(() => Controller.UpdateEntityViewDefines(ViewTypeConvert.ToEntityViewDefines(entityViewDefines).ToArray()));
         }
 
         /// <summary>
@@ -114,7 +120,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteEntityViewDefines(int[] entityViewIds)
         {
-            return Result(() => _controller.DeleteEntityViewDefines(entityViewIds));
+            return Result(() => Controller.DeleteEntityViewDefines(entityViewIds));
         }
 
         /// <summary>
@@ -123,7 +129,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.EntityViewDefine[] CreateDataRegionDefines(int count)
         {
-            return Run(() => ToWS(_controller.CreateDataRegionDefines(count)));
+            return Run(() => ToWS(Controller.CreateDataRegionDefines(count)));
         }
         private static Ws.EntityViewDefine[] ToWS(IEnumerable<EntityViewDefine> defines)
         {

@@ -16,7 +16,13 @@ namespace CaltaFen.ROL.WebService
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class FloatRegionSettingWS : CaltaFen.Nep.Web.Services.WebService
     {
-        private readonly IFloatRegionSettingService _controller = new FloatRegionSettingService();
+        /// <summary>
+        /// Made anew in each call, inside its context: the DAOs take the current context when made.
+        /// </summary>
+        private static IFloatRegionSettingService Controller
+        {
+            get { return new FloatRegionSettingService(); }
+        }
 
         /// <summary>
         /// 保存一组浮动区域分组
@@ -24,7 +30,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject AddFloatRegionGroups(Ws.FloatRegionGroup[] groups)
         {
-            return Result(() => _controller.AddFloatRegionGroups(FRSettingConvert.ConvertToDBFloatRegionGroups(groups)));
+            return Result(() => Controller.AddFloatRegionGroups(FRSettingConvert.ConvertToDBFloatRegionGroups(groups)));
         }
 
         /// <summary>
@@ -33,7 +39,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject AddFloatRegionSetting(Ws.FloatRegionSetting[] settings)
         {
-            return Result(() => _controller.AddFloatRegionSetting(FRSettingConvert.ConvertToDBFloatRegionSettings(settings)));
+            return Result(() => Controller.AddFloatRegionSetting(FRSettingConvert.ConvertToDBFloatRegionSettings(settings)));
         }
 
         /// <summary>
@@ -42,7 +48,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject AddFloatReigonScheme(Ws.FloatRegionScheme scheme)
         {
-            return Result(() => _controller.AddFloatReigonScheme(FRSettingConvert.ConvertToDBFloatRegionScheme(scheme)));
+            return Result(() => Controller.AddFloatReigonScheme(FRSettingConvert.ConvertToDBFloatRegionScheme(scheme)));
         }
 
         /// <summary>
@@ -51,7 +57,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject AddRegionToGroup(int[] regionIds, int groupId)
         {
-            return Result(() => _controller.AddRegionToGroup(regionIds, groupId));
+            return Result(() => Controller.AddRegionToGroup(regionIds, groupId));
         }
 
         /// <summary>
@@ -60,7 +66,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FloatRegionGroup CreateFloatRegionGroup()
         {
-            return Run(() => FRSettingConvert.ConvertToWSFloatRegionGroup(_controller.CreateFloatRegionGroup()));
+            return Run(() => FRSettingConvert.ConvertToWSFloatRegionGroup(Controller.CreateFloatRegionGroup()));
         }
 
         /// <summary>
@@ -69,7 +75,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FloatRegionScheme CreateFloatRegionScheme()
         {
-            return Run(() => FRSettingConvert.ConvertToWSFloatRegionScheme(_controller.CreateFloatRegionScheme()));
+            return Run(() => FRSettingConvert.ConvertToWSFloatRegionScheme(Controller.CreateFloatRegionScheme()));
         }
 
         /// <summary>
@@ -78,7 +84,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteReionGroups(int[] groupIds)
         {
-            return Result(() => _controller.DeleteReionGroups(groupIds));
+            return Result(() => Controller.DeleteReionGroups(groupIds));
         }
 
         /// <summary>
@@ -87,7 +93,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FloatRegionGroup GetFloatRegionGroupByNameInTask(string title, int taskId)
         {
-            return Run(() => FRSettingConvert.ConvertToWSFloatRegionGroup(_controller.GetFloatRegionGroupByNameInTask(title, taskId)));
+            return Run(() => FRSettingConvert.ConvertToWSFloatRegionGroup(Controller.GetFloatRegionGroupByNameInTask(title, taskId)));
         }
 
         /// <summary>
@@ -96,7 +102,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FloatRegionGroup[] GetFloatRegionGroupByTaskId(int taskId)
         {
-            return Run(() => FRSettingConvert.ConvertToWSFloatRegionGroups(_controller.GetFloatRegionGroupByTaskId(taskId)));
+            return Run(() => FRSettingConvert.ConvertToWSFloatRegionGroups(Controller.GetFloatRegionGroupByTaskId(taskId)));
         }
 
         /// <summary>
@@ -105,7 +111,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FloatRegionScheme GetFloatRegionSchemeByNameInTask(string title, int taskId)
         {
-            return Run(() => FRSettingConvert.ConvertToWSFloatRegionScheme(_controller.GetFloatRegionSchemeByNameInTask(title, taskId)));
+            return Run(() => FRSettingConvert.ConvertToWSFloatRegionScheme(Controller.GetFloatRegionSchemeByNameInTask(title, taskId)));
         }
 
         /// <summary>
@@ -114,7 +120,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FloatRegionScheme[] GetFloatRegionSchemeByTask(int taskId)
         {
-            return Run(() => _controller.GetFloatRegionSchemeByTask(taskId).Select(FRSettingConvert.ConvertToWSFloatRegionScheme).ToArray());
+            return Run(() => Controller.GetFloatRegionSchemeByTask(taskId).Select(FRSettingConvert.ConvertToWSFloatRegionScheme).ToArray());
         }
 
         /// <summary>
@@ -123,7 +129,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FloatRegionSetting[] GetFloatRegionSettingBySchemeId(int schemeId)
         {
-            return Run(() => FRSettingConvert.ConvertToWSFloatReigonSettings(_controller.GetFloatRegionSettingBySchemeId(schemeId)));
+            return Run(() => FRSettingConvert.ConvertToWSFloatReigonSettings(Controller.GetFloatRegionSettingBySchemeId(schemeId)));
         }
 
         /// <summary>
@@ -132,7 +138,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataRegionDefine[] GetRegionInGroup(int groupId)
         {
-            return Run(() => _controller.GetRegionInGroup(groupId).ToArray().ToWSDataRegions());
+            return Run(() => Controller.GetRegionInGroup(groupId).ToArray().ToWSDataRegions());
         }
 
         /// <summary>
@@ -141,7 +147,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataRegionDefine[] GetRegionNotInAnyGroupByTask(int taskId)
         {
-            return Run(() => _controller.GetRegionNotInAnyGroupByTask(taskId).ToArray().ToWSDataRegions());
+            return Run(() => Controller.GetRegionNotInAnyGroupByTask(taskId).ToArray().ToWSDataRegions());
         }
 
         /// <summary>
@@ -150,7 +156,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject RemoveFloatRegionScheme(int schemeId)
         {
-            return Result(() => _controller.RemoveFloatRegionScheme(schemeId));
+            return Result(() => Controller.RemoveFloatRegionScheme(schemeId));
         }
 
         /// <summary>
@@ -159,7 +165,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject RemoveFloatRegionSettings(Ws.FloatRegionSetting[] settings)
         {
-            return Result(() => _controller.RemoveFloatRegionSettings(FRSettingConvert.ConvertToDBFloatRegionSettings(settings)));
+            return Result(() => Controller.RemoveFloatRegionSettings(FRSettingConvert.ConvertToDBFloatRegionSettings(settings)));
         }
 
         /// <summary>
@@ -168,7 +174,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject RemoveRegionFromGroup(int[] regionIds, int groupId)
         {
-            return Result(() => _controller.RemoveRegionFromGroup(regionIds, groupId));
+            return Result(() => Controller.RemoveRegionFromGroup(regionIds, groupId));
         }
 
         /// <summary>
@@ -177,7 +183,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateFloatRegionSetting(Ws.FloatRegionSetting[] settings)
         {
-            return Result(() => _controller.UpdateFloatRegionSetting(FRSettingConvert.ConvertToDBFloatRegionSettings(settings)));
+            return Result(() => Controller.UpdateFloatRegionSetting(FRSettingConvert.ConvertToDBFloatRegionSettings(settings)));
         }
 
         /// <summary>
@@ -186,7 +192,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject RemoveAllRegionInGroup(int[] groupIds)
         {
-            return Result(() => _controller.RemoveAllRegionInGroup(groupIds));
+            return Result(() => Controller.RemoveAllRegionInGroup(groupIds));
         }
         private T Run<T>(Func<T> call)
         {

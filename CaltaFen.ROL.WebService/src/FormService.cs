@@ -16,7 +16,13 @@ namespace CaltaFen.ROL.WebService
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class FormService : CaltaFen.Nep.Web.Services.WebService
     {
-        private readonly IDesignTimeViewController _controller = new DesignTimeViewController();
+        /// <summary>
+        /// Made anew in each call, inside its context: the DAOs take the current context when made.
+        /// </summary>
+        private static IDesignTimeViewController Controller
+        {
+            get { return new DesignTimeViewController(); }
+        }
 
         /// <summary>
         /// 新建一个表单定义（取得新标识与默认值）
@@ -24,7 +30,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine CreateFormDefine()
         {
-            return Run(() => _controller.CreateFormDefine().ToWSFormDefine());
+            return Run(() => Controller.CreateFormDefine().ToWSFormDefine());
         }
 
         /// <summary>
@@ -33,7 +39,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertFormDefine(Ws.FormDefine formDefine)
         {
-            return Result(() => _controller.InsertFormDefine(formDefine.ToDBFormDefine()));
+            return Result(() => Controller.InsertFormDefine(formDefine.ToDBFormDefine()));
         }
 
         /// <summary>
@@ -42,7 +48,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject AddNewFormDefine(Ws.FormDefine formDefine, int ownerFormGroupId)
         {
-            return Result(() => _controller.AddNewFormDefine(formDefine.ToDBFormDefine(), ownerFormGroupId));
+            return Result(() => Controller.AddNewFormDefine(formDefine.ToDBFormDefine(), ownerFormGroupId));
         }
 
         /// <summary>
@@ -51,7 +57,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateFormDefine(Ws.FormDefine formDefine)
         {
-            return Result(() => _controller.UpdateFormDefine(formDefine.ToDBFormDefine()));
+            return Result(() => Controller.UpdateFormDefine(formDefine.ToDBFormDefine()));
         }
 
         /// <summary>
@@ -60,7 +66,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateFormDefineLabels(Ws.FormDefine formDefine, bool updateRuntimeFormTimeStamp)
         {
-            return Result(() => _controller.UpdateFormDefineLabels(formDefine.ToDBFormDefine(), updateRuntimeFormTimeStamp));
+            return Result(() => Controller.UpdateFormDefineLabels(formDefine.ToDBFormDefine(), updateRuntimeFormTimeStamp));
         }
 
         /// <summary>
@@ -69,7 +75,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormDefine(int formId, bool delLinkedEntity)
         {
-            return Result(() => _controller.DeleteFormDefine(formId, delLinkedEntity));
+            return Result(() => Controller.DeleteFormDefine(formId, delLinkedEntity));
         }
 
         /// <summary>
@@ -78,7 +84,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine QueryFormDefineById(int formId)
         {
-            return Run(() => _controller.QueryFormById(formId).ToWSFormDefine());
+            return Run(() => Controller.QueryFormById(formId).ToWSFormDefine());
         }
 
         /// <summary>
@@ -87,7 +93,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine QueryRuntimeFormDefineById(int formId)
         {
-            return Run(() => _controller.QueryRuntimeFormDefineById(formId).ToWSFormDefine());
+            return Run(() => Controller.QueryRuntimeFormDefineById(formId).ToWSFormDefine());
         }
 
         /// <summary>
@@ -96,7 +102,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine QueryFormDefineByCodeInTask(int taskId, string formDefineCode)
         {
-            return Run(() => _controller.QueryFormByCodeInTask(taskId, formDefineCode).ToWSFormDefine());
+            return Run(() => Controller.QueryFormByCodeInTask(taskId, formDefineCode).ToWSFormDefine());
         }
 
         /// <summary>
@@ -105,7 +111,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] QueryFormDefineByCode(string formDefineCode)
         {
-            return Run(() => ToWS(_controller.QueryFormsByCode(formDefineCode)));
+            return Run(() => ToWS(Controller.QueryFormsByCode(formDefineCode)));
         }
 
         /// <summary>
@@ -114,7 +120,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] GetAllFormDefinesInTask(int taskId)
         {
-            return Run(() => ToWS(_controller.QueryAllFormDefinesByTask(taskId)));
+            return Run(() => ToWS(Controller.QueryAllFormDefinesByTask(taskId)));
         }
 
         /// <summary>
@@ -123,7 +129,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] GetAllFormDefines()
         {
-            return Run(() => ToWS(_controller.QueryAllFormDefines()));
+            return Run(() => ToWS(Controller.QueryAllFormDefines()));
         }
 
         /// <summary>
@@ -132,7 +138,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public void SetReportDataToForm(int formId, string reportData)
         {
-            Run(() => _controller.SetReportDataToForm(formId, reportData));
+            Run(() => Controller.SetReportDataToForm(formId, reportData));
         }
 
         /// <summary>
@@ -141,7 +147,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup CreateFormGroup()
         {
-            return Run(() => _controller.CreateFormGroup().ToWSFormGroup());
+            return Run(() => Controller.CreateFormGroup().ToWSFormGroup());
         }
 
         /// <summary>
@@ -150,7 +156,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertFormGroup(Ws.FormGroup formGroup)
         {
-            return Result(() => _controller.InsertFormGroup(formGroup.ToDBFormGroup()));
+            return Result(() => Controller.InsertFormGroup(formGroup.ToDBFormGroup()));
         }
 
         /// <summary>
@@ -159,7 +165,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateFormGroup(Ws.FormGroup formGroup)
         {
-            return Result(() => _controller.UpdateFormGroup(formGroup.ToDBFormGroup()));
+            return Result(() => Controller.UpdateFormGroup(formGroup.ToDBFormGroup()));
         }
 
         /// <summary>
@@ -168,7 +174,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormGroup(int formGroupId)
         {
-            return Result(() => _controller.DeleteFormGroup(formGroupId));
+            return Result(() => Controller.DeleteFormGroup(formGroupId));
         }
 
         /// <summary>
@@ -177,7 +183,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup QueryFormGroupById(int formGroupId)
         {
-            return Run(() => _controller.QueryFormGroup(formGroupId).ToWSFormGroup());
+            return Run(() => Controller.QueryFormGroup(formGroupId).ToWSFormGroup());
         }
 
         /// <summary>
@@ -186,7 +192,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup[] QueryFormGroupByTitleInTask(int taskId, string formGroupTitle)
         {
-            return Run(() => ToWS(_controller.QueryFormGroupByTitleInTask(taskId, formGroupTitle)));
+            return Run(() => ToWS(Controller.QueryFormGroupByTitleInTask(taskId, formGroupTitle)));
         }
 
         /// <summary>
@@ -195,7 +201,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup[] QueryFormGroupByTitle(string formGroupTitle)
         {
-            return Run(() => ToWS(_controller.QueryFormGroupsByTitle(formGroupTitle)));
+            return Run(() => ToWS(Controller.QueryFormGroupsByTitle(formGroupTitle)));
         }
 
         /// <summary>
@@ -204,7 +210,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup[] GetRootFormGroupsByTask(int taskId)
         {
-            return Run(() => ToWS(_controller.QueryRootGroupsByTask(taskId)));
+            return Run(() => ToWS(Controller.QueryRootGroupsByTask(taskId)));
         }
 
         /// <summary>
@@ -213,7 +219,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup[] GetRootFormGroups()
         {
-            return Run(() => ToWS(_controller.QueryRootGroups()));
+            return Run(() => ToWS(Controller.QueryRootGroups()));
         }
 
         /// <summary>
@@ -222,7 +228,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup[] GetFormGroupsByFormId(int formId)
         {
-            return Run(() => ToWS(_controller.GetFormGroupsByFormId(formId)));
+            return Run(() => ToWS(Controller.GetFormGroupsByFormId(formId)));
         }
 
         /// <summary>
@@ -231,7 +237,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup[] GetChildFormGroups(int formGroupId)
         {
-            return Run(() => ToWS(_controller.GetChildFormGroups(formGroupId)));
+            return Run(() => ToWS(Controller.GetChildFormGroups(formGroupId)));
         }
 
         /// <summary>
@@ -240,7 +246,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormGroup[] GetAllFormGroups()
         {
-            return Run(() => ToWS(_controller.GetAllFormGroups()));
+            return Run(() => ToWS(Controller.GetAllFormGroups()));
         }
 
         /// <summary>
@@ -249,7 +255,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject AddFormToGroup(int formId, int formGroupId)
         {
-            return Result(() => _controller.AddFormToGroup(formId, formGroupId));
+            return Result(() => Controller.AddFormToGroup(formId, formGroupId));
         }
 
         /// <summary>
@@ -258,7 +264,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject RemoveFormFromGroup(int formId, int formGroupId)
         {
-            return Result(() => _controller.RemoveFormFromGroup(formId, formGroupId));
+            return Result(() => Controller.RemoveFormFromGroup(formId, formGroupId));
         }
 
         /// <summary>
@@ -267,7 +273,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] GetAllFormsInGroup(int formGroupId)
         {
-            return Run(() => ToWS(_controller.GetAllFormsInGroup(formGroupId, false)));
+            return Run(() => ToWS(Controller.GetAllFormsInGroup(formGroupId, false)));
         }
 
         /// <summary>
@@ -276,7 +282,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.GroupDefine[] GetAllFormGroupLink()
         {
-            return Run(() => TransferCopy.CopyAll<Ws.GroupDefine>(_controller.GetAllFormGroupLink().ToArray()));
+            return Run(() => TransferCopy.CopyAll<Ws.GroupDefine>(Controller.GetAllFormGroupLink().ToArray()));
         }
 
         /// <summary>
@@ -285,7 +291,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataRegionDefine CreateDataRegionDefine()
         {
-            return Run(() => _controller.CreateDataRegionDefine().ToWSDataRegion());
+            return Run(() => Controller.CreateDataRegionDefine().ToWSDataRegion());
         }
 
         /// <summary>
@@ -294,7 +300,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataRegionDefine[] CreateDataRegionDefines(int count)
         {
-            return Run(() => ToWS(_controller.CreateDataRegionDefines(count)));
+            return Run(() => ToWS(Controller.CreateDataRegionDefines(count)));
         }
 
         /// <summary>
@@ -303,7 +309,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertDataRegionDefine(Ws.DataRegionDefine dataRegionDefine)
         {
-            return Result(() => _controller.InsertDataRegionDefine(dataRegionDefine.ToDBDataRegion()));
+            return Result(() => Controller.InsertDataRegionDefine(dataRegionDefine.ToDBDataRegion()));
         }
 
         /// <summary>
@@ -312,7 +318,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertDataRegionDefines(Ws.DataRegionDefine[] dataRegionDefines)
         {
-            return Result(() => string.Join(",", _controller.InsertDataRegionDefines(dataRegionDefines.ToDBDataRegions())));
+            return Result(() => string.Join(",", Controller.InsertDataRegionDefines(dataRegionDefines.ToDBDataRegions())));
         }
 
         /// <summary>
@@ -321,7 +327,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateDataRegionDefine(Ws.DataRegionDefine dataRegionDefine)
         {
-            return Result(() => _controller.UpdateDataRegionDefine(dataRegionDefine.ToDBDataRegion()));
+            return Result(() => Controller.UpdateDataRegionDefine(dataRegionDefine.ToDBDataRegion()));
         }
 
         /// <summary>
@@ -330,7 +336,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateDataRegionDefines(Ws.DataRegionDefine[] dataRegionDefines)
         {
-            return Result(() => _controller.UpdateDataRegionDefines(dataRegionDefines.ToDBDataRegions()));
+            return Result(() => Controller.UpdateDataRegionDefines(dataRegionDefines.ToDBDataRegions()));
         }
 
         /// <summary>
@@ -339,7 +345,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteDataRegionDefine(int dataRegionId, bool delLinkedEntity)
         {
-            return Result(() => _controller.DeleteDataRegionDefine(dataRegionId, delLinkedEntity));
+            return Result(() => Controller.DeleteDataRegionDefine(dataRegionId, delLinkedEntity));
         }
 
         /// <summary>
@@ -348,7 +354,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteDataRegionDefines(int[] dataRegionIds, bool delLinkedEntities)
         {
-            return Result(() => _controller.DeleteDataRegionDefines(dataRegionIds, delLinkedEntities));
+            return Result(() => Controller.DeleteDataRegionDefines(dataRegionIds, delLinkedEntities));
         }
 
         /// <summary>
@@ -357,7 +363,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataRegionDefine QueryDataRegionDefineById(int dataRegionId)
         {
-            return Run(() => _controller.QueryDataRegionDefine(dataRegionId).ToWSDataRegion());
+            return Run(() => Controller.QueryDataRegionDefine(dataRegionId).ToWSDataRegion());
         }
 
         /// <summary>
@@ -366,7 +372,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataRegionDefine[] GetAllRegionsInForm(int formId)
         {
-            return Run(() => ToWS(_controller.GetAllRegionsInForm(formId)));
+            return Run(() => ToWS(Controller.GetAllRegionsInForm(formId)));
         }
 
         /// <summary>
@@ -375,7 +381,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataRegionDefine[] GetDataRegionsBySingleTableID(int tableID)
         {
-            return Run(() => ToWS(_controller.GetDataRegionsBySingleTableID(tableID)));
+            return Run(() => ToWS(Controller.GetDataRegionsBySingleTableID(tableID)));
         }
 
         /// <summary>
@@ -384,7 +390,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataLinkDefine CreateDataLinkDefine()
         {
-            return Run(() => _controller.CreateDataLinkDefine().ToWSDataLink());
+            return Run(() => Controller.CreateDataLinkDefine().ToWSDataLink());
         }
 
         /// <summary>
@@ -393,7 +399,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataLinkDefine[] CreateDataLinkDefines(int count)
         {
-            return Run(() => ToWS(_controller.CreateDataLinkDefines(count)));
+            return Run(() => ToWS(Controller.CreateDataLinkDefines(count)));
         }
 
         /// <summary>
@@ -402,7 +408,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertDataLinkDefine(Ws.DataLinkDefine dataLinkDefine)
         {
-            return Result(() => _controller.InsertDataLinkDefine(dataLinkDefine.ToDBDataLink()));
+            return Result(() => Controller.InsertDataLinkDefine(dataLinkDefine.ToDBDataLink()));
         }
 
         /// <summary>
@@ -411,7 +417,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertDataLinkDefines(Ws.DataLinkDefine[] dataLinkDefines)
         {
-            return Result(() => string.Join(",", _controller.InsertDataLinkDefines(dataLinkDefines.ToDBDataLinks())));
+            return Result(() => string.Join(",", Controller.InsertDataLinkDefines(dataLinkDefines.ToDBDataLinks())));
         }
 
         /// <summary>
@@ -420,7 +426,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateDataLinkDefine(Ws.DataLinkDefine dataLinkDefine)
         {
-            return Result(() => _controller.UpdateDataLinkDefine(dataLinkDefine.ToDBDataLink()));
+            return Result(() => Controller.UpdateDataLinkDefine(dataLinkDefine.ToDBDataLink()));
         }
 
         /// <summary>
@@ -429,7 +435,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateDataLinkDefines(Ws.DataLinkDefine[] dataLinkDefines)
         {
-            return Result(() => _controller.UpdateDataLinkDefines(dataLinkDefines.ToDBDataLinks()));
+            return Result(() => Controller.UpdateDataLinkDefines(dataLinkDefines.ToDBDataLinks()));
         }
 
         /// <summary>
@@ -438,7 +444,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteDataLinkDefine(int dataLinkId)
         {
-            return Result(() => _controller.DeleteDataLinkDefine(dataLinkId));
+            return Result(() => Controller.DeleteDataLinkDefine(dataLinkId));
         }
 
         /// <summary>
@@ -447,7 +453,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteDataLinkDefines(int[] dataLinkIds)
         {
-            return Result(() => _controller.DeleteDataLinkDefines(dataLinkIds));
+            return Result(() => Controller.DeleteDataLinkDefines(dataLinkIds));
         }
 
         /// <summary>
@@ -456,7 +462,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteDataLinkDefineByRegionId(int dataRegionId)
         {
-            return Result(() => _controller.DeleteDataLinkByRegionId(dataRegionId));
+            return Result(() => Controller.DeleteDataLinkByRegionId(dataRegionId));
         }
 
         /// <summary>
@@ -465,7 +471,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteDataLinkDefinesByFieldId(Ws.ParamObject paramObject, int fieldId)
         {
-            return Result(() => _controller.DeleteDataLinkDefinesByFieldId(fieldId));
+            return Result(() => Controller.DeleteDataLinkDefinesByFieldId(fieldId));
         }
 
         /// <summary>
@@ -474,7 +480,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteDataLinkDefinesByFieldIds(Ws.ParamObject paramObject, int[] fieldIds)
         {
-            return Result(() => _controller.DeleteDataLinkDefinesByFieldIds(fieldIds));
+            return Result(() => Controller.DeleteDataLinkDefinesByFieldIds(fieldIds));
         }
 
         /// <summary>
@@ -483,7 +489,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataLinkDefine QueryDataLinkDefineById(int dataLinkId)
         {
-            return Run(() => _controller.QueryDataLinkDefine(dataLinkId).ToWSDataLink());
+            return Run(() => Controller.QueryDataLinkDefine(dataLinkId).ToWSDataLink());
         }
 
         /// <summary>
@@ -492,7 +498,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataLinkDefine[] GetAllLinksInForm(int formId)
         {
-            return Run(() => ToWS(_controller.GetAllLinksInForm(formId)));
+            return Run(() => ToWS(Controller.GetAllLinksInForm(formId)));
         }
 
         /// <summary>
@@ -501,7 +507,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataLinkDefine[] GetAllLinksInRegion(int dataRegionId)
         {
-            return Run(() => ToWS(_controller.GetAllLinksInRegion(dataRegionId)));
+            return Run(() => ToWS(Controller.GetAllLinksInRegion(dataRegionId)));
         }
 
         /// <summary>
@@ -510,7 +516,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.DataLinkDefine[] GetRefrencedDataLinkByField(int fieldId)
         {
-            return Run(() => ToWS(_controller.GetRefrencedDataLinkByField(new FieldDefine { ID = fieldId })));
+            return Run(() => ToWS(Controller.GetRefrencedDataLinkByField(new FieldDefine { ID = fieldId })));
         }
 
         /// <summary>
@@ -519,7 +525,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.EnumSetObject[] GetAllEnumsInForms(Ws.FormDefine[] forms)
         {
-            return Run(() => TransferCopy.CopyAll<Ws.EnumSetObject>(_controller.GetAllEnumsInForms(forms.Select(f => f.ToDBFormDefine()).ToList()).ToArray()));
+            return Run(() => TransferCopy.CopyAll<Ws.EnumSetObject>(Controller.GetAllEnumsInForms(forms.Select(f => f.ToDBFormDefine()).ToList()).ToArray()));
         }
 
         /// <summary>
@@ -528,7 +534,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] GetAllFormDefinesWithoutBinaryData()
         {
-            return Run(() => ToWS(_controller.GetAllFormDefinesWithoutBinaryData()));
+            return Run(() => ToWS(Controller.GetAllFormDefinesWithoutBinaryData()));
         }
 
         /// <summary>
@@ -537,7 +543,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] GetAllFormDefinesInTaskWithoutBinaryData(int taskId)
         {
-            return Run(() => ToWS(_controller.GetAllFormDefinesInTaskWithoutBinaryData(taskId)));
+            return Run(() => ToWS(Controller.GetAllFormDefinesInTaskWithoutBinaryData(taskId)));
         }
 
         /// <summary>
@@ -546,7 +552,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] GetAllFormsInGroupWithoutBinaryData(int formGroupId)
         {
-            return Run(() => ToWS(_controller.GetAllFormsInGroupWithoutBinaryData(formGroupId)));
+            return Run(() => ToWS(Controller.GetAllFormsInGroupWithoutBinaryData(formGroupId)));
         }
 
         /// <summary>
@@ -555,7 +561,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine QueryFormDefineByCodeInTaskWithoutBinaryData(int taskId, string formDefineCode)
         {
-            return Run(() => _controller.QueryFormDefineByCodeInTaskWithoutBinaryData(taskId, formDefineCode).ToWSFormDefine());
+            return Run(() => Controller.QueryFormDefineByCodeInTaskWithoutBinaryData(taskId, formDefineCode).ToWSFormDefine());
         }
 
         /// <summary>
@@ -564,7 +570,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine[] QueryFormDefineByCodeWithoutBinaryData(string formDefineCode)
         {
-            return Run(() => ToWS(_controller.QueryFormDefineByCodeWithoutBinaryData(formDefineCode)));
+            return Run(() => ToWS(Controller.QueryFormDefineByCodeWithoutBinaryData(formDefineCode)));
         }
 
         /// <summary>
@@ -573,7 +579,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormDefine QueryFormDefineByIdWithoutBinaryData(int formId)
         {
-            return Run(() => _controller.QueryFormDefineByIdWithoutBinaryData(formId).ToWSFormDefine());
+            return Run(() => Controller.QueryFormDefineByIdWithoutBinaryData(formId).ToWSFormDefine());
         }
 
         /// <summary>
@@ -585,8 +591,8 @@ namespace CaltaFen.ROL.WebService
             // the one caller (the client's recursive GetAllFormsInGroupWithoutBinaryData) asks for the
             // group's forms with those of its subgroups; sourceKind names where they come from (2 there)
             return Run(() => ToWS(withoutBinaryData
-                ? _controller.GetAllFormsInGroupWithoutBinaryData(formGroupId, true)
-                : _controller.GetAllFormsInGroup(formGroupId, true)));
+                ? Controller.GetAllFormsInGroupWithoutBinaryData(formGroupId, true)
+                : Controller.GetAllFormsInGroup(formGroupId, true)));
         }
 
         /// <summary>
@@ -597,7 +603,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Run(() =>
             {
-                Dictionary<int, List<FormDefine>> forms = _controller.GetFormByField(fieldDefines.Select(f => TransferCopy.Copy<FieldDefine>(f)).ToList(), taskId);
+                Dictionary<int, List<FormDefine>> forms = Controller.GetFormByField(fieldDefines.Select(f => TransferCopy.Copy<FieldDefine>(f)).ToList(), taskId);
                 // one array of forms a field, in the order of the fields asked for
                 return fieldDefines.Select(f => ToWS(forms[f.ID])).ToArray();
             });
@@ -609,7 +615,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SynachrizeFormDefine(Ws.FormDefine formDefine)
         {
-            return Result(() => _controller.SyncFormAnalyData(formDefine.ToDBFormDefine()));
+            return Result(() => Controller.SyncFormAnalyData(formDefine.ToDBFormDefine()));
         }
 
         /// <summary>
@@ -618,7 +624,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SynachrizeFormStyle(Ws.FormDefine formDefine)
         {
-            return Result(() => _controller.SyncFormStyle(formDefine.ToDBFormDefine()));
+            return Result(() => Controller.SyncFormStyle(formDefine.ToDBFormDefine()));
         }
 
         /// <summary>
@@ -627,7 +633,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SyncFormLabels(Ws.FormDefine formDefine)
         {
-            return Result(() => _controller.SyncFormLabels(formDefine.ToDBFormDefine()));
+            return Result(() => Controller.SyncFormLabels(formDefine.ToDBFormDefine()));
         }
         private static Ws.FormDefine[] ToWS(IEnumerable<FormDefine> defines)
         {

@@ -19,11 +19,23 @@ namespace CaltaFen.ROL.WebService
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class FormulaService : CaltaFen.Nep.Web.Services.WebService
     {
-        private readonly IFormulaVarDesignController _vars = new FormulaVarDesignControllerImpl();
+        /// <summary>
+        /// Made anew in each call, inside its context: the DAOs take the current context when made.
+        /// </summary>
+        private static IFormulaVarDesignController Vars
+        {
+            get { return new FormulaVarDesignControllerImpl(); }
+        }
 
-        private readonly IFormulaDefinitionsDesignController _controller = new FormulaControllerDesignImpl();
+        private static IFormulaDefinitionsDesignController Controller
+        {
+            get { return new FormulaControllerDesignImpl(); }
+        }
 
-        private readonly IFormulaDefinitionsControllerExtend _runtime = new FormulaControllerImpl();
+        private static IFormulaDefinitionsControllerExtend Runtime
+        {
+            get { return new FormulaControllerImpl(); }
+        }
 
         /// <summary>
         /// 新建一个公式变量定义（未保存）
@@ -31,7 +43,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaVarDefine CreateFormulaVarDefine()
         {
-            return Run(() => _vars.CreateFormulaVarDefine().ToWSFormulaVarDefine());
+            return Run(() => Vars.CreateFormulaVarDefine().ToWSFormulaVarDefine());
         }
 
         /// <summary>
@@ -40,7 +52,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaVarsByTaskId(int taskId)
         {
-            return Result(() => _vars.DeleteByTask(taskId));
+            return Result(() => Vars.DeleteByTask(taskId));
         }
 
         /// <summary>
@@ -49,7 +61,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaVarByVarId(int varId)
         {
-            return Result(() => _vars.DeleteByVarId(varId));
+            return Result(() => Vars.DeleteByVarId(varId));
         }
 
         /// <summary>
@@ -58,7 +70,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaVarByCodeNTaskId(string varCode, int taskId)
         {
-            return Result(() => _vars.DeleteFormulaVar(varCode, taskId));
+            return Result(() => Vars.DeleteFormulaVar(varCode, taskId));
         }
 
         /// <summary>
@@ -67,7 +79,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaVarDefine(Ws.FormulaVarDefine formulaVar)
         {
-            return Result(() => _vars.DeleteFormulaVar(formulaVar.ToDBFormulaVarDefine()));
+            return Result(() => Vars.DeleteFormulaVar(formulaVar.ToDBFormulaVarDefine()));
         }
 
         /// <summary>
@@ -76,7 +88,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaVarDefines(Ws.FormulaVarDefine[] formulaVars)
         {
-            return Result(() => _vars.DeleteFormulaVars(ToDB(formulaVars)));
+            return Result(() => Vars.DeleteFormulaVars(ToDB(formulaVars)));
         }
 
         /// <summary>
@@ -85,7 +97,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaVarDefine[] GetAllFormulaVars()
         {
-            return Run(() => ToWS(_vars.GetAllVars()));
+            return Run(() => ToWS(Vars.GetAllVars()));
         }
 
         /// <summary>
@@ -94,7 +106,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaVarDefine GetFormulaVarByVarCodeNTaskId(string varCode, int taskId)
         {
-            return Run(() => _vars.GetVar(varCode, taskId).ToWSFormulaVarDefine());
+            return Run(() => Vars.GetVar(varCode, taskId).ToWSFormulaVarDefine());
         }
 
         /// <summary>
@@ -103,7 +115,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaVarDefine[] GetAllFormulaVarsByVarCode(string varCode)
         {
-            return Run(() => ToWS(_vars.GetVarByCode(varCode)));
+            return Run(() => ToWS(Vars.GetVarByCode(varCode)));
         }
 
         /// <summary>
@@ -112,7 +124,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaVarDefine[] GetAllFormulaVarsByTaskId(int taskId)
         {
-            return Run(() => ToWS(_vars.GetVarByTask(taskId)));
+            return Run(() => ToWS(Vars.GetVarByTask(taskId)));
         }
 
         /// <summary>
@@ -121,7 +133,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertFormulaVarDefine(Ws.FormulaVarDefine formulaVar)
         {
-            return Result(() => _vars.InsertFormulaVar(formulaVar.ToDBFormulaVarDefine()));
+            return Result(() => Vars.InsertFormulaVar(formulaVar.ToDBFormulaVarDefine()));
         }
 
         /// <summary>
@@ -130,7 +142,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertFormulaVarDefines(Ws.FormulaVarDefine[] formulaVars)
         {
-            return Result(() => _vars.InsertFormulaVars(ToDB(formulaVars)));
+            return Result(() => Vars.InsertFormulaVars(ToDB(formulaVars)));
         }
 
         /// <summary>
@@ -139,7 +151,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SaveFormulaVarDefinesInTask(int taskId, Ws.FormulaVarDefine[] formulaVars)
         {
-            return Result(() => _vars.SaveFormulaVar(taskId, ToDB(formulaVars)));
+            return Result(() => Vars.SaveFormulaVar(taskId, ToDB(formulaVars)));
         }
 
         /// <summary>
@@ -148,7 +160,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaVarDefine GetFormulaVarByVarId(int varId)
         {
-            return Run(() => _vars.GetVarById(varId).ToWSFormulaVarDefine());
+            return Run(() => Vars.GetVarById(varId).ToWSFormulaVarDefine());
         }
 
         /// <summary>
@@ -157,7 +169,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaSchemeDefine CreateFormulaSchemeDefine()
         {
-            return Run(() => _controller.CreateFormulaSchemeDefine().ToWSFormulaSchemeDefine());
+            return Run(() => Controller.CreateFormulaSchemeDefine().ToWSFormulaSchemeDefine());
         }
 
         /// <summary>
@@ -166,7 +178,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertFormulaSchemeDefine(Ws.FormulaSchemeDefine formulaSchemeDefine)
         {
-            return Result(() => _controller.InsertFormulaSchemeDefine(formulaSchemeDefine.ToDBFormulaScheme()));
+            return Result(() => Controller.InsertFormulaSchemeDefine(formulaSchemeDefine.ToDBFormulaScheme()));
         }
 
         /// <summary>
@@ -175,7 +187,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateFormulaSchemeDefine(Ws.FormulaSchemeDefine formulaSchemeDefine)
         {
-            return Result(() => _controller.UpdateFormulaSchemeDefine(formulaSchemeDefine.ToDBFormulaScheme()));
+            return Result(() => Controller.UpdateFormulaSchemeDefine(formulaSchemeDefine.ToDBFormulaScheme()));
         }
 
         /// <summary>
@@ -184,7 +196,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaSchemeDefine(int formulaSchemeID)
         {
-            return Result(() => _controller.DeleteFormulaSchemeDefine(formulaSchemeID));
+            return Result(() => Controller.DeleteFormulaSchemeDefine(formulaSchemeID));
         }
 
         /// <summary>
@@ -193,7 +205,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public void ExchangeFormulaSchemeOrder(int orinFormulaSchemeID, int targetFormulaSchemeID)
         {
-            Run(() => _controller.ExchangeFormulaSchemeOrder(orinFormulaSchemeID, targetFormulaSchemeID));
+            Run(() => Controller.ExchangeFormulaSchemeOrder(orinFormulaSchemeID, targetFormulaSchemeID));
         }
 
         /// <summary>
@@ -202,7 +214,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaSchemeDefine QueryFormulaSchemeDefineById(int formulaSchemeID)
         {
-            return Run(() => _controller.QueryFormulaSchemeDefine(formulaSchemeID).ToWSFormulaSchemeDefine());
+            return Run(() => Controller.QueryFormulaSchemeDefine(formulaSchemeID).ToWSFormulaSchemeDefine());
         }
 
         /// <summary>
@@ -211,7 +223,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaSchemeDefine[] GetAllFormulaSchemeDefines(int taskID)
         {
-            return Run(() => _controller.GetAllFormulaSchemeDefines(taskID).Select(d => d.ToWSFormulaSchemeDefine()).ToArray());
+            return Run(() => Controller.GetAllFormulaSchemeDefines(taskID).Select(d => d.ToWSFormulaSchemeDefine()).ToArray());
         }
 
         /// <summary>
@@ -220,7 +232,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine CreateFormulaDefine()
         {
-            return Run(() => _controller.CreateFormulaDefine().ToWsFormulaDefine());
+            return Run(() => Controller.CreateFormulaDefine().ToWsFormulaDefine());
         }
 
         /// <summary>
@@ -229,7 +241,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine[] CreateFormulaDefines(int count)
         {
-            return Run(() => ToWS(_controller.CreateFormulaDefines(count)));
+            return Run(() => ToWS(Controller.CreateFormulaDefines(count)));
         }
 
         /// <summary>
@@ -238,7 +250,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertFormulaDefine(Ws.FormulaDefine formulaDefine)
         {
-            return Result(() => _controller.InsertFormulaDefine(formulaDefine.ToDBFormula()));
+            return Result(() => Controller.InsertFormulaDefine(formulaDefine.ToDBFormula()));
         }
 
         /// <summary>
@@ -247,7 +259,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertFormulaDefines(Ws.FormulaDefine[] formulaDefines)
         {
-            return Result(() => string.Join(",", _controller.InsertFormulaDefines(formulaDefines.ToDBFormulas())));
+            return Result(() => string.Join(",", Controller.InsertFormulaDefines(formulaDefines.ToDBFormulas())));
         }
 
         /// <summary>
@@ -256,7 +268,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateFormulaDefine(Ws.FormulaDefine formulaDefine)
         {
-            return Result(() => _controller.UpdateFormulaDefine(formulaDefine.ToDBFormula()));
+            return Result(() => Controller.UpdateFormulaDefine(formulaDefine.ToDBFormula()));
         }
 
         /// <summary>
@@ -265,7 +277,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateFormulaDefines(Ws.FormulaDefine[] formulaDefines)
         {
-            return Result(() => _controller.UpdateFormulaDefines(formulaDefines.ToDBFormulas()));
+            return Result(() => Controller.UpdateFormulaDefines(formulaDefines.ToDBFormulas()));
         }
 
         /// <summary>
@@ -274,7 +286,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaDefine(int formulaID)
         {
-            return Result(() => _controller.DeleteFormulaDefine(formulaID));
+            return Result(() => Controller.DeleteFormulaDefine(formulaID));
         }
 
         /// <summary>
@@ -283,7 +295,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaDefines(int[] formulaIds)
         {
-            return Result(() => _controller.DeleteFormulaDefines(formulaIds));
+            return Result(() => Controller.DeleteFormulaDefines(formulaIds));
         }
 
         /// <summary>
@@ -292,7 +304,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public void ExchangeFormulaOrder(int orinFormulaID, int targetFormulaID)
         {
-            Run(() => _controller.ExchangeFormulaOrder(orinFormulaID, targetFormulaID));
+            Run(() => Controller.ExchangeFormulaOrder(orinFormulaID, targetFormulaID));
         }
 
         /// <summary>
@@ -301,7 +313,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine QueryFormulaDefineById(int formulaID)
         {
-            return Run(() => _controller.QueryFormulaDefine(formulaID).ToWsFormulaDefine());
+            return Run(() => Controller.QueryFormulaDefine(formulaID).ToWsFormulaDefine());
         }
 
         /// <summary>
@@ -310,7 +322,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine QueryFormulaInSchemeByCode(string formulaDefineCode, int schemeID)
         {
-            return Run(() => _controller.FindFormulaDefineInScheme(formulaDefineCode, schemeID).ToWsFormulaDefine());
+            return Run(() => Controller.FindFormulaDefineInScheme(formulaDefineCode, schemeID).ToWsFormulaDefine());
         }
 
         /// <summary>
@@ -319,7 +331,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine[] QueryFormulaDefineByCode(string formulaDefineCode)
         {
-            return Run(() => ToWS(_controller.FindFormulaDefine(formulaDefineCode)));
+            return Run(() => ToWS(Controller.FindFormulaDefine(formulaDefineCode)));
         }
 
         /// <summary>
@@ -328,7 +340,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine[] GetAllFormulasInScheme(int formulaSchemeID)
         {
-            return Run(() => ToWS(_controller.GetAllFormulasInScheme(formulaSchemeID)));
+            return Run(() => ToWS(Controller.GetAllFormulasInScheme(formulaSchemeID)));
         }
 
         /// <summary>
@@ -337,7 +349,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine[] GetAllFormulasInForm(int formulaSchemeID, int formID)
         {
-            return Run(() => ToWS(_controller.GetAllFormulasInForm(formulaSchemeID, formID)));
+            return Run(() => ToWS(Controller.GetAllFormulasInForm(formulaSchemeID, formID)));
         }
 
         /// <summary>
@@ -346,7 +358,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine[] FindFormulaDefinesInScheme(string[] formulaDefineCodes, int schemeID)
         {
-            return Run(() => ToWS(_controller.FindFormulaDefinesInScheme(formulaDefineCodes, schemeID)));
+            return Run(() => ToWS(Controller.FindFormulaDefinesInScheme(formulaDefineCodes, schemeID)));
         }
 
         /// <summary>
@@ -355,7 +367,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaDefine[] GetAllFormulasInForms(Ws.ParamObject paramObject, int formulaSchemeID, int[] formIDs)
         {
-            return Run(() => ToWS(_controller.GetAllFormulasInForms(formulaSchemeID, formIDs)));
+            return Run(() => ToWS(Controller.GetAllFormulasInForms(formulaSchemeID, formIDs)));
         }
 
         /// <summary>
@@ -364,7 +376,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaDefinesByForm(Ws.ParamObject paramObject, int formId)
         {
-            return Result(() => _controller.DeleteFormulaDefinesByForm(formId));
+            return Result(() => Controller.DeleteFormulaDefinesByForm(formId));
         }
 
         /// <summary>
@@ -373,7 +385,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaDefinesByFormInScheme(Ws.ParamObject paramObject, int formulaSchemeID, int formId)
         {
-            return Result(() => _controller.DeleteFormulaDefinesByFormInScheme(formulaSchemeID, formId));
+            return Result(() => Controller.DeleteFormulaDefinesByFormInScheme(formulaSchemeID, formId));
         }
 
         /// <summary>
@@ -382,7 +394,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaDefinesByScheme(Ws.ParamObject paramObject, int formulaSchemeID)
         {
-            return Result(() => _controller.DeleteFormulaDefinesByScheme(formulaSchemeID));
+            return Result(() => Controller.DeleteFormulaDefinesByScheme(formulaSchemeID));
         }
 
         /// <summary>
@@ -391,7 +403,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteFormulaDefinesByTask(Ws.ParamObject paramObject, int taskId)
         {
-            return Result(() => _controller.DeleteFormulaDefinesByTask(taskId));
+            return Result(() => Controller.DeleteFormulaDefinesByTask(taskId));
         }
 
         /// <summary>
@@ -400,7 +412,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SynFormulaDefinesByFormInScheme(int formulaSchemeID, int[] formIds)
         {
-            return Result(() => _runtime.SynFormulaDefinesByFormInScheme(formulaSchemeID, formIds));
+            return Result(() => Runtime.SynFormulaDefinesByFormInScheme(formulaSchemeID, formIds));
         }
 
         /// <summary>
@@ -409,7 +421,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SynFormulaDefinesByScheme(int formulaSchemeID)
         {
-            return Result(() => _runtime.SynFormulaDefinesByScheme(formulaSchemeID));
+            return Result(() => Runtime.SynFormulaDefinesByScheme(formulaSchemeID));
         }
 
         /// <summary>
@@ -418,7 +430,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SynFormulaDefinesByTask(int taskId)
         {
-            return Result(() => _runtime.SynFormulaDefinesByTask(taskId));
+            return Result(() => Runtime.SynFormulaDefinesByTask(taskId));
         }
 
         /// <summary>
@@ -427,7 +439,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaScriptDefine GetFormulaScriptDefineByTaskId(int taskId)
         {
-            return Run(() => _controller.GetFormulaScriptDefineByTaskId(taskId).ToWSFormulaScriptDefine());
+            return Run(() => Controller.GetFormulaScriptDefineByTaskId(taskId).ToWSFormulaScriptDefine());
         }
 
         /// <summary>
@@ -436,7 +448,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.FormulaScriptDefine[] GetAllFormulaScriptDefines()
         {
-            return Run(() => _controller.GetAllFormulaScriptDefines().Select(d => d.ToWSFormulaScriptDefine()).ToArray());
+            return Run(() => Controller.GetAllFormulaScriptDefines().Select(d => d.ToWSFormulaScriptDefine()).ToArray());
         }
 
         /// <summary>
@@ -445,7 +457,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool InsertFormulaScriptDefine(Ws.FormulaScriptDefine formulaScriptDefine)
         {
-            return Run(() => _controller.InsertFormulaScriptDefine(formulaScriptDefine.ToDBFormulaScriptDefine()));
+            return Run(() => Controller.InsertFormulaScriptDefine(formulaScriptDefine.ToDBFormulaScriptDefine()));
         }
 
         /// <summary>
@@ -454,7 +466,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool DeleteFormulaScriptDefineByTaskId(int taskId)
         {
-            return Run(() => _controller.DeleteFormulaScriptDefineByTaskId(taskId));
+            return Run(() => Controller.DeleteFormulaScriptDefineByTaskId(taskId));
         }
 
         /// <summary>
@@ -463,7 +475,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool UpdateFormulaScriptDefine(Ws.FormulaScriptDefine formulaScriptDefine)
         {
-            return Run(() => _controller.UpdateFormulaScriptDefine(formulaScriptDefine.ToDBFormulaScriptDefine()));
+            return Run(() => Controller.UpdateFormulaScriptDefine(formulaScriptDefine.ToDBFormulaScriptDefine()));
         }
 
         /// <summary>
@@ -472,7 +484,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.CompilerError[] CheckScript(int taskId, string script)
         {
-            return Run(() => TransferCopy.CopyAll<Ws.CompilerError>(_controller.CheckScript(taskId, script).ToArray()));
+            return Run(() => TransferCopy.CopyAll<Ws.CompilerError>(Controller.CheckScript(taskId, script).ToArray()));
         }
 
         /// <summary>
@@ -481,7 +493,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject SynchronousScript(Ws.FormulaScriptDefine formulaScriptDefine)
         {
-            return Run(() => TransferCopy.Copy<Ws.ReturnObject>(_controller.SynchronousScript(formulaScriptDefine.ToDBFormulaScriptDefine())));
+            return Run(() => TransferCopy.Copy<Ws.ReturnObject>(Controller.SynchronousScript(formulaScriptDefine.ToDBFormulaScriptDefine())));
         }
         private static Ws.FormulaDefine[] ToWS(IEnumerable<FormulaDefine> defines)
         {

@@ -15,9 +15,18 @@ namespace CaltaFen.ROL.WebService
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class PrintTempletService : CaltaFen.Nep.Web.Services.WebService
     {
-        private readonly IPrintTempletDesignController _controller = new PrintTempletDesignController();
+        /// <summary>
+        /// Made anew in each call, inside its context: the DAOs take the current context when made.
+        /// </summary>
+        private static IPrintTempletDesignController Controller
+        {
+            get { return new PrintTempletDesignController(); }
+        }
 
-        private readonly IPrintTempletRunTimeController _runtime = new PrintTempletRuntimeController(ParamType.RunTime);
+        private static IPrintTempletRunTimeController Runtime
+        {
+            get { return new PrintTempletRuntimeController(ParamType.RunTime); }
+        }
 
         /// <summary>
         /// 新建一个打印模板
@@ -25,7 +34,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTemplet CreatePrintTemplet()
         {
-            return Run(() => _controller.CreatePrintTemplet().ToWSPrintTemplet());
+            return Run(() => Controller.CreatePrintTemplet().ToWSPrintTemplet());
         }
 
         /// <summary>
@@ -34,7 +43,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTemplet[] CreatePrintTemplets(int count)
         {
-            return Run(() => _controller.CreatePrintTemplets(count).ToArray().ToWSPrintTemplets());
+            return Run(() => Controller.CreatePrintTemplets(count).ToArray().ToWSPrintTemplets());
         }
 
         /// <summary>
@@ -43,7 +52,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertPrintTemplet(Ws.PrintTemplet printTemplet)
         {
-            return Result(() => _controller.InsertPrintTemplet(printTemplet.ToDBPrintTemplet()));
+            return Result(() => Controller.InsertPrintTemplet(printTemplet.ToDBPrintTemplet()));
         }
 
         /// <summary>
@@ -52,7 +61,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertPrintTemplets(Ws.PrintTemplet[] printTemplets)
         {
-            return Result(() => string.Join(",", _controller.InsertPrintTemplets(printTemplets.ToDBPrintTemplets())));
+            return Result(() => string.Join(",", Controller.InsertPrintTemplets(printTemplets.ToDBPrintTemplets())));
         }
 
         /// <summary>
@@ -61,7 +70,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdatePrintTemplet(Ws.PrintTemplet printTemplet)
         {
-            return Result(() => _controller.UpdatePrintTemplet(printTemplet.ToDBPrintTemplet()));
+            return Result(() => Controller.UpdatePrintTemplet(printTemplet.ToDBPrintTemplet()));
         }
 
         /// <summary>
@@ -70,7 +79,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdatePrintTemplets(Ws.PrintTemplet[] printTemplets)
         {
-            return Result(() => _controller.UpdatePrintTemplets(printTemplets.ToDBPrintTemplets()));
+            return Result(() => Controller.UpdatePrintTemplets(printTemplets.ToDBPrintTemplets()));
         }
 
         /// <summary>
@@ -79,7 +88,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeletePrintTemplet(int printTempletId)
         {
-            return Result(() => _controller.DelPrintTempletById(printTempletId));
+            return Result(() => Controller.DelPrintTempletById(printTempletId));
         }
 
         /// <summary>
@@ -88,7 +97,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeletePrintTemplets(int[] printTempletIds)
         {
-            return Result(() => _controller.DeletePrintTemplets(printTempletIds));
+            return Result(() => Controller.DeletePrintTemplets(printTempletIds));
         }
 
         /// <summary>
@@ -97,7 +106,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteRuntimePrintTempletByFormId(int groupId, int formId)
         {
-            return Result(() => _controller.DelRuntimePrintTempletByFormId(groupId, formId));
+            return Result(() => Controller.DelRuntimePrintTempletByFormId(groupId, formId));
         }
 
         /// <summary>
@@ -106,7 +115,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTemplet QueryPrintTempletById(int printTempletId)
         {
-            return Run(() => _controller.QueryPrintTempletById(printTempletId).ToWSPrintTemplet());
+            return Run(() => Controller.QueryPrintTempletById(printTempletId).ToWSPrintTemplet());
         }
 
         /// <summary>
@@ -115,7 +124,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTemplet QueryPrintTempletByFormId(int groupId, int formId)
         {
-            return Run(() => _controller.QueryPrintTempletByFormId(groupId, formId).ToWSPrintTemplet());
+            return Run(() => Controller.QueryPrintTempletByFormId(groupId, formId).ToWSPrintTemplet());
         }
 
         /// <summary>
@@ -124,7 +133,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTemplet[] GetPrintTempletByGroup(int printTempletGroupId)
         {
-            return Run(() => _controller.GetPrintTempletByGroup(printTempletGroupId).ToArray().ToWSPrintTemplets());
+            return Run(() => Controller.GetPrintTempletByGroup(printTempletGroupId).ToArray().ToWSPrintTemplets());
         }
 
         /// <summary>
@@ -133,7 +142,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTemplet[] GetPrintTempletByGroupWithoutPrintData(int printTempletGroupId)
         {
-            return Run(() => _controller.GetPrintTempletByGroupWithoutPrintData(printTempletGroupId).ToArray().ToWSPrintTemplets());
+            return Run(() => Controller.GetPrintTempletByGroupWithoutPrintData(printTempletGroupId).ToArray().ToWSPrintTemplets());
         }
 
         /// <summary>
@@ -143,8 +152,8 @@ namespace CaltaFen.ROL.WebService
         public Ws.PrintTemplet[] GetPrintTempletInGroupByFormId(Ws.ParamObject paramObject, int printTempletGroupId, int[] formIds, bool hasData)
         {
             return Run(() => (paramObject.IsDesign
-                ? _controller.GetPrintTempletInGroupByFormId(printTempletGroupId, formIds, hasData)
-                : _runtime.GetPrintTempletInGroupByFormId(printTempletGroupId, formIds, hasData)).ToArray().ToWSPrintTemplets());
+                ? Controller.GetPrintTempletInGroupByFormId(printTempletGroupId, formIds, hasData)
+                : Runtime.GetPrintTempletInGroupByFormId(printTempletGroupId, formIds, hasData)).ToArray().ToWSPrintTemplets());
         }
 
         /// <summary>
@@ -157,11 +166,11 @@ namespace CaltaFen.ROL.WebService
             {
                 if (paramObject.IsDesign)
                 {
-                    _controller.DelPrintTempletByGroupId(groupId);
+                    Controller.DelPrintTempletByGroupId(groupId);
                 }
                 else
                 {
-                    _runtime.DelPrintTempletByGroupId(groupId);
+                    Runtime.DelPrintTempletByGroupId(groupId);
                 }
             });
         }
@@ -176,11 +185,11 @@ namespace CaltaFen.ROL.WebService
             {
                 if (paramObject.IsDesign)
                 {
-                    _controller.DelAllPrintTempletByFormId(formId);
+                    Controller.DelAllPrintTempletByFormId(formId);
                 }
                 else
                 {
-                    _runtime.DelAllPrintTempletByFormId(formId);
+                    Runtime.DelAllPrintTempletByFormId(formId);
                 }
             });
         }
@@ -195,11 +204,11 @@ namespace CaltaFen.ROL.WebService
             {
                 if (paramObject.IsDesign)
                 {
-                    _controller.DelAllPrintTempletByTaskId(taskId);
+                    Controller.DelAllPrintTempletByTaskId(taskId);
                 }
                 else
                 {
-                    _runtime.DelAllPrintTempletByTaskId(taskId);
+                    Runtime.DelAllPrintTempletByTaskId(taskId);
                 }
             });
         }
@@ -214,11 +223,11 @@ namespace CaltaFen.ROL.WebService
             {
                 if (paramObject.IsDesign)
                 {
-                    _controller.DelAllPrintTempletByFormIds(formIds);
+                    Controller.DelAllPrintTempletByFormIds(formIds);
                 }
                 else
                 {
-                    _runtime.DelAllPrintTempletByFormIds(formIds);
+                    Runtime.DelAllPrintTempletByFormIds(formIds);
                 }
             });
         }
@@ -229,7 +238,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTempletGroup CreatePrintTempletGroup()
         {
-            return Run(() => _controller.CreatePrintTempletGroup().ToWSPrintTempletGroup());
+            return Run(() => Controller.CreatePrintTempletGroup().ToWSPrintTempletGroup());
         }
 
         /// <summary>
@@ -238,7 +247,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertPrintTempletGroup(Ws.PrintTempletGroup printTempletGroup)
         {
-            return Result(() => _controller.InsertPrintTempletGroup(printTempletGroup.ToDBPrintTempletGroup()));
+            return Result(() => Controller.InsertPrintTempletGroup(printTempletGroup.ToDBPrintTempletGroup()));
         }
 
         /// <summary>
@@ -247,7 +256,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdatePrintTempletGroup(Ws.PrintTempletGroup printTempletGroup)
         {
-            return Result(() => _controller.UpdatePrintTempletGroup(printTempletGroup.ToDBPrintTempletGroup()));
+            return Result(() => Controller.UpdatePrintTempletGroup(printTempletGroup.ToDBPrintTempletGroup()));
         }
 
         /// <summary>
@@ -256,7 +265,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeletePrintTempletGroup(int printTempletGroupId)
         {
-            return Result(() => _controller.DelPrintTempletGroup(printTempletGroupId));
+            return Result(() => Controller.DelPrintTempletGroup(printTempletGroupId));
         }
 
         /// <summary>
@@ -265,7 +274,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTempletGroup QueryPrintTempletGroupById(int printTempletGroupId)
         {
-            return Run(() => _controller.QueryPrintTempletGroupById(printTempletGroupId).ToWSPrintTempletGroup());
+            return Run(() => Controller.QueryPrintTempletGroupById(printTempletGroupId).ToWSPrintTempletGroup());
         }
 
         /// <summary>
@@ -274,7 +283,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.PrintTempletGroup[] GetAllPrintTempletGroup()
         {
-            return Run(() => _controller.GetAllPrintTempletGroup().Select(g => g.ToWSPrintTempletGroup()).ToArray());
+            return Run(() => Controller.GetAllPrintTempletGroup().Select(g => g.ToWSPrintTempletGroup()).ToArray());
         }
 
         /// <summary>
@@ -283,7 +292,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int SynchonousPrintTemplet(Ws.PrintTemplet printTemplet)
         {
-            return Run(() => _controller.SynchonousPrintTemplet(printTemplet.ToDBPrintTemplet()));
+            return Run(() => Controller.SynchonousPrintTemplet(printTemplet.ToDBPrintTemplet()));
         }
 
         /// <summary>
@@ -292,7 +301,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int SynchonousPrintTemplets(int printTempletGroupId, int[] nullForms, Ws.PrintTemplet[] printTemplets)
         {
-            return Run(() => _controller.SynchonousPrintTemplets(printTempletGroupId, nullForms, printTemplets.ToDBPrintTemplets()));
+            return Run(() => Controller.SynchonousPrintTemplets(printTempletGroupId, nullForms, printTemplets.ToDBPrintTemplets()));
         }
 
         /// <summary>
@@ -301,7 +310,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int SynchonousPrintTempletGroup(Ws.PrintTempletGroup printTempletGroup)
         {
-            return Run(() => _controller.SynchonousPrintTempletGroup(printTempletGroup.ToDBPrintTempletGroup()));
+            return Run(() => Controller.SynchonousPrintTempletGroup(printTempletGroup.ToDBPrintTempletGroup()));
         }
 
         /// <summary>
@@ -310,7 +319,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int SynchonousAllSchemes()
         {
-            return Run(() => _controller.SynchonousAllSchemes());
+            return Run(() => Controller.SynchonousAllSchemes());
         }
         private T Run<T>(Func<T> call)
         {

@@ -15,7 +15,13 @@ namespace CaltaFen.ROL.WebService
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class TaskLinkService : CaltaFen.Nep.Web.Services.WebService
     {
-        private readonly ITaskLinkDesignController _controller = new TaskLinkDesinController();
+        /// <summary>
+        /// Made anew in each call, inside its context: the DAOs take the current context when made.
+        /// </summary>
+        private static ITaskLinkDesignController Controller
+        {
+            get { return new TaskLinkDesinController(); }
+        }
 
         /// <summary>
         /// 保存新的任务关联，返回服务的结果
@@ -23,7 +29,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int InsertLink(Ws.TaskLinkDefine taskLinkDefine)
         {
-            return Run(() => _controller.InsertLink(TaskLinkConvert.ToDBTaskLinkDefine(taskLinkDefine)));
+            return Run(() => Controller.InsertLink(TaskLinkConvert.ToDBTaskLinkDefine(taskLinkDefine)));
         }
 
         /// <summary>
@@ -32,7 +38,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int[] InsertLinks(Ws.TaskLinkDefine[] taskLinkDefines)
         {
-            return Run(() => _controller.InsertLink(TaskLinkConvert.ToDBTaskLinkDefines(taskLinkDefines).ToList()));
+            return Run(() => Controller.InsertLink(TaskLinkConvert.ToDBTaskLinkDefines(taskLinkDefines).ToList()));
         }
 
         /// <summary>
@@ -41,7 +47,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int UpdateLink(Ws.TaskLinkDefine taskLinkDefine)
         {
-            return Run(() => _controller.UpdateLink(TaskLinkConvert.ToDBTaskLinkDefine(taskLinkDefine)));
+            return Run(() => Controller.UpdateLink(TaskLinkConvert.ToDBTaskLinkDefine(taskLinkDefine)));
         }
 
         /// <summary>
@@ -50,7 +56,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int[] UpdateLinks(Ws.TaskLinkDefine[] taskLinkDefines)
         {
-            return Run(() => _controller.UpdateLink(TaskLinkConvert.ToDBTaskLinkDefines(taskLinkDefines).ToList()));
+            return Run(() => Controller.UpdateLink(TaskLinkConvert.ToDBTaskLinkDefines(taskLinkDefines).ToList()));
         }
 
         /// <summary>
@@ -59,7 +65,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int DeleteLinkByDefine(Ws.TaskLinkDefine taskLinkDefine)
         {
-            return Run(() => _controller.DeleteLink(TaskLinkConvert.ToDBTaskLinkDefine(taskLinkDefine)));
+            return Run(() => Controller.DeleteLink(TaskLinkConvert.ToDBTaskLinkDefine(taskLinkDefine)));
         }
 
         /// <summary>
@@ -68,7 +74,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int DeleteLinkById(int linkId)
         {
-            return Run(() => _controller.DeleteLinkById(linkId));
+            return Run(() => Controller.DeleteLinkById(linkId));
         }
 
         /// <summary>
@@ -77,7 +83,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int DeleteLink(int taskId, int code)
         {
-            return Run(() => _controller.DeleteLink(taskId, new[] { code }));
+            return Run(() => Controller.DeleteLink(taskId, new[] { code }));
         }
 
         /// <summary>
@@ -86,7 +92,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public int DeleteLinkByLinkTask(int linkTaskId)
         {
-            return Run(() => _controller.DeleteLinkByLinkTask(linkTaskId));
+            return Run(() => Controller.DeleteLinkByLinkTask(linkTaskId));
         }
 
         /// <summary>
@@ -95,7 +101,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskLinkDefine[] QueryLinksByTask(int currentTaskId)
         {
-            return Run(() => TaskLinkConvert.ToWSTaskLinkDefines(_controller.QueryLinksByTask(currentTaskId).ToArray()));
+            return Run(() => TaskLinkConvert.ToWSTaskLinkDefines(Controller.QueryLinksByTask(currentTaskId).ToArray()));
         }
 
         /// <summary>
@@ -104,7 +110,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskLinkDefine QueryOneLink(int currentTaskId, int code)
         {
-            return Run(() => TaskLinkConvert.ToWSTaskLinkDefine(_controller.QueryOneLink(currentTaskId, code)));
+            return Run(() => TaskLinkConvert.ToWSTaskLinkDefine(Controller.QueryOneLink(currentTaskId, code)));
         }
 
         /// <summary>
@@ -113,7 +119,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskLinkDefine QueryOneLinkById(int id)
         {
-            return Run(() => TaskLinkConvert.ToWSTaskLinkDefine(_controller.QueryOneLinkById(id)));
+            return Run(() => TaskLinkConvert.ToWSTaskLinkDefine(Controller.QueryOneLinkById(id)));
         }
         private T Run<T>(Func<T> call)
         {

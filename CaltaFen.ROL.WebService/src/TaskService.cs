@@ -15,7 +15,13 @@ namespace CaltaFen.ROL.WebService
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     public class TaskService : CaltaFen.Nep.Web.Services.WebService
     {
-        private readonly IDesignTimeViewController _controller = new DesignTimeViewController();
+        /// <summary>
+        /// Made anew in each call, inside its context: the DAOs take the current context when made.
+        /// </summary>
+        private static IDesignTimeViewController Controller
+        {
+            get { return new DesignTimeViewController(); }
+        }
 
         /// <summary>
         /// 新建一个任务定义（取得新标识与默认值）
@@ -23,7 +29,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskDefine CreateTaskDefine()
         {
-            return Run(() => _controller.CreateTaskDefine().ToWSTaskDefine());
+            return Run(() => Controller.CreateTaskDefine().ToWSTaskDefine());
         }
 
         /// <summary>
@@ -32,7 +38,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject InsertTaskDefine(Ws.TaskDefine taskDefine)
         {
-            return Result(() => _controller.InsertTaskDefine(taskDefine.ToDBTaskDefine()));
+            return Result(() => Controller.InsertTaskDefine(taskDefine.ToDBTaskDefine()));
         }
 
         /// <summary>
@@ -41,7 +47,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateTaskDefine(Ws.TaskDefine taskDefine)
         {
-            return Result(() => _controller.UpdateTaskDefine(taskDefine.ToDBTaskDefine()));
+            return Result(() => Controller.UpdateTaskDefine(taskDefine.ToDBTaskDefine()));
         }
 
         /// <summary>
@@ -50,7 +56,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject UpdateTaskDefineEx(Ws.TaskDefine taskDefine, bool updateRelatedParam)
         {
-            return Result(() => _controller.UpdateTaskDefine(taskDefine.ToDBTaskDefine(), updateRelatedParam));
+            return Result(() => Controller.UpdateTaskDefine(taskDefine.ToDBTaskDefine(), updateRelatedParam));
         }
 
         /// <summary>
@@ -59,7 +65,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.ReturnObject DeleteTaskDefine(int taskId, bool delLinkedEntity)
         {
-            return Result(() => _controller.DeleteTaskDefine(taskId, delLinkedEntity));
+            return Result(() => Controller.DeleteTaskDefine(taskId, delLinkedEntity));
         }
 
         /// <summary>
@@ -68,7 +74,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskDefine QueryTaskDefineById(int taskId)
         {
-            return Run(() => _controller.QueryTaskDefine(taskId).ToWSTaskDefine());
+            return Run(() => Controller.QueryTaskDefine(taskId).ToWSTaskDefine());
         }
 
         /// <summary>
@@ -77,7 +83,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskDefine QueryTaskDefineByCode(string taskCode)
         {
-            return Run(() => _controller.QueryTaskDefineByCode(taskCode).ToWSTaskDefine());
+            return Run(() => Controller.QueryTaskDefineByCode(taskCode).ToWSTaskDefine());
         }
 
         /// <summary>
@@ -86,7 +92,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskDefine QueryTaskDefineByFilefix(string filefix)
         {
-            return Run(() => _controller.QueryTaskDefineByFilefix(filefix).ToWSTaskDefine());
+            return Run(() => Controller.QueryTaskDefineByFilefix(filefix).ToWSTaskDefine());
         }
 
         /// <summary>
@@ -95,7 +101,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskDefine[] GetAllTaskDefines()
         {
-            return Run(() => _controller.GetAllTaskDefines().Select(d => d.ToWSTaskDefine()).ToArray());
+            return Run(() => Controller.GetAllTaskDefines().Select(d => d.ToWSTaskDefine()).ToArray());
         }
 
         /// <summary>
@@ -104,7 +110,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool AddTaskPeriodDurDefine(Ws.TaskPeriodDurDefine taskPeriodDurDefine)
         {
-            return Run(() => _controller.AddTaskPeriodDurDefine(taskPeriodDurDefine.ToDBTaskPeriodDurDefine()));
+            return Run(() => Controller.AddTaskPeriodDurDefine(taskPeriodDurDefine.ToDBTaskPeriodDurDefine()));
         }
 
         /// <summary>
@@ -113,7 +119,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool InsertTaskPeriodDurDefines(Ws.TaskPeriodDurDefine[] taskPeriodDurDefines)
         {
-            return Run(() => _controller.InsertTaskPeriodDurDefines(taskPeriodDurDefines.Select(d => d.ToDBTaskPeriodDurDefine()).ToArray()));
+            return Run(() => Controller.InsertTaskPeriodDurDefines(taskPeriodDurDefines.Select(d => d.ToDBTaskPeriodDurDefine()).ToArray()));
         }
 
         /// <summary>
@@ -122,7 +128,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool DelTaskPeriodDurDefine(Ws.TaskPeriodDurDefine taskPeriodDurDefine)
         {
-            return Run(() => _controller.DelTaskPeriodDurDefine(taskPeriodDurDefine.ToDBTaskPeriodDurDefine()));
+            return Run(() => Controller.DelTaskPeriodDurDefine(taskPeriodDurDefine.ToDBTaskPeriodDurDefine()));
         }
 
         /// <summary>
@@ -131,7 +137,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool DelTaskPeriodDurDefinesByTaskId(int taskId)
         {
-            return Run(() => _controller.DelTaskPeriodDurDefinesByTaskId(taskId));
+            return Run(() => Controller.DelTaskPeriodDurDefinesByTaskId(taskId));
         }
 
         /// <summary>
@@ -140,7 +146,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskPeriodDurDefine GetTaskPeriodDurDefine(int taskId, string periodCode)
         {
-            return Run(() => _controller.GetTaskPeriodDurDefine(taskId, periodCode).ToWSTaskPeriodDurationDefine());
+            return Run(() => Controller.GetTaskPeriodDurDefine(taskId, periodCode).ToWSTaskPeriodDurationDefine());
         }
 
         /// <summary>
@@ -149,7 +155,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskPeriodDurDefine[] GetAllTaskPeriodDurDefines()
         {
-            return Run(() => _controller.GetAllTaskPeriodDurDefines().Select(d => d.ToWSTaskPeriodDurationDefine()).ToArray());
+            return Run(() => Controller.GetAllTaskPeriodDurDefines().Select(d => d.ToWSTaskPeriodDurationDefine()).ToArray());
         }
 
         /// <summary>
@@ -158,7 +164,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskPeriodDurDefine[] GetTaskPeriodDurDefinesByTaskId(int taskId)
         {
-            return Run(() => _controller.GetTaskPeriodDurDefinesByTaskId(taskId).Select(d => d.ToWSTaskPeriodDurationDefine()).ToArray());
+            return Run(() => Controller.GetTaskPeriodDurDefinesByTaskId(taskId).Select(d => d.ToWSTaskPeriodDurationDefine()).ToArray());
         }
 
         /// <summary>
@@ -167,7 +173,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool UpdateTaskPeriodDurDefine(Ws.TaskPeriodDurDefine taskPeriodDurDefine)
         {
-            return Run(() => _controller.UpdateTaskPeriodDurDefine(taskPeriodDurDefine.ToDBTaskPeriodDurDefine()));
+            return Run(() => Controller.UpdateTaskPeriodDurDefine(taskPeriodDurDefine.ToDBTaskPeriodDurDefine()));
         }
 
         /// <summary>
@@ -176,7 +182,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskExpandDefine[] GetAllTaskExpandDefines()
         {
-            return Run(() => _controller.GetAllTaskExpandDefines().Select(d => d.ToWSTaskExpandDefine()).ToArray());
+            return Run(() => Controller.GetAllTaskExpandDefines().Select(d => d.ToWSTaskExpandDefine()).ToArray());
         }
 
         /// <summary>
@@ -185,7 +191,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public Ws.TaskExpandDefine QueryTaskExpandDefineByTaskId(int taskId)
         {
-            return Run(() => _controller.QueryTaskExpandDefineByTaskId(taskId).ToWSTaskExpandDefine());
+            return Run(() => Controller.QueryTaskExpandDefineByTaskId(taskId).ToWSTaskExpandDefine());
         }
 
         /// <summary>
@@ -194,7 +200,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool AddTaskExpandDefine(Ws.TaskExpandDefine taskExpandDefine)
         {
-            return Run(() => _controller.AddTaskExpandDefine(taskExpandDefine.ToDBTaskExpandDefine()));
+            return Run(() => Controller.AddTaskExpandDefine(taskExpandDefine.ToDBTaskExpandDefine()));
         }
 
         /// <summary>
@@ -203,7 +209,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool DelTaskExpandDefine(Ws.TaskExpandDefine taskExpandDefine)
         {
-            return Run(() => _controller.DelTaskExpandDefine(taskExpandDefine.ToDBTaskExpandDefine()));
+            return Run(() => Controller.DelTaskExpandDefine(taskExpandDefine.ToDBTaskExpandDefine()));
         }
 
         /// <summary>
@@ -212,7 +218,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool DelTaskExpandDefineByTaskId(int taskId)
         {
-            return Run(() => _controller.DelTaskExpandDefineByTaskId(taskId));
+            return Run(() => Controller.DelTaskExpandDefineByTaskId(taskId));
         }
 
         /// <summary>
@@ -221,7 +227,7 @@ namespace CaltaFen.ROL.WebService
         [WebMethod]
         public bool UpdateTaskExpandDefine(Ws.TaskExpandDefine taskExpandDefine)
         {
-            return Run(() => _controller.UpdateTaskExpandDefine(taskExpandDefine.ToDBTaskExpandDefine()));
+            return Run(() => Controller.UpdateTaskExpandDefine(taskExpandDefine.ToDBTaskExpandDefine()));
         }
         private T Run<T>(Func<T> call)
         {
