@@ -15,6 +15,7 @@ namespace CaltaFen.ROL.Client.Webservice.FormulaService
         Int = 0x03,
         Bool = 0x04,
         DateTime = 0x06,
-        Currency = 0x0E
+        Currency = 0x0E,
+        常量 = 0x01
     }
 }
