@@ -131,6 +131,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Run(() => ToWS(Controller.CreateDataRegionDefines(count)));
         }
+
         private static Ws.EntityViewDefine[] ToWS(IEnumerable<EntityViewDefine> defines)
         {
             return defines.Select(ViewTypeConvert.ToWSEntityViewDefine).ToArray();

@@ -194,6 +194,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Result(() => Controller.RemoveAllRegionInGroup(groupIds));
         }
+
         private T Run<T>(Func<T> call)
         {
             return Do(c => call());

@@ -635,6 +635,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Result(() => Controller.SyncFormLabels(formDefine.ToDBFormDefine()));
         }
+
         private static Ws.FormDefine[] ToWS(IEnumerable<FormDefine> defines)
         {
             return defines.ToArray().ToWSFormDefine();

@@ -495,6 +495,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Run(() => TransferCopy.Copy<Ws.ReturnObject>(Controller.SynchronousScript(formulaScriptDefine.ToDBFormulaScriptDefine())));
         }
+
         private static Ws.FormulaDefine[] ToWS(IEnumerable<FormulaDefine> defines)
         {
             return defines.Select(d => d.ToWsFormulaDefine()).ToArray();

@@ -321,6 +321,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Run(() => Controller.SynchonousAllSchemes());
         }
+
         private T Run<T>(Func<T> call)
         {
             return Do(c => call());

@@ -118,6 +118,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Run(() => Controller(paramObject).GetTableAuthDefinesByIds(tableAuthDefineIds).ToArray().ToWSTableAuthorityDefines());
         }
+
         private T Run<T>(Func<T> call)
         {
             return Do(c => call());

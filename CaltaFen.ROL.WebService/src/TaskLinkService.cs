@@ -121,6 +121,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Run(() => TaskLinkConvert.ToWSTaskLinkDefine(Controller.QueryOneLinkById(id)));
         }
+
         private T Run<T>(Func<T> call)
         {
             return Do(c => call());

@@ -229,6 +229,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Run(() => Controller.UpdateTaskExpandDefine(taskExpandDefine.ToDBTaskExpandDefine()));
         }
+
         private T Run<T>(Func<T> call)
         {
             return Do(c => call());
