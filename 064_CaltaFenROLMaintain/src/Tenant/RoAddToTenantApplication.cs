@@ -81,6 +81,11 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public RoAddToTenantApplication(String ID){Id=ID;}
 
+        /// <summary>
+        /// 服务的 SOAP 传输（XmlSerializer）由此生成对象
+        /// </summary>
+        private RoAddToTenantApplication() { }
+
         #endregion
 
 

@@ -10,6 +10,11 @@ namespace CaltaFen.ROL.Maintain.Tenant
     public class RoTenant
     {
         /// <summary>
+        /// 服务的 SOAP 传输（XmlSerializer）由此生成对象
+        /// </summary>
+        private RoTenant() : this(null) { }
+
+        /// <summary>
         /// Administrators starts as an empty array, so a new tenant can be read without a null
         /// check until someone assigns it. It can still be set to null afterwards.
         /// </summary>

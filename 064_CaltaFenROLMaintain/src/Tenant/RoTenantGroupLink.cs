@@ -35,6 +35,11 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public RoTenantGroupLink(String ID){Id=ID;}
 
+        /// <summary>
+        /// 服务的 SOAP 传输（XmlSerializer）由此生成对象
+        /// </summary>
+        private RoTenantGroupLink() { }
+
         #endregion
 
 
