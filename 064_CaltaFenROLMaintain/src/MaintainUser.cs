@@ -1,3 +1,4 @@
+using CaltaFen.Nep.DA;
 using System.Collections.Generic;
 using System.Data;
 
@@ -13,30 +14,30 @@ namespace CaltaFen.ROL.Maintain
 
         private static MaintainUsers Read(IDataRecord record)
         {
-            return new MaintainUsers { UserName = MaintainDao.Str(record, "MU_USERNAME"), Pwd = MaintainDao.Str(record, "MU_PWD") };
+            return new MaintainUsers { UserName = DaoQuery.Str(record, "MU_USERNAME"), Pwd = DaoQuery.Str(record, "MU_PWD") };
         }
 
         public bool CheckLogin(string code, string password)
         {
-            object count = MaintainDao.Dao.ExecuteScalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :code and MU_PWD = :pwd",
-                MaintainDao.Param("code", code), MaintainDao.Param("pwd", password ?? string.Empty));
+            object count = DaoQuery.Dao.ExecuteScalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :code and MU_PWD = :pwd",
+                DaoQuery.Param("code", code), DaoQuery.Param("pwd", password ?? string.Empty));
             return System.Convert.ToInt32(count) > 0;
         }
 
         public List<MaintainUsers> SelectUsers()
         {
-            return MaintainDao.Query("select " + Columns + " from MAINTAIN_USERS order by MU_USERNAME", Read);
+            return DaoQuery.Query("select " + Columns + " from MAINTAIN_USERS order by MU_USERNAME", Read);
         }
 
         public bool UpdateUser(MaintainUsers aUsers)
         {
-            return MaintainDao.Dao.ExecuteNonQuery("update MAINTAIN_USERS set MU_PWD = :pwd where MU_USERNAME = :name",
-                MaintainDao.Param("pwd", aUsers.Pwd ?? string.Empty), MaintainDao.Param("name", aUsers.UserName)) > 0;
+            return DaoQuery.Dao.ExecuteNonQuery("update MAINTAIN_USERS set MU_PWD = :pwd where MU_USERNAME = :name",
+                DaoQuery.Param("pwd", aUsers.Pwd ?? string.Empty), DaoQuery.Param("name", aUsers.UserName)) > 0;
         }
 
         public bool DeleteUser(string aUsersName)
         {
-            return MaintainDao.Dao.ExecuteNonQuery("delete from MAINTAIN_USERS where MU_USERNAME = :name", MaintainDao.Param("name", aUsersName)) > 0;
+            return DaoQuery.Dao.ExecuteNonQuery("delete from MAINTAIN_USERS where MU_USERNAME = :name", DaoQuery.Param("name", aUsersName)) > 0;
         }
 
         /// <summary>
@@ -48,13 +49,13 @@ namespace CaltaFen.ROL.Maintain
             {
                 return false;
             }
-            object count = MaintainDao.Dao.ExecuteScalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :name", MaintainDao.Param("name", aUser.UserName));
+            object count = DaoQuery.Dao.ExecuteScalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :name", DaoQuery.Param("name", aUser.UserName));
             if (System.Convert.ToInt32(count) > 0)
             {
                 return false;
             }
-            return MaintainDao.Dao.ExecuteNonQuery("insert into MAINTAIN_USERS (" + Columns + ") values (:name, :pwd)",
-                MaintainDao.Param("name", aUser.UserName), MaintainDao.Param("pwd", aUser.Pwd ?? string.Empty)) > 0;
+            return DaoQuery.Dao.ExecuteNonQuery("insert into MAINTAIN_USERS (" + Columns + ") values (:name, :pwd)",
+                DaoQuery.Param("name", aUser.UserName), DaoQuery.Param("pwd", aUser.Pwd ?? string.Empty)) > 0;
         }
     }
 }

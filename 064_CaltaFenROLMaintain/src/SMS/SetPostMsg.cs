@@ -1,3 +1,4 @@
+using CaltaFen.Nep.DA;
 namespace CaltaFen.ROL.Maintain.SMS
 {
     /// <summary>
@@ -10,12 +11,12 @@ namespace CaltaFen.ROL.Maintain.SMS
         /// </summary>
         public bool Update(PostSMS msg)
         {
-            object count = MaintainDao.Dao.ExecuteScalar("select count(*) from MAINTAIN_POSTSMS");
+            object count = DaoQuery.Dao.ExecuteScalar("select count(*) from MAINTAIN_POSTSMS");
             string sql = System.Convert.ToInt32(count) > 0
                 ? "update MAINTAIN_POSTSMS set PS_NETWORKAD = :ad, PS_PORTNUMBER = :port, PS_USERNAME = :name, PS_PASSWORD = :pwd"
                 : "insert into MAINTAIN_POSTSMS (PS_NETWORKAD, PS_PORTNUMBER, PS_USERNAME, PS_PASSWORD) values (:ad, :port, :name, :pwd)";
-            return MaintainDao.Dao.ExecuteNonQuery(sql, MaintainDao.Param("ad", msg.NetWorkAd), MaintainDao.Param("port", msg.PortNumber),
-                MaintainDao.Param("name", msg.UserName), MaintainDao.Param("pwd", msg.PassWord)) > 0;
+            return DaoQuery.Dao.ExecuteNonQuery(sql, DaoQuery.Param("ad", msg.NetWorkAd), DaoQuery.Param("port", msg.PortNumber),
+                DaoQuery.Param("name", msg.UserName), DaoQuery.Param("pwd", msg.PassWord)) > 0;
         }
 
         /// <summary>
@@ -23,12 +24,12 @@ namespace CaltaFen.ROL.Maintain.SMS
         /// </summary>
         public PostSMS GetPostMsg()
         {
-            return MaintainDao.QueryOne("select PS_NETWORKAD, PS_PORTNUMBER, PS_USERNAME, PS_PASSWORD from MAINTAIN_POSTSMS", r => new PostSMS
+            return DaoQuery.QueryOne("select PS_NETWORKAD, PS_PORTNUMBER, PS_USERNAME, PS_PASSWORD from MAINTAIN_POSTSMS", r => new PostSMS
             {
-                NetWorkAd = MaintainDao.Str(r, "PS_NETWORKAD"),
-                PortNumber = MaintainDao.Str(r, "PS_PORTNUMBER"),
-                UserName = MaintainDao.Str(r, "PS_USERNAME"),
-                PassWord = MaintainDao.Str(r, "PS_PASSWORD")
+                NetWorkAd = DaoQuery.Str(r, "PS_NETWORKAD"),
+                PortNumber = DaoQuery.Str(r, "PS_PORTNUMBER"),
+                UserName = DaoQuery.Str(r, "PS_USERNAME"),
+                PassWord = DaoQuery.Str(r, "PS_PASSWORD")
             });
         }
 

@@ -1,3 +1,4 @@
+using CaltaFen.Nep.DA;
 using System.Collections.Generic;
 using System.Data;
 
@@ -13,22 +14,22 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         private static RoTenantGroupLink Read(IDataRecord r)
         {
-            return new RoTenantGroupLink(MaintainDao.Str(r, "TGL_ID")) { GroupId = MaintainDao.Str(r, "TGL_GROUPID"), TenantId = MaintainDao.Str(r, "TGL_TENANTID") };
+            return new RoTenantGroupLink(DaoQuery.Str(r, "TGL_ID")) { GroupId = DaoQuery.Str(r, "TGL_GROUPID"), TenantId = DaoQuery.Str(r, "TGL_TENANTID") };
         }
 
         public List<RoTenantGroupLink> FindByGid(string gid)
         {
-            return MaintainDao.Query(Select + "where TGL_GROUPID = :gid", Read, MaintainDao.Param("gid", gid));
+            return DaoQuery.Query(Select + "where TGL_GROUPID = :gid", Read, DaoQuery.Param("gid", gid));
         }
 
         public List<RoTenantGroupLink> FindByTid(string tid)
         {
-            return MaintainDao.Query(Select + "where TGL_TENANTID = :tid", Read, MaintainDao.Param("tid", tid));
+            return DaoQuery.Query(Select + "where TGL_TENANTID = :tid", Read, DaoQuery.Param("tid", tid));
         }
 
         public RoTenantGroupLink QueryById(string id)
         {
-            return MaintainDao.QueryOne(Select + "where TGL_ID = :id", Read, MaintainDao.Param("id", id));
+            return DaoQuery.QueryOne(Select + "where TGL_ID = :id", Read, DaoQuery.Param("id", id));
         }
 
         /// <summary>
@@ -41,16 +42,16 @@ namespace CaltaFen.ROL.Maintain.Tenant
             {
                 return existing;
             }
-            link.Id = MaintainDao.NewId(link.Id);
-            MaintainDao.Dao.ExecuteNonQuery("insert into RO_TENANTGROUPLINK (TGL_ID, TGL_GROUPID, TGL_TENANTID) values (:id, :gid, :tid)",
-                MaintainDao.Param("id", link.Id), MaintainDao.Param("gid", link.GroupId), MaintainDao.Param("tid", link.TenantId));
+            link.Id = DaoQuery.NewId(link.Id);
+            DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANTGROUPLINK (TGL_ID, TGL_GROUPID, TGL_TENANTID) values (:id, :gid, :tid)",
+                DaoQuery.Param("id", link.Id), DaoQuery.Param("gid", link.GroupId), DaoQuery.Param("tid", link.TenantId));
             return QueryById(link.Id);
         }
 
         public RoTenantGroupLink Update(RoTenantGroupLink link)
         {
-            MaintainDao.Dao.ExecuteNonQuery("update RO_TENANTGROUPLINK set TGL_GROUPID = :gid, TGL_TENANTID = :tid where TGL_ID = :id",
-                MaintainDao.Param("gid", link.GroupId), MaintainDao.Param("tid", link.TenantId), MaintainDao.Param("id", link.Id));
+            DaoQuery.Dao.ExecuteNonQuery("update RO_TENANTGROUPLINK set TGL_GROUPID = :gid, TGL_TENANTID = :tid where TGL_ID = :id",
+                DaoQuery.Param("gid", link.GroupId), DaoQuery.Param("tid", link.TenantId), DaoQuery.Param("id", link.Id));
             return QueryById(link.Id);
         }
 
@@ -59,24 +60,24 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public List<string> FindAllTid()
         {
-            return MaintainDao.Query("select distinct TGL_TENANTID from RO_TENANTGROUPLINK", r => MaintainDao.Str(r, "TGL_TENANTID"));
+            return DaoQuery.Query("select distinct TGL_TENANTID from RO_TENANTGROUPLINK", r => DaoQuery.Str(r, "TGL_TENANTID"));
         }
 
         public bool DeleteById(string id)
         {
-            return MaintainDao.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_ID = :id", MaintainDao.Param("id", id)) > 0;
+            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_ID = :id", DaoQuery.Param("id", id)) > 0;
         }
 
         public bool DeleteByTidAndGid(string tid, string gid)
         {
-            return MaintainDao.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :tid and TGL_GROUPID = :gid",
-                MaintainDao.Param("tid", tid), MaintainDao.Param("gid", gid)) > 0;
+            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :tid and TGL_GROUPID = :gid",
+                DaoQuery.Param("tid", tid), DaoQuery.Param("gid", gid)) > 0;
         }
 
         public RoTenantGroupLink QueryByTidAndGid(string tid, string gid)
         {
-            return MaintainDao.QueryOne(Select + "where TGL_TENANTID = :tid and TGL_GROUPID = :gid", Read,
-                MaintainDao.Param("tid", tid), MaintainDao.Param("gid", gid));
+            return DaoQuery.QueryOne(Select + "where TGL_TENANTID = :tid and TGL_GROUPID = :gid", Read,
+                DaoQuery.Param("tid", tid), DaoQuery.Param("gid", gid));
         }
     }
 }

@@ -1,3 +1,4 @@
+using CaltaFen.Nep.DA;
 using System.Collections.Generic;
 using System.Data;
 
@@ -13,33 +14,33 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         private static RoTenantGroup Read(IDataRecord r)
         {
-            return new RoTenantGroup(MaintainDao.Str(r, "TG_ID")) { Title = MaintainDao.Str(r, "TG_TITLE"), ParentId = MaintainDao.Str(r, "TG_PARENTID") };
+            return new RoTenantGroup(DaoQuery.Str(r, "TG_ID")) { Title = DaoQuery.Str(r, "TG_TITLE"), ParentId = DaoQuery.Str(r, "TG_PARENTID") };
         }
 
         public List<RoTenantGroup> GetAllRootGroups()
         {
-            return MaintainDao.Query(Select + "where TG_PARENTID is null or TG_PARENTID = '' order by TG_TITLE", Read);
+            return DaoQuery.Query(Select + "where TG_PARENTID is null or TG_PARENTID = '' order by TG_TITLE", Read);
         }
 
         public List<RoTenantGroup> GetChildrenGroups(string groupId)
         {
-            return MaintainDao.Query(Select + "where TG_PARENTID = :pid order by TG_TITLE", Read, MaintainDao.Param("pid", groupId));
+            return DaoQuery.Query(Select + "where TG_PARENTID = :pid order by TG_TITLE", Read, DaoQuery.Param("pid", groupId));
         }
 
         public List<RoTenant> GetChildrenTenants(string groupId)
         {
-            return MaintainDao.Query("select t.* from RO_TENANT t, RO_TENANTGROUPLINK l where l.TGL_TENANTID = t.TN_ID and l.TGL_GROUPID = :gid order by t.TN_CODE",
-                RoTenantManager.ReadTenant, MaintainDao.Param("gid", groupId));
+            return DaoQuery.Query("select t.* from RO_TENANT t, RO_TENANTGROUPLINK l where l.TGL_TENANTID = t.TN_ID and l.TGL_GROUPID = :gid order by t.TN_CODE",
+                RoTenantManager.ReadTenant, DaoQuery.Param("gid", groupId));
         }
 
         public RoTenantGroup QueryById(string id)
         {
-            return MaintainDao.QueryOne(Select + "where TG_ID = :id", Read, MaintainDao.Param("id", id));
+            return DaoQuery.QueryOne(Select + "where TG_ID = :id", Read, DaoQuery.Param("id", id));
         }
 
         public List<RoTenantGroup> QueryAllGroups()
         {
-            return MaintainDao.Query(Select + "order by TG_TITLE", Read);
+            return DaoQuery.Query(Select + "order by TG_TITLE", Read);
         }
 
         /// <summary>
@@ -47,16 +48,16 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public RoTenantGroup Insert(RoTenantGroup group)
         {
-            group.Id = MaintainDao.NewId(group.Id);
-            MaintainDao.Dao.ExecuteNonQuery("insert into RO_TENANTGROUP (TG_ID, TG_TITLE, TG_PARENTID) values (:id, :title, :pid)",
-                MaintainDao.Param("id", group.Id), MaintainDao.Param("title", group.Title), MaintainDao.Param("pid", group.ParentId));
+            group.Id = DaoQuery.NewId(group.Id);
+            DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANTGROUP (TG_ID, TG_TITLE, TG_PARENTID) values (:id, :title, :pid)",
+                DaoQuery.Param("id", group.Id), DaoQuery.Param("title", group.Title), DaoQuery.Param("pid", group.ParentId));
             return QueryById(group.Id);
         }
 
         public RoTenantGroup Update(RoTenantGroup group)
         {
-            MaintainDao.Dao.ExecuteNonQuery("update RO_TENANTGROUP set TG_TITLE = :title, TG_PARENTID = :pid where TG_ID = :id",
-                MaintainDao.Param("title", group.Title), MaintainDao.Param("pid", group.ParentId), MaintainDao.Param("id", group.Id));
+            DaoQuery.Dao.ExecuteNonQuery("update RO_TENANTGROUP set TG_TITLE = :title, TG_PARENTID = :pid where TG_ID = :id",
+                DaoQuery.Param("title", group.Title), DaoQuery.Param("pid", group.ParentId), DaoQuery.Param("id", group.Id));
             return QueryById(group.Id);
         }
 
@@ -69,8 +70,8 @@ namespace CaltaFen.ROL.Maintain.Tenant
             {
                 DeleteById(child.Id);
             }
-            MaintainDao.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_GROUPID = :gid", MaintainDao.Param("gid", groupId));
-            return MaintainDao.Dao.ExecuteNonQuery("delete from RO_TENANTGROUP where TG_ID = :id", MaintainDao.Param("id", groupId)) > 0;
+            DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_GROUPID = :gid", DaoQuery.Param("gid", groupId));
+            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUP where TG_ID = :id", DaoQuery.Param("id", groupId)) > 0;
         }
     }
 }

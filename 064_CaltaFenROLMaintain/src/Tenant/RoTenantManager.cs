@@ -17,18 +17,18 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         internal static RoTenant ReadTenant(IDataRecord r)
         {
-            string admins = MaintainDao.Str(r, "TN_ADMINS");
-            return new RoTenant(MaintainDao.Str(r, "TN_ID"))
+            string admins = DaoQuery.Str(r, "TN_ADMINS");
+            return new RoTenant(DaoQuery.Str(r, "TN_ID"))
             {
-                Code = MaintainDao.Str(r, "TN_CODE"),
-                Title = MaintainDao.Str(r, "TN_TITLE"),
-                Url = MaintainDao.Str(r, "TN_URL"),
-                PublicKey = MaintainDao.Str(r, "TN_PUBLICKEY"),
-                PrivateKey = MaintainDao.Str(r, "TN_PRIVATEKEY"),
-                AdminPassword = MaintainDao.Str(r, "TN_ADMINPASSWORD"),
-                Info = MaintainDao.Str(r, "TN_INFO"),
-                State = MaintainDao.Int(r, "TN_STATE"),
-                StateInfo = MaintainDao.Str(r, "TN_STATEINFO"),
+                Code = DaoQuery.Str(r, "TN_CODE"),
+                Title = DaoQuery.Str(r, "TN_TITLE"),
+                Url = DaoQuery.Str(r, "TN_URL"),
+                PublicKey = DaoQuery.Str(r, "TN_PUBLICKEY"),
+                PrivateKey = DaoQuery.Str(r, "TN_PRIVATEKEY"),
+                AdminPassword = DaoQuery.Str(r, "TN_ADMINPASSWORD"),
+                Info = DaoQuery.Str(r, "TN_INFO"),
+                State = DaoQuery.Int(r, "TN_STATE"),
+                StateInfo = DaoQuery.Str(r, "TN_STATEINFO"),
                 Administrators = string.IsNullOrEmpty(admins) ? new int[0] : admins.Split(',').Select(int.Parse).ToArray()
             };
         }
@@ -37,17 +37,17 @@ namespace CaltaFen.ROL.Maintain.Tenant
         {
             return new[]
             {
-                MaintainDao.Param("id", t.Id), MaintainDao.Param("code", t.Code), MaintainDao.Param("title", t.Title),
-                MaintainDao.Param("url", t.Url), MaintainDao.Param("pubkey", t.PublicKey), MaintainDao.Param("prikey", t.PrivateKey),
-                MaintainDao.Param("adminpwd", t.AdminPassword), MaintainDao.Param("info", t.Info), MaintainDao.Param("state", t.State),
-                MaintainDao.Param("stateinfo", t.StateInfo),
-                MaintainDao.Param("admins", t.Administrators == null ? string.Empty : string.Join(",", t.Administrators))
+                DaoQuery.Param("id", t.Id), DaoQuery.Param("code", t.Code), DaoQuery.Param("title", t.Title),
+                DaoQuery.Param("url", t.Url), DaoQuery.Param("pubkey", t.PublicKey), DaoQuery.Param("prikey", t.PrivateKey),
+                DaoQuery.Param("adminpwd", t.AdminPassword), DaoQuery.Param("info", t.Info), DaoQuery.Param("state", t.State),
+                DaoQuery.Param("stateinfo", t.StateInfo),
+                DaoQuery.Param("admins", t.Administrators == null ? string.Empty : string.Join(",", t.Administrators))
             };
         }
 
         public RoTenant FindById(string id)
         {
-            return MaintainDao.QueryOne("select " + TenantColumns + " from RO_TENANT where TN_ID = :id", ReadTenant, MaintainDao.Param("id", id));
+            return DaoQuery.QueryOne("select " + TenantColumns + " from RO_TENANT where TN_ID = :id", ReadTenant, DaoQuery.Param("id", id));
         }
 
         /// <summary>
@@ -59,8 +59,8 @@ namespace CaltaFen.ROL.Maintain.Tenant
             {
                 return false;
             }
-            newTenant.Id = MaintainDao.NewId(newTenant.Id);
-            return MaintainDao.Dao.ExecuteNonQuery("insert into RO_TENANT (" + TenantColumns + ") values (:id, :code, :title, :url, :pubkey, :prikey, :adminpwd, :info, :state, :stateinfo, :admins)",
+            newTenant.Id = DaoQuery.NewId(newTenant.Id);
+            return DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANT (" + TenantColumns + ") values (:id, :code, :title, :url, :pubkey, :prikey, :adminpwd, :info, :state, :stateinfo, :admins)",
                 TenantParams(newTenant)) > 0;
         }
 
@@ -69,30 +69,30 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public bool Delete(string tenantId)
         {
-            MaintainDao.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :id", MaintainDao.Param("id", tenantId));
-            return MaintainDao.Dao.ExecuteNonQuery("delete from RO_TENANT where TN_ID = :id", MaintainDao.Param("id", tenantId)) > 0;
+            DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :id", DaoQuery.Param("id", tenantId));
+            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANT where TN_ID = :id", DaoQuery.Param("id", tenantId)) > 0;
         }
 
         public bool Update(RoTenant roTenant)
         {
-            return MaintainDao.Dao.ExecuteNonQuery("update RO_TENANT set TN_CODE = :code, TN_TITLE = :title, TN_URL = :url, TN_PUBLICKEY = :pubkey, TN_PRIVATEKEY = :prikey, " +
+            return DaoQuery.Dao.ExecuteNonQuery("update RO_TENANT set TN_CODE = :code, TN_TITLE = :title, TN_URL = :url, TN_PUBLICKEY = :pubkey, TN_PRIVATEKEY = :prikey, " +
                 "TN_ADMINPASSWORD = :adminpwd, TN_INFO = :info, TN_STATE = :state, TN_STATEINFO = :stateinfo, TN_ADMINS = :admins where TN_ID = :id",
                 TenantParams(roTenant)) > 0;
         }
 
         public RoTenant FindByCode(string code)
         {
-            return MaintainDao.QueryOne("select " + TenantColumns + " from RO_TENANT where TN_CODE = :code", ReadTenant, MaintainDao.Param("code", code));
+            return DaoQuery.QueryOne("select " + TenantColumns + " from RO_TENANT where TN_CODE = :code", ReadTenant, DaoQuery.Param("code", code));
         }
 
         public List<RoTenant> QueryAllTenants()
         {
-            return MaintainDao.Query("select " + TenantColumns + " from RO_TENANT order by TN_CODE", ReadTenant);
+            return DaoQuery.Query("select " + TenantColumns + " from RO_TENANT order by TN_CODE", ReadTenant);
         }
 
         public List<string> QueryAllTenantId()
         {
-            return MaintainDao.Query("select TN_ID from RO_TENANT order by TN_CODE", r => MaintainDao.Str(r, "TN_ID"));
+            return DaoQuery.Query("select TN_ID from RO_TENANT order by TN_CODE", r => DaoQuery.Str(r, "TN_ID"));
         }
 
         public bool IsTenantAdmin(string tenantId, int userId)
@@ -103,25 +103,25 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         private static RoAddToTenantApplication ReadApplication(IDataRecord r)
         {
-            return new RoAddToTenantApplication(MaintainDao.Str(r, "TA_ID"))
+            return new RoAddToTenantApplication(DaoQuery.Str(r, "TA_ID"))
             {
-                Applicant = MaintainDao.Int(r, "TA_APPLICANT"),
-                PersonApproving = MaintainDao.Int(r, "TA_PERSONAPPROVING"),
-                InviteCode = MaintainDao.Str(r, "TA_INVITECODE"),
-                TanantId = MaintainDao.Str(r, "TA_TENANTID"),
-                Description = MaintainDao.Str(r, "TA_DESCRIPTION"),
-                UserName = MaintainDao.Str(r, "TA_USERNAME"),
-                Dwdm = MaintainDao.Str(r, "TA_DWDM"),
-                DwTitle = MaintainDao.Str(r, "TA_DWTITLE"),
-                Dwlx = MaintainDao.Str(r, "TA_DWLX"),
-                Sjdw = MaintainDao.Str(r, "TA_SJDW"),
-                CreateTime = MaintainDao.Date(r, "TA_CREATETIME")
+                Applicant = DaoQuery.Int(r, "TA_APPLICANT"),
+                PersonApproving = DaoQuery.Int(r, "TA_PERSONAPPROVING"),
+                InviteCode = DaoQuery.Str(r, "TA_INVITECODE"),
+                TanantId = DaoQuery.Str(r, "TA_TENANTID"),
+                Description = DaoQuery.Str(r, "TA_DESCRIPTION"),
+                UserName = DaoQuery.Str(r, "TA_USERNAME"),
+                Dwdm = DaoQuery.Str(r, "TA_DWDM"),
+                DwTitle = DaoQuery.Str(r, "TA_DWTITLE"),
+                Dwlx = DaoQuery.Str(r, "TA_DWLX"),
+                Sjdw = DaoQuery.Str(r, "TA_SJDW"),
+                CreateTime = DaoQuery.Date(r, "TA_CREATETIME")
             };
         }
 
         private static List<RoAddToTenantApplication> Applications(string where, params IDaParameter[] parameters)
         {
-            return MaintainDao.Query("select " + ApplicationColumns + " from RO_TENANTAPPLICATION where " + where + " order by TA_CREATETIME", ReadApplication, parameters);
+            return DaoQuery.Query("select " + ApplicationColumns + " from RO_TENANTAPPLICATION where " + where + " order by TA_CREATETIME", ReadApplication, parameters);
         }
 
         private static RoAddToTenantApplication Application(string where, params IDaParameter[] parameters)
@@ -131,22 +131,22 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         public RoAddToTenantApplication FindApplicationById(string appId)
         {
-            return Application("TA_ID = :id", MaintainDao.Param("id", appId));
+            return Application("TA_ID = :id", DaoQuery.Param("id", appId));
         }
 
         public List<RoAddToTenantApplication> QueryApplicationsByApplicant(int applicant)
         {
-            return Applications("TA_APPLICANT = :applicant", MaintainDao.Param("applicant", applicant));
+            return Applications("TA_APPLICANT = :applicant", DaoQuery.Param("applicant", applicant));
         }
 
         public List<RoAddToTenantApplication> QueryApplicantionByTenantIdAndUkey(string tenantId, int ukey)
         {
-            return Applications("TA_TENANTID = :tid and TA_APPLICANT = :ukey", MaintainDao.Param("tid", tenantId), MaintainDao.Param("ukey", ukey));
+            return Applications("TA_TENANTID = :tid and TA_APPLICANT = :ukey", DaoQuery.Param("tid", tenantId), DaoQuery.Param("ukey", ukey));
         }
 
         public List<RoAddToTenantApplication> QueryApplicantionByTenantId(string tenantId)
         {
-            return Applications("TA_TENANTID = :tid", MaintainDao.Param("tid", tenantId));
+            return Applications("TA_TENANTID = :tid", DaoQuery.Param("tid", tenantId));
         }
 
         public List<RoAddToTenantApplication> QueryApplicantionByTenantIDAndUkey(string tenantId, int ukey)
@@ -156,27 +156,27 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         public RoAddToTenantApplication QueryApplicationByInvitecodeAndUkey(string icode, int ukey)
         {
-            return Application("TA_INVITECODE = :icode and TA_APPLICANT = :ukey", MaintainDao.Param("icode", icode), MaintainDao.Param("ukey", ukey));
+            return Application("TA_INVITECODE = :icode and TA_APPLICANT = :ukey", DaoQuery.Param("icode", icode), DaoQuery.Param("ukey", ukey));
         }
 
         public RoAddToTenantApplication QueryApplicationByTenantIdAndUtitle(string tenantid, string utitle)
         {
-            return Application("TA_TENANTID = :tid and TA_USERNAME = :utitle", MaintainDao.Param("tid", tenantid), MaintainDao.Param("utitle", utitle));
+            return Application("TA_TENANTID = :tid and TA_USERNAME = :utitle", DaoQuery.Param("tid", tenantid), DaoQuery.Param("utitle", utitle));
         }
 
         public List<RoAddToTenantApplication> QueryApplicationsByPersonApproving(int personApproving)
         {
-            return Applications("TA_PERSONAPPROVING = :person", MaintainDao.Param("person", personApproving));
+            return Applications("TA_PERSONAPPROVING = :person", DaoQuery.Param("person", personApproving));
         }
 
         private static IDaParameter[] ApplicationParams(RoAddToTenantApplication a)
         {
             return new[]
             {
-                MaintainDao.Param("id", a.Id), MaintainDao.Param("applicant", a.Applicant), MaintainDao.Param("person", a.PersonApproving),
-                MaintainDao.Param("icode", a.InviteCode), MaintainDao.Param("tid", a.TanantId), MaintainDao.Param("descr", a.Description),
-                MaintainDao.Param("uname", a.UserName), MaintainDao.Param("dwdm", a.Dwdm), MaintainDao.Param("dwtitle", a.DwTitle),
-                MaintainDao.Param("dwlx", a.Dwlx), MaintainDao.Param("sjdw", a.Sjdw), MaintainDao.Param("ctime", a.CreateTime)
+                DaoQuery.Param("id", a.Id), DaoQuery.Param("applicant", a.Applicant), DaoQuery.Param("person", a.PersonApproving),
+                DaoQuery.Param("icode", a.InviteCode), DaoQuery.Param("tid", a.TanantId), DaoQuery.Param("descr", a.Description),
+                DaoQuery.Param("uname", a.UserName), DaoQuery.Param("dwdm", a.Dwdm), DaoQuery.Param("dwtitle", a.DwTitle),
+                DaoQuery.Param("dwlx", a.Dwlx), DaoQuery.Param("sjdw", a.Sjdw), DaoQuery.Param("ctime", a.CreateTime)
             };
         }
 
@@ -185,12 +185,12 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public RoAddToTenantApplication InsertApplication(RoAddToTenantApplication application)
         {
-            application.Id = MaintainDao.NewId(application.Id);
+            application.Id = DaoQuery.NewId(application.Id);
             if (application.CreateTime == DateTime.MinValue)
             {
                 application.CreateTime = DateTime.Now;
             }
-            MaintainDao.Dao.ExecuteNonQuery("insert into RO_TENANTAPPLICATION (" + ApplicationColumns + ") values (:id, :applicant, :person, :icode, :tid, :descr, :uname, :dwdm, :dwtitle, :dwlx, :sjdw, :ctime)",
+            DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANTAPPLICATION (" + ApplicationColumns + ") values (:id, :applicant, :person, :icode, :tid, :descr, :uname, :dwdm, :dwtitle, :dwlx, :sjdw, :ctime)",
                 ApplicationParams(application));
             return FindApplicationById(application.Id);
         }
@@ -200,7 +200,7 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public RoAddToTenantApplication UpdateApplication(RoAddToTenantApplication application)
         {
-            MaintainDao.Dao.ExecuteNonQuery("update RO_TENANTAPPLICATION set TA_APPLICANT = :applicant, TA_PERSONAPPROVING = :person, TA_INVITECODE = :icode, TA_TENANTID = :tid, " +
+            DaoQuery.Dao.ExecuteNonQuery("update RO_TENANTAPPLICATION set TA_APPLICANT = :applicant, TA_PERSONAPPROVING = :person, TA_INVITECODE = :icode, TA_TENANTID = :tid, " +
                 "TA_DESCRIPTION = :descr, TA_USERNAME = :uname, TA_DWDM = :dwdm, TA_DWTITLE = :dwtitle, TA_DWLX = :dwlx, TA_SJDW = :sjdw, TA_CREATETIME = :ctime where TA_ID = :id",
                 ApplicationParams(application));
             return FindApplicationById(application.Id);
@@ -208,7 +208,7 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         public bool DeleteApplicationById(string applicationId)
         {
-            return MaintainDao.Dao.ExecuteNonQuery("delete from RO_TENANTAPPLICATION where TA_ID = :id", MaintainDao.Param("id", applicationId)) > 0;
+            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTAPPLICATION where TA_ID = :id", DaoQuery.Param("id", applicationId)) > 0;
         }
     }
 }

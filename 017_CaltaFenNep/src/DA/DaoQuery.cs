@@ -2,15 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using CaltaFen.Nep;
-using CaltaFen.Nep.DA;
 
-namespace CaltaFen.ROL.Maintain
+namespace CaltaFen.Nep.DA
 {
     /// <summary>
-    /// 维护服务各管理类共用的数据访问：当前上下文的 Dao、按值类型生成的参数、逐行读出的列表。
+    /// 服务端各管理类共用的数据访问：当前上下文的 Dao、按值类型生成的参数、逐行读出的列表。
     /// 语句中的参数写作 :名称。
     /// </summary>
-    internal static class MaintainDao
+    internal static class DaoQuery
     {
         internal static IDao Dao
         {
