@@ -31,12 +31,12 @@ namespace CaltaFen.ROL.CFS.Service.Common
         }
 
         /// <summary>
-        /// 体系科目表中现行版本（没有结束版本）的科目，按代码排列；体系不存在或没有科目表时为空
+        /// 体系科目表中现行版本（没有结束版本）的科目，按代码排列；体系号不大于 0 时为空
         /// </summary>
         public List<Subject> GetDefaultSubjectVersion(int cldId)
         {
             string table = CFSTableProvider.GetSubjectTableNameByTaskAndCldSystemId(cldId, CfsParamType.cfs_Runtime);
-            if (table.Length == 0 || !DaoQuery.Dao.ExistsTable(table))
+            if (table.Length == 0)
             {
                 return new List<Subject>();
             }
