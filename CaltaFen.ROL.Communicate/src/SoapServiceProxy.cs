@@ -88,7 +88,9 @@ namespace CaltaFen.ROL.Communicate
             {
                 if (!parameters[i].IsOut)
                 {
-                    requestValues.Add(args[i]);
+                    Type type = parameters[i].ParameterType.IsByRef ? parameters[i].ParameterType.GetElementType() : parameters[i].ParameterType;
+                    Type wire = WireType(type);
+                    requestValues.Add(wire != type && args[i] != null && !wire.IsInstanceOfType(args[i]) ? Activator.CreateInstance(wire, args[i]) : args[i]);
                 }
             }
 
@@ -187,6 +189,23 @@ namespace CaltaFen.ROL.Communicate
         }
 
         /// <summary>
+        /// 传输所用的类型：XmlSerializer 不能序列化接口，IList&lt;T&gt;、ICollection&lt;T&gt;、IEnumerable&lt;T&gt;
+        /// 以 List&lt;T&gt; 传输（与服务端返回 List&lt;T&gt; 的形式相同），其余类型不变
+        /// </summary>
+        private static Type WireType(Type type)
+        {
+            if (type.IsInterface && type.IsGenericType)
+            {
+                Type list = typeof(List<>).MakeGenericType(type.GetGenericArguments());
+                if (type.GetGenericArguments().Length == 1 && type.IsAssignableFrom(list))
+                {
+                    return list;
+                }
+            }
+            return type;
+        }
+
+        /// <summary>
         /// 方法的请求与应答序列化器，第一次调用时生成并缓存
         /// </summary>
         private static XmlSerializer[] GetSerializers(MethodInfo method, ParameterInfo[] parameters)
@@ -202,11 +221,11 @@ namespace CaltaFen.ROL.Communicate
                 List<XmlReflectionMember> responseMembers = new List<XmlReflectionMember>();
                 if (method.ReturnType != typeof(void))
                 {
-                    responseMembers.Add(new XmlReflectionMember { MemberName = method.Name + "Result", MemberType = method.ReturnType });
+                    responseMembers.Add(new XmlReflectionMember { MemberName = method.Name + "Result", MemberType = WireType(method.ReturnType) });
                 }
                 foreach (ParameterInfo parameter in parameters)
                 {
-                    Type type = parameter.ParameterType.IsByRef ? parameter.ParameterType.GetElementType() : parameter.ParameterType;
+                    Type type = WireType(parameter.ParameterType.IsByRef ? parameter.ParameterType.GetElementType() : parameter.ParameterType);
                     if (!parameter.IsOut)
                     {
                         requestMembers.Add(new XmlReflectionMember { MemberName = parameter.Name, MemberType = type });
