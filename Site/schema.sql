@@ -1,5 +1,5 @@
 -- issue 25: the consolidation (027) and maintenance (064) services
--- consolidation systems, rule groups, rules, rule details, work-paper styles, company versions, calc status
+-- consolidation systems, rule groups, rules, rule details, work-paper styles, companies and company versions, calc status
 -- (names as CfsTableFieldConst gives them; a system's subjects are in its own table CFS_SUB_<system id>)
 CREATE TABLE CFS_CldSysInfo (Ccsi_Id INT PRIMARY KEY, Ccsi_Title VARCHAR(200), Ccsi_Desc VARCHAR(500), Ccsi_Order VARCHAR(50), Ccsi_Options VARCHAR(4000), Td_Id INT, Tsk_Id INT, CCSI_FROMPERIOD VARCHAR(20), CCSI_TOPERIOD VARCHAR(20));
 CREATE TABLE CFS_CldRuleGroup (CCRG_ID INT PRIMARY KEY, CCSI_ID INT, CCRG_PARENT INT, CCRG_TITLE VARCHAR(200), CCRG_DESC VARCHAR(500), CCRG_ORDER VARCHAR(50));
@@ -7,6 +7,7 @@ CREATE TABLE CFS_CLDRules (Ccr_Id INT PRIMARY KEY, Ccrg_Id INT, Ccr_Title VARCHA
 CREATE TABLE CFS_CldRuleDetail (Ccrd_Id INT PRIMARY KEY, Ccr_Id INT, Ccrd_Subcode VARCHAR(50), Ccrd_Direct INT, Ccrd_Formula VARCHAR(2000), Ccrd_Range INT, DWZDM INT, Td_Id INT, Ccrd_ProductCode VARCHAR(50), Ccrd_Order VARCHAR(50));
 CREATE TABLE CFS_WorkPaperTable (Cwpt_Id INT PRIMARY KEY, Ccsi_Id INT, Cwpt_Title VARCHAR(200), Cwpt_Desc VARCHAR(500), Cwpt_Order VARCHAR(50));
 CREATE TABLE CFS_WptDetail (Cwptd_Id INT PRIMARY KEY, Cwpt_Id INT, Cwptd_Subtype INT, Cwptd_Subcode VARCHAR(50), Cwptd_Subtitle VARCHAR(200), Fd_Id VARCHAR(50), Cwptd_Formula VARCHAR(2000), Cwptd_Order VARCHAR(50));
+CREATE TABLE CFS_CldCompanies (Cccp_Id INT PRIMARY KEY, Cccs_Id INT, Cccm_Compcode VARCHAR(50), Cccp_Parentcode VARCHAR(50), Cccp_Selfcomp VARCHAR(50), Cccp_Incode VARCHAR(50), Cccp_Margincomp VARCHAR(50), Cccp_Order VARCHAR(50), Cccp_Autochildren INT, Cccp_Investtype INT);
 CREATE TABLE CFS_CldCompSolution (Cccs_Id INT PRIMARY KEY, Cccs_Title VARCHAR(200), Tsk_Id INT, Cccs_Fromperiod VARCHAR(20), Cccs_Toperiod VARCHAR(20));
 CREATE TABLE CFS_CompCldStatus (Cccs_Id INT, DWZDM VARCHAR(50), Ccct_Curperiod VARCHAR(20), Ccct_Calcstatus INT, Ccct_Cldstatus INT, Ccct_Cctstatus INT, UKEY INT, Cccs_Time DATETIME, Cccs_Rules VARCHAR(2000));
 -- maintenance console accounts, SMS gateway settings and log, tenants, tenant groups and their links, applications to join a tenant

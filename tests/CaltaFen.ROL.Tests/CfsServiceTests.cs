@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.CFS.Service.Common;
+using CaltaFen.ROL.CFS.Service.Company;
 using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.Maintain;
 using CaltaFen.ROL.Maintain.SMS;
@@ -222,6 +223,51 @@ namespace CaltaFen.ROL.Tests
             Assert.False(items[1].IsCalcType);
             Assert.Equal("[1122]-[2202]", items[1].Formula);
             Assert.Empty(otherSystem);
+        }
+
+        /// <summary>
+        /// 027: the company version a task uses in a period, the consolidating company's own and
+        /// margin companies in that version (none for a company not in it), its children, and the
+        /// last calculation status of a company in any version with the user who ran it.
+        /// </summary>
+        [Fact]
+        public void CompanyVersionsCompaniesAndCalcStatus_AreReadForThePeriod()
+        {
+            CldProject[] versions = null;
+            CfsCompanyInfo info = null, missing = null;
+            List<CfsCompany> children = null;
+            CompCldStatus status = null, none = new CompCldStatus();
+            InSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CldCompSolution values (1, '2025版', 12, '202501', '202512')");
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CldCompSolution values (2, '2026版', 12, '202601', null)");
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Selfcomp, Cccp_Margincomp, Cccp_Order) values (1, 1, 'G', null, 'G00', null, '1')");
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Selfcomp, Cccp_Margincomp, Cccp_Order) values (2, 2, 'G', null, 'G00', 'G01', '1')");
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Selfcomp, Cccp_Margincomp, Cccp_Order) values (3, 2, 'A', 'G', 'A00', 'A01', '2')");
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Order) values (4, 2, 'A1', 'A', '3')");
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_USERS (UKEY INTEGER, UTITLE TEXT)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_USERS values (4, '张三')");
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CompCldStatus values (1, 'G', '202606', 1, 0, 2, 4, '2026-06-30 10:00:00', '5')");
+                ctx.Dao.ExecuteNonQuery("insert into CFS_CompCldStatus values (2, 'G', '202606', 1, 1, 1, 4, '2026-07-01 09:30:00', '5')");
+
+                versions = new ManualCalcOpProvider().GetCompanyVersions(12, "202606");
+                var companies = new CompanyQueryController();
+                info = companies.GetCompanyInfoByCode(12, "202606", "DA", 0, 3, "G");
+                missing = companies.GetCompanyInfoByCode(12, "202606", "DA", 0, 3, "X");
+                children = companies.GetAllChildrenCompanys(12, "202606", "DA", 2, 3, "G", false);
+                status = new ManualCalcOpProvider().GetCompCldStatus("G", "202606", -1, 12, "DA");
+                none = new ManualCalcOpProvider().GetCompCldStatus("A", "202606", -1, 12, "DA");
+            });
+            Assert.Equal("2026版", versions.Single().Name);
+            Assert.Equal("G00", info.SeftCompany.Code);
+            Assert.Equal("G01", info.MarginCompany.Code);
+            Assert.Null(missing.SeftCompany);
+            Assert.Null(missing.MarginCompany);
+            Assert.Equal(new[] { "A<G", "A1<A" }, children.Select(c => c.Code + "<" + c.ParentCode).ToArray());
+            Assert.Null(children[0].MarginCode);
+            Assert.Equal(1, status.Ccct_Cctstatus);
+            Assert.Equal("张三", status.UserName);
+            Assert.Null(none);
         }
 
         private static CaltaFen.Nep.DA.IDaParameter DaoParam(IContext ctx, string name, object value)
