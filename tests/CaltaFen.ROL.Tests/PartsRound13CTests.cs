@@ -152,11 +152,11 @@ namespace CaltaFen.ROL.Tests
         /// The central service settings MaintainProxy reads (written to the test config's
         /// appSettings), and a fresh login state.
         /// </summary>
-        private static void CenterService(string url)
+        internal static void CenterService(string url, string name = "maint", string password = "pw1")
         {
             TestConfig.UseClientConfig();
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            foreach (var setting in new[] { new[] { "CenterService.Name", "maint" }, new[] { "CenterService.Password", "pw1" }, new[] { "CenterService.Url", url } })
+            foreach (var setting in new[] { new[] { "CenterService.Name", name }, new[] { "CenterService.Password", password }, new[] { "CenterService.Url", url } })
             {
                 config.AppSettings.Settings.Remove(setting[0]);
                 config.AppSettings.Settings.Add(setting[0], setting[1]);
