@@ -19,7 +19,7 @@ namespace CaltaFen.ROL.Maintain
 
         public bool CheckLogin(string code, string password)
         {
-            object count = DaoQuery.Dao.ExecuteScalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :code and MU_PWD = :pwd",
+            object count = DaoQuery.Scalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :code and MU_PWD = :pwd",
                 DaoQuery.Param("code", code), DaoQuery.Param("pwd", password ?? string.Empty));
             return System.Convert.ToInt32(count) > 0;
         }
@@ -31,13 +31,13 @@ namespace CaltaFen.ROL.Maintain
 
         public bool UpdateUser(MaintainUsers aUsers)
         {
-            return DaoQuery.Dao.ExecuteNonQuery("update MAINTAIN_USERS set MU_PWD = :pwd where MU_USERNAME = :name",
+            return DaoQuery.Execute("update MAINTAIN_USERS set MU_PWD = :pwd where MU_USERNAME = :name",
                 DaoQuery.Param("pwd", aUsers.Pwd ?? string.Empty), DaoQuery.Param("name", aUsers.UserName)) > 0;
         }
 
         public bool DeleteUser(string aUsersName)
         {
-            return DaoQuery.Dao.ExecuteNonQuery("delete from MAINTAIN_USERS where MU_USERNAME = :name", DaoQuery.Param("name", aUsersName)) > 0;
+            return DaoQuery.Execute("delete from MAINTAIN_USERS where MU_USERNAME = :name", DaoQuery.Param("name", aUsersName)) > 0;
         }
 
         /// <summary>
@@ -49,12 +49,12 @@ namespace CaltaFen.ROL.Maintain
             {
                 return false;
             }
-            object count = DaoQuery.Dao.ExecuteScalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :name", DaoQuery.Param("name", aUser.UserName));
+            object count = DaoQuery.Scalar("select count(*) from MAINTAIN_USERS where MU_USERNAME = :name", DaoQuery.Param("name", aUser.UserName));
             if (System.Convert.ToInt32(count) > 0)
             {
                 return false;
             }
-            return DaoQuery.Dao.ExecuteNonQuery("insert into MAINTAIN_USERS (" + Columns + ") values (:name, :pwd)",
+            return DaoQuery.Execute("insert into MAINTAIN_USERS (" + Columns + ") values (:name, :pwd)",
                 DaoQuery.Param("name", aUser.UserName), DaoQuery.Param("pwd", aUser.Pwd ?? string.Empty)) > 0;
         }
     }

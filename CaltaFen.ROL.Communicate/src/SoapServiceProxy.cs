@@ -238,7 +238,8 @@ namespace CaltaFen.ROL.Communicate
                 XmlReflectionImporter importer = new XmlReflectionImporter(ServiceNamespace);
                 XmlMembersMapping requestMapping = importer.ImportMembersMapping(method.Name, ServiceNamespace, requestMembers.ToArray(), true);
                 XmlMembersMapping responseMapping = importer.ImportMembersMapping(method.Name + "Response", ServiceNamespace, responseMembers.ToArray(), true);
-                serializers = XmlSerializer.FromMappings(new XmlMapping[] { requestMapping, responseMapping });
+                // 请求与应答各建一个：同一类型既是参数又是返回值时，Mono 在一次建两个映射时报键重复
+                serializers = new[] { XmlSerializer.FromMappings(new XmlMapping[] { requestMapping })[0], XmlSerializer.FromMappings(new XmlMapping[] { responseMapping })[0] };
                 _serializers.Add(method, serializers);
                 return serializers;
             }

@@ -42,7 +42,8 @@ namespace CaltaFen.ROL.Tests
             {
                 foreach (string statement in SchemaSection(25))
                 {
-                    ctx.Dao.ExecuteNonQuery(Regex.Replace(statement, "^CREATE TABLE", "create\ntable"));
+                    // (SQLite numbers a primary key itself, and knows no AUTO_INCREMENT)
+                    ctx.Dao.ExecuteNonQuery(Regex.Replace(statement, "^CREATE TABLE", "create\ntable").Replace(" AUTO_INCREMENT", string.Empty));
                 }
                 work(ctx);
             });

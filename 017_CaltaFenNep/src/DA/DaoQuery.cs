@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Text.RegularExpressions;
 using CaltaFen.Nep;
 
 namespace CaltaFen.Nep.DA
 {
     /// <summary>
     /// 服务端各管理类共用的数据访问：当前上下文的 Dao、按值类型生成的参数、逐行读出的列表。
-    /// 语句中的参数写作 :名称。
+    /// 语句中的参数写作 :名称，执行时换为数据库的参数标记（IDao.DatabaseParameterToken）。
     /// </summary>
     internal static class DaoQuery
     {
@@ -25,10 +26,29 @@ namespace CaltaFen.Nep.DA
             return param;
         }
 
+        /// <summary>
+        /// 语句中的 :名称 换为数据库的参数标记
+        /// </summary>
+        internal static string Sql(string sql)
+        {
+            string token = Dao.DatabaseParameterToken;
+            return token == ":" ? sql : Regex.Replace(sql, @"(?<![\w:]):(\w+)", m => token + m.Groups[1].Value);
+        }
+
+        internal static int Execute(string sql, params IDaParameter[] parameters)
+        {
+            return Dao.ExecuteNonQuery(Sql(sql), parameters);
+        }
+
+        internal static object Scalar(string sql, params IDaParameter[] parameters)
+        {
+            return Dao.ExecuteScalar(Sql(sql), parameters);
+        }
+
         internal static List<T> Query<T>(string sql, Func<IDataRecord, T> read, params IDaParameter[] parameters)
         {
             List<T> list = new List<T>();
-            using (IDaReader reader = Dao.ExecuteReader(sql, parameters))
+            using (IDaReader reader = Dao.ExecuteReader(Sql(sql), parameters))
             {
                 while (reader.Read())
                 {

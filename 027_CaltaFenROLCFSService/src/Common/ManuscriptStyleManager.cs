@@ -64,7 +64,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
         /// </summary>
         public List<SubjectItem> GetSubjectIItems(int cldSystemId, int manuscriptStyleId)
         {
-            object owner = DaoQuery.Dao.ExecuteScalar("select " + CfsTableFieldConst.WPT_CCSI_ID + " from " + CfsTableFieldConst.WorkPaperTableTableName + " where " +
+            object owner = DaoQuery.Scalar("select " + CfsTableFieldConst.WPT_CCSI_ID + " from " + CfsTableFieldConst.WorkPaperTableTableName + " where " +
                 CfsTableFieldConst.WPT_CWPT_ID + " = :sid", DaoQuery.Param("sid", manuscriptStyleId));
             if (owner == null || System.Convert.ToInt32(owner) != cldSystemId)
             {

@@ -47,7 +47,7 @@ namespace CaltaFen.ROL.Maintain.SMS
             foreach (MsgLog m in msg)
             {
                 m.Key = DaoQuery.NewId(m.Key);
-                DaoQuery.Dao.ExecuteNonQuery("insert into RO_MSGLOG (" + Columns + ") values (:k, :sp, :gp, :t, :m, :tn, :r, :u, :c, :q, :f, :sd, :s, :cost, :cg, :ld)",
+                DaoQuery.Execute("insert into RO_MSGLOG (" + Columns + ") values (:k, :sp, :gp, :t, :m, :tn, :r, :u, :c, :q, :f, :sd, :s, :cost, :cg, :ld)",
                     DaoQuery.Param("k", m.Key), DaoQuery.Param("sp", m.SendermobilePhone), DaoQuery.Param("gp", m.GetermobilePhone),
                     DaoQuery.Param("t", m.Type), DaoQuery.Param("m", m.Module), DaoQuery.Param("tn", m.Tenant), DaoQuery.Param("r", m.Receiver),
                     DaoQuery.Param("u", m.UserName), DaoQuery.Param("c", m.MsgContent), DaoQuery.Param("q", m.QFTS), DaoQuery.Param("f", m.FailName),

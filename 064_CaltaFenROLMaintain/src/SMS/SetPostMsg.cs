@@ -11,11 +11,11 @@ namespace CaltaFen.ROL.Maintain.SMS
         /// </summary>
         public bool Update(PostSMS msg)
         {
-            object count = DaoQuery.Dao.ExecuteScalar("select count(*) from MAINTAIN_POSTSMS");
+            object count = DaoQuery.Scalar("select count(*) from MAINTAIN_POSTSMS");
             string sql = System.Convert.ToInt32(count) > 0
                 ? "update MAINTAIN_POSTSMS set PS_NETWORKAD = :ad, PS_PORTNUMBER = :port, PS_USERNAME = :name, PS_PASSWORD = :pwd"
                 : "insert into MAINTAIN_POSTSMS (PS_NETWORKAD, PS_PORTNUMBER, PS_USERNAME, PS_PASSWORD) values (:ad, :port, :name, :pwd)";
-            return DaoQuery.Dao.ExecuteNonQuery(sql, DaoQuery.Param("ad", msg.NetWorkAd), DaoQuery.Param("port", msg.PortNumber),
+            return DaoQuery.Execute(sql, DaoQuery.Param("ad", msg.NetWorkAd), DaoQuery.Param("port", msg.PortNumber),
                 DaoQuery.Param("name", msg.UserName), DaoQuery.Param("pwd", msg.PassWord)) > 0;
         }
 

@@ -43,14 +43,14 @@ namespace CaltaFen.ROL.Maintain.Tenant
                 return existing;
             }
             link.Id = DaoQuery.NewId(link.Id);
-            DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANTGROUPLINK (TGL_ID, TGL_GROUPID, TGL_TENANTID) values (:id, :gid, :tid)",
+            DaoQuery.Execute("insert into RO_TENANTGROUPLINK (TGL_ID, TGL_GROUPID, TGL_TENANTID) values (:id, :gid, :tid)",
                 DaoQuery.Param("id", link.Id), DaoQuery.Param("gid", link.GroupId), DaoQuery.Param("tid", link.TenantId));
             return QueryById(link.Id);
         }
 
         public RoTenantGroupLink Update(RoTenantGroupLink link)
         {
-            DaoQuery.Dao.ExecuteNonQuery("update RO_TENANTGROUPLINK set TGL_GROUPID = :gid, TGL_TENANTID = :tid where TGL_ID = :id",
+            DaoQuery.Execute("update RO_TENANTGROUPLINK set TGL_GROUPID = :gid, TGL_TENANTID = :tid where TGL_ID = :id",
                 DaoQuery.Param("gid", link.GroupId), DaoQuery.Param("tid", link.TenantId), DaoQuery.Param("id", link.Id));
             return QueryById(link.Id);
         }
@@ -65,12 +65,12 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         public bool DeleteById(string id)
         {
-            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_ID = :id", DaoQuery.Param("id", id)) > 0;
+            return DaoQuery.Execute("delete from RO_TENANTGROUPLINK where TGL_ID = :id", DaoQuery.Param("id", id)) > 0;
         }
 
         public bool DeleteByTidAndGid(string tid, string gid)
         {
-            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :tid and TGL_GROUPID = :gid",
+            return DaoQuery.Execute("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :tid and TGL_GROUPID = :gid",
                 DaoQuery.Param("tid", tid), DaoQuery.Param("gid", gid)) > 0;
         }
 

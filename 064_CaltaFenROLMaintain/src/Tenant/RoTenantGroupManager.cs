@@ -49,14 +49,14 @@ namespace CaltaFen.ROL.Maintain.Tenant
         public RoTenantGroup Insert(RoTenantGroup group)
         {
             group.Id = DaoQuery.NewId(group.Id);
-            DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANTGROUP (TG_ID, TG_TITLE, TG_PARENTID) values (:id, :title, :pid)",
+            DaoQuery.Execute("insert into RO_TENANTGROUP (TG_ID, TG_TITLE, TG_PARENTID) values (:id, :title, :pid)",
                 DaoQuery.Param("id", group.Id), DaoQuery.Param("title", group.Title), DaoQuery.Param("pid", group.ParentId));
             return QueryById(group.Id);
         }
 
         public RoTenantGroup Update(RoTenantGroup group)
         {
-            DaoQuery.Dao.ExecuteNonQuery("update RO_TENANTGROUP set TG_TITLE = :title, TG_PARENTID = :pid where TG_ID = :id",
+            DaoQuery.Execute("update RO_TENANTGROUP set TG_TITLE = :title, TG_PARENTID = :pid where TG_ID = :id",
                 DaoQuery.Param("title", group.Title), DaoQuery.Param("pid", group.ParentId), DaoQuery.Param("id", group.Id));
             return QueryById(group.Id);
         }
@@ -70,8 +70,8 @@ namespace CaltaFen.ROL.Maintain.Tenant
             {
                 DeleteById(child.Id);
             }
-            DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_GROUPID = :gid", DaoQuery.Param("gid", groupId));
-            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUP where TG_ID = :id", DaoQuery.Param("id", groupId)) > 0;
+            DaoQuery.Execute("delete from RO_TENANTGROUPLINK where TGL_GROUPID = :gid", DaoQuery.Param("gid", groupId));
+            return DaoQuery.Execute("delete from RO_TENANTGROUP where TG_ID = :id", DaoQuery.Param("id", groupId)) > 0;
         }
     }
 }

@@ -60,7 +60,7 @@ namespace CaltaFen.ROL.Maintain.Tenant
                 return false;
             }
             newTenant.Id = DaoQuery.NewId(newTenant.Id);
-            return DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANT (" + TenantColumns + ") values (:id, :code, :title, :url, :pubkey, :prikey, :adminpwd, :info, :state, :stateinfo, :admins)",
+            return DaoQuery.Execute("insert into RO_TENANT (" + TenantColumns + ") values (:id, :code, :title, :url, :pubkey, :prikey, :adminpwd, :info, :state, :stateinfo, :admins)",
                 TenantParams(newTenant)) > 0;
         }
 
@@ -69,13 +69,13 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public bool Delete(string tenantId)
         {
-            DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :id", DaoQuery.Param("id", tenantId));
-            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANT where TN_ID = :id", DaoQuery.Param("id", tenantId)) > 0;
+            DaoQuery.Execute("delete from RO_TENANTGROUPLINK where TGL_TENANTID = :id", DaoQuery.Param("id", tenantId));
+            return DaoQuery.Execute("delete from RO_TENANT where TN_ID = :id", DaoQuery.Param("id", tenantId)) > 0;
         }
 
         public bool Update(RoTenant roTenant)
         {
-            return DaoQuery.Dao.ExecuteNonQuery("update RO_TENANT set TN_CODE = :code, TN_TITLE = :title, TN_URL = :url, TN_PUBLICKEY = :pubkey, TN_PRIVATEKEY = :prikey, " +
+            return DaoQuery.Execute("update RO_TENANT set TN_CODE = :code, TN_TITLE = :title, TN_URL = :url, TN_PUBLICKEY = :pubkey, TN_PRIVATEKEY = :prikey, " +
                 "TN_ADMINPASSWORD = :adminpwd, TN_INFO = :info, TN_STATE = :state, TN_STATEINFO = :stateinfo, TN_ADMINS = :admins where TN_ID = :id",
                 TenantParams(roTenant)) > 0;
         }
@@ -190,7 +190,7 @@ namespace CaltaFen.ROL.Maintain.Tenant
             {
                 application.CreateTime = DateTime.Now;
             }
-            DaoQuery.Dao.ExecuteNonQuery("insert into RO_TENANTAPPLICATION (" + ApplicationColumns + ") values (:id, :applicant, :person, :icode, :tid, :descr, :uname, :dwdm, :dwtitle, :dwlx, :sjdw, :ctime)",
+            DaoQuery.Execute("insert into RO_TENANTAPPLICATION (" + ApplicationColumns + ") values (:id, :applicant, :person, :icode, :tid, :descr, :uname, :dwdm, :dwtitle, :dwlx, :sjdw, :ctime)",
                 ApplicationParams(application));
             return FindApplicationById(application.Id);
         }
@@ -200,7 +200,7 @@ namespace CaltaFen.ROL.Maintain.Tenant
         /// </summary>
         public RoAddToTenantApplication UpdateApplication(RoAddToTenantApplication application)
         {
-            DaoQuery.Dao.ExecuteNonQuery("update RO_TENANTAPPLICATION set TA_APPLICANT = :applicant, TA_PERSONAPPROVING = :person, TA_INVITECODE = :icode, TA_TENANTID = :tid, " +
+            DaoQuery.Execute("update RO_TENANTAPPLICATION set TA_APPLICANT = :applicant, TA_PERSONAPPROVING = :person, TA_INVITECODE = :icode, TA_TENANTID = :tid, " +
                 "TA_DESCRIPTION = :descr, TA_USERNAME = :uname, TA_DWDM = :dwdm, TA_DWTITLE = :dwtitle, TA_DWLX = :dwlx, TA_SJDW = :sjdw, TA_CREATETIME = :ctime where TA_ID = :id",
                 ApplicationParams(application));
             return FindApplicationById(application.Id);
@@ -208,7 +208,7 @@ namespace CaltaFen.ROL.Maintain.Tenant
 
         public bool DeleteApplicationById(string applicationId)
         {
-            return DaoQuery.Dao.ExecuteNonQuery("delete from RO_TENANTAPPLICATION where TA_ID = :id", DaoQuery.Param("id", applicationId)) > 0;
+            return DaoQuery.Execute("delete from RO_TENANTAPPLICATION where TA_ID = :id", DaoQuery.Param("id", applicationId)) > 0;
         }
     }
 }

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Web.Security;
+using System.Web.Services.Protocols;
+using CaltaFen.ROL.CFS.Service.Common;
+using CaltaFen.ROL.CFS.Service.Entities;
+using CaltaFen.ROL.Client.CFS.Task.Task;
+using CaltaFen.ROL.Client.CFS.Task.Web_References;
+using CaltaFen.ROL.Communicate;
+using CaltaFen.ROL.Maintain;
+using CaltaFen.ROL.Maintain.SMS;
+using CaltaFen.ROL.Maintain.Tenant;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Issue 25 against the running site: the consolidation client's callers (029) and the
+    /// maintenance client (064) reach webservice/*.asmx over SOAP, and the multi-stage reject
+    /// reaches MultiStageWebService/MSDReject.asmx through 053's own proxy.
+    /// </summary>
+    [Collection("Site")]
+    public class SiteCfsTests
+    {
+        private static readonly string AdminPassword = FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5");
+        private readonly SiteFixture _site;
+
+        public SiteCfsTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>
+        /// 029: the calculation window's calls (ManualCalcServiceNew) and the work-paper task
+        /// (WorkPaperTask, CttSIHandler) against a consolidation system of task 12 in the site's
+        /// database: the system of a period (none outside its periods: the data-entry plug-in's
+        /// "没有关联体系"), its rule groups and the last calculation status of a company; the
+        /// work-paper settings: subjects in force, rules of the investment kind with their details,
+        /// work-paper styles and their rows; and whether the system shows company codes (not for
+        /// a system that does not exist).
+        /// </summary>
+        [Fact]
+        public void ConsolidationClient_ReadsTheSystemItsRulesAndWorkPaperSettingsFromTheSite()
+        {
+            _site.ExecuteSql(
+                "DELETE FROM CFS_CldSysInfo; DELETE FROM CFS_CldRuleGroup; DELETE FROM CFS_CLDRules; DELETE FROM CFS_CldRuleDetail; DELETE FROM CFS_WorkPaperTable; DELETE FROM CFS_WptDetail; DELETE FROM CFS_CompCldStatus;\n" +
+                "INSERT INTO CFS_CldSysInfo (Ccsi_Id, Ccsi_Title, Ccsi_Order, Ccsi_Options, Td_Id, Tsk_Id, CCSI_FROMPERIOD, CCSI_TOPERIOD) VALUES (3, '集团合并', '1', '" +
+                    CldSystemManager.SerializeOptions(new Options { IsShowCorpCode = true }).Replace("'", "''") + "', 0, 12, '202601', '202612');\n" +
+                "DROP TABLE IF EXISTS CFS_SUB_3;\n" +
+                "CREATE TABLE CFS_SUB_3 (Cfs_T1_Code VARCHAR2(50), Cfs_T1_Title VARCHAR2(200), Cfs_T1_Level NUMBER(10), Cfs_T1_Method NUMBER(10), Cfs_T1_Parent VARCHAR2(50), Cfs_T1_Enabled NUMBER(1), " +
+                    "Cfs_T1_Direct NUMBER(10), Cfs_T1_Endprdfield VARCHAR2(50), Cfs_T1_Fromprdfield VARCHAR2(50), Cfs_T1_Subtype NUMBER(10), Cfs_T1_EnumType NUMBER(10), Sys_Ver_Begin NUMBER(10), Sys_Ver_End NUMBER(10));\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('1122', '应收账款', 2, 0, '1', 1, 0, 'QM', 'QC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('2202', '应付账款', 2, 0, '2', 1, 1, 'QM', 'QC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_CldRuleGroup (CCRG_ID, CCSI_ID, CCRG_PARENT, CCRG_TITLE, CCRG_ORDER) VALUES (5, 3, 0, '投资抵销', '1');\n" +
+                "INSERT INTO CFS_CLDRules (Ccr_Id, Ccrg_Id, Ccr_Title, Ccr_Methed, Ccr_Isenable, Ccr_Order) VALUES (51, 5, '长期股权投资', " + (int)RuleType.Own + ", 1, '1');\n" +
+                "INSERT INTO CFS_CLDRules (Ccr_Id, Ccrg_Id, Ccr_Title, Ccr_Methed, Ccr_Isenable, Ccr_Order) VALUES (52, 5, '内部往来', 0, 1, '2');\n" +
+                "INSERT INTO CFS_CldRuleDetail (Ccrd_Id, Ccr_Id, Ccrd_Subcode, Ccrd_Direct, Ccrd_Order) VALUES (511, 51, '1122', 0, '1');\n" +
+                "INSERT INTO CFS_WorkPaperTable (Cwpt_Id, Ccsi_Id, Cwpt_Title, Cwpt_Order) VALUES (8, 3, '往来底稿', '1');\n" +
+                "INSERT INTO CFS_WptDetail (Cwptd_Id, Cwpt_Id, Cwptd_Subtype, Cwptd_Subcode, Cwptd_Subtitle, Fd_Id, Cwptd_Order) VALUES (81, 8, 1, '2202', '应付', '0', '1');\n" +
+                "INSERT INTO CFS_CompCldStatus VALUES (1, 'G', '202606', 1, 1, 2, 1, TIMESTAMP'2026-07-01 09:30:00', '5');");
+            // the calculation service's proxy is kept once made: this test's is made against the site
+            typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            try
+            {
+                Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
+
+                CldSystem system = ManualCalcServiceNew.GetSysIdByTaskAndPeriod(12, "202606", "DA");
+                Assert.Equal(3, system.CldSysId);
+                Assert.Null(ManualCalcServiceNew.GetSysIdByTaskAndPeriod(12, "202701", "DA"));
+                Assert.Equal(new[] { "投资抵销" }, ManualCalcServiceNew.GetRuleList(3).Select(g => g.Title).ToArray());
+                CompCldStatus status = ManualCalcServiceNew.GetCalcStatus(-1, "202606", "G", 12, "DA");
+                Assert.Equal(2, status.Ccct_Cctstatus);
+                Assert.Equal(new DateTime(2026, 7, 1, 9, 30, 0), status.Cccs_Time);
+                Assert.Null(ManualCalcServiceNew.GetCalcStatus(-1, "202606", "A", 12, "DA"));
+
+                var task = new WorkPaperTask();
+                Assert.Equal("集团合并", task.GetCldSystemByID(3).CldSysName);
+                Assert.Equal(new[] { "1122", "2202" }, task.GetDefaultSubjectVersion(3).Select(s => s.SubjectCode).ToArray());
+                Dictionary<CFSRule, List<CFSRuleDetail>> invest = task.GetInvestRuleList(3);
+                Assert.Equal("长期股权投资", invest.Keys.Single().Title);
+                Assert.Equal("1122", invest.Values.Single().Single().SubCode);
+                Assert.Equal("往来底稿", task.GetAllManuscriptStyles(3).Single().Title);
+                SubjectItem row = task.GetSubjectIItems(3, 8).Single();
+                Assert.Equal("应付", row.name);
+                Assert.Equal(DebitCreditDirection.Credit, row.Direction);
+
+                Assert.Equal(new[] { 51, 52 }, CttSIHandler.GetRulesByGroupID(5).Select(r => r.ID).ToArray());
+                Assert.True(CttSIHandler.IsShowCorpCode(3));
+                Assert.False(CttSIHandler.IsShowCorpCode(4));
+            }
+            finally
+            {
+                Proxy.Logout();
+            }
+        }
+
+        /// <summary>
+        /// 064: the maintenance client logs in to the central service (the site) with its
+        /// configured account, then keeps its console accounts, tenants in groups and the SMS
+        /// gateway settings there; a login the site refuses reaches the caller as the site's reason.
+        /// </summary>
+        [Fact]
+        public void MaintenanceClient_KeepsAccountsTenantsAndSmsSettingsOnTheSite()
+        {
+            _site.ExecuteSql("DELETE FROM MAINTAIN_USERS; DELETE FROM MAINTAIN_POSTSMS; DELETE FROM RO_TENANT; DELETE FROM RO_TENANTGROUP; DELETE FROM RO_TENANTGROUPLINK;");
+            try
+            {
+                PartsRound13CTests.CenterService(_site.Url, "admin", "wrong");
+                Exception refused = Assert.Throws<Exception>(() => MaintainProxy.CreateMaintainUser());
+                Assert.Equal("账号或密码错误！", refused.Message);
+
+                PartsRound13CTests.CenterService(_site.Url, "admin", AdminPassword);
+                IMaintainUser users = MaintainProxy.CreateMaintainUser();
+                Assert.True(users.InsertUser(new MaintainUsers { UserName = "ops", Pwd = "secret" }));
+                Assert.False(users.InsertUser(new MaintainUsers { UserName = "ops", Pwd = "again" }));
+                Assert.True(users.CheckLogin("ops", "secret"));
+                Assert.False(users.CheckLogin("ops", "wrong"));
+
+                IRoTenantManager tenants = MaintainProxy.CreateRoTenantManager();
+                Assert.True(tenants.InsertTenant(new RoTenant(null) { Code = "T01", Title = "华东", Administrators = new[] { 7 } }));
+                Assert.False(tenants.InsertTenant(new RoTenant(null) { Code = "T01", Title = "again" }));
+                RoTenant tenant = tenants.FindByCode("T01");
+                Assert.Equal(new[] { 7 }, tenant.Administrators);
+                Assert.True(tenants.IsTenantAdmin(tenant.Id, 7));
+                IRoTenantGroupManager groups = MaintainProxy.CreateRoTenantGroupManager();
+                RoTenantGroup group = groups.Insert(new RoTenantGroup(null) { Title = "华东区" });
+                MaintainProxy.CreateRoTenantGroupLinkManager().Insert(new RoTenantGroupLink(null) { GroupId = group.Id, TenantId = tenant.Id });
+                Assert.Equal("T01", groups.GetChildrenTenants(group.Id).Single().Code);
+
+                ISetPostMsg sms = MaintainProxy.CreatePostMsg();
+                Assert.Null(sms.GetPostMsg());
+                Assert.True(sms.Update(new PostSMS { NetWorkAd = "sms.local", PortNumber = "7890", UserName = "gw", PassWord = "p1" }));
+                Assert.Equal("7890", sms.GetPostMsg().PortNumber);
+                Assert.True(sms.CheckUserInfo("gw", "p1"));
+                Assert.False(sms.CheckUserInfo("gw", "p2"));
+            }
+            finally
+            {
+                Proxy.Logout();
+            }
+        }
+
+        /// <summary>
+        /// 053: a higher server's reject reaches this server's MultiStageWebService/MSDReject.asmx
+        /// through 053's own proxy: Test answers; a reject without a group tag is refused by the
+        /// data-state records' own check; a reject of a unit is written and then logged, and the log
+        /// needs the task's definition and the units of the task (the report data access), which this
+        /// site does not give: the call fails and nothing of the reject stays.
+        /// </summary>
+        [Fact]
+        public void MultiStageReject_ReachesTheSite_AndKeepsNothingWhenItCannotBeLogged()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_DATASTATERECORD;");
+            var reject = new MSDReject { Url = _site.Url + "MultiStageWebService/MSDReject.asmx" };
+            Assert.True(reject.Test());
+
+            SoapException noGroup = Assert.Throws<SoapException>(() => reject.Reject(Rejected("")));
+            Assert.Contains("分组标识不能插入空值", noGroup.Message);
+
+            Assert.Throws<SoapException>(() => reject.Reject(Rejected("g1")));
+            Assert.Equal("0", _site.ExecuteSql("SELECT COUNT(*) FROM SYS_DATASTATERECORD;").Trim());
+        }
+
+        /// <summary>The table 053's DaoUtil.MsdReject sends: unit E01's form 7 of task 12 rejected.</summary>
+        private static DataSet Rejected(string groupTag)
+        {
+            DataTable rows = new DataTable();
+            foreach (string column in new[] { "ID", "USERID", "TASKID", "FORMID", "PERIOD", "ENTITYKEY", "COMMENT", "TIME", "CHECKSTATE", "DATAAREA", "GROUP" })
+            {
+                rows.Columns.Add(column);
+            }
+            rows.Rows.Add(0, "admin", 12, 7, "202606", "E01", "数据有误", 0, 0, "", groupTag);
+            DataSet set = new DataSet();
+            set.Tables.Add(rows);
+            return set;
+        }
+    }
+}
