@@ -35,12 +35,11 @@ namespace CaltaFen.ROL.Tests
 
         /// <summary>
         /// 029: the calculation window's calls (ManualCalcServiceNew) and the work-paper task
-        /// (WorkPaperTask, CttSIHandler) against a consolidation system of task 12 in the site's
+        /// (WorkPaperTask) against a consolidation system of task 12 in the site's
         /// database: the system of a period (none outside its periods: the data-entry plug-in's
         /// "没有关联体系"), its rule groups and the last calculation status of a company; the
         /// work-paper settings: subjects in force, rules of the investment kind with their details,
-        /// work-paper styles and their rows; and whether the system shows company codes (not for
-        /// a system that does not exist).
+        /// work-paper styles and their rows; the system's options (none for a system that does not exist).
         /// </summary>
         [Fact]
         public void ConsolidationClient_ReadsTheSystemItsRulesAndWorkPaperSettingsFromTheSite()
@@ -61,8 +60,9 @@ namespace CaltaFen.ROL.Tests
                 "INSERT INTO CFS_WorkPaperTable (Cwpt_Id, Ccsi_Id, Cwpt_Title, Cwpt_Order) VALUES (8, 3, '往来底稿', '1');\n" +
                 "INSERT INTO CFS_WptDetail (Cwptd_Id, Cwpt_Id, Cwptd_Subtype, Cwptd_Subcode, Cwptd_Subtitle, Fd_Id, Cwptd_Order) VALUES (81, 8, 1, '2202', '应付', '0', '1');\n" +
                 "INSERT INTO CFS_CompCldStatus VALUES (1, 'G', '202606', 1, 1, 2, 1, TIMESTAMP'2026-07-01 09:30:00', '5');");
-            // the calculation service's proxy is kept once made: this test's is made against the site
-            typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            // the calculation service's proxy is kept once made: this test's is made against the site, and dropped after
+            FieldInfo calcProxy = typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic);
+            calcProxy.SetValue(null, null);
             try
             {
                 Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
@@ -87,12 +87,12 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal("应付", row.name);
                 Assert.Equal(DebitCreditDirection.Credit, row.Direction);
 
-                Assert.Equal(new[] { 51, 52 }, CttSIHandler.GetRulesByGroupID(5).Select(r => r.ID).ToArray());
-                Assert.True(CttSIHandler.IsShowCorpCode(3));
-                Assert.False(CttSIHandler.IsShowCorpCode(4));
+                Assert.True(task.GetCldSystemByID(3).Option.IsShowCorpCode);
+                Assert.Null(task.GetCldSystemByID(4));
             }
             finally
             {
+                calcProxy.SetValue(null, null);
                 Proxy.Logout();
             }
         }
