@@ -1,4 +1,5 @@
 using CaltaFen.Nep.DA;
+
 namespace CaltaFen.ROL.Maintain.SMS
 {
     /// <summary>

@@ -1,6 +1,6 @@
-using CaltaFen.Nep.DA;
 using System.Collections.Generic;
 using System.Data;
+using CaltaFen.Nep.DA;
 
 namespace CaltaFen.ROL.Maintain.Tenant
 {
