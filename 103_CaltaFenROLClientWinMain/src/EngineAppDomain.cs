@@ -46,6 +46,9 @@ namespace CaltaFen.ROL.Client.WinMain
             _appDomain.DoCallBack(() =>
                 {
                     var engine = (EngineAppDomain)_appDomain.GetData("Engine");
+                    // The channel that the login wrote into the config (http, binary formatter)
+                    // carries the engine's requests to the server.
+                    System.Runtime.Remoting.RemotingConfiguration.Configure(engine.Config, false);
                     Application.EnableVisualStyles();
                     AppDomain.CurrentDomain.SetData("Error", null);
                     try

@@ -30,6 +30,8 @@ namespace CaltaFen.ROL.Remoting.Channels
         {
             MemoryStream requestMemoryStream = new MemoryStream();
             ITransportHeaders requestTransportHeaders = new TransportHeaders();
+            // the object's URI, by which the transport reaches an object the server handed out
+            requestTransportHeaders[CommonTransportKeys.RequestUri] = ((IMethodCallMessage)msg).Uri;
             using (GZipStream requestWithGZipStream = new GZipStream(requestMemoryStream, CompressionMode.Compress,true))
             {
                 _callFormatter.Serialize(requestWithGZipStream,msg);
@@ -39,7 +41,7 @@ namespace CaltaFen.ROL.Remoting.Channels
             ITransportHeaders responseHeaders;
             Stream responseStream;
             ProcessMessage(msg, requestTransportHeaders, requestMemoryStream, out responseHeaders, out responseStream);
-            GZipStream responseWithgZipStream = new GZipStream(responseStream, CompressionMode.Decompress,true);
+            GZipStream responseWithgZipStream = new GZipStream(responseStream, CompressionMode.Decompress,false);
             using (responseWithgZipStream)
             {
                 return (IMessage)_returnFormatter.DeserializeMethodResponse((Stream)responseWithgZipStream, null, (IMethodCallMessage)msg);
