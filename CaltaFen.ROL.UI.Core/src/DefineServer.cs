@@ -1,29 +1,16 @@
 using System;
 using System.Collections.Generic;
-using CaltaFen.ROL.UI.Configure;
 using CaltaFen.ROL.UI.Core.Defines;
 
 namespace CaltaFen.ROL.UI.Core
 {
     /// <summary>
-    /// 定义服务：按名称取数据提供器定义。登记过的定义优先；其次是配置项 "UI.Provider.名称"
-    /// （逗号分隔的属性名，各属性随请求送出并由应答写回）；否则按名称找到的类型，以其公共属性生成定义。
+    /// 定义服务：按名称取数据提供器定义。登记过的定义优先；否则按名称找到的类型，
+    /// 以其公共属性生成定义。
     /// </summary>
     public class DefineServer : MarshalByRefObject
     {
         private readonly Dictionary<String, Object> _defines = new Dictionary<String, Object>();
-        private readonly AppSettings _settings;
-
-        /// <summary>没有配置项的定义服务。</summary>
-        public DefineServer()
-        {
-        }
-
-        /// <summary>另取配置项 "UI.Provider.名称" 中的定义。</summary>
-        public DefineServer(AppSettings settings)
-        {
-            _settings = settings;
-        }
 
         /// <summary>登记一个定义。</summary>
         public void Register(String name, Object define)
@@ -42,17 +29,6 @@ namespace CaltaFen.ROL.UI.Core
             {
                 Object define;
                 if (_defines.TryGetValue(name, out define)) return define;
-                var configured = _settings == null ? null : _settings["UI.Provider." + name];
-                if (configured != null)
-                {
-                    var provider = new ProviderDefine { Name = name };
-                    foreach (var property in configured.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                    {
-                        provider.Propertys.Add(new PropertyDefine { Name = property.Trim(), PropertyCode = PropertyCode.GetSet });
-                    }
-                    _defines[name] = provider;
-                    return provider;
-                }
                 var type = FindType(name);
                 if (type == null) return null;
                 define = ProviderDefine.FromType(type);

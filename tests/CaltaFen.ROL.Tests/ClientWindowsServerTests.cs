@@ -94,47 +94,6 @@ namespace CaltaFen.ROL.Tests
     
 
         /// <summary>
-        /// 047's Excel import window, opened by the tag the main menu gives the code ImportFromExcel
-        /// (MenuMgrClass, WindowRegistory as the main form opens it), reaches its model on an engine
-        /// configured by the site's web.config: its first request finds ModelTFileUpload (076
-        /// FileUploadModel) and the provider UI.CS.FileUpload.Provider, and the upload of a file that
-        /// is no Excel or zip file comes back with the model's answer.
-        /// </summary>
-        [Fact]
-        public void MenuWindowReachesItsModelThroughTheRegistrations()
-        {
-            new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
-            ModelStateCode state = ModelStateCode.Uninited;
-            bool postedBack = false;
-            string alert = null;
-            ClientMiscRound6Tests.RunUi(() =>
-            {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "ImportFromExcel" });
-                using (new UIEngine(Path.Combine(SiteFixture.FindSiteFolder(), "web.config"), false))
-                {
-                    var window = (CaltaFen.ROL.CS.ImportFromExcel.FileUpload)WindowRegistory.NewWindow(tag, null);
-                    window.DomainName = Guid.NewGuid().ToString();
-                    window.Show();
-                    Application.DoEvents();
-                    state = window.Models[0].State;
-                    postedBack = window.Models[0].IsPostBack;
-                    window.FileName = "数据.txt";
-                    window.Action("ModelNFileUpload.FileUpload");
-                    alert = window.AlertMessage;
-                    window.Close();
-                }
-            });
-
-            Assert.Equal(ModelStateCode.None, state);
-            Assert.True(postedBack);
-            Assert.Equal("文件格式不正确。", alert);
-        }
-    
-
-        /// <summary>
         /// 028's system option cache asks ModelTSystemOptionCache for the values of its keys, as
         /// "code|group" or "code|group|task": each comes back in its place, a stored one from
         /// SYS_OPTION, one not stored as null (the client then takes the declared default).
@@ -154,6 +113,60 @@ namespace CaltaFen.ROL.Tests
                 values = (object[])model.Provider["ResultOptionValues"];
             });
             Assert.Equal(new object[] { "50", null, "50" }, values);
+        }
+    }
+
+    /// <summary>The client's windows against the running site's engine.</summary>
+    [Collection("Site")]
+    public class ClientWindowsSiteTests
+    {
+        private readonly SiteFixture _site;
+
+        public ClientWindowsSiteTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>
+        /// 047's Excel import window, opened by the tag the main menu gives the code ImportFromExcel
+        /// (MenuMgrClass, WindowRegistory as the main form opens it), reaches its model on the
+        /// running site's engine, by the client's config as the login writes it: its first request
+        /// finds ModelTFileUpload (076 FileUploadModel) and the provider UI.CS.FileUpload.Provider
+        /// by the site's registrations, and the upload of a file that is no Excel or zip file comes
+        /// back with the model's answer.
+        /// </summary>
+        [Fact]
+        public void MenuWindowReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            ModelStateCode state = ModelStateCode.Uninited;
+            bool postedBack = false;
+            string alert = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "ImportFromExcel" });
+                using (new UIEngine(config, false))
+                {
+                    var window = (CaltaFen.ROL.CS.ImportFromExcel.FileUpload)WindowRegistory.NewWindow(tag, null);
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.Show();
+                    Application.DoEvents();
+                    state = window.Models[0].State;
+                    postedBack = window.Models[0].IsPostBack;
+                    window.FileName = "数据.txt";
+                    window.Action("ModelNFileUpload.FileUpload");
+                    alert = window.AlertMessage;
+                    window.Close();
+                }
+            });
+
+            Assert.Equal(ModelStateCode.None, state);
+            Assert.True(postedBack);
+            Assert.Equal("文件格式不正确。", alert);
         }
     }
 }

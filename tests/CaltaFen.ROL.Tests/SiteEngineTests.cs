@@ -33,7 +33,7 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>The client's App.config as the login writes it, its remoting channel registered once a process.</summary>
-        private string ClientConfig()
+        internal static string ClientConfig(SiteFixture site)
         {
             lock (ConfigureLock)
             {
@@ -42,7 +42,7 @@ namespace CaltaFen.ROL.Tests
                     MethodInfo content = typeof(LoginWSImpl).Assembly.GetType("CaltaFen.ROL.Client.WinMain.Login.LoginUtil")
                         .GetMethod("GetConfigContent", BindingFlags.NonPublic | BindingFlags.Static);
                     string file = Path.Combine(Path.GetTempPath(), "rol-client-" + Guid.NewGuid().ToString("N") + ".config");
-                    File.WriteAllText(file, (string)content.Invoke(null, new object[] { _site.Url }));
+                    File.WriteAllText(file, (string)content.Invoke(null, new object[] { site.Url }));
                     RemotingConfiguration.Configure(file, false);
                     _configured = file;
                 }
@@ -58,7 +58,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void TheClientsEngineLogsInOnTheServersEngine_AndGetsTheMenuTabsFromTheDatabase()
         {
-            string config = ClientConfig();
+            string config = ClientConfig(_site);
             Assert.Contains("http://127.0.0.1:" + _site.RemotingPort + "/EngineServer.rem", File.ReadAllText(config));
             ClientMiscRound6Tests.RunUi(() =>
             {

@@ -127,7 +127,7 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
-        internal static string FindSiteFolder()
+        private static string FindSiteFolder()
         {
             for (string dir = AppDomain.CurrentDomain.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
             {

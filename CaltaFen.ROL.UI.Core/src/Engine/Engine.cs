@@ -42,7 +42,7 @@ namespace CaltaFen.ROL.UI.Core.Engine
         public void ReConnect()
         {
             SessionServer = Connect(AppSettings["UI.SessionServerUrl"], () => new SessionServer(), s => s.Exists(null));
-            DefineServer = Connect(AppSettings["UI.DefineServerUrl"], () => new DefineServer(AppSettings), s => s.GetDefine(null));
+            DefineServer = Connect(AppSettings["UI.DefineServerUrl"], () => new DefineServer(), s => s.GetDefine(null));
         }
 
         /// <summary>最后创建且未释放的引擎。</summary>
