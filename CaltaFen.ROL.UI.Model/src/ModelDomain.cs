@@ -41,6 +41,12 @@ namespace CaltaFen.ROL.UI.Model
             get { return Find(name) as Common.Model; }
         }
 
+        /// <summary>域中模型的个数。</summary>
+        public int Count
+        {
+            get { return _models.Count; }
+        }
+
         /// <summary>按加入的顺序取域中的第 index 个模型。</summary>
         public Common.Model this[int index]
         {

@@ -8,7 +8,9 @@ namespace CaltaFen.ROL.UI.Model
     /// <summary>
     /// 承载模型的页面用户控件；它使用的模型以 [UsingModels] 声明在控件类上。
     /// 控件初始化时在域中创建这些模型（域中已有同名模型时沿用），调用它们的 OnInit；
-    /// 加载时（在控件的 Page_Load 之后）调用它们的 OnLoad。
+    /// 加载时（在控件的 Page_Load 之后）调用它们的 OnLoad。页面脚本（$.m）发来的命令
+    /// （ModelScript 的表单项）在页面加载完后交给所指的模型，应答为 JSON；否则页面呈现时
+    /// 在页面上定义这些模型，并执行域的 BeforeScript、AfterScript。
     /// </summary>
     public class ModelUserControl : UserControl
     {
@@ -47,7 +49,7 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>页面是否回发；控件不在页面中时为 false。</summary>
         private Boolean PostBack
         {
-            get { return Page != null && Page.IsPostBack; }
+            get { return Page != null && (Page.IsPostBack || Page.Request.Form[ModelScript.ModelField] != null); }
         }
 
         /// <summary>创建控件声明的模型并调用它们的 OnInit。</summary>
@@ -71,6 +73,45 @@ namespace CaltaFen.ROL.UI.Model
                     model.OnInit(Context);
                 }
             }
+            if (Page != null)
+            {
+                Page.LoadComplete += OnPageLoadComplete;
+                Page.PreRenderComplete += OnPagePreRenderComplete;
+            }
+        }
+
+        /// <summary>页面发来的命令所指的模型是本控件的模型时，执行命令并以 JSON 应答，不再呈现页面。</summary>
+        private void OnPageLoadComplete(Object sender, EventArgs e)
+        {
+            var form = Page.Request.Form;
+            var model = _models.Find(m => m.Name == form[ModelScript.ModelField]);
+            if (model == null) return;
+            var models = new List<Common.Model>();
+            var before = new Dictionary<Common.Model, Newtonsoft.Json.Linq.JObject>();
+            for (int i = 0; i < Domain.Count; i++)
+            {
+                models.Add(Domain[i]);
+                before[Domain[i]] = ModelScript.Values(Domain[i]);
+            }
+            ModelScript.Apply(model, form[ModelScript.CommandField], form[ModelScript.ArgsField], form[ModelScript.ProviderField]);
+            model.Command();
+            var response = Page.Response;
+            response.Clear();
+            response.ContentType = "application/json";
+            response.Write(ModelScript.Answer(models, before, Domain));
+            response.End();
+        }
+
+        /// <summary>在页面上定义本控件的模型，并（每个域一次）执行域的脚本。</summary>
+        private void OnPagePreRenderComplete(Object sender, EventArgs e)
+        {
+            var script = Page.ClientScript;
+            foreach (var model in _models)
+            {
+                script.RegisterStartupScript(typeof(ModelUserControl), "model:" + model.Name, ModelScript.Define(model), true);
+            }
+            script.RegisterStartupScript(typeof(ModelUserControl), "domain:" + Domain.Id,
+                "$(function(){" + Domain.BeforeScript + ";" + Domain.AfterScript + "\n});", true);
         }
 
         /// <summary>控件加载（Page_Load）后调用模型的 OnLoad。</summary>

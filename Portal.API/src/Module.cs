@@ -5,9 +5,10 @@ namespace Portal.API
 {
     /// <summary>
     /// A module of the portal: a user control shown in a tab of the portal page. The page that
-    /// loads it sets TabRef and ModuleRef; until then they are read from the request.
+    /// loads it sets TabRef and ModuleRef; until then they are read from the request. The models
+    /// its class declares with [UsingModels] are created as for any ModelUserControl.
     /// </summary>
-    public class Module : System.Web.UI.UserControl
+    public class Module : CaltaFen.ROL.UI.Model.ModelUserControl
     {
         private string _tabRef;
         private string _moduleRef;

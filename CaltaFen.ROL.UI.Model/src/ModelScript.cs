@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CaltaFen.ROL.UI.Model.Common;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace CaltaFen.ROL.UI.Model
+{
+    /// <summary>
+    /// 模型与页面脚本（$.m）之间的往来：页面上模型的定义（提供器的值与 [ModelScriptGetter]、
+    /// [ModelScriptSetter] 脚本），页面发来的命令（__MODEL、__COMMAND、__ARGS、__PROVIDER 表单项），
+    /// 以及命令的应答（各模型变了的提供器值与域的 BeforeScript、AfterScript）。
+    /// </summary>
+    public static class ModelScript
+    {
+        /// <summary>命令所发往的模型的实例名。</summary>
+        public const String ModelField = "__MODEL";
+
+        /// <summary>命令名，放入提供器的 CommandName。</summary>
+        public const String CommandField = "__COMMAND";
+
+        /// <summary>命令参数，放入提供器的 CommandArgs。</summary>
+        public const String ArgsField = "__ARGS";
+
+        /// <summary>页面送回的提供器属性值（JSON 对象）。</summary>
+        public const String ProviderField = "__PROVIDER";
+
+        private static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
+        {
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            MaxDepth = 32
+        });
+
+        /// <summary>
+        /// 在页面定义模型的脚本：$.m.define(实例名, {provider: 值, getters: {...}, setters: {...}});
+        /// </summary>
+        public static String Define(Common.Model model)
+        {
+            var getters = new List<String>();
+            var setters = new List<String>();
+            foreach (var property in ProviderProperties(model))
+            {
+                var getter = Script<ModelScriptGetterAttribute>(model, property);
+                if (getter != null)
+                    getters.Add(JsonConvert.ToString(property.Name) + ":function(){" + getter.Script + "\n}");
+                var setter = Script<ModelScriptSetterAttribute>(model, property);
+                if (setter != null)
+                    setters.Add(JsonConvert.ToString(property.Name) + ":function(value){" + setter.Script + "\n}");
+            }
+            return "$.m.define(" + JsonConvert.ToString(model.Name) + ",{provider:" + Values(model).ToString(Formatting.None)
+                + ",getters:{" + String.Join(",", getters) + "},setters:{" + String.Join(",", setters) + "}});";
+        }
+
+        /// <summary>
+        /// 提供器可读属性的值（JSON）；不能转为 JSON 的属性略去。
+        /// </summary>
+        public static JObject Values(Common.Model model)
+        {
+            var values = new JObject();
+            var provider = model.Provider;
+            if (provider == null) return values;
+            foreach (var property in ProviderProperties(model))
+            {
+                if (property.GetGetMethod() == null) continue;
+                try
+                {
+                    var value = property.GetValue(provider, null);
+                    values[property.Name] = value == null ? JValue.CreateNull() : JToken.FromObject(value, Serializer);
+                }
+                catch (Exception)
+                {
+                    // 值不能读或不能转为 JSON（如窗口、数据连接），页面看不到它
+                }
+            }
+            return values;
+        }
+
+        /// <summary>
+        /// 把页面送来的值写入提供器：命令名、参数写入 CommandName、CommandArgs，
+        /// 其余按属性名转换为属性的类型后写入（只写可写的属性）。
+        /// </summary>
+        public static void Apply(Common.Model model, String command, String args, String providerJson)
+        {
+            var provider = model.Provider;
+            if (provider == null) return;
+            var values = String.IsNullOrEmpty(providerJson) ? new JObject() : JObject.Parse(providerJson);
+            values["CommandName"] = command;
+            values["CommandArgs"] = args;
+            foreach (var pair in values)
+            {
+                var property = provider.GetType().GetProperty(pair.Key, BindingFlags.Public | BindingFlags.Instance);
+                if (property == null || property.GetSetMethod() == null || property.GetIndexParameters().Length > 0) continue;
+                property.SetValue(provider, pair.Value.Type == JTokenType.Null ? null : pair.Value.ToObject(property.PropertyType, Serializer), null);
+            }
+        }
+
+        /// <summary>
+        /// 命令的应答：{models: {实例名: {变了的属性: 值}}, script: 域的 BeforeScript 与 AfterScript}。
+        /// before 为命令前各模型提供器的值。
+        /// </summary>
+        public static String Answer(IEnumerable<Common.Model> models, IDictionary<Common.Model, JObject> before, ModelDomain domain)
+        {
+            var changed = new JObject();
+            foreach (var model in models)
+            {
+                JObject old;
+                before.TryGetValue(model, out old);
+                var diff = new JObject();
+                foreach (var pair in Values(model))
+                {
+                    JToken oldValue = old == null ? null : old[pair.Key];
+                    if (oldValue == null || !JToken.DeepEquals(oldValue, pair.Value)) diff[pair.Key] = pair.Value;
+                }
+                if (diff.Count > 0) changed[model.Name] = diff;
+            }
+            var answer = new JObject();
+            answer["models"] = changed;
+            answer["script"] = (domain.BeforeScript ?? "") + (domain.AfterScript ?? "");
+            return answer.ToString(Formatting.None);
+        }
+
+        private static IEnumerable<PropertyInfo> ProviderProperties(Common.Model model)
+        {
+            var provider = model.Provider;
+            if (provider == null) yield break;
+            foreach (var property in provider.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.GetIndexParameters().Length == 0) yield return property;
+            }
+        }
+
+        /// <summary>属性（或它的访问器，或它所实现的接口属性）上的脚本标记。</summary>
+        private static T Script<T>(Common.Model model, PropertyInfo property) where T : Attribute
+        {
+            var candidates = new List<PropertyInfo> { property };
+            foreach (var face in model.Provider.GetType().GetInterfaces())
+            {
+                var faceProperty = face.GetProperty(property.Name);
+                if (faceProperty != null) candidates.Add(faceProperty);
+            }
+            foreach (var candidate in candidates)
+            {
+                foreach (MemberInfo member in new MemberInfo[] { candidate, candidate.GetGetMethod(), candidate.GetSetMethod() })
+                {
+                    var attribute = member == null ? null : (T)Attribute.GetCustomAttribute(member, typeof(T), true);
+                    if (attribute != null) return attribute;
+                }
+            }
+            return null;
+        }
+    }
+}
