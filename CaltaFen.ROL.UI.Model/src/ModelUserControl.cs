@@ -69,6 +69,7 @@ namespace CaltaFen.ROL.UI.Model
                     if (_models.Contains(model)) continue;
                     _models.Add(model);
                     model.HttpContext = Context;
+                    model.Context = NepContext();
                     model.IsPostBack = PostBack;
                     model.OnInit(Context);
                 }
@@ -112,6 +113,21 @@ namespace CaltaFen.ROL.UI.Model
             }
             script.RegisterStartupScript(typeof(ModelUserControl), "domain:" + Domain.Id,
                 "$(function(){" + Domain.BeforeScript + ";" + Domain.AfterScript + "\n});", true);
+        }
+
+        /// <summary>本次请求的 NEP 上下文（页面为它建立的）；没有时为 null。</summary>
+        private static CaltaFen.Nep.IContext NepContext()
+        {
+            try
+            {
+#pragma warning disable 618
+                return CaltaFen.Nep.AppUtils.CurrentContext;
+#pragma warning restore 618
+            }
+            catch (ObjectDisposedException)
+            {
+                return null;
+            }
         }
 
         /// <summary>控件加载（Page_Load）后调用模型的 OnLoad。</summary>

@@ -297,7 +297,7 @@ namespace Portal.API.Authority
         /// </summary>
         private static void LoadModulesFromFloder(string directory, System.Collections.IList moduleGroups)
         {
-            string modulePath = directory + "\\" + XmlFNModuleSetting;
+            string modulePath = System.IO.Path.Combine(directory, XmlFNModuleSetting);
 
             if (System.IO.File.Exists(modulePath))
             {
@@ -345,7 +345,7 @@ namespace Portal.API.Authority
 
                                 if (ctrlPathNode == null || string.IsNullOrEmpty(ctrlPathNode.InnerText))
                                 {
-                                    virtualpath = "~\\" + directory.Substring(wLength) + "\\";
+                                    virtualpath = "~/" + directory.Substring(wLength).Replace('\\', '/') + "/";
                                 }
                                 else
                                 {
