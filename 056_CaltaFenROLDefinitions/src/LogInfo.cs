@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.Definitions
     /// Log entries check their fields as they are set, so over-long or badly formatted values throw
     /// ArgumentException at creation rather than when they are stored.
     /// </summary>
-    [UsingLogManager("CaltaFen.ROL.DefinitionImpl.dll", "CaltaFen.ROL.DefinitionImpl.RoLogManager")]
+    [UsingLogManager("CaltaFen.ROL.dll", "CaltaFen.ROL.DefinitionImpl.RoLogManager")]
     public class LogInfo : CaltaFen.Nep.Log.LogInfo, ISystemLog
     {
         /// <summary>

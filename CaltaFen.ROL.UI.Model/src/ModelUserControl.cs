@@ -87,6 +87,7 @@ namespace CaltaFen.ROL.UI.Model
             var form = Page.Request.Form;
             var model = _models.Find(m => m.Name == form[ModelScript.ModelField]);
             if (model == null) return;
+            ModelScript.Apply(model, form[ModelScript.CommandField], form[ModelScript.ArgsField], form[ModelScript.ProviderField]);
             var models = new List<Common.Model>();
             var before = new Dictionary<Common.Model, Newtonsoft.Json.Linq.JObject>();
             for (int i = 0; i < Domain.Count; i++)
@@ -94,7 +95,6 @@ namespace CaltaFen.ROL.UI.Model
                 models.Add(Domain[i]);
                 before[Domain[i]] = ModelScript.Values(Domain[i]);
             }
-            ModelScript.Apply(model, form[ModelScript.CommandField], form[ModelScript.ArgsField], form[ModelScript.ProviderField]);
             model.Command();
             var response = Page.Response;
             response.Clear();
