@@ -28,15 +28,18 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void ThePortalShowsTheTabsOfTheDatabase_AndATabLoadsItsModuleWithItsModels()
         {
-            HttpWebResponse anonymous = Send("Default.aspx", null, null);
-            Assert.Equal(HttpStatusCode.Found, anonymous.StatusCode);
-            Assert.StartsWith("/Login.aspx", anonymous.Headers["Location"]);
+            using (HttpWebResponse anonymous = Send("Default.aspx", null, null))
+            {
+                Assert.Equal(HttpStatusCode.Found, anonymous.StatusCode);
+                Assert.StartsWith("/Login.aspx", anonymous.Headers["Location"]);
+            }
 
             var cookies = new CookieContainer();
             string start = Read(Send("default.aspx", cookies, null, BasicHeader("rol123456")));
             Assert.Contains("<a tab='mailserver' href='/Default.aspx?TabRef=mailserver'>邮件服务器</a>", start);
             Assert.DoesNotContain("portal-module", start);
-            Assert.Equal(HttpStatusCode.Found, Send("default.aspx", new CookieContainer(), null, BasicHeader("wrong")).StatusCode);
+            using (HttpWebResponse refused = Send("default.aspx", new CookieContainer(), null, BasicHeader("wrong")))
+                Assert.Equal(HttpStatusCode.Found, refused.StatusCode);
 
             foreach (string page in new[] { "Default.aspx?TabRef=mailserver", "mailserver.tab.aspx" })
             {
@@ -83,8 +86,10 @@ namespace CaltaFen.ROL.Tests
             string form = "__MODEL=" + Uri.EscapeDataString(Module) + "&__COMMAND=" + Uri.EscapeDataString(command)
                 + "&__ARGS=&__PROVIDER=" + Uri.EscapeDataString(provider ?? "{}");
             HttpWebResponse response = Send("Default.aspx?TabRef=mailserver", cookies, form);
-            Assert.StartsWith("application/json", response.ContentType);
-            return JObject.Parse(Read(response));
+            string contentType = response.ContentType;
+            JObject answer = JObject.Parse(Read(response));
+            Assert.StartsWith("application/json", contentType);
+            return answer;
         }
 
         private static string BasicHeader(string password)
