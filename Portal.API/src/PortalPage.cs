@@ -5,8 +5,6 @@ using System.Web;
 using System.Web.UI;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Controls;
-using com.miletra.authority;
-using com.miletra.authority.resources;
 using Portal.API.Authority;
 
 namespace Portal.API
@@ -14,8 +12,9 @@ namespace Portal.API
     /// <summary>
     /// The portal page (Default.aspx?TabRef=, and &lt;tab&gt;.tab.aspx that the client opens for a
     /// menu item): the tabs the user may see (PortalMenuMaker over the portal definition) and the
-    /// modules of the chosen tab, each loaded from the control its module definition
-    /// (ModuleSettings.config) names, in the cells of the tab's layout (Layouts/Layout.xml).
+    /// modules of the chosen tab that AuthorityJudger lets the user view, each loaded from the
+    /// control its module definition (ModuleSettings.config) names, in the cells of the tab's
+    /// layout (Layouts/Layout.xml).
     /// </summary>
     public class PortalPage : ModelHostPage
     {
@@ -45,8 +44,8 @@ namespace Portal.API
             form.Controls.Add(new LiteralControl(menu.Append("</ul>").ToString()));
 
             PortalDefinition.Tab tab = PortalDefinition.Load().GetTab(TabRef);
-            ResourceCategory category = Integration.Default.getResourceCategory(PortalResourceCategory.Code);
-            if (tab == null || category == null || !category.ResourceJudger.canAct(userId, tab.ResKey, 0))
+            IAuthorityJudger judger = new AuthorityJudger(NepContext);
+            if (tab == null || !judger.HasViewRight(tab.ResKey))
             {
                 return;
             }
@@ -54,7 +53,7 @@ namespace Portal.API
             Dictionary<string, Control> cells = AddCells(form, tab.layout);
             foreach (PortalDefinition.Module module in tab.modules)
             {
-                if (!module.Enable || !category.ResourceJudger.canAct(userId, module.ResKey, 0))
+                if (!module.Enable || !judger.HasViewRight(module.ResKey))
                 {
                     continue;
                 }
