@@ -26,7 +26,8 @@ namespace CaltaFen.ROL.UI.ResourceManager
             Type providerType = string.IsNullOrEmpty(typeName) ? null : Type.GetType(typeName);
             if (providerType == null)
             {
-                throw new HttpException(404, "资源不存在：" + type + "/" + name);
+                httpContext.Response.StatusCode = 404;
+                return;
             }
             IResourceProvider provider = (IResourceProvider)Activator.CreateInstance(providerType);
             ResourceResponse response = provider.GetSource(httpContext);
