@@ -1,7 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.WebSockets;
 using System.Text;
+using System.Threading;
 using System.Web.Security;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -12,7 +15,8 @@ namespace CaltaFen.ROL.Tests
     /// The portal on the running site: the client's Basic sign-in to default.aspx, the tabs of
     /// SYS_TABS, a tab's module (069 MailServerManager, seeded in Site/schema.sql) loaded with its
     /// [UsingModels] models, the control wrapper X_UserControl.axd, and a command of the module's
-    /// 090 WebFormControl posted as the browser's runtime (Site/Scripts/rol.model.js) posts it.
+    /// 090 WebFormControl posted as the browser's runtime (Site/Scripts/rol.model.js) posts it, and
+    /// the same command sent by the runtime itself in headless chromium.
     /// </summary>
     [Collection("Site")]
     public class PortalSiteTests
@@ -79,6 +83,128 @@ namespace CaltaFen.ROL.Tests
             answer = Command(cookies, "UpdateTempLate", null);
             Assert.Contains("$.ui.window.open({\"Name\":\"修改模板\"", (string)answer["script"]);
             Assert.Contains("\"Url\":\"/Modules/Common/MailServerManager/MailTempLate.ascx\"", (string)answer["script"]);
+        }
+
+        [Fact]
+        public void InTheBrowserAButtonOfTheModulesFormSendsItsCommand_AndThePageShowsTheModelsAnswer()
+        {
+            using (var browser = new Chromium())
+            {
+                browser.Navigate(_site.Url + "Default.aspx?TabRef=mailserver");
+                browser.WaitFor("document.querySelector('input[name=password]') ? 'login' : ''");
+                browser.Evaluate("document.querySelector('input[name=account]').value = 'admin';"
+                    + "document.querySelector('input[name=password]').value = 'rol123456'; document.forms[0].submit(); ''");
+                Assert.Equal("邮件服务器设置", browser.WaitFor("window.jQuery && $.m ? $('.portal-module-title').text() : ''"));
+
+                browser.Evaluate("$('input[name=ServerName]').val('smtp.test'); $('input[command=submit]').click(); ''");
+
+                Assert.Equal("请确认全部信息填写完整！", browser.WaitFor("$('.ui-alert-message').text()"));
+            }
+        }
+
+        /// <summary>
+        /// Debian's chromium, headless, driven over its DevTools protocol (one page); stopped by its
+        /// process id.
+        /// </summary>
+        private sealed class Chromium : IDisposable
+        {
+            private readonly string _profile = Path.Combine(Path.GetTempPath(), "rol-chromium-" + Guid.NewGuid().ToString("N"));
+            private readonly Process _process;
+            private readonly ClientWebSocket _socket = new ClientWebSocket();
+            private int _id;
+
+            public Chromium()
+            {
+                _process = Process.Start(new ProcessStartInfo("chromium", "--headless --no-sandbox --disable-gpu"
+                    + " --disable-background-networking --remote-debugging-port=0 --user-data-dir=\"" + _profile + "\" about:blank")
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+                _process.OutputDataReceived += (s, e) => { };
+                _process.ErrorDataReceived += (s, e) => { };
+                _process.BeginOutputReadLine();
+                _process.BeginErrorReadLine();
+                string portFile = Path.Combine(_profile, "DevToolsActivePort");
+                string page = Until(() =>
+                {
+                    if (!File.Exists(portFile)) return null;
+                    string[] lines = File.ReadAllLines(portFile);
+                    if (lines.Length < 2) return null;
+                    foreach (JToken target in JArray.Parse(new WebClient().DownloadString("http://127.0.0.1:" + lines[0] + "/json/list")))
+                        if ((string)target["type"] == "page") return (string)target["webSocketDebuggerUrl"];
+                    return null;
+                });
+                _socket.ConnectAsync(new Uri(page), CancellationToken.None).Wait();
+            }
+
+            public void Navigate(string url)
+            {
+                Send("Page.navigate", new JObject { ["url"] = url });
+            }
+
+            /// <summary>The value of a script expression in the page (null while the page is not there).</summary>
+            public string Evaluate(string expression)
+            {
+                JObject result = Send("Runtime.evaluate", new JObject { ["expression"] = expression, ["returnByValue"] = true });
+                return result == null || result["exceptionDetails"] != null ? null : (string)result["result"]["value"];
+            }
+
+            /// <summary>The first non-empty value of the expression within 60 s.</summary>
+            public string WaitFor(string expression)
+            {
+                return Until(() =>
+                {
+                    string value = Evaluate(expression);
+                    return string.IsNullOrEmpty(value) ? null : value;
+                });
+            }
+
+            private static string Until(Func<string> value)
+            {
+                DateTime until = DateTime.UtcNow.AddSeconds(60);
+                for (string result = value(); ; result = value())
+                {
+                    if (result != null) return result;
+                    if (DateTime.UtcNow > until) throw new TimeoutException("the page did not get there");
+                    Thread.Sleep(200);
+                }
+            }
+
+            private JObject Send(string method, JObject parameters)
+            {
+                int id = ++_id;
+                byte[] message = Encoding.UTF8.GetBytes(new JObject { ["id"] = id, ["method"] = method, ["params"] = parameters }.ToString());
+                _socket.SendAsync(new ArraySegment<byte>(message), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+                var buffer = new byte[1 << 16];
+                while (true)
+                {
+                    var text = new MemoryStream();
+                    WebSocketReceiveResult received;
+                    do
+                    {
+                        received = _socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).Result;
+                        text.Write(buffer, 0, received.Count);
+                    } while (!received.EndOfMessage);
+                    JObject answer = JObject.Parse(Encoding.UTF8.GetString(text.ToArray()));
+                    if ((int?)answer["id"] == id) return answer["result"] as JObject;
+                }
+            }
+
+            public void Dispose()
+            {
+                _socket.Dispose();
+                if (!_process.HasExited)
+                {
+                    _process.Kill();
+                    _process.WaitForExit(30000);
+                }
+                _process.Dispose();
+                try
+                {
+                    Directory.Delete(_profile, true);
+                }
+                catch (IOException)
+                {
+                }
+            }
         }
 
         private JObject Command(CookieContainer cookies, string command, string provider)
