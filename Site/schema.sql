@@ -819,30 +819,12 @@ CREATE TABLE SYS_EVENT (
   EVT_INFO BLOB,
   EVT_FILTERTAG VARCHAR2(300),
   EVT_TASK NUMBER(10),
+  EVT_DATAAREA VARCHAR2(300)
+);
+CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
 
 -- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
 -- MailServerManager module (019 MailServerDao); seed: one tab with that module.
-CREATE TABLE SYS_TABS (
-  TCODE VARCHAR2(100) NOT NULL PRIMARY KEY,
-  TTITLE VARCHAR2(200),
-  TPARENTTAB VARCHAR2(100),
-  TLAYOUT VARCHAR2(100),
-  TISPUBLIC NUMBER(1),
-  TORDER VARCHAR2(50),
-  TNEWWINDOWOPEN NUMBER(1)
-);
-CREATE TABLE SYS_MODULES (
-  MCODE VARCHAR2(100) NOT NULL PRIMARY KEY,
-  MTITLE VARCHAR2(200),
-  MOWNERTAB VARCHAR2(100),
-  MTYPE VARCHAR2(100),
-  MCELL VARCHAR2(100),
-  MCONTAINER VARCHAR2(100),
-  MCONFIGINFORMATION VARCHAR2(4000),
-  MNEEDADMIN NUMBER(1),
-  MENABLE NUMBER(1),
-  MORDER VARCHAR2(50)
-);
 CREATE SEQUENCE SEQ_PORTAL START WITH 1000;
 CREATE TABLE SYS_MAILSERVERS (
   ID NUMBER(10) NOT NULL PRIMARY KEY,
@@ -853,21 +835,6 @@ CREATE TABLE SYS_MAILSERVERS (
   MAILTITLE VARCHAR2(400),
   TEMPLATE VARCHAR2(4000)
 );
-INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'default', 0, '0001', 0);
-INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'default', 0, '0002', 0);
-INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'main', 'default', '', 0, 1, '0001');
--- the system event log that the modules' models write (055 RoLogManager, ParamTableProvider SYS_EVENT)
-CREATE TABLE SYS_EVENT (
-  evt_id NUMBER(10) NOT NULL PRIMARY KEY,
-  evt_type VARCHAR2(300),
-  evt_module VARCHAR2(300),
-  EVT_TIME TIMESTAMP,
-  evt_user NUMBER(10),
-  evt_host VARCHAR2(300),
-  evt_desc VARCHAR2(1000),
-  evt_info CLOB,
-  EVT_FILTERTAG VARCHAR2(300),
-  EVT_TASK VARCHAR2(300),
-  EVT_DATAAREA VARCHAR2(300)
-);
-CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
+INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '0001', 0);
+INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
+INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
