@@ -54,6 +54,9 @@ using CaltaFen.ROL.BLL.MultiDimInput;
 using CaltaFen.ROL.UI.EntityTree.New;
 using WeifenLuo.WinFormsUI.Docking;
 
+// The data-entry studio (041 CsDataInputGlobalBase) plugs this in.
+[assembly: CaltaFen.ROL.UI.Plugin.PluginDefine(typeof(CaltaFen.ROL.UI.DataInput.Plugin.ICsPluggableFormStudio), typeof(CaltaFen.ROL.CS.DataInput.CsDataInputPlugin))]
+
 namespace CaltaFen.ROL.CS.DataInput
 {
     /// <summary>

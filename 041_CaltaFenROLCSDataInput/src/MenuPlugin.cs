@@ -4,6 +4,9 @@ using CaltaFen.ROL.UI.DataInput.Plugin;
 
 using CaltaFen.ROL.UI.DataInput.New.ContextMenuBase;
 
+// The data-entry studio (041 CsDataInputGlobalBase) plugs this in.
+[assembly: CaltaFen.ROL.UI.Plugin.PluginDefine(typeof(CaltaFen.ROL.UI.DataInput.Plugin.ICsPluggableFormStudio), typeof(CaltaFen.ROL.CS.DataInput.MenuPlugin))]
+
 namespace CaltaFen.ROL.CS.DataInput
 {
     /// <summary>

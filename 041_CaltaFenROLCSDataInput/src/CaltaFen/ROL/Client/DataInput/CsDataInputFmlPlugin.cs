@@ -2,6 +2,9 @@ using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 
+// The data-entry studio (041 CsDataInputGlobalBase) plugs this in.
+[assembly: CaltaFen.ROL.UI.Plugin.PluginDefine(typeof(CaltaFen.ROL.UI.DataInput.Plugin.ICsPluggableFormStudio), typeof(CaltaFen.ROL.Client.DataInput.CsDataInputFmlPlugin))]
+
 namespace CaltaFen.ROL.Client.DataInput
 {
     public class CsDataInputFmlPlugin : IPlugin
