@@ -243,6 +243,16 @@ namespace CaltaFen.ROL.CS.DataInput
             Panel defaultPanel = NewToolBarPanel(CsPFSToolBarBase.ToolBarPanelDefault);
             _toolBar = new CsPFSToolBarBase { Name = "toolBar", Dock = DockStyle.Top, Height = 0 };
             _toolBar.SetPanel(new Control[] { titlePanel, defaultPanel, formPanel, dataPanel });
+            // The tool bar's provider source has no model of its own: its items, states and
+            // commands go through the tool bar model that the tool bar's Command names.
+            _toolBar.Models.Add(new ModelDefine
+            {
+                Name = "ModelNCsToolBarBase",
+                ModelType = "ModelTCsToolBarBase",
+                ProviderType = "UI.CS.DataInput.ToolBar.Provider",
+                Provider = _toolBar.ToolBarProviderSour,
+                IsPostBack = false
+            });
             _contextMenu = new CsMenuStripBase { Name = "contextMenu", Visible = false };
 
             Controls.Add(center);
@@ -352,9 +362,20 @@ namespace CaltaFen.ROL.CS.DataInput
             }
             editor.FormId = newFormId;
             editor.EntityKeys = _entitySelector.EntityKeys;
-            editor.ParaHelper = DataCache.DataController.CsDataInputCacheManager.NewFormParaCache().GetFormParas(newFormId);
             bool readOnly = IsReadOnlyMode && (IgnoreFormReadOnly == null || !IgnoreFormReadOnly.Contains(newFormId));
             editor.ReadOnly = readOnly || _formSelector.IsFormReadOnly(newFormId);
+            try
+            {
+                editor.ParaHelper = DataCache.DataController.CsDataInputCacheManager.NewFormParaCache().GetFormParas(newFormId);
+                // The editor model loads the data of the form the form selector model holds.
+                editor.Action("ModelNFormEditor.LoadData");
+            }
+            catch (Exception ex)
+            {
+                editor.FormData = null;
+                CaltaFen.CommonControl.CommonMsgDlg.WarnDlg("表单加载失败：" + ex.Message);
+                return;
+            }
             editor.LoadData();
             if (editor.ReadOnly)
             {
