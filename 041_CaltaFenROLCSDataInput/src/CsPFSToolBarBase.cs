@@ -1345,7 +1345,7 @@ namespace CaltaFen.ROL.CS.DataInput
             // This is remembered for Command(), which runs the matching action.
             _currentItemCode = clsender.Name;
             cs.OtherInfo = clsender;
-            this.OnToolItemClick.Invoke(clsender.Name, item.Code, cs);
+            this.OnToolItemClick.Invoke(clsender.Name, ItemCode(item), cs);
         }
 
         /// <summary>
@@ -1363,7 +1363,7 @@ namespace CaltaFen.ROL.CS.DataInput
             // SetItemDataSet accepts for "statictree".
             ItemDataGet.Add(keyName, new[] { controlTree.ViewId.ToString(), controlTree.Code, controlTree.Title });
             _currentItemCode = keyName;
-            this.OnToolItemClick.Invoke(keyName, item.Code, new CsDataInputEventArgs());
+            this.OnToolItemClick.Invoke(keyName, ItemCode(item), new CsDataInputEventArgs());
         }
 
         /// <summary>
@@ -1377,11 +1377,23 @@ namespace CaltaFen.ROL.CS.DataInput
             ItemDataGet = new Dictionary<string, object>();
             ItemDataGet.Add(keyName, sender.Text);
             _currentItemCode = keyName;
-            this.OnToolItemClick.Invoke(keyName, item.Code, new CsDataInputEventArgs());
+            this.OnToolItemClick.Invoke(keyName, ItemCode(item), new CsDataInputEventArgs());
 
         }
 
         #endregion
+
+        /// <summary>
+        /// The click handlers (ActiveToolItemClick) take the item's code as a number; the tool
+        /// item carries it as text (043's upload tool bar keys its items by it), so a code that is
+        /// not a number gives 0.
+        /// </summary>
+        private static int ItemCode(ToolItem item)
+        {
+            int code;
+            int.TryParse(item.Code, out code);
+            return code;
+        }
 
         #region 解释事件到WebAction
         public bool Command()

@@ -15,6 +15,39 @@ using CaltaFen.ROL.UI.Window.Core;
 using CaltaFen.ROL.UI.Window.Registory;
 using Xunit;
 
+/// <summary>
+/// The data-entry tool bar's model type as the server's definitions name it: the server model
+/// 091 New.Toolbar.ToolbarBase; it keeps the commands it ran.
+/// </summary>
+public class ModelTCsToolBarBase : CaltaFen.ROL.UI.DataInput.New.Toolbar.ToolbarBase
+{
+    public static readonly List<string> Commands = new List<string>();
+
+    public override void Action(string name)
+    {
+        Commands.Add(Convert.ToString(Provider["CommandName"]));
+        base.Action(name);
+    }
+}
+
+namespace UI.CS.DataInput.ToolBar
+{
+    /// <summary>The data-entry tool bar's provider define (ProviderConst.CsPFSToolBarBase.ProviderType): the bound members.</summary>
+    public class Provider
+    {
+        public string AlertMessage { get; set; }
+        public Dictionary<string, object> ItemDataSet { get; set; }
+        public Dictionary<string, object> ItemDataGet { get; set; }
+        public Dictionary<string, bool> EnabledStates { get; set; }
+        public Dictionary<string, bool> VisibleStates { get; set; }
+        public string CommandName { get; set; }
+        public Dictionary<string, object> ItemTitles { get; set; }
+        public Dictionary<string, object> ItemIcons { get; set; }
+        public ToolItem[] Items { get; set; }
+        public ToolItem[] MultiDimItems { get; set; }
+    }
+}
+
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
@@ -113,6 +146,41 @@ namespace CaltaFen.ROL.Tests
                 Click(studio, "FullScreen");
                 Assert.Equal(FormBorderStyle.Sizable, form.FormBorderStyle);
                 Assert.Empty(messages);
+
+                // the tool bar model's items, as its answer sets them, go into the studio's panels
+                var toolBar = (CsPFSToolBarBase)studio.ToolBar;
+                toolBar.ToolBarProviderSour["Items"] = new[]
+                {
+                    new ToolItem { Name = "DataInput_Fml_CalcForm", Code = "21", Title = "表内运算", Target = "default", Group = "fml", CanClick = true },
+                    new ToolItem { Name = "print_print", Code = "30", Title = "打印", Target = "default", Group = "print", CanClick = true },
+                };
+                toolBar.ToolBarProviderSour.Setted(null, null);
+                var items = All(studio).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToDictionary(i => i.Name);
+
+                // 打印 with no form chosen does nothing; for a statement form it opens the print
+                // template window in the studio's domain (in-process its Init fails: the client's
+                // print-template source gives no runtime controller; the server's does)
+                var closer = new Timer { Interval = 10 };
+                closer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form && f.Visible && !(f is CommonMsgDlg)).ToArray())
+                    {
+                        f.Close();
+                    }
+                };
+                closer.Start();
+                items["print_print"].PerformClick();
+                Assert.Empty(studio.WindowChilds.OfType<CaltaFen.ROL.CS.DataInput.Print.PrintTempletSelect>());
+                ((CsFormSelector)studio.FormSelector).ActiveFormDefine = new FormDefine { ID = 5, FormType = FormType.Statement, Title = "资产负债表" };
+                items["print_print"].PerformClick();
+                closer.Stop();
+                Assert.Single(studio.WindowChilds.OfType<CaltaFen.ROL.CS.DataInput.Print.PrintTempletSelect>());
+
+                // 表内运算: confirmed, it is run by the tool bar model
+                ModelTCsToolBarBase.Commands.Clear();
+                items["DataInput_Fml_CalcForm"].PerformClick();
+                Assert.Equal(new[] { "确认要执行运算吗？" }, messages);
+                Assert.Equal(new[] { "DataInput_Fml_CalcForm" }, ModelTCsToolBarBase.Commands);
             });
         }
     }
