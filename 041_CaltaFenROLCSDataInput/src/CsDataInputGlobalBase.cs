@@ -356,8 +356,11 @@ namespace CaltaFen.ROL.CS.DataInput
             FormEditorCtrlBase editor = GetEditor(form.FormType);
             if (editor != _curFormEditor)
             {
+                // One editor model in the studio's domain: the one of the editor shown.
                 _editorPanel.Controls.Remove(_curFormEditor);
+                _curFormEditor.SetParentWindow(null);
                 _editorPanel.Controls.Add(editor);
+                editor.SetParentWindow(this);
                 _curFormEditor = editor;
             }
             editor.FormId = newFormId;
@@ -372,9 +375,9 @@ namespace CaltaFen.ROL.CS.DataInput
             }
             catch (Exception ex)
             {
+                // The editor stays empty (and read-only as the form is) with the reason shown.
                 editor.FormData = null;
                 CaltaFen.CommonControl.CommonMsgDlg.WarnDlg("表单加载失败：" + ex.Message);
-                return;
             }
             editor.LoadData();
             if (editor.ReadOnly)
@@ -424,13 +427,15 @@ namespace CaltaFen.ROL.CS.DataInput
             editor.OnCellFocus.AddRange(from.OnCellFocus);
             editor.OnCellPopup.AddRange(from.OnCellPopup);
             editor.OnDataChange.AddRange(from.OnDataChange);
-            editor.BeforeExportExcel.AddRange(from.BeforeExportExcel);
             editor.AfterDataLoad.AddRange(from.AfterDataLoad);
             editor.AfterDataSave.AddRange(from.AfterDataSave);
             editor.AfterDataDelete.AddRange(from.AfterDataDelete);
             editor.BeforeDataLoad.AddRange(from.BeforeDataLoad);
             editor.BeforeDataSave.AddRange(from.BeforeDataSave);
             editor.BeforeDataWritable.AddRange(from.BeforeDataWritable);
+            editor.OnDownLoadAttachedFile.AddRange(from.OnDownLoadAttachedFile);
+            editor.OnPreviewAttachedFile.AddRange(from.OnPreviewAttachedFile);
+            editor.FormLoaded.AddRange(from.FormLoaded);
         }
 
         #endregion
@@ -555,24 +560,26 @@ namespace CaltaFen.ROL.CS.DataInput
         }
 
         /// <summary>
-        /// 以给定的任务、期间、组织机构与单位开始录入：记下它们，任务变了时由全局模型处理任务切换，插件再插入。
+        /// 以给定的任务、期间、组织机构与单位开始录入：记下它们（实体选择器随单位选择把它们交给服务器），
+        /// 任务变了时由全局模型处理任务切换。插件在录入界面载入时已插入，换任务不再重插
+        /// （界面的各部分留着，重插会让它们的事件再挂一遍处理方法）。
         /// </summary>
         public void Init(int taskId, string period, string dataAreaCode, string entityId)
         {
-            bool taskChanged = OldTaskId != taskId;
             WorkingTaskId = taskId;
             WorkPeriod = period;
             DataAreaCode = dataAreaCode;
             _workingTask = null;
-            if (taskChanged)
+            if (_entitySelector != null)
             {
-                PluginInited = false;
+                _entitySelector.Task = taskId;
+                _entitySelector.Period = period;
+                _entitySelector.DataArea = dataAreaCode;
+            }
+            if (OldTaskId != taskId)
+            {
+                // The global model records the task as its OldTaskId once it has handled the change.
                 Action("ModelNGlobalBase.TaskSelect");
-                OldTaskId = taskId;
-                if (_toolBar != null)
-                {
-                    PluginIn();
-                }
             }
             if (!string.IsNullOrEmpty(entityId))
             {

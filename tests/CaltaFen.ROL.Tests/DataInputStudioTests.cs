@@ -8,7 +8,10 @@ using CaltaFen.Framework.Asm;
 using CaltaFen.ROL.Client.WinMain;
 using CaltaFen.ROL.CS.DataInput;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Controls.Grid;
+using com.miletra.expression.common;
 using CaltaFen.ROL.UI.Controls;
+using CaltaFen.ROL.UI.DataInput.FormSelector;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
@@ -27,6 +30,116 @@ public class ModelTCsToolBarBase : CaltaFen.ROL.UI.DataInput.New.Toolbar.Toolbar
     {
         Commands.Add(Convert.ToString(Provider["CommandName"]));
         base.Action(name);
+    }
+}
+
+/// <summary>The global services' model type as the server's definitions name it: the server model 091 New.Global.GlobalBase.</summary>
+public class ModelTGlobalBase : CaltaFen.ROL.UI.DataInput.New.Global.GlobalBase
+{
+}
+
+/// <summary>The entity selector's model type as the server's definitions name it: the server model 091 New.EntitySelector.EntitySelectorBase.</summary>
+public class ModelTEntitySelectorBase : CaltaFen.ROL.UI.DataInput.New.EntitySelector.EntitySelectorBase
+{
+}
+
+/// <summary>
+/// The form editor's model type as the server's definitions name it: the server model 091
+/// New.FormEditor.GridFormEditorBase; it keeps the actions it was asked, with the form.
+/// </summary>
+public class ModelTFormEditor : CaltaFen.ROL.UI.DataInput.New.FormEditor.GridFormEditorBase
+{
+    public static readonly List<string> Asked = new List<string>();
+
+    public override void Action(string name)
+    {
+        Asked.Add(name + "|" + FormId);
+        base.Action(name);
+    }
+}
+
+/// <summary>
+/// In-process stand-in for the form selector's server model (the tree's 091 FormSelectorBase reads
+/// the chosen form's definition from the database through SyncDao): Select gives the definition of
+/// the form the client chose, from the view definitions.
+/// </summary>
+public class ModelTFormSelectorBase : CaltaFen.ROL.UI.Core.Model
+{
+    public override void Action(string name)
+    {
+        if (name == "Select")
+        {
+            Provider["ActiveFormDefine"] = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController()
+                .QueryFormById(Convert.ToInt32(Provider["Code"]));
+        }
+    }
+}
+
+namespace UI.CS.DataInput.GlobalBase
+{
+    /// <summary>The global services' provider define (ProviderConst.GlobalBaseProviderConst.ProviderType): the bound members.</summary>
+    public class Provider
+    {
+        public int WorkingTaskId { get; set; }
+        public string WorkPeriod { get; set; }
+        public string DataAreaCode { get; set; }
+        public string ModuleTabRef { get; set; }
+        public string ModuleRef { get; set; }
+        public string OriginalWork { get; set; }
+        public CaltaFen.ROL.Workflow.Report.ToDo.WorkItemsInfo CurrentWork { get; set; }
+        public bool IsSupportWorkflow { get; set; }
+        public bool IsDataAdmin { get; set; }
+        public int CurrentDataVerNo { get; set; }
+        public bool AllowPeriodSwitch { get; set; }
+        public bool AllowEntityManage { get; set; }
+        public bool IsReadOnlyMode { get; set; }
+        public int OldTaskId { get; set; }
+        public bool PluginInited { get; set; }
+        public string StatusText { get; set; }
+        public Dictionary<string, object> UserData { get; set; }
+    }
+}
+
+namespace UI.CS.DataInput.EntitySelector
+{
+    /// <summary>The entity selector's provider define (CsEntitySelectBase's ProviderType): the bound members.</summary>
+    public class Provider
+    {
+        public com.miletra.expression.common.NameValueSet EntityKeys { get; set; }
+        public string EntityTableId { get; set; }
+        public object NewEntityId { get; set; }
+        public string EntityTitle { get; set; }
+        public string EntityKeyString { get; set; }
+        public int State { get; set; }
+        public Dictionary<string, object> EntityData { get; set; }
+        public int Task { get; set; }
+        public string Period { get; set; }
+        public string DataArea { get; set; }
+    }
+}
+
+namespace UI.CS.DataInput.FormSelector
+{
+    /// <summary>The form selector's provider define (CsFormSelector's ProviderType): the members the client and the model exchange here.</summary>
+    public class Provider
+    {
+        public int Code { get; set; }
+        /// <summary>Sent, not set back (the client's is privately set).</summary>
+        public int OldCode { get { return 0; } }
+        public FormDefine ActiveFormDefine { get; set; }
+    }
+}
+
+namespace UI
+{
+    /// <summary>The form editor's provider define (FormEditorCtrlBase's ProviderType): the members the client and the model exchange here.</summary>
+    public class GridProvider
+    {
+        public FormData FormData { get; set; }
+        public bool DataWritable { get; set; }
+        public bool DataModified { get; set; }
+        public string AlertMessage { get; set; }
+        public int FormType { get; set; }
     }
 }
 
@@ -181,6 +294,126 @@ namespace CaltaFen.ROL.Tests
                 items["DataInput_Fml_CalcForm"].PerformClick();
                 Assert.Equal(new[] { "确认要执行运算吗？" }, messages);
                 Assert.Equal(new[] { "DataInput_Fml_CalcForm" }, ModelTCsToolBarBase.Commands);
+            });
+        }
+
+        private class Task : TaskDefine
+        {
+            public Task() { _MasterEntitiesID = new int[0]; }
+        }
+
+        /// <summary>Task 7 with the forms 4 (封面) and 5 (资产负债表), one fixed region of two links.</summary>
+        private static IViewDefinitionsManager Views()
+        {
+            var layout = new AxJQGridViewControl.AxJQGridView();
+            typeof(AxJQGridViewControl.AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(layout, new JQGridViewControl.JQGridViewStandIn());
+            layout.GridData.Reset(3, 2);
+            byte[] style = Convert.FromBase64String(layout.GetWebGrid());
+            IRunTimeViewController controller = Stand.Of<IRunTimeViewController>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "QueryTaskDefine":
+                        return new Task { ID = 7, Title = "月报" };
+                    case "QueryFormById":
+                        return new FormDefine { ID = (int)args[0], TaskId = 7, BinaryData = style, FormType = FormType.FORM_TYPE_ATTACHMENT, Title = (int)args[0] == 5 ? "资产负债表" : "封面" };
+                    case "GetAllRegionsInForm":
+                        return new List<DataRegionDefine> { new DataRegionDefine { ID = 3, Title = "资产负债表", RegionKind = DataRegionKind.drkSimpleTable, RegionLeft = 1, RegionTop = 1, RegionRight = 2, RegionBottom = 1 } };
+                    case "GetAllLinksInForm":
+                        return new List<DataLinkDefine> { new DataLinkDefine { ID = 11, DataRegionID = 3, PosX = 1, PosY = 1 }, new DataLinkDefine { ID = 12, DataRegionID = 3, PosX = 2, PosY = 1 } };
+                    case "GetFieldsDictionaryByLinksInRegion":
+                        return new Dictionary<int, FieldDefine>();
+                }
+                return null;
+            });
+            return Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null);
+        }
+
+        /// <summary>
+        /// Runs act on the studio in the application with the view definitions of Views, after the
+        /// task, period and data area are chosen (the entity tree's task choice) and the unit.
+        /// </summary>
+        private static void WithTask(Action<CsDataInputGlobalBase, List<string>> act)
+        {
+            RolContextTests.EnsureStarted();
+            var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", Views());
+            var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Stand.Of<IDataDefinitionsManager>((n, a) => null));
+            ModelTFormEditor.Asked.Clear();
+            try
+            {
+                WithStudio((studio, form, messages) =>
+                {
+                    studio.Init(7, "2026Y", "A1", null);
+                    var keys = new NameValueSet();
+                    keys["DWDM"] = "1001";
+                    studio.EntitySelector.OnAfterEntitySelect.Invoke(keys, 0, "1001", "总部");
+                    act(studio, messages);
+                });
+            }
+            finally
+            {
+                CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+            }
+        }
+
+        /// <summary>The form chosen as the form selector's tab chooses it: Select, then the change.</summary>
+        private static void ChooseForm(CsDataInputGlobalBase studio, int formId)
+        {
+            var selector = (CsFormSelector)studio.FormSelector;
+            int old = selector.Code;
+            selector.Code = formId;
+            selector.Action("ModelNFormSelectorBase.Select");
+            selector.AfterFormChange.Invoke(old, formId, EventArgs.Empty);
+        }
+
+        [Fact]
+        public void ChoosingTaskUnitAndFormAsksTheEditorModelForTheFormsData()
+        {
+            WithTask((studio, messages) =>
+            {
+                // the global model took the task over (its OldTaskId comes back)
+                Assert.Equal(7, studio.OldTaskId);
+                Assert.Equal("月报", studio.WorkingTask.Title);
+
+                // the form selector model gives the form's definition; the studio puts the
+                // attachment editor in, with the form's parameters (editor-helper model), and asks
+                // the editor model for the data
+                ChooseForm(studio, 5);
+                Assert.Equal("资产负债表", studio.FormSelector.ActiveFormDefine.Title);
+                var editor = Assert.IsType<FormAttachEditorCtrl>(studio.CurFormEditor);
+                Assert.Equal(5, editor.FormDefine.ID);
+                // (the engine sends a request that failed again: the asks repeat)
+                Assert.Equal(new[] { "LoadData|5" }, ModelTFormEditor.Asked.Distinct());
+                // In-process the editor model's data query ends in an error whose logging needs the
+                // server's user (no authority integration here): the studio shows it, the editor stays empty.
+                Assert.StartsWith("表单加载失败：", Assert.Single(messages));
+                Assert.Null(editor.FormData);
+            });
+        }
+
+        [Fact]
+        public void NoFormChosenAsksNothingAndAReadOnlyFormsEditorIsReadOnly()
+        {
+            WithTask((studio, messages) =>
+            {
+                // no form: the form selector model gives none, the editor stays, nothing is asked
+                var before = studio.CurFormEditor;
+                ChooseForm(studio, 0);
+                Assert.Same(before, studio.CurFormEditor);
+                Assert.Empty(ModelTFormEditor.Asked);
+                Assert.Empty(messages);
+
+                // read-only mode (the global model's): the form's editor is read-only, unless the
+                // form is among those the mode ignores
+                studio.IsReadOnlyMode = true;
+                ChooseForm(studio, 5);
+                Assert.True(((FormEditorCtrlBase)studio.CurFormEditor).ReadOnly);
+                studio.IgnoreFormReadOnly = new List<int> { 5 };
+                ChooseForm(studio, 4);
+                Assert.True(((FormEditorCtrlBase)studio.CurFormEditor).ReadOnly);
+                ChooseForm(studio, 5);
+                Assert.False(((FormEditorCtrlBase)studio.CurFormEditor).ReadOnly);
             });
         }
     }
