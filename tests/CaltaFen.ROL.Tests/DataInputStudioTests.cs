@@ -120,12 +120,16 @@ namespace UI.CS.DataInput.EntitySelector
 
 namespace UI.CS.DataInput.FormSelector
 {
-    /// <summary>The form selector's provider define (CsFormSelector's ProviderType): the members the client and the model exchange here.</summary>
+    /// <summary>
+    /// The form selector's provider define (CsFormSelector's ProviderType): members the client and
+    /// the model exchange, among them two whose client accessor is private (OldCode's setter,
+    /// TitlePrefix's getter).
+    /// </summary>
     public class Provider
     {
         public int Code { get; set; }
-        /// <summary>Sent, not set back (the client's is privately set).</summary>
-        public int OldCode { get { return 0; } }
+        public int OldCode { get; set; }
+        public Dictionary<string, object> TitlePrefix { get; set; }
         public FormDefine ActiveFormDefine { get; set; }
     }
 }

@@ -37,8 +37,10 @@ namespace CaltaFen.ROL.UI.Window.DataBind
             }
             // A missing or write-only member reads as null, the same as a property whose value is
             // null.
-            if (_propertyInfo == null || !_propertyInfo.CanRead) return null;
-            return _propertyInfo.GetGetMethod().Invoke(Control, new object[] { });
+            // A getter that is not public (CsFormSelector's TitlePrefix) counts as none.
+            var getter = _propertyInfo == null || !_propertyInfo.CanRead ? null : _propertyInfo.GetGetMethod();
+            if (getter == null) return null;
+            return getter.Invoke(Control, new object[] { });
         }
 
         /// <summary>更新关联属性的值。</summary>
@@ -50,10 +52,12 @@ namespace CaltaFen.ROL.UI.Window.DataBind
                 var type = Control.GetType();
                 _propertyInfo = type.GetProperty(Member);
             }
-            // A missing or read-only member ignores the value without raising an error.
-            if (_propertyInfo != null && _propertyInfo.CanWrite)
+            // A missing or read-only member ignores the value without raising an error; a setter
+            // that is not public (CsFormSelector's OldCode) counts as none.
+            var setter = _propertyInfo == null || !_propertyInfo.CanWrite ? null : _propertyInfo.GetSetMethod();
+            if (setter != null)
             {
-                _propertyInfo.GetSetMethod().Invoke(Control, new object[] { value });
+                setter.Invoke(Control, new object[] { value });
             }
         }
 
