@@ -306,13 +306,9 @@ namespace CaltaFen.ROL.Tests
             public Task() { _MasterEntitiesID = new int[0]; }
         }
 
-        /// <summary>Task 7 with the forms 4 (封面) and 5 (资产负债表), one fixed region of two links.</summary>
+        /// <summary>Task 7 with the attachment forms 4 (封面) and 5 (资产负债表), one region of two links.</summary>
         private static IViewDefinitionsManager Views()
         {
-            var layout = new AxJQGridViewControl.AxJQGridView();
-            typeof(AxJQGridViewControl.AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(layout, new JQGridViewControl.JQGridViewStandIn());
-            layout.GridData.Reset(3, 2);
-            byte[] style = Convert.FromBase64String(layout.GetWebGrid());
             IRunTimeViewController controller = Stand.Of<IRunTimeViewController>((name, args) =>
             {
                 switch (name)
@@ -320,7 +316,7 @@ namespace CaltaFen.ROL.Tests
                     case "QueryTaskDefine":
                         return new Task { ID = 7, Title = "月报" };
                     case "QueryFormById":
-                        return new FormDefine { ID = (int)args[0], TaskId = 7, BinaryData = style, FormType = FormType.FORM_TYPE_ATTACHMENT, Title = (int)args[0] == 5 ? "资产负债表" : "封面" };
+                        return new FormDefine { ID = (int)args[0], TaskId = 7, FormType = FormType.FORM_TYPE_ATTACHMENT, Title = (int)args[0] == 5 ? "资产负债表" : "封面" };
                     case "GetAllRegionsInForm":
                         return new List<DataRegionDefine> { new DataRegionDefine { ID = 3, Title = "资产负债表", RegionKind = DataRegionKind.drkSimpleTable, RegionLeft = 1, RegionTop = 1, RegionRight = 2, RegionBottom = 1 } };
                     case "GetAllLinksInForm":
