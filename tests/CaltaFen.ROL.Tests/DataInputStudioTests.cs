@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CaltaFen.CommonControl;
-using CaltaFen.Framework.Asm;
 using CaltaFen.ROL.Client.WinMain;
 using CaltaFen.ROL.CS.DataInput;
 using CaltaFen.ROL.Definitions;
@@ -181,7 +180,7 @@ namespace CaltaFen.ROL.Tests
         /// </summary>
         private static void WithStudio(Action<CsDataInputGlobalBase, Form, List<string>> act)
         {
-            new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
+            WindowRegistrationRound13Tests.StartClientExtensions();
             MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
                 .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             ClientMiscRound6Tests.RunUi(() =>

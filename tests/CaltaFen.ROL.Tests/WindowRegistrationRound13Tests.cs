@@ -20,10 +20,30 @@ namespace CaltaFen.ROL.Tests
     /// </summary>
     public class WindowRegistrationRound13Tests
     {
+        private static readonly object StartLock = new object();
+        private static bool _started;
+
+        /// <summary>
+        /// The client's extension start, once per test process as once per client: a second one
+        /// would hand the same registrations to PluginService's static list again (each plug-in
+        /// twice).
+        /// </summary>
+        internal static void StartClientExtensions()
+        {
+            lock (StartLock)
+            {
+                if (!_started)
+                {
+                    new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
+                    _started = true;
+                }
+            }
+        }
+
         [Fact]
         public void MenuTagsOpenTheirRegisteredWindows()
         {
-            new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
+            StartClientExtensions();
 
             MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
                 .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
