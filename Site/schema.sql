@@ -822,3 +822,19 @@ CREATE TABLE SYS_EVENT (
   EVT_DATAAREA VARCHAR2(300)
 );
 CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
+
+-- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
+-- MailServerManager module (019 MailServerDao); seed: one tab with that module.
+CREATE SEQUENCE SEQ_PORTAL START WITH 1000;
+CREATE TABLE SYS_MAILSERVERS (
+  ID NUMBER(10) NOT NULL PRIMARY KEY,
+  SERVERNAME VARCHAR2(200),
+  SERVERPORT NUMBER(10),
+  NAME VARCHAR2(200),
+  PASSWORD VARCHAR2(200),
+  MAILTITLE VARCHAR2(400),
+  TEMPLATE VARCHAR2(4000)
+);
+INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '0001', 0);
+INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
+INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
