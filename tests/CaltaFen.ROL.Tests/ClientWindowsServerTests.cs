@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using CaltaFen.Framework.Asm;
 using CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data;
 using CaltaFen.ROL.Client.WinMain;
 using CaltaFen.ROL.DataModel.Impl;
@@ -139,7 +137,7 @@ namespace CaltaFen.ROL.Tests
         public void MenuWindowReachesItsModelOnTheSite()
         {
             string config = SiteEngineTests.ClientConfig(_site);
-            new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, null, typeof(EngineForm), true);
+            WindowRegistrationRound13Tests.StartClientExtensions();
             MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
                 .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             ModelStateCode state = ModelStateCode.Uninited;
