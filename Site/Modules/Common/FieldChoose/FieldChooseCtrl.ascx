@@ -1,0 +1,17 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.FieldChoose.FieldChooseCtrl" %>
+<%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<%@ Register Src="FieldTreeSelect.ascx" TagName="FieldTreeSelect" TagPrefix="uc" %>
+<%@ Register Src="FieldTableTab.ascx" TagName="FieldTableTab" TagPrefix="uc" %>
+<%@ Register Src="FieldTableGrid.ascx" TagName="FieldTableGrid" TagPrefix="uc" %>
+<%@ Register Src="FieldShowDesForm.ascx" TagName="FieldShowDesForm" TagPrefix="uc" %>
+<%@ Register Src="FieldChooseGridTable.ascx" TagName="FieldChooseGridTable" TagPrefix="uc" %>
+<%@ Register Src="FieldBtnWebForm.ascx" TagName="FieldBtnWebForm" TagPrefix="uc" %>
+<rol:WebDataSetControl ID="FieldDataTreeDataSet" runat="server" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet, CaltaFen.ROL" />
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldChooseForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldChooseForm, CaltaFen.ROL'}}"></div>
+<div entry="CaltaFen.ROL.UI.Controls.IWebTreeModel" opt="{options:{ModelName:'FieldDataTree',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldDataTree, CaltaFen.ROL'}}"></div>
+<uc:FieldTreeSelect ID="FieldTreeSelect1" runat="server" />
+<uc:FieldTableTab ID="FieldTableTab1" runat="server" />
+<uc:FieldTableGrid ID="FieldTableGrid1" runat="server" />
+<uc:FieldShowDesForm ID="FieldShowDesForm1" runat="server" />
+<uc:FieldChooseGridTable ID="FieldChooseGridTable1" runat="server" />
+<uc:FieldBtnWebForm ID="FieldBtnWebForm1" runat="server" />
