@@ -54,12 +54,21 @@ namespace CaltaFen.ROL.UI.Controls.View
         }
 
         /// <summary>
-        /// The domains of the model as a script array, e.g. "['Share']".
+        /// The domains of the model as a script array, e.g. "['Share']"; the pages also give one
+        /// domain by its bare name ("Client"), which stands for the array of that one name.
         /// </summary>
         public string Domains
         {
             get { return (string)(_options[OPT_DOMAINS] as JsonArray); }
-            set { _options[OPT_DOMAINS] = (JsonArray)value; }
+            set
+            {
+                if (string.IsNullOrEmpty(value))
+                {
+                    _options.Remove(OPT_DOMAINS);
+                    return;
+                }
+                _options[OPT_DOMAINS] = value.TrimStart().StartsWith("[") ? (JsonArray)value : new JsonArray { value };
+            }
         }
 
         /// <summary>

@@ -1,5 +1,1 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormsSelect" %>
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'SplitFormsModel',ModelType:'CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormsSelect+SplitFormsModel, CaltaFen.ROL'}}"></div>
-<div entry="CaltaFen.ROL.UI.Controls.IWebTableModel" opt="{options:{ModelName:'SplitOptionFormsTableModel',ModelType:'CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormsSelect+SplitOptionFormsTableModel, CaltaFen.ROL'}}"></div>
-<div entry="CaltaFen.ROL.UI.Controls.Data.IWebDataSetModel" opt="{options:{ModelName:'SplitOptionFormsDsModel',ModelType:'CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormsSelect+SplitOptionFormsDsModel, CaltaFen.ROL'}}"></div>
-<div entry="CaltaFen.ROL.UI.Controls.IWebListModel" opt="{options:{ModelName:'SplitOptionSchemeModel',ModelType:'CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormsSelect+SplitOptionSchemeModel, CaltaFen.ROL'}}"></div>

@@ -6,9 +6,7 @@
 <%@ Register Src="FieldShowDesForm.ascx" TagName="FieldShowDesForm" TagPrefix="uc" %>
 <%@ Register Src="FieldChooseGridTable.ascx" TagName="FieldChooseGridTable" TagPrefix="uc" %>
 <%@ Register Src="FieldBtnWebForm.ascx" TagName="FieldBtnWebForm" TagPrefix="uc" %>
-<rol:WebDataSetControl ID="FieldDataTreeDataSet" runat="server" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet, CaltaFen.ROL" />
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldChooseForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldChooseForm, CaltaFen.ROL'}}"></div>
-<div entry="CaltaFen.ROL.UI.Controls.IWebTreeModel" opt="{options:{ModelName:'FieldDataTree',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldDataTree, CaltaFen.ROL'}}"></div>
+<rol:WebDataSetControl ID="FieldDataTreeDataSet" runat="server" ModelName="FieldDataTreeDataSet" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet, CaltaFen.ROL" />
 <uc:FieldTreeSelect ID="FieldTreeSelect1" runat="server" />
 <uc:FieldTableTab ID="FieldTableTab1" runat="server" />
 <uc:FieldTableGrid ID="FieldTableGrid1" runat="server" />

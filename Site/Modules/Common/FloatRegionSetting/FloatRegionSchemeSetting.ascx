@@ -1,5 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:WebFormControl ID="WebFormControl1" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting+FloatRegionSchemeSettingFormModel, CaltaFen.ROL" />
-<rol:GridControl ID="FloatRegionSettingGrid" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting+FloatRegionSchemeGridModel, CaltaFen.ROL" />
+<rol:WebFormControl ID="WebFormControl1" runat="server" ModelName="FloatRegionSchemeSettingFormModel" ModelType="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting+FloatRegionSchemeSettingFormModel, CaltaFen.ROL" />
+<rol:GridControl ID="FloatRegionSettingGrid" runat="server" ModelName="FloatRegionSchemeGridModel" ModelType="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting+FloatRegionSchemeGridModel, CaltaFen.ROL" />
 <input type="button" id="Close" value="关闭" onclick="window.close();" />

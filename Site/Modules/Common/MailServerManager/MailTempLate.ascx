@@ -2,4 +2,3 @@
 <%@ Register Assembly="CaltaFen.ROL.Stubs" Namespace="FredCK.FCKeditorV2" TagPrefix="FCKeditorV2" %>
 <script type="text/javascript" src="<%= _jsFileAddress %>"></script>
 <FCKeditorV2:FCKeditor ID="fckTempLate" runat="server" />
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'MailTempLateFormModel',ModelType:'CaltaFen.ROL.Portal.Modules.Common.MailServerManager.MailTempLate+MailTempLateFormModel, CaltaFen.ROL'}}"></div>
