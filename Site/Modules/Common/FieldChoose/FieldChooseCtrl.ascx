@@ -7,6 +7,17 @@
 <%@ Register Src="FieldChooseGridTable.ascx" TagName="FieldChooseGridTable" TagPrefix="uc" %>
 <%@ Register Src="FieldBtnWebForm.ascx" TagName="FieldBtnWebForm" TagPrefix="uc" %>
 <rol:WebDataSetControl ID="FieldDataTreeDataSet" runat="server" ModelName="FieldDataTreeDataSet" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet, CaltaFen.ROL" />
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldChooseForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldChooseForm, CaltaFen.ROL'}}">
+  <label>AutoCalCellChooseType <input type="text" name="AutoCalCellChooseType" /></label>
+  <label><input type="checkbox" name="IsTryFormulaToField" /> IsTryFormulaToField</label>
+  <label><input type="checkbox" name="FieldIsCanCommon" /> FieldIsCanCommon</label>
+  <label><input type="checkbox" name="IsEnableAddRowBtn" /> IsEnableAddRowBtn</label>
+  <label><input type="checkbox" name="IsEnableFormulaEditBtn" /> IsEnableFormulaEditBtn</label>
+  <input type="button" command="onOk" value="onOk" />
+  <input type="button" command="onCancel" value="onCancel" />
+  <input type="button" command="onFormTreeSelect" value="onFormTreeSelect" />
+  <input type="button" command="SetFormular" value="SetFormular" />
+</div>
 <uc:FieldTreeSelect ID="FieldTreeSelect1" runat="server" />
 <uc:FieldTableTab ID="FieldTableTab1" runat="server" />
 <uc:FieldTableGrid ID="FieldTableGrid1" runat="server" />

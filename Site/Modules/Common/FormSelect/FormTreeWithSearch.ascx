@@ -1,5 +1,8 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearch" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
 <rol:WebDataSetControl ID="FormTreeDataSourceId" runat="server" ModelName="FormTreeWithSearchDataSet" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchDataSet, CaltaFen.ROL" />
-<rol:WebFormControl ID="FormTreeSearchFormId" runat="server" ModelName="FormTreeWithSearchForm" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchForm, CaltaFen.ROL" />
+<rol:WebFormControl ID="FormTreeSearchFormId" runat="server" ModelName="FormTreeWithSearchForm" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchForm, CaltaFen.ROL">
+  <input type="button" command="FormSelected" value="FormSelected" />
+  <input type="button" command="Cancel" value="Cancel" />
+</rol:WebFormControl>
 <rol:TreeControl ID="FormTreeSearchTreeId" runat="server" ModelName="FormTreeWithSearchTree" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchTree, CaltaFen.ROL" />

@@ -1,1 +1,4 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.FormulaBuild.FormWebTab" %>
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'SelectFormGroup',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldChoose.SelectFormGroup, CaltaFen.ROL'}}">
+  <input type="button" command="selChange" value="selChange" />
+</div>

@@ -1,1 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.Mapping.EntityFormula" %>
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'EntityFormulaModel',ModelType:'CaltaFen.ROL.Portal.Modules.Common.Mapping.EntityFormulaModel, CaltaFen.ROL'}}">
+  <input type="button" command="OnOk" value="OnOk" />
+  <input type="button" command="PopFormula" value="PopFormula" />
+</div>

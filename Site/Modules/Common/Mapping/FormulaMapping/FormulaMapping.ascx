@@ -3,5 +3,16 @@
 <%@ Register Src="../FormTree.ascx" TagName="FormTree" TagPrefix="uc" %>
 <%@ Register Src="../MappingTable.ascx" TagName="MappingTable" TagPrefix="uc" %>
 <rol:WebListControl ID="FormulaScheme" runat="server" ModelName="FormulaSchemeList" ModelType="CaltaFen.ROL.UI.Common.Mapping.FormulaMapping.FormulaSchemeList, CaltaFen.ROL" />
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FormulaMappingModel',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FormulaMapping.FormulaMappingModel, CaltaFen.ROL'}}">
+  <label>OldSchemeId <input type="text" name="OldSchemeId" /></label>
+  <input type="button" command="GoPage" value="GoPage" />
+  <input type="button" command="SchemeChange" value="SchemeChange" />
+  <input type="button" command="FormChange" value="FormChange" />
+  <input type="button" command="OutputFile" value="OutputFile" />
+  <input type="button" command="ClearAllMapping" value="ClearAllMapping" />
+  <input type="button" command="InputFile" value="InputFile" />
+  <input type="button" command="DelRows" value="DelRows" />
+  <input type="button" command="SaveMapping" value="SaveMapping" />
+</div>
 <uc:FormTree ID="FormFormTree1" runat="server" />
 <uc:MappingTable ID="FormMappingTable1" runat="server" />

@@ -1,3 +1,11 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.Mapping.PeriodMapping" %>
 <%@ Register Src="../MappingTable.ascx" TagName="MappingTable" TagPrefix="uc" %>
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'PeriodMappingModel',ModelType:'CaltaFen.ROL.UI.Common.Mapping.PeriodMapping.PeriodMappingModel, CaltaFen.ROL'}}">
+  <input type="button" command="OutputFile" value="OutputFile" />
+  <input type="button" command="ClearAllMapping" value="ClearAllMapping" />
+  <input type="button" command="InputFile" value="InputFile" />
+  <input type="button" command="RefreshGrid" value="RefreshGrid" />
+  <input type="button" command="DelRows" value="DelRows" />
+  <input type="button" command="SaveMapping" value="SaveMapping" />
+</div>
 <uc:MappingTable ID="PeriodMappingTable" runat="server" />
