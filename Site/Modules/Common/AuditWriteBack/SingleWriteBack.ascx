@@ -12,5 +12,6 @@
   <label>AuditResult <input type="text" name="AuditResult" /></label>
   <label>OriginalValue <input type="text" name="OriginalValue" /></label>
   <label>RejectReason <input type="text" name="RejectReason" /></label>
+  <label>SetErrorFmlsInfo <input type="text" name="SetErrorFmlsInfo" /></label>
   <input type="button" command="SaveData" value="SaveData" />
 </div>

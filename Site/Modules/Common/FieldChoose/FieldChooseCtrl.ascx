@@ -8,11 +8,22 @@
 <%@ Register Src="FieldBtnWebForm.ascx" TagName="FieldBtnWebForm" TagPrefix="uc" %>
 <rol:WebDataSetControl ID="FieldDataTreeDataSet" runat="server" ModelName="FieldDataTreeDataSet" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldChooseForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldChooseForm, CaltaFen.ROL'}}">
+  <label>SetFormTabIndex <input type="text" name="SetFormTabIndex" /></label>
+  <label>FieldChooseType <input type="text" name="FieldChooseType" /></label>
+  <label><input type="checkbox" name="ResultIsDataLinkField" /> ResultIsDataLinkField</label>
+  <label>DesignatedFieldType <input type="text" name="DesignatedFieldType" /></label>
+  <label>NotDesignatedFieldType <input type="text" name="NotDesignatedFieldType" /></label>
   <label>AutoCalCellChooseType <input type="text" name="AutoCalCellChooseType" /></label>
+  <label>HideOrShowFieldTree <input type="text" name="HideOrShowFieldTree" /></label>
+  <label>EnumFieldChooseType <input type="text" name="EnumFieldChooseType" /></label>
+  <label>EnumDatalinkChooseType <input type="text" name="EnumDatalinkChooseType" /></label>
+  <label>EnumSurveyTopicChooseType <input type="text" name="EnumSurveyTopicChooseType" /></label>
+  <label><input type="checkbox" name="CanChooseAllItem" /> CanChooseAllItem</label>
   <label><input type="checkbox" name="IsTryFormulaToField" /> IsTryFormulaToField</label>
   <label><input type="checkbox" name="FieldIsCanCommon" /> FieldIsCanCommon</label>
   <label><input type="checkbox" name="IsEnableAddRowBtn" /> IsEnableAddRowBtn</label>
   <label><input type="checkbox" name="IsEnableFormulaEditBtn" /> IsEnableFormulaEditBtn</label>
+  <label>IsHaveValue <input type="text" name="IsHaveValue" /></label>
   <input type="button" command="onOk" value="onOk" />
   <input type="button" command="onCancel" value="onCancel" />
   <input type="button" command="onFormTreeSelect" value="onFormTreeSelect" />

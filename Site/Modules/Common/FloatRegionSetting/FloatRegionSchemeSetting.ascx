@@ -1,8 +1,10 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
 <rol:WebFormControl ID="WebFormControl1" runat="server" ModelName="FloatRegionSchemeSettingFormModel" ModelType="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting+FloatRegionSchemeSettingFormModel, CaltaFen.ROL">
+  <label>AlertMessage <input type="text" name="AlertMessage" /></label>
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>SchemeId <input type="text" name="SchemeId" /></label>
+  <label><input type="checkbox" name="SetSchemeList" /> SetSchemeList</label>
   <input type="button" command="SchemeListChange" value="SchemeListChange" />
   <input type="button" command="Confirm" value="Confirm" />
   <input type="button" command="SetDefaultScheme" value="SetDefaultScheme" />

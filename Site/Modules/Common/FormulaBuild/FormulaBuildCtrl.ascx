@@ -12,12 +12,15 @@
 <rol:WebDataSetControl ID="OperationDataSet" runat="server" ModelName="OperationDataSet" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.OperationDataSet, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FormulaBuildWebForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FormulaBuildWebForm, CaltaFen.ROL'}}">
   <label><input type="checkbox" name="cbVerifyRight" /> cbVerifyRight</label>
+  <label><input type="checkbox" name="CloseFormulaWindow" /> CloseFormulaWindow</label>
+  <label>hideOrShowFieldTree <input type="text" name="hideOrShowFieldTree" /></label>
   <input type="button" command="onFormTreeSelect" value="onFormTreeSelect" />
   <input type="button" command="OnOK" value="OnOK" />
   <input type="button" command="OnCancel" value="OnCancel" />
 </div>
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FormulaOptionWebForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FormulaOptionWebForm, CaltaFen.ROL'}}">
   <label><input type="checkbox" name="cbFloatColSum" /> cbFloatColSum</label>
+  <label>identifyFlag <input type="text" name="identifyFlag" /></label>
 </div>
 <uc:FormulaInfoWebForm ID="FormulaInfoWebForm1" runat="server" />
 <uc:PeriodChooseWebForm ID="PeriodChooseWebForm1" runat="server" />

@@ -3,8 +3,13 @@
 <%@ Register Src="../Tab/TabChoose.ascx" TagName="TabChoose" TagPrefix="uc" %>
 <%@ Register Src="../MappingTable.ascx" TagName="MappingTable" TagPrefix="uc" %>
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldMappingModel',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FieldMappingModel, CaltaFen.ROL'}}">
+  <label>SelectName <input type="text" name="SelectName" /></label>
   <label>TaskId <input type="text" name="TaskId" /></label>
+  <label>FormChange <input type="text" name="FormChange" /></label>
+  <label>GetOldFormId <input type="text" name="GetOldFormId" /></label>
+  <label>SetOldFormId <input type="text" name="SetOldFormId" /></label>
   <label>OldTabIndex <input type="text" name="OldTabIndex" /></label>
+  <label>AlertMessage <input type="text" name="AlertMessage" /></label>
   <input type="button" command="ClearAllMapping" value="ClearAllMapping" />
   <input type="button" command="InputFile" value="InputFile" />
   <input type="button" command="OutputFile" value="OutputFile" />

@@ -4,6 +4,12 @@
 <%@ Register Src="../MappingTable.ascx" TagName="MappingTable" TagPrefix="uc" %>
 <rol:WebListControl ID="FormulaScheme" runat="server" ModelName="FormulaSchemeList" ModelType="CaltaFen.ROL.UI.Common.Mapping.FormulaMapping.FormulaSchemeList, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FormulaMappingModel',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FormulaMapping.FormulaMappingModel, CaltaFen.ROL'}}">
+  <label>PageInfo <input type="text" name="PageInfo" /></label>
+  <label>AlertMessage <input type="text" name="AlertMessage" /></label>
+  <label>SchemeChange <input type="text" name="SchemeChange" /></label>
+  <label>FormChange <input type="text" name="FormChange" /></label>
+  <label>GetOldFormCode <input type="text" name="GetOldFormCode" /></label>
+  <label>SetOldFormCode <input type="text" name="SetOldFormCode" /></label>
   <label>OldSchemeId <input type="text" name="OldSchemeId" /></label>
   <input type="button" command="GoPage" value="GoPage" />
   <input type="button" command="SchemeChange" value="SchemeChange" />
