@@ -59,6 +59,9 @@ namespace CaltaFen.ROL.UI.Model
             {
                 foreach (var modelType in usingModels.Models)
                 {
+                    // An abstract model (069 MappingTable's MappingTableGridModel) is only the base
+                    // of the models listed beside it; it cannot be created.
+                    if (modelType.IsAbstract) continue;
                     var model = domain[modelType.Name];
                     if (model == null || !modelType.IsInstanceOfType(model))
                     {
