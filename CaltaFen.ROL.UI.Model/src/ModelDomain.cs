@@ -74,7 +74,13 @@ namespace CaltaFen.ROL.UI.Model
         public Common.Model CreateModel(Type modelType)
         {
             if (modelType == null) throw new ArgumentNullException("modelType");
-            var name = modelType.Name;
+            return CreateModel(modelType, modelType.Name);
+        }
+
+        /// <summary>同 CreateModel(modelType)，实例名为 name（页面上显示模型的控件所给的模型名）。</summary>
+        public Common.Model CreateModel(Type modelType, String name)
+        {
+            if (modelType == null) throw new ArgumentNullException("modelType");
             var ctor = modelType.GetConstructor(new[] { typeof(String), typeof(Common.Model.ScopeCode) });
             // Models written against CaltaFen.ROL.UI.Model.Model take its ScopeCode struct.
             var structCtor = ctor != null ? null : modelType.GetConstructor(new[] { typeof(String), typeof(Model.ScopeCode) });

@@ -55,6 +55,8 @@ namespace CaltaFen.ROL.UI.Model
         {
             base.OnInit(e);
             var domain = Domain;
+            var shown = new Dictionary<Type, String>();
+            ShownModels(this, shown);
             foreach (UsingModelsAttribute usingModels in GetType().GetCustomAttributes(typeof(UsingModelsAttribute), true))
             {
                 foreach (var modelType in usingModels.Models)
@@ -62,10 +64,12 @@ namespace CaltaFen.ROL.UI.Model
                     // An abstract model (069 MappingTable's MappingTableGridModel) is only the base
                     // of the models listed beside it; it cannot be created.
                     if (modelType.IsAbstract) continue;
-                    var model = domain[modelType.Name];
+                    String name;
+                    if (!shown.TryGetValue(modelType, out name)) name = modelType.Name;
+                    var model = domain[name];
                     if (model == null || !modelType.IsInstanceOfType(model))
                     {
-                        model = domain.CreateModel(modelType);
+                        model = domain.CreateModel(modelType, name);
                     }
                     if (_models.Contains(model)) continue;
                     _models.Add(model);
@@ -73,6 +77,25 @@ namespace CaltaFen.ROL.UI.Model
                     model.IsPostBack = PostBack;
                     model.OnInit(Context);
                 }
+            }
+        }
+
+        /// <summary>
+        /// 控件中显示模型的视图控件（不含其中另一个模型控件里的）：模型类型 → 它给模型的实例名
+        /// （ModelName，没有时为控件的 ID），如 069 SortSetting 的 SortSettingFrm，代码以此名在域中取模型。
+        /// </summary>
+        private static void ShownModels(Control parent, Dictionary<Type, String> shown)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is ModelUserControl) continue;
+                var view = child as CaltaFen.ROL.UI.Controls.View.WebControl;
+                var type = view == null || String.IsNullOrEmpty(view.ModelType) ? null : Type.GetType(view.ModelType, false);
+                if (type != null && !shown.ContainsKey(type))
+                {
+                    shown[type] = String.IsNullOrEmpty(view.ModelName) ? view.ID : view.ModelName;
+                }
+                ShownModels(child, shown);
             }
         }
 

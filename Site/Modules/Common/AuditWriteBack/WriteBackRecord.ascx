@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.AuditWriteBack.WriteBackRecord" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:GridControl ID="AuditWriteBackGrid" runat="server" ModelName="AuditWriteBackGridModel" ModelType="CaltaFen.ROL.UI.Common.AuditWriteBack.AuditWriteBackGridModel, CaltaFen.ROL" />
+<rol:GridControl ID="AuditWriteBackGrid" runat="server" ModelType="CaltaFen.ROL.UI.Common.AuditWriteBack.AuditWriteBackGridModel, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'WriteBackRecordModel',ModelType:'CaltaFen.ROL.UI.Common.AuditWriteBack.WriteBackRecordModel, CaltaFen.ROL'}}">
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>Period <input type="text" name="Period" /></label>

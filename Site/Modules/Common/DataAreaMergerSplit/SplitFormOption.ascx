@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormOption" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:WebDataSetControl ID="SplitOptionFormsDs" runat="server" ModelName="SplitOptionFormsDsModel" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormOption+SplitOptionFormsDsModel, CaltaFen.ROL" />
-<rol:WebListControl ID="SplitOptionScheme" runat="server" ModelName="SplitOptionSchemeModel" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormOption+SplitOptionSchemeModel, CaltaFen.ROL" />
+<rol:WebDataSetControl ID="SplitOptionFormsDs" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormOption+SplitOptionFormsDsModel, CaltaFen.ROL" />
+<rol:WebListControl ID="SplitOptionScheme" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormOption+SplitOptionSchemeModel, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'SplitFormOptionsModel',ModelType:'CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.SplitFormOption+SplitFormOptionsModel, CaltaFen.ROL'}}">
   <label>CurrentSelected <input type="text" name="CurrentSelected" /></label>
   <label>SelCondition <input type="text" name="SelCondition" /></label>

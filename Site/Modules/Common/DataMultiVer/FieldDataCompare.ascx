@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.FieldDataCompare" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:WebTabControl ID="multiWebTab" runat="server" ModelName="WebTabModel" ModelType="CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.FieldDataCompare+WebTabModel, CaltaFen.ROL" />
-<rol:GridControl ID="FieldDataCompareGrid" runat="server" ModelName="FieldDataCompareGridModel" ModelType="CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.FieldDataCompare+FieldDataCompareGridModel, CaltaFen.ROL" />
+<rol:WebTabControl ID="multiWebTab" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.FieldDataCompare+WebTabModel, CaltaFen.ROL" />
+<rol:GridControl ID="FieldDataCompareGrid" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.FieldDataCompare+FieldDataCompareGridModel, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldDataCompareModel',ModelType:'CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.FieldDataCompare+FieldDataCompareModel, CaltaFen.ROL'}}">
   <label>VersionIds <input type="text" name="VersionIds" /></label>
   <label>TaskId <input type="text" name="TaskId" /></label>

@@ -6,7 +6,7 @@
 <%@ Register Src="FieldShowDesForm.ascx" TagName="FieldShowDesForm" TagPrefix="uc" %>
 <%@ Register Src="FieldChooseGridTable.ascx" TagName="FieldChooseGridTable" TagPrefix="uc" %>
 <%@ Register Src="FieldBtnWebForm.ascx" TagName="FieldBtnWebForm" TagPrefix="uc" %>
-<rol:WebDataSetControl ID="FieldDataTreeDataSet" runat="server" ModelName="FieldDataTreeDataSet" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet, CaltaFen.ROL" />
+<rol:WebDataSetControl ID="FieldDataTreeDataSet" runat="server" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FieldDataTreeDataSet, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldChooseForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldChooseForm, CaltaFen.ROL'}}">
   <label>SetFormTabIndex <input type="text" name="SetFormTabIndex" /></label>
   <label>FieldChooseType <input type="text" name="FieldChooseType" /></label>

@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearch" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:WebDataSetControl ID="FormTreeDataSourceId" runat="server" ModelName="FormTreeWithSearchDataSet" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchDataSet, CaltaFen.ROL" />
-<rol:WebFormControl ID="FormTreeSearchFormId" runat="server" ModelName="FormTreeWithSearchForm" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchForm, CaltaFen.ROL">
+<rol:WebDataSetControl ID="FormTreeDataSourceId" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchDataSet, CaltaFen.ROL" />
+<rol:WebFormControl ID="FormTreeSearchFormId" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchForm, CaltaFen.ROL">
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>InitFormGuid <input type="text" name="InitFormGuid" /></label>
   <label>FormInfos <input type="text" name="FormInfos" /></label>
@@ -12,4 +12,4 @@
   <input type="button" command="FormSelected" value="FormSelected" />
   <input type="button" command="Cancel" value="Cancel" />
 </rol:WebFormControl>
-<rol:TreeControl ID="FormTreeSearchTreeId" runat="server" ModelName="FormTreeWithSearchTree" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchTree, CaltaFen.ROL" />
+<rol:TreeControl ID="FormTreeSearchTreeId" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.FormSelect.FormTreeWithSearchTree, CaltaFen.ROL" />

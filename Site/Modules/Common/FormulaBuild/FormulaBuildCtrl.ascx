@@ -8,8 +8,8 @@
 <%@ Register Src="FormulaWebGrid.ascx" TagName="FormulaWebGrid" TagPrefix="uc" %>
 <%@ Register Src="FormulaTree.ascx" TagName="FormulaTree" TagPrefix="uc" %>
 <rol:WebWindowManager ID="WebWindowManager1" runat="server" />
-<rol:WebDataSetControl ID="FormulaFieldTreeDataSet" runat="server" ModelName="FormulaFieldDataSet" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FormulaFieldDataSet, CaltaFen.ROL" />
-<rol:WebDataSetControl ID="OperationDataSet" runat="server" ModelName="OperationDataSet" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.OperationDataSet, CaltaFen.ROL" />
+<rol:WebDataSetControl ID="FormulaFieldTreeDataSet" runat="server" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.FormulaFieldDataSet, CaltaFen.ROL" />
+<rol:WebDataSetControl ID="OperationDataSet" runat="server" ModelType="CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet.OperationDataSet, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FormulaBuildWebForm',ModelType:'CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FormulaBuildWebForm, CaltaFen.ROL'}}">
   <label><input type="checkbox" name="cbVerifyRight" /> cbVerifyRight</label>
   <label><input type="checkbox" name="CloseFormulaWindow" /> CloseFormulaWindow</label>

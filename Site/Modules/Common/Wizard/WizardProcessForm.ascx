@@ -2,5 +2,5 @@
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
 <script type="text/javascript" src="<%= WizardTimerJs %>"></script>
 <script type="text/javascript" src="<%= WizardProcessJs %>"></script>
-<rol:WebTimerControl ID="WebProcessTimer" runat="server" ModelName="WizardTimerModel" ModelType="CaltaFen.ROL.UI.Common.Wizard.WizardTimerModel, CaltaFen.ROL" />
+<rol:WebTimerControl ID="WebProcessTimer" runat="server" ModelType="CaltaFen.ROL.UI.Common.Wizard.WizardTimerModel, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'WizardProcessForm',ModelType:'CaltaFen.ROL.UI.Common.Wizard.WizardProcessForm, CaltaFen.ROL'}}"></div>
