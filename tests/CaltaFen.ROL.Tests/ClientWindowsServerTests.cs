@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+using CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data;
+using CaltaFen.ROL.Client.WinMain;
+using CaltaFen.ROL.DataModel.Impl;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Window.Core;
+using CaltaFen.ROL.UI.Window.Registory;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// The client's windows and caches against the engine's models: what the server's engine finds
+    /// for the model types and providers the client names.
+    /// </summary>
+    public class ClientWindowsServerTests
+    {
+        /// <summary>The members 030's ParamModelCaller sends (Get) and reads back (Set) through "ParamProvider".</summary>
+        public class ParamProviderDefine
+        {
+            public List<object> ParameterList { get; set; }
+            public ControllerDesc ControllerDesc { get; set; }
+            public string MethodName { get; set; }
+            public bool UseROLContext { get; set; }
+            public FactoryDesc FactoryDesc { get; set; }
+            public object Result { get; set; }
+        }
+
+        /// <summary>
+        /// 030: the client's definitions manager asks a table definition through ParamModelCaller;
+        /// the engine's ParameterModel takes the manager of the described factory, its runtime
+        /// controller, and calls the method with the caller's parameters; the answer comes back
+        /// as the client controller's result. A server controller's refusal comes back as the error.
+        /// </summary>
+        [Fact]
+        public void DefinitionCallsRunOnTheFactorysControllerThroughParameterModel()
+        {
+            var table = new TableDefine();
+            var asked = new List<string>();
+            IDataDefinitionsRuntimeController runtime = Stand.Of<IDataDefinitionsRuntimeController>((n, a) =>
+            {
+                asked.Add(n + "|" + string.Join(",", a));
+                if (n == "QueryAllTableDefineByTask") throw new InvalidOperationException("无授权许可");
+                return n == "QueryTableDefineByCodeInTask" ? table : null;
+            });
+            var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
+                Stand.Of<IDataDefinitionsManager>((n, a) => n == "GetRuntimeController" ? runtime : null));
+            try
+            {
+                TableDefine found = null;
+                Exception refused = null;
+                ClientMiscRound6Tests.RunUi(() =>
+                {
+                    using (var engine = new UIEngine(null, false))
+                    {
+                        engine.DefineServer.Register("ParamProvider", engine.DefineServer.GetDefine(typeof(ParamProviderDefine).FullName));
+                        IDataDefinitionsRuntimeController client = new DataDefinitionManger().GetRuntimeController();
+                        found = client.QueryTableDefineByCodeInTask(7, "F01");
+                        refused = Record.Exception(() => client.QueryAllTableDefineByTask(7));
+                    }
+                });
+
+                Assert.Same(table, found);
+                Assert.Equal("QueryTableDefineByCodeInTask|7,F01", asked[0]);
+                // the client's engine asks again after an error before it gives up
+                Assert.All(asked.GetRange(1, asked.Count - 1), a => Assert.Equal("QueryAllTableDefineByTask|7", a));
+                Assert.NotNull(refused);
+                Assert.Contains("无授权许可", refused.Message);
+
+                // in one assembly the factory may hand out the client's own caller (030): that
+                // comes back to ParameterModel, which refuses it instead of calling itself without end
+                // (once the application has started, the nested request's own context refuses first)
+                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", (IDataDefinitionsManager)new DataDefinitionManger());
+                ClientMiscRound6Tests.RunUi(() =>
+                {
+                    using (var engine = new UIEngine(null, false))
+                    {
+                        engine.DefineServer.Register("ParamProvider", engine.DefineServer.GetDefine(typeof(ParamProviderDefine).FullName));
+                        refused = Record.Exception(() => new DataDefinitionManger().GetRuntimeController().QueryTableDefine(5));
+                    }
+                });
+                Assert.NotNull(refused);
+            }
+            finally
+            {
+                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+            }
+        }
+    
+
+        /// <summary>
+        /// 028's system option cache asks ModelTSystemOptionCache for the values of its keys, as
+        /// "code|group" or "code|group|task": each comes back in its place, a stored one from
+        /// SYS_OPTION, one not stored as null (the client then takes the declared default).
+        /// </summary>
+        [Fact]
+        public void SystemOptionCacheModelGivesEachKeysValueInItsPlace()
+        {
+            RolContextTests.EnsureStarted();
+            object[] values = null;
+            PartsRound13DTests.InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_OPTION (S_ID INTEGER, S_GROUP TEXT, S_CODE TEXT, S_VALUE TEXT)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_OPTION (S_ID, S_GROUP, S_CODE, S_VALUE) values (1, 'DataInput', 'PageRows', '50')");
+                var model = new CaltaFen.ROL.CS.CacheModels.SystemOptionCacheModel();
+                model.Provider["Keys"] = new[] { "PageRows|DataInput", "Unknown|DataInput", "PageRows|DataInput|7" };
+                model.Action("GetOptions");
+                values = (object[])model.Provider["ResultOptionValues"];
+            });
+            Assert.Equal(new object[] { "50", null, "50" }, values);
+        }
+    }
+
+    /// <summary>The client's windows against the running site's engine.</summary>
+    [Collection("Site")]
+    public class ClientWindowsSiteTests
+    {
+        private readonly SiteFixture _site;
+
+        public ClientWindowsSiteTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>
+        /// 047's Excel import window, opened by the tag the main menu gives the code ImportFromExcel
+        /// (MenuMgrClass, WindowRegistory as the main form opens it), reaches its model on the
+        /// running site's engine, by the client's config as the login writes it: its first request
+        /// finds ModelTFileUpload (076 FileUploadModel) and the provider UI.CS.FileUpload.Provider
+        /// by the site's registrations, and the upload of a file that is no Excel or zip file comes
+        /// back with the model's answer.
+        /// </summary>
+        [Fact]
+        public void MenuWindowReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            ModelStateCode state = ModelStateCode.Uninited;
+            bool postedBack = false;
+            string alert = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "ImportFromExcel" });
+                using (new UIEngine(config, false))
+                {
+                    var window = (CaltaFen.ROL.CS.ImportFromExcel.FileUpload)WindowRegistory.NewWindow(tag, null);
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.Show();
+                    Application.DoEvents();
+                    state = window.Models[0].State;
+                    postedBack = window.Models[0].IsPostBack;
+                    window.FileName = "数据.txt";
+                    window.Action("ModelNFileUpload.FileUpload");
+                    alert = window.AlertMessage;
+                    window.Close();
+                }
+            });
+
+            Assert.Equal(ModelStateCode.None, state);
+            Assert.True(postedBack);
+            Assert.Equal("文件格式不正确。", alert);
+        }
+    }
+}
