@@ -164,7 +164,7 @@ namespace CaltaFen.ROL.Tests
                 JobStateWapper state = common.GetJobState(job);
                 Assert.True(state.IsFinished);
                 Assert.True(state.ResultCode == 0, state.ResultMessage);
-                Assert.True("T24PUB" == _site.ExecuteSql("select TD_Code from SYS_TABLEDEFINE where TD_ID = " + table.ID + ";").Trim(), state.ResultMessage + "|" + _site.ExecuteSql("select TD_ID, TD_Code from DES_SYS_TABLEDEFINE;") + "|" + _site.ExecuteSql("select TD_ID from SYS_TABLEDEFINE;"));
+                Assert.Equal("T24PUB", _site.ExecuteSql("select TD_Code from SYS_TABLEDEFINE where TD_ID = " + table.ID + ";").Trim());
                 Assert.Equal("A\t甲", _site.ExecuteSql("select DM, MC from T24PUB;").Trim());
                 Assert.Equal(state.ResultMessage, common.GetPublishLogByState());
 
