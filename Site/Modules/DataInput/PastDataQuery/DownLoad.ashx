@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="CaltaFen.ROL.Portal.Modules.Wizard.DownLoad" %>
