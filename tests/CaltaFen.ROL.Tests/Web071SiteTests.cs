@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Web.Security;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// The web modules of parts 071-078 on the running site: each opens through the control wrapper
+    /// X_UserControl.axd with its models, and the jobs of the modules reach their models' commands.
+    /// </summary>
+    [Collection("Site")]
+    public class Web071SiteTests
+    {
+        /// <summary>The modules that open without a window's parameters and without report data access.</summary>
+        private static readonly string[] Opening =
+        {
+            "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/UpConfigFile",
+            "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/index",
+            "Modules/DataExchange/DataImportExport/DataImportExport/DataImportConfig",
+            "Modules/DataExchange/DataImportExport/DataImportExport/DataImportFormatExport",
+            "Modules/DataExchange/DataImportExport/DataImportExport/EntryPageConfig",
+            "Modules/DataExchange/DataImportExport/DataImportExport/EntryPageFormatExport",
+            "Modules/DataExchange/DataImportExport/DataImportExport/EntryPage",
+            "Modules/DataExchange/DataImportExport/EntityFileForm",
+            "Modules/DataExchange/DataImportExport/ExportImportTest",
+            "Modules/DataExchange/DataImportExport/ExportOption",
+            "Modules/DataExchange/DataImportExport/ExportPopWindow",
+            "Modules/DataExchange/DataImportExport/ExportWizardForm",
+            "Modules/DataExchange/DataImportExport/FormRegionForm",
+            "Modules/DataExchange/DataImportExport/ImportWizardForm",
+            "Modules/DataExchange/DataImportExport/TxtFileImport/EntryPage",
+            "Modules/DataExchange/DataImportExport/TxtFileImport/LogInfo",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/FormsSelect",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/UploadComment",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/UploadStatusQuerySet",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/ViewTaskPostil",
+            "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcWizard",
+            "Modules/DataInput/PastDataQuery/CivilPickUp/CivilSelectPeriod",
+            "Modules/DataInput/PastDataQuery/CivilPickUp/ImportIniFilesForm",
+            "Modules/DataInput/PastDataQuery/CivilPickUp/ImportIniFiles",
+            "Modules/DataInput/PastDataQuery/DataCheckManager",
+            "Modules/DataInput/PastDataQuery/Etl/EtlExcuteTask",
+            "Modules/DataInput/PastDataQuery/FormContainer",
+            "Modules/DataInput/PastDataQuery/PickUpFinanceProcess",
+            "Modules/DataInput/PastDataQuery/SetTaltalixDownParam",
+            "Modules/DataInput/PastDataQuery/SourDesTaskPeriod",
+            "Modules/DataInput/PastDataQuery/TaskPeriod",
+            "Modules/DataInput/UI.DataInput.Plugin/Export/DataInuptExport",
+            "Modules/DataInput/UI.DataInput.Plugin/Filter/DeleteCheck",
+            "Modules/DataInput/UI.DataInput.Plugin/Filter/FilterEnumType",
+            "Modules/DataInput/UI.DataInput.Plugin/Filter/FilterSelect",
+            "Modules/DataInput/UI.DataInput.Plugin/Filter/FilterSetting",
+            "Modules/DataInput/UI.DataInput.Plugin/Filter/SetInsertCount",
+            "Modules/DataInput/UI.DataInput.Plugin/Import/TabSelect",
+            "Modules/Entity/EntityTree/DataInputOneEntityTree",
+            "Modules/Entity/EntityTree/EntityTree",
+            "Modules/Entity/EntityTree/MyEntityView/DefaultSetting",
+            "Modules/Entity/EntityTree/TaskSelect/TaskSelect",
+            "Modules/Entity/EntityTree/VersionEntityTree",
+            "Modules/MultiStageDeploy/PopUpWindow/GroupToScheme",
+            "Modules/MultiStageDeploy/PopUpWindow/InitLocalServer",
+            "Modules/MultiStageDeploy/PopUpWindow/ParamSettingWizard",
+            "Modules/MultiStageDeploy/PopUpWindow/PeriodSelect",
+            "Modules/MultiStageDeploy/PopUpWindow/PlanTask/MSDWizard",
+            "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory",
+            "Modules/MultiStageDeploy/PopUpWindow/TargetServer",
+            "Modules/MultiStageDeploy/TaskPeriodSelect"
+        };
+
+        private const string Refusal = "找不到授权信息，实例初始化失败";
+
+        private readonly SiteFixture _site;
+        public Web071SiteTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void TheModulesOpenWithTheirModels()
+        {
+            var cookies = SignIn();
+            var failed = new List<string>();
+            foreach (string module in Opening)
+            {
+                using (HttpWebResponse response = Send(module + "_UserControl.axd", cookies, null))
+                {
+                    string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                    if (response.StatusCode != HttpStatusCode.OK)
+                        failed.Add(module + " " + (int)response.StatusCode + " " + Reason(text));
+                }
+            }
+            Assert.Empty(failed);
+        }
+
+        /// <summary>
+        /// Importing a text file: the entry page opens the import window, whose file import needs the
+        /// report data access and answers with the licence check's refusal.
+        /// </summary>
+        [Fact]
+        public void TextFileImport_EntryOpensTheImportWindow_TheImportIsRefusedByTheLicenceCheck()
+        {
+            var cookies = SignIn();
+            string entry = Page("Modules/DataExchange/DataImportExport/TxtFileImport/EntryPage_UserControl.axd", cookies);
+            Assert.Contains("$.ui.window.open({\"Name\":\"FileImportWin\",\"Title\":\"导入文本数据\",\"Url\":\"/Modules/DataExchange/DataImportExport/TxtFileImport/FileImport.ascx", entry);
+            AssertRefused("Modules/DataExchange/DataImportExport/TxtFileImport/FileImport_UserControl.axd", cookies);
+        }
+
+        /// <summary>An Excel import: the import page opens with its model; the upload window is behind the licence check.</summary>
+        [Fact]
+        public void ExcelImport_TheUploadIsRefusedByTheLicenceCheck()
+        {
+            var cookies = SignIn();
+            Assert.Contains("$.m.define(\"DefaultModel\",{provider:{\"AlertMessage\":null,\"FolderName\":null",
+                Page("Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/index_UserControl.axd", cookies));
+            AssertRefused("Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/FileupLoad_UserControl.axd", cookies);
+        }
+
+        /// <summary>The entity tree: its tree, data sets and filter list are defined on the page for the selection.</summary>
+        [Fact]
+        public void EntityTree_OpensWithItsTreeAndDataSets()
+        {
+            string html = Page("Modules/Entity/EntityTree/EntityTree_UserControl.axd?Domains=['EntitySelect']", SignIn());
+            Assert.Contains("$.m.define(\"EntityTreeModel\",{provider:{\"EntityGroupId\":0", html);
+            Assert.Contains("$.m.define(\"EntityTree_Entitys_WebTreeControl\"", html);
+            Assert.Contains("$.m.define(\"EntityTree_EntitysDS\"", html);
+            Assert.Contains("$.m.define(\"EntityTree_EntityFilter_WebListControl\"", html);
+        }
+
+        /// <summary>
+        /// A multi-stage server setting: registering the local server with the upper one reaches the
+        /// model's command; the multi-stage data manager (066 IMSDDataManager, the local server's own
+        /// code) is not in the tree, so the test answers "failed" and the registration the manager's error.
+        /// </summary>
+        [Fact]
+        public void MultiStageServerSetting_TheCommandsAnswerWithTheirErrors()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/MultiStageDeploy/PopUpWindow/InitLocalServer_UserControl.axd";
+            Page(page, cookies);
+            JObject test = Command(cookies, page, "InitLocalServerModel", "TestServerUrl", null, "{\"ServerUrl\":\"http://127.0.0.1:1/\"}");
+            Assert.Contains("jAlert('连接失败：请检查URL是否正确或网络连接是否正常！'", (string)test["script"]);
+            JObject confirm = Command(cookies, page, "InitLocalServerModel", "ConfirmInitServer", null, "{\"ServerUrl\":\"http://127.0.0.1:1/\"}");
+            Assert.Contains("IMSDDataManager", (string)confirm["script"]);
+        }
+
+        /// <summary>The past-data query (batch EFDC): the wizard opens the wizard form window; its data source window is behind the licence check.</summary>
+        [Fact]
+        public void PastDataQuery_TheWizardOpens_ItsDataIsRefusedByTheLicenceCheck()
+        {
+            var cookies = SignIn();
+            string html = Page("Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcWizard_UserControl.axd", cookies);
+            Assert.Contains("\"Url\":\"/Modules/Common/Wizard/WizardForm.ascx?Domain=", html);
+            Assert.Contains("$.m.define(\"EfdcPopWindow\"", html);
+            AssertRefused("Modules/DataInput/PastDataQuery/PopWindow_UserControl.axd", cookies);
+        }
+
+        private string Page(string path, CookieContainer cookies)
+        {
+            using (HttpWebResponse response = Send(path, cookies, null))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.True(response.StatusCode == HttpStatusCode.OK, path + " " + response.StatusCode + ": " + Reason(text));
+                return text;
+            }
+        }
+
+        private void AssertRefused(string path, CookieContainer cookies)
+        {
+            using (HttpWebResponse response = Send(path, cookies, null))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Contains(Refusal, text);
+            }
+        }
+
+        private static string Reason(string html)
+        {
+            int start = html.IndexOf("<title>", StringComparison.Ordinal);
+            int end = html.IndexOf("</title>", StringComparison.Ordinal);
+            string title = start >= 0 && end > start ? html.Substring(start + 7, end - start - 7) : html.Substring(0, Math.Min(200, html.Length));
+            string text = System.Text.RegularExpressions.Regex.Replace(html, "<[^>]+>|\\s+", " ");
+            int body = text.IndexOf(title, StringComparison.Ordinal) + title.Length;
+            return title + " | " + text.Substring(body, Math.Min(500, text.Length - body));
+        }
+
+        private CookieContainer SignIn()
+        {
+            var cookies = new CookieContainer();
+            string hash = FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5");
+            using (Send("default.aspx", cookies, null, "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:" + hash)))) { }
+            return cookies;
+        }
+
+        private JObject Command(CookieContainer cookies, string page, string model, string command, string args, string provider)
+        {
+            string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)
+                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider ?? "{}");
+            using (HttpWebResponse response = Send(page, cookies, form))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.True(response.StatusCode == HttpStatusCode.OK, response.StatusCode + ": " + Reason(text));
+                return JObject.Parse(text);
+            }
+        }
+
+        private HttpWebResponse Send(string path, CookieContainer cookies, string form, string authorization = null)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(_site.Url + path);
+            request.AllowAutoRedirect = false;
+            request.CookieContainer = cookies;
+            request.Timeout = 120000;
+            if (authorization != null)
+                request.Headers["Authorization"] = authorization;
+            if (form != null)
+            {
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                byte[] body = Encoding.UTF8.GetBytes(form);
+                using (Stream stream = request.GetRequestStream())
+                    stream.Write(body, 0, body.Length);
+            }
+            try
+            {
+                return (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response != null)
+            {
+                return (HttpWebResponse)ex.Response;
+            }
+        }
+    }
+}
