@@ -61,6 +61,8 @@ using com.miletra.util;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
+[assembly: CaltaFen.ROL.UI.Plugin.PluginDefine(typeof(CaltaFen.ROL.UI.DataInput.Plugin.IPluggableFormStudio), typeof(CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataInputFmlPlugin))]
+
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
 {
     /// <summary>

@@ -24,6 +24,8 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Editor;
 using CaltaFen.ROL.UI.Controls.Html;
 
+[assembly: CaltaFen.ROL.UI.Plugin.PluginDefine(typeof(CaltaFen.ROL.UI.DataInput.Plugin.IPluggableFormStudio), typeof(CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.PrintPlugin))]
+
 namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin
 {
     /// <summary>

@@ -66,6 +66,12 @@ namespace CaltaFen.ROL.UI.Controls
             }
         }
 
+        /// <summary>The command of a button clicked in the client (ClickedItem) runs its handler.</summary>
+        public override void Command()
+        {
+            Click();
+        }
+
         public void SetItemState(string name, bool enable, bool visible)
         {
             ItemStates[name] = new[] { visible, enable };

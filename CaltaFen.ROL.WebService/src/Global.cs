@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Web;
+using CaltaFen.Framework.Asm;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataAccess.Impl;
@@ -16,6 +17,8 @@ namespace CaltaFen.ROL.WebService
     {
         protected void Application_Start(object sender, EventArgs e)
         {
+            // 程序集的扩展（数据录入工作室的插件 PluginDefine 等）登记到各扩展点，如客户端 EngineForm 所做。
+            new SettingsEngine(HttpRuntime.AppDomainAppPath, HttpRuntime.BinDirectory, null, typeof(Global), false);
             AppUtils.DoApplicationStart(HttpRuntime.AppDomainAppPath, context =>
             {
                 ROLAuthorityIntegration.InitDefaultIntegration();

@@ -44,6 +44,8 @@ using CaltaFen.ROL.Workflow;
 using CaltaFen.ROL.Workflow.Report.ToDo;
 using CaltaFen.ROL.BLL.FinalAccountsAudit;
 
+[assembly: CaltaFen.ROL.UI.Plugin.PluginDefine(typeof(CaltaFen.ROL.UI.DataInput.Plugin.IPluggableFormStudio), typeof(CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.ToolBarPlug))]
+
 namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
 {
     public class ToolBarPlug : BasicPlugin, ICheckErrorProcessor

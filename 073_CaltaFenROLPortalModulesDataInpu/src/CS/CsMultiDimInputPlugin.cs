@@ -12,6 +12,8 @@ using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.Plugin;
 
+[assembly: CaltaFen.ROL.UI.Plugin.PluginDefine(typeof(CaltaFen.ROL.UI.DataInput.Plugin.IPluggableFormStudio), typeof(CaltaFen.ROL.Portal.Modules.DataInput.Plugin.CS.CsMultiDimInputPlugin))]
+
 namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin.CS
 {
     public class CsMultiDimInputPlugin : IPlugin

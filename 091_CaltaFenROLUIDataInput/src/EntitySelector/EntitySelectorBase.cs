@@ -28,7 +28,7 @@ namespace CaltaFen.ROL.UI.DataInput.EntitySelector
     /// <summary>
     /// 录入界面使用的实体选择器基类
     /// </summary>
-    public class EntitySelectorBase : Model<IEntitySelectorProvider>, IEntitySelector
+    public class EntitySelectorBase : Model<IEntitySelectorProvider>, IEntitySelector, Plugin.IEntitySelector
     {
         /// <summary>
         /// 实体选择事件

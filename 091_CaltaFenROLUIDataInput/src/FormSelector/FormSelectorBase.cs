@@ -25,7 +25,7 @@ using CaltaFen.ROL.Profile;
 
 namespace CaltaFen.ROL.UI.DataInput.FormSelector
 {
-	public class FormSelectorBase : Model<IFormSelectorProvider>,IFormSelector
+	public class FormSelectorBase : Model<IFormSelectorProvider>,IFormSelector, Plugin.IFormSelector
 	{
 		private readonly IRunTimeViewController RunTimeViewControl = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
 		private readonly IDataDefinitionsRuntimeController _dataDefineRuntimeCtl = DataDefinitionsManagerFactory.NewInstance().GetRuntimeController();
@@ -1071,6 +1071,15 @@ namespace CaltaFen.ROL.UI.DataInput.FormSelector
 		}
 
 		public FormShowFilter ExternalFormFilter { get; set; }
+
+		/// <summary>
+		/// The show condition of a form; this selector evaluates none (nothing calls it), as the
+		/// studio's default selector and the client's selector answer.
+		/// </summary>
+		public bool GetActiveConditionValue(FormDefine formDefine)
+		{
+			return false;
+		}
 
 		/// <summary>
 		/// 激活窗体改变前事件

@@ -24,7 +24,7 @@ using DnaWorkItem = com.miletra.dna.workflow.engine.WorkItem;
 
 namespace CaltaFen.ROL.UI.DataInput.Global
 {
-    public class GlobalBase : StudioBase<IGlobalProvider>, IGlobal, IPFSServices
+    public class GlobalBase : StudioBase<IGlobalProvider>, IGlobal, IPFSServices, IPluggableFormStudio
     {
         #region 私有属性
         /// <summary>

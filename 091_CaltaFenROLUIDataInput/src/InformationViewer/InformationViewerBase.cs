@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.UI.DataInput.InformationViewer
     /// Collects information entries and view state for the information panel, and routes its
     /// commands to other parts.
     /// </summary>
-    public class InformationViewerBase : Model<IInformationViewerProvider>, IInformationViewer
+    public class InformationViewerBase : Model<IInformationViewerProvider>, IInformationViewer, Plugin.IInformationViewer
     {
 		private readonly List<DataInput.MSG.Information> _informations = new List<DataInput.MSG.Information>();
         private readonly CheckKindName _checkKindName = new CheckKindName();

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.UI.DataInput.Global.DataInputStudio" %>
+<%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<rol:WebToolbarControl ID="ToolbarBase" runat="server" ModelType="CaltaFen.ROL.UI.DataInput.Toolbar.ToolbarBase, CaltaFen.ROL" />
