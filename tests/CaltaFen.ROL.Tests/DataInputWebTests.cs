@@ -1,6 +1,8 @@
 using System.Linq;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.DataInput.CardInput;
+using CaltaFen.ROL.UI.DataInput.Plugin;
+using CaltaFen.ROL.UI.DataInput.Toolbar;
 using CaltaFen.ROL.UI.Model;
 using Xunit;
 
@@ -28,6 +30,30 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("保存", provider.Items.Single(i => i.Name == "ItemSave").Title);
             Assert.Equal("Icon_Save", provider.Items.Single(i => i.Name == "ItemSave").ImageCssClass);
             Assert.All(provider.Items, i => Assert.Equal(new[] { true, true }, provider.ItemStates[i.Name]));
+        }
+
+        /// <summary>
+        /// The web data-entry studio's tool bar as the plug-ins use it (IPFSToolBar): a tool item's
+        /// click, sent by the client as the tool bar's command, runs the handler the plug-in gave;
+        /// a state set as (visible, enable) reaches the client as visible, enabled.
+        /// </summary>
+        [Fact]
+        public void StudioToolItemsRunTheirPluginsHandlerOnTheClientsClick()
+        {
+            var domain = new ModelDomain("DataInput");
+            var toolbar = (ToolbarBase)domain.CreateModel(typeof(ToolbarBase));
+            IPFSToolBar studioToolBar = toolbar;
+            string clicked = null;
+            studioToolBar.AddItem(new ToolItem { Name = "PrintPlugin_Print", Title = "打印", CanClick = true }, name => clicked = name);
+            studioToolBar.AddItem(new ToolItem { Name = "FmlPlugin_Audit", Title = "审核", CanClick = true }, name => clicked = "audit");
+            studioToolBar.UpdateItemState("FmlPlugin_Audit", true, false);
+            studioToolBar.Update();
+
+            var provider = (IWebToolbarProvider)toolbar.Provider;
+            Assert.Equal(new[] { true, false }, provider.ItemStates["FmlPlugin_Audit"]);
+            provider.ClickedItem = "PrintPlugin_Print";
+            toolbar.Command();
+            Assert.Equal("PrintPlugin_Print", clicked);
         }
     }
 }
