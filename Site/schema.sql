@@ -739,29 +739,92 @@ CREATE SEQUENCE SEQ_FORMGROUPDEFINE START WITH 1 INCREMENT BY 1;
 CREATE SEQUENCE SEQ_TASKDEFINE START WITH 1 INCREMENT BY 1;
 CREATE SEQUENCE SEQ_TABLE_AUTH START WITH 1 INCREMENT BY 1;
 CREATE SEQUENCE SEQ_SYS_TaskLink START WITH 1 INCREMENT BY 1;
--- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
--- MailServerManager module (019 MailServerDao); seed: one tab with that module.
+-- issue 25: the consolidation (027) and maintenance (064) services
+-- consolidation systems, rule groups, rules, rule details, work-paper styles, companies and company versions, calc status
+-- (names as CfsTableFieldConst gives them; a system's subjects are in its own table CFS_SUB_<system id>)
+CREATE TABLE CFS_CldSysInfo (Ccsi_Id NUMBER(10) PRIMARY KEY, Ccsi_Title VARCHAR2(200), Ccsi_Desc VARCHAR2(500), Ccsi_Order VARCHAR2(50), Ccsi_Options VARCHAR2(4000), Td_Id NUMBER(10), Tsk_Id NUMBER(10), CCSI_FROMPERIOD VARCHAR2(20), CCSI_TOPERIOD VARCHAR2(20));
+CREATE TABLE CFS_CldRuleGroup (CCRG_ID NUMBER(10) PRIMARY KEY, CCSI_ID NUMBER(10), CCRG_PARENT NUMBER(10), CCRG_TITLE VARCHAR2(200), CCRG_DESC VARCHAR2(500), CCRG_ORDER VARCHAR2(50));
+CREATE TABLE CFS_CLDRules (Ccr_Id NUMBER(10) PRIMARY KEY, Ccrg_Id NUMBER(10), Ccr_Title VARCHAR2(200), Ccr_Desc VARCHAR2(500), Ccr_Methed NUMBER(10), Ccr_Maxcttmgntype NUMBER(10), CCR_SICTTTYPE NUMBER(10), Ccr_Maxcttmgn NUMBER(18,4), Ccr_Condition VARCHAR2(2000), Ccr_Cttmode NUMBER(10), Ccr_Singlectt NUMBER(10), Ccr_Doublecct NUMBER(10), Ccr_Isenable NUMBER(10), Ccr_Order VARCHAR2(50), CCR_ALLOWSINGLEACCOUNT NUMBER(10));
+CREATE TABLE CFS_CldRuleDetail (Ccrd_Id NUMBER(10) PRIMARY KEY, Ccr_Id NUMBER(10), Ccrd_Subcode VARCHAR2(50), Ccrd_Direct NUMBER(10), Ccrd_Formula VARCHAR2(2000), Ccrd_Range NUMBER(10), DWZDM NUMBER(10), Td_Id NUMBER(10), Ccrd_ProductCode VARCHAR2(50), Ccrd_Order VARCHAR2(50));
+CREATE TABLE CFS_WorkPaperTable (Cwpt_Id NUMBER(10) PRIMARY KEY, Ccsi_Id NUMBER(10), Cwpt_Title VARCHAR2(200), Cwpt_Desc VARCHAR2(500), Cwpt_Order VARCHAR2(50));
+CREATE TABLE CFS_WptDetail (Cwptd_Id NUMBER(10) PRIMARY KEY, Cwpt_Id NUMBER(10), Cwptd_Subtype NUMBER(10), Cwptd_Subcode VARCHAR2(50), Cwptd_Subtitle VARCHAR2(200), Fd_Id VARCHAR2(50), Cwptd_Formula VARCHAR2(2000), Cwptd_Order VARCHAR2(50));
+CREATE TABLE CFS_CldCompanies (Cccp_Id NUMBER(10) PRIMARY KEY, Cccs_Id NUMBER(10), Cccm_Compcode VARCHAR2(50), Cccp_Parentcode VARCHAR2(50), Cccp_Selfcomp VARCHAR2(50), Cccp_Incode VARCHAR2(50), Cccp_Margincomp VARCHAR2(50), Cccp_Order VARCHAR2(50), Cccp_Autochildren NUMBER(10), Cccp_Investtype NUMBER(10));
+CREATE TABLE CFS_CldCompSolution (Cccs_Id NUMBER(10) PRIMARY KEY, Cccs_Title VARCHAR2(200), Tsk_Id NUMBER(10), Cccs_Fromperiod VARCHAR2(20), Cccs_Toperiod VARCHAR2(20));
+CREATE TABLE CFS_CompCldStatus (Cccs_Id NUMBER(10), DWZDM VARCHAR2(50), Ccct_Curperiod VARCHAR2(20), Ccct_Calcstatus NUMBER(10), Ccct_Cldstatus NUMBER(10), Ccct_Cctstatus NUMBER(10), UKEY NUMBER(10), Cccs_Time DATE, Cccs_Rules VARCHAR2(2000));
+-- maintenance console accounts, SMS gateway settings and log, tenants, tenant groups and their links, applications to join a tenant
+-- (names chosen here)
+CREATE TABLE MAINTAIN_USERS (MU_USERNAME VARCHAR2(100) PRIMARY KEY, MU_PWD VARCHAR2(200));
+CREATE TABLE MAINTAIN_POSTSMS (PS_NETWORKAD VARCHAR2(200), PS_PORTNUMBER VARCHAR2(20), PS_USERNAME VARCHAR2(100), PS_PASSWORD VARCHAR2(200));
+CREATE TABLE RO_MSGLOG (ML_KEY VARCHAR2(40) PRIMARY KEY, ML_SENDERPHONE VARCHAR2(40), ML_GETERPHONE VARCHAR2(40), ML_MSGTYPE VARCHAR2(40), ML_MODULE VARCHAR2(100), ML_TENANT VARCHAR2(100), ML_RECEIVER VARCHAR2(100), ML_USERNAME VARCHAR2(100), ML_CONTENT VARCHAR2(2000), ML_QFTS NUMBER(10), ML_FAILNAME VARCHAR2(500), ML_SENDINGDATE DATE, ML_STATUS VARCHAR2(20), ML_COST NUMBER(18,4), ML_CGTS NUMBER(10), ML_LASTSENDINGDATE DATE);
+CREATE TABLE RO_TENANT (TN_ID VARCHAR2(40) PRIMARY KEY, TN_CODE VARCHAR2(100), TN_TITLE VARCHAR2(200), TN_URL VARCHAR2(500), TN_PUBLICKEY VARCHAR2(2000), TN_PRIVATEKEY VARCHAR2(2000), TN_ADMINPASSWORD VARCHAR2(200), TN_INFO VARCHAR2(2000), TN_STATE NUMBER(10), TN_STATEINFO VARCHAR2(500), TN_ADMINS VARCHAR2(2000));
+CREATE TABLE RO_TENANTGROUP (TG_ID VARCHAR2(40) PRIMARY KEY, TG_TITLE VARCHAR2(200), TG_PARENTID VARCHAR2(40));
+CREATE TABLE RO_TENANTGROUPLINK (TGL_ID VARCHAR2(40) PRIMARY KEY, TGL_GROUPID VARCHAR2(40), TGL_TENANTID VARCHAR2(40));
+CREATE TABLE RO_TENANTAPPLICATION (TA_ID VARCHAR2(40) PRIMARY KEY, TA_APPLICANT NUMBER(10), TA_PERSONAPPROVING NUMBER(10), TA_INVITECODE VARCHAR2(100), TA_TENANTID VARCHAR2(40), TA_DESCRIPTION VARCHAR2(2000), TA_USERNAME VARCHAR2(100), TA_DWDM VARCHAR2(100), TA_DWTITLE VARCHAR2(200), TA_DWLX VARCHAR2(40), TA_SJDW VARCHAR2(100), TA_CREATETIME DATE);
+-- the data-state records (053 DataStateRecordDao) that a multi-stage reject (MultiStageWebService/MSDReject.asmx) writes;
+-- the insert gives DSR_ID 0, the next number is taken
+CREATE TABLE SYS_DATASTATERECORD (DSR_ID INT AUTO_INCREMENT PRIMARY KEY, DSR_USERID VARCHAR2(100), DSR_TASKID NUMBER(10), DSR_PERIOD VARCHAR2(20), DSR_DATAAREA VARCHAR2(50), DSR_ENTITYKEY VARCHAR2(200), DSR_FORMID NUMBER(10), DSR_DATASTATE NUMBER(10), DSR_COMMENT VARCHAR2(2000), DSR_CHECKSTATE NUMBER(10), DSR_GROUPTAG VARCHAR2(100), DSR_OPERATETIME DATE DEFAULT CURRENT_TIMESTAMP);
+-- The portal's tabs and modules (102 PortalDao; columns in the order of 055
+-- ParamTableProvider.CreateTablePortalTab/CreateTablePortalModule). The client's menus (070
+-- CSTabsListModal over PortalMenuMaker): a top tab for each menu, a child tab for each item, whose
+-- first module's type is the code that 103 MenuMgrClass maps to a window; the module types are
+-- described in Modules/CSWinMain/ModuleSettings.config.
 CREATE TABLE SYS_TABS (
-  TCODE VARCHAR2(100) NOT NULL PRIMARY KEY,
-  TTITLE VARCHAR2(200),
-  TPARENTTAB VARCHAR2(100),
-  TLAYOUT VARCHAR2(100),
-  TISPUBLIC NUMBER(1),
+  TCODE VARCHAR2(50) NOT NULL PRIMARY KEY,
+  TTITLE VARCHAR2(100),
+  TPARENTTAB VARCHAR2(50),
+  TLAYOUT VARCHAR2(200) NOT NULL,
+  TISPUBLIC NUMBER(10) NOT NULL,
   TORDER VARCHAR2(50),
-  TNEWWINDOWOPEN NUMBER(1)
+  TNEWWINDOWOPEN NUMBER(10)
 );
 CREATE TABLE SYS_MODULES (
-  MCODE VARCHAR2(100) NOT NULL PRIMARY KEY,
-  MTITLE VARCHAR2(200),
-  MOWNERTAB VARCHAR2(100),
+  MCODE VARCHAR2(50) NOT NULL PRIMARY KEY,
+  MTITLE VARCHAR2(100),
+  MOWNERTAB VARCHAR2(50),
   MTYPE VARCHAR2(100),
-  MCELL VARCHAR2(100),
-  MCONTAINER VARCHAR2(100),
+  MCELL VARCHAR2(50),
+  MCONTAINER VARCHAR2(50),
   MCONFIGINFORMATION VARCHAR2(4000),
-  MNEEDADMIN NUMBER(1),
-  MENABLE NUMBER(1),
+  MNEEDADMIN NUMBER(10),
+  MENABLE NUMBER(10),
   MORDER VARCHAR2(50)
 );
+INSERT INTO SYS_TABS VALUES ('cs-data', '数据处理', NULL, 'Workspace', 0, '0000000010', 0);
+INSERT INTO SYS_TABS VALUES ('cs-upload', '数据上报', 'cs-data', 'Workspace', 0, '0000000011', 0);
+INSERT INTO SYS_TABS VALUES ('cs-gather', '节点汇总', 'cs-data', 'Workspace', 0, '0000000012', 0);
+INSERT INTO SYS_TABS VALUES ('cs-import', 'Excel导入', 'cs-data', 'Workspace', 0, '0000000013', 0);
+INSERT INTO SYS_TABS VALUES ('cs-query', '查询', NULL, 'Workspace', 0, '0000000020', 0);
+INSERT INTO SYS_TABS VALUES ('cs-simplequery', '简单查询', 'cs-query', 'Workspace', 0, '0000000021', 0);
+INSERT INTO SYS_TABS VALUES ('cs-system', '系统', NULL, 'Workspace', 0, '0000000030', 0);
+INSERT INTO SYS_TABS VALUES ('cs-enum', '枚举数据管理', 'cs-system', 'Workspace', 0, '0000000031', 0);
+INSERT INTO SYS_TABS VALUES ('cs-print', '批量打印', 'cs-system', 'Workspace', 0, '0000000032', 0);
+INSERT INTO SYS_TABS VALUES ('cs-profile', '个人信息', 'cs-system', 'Workspace', 0, '0000000033', 0);
+INSERT INTO SYS_MODULES VALUES ('cs-upload-m', '数据上报', 'cs-upload', 'DataState', 'default', 'Workspace', NULL, 0, 1, '0000000011');
+INSERT INTO SYS_MODULES VALUES ('cs-gather-m', '节点汇总', 'cs-gather', 'NodeGather', 'default', 'Workspace', NULL, 0, 1, '0000000012');
+INSERT INTO SYS_MODULES VALUES ('cs-import-m', 'Excel导入', 'cs-import', 'ImportFromExcel', 'default', 'Workspace', NULL, 0, 1, '0000000013');
+INSERT INTO SYS_MODULES VALUES ('cs-simplequery-m', '简单查询', 'cs-simplequery', 'simplequery', 'default', 'Workspace', NULL, 0, 1, '0000000021');
+INSERT INTO SYS_MODULES VALUES ('cs-enum-m', '枚举数据管理', 'cs-enum', 'EnumDataManage', 'default', 'Workspace', NULL, 0, 1, '0000000031');
+INSERT INTO SYS_MODULES VALUES ('cs-print-m', '批量打印', 'cs-print', 'BatchPrint', 'default', 'Workspace', NULL, 0, 1, '0000000032');
+INSERT INTO SYS_MODULES VALUES ('cs-profile-m', '个人信息', 'cs-profile', 'UserProfile', 'default', 'Workspace', NULL, 0, 1, '0000000033');
+
+-- The system event log (055 RoLogManager: the login's log entry, among others)
+CREATE TABLE SYS_EVENT (
+  EVT_ID NUMBER(10) NOT NULL PRIMARY KEY,
+  EVT_TYPE VARCHAR2(300),
+  EVT_MODULE VARCHAR2(300),
+  EVT_TIME TIMESTAMP,
+  EVT_USER NUMBER(10),
+  EVT_HOST VARCHAR2(300),
+  EVT_DESC VARCHAR2(1000),
+  EVT_INFO BLOB,
+  EVT_FILTERTAG VARCHAR2(300),
+  EVT_TASK NUMBER(10),
+  EVT_DATAAREA VARCHAR2(300)
+);
+CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
+
+-- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
+-- MailServerManager module (019 MailServerDao); seed: one tab with that module.
 CREATE SEQUENCE SEQ_PORTAL START WITH 1000;
 CREATE TABLE SYS_MAILSERVERS (
   ID NUMBER(10) NOT NULL PRIMARY KEY,
@@ -772,21 +835,6 @@ CREATE TABLE SYS_MAILSERVERS (
   MAILTITLE VARCHAR2(400),
   TEMPLATE VARCHAR2(4000)
 );
-INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'default', 0, '0001', 0);
-INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'default', 0, '0002', 0);
-INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'main', 'default', '', 0, 1, '0001');
--- the system event log that the modules' models write (055 RoLogManager, ParamTableProvider SYS_EVENT)
-CREATE TABLE SYS_EVENT (
-  evt_id NUMBER(10) NOT NULL PRIMARY KEY,
-  evt_type VARCHAR2(300),
-  evt_module VARCHAR2(300),
-  EVT_TIME TIMESTAMP,
-  evt_user NUMBER(10),
-  evt_host VARCHAR2(300),
-  evt_desc VARCHAR2(1000),
-  evt_info CLOB,
-  EVT_FILTERTAG VARCHAR2(300),
-  EVT_TASK VARCHAR2(300),
-  EVT_DATAAREA VARCHAR2(300)
-);
-CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
+INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '0001', 0);
+INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
+INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
