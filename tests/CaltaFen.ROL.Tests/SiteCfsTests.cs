@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Web.Security;
 using System.Web.Services.Protocols;
 using CaltaFen.ROL.CFS.Service.Common;
+using CaltaFen.ROL.CFS.Service.Company;
 using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.Client.CFS.Task.Task;
 using CaltaFen.ROL.Client.CFS.Task.Web_References;
@@ -14,6 +15,7 @@ using CaltaFen.ROL.Maintain;
 using CaltaFen.ROL.Maintain.SMS;
 using CaltaFen.ROL.Maintain.Tenant;
 using Xunit;
+using MessageType = CaltaFen.ROL.CFS.ProBar.MessageType;
 
 namespace CaltaFen.ROL.Tests
 {
@@ -95,6 +97,70 @@ namespace CaltaFen.ROL.Tests
                 calcProxy.SetValue(null, null);
                 Proxy.Logout();
             }
+        }
+
+        /// <summary>
+        /// 029: a manual calculation and an opening-balance calculation started from the calculation
+        /// window's callers run on the site in the background, and their progress is read back in the
+        /// caller's session until the end mark (progress below 0): without chosen rules the run says so;
+        /// with them it reaches the companies' report data, which answers with 050's licence refusal,
+        /// as do the window's gate (CanOperaor) and the company tree of a version that has companies
+        /// (a version without companies has an empty tree: "no consolidation" for the plug-in).
+        /// </summary>
+        [Fact]
+        public void ConsolidationClient_RunsACalculationOnTheSiteAndReadsItsProgress()
+        {
+            _site.ExecuteSql(
+                "DELETE FROM CFS_CldSysInfo; DELETE FROM CFS_CldRuleGroup; DELETE FROM CFS_CLDRules; DELETE FROM CFS_CldCompanies; DELETE FROM CFS_CldCompSolution; DELETE FROM CFS_CompCldStatus;\n" +
+                "INSERT INTO CFS_CldSysInfo (Ccsi_Id, Ccsi_Title, Ccsi_Order, Tsk_Id, CCSI_FROMPERIOD, CCSI_TOPERIOD) VALUES (3, '集团合并', '1', 12, '202601', '202612');\n" +
+                "INSERT INTO CFS_CldRuleGroup (CCRG_ID, CCSI_ID, CCRG_PARENT, CCRG_TITLE, CCRG_ORDER) VALUES (5, 3, 0, '投资抵销', '1');\n" +
+                "INSERT INTO CFS_CLDRules (Ccr_Id, Ccrg_Id, Ccr_Title, Ccr_Methed, Ccr_Isenable, Ccr_Order) VALUES (51, 5, '长期股权投资', 0, 1, '1');\n" +
+                "INSERT INTO CFS_CldCompSolution (Cccs_Id, Cccs_Title, Tsk_Id, Cccs_Fromperiod, Cccs_Toperiod) VALUES (1, '2026版', 12, '202601', '202612');\n" +
+                "INSERT INTO CFS_CldCompSolution (Cccs_Id, Cccs_Title, Tsk_Id, Cccs_Fromperiod, Cccs_Toperiod) VALUES (2, '空版本', 12, '202601', '202612');\n" +
+                "INSERT INTO CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Order) VALUES (1, 1, 'G', NULL, '1');\n" +
+                "INSERT INTO CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Order) VALUES (2, 1, 'A', 'G', '2');");
+            FieldInfo calcProxy = typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic);
+            calcProxy.SetValue(null, null);
+            try
+            {
+                Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
+
+                ManualCalcServiceNew.RunCalculate("G", new List<string>(), 3, "202606", "DA", new List<int>(), 12, 1, false);
+                CalcRtInfo[] noRules = Progress(ManualCalcServiceNew.GetCalcuInfos);
+                Assert.Equal("没有选择合并规则", noRules.Single(i => i.MsgType == MessageType.Error).Msg);
+
+                ManualCalcServiceNew.RunCalculate("G", new List<string>(), 3, "202606", "DA", new List<int> { 5 }, 12, 1, false);
+                CalcRtInfo[] refused = Progress(ManualCalcServiceNew.GetCalcuInfos);
+                Assert.StartsWith("开始合并计算：单位 G", refused.First().Msg);
+                Assert.Equal("找不到授权信息，实例初始化失败", refused.Single(i => i.MsgType == MessageType.Error).Msg);
+                Assert.Equal("0", _site.ExecuteSql("SELECT COUNT(*) FROM CFS_CompCldStatus;").Trim());
+
+                ManualCalcServiceNew.RunCompletedCalc(12, "202606", "DA", 1, new CldCompanyModel { DWZDM = "G" }, new List<string> { "A" }, false, false, false, new List<string>(), new List<int>());
+                CalcRtInfo[] opening = Progress(ManualCalcServiceNew.GetCalcCompletedInfos);
+                Assert.Equal("找不到授权信息，实例初始化失败", opening.Single(i => i.MsgType == MessageType.Error).Msg);
+
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => ManualCalcServiceNew.CanOperaor()).Message);
+                Assert.Empty(ManualCalcServiceNew.GetDefaultCompanyTree("G", 12, "202606", "DA", 2));
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => ManualCalcServiceNew.GetCompanys(12, "202606", "DA", 1, "")).Message);
+            }
+            finally
+            {
+                calcProxy.SetValue(null, null);
+                Proxy.Logout();
+            }
+        }
+
+        /// <summary>The progress messages of the session's run, read as the window's timer reads them, up to the end mark.</summary>
+        private static CalcRtInfo[] Progress(Func<CalcRtInfo[]> read)
+        {
+            List<CalcRtInfo> infos = new List<CalcRtInfo>();
+            for (int i = 0; i < 100 && !infos.Any(info => info.Prog < 0); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                infos.AddRange(read());
+            }
+            Assert.True(infos.Any(info => info.Prog < 0), "the run did not end");
+            return infos.ToArray();
         }
 
         /// <summary>

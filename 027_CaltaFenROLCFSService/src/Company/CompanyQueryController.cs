@@ -59,6 +59,15 @@ namespace CaltaFen.ROL.CFS.Service.Company
         }
 
         /// <summary>
+        /// 单位版本中的全部单位
+        /// </summary>
+        public List<CfsCompany> GetVersionCompanys(int taskId, string period, int compVersionId)
+        {
+            return DaoQuery.Query("select * from " + CfsTableFieldConst.CldCompaniesTableName + " where " + CfsTableFieldConst.CC_CCCS_ID + " = :ver order by " +
+                CfsTableFieldConst.CC_CCCP_ORDER, Read, DaoQuery.Param("ver", VersionOf(taskId, period, compVersionId)));
+        }
+
+        /// <summary>
         /// 合并单位下各级的单位，按层次；initSelfAndMargin 为 false 时不带本部与差额单位的代码
         /// </summary>
         public List<CfsCompany> GetAllChildrenCompanys(int taskId, string period, string dataAreaCode, int compVersionId, int sysId, string dwzdm, bool initSelfAndMargin)
