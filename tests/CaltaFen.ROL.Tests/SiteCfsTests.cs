@@ -106,9 +106,12 @@ namespace CaltaFen.ROL.Tests
         /// with them it reaches the companies' report data, which answers with 050's licence refusal,
         /// as do the window's gate (CanOperaor) and the company tree of a version that has companies
         /// (a version without companies has an empty tree: "no consolidation" for the plug-in).
+        /// The work paper's trial balance (WorkPaperTask.GetData) travels through the proxy with its
+        /// key/value members: a period without a consolidation system is refused by the site, one
+        /// with a system reaches the report data and its licence refusal.
         /// </summary>
         [Fact]
-        public void ConsolidationClient_RunsACalculationOnTheSiteAndReadsItsProgress()
+        public void ConsolidationClient_RunsACalculationAndReadsAWorkPaperOnTheSite()
         {
             _site.ExecuteSql(
                 "DELETE FROM CFS_CldSysInfo; DELETE FROM CFS_CldRuleGroup; DELETE FROM CFS_CLDRules; DELETE FROM CFS_CldCompanies; DELETE FROM CFS_CldCompSolution; DELETE FROM CFS_CompCldStatus;\n" +
@@ -142,6 +145,11 @@ namespace CaltaFen.ROL.Tests
                 Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => ManualCalcServiceNew.CanOperaor()).Message);
                 Assert.Empty(ManualCalcServiceNew.GetDefaultCompanyTree("G", 12, "202606", "DA", 2));
                 Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => ManualCalcServiceNew.GetCompanys(12, "202606", "DA", 1, "")).Message);
+
+                var args = new CttQueryArgs { TaskID = 12, CurrentPeriod = "202701", DataAreaCode = "DA", CompVersionId = 1, CldCompInfo = new CldCompanyModel { DWZDM = "G" }, JoinCldCompList = new List<CldCompanyModel> { new CldCompanyModel { DWZDM = "A" } } };
+                Assert.Contains("没有关联的合并体系", Assert.Throws<SoapException>(() => new WorkPaperTask().GetData(args)).Message);
+                args.CurrentPeriod = "202606";
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetData(args)).Message);
             }
             finally
             {

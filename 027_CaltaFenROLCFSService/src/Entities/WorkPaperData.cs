@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Xml.Serialization;
+using CaltaFen.ROL.Communicate;
 using CaltaFen.ROL.CFS.Service.Common;
 using CaltaFen.ROL.CFS.Service.Company;
 
@@ -13,11 +16,13 @@ namespace CaltaFen.ROL.CFS.Service.Entities
         /// <summary>
         /// Public fields, not properties, so binding that reads only properties will not see them.
         /// </summary>
+        [XmlIgnore]
         public List<KeyValuePair<string, string>> Companys;
         /// <summary>
         /// The key is the offset class id; a row's CldClassData is expected to line up with this
         /// list by index.
         /// </summary>
+        [XmlIgnore]
         public List<KeyValuePair<int, string>> CldClass;
         public List<WorkPaperRow> Rows { get; set; }
         public List<InvestCompanyCldData> InvestData;
@@ -25,7 +30,40 @@ namespace CaltaFen.ROL.CFS.Service.Entities
         /// <summary>
         /// Keyed first by an int and then by subject code, so each lookup needs both keys.
         /// </summary>
+        [XmlIgnore]
         public Dictionary<int, Dictionary<string, decimal>> CalcSubjectQMZB;
+
+        /// <summary>
+        /// Companys、CldClass 与 CalcSubjectQMZB 在 SOAP 传输中的形式（键值数组，见 KeyValue）
+        /// </summary>
+        [XmlArray("Companys")]
+        public KeyValue<string, string>[] CompanysItems
+        {
+            get { return Companys == null ? null : Companys.Select(p => new KeyValue<string, string>(p.Key, p.Value)).ToArray(); }
+            set { Companys = value == null ? null : value.Select(p => new KeyValuePair<string, string>(p.Key, p.Value)).ToList(); }
+        }
+
+        [XmlArray("CldClass")]
+        public KeyValue<int, string>[] CldClassItems
+        {
+            get { return CldClass == null ? null : CldClass.Select(p => new KeyValue<int, string>(p.Key, p.Value)).ToArray(); }
+            set { CldClass = value == null ? null : value.Select(p => new KeyValuePair<int, string>(p.Key, p.Value)).ToList(); }
+        }
+
+        [XmlArray("CalcSubjectQMZB")]
+        public KeyValue<int, KeyValue<string, decimal>[]>[] CalcSubjectQMZBItems
+        {
+            get
+            {
+                return CalcSubjectQMZB == null ? null : CalcSubjectQMZB.Select(p => new KeyValue<int, KeyValue<string, decimal>[]>(p.Key,
+                    p.Value == null ? null : p.Value.Select(v => new KeyValue<string, decimal>(v.Key, v.Value)).ToArray())).ToArray();
+            }
+            set
+            {
+                CalcSubjectQMZB = value == null ? null : value.ToDictionary(p => p.Key,
+                    p => p.Value == null ? null : p.Value.ToDictionary(v => v.Key, v => v.Value));
+            }
+        }
     }
 
     /// <summary>
