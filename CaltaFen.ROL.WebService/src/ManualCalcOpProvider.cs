@@ -61,6 +61,18 @@ namespace CaltaFen.ROL.WebService
             return Do(ctx => Provider.GetCompanys(ctx, taskId, period, dataAreaCode, compVersion, entityCode));
         }
 
+        [WebMethod]
+        public CfsCompany GetCompanyByEntityCode(string entityCode, int taskId, string period, string dataAreaCode, int compVersionId)
+        {
+            return Do(ctx => Provider.GetCompanyByEntityCode(entityCode, taskId, period, dataAreaCode, compVersionId));
+        }
+
+        [WebMethod]
+        public CompCldStatus[] GetCompanyStatus(string period, int compVersionId, List<string> entityList, int taskId, string dataAreaCode)
+        {
+            return Do(ctx => Provider.GetCompanyStatus(period, compVersionId, entityList, taskId, dataAreaCode));
+        }
+
         [WebMethod(EnableSession = true)]
         public bool IsCanCalc()
         {

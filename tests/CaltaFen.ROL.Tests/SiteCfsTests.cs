@@ -137,6 +137,9 @@ namespace CaltaFen.ROL.Tests
                 Assert.StartsWith("开始合并计算：单位 G", refused.First().Msg);
                 Assert.Equal("找不到授权信息，实例初始化失败", refused.Single(i => i.MsgType == MessageType.Error).Msg);
                 Assert.Equal("0", _site.ExecuteSql("SELECT COUNT(*) FROM CFS_CompCldStatus;").Trim());
+                _site.ExecuteSql("INSERT INTO CFS_CompCldStatus VALUES (1, 'G', '202606', 1, 1, 0, 1, TIMESTAMP'2026-07-01 09:30:00', '5');");
+                Assert.Equal(new[] { "G" }, ManualCalcServiceNew.GetCompanyCldStatus("202606", 1, new List<string> { "G", "A" }, 12, "DA").Select(c => c.DWZDM).ToArray());
+                Assert.Equal("G", ManualCalcServiceNew.GetCompanyByEntityCode(12, "202606", "DA", 1, "A").ParentCode);
 
                 ManualCalcServiceNew.RunCompletedCalc(12, "202606", "DA", 1, new CldCompanyModel { DWZDM = "G" }, new List<string> { "A" }, false, false, false, new List<string>(), new List<int>());
                 CalcRtInfo[] opening = Progress(ManualCalcServiceNew.GetCalcCompletedInfos);

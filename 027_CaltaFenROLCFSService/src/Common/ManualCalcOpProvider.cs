@@ -353,6 +353,22 @@ namespace CaltaFen.ROL.CFS.Service.Common
         }
 
         /// <summary>
+        /// 单位版本中的该单位（上级、本部与差额单位），不在版本中时为 null
+        /// </summary>
+        public CfsCompany GetCompanyByEntityCode(string entityCode, int taskId, string period, string dataAreaCode, int compVersionId)
+        {
+            return new CompanyQueryController().GetVersionCompanys(taskId, period, compVersionId).FirstOrDefault(c => c.Code == entityCode);
+        }
+
+        /// <summary>
+        /// 各单位在该时期、该单位版本下的合并计算状态（没有状态的单位不在其中）
+        /// </summary>
+        public CompCldStatus[] GetCompanyStatus(string period, int compVersionId, List<string> entityList, int taskId, string dataAreaCode)
+        {
+            return (entityList ?? new List<string>()).Select(e => GetCompCldStatus(e, period, compVersionId, taskId, dataAreaCode)).Where(s => s != null).ToArray();
+        }
+
+        /// <summary>
         /// 任务在该时期所用的合并体系，没有时为 null
         /// </summary>
         public CldSystem GetSysIdByTaskAndPeriod(int taskId, string period, string dataAreaCode)
