@@ -763,8 +763,7 @@ CREATE TABLE RO_TENANTAPPLICATION (TA_ID VARCHAR2(40) PRIMARY KEY, TA_APPLICANT 
 -- the data-state records (053 DataStateRecordDao) that a multi-stage reject (MultiStageWebService/MSDReject.asmx) writes;
 -- the insert gives DSR_ID 0, the next number is taken
 CREATE TABLE SYS_DATASTATERECORD (DSR_ID INT AUTO_INCREMENT PRIMARY KEY, DSR_USERID VARCHAR2(100), DSR_TASKID NUMBER(10), DSR_PERIOD VARCHAR2(20), DSR_DATAAREA VARCHAR2(50), DSR_ENTITYKEY VARCHAR2(200), DSR_FORMID NUMBER(10), DSR_DATASTATE NUMBER(10), DSR_COMMENT VARCHAR2(2000), DSR_CHECKSTATE NUMBER(10), DSR_GROUPTAG VARCHAR2(100), DSR_OPERATETIME DATE DEFAULT CURRENT_TIMESTAMP);
--- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
--- MailServerManager module (019 MailServerDao); seed: one tab with that module.
+-- issue 22: the client's menus and the event log
 -- The portal's tabs and modules (102 PortalDao; columns in the order of 055
 -- ParamTableProvider.CreateTablePortalTab/CreateTablePortalModule). The client's menus (070
 -- CSTabsListModal over PortalMenuMaker): a top tab for each menu, a child tab for each item, whose
@@ -825,6 +824,8 @@ CREATE TABLE SYS_EVENT (
 );
 CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
 
+-- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
+-- MailServerManager module (019 MailServerDao); seed: one tab with that module.
 CREATE SEQUENCE SEQ_PORTAL START WITH 1000;
 CREATE TABLE SYS_MAILSERVERS (
   ID NUMBER(10) NOT NULL PRIMARY KEY,
