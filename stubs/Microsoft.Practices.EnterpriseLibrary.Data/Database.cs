@@ -105,6 +105,40 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
                 throw new ArgumentNullException("transaction");
             command.Connection = transaction.Connection;
             command.Transaction = transaction;
+            MarkParameters(command);
+        }
+
+        /// <summary>
+        /// Given SQL written for Oracle marks a bound parameter ":NAME"; the MySQL provider
+        /// (MySqlConnector, for MariaDB in its Oracle mode) reads only "@NAME". For it a ":NAME"
+        /// outside quotes whose NAME is one of the command's parameters is read as "@NAME".
+        /// </summary>
+        private static void MarkParameters(DbCommand command)
+        {
+            if (command.Parameters.Count == 0 || command.GetType().FullName.IndexOf("MySql", StringComparison.OrdinalIgnoreCase) < 0)
+                return;
+            var names = new System.Collections.Generic.HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (DbParameter parameter in command.Parameters)
+                names.Add(parameter.ParameterName.TrimStart('@', ':', '?'));
+            string text = command.CommandText;
+            var marked = new System.Text.StringBuilder(text.Length);
+            bool quoted = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (c == '\'')
+                    quoted = !quoted;
+                if (c == ':' && !quoted)
+                {
+                    int end = i + 1;
+                    while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_'))
+                        end++;
+                    if (end > i + 1 && names.Contains(text.Substring(i + 1, end - i - 1)))
+                        c = '@';
+                }
+                marked.Append(c);
+            }
+            command.CommandText = marked.ToString();
         }
     }
 }

@@ -23,9 +23,9 @@ namespace CaltaFen.CommonControl.Control.ToolItemNetWorkPerformance
         public ToolItemNetWorkPerformance()
         {
             Size = new Size(130, 18);
-            BackColor = Color.Transparent;
             SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer |
                      ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint, true);
+            BackColor = Color.Transparent;
             Interval = 30 * 1000;
             LevelOnePacketSize = 20;
             LevelTwoPacketSize = 10;
