@@ -80,6 +80,73 @@ INSERT INTO SYS_USERINFORMATION (UI_KEY, UI_LEADERMOBILEPHONE, UPDATETIME) VALUE
 INSERT INTO SYS_USERSLINK (ULUKEY, ULRKEY, ULORDER) VALUES (1, 2, '0000000001');
 INSERT INTO SYS_PWDHISTORY (PW_USERKEY, PW_VERSON, PW_DATA, PW_DATE) VALUES (1, 1, '0CC92F00BD190AA385FE4F81918075B4', CURRENT_TIMESTAMP);
 
+-- The portal's tabs and modules (102 PortalDao; columns in the order of 055
+-- ParamTableProvider.CreateTablePortalTab/CreateTablePortalModule). The client's menus (070
+-- CSTabsListModal over PortalMenuMaker): a top tab for each menu, a child tab for each item, whose
+-- first module's type is the code that 103 MenuMgrClass maps to a window; the module types are
+-- described in Modules/CSWinMain/ModuleSettings.config.
+CREATE TABLE SYS_TABS (
+  TCODE VARCHAR2(50) NOT NULL PRIMARY KEY,
+  TTITLE VARCHAR2(100),
+  TPARENTTAB VARCHAR2(50),
+  TLAYOUT VARCHAR2(200) NOT NULL,
+  TISPUBLIC NUMBER(10) NOT NULL,
+  TORDER VARCHAR2(50),
+  TNEWWINDOWOPEN NUMBER(10)
+);
+CREATE TABLE SYS_MODULES (
+  MCODE VARCHAR2(50) NOT NULL PRIMARY KEY,
+  MTITLE VARCHAR2(100),
+  MOWNERTAB VARCHAR2(50),
+  MTYPE VARCHAR2(100),
+  MCELL VARCHAR2(50),
+  MCONTAINER VARCHAR2(50),
+  MCONFIGINFORMATION VARCHAR2(4000),
+  MNEEDADMIN NUMBER(10),
+  MENABLE NUMBER(10),
+  MORDER VARCHAR2(50)
+);
+INSERT INTO SYS_TABS VALUES ('cs-data', '数据处理', NULL, 'Workspace', 0, '0000000010', 0);
+INSERT INTO SYS_TABS VALUES ('cs-upload', '数据上报', 'cs-data', 'Workspace', 0, '0000000011', 0);
+INSERT INTO SYS_TABS VALUES ('cs-gather', '节点汇总', 'cs-data', 'Workspace', 0, '0000000012', 0);
+INSERT INTO SYS_TABS VALUES ('cs-import', 'Excel导入', 'cs-data', 'Workspace', 0, '0000000013', 0);
+INSERT INTO SYS_TABS VALUES ('cs-query', '查询', NULL, 'Workspace', 0, '0000000020', 0);
+INSERT INTO SYS_TABS VALUES ('cs-simplequery', '简单查询', 'cs-query', 'Workspace', 0, '0000000021', 0);
+INSERT INTO SYS_TABS VALUES ('cs-system', '系统', NULL, 'Workspace', 0, '0000000030', 0);
+INSERT INTO SYS_TABS VALUES ('cs-enum', '枚举数据管理', 'cs-system', 'Workspace', 0, '0000000031', 0);
+INSERT INTO SYS_TABS VALUES ('cs-print', '批量打印', 'cs-system', 'Workspace', 0, '0000000032', 0);
+INSERT INTO SYS_TABS VALUES ('cs-profile', '个人信息', 'cs-system', 'Workspace', 0, '0000000033', 0);
+INSERT INTO SYS_MODULES VALUES ('cs-upload-m', '数据上报', 'cs-upload', 'DataState', 'default', 'Workspace', NULL, 0, 1, '0000000011');
+INSERT INTO SYS_MODULES VALUES ('cs-gather-m', '节点汇总', 'cs-gather', 'NodeGather', 'default', 'Workspace', NULL, 0, 1, '0000000012');
+INSERT INTO SYS_MODULES VALUES ('cs-import-m', 'Excel导入', 'cs-import', 'ImportFromExcel', 'default', 'Workspace', NULL, 0, 1, '0000000013');
+INSERT INTO SYS_MODULES VALUES ('cs-simplequery-m', '简单查询', 'cs-simplequery', 'simplequery', 'default', 'Workspace', NULL, 0, 1, '0000000021');
+INSERT INTO SYS_MODULES VALUES ('cs-enum-m', '枚举数据管理', 'cs-enum', 'EnumDataManage', 'default', 'Workspace', NULL, 0, 1, '0000000031');
+INSERT INTO SYS_MODULES VALUES ('cs-print-m', '批量打印', 'cs-print', 'BatchPrint', 'default', 'Workspace', NULL, 0, 1, '0000000032');
+INSERT INTO SYS_MODULES VALUES ('cs-profile-m', '个人信息', 'cs-profile', 'UserProfile', 'default', 'Workspace', NULL, 0, 1, '0000000033');
+
+-- The system event log (055 RoLogManager: the login's log entry, among others)
+CREATE TABLE SYS_EVENT (
+  EVT_ID NUMBER(10) NOT NULL PRIMARY KEY,
+  EVT_TYPE VARCHAR2(300),
+  EVT_MODULE VARCHAR2(300),
+  EVT_TIME TIMESTAMP,
+  EVT_USER NUMBER(10),
+  EVT_HOST VARCHAR2(300),
+  EVT_DESC VARCHAR2(1000),
+  EVT_INFO BLOB,
+  EVT_FILTERTAG VARCHAR2(300),
+  EVT_TASK NUMBER(10),
+  EVT_DATAAREA VARCHAR2(300)
+);
+CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
+
+-- The client's online count (070 CsOnlineMgr, in the columns of its own create statement)
+CREATE TABLE SYS_CSONLINEINFO (
+  CS_DATE VARCHAR2(20) NOT NULL PRIMARY KEY,
+  CS_TOTALONLINE NUMBER(10),
+  CS_EXTINFO VARCHAR2(1000)
+);
+
 -- issue 23: the definition services (tasks, forms, groups, data regions and links, formulas, schemes and
 -- formula variables, print templets, table authority, task links, entity views, tables, fields and field
 -- groups), at design time (DES_) and run time, with the sequences of their identifiers
@@ -763,72 +830,6 @@ CREATE TABLE RO_TENANTAPPLICATION (TA_ID VARCHAR2(40) PRIMARY KEY, TA_APPLICANT 
 -- the data-state records (053 DataStateRecordDao) that a multi-stage reject (MultiStageWebService/MSDReject.asmx) writes;
 -- the insert gives DSR_ID 0, the next number is taken
 CREATE TABLE SYS_DATASTATERECORD (DSR_ID INT AUTO_INCREMENT PRIMARY KEY, DSR_USERID VARCHAR2(100), DSR_TASKID NUMBER(10), DSR_PERIOD VARCHAR2(20), DSR_DATAAREA VARCHAR2(50), DSR_ENTITYKEY VARCHAR2(200), DSR_FORMID NUMBER(10), DSR_DATASTATE NUMBER(10), DSR_COMMENT VARCHAR2(2000), DSR_CHECKSTATE NUMBER(10), DSR_GROUPTAG VARCHAR2(100), DSR_OPERATETIME DATE DEFAULT CURRENT_TIMESTAMP);
--- The portal's tabs and modules (102 PortalDao; columns in the order of 055
--- ParamTableProvider.CreateTablePortalTab/CreateTablePortalModule). The client's menus (070
--- CSTabsListModal over PortalMenuMaker): a top tab for each menu, a child tab for each item, whose
--- first module's type is the code that 103 MenuMgrClass maps to a window; the module types are
--- described in Modules/CSWinMain/ModuleSettings.config.
-CREATE TABLE SYS_TABS (
-  TCODE VARCHAR2(50) NOT NULL PRIMARY KEY,
-  TTITLE VARCHAR2(100),
-  TPARENTTAB VARCHAR2(50),
-  TLAYOUT VARCHAR2(200) NOT NULL,
-  TISPUBLIC NUMBER(10) NOT NULL,
-  TORDER VARCHAR2(50),
-  TNEWWINDOWOPEN NUMBER(10)
-);
-CREATE TABLE SYS_MODULES (
-  MCODE VARCHAR2(50) NOT NULL PRIMARY KEY,
-  MTITLE VARCHAR2(100),
-  MOWNERTAB VARCHAR2(50),
-  MTYPE VARCHAR2(100),
-  MCELL VARCHAR2(50),
-  MCONTAINER VARCHAR2(50),
-  MCONFIGINFORMATION VARCHAR2(4000),
-  MNEEDADMIN NUMBER(10),
-  MENABLE NUMBER(10),
-  MORDER VARCHAR2(50)
-);
-INSERT INTO SYS_TABS VALUES ('cs-data', '数据处理', NULL, 'Workspace', 0, '0000000010', 0);
-INSERT INTO SYS_TABS VALUES ('cs-upload', '数据上报', 'cs-data', 'Workspace', 0, '0000000011', 0);
-INSERT INTO SYS_TABS VALUES ('cs-gather', '节点汇总', 'cs-data', 'Workspace', 0, '0000000012', 0);
-INSERT INTO SYS_TABS VALUES ('cs-import', 'Excel导入', 'cs-data', 'Workspace', 0, '0000000013', 0);
-INSERT INTO SYS_TABS VALUES ('cs-query', '查询', NULL, 'Workspace', 0, '0000000020', 0);
-INSERT INTO SYS_TABS VALUES ('cs-simplequery', '简单查询', 'cs-query', 'Workspace', 0, '0000000021', 0);
-INSERT INTO SYS_TABS VALUES ('cs-system', '系统', NULL, 'Workspace', 0, '0000000030', 0);
-INSERT INTO SYS_TABS VALUES ('cs-enum', '枚举数据管理', 'cs-system', 'Workspace', 0, '0000000031', 0);
-INSERT INTO SYS_TABS VALUES ('cs-print', '批量打印', 'cs-system', 'Workspace', 0, '0000000032', 0);
-INSERT INTO SYS_TABS VALUES ('cs-profile', '个人信息', 'cs-system', 'Workspace', 0, '0000000033', 0);
-INSERT INTO SYS_MODULES VALUES ('cs-upload-m', '数据上报', 'cs-upload', 'DataState', 'default', 'Workspace', NULL, 0, 1, '0000000011');
-INSERT INTO SYS_MODULES VALUES ('cs-gather-m', '节点汇总', 'cs-gather', 'NodeGather', 'default', 'Workspace', NULL, 0, 1, '0000000012');
-INSERT INTO SYS_MODULES VALUES ('cs-import-m', 'Excel导入', 'cs-import', 'ImportFromExcel', 'default', 'Workspace', NULL, 0, 1, '0000000013');
-INSERT INTO SYS_MODULES VALUES ('cs-simplequery-m', '简单查询', 'cs-simplequery', 'simplequery', 'default', 'Workspace', NULL, 0, 1, '0000000021');
-INSERT INTO SYS_MODULES VALUES ('cs-enum-m', '枚举数据管理', 'cs-enum', 'EnumDataManage', 'default', 'Workspace', NULL, 0, 1, '0000000031');
-INSERT INTO SYS_MODULES VALUES ('cs-print-m', '批量打印', 'cs-print', 'BatchPrint', 'default', 'Workspace', NULL, 0, 1, '0000000032');
-INSERT INTO SYS_MODULES VALUES ('cs-profile-m', '个人信息', 'cs-profile', 'UserProfile', 'default', 'Workspace', NULL, 0, 1, '0000000033');
-
--- The system event log (055 RoLogManager: the login's log entry, among others)
-CREATE TABLE SYS_EVENT (
-  EVT_ID NUMBER(10) NOT NULL PRIMARY KEY,
-  EVT_TYPE VARCHAR2(300),
-  EVT_MODULE VARCHAR2(300),
-  EVT_TIME TIMESTAMP,
-  EVT_USER NUMBER(10),
-  EVT_HOST VARCHAR2(300),
-  EVT_DESC VARCHAR2(1000),
-  EVT_INFO BLOB,
-  EVT_FILTERTAG VARCHAR2(300),
-  EVT_TASK NUMBER(10),
-  EVT_DATAAREA VARCHAR2(300)
-);
-CREATE SEQUENCE SEQ_SYS_EVENT START WITH 1;
-
--- The client's online count (070 CsOnlineMgr, in the columns of its own create statement)
-CREATE TABLE SYS_CSONLINEINFO (
-  CS_DATE VARCHAR2(20) NOT NULL PRIMARY KEY,
-  CS_TOTALONLINE NUMBER(10),
-  CS_EXTINFO VARCHAR2(1000)
-);
 -- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
 -- MailServerManager module (019 MailServerDao); seed: one tab with that module.
 CREATE SEQUENCE SEQ_PORTAL START WITH 1000;
