@@ -30,5 +30,24 @@ namespace CaltaFen.ROL.Tests
             Assert.False(login.LoginByWebService("admin", FormsAuthentication.HashPasswordForStoringInConfigFile("rol12345", "MD5"), out errStr));
             Assert.Equal("账号或密码错误！", errStr);
         }
+
+        /// <summary>
+        /// What the login offers on its answers: the user's profile (070 ModelTUserProfile's Init) and
+        /// the password change, refused while the old password is wrong (019 MyUserManager).
+        /// </summary>
+        [Fact]
+        public void TheSeededUsersProfileIsGiven_AndAPasswordChangeWithAWrongOldPasswordIsRefused()
+        {
+            var login = new LoginWSImpl(_site.Url);
+
+            var profile = login.InitUserProfile("admin");
+            Assert.Equal("admin", profile.LoginName);
+            Assert.Equal("系统管理员", profile.UserName);
+            Assert.True(profile.AllowChangePwd);
+
+            string errStr;
+            Assert.False(login.UpdatePwd("admin", "rol12345", "rol654321a", out errStr));
+            Assert.Equal("旧密码输入错误", errStr);
+        }
     }
 }
