@@ -166,5 +166,70 @@ namespace CaltaFen.ROL.Tests
             Assert.True(postedBack);
             Assert.Equal("文件格式不正确。", alert);
         }
+
+        /// <summary>
+        /// The upload window (menu code DataState, 043 Statistics) as the main form opens it: its tab
+        /// of units (DataUploadTab) reaches ModelTDataUploadTab (053 DataUploadTabModel) on the site,
+        /// which gives the five state tabs; with no task chosen in the window's entity tree (the
+        /// tree's requests answer with the licence check's refusal) the unit list comes back empty
+        /// with the model's notice.
+        /// </summary>
+        [Fact]
+        public void UploadWindowsTabReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            string[] tabs = null;
+            string error = null;
+            int rows = -1;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "DataState" });
+                using (new UIEngine(config, false))
+                {
+                    var window = (CaltaFen.ROL.CS.DataUpload.Statistics)WindowRegistory.NewWindow(tag, null);
+                    window.DomainName = Guid.NewGuid().ToString();
+                    var tab = new CaltaFen.ROL.CS.DataUpload.DataUploadTab(window);
+                    tab.SetParentWindow(window);
+                    tab.Action("ModelNDataUploadTab.Tab");
+                    tabs = Array.ConvertAll(tab.Items, i => i.Name + ":" + i.Text);
+                    tab.PageIndex = 1;
+                    tab.Action("ModelNDataUploadTab.Un");
+                    error = tab.ErrorInfo;
+                    rows = tab.GridData.Count;
+                    window.Dispose();
+                }
+            });
+
+            Assert.Equal(new[] { "TabItem1:未上报(不包含退回)", "TabItem2:已上报(不包含确认)", "TabItem3:已退回", "TabItem4:已确认", "TabItem5:上报统计" }, tabs);
+            Assert.Equal("请先选择任务。", error);
+            Assert.Equal(0, rows);
+        }
+
+        /// <summary>
+        /// 028's period cache, which the windows ask for a task's entity view (CacheMgr.PeriodCache),
+        /// reaches ModelTPeriodCache (039 PeriodCacheModel) on the site; its answer needs report data
+        /// access, so it comes back with the licence check's refusal.
+        /// </summary>
+        [Fact]
+        public void PeriodCacheReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            Exception refused = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                {
+                    var ctrl = new CaltaFen.ROL.Client.Cache.UI.EntityCache.PeriodCacheCtrl();
+                    refused = Record.Exception(() => ctrl.GetAllEntityViewIds());
+                }
+            });
+
+            Assert.NotNull(refused);
+            Assert.Contains("实例初始化失败", refused.ToString());
+        }
     }
 }
