@@ -7,6 +7,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Web;
+using CaltaFen.Framework.Asm;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Authority;
 using CaltaFen.ROL.DataAccess.Impl;
@@ -30,6 +31,8 @@ namespace CaltaFen.ROL.WebService
 
         protected void Application_Start(object sender, EventArgs e)
         {
+            // 程序集的扩展（数据录入工作室的插件 PluginDefine 等）登记到各扩展点，如客户端 EngineForm 所做。
+            new SettingsEngine(HttpRuntime.AppDomainAppPath, HttpRuntime.BinDirectory, null, typeof(Global), false);
             AppUtils.DoApplicationStart(HttpRuntime.AppDomainAppPath, context =>
             {
                 ROLAuthorityIntegration.InitDefaultIntegration();
