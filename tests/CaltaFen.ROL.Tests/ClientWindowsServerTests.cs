@@ -170,9 +170,8 @@ namespace CaltaFen.ROL.Tests
         /// <summary>
         /// The upload window (menu code DataState, 043 Statistics) as the main form opens it: its tab
         /// of units (DataUploadTab) reaches ModelTDataUploadTab (053 DataUploadTabModel) on the site,
-        /// which gives the five state tabs; with no task chosen in the window's entity tree (the
-        /// tree's requests answer with the licence check's refusal) the unit list comes back empty
-        /// with the model's notice.
+        /// which gives the five state tabs; with no task chosen in the window's entity tree the unit
+        /// list comes back empty with the model's notice.
         /// </summary>
         [Fact]
         public void UploadWindowsTabReachesItsModelOnTheSite()
