@@ -134,8 +134,8 @@ namespace CaltaFen.ROL.Tests
 
         /// <summary>
         /// A multi-stage server setting: registering the local server with the upper one reaches the
-        /// model's command; the multi-stage data manager (066 IMSDDataManager, the local server's own
-        /// code) is not in the tree, so the test answers "failed" and the registration the manager's error.
+        /// model's command; an address that does not answer fails the test and is refused before registering, and a single
+        /// server (066 MSDDataManager, no upper or lower servers configured) refuses to join a network.
         /// </summary>
         [Fact]
         public void MultiStageServerSetting_TheCommandsAnswerWithTheirErrors()
@@ -144,9 +144,11 @@ namespace CaltaFen.ROL.Tests
             const string page = "Modules/MultiStageDeploy/PopUpWindow/InitLocalServer_UserControl.axd";
             Page(page, cookies);
             JObject test = Command(cookies, page, "InitLocalServerModel", "TestServerUrl", null, "{\"ServerUrl\":\"http://127.0.0.1:1/\"}");
-            Assert.Contains("jAlert('连接失败：请检查URL是否正确或网络连接是否正常！'", (string)test["script"]);
+            Assert.Contains("jAlert('连接失败！'", (string)test["script"]);
             JObject confirm = Command(cookies, page, "InitLocalServerModel", "ConfirmInitServer", null, "{\"ServerUrl\":\"http://127.0.0.1:1/\"}");
-            Assert.Contains("IMSDDataManager", (string)confirm["script"]);
+            Assert.Contains("jAlert('无法连接到该地址！'", (string)confirm["script"]);
+            confirm = Command(cookies, page, "InitLocalServerModel", "ConfirmInitServer", null, "{\"ServerUrl\":\"" + _site.Url + "\"}");
+            Assert.Contains("jAlert('本服务器没有配置上下级服务器，不能进行多级部署的操作'", (string)confirm["script"]);
         }
 
         /// <summary>The past-data query (batch EFDC): the wizard opens the wizard form window; its data source window is behind the licence check.</summary>
