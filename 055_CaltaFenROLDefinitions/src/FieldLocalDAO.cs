@@ -770,7 +770,7 @@ namespace CaltaFen.ROL.Definitions
             paras[0] = dao.CreateParameter(FieldGroupLinkDAOHelper.FD_ID, DbType.Int32, fieldId);
             paras[1] = dao.CreateParameter(FieldGroupLinkDAOHelper.FG_ID, DbType.Int32, fieldGroupId);
             // New links are tagged with the code of the local server.
-            paras[2] = dao.CreateParameter(DatabaseProvider.SERVERCODE, DbType.String, MSDManagerFactory.GetDataManageInstance().LocalServer.Code);
+            paras[2] = dao.CreateParameter(DatabaseProvider.SERVERCODE, DbType.String, MSDManagerFactory.GetDataManageInstance().LocalServer.Code.ToString());
 
             object result = dao.ExecuteScalar(sql.ToString(), paras);
             // The count is read through ToString and int.Parse, which holds whether the provider

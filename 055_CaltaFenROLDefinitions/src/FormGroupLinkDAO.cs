@@ -118,7 +118,7 @@ namespace CaltaFen.ROL.Definitions
 
 			// SERVERCODE records the local server's code, taken from the multi-stage deploy
 			// manager at insert time.
-			dao.ExecuteNonQuery(sql.ToString(), dao.CreateParameter("gl_formId", DbType.Int32, formId), dao.CreateParameter("gl_groupId", DbType.Int32, formGroupId), dao.CreateParameter("SERVERCODE", DbType.String, MSDManagerFactory.GetDataManageInstance().LocalServer.Code));
+			dao.ExecuteNonQuery(sql.ToString(), dao.CreateParameter("gl_formId", DbType.Int32, formId), dao.CreateParameter("gl_groupId", DbType.Int32, formGroupId), dao.CreateParameter("SERVERCODE", DbType.String, MSDManagerFactory.GetDataManageInstance().LocalServer.Code.ToString()));
 		}
 
 		/// <summary>

@@ -92,6 +92,34 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("相同编码的表单已经存在", refused.Message);
         }
 
+        /// <summary>
+        /// A form made in a group and added to a second: the links carry the local server's code
+        /// (066 MSDDataManager; a single server's is empty).
+        /// </summary>
+        [Fact]
+        public void FormService_AFormMadeInAGroupAndAddedToAnotherIsInBoth()
+        {
+            IDesignTimeViewController view = _client.GetViewDesignController();
+            TaskDefine task = MadeTask("T9");
+            FormGroup first = view.CreateFormGroup();
+            first.Title = "组一";
+            first.TaskId = task.ID;
+            view.InsertFormGroup(first);
+            FormGroup second = view.CreateFormGroup();
+            second.Title = "组二";
+            second.TaskId = task.ID;
+            view.InsertFormGroup(second);
+            FormDefine form = view.CreateFormDefine();
+            form.TaskId = task.ID;
+            form.Code = "F9";
+            form.Title = "表九";
+
+            int id = view.AddNewFormDefine(form, first.ID);
+            view.AddFormToGroup(id, second.ID);
+
+            Assert.Equal(new[] { first.ID, second.ID }, view.GetFormGroupsByFormId(id).Select(g => g.ID).OrderBy(g => g));
+        }
+
         [Fact]
         public void FormulaService_AFormulaOfASchemeAndAVariableOfATask_AndAFormulaWithoutExpressionIsRefused()
         {

@@ -111,7 +111,7 @@ namespace CaltaFen.ROL.Survey.DAO
 			parameters = new IDaParameter[] {
 					dao.CreateParameter("tpgl_topicid",DbType.Int32, topicId),
 					dao.CreateParameter("tpgl_groupid",DbType.Int32, topicGroupId),
-					dao.CreateParameter("SERVERCODE",DbType.String, MSDManagerFactory.GetDataManageInstance().LocalServer.Code),
+					dao.CreateParameter("SERVERCODE",DbType.String, MSDManagerFactory.GetDataManageInstance().LocalServer.Code.ToString()),
 			};
 			dao.ExecuteNonQuery(strSql.ToString(), parameters);
 		}
