@@ -838,3 +838,18 @@ CREATE TABLE SYS_MAILSERVERS (
 INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '0001', 0);
 INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
 INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
+
+-- issue 29: the tables 069's modules read beside issue 23's definitions: the formula scripts
+-- (055 FormulaDAO, read when the formula runtime loads: FormMapping, EntityMapping, FormulaMapping) and
+-- the data areas (055 AreaManager: TargetDataArea), as 055 ParamTableProvider creates them
+CREATE TABLE SYS_FORMULASCRIPTDEFINE (
+  FSD_TASKID NUMBER(10) NOT NULL,
+  FSD_SCRIPT BLOB,
+  PRIMARY KEY (FSD_TASKID)
+);
+CREATE TABLE T$_AREASETTING (
+  AS_CODE VARCHAR2(2) NOT NULL,
+  AS_USER VARCHAR2(50),
+  AS_TABLESPACE VARCHAR2(50),
+  PRIMARY KEY (AS_CODE)
+);
