@@ -160,11 +160,27 @@ namespace CaltaFen.ROL.UI.Model
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            // A module's Page_Load names the model of its ModelType (069 FieldMapping, MappingTable).
+            var modelName = Setting("ModelName");
+            var modelType = Setting("ModelType");
             foreach (var model in _models)
             {
+                if (!String.IsNullOrEmpty(modelName) && modelType != null
+                    && (modelType == model.GetType().FullName || modelType.StartsWith(model.GetType().FullName + ",")))
+                {
+                    model.Name = modelName;
+                }
                 model.IsPostBack = PostBack;
                 model.OnLoad(Context);
             }
+        }
+
+        /// <summary>控件自己的字符串属性 name（模块在 Page_Load 中设定的 ModelName、ModelType），没有时为 null。</summary>
+        private String Setting(String name)
+        {
+            var property = GetType().GetProperty(name, System.Reflection.BindingFlags.Instance
+                | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            return property != null && property.PropertyType == typeof(String) ? (String)property.GetValue(this, null) : null;
         }
 
         /// <summary>在页面中引用一个脚本文件，同一 key 只引用一次。</summary>

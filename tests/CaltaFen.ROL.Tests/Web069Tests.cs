@@ -96,13 +96,63 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// The period mapping (PeriodMapping): its Page_Load names the form model and the grid's model
+        /// (PeriodGridArguments.PeriodGridModelName); SaveMapping finds the grid by that name in the
+        /// domain and asks the client to store the grid's data first.
+        /// </summary>
+        [Fact]
+        public void PeriodMappingSaveAsksTheNamedGridForItsData()
+        {
+            const string page = "Modules/Common/Mapping/PeriodMapping/PeriodMapping_UserControl.axd";
+            Assert.Contains("ModelName:'PeriodFormModel'", Get(page));
+            JObject answer = Command(page, "PeriodFormModel", "SaveMapping", new JObject());
+            Assert.Equal("请调用StoreData", (string)answer["models"]["PeriodGridModelName"]["AlertMessage"]);
+        }
+
+        /// <summary>
+        /// The split form choice (SplitFormsSelect): its form model is "SplitForms", as the rows' script
+        /// calls it; its provider is the class beside its provider interface, so a check command is
+        /// answered (no split options chosen yet: nothing changes).
+        /// </summary>
+        [Fact]
+        public void SplitFormsCheckCommandIsAnswered()
+        {
+            const string page = "Modules/Common/DataAreaMergerSplit/SplitFormsSelect_UserControl.axd";
+            Assert.Contains("$.m.define(\"SplitForms\"", Get(page));
+            JObject answer = Command(page, "SplitForms", "CheckAll", new JObject(), "a,b");
+            Assert.NotNull(answer["models"]);
+        }
+
+        /// <summary>
+        /// The form tree with search (FormTreeWithSearch) reads a task's form groups through the server's
+        /// own view definitions (LateBinding setting of Site/web.config), and refuses a task with none.
+        /// </summary>
+        [Fact]
+        public void FormTreeWithSearchRefusesATaskWithoutFormGroups()
+        {
+            var refused = Assert.Throws<InvalidOperationException>(() => Get("Modules/Common/FormSelect/FormTreeWithSearch_UserControl.axd"));
+            Assert.Contains("任务【0】下无任何表单分组！", refused.Message);
+        }
+
+        /// <summary>
+        /// The form and formula mappings (FormMapping, FormulaMapping) open: their names come from the
+        /// server's formula runtime (BaseMappingConst, over the formula scripts of the schema).
+        /// </summary>
+        [Fact]
+        public void FormAndFormulaMappingsOpenOverTheServersFormulaRuntime()
+        {
+            Assert.Contains("FormMappingModel", Get("Modules/Common/Mapping/FormMapping/FormMapping_UserControl.axd"));
+            Assert.Contains("FormulaMappingModel", Get("Modules/Common/Mapping/FormulaMapping/FormulaMapping_UserControl.axd"));
+        }
+
         /// <summary>A model's command as the page script posts it; the answer's JSON.</summary>
-        private JObject Command(string path, string model, string command, JObject provider)
+        private JObject Command(string path, string model, string command, JObject provider, string args = "")
         {
             return JObject.Parse(Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + path,
                 new System.Collections.Specialized.NameValueCollection
                 {
-                    { "__MODEL", model }, { "__COMMAND", command }, { "__ARGS", "" }, { "__PROVIDER", provider.ToString() }
+                    { "__MODEL", model }, { "__COMMAND", command }, { "__ARGS", args }, { "__PROVIDER", provider.ToString() }
                 }))));
         }
 

@@ -20,7 +20,8 @@ namespace CaltaFen.ROL.UI.Model.Common
 
         /// <summary>
         /// 创建模型的数据提供器：类型标有 [ModelProvider] 时创建它指明的类，
-        /// 类型本身是可创建的类时创建它；否则为 null。
+        /// 类型本身是可创建的类时创建它；未标的接口声明在类中时，创建同在该类中实现它的提供器类
+        /// （069 SplitFormsSelect 的 ISplitFormsProvider 与 SplitFormsProvider）；否则为 null。
         /// </summary>
         /// <param name="providerType">模型声明的提供器类型（多为接口）</param>
         public static Object CreateProvider(Type providerType)
@@ -28,6 +29,11 @@ namespace CaltaFen.ROL.UI.Model.Common
             if (providerType == null) throw new ArgumentNullException("providerType");
             var attributes = (ModelProviderAttribute[])providerType.GetCustomAttributes(typeof(ModelProviderAttribute), false);
             var type = attributes.Length > 0 ? attributes[0].ProviderType : providerType;
+            if (attributes.Length == 0 && providerType.IsInterface && providerType.DeclaringType != null)
+            {
+                type = Array.Find(providerType.DeclaringType.GetNestedTypes(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic),
+                    t => !t.IsAbstract && !t.IsInterface && providerType.IsAssignableFrom(t)) ?? providerType;
+            }
             if (type == null || type.IsInterface || type.IsAbstract) return null;
             return Activator.CreateInstance(type, true);
         }

@@ -5,7 +5,7 @@
 <rol:WebTabControl ID="DataAreaTab" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.DataAreaMergerSplit+DataAreaTabModel, CaltaFen.ROL" />
 <rol:WebDataSetControl ID="CommonTableDs" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.DataAreaMergerSplit+CommonTableDsModel, CaltaFen.ROL" />
 <rol:WebTableControl ID="CommonDataTable" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.DataAreaMergerSplit+CommonDataTableModel, CaltaFen.ROL" />
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'DataAreaMegrAndSplitModel',ModelType:'CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.DataAreaMergerSplit+DataAreaMegrAndSplitModel, CaltaFen.ROL'}}">
+<rol:WebFormControl ID="DataAreaMegrAndSplit" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.DataAreaMergerSplit+DataAreaMegrAndSplitModel, CaltaFen.ROL">
   <label>SplitTxtPage <input type="text" name="SplitTxtPage" /></label>
   <label>CurrentUseTask <input type="text" name="CurrentUseTask" /></label>
   <label>TxtMgrPage <input type="text" name="TxtMgrPage" /></label>
@@ -25,4 +25,4 @@
   <input type="button" command="BtnMgrNext" value="BtnMgrNext" />
   <input type="button" command="BtnMgrEnd" value="BtnMgrEnd" />
   <input type="button" command="BtnMgrGo" value="BtnMgrGo" />
-</div>
+</rol:WebFormControl>

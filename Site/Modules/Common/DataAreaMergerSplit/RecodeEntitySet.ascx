@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.RecodeEntitySet" %>
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'RecodeEntityModel',ModelType:'CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.RecodeEntitySet+RecodeEntityModel, CaltaFen.ROL'}}">
+<%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<rol:WebFormControl ID="RecodeEntity" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.RecodeEntitySet+RecodeEntityModel, CaltaFen.ROL">
   <label><input type="checkbox" name="GroupStyle" /> GroupStyle</label>
   <label>TxtPage <input type="text" name="TxtPage" /></label>
   <label>TotalRecordes <input type="text" name="TotalRecordes" /></label>
@@ -14,4 +15,4 @@
   <input type="button" command="BtnNext" value="BtnNext" />
   <input type="button" command="BtnEnd" value="BtnEnd" />
   <input type="button" command="BtnGo" value="BtnGo" />
-</div>
+</rol:WebFormControl>

@@ -3,4 +3,4 @@
 <script type="text/javascript" src="<%= WizardTimerJs %>"></script>
 <script type="text/javascript" src="<%= WizardProcessJs %>"></script>
 <rol:WebTimerControl ID="WebProcessTimer" runat="server" ModelType="CaltaFen.ROL.UI.Common.Wizard.WizardTimerModel, CaltaFen.ROL" />
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'WizardProcessForm',ModelType:'CaltaFen.ROL.UI.Common.Wizard.WizardProcessForm, CaltaFen.ROL'}}"></div>
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'<%= ModelName %>',ModelType:'CaltaFen.ROL.UI.Common.Wizard.WizardProcessForm, CaltaFen.ROL'}}"></div>

@@ -2,7 +2,7 @@
 <%@ Register Src="../FormTree.ascx" TagName="FormTree" TagPrefix="uc" %>
 <%@ Register Src="../Tab/TabChoose.ascx" TagName="TabChoose" TagPrefix="uc" %>
 <%@ Register Src="../MappingTable.ascx" TagName="MappingTable" TagPrefix="uc" %>
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FieldMappingModel',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FieldMappingModel, CaltaFen.ROL'}}">
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'<%= ModelName %>',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FieldMappingModel, CaltaFen.ROL'}}">
   <label>SelectName <input type="text" name="SelectName" /></label>
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>FormChange <input type="text" name="FormChange" /></label>

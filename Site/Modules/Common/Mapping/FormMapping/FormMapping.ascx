@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.Mapping.FormMapping" %>
 <%@ Register Src="../MappingTable.ascx" TagName="MappingTable" TagPrefix="uc" %>
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FormMappingModel',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FormMapping.FormMappingModel, CaltaFen.ROL'}}">
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'<%= ModelName %>',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FormMapping.FormMappingModel, CaltaFen.ROL'}}">
   <label>AlertMessage <input type="text" name="AlertMessage" /></label>
   <input type="button" command="OutputFile" value="OutputFile" />
   <input type="button" command="ClearAllMapping" value="ClearAllMapping" />

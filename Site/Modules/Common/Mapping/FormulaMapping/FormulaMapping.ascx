@@ -3,7 +3,7 @@
 <%@ Register Src="../FormTree.ascx" TagName="FormTree" TagPrefix="uc" %>
 <%@ Register Src="../MappingTable.ascx" TagName="MappingTable" TagPrefix="uc" %>
 <rol:WebListControl ID="FormulaScheme" runat="server" ModelType="CaltaFen.ROL.UI.Common.Mapping.FormulaMapping.FormulaSchemeList, CaltaFen.ROL" />
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'FormulaMappingModel',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FormulaMapping.FormulaMappingModel, CaltaFen.ROL'}}">
+<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'<%= ModelName %>',ModelType:'CaltaFen.ROL.UI.Common.Mapping.FormulaMapping.FormulaMappingModel, CaltaFen.ROL'}}">
   <label>PageInfo <input type="text" name="PageInfo" /></label>
   <label>AlertMessage <input type="text" name="AlertMessage" /></label>
   <label>SchemeChange <input type="text" name="SchemeChange" /></label>
