@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="entityloaderror">单位树加载失败。</div>
