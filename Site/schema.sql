@@ -838,3 +838,32 @@ CREATE TABLE SYS_MAILSERVERS (
 INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '0001', 0);
 INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
 INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
+
+-- issue 27: the data-entry studio - the users' profiles (080 ProfileInfoProviderDB; 055 ParamTableProvider's
+-- CreateTableProfile), which the studio's models read.
+CREATE TABLE SYS_PROFILE (
+  USERID NUMBER(10) NOT NULL,
+  SECTION VARCHAR2(100) NOT NULL,
+  ISSERIALIZE NUMBER(1),
+  SERIALIZEMODE NUMBER(2),
+  CONTENT CLOB,
+  PRIMARY KEY (USERID, SECTION)
+);
+-- the data regions' card-input form, which 055's DataRegionDaoHelper reads and writes with the others
+ALTER TABLE DES_SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+ALTER TABLE SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+-- the tasks' period durations (055 ParamTableProvider's CreateTaskPeriodDurationTable), loaded with the tasks
+CREATE TABLE SYS_TASKPERIODDURATION (
+  TASK_ID NUMBER(10) NOT NULL,
+  PERIOD_CODE VARCHAR2(20) NOT NULL,
+  START_DATE TIMESTAMP,
+  END_DATE TIMESTAMP,
+  WRITE_TYPE NUMBER(10),
+  WRITE_START_DATE TIMESTAMP,
+  WRITE_END_DATE TIMESTAMP,
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (TASK_ID, PERIOD_CODE)
+);
+-- seed: a task to choose in the studio (its runtime definition, as 055's runtime controller loads the tasks)
+INSERT INTO SYS_Task (TSK_ID, TSK_Order, TSK_Title, TSK_MasterEntitiesID, TSK_FromPeriod, TSK_ToPeriod) VALUES (900, '0900', '月报', '', '2026Y', '2026Y');

@@ -178,7 +178,7 @@ namespace CaltaFen.ROL.Tests
         /// Opens the studio through the menu code, embeds it in a form as the main form does, runs
         /// act on it, and answers every message dialog with its default button, keeping the texts.
         /// </summary>
-        private static void WithStudio(Action<CsDataInputGlobalBase, Form, List<string>> act)
+        private static void WithStudio(Action<CsDataInputGlobalBase, Form, List<string>> act, string config = null, Action login = null)
         {
             WindowRegistrationRound13Tests.StartClientExtensions();
             MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
@@ -200,9 +200,10 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal("CsDataInputPlugin", tag);
                 IWindow window = WindowRegistory.NewWindow(tag, null);
                 Assert.Equal(EnumWindowStyle.InnerChild, window.WindowStyle);
-                using (new UIEngine(null, false))
+                using (new UIEngine(config, false))
                 using (var form = new UIForm())
                 {
+                    login?.Invoke();
                     var studio = Assert.IsType<CsDataInputGlobalBase>(window);
                     studio.DomainName = Guid.NewGuid().ToString();
                     studio.SelfTag = "DataInput";
@@ -356,8 +357,23 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>The studio as WithStudio opens it, on the engine of the client's config, after the seeded user's login there.</summary>
+        internal static void WithSiteStudio(string config, string url, Action<CsDataInputGlobalBase, List<string>> act)
+        {
+            WithStudio((studio, form, messages) => act(studio, messages), config, () =>
+            {
+                using (var form = new UIForm())
+                {
+                    var login = new LoginControl("admin", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5"), url);
+                    form.Controls.Add(login);
+                    form.Show();
+                    Assert.True(login.LoginServer(), login.Otherinfo);
+                }
+            });
+        }
+
         /// <summary>The form chosen as the form selector's tab chooses it: Select, then the change.</summary>
-        private static void ChooseForm(CsDataInputGlobalBase studio, int formId)
+        internal static void ChooseForm(CsDataInputGlobalBase studio, int formId)
         {
             var selector = (CsFormSelector)studio.FormSelector;
             int old = selector.Code;
@@ -413,6 +429,48 @@ namespace CaltaFen.ROL.Tests
                 Assert.True(((FormEditorCtrlBase)studio.CurFormEditor).ReadOnly);
                 ChooseForm(studio, 5);
                 Assert.False(((FormEditorCtrlBase)studio.CurFormEditor).ReadOnly);
+            });
+        }
+    }
+
+    /// <summary>The data-entry studio against the running site's engine.</summary>
+    [Collection("Site")]
+    public class DataInputStudioSiteTests
+    {
+        private readonly SiteFixture _site;
+
+        public DataInputStudioSiteTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>
+        /// Logged in as the seeded user, the studio opened by the menu code DataInput works on the
+        /// site's engine: the task chosen (the server's global model, the seeded task 900 from SYS_Task through
+        /// 055's definitions) comes back taken over; choosing a form asks the server's form selector
+        /// model, whose workflow check needs the report data access, and that answers with 050's
+        /// licence refusal: the form's editor stays as it was and no data is loaded.
+        /// </summary>
+        [Fact]
+        public void TheStudioChoosesTaskAndUnitOnTheSiteAndTheFormEndsInTheLicenceRefusal()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            DataInputStudioTests.WithSiteStudio(config, _site.Url, (studio, messages) =>
+            {
+                studio.Init(900, "2026Y", "A1", null);
+                Assert.Equal(900, studio.OldTaskId);
+                Assert.Equal("月报", studio.WorkingTask.Title);
+
+                var keys = new NameValueSet();
+                keys["DWDM"] = "1001";
+                studio.EntitySelector.OnAfterEntitySelect.Invoke(keys, 0, "1001", "总部");
+
+                var editor = studio.CurFormEditor;
+                Exception refused = Record.Exception(() => DataInputStudioTests.ChooseForm(studio, 5));
+                Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+                Assert.Null(studio.FormSelector.ActiveFormDefine);
+                Assert.Same(editor, studio.CurFormEditor);
+                Assert.Empty(messages);
             });
         }
     }

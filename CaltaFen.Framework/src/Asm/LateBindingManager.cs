@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -12,7 +13,8 @@ namespace CaltaFen.Framework.Asm
     /// implementations are the non-abstract classes (internal ones too) of the loaded assemblies that can
     /// be made without arguments and are assignable to the contract; one that another
     /// implementation derives from gives way to it. A concrete contract class with no
-    /// implementation binds to itself.
+    /// implementation binds to itself. The setting "LateBinding.Skip" names namespaces (comma-separated
+    /// prefixes) whose classes bind to nothing: the server's, the client's parts that share its library.
     /// </summary>
     public static class LateBindingManager
     {
@@ -61,6 +63,7 @@ namespace CaltaFen.Framework.Asm
         private static Type[] FindImplementations(Type contract)
         {
             var found = new List<Type>();
+            string[] skip = (ConfigurationManager.AppSettings["LateBinding.Skip"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (assembly.IsDynamic)
@@ -72,6 +75,7 @@ namespace CaltaFen.Framework.Asm
                     if (type != contract && type.IsClass && !type.IsAbstract
                         && !type.IsDefined(typeof(CompilerGeneratedAttribute), false)
                         && !type.ContainsGenericParameters && IsAssignable(contract, type)
+                        && !skip.Any(prefix => type.FullName.StartsWith(prefix.Trim(), StringComparison.Ordinal))
                         && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     {
                         found.Add(type);
