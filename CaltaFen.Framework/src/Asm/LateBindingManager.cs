@@ -14,7 +14,7 @@ namespace CaltaFen.Framework.Asm
     /// be made without arguments and are assignable to the contract; one that another
     /// implementation derives from gives way to it. A concrete contract class with no
     /// implementation binds to itself. The setting "LateBinding.Skip" names namespaces (comma-separated
-    /// prefixes) whose classes bind to nothing: the server's, the client's parts that share its library.
+    /// prefixes) whose classes bind to nothing (on the server: the client's parts, which share its library).
     /// </summary>
     public static class LateBindingManager
     {
