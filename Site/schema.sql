@@ -875,3 +875,47 @@ CREATE TABLE SYS_DATAAREA (
   UPDATETIME DATE,
   PRIMARY KEY (DA_ID)
 );
+-- issue 24: the business and common services' jobs beside issue 23's definitions: the parameter
+-- check's log (067 CheckLogDAO, named by CheckLogTableFieldConst), business config (055
+-- BusinessConfigDAO), the dictionary sync queue that saving a dictionary's data fills (055
+-- DictionarySyncStatusDAO), with the sequences of their ids
+CREATE TABLE SYS_CHECKLOGTABLE (
+  CL_JOBID VARCHAR2(36), CL_ID NUMBER(10), CL_OBJECTCODE VARCHAR2(100), CL_OBJECTID NUMBER(10),
+  CL_OBJECTTITLE VARCHAR2(300), CL_ERRORINFO VARCHAR2(1000), CL_SERVERITY NUMBER(10), CL_ENTITYTYPE NUMBER(10),
+  CL_CHECKTIME DATE, CL_ObjectType NUMBER(10), CL_OwnerObjID VARCHAR2(100), CL_ExceptionNum VARCHAR2(20),
+  CL_ExceptionUpdateType NUMBER(10), PRIMARY KEY (CL_ID));
+CREATE SEQUENCE SEQ_CHECKLOG START WITH 1;
+CREATE TABLE SYS_BUSINESS_CONFIG (
+  CFG_ID NUMBER(10), CFG_TASKID NUMBER(10), CFG_DESC VARCHAR2(1000), CFG_CONFIGKEY VARCHAR2(200),
+  CFG_CONFIG CLOB, CFG_CATEGORY VARCHAR2(200), PRIMARY KEY (CFG_ID));
+CREATE SEQUENCE SEQ_BUSINESS_CONFIG START WITH 1;
+CREATE TABLE SYS_DICT_SYNC_STATUS (DSS_ID NUMBER(10), DSS_TABLE_CODE VARCHAR2(100), DSS_SYNCED NUMBER(10), PRIMARY KEY (DSS_ID));
+CREATE SEQUENCE SEQ_SYS_DICT_SYNC_STATUS START WITH 1;
+-- issue 27: the data-entry studio - the users' profiles (080 ProfileInfoProviderDB; 055 ParamTableProvider's
+-- CreateTableProfile), which the studio's models read.
+CREATE TABLE SYS_PROFILE (
+  USERID NUMBER(10) NOT NULL,
+  SECTION VARCHAR2(100) NOT NULL,
+  ISSERIALIZE NUMBER(1),
+  SERIALIZEMODE NUMBER(2),
+  CONTENT CLOB,
+  PRIMARY KEY (USERID, SECTION)
+);
+-- the data regions' card-input form, which 055's DataRegionDaoHelper reads and writes with the others
+ALTER TABLE DES_SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+ALTER TABLE SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+-- the tasks' period durations (055 ParamTableProvider's CreateTaskPeriodDurationTable), loaded with the tasks
+CREATE TABLE SYS_TASKPERIODDURATION (
+  TASK_ID NUMBER(10) NOT NULL,
+  PERIOD_CODE VARCHAR2(20) NOT NULL,
+  START_DATE TIMESTAMP,
+  END_DATE TIMESTAMP,
+  WRITE_TYPE NUMBER(10),
+  WRITE_START_DATE TIMESTAMP,
+  WRITE_END_DATE TIMESTAMP,
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (TASK_ID, PERIOD_CODE)
+);
+-- seed: a task to choose in the studio (its runtime definition, as 055's runtime controller loads the tasks)
+INSERT INTO SYS_Task (TSK_ID, TSK_Order, TSK_Title, TSK_MasterEntitiesID, TSK_FromPeriod, TSK_ToPeriod) VALUES (900, '0900', '月报', '', '2026Y', '2026Y');

@@ -92,7 +92,11 @@ namespace CaltaFen.Library.DAO
                 sql.Append(field.ColumnDbName).Append(' ').Append(SqlType(databaseType, field));
                 if (!string.IsNullOrEmpty(field.Defaultvalue))
                 {
-                    sql.Append(" default ").Append(field.Defaultvalue);
+                    // MySQL has no SYSTIMESTAMP (Oracle's current time): its own current time stands for it;
+                    // a character column's default is a string literal (such as "@")
+                    bool text = field.DbDataType == DataType.Char || field.DbDataType == DataType.NChar || field.DbDataType == DataType.VarChar || field.DbDataType == DataType.NVarChar;
+                    sql.Append(" default ").Append(databaseType == DatabaseType.MySql && string.Equals(field.Defaultvalue, "SYSTIMESTAMP", StringComparison.OrdinalIgnoreCase)
+                        ? "CURRENT_TIMESTAMP" : text && !field.Defaultvalue.StartsWith("'") ? Quote(field.Defaultvalue) : field.Defaultvalue);
                 }
                 if (!field.AllowDBNull)
                 {
@@ -504,7 +508,8 @@ namespace CaltaFen.Library.DAO
                         case DataType.Numeric:
                         case DataType.Decimal: return "decimal" + number;
                         case DataType.Char:
-                        case DataType.NChar: return "char(" + size + ")";
+                        // MySQL keeps a char column to 255 characters; a longer one (as Oracle allows) is a varchar
+                        case DataType.NChar: return (field.ColumnSize > 255 ? "varchar(" : "char(") + size + ")";
                         case DataType.VarChar:
                         case DataType.NVarChar: return "varchar(" + size + ")";
                         case DataType.LongVarChar:
