@@ -21,10 +21,8 @@ namespace CaltaFen.Framework.Asm
         private static readonly Dictionary<Type, Type[]> Bindings = new Dictionary<Type, Type[]>();
 
         /// <summary>
-        /// A new instance of the contract's implementation; when several stand, the one that the
-        /// program's settings name (appSettings "LateBinding.&lt;contract's full name&gt;": the
-        /// implementation's full name; a server names its own where the client's stand beside it),
-        /// else the one outside the contract's own assembly, then the first by name.
+        /// A new instance of the contract's implementation; when several stand, the one outside
+        /// the contract's own assembly, then the first by name.
         /// </summary>
         /// <exception cref="InvalidOperationException">no implementation of T is loaded</exception>
         public static T NewBindingInstance<T>()
@@ -34,9 +32,7 @@ namespace CaltaFen.Framework.Asm
             {
                 throw new InvalidOperationException("没有找到" + typeof(T).FullName + "的实现。");
             }
-            string named = System.Configuration.ConfigurationManager.AppSettings["LateBinding." + typeof(T).FullName];
-            Type chosen = types.FirstOrDefault(t => t.FullName == named)
-                ?? types.FirstOrDefault(t => t.Assembly != typeof(T).Assembly) ?? types[0];
+            Type chosen = types.FirstOrDefault(t => t.Assembly != typeof(T).Assembly) ?? types[0];
             return (T)Activator.CreateInstance(chosen, true);
         }
 
