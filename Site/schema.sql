@@ -838,3 +838,20 @@ CREATE TABLE SYS_MAILSERVERS (
 INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '0001', 0);
 INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
 INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
+
+-- issue 24: the business and common services' jobs beside issue 23's definitions: the parameter
+-- check's log (067 CheckLogDAO, named by CheckLogTableFieldConst), business config (055
+-- BusinessConfigDAO), the dictionary sync queue that saving a dictionary's data fills (055
+-- DictionarySyncStatusDAO), with the sequences of their ids
+CREATE TABLE SYS_CHECKLOGTABLE (
+  CL_JOBID VARCHAR2(36), CL_ID NUMBER(10), CL_OBJECTCODE VARCHAR2(100), CL_OBJECTID NUMBER(10),
+  CL_OBJECTTITLE VARCHAR2(300), CL_ERRORINFO VARCHAR2(1000), CL_SERVERITY NUMBER(10), CL_ENTITYTYPE NUMBER(10),
+  CL_CHECKTIME DATE, CL_ObjectType NUMBER(10), CL_OwnerObjID VARCHAR2(100), CL_ExceptionNum VARCHAR2(20),
+  CL_ExceptionUpdateType NUMBER(10), PRIMARY KEY (CL_ID));
+CREATE SEQUENCE SEQ_CHECKLOG START WITH 1;
+CREATE TABLE SYS_BUSINESS_CONFIG (
+  CFG_ID NUMBER(10), CFG_TASKID NUMBER(10), CFG_DESC VARCHAR2(1000), CFG_CONFIGKEY VARCHAR2(200),
+  CFG_CONFIG CLOB, CFG_CATEGORY VARCHAR2(200), PRIMARY KEY (CFG_ID));
+CREATE SEQUENCE SEQ_BUSINESS_CONFIG START WITH 1;
+CREATE TABLE SYS_DICT_SYNC_STATUS (DSS_ID NUMBER(10), DSS_TABLE_CODE VARCHAR2(100), DSS_SYNCED NUMBER(10), PRIMARY KEY (DSS_ID));
+CREATE SEQUENCE SEQ_SYS_DICT_SYNC_STATUS START WITH 1;
