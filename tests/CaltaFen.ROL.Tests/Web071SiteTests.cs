@@ -160,6 +160,23 @@ namespace CaltaFen.ROL.Tests
             AssertRefused("Modules/DataInput/PastDataQuery/PopWindow_UserControl.axd", cookies);
         }
 
+        /// <summary>
+        /// The web data-entry studio (Global.DataInputStudio) opens with its services, tool bar,
+        /// selectors and viewer; its form selector reads the user's form show format from the user's
+        /// profile in the database (080 ProfileInfoProviderDB, the implementation the site names for
+        /// LateBindingManager), which the studio's services hand to the page.
+        /// </summary>
+        [Fact]
+        public void DataInputStudio_OpensWithItsModels_AndTheUsersFormShowFormatFromTheProfile()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE USERID = 1 AND SECTION = 'Profile_FormShowFormat';\n"
+                + "INSERT INTO SYS_PROFILE VALUES (1, 'Profile_FormShowFormat', 1, 3, '{\"FormFontSize\":\"14px\"}');");
+            string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", SignIn());
+            foreach (string model in new[] { "GlobalBase", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
+                Assert.Contains("$.m.define(\"" + model + "\"", html);
+            Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
+        }
+
         private string Page(string path, CookieContainer cookies)
         {
             using (HttpWebResponse response = Send(path, cookies, null))
