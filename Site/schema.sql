@@ -858,7 +858,8 @@ CREATE SEQUENCE SEQ_SYS_DICT_SYNC_STATUS START WITH 1;
 
 -- issue 30: the web data-entry studio and the modules of 071-078: the users' profiles (080
 -- ProfileInfoProviderDB, the columns of SectionConst), the review comments with their work-item and
--- form links (098 CommentDAO) and the unit groups (050 EntityGroupDao) with the sequence of their ids
+-- form links (098 CommentDAO), the unit groups (050 EntityGroupDao) with the sequence of their ids, and
+-- each user's unit group of a task (055 ActorEntityGroupLinkDao, its insert's column order)
 CREATE TABLE SYS_PROFILE (
   USERID NUMBER(10) NOT NULL, SECTION VARCHAR2(100) NOT NULL, ISSERIALIZE NUMBER(1), SERIALIZEMODE NUMBER(2),
   CONTENT CLOB, PRIMARY KEY (USERID, SECTION));
@@ -872,3 +873,4 @@ CREATE TABLE SYS_ENTITYGROUP (
   ISAUTO NUMBER(1), FILTEREXP VARCHAR2(4000), ENTITYTABLE NUMBER(10), ENTITYVIEW NUMBER(10), GORDER VARCHAR2(10),
   SERVERCODE VARCHAR2(10), UPDATETIME DATE);
 CREATE SEQUENCE SEQ_SYS_ENTITYGROUP START WITH 1;
+CREATE TABLE SYS_ACTORENTITYGROUPLINK (ACTORID NUMBER(10), TASKID NUMBER(10), EGID NUMBER(10), PRIORITY NUMBER(1));

@@ -35,11 +35,13 @@ namespace CaltaFen.ROL.Tests
             "Modules/DataExchange/DataImportExport/ImportWizardForm",
             "Modules/DataExchange/DataImportExport/TxtFileImport/EntryPage",
             "Modules/DataExchange/DataImportExport/TxtFileImport/LogInfo",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/OneFormComment",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/FormsSelect",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/UploadComment",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/UploadStatusQuerySet",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/ViewTaskPostil",
+            "Modules/DataInput/DataInput/Plugins/PrintPlugin/PrintSetting",
             "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcWizard",
             "Modules/DataInput/PastDataQuery/CivilPickUp/CivilSelectPeriod",
             "Modules/DataInput/PastDataQuery/CivilPickUp/ImportIniFilesForm",
@@ -68,7 +70,9 @@ namespace CaltaFen.ROL.Tests
             "Modules/MultiStageDeploy/PopUpWindow/ParamSettingWizard",
             "Modules/MultiStageDeploy/PopUpWindow/PeriodSelect",
             "Modules/MultiStageDeploy/PopUpWindow/PlanTask/MSDWizard",
+            "Modules/MultiStageDeploy/PopUpWindow/ServerTaskConfig",
             "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory",
+            "Modules/MultiStageDeploy/PopUpWindow/TaskSelect",
             "Modules/MultiStageDeploy/PopUpWindow/TargetServer",
             "Modules/MultiStageDeploy/TaskPeriodSelect"
         };
