@@ -863,13 +863,9 @@ CREATE SEQUENCE SEQ_BUSINESS_CONFIG START WITH 1;
 CREATE TABLE SYS_DICT_SYNC_STATUS (DSS_ID NUMBER(10), DSS_TABLE_CODE VARCHAR2(100), DSS_SYNCED NUMBER(10), PRIMARY KEY (DSS_ID));
 CREATE SEQUENCE SEQ_SYS_DICT_SYNC_STATUS START WITH 1;
 
--- issue 30: the web data-entry studio and the modules of 071-078: the users' profiles (080
--- ProfileInfoProviderDB, the columns of SectionConst), the review comments with their work-item and
--- form links (098 CommentDAO), the unit groups (050 EntityGroupDao) with the sequence of their ids, and
--- each user's unit group of a task (055 ActorEntityGroupLinkDao, its insert's column order)
-CREATE TABLE SYS_PROFILE (
-  USERID NUMBER(10) NOT NULL, SECTION VARCHAR2(100) NOT NULL, ISSERIALIZE NUMBER(1), SERIALIZEMODE NUMBER(2),
-  CONTENT CLOB, PRIMARY KEY (USERID, SECTION));
+-- issue 30: the modules of 071-078: the review comments with their work-item and form links (098
+-- CommentDAO), the unit groups (050 EntityGroupDao) with the sequence of their ids, and each user's unit
+-- group of a task (055 ActorEntityGroupLinkDao, its insert's column order)
 CREATE TABLE SYS_COMMENT (
   COMMENT_ID VARCHAR2(36) NOT NULL PRIMARY KEY, ACTIONID NUMBER(10), TASKID NUMBER(10), PERIOD VARCHAR2(20),
   DATAAREACODE VARCHAR2(100), UNIT VARCHAR2(100), GROUPID VARCHAR2(100), COMMENT_TYPE NUMBER(10),

@@ -70,7 +70,6 @@ namespace CaltaFen.ROL.Tests
             "Modules/MultiStageDeploy/PopUpWindow/ParamSettingWizard",
             "Modules/MultiStageDeploy/PopUpWindow/PeriodSelect",
             "Modules/MultiStageDeploy/PopUpWindow/PlanTask/MSDWizard",
-            "Modules/MultiStageDeploy/PopUpWindow/ServerTaskConfig",
             "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory",
             "Modules/MultiStageDeploy/PopUpWindow/TaskSelect",
             "Modules/MultiStageDeploy/PopUpWindow/TargetServer",
