@@ -23,6 +23,12 @@ namespace CaltaFen.ROL.UI.Model.Types
         {
         }
 
+        /// <summary>还原序列化的内容（远程调用传递用户数据时）</summary>
+        protected JsonObject(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         /// <summary>键对应的值，不存在时为 null。</summary>
         public new Object this[String key]
         {
