@@ -862,3 +862,169 @@ CREATE TABLE SYS_BUSINESS_CONFIG (
 CREATE SEQUENCE SEQ_BUSINESS_CONFIG START WITH 1;
 CREATE TABLE SYS_DICT_SYNC_STATUS (DSS_ID NUMBER(10), DSS_TABLE_CODE VARCHAR2(100), DSS_SYNCED NUMBER(10), PRIMARY KEY (DSS_ID));
 CREATE SEQUENCE SEQ_SYS_DICT_SYNC_STATUS START WITH 1;
+
+-- the query tables (082 QueryTableProvider): the tables of CreateAllQueryTable and the sequences of
+-- CreateAllSequence, in the columns of their creators, with the columns the DAOs (082 QueryImpl/DAO) also
+-- read and write (sharing, editing, report property; the block's print and layout settings)
+CREATE TABLE SYS_QueryModalDefine (
+  qmd_id NUMBER(10) NOT NULL,
+  qmd_title VARCHAR2(300),
+  qmd_Description VARCHAR2(1000),
+  qmd_UserId NUMBER(10),
+  qmd_GroupId NUMBER(10),
+  qmd_order VARCHAR2(10),
+  qmd_funtype NUMBER(10) DEFAULT 0 NOT NULL,
+  qmd_IsShare NUMBER(10) DEFAULT 0,
+  qmd_canedit NUMBER(10),
+  CONSTRAINT PK_SYS_QueryModalDefine PRIMARY KEY (qmd_id)
+);
+CREATE TABLE SYS_QueryModalGroup (
+  qmg_id NUMBER(10) NOT NULL,
+  qmg_title VARCHAR2(300),
+  qmg_Description VARCHAR2(1000),
+  qmg_ParentID VARCHAR2(10),
+  qmg_order VARCHAR2(10),
+  qmg_funtype NUMBER(10) DEFAULT 0 NOT NULL,
+  qmg_IsShare NUMBER(10) DEFAULT 0,
+  qmg_reportproperty BLOB,
+  CONSTRAINT PK_SYS_QueryModalGroup PRIMARY KEY (qmg_id)
+);
+CREATE TABLE SYS_QueryBlock (
+  qb_BlockID NUMBER(10) NOT NULL,
+  qb_ModalId NUMBER(10),
+  qb_BlockTitle VARCHAR2(300),
+  qb_BlockName VARCHAR2(300),
+  qb_BlockCondition VARCHAR2(1000),
+  qb_PosX NUMBER(10),
+  qb_PosY NUMBER(10),
+  qb_Width NUMBER(10),
+  qb_Hight VARCHAR2(20),
+  qb_AutoMake BLOB,
+  qb_HorzAlign NUMBER(10),
+  qb_HorzIndent NUMBER(10),
+  qb_VertAlign NUMBER(10),
+  qb_OwnerId NUMBER(10),
+  qb_BlockType VARCHAR2(20),
+  qb_BinaryData BLOB,
+  QB_ConditionShow NUMBER(10),
+  QB_AutoRow VARCHAR2(20),
+  QB_IsShowPage VARCHAR2(20),
+  QB_Distance NUMBER(10),
+  QB_PageRowCount NUMBER(10),
+  QB_SortFlag VARCHAR2(20),
+  QB_ViewRowCount NUMBER(10),
+  QB_SHOWSUM NUMBER(10),
+  QB_SHOWZERO NUMBER(10),
+  qb_griddata BLOB,
+  qb_relationtype NUMBER(10) NOT NULL,
+  qb_relationoptions VARCHAR2(1000),
+  qb_mergedirection VARCHAR2(100),
+  QB_SumRange VARCHAR2(1000),
+  qb_printdata CLOB,
+  qb_printlabels CLOB,
+  qb_iscusttemplate NUMBER(10),
+  QB_SHOWLIST NUMBER(10),
+  CONSTRAINT PK_SYS_QueryBlock PRIMARY KEY (qb_BlockID)
+);
+CREATE TABLE SYS_QueryModalService (
+  qms_ModalID NUMBER(10) NOT NULL,
+  qms_Setting BLOB,
+  qms_CanChangerange BLOB,
+  qms_condition VARCHAR2(1000),
+  qms_Range VARCHAR2(1000),
+  qms_DataArea VARCHAR2(1000),
+  CONSTRAINT PK_SYS_QueryModalService PRIMARY KEY (qms_ModalID)
+);
+CREATE TABLE SYS_QueryTitleDefine (
+  qtd_id NUMBER(10) NOT NULL,
+  qtd_title VARCHAR2(300),
+  qtd_Context VARCHAR2(1000),
+  qtd_Align NUMBER(10),
+  qtd_BlockId NUMBER(10),
+  qtd_PackedPropertiesStr VARCHAR2(20),
+  qtd_FontColor NUMBER(10),
+  qtd_FontName VARCHAR2(20),
+  qtd_FontSize VARCHAR2(20),
+  CONSTRAINT PK_SYS_QueryTitleDefine PRIMARY KEY (qtd_id)
+);
+CREATE TABLE SYS_QueryDragDefine (
+  qdd_id NUMBER(10) NOT NULL,
+  qdd_title VARCHAR2(300),
+  qdd_ViewId NUMBER(10),
+  qdd_LayoutType VARCHAR2(20),
+  qdd_DragType VARCHAR2(20),
+  qdd_BlockId NUMBER(10),
+  qdd_SelectList VARCHAR2(1000),
+  qdd_order VARCHAR2(10),
+  qdd_RefFieldId NUMBER(10),
+  qdd_RefFields VARCHAR2(300),
+  qdd_EnumSplit VARCHAR2(20),
+  qdd_Prepose NUMBER(10),
+  qdd_postpose NUMBER(10),
+  QDD_ConditionLen NUMBER(10),
+  QDD_ShowSum NUMBER(10),
+  QDD_DefaultValue VARCHAR2(10),
+  QDD_HideDrag NUMBER(10),
+  QDD_LOCKSELECTITEM NUMBER(10),
+  CONSTRAINT PK_SYS_QueryDragDefine PRIMARY KEY (qdd_id)
+);
+CREATE TABLE SYS_QueryLevel (
+  qld_id NUMBER(10) NOT NULL,
+  qld_title VARCHAR2(300),
+  qld_Dragid NUMBER(10),
+  qld_Level NUMBER(10),
+  qld_Visible VARCHAR2(5),
+  qld_order VARCHAR2(10),
+  qld_FieldId NUMBER(10),
+  qld_width NUMBER(10),
+  CONSTRAINT PK_SYS_QueryLevel PRIMARY KEY (qld_id)
+);
+CREATE TABLE SYS_QueryDataLink (
+  qdl_id NUMBER(10) NOT NULL,
+  qdl_title VARCHAR2(300),
+  qld_Code VARCHAR2(20),
+  qld_Blockid NUMBER(10),
+  qld_LinkExpression VARCHAR2(300),
+  qdl_Selects VARCHAR2(300),
+  qdl_PosX NUMBER(10),
+  qdl_PosY NUMBER(10),
+  qdl_ColNum NUMBER(10),
+  qdl_RowNum NUMBER(10),
+  qdl_EditMode NUMBER(10),
+  qdl_DataType NUMBER(10),
+  qld_order VARCHAR2(10),
+  CONSTRAINT PK_SYS_QueryDataLink PRIMARY KEY (qdl_id)
+);
+CREATE TABLE SYS_QuerySelectItem (
+  qsi_id NUMBER(10) NOT NULL,
+  qsi_title VARCHAR2(300),
+  qsi_code VARCHAR2(1000),
+  qsi_dragid NUMBER(10),
+  qsi_GatherType NUMBER(10),
+  qsi_FieldType NUMBER(10),
+  qsi_DotNum NUMBER(10),
+  qsi_JECS NUMBER(10),
+  qsi_order VARCHAR2(10),
+  CONSTRAINT PK_SYS_QuerySelectItem PRIMARY KEY (qsi_id)
+);
+CREATE TABLE SYS_QueryCaution (
+  qc_id NUMBER(10) NOT NULL,
+  qc_blockid NUMBER(10),
+  qc_fieldcode VARCHAR2(1000),
+  qc_title VARCHAR2(1000),
+  qc_cautionsign NUMBER(10),
+  qc_value VARCHAR2(1000),
+  qc_description VARCHAR2(1000),
+  qc_cautioncolor VARCHAR2(1000),
+  CONSTRAINT PK_SYS_QueryCaution PRIMARY KEY (qc_id)
+);
+CREATE SEQUENCE SEQ_QUERYMODALDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYMODALGROUP START WITH 1;
+CREATE SEQUENCE SEQ_QUERYTITLEDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYBLOCK START WITH 1;
+CREATE SEQUENCE SEQ_QUERYDRAGDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYSERIVCE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYLEVELDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYDATALINK START WITH 1;
+CREATE SEQUENCE SEQ_QUERYSELECTITEM START WITH 1;
+CREATE SEQUENCE SEQ_QUERYCAUTION START WITH 1;

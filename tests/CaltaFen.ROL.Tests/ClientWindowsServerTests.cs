@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data;
@@ -229,6 +230,58 @@ namespace CaltaFen.ROL.Tests
 
             Assert.NotNull(refused);
             Assert.Contains("实例初始化失败", refused.ToString());
+        }
+
+        /// <summary>
+        /// The query window (menu code simplequery, 036 QueryForm) as the main form opens it: its
+        /// template tree reaches ModelTQueryTempletTree (095 QueryTempletTreeModel) on the site, which
+        /// reads the query tables (082 QueryTableProvider) and gives the root group of the window's
+        /// function type, with no failure notice.
+        /// </summary>
+        [Fact]
+        public void QueryWindowLoadsItsTemplatesFromTheSite()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_QueryModalGroup WHERE qmg_id = 71;"
+                + "INSERT INTO SYS_QueryModalGroup (qmg_id, qmg_title, qmg_ParentID, qmg_funtype) VALUES (71, '月报查询', '0', 0);");
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            string[] nodes = null;
+            string notice = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form dlg in Application.OpenForms)
+                    {
+                        if (dlg is CaltaFen.CommonControl.CommonMsgDlg && dlg.Visible)
+                        {
+                            notice = string.Join("|", StartTests.AllControls(dlg).OfType<Label>().Select(l => l.Text));
+                            dlg.DialogResult = DialogResult.OK;
+                            return;
+                        }
+                    }
+                };
+                timer.Start();
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "simplequery" });
+                using (new UIEngine(config, false))
+                {
+                    var window = (CaltaFen.ROL.Client.Query.QueryForm)WindowRegistory.NewWindow(tag, null);
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.Show();
+                    Application.DoEvents();
+                    var tree = StartTests.AllControls(window).OfType<CaltaFen.ROL.Client.Query.TempletTree.QueryTempletTree>().Single();
+                    nodes = tree.QueryTreeView.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                    window.Close();
+                }
+                timer.Stop();
+            });
+
+            Assert.Null(notice);
+            Assert.Equal(new[] { "月报查询" }, nodes);
         }
     }
 }

@@ -76,7 +76,7 @@ namespace CaltaFen.ROL.Tests
             Assert.True(loginFormStillOpen);
         }
 
-        private static Control[] AllControls(Control root)
+        internal static Control[] AllControls(Control root)
         {
             return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c))).ToArray();
         }

@@ -100,7 +100,14 @@ namespace CaltaFen.Library.UIClient.TreeControlEx
         /// 已加载的节点，按主键
         /// </summary>
         [Browsable(false)]
-        public Dictionary<string, TreeNode> EntityTreeNodes { get; set; }
+        public Dictionary<string, TreeNode> EntityTreeNodes
+        {
+            // a designer sets it to null (QueryTempletTree, FormSelector, FormulaForm): a new one is made when read
+            get { return _entityTreeNodes ?? (_entityTreeNodes = new Dictionary<string, TreeNode>()); }
+            set { _entityTreeNodes = value; }
+        }
+
+        private Dictionary<string, TreeNode> _entityTreeNodes;
 
         /// <summary>
         /// 加载后要展开并选中的节点的主键路径，以“/”分隔
