@@ -846,6 +846,35 @@ INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '00
 INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
 INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
 
+-- issue 29: the tables 069's modules read beside issue 23's definitions: the formula scripts
+-- (055 FormulaDAO, read when the formula runtime loads: FormMapping, EntityMapping, FormulaMapping) and
+-- the data areas (055 AreaManager: TargetDataArea), as 055 ParamTableProvider creates them
+CREATE TABLE SYS_FORMULASCRIPTDEFINE (
+  FSD_TASKID NUMBER(10) NOT NULL,
+  FSD_SCRIPT BLOB,
+  PRIMARY KEY (FSD_TASKID)
+);
+CREATE TABLE T$_AREASETTING (
+  AS_CODE VARCHAR2(2) NOT NULL,
+  AS_USER VARCHAR2(50),
+  AS_TABLESPACE VARCHAR2(50),
+  PRIMARY KEY (AS_CODE)
+);
+CREATE TABLE SYS_DATAAREA (
+  DA_ID NUMBER(10) NOT NULL,
+  DA_ORDER VARCHAR2(10),
+  DA_CODE VARCHAR2(2),
+  DA_TITLE VARCHAR2(300),
+  DA_DESC VARCHAR2(1000),
+  DA_ACTIVE NUMBER(10),
+  DA_ISTEMP NUMBER(10),
+  DA_KEEP_SYNC NUMBER(10),
+  DA_AREATYPE NUMBER(10),
+  DA_TABLESPACE VARCHAR2(20),
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (DA_ID)
+);
 -- issue 24: the business and common services' jobs beside issue 23's definitions: the parameter
 -- check's log (067 CheckLogDAO, named by CheckLogTableFieldConst), business config (055
 -- BusinessConfigDAO), the dictionary sync queue that saving a dictionary's data fills (055
@@ -1028,3 +1057,45 @@ CREATE SEQUENCE SEQ_QUERYLEVELDEFINE START WITH 1;
 CREATE SEQUENCE SEQ_QUERYDATALINK START WITH 1;
 CREATE SEQUENCE SEQ_QUERYSELECTITEM START WITH 1;
 CREATE SEQUENCE SEQ_QUERYCAUTION START WITH 1;
+-- issue 30: the modules of 071-078: the review comments with their work-item and form links (098
+-- CommentDAO), the unit groups (050 EntityGroupDao) with the sequence of their ids, and each user's unit
+-- group of a task (055 ActorEntityGroupLinkDao, its insert's column order)
+CREATE TABLE SYS_COMMENT (
+  COMMENT_ID VARCHAR2(36) NOT NULL PRIMARY KEY, ACTIONID NUMBER(10), TASKID NUMBER(10), PERIOD VARCHAR2(20),
+  DATAAREACODE VARCHAR2(100), UNIT VARCHAR2(100), GROUPID VARCHAR2(100), COMMENT_TYPE NUMBER(10),
+  COMMENT_CONTENT VARCHAR2(4000), COMMENT_CREATETIME DATE, COMMENT_CREATOR VARCHAR2(100), COMMENT_NODETITLE VARCHAR2(200));
+CREATE TABLE SYS_COMMENT_RELATION (COMMENT_ID VARCHAR2(36) NOT NULL, WORKITEMID VARCHAR2(100), FORMID NUMBER(10));
+CREATE TABLE SYS_ENTITYGROUP (
+  GID NUMBER(10) NOT NULL PRIMARY KEY, GNAME VARCHAR2(50), GDESCRIPTION VARCHAR2(200), PARENTID NUMBER(10),
+  ISAUTO NUMBER(1), FILTEREXP VARCHAR2(4000), ENTITYTABLE NUMBER(10), ENTITYVIEW NUMBER(10), GORDER VARCHAR2(10),
+  SERVERCODE VARCHAR2(10), UPDATETIME DATE);
+CREATE SEQUENCE SEQ_SYS_ENTITYGROUP START WITH 1;
+CREATE TABLE SYS_ACTORENTITYGROUPLINK (ACTORID NUMBER(10), TASKID NUMBER(10), EGID NUMBER(10), PRIORITY NUMBER(1));
+-- issue 27: the data-entry studio - the users' profiles (080 ProfileInfoProviderDB; 055 ParamTableProvider's
+-- CreateTableProfile), which the studio's models read.
+CREATE TABLE SYS_PROFILE (
+  USERID NUMBER(10) NOT NULL,
+  SECTION VARCHAR2(100) NOT NULL,
+  ISSERIALIZE NUMBER(1),
+  SERIALIZEMODE NUMBER(2),
+  CONTENT CLOB,
+  PRIMARY KEY (USERID, SECTION)
+);
+-- the data regions' card-input form, which 055's DataRegionDaoHelper reads and writes with the others
+ALTER TABLE DES_SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+ALTER TABLE SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+-- the tasks' period durations (055 ParamTableProvider's CreateTaskPeriodDurationTable), loaded with the tasks
+CREATE TABLE SYS_TASKPERIODDURATION (
+  TASK_ID NUMBER(10) NOT NULL,
+  PERIOD_CODE VARCHAR2(20) NOT NULL,
+  START_DATE TIMESTAMP,
+  END_DATE TIMESTAMP,
+  WRITE_TYPE NUMBER(10),
+  WRITE_START_DATE TIMESTAMP,
+  WRITE_END_DATE TIMESTAMP,
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (TASK_ID, PERIOD_CODE)
+);
+-- seed: a task to choose in the studio (its runtime definition, as 055's runtime controller loads the tasks)
+INSERT INTO SYS_Task (TSK_ID, TSK_Order, TSK_Title, TSK_MasterEntitiesID, TSK_FromPeriod, TSK_ToPeriod) VALUES (900, '0900', '月报', '', '2026Y', '2026Y');

@@ -35,11 +35,13 @@ namespace CaltaFen.ROL.Tests
             "Modules/DataExchange/DataImportExport/ImportWizardForm",
             "Modules/DataExchange/DataImportExport/TxtFileImport/EntryPage",
             "Modules/DataExchange/DataImportExport/TxtFileImport/LogInfo",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/OneFormComment",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/FormsSelect",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/UploadComment",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/UploadStatusQuerySet",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/ViewTaskPostil",
+            "Modules/DataInput/DataInput/Plugins/PrintPlugin/PrintSetting",
             "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcWizard",
             "Modules/DataInput/PastDataQuery/CivilPickUp/CivilSelectPeriod",
             "Modules/DataInput/PastDataQuery/CivilPickUp/ImportIniFilesForm",
@@ -69,6 +71,7 @@ namespace CaltaFen.ROL.Tests
             "Modules/MultiStageDeploy/PopUpWindow/PeriodSelect",
             "Modules/MultiStageDeploy/PopUpWindow/PlanTask/MSDWizard",
             "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory",
+            "Modules/MultiStageDeploy/PopUpWindow/TaskSelect",
             "Modules/MultiStageDeploy/PopUpWindow/TargetServer",
             "Modules/MultiStageDeploy/TaskPeriodSelect"
         };
@@ -158,6 +161,23 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("\"Url\":\"/Modules/Common/Wizard/WizardForm.ascx?Domain=", html);
             Assert.Contains("$.m.define(\"EfdcPopWindow\"", html);
             AssertRefused("Modules/DataInput/PastDataQuery/PopWindow_UserControl.axd", cookies);
+        }
+
+        /// <summary>
+        /// The web data-entry studio (Global.DataInputStudio) opens with its services, tool bar,
+        /// selectors and viewer; its form selector reads the user's form show format from the user's
+        /// profile in the database (080 ProfileInfoProviderDB, the implementation the site names for
+        /// LateBindingManager), which the studio's services hand to the page.
+        /// </summary>
+        [Fact]
+        public void DataInputStudio_OpensWithItsModels_AndTheUsersFormShowFormatFromTheProfile()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE USERID = 1 AND SECTION = 'Profile_FormShowFormat';\n"
+                + "INSERT INTO SYS_PROFILE VALUES (1, 'Profile_FormShowFormat', 1, 3, '{\"FormFontSize\":\"14px\"}');");
+            string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", SignIn());
+            foreach (string model in new[] { "GlobalBase", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
+                Assert.Contains("$.m.define(\"" + model + "\"", html);
+            Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
         }
 
         private string Page(string path, CookieContainer cookies)
