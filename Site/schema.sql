@@ -846,6 +846,35 @@ INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '00
 INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
 INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
 
+-- issue 29: the tables 069's modules read beside issue 23's definitions: the formula scripts
+-- (055 FormulaDAO, read when the formula runtime loads: FormMapping, EntityMapping, FormulaMapping) and
+-- the data areas (055 AreaManager: TargetDataArea), as 055 ParamTableProvider creates them
+CREATE TABLE SYS_FORMULASCRIPTDEFINE (
+  FSD_TASKID NUMBER(10) NOT NULL,
+  FSD_SCRIPT BLOB,
+  PRIMARY KEY (FSD_TASKID)
+);
+CREATE TABLE T$_AREASETTING (
+  AS_CODE VARCHAR2(2) NOT NULL,
+  AS_USER VARCHAR2(50),
+  AS_TABLESPACE VARCHAR2(50),
+  PRIMARY KEY (AS_CODE)
+);
+CREATE TABLE SYS_DATAAREA (
+  DA_ID NUMBER(10) NOT NULL,
+  DA_ORDER VARCHAR2(10),
+  DA_CODE VARCHAR2(2),
+  DA_TITLE VARCHAR2(300),
+  DA_DESC VARCHAR2(1000),
+  DA_ACTIVE NUMBER(10),
+  DA_ISTEMP NUMBER(10),
+  DA_KEEP_SYNC NUMBER(10),
+  DA_AREATYPE NUMBER(10),
+  DA_TABLESPACE VARCHAR2(20),
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (DA_ID)
+);
 -- issue 24: the business and common services' jobs beside issue 23's definitions: the parameter
 -- check's log (067 CheckLogDAO, named by CheckLogTableFieldConst), business config (055
 -- BusinessConfigDAO), the dictionary sync queue that saving a dictionary's data fills (055
@@ -862,3 +891,211 @@ CREATE TABLE SYS_BUSINESS_CONFIG (
 CREATE SEQUENCE SEQ_BUSINESS_CONFIG START WITH 1;
 CREATE TABLE SYS_DICT_SYNC_STATUS (DSS_ID NUMBER(10), DSS_TABLE_CODE VARCHAR2(100), DSS_SYNCED NUMBER(10), PRIMARY KEY (DSS_ID));
 CREATE SEQUENCE SEQ_SYS_DICT_SYNC_STATUS START WITH 1;
+
+-- the query tables (082 QueryTableProvider): the tables of CreateAllQueryTable and the sequences of
+-- CreateAllSequence, in the columns of their creators, with the columns the DAOs (082 QueryImpl/DAO) also
+-- read and write (sharing, editing, report property; the block's print and layout settings)
+CREATE TABLE SYS_QueryModalDefine (
+  qmd_id NUMBER(10) NOT NULL,
+  qmd_title VARCHAR2(300),
+  qmd_Description VARCHAR2(1000),
+  qmd_UserId NUMBER(10),
+  qmd_GroupId NUMBER(10),
+  qmd_order VARCHAR2(10),
+  qmd_funtype NUMBER(10) DEFAULT 0 NOT NULL,
+  qmd_IsShare NUMBER(10) DEFAULT 0,
+  qmd_canedit NUMBER(10),
+  CONSTRAINT PK_SYS_QueryModalDefine PRIMARY KEY (qmd_id)
+);
+CREATE TABLE SYS_QueryModalGroup (
+  qmg_id NUMBER(10) NOT NULL,
+  qmg_title VARCHAR2(300),
+  qmg_Description VARCHAR2(1000),
+  qmg_ParentID VARCHAR2(10),
+  qmg_order VARCHAR2(10),
+  qmg_funtype NUMBER(10) DEFAULT 0 NOT NULL,
+  qmg_IsShare NUMBER(10) DEFAULT 0,
+  qmg_reportproperty BLOB,
+  CONSTRAINT PK_SYS_QueryModalGroup PRIMARY KEY (qmg_id)
+);
+CREATE TABLE SYS_QueryBlock (
+  qb_BlockID NUMBER(10) NOT NULL,
+  qb_ModalId NUMBER(10),
+  qb_BlockTitle VARCHAR2(300),
+  qb_BlockName VARCHAR2(300),
+  qb_BlockCondition VARCHAR2(1000),
+  qb_PosX NUMBER(10),
+  qb_PosY NUMBER(10),
+  qb_Width NUMBER(10),
+  qb_Hight VARCHAR2(20),
+  qb_AutoMake BLOB,
+  qb_HorzAlign NUMBER(10),
+  qb_HorzIndent NUMBER(10),
+  qb_VertAlign NUMBER(10),
+  qb_OwnerId NUMBER(10),
+  qb_BlockType VARCHAR2(20),
+  qb_BinaryData BLOB,
+  QB_ConditionShow NUMBER(10),
+  QB_AutoRow VARCHAR2(20),
+  QB_IsShowPage VARCHAR2(20),
+  QB_Distance NUMBER(10),
+  QB_PageRowCount NUMBER(10),
+  QB_SortFlag VARCHAR2(20),
+  QB_ViewRowCount NUMBER(10),
+  QB_SHOWSUM NUMBER(10),
+  QB_SHOWZERO NUMBER(10),
+  qb_griddata BLOB,
+  qb_relationtype NUMBER(10) NOT NULL,
+  qb_relationoptions VARCHAR2(1000),
+  qb_mergedirection VARCHAR2(100),
+  QB_SumRange VARCHAR2(1000),
+  qb_printdata CLOB,
+  qb_printlabels CLOB,
+  qb_iscusttemplate NUMBER(10),
+  QB_SHOWLIST NUMBER(10),
+  CONSTRAINT PK_SYS_QueryBlock PRIMARY KEY (qb_BlockID)
+);
+CREATE TABLE SYS_QueryModalService (
+  qms_ModalID NUMBER(10) NOT NULL,
+  qms_Setting BLOB,
+  qms_CanChangerange BLOB,
+  qms_condition VARCHAR2(1000),
+  qms_Range VARCHAR2(1000),
+  qms_DataArea VARCHAR2(1000),
+  CONSTRAINT PK_SYS_QueryModalService PRIMARY KEY (qms_ModalID)
+);
+CREATE TABLE SYS_QueryTitleDefine (
+  qtd_id NUMBER(10) NOT NULL,
+  qtd_title VARCHAR2(300),
+  qtd_Context VARCHAR2(1000),
+  qtd_Align NUMBER(10),
+  qtd_BlockId NUMBER(10),
+  qtd_PackedPropertiesStr VARCHAR2(20),
+  qtd_FontColor NUMBER(10),
+  qtd_FontName VARCHAR2(20),
+  qtd_FontSize VARCHAR2(20),
+  CONSTRAINT PK_SYS_QueryTitleDefine PRIMARY KEY (qtd_id)
+);
+CREATE TABLE SYS_QueryDragDefine (
+  qdd_id NUMBER(10) NOT NULL,
+  qdd_title VARCHAR2(300),
+  qdd_ViewId NUMBER(10),
+  qdd_LayoutType VARCHAR2(20),
+  qdd_DragType VARCHAR2(20),
+  qdd_BlockId NUMBER(10),
+  qdd_SelectList VARCHAR2(1000),
+  qdd_order VARCHAR2(10),
+  qdd_RefFieldId NUMBER(10),
+  qdd_RefFields VARCHAR2(300),
+  qdd_EnumSplit VARCHAR2(20),
+  qdd_Prepose NUMBER(10),
+  qdd_postpose NUMBER(10),
+  QDD_ConditionLen NUMBER(10),
+  QDD_ShowSum NUMBER(10),
+  QDD_DefaultValue VARCHAR2(10),
+  QDD_HideDrag NUMBER(10),
+  QDD_LOCKSELECTITEM NUMBER(10),
+  CONSTRAINT PK_SYS_QueryDragDefine PRIMARY KEY (qdd_id)
+);
+CREATE TABLE SYS_QueryLevel (
+  qld_id NUMBER(10) NOT NULL,
+  qld_title VARCHAR2(300),
+  qld_Dragid NUMBER(10),
+  qld_Level NUMBER(10),
+  qld_Visible VARCHAR2(5),
+  qld_order VARCHAR2(10),
+  qld_FieldId NUMBER(10),
+  qld_width NUMBER(10),
+  CONSTRAINT PK_SYS_QueryLevel PRIMARY KEY (qld_id)
+);
+CREATE TABLE SYS_QueryDataLink (
+  qdl_id NUMBER(10) NOT NULL,
+  qdl_title VARCHAR2(300),
+  qld_Code VARCHAR2(20),
+  qld_Blockid NUMBER(10),
+  qld_LinkExpression VARCHAR2(300),
+  qdl_Selects VARCHAR2(300),
+  qdl_PosX NUMBER(10),
+  qdl_PosY NUMBER(10),
+  qdl_ColNum NUMBER(10),
+  qdl_RowNum NUMBER(10),
+  qdl_EditMode NUMBER(10),
+  qdl_DataType NUMBER(10),
+  qld_order VARCHAR2(10),
+  CONSTRAINT PK_SYS_QueryDataLink PRIMARY KEY (qdl_id)
+);
+CREATE TABLE SYS_QuerySelectItem (
+  qsi_id NUMBER(10) NOT NULL,
+  qsi_title VARCHAR2(300),
+  qsi_code VARCHAR2(1000),
+  qsi_dragid NUMBER(10),
+  qsi_GatherType NUMBER(10),
+  qsi_FieldType NUMBER(10),
+  qsi_DotNum NUMBER(10),
+  qsi_JECS NUMBER(10),
+  qsi_order VARCHAR2(10),
+  CONSTRAINT PK_SYS_QuerySelectItem PRIMARY KEY (qsi_id)
+);
+CREATE TABLE SYS_QueryCaution (
+  qc_id NUMBER(10) NOT NULL,
+  qc_blockid NUMBER(10),
+  qc_fieldcode VARCHAR2(1000),
+  qc_title VARCHAR2(1000),
+  qc_cautionsign NUMBER(10),
+  qc_value VARCHAR2(1000),
+  qc_description VARCHAR2(1000),
+  qc_cautioncolor VARCHAR2(1000),
+  CONSTRAINT PK_SYS_QueryCaution PRIMARY KEY (qc_id)
+);
+CREATE SEQUENCE SEQ_QUERYMODALDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYMODALGROUP START WITH 1;
+CREATE SEQUENCE SEQ_QUERYTITLEDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYBLOCK START WITH 1;
+CREATE SEQUENCE SEQ_QUERYDRAGDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYSERIVCE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYLEVELDEFINE START WITH 1;
+CREATE SEQUENCE SEQ_QUERYDATALINK START WITH 1;
+CREATE SEQUENCE SEQ_QUERYSELECTITEM START WITH 1;
+CREATE SEQUENCE SEQ_QUERYCAUTION START WITH 1;
+-- issue 30: the modules of 071-078: the review comments with their work-item and form links (098
+-- CommentDAO), the unit groups (050 EntityGroupDao) with the sequence of their ids, and each user's unit
+-- group of a task (055 ActorEntityGroupLinkDao, its insert's column order)
+CREATE TABLE SYS_COMMENT (
+  COMMENT_ID VARCHAR2(36) NOT NULL PRIMARY KEY, ACTIONID NUMBER(10), TASKID NUMBER(10), PERIOD VARCHAR2(20),
+  DATAAREACODE VARCHAR2(100), UNIT VARCHAR2(100), GROUPID VARCHAR2(100), COMMENT_TYPE NUMBER(10),
+  COMMENT_CONTENT VARCHAR2(4000), COMMENT_CREATETIME DATE, COMMENT_CREATOR VARCHAR2(100), COMMENT_NODETITLE VARCHAR2(200));
+CREATE TABLE SYS_COMMENT_RELATION (COMMENT_ID VARCHAR2(36) NOT NULL, WORKITEMID VARCHAR2(100), FORMID NUMBER(10));
+CREATE TABLE SYS_ENTITYGROUP (
+  GID NUMBER(10) NOT NULL PRIMARY KEY, GNAME VARCHAR2(50), GDESCRIPTION VARCHAR2(200), PARENTID NUMBER(10),
+  ISAUTO NUMBER(1), FILTEREXP VARCHAR2(4000), ENTITYTABLE NUMBER(10), ENTITYVIEW NUMBER(10), GORDER VARCHAR2(10),
+  SERVERCODE VARCHAR2(10), UPDATETIME DATE);
+CREATE SEQUENCE SEQ_SYS_ENTITYGROUP START WITH 1;
+CREATE TABLE SYS_ACTORENTITYGROUPLINK (ACTORID NUMBER(10), TASKID NUMBER(10), EGID NUMBER(10), PRIORITY NUMBER(1));
+-- issue 27: the data-entry studio - the users' profiles (080 ProfileInfoProviderDB; 055 ParamTableProvider's
+-- CreateTableProfile), which the studio's models read.
+CREATE TABLE SYS_PROFILE (
+  USERID NUMBER(10) NOT NULL,
+  SECTION VARCHAR2(100) NOT NULL,
+  ISSERIALIZE NUMBER(1),
+  SERIALIZEMODE NUMBER(2),
+  CONTENT CLOB,
+  PRIMARY KEY (USERID, SECTION)
+);
+-- the data regions' card-input form, which 055's DataRegionDaoHelper reads and writes with the others
+ALTER TABLE DES_SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+ALTER TABLE SYS_DataRegionDefine ADD DR_CARDINPUTFORMID NUMBER(10);
+-- the tasks' period durations (055 ParamTableProvider's CreateTaskPeriodDurationTable), loaded with the tasks
+CREATE TABLE SYS_TASKPERIODDURATION (
+  TASK_ID NUMBER(10) NOT NULL,
+  PERIOD_CODE VARCHAR2(20) NOT NULL,
+  START_DATE TIMESTAMP,
+  END_DATE TIMESTAMP,
+  WRITE_TYPE NUMBER(10),
+  WRITE_START_DATE TIMESTAMP,
+  WRITE_END_DATE TIMESTAMP,
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (TASK_ID, PERIOD_CODE)
+);
+-- seed: a task to choose in the studio (its runtime definition, as 055's runtime controller loads the tasks)
+INSERT INTO SYS_Task (TSK_ID, TSK_Order, TSK_Title, TSK_MasterEntitiesID, TSK_FromPeriod, TSK_ToPeriod) VALUES (900, '0900', '月报', '', '2026Y', '2026Y');

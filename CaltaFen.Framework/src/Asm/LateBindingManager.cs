@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -12,17 +13,16 @@ namespace CaltaFen.Framework.Asm
     /// implementations are the non-abstract classes (internal ones too) of the loaded assemblies that can
     /// be made without arguments and are assignable to the contract; one that another
     /// implementation derives from gives way to it. A concrete contract class with no
-    /// implementation binds to itself.
+    /// implementation binds to itself. The setting "LateBinding.Skip" names namespaces (comma-separated
+    /// prefixes) whose classes bind to nothing (on the server: the client's parts, which share its library).
     /// </summary>
     public static class LateBindingManager
     {
         private static readonly Dictionary<Type, Type[]> Bindings = new Dictionary<Type, Type[]>();
 
         /// <summary>
-        /// A new instance of the contract's implementation; when several stand, the one that the
-        /// program's settings name (appSettings "LateBinding.&lt;contract's full name&gt;": the
-        /// implementation's full name; a server names its own where the client's stand beside it),
-        /// else the one outside the contract's own assembly, then the first by name.
+        /// A new instance of the contract's implementation; when several stand, the one outside
+        /// the contract's own assembly, then the first by name.
         /// </summary>
         /// <exception cref="InvalidOperationException">no implementation of T is loaded</exception>
         public static T NewBindingInstance<T>()
@@ -32,9 +32,7 @@ namespace CaltaFen.Framework.Asm
             {
                 throw new InvalidOperationException("没有找到" + typeof(T).FullName + "的实现。");
             }
-            string named = System.Configuration.ConfigurationManager.AppSettings["LateBinding." + typeof(T).FullName];
-            Type chosen = types.FirstOrDefault(t => t.FullName == named)
-                ?? types.FirstOrDefault(t => t.Assembly != typeof(T).Assembly) ?? types[0];
+            Type chosen = types.FirstOrDefault(t => t.Assembly != typeof(T).Assembly) ?? types[0];
             return (T)Activator.CreateInstance(chosen, true);
         }
 
@@ -65,6 +63,7 @@ namespace CaltaFen.Framework.Asm
         private static Type[] FindImplementations(Type contract)
         {
             var found = new List<Type>();
+            string[] skip = (ConfigurationManager.AppSettings["LateBinding.Skip"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (assembly.IsDynamic)
@@ -76,6 +75,7 @@ namespace CaltaFen.Framework.Asm
                     if (type != contract && type.IsClass && !type.IsAbstract
                         && !type.IsDefined(typeof(CompilerGeneratedAttribute), false)
                         && !type.ContainsGenericParameters && IsAssignable(contract, type)
+                        && !skip.Any(prefix => type.FullName.StartsWith(prefix.Trim(), StringComparison.Ordinal))
                         && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     {
                         found.Add(type);
