@@ -934,3 +934,18 @@ CREATE TABLE SYS_TASKPERIODDURATION (
 );
 -- seed: a task to choose in the studio (its runtime definition, as 055's runtime controller loads the tasks)
 INSERT INTO SYS_Task (TSK_ID, TSK_Order, TSK_Title, TSK_MasterEntitiesID, TSK_FromPeriod, TSK_ToPeriod) VALUES (900, '0900', '月报', '', '2026Y', '2026Y');
+-- 097 workflow services: the tasks' workflow configurations and their units (098 TaskConfigDAO,
+-- dalSYS_TASKIDCONFIG_DW), which the data-entry studio's GlobalBase.Init reads to know whether a workflow applies
+CREATE TABLE SYS_TASKCONFIG (
+  TCID VARCHAR2(36) NOT NULL PRIMARY KEY,
+  TASKID NUMBER(10),
+  CONFIGTITLE VARCHAR2(200),
+  WORKFLOWID VARCHAR2(36),
+  PLANTASKID NUMBER(10),
+  STARTPERIOD VARCHAR2(20),
+  ENDPERIOD VARCHAR2(20),
+  UINTASWHOLE NUMBER(1),
+  TC_USER VARCHAR2(200),
+  ROLEKEY NUMBER(10)
+);
+CREATE TABLE SYS_TASKIDCONFIG_DW (TCID VARCHAR2(36) NOT NULL, DWZDM VARCHAR2(40) NOT NULL);

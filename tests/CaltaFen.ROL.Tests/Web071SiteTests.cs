@@ -167,7 +167,8 @@ namespace CaltaFen.ROL.Tests
         /// The web data-entry studio (Global.DataInputStudio) opens with its services, tool bar,
         /// selectors and viewer; its form selector reads the user's form show format from the user's
         /// profile in the database (080 ProfileInfoProviderDB, the implementation the site names for
-        /// LateBindingManager), which the studio's services hand to the page.
+        /// LateBindingManager), which the studio's services hand to the page. Given a task, period
+        /// and unit, it gets past the workflow step to the licence check's refusal.
         /// </summary>
         [Fact]
         public void DataInputStudio_OpensWithItsModels_AndTheUsersFormShowFormatFromTheProfile()
@@ -178,6 +179,11 @@ namespace CaltaFen.ROL.Tests
             foreach (string model in new[] { "GlobalBase", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
                 Assert.Contains("$.m.define(\"" + model + "\"", html);
             Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
+
+            // With a task, period and unit the entity selector initialises the studio: its workflow
+            // controller (097's services) finds no workflow for the task, and the plug-ins then ask
+            // for report data access, which the licence check refuses.
+            AssertRefused("Modules/DataInput/DataInput/DataInput_UserControl.axd?TaskId=900&Period=2026Y&EntityKey=U1", SignIn());
         }
 
         private string Page(string path, CookieContainer cookies)
