@@ -892,6 +892,14 @@ CREATE SEQUENCE SEQ_BUSINESS_CONFIG START WITH 1;
 CREATE TABLE SYS_DICT_SYNC_STATUS (DSS_ID NUMBER(10), DSS_TABLE_CODE VARCHAR2(100), DSS_SYNCED NUMBER(10), PRIMARY KEY (DSS_ID));
 CREATE SEQUENCE SEQ_SYS_DICT_SYNC_STATUS START WITH 1;
 
+-- the design-time formula scripts, which the design-time formula parser (050 DesignDefinitionsProvider)
+-- loads with the task (GetRelatedFields), as 055 ParamTableProvider creates them
+CREATE TABLE DES_SYS_FORMULASCRIPTDEFINE (
+  FSD_TASKID NUMBER(10) NOT NULL,
+  FSD_SCRIPT BLOB,
+  PRIMARY KEY (FSD_TASKID)
+);
+
 -- the query tables (082 QueryTableProvider): the tables of CreateAllQueryTable and the sequences of
 -- CreateAllSequence, in the columns of their creators, with the columns the DAOs (082 QueryImpl/DAO) also
 -- read and write (sharing, editing, report property; the block's print and layout settings)

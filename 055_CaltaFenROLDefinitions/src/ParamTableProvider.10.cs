@@ -199,6 +199,9 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		private void CreateTableProfile()
 		{
+			// As the other creators, a table that stands is kept.
+			if (DboManager.TableExsist("SYS_PROFILE"))
+				return;
 			// The table and every column record the current DAO user as owner.
 			string userId = GetDAO().UserId;
 			Dictionary<string, FieldItem> dictionary = new Dictionary<string, FieldItem>();

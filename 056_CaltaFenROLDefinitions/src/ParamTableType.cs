@@ -508,7 +508,7 @@ namespace CaltaFen.ROL.Definitions {
         /// Paramtable type task: the value TaskDAO.AddTask and TaskDAO.TaskTableName use.
         /// </summary>
         PARAMTABLE_TYPE_TASK = pt_TaskDefine,
-        PlanTask = pt_PlanTask,
+        PlanTask = PLANTASKDEFINE,
         /// <summary>
         /// Plantaskdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
@@ -716,7 +716,7 @@ namespace CaltaFen.ROL.Definitions {
         /// Task relation: the value TaskLinkDao.GetTableName and TaskLinkDao.InsertLink use.
         /// </summary>
         TaskRelation = pt_TaskLink,
-        TaskState = pt_TaskState,
+        TaskState = TASKSTATEDEFINE,
         /// <summary>
         /// Taskstatedefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>

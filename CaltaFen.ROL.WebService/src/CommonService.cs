@@ -65,6 +65,45 @@ namespace CaltaFen.ROL.WebService
         }
 
         /// <summary>
+        /// 用户登录（旧接口），password 为明文：以其 MD5 摘要如 NewLogin 登录。
+        /// </summary>
+        [WebMethod]
+        public ReturnObject Login(string userName, string password)
+        {
+            return NewLogin(userName, System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(password ?? "", "MD5"));
+        }
+
+        /// <summary>
+        /// 修改用户名（用户的名称，如 ModelTUserProfile 保存的）及密码：新密码非空时先以旧密码修改密码
+        /// （019 MyUserManager 校验旧密码），新名称非空且与旧名称不同时再修改名称。
+        /// </summary>
+        [WebMethod]
+        public ReturnObject ChangePwd(int userId, string oldName, string newName, string oldPwd, string newPwd)
+        {
+            return Report(() =>
+            {
+                com.miletra.authority.actors.ActorManager actors = Integration.Default.ActorManager;
+                IUser user = actors.queryUser(userId, userId) as IUser;
+                if (user == null)
+                {
+                    throw new AuthorityException("用户不存在");
+                }
+                if (!string.IsNullOrEmpty(newPwd) && !actors.changeUserPassword(userId, userId, oldPwd, newPwd))
+                {
+                    throw new AuthorityException("密码修改失败");
+                }
+                if (!string.IsNullOrEmpty(newName) && newName != oldName)
+                {
+                    user.Title = newName;
+                    if (!actors.updateUser(userId, (com.miletra.authority.actors.User)user))
+                    {
+                        throw new AuthorityException("用户名修改失败");
+                    }
+                }
+            });
+        }
+
+        /// <summary>
         /// 用户修改自己的密码（明文）
         /// </summary>
         [WebMethod]
@@ -433,6 +472,119 @@ namespace CaltaFen.ROL.WebService
                 if (System.IO.Directory.Exists(path))
                     new CaltaFen.ROL.BLL.FormHtmlGenerator().DeleteAllFiles(path);
             });
+        }
+
+        #endregion
+
+        #region 服务器、数据库用户、建模配置、系统变量
+
+        /// <summary>
+        /// The addresses of the servers that the multi-stage data manager (066) knows and that are
+        /// open: a single server's own address (setting MSDlocalUrl), none when it is not set.
+        /// </summary>
+        [WebMethod]
+        public string[] GetServerList()
+        {
+            return Do(ctx =>
+            {
+                var servers = new List<Server>();
+                CaltaFen.ROL.MultiStageDeploy.MSDManagerFactory.GetDataManageInstance().ServerManager.FindServer(servers);
+                return servers.Where(s => s.IsOpen && !string.IsNullOrEmpty(s.ServerUrl)).Select(s => s.ServerUrl).ToArray();
+            });
+        }
+
+        /// <summary>
+        /// The database user (with its password) connects to the system's database (connection string
+        /// ROL, its provider); the refusal comes back as the error.
+        /// </summary>
+        [WebMethod]
+        public ReturnObject CheckDbUserValid(string userName, string pwd)
+        {
+            return Report(() =>
+            {
+                var database = Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase("ROL");
+                var builder = database.DbProviderFactory.CreateConnectionStringBuilder();
+                builder.ConnectionString = database.ConnectionString;
+                builder["User ID"] = userName;
+                builder["Password"] = pwd;
+                using (var connection = database.DbProviderFactory.CreateConnection())
+                {
+                    connection.ConnectionString = builder.ConnectionString;
+                    connection.Open();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Whether field codes are global (appSetting UseGlobalFieldCode; off unless set, as 024's
+        /// BMVariable starts).
+        /// </summary>
+        [WebMethod]
+        public bool GetGlobalFieldCode()
+        {
+            bool use;
+            return bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["UseGlobalFieldCode"], out use) && use;
+        }
+
+        /// <summary>
+        /// The profile section of a user's business-modelling settings (024 UserProfile's text).
+        /// </summary>
+        private const string BMProfileSection = "BMProfile";
+
+        private static CaltaFen.ROL.Profile.ProfileDef<string> BMProfile(string user)
+        {
+            var actor = Integration.Default.ActorManager.findUser(user);
+            if (actor == null)
+            {
+                throw new AuthorityException("用户不存在：" + user);
+            }
+            return new CaltaFen.ROL.Profile.ProfileDef<string> { UserID = actor.Key, Section = BMProfileSection, IsSerialize = false };
+        }
+
+        /// <summary>
+        /// The user's business-modelling settings as last saved (080's profiles); null before any.
+        /// </summary>
+        [WebMethod]
+        public string GetBMProfile(string user)
+        {
+            return Do(ctx =>
+            {
+                var saved = new CaltaFen.ROL.Profile.ProfileServices().QueryProfile(BMProfile(user));
+                return saved == null ? null : saved.Contents;
+            });
+        }
+
+        [WebMethod]
+        public ReturnObject SaveBMProfile(string user, string profileString)
+        {
+            return Report(() =>
+            {
+                var profile = BMProfile(user);
+                profile.Contents = profileString;
+                new CaltaFen.ROL.Profile.ProfileServices().SaveProfile(profile);
+            });
+        }
+
+        /// <summary>
+        /// The names of the system variables that formulas may use (the ROL context's environment
+        /// variables, as the formula editor lists them).
+        /// </summary>
+        [WebMethod]
+        public string[] GetAllSystemVariables()
+        {
+            return Do(ctx => CaltaFen.Nep.Context.GetRolContext(ctx).EnvVariables.Cast<com.miletra.expression.var.Variable>()
+                .Where(v => v != null).Select(v => v.VarName).ToArray());
+        }
+
+        /// <summary>
+        /// The fields an expression refers to, on the design-time definitions (050's design data assist).
+        /// </summary>
+        [WebMethod]
+        [return: XmlArrayItem("FieldDefineTransfer")]
+        public FieldDefine[] GetRelatedFields(string expression, int defaultTaskId, string defaultTableName)
+        {
+            return Do(ctx => CaltaFen.ROL.DataAccess.DefaultDataAccessProvider.NewDesignDataAssist(ctx)
+                .GetRelatedFields(expression, defaultTaskId, defaultTableName).ToArray());
         }
 
         #endregion

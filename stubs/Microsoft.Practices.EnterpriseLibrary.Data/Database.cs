@@ -112,10 +112,12 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
         /// Given SQL written for Oracle marks a bound parameter ":NAME"; the MySQL provider
         /// (MySqlConnector, for MariaDB in its Oracle mode) reads only "@NAME". For it a ":NAME"
         /// outside quotes whose NAME is one of the command's parameters is read as "@NAME".
+        /// Oracle's SYSTIMESTAMP, which MariaDB lacks even in its Oracle mode (and a stored function
+        /// is not called without parentheses), is read there as CURRENT_TIMESTAMP(6).
         /// </summary>
         private static void MarkParameters(DbCommand command)
         {
-            if (command.Parameters.Count == 0 || command.GetType().FullName.IndexOf("MySql", StringComparison.OrdinalIgnoreCase) < 0)
+            if (command.GetType().FullName.IndexOf("MySql", StringComparison.OrdinalIgnoreCase) < 0)
                 return;
             var names = new System.Collections.Generic.HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (DbParameter parameter in command.Parameters)
@@ -128,6 +130,12 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
                 char c = text[i];
                 if (c == '\'')
                     quoted = !quoted;
+                if (!quoted && IsWordAt(text, i, SysTimestamp))
+                {
+                    marked.Append("CURRENT_TIMESTAMP(6)");
+                    i += SysTimestamp.Length - 1;
+                    continue;
+                }
                 if (c == ':' && !quoted)
                 {
                     int end = i + 1;
@@ -139,6 +147,22 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
                 marked.Append(c);
             }
             command.CommandText = marked.ToString();
+        }
+
+        private const string SysTimestamp = "systimestamp";
+
+        /// <summary>True when the word stands at index, not as a part of a longer name.</summary>
+        private static bool IsWordAt(string text, int index, string word)
+        {
+            if (string.Compare(text, index, word, 0, word.Length, StringComparison.OrdinalIgnoreCase) != 0)
+                return false;
+            int end = index + word.Length;
+            return (index == 0 || !IsNameChar(text[index - 1])) && (end == text.Length || !IsNameChar(text[end]));
+        }
+
+        private static bool IsNameChar(char c)
+        {
+            return char.IsLetterOrDigit(c) || c == '_' || c == '.' || c == '$';
         }
     }
 }

@@ -210,5 +210,84 @@ namespace CaltaFen.ROL.Tests
                 Assert.Null(common.GetJobState(Guid.NewGuid()));
             });
         }
+
+        /// <summary>
+        /// The user's business-modelling settings saved and read back (031 CommonCtrlWsImpl, 080's
+        /// profiles); an unknown user is refused.
+        /// </summary>
+        [Fact]
+        public void BMProfile_IsSavedAndReadBack_ForAKnownUserOnly()
+        {
+            var common = new CaltaFen.ROL.Client.DefinitionWSImpl.CommonCtrlWsImpl(_site.Url + "webservice/CommonService.asmx");
+            string profile = UserProfile.ToString(new UserProfile { ClientMode = ClientMode.cm_Advance, DefaultTask = 2 });
+
+            Assert.False(common.SaveBMProfile("admin", profile).HasErr);
+            var back = new UserProfile();
+            back.ParseString(common.GetBMProfile("admin"));
+            Assert.Equal(ClientMode.cm_Advance, back.ClientMode);
+            Assert.Equal(2, back.DefaultTask);
+
+            var refused = common.SaveBMProfile("nobody24", profile);
+            Assert.True(refused.HasErr);
+            Assert.Equal("用户不存在：nobody24", refused.ErrMessage);
+        }
+
+        /// <summary>
+        /// A database user is checked by connecting with it (025 CommonFunAccess); the server's
+        /// settings and its variables: no other server address configured, field codes not global,
+        /// the system variables of formulas.
+        /// </summary>
+        [Fact]
+        public void DbUser_IsCheckedByConnecting_AndTheServersSettingsAreGiven()
+        {
+            AtTheSite((access, common) =>
+            {
+                string error;
+                Assert.True(common.CheckDbUserValid("rol", "rol", out error), error);
+                Assert.False(common.CheckDbUserValid("rol", "wrong24", out error));
+                Assert.Contains("Access denied", error);
+
+                Assert.False(common.GetGlobalFieldCode());
+                Assert.Contains(CaltaFen.Framework.EnvironmentVariables.CurDw, common.GetAllSystemVariables());
+                Assert.Empty(new CaltaFen.ROL.Client.Webservice.CommonService.CommonService { Url = _site.Url + "webservice/CommonService.asmx" }.GetServerList());
+            });
+        }
+
+        /// <summary>
+        /// The fields an expression refers to, found in the design-time definitions (025
+        /// CommonFunAccess.GetRelatedFields), by table and field or in the default table; an expression
+        /// that names no field gives none, one that names a table that is not defined is refused.
+        /// </summary>
+        [Fact]
+        public void RelatedFields_OfAnExpression_AreItsDesignTimeFields()
+        {
+            AtTheSite((access, common) =>
+            {
+                MakeTable(access.GetDesignTimeDefinitionsController(), "T24REL", TableKind.EnumTable, null, "DM", "MC");
+
+                FieldDefine[] fields = common.GetRelatedFields("T24REL.DM + MC", 0, "T24REL");
+
+                Assert.Equal(new[] { "DM", "MC" }, fields.Select(f => f.Code).OrderBy(c => c).ToArray());
+                Assert.Empty(common.GetRelatedFields("1 + 2", 0, null));
+                Exception noTable = Assert.ThrowsAny<Exception>(() => common.GetRelatedFields("T24NONE.DM", 0, null));
+                Assert.Contains("存储表T24NONE不存在", noTable.Message);
+            });
+        }
+
+        /// <summary>
+        /// The system's tables and sequences created where missing (025 CommonFunAccess.InitAllTable),
+        /// past the given SQL's systimestamp; the generated form styles are dropped (FormHtmlGenerate).
+        /// </summary>
+        [Fact]
+        public void InitAllTable_AndFormHtmlGenerate_Succeed()
+        {
+            AtTheSite((access, common) =>
+            {
+                string error;
+                Assert.True(common.InitAllTable(out error), error);
+
+                Assert.True(new CaltaFen.ROL.Client.DefinitionWSImpl.CommonCtrlWsImpl(_site.Url + "webservice/CommonService.asmx").FormHtmlGenerate());
+            });
+        }
     }
 }

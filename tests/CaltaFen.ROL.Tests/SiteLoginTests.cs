@@ -49,5 +49,46 @@ namespace CaltaFen.ROL.Tests
             Assert.False(login.UpdatePwd("admin", "rol12345", "rol654321a", out errStr));
             Assert.Equal("旧密码输入错误", errStr);
         }
+
+        /// <summary>
+        /// The old login (031 CommonCtrlWsImpl.Login) takes the plain password; an unknown user is refused
+        /// with the server's reason.
+        /// </summary>
+        [Fact]
+        public void TheOldLoginTakesThePlainPassword()
+        {
+            var common = new CaltaFen.ROL.Client.DefinitionWSImpl.CommonCtrlWsImpl(_site.Url + "webservice/commonservice.asmx");
+            string error;
+
+            Assert.True(common.Login("admin", "rol123456", out error), error);
+            Assert.Equal("", error);
+
+            Assert.False(common.Login("nobody24", "rol123456", out error));
+            Assert.Equal("账号或密码错误！", error);
+        }
+
+        /// <summary>
+        /// The client's change of name and password (103 ChangeUserInfoClass, the user id of Login.ini):
+        /// a wrong old password is refused and the name stays; the name alone is changed (and back).
+        /// </summary>
+        [Fact]
+        public void ChangePwdChangesTheUsersName_AndRefusesAWrongOldPassword()
+        {
+            CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.SaveUserID("1", "admin");
+            var change = new ChangeUserInfoClass(_site.Url);
+            string message;
+
+            Assert.False(change.ChangePwd("系统管理员", "管理员24", "rol12345", "rol654321a", out message));
+            Assert.Equal("旧密码输入错误", message);
+            Assert.Equal("系统管理员", new LoginWSImpl(_site.Url).InitUserProfile("admin").UserName);
+
+            Assert.True(change.ChangePwd("系统管理员", "管理员24", "", "", out message), message);
+            Assert.Equal("管理员24", new LoginWSImpl(_site.Url).InitUserProfile("admin").UserName);
+            Assert.True(change.ChangePwd("管理员24", "系统管理员", "", "", out message), message);
+
+            CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.SaveUserID("24000", "nobody");
+            Assert.False(change.ChangePwd("a", "b", "", "", out message));
+            Assert.Equal("用户不存在", message);
+        }
     }
 }
