@@ -899,6 +899,16 @@ CREATE TABLE DES_SYS_FORMULASCRIPTDEFINE (
   FSD_SCRIPT BLOB,
   PRIMARY KEY (FSD_TASKID)
 );
+-- the password retrievals (019 PwRetrieveManage: the code, the user's key, the expiry), as 055
+-- ParamTableProvider creates them, with the sequence of their ids
+CREATE TABLE SYS_RETRIEVEPWS (
+  RETRIEVEID NUMBER(10) NOT NULL,
+  RETRIEVEVALIDCODE VARCHAR2(32) NOT NULL,
+  RETRIEVEUSERNAME NUMBER(10) NOT NULL,
+  RETRIEVEPOSTTIME TIMESTAMP NOT NULL,
+  PRIMARY KEY (RETRIEVEVALIDCODE)
+);
+CREATE SEQUENCE SEQ_SYS_RETRIEVEPWS START WITH 1;
 
 -- the query tables (082 QueryTableProvider): the tables of CreateAllQueryTable and the sequences of
 -- CreateAllSequence, in the columns of their creators, with the columns the DAOs (082 QueryImpl/DAO) also

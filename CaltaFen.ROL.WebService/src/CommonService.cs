@@ -104,6 +104,63 @@ namespace CaltaFen.ROL.WebService
         }
 
         /// <summary>
+        /// 找回密码（登录选项 AllowGetPwd 启用时）：用户与其邮箱相符时，记下一条一周内有效的找回记录（019
+        /// PwRetrieveManage），并以邮件服务器设置（019 MailServerManage：账号、标题、正文模板）把随机码发到该邮箱；
+        /// 发送失败时记录删去。
+        /// </summary>
+        [WebMethod]
+        public ReturnObject RetrieveUserPwd(string userName, string userEmail)
+        {
+            return Report(() =>
+            {
+                if (!LoginOptions.AllowGetPwd)
+                {
+                    throw new AuthorityException("系统未启用密码取回功能！");
+                }
+                IUser user = Integration.Default.ActorManager.findUser(userName) as IUser;
+                if (user == null)
+                {
+                    throw new AuthorityException("用户不存在！");
+                }
+                if (string.IsNullOrEmpty(user.EmailAddress) || !string.Equals(user.EmailAddress, userEmail, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new AuthorityException("电子邮箱与用户的电子邮箱不符！");
+                }
+                var mailServer = CaltaFen.ROL.Authority.Actors.MailServerManage.Instance.FindById(1);
+                if (mailServer == null || string.IsNullOrEmpty(mailServer.ServerName))
+                {
+                    throw new AuthorityException("未设置邮件服务器！");
+                }
+
+                var retrieves = new CaltaFen.ROL.Authority.PwRetrieve.PwRetrieveManage();
+                var retrieve = new CaltaFen.ROL.Authority.PwRetrieve.RetrievePassWord
+                {
+                    Code = retrieves.GetRetrievepws(),
+                    UserKey = ((com.miletra.authority.actors.User)user).Key,
+                    PostTime = DateTime.Now.AddDays(7)
+                };
+                retrieves.InsertRetrievepws(retrieve);
+
+                var smtp = new System.Net.Mail.SmtpClient { Host = mailServer.ServerName, Port = mailServer.ServerPort };
+                var mail = new CaltaFen.Library.Mail.MailMessage(smtp, new System.Net.Mail.MailMessage())
+                {
+                    FromAddress = mailServer.Name,
+                    UserName = mailServer.Name,
+                    Password = mailServer.PassWord,
+                    Subject = string.IsNullOrEmpty(mailServer.MailTitle) ? "找回密码" : mailServer.MailTitle,
+                    Body = mailServer.Template + string.Format("<p>用户：{0}，验证码：{1}，有效期至{2:yyyy-MM-dd HH:mm}。</p>",
+                        System.Web.HttpUtility.HtmlEncode(userName), retrieve.Code, retrieve.PostTime)
+                };
+                mail.AddToAddress(user.EmailAddress);
+                if (!mail.Send(mailServer.Name, mailServer.PassWord))
+                {
+                    retrieves.DeleteRetrievepws(retrieve.Code);
+                    throw new AuthorityException("邮件发送失败，请检查邮件服务器设置！");
+                }
+            });
+        }
+
+        /// <summary>
         /// 用户修改自己的密码（明文）
         /// </summary>
         [WebMethod]

@@ -1,3 +1,8 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using System.Web.Security;
 using CaltaFen.ROL.Client.WinMain;
 using Xunit;
@@ -89,6 +94,91 @@ namespace CaltaFen.ROL.Tests
             CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.SaveUserID("24000", "nobody");
             Assert.False(change.ChangePwd("a", "b", "", "", out message));
             Assert.Equal("用户不存在", message);
+        }
+
+        /// <summary>
+        /// The client's password retrieval (103 LoginWSImpl.RetrieveUserPwd, which answers true on a
+        /// refusal): refused while the login option is off, for an unknown user and for another mail
+        /// address; then the retrieval's code is kept and mailed to the user through the mail server
+        /// set (an SMTP listener here), and a server that cannot be reached is reported.
+        /// </summary>
+        [Fact]
+        public void RetrieveUserPwd_MailsTheRetrievalsCode_ToTheUsersAddressOnly()
+        {
+            var login = new LoginWSImpl(_site.Url);
+            string message;
+
+            Assert.True(login.RetrieveUserPwd("admin", "admin@example.com", out message));
+            Assert.Equal("系统未启用密码取回功能！", message);
+
+            var smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            int port = ((IPEndPoint)smtp.LocalEndpoint).Port;
+            _site.ExecuteSql("INSERT INTO SYS_OPTION VALUES ('登录', 'AllowGetPwd', '1'); UPDATE SYS_USERS SET UEMAIL = 'admin@example.com' WHERE UCODE = 'admin';" +
+                "INSERT INTO SYS_MAILSERVERS (ID, SERVERNAME, SERVERPORT, NAME, PASSWORD, MAILTITLE, TEMPLATE) VALUES (1, '127.0.0.1', " + port + ", 'rol@example.com', 'x', '找回密码', '<p>请取回密码</p>');");
+            try
+            {
+                Assert.True(login.RetrieveUserPwd("nobody24", "admin@example.com", out message));
+                Assert.Equal("用户不存在！", message);
+                Assert.True(login.RetrieveUserPwd("admin", "other@example.com", out message));
+                Assert.Equal("电子邮箱与用户的电子邮箱不符！", message);
+
+                Task<string> received = Task.Run(() => ReceiveOneMail(smtp));
+                Assert.False(login.RetrieveUserPwd("admin", "admin@example.com", out message), message);
+                string mail = received.Result;
+                string code = _site.ExecuteSql("SELECT RETRIEVEVALIDCODE FROM SYS_RETRIEVEPWS WHERE RETRIEVEUSERNAME = 1;").Trim();
+                Assert.Equal(32, code.Length);
+                Assert.Contains("RCPT TO:<admin@example.com>", mail);
+                int start = mail.IndexOf("base64") + "base64".Length;
+                string body = Encoding.UTF8.GetString(System.Convert.FromBase64String(string.Concat(
+                    mail.Substring(start, mail.IndexOf("QUIT") - start).Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries))));
+                Assert.StartsWith("<p>请取回密码</p>", body);
+                Assert.Contains(code, body);
+
+                smtp.Stop();
+                Assert.True(login.RetrieveUserPwd("admin", "admin@example.com", out message));
+                Assert.Equal("邮件发送失败，请检查邮件服务器设置！", message);
+                Assert.Equal(code, _site.ExecuteSql("SELECT RETRIEVEVALIDCODE FROM SYS_RETRIEVEPWS;").Trim());
+            }
+            finally
+            {
+                smtp.Stop();
+                _site.ExecuteSql("DELETE FROM SYS_OPTION WHERE S_CODE = 'AllowGetPwd'; DELETE FROM SYS_MAILSERVERS; DELETE FROM SYS_RETRIEVEPWS; UPDATE SYS_USERS SET UEMAIL = '' WHERE UCODE = 'admin';");
+            }
+        }
+
+        /// <summary>One SMTP session's commands and data, answered as a server that takes the mail.</summary>
+        private static string ReceiveOneMail(TcpListener listener)
+        {
+            var session = new StringBuilder();
+            using (TcpClient client = listener.AcceptTcpClient())
+            using (var reader = new StreamReader(client.GetStream(), Encoding.ASCII))
+            using (var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
+            {
+                writer.WriteLine("220 localhost");
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    session.AppendLine(line);
+                    if (line.StartsWith("DATA"))
+                    {
+                        writer.WriteLine("354 go on");
+                        while ((line = reader.ReadLine()) != null && line != ".")
+                            session.AppendLine(line);
+                        writer.WriteLine("250 taken");
+                    }
+                    else if (line.StartsWith("QUIT"))
+                    {
+                        writer.WriteLine("221 bye");
+                        break;
+                    }
+                    else
+                    {
+                        writer.WriteLine("250 ok");
+                    }
+                }
+            }
+            return session.ToString();
         }
     }
 }

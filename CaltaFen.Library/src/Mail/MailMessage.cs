@@ -34,6 +34,17 @@ namespace CaltaFen.Library.Mail
             set { _message.Subject = value; }
         }
 
+        /// <summary>The mail's text, HTML (as the mail templates are written).</summary>
+        public string Body
+        {
+            get { return _message.Body; }
+            set
+            {
+                _message.Body = value;
+                _message.IsBodyHtml = true;
+            }
+        }
+
         /// <summary>Adds a receiver.</summary>
         public void AddToAddress(string address)
         {
