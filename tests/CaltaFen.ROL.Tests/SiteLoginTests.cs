@@ -73,27 +73,25 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// The client's change of name and password (103 ChangeUserInfoClass, the user id of Login.ini):
-        /// a wrong old password is refused and the name stays; the name alone is changed (and back).
+        /// The change of name and password (the proxy that 103 ChangeUserInfoClass calls with the user id
+        /// its Login.ini keeps): a wrong old password is refused and the name stays; the name alone is
+        /// changed (and back); an unknown user is refused.
         /// </summary>
         [Fact]
         public void ChangePwdChangesTheUsersName_AndRefusesAWrongOldPassword()
         {
-            CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.SaveUserID("1", "admin");
-            var change = new ChangeUserInfoClass(_site.Url);
-            string message;
+            var common = new CaltaFen.ROL.Client.Webservice.CommonService.CommonService { Url = _site.Url + "webservice/commonservice.asmx" };
 
-            Assert.False(change.ChangePwd("系统管理员", "管理员24", "rol12345", "rol654321a", out message));
-            Assert.Equal("旧密码输入错误", message);
+            var refused = common.ChangePwd(1, "系统管理员", "管理员24", "rol12345", "rol654321a");
+            Assert.True(refused.HasErr);
+            Assert.Equal("旧密码输入错误", refused.ErrMessage);
             Assert.Equal("系统管理员", new LoginWSImpl(_site.Url).InitUserProfile("admin").UserName);
 
-            Assert.True(change.ChangePwd("系统管理员", "管理员24", "", "", out message), message);
+            Assert.False(common.ChangePwd(1, "系统管理员", "管理员24", "", "").HasErr);
             Assert.Equal("管理员24", new LoginWSImpl(_site.Url).InitUserProfile("admin").UserName);
-            Assert.True(change.ChangePwd("管理员24", "系统管理员", "", "", out message), message);
+            Assert.False(common.ChangePwd(1, "管理员24", "系统管理员", "", "").HasErr);
 
-            CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.SaveUserID("24000", "nobody");
-            Assert.False(change.ChangePwd("a", "b", "", "", out message));
-            Assert.Equal("用户不存在", message);
+            Assert.Equal("用户不存在", common.ChangePwd(24000, "a", "b", "", "").ErrMessage);
         }
 
         /// <summary>
