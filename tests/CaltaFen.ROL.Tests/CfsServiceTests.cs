@@ -23,13 +23,19 @@ namespace CaltaFen.ROL.Tests
         /// <summary>The statements of one "-- issue NN" section of Site/schema.sql.</summary>
         internal static IEnumerable<string> SchemaSection(int issue)
         {
+            return SchemaSection(issue + "\\b");
+        }
+
+        /// <summary>The statements of the section of Site/schema.sql whose heading, after "-- issue ", matches the pattern.</summary>
+        internal static IEnumerable<string> SchemaSection(string heading)
+        {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "Site", "schema.sql")))
             {
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             }
             string text = File.ReadAllText(Path.Combine(dir, "Site", "schema.sql"));
-            Match section = Regex.Match(text, "^-- issue " + issue + "\\b.*?(?=^-- issue \\d|\\z)", RegexOptions.Multiline | RegexOptions.Singleline);
+            Match section = Regex.Match(text, "^-- issue " + heading + ".*?(?=^-- issue \\d|\\z)", RegexOptions.Multiline | RegexOptions.Singleline);
             return Regex.Replace(section.Value, "^--.*$", string.Empty, RegexOptions.Multiline)
                 .Split(';').Select(s => s.Trim()).Where(s => s.Length > 0);
         }

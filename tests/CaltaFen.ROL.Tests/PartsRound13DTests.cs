@@ -32,7 +32,7 @@ namespace CaltaFen.ROL.Tests
         /// Runs the action with a settings engine holding the test assembly, as the program's
         /// start makes one, and puts the engine there before back afterwards.
         /// </summary>
-        private static void WithEngine(Action action)
+        internal static void WithEngine(Action action)
         {
             FieldInfo current = typeof(SettingsEngine).GetField("_current", BindingFlags.NonPublic | BindingFlags.Static);
             object before = current.GetValue(null);
