@@ -235,5 +235,19 @@ namespace CaltaFen.ROL.Tests
                 Assert.Empty(ServiceFactory.WorkItemService().QueryProcessWorkItems(Engine, processGuid));
             });
         }
+
+        /// <summary>
+        /// The library registers 098's participant strategies and auto work item handlers, which the
+        /// server's engines take (ParticipantStrategies, the handlers handed to an engine when it is set up).
+        /// </summary>
+        [Fact]
+        public void TheReportWorkflowsStrategiesAndHandlers_AreRegisteredByTheLibrary()
+        {
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            Assert.IsType<CaltaFen.ROL.Workflow.Report.Participant.Impl.PsGivenUser>(new ParticipantStrategies(null).getStrategy(1002));
+            Assert.IsType<CaltaFen.ROL.Workflow.Report.Participant.Impl.Ps_WorkFlowEntity_Roles>(new ParticipantStrategies(null).getStrategy(1009));
+            Assert.Equal(new[] { "Initialize", "ShortMessage", "StartWorkflow" },
+                CaltaFen.ROL.Workflow.Handler.AutoWorkItemHandlerManager.GetAllAutoWorkItemHandlers().Select(h => h.Name).OrderBy(n => n).ToArray());
+        }
     }
 }

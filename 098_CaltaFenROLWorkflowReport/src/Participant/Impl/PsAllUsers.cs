@@ -13,6 +13,9 @@ using CaltaFen.ROL.BLL;
 using com.miletra.dna.workflow;
 using System.Collections;
 using CaltaFen.ROL.Workflow.Participant;
+// registered for the engines of the server (097 ParticipantStrategies)
+[assembly: CaltaFen.ROL.Workflow.Participant.ParticipantStrategyRegistor(1001, typeof(CaltaFen.ROL.Workflow.Report.Participant.Impl.PsAllUsers))]
+
 namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
 {
     /// <summary>

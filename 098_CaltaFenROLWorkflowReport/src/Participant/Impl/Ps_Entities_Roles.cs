@@ -11,6 +11,9 @@ using ParticipantStrategy = com.miletra.dna.workflow.orgauth.ParticipantStrategy
 using System.Collections;
 using CaltaFen.ROL.Workflow.Participant;
 
+// registered for the engines of the server (097 ParticipantStrategies)
+[assembly: CaltaFen.ROL.Workflow.Participant.ParticipantStrategyRegistor(1004, typeof(CaltaFen.ROL.Workflow.Report.Participant.Impl.Ps_Entities_Roles))]
+
 namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
 {
     /// <summary>

@@ -17,6 +17,9 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.Workflow.Participant;
 
+// registered for the engines of the server (097 ParticipantStrategies)
+[assembly: CaltaFen.ROL.Workflow.Participant.ParticipantStrategyRegistor(1008, typeof(CaltaFen.ROL.Workflow.Report.Participant.Impl.Ps_Entities_UserCanCheck))]
+
 namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
 {
     /// <summary>

@@ -12,6 +12,9 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 
+// registered for the engines of the server (097 ParticipantStrategies)
+[assembly: CaltaFen.ROL.Workflow.Participant.ParticipantStrategyRegistor(1007, typeof(CaltaFen.ROL.Workflow.Report.Participant.Impl.Ps_UserCanWrite))]
+
 namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
 {
     /// <summary>

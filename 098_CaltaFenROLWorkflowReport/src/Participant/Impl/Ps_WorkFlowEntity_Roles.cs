@@ -10,6 +10,9 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UserService;
 
+// registered for the engines of the server (097 ParticipantStrategies)
+[assembly: CaltaFen.ROL.Workflow.Participant.ParticipantStrategyRegistor(1009, typeof(CaltaFen.ROL.Workflow.Report.Participant.Impl.Ps_WorkFlowEntity_Roles))]
+
 namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
 {
     /// <summary>

@@ -11,6 +11,9 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UserService;
 
+// registered for the engines of the server (097 ParticipantStrategies)
+[assembly: CaltaFen.ROL.Workflow.Participant.ParticipantStrategyRegistor(1011, typeof(CaltaFen.ROL.Workflow.Report.Participant.Impl.Ps_WorkFlowParentEntity_Roles))]
+
 namespace CaltaFen.ROL.Workflow.Report.Participant.Impl
 {
     /// <summary>

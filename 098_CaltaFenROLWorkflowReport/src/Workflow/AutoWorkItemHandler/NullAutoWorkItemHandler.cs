@@ -5,6 +5,9 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Workflow.Handler;
 
 
+// registered with the engines of the server (097 WorkflowEngineService)
+[assembly: CaltaFen.ROL.Workflow.Handler.AutoWorkItemHandlerExtension(typeof(CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler.NullAutoWorkItemHandler))]
+
 namespace CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler
 {
     /// <summary>

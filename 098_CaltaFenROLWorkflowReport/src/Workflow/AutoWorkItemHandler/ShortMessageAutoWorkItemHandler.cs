@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using com.miletra.dna.workflow.engine;
 
 
+// registered with the engines of the server (097 WorkflowEngineService)
+[assembly: CaltaFen.ROL.Workflow.Handler.AutoWorkItemHandlerExtension(typeof(CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler.ShortMessageAutoWorkItemHandler))]
+
 namespace CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler
 {
     /// <summary>

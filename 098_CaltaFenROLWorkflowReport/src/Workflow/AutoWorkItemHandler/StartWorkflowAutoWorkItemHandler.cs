@@ -10,6 +10,9 @@ using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Workflow.Handler;
 using CaltaFen.ROL.Workflow.MsgProcessor;
 
+// registered with the engines of the server (097 WorkflowEngineService)
+[assembly: CaltaFen.ROL.Workflow.Handler.AutoWorkItemHandlerExtension(typeof(CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler.StartWorkflowAutoWorkItemHandler))]
+
 namespace CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler
 {
     /// <summary>
