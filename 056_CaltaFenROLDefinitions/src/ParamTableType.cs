@@ -1,4 +1,4 @@
-namespace CaltaFen.ROL.Definitions {
+﻿namespace CaltaFen.ROL.Definitions {
 	/// <summary>
 	/// 元数据表类
 	/// </summary>
@@ -510,9 +510,9 @@ namespace CaltaFen.ROL.Definitions {
         PARAMTABLE_TYPE_TASK = pt_TaskDefine,
         PlanTask = pt_PlanTask,
         /// <summary>
-        /// Plantaskdefine: the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
+        /// Plantaskdefine: the plan task table, the value ParamTableProvider.DelParamTable and ParamTableProvider.GetSeqName use.
         /// </summary>
-        PLANTASKDEFINE = 117,
+        PLANTASKDEFINE = pt_PlanTask,
         /// <summary>
         /// Printformat: the value ParamTableProvider.DelTempParamTable and ParamTableProvider.DelParamTable use.
         /// </summary>
@@ -709,9 +709,9 @@ namespace CaltaFen.ROL.Definitions {
         /// </summary>
         TaskPeriodDurDef = pt_TaskPeriodDuration,
         /// <summary>
-        /// Task plan: the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
+        /// Task plan: the plan task table (as PlanTask for 087 PlanTaskDAO), the value ParamTableProvider.GetTableName and ParamTableProvider.CreateAllParamTable use.
         /// </summary>
-        TaskPlan = 162,
+        TaskPlan = pt_PlanTask,
         /// <summary>
         /// Task relation: the value TaskLinkDao.GetTableName and TaskLinkDao.InsertLink use.
         /// </summary>

@@ -18,6 +18,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
     /// <summary>
     /// 树的一些操作
     /// </summary>
+    [ModelProvider(typeof(FormChooseFormProvider))]
     public interface IFormChooseFormProvider : IWebFormProvider
     {
         /// <summary>
