@@ -1,10 +1,10 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.BatchUploadAndSynch.BatchUploadAndSynch" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:WebDataSetControl ID="msdServerTree" runat="server" />
-<rol:WebDataSetControl ID="WebDataSetControl1" runat="server" />
-<rol:TreeControl ID="ServerTree" runat="server" />
+<rol:WebDataSetControl ID="msdServerTree" runat="server" ModelName="ServerTreeDSModel" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.BatchUploadAndSynch.BatchUploadAndSynch+ServerTreeDSModel, CaltaFen.ROL" />
+<rol:WebDataSetControl ID="WebDataSetControl1" runat="server" ModelName="DataUploadAndSynchTableDS" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.BatchUploadAndSynch.BatchUploadAndSynch+MyListTableDs, CaltaFen.ROL" />
+<rol:TreeControl ID="ServerTree" runat="server" ModelName="ServerTreeModel" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.BatchUploadAndSynch.BatchUploadAndSynch+ServerTreeModel, CaltaFen.ROL" />
 <div id="CenterDiv" runat="server"></div>
-<rol:WebTableControl ID="WebTableControl1" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.BatchUploadAndSynch.BatchUploadAndSynch+MyListTable, CaltaFen.ROL" />
+<rol:WebTableControl ID="WebTableControl1" runat="server" ModelName="DataUploadAndSynchTable" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.BatchUploadAndSynch.BatchUploadAndSynch+MyListTable, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'BatchUploadAndSynchModel',ModelType:'CaltaFen.ROL.Portal.Modules.MultiStageDeploy.BatchUploadAndSynch.BatchUploadAndSynch+BatchUploadAndSynchModel, CaltaFen.ROL'}}">
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>Period <input type="text" name="Period" /></label>
