@@ -73,7 +73,33 @@ namespace CaltaFen.ROL.Tests
             "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory",
             "Modules/MultiStageDeploy/PopUpWindow/TaskSelect",
             "Modules/MultiStageDeploy/PopUpWindow/TargetServer",
-            "Modules/MultiStageDeploy/TaskPeriodSelect"
+            "Modules/MultiStageDeploy/TaskPeriodSelect",
+            // With the query parameters their openers pass.
+            "Modules/DataExchange/DataImportExport/LogInfoModel/LogInfo?guid=g1&Domains=['DataImport']",
+            "Modules/DataInput/DataInput/Plugins/PrintPlugin/PrintTemplate?TaskId=900",
+            "Modules/DataInput/PastDataQuery/Etl/EtlProcess?DataAreaCode=&DefaultTaskId=900&EntityKeys=%5B%22U1%22%5D&CurUnit=1&Period=2026Y&IsUpload=0",
+            "Modules/DataInput/PastDataQuery/FormChooseCtrl?Domains=BatchEfdcWizard&CallModuleTitle=Efdc&IsGetFormsByOut=1&GetResultType=1",
+            "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcPostDataQuery",
+            "Modules/DataInput/PastDataQuery/WizardFormulaOption",
+            "Modules/MultiStageDeploy/BatchUploadAndSynch/BatchUploadAndSynch?TaskId=900&Period=2026Y0000&DataAreaCode="
+        };
+
+        /// <summary>The modules that need report data access as they open, with their openers' parameters: the licence check refuses them.</summary>
+        private static readonly string[] Refused =
+        {
+            "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/ConfigureDlg?FolderName=f1&extendName=.xls",
+            "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/FileupLoad",
+            "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/PlanTask/ImportExcelParaSetting",
+            "Modules/DataExchange/DataImportExport/DataImportExport/DataImportExport",
+            "Modules/DataExchange/DataImportExport/TxtFileImport/FileImport",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/PrintApproval?taskid=900&period=2026Y&entityKey=U1&winname=printapp1",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/WordPreview?taskId=900&entity=U1&period=2026Y",
+            "Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/UploadPluginRejectComment?Domains=['DataInput']&TaskId=900",
+            "Modules/DataInput/PastDataQuery/Etl/EtlDataExport",
+            "Modules/DataInput/PastDataQuery/PopWindow",
+            "Modules/Entity/EntityTree/TaskSelect/TaskSelectManager",
+            "Modules/MultiStageDeploy/PopUpWindow/ServerTaskConfig",
+            "Modules/MultiStageDeploy/TaskPeriod"
         };
 
         private const string Refusal = "找不到授权信息，实例初始化失败";
@@ -91,7 +117,7 @@ namespace CaltaFen.ROL.Tests
             var failed = new List<string>();
             foreach (string module in Opening)
             {
-                using (HttpWebResponse response = Send(module + "_UserControl.axd", cookies, null))
+                using (HttpWebResponse response = Send(Wrapper(module), cookies, null))
                 {
                     string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
                     if (response.StatusCode != HttpStatusCode.OK)
@@ -99,6 +125,32 @@ namespace CaltaFen.ROL.Tests
                 }
             }
             Assert.Empty(failed);
+        }
+
+        [Fact]
+        public void TheModulesNeedingReportDataAccessAnswerWithTheLicenceRefusal()
+        {
+            var cookies = SignIn();
+            foreach (string module in Refused)
+                AssertRefused(Wrapper(module), cookies);
+        }
+
+        /// <summary>
+        /// The print templates (074 PrintTemplate, as the print plug-in opens it with its task): the tool bar's
+        /// 添加方案 adds a group at the root and shows it in the tree; a second group of that title under the
+        /// same parent is refused.
+        /// </summary>
+        [Fact]
+        public void PrintTemplate_AddsAGroup_AndRefusesASecondOfTheSameTitle()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/DataInput/DataInput/Plugins/PrintPlugin/PrintTemplate_UserControl.axd?TaskId=900";
+            _site.ExecuteSql("DELETE FROM SYS_PRINTGRP WHERE PG_TITLE = '新建方案';\nDELETE FROM DES_SYS_PRINTGRP WHERE PG_TITLE = '新建方案';");
+            Page(page, cookies);
+            JObject added = Command(cookies, page, "Toolbar", "", null, "{\"ClickedItem\":\"pt_append\"}");
+            Assert.Equal("新建方案", (string)added["models"]["pt_tree"]["Append"]["title"]);
+            JObject again = Command(cookies, page, "Toolbar", "", null, "{\"ClickedItem\":\"pt_append\"}");
+            Assert.Equal("当前分组下已存在标题为【新建方案】的方案！", (string)again["models"]["pt_tree"]["AlertMesseage"]);
         }
 
         /// <summary>
@@ -186,6 +238,13 @@ namespace CaltaFen.ROL.Tests
             // controller (097's services) finds no workflow for the task, and the plug-ins then ask
             // for report data access, which the licence check refuses.
             AssertRefused("Modules/DataInput/DataInput/DataInput_UserControl.axd?TaskId=900&Period=2026Y&EntityKey=U1", SignIn());
+        }
+
+        /// <summary>The wrapper's address of a module ("path" or "path?query").</summary>
+        private static string Wrapper(string module)
+        {
+            int query = module.IndexOf('?');
+            return query < 0 ? module + "_UserControl.axd" : module.Substring(0, query) + "_UserControl.axd" + module.Substring(query);
         }
 
         private string Page(string path, CookieContainer cookies)
