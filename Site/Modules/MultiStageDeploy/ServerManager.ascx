@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.ServerManager" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:WebDataSetControl ID="wdsServerTree" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.ServerManager+ServerTreeDSModel, CaltaFen.ROL" />
-<rol:TreeControl ID="ServerTree" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.ServerManager+ServerTreeModel, CaltaFen.ROL" />
+<rol:WebDataSetControl ID="wdsServerTree" runat="server" ModelName="ServerTreeDSModel" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.ServerManager+ServerTreeDSModel, CaltaFen.ROL" />
+<rol:TreeControl ID="ServerTree" runat="server" ModelName="ServerTreeModel" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.ServerManager+ServerTreeModel, CaltaFen.ROL" />
 <rol:TreeControl ID="TaskGroupTree" runat="server" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'ServerManagerModel',ModelType:'CaltaFen.ROL.Portal.Modules.MultiStageDeploy.ServerManager+ServerManagerModel, CaltaFen.ROL'}}">
   <label>Id <input type="text" name="Id" /></label>
