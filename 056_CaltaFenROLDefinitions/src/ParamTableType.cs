@@ -1,4 +1,4 @@
-﻿namespace CaltaFen.ROL.Definitions {
+namespace CaltaFen.ROL.Definitions {
 	/// <summary>
 	/// 元数据表类
 	/// </summary>
