@@ -12,6 +12,7 @@ namespace CaltaFen.ROL.UI.Model
         private readonly List<IDomainModel> _models = new List<IDomainModel>();
         private readonly List<KeyValuePair<Type, Delegate>> _listeners = new List<KeyValuePair<Type, Delegate>>();
         private readonly Dictionary<String, Object> _userState = new Dictionary<String, Object>();
+        private readonly HashSet<IDomainModel> _earlier = new HashSet<IDomainModel>();
 
         /// <summary>构造域</summary>
         /// <param name="id">域号</param>
@@ -100,6 +101,41 @@ namespace CaltaFen.ROL.UI.Model
             model.CreateProvider();
             Add(model);
             return model;
+        }
+
+        /// <summary>
+        /// 域（保存在会话中）在新的请求中再用：上次请求的模型留在域中（提供器的值与 UserState 都在），
+        /// 取这次请求的上下文；消息接收方法与脚本只属于一次请求，清空。
+        /// </summary>
+        internal void Rejoin(System.Web.HttpContext httpContext, CaltaFen.Nep.IContext context)
+        {
+            _earlier.Clear();
+            foreach (var model in _models)
+            {
+                _earlier.Add(model);
+                var earlier = model as Common.Model;
+                if (earlier == null) continue;
+                earlier.HttpContext = httpContext;
+                earlier.Context = context;
+                earlier.IsPostBack = true;
+            }
+            _listeners.Clear();
+            BeforeScript = null;
+            AfterScript = null;
+        }
+
+        /// <summary>模型是否是上次请求留在域中的。</summary>
+        internal bool FromEarlierRequest(IDomainModel model)
+        {
+            return _earlier.Contains(model);
+        }
+
+        /// <summary>移去上次请求留下的模型，让位于这次请求的同名模型（不调用 OnDestroy）。</summary>
+        internal void Replace(IDomainModel model)
+        {
+            _models.Remove(model);
+            _earlier.Remove(model);
+            RemoveListeners(model);
         }
 
         /// <summary>加入模型。</summary>

@@ -19,7 +19,9 @@ namespace CaltaFen.ROL.UI.Model
         private ModelDomain _domain;
 
         /// <summary>
-        /// 控件的模型所在的域：未指定时，同一请求中的模型控件共用一个域。
+        /// 控件的模型所在的域：未指定时，同一请求中的模型控件共用一个域。域按域号保存在会话中：
+        /// 打开窗口的一方以地址参数 Domains（如 "['DataInput']"）或 Domain 给出域号，窗口的请求
+        /// 以此找回它的域（其中打开方的模型与 UserState）；没有给出时为 DefaultDomainId。
         /// </summary>
         public ModelDomain Domain
         {
@@ -31,13 +33,36 @@ namespace CaltaFen.ROL.UI.Model
                     _domain = context == null ? null : context.Items[DomainKey] as ModelDomain;
                     if (_domain == null)
                     {
-                        _domain = new ModelDomain(ID ?? GetType().Name);
+                        var id = context == null ? null : DomainIdOf(context.Request.QueryString["Domains"] ?? context.Request.QueryString["Domain"]);
+                        var session = context == null ? null : context.Session;
+                        var key = DomainKey + ":" + (id ?? DefaultDomainId);
+                        _domain = session == null ? null : session[key] as ModelDomain;
+                        if (_domain != null) _domain.Rejoin(Context, NepContext());
+                        else _domain = new ModelDomain(id ?? DefaultDomainId);
+                        if (session != null) session[key] = _domain;
                         if (context != null) context.Items[DomainKey] = _domain;
                     }
                 }
                 return _domain;
             }
             set { _domain = value; }
+        }
+
+        /// <summary>地址没有给出域号时控件的模型所在的域（控件所给的，如数据录入工作室的 DataInput）。</summary>
+        protected virtual String DefaultDomainId
+        {
+            get { return "Client"; }
+        }
+
+        /// <summary>Domains 参数（脚本数组 "['A','B']"、JSON 数组或单个域名）中的第一个域名；没有时为 null。</summary>
+        private static String DomainIdOf(String domains)
+        {
+            foreach (var name in (domains ?? "").Trim().TrimStart('[').TrimEnd(']').Split(','))
+            {
+                var id = name.Trim().Trim('\'', '"').Trim();
+                if (id.Length > 0) return id;
+            }
+            return null;
         }
 
         /// <summary>控件以 [UsingModels] 声明的模型，按声明顺序。</summary>
@@ -69,6 +94,8 @@ namespace CaltaFen.ROL.UI.Model
                     String name;
                     if (!shown.TryGetValue(modelType, out name)) name = modelType.Name;
                     var model = domain[name];
+                    // A model that an earlier request left in the domain gives way to this request's own.
+                    for (; model != null && domain.FromEarlierRequest(model); model = domain[name]) domain.Replace(model);
                     if (model == null || !modelType.IsInstanceOfType(model))
                     {
                         model = domain.CreateModel(modelType, name);
@@ -99,6 +126,7 @@ namespace CaltaFen.ROL.UI.Model
             var before = new Dictionary<Common.Model, Newtonsoft.Json.Linq.JObject>();
             for (int i = 0; i < Domain.Count; i++)
             {
+                if (Domain.FromEarlierRequest(Domain[i])) continue;
                 models.Add(Domain[i]);
                 before[Domain[i]] = ModelScript.Values(Domain[i]);
             }

@@ -206,6 +206,35 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("jAlert('本服务器没有配置上下级服务器，不能进行多级部署的操作'", (string)confirm["script"]);
         }
 
+        /// <summary>
+        /// A window joins its opener's domain (kept in the session under its id, by default Client): the
+        /// synchronization manager's 新建 puts the operation in its domain's UserState and opens the group
+        /// window, which then opens in add mode and answers its own commands (代码不可为空！, and the single
+        /// server's refusal); 编辑 with no group selected is refused; a window naming another domain finds no
+        /// operation and does not open.
+        /// </summary>
+        [Fact]
+        public void SynchronizationGroupWindow_OpensInItsOpenersDomain()
+        {
+            var cookies = SignIn();
+            const string opener = "Modules/MultiStageDeploy/SynchronizationManager_UserControl.axd";
+            const string window = "Modules/MultiStageDeploy/PopUpWindow/SynchronizationGroup_UserControl.axd";
+            Page(opener, cookies);
+            JObject edit = Command(cookies, opener, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"EditSynchronizationGroup\"}");
+            Assert.Equal("jAlert('未选择方案分组！', '系统提示', null);", (string)edit["script"]);
+            JObject add = Command(cookies, opener, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"AddSynchronizationGroup\"}");
+            Assert.Contains("\"Url\":\"/Modules/MultiStageDeploy/PopUpWindow/SynchronizationGroup.ascx\"", (string)add["script"]);
+
+            Assert.Contains("\"SetOperateType\":\"AddSynchronizationGroup\"", Page(window, cookies));
+            JObject empty = Command(cookies, window, "SynchronizationGroupModel", "AddSynchronizationGroup", null, "{\"Code\":\"\"}");
+            Assert.Equal("jAlert('代码不可为空！', '系统提示', null);", (string)empty["script"]);
+            JObject refused = Command(cookies, window, "SynchronizationGroupModel", "AddSynchronizationGroup", null, "{\"Code\":\"G1\",\"Title\":\"g\"}");
+            Assert.Contains("本服务器没有配置上下级服务器", (string)refused["script"]);
+
+            using (HttpWebResponse response = Send(window.Replace(".axd", ".axd?Domains=%5B%27Other%27%5D"), cookies, null))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
         /// <summary>The past-data query (batch EFDC): the wizard opens the wizard form window; its data source window is behind the licence check.</summary>
         [Fact]
         public void PastDataQuery_TheWizardOpens_ItsDataIsRefusedByTheLicenceCheck()

@@ -25,6 +25,11 @@ namespace CaltaFen.ROL.UI.DataInput.Global
             ID = "DataInput";
         }
 
+        protected override string DefaultDomainId
+        {
+            get { return "DataInput"; }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
