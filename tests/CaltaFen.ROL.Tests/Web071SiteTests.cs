@@ -258,7 +258,14 @@ namespace CaltaFen.ROL.Tests
         {
             _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE USERID = 1 AND SECTION = 'Profile_FormShowFormat';\n"
                 + "INSERT INTO SYS_PROFILE VALUES (1, 'Profile_FormShowFormat', 1, 3, '{\"FormFontSize\":\"14px\"}');");
-            string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", SignIn());
+            // The chart window of the studio's plug-in finds the studio's services (IPFSServices) in the
+            // studio's domain DataInput, which its address names: only once the studio has opened.
+            var studio = SignIn();
+            const string chart = "Modules/DataInput/UI.DataInput.Plugin/Chart/DataInuptChart_UserControl.axd?Domains=%5B%27DataInput%27%5D";
+            using (HttpWebResponse response = Send(chart, studio, null))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", studio);
+            Page(chart, studio);
             foreach (string model in new[] { "GlobalBase", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
                 Assert.Contains("$.m.define(\"" + model + "\"", html);
             Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
