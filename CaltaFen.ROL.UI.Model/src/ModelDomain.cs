@@ -117,7 +117,6 @@ namespace CaltaFen.ROL.UI.Model
                 if (earlier == null) continue;
                 earlier.HttpContext = httpContext;
                 earlier.Context = context;
-                earlier.IsPostBack = true;
             }
             _listeners.Clear();
             BeforeScript = null;
@@ -162,11 +161,18 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>第一个类型为 T 的模型，没有时为 null。</summary>
         public T FindModel<T>()
         {
-            foreach (var model in _models)
+            foreach (var model in Ordered())
             {
                 if (model is T) return (T)(object)model;
             }
             return default(T);
+        }
+
+        /// <summary>域中的模型：这次请求的在前，上次请求留下的在后。</summary>
+        private IEnumerable<IDomainModel> Ordered()
+        {
+            foreach (var model in _models) if (!_earlier.Contains(model)) yield return model;
+            foreach (var model in _models) if (_earlier.Contains(model)) yield return model;
         }
 
         /// <summary>域名，同域号。</summary>
@@ -183,7 +189,7 @@ namespace CaltaFen.ROL.UI.Model
 
         private IDomainModel Find(String name)
         {
-            foreach (var model in _models)
+            foreach (var model in Ordered())
             {
                 if (model.Name == name) return model;
             }
