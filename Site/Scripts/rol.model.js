@@ -22,6 +22,7 @@
         this.setters = {};
         this.elements = [];
         this.options = {};
+        this.entry = $();
     }
 
     Model.prototype = {
@@ -87,6 +88,235 @@
         }
     };
 
+    /*
+     * What the modules' server scripts call on their models (the [ModelScriptSetter] and
+     * [ModelScriptGetter] scripts, where this is the model, and the domain's AfterScript), each in
+     * its plainest form over the model's own elements. A list the server sends (option HTML, or
+     * [value, text] pairs) goes into a select named after the provider property, made in the
+     * model's element when the markup has none.
+     */
+    $.extend(Model.prototype, {
+        /* The select of a list the server fills (made when absent). */
+        list: function (name) {
+            var list = $(this.elements).find('select[name="' + name + '"]');
+            if (!list.length && this.elements.length) {
+                list = $('<select multiple="multiple"></select>').attr('name', name).appendTo(this.elements[0]);
+            }
+            return list;
+        },
+
+        /* Fills a list: option HTML, or an array of [value, text] (or "value:text") items. */
+        fill: function (name, value) {
+            var list = this.list(name).empty();
+            if (typeof value === 'string') {
+                list.html(value);
+            } else {
+                $.each(value || [], function (i, item) {
+                    var pair = $.isArray(item) ? item : String(item).split(':');
+                    $('<option/>').val(pair[0]).text(pair.length > 1 ? pair[1] : pair[0]).appendTo(list);
+                });
+            }
+            return list;
+        },
+
+        /* The values chosen in a list, joined by commas. */
+        chosen: function (name) {
+            return $.map(this.list(name).find('option:selected'), function (o) { return o.value; }).join(',');
+        },
+
+        /* A text the server sends to be shown (a span of that name in the model's element). */
+        show: function (name, text) {
+            var span = $(this.elements).find('.ui-model-text[data-name="' + name + '"]');
+            if (!span.length && this.elements.length) {
+                span = $('<span class="ui-model-text"></span>').attr('data-name', name).appendTo(this.elements[0]);
+            }
+            span.text(text == null ? '' : String(text));
+            return span;
+        },
+
+        /* Closes the window that shows this page (the top page's $.ui.window), else the browser window. */
+        closePage: function () {
+            var top = topUi();
+            if (top && window.frameElement) {
+                top.window.close(null, window.top.jQuery(window.frameElement).closest('.ui-window'));
+            } else {
+                window.close();
+            }
+        },
+
+        /* Turns the model's command buttons off (or on). */
+        disable: function (disabled, name) {
+            $(this.elements).find(name ? '[command="' + name + '"]' : '[command]').prop('disabled', disabled !== false);
+        },
+
+        /* The answer's messages. */
+        onShowMessage: function (value) { if (value) jAlert(value, '系统提示'); },
+        onAlertMsg: function (value) { this.onShowMessage(value); },
+        onAlertMessage: function (value) { this.onShowMessage(value); },
+        OnAlertMessage: function (value) { this.onShowMessage(value); },
+        AlertMsg: function (value) { this.onShowMessage(value); },
+        alertMsg: function (value) { this.onShowMessage(value); },
+        ShowMsg: function (value) { this.onShowMessage(value); },
+        onWarning: function (value) { this.onShowMessage(value); },
+        onExcuteMsg: function (value) { if (value) this.show('ExcuteMsg', value); },
+        onParamMsg: function (value) { if (value) jAlert(value, '系统提示'); },
+
+        /* The window closes; with a message, once it is read. */
+        onCloseWindow: function () { this.closePage(); },
+        OnCloseWindow: function () { this.closePage(); },
+        closeWindow: function () { this.closePage(); },
+        onClose: function () { this.closePage(); },
+        CloseWindow: function () { this.closePage(); },
+        onAlertWithClose: function (value) {
+            var self = this;
+            jAlert(value, '系统提示', function () { self.closePage(); });
+        },
+        ShowWarningAndClose: function (value) { this.onAlertWithClose(value); },
+
+        /* A question; the answer yes sends the command the server names. */
+        onOperateComfirm: function (operate) {
+            var self = this;
+            jConfirm(operate.showInfo, '系统提示', function (yes) {
+                if (yes) self.command(operate.commandName, operate.commandArgs);
+            });
+        },
+        /* [question, command]. */
+        onComfirm: function (value) {
+            if (value && value.length) this.onOperateComfirm({ showInfo: value[0], commandName: value[1], commandArgs: value[2] });
+        },
+        /* LTUploadOption: the reject option is carried out once confirmed. */
+        onAlertConfirm: function (value) {
+            this.onOperateComfirm({ showInfo: value, commandName: 'Confirmed' });
+        },
+        /* TargetDataArea: the target data area exists; going on starts the process again with it. */
+        Confirms: function () {
+            this.onOperateComfirm({ showInfo: '此数据分区已存在，是否继续？', commandName: 'ReStartProcess' });
+        },
+        /* EntityGroupSetting: ToDelete deletes once confirmed, ToCancel closes. */
+        onConfirm: function (kind) {
+            var self = this;
+            jConfirm(kind === 'ToDelete' ? '确定删除吗？' : '修改尚未保存，确定关闭吗？', '系统提示', function (yes) {
+                if (!yes) return;
+                if (kind === 'ToDelete') self.command('Delete');
+                else $('#Close').click();
+            });
+        },
+
+        /* The page goes to an address (a download, the next page). */
+        onRedirectUrl: function (url) { window.location.href = url; },
+        onExport: function (url) { if (url) window.location.href = url; },
+
+        /* The wait shown while a long command runs. */
+        onOpenWaitWindow: function () { this.entry.showloadingbar(); },
+        onCloseWaitWindow: function () { this.entry.hideloadingbar(); },
+        HideLoadingBar: function () { this.entry.hideloadingbar(); },
+        IsShowLoading: function () { this.entry.hideloadingbar(); },
+        onHideProcess: function () { this.entry.hideloadingbar(); },
+
+        /* A running job's progress. */
+        onChangeProcessRate: function (value) { this.show('ProcessRate', value + '%'); },
+        onSetCurrentStep: function (value) { this.show('CurrentStep', value); },
+        onSetTotalStep: function (value) { this.show('TotalStep', value); },
+        onSetStatus: function (value) { this.show('Status', value); },
+        ShowProcess: function (value) { this.show('ShowProcess', value); },
+
+        /* Texts the server sends. */
+        onSetDWSelect: function (value) { this.show('DWSelect', value); },
+        onSetFormSelect: function (value) { this.show('FormSelect', value); },
+        onSetOpenState: function (value) { this.show('OpenState', value); },
+        onSetEntityCount: function (value) { this.show('EntityCount', value); },
+        onSetPageInfo: function (info) {
+            this.show('PageInfo', '第' + info.pageIndex + '/' + info.pageCount + '页，共' + info.itemCount + '条');
+        },
+
+        /* Lists the server fills, and what is chosen in them. */
+        onSetSchemaList: function (value) { this.fill('SetSchemaList', value === 'emputy' ? '' : value); },
+        onBindGroups: function (value) { this.fill('BindGroups', value); },
+        onBindSelectedGroups: function (value) { this.fill('BindSelectedGroups', value); },
+        onGetGroups: function () { return this.chosen('BindSelectedGroups'); },
+        onBindGroupList: function (value) { this.fill('BindGroupList', value); },
+        onGetSelectedGroups: function () { return this.chosen('BindGroupList'); },
+        onBindSchemeList: function (value) { this.fill('BindSchemeList', value); },
+        onInitSelectedSchemes: function (value) { this.fill('InitSelectedSchemes', value); },
+        onGetSelectedSchemes: function () { return this.chosen('BindSchemeList'); },
+        onBindServerList: function (value) { this.fill('BindServerList', value); },
+        onGetSelectedServers: function () { return this.chosen('BindServerList'); },
+        onInitTargetServer: function (value) { this.fill('InitTargetServer', value); },
+        onBindSelectedServers: function (value) { this.fill('BindSelectedServers', value); },
+        onBindDataAreas: function (value) { this.fill('BindDataAreas', value); },
+        onInitRootEntityKeys: function (value) { this.fill('InitRootEntityKeys', value); },
+        onBindRootEntityKeys: function (value) { this.fill('BindRootEntityKeys', value); },
+        onAddSelectItems: function (value) { this.fill('AddSelectItems', value); },
+        onAppendSelectHtml: function (value) { this.list('AppendSelectHtml').append(value); },
+        onAppendToTbody: function (value) {
+            var body = $(this.elements).find('tbody').first();
+            if (!body.length && this.elements.length) body = $('<table><tbody></tbody></table>').appendTo(this.elements[0]).find('tbody');
+            body.append(value);
+        },
+        SetTasks: function (value) { this.fill('SetTasks', value); },
+        SetPeriods: function (value) { this.fill('SetPeriods', value); },
+        SetDataAreas: function (value) { this.fill('SetDataAreas', value); },
+        /* "index~id:title;id:title" (MSDTaskPeriod) or "id:title;..." (TaskSelect): the indexed one chosen. */
+        onSetAllTasks: function (value) { this.fillIndexed('AllTasks', value); },
+        onSetAllSQs: function (value) { this.fillIndexed('AllSQs', value); },
+        fillIndexed: function (name, value) {
+            if (!value) return;
+            var parts = String(value).split('~'), items = parts[parts.length - 1];
+            var list = this.fill(name, items ? items.split(';') : []).prop('multiple', false);
+            if (parts.length > 1) list.prop('selectedIndex', parseInt(parts[0], 10));
+        },
+        onGetTask: function () { return this.list('AllTasks').val(); },
+        onGetPeriod: function () { return this.list('AllSQs').val(); },
+        onSetPeriodMode: function (value) { this.periodMode = value; this.show('PeriodMode', value); },
+        onGetPeriodMode: function () { return this.periodMode; },
+
+        /* Values kept in the page for the model's getters to send back. */
+        saveTimeInterval: function (value) { this.timeInterval = value; },
+        loadTimeInterval: function () { return this.timeInterval; },
+        saveData: function (value) { this.data = value; },
+        loadData: function () { return this.data; },
+        onSaveStepInfo: function (value) { this.stepInfo = value; },
+        onInstanceGuid: function (value) { this.instanceGuid = value; },
+        onReturnInstanceGuid: function () { return this.instanceGuid; },
+        onSetPostState: function (value) { this.postState = value; },
+        onGetPostState: function () { return this.postState; },
+        onSetOperateType: function (value) { this.operateType = value; },
+        onSetSchemeSetting: function (value) { this.schemeSetting = value; },
+        onGetSchemeSetting: function () { return this.schemeSetting; },
+
+        /* Buttons the server turns off or on. */
+        DisabledButton: function (name, disabled) { this.disable(String(disabled) !== 'false', name); },
+        UpdateItemState: function (name, enabled) { this.disable(!enabled, name); },
+        onButtonStatus: function () { this.disable(true); },
+
+        /* A grid's row check box (value: the row's Gid) and its check-all box: CheckOne "gid,1|0", CheckAll/ClearCheck "gid,gid...". */
+        CheckIsAll: function (box) {
+            this.command('CheckOne', box.value + ',' + (box.checked ? 1 : 0));
+        },
+        CheckAll: function (box) {
+            var boxes = $(box).closest('table').find('input.chkcharacter').prop('checked', box.checked);
+            this.command(box.checked ? 'CheckAll' : 'ClearCheck', $.map(boxes, function (b) { return b.value; }).join(','));
+        },
+        /* SplitFormOption: a row chosen. */
+        OnRowSelected: function (gid) { this.command('SetCurrentRow', gid); },
+        /* UploadPluginRejectComment: a row's comment shown. */
+        ViewCommonInfor: function (gid) { this.command('ViewComment', gid); },
+
+        /* A server tree changed (moved, removed, assigned): the page shows it anew. */
+        onServerTreeOperateType: function () { window.location.reload(); },
+        onAssignServer: function () { window.location.reload(); }
+    });
+
+    /* The loading bar of an element (what the server scripts hide once a long command is done). */
+    $.fn.showloadingbar = function () {
+        return this.each(function () {
+            if (!$(this).children('.ui-loadingbar').length) $('<div class="ui-loadingbar">请稍候…</div>').appendTo(this);
+        });
+    };
+    $.fn.hideloadingbar = function () {
+        return this.each(function () { $(this).find('.ui-loadingbar').addBack('.ui-loadingbar').remove(); });
+    };
+
     function report(where, e) {
         if (window.console) console.error(where, e);
     }
@@ -120,9 +350,10 @@
             try { opt = (new Function('return ' + ($(this).attr('opt') || '{}') + ';'))(); } catch (e) { report('opt', e); }
             var options = opt.options || {};
             var model = $.m(options.ModelName || this.id);
-            model.entry = $(this).attr('entry');
+            model.entryType = $(this).attr('entry');
             model.options = options;
             model.elements.push(this);
+            model.entry = $(model.elements);
             $(this).on('click', '[command]', function (event) {
                 event.preventDefault();
                 model.command($(this).attr('command'), $(this).attr('args'));

@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.MailServerManager.MailServerManager" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<script type="text/javascript" src="<%= JsFileAddress %>"></script>
 <div id="TempLateBottom" runat="server"></div>
 <rol:WebFormControl ID="MailServerManagerFormModel" runat="server" CssClass="mailserver">
   <input type="hidden" name="Id" />
