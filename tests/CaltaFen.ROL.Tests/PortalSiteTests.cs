@@ -106,7 +106,7 @@ namespace CaltaFen.ROL.Tests
         /// Debian's chromium, headless, driven over its DevTools protocol (one page); stopped by its
         /// process id.
         /// </summary>
-        private sealed class Chromium : IDisposable
+        internal sealed class Chromium : IDisposable
         {
             private readonly string _profile = Path.Combine(Path.GetTempPath(), "rol-chromium-" + Guid.NewGuid().ToString("N"));
             private readonly Process _process;

@@ -1,0 +1,91 @@
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// The browser side of the web modules (Site/Scripts/rol.model.js and the modules' own scripts) in
+    /// headless chromium against the running site: a command whose answer calls a client method of
+    /// the model (a [ModelScriptSetter] script, or the domain's AfterScript) now acts in the page.
+    /// </summary>
+    [Collection("Site")]
+    public class WebScriptsSiteTests
+    {
+        private const string UploadOption = "/Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption.ascx?HasError=False";
+        private const string Frame = "$('.ui-window iframe')[0].contentWindow";
+        private readonly SiteFixture _site;
+
+        public WebScriptsSiteTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>
+        /// 069 MailServerManager: the save's errors come back as ErrorTag, whose setter calls the
+        /// model's onError (MailServerManage.js): a port that is no number, and a mail server that does
+        /// not answer the test mail.
+        /// </summary>
+        [Fact]
+        public void MailServer_TheSavesErrorsAreShownInThePage()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Evaluate("$('input[name=ServerName]').val('127.0.0.1'); $('input[name=ServerPort]').val('port');"
+                    + "$('input[name=Name]').val('admin@rol.test'); $('input[name=PassWrod]').val('x'); $('input[command=submit]').click(); ''");
+                Assert.Contains("format", browser.WaitFor("$('.ui-alert-message').text()"));
+
+                browser.Evaluate("$('.ui-alert input').click(); $('input[name=ServerPort]').val('1'); $('input[command=submit]').click(); ''");
+                Assert.Equal("邮件服务器设置不正确，请重新配置！", browser.WaitFor("$('.ui-alert-message').text()"));
+            }
+        }
+
+        /// <summary>
+        /// 072 LTUploadOption in a window of the portal page (opened as the upload plug-in opens it,
+        /// with HasError in its address): OK with "upload and reject" and no task
+        /// chosen is refused with a message and the window stays; plain upload closes it (the
+        /// CloseWindow setter's onClose).
+        /// </summary>
+        [Fact]
+        public void UploadOption_TheAnswerClosesTheWindowOrShowsWhyNot()
+        {
+            using (var browser = SignedIn())
+            {
+                Open(browser);
+                InFrame(browser, "$('input[name=UploadOption]').val('2'); $('input[command=OK]').click();");
+                Assert.Equal("请选择要退回的任务！", browser.WaitFor(InFrameValue("$('.ui-alert-message').text()")));
+                Assert.Equal("1", browser.Evaluate("String($('.ui-window').length)"));
+
+                InFrame(browser, "$('.ui-alert input').click(); $('input[name=UploadOption]').val('0'); $('input[command=OK]').click();");
+                Assert.Equal("closed", browser.WaitFor("$('.ui-window').length ? '' : 'closed'"));
+            }
+        }
+
+        private static void Open(PortalSiteTests.Chromium browser)
+        {
+            browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
+            browser.WaitFor(InFrameValue("$.m('UploadOptions').elements.length ? 'ready' : ''"));
+        }
+
+        private static void InFrame(PortalSiteTests.Chromium browser, string script)
+        {
+            browser.Evaluate(Frame + ".eval(\"" + script.Replace("\"", "\\\"") + "\"); ''");
+        }
+
+        /// <summary>An expression evaluated in the window's page ('' until its runtime is there).</summary>
+        private static string InFrameValue(string expression)
+        {
+            return "(function(){try{var w=" + Frame + "; return w.jQuery && w.jQuery.m ? w.eval(\"" + expression.Replace("\"", "\\\"")
+                + "\") : '';}catch(e){return '';}})()";
+        }
+
+        private PortalSiteTests.Chromium SignedIn()
+        {
+            var browser = new PortalSiteTests.Chromium();
+            browser.Navigate(_site.Url + "Default.aspx?TabRef=mailserver");
+            browser.WaitFor("document.querySelector('input[name=password]') ? 'login' : ''");
+            browser.Evaluate("document.querySelector('input[name=account]').value = 'admin';"
+                + "document.querySelector('input[name=password]').value = 'rol123456'; document.forms[0].submit(); ''");
+            browser.WaitFor("window.jQuery && $.m ? $('.portal-module-title').text() : ''");
+            return browser;
+        }
+    }
+}
