@@ -92,15 +92,15 @@
      * What the modules' server scripts call on their models (the [ModelScriptSetter] and
      * [ModelScriptGetter] scripts, where this is the model, and the domain's AfterScript), each in
      * its plainest form over the model's own elements. A list the server sends (option HTML, or
-     * [value, text] pairs) goes into a select named after the provider property, made in the
-     * model's element when the markup has none.
+     * [value, text] pairs) goes into a select marked with the provider property's name, made in the
+     * model's element.
      */
     $.extend(Model.prototype, {
-        /* The select of a list the server fills (made when absent). */
+        /* The select of a list the server fills (made when absent; not a bound input, so the command does not send it). */
         list: function (name) {
-            var list = $(this.elements).find('select[name="' + name + '"]');
+            var list = $(this.elements).find('select[data-list="' + name + '"]');
             if (!list.length && this.elements.length) {
-                list = $('<select multiple="multiple"></select>').attr('name', name).appendTo(this.elements[0]);
+                list = $('<select multiple="multiple"></select>').attr('data-list', name).appendTo(this.elements[0]);
             }
             return list;
         },
@@ -223,7 +223,7 @@
         /* Texts the server sends. */
         onSetDWSelect: function (value) { this.show('DWSelect', value); },
         onSetFormSelect: function (value) { this.show('FormSelect', value); },
-        onSetOpenState: function (value) { this.show('OpenState', value); },
+        onSetOpenState: function (value) { this.openState = value; this.show('OpenState', value); },
         onSetEntityCount: function (value) { this.show('EntityCount', value); },
         onSetPageInfo: function (info) {
             this.show('PageInfo', '第' + info.pageIndex + '/' + info.pageCount + '页，共' + info.itemCount + '条');
@@ -288,6 +288,120 @@
         DisabledButton: function (name, disabled) { this.disable(String(disabled) !== 'false', name); },
         UpdateItemState: function (name, enabled) { this.disable(!enabled, name); },
         onButtonStatus: function () { this.disable(true); },
+
+        /* The value of a provider property in the page: its bound input, else what the server last sent. */
+        value: function (prop) {
+            var input = this.inputs(prop);
+            return input.length ? input.val() : this.provider[prop];
+        },
+
+        /* DataAreaMergerSplit, RecodeEntitySet: the tab, the rows' count, the page (12 rows a page) and the checked rows. */
+        setTabDiv: function (tab) { this.show('SelectedTab', tab === 'merger' ? '数据分区合并' : '数据分区分离'); },
+        setTableBottom: function (texts) { this.show('DataTableBottom', (texts || []).join('，')); },
+        SetTableButton: function (page) { this.show('PageButtonStatus', '第' + page + '页'); },
+        SetPages: function (rows) {
+            this.totalPages = Math.max(1, Math.ceil(rows / 12));
+            this.show('TotalPages', '共' + this.totalPages + '页');
+        },
+        GetPages: function () { return this.totalPages || 1; },
+        SetSelectedAll: function (value) { $('input.damscheckall').prop('checked', value === 'true'); },
+        onGetCheckedItems: function () { return $.map($('input.chkcharacter:checked'), function (b) { return b.value; }); },
+        GetSplitDataArea: function () { return $('.dataareaoption', this.entry).val(); },
+        /* FormMergerSet: "1" when it is opened for forms, "0" for documents. */
+        onSetMerger: function (value) { this.show('SetMergerStatus', value === '1' ? '表单' : '文档'); },
+        /* EntityFormula: the scheme's formula and its period. */
+        OnSetTaltalixSchemeFormula: function (formula) { this.inputs('TaltalixSchemeFormula').val(formula); },
+        OnGetSchemeFormula: function () { return this.value('TaltalixSchemeFormula'); },
+        OnGetPeriod: function () { return this.value('Period'); },
+        /* ViewDataVerSelect: the data may be edited unless the page says otherwise. */
+        onGetCanEditData: function () { return this.value('CanEditData') !== false; },
+
+        /* DataImportConfig: "schema,user,password,ip,database,type" into the page's inputs of those names. */
+        onSetConfigValue: function (value) {
+            if (!value) return;
+            var parts = String(value).split(','), self = this;
+            $.each(['Schema', 'UserName', 'PassWord', 'Ip', 'DataBase', 'DoDataType'], function (i, name) {
+                self.show(name, parts[i]);
+            });
+        },
+        /* DataImportExport, FileImport: the separator of the text file's columns. */
+        onGetSplitSymbol: function () { return this.value('SplitSymbol') || ','; },
+
+        /* The wizards (export, past-data query): the step's page, the title, the steps kept. */
+        onSetCurrentUrl: function (url) { this.frame('CurrentUrl', url); },
+        onSetOptionUrl: function (url) { this.frame('optionUrl', url); },
+        onSetMainUrl: function (url) { this.frame('MainUrl', url); },
+        frame: function (name, url) {
+            var frame = $(this.elements).find('iframe[name="' + name + '"]');
+            if (!frame.length && this.elements.length) {
+                frame = $('<iframe frameborder="0" style="width:100%;height:300px"></iframe>').attr('name', name).appendTo(this.elements[0]);
+            }
+            frame.attr('src', url);
+        },
+        onSetDialogTitle: function (titles) { this.show('TitleArray', $.isArray(titles) ? titles.join(' - ') : titles); },
+        onGetStep: function () { return this.step || 0; },
+        onGetAllStepInfo: function () { return this.stepInfo ? [this.stepInfo] : []; },
+        onIsStepStatusChanged: function () { return !!this.stepInfo; },
+
+        /* LTUploadOption: [active index, the tasks' option HTML]. */
+        SetOptions: function (value) {
+            this.fill('TaskOptions', value[1] || '').prop('selectedIndex', parseInt(value[0], 10));
+        },
+
+        /* DataInuptTotal, DataInuptMean, DataInuptImport. */
+        onInitTotalSetting: function (value) { this.fill('InitTotalSetting', value); },
+        onInitShowSumOnly: function (value) { this.showSumOnly = value; this.show('InitShowSumOnly', value === 'True' ? '只显示合计' : ''); },
+        onGetShowSumOnly: function () { return this.showSumOnly; },
+        onSetAllValue: function (values) {
+            var self = this;
+            $.each(['MaxValue', 'MinValue', 'CountValue', 'TotalValue', 'MeanValue'], function (i, name) {
+                self.inputs(name).val(values ? values[i] : '');
+            });
+        },
+        ShowOrHideAppendMode: function (hidden) { this.inputs('AppendMode').closest('label').addBack().toggle(!hidden); },
+
+        /* TaskSelectManager: the tasks' table rows. */
+        onSetTaskSelectTableValue: function (html) {
+            var body = $(this.elements).find('tbody').first();
+            if (!body.length && this.elements.length) body = $('<table><tbody></tbody></table>').appendTo(this.elements[0]).find('tbody');
+            body.html(html);
+        },
+
+        /* ImportExcelParaSetting. */
+        onSetTask: function (html) { this.fill('Task', html).prop('multiple', false); },
+        onSetDataArea: function (html) { this.fill('DataArea', html).prop('multiple', false); },
+        onSetViaFtp: function (value) { this.inputs('ViaFtp').val(value); },
+        onGetViaFtp: function () { return this.value('ViaFtp'); },
+        onGetPlanTaskId: function () { return this.value('PlanTaskId'); },
+
+        /* The multi-stage wizards: the tasks and units chosen, the scheme. */
+        onSetTaskSelectResult: function (value) { this.show('TaskSelectResult', (value || []).join(',')); },
+        onNoTaskSelectResult: function (value) { this.show('NoTaskSelectResult', (value || []).join(',')); },
+        onSetSchemeSelectResult: function (id) { this.schemeId = id; },
+        onGetSchemeid: function () { return this.schemeId; },
+        onSetSchemeType: function (type) { this.show('SynType', type); },
+        onSetSchemeIncrement: function (increment) { this.show('IsIncrement', increment ? '增量' : '全量'); },
+        onGoNextStep: function (next) { if (next) this.step = (this.step || 0) + 1; },
+        onGetOpenState: function () { return this.openState; },
+
+        /* The past-data query's windows. */
+        SetIsCivilPickUp: function (value) { this.show('IsCivilPickUp', value ? '民间采集' : ''); },
+        SetSelectFormLink: function (value) { this.show('SelectFormLink', value); },
+        onDBParamStr: function (value) { this.show('DBParamStr', value); },
+        onSetResultForms: function (ids) { this.resultForms = ids; },
+        onGetResult: function () { return this.resultForms || this.chosen('AddSelectItems'); },
+        onCloseTree: function () { this.list('AddSelectItems').hide(); },
+        InsertLogInfo: function (text) { this.log = (this.log ? this.log + '\n' : '') + text; this.show('LogInfo', this.log); },
+        GetLogInfo: function () { return this.log; },
+        LoadForm: function () { window.location.reload(); },
+        EfdcFormulaScheme: function (value) { this.show('SetEfdcFormula', (value || []).join(',')); },
+
+        /* The data-entry studio: the process window, the form selector's tabs. */
+        onNothingDown: function (value) { this.onShowMessage(value); },
+        onSetGroupTabsShow: function () { $(this.elements).find('[name="GroupsHTML"]').show(); },
+        onSetGroupTabsHide: function () { $(this.elements).find('[name="GroupsHTML"]').hide(); },
+        onSetFormTabsShow: function () { $(this.elements).find('[name="FormsHTML"]').show(); },
+        onSetFormTabsHide: function () { $(this.elements).find('[name="FormsHTML"]').hide(); },
 
         /* A grid's row check box (value: the row's Gid) and its check-all box: CheckOne "gid,1|0", CheckAll/ClearCheck "gid,gid...". */
         CheckIsAll: function (box) {
