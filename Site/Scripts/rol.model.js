@@ -314,7 +314,7 @@
         OnGetSchemeFormula: function () { return this.value('TaltalixSchemeFormula'); },
         OnGetPeriod: function () { return this.value('Period'); },
         /* ViewDataVerSelect: the data may be edited unless the page says otherwise. */
-        onGetCanEditData: function () { return this.value('CanEditData') !== false; },
+        onGetCanEditData: function () { return String(this.value('CanEditData')) !== 'false'; },
 
         /* DataImportConfig: "schema,user,password,ip,database,type" into the page's inputs of those names. */
         onSetConfigValue: function (value) {
@@ -402,6 +402,48 @@
         onSetGroupTabsHide: function () { $(this.elements).find('[name="GroupsHTML"]').hide(); },
         onSetFormTabsShow: function () { $(this.elements).find('[name="FormsHTML"]').show(); },
         onSetFormTabsHide: function () { $(this.elements).find('[name="FormsHTML"]').hide(); },
+
+        /* DataInuptImport: the file names no sheet the form knows; the user may choose one. */
+        ConfirmToChooseTab: function (tabs) {
+            this.onOperateComfirm({ showInfo: '导入文件中没有与表单对应的页签，是否选择页签？', commandName: 'OpenChooseTabWin', commandArgs: tabs });
+        },
+        /* ImportIniFiles: the import is done; the window closes. */
+        CancelOnClick: function () { this.closePage(); },
+        /* LTUploadOption: a task's check box (its label's click reaches the box too). */
+        optoinclick: function (element) {
+            if (element.type !== 'checkbox') return;
+            this.command(element.checked ? 'Checked' : 'NonChecked', $(element).attr('taskid'));
+        },
+
+        /* ServerTaskConfig: the tasks' list; the periods' check boxes changed are kept for Save ("period&in&out&inUpload&outUpload,..."). */
+        onInit: function (options, serverCode) {
+            var self = this;
+            this.serverCode = serverCode;
+            this.fill('Task', options).prop('multiple', false).off('change.rol').on('change.rol', function () {
+                self.command('TaskChanged', $(this).find('option:selected').attr('taskid'));
+            });
+        },
+        onSelect: function (period) {
+            var state = function (out) { return $('input[period="' + period + '"][out="' + out + '"]').is(':checked') ? '1' : '0'; };
+            this.records = this.records || {};
+            this.records[period] = [period, state('in'), state('out'), state('inUpload'), state('outUpload')].join('&');
+            $(this.elements).find('[command="Save"]').attr('args', $.map(this.records, function (r) { return r; }).join(','));
+        },
+        ClearRecords: function () {
+            this.records = {};
+            $(this.elements).find('[command="Save"]').attr('args', '');
+        },
+        ResetCheckbox: function () { this.ClearRecords(); },
+
+        /* BatchUploadAndSynch: the select-all box ("gid#tag&..." chosen or cleared), the run once confirmed. */
+        onSelectN: function () {
+            var all = $('input[selectall]').is(':checked');
+            var rows = $('input[mark="table_select_multientity"]').prop('checked', all);
+            this.command(all ? 'selectall' : 'clearall', $.map(rows, function (b) { return $(b).attr('gid') + '#' + $(b).attr('tag'); }).join('&'));
+        },
+        onBatchUploadAndSynConfirm: function () {
+            this.onOperateComfirm({ showInfo: '确定对选中的单位批量上报及同步吗？', commandName: 'BatchUploadAndSynConfirm' });
+        },
 
         /* A grid's row check box (value: the row's Gid) and its check-all box: CheckOne "gid,1|0", CheckAll/ClearCheck "gid,gid...". */
         CheckIsAll: function (box) {
