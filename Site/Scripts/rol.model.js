@@ -445,6 +445,9 @@
             this.onOperateComfirm({ showInfo: '确定对选中的单位批量上报及同步吗？', commandName: 'BatchUploadAndSynConfirm' });
         },
 
+        /* A grid model (FloatRegionSchemeSetting's): its data goes to the server by its "save" command. */
+        SaveData: function () { this.command('save'); },
+
         /* A grid's row check box (value: the row's Gid) and its check-all box: CheckOne "gid,1|0", CheckAll/ClearCheck "gid,gid...". */
         CheckIsAll: function (box) {
             this.command('CheckOne', box.value + ',' + (box.checked ? 1 : 0));
