@@ -119,6 +119,11 @@
             return list;
         },
 
+        /* Every value in a list, joined by commas. */
+        all: function (name) {
+            return $.map(this.list(name).find('option'), function (o) { return o.value; }).join(',');
+        },
+
         /* The values chosen in a list, joined by commas. */
         chosen: function (name) {
             return $.map(this.list(name).find('option:selected'), function (o) { return o.value; }).join(',');
@@ -231,18 +236,27 @@
 
         /* Lists the server fills, and what is chosen in them. */
         onSetSchemaList: function (value) { this.fill('SetSchemaList', value === 'emputy' ? '' : value); },
-        onBindGroups: function (value) { this.fill('BindGroups', value); },
-        onBindSelectedGroups: function (value) { this.fill('BindSelectedGroups', value); },
-        onGetGroups: function () { return this.chosen('BindSelectedGroups'); },
+        /* A list the server fills and then adds to; the getter gives every id in it (GroupLinkScheme, SynchronizationScheme, TargetServer). */
+        onBindGroups: function (value) { this.fill('Groups', value); },
+        onBindSelectedGroups: function (value) { this.list('Groups').append(value); },
+        onGetGroups: function () { return this.all('Groups'); },
+        onInitTargetServer: function (value) { this.fill('Servers', value); },
+        onBindSelectedServers: function (value) { this.list('Servers').append(value); },
+        onGetExistServers: function () { return this.all('Servers'); },
+        onBindServerList: function (value) { this.list('Servers').append(value); },
+        onGetSelectedServers: function () { return this.all('Servers'); },
+        /* GroupToScheme: the groups to choose from. */
         onBindGroupList: function (value) { this.fill('BindGroupList', value); },
         onGetSelectedGroups: function () { return this.chosen('BindGroupList'); },
+        /* SchemeToGroup, MSDOnceTaskParameter: the schemes linked already, the schemes to choose from; the getter gives both. */
+        onInitSelectedSchemes: function (value) { this.fill('SelectedSchemes', value); },
         onBindSchemeList: function (value) { this.fill('BindSchemeList', value); },
-        onInitSelectedSchemes: function (value) { this.fill('InitSelectedSchemes', value); },
-        onGetSelectedSchemes: function () { return this.chosen('BindSchemeList'); },
-        onBindServerList: function (value) { this.fill('BindServerList', value); },
-        onGetSelectedServers: function () { return this.chosen('BindServerList'); },
-        onInitTargetServer: function (value) { this.fill('InitTargetServer', value); },
-        onBindSelectedServers: function (value) { this.fill('BindSelectedServers', value); },
+        onGetSelectedSchemes: function () {
+            var ids = [], add = function (id) { if (id && $.inArray(id, ids) < 0) ids.push(id); };
+            $.each(this.all('SelectedSchemes').split(','), function (i, id) { add(id); });
+            $.each(this.chosen('BindSchemeList').split(','), function (i, id) { add(id); });
+            return ids.join(',');
+        },
         onBindDataAreas: function (value) { this.fill('BindDataAreas', value); },
         onInitRootEntityKeys: function (value) { this.fill('InitRootEntityKeys', value); },
         onBindRootEntityKeys: function (value) { this.fill('BindRootEntityKeys', value); },
@@ -316,12 +330,13 @@
         /* ViewDataVerSelect: the data may be edited unless the page says otherwise. */
         onGetCanEditData: function () { return String(this.value('CanEditData')) !== 'false'; },
 
-        /* DataImportConfig: "schema,user,password,ip,database,type" into the page's inputs of those names. */
+        /* DataImportConfig: "schema,user,password,ip,database,type" kept, and shown but for the password. */
         onSetConfigValue: function (value) {
             if (!value) return;
             var parts = String(value).split(','), self = this;
+            this.config = parts;
             $.each(['Schema', 'UserName', 'PassWord', 'Ip', 'DataBase', 'DoDataType'], function (i, name) {
-                self.show(name, parts[i]);
+                if (name !== 'PassWord') self.show(name, parts[i]);
             });
         },
         /* DataImportExport, FileImport: the separator of the text file's columns. */
