@@ -408,7 +408,8 @@
         onCloseTree: function () { this.list('AddSelectItems').hide(); },
         InsertLogInfo: function (text) { this.log = (this.log ? this.log + '\n' : '') + text; this.show('LogInfo', this.log); },
         GetLogInfo: function () { return this.log; },
-        LoadForm: function () { window.location.reload(); },
+        /* FormContainer: the page is up; its forms are asked for (the model's OnInit command). */
+        LoadForm: function () { this.command('OnInit'); },
         EfdcFormulaScheme: function (value) { this.show('SetEfdcFormula', (value || []).join(',')); },
 
         /* The data-entry studio: the process window, the form selector's tabs. */
