@@ -47,14 +47,15 @@
             }
         },
 
-        /* The values sent with a command: bound inputs, then the getters' results. */
+        /* The values sent with a command: bound inputs (an input's text read as the type of the
+           server's value: a list by commas, a number, a flag), then the getters' results. */
         values: function () {
             var values = {}, self = this;
-            $.each(this.provider, function (prop) {
+            $.each(this.provider, function (prop, sample) {
                 var input = self.inputs(prop);
                 if (input.length) {
                     values[prop] = input.is(':checkbox') ? input.is(':checked')
-                        : input.is(':radio') ? input.filter(':checked').val() : input.val();
+                        : input.is(':radio') ? input.filter(':checked').val() : typed(sample, input.val());
                 }
             });
             $.each(this.getters, function (prop, getter) {
@@ -258,8 +259,9 @@
             return ids.join(',');
         },
         onBindDataAreas: function (value) { this.fill('BindDataAreas', value); },
-        onInitRootEntityKeys: function (value) { this.fill('InitRootEntityKeys', value); },
-        onBindRootEntityKeys: function (value) { this.fill('BindRootEntityKeys', value); },
+        /* ServerManager: the server's root units, then the units added to them; the getter gives them all. */
+        onInitRootEntityKeys: function (value) { this.fill('RootEntityKeys', value); },
+        onBindRootEntityKeys: function (value) { this.list('RootEntityKeys').append(value); },
         onAddSelectItems: function (value) { this.fill('AddSelectItems', value); },
         onAppendSelectHtml: function (value) { this.list('AppendSelectHtml').append(value); },
         onAppendToTbody: function (value) {
@@ -306,7 +308,7 @@
         /* The value of a provider property in the page: its bound input, else what the server last sent. */
         value: function (prop) {
             var input = this.inputs(prop);
-            return input.length ? input.val() : this.provider[prop];
+            return input.length ? typed(this.provider[prop], input.val()) : this.provider[prop];
         },
 
         /* DataAreaMergerSplit, RecodeEntitySet: the tab, the rows' count, the page (12 rows a page) and the checked rows. */
@@ -354,7 +356,7 @@
             frame.attr('src', url);
         },
         onSetDialogTitle: function (titles) { this.show('TitleArray', $.isArray(titles) ? titles.join(' - ') : titles); },
-        onGetStep: function () { return this.step || 0; },
+        onGetStep: function () { return this.step || this.value('Step') || 0; },
         onGetAllStepInfo: function () { return this.stepInfo ? [this.stepInfo] : []; },
         onIsStepStatusChanged: function () { return !!this.stepInfo; },
 
@@ -461,6 +463,49 @@
             this.onOperateComfirm({ showInfo: '确定对选中的单位批量上报及同步吗？', commandName: 'BatchUploadAndSynConfirm' });
         },
 
+        /* A list property's value in the page (none chosen: an empty list). */
+        array: function (prop) {
+            var value = this.value(prop);
+            return value == null || value === '' ? [] : $.isArray(value) ? value : String(value).split(',');
+        },
+
+        /* Getters: the page's value of their property (what the user typed into its input, else what the server sent). */
+        onGetPartEntityKeys: function () { return this.array('SelEntityKeys'); },
+        onGetEntityViewId: function () { return this.value('EntityViewId'); },
+        /* UploadStatusQuerySet: 'e' the units, 'f' the forms chosen. */
+        onGetSelectedItem: function (kind) { return kind === 'f' ? $.map(this.array('Forms'), Number) : this.array('Entitys'); },
+        onGetEntitySelected: function () { return this.array('SelectEntity'); },
+        GetTaskId: function () { return this.value('TaskId'); },
+        OnGetTaskId: function () { return this.value('TaskId'); },
+        GetWizardConfig: function () { return this.value('WizardConfig'); },
+        OnGetWizardStepNum: function () { return this.value('StepNum'); },
+        OnGetStepNum: function () { return this.value('StepNum'); },
+        GetFormula: function () { return this.value('GetScheme'); },
+        GetPeriodOptions: function () { return this.array('PeriodOptinons'); },
+        OnCallFormTitle: function () { return this.value('CallFormChooseModule'); },
+        OnGetCallFormChooseTitle: function () { return this.value('CallFormChooseTitle'); },
+        OnGetIsGetFormByEx: function () { return this.value('IsGetFormByEx'); },
+        OnGetIsGetFormsByOut: function () { return this.value('IsGetFormsByOut'); },
+        OnGetResultType: function () { return this.value('GetResultType'); },
+        onGetResultFormTitles: function () { return this.array('ResultFormTitles'); },
+        onGetEntitySelectResult: function () { return this.array('EntityIds'); },
+        onReturnPlanTaskId: function () { var id = this.value('PlanTaskID'); return id == null ? this.value('TaskId') : id; },
+        onGetRootEntityKeys: function () { return this.all('RootEntityKeys'); },
+        /* SynchronizationHistory: mode, type, increment, state, target server; none typed: any ("0", "0", "0", "-1", no server). */
+        onGetSelectedCondition: function () {
+            var condition = this.array('GetSelectedCondition');
+            return condition.length ? condition : ['0', '0', '0', '-1', ''];
+        },
+        onReturnEtlParamStr: function () { return this.value('EtlParamStr'); },
+        onReturnRoParamStr: function () { return this.value('RoParamStr'); },
+        onReturnBoolStr: function () { return this.value('BoolStr'); },
+        onReturnCurUnit: function () { return this.value('CurUnit'); },
+        onReturnDataAreaCode: function () { return this.value('DataAreaCode'); },
+        onReturnDefaultTaskId: function () { return this.value('DefaultTaskId'); },
+        onReturnEntityKeys: function () { return this.value('EntityKeys'); },
+        onReturnIsUpload: function () { return this.value('IsUpload'); },
+        onReturnPeriod: function () { return this.value('Period'); },
+
         /* A grid model (FloatRegionSchemeSetting's): its data goes to the server by its "save" command. */
         SaveData: function () { this.command('save'); },
 
@@ -491,6 +536,14 @@
     $.fn.hideloadingbar = function () {
         return this.each(function () { $(this).find('.ui-loadingbar').addBack('.ui-loadingbar').remove(); });
     };
+
+    /* An input's text as the type of the server's value for it. */
+    function typed(sample, text) {
+        if ($.isArray(sample)) return text ? String(text).split(',') : [];
+        if (typeof sample === 'number') return text === '' || text == null || isNaN(text) ? null : Number(text);
+        if (typeof sample === 'boolean') return /^(true|1)$/i.test(String(text));
+        return text;
+    }
 
     function report(where, e) {
         if (window.console) console.error(where, e);
