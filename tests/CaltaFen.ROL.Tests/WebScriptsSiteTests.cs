@@ -59,6 +59,33 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 077 SynchronizationHistory: the search sends the conditions its getter reads from the page
+        /// (none chosen: any mode, type, increment and state) and is answered with the record query's
+        /// conditions; a condition list without the target server is refused by the server (an error
+        /// answer, shown as such).
+        /// </summary>
+        [Fact]
+        public void SynchronizationHistory_TheSearchSendsItsConditions()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && $.m('wfmSynchronizationHistory').elements.length ? 'ready' : ''");
+                browser.Evaluate("window.answer = ''; $.m('wfmSynchronizationHistory').command('SearchSynchRecord').always(function (a, status) {"
+                    + " window.answer = status + ' ' + JSON.stringify(a.models || {}); }); ''");
+                string answer = browser.WaitFor("window.answer");
+                Assert.StartsWith("success", answer);
+                Assert.Contains("\"SynchMode\":null", answer);
+                Assert.Contains("\"State\":null", answer);
+
+                browser.Evaluate("window.answer = ''; $('.ui-alert').remove(); $.m('wfmSynchronizationHistory').onGetSelectedCondition = function () { return ['0', '0', '0', '-1']; };"
+                    + "$.m('wfmSynchronizationHistory').command('SearchSynchRecord').always(function (a, status) { window.answer = status; }); ''");
+                Assert.Equal("error", browser.WaitFor("window.answer"));
+                Assert.Equal("500 Internal Server Error", browser.WaitFor("$('.ui-alert-message').text()"));
+            }
+        }
+
         private static void Open(PortalSiteTests.Chromium browser)
         {
             browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
