@@ -487,5 +487,123 @@ namespace CaltaFen.ROL.WebService
         }
 
         #endregion
+
+        #region issue 24 (relationship, packages): 关系查找、相关指标、参数包
+
+        /// <summary>
+        /// 关系查找（067 RelationShip 在设计时参数缓存中查找），结果为 RelationShipData 的 JSON
+        /// </summary>
+        [WebMethod]
+        public string GetRelationShipJsonString(int masterEntity, CaltaFen.ROL.ParamCheck.Enum.MasterEntityType entityType, CaltaFen.ROL.ParamCheck.Relation.SearchConfig config)
+        {
+            return Do(ctx =>
+            {
+                var relation = CaltaFen.ROL.ParamCheck.Data.DataDefinitionsManagerFactory.NewRelationShip();
+                relation.CreateRelationShipInstance(masterEntity, entityType, config);
+                relation.SearchRelation();
+                var data = new CaltaFen.ROL.ParamCheck.Relation.RelationShipData();
+                data.CoppyFrom(relation);
+                return new CaltaFen.Library.Json.JsonManager().SerializeJsonNet(data);
+            });
+        }
+
+        /// <summary>
+        /// 关系查找所用的设计时参数缓存重新读取
+        /// </summary>
+        [WebMethod]
+        public void ResetRelationShipCache()
+        {
+            Do(ctx => DesignTimeCacheFactory.ResetDesignTimeCache(true));
+        }
+
+        /// <summary>
+        /// 表达式引用的指标（设计时定义）
+        /// </summary>
+        [WebMethod]
+        [return: XmlArrayItem("FieldDefineTransfer")]
+        public FieldDefine[] GetRelatedFields(string expression, int defaultTaskId, string defaultTableName)
+        {
+            return Do(ctx => CaltaFen.ROL.DataAccess.DefaultDataAccessProvider.NewDesignDataAssist(ctx)
+                .GetRelatedFields(expression, defaultTaskId, defaultTableName).ToArray());
+        }
+
+        private static CaltaFen.ROL.ParamIO.IParamExportController PackageExport
+        {
+            get { return CaltaFen.ROL.ParamIO.ParamImportExportFactory.NewExport().GetExportController(); }
+        }
+
+        private static CaltaFen.ROL.ParamIO.IParamImportController PackageImport
+        {
+            get { return CaltaFen.ROL.ParamIO.ParamImportExportFactory.NewImport().GetImportController(); }
+        }
+
+        private static string PackagePath(string relativePath)
+        {
+            return CaltaFen.ROL.ParamIO.ParamExportController.MapPath(relativePath);
+        }
+
+        /// <summary>
+        /// 上传的参数包存为 PathConst.unZipPath_Import 旁的 zip
+        /// </summary>
+        private static string SaveUpload(byte[] zipData)
+        {
+            string fileName = PackagePath(CaltaFen.ROL.ParamIO.Common.PathConst.unZipPath_Import).TrimEnd(System.IO.Path.DirectorySeparatorChar) + ".zip";
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(fileName));
+            System.IO.File.WriteAllBytes(fileName, zipData ?? new byte[0]);
+            return fileName;
+        }
+
+        [WebMethod]
+        public void UploadSqlldrParamPackage(byte[] zipData)
+        {
+            Do(ctx => PackageImport.ImportFromFile(SaveUpload(zipData)));
+        }
+
+        [WebMethod]
+        public Guid UploadSqlldrParamPackageForObject(byte[] zipData, bool recoverType, bool importEntityData)
+        {
+            return Do(ctx => PackageImport.ImportFromFile(SaveUpload(zipData), recoverType, importEntityData));
+        }
+
+        [WebMethod]
+        public Guid UploadSqlldrParamPackageForCheckRecordTable(byte[] zipData, bool recoverType, bool importEntityData, int taskID)
+        {
+            return Do(ctx => PackageImport.ImportCheckRecordAndConfigFromFileToTask(SaveUpload(zipData), recoverType, taskID));
+        }
+
+        [WebMethod]
+        public byte[] ExportParamPackage(bool exportDesignTimeParam)
+        {
+            return Do(ctx => PackageExport.ExportToFileWithBytes(PackagePath(CaltaFen.ROL.ParamIO.Common.PathConst.zipPath_All), exportDesignTimeParam));
+        }
+
+        [WebMethod]
+        public CaltaFen.ROL.ParamIO.Common.ExportReturnType ExportParamPackageByAll(bool exportDesignTimeParam)
+        {
+            return Do(ctx => PackageExport.ExportToFileWithBytesByAll(PackagePath(CaltaFen.ROL.ParamIO.Common.PathConst.zipPath_All), exportDesignTimeParam));
+        }
+
+        [WebMethod]
+        public CaltaFen.ROL.ParamIO.Common.ExportReturnType ExportParamPackageByTask([XmlArrayItem("TaskDefineTransfer")] TaskDefine[] taskDefines, bool exportEntityData, string[] serverCode)
+        {
+            return Do(ctx => PackageExport.ExportToFileWithBytes(taskDefines.ToList(), PackagePath(CaltaFen.ROL.ParamIO.Common.PathConst.zipPath_ByTask),
+                exportEntityData, (serverCode ?? new string[0]).ToList()));
+        }
+
+        [WebMethod]
+        public CaltaFen.ROL.ParamIO.Common.ExportReturnType ExportParamPackageByObject(ParamCheckInfo byObjectClass, bool exportEntityData, bool exportRelationObject, string[] serverCode)
+        {
+            return Do(ctx => PackageExport.ExportToFileWithBytes(byObjectClass, PackagePath(CaltaFen.ROL.ParamIO.Common.PathConst.zipPath_ByObject),
+                exportEntityData, exportRelationObject, (serverCode ?? new string[0]).ToList()));
+        }
+
+        [WebMethod]
+        public CaltaFen.ROL.ParamIO.Common.ExportReturnType ExportParamPackageByCheckRecordTable(ParamCheckInfo byObjectClass, bool exportEntityData, bool exportRelationObject, string[] serverCode)
+        {
+            return Do(ctx => PackageExport.ExportCheckRecordTableParam(byObjectClass, PackagePath(CaltaFen.ROL.ParamIO.Common.PathConst.zipPath_ByObject),
+                (serverCode ?? new string[0]).ToList()));
+        }
+
+        #endregion
     }
 }

@@ -718,15 +718,14 @@ namespace CaltaFen.ROL.ParamIO.TextManager
         /// <summary>
         /// Joins an export directory and a file name taken from a row, and rejects any name that
         /// resolves outside that directory. Example: path "C:\exp\" and name "a.txt" give
-        /// "C:\exp\\a.txt", whose full form "C:\exp\a.txt" passes the check. The name "..\b.txt"
+        /// "C:\exp\a.txt", which passes the check. The name "..\b.txt"
         /// resolves to "C:\b.txt" and throws ArgumentException.
         /// </summary>
         private static string GetSideFilePath(string path, string fileName)
         {
-            // The directory already ends in a backslash, so this produces a doubled separator.
-            // Path.GetFullPath below collapses it, and Windows file APIs accept the combined form
-            // as it is.
-            string combined = path + "\\" + fileName;
+            // The directory already ends in a backslash (or is empty), so the name is appended
+            // directly; a doubled separator named another file where a backslash is no separator.
+            string combined = path + fileName;
             // An empty directory comes from a FilePath with no backslash. It is checked against
             // the root of the current drive, because GetFullPath rejects an empty string.
             string baseFull = Path.GetFullPath(path.Length == 0 ? "\\" : path);
