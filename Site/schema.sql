@@ -1114,3 +1114,27 @@ CREATE TABLE SYS_TASKCONFIG (
   ROLEKEY NUMBER(10)
 );
 CREATE TABLE SYS_TASKIDCONFIG_DW (TCID VARCHAR2(36) NOT NULL, DWZDM VARCHAR2(40) NOT NULL);
+-- issue 24 (relationship, packages): the data links' enum filter by authority and enum item filter
+-- source link, which 055's DataLinkDAO reads and writes, on the design-time and runtime link tables.
+ALTER TABLE DES_SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
+ALTER TABLE SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
+-- the design-time tasks' period durations (055 ParamTableProvider's CreateTaskPeriodDurationTable, design side),
+-- which the design-time view controller reads with the tasks
+CREATE TABLE DES_SYS_TASKPERIODDURATION (
+  TASK_ID NUMBER(10) NOT NULL,
+  PERIOD_CODE VARCHAR2(20) NOT NULL,
+  START_DATE TIMESTAMP,
+  END_DATE TIMESTAMP,
+  WRITE_TYPE NUMBER(10),
+  WRITE_START_DATE TIMESTAMP,
+  WRITE_END_DATE TIMESTAMP,
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (TASK_ID, PERIOD_CODE)
+);
+-- the design-time formula scripts (055 ParamTableProvider creates them for design and run time), read with the formulas
+CREATE TABLE DES_SYS_FORMULASCRIPTDEFINE (
+  FSD_TASKID NUMBER(10) NOT NULL,
+  FSD_SCRIPT BLOB,
+  PRIMARY KEY (FSD_TASKID)
+);

@@ -34,7 +34,7 @@ namespace CaltaFen.ROL.Tests
         /// The client's access factory and common-service access in web-service mode at the site
         /// (as 045 FormulaBuilder switches it).
         /// </summary>
-        private void AtTheSite(Action<IParamAccessManager, CommonFunAccess> body)
+        internal void AtTheSite(Action<IParamAccessManager, CommonFunAccess> body)
         {
             BMVariable info = LocalFactory.GetInfoVariable();
             ParamAccessType typeBefore = info.CurParamType;
@@ -60,7 +60,7 @@ namespace CaltaFen.ROL.Tests
         /// DefinitionsDesignCtrlWsImpl.BatchMakeDefinition): its id from GetDefintionsIds, its fields
         /// (code first, then title) with ids of their own.
         /// </summary>
-        private static TableDefine MakeTable(IDesignTimeDefinitionsController defs, string code, TableKind kind, string dictTreeStruct, params string[] fieldCodes)
+        internal static TableDefine MakeTable(IDesignTimeDefinitionsController defs, string code, TableKind kind, string dictTreeStruct, params string[] fieldCodes)
         {
             int[] ids = defs.GetDefintionsIds(DefinitionTableType.dtt_Table, 1);
             int[] fieldIds = defs.GetDefintionsIds(DefinitionTableType.dtt_Field, fieldCodes.Length);

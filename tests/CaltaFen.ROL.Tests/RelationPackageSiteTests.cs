@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using CaltaFen.ROL.BM.BusinessInterface;
+using CaltaFen.ROL.BM.ParamAccess;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.ParamCheck.Enum;
+using CaltaFen.ROL.ParamCheck.ParamCheck;
+using CaltaFen.ROL.ParamCheck.Relation;
+using Xunit;
+
+namespace CaltaFen.ROL.Tests
+{
+    /// <summary>
+    /// Issue 24's relationship search and parameter packages through 025's common-service access
+    /// against the running site (CommonService.asmx over 067 RelationShip and 068's package managers).
+    /// </summary>
+    [Collection("Site")]
+    public class RelationPackageSiteTests
+    {
+        private readonly SiteFixture _site;
+        private readonly BizSiteTests _biz;
+
+        public RelationPackageSiteTests(SiteFixture site)
+        {
+            _site = site;
+            _biz = new BizSiteTests(site);
+        }
+
+        /// <summary>
+        /// A table whose field another table's field refers to: the search from it finds its fields and
+        /// the referring table and field. The search reads a cache: a table defined after it is not found
+        /// (the missing master is logged) until the cache is reset.
+        /// </summary>
+        [Fact]
+        public void RelationShip_FindsTheReferringTable_AndReadsNewDefinitionsAfterTheCacheIsReset()
+        {
+            _biz.AtTheSite((access, common) =>
+            {
+                IDesignTimeDefinitionsController defs = access.GetDesignTimeDefinitionsController();
+                TableDefine master = BizSiteTests.MakeTable(defs, "T24RELA", TableKind.EnumTable, null, "DM", "MC");
+                common.ResetRelationShipCache();
+                var config = new SearchConfig { TableSearchStrategy = TableSearchStrategy.ts_Self | TableSearchStrategy.ts_OwnField | TableSearchStrategy.ts_UsedFieldInTable };
+
+                TableDefine user = BizSiteTests.MakeTable(defs, "T24RELB", TableKind.EnumTable, null, "DMREF");
+                _site.ExecuteSql("update DES_SYS_FIELDDEFINE set FD_REF_Field = " + master.BizKeyFieldsID[0] + " where FD_CODE = 'DMREF';");
+                RelationShipData before = common.GetRelationShipJsonStringByMasterEntityID2Type(user.ID, MasterEntityType.me_Table, config);
+                Assert.Empty(before.RelationTables);
+                Assert.Contains("不存在", before.ErrMessage.Single().ErrorInfo);
+
+                common.ResetRelationShipCache();
+                RelationShipData found = common.GetRelationShipJsonStringByMasterEntityID2Type(master.ID, MasterEntityType.me_Table, config);
+
+                Assert.Empty(found.ErrMessage);
+                Assert.Equal(new[] { master.ID, user.ID }.OrderBy(i => i), found.RelationTables.Keys.OrderBy(i => i));
+                Assert.Equal(new[] { "DM", "DMREF", "MC" }, found.RelationFields.Values.Select(f => f.Code).OrderBy(c => c));
+                Assert.Equal(new[] { "DM" }, common.GetRelatedFields("T24RELA.DM", 0, null).Select(f => f.Code));
+            });
+        }
+
+        private static JobStateWapper WaitFor(CommonFunAccess common, Guid job)
+        {
+            JobStateWapper state = null;
+            for (int i = 0; i < 600 && (state == null || !state.IsFinished); i++)
+            {
+                Thread.Sleep(100);
+                state = common.GetJobStateForParamImport(job);
+            }
+            Assert.True(state.IsFinished);
+            return state;
+        }
+
+        /// <summary>
+        /// A table exported by object as a package, changed, then uploaded back: without overwriting
+        /// the change stays, with overwriting the package's definition comes back, and a table the
+        /// package carries that is gone is added again with its fields; a package that is no zip ends
+        /// the import job with the unzip error.
+        /// </summary>
+        [Fact]
+        public void ParamPackage_ExportedByObject_IsImportedBack_SkippingOrOverwriting()
+        {
+            _biz.AtTheSite((access, common) =>
+            {
+                TableDefine table = BizSiteTests.MakeTable(access.GetDesignTimeDefinitionsController(), "T24PKG", TableKind.EnumTable, null, "DM", "MC");
+                var info = new ParamCheckInfo { CheckTables = new List<TableDefine> { table } };
+                byte[] package = common.DownloadSqlldrParamPackageByObject(info, false, true, new List<string>()).ExportData;
+                _site.ExecuteSql("update DES_SYS_TABLEDEFINE set TD_TITLE = '改过' where TD_ID = " + table.ID + ";");
+                _site.ExecuteSql("delete from DES_SYS_FIELDDEFINE where FD_OWN_TABLEID = " + table.ID + " and FD_CODE = 'MC';");
+
+                JobStateWapper kept = WaitFor(common, common.UploadSqlldrParamPackage(package, false, false));
+                Assert.True(kept.ResultCode == 0, kept.ResultMessage);
+                Assert.Equal("改过", _site.ExecuteSql("select TD_TITLE from DES_SYS_TABLEDEFINE where TD_ID = " + table.ID + ";").Trim());
+                Assert.Equal("新增1个，更新0个，跳过2个", kept.ResultMessage.Substring(kept.ResultMessage.IndexOf('：') + 1));
+
+                JobStateWapper overwritten = WaitFor(common, common.UploadSqlldrParamPackage(package, true, false));
+                Assert.True(overwritten.ResultCode == 0, overwritten.ResultMessage);
+                Assert.Equal("T24PKG", _site.ExecuteSql("select TD_TITLE from DES_SYS_TABLEDEFINE where TD_ID = " + table.ID + ";").Trim());
+                Assert.Equal("DM\nMC", _site.ExecuteSql("select FD_CODE from DES_SYS_FIELDDEFINE where FD_OWN_TABLEID = " + table.ID + " order by FD_CODE;").Trim());
+
+                JobStateWapper broken = WaitFor(common, common.UploadSqlldrParamPackage(new byte[] { 1, 2, 3 }, true, false));
+                Assert.Equal(-1, broken.ResultCode);
+                Assert.StartsWith("导入出错：", broken.ResultMessage);
+            });
+        }
+    }
+}
