@@ -113,7 +113,6 @@ namespace CaltaFen.ROL.ParamIO
             ITaskLinkDesignController links = TaskLinkManagerFactory.NewInstance().GetDesignTimeController();
             IFormulaDefinitionsDesignController formulas = FormulaDefinitionsManagerFactory.NewInstance().getDesignTimeController();
             IBusinessConfigController configs = BusinessConfigManagerFactory.NewInstance().GetController();
-            HashSet<int> configIds = new HashSet<int>((configs.QueryAllConfig() ?? new List<BusinessConfigIOProxy>()).Select(c => c.ID));
 
             int added = 0, updated = 0, skipped = 0;
             Action<bool, Action, Action> put = (exists, insert, update) =>
@@ -148,7 +147,7 @@ namespace CaltaFen.ROL.ParamIO
             step("正在导入公式");
             set.Formulas.ForEach(f => put(formulas.QueryFormulaDefine(f.ID) != null, () => formulas.InsertFormulaDefine(f), () => formulas.UpdateFormulaDefine(f)));
             step("正在导入业务配置");
-            set.Configs.ForEach(c => put(configIds.Contains(c.ID), () => configs.InsertConfig(c), () => configs.UpdateConfig(c)));
+            set.Configs.ForEach(c => put(configs.QueryConfigByID<string>(c.ID, text => text) != null, () => configs.InsertConfig(c), () => configs.UpdateConfig(c)));
             return string.Format("导入完成：新增{0}个，更新{1}个，跳过{2}个", added, updated, skipped);
         }
     }

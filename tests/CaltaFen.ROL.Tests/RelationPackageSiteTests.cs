@@ -103,5 +103,30 @@ namespace CaltaFen.ROL.Tests
                 Assert.StartsWith("导入出错：", broken.ResultMessage);
             });
         }
+
+        /// <summary>
+        /// A check record table exported with its task's business config (the config text in a side
+        /// file of the package) and imported into another task: the table and the config move there.
+        /// </summary>
+        [Fact]
+        public void CheckRecordTablePackage_CarriesItsTasksConfig_IntoTheTaskImportedTo()
+        {
+            _biz.AtTheSite((access, common) =>
+            {
+                TableDefine table = BizSiteTests.MakeTable(access.GetDesignTimeDefinitionsController(), "T24CRT", TableKind.EnumTable, null, "DM");
+                _site.ExecuteSql("update DES_SYS_TABLEDEFINE set TD_TaskId = 2403 where TD_ID = " + table.ID + ";");
+                table.TaskId = 2403;
+                int config = access.GetBusinessConfigController().InsertConfig(new CaltaFen.ROL.Definitions.BusinessConfig.BusinessConfigIOProxy
+                    { TaskID = 2403, ConfigKey = "crt", BusinessCategory = "check", ConfigString = "<记录 a=\"1\"/>" });
+                var info = new ParamCheckInfo { CheckTables = new List<TableDefine> { table } };
+                byte[] package = common.ExportParamPackageByCheckRecordTable(info, false, false, new List<string>()).ExportData;
+
+                JobStateWapper state = WaitFor(common, common.UploadSqlldrParamPackageForCheckRecordTable(package, true, false, 2404));
+
+                Assert.True(state.ResultCode == 0, state.ResultMessage);
+                Assert.Equal("2404", _site.ExecuteSql("select TD_TaskId from DES_SYS_TABLEDEFINE where TD_ID = " + table.ID + ";").Trim());
+                Assert.Equal(config + "\t2404\t<记录 a=\"1\"/>", _site.ExecuteSql("select CFG_ID, CFG_TASKID, CFG_CONFIG from SYS_BUSINESS_CONFIG where CFG_CONFIGKEY = 'crt';").Trim());
+            });
+        }
     }
 }
