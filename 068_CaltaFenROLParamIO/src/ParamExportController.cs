@@ -14,8 +14,8 @@ using CaltaFen.ROL.ParamIO.TextManager;
 namespace CaltaFen.ROL.ParamIO
 {
     /// <summary>
-    /// 参数包导出：把任务、任务链接、指标分组、存储表、指标、实体视图、公式方案、公式（检查记录表另带任务的
-    /// 业务配置）各写成一个制表符分隔的文本文件（文件名与列名见 ColNameClass，首行为大写列名），大文本
+    /// 参数包导出：把任务、任务链接、指标分组、存储表、指标、实体视图、表单分组、表单（及其分组关联、数据区域、
+    /// 数据链接）、公式方案、公式、公式脚本、打印模板组与打印模板（检查记录表另带任务的业务配置）各写成一个制表符分隔的文本文件（文件名与列名见 ColNameClass，首行为大写列名），大文本
     /// 写在同目录的附属文件中，打成 zip。文本目录是 zip 旁与之同名的文件夹，即导入时解压的默认位置。
     /// </summary>
     public class ParamExportController : IParamExportController
@@ -77,15 +77,25 @@ namespace CaltaFen.ROL.ParamIO
             set.Schemes = all.Schemes.Where(s => taskIds.Contains(s.TaskID)).ToList();
             HashSet<int> schemeIds = new HashSet<int>(set.Schemes.Select(s => s.ID));
             set.Formulas = all.Formulas.Where(f => schemeIds.Contains(f.SchemeID)).ToList();
+            set.Scripts = all.Scripts.Where(s => taskIds.Contains(s.TaskId)).ToList();
+            set.FormGroups = all.FormGroups.Where(g => taskIds.Contains(g.TaskId)).ToList();
+            set.AddForms(all, new HashSet<int>(all.Forms.Where(f => taskIds.Contains(f.TaskId)).Select(f => f.ID)));
+            set.PrintGroups = all.PrintGroups.Where(g => taskIds.Contains(g.TaskId)).ToList();
+            HashSet<int> printGroupIds = new HashSet<int>(set.PrintGroups.Select(g => g.ID));
+            set.Prints = all.Prints.Where(p => printGroupIds.Contains(p.TempletGroupId)).ToList();
             return WriteWithBytes(set.OfServers(serverCode), fileName);
         }
 
         /// <summary>
-        /// 所选存储表及其指标；带关联对象时，加上关系查找得到的引用指标、其所在存储表、实体视图与指标分组
+        /// 所选存储表及其指标、所选表单及其数据区域与链接；带关联对象时，加上关系查找得到的引用指标、其所在存储表、实体视图与指标分组
         /// </summary>
         public ExportReturnType ExportToFileWithBytes(ParamCheckInfo objectContent, string fileName, bool exportEntityData, bool exportRelationData, List<string> serverCode)
         {
-            return WriteWithBytes(TablesOf(objectContent, exportRelationData).OfServers(serverCode), fileName);
+            ParamSet set = TablesOf(objectContent, exportRelationData);
+            ParamSet all = ParamSet.Load(true);
+            set.AddForms(all, new HashSet<int>(objectContent.IsCheckAllForms ? all.Forms.Select(f => f.ID)
+                : (objectContent.CheckForms ?? new List<FormDefine>()).Select(f => f.ID)));
+            return WriteWithBytes(set.OfServers(serverCode), fileName);
         }
 
         /// <summary>
@@ -195,6 +205,42 @@ namespace CaltaFen.ROL.ParamIO
                 f.ID, f.Order, f.Title, f.SchemeID, f.FormID, f.Code, f.Expression, f.Description, f.DataItems, f.AdjustItems, f.AutoExecute,
                 f.UseCalculate, (int)f.CheckType, f.UseBalance, f.ServerCode, null, f.FormulaLevelCode, (int)f.SubmitCheckStrategy
             });
+            WriteTable(dir, ColNameClass.ImputFormGroup, ColNameClass.getFormGroupCol(), set.FormGroups, g => new object[]
+            {
+                g.ID, g.TaskId, g.ParentID, g.Order, g.Title, null, g.Description, g.ServerCode, null
+            });
+            WriteTable(dir, ColNameClass.ImputForm, ColNameClass.getFormCol(), set.Forms, f => new object[]
+            {
+                SideFile(dir, "FM_BIN_" + f.ID, f.BinaryData), SideFile(dir, "FM_XLS_" + f.ID, f.XlsData), f.ID, f.TaskId, f.Title, f.Order, f.Code,
+                f.SubTitle, f.Description, f.SerialNumber, f.MeasureUnit, f.ActiveCondition, f.FillingGuide, f.TextData, f.VersionFlag, (int)f.FormType,
+                f.ServerCode, null, f.FetchCondition, SideFile(dir, "FM_ANAL_" + f.ID, f.AnalData), f.FormulaShare, f.BigDataChanged
+            });
+            WriteTable(dir, ColNameClass.ImputFormGroupLink, ColNameClass.getFormGroupLinkCol(), set.FormGroupLinks, l => new object[] { l.ParentID, l.ID });
+            WriteTable(dir, ColNameClass.ImputDataRegion, ColNameClass.getDataRegionCol(), set.Regions, r => new object[]
+            {
+                r.ID, r.Order, r.Title, r.FormID, (int)r.RegionKind, r.SingleTableID, r.FullDeleteByForm, r.FormHasDataProof, r.ListPageSize,
+                r.RegionLeft, r.RegionTop, r.RegionRight, r.RegionBottom, r.BindingExpression, r.FilterCondition, r.InputOrderFieldID,
+                r.SortFieldsList, r.RowsInFloatRegion, r.GatherFields, r.GetherSetting, r.ServerCode, null
+            });
+            WriteTable(dir, ColNameClass.ImputDataLink, ColNameClass.getDataLinkCol(), set.Links, l => new object[]
+            {
+                l.ID, l.Order, l.Title, l.DataRegionID, l.LinkExpression, l.BindingExpression, l.PosX, l.PosY, l.ColNum, l.RowNum, l.SelectorViewID,
+                (int)l.EditMode, (int)l.EnumStyle, l.FormMaked, l.ServerCode, null, l.UseRowCond, l.UseColCond, l.FilterEnumItemByAuthority
+            });
+            WriteTable(dir, ColNameClass.ImputGRP, ColNameClass.getPrintGroupCol(), set.PrintGroups, g => new object[]
+            {
+                g.ID, g.Order, g.ParentID, g.Title, g.CurGroup, g.Description, g.Version, g.PrintData, g.ServerCode, null, g.ActiveCondition,
+                g.BigDataChanged, SideFile(dir, "PG_COVER_" + g.ID, g.GatherCoverData), g.TaskId
+            });
+            WriteTable(dir, ColNameClass.ImputPrint, ColNameClass.getPrintCol(), set.Prints, p => new object[]
+            {
+                p.ID, p.Order, p.TempletGroupId, p.Title, p.FormId, SideFile(dir, "PT_DATA_" + p.ID, p.PrintData),
+                SideFile(dir, "PT_LABELS_" + p.ID, p.PrintLabels), p.ServerCode, null, p.BigDataChanged
+            });
+            WriteTable(dir, ColNameClass.InputScript, ColNameClass.getScriptCol(), set.Scripts, f => new object[]
+            {
+                f.TaskId, SideFile(dir, "FSD_SCRIPT_" + f.TaskId, f.Script)
+            });
             WriteTable(dir, ColNameClass.InputConfig, ColNameClass.getConfigCol(), set.Configs, c => new object[]
             {
                 c.ID, c.TaskID, c.Desc, SideFile(dir, "CFG_" + c.ID, c.ConfigString), c.ConfigKey, c.BusinessCategory
@@ -212,6 +258,13 @@ namespace CaltaFen.ROL.ParamIO
         {
             string fileName = name + ".TXT";
             File.WriteAllText(dir + fileName, content ?? "", Encoding.Default);
+            return fileName;
+        }
+
+        private static string SideFile(string dir, string name, byte[] content)
+        {
+            string fileName = name + ".BIN";
+            File.WriteAllBytes(dir + fileName, content ?? new byte[0]);
             return fileName;
         }
 

@@ -100,6 +100,14 @@ namespace CaltaFen.ROL.ParamIO
                 set.Views = TxtController.GetEntityViewFromTXT(dir + ColNameClass.ImputEntityView, ColNameClass.getEntityViewCol()).Values.Select(v => v.EntityViewDefine).ToList();
                 set.Schemes = TxtController.GetFormulaSchemeFromTXT(dir + ColNameClass.ImputFormulaScheme, ColNameClass.getFormulaSchemeCol()).Values.Select(s => s.FormulaSchemeDefine).ToList();
                 set.Formulas = TxtController.GetFormulaFromTXT(dir + ColNameClass.ImputFormula, ColNameClass.getFormulaCol()).Values.Select(f => f.FormulaDefine).ToList();
+                set.Scripts = TxtController.GetFormulaScriptFromTXT(dir + ColNameClass.InputScript, ColNameClass.getScriptCol()).Values.Select(f => f.Script).ToList();
+                set.FormGroups = TxtController.GetFormGroupFromTXT(dir + ColNameClass.ImputFormGroup, ColNameClass.getFormGroupCol()).Values.Select(g => g.FormGroup).ToList();
+                set.Forms = TxtController.GetFormDefineFromTXT(dir + ColNameClass.ImputForm, ColNameClass.getFormCol()).Values.Select(f => f.FormDefine).ToList();
+                set.FormGroupLinks = TxtController.GetFormGroupLinkFromTXT(dir + ColNameClass.ImputFormGroupLink, ColNameClass.getFormGroupLinkCol()).Select(l => l.GroupDefine).ToList();
+                set.Regions = TxtController.GetDataRegionFromTXT(dir + ColNameClass.ImputDataRegion, ColNameClass.getDataRegionCol()).Values.Select(r => r.DataRegionDefine).ToList();
+                set.Links = TxtController.GetDataLinkFromTXT(dir + ColNameClass.ImputDataLink, ColNameClass.getDataLinkCol()).Values.Select(l => l.DataLinkDefine).ToList();
+                set.PrintGroups = TxtController.GetPrintTempletGroupFromTXT(dir + ColNameClass.ImputGRP, ColNameClass.getPrintGroupCol()).Values.Select(g => g.PrintTempletGroup).ToList();
+                set.Prints = TxtController.GetPrintTempletFromTXT(dir + ColNameClass.ImputPrint, ColNameClass.getPrintCol()).Values.Select(p => p.PrintTemplet).ToList();
             }
             return Write(set, args.RecoverType, job);
         }
@@ -113,6 +121,7 @@ namespace CaltaFen.ROL.ParamIO
             ITaskLinkDesignController links = TaskLinkManagerFactory.NewInstance().GetDesignTimeController();
             IFormulaDefinitionsDesignController formulas = FormulaDefinitionsManagerFactory.NewInstance().getDesignTimeController();
             IBusinessConfigController configs = BusinessConfigManagerFactory.NewInstance().GetController();
+            PrintTempletDesignController prints = new PrintTempletDesignController();
 
             int added = 0, updated = 0, skipped = 0;
             Action<bool, Action, Action> put = (exists, insert, update) =>
@@ -122,7 +131,7 @@ namespace CaltaFen.ROL.ParamIO
                 else skipped++;
             };
             if (job != null)
-                job.TotalStepCount = 9;
+                job.TotalStepCount = 16;
             Action<string> step = message =>
             {
                 if (job == null) return;
@@ -142,10 +151,26 @@ namespace CaltaFen.ROL.ParamIO
             set.Views.ForEach(v => put(views.QueryEntityView(v.ID) != null, () => views.InsertEntityView(v), () => views.UpdateEntityView(v)));
             step("正在导入任务链接");
             set.TaskLinks.ForEach(l => put(links.QueryOneLinkById(l.Id) != null, () => links.InsertLink(l), () => links.UpdateLink(l)));
+            step("正在导入表单分组");
+            set.FormGroups.ForEach(g => put(view.QueryFormGroup(g.ID) != null, () => view.InsertFormGroup(g), () => view.UpdateFormGroup(g)));
+            step("正在导入表单");
+            set.Forms.ForEach(f => put(view.QueryFormById(f.ID) != null, () => view.InsertFormDefine(f), () => view.UpdateFormDefine(f)));
+            foreach (GroupDefine link in set.FormGroupLinks.Where(l => (view.GetFormGroupsByFormId(l.ID) ?? new List<FormGroup>()).All(g => g.ID != l.ParentID)))
+                view.AddFormToGroup(link.ID, link.ParentID);
+            step("正在导入数据区域");
+            set.Regions.ForEach(r => put(view.QueryDataRegionDefine(r.ID) != null, () => view.InsertDataRegionDefine(r), () => view.UpdateDataRegionDefine(r)));
+            step("正在导入数据链接");
+            set.Links.ForEach(l => put(view.QueryDataLinkDefine(l.ID) != null, () => view.InsertDataLinkDefine(l), () => view.UpdateDataLinkDefine(l)));
             step("正在导入公式方案");
             set.Schemes.ForEach(s => put(formulas.QueryFormulaSchemeDefine(s.ID) != null, () => formulas.InsertFormulaSchemeDefine(s), () => formulas.UpdateFormulaSchemeDefine(s)));
             step("正在导入公式");
             set.Formulas.ForEach(f => put(formulas.QueryFormulaDefine(f.ID) != null, () => formulas.InsertFormulaDefine(f), () => formulas.UpdateFormulaDefine(f)));
+            step("正在导入公式脚本");
+            set.Scripts.ForEach(f => put(formulas.GetFormulaScriptDefineByTaskId(f.TaskId) != null, () => formulas.InsertFormulaScriptDefine(f), () => formulas.UpdateFormulaScriptDefine(f)));
+            step("正在导入打印模板组");
+            set.PrintGroups.ForEach(g => put(prints.QueryPrintTempletGroupById(g.ID) != null, () => prints.InsertPrintTempletGroup(g), () => prints.UpdatePrintTempletGroup(g)));
+            step("正在导入打印模板");
+            set.Prints.ForEach(p => put(prints.QueryPrintTempletById(p.ID) != null, () => prints.InsertPrintTemplet(p), () => prints.UpdatePrintTemplet(p)));
             step("正在导入业务配置");
             set.Configs.ForEach(c => put(configs.QueryConfigByID<string>(c.ID, text => text) != null, () => configs.InsertConfig(c), () => configs.UpdateConfig(c)));
             return string.Format("导入完成：新增{0}个，更新{1}个，跳过{2}个", added, updated, skipped);

@@ -19,6 +19,14 @@ namespace CaltaFen.ROL.ParamIO
         public List<FormulaSchemeDefine> Schemes = new List<FormulaSchemeDefine>();
         public List<FormulaDefine> Formulas = new List<FormulaDefine>();
         public List<BusinessConfigIOProxy> Configs = new List<BusinessConfigIOProxy>();
+        public List<FormGroup> FormGroups = new List<FormGroup>();
+        public List<FormDefine> Forms = new List<FormDefine>();
+        public List<GroupDefine> FormGroupLinks = new List<GroupDefine>();
+        public List<DataRegionDefine> Regions = new List<DataRegionDefine>();
+        public List<DataLinkDefine> Links = new List<DataLinkDefine>();
+        public List<PrintTempletGroup> PrintGroups = new List<PrintTempletGroup>();
+        public List<PrintTemplet> Prints = new List<PrintTemplet>();
+        public List<FormulaScriptDefine> Scripts = new List<FormulaScriptDefine>();
 
         /// <summary>
         /// 设计时或运行时的全部参数
@@ -37,7 +45,29 @@ namespace CaltaFen.ROL.ParamIO
             FormulaDAO formulas = new FormulaDAO(type);
             set.Schemes = formulas.GetAllFormulaSchemes() ?? set.Schemes;
             set.Formulas = formulas.GetAllFormulas() ?? set.Formulas;
+            set.Scripts = formulas.GetAllFormulaScriptDefines() ?? set.Scripts;
+            set.FormGroups = new FormGroupDAO(type).GetAllFormGroups() ?? set.FormGroups;
+            set.Forms = new FormDAO(type).GetAllFormDefines() ?? set.Forms;
+            set.FormGroupLinks = new FormGroupLinkDAO(type).GetAllFormGroupLink() ?? set.FormGroupLinks;
+            DataRegionDAO regions = new DataRegionDAO(type);
+            set.Regions = set.Forms.SelectMany(f => regions.GetAllRegionsInForm(f.ID) ?? new List<DataRegionDefine>()).ToList();
+            set.Links = new DataLinkDAO(type).GetAllLinks() ?? set.Links;
+            set.PrintGroups = new PrintTempletGroupLocalDAO(type).GetAllPrtTmpGroup() ?? set.PrintGroups;
+            PrintTempletLocalDAO prints = new PrintTempletLocalDAO(type);
+            set.Prints = set.PrintGroups.SelectMany(g => prints.GetPrintTempletByGroup(g.ID) ?? new List<PrintTemplet>()).ToList();
             return set;
+        }
+
+        /// <summary>
+        /// 所列表单，及其数据区域、数据链接与所属表单分组的关联
+        /// </summary>
+        public void AddForms(ParamSet all, HashSet<int> formIds)
+        {
+            Forms = all.Forms.Where(f => formIds.Contains(f.ID)).ToList();
+            Regions = all.Regions.Where(r => formIds.Contains(r.FormID)).ToList();
+            HashSet<int> regionIds = new HashSet<int>(Regions.Select(r => r.ID));
+            Links = all.Links.Where(l => regionIds.Contains(l.DataRegionID)).ToList();
+            FormGroupLinks = all.FormGroupLinks.Where(l => formIds.Contains(l.ID)).ToList();
         }
 
         /// <summary>
@@ -59,7 +89,15 @@ namespace CaltaFen.ROL.ParamIO
                 Views = Views.Where(v => keep(v.ServerCode)).ToList(),
                 Schemes = Schemes.Where(s => keep(s.ServerCode)).ToList(),
                 Formulas = Formulas.Where(f => keep(f.ServerCode)).ToList(),
-                Configs = Configs
+                Configs = Configs,
+                FormGroups = FormGroups.Where(g => keep(g.ServerCode)).ToList(),
+                Forms = Forms.Where(f => keep(f.ServerCode)).ToList(),
+                FormGroupLinks = FormGroupLinks,
+                Regions = Regions.Where(r => keep(r.ServerCode)).ToList(),
+                Links = Links.Where(l => keep(l.ServerCode)).ToList(),
+                PrintGroups = PrintGroups.Where(g => keep(g.ServerCode)).ToList(),
+                Prints = Prints.Where(p => keep(p.ServerCode)).ToList(),
+                Scripts = Scripts
             };
         }
     }

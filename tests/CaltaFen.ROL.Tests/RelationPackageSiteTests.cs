@@ -105,6 +105,41 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// A task exported as a package carries its form group, its form (the form's binary data and the
+        /// task's extension in side files), the form's group link, region and data link; deleted, they
+        /// are all added back from the package.
+        /// </summary>
+        [Fact]
+        public void ParamPackage_ExportedByTask_BringsBackTheTasksForms()
+        {
+            _biz.AtTheSite((access, common) =>
+            {
+                _site.ExecuteSql("insert into DES_SYS_Task (TSK_ID, TSK_Title, TSK_FILEFIX, TSK_TaskSign, TSK_EXTENSION_PROP) values (2405, '任务2405', 'T25', 'T2405', '<ext/>');"
+                    + "insert into DES_SYS_FormGroup (fmgp_id, FMGP_TaskId, fmgp_parentid, fmgp_title) values (2405, 2405, 0, '分组');"
+                    + "insert into DES_SYS_FormDefine (fm_id, FM_TaskId, fm_code, fm_title, fm_binarydata, fm_formtype) values (2405, 2405, 'F2405', '表单', X'4142', 0);"
+                    + "insert into DES_SYS_FormGroupLink (gl_groupId, gl_formId) values (2405, 2405);"
+                    + "insert into DES_SYS_DataRegionDefine (dr_id, dr_formId, dr_title) values (2405, 2405, '区域');"
+                    + "insert into DES_SYS_DataLinkDefine (dl_id, dl_dataRegionId, dl_linkExpression, dl_posX, dl_posY) values (2405, 2405, 'T2405.DM', 1, 1);");
+                byte[] package = common.DownloadSqlldrParamPackageByTask(new List<TaskDefine> { new TaskDefine { ID = 2405 } }, false, new List<string>()).ExportData;
+                string[] rows =
+                {
+                    "select TSK_Title, TSK_EXTENSION_PROP from DES_SYS_Task where TSK_ID = 2405;", "select fmgp_title from DES_SYS_FormGroup where fmgp_id = 2405;",
+                    "select fm_code, hex(fm_binarydata) from DES_SYS_FormDefine where fm_id = 2405;", "select gl_groupId from DES_SYS_FormGroupLink where gl_formId = 2405;",
+                    "select dr_title from DES_SYS_DataRegionDefine where dr_formId = 2405;", "select dl_linkExpression from DES_SYS_DataLinkDefine where dl_dataRegionId = 2405;"
+                };
+                string before = string.Join("|", rows.Select(sql => _site.ExecuteSql(sql).Trim()));
+                _site.ExecuteSql("delete from DES_SYS_Task where TSK_ID = 2405; delete from DES_SYS_FormGroup where fmgp_id = 2405; delete from DES_SYS_FormDefine where fm_id = 2405;"
+                    + "delete from DES_SYS_FormGroupLink where gl_formId = 2405; delete from DES_SYS_DataRegionDefine where dr_id = 2405; delete from DES_SYS_DataLinkDefine where dl_id = 2405;");
+
+                JobStateWapper state = WaitFor(common, common.UploadSqlldrParamPackage(package, false, false));
+
+                Assert.True(state.ResultCode == 0, state.ResultMessage);
+                Assert.Equal("任务2405\t<ext/>|分组|F2405\t4142|2405|区域|T2405.DM", before);
+                Assert.Equal(before, string.Join("|", rows.Select(sql => _site.ExecuteSql(sql).Trim())));
+            });
+        }
+
+        /// <summary>
         /// A check record table exported with its task's business config (the config text in a side
         /// file of the package) and imported into another task: the table and the config move there.
         /// </summary>
