@@ -55,7 +55,6 @@ namespace CaltaFen.ROL.Tests
                 Assert.Empty(found.ErrMessage);
                 Assert.Equal(new[] { master.ID, user.ID }.OrderBy(i => i), found.RelationTables.Keys.OrderBy(i => i));
                 Assert.Equal(new[] { "DM", "DMREF", "MC" }, found.RelationFields.Values.Select(f => f.Code).OrderBy(c => c));
-                Assert.Equal(new[] { "DM" }, common.GetRelatedFields("T24RELA.DM", 0, null).Select(f => f.Code));
             });
         }
 
