@@ -818,6 +818,13 @@ CREATE TABLE CFS_WptDetail (Cwptd_Id NUMBER(10) PRIMARY KEY, Cwpt_Id NUMBER(10),
 CREATE TABLE CFS_CldCompanies (Cccp_Id NUMBER(10) PRIMARY KEY, Cccs_Id NUMBER(10), Cccm_Compcode VARCHAR2(50), Cccp_Parentcode VARCHAR2(50), Cccp_Selfcomp VARCHAR2(50), Cccp_Incode VARCHAR2(50), Cccp_Margincomp VARCHAR2(50), Cccp_Order VARCHAR2(50), Cccp_Autochildren NUMBER(10), Cccp_Investtype NUMBER(10));
 CREATE TABLE CFS_CldCompSolution (Cccs_Id NUMBER(10) PRIMARY KEY, Cccs_Title VARCHAR2(200), Tsk_Id NUMBER(10), Cccs_Fromperiod VARCHAR2(20), Cccs_Toperiod VARCHAR2(20));
 CREATE TABLE CFS_CompCldStatus (Cccs_Id NUMBER(10), DWZDM VARCHAR2(50), Ccct_Curperiod VARCHAR2(20), Ccct_Calcstatus NUMBER(10), Ccct_Cldstatus NUMBER(10), Ccct_Cctstatus NUMBER(10), UKEY NUMBER(10), Cccs_Time DATE, Cccs_Rules VARCHAR2(2000));
+-- common accounting entries and their lines, offset entries, the tables whose rows are consolidated (CfsTableFieldConst; ids from CFSTableProvider's sequences)
+CREATE TABLE CFS_CommonSubItem (Ccsi_Id NUMBER(10) PRIMARY KEY, Ccsi_Title VARCHAR2(200), DWZDM VARCHAR2(50), Ccsi_Order VARCHAR2(50), SI_ID NUMBER(10));
+CREATE TABLE CFS_CommonSiDetail (Ccsi_Id NUMBER(10), DWZDM VARCHAR2(50), Ccsid_Sujectcode VARCHAR2(50), Ccsid_Direct NUMBER(10), Ccsid_Money NUMBER(18,4), Ccsid_Desc VARCHAR2(500));
+CREATE TABLE CFS_CttSubItems (Ccss_Id NUMBER(10) PRIMARY KEY, Ccsi_Id NUMBER(10), Ccr_Id NUMBER(10), Ccss_Mode NUMBER(10), Ccss_Type NUMBER(10), Ccss_Clded NUMBER(1), Ccss_Curperiod VARCHAR2(20), Ccss_Ctttime DATE, Ccsi_Cttmoney NUMBER(18,4), Ccss_Modified NUMBER(1), Ccss_Modifytime DATE, Ccss_Synced NUMBER(1), Ccss_Synctime DATE, Ccss_Status NUMBER(1), Ccss_Order VARCHAR2(50));
+CREATE TABLE CFS_CldTableList (Td_Id NUMBER(10), Cctl_Tabletype NUMBER(10), Fm_Id NUMBER(10), Dr_Id NUMBER(10));
+CREATE SEQUENCE seq_CFS_COMMONSUBITEM START WITH 1 INCREMENT BY 1;
+CREATE SEQUENCE seq_CFS_CTTSUBITEMS START WITH 1 INCREMENT BY 1;
 -- maintenance console accounts, SMS gateway settings and log, tenants, tenant groups and their links, applications to join a tenant
 -- (names chosen here)
 CREATE TABLE MAINTAIN_USERS (MU_USERNAME VARCHAR2(100) PRIMARY KEY, MU_PWD VARCHAR2(200));

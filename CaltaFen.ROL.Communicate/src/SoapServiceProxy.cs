@@ -148,7 +148,7 @@ namespace CaltaFen.ROL.Communicate
             object ret = null;
             if (method.ReturnType != typeof(void))
             {
-                ret = results[next++];
+                ret = FromWire(results[next++], method.ReturnType);
             }
             outArgs = new object[parameters.Length];
             for (int i = 0; i < parameters.Length; i++)
@@ -190,10 +190,16 @@ namespace CaltaFen.ROL.Communicate
 
         /// <summary>
         /// 传输所用的类型：XmlSerializer 不能序列化接口，IList&lt;T&gt;、ICollection&lt;T&gt;、IEnumerable&lt;T&gt;
-        /// 以 List&lt;T&gt; 传输（与服务端返回 List&lt;T&gt; 的形式相同），其余类型不变
+        /// 以 List&lt;T&gt; 传输（与服务端返回 List&lt;T&gt; 的形式相同）；也不能序列化字典，
+        /// Dictionary&lt;K,V&gt; 以 KeyValue&lt;K,V&gt; 的数组传输（值为字典时同样）；其余类型不变
         /// </summary>
         private static Type WireType(Type type)
         {
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                Type[] arguments = type.GetGenericArguments();
+                return typeof(KeyValue<,>).MakeGenericType(arguments[0], WireType(arguments[1])).MakeArrayType();
+            }
             if (type.IsInterface && type.IsGenericType)
             {
                 Type list = typeof(List<>).MakeGenericType(type.GetGenericArguments());
@@ -203,6 +209,25 @@ namespace CaltaFen.ROL.Communicate
                 }
             }
             return type;
+        }
+
+        /// <summary>
+        /// 应答中的值还原为接口声明的类型：键值数组还原为字典
+        /// </summary>
+        private static object FromWire(object value, Type type)
+        {
+            Type wire = WireType(type);
+            if (value == null || wire == type || !wire.IsArray)
+            {
+                return value;
+            }
+            System.Collections.IDictionary dictionary = (System.Collections.IDictionary)Activator.CreateInstance(type);
+            Type valueType = type.GetGenericArguments()[1];
+            foreach (object pair in (Array)value)
+            {
+                dictionary.Add(wire.GetElementType().GetField("Key").GetValue(pair), FromWire(wire.GetElementType().GetField("Value").GetValue(pair), valueType));
+            }
+            return dictionary;
         }
 
         /// <summary>

@@ -114,5 +114,17 @@ namespace CaltaFen.ROL.WebService
         {
             return Do(ctx => Provider.GetCompleteCalcInfo(ctx));
         }
+
+        [WebMethod]
+        public System.Data.DataTable GetOtherCompanyData(int taskId, string period, string dataAreaCode, int formId, string entityCode)
+        {
+            return Do(ctx => Provider.GetOtherCompanyData(ctx, taskId, period, dataAreaCode, formId, entityCode));
+        }
+
+        [WebMethod]
+        public bool GetEntityDataState(int taskId, string period, string entityId)
+        {
+            return Do(ctx => Provider.GetEntityDataState(taskId, period, entityId));
+        }
     }
 }

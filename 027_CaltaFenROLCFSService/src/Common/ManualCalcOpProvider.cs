@@ -423,5 +423,55 @@ namespace CaltaFen.ROL.CFS.Service.Common
                 DataArea = dataArea
             }, parameters.ToArray());
         }
+
+        /// <summary>
+        /// 其他单位的数据：报表 formId 的可合并表（CFS_CldTableList 中该报表的表）中，该时期其他单位以
+        /// entityCode 为对方单位的行（本方、对方单位的代码与名称，交易金额，描述）；读报表数据，受授权检查
+        /// </summary>
+        public DataTable GetOtherCompanyData(IContext context, int taskId, string period, string dataAreaCode, int formId, string entityCode)
+        {
+            DefaultDataAccessProvider.NewSimpleAccess(context);
+            DataTable data = new DataTable("OtherCompanyData");
+            foreach (string column in new[] { "SRCCOMPNAME", CfsTableFieldConst.CCT_CCCT_SRCCOMP, "DSTCOMPNAME", CfsTableFieldConst.CCT_CCCT_DSTCOMP, CfsTableFieldConst.CCT_CCCT_DESC })
+            {
+                data.Columns.Add(column, typeof(string));
+            }
+            data.Columns.Add(CfsTableFieldConst.CCT_CCCT_MONEY, typeof(decimal));
+            IEntityQuery query = DefaultDataAccessProvider.NewEntityQuery(context);
+            IDataDefinitionsManager manager = DataDefinitionsManagerFactory.NewInstance();
+            query.EntityView = manager.GetEntityViewRuntimeController().GetDefaultEntityViewByTable(manager.GetRuntimeController().QueryTableDefineByCode("DW").ID);
+            query.FilterRowByAuthority = false;
+            query.QueryVersionDate = DateTime.Now;
+            IEntityTable units = query.ExecuteQuery(context);
+            Func<string, string> name = code =>
+            {
+                IDataRow unit = code == null ? null : units.FindByEntityKey(code);
+                return unit == null ? code : unit.RowCaption;
+            };
+            List<int> tables = DaoQuery.Query("select " + CfsTableFieldConst.CTL_TD_ID + " from " + CfsTableFieldConst.CldTableListTableName + " where " +
+                CfsTableFieldConst.CTL_FM_ID + " = :form", r => DaoQuery.Int(r, CfsTableFieldConst.CTL_TD_ID), DaoQuery.Param("form", formId));
+            foreach (int tableId in tables.Distinct())
+            {
+                string table = manager.GetRuntimeController().QueryTableDefine(tableId).Code;
+                foreach (object[] row in DaoQuery.Query("select * from " + table + " where " + CfsTableFieldConst.CCT_SQ + " = :period and " + CfsTableFieldConst.CCT_CCCT_DSTCOMP +
+                    " = :dw and " + CfsTableFieldConst.CCT_DWZDM + " <> :dw order by " + CfsTableFieldConst.CCT_CCCT_ORDER, r => new object[]
+                    {
+                        DaoQuery.Str(r, CfsTableFieldConst.CCT_CCCT_SRCCOMP), DaoQuery.Str(r, CfsTableFieldConst.CCT_CCCT_DSTCOMP),
+                        DaoQuery.Str(r, CfsTableFieldConst.CCT_CCCT_DESC), (decimal)DaoQuery.Dbl(r, CfsTableFieldConst.CCT_CCCT_MONEY)
+                    }, DaoQuery.Param("period", period), DaoQuery.Param("dw", entityCode)))
+                {
+                    data.Rows.Add(name((string)row[0]), row[0], name((string)row[1]), row[1], row[2], row[3]);
+                }
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// 单位在任务该时期的数据是否已上报（053 的数据状态）
+        /// </summary>
+        public bool GetEntityDataState(int taskId, string period, string entityId)
+        {
+            return CaltaFen.ROL.DataState.DataUploadManager.Instance.EntityUploaded(taskId, period, string.Empty, entityId);
+        }
     }
 }
