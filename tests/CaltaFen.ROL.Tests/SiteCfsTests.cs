@@ -161,6 +161,89 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 029's offset-entry window (the client CttSIHandler) against the site: the system's rule
+        /// groups, their rules (none asked for an empty choice) and the rules' subject directions in
+        /// the column order the window reads (none for no rules); the subjects of the task's system in
+        /// the period (none outside it); a common entry saved, refused again under the same title, read
+        /// back with its lines and deleted (a second delete finds nothing); an offset entry forbidden
+        /// (one that does not exist is not); a record's table that is not defined; the batches of a
+        /// session that loaded nothing are empty. Loading the offset records, the companies, the
+        /// base-data states, the unit view and the other companies' data need the report data: 050's
+        /// refusal, carried back through the dictionary results as well.
+        /// </summary>
+        [Fact]
+        public void OffsetEntryWindow_KeepsCommonEntriesAndReadsRulesOnTheSite()
+        {
+            _site.ExecuteSql(
+                "DELETE FROM CFS_CldSysInfo; DELETE FROM CFS_CldRuleGroup; DELETE FROM CFS_CLDRules; DELETE FROM CFS_CldRuleDetail; DELETE FROM CFS_CommonSubItem; DELETE FROM CFS_CommonSiDetail; DELETE FROM CFS_CttSubItems;\n" +
+                "INSERT INTO CFS_CldSysInfo (Ccsi_Id, Ccsi_Title, Ccsi_Order, Tsk_Id, CCSI_FROMPERIOD, CCSI_TOPERIOD) VALUES (3, '集团合并', '1', 12, '202601', '202612');\n" +
+                "DROP TABLE IF EXISTS CFS_SUB_3;\n" +
+                "CREATE TABLE CFS_SUB_3 (Cfs_T1_Code VARCHAR2(50), Cfs_T1_Title VARCHAR2(200), Cfs_T1_Level NUMBER(10), Cfs_T1_Method NUMBER(10), Cfs_T1_Parent VARCHAR2(50), Cfs_T1_Enabled NUMBER(1), " +
+                    "Cfs_T1_Direct NUMBER(10), Cfs_T1_Endprdfield VARCHAR2(50), Cfs_T1_Fromprdfield VARCHAR2(50), Cfs_T1_Subtype NUMBER(10), Cfs_T1_EnumType NUMBER(10), Sys_Ver_Begin NUMBER(10), Sys_Ver_End NUMBER(10));\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('1122', '应收账款', 2, 0, '1', 1, 0, 'QM', 'QC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('2202', '应付账款', 2, 0, '2', 1, 1, 'QM', 'QC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_CldRuleGroup (CCRG_ID, CCSI_ID, CCRG_PARENT, CCRG_TITLE, CCRG_ORDER) VALUES (5, 3, 0, '往来抵销', '1');\n" +
+                "INSERT INTO CFS_CLDRules (Ccr_Id, Ccrg_Id, Ccr_Title, Ccr_Methed, Ccr_Isenable, Ccr_Order) VALUES (51, 5, '应收应付', 0, 1, '1');\n" +
+                "INSERT INTO CFS_CLDRules (Ccr_Id, Ccrg_Id, Ccr_Title, Ccr_Methed, Ccr_Isenable, Ccr_Order) VALUES (52, 5, '其他往来', 0, 1, '2');\n" +
+                "INSERT INTO CFS_CldRuleDetail (Ccrd_Id, Ccr_Id, Ccrd_Subcode, Ccrd_Direct, Ccrd_Order) VALUES (511, 51, '1122', 0, '1');\n" +
+                "INSERT INTO CFS_CldRuleDetail (Ccrd_Id, Ccr_Id, Ccrd_Subcode, Ccrd_Direct, Ccrd_Order) VALUES (512, 51, '2202', 1, '2');\n" +
+                "INSERT INTO CFS_CttSubItems (Ccss_Id, Ccsi_Id, Ccr_Id, Ccss_Curperiod, Ccss_Status) VALUES (7, 3, 51, '202606', 1);");
+            FieldInfo handlerProxy = typeof(CttSIHandler).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic);
+            try
+            {
+                Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
+                // the handler keeps the proxy its first use made: this test's is made against the site
+                handlerProxy.SetValue(null, Proxy.GetInstance<CaltaFen.ROL.CFS.Service.Interfaces.ICttSIHandler>());
+
+                Assert.Equal(new[] { "往来抵销" }, CttSIHandler.GetAllRuleGroups("3").Select(g => g.Title).ToArray());
+                Assert.Equal(new[] { 51, 52 }, CttSIHandler.GetRules(new List<int> { 5 }).Select(r => r.ID).ToArray());
+                DataTable directions = CttSIHandler.GetSujectRuleDirec(new List<int> { 51, 52 });
+                Assert.Equal(new[] { "1122|0|51|5", "2202|1|51|5" }, directions.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray());
+                Assert.Null(CttSIHandler.GetSujectRuleDirec(new List<int>()));
+                CttSIHandler.GetSubjects(12, "202606");
+                Assert.Equal("应付账款", CttSIHandler.SubjectInfo["2202"].SubjectName);
+                CttSIHandler.GetSubjects(12, "202701");
+                Assert.Empty(CttSIHandler.SubjectInfo);
+
+                List<CommonCldModel> lines = new List<CommonCldModel>
+                {
+                    new CommonCldModel { Cfs_T1Code = "1122", Ccct_Srccomp = "A", Ccct_Direct = DebitCreditDirection.Debit, Ccct_Cttmoney = 120.5m, Ccct_Desc = "货款" },
+                    new CommonCldModel { Cfs_T1Code = "2202", Ccct_Srccomp = "B", Ccct_Direct = DebitCreditDirection.Credit, Ccct_Cttmoney = 120.5m }
+                };
+                Assert.Equal(0, CttSIHandler.AddCommonSI(lines, "内部货款", "G", 12, "202606", "3"));
+                Assert.Equal(1, CttSIHandler.AddCommonSI(lines, "内部货款", "G", 12, "202606", "3"));
+                CommonSubItem common = CttSIHandler.GetCommonSI("G", 12, "202606").Single();
+                Assert.Equal(new[] { "A 1122 应收账款 120.5 货款", "B 2202 应付账款 120.5 " },
+                    common.commonSiDetails.Select(d => d.DWZDM + " " + d.Ccsid_Sujectcode + " " + d.Ccsid_SujectName + " " + d.Ccsid_Money.ToString("0.##") + " " + d.Ccsid_Desc).ToArray());
+                Assert.Empty(CttSIHandler.GetCommonSI("A", 12, "202606"));
+                Assert.True(CttSIHandler.DeleteCommonSI(new List<int> { common.Ccsi_Id }, "G", "202606"));
+                Assert.False(CttSIHandler.DeleteCommonSI(new List<int> { common.Ccsi_Id }, "G", "202606"));
+                Assert.Empty(CttSIHandler.GetCommonSI("G", 12, "202606"));
+                Assert.Equal("0", _site.ExecuteSql("SELECT COUNT(*) FROM CFS_CommonSiDetail;").Trim());
+
+                Assert.True(CttSIHandler.AllowCtt(new List<int> { 7 }, 0));
+                Assert.Equal("0", _site.ExecuteSql("SELECT Ccss_Status FROM CFS_CttSubItems WHERE Ccss_Id = 7;").Trim());
+                Assert.False(CttSIHandler.AllowCtt(new List<int> { 99 }, 1));
+
+                Assert.Contains("没有编号为 999 的表", Assert.Throws<SoapException>(() => CttSIHandler.GetBaseInfoFilter(new CommonCldModel { TableID = 999 }, 12)).Message);
+                Assert.Null(CttSIHandler.GetCttInfo());
+                CttSIHandler.ClearSession();
+
+                List<string> joined = new List<string> { "A", "B" };
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.QueryCttSiInfo(12, "202606", "DA", joined, "G01", 1)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.QueryNonCttInfo(12, "202606", "DA", joined, 1)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.GetCompaniesDict(12, "202606", "DA", joined, 1)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.CanModifyBaseData(12, "202606", "DA", joined)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.GetEntityInfo(new[] { "A" }, 12)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => ManualCalcServiceNew.GetOtherCompanyData(4, "A", 12, "202606", "DA")).Message);
+            }
+            finally
+            {
+                Proxy.Logout();
+            }
+        }
+
         /// <summary>The progress messages of the session's run, read as the window's timer reads them, up to the end mark.</summary>
         private static CalcRtInfo[] Progress(Func<CalcRtInfo[]> read)
         {
