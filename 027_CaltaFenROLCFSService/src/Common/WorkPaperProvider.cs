@@ -101,7 +101,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
         /// <summary>
         /// 任务主实体的键：时期实体取时期，其余取单位
         /// </summary>
-        private static NameValueSet MasterKeys(ISimpleAccess access, TaskDefine task, string period, string entityKey)
+        internal static NameValueSet MasterKeys(ISimpleAccess access, TaskDefine task, string period, string entityKey)
         {
             IEntityViewRuntimeController views = DataDefinitionsManagerFactory.NewInstance().GetEntityViewRuntimeController();
             NameValueSet keys = new NameValueSet();
