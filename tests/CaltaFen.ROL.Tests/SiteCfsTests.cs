@@ -244,6 +244,79 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 029's segment report window (the client SegmentReportHandler) against the site: the
+        /// system's segment reports with their calibers, items and version; the definition's grid
+        /// (the Base64 GridData the window's SetWebGrid reads: items across, rows down), refused for a
+        /// report that does not exist; a report saved for a unit, its current version read back, saved
+        /// again so that the first becomes the history version (an empty grid is not saved); the units
+        /// a caliber item shows within the unit's version, none for an unknown item; the subject fields
+        /// of the query window. Calculating a report, its offset details and the company ranges need
+        /// the report data: 050's refusal.
+        /// </summary>
+        [Fact]
+        public void SegmentReportWindow_SavesVersionsAndReadsDefinitionsOnTheSite()
+        {
+            _site.ExecuteSql(
+                "DELETE FROM CFS_CldSysInfo; DELETE FROM CFS_SegmentRpt; DELETE FROM CFS_SRDetail; DELETE FROM CFS_QUERYCALIBER; DELETE FROM CFS_QUERYCALIBERITEM; DELETE FROM cfs_srdata; DELETE FROM CFS_CldCompanies; DELETE FROM CFS_CldCompSolution;\n" +
+                "INSERT INTO CFS_CldSysInfo (Ccsi_Id, Ccsi_Title, Ccsi_Order, Tsk_Id, CCSI_FROMPERIOD, CCSI_TOPERIOD) VALUES (3, '集团合并', '1', 12, '202601', '202612');\n" +
+                "DROP TABLE IF EXISTS CFS_SUB_3;\n" +
+                "CREATE TABLE CFS_SUB_3 (Cfs_T1_Code VARCHAR2(50), Cfs_T1_Title VARCHAR2(200), Cfs_T1_Level NUMBER(10), Cfs_T1_Method NUMBER(10), Cfs_T1_Parent VARCHAR2(50), Cfs_T1_Enabled NUMBER(1), " +
+                    "Cfs_T1_Direct NUMBER(10), Cfs_T1_Endprdfield VARCHAR2(50), Cfs_T1_Fromprdfield VARCHAR2(50), Cfs_T1_Subtype NUMBER(10), Cfs_T1_EnumType NUMBER(10), Sys_Ver_Begin NUMBER(10), Sys_Ver_End NUMBER(10));\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('1122', '应收账款', 2, 0, '1', 1, 0, 'YSQM', 'YSQC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('2202', '应付账款', 2, 0, '2', 1, 1, 'YFQM', 'YFQC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_SegmentRpt VALUES (9, 3, '地区分部', NULL, 1, 1, '1');\n" +
+                "INSERT INTO CFS_SRDetail (CSRD_ID, CSR_ID, CSRD_SUBCODE, CSRD_TITLE, CSRD_SUBTYPE, CSRD_ORDER, CSRD_VERGUID) VALUES (91, 9, '1122', '应收账款', 0, '1', 'v1');\n" +
+                "INSERT INTO CFS_SRDetail (CSRD_ID, CSR_ID, CSRD_SUBCODE, CSRD_TITLE, CSRD_SUBTYPE, CSRD_ORDER, CSRD_VERGUID) VALUES (92, 9, '2202', '应付账款', 0, '2', 'v1');\n" +
+                "INSERT INTO CFS_QUERYCALIBER VALUES (6, 9, '地区', '1', 0);\n" +
+                "INSERT INTO CFS_QUERYCALIBERITEM VALUES (61, 6, '华东', '1', 'A,B');\n" +
+                "INSERT INTO CFS_QUERYCALIBERITEM VALUES (62, 6, '华北', '2', 'C');\n" +
+                "INSERT INTO CFS_CldCompSolution (Cccs_Id, Cccs_Title, Tsk_Id, Cccs_Fromperiod, Cccs_Toperiod) VALUES (1, '2026版', 12, '202601', '202612');\n" +
+                "INSERT INTO CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Order) VALUES (1, 1, 'G', NULL, '1');\n" +
+                "INSERT INTO CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Order) VALUES (2, 1, 'A', 'G', '2');");
+            FieldInfo handlerProxy = typeof(SegmentReportHandler).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic);
+            handlerProxy.SetValue(null, null);
+            try
+            {
+                Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
+
+                SegmentRpt report = SegmentReportHandler.GetSegmentReportList(3).Single();
+                Assert.Equal("地区分部", report.Title);
+                Assert.Equal("v1", report.VersionGuid);
+                Assert.Equal(new[] { "华东", "华北" }, report.SegmentRptQCs.Single().SegmentRptQCItems.Select(i => i.Title).ToArray());
+                Assert.Empty(SegmentReportHandler.GetSegmentReportList(4));
+                com.miletra.grid.GridData style = com.miletra.grid.GridData.base64ToGrid(SegmentReportHandler.GetGridStyle(9));
+                Assert.Equal(new[] { "华东", "华北", "应收账款", "应付账款" }, new[] { style.getCellData(1, 0), style.getCellData(2, 0), style.getCellData(0, 1), style.getCellData(0, 2) });
+                Assert.Contains("没有编号为 10 的分部报告", Assert.Throws<SoapException>(() => SegmentReportHandler.GetGridStyle(10)).Message);
+
+                Assert.False(SegmentReportHandler.IsExistSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.Null(SegmentReportHandler.GetCurrentSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.True(SegmentReportHandler.SaveSegmentReport(12, "202606", "DA", "G", 1, 9, "grid-1", 1, "v1"));
+                Assert.True(SegmentReportHandler.IsExistSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.False(SegmentReportHandler.IsExistSegmentReport(12, "202606", "DA", "A", 1, 9));
+                Assert.Equal(new[] { "grid-1", "v1" }, SegmentReportHandler.GetCurrentSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.Null(SegmentReportHandler.GetHistorySegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.True(SegmentReportHandler.SaveSegmentReport(12, "202606", "DA", "G", 1, 9, "grid-2", 2, "v1"));
+                Assert.False(SegmentReportHandler.SaveSegmentReport(12, "202606", "DA", "G", 1, 9, "", 2, "v1"));
+                Assert.Equal("grid-2", SegmentReportHandler.GetCurrentSegmentReport(12, "202606", "DA", "G", 1, 9)[0]);
+                Assert.Equal("grid-1", SegmentReportHandler.GetHistorySegmentReport(12, "202606", "DA", "G", 1, 9)[0]);
+
+                Assert.Equal(new[] { "A" }, SegmentReportHandler.GetShowCompaniesCode(12, "202606", "DA", 9, "G", 1, "6", "61", "0"));
+                Assert.Empty(SegmentReportHandler.GetShowCompaniesCode(12, "202606", "DA", 9, "G", 1, "6", "63", "0"));
+                Assert.Equal(new[] { "YSQM 应收账款" }, SegmentReportHandler.GetFieldInfo(12, "202606", false, "1122").Select(f => f.Code + " " + f.Title).ToArray());
+                SegmentReportHandler.ClearSession(9);
+
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => SegmentReportHandler.GetNewSegmentReport(12, "202606", "DA", "G", 1, 9)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => SegmentReportHandler.GetSegmentReportDetail(12, "202606", "DA", "G", 1, 9, new List<int> { 7 })).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => SegmentReportHandler.GetSegmentCompany(12, "202606", "DA", 9, "G", 1)).Message);
+            }
+            finally
+            {
+                handlerProxy.SetValue(null, null);
+                Proxy.Logout();
+            }
+        }
+
         /// <summary>The progress messages of the session's run, read as the window's timer reads them, up to the end mark.</summary>
         private static CalcRtInfo[] Progress(Func<CalcRtInfo[]> read)
         {
