@@ -24,5 +24,17 @@ namespace CaltaFen.ROL.WebService
         {
             return Do(ctx => new CaltaFen.ROL.CFS.Service.Common.WorkPaperProvider().GetInvestWorkPaperSourceData(ctx, taskId, period, dataAreaCode, subjects, compVersionId, cldComp));
         }
+
+        [WebMethod]
+        public CttSubItems[] GetSubjectWorkPaper(string subjectCode, string cldEntityCode, List<string> joinEntityCode, int taskId, string period, string dataAreaCode, int cldSysId, int compVersionId)
+        {
+            return Do(ctx => new CaltaFen.ROL.CFS.Service.Common.WorkPaperProvider().GetSubjectWorkPaper(ctx, subjectCode, cldEntityCode, joinEntityCode, taskId, period, dataAreaCode, cldSysId, compVersionId));
+        }
+
+        [WebMethod]
+        public CttSubItems[] GetSubjectWorkPaperByRuleId(int ruleId, string cldEntityCode, List<string> joinEntityCode, int taskId, string period, string dataAreaCode, int cldSysId, int compVersionId)
+        {
+            return Do(ctx => new CaltaFen.ROL.CFS.Service.Common.WorkPaperProvider().GetSubjectWorkPaperByRuleId(ctx, ruleId, cldEntityCode, joinEntityCode, taskId, period, dataAreaCode, cldSysId, compVersionId));
+        }
     }
 }

@@ -108,7 +108,8 @@ namespace CaltaFen.ROL.Tests
         /// (a version without companies has an empty tree: "no consolidation" for the plug-in).
         /// The work paper's trial balance (WorkPaperTask.GetData) travels through the proxy with its
         /// key/value members: a period without a consolidation system is refused by the site, one
-        /// with a system reaches the report data and its licence refusal.
+        /// with a system reaches the report data and its licence refusal, as do a subject's or a rule's
+        /// offset entries and the investment work paper.
         /// </summary>
         [Fact]
         public void ConsolidationClient_RunsACalculationAndReadsAWorkPaperOnTheSite()
@@ -153,6 +154,11 @@ namespace CaltaFen.ROL.Tests
                 Assert.Contains("没有关联的合并体系", Assert.Throws<SoapException>(() => new WorkPaperTask().GetData(args)).Message);
                 args.CurrentPeriod = "202606";
                 Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetData(args)).Message);
+                args.CldSystemID = "3";
+                args.MainCompInfo = args.CldCompInfo;
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetSubjectWorkPaper("1122", "G", new List<string> { "A" }, args)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetSubjectWorkPaperByRuleId(51, "G", new List<string> { "A" }, args)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetInvestWorkPaperItems(args)).Message);
             }
             finally
             {

@@ -38,6 +38,29 @@ namespace CaltaFen.ROL.CFS.Service.Common
             return GetData(context, taskId, period, companies, subjects ?? new List<string>());
         }
 
+        /// <summary>
+        /// 合并单位与参与合并单位该时期含有该科目明细的抵销分录
+        /// </summary>
+        public CttSubItems[] GetSubjectWorkPaper(IContext context, string subjectCode, string cldEntityCode, List<string> joinEntityCode, int taskId, string period, string dataAreaCode, int cldSysId, int compVersionId)
+        {
+            return Entries(context, cldEntityCode, joinEntityCode, taskId, period, dataAreaCode, compVersionId).Where(i => i.SIInfo.Any(m => m.Cfs_T1Code == subjectCode)).ToArray();
+        }
+
+        /// <summary>
+        /// 合并单位与参与合并单位该时期按该规则生成的抵销分录
+        /// </summary>
+        public CttSubItems[] GetSubjectWorkPaperByRuleId(IContext context, int ruleId, string cldEntityCode, List<string> joinEntityCode, int taskId, string period, string dataAreaCode, int cldSysId, int compVersionId)
+        {
+            return Entries(context, cldEntityCode, joinEntityCode, taskId, period, dataAreaCode, compVersionId).Where(i => i.Ccr_Id == ruleId).ToArray();
+        }
+
+        private static List<CttSubItems> Entries(IContext context, string cldEntityCode, List<string> joinEntityCode, int taskId, string period, string dataAreaCode, int compVersionId)
+        {
+            List<string> companies = new List<string> { cldEntityCode };
+            companies.AddRange((joinEntityCode ?? new List<string>()).Where(c => c != cldEntityCode));
+            return new CttSIManager().GetCttRecordInfo(context, taskId, period, dataAreaCode, companies, null, compVersionId);
+        }
+
         private static WorkPaperData GetData(IContext context, int taskId, string period, List<string> companies, List<string> subjectCodes)
         {
             CldSystem system = new CldSystemManager().GetCldSystemByTaskAndPeriod(taskId, period);

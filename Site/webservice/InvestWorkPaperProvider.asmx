@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="CaltaFen.ROL.WebService.InvestWorkPaperProvider" %>
