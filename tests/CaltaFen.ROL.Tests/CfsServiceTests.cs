@@ -46,9 +46,9 @@ namespace CaltaFen.ROL.Tests
             RolContextTests.EnsureStarted();
             PartsRound13DTests.InSqliteSession(ctx =>
             {
-                foreach (string statement in SchemaSection(25))
+                foreach (string statement in SchemaSection(25).Where(s => !s.StartsWith("CREATE SEQUENCE")))
                 {
-                    // (SQLite numbers a primary key itself, and knows no AUTO_INCREMENT)
+                    // (SQLite numbers a primary key itself, and knows no AUTO_INCREMENT nor sequences)
                     ctx.Dao.ExecuteNonQuery(Regex.Replace(statement, "^CREATE TABLE", "create\ntable").Replace(" AUTO_INCREMENT", string.Empty));
                 }
                 work(ctx);

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading.Tasks;
 using CaltaFen.ROL.CFS.Service.Entities;
+using CaltaFen.ROL.CFS.Service.Interfaces;
 using CaltaFen.ROL.Client.CFS.Task.Task;
 using CaltaFen.ROL.Communicate;
 using Xunit;
@@ -21,6 +23,19 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public async Task AManualOffsetMovesTheChosenRecordsIntoTheServersEntry()
         {
+            // the handler's first use (its static constructor) makes its proxy and asks the option: when no other test
+            // made that first use, it is made here against a listener of its own
+            string firstPrefix = "http://127.0.0.1:" + ClientCfsTests.FreePort() + "/first/";
+            HttpListener first = new HttpListener();
+            first.Prefixes.Add(firstPrefix);
+            first.Start();
+            ClientCfsTests.Serve(first,
+                "<NewLoginResponse xmlns=\"http://tempuri.org/\"><NewLoginResult><HasErr>false</HasErr></NewLoginResult></NewLoginResponse>",
+                "<IsSetPermillageResponse xmlns=\"http://tempuri.org/\"><IsSetPermillageResult>false</IsSetPermillageResult></IsSetPermillageResponse>");
+            Assert.True(Proxy.Login("alice", "5EBE2294", firstPrefix).Result);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CttSIHandler).TypeHandle);
+            first.Stop();
+
             string prefix = "http://127.0.0.1:" + ClientCfsTests.FreePort() + "/rol/";
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(prefix);
@@ -32,6 +47,9 @@ namespace CaltaFen.ROL.Tests
                     "<IsSetPermillageResponse xmlns=\"http://tempuri.org/\"><IsSetPermillageResult>true</IsSetPermillageResult></IsSetPermillageResponse>",
                     "<ManualCttResponse xmlns=\"http://tempuri.org/\"><ManualCttResult><Ccss_Id>42</Ccss_Id><Ccss_Cttmoney>100</Ccss_Cttmoney></ManualCttResult></ManualCttResponse>");
                 Assert.True(Proxy.Login("alice", "5EBE2294", prefix).Result);
+                // the handler keeps the proxy its first use made: this test's is made against the listener
+                typeof(CttSIHandler).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Proxy.GetInstance<ICttSIHandler>());
+                CttSIHandler.SetPermillage();
 
                 CttSIHandler.CttSIList = new List<CttSubItems>();
                 CttSIHandler.NonCttRecordList = new List<CommonCldModel> { Record(1, "5"), Record(1, "6"), Record(2, "5") };

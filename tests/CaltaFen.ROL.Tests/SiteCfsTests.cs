@@ -196,6 +196,8 @@ namespace CaltaFen.ROL.Tests
                 "INSERT INTO CFS_CldRuleDetail (Ccrd_Id, Ccr_Id, Ccrd_Subcode, Ccrd_Direct, Ccrd_Order) VALUES (512, 51, '2202', 1, '2');\n" +
                 "INSERT INTO CFS_CttSubItems (Ccss_Id, Ccsi_Id, Ccr_Id, Ccss_Curperiod, Ccss_Status) VALUES (7, 3, 51, '202606', 1);");
             FieldInfo handlerProxy = typeof(CttSIHandler).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic);
+            FieldInfo calcProxy = typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic);
+            calcProxy.SetValue(null, null);
             try
             {
                 Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
@@ -246,6 +248,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
+                calcProxy.SetValue(null, null);
                 Proxy.Logout();
             }
         }
