@@ -269,8 +269,16 @@ namespace CaltaFen.ROL.CFS.Service.Common
         public CttSubItems ManualCtt(IContext context, CttSubItems cttSubItems, int taskId, string dataAreaCode, string dwzdm, string period)
         {
             DefaultDataAccessProvider.NewSimpleAccess(context);
+            return SaveEntry(cttSubItems, period, ProduceType.manual);
+        }
+
+        /// <summary>
+        /// 记下一条抵销分录（编号取自序列 seq_CFS_CTTSUBITEMS），其明细标为已抵销并指向它
+        /// </summary>
+        internal CttSubItems SaveEntry(CttSubItems cttSubItems, string period, ProduceType mode)
+        {
             cttSubItems.Ccss_Id = CFSTableProvider.GetSeqValueForNext(DaoQuery.Dao, CfsTableType.CttSubItems);
-            cttSubItems.Ccss_Mode = ProduceType.manual;
+            cttSubItems.Ccss_Mode = mode;
             cttSubItems.Ccss_Curperiod = period;
             cttSubItems.Ccss_Ctttime = DateTime.Now;
             cttSubItems.Ccss_Modifytime = cttSubItems.Ccss_Ctttime;
@@ -290,7 +298,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
                 record.Ccss_Id = cttSubItems.Ccss_Id;
                 record.Ccct_Cttstatus = CttStatus.Ctted;
                 record.Ccct_Cttmoney = record.Ccct_Money;
-                record.Ccct_Mode = ProduceType.manual;
+                record.Ccct_Mode = mode;
                 UpdateRecord(record);
             }
             return cttSubItems;
@@ -302,6 +310,12 @@ namespace CaltaFen.ROL.CFS.Service.Common
         public bool DeleteCttSI(IContext context, List<CttSubItems> cttSubItemses, int taskId, string dataAreaCode, string dwzdm, string period)
         {
             DefaultDataAccessProvider.NewSimpleAccess(context);
+            DeleteEntries(cttSubItemses);
+            return true;
+        }
+
+        internal void DeleteEntries(List<CttSubItems> cttSubItemses)
+        {
             foreach (CttSubItems item in cttSubItemses ?? new List<CttSubItems>())
             {
                 foreach (CommonCldModel record in item.SIInfo ?? new List<CommonCldModel>())
@@ -313,7 +327,6 @@ namespace CaltaFen.ROL.CFS.Service.Common
                 }
                 DaoQuery.Execute("delete from " + CfsTableFieldConst.CttSubItemsTableName + " where " + CfsTableFieldConst.CSI_CCSS_ID + " = :id", DaoQuery.Param("id", item.Ccss_Id));
             }
-            return true;
         }
 
         /// <summary>
