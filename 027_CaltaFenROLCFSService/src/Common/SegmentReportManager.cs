@@ -80,12 +80,12 @@ namespace CaltaFen.ROL.CFS.Service.Common
                     SubType = DaoQuery.Int(r, CfsTableFieldConst.SRD_CSRD_SUBTYPE),
                     Formula = DaoQuery.Str(r, CfsTableFieldConst.SRD_CSRD_FORMULA),
                     Order = DaoQuery.Str(r, CfsTableFieldConst.SRD_CSRD_ORDER),
-                    CellStyle = r[CfsTableFieldConst.SRD_CSRD_CELLSTYLE] as byte[],
-                    FinalField = DaoQuery.Str(r, CfsTableFieldConst.SRD_CSRD_VERGUID)
+                    CellStyle = r[CfsTableFieldConst.SRD_CSRD_CELLSTYLE] as byte[]
                 }, DaoQuery.Param("id", report.Id));
             // 行的版本即分部报告的版本
-            report.VersionGuid = report.SegmentRptDetails.Select(d => d.FinalField).FirstOrDefault(g => !string.IsNullOrEmpty(g));
-            report.SegmentRptDetails.ForEach(d => d.FinalField = null);
+            object version = DaoQuery.Scalar("select max(" + CfsTableFieldConst.SRD_CSRD_VERGUID + ") from " + CfsTableFieldConst.SegmentRptDetailTableName + " where " +
+                CfsTableFieldConst.SRD_CSR_ID + " = :id", DaoQuery.Param("id", report.Id));
+            report.VersionGuid = version == null || version is DBNull ? null : version.ToString();
             report.SegmentRptQCs = DaoQuery.Query("select * from " + CfsTableFieldConst.QueryCaliberTableName + " where QC_SR_ID = :id order by QC_ORDER", r => new SegmentRptQC
             {
                 Id = DaoQuery.Int(r, "QC_ID"),
