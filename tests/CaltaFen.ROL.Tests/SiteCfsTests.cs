@@ -176,7 +176,8 @@ namespace CaltaFen.ROL.Tests
         /// (one that does not exist is not); a record's table that is not defined; the batches of a
         /// session that loaded nothing are empty. Loading the offset records, the companies, the
         /// base-data states, the unit view and the other companies' data need the report data: 050's
-        /// refusal, carried back through the dictionary results as well.
+        /// refusal, carried back through the dictionary results as well. The data-entry plug-in's
+        /// question whether a unit's data is uploaded is answered from the data states.
         /// </summary>
         [Fact]
         public void OffsetEntryWindow_KeepsCommonEntriesAndReadsRulesOnTheSite()
@@ -245,6 +246,9 @@ namespace CaltaFen.ROL.Tests
                 Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.CanModifyBaseData(12, "202606", "DA", joined)).Message);
                 Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.GetEntityInfo(new[] { "A" }, 12)).Message);
                 Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => ManualCalcServiceNew.GetOtherCompanyData(4, "A", 12, "202606", "DA")).Message);
+                _site.ExecuteSql("DELETE FROM SYS_DATASTATE; INSERT INTO SYS_DATASTATE VALUES (12, '202606', '0', 'B', 0, 2);");
+                Assert.False(ManualCalcServiceNew.GetEntityDataState(12, "202606", "A"));
+                Assert.True(ManualCalcServiceNew.GetEntityDataState(12, "202606", "B"));
             }
             finally
             {

@@ -2,6 +2,8 @@ using System;
 
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.StaticNames;
+// registered for the data states' upload-flow judgement (UploadFlowJudgeOptionManager)
+[assembly: CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgeOptionRegistor(CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgerLevel.SystemParameterLevel, typeof(CaltaFen.ROL.DataState.UploadFlowJudger.SystemParameterJudger))]
 
 namespace CaltaFen.ROL.DataState.UploadFlowJudger
 {
