@@ -1245,3 +1245,21 @@ CREATE TABLE SYS_PLANTASK (
   PT_CYCLETYPESETINFO VARCHAR2(1000) NOT NULL, PT_ISUSE NUMBER(10) NOT NULL, PT_ISRETRY NUMBER(10) NOT NULL,
   PT_RETRYCOUNT NUMBER(10) NOT NULL, PT_RETRYTIME NUMBER(10) NOT NULL, PT_ISDELAYABORT NUMBER(10), PT_DELAYTIME NUMBER(10));
 CREATE SEQUENCE SEQ_PLANTASKDEFINE START WITH 1;
+-- issue 24 (relationship, packages): the data links' enum filter by authority and enum item filter
+-- source link, which 055's DataLinkDAO reads and writes, on the design-time and runtime link tables.
+ALTER TABLE DES_SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
+ALTER TABLE SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
+-- the design-time tasks' period durations (055 ParamTableProvider's CreateTaskPeriodDurationTable, design side),
+-- which the design-time view controller reads with the tasks
+CREATE TABLE DES_SYS_TASKPERIODDURATION (
+  TASK_ID NUMBER(10) NOT NULL,
+  PERIOD_CODE VARCHAR2(20) NOT NULL,
+  START_DATE TIMESTAMP,
+  END_DATE TIMESTAMP,
+  WRITE_TYPE NUMBER(10),
+  WRITE_START_DATE TIMESTAMP,
+  WRITE_END_DATE TIMESTAMP,
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (TASK_ID, PERIOD_CODE)
+);
