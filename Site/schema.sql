@@ -875,6 +875,15 @@ CREATE TABLE SYS_DATAAREA (
   UPDATETIME DATE,
   PRIMARY KEY (DA_ID)
 );
+-- (the data area split's schemes: 055 SplitSchemeDao, design-time table as its runtime controller reads it: SplitFormOption)
+CREATE TABLE DES_SYS_SPLITSCHEME (
+  SSE_ID NUMBER(10) NOT NULL,
+  SSE_TITLE VARCHAR2(100) NOT NULL,
+  SSE_OPTIONS CLOB NOT NULL,
+  SSE_TASK NUMBER(10) NOT NULL,
+  PRIMARY KEY (SSE_ID)
+);
+CREATE SEQUENCE SEQ_SYS_SPLITSCHEME START WITH 1;
 -- issue 24: the business and common services' jobs beside issue 23's definitions: the parameter
 -- check's log (067 CheckLogDAO, named by CheckLogTableFieldConst), business config (055
 -- BusinessConfigDAO), the dictionary sync queue that saving a dictionary's data fills (055

@@ -604,9 +604,9 @@ namespace CaltaFen.ROL.Definitions {
         SYS_RETRIEVEPWS = pt_Retrievepws,
         SYS_TASKLINK = pt_TaskLink,
         /// <summary>
-        /// T01 param splitscheme: the value serves.GetTableName and serves.InsertScheme use.
+        /// T01 param splitscheme: SplitSchemeDao's name for the split scheme table (SplitScheme).
         /// </summary>
-        T01_PARAM_SPLITSCHEME = 138,
+        T01_PARAM_SPLITSCHEME = pt_SplitScheme,
         /// <summary>
         /// T org formula: the value FormulaControllerDesignImpl.CreateFormulaDefine uses.
         /// </summary>

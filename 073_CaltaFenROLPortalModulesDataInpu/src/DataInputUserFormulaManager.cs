@@ -8,6 +8,8 @@ using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 
 
+[assembly: UserFormulaManager(UserFormulaManageConsts.DataInputFilterAppName, typeof(CaltaFen.ROL.Portal.Modules.DataInput.Plugin.DataInputUserFormulaManager))]
+
 namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
 {
     /// <summary>

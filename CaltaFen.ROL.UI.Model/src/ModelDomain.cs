@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.UI.Model
     {
         private readonly List<IDomainModel> _models = new List<IDomainModel>();
         private readonly List<KeyValuePair<Type, Delegate>> _listeners = new List<KeyValuePair<Type, Delegate>>();
-        private readonly Dictionary<String, Object> _userState = new Dictionary<String, Object>();
+        private Dictionary<String, dynamic> _userState = new Dictionary<String, dynamic>();
 
         /// <summary>构造域</summary>
         /// <param name="id">域号</param>
@@ -30,9 +30,16 @@ namespace CaltaFen.ROL.UI.Model
         public String AfterScript { get; set; }
 
         /// <summary>随域保存的状态数据。</summary>
-        public Dictionary<String, Object> UserState
+        public Dictionary<String, dynamic> UserState
         {
             get { return _userState; }
+        }
+
+        /// <summary>以 state 为随域保存的状态数据（ModelUserControl 给的，会话中按域号保存的）。</summary>
+        public void UseState(Dictionary<String, dynamic> state)
+        {
+            if (state == null) throw new ArgumentNullException("state");
+            _userState = state;
         }
 
         /// <summary>按实例名取域中的模型，没有时为 null。</summary>

@@ -33,6 +33,7 @@ namespace CaltaFen.ROL.UI.Model
                     {
                         _domain = new ModelDomain(ID ?? GetType().Name);
                         if (context != null) context.Items[DomainKey] = _domain;
+                        KeepState(_domain, _domain.Id);
                     }
                 }
                 return _domain;
@@ -102,12 +103,43 @@ namespace CaltaFen.ROL.UI.Model
                 models.Add(Domain[i]);
                 before[Domain[i]] = ModelScript.Values(Domain[i]);
             }
-            model.Command();
+            Run(model, form[ModelScript.CommandField]);
             var response = Page.Response;
             response.Clear();
             response.ContentType = "application/json";
             response.Write(ModelScript.Answer(models, before, Domain));
             response.End();
+        }
+
+        /// <summary>
+        /// The command goes to the model's Command; a model that leaves Command to its base takes its
+        /// commands as calls of its interface's methods of that name (069 UserFormulaManage's Save,
+        /// Edit and Select of IUserFormulaManageModel, a list's ISelect.Select).
+        /// </summary>
+        private static void Run(Common.Model model, String command)
+        {
+            var type = model.GetType();
+            if (type.GetMethod("Command", Type.EmptyTypes).DeclaringType.Namespace.StartsWith("CaltaFen.ROL.UI.Model")
+                && !String.IsNullOrEmpty(command))
+            {
+                foreach (var face in type.GetInterfaces())
+                {
+                    var method = face.GetMethod(command, Type.EmptyTypes);
+                    if (method != null)
+                    {
+                        try
+                        {
+                            method.Invoke(model, null);
+                        }
+                        catch (System.Reflection.TargetInvocationException ex)
+                        {
+                            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                        }
+                        return;
+                    }
+                }
+            }
+            model.Command();
         }
 
         /// <summary>在页面上定义本控件的模型，并（每个域一次）执行域的脚本。</summary>
@@ -161,6 +193,10 @@ namespace CaltaFen.ROL.UI.Model
         {
             base.OnLoad(e);
             // A module's Page_Load names the model of its ModelType (069 FieldMapping, MappingTable).
+            // A window opened on another's domain (069 FormulaBuildCtrl's ShareDomain, also handed to its
+            // parts as DomainId) shares that domain's state: what its opener left there.
+            var shared = Setting("DomainId") ?? Setting("ShareDomain");
+            if (!String.IsNullOrEmpty(shared)) KeepState(Domain, shared);
             var modelName = Setting("ModelName");
             var modelType = Setting("ModelType");
             foreach (var model in _models)
@@ -171,8 +207,44 @@ namespace CaltaFen.ROL.UI.Model
                     model.Name = modelName;
                 }
                 model.IsPostBack = PostBack;
+                if (!PostBack) GiveSettings(model);
                 model.OnLoad(Context);
             }
+        }
+
+        /// <summary>
+        /// The values the page hands its models before their first load, as the page's script gives
+        /// them (069 UserFormulaManage's AppName, TaskId, Key; SortSetting's InputValue, FormId...):
+        /// the control's own properties, set in its Page_Load, of the provider's names and types.
+        /// </summary>
+        private void GiveSettings(Common.Model model)
+        {
+            var provider = model.Provider;
+            if (provider == null) return;
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            for (var type = GetType(); type != null && type != typeof(ModelUserControl); type = type.BaseType)
+            {
+                foreach (var setting in type.GetProperties(flags))
+                {
+                    var target = provider.GetType().GetProperty(setting.Name);
+                    if (target == null || target.GetSetMethod() == null || setting.GetGetMethod(true) == null
+                        || !target.PropertyType.IsAssignableFrom(setting.PropertyType)) continue;
+                    var value = setting.GetValue(this, null);
+                    if (value != null) target.SetValue(provider, value, null);
+                }
+            }
+        }
+
+        /// <summary>域的状态数据随会话保存，按域号 id：同一会话中以这个域号打开的窗口看到它。</summary>
+        private void KeepState(ModelDomain domain, String id)
+        {
+            var session = Context == null ? null : Context.Session;
+            if (session == null) return;
+            String key = DomainKey + ":" + id;
+            var state = session[key] as Dictionary<String, Object>;
+            if (state == null) session[key] = state = new Dictionary<String, Object>();
+            domain.UseState(state);
         }
 
         /// <summary>控件自己的字符串属性 name（模块在 Page_Load 中设定的 ModelName、ModelType），没有时为 null。</summary>

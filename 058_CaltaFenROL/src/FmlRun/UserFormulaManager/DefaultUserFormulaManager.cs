@@ -9,6 +9,8 @@ using CaltaFen.ROL.UI2.DefaultBinding;
 using CaltaFen.Nep.Extensions;
 using CaltaFen.ROL.UI2;
 
+[assembly: UserFormulaManager(UserFormulaManageConsts.DefaultAppName, typeof(CaltaFen.ROL.FmlRun.UserFormulaManager.DefaultUserFormulaManager))]
+
 namespace CaltaFen.ROL.FmlRun.UserFormulaManager
 {
     /// <summary>
