@@ -111,6 +111,15 @@ namespace CaltaFen.ROL.UI.Model
             response.End();
         }
 
+        private static void Give(Object provider, String name, Type type, Object value)
+        {
+            var target = provider.GetType().GetProperty(name);
+            if (target != null && target.GetSetMethod() != null && target.PropertyType.IsAssignableFrom(type) && value != null)
+            {
+                target.SetValue(provider, value, null);
+            }
+        }
+
         /// <summary>
         /// The command goes to the model's Command; a model that leaves Command to its base takes its
         /// commands as calls of its interface's methods of that name (069 UserFormulaManage's Save,
@@ -208,6 +217,9 @@ namespace CaltaFen.ROL.UI.Model
                 }
                 model.IsPostBack = PostBack;
                 if (!PostBack) GiveSettings(model);
+            }
+            foreach (var model in _models)
+            {
                 model.OnLoad(Context);
             }
         }
@@ -215,7 +227,7 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>
         /// The values the page hands its models before their first load, as the page's script gives
         /// them (069 UserFormulaManage's AppName, TaskId, Key; SortSetting's InputValue, FormId...):
-        /// the control's own properties, set in its Page_Load, of the provider's names and types.
+        /// the control's own properties or fields, set in its Page_Load, of the provider's names and types.
         /// </summary>
         private void GiveSettings(Common.Model model)
         {
@@ -227,11 +239,12 @@ namespace CaltaFen.ROL.UI.Model
             {
                 foreach (var setting in type.GetProperties(flags))
                 {
-                    var target = provider.GetType().GetProperty(setting.Name);
-                    if (target == null || target.GetSetMethod() == null || setting.GetGetMethod(true) == null
-                        || !target.PropertyType.IsAssignableFrom(setting.PropertyType)) continue;
-                    var value = setting.GetValue(this, null);
-                    if (value != null) target.SetValue(provider, value, null);
+                    if (setting.GetGetMethod(true) != null) Give(provider, setting.Name, setting.PropertyType, setting.GetValue(this, null));
+                }
+                // or its fields (069 CompareDataVerSelect's TaskId, DataAreaCode, MasterKeys)
+                foreach (var setting in type.GetFields(flags))
+                {
+                    Give(provider, setting.Name, setting.FieldType, setting.GetValue(this));
                 }
             }
         }
