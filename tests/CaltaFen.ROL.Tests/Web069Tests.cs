@@ -146,25 +146,155 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("FormulaMappingModel", Get("Modules/Common/Mapping/FormulaMapping/FormulaMapping_UserControl.axd"));
         }
 
+        /// <summary>
+        /// The split option window (SplitFormOption) lists the task's split schemes from the scheme
+        /// table (055 SplitSchemeDao, under its ParamTableType name T01_PARAM_SPLITSCHEME), after its
+        /// placeholder; without a chosen task it lists those of task 0.
+        /// </summary>
+        [Fact]
+        public void SplitOptionWindowListsTheTasksSplitSchemes()
+        {
+            _site.ExecuteSql("INSERT INTO DES_SYS_SPLITSCHEME (SSE_ID, SSE_TITLE, SSE_OPTIONS, SSE_TASK) VALUES (7, '按地区分离', '{}', 0), (8, '其他任务', '{}', 900);");
+            try
+            {
+                string page = Get("Modules/Common/DataAreaMergerSplit/SplitFormOption_UserControl.axd");
+                Assert.Contains("$.m.define(\"SplitOptionScheme\",{provider:{\"Items\":[{\"Name\":\"0\",\"Html\":\"选择分离方案\",\"Tag\":null,\"ToolTip\":null},{\"Name\":\"7\",\"Html\":\"按地区分离\"", page);
+                Assert.DoesNotContain("其他任务", page);
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM DES_SYS_SPLITSCHEME;");
+            }
+        }
+
+        /// <summary>
+        /// The sort setting (SortSetting): the sort string of its address ("key+;key-") reaches its form
+        /// model; moving a row up keeps the new order in the user's profile for the form and region;
+        /// without a form and region the command changes and keeps nothing.
+        /// </summary>
+        [Fact]
+        public void SortSettingMoveIsKeptInTheUsersProfile()
+        {
+            const string page = "Modules/Common/SortFieldSetting/SortSetting_UserControl.axd?TaskId=900&FormId=3&RegionId=4&InputValue=A%2B;B-";
+            Assert.Contains("\"InputValue\":\"A+;B-\",\"FormId\":3,\"RegionId\":4,\"FieldType\":\"\",\"TaskId\":900,\"UseUserState\":false,\"SortField\":{\"A\":1,\"B\":2}", Get(page));
+            try
+            {
+                JObject none = Command(page, "SortSettingFrm", "MoveUpRow", new JObject { ["InputValue"] = "A+;B-", ["TaskId"] = 900 }, "B");
+                Assert.Null(none["models"]["SortSettingFrm"]);
+                Assert.Equal("", _site.ExecuteSql("SELECT CONTENT FROM SYS_PROFILE WHERE SECTION = 'SortSet_4_3_DataInupt';"));
+
+                JObject moved = Command(page, "SortSettingFrm", "MoveUpRow", new JObject { ["InputValue"] = "A+;B-", ["FormId"] = 3, ["RegionId"] = 4, ["TaskId"] = 900 }, "B");
+                Assert.Equal("B-;A+", (string)moved["models"]["SortSettingFrm"]["InputValue"]);
+                Assert.Equal("B-;A+\n", _site.ExecuteSql("SELECT CONTENT FROM SYS_PROFILE WHERE USERID = 1 AND SECTION = 'SortSet_4_3_DataInupt';"));
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE SECTION = 'SortSet_4_3_DataInupt';");
+            }
+        }
+
+        /// <summary>
+        /// The user formulas (UserFormulaManage, the default formula manager of its AppName): Save keeps
+        /// the rows with a formula, once each, in the user's profile. Edit opens the formula builder
+        /// (FormulaBuildCtrl) on its domain, which shows the row's task; the builder's check of a formula
+        /// asks the report data access (licence refusal), a formula of an unknown type is refused, and
+        /// OK closes the builder and clears what its opener handed it (opened again it has none).
+        /// </summary>
+        [Fact]
+        public void UserFormulasAreSavedAndTheBuilderOpensOnTheirDomain()
+        {
+            const string page = "Modules/Common/UserFormulaManager/UserFormulaManage_UserControl.axd?TaskId=900&Key=900";
+            var session = new CookieContainer();
+            Assert.Contains("\"TaskId\":900,\"Key\":\"900\",\"TableIds\":null,\"AppName\":\"Default\",\"SetItems\":[]", Get(page, session));
+            var values = new JObject { ["AppName"] = "Default", ["TaskId"] = 900, ["Key"] = "900", ["Index"] = 0 };
+            try
+            {
+                values["GetItems"] = JArray.Parse("[{'Name':'收入','Formula':'A1+B1'},{'Name':'重复','Formula':'A1+B1'},{'Name':'空','Formula':''}]");
+                JObject saved = Command(page, "UserFormulaManageModel", "Save", values, "", session);
+                Assert.Equal("保存成功！", (string)saved["models"]["UserFormulaManageModel"]["AlertMessage"]);
+                Assert.Equal("[{\"Name\":\"收入\",\"Formula\":\"A1+B1\"}]", saved["models"]["UserFormulaManageModel"]["SetItems"].ToString(Newtonsoft.Json.Formatting.None));
+                Assert.Equal("1\n", _site.ExecuteSql("SELECT COUNT(*) FROM SYS_PROFILE WHERE USERID = 1 AND SECTION = 'userformula900';"));
+
+                values["GetItems"] = JArray.Parse("[{'Name':'收入','Formula':'A1+B1'}]");
+                string script = (string)Command(page, "UserFormulaManageModel", "Edit", values, "", session)["script"];
+                string builder = System.Text.RegularExpressions.Regex.Match(script, "/(Modules/Common/FormulaBuild/FormulaBuildCtrl.ascx\\?ShareDomain=[^\"]+)").Groups[1].Value;
+                Assert.NotEqual("", builder);
+                Assert.Contains("\"identifyFlag\":\"userformulamanage_formulacreate\",\"taskId\":900", Get(builder, session));
+
+                var refused = Assert.Throws<InvalidOperationException>(() => Command(builder, "FormulaBuildWebForm", "OnOK",
+                    new JObject { ["cbVerifyRight"] = true, ["CurrentFormulaExpr"] = "A1+B1", ["GetCurrentExprType"] = "14" }, "", session));
+                Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+                var formula = new JObject { ["CurrentFormulaExpr"] = "A1+B1", ["GetCurrentExprType"] = "14", ["CurrentGroupExprType"] = 200,
+                    ["FormulaExprArray"] = new JArray("A1+B1"), ["CurrentFmlIndex"] = 0, ["identifyFlag"] = "userformulamanage_formulacreate" };
+                Assert.Equal("公式类型错误", (string)Command(builder, "FormulaBuildWebForm", "OnOK", formula, "", session)["models"]["FormulaBuildWebForm"]["alertWarning"]);
+                formula["CurrentGroupExprType"] = 14;
+                Assert.True((bool)Command(builder, "FormulaBuildWebForm", "OnOK", formula, "", session)["models"]["FormulaBuildWebForm"]["CloseFormulaWindow"]);
+                // what the opener handed over is gone: the builder opened again has no parameters
+                Assert.Contains("FormulaInputParam", Assert.Throws<InvalidOperationException>(() => Get(builder, session)).Message);
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE SECTION = 'userformula900';");
+            }
+        }
+
+        /// <summary>
+        /// The target data area (TargetDataArea) opens with the data areas the user may write (none
+        /// defined here); starting the merge asks the data merge service, which is report data access.
+        /// </summary>
+        [Fact]
+        public void TargetDataAreaStartReachesTheLicenceRefusal()
+        {
+            const string page = "Modules/Common/DataAreaMergerSplit/TargetDataArea_UserControl.axd?Title=%E5%90%88%E5%B9%B6";
+            Assert.Contains("\"DataAreaOptions\":\"\"", Get(page));
+            var refused = Assert.Throws<InvalidOperationException>(() => Command(page, "TargetDataAreaMModel", "StartProcess", new JObject { ["IsCreateNew"] = true }, "新分区"));
+            Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+        }
+
+        /// <summary>
+        /// The data version choice (CompareDataVerSelect) takes the task and unit keys its caller puts in
+        /// the address; the unit's key field of the task is report data access (licence refusal).
+        /// </summary>
+        [Fact]
+        public void DataVersionChoiceTakesItsCallersTaskAndReachesTheLicenceRefusal()
+        {
+            string keys = Convert.ToBase64String(Encoding.UTF8.GetBytes("DWDM=\"U1\""));
+            var refused = Assert.Throws<InvalidOperationException>(() => Get("Modules/Common/DataMultiVer/CompareDataVerSelect_UserControl.axd?TaskId=900&MasterKeys=" + keys));
+            Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+        }
+
         /// <summary>A model's command as the page script posts it; the answer's JSON.</summary>
-        private JObject Command(string path, string model, string command, JObject provider, string args = "")
+        private JObject Command(string path, string model, string command, JObject provider, string args = "", CookieContainer session = null)
         {
             return JObject.Parse(Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + path,
                 new System.Collections.Specialized.NameValueCollection
                 {
                     { "__MODEL", model }, { "__COMMAND", command }, { "__ARGS", args }, { "__PROVIDER", provider.ToString() }
-                }))));
+                }), session)));
         }
 
-        private string Get(string path)
+        private string Get(string path, CookieContainer session = null)
         {
-            return Call(client => client.DownloadString(_site.Url + path));
+            return Call(client => client.DownloadString(_site.Url + path), session);
+        }
+
+        /// <summary>A client that keeps the session's cookies (a window's requests, and the windows it opens).</summary>
+        private sealed class SessionClient : WebClient
+        {
+            public CookieContainer Cookies;
+
+            protected override WebRequest GetWebRequest(Uri address)
+            {
+                var request = base.GetWebRequest(address);
+                if (Cookies != null && request is HttpWebRequest http) http.CookieContainer = Cookies;
+                return request;
+            }
         }
 
         /// <summary>A request signed in as the client's windows sign in; a server error fails with its page.</summary>
-        private static T Call<T>(Func<WebClient, T> request)
+        private static T Call<T>(Func<WebClient, T> request, CookieContainer session = null)
         {
-            using (var client = new WebClient { Encoding = Encoding.UTF8 })
+            using (var client = new SessionClient { Encoding = Encoding.UTF8, Cookies = session })
             {
                 string hash = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5");
                 client.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:" + hash));
