@@ -120,7 +120,8 @@
             try { opt = (new Function('return ' + ($(this).attr('opt') || '{}') + ';'))(); } catch (e) { report('opt', e); }
             var options = opt.options || {};
             var model = $.m(options.ModelName || this.id);
-            model.entry = $(this).attr('entry');
+            /* the element: the models' scripts look inside it ($('.x', this.entry)) */
+            model.entry = this;
             model.options = options;
             model.elements.push(this);
             $(this).on('click', '[command]', function (event) {

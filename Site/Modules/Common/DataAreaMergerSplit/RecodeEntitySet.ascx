@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.RecodeEntitySet" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<script type="text/javascript" src="<%= BaseJsUrl %>/DataAreaMergerSplit.js"></script>
 <rol:WebFormControl ID="RecodeEntity" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit.RecodeEntitySet+RecodeEntityModel, CaltaFen.ROL">
   <label><input type="checkbox" name="GroupStyle" /> GroupStyle</label>
   <label>TxtPage <input type="text" name="TxtPage" /></label>

@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.CompareDataVerSelect" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<script type="text/javascript" src="<%= BaseJsUrl %>DataMultiVer.js"></script>
 <rol:WebDataSetControl ID="wdsDataVersionList" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.CompareDataVerSelect+DataVersionListDSModel, CaltaFen.ROL" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'CompareDataVerSelectModel',ModelType:'CaltaFen.ROL.Portal.Modules.Common.DataMultiVer.CompareDataVerSelect+CompareDataVerSelectModel, CaltaFen.ROL'}}">
   <label>EntityName <input type="text" name="EntityName" /></label>
