@@ -203,8 +203,8 @@ namespace CaltaFen.ROL.UI.Model
             base.OnLoad(e);
             // A module's Page_Load names the model of its ModelType (069 FieldMapping, MappingTable).
             // A window opened on another's domain (069 FormulaBuildCtrl's ShareDomain, also handed to its
-            // parts as DomainId) shares that domain's state: what its opener left there.
-            var shared = Setting("DomainId") ?? Setting("ShareDomain");
+            // parts as DomainId; WriteBackRecord's Domain) shares that domain's state: what its opener left there.
+            var shared = Setting("DomainId") ?? Setting("ShareDomain") ?? Setting("Domain");
             if (!String.IsNullOrEmpty(shared)) KeepState(Domain, shared);
             var modelName = Setting("ModelName");
             var modelType = Setting("ModelType");
@@ -263,9 +263,18 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>控件自己的字符串属性 name（模块在 Page_Load 中设定的 ModelName、ModelType），没有时为 null。</summary>
         private String Setting(String name)
         {
-            var property = GetType().GetProperty(name, System.Reflection.BindingFlags.Instance
-                | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            return property != null && property.PropertyType == typeof(String) ? (String)property.GetValue(this, null) : null;
+            // the module's own (a string "Domain" field or property hides this control's Domain)
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            for (var type = GetType(); type != null && type != typeof(ModelUserControl); type = type.BaseType)
+            {
+                var property = type.GetProperty(name, flags);
+                if (property != null && property.PropertyType == typeof(String) && property.GetGetMethod(true) != null)
+                    return (String)property.GetValue(this, null);
+                var field = type.GetField(name, flags);
+                if (field != null && field.FieldType == typeof(String)) return (String)field.GetValue(this);
+            }
+            return null;
         }
 
         /// <summary>在页面中引用一个脚本文件，同一 key 只引用一次。</summary>

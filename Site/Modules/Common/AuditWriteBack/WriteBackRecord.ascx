@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.AuditWriteBack.WriteBackRecord" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
 <rol:GridControl ID="AuditWriteBackGrid" runat="server" ModelType="CaltaFen.ROL.UI.Common.AuditWriteBack.AuditWriteBackGridModel, CaltaFen.ROL" />
-<div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'WriteBackRecordModel',ModelType:'CaltaFen.ROL.UI.Common.AuditWriteBack.WriteBackRecordModel, CaltaFen.ROL'}}">
+<rol:WebFormControl ID="WriteBackRecord" runat="server" ModelType="CaltaFen.ROL.UI.Common.AuditWriteBack.WriteBackRecordModel, CaltaFen.ROL">
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>Period <input type="text" name="Period" /></label>
   <label>DataArea <input type="text" name="DataArea" /></label>
@@ -12,4 +12,4 @@
   <label>PageSize <input type="text" name="PageSize" /></label>
   <label>PageIndex <input type="text" name="PageIndex" /></label>
   <input type="button" command="LoadDataByPage" value="LoadDataByPage" />
-</div>
+</rol:WebFormControl>
