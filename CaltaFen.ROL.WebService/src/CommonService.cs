@@ -65,6 +65,102 @@ namespace CaltaFen.ROL.WebService
         }
 
         /// <summary>
+        /// 用户登录（旧接口），password 为明文：以其 MD5 摘要如 NewLogin 登录。
+        /// </summary>
+        [WebMethod]
+        public ReturnObject Login(string userName, string password)
+        {
+            return NewLogin(userName, System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(password ?? "", "MD5"));
+        }
+
+        /// <summary>
+        /// 修改用户名（用户的名称，如 ModelTUserProfile 保存的）及密码：新密码非空时先以旧密码修改密码
+        /// （019 MyUserManager 校验旧密码），新名称非空且与旧名称不同时再修改名称。
+        /// </summary>
+        [WebMethod]
+        public ReturnObject ChangePwd(int userId, string oldName, string newName, string oldPwd, string newPwd)
+        {
+            return Report(() =>
+            {
+                com.miletra.authority.actors.ActorManager actors = Integration.Default.ActorManager;
+                IUser user = actors.queryUser(userId, userId) as IUser;
+                if (user == null)
+                {
+                    throw new AuthorityException("用户不存在");
+                }
+                if (!string.IsNullOrEmpty(newPwd) && !actors.changeUserPassword(userId, userId, oldPwd, newPwd))
+                {
+                    throw new AuthorityException("密码修改失败");
+                }
+                if (!string.IsNullOrEmpty(newName) && newName != oldName)
+                {
+                    user.Title = newName;
+                    if (!actors.updateUser(userId, (com.miletra.authority.actors.User)user))
+                    {
+                        throw new AuthorityException("用户名修改失败");
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// 找回密码（登录选项 AllowGetPwd 启用时）：用户与其邮箱相符时，记下一条一周内有效的找回记录（019
+        /// PwRetrieveManage），并以邮件服务器设置（019 MailServerManage：账号、标题、正文模板）把随机码发到该邮箱；
+        /// 发送失败时记录删去。
+        /// </summary>
+        [WebMethod]
+        public ReturnObject RetrieveUserPwd(string userName, string userEmail)
+        {
+            return Report(() =>
+            {
+                if (!LoginOptions.AllowGetPwd)
+                {
+                    throw new AuthorityException("系统未启用密码取回功能！");
+                }
+                IUser user = Integration.Default.ActorManager.findUser(userName) as IUser;
+                if (user == null)
+                {
+                    throw new AuthorityException("用户不存在！");
+                }
+                if (string.IsNullOrEmpty(user.EmailAddress) || !string.Equals(user.EmailAddress, userEmail, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new AuthorityException("电子邮箱与用户的电子邮箱不符！");
+                }
+                var mailServer = CaltaFen.ROL.Authority.Actors.MailServerManage.Instance.FindById(1);
+                if (mailServer == null || string.IsNullOrEmpty(mailServer.ServerName))
+                {
+                    throw new AuthorityException("未设置邮件服务器！");
+                }
+
+                var retrieves = new CaltaFen.ROL.Authority.PwRetrieve.PwRetrieveManage();
+                var retrieve = new CaltaFen.ROL.Authority.PwRetrieve.RetrievePassWord
+                {
+                    Code = retrieves.GetRetrievepws(),
+                    UserKey = ((com.miletra.authority.actors.User)user).Key,
+                    PostTime = DateTime.Now.AddDays(7)
+                };
+                retrieves.InsertRetrievepws(retrieve);
+
+                var smtp = new System.Net.Mail.SmtpClient { Host = mailServer.ServerName, Port = mailServer.ServerPort };
+                var mail = new CaltaFen.Library.Mail.MailMessage(smtp, new System.Net.Mail.MailMessage())
+                {
+                    FromAddress = mailServer.Name,
+                    UserName = mailServer.Name,
+                    Password = mailServer.PassWord,
+                    Subject = string.IsNullOrEmpty(mailServer.MailTitle) ? "找回密码" : mailServer.MailTitle,
+                    Body = mailServer.Template + string.Format("<p>用户：{0}，验证码：{1}，有效期至{2:yyyy-MM-dd HH:mm}。</p>",
+                        System.Web.HttpUtility.HtmlEncode(userName), retrieve.Code, retrieve.PostTime)
+                };
+                mail.AddToAddress(user.EmailAddress);
+                if (!mail.Send(mailServer.Name, mailServer.PassWord))
+                {
+                    retrieves.DeleteRetrievepws(retrieve.Code);
+                    throw new AuthorityException("邮件发送失败，请检查邮件服务器设置！");
+                }
+            });
+        }
+
+        /// <summary>
         /// 用户修改自己的密码（明文）
         /// </summary>
         [WebMethod]
@@ -433,6 +529,119 @@ namespace CaltaFen.ROL.WebService
                 if (System.IO.Directory.Exists(path))
                     new CaltaFen.ROL.BLL.FormHtmlGenerator().DeleteAllFiles(path);
             });
+        }
+
+        #endregion
+
+        #region 服务器、数据库用户、建模配置、系统变量
+
+        /// <summary>
+        /// The addresses of the servers that the multi-stage data manager (066) knows and that are
+        /// open: a single server's own address (setting MSDlocalUrl), none when it is not set.
+        /// </summary>
+        [WebMethod]
+        public string[] GetServerList()
+        {
+            return Do(ctx =>
+            {
+                var servers = new List<Server>();
+                CaltaFen.ROL.MultiStageDeploy.MSDManagerFactory.GetDataManageInstance().ServerManager.FindServer(servers);
+                return servers.Where(s => s.IsOpen && !string.IsNullOrEmpty(s.ServerUrl)).Select(s => s.ServerUrl).ToArray();
+            });
+        }
+
+        /// <summary>
+        /// The database user (with its password) connects to the system's database (connection string
+        /// ROL, its provider); the refusal comes back as the error.
+        /// </summary>
+        [WebMethod]
+        public ReturnObject CheckDbUserValid(string userName, string pwd)
+        {
+            return Report(() =>
+            {
+                var database = Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase("ROL");
+                var builder = database.DbProviderFactory.CreateConnectionStringBuilder();
+                builder.ConnectionString = database.ConnectionString;
+                builder["User ID"] = userName;
+                builder["Password"] = pwd;
+                using (var connection = database.DbProviderFactory.CreateConnection())
+                {
+                    connection.ConnectionString = builder.ConnectionString;
+                    connection.Open();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Whether field codes are global (appSetting UseGlobalFieldCode; off unless set, as 024's
+        /// BMVariable starts).
+        /// </summary>
+        [WebMethod]
+        public bool GetGlobalFieldCode()
+        {
+            bool use;
+            return bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["UseGlobalFieldCode"], out use) && use;
+        }
+
+        /// <summary>
+        /// The profile section of a user's business-modelling settings (024 UserProfile's text).
+        /// </summary>
+        private const string BMProfileSection = "BMProfile";
+
+        private static CaltaFen.ROL.Profile.ProfileDef<string> BMProfile(string user)
+        {
+            var actor = Integration.Default.ActorManager.findUser(user);
+            if (actor == null)
+            {
+                throw new AuthorityException("用户不存在：" + user);
+            }
+            return new CaltaFen.ROL.Profile.ProfileDef<string> { UserID = actor.Key, Section = BMProfileSection, IsSerialize = false };
+        }
+
+        /// <summary>
+        /// The user's business-modelling settings as last saved (080's profiles); null before any.
+        /// </summary>
+        [WebMethod]
+        public string GetBMProfile(string user)
+        {
+            return Do(ctx =>
+            {
+                var saved = new CaltaFen.ROL.Profile.ProfileServices().QueryProfile(BMProfile(user));
+                return saved == null ? null : saved.Contents;
+            });
+        }
+
+        [WebMethod]
+        public ReturnObject SaveBMProfile(string user, string profileString)
+        {
+            return Report(() =>
+            {
+                var profile = BMProfile(user);
+                profile.Contents = profileString;
+                new CaltaFen.ROL.Profile.ProfileServices().SaveProfile(profile);
+            });
+        }
+
+        /// <summary>
+        /// The names of the system variables that formulas may use (the ROL context's environment
+        /// variables, as the formula editor lists them).
+        /// </summary>
+        [WebMethod]
+        public string[] GetAllSystemVariables()
+        {
+            return Do(ctx => CaltaFen.Nep.Context.GetRolContext(ctx).EnvVariables.Cast<com.miletra.expression.var.Variable>()
+                .Where(v => v != null).Select(v => v.VarName).ToArray());
+        }
+
+        /// <summary>
+        /// The fields an expression refers to, on the design-time definitions (050's design data assist).
+        /// </summary>
+        [WebMethod]
+        [return: XmlArrayItem("FieldDefineTransfer")]
+        public FieldDefine[] GetRelatedFields(string expression, int defaultTaskId, string defaultTableName)
+        {
+            return Do(ctx => CaltaFen.ROL.DataAccess.DefaultDataAccessProvider.NewDesignDataAssist(ctx)
+                .GetRelatedFields(expression, defaultTaskId, defaultTableName).ToArray());
         }
 
         #endregion
