@@ -818,6 +818,21 @@ CREATE TABLE CFS_WptDetail (Cwptd_Id NUMBER(10) PRIMARY KEY, Cwpt_Id NUMBER(10),
 CREATE TABLE CFS_CldCompanies (Cccp_Id NUMBER(10) PRIMARY KEY, Cccs_Id NUMBER(10), Cccm_Compcode VARCHAR2(50), Cccp_Parentcode VARCHAR2(50), Cccp_Selfcomp VARCHAR2(50), Cccp_Incode VARCHAR2(50), Cccp_Margincomp VARCHAR2(50), Cccp_Order VARCHAR2(50), Cccp_Autochildren NUMBER(10), Cccp_Investtype NUMBER(10));
 CREATE TABLE CFS_CldCompSolution (Cccs_Id NUMBER(10) PRIMARY KEY, Cccs_Title VARCHAR2(200), Tsk_Id NUMBER(10), Cccs_Fromperiod VARCHAR2(20), Cccs_Toperiod VARCHAR2(20));
 CREATE TABLE CFS_CompCldStatus (Cccs_Id NUMBER(10), DWZDM VARCHAR2(50), Ccct_Curperiod VARCHAR2(20), Ccct_Calcstatus NUMBER(10), Ccct_Cldstatus NUMBER(10), Ccct_Cctstatus NUMBER(10), UKEY NUMBER(10), Cccs_Time DATE, Cccs_Rules VARCHAR2(2000));
+-- common accounting entries and their lines, offset entries, the tables whose rows are consolidated (CfsTableFieldConst; ids from CFSTableProvider's sequences)
+CREATE TABLE CFS_CommonSubItem (Ccsi_Id NUMBER(10) PRIMARY KEY, Ccsi_Title VARCHAR2(200), DWZDM VARCHAR2(50), Ccsi_Order VARCHAR2(50), SI_ID NUMBER(10));
+CREATE TABLE CFS_CommonSiDetail (Ccsi_Id NUMBER(10), DWZDM VARCHAR2(50), Ccsid_Sujectcode VARCHAR2(50), Ccsid_Direct NUMBER(10), Ccsid_Money NUMBER(18,4), Ccsid_Desc VARCHAR2(500));
+CREATE TABLE CFS_CttSubItems (Ccss_Id NUMBER(10) PRIMARY KEY, Ccsi_Id NUMBER(10), Ccr_Id NUMBER(10), Ccss_Mode NUMBER(10), Ccss_Type NUMBER(10), Ccss_Clded NUMBER(1), Ccss_Curperiod VARCHAR2(20), Ccss_Ctttime DATE, Ccsi_Cttmoney NUMBER(18,4), Ccss_Modified NUMBER(1), Ccss_Modifytime DATE, Ccss_Synced NUMBER(1), Ccss_Synctime DATE, Ccss_Status NUMBER(1), Ccss_Order VARCHAR2(50));
+CREATE TABLE CFS_CldTableList (Td_Id NUMBER(10), Cctl_Tabletype NUMBER(10), Fm_Id NUMBER(10), Dr_Id NUMBER(10));
+CREATE SEQUENCE seq_CFS_COMMONSUBITEM START WITH 1 INCREMENT BY 1;
+CREATE SEQUENCE seq_CFS_CTTSUBITEMS START WITH 1 INCREMENT BY 1;
+-- segment reports: definitions (columns as 027's SegmentRpt entities read them), their query calibers and caliber items, display contents,
+-- and the saved report grids cfs_srdata (columns chosen here: the report's key, the grid, its definition version, current or history)
+CREATE TABLE CFS_SegmentRpt (CSR_ID NUMBER(10) PRIMARY KEY, CCR_SI_ID NUMBER(10), CSR_TITLE VARCHAR2(200), CSR_DESC VARCHAR2(500), CSR_SHOWENDMONEY NUMBER(1), CSR_SHOWCLDMONEY NUMBER(1), CSR_ORDER VARCHAR2(50));
+CREATE TABLE CFS_SRDetail (CSRD_ID NUMBER(10) PRIMARY KEY, CSR_ID NUMBER(10), CSRD_SUBCODE VARCHAR2(50), CSRD_TITLE VARCHAR2(200), CSRD_SUBTYPE NUMBER(10), CSRD_FORMULA VARCHAR2(2000), CSRD_ORDER VARCHAR2(50), CSRD_CELLSTYLE BLOB, CSRD_VERGUID VARCHAR2(50));
+CREATE TABLE CFS_QUERYCALIBER (QC_ID NUMBER(10) PRIMARY KEY, QC_SR_ID NUMBER(10), QC_TITLE VARCHAR2(200), QC_ORDER VARCHAR2(50), QC_Condition NUMBER(10));
+CREATE TABLE CFS_QUERYCALIBERITEM (QCI_ID NUMBER(10) PRIMARY KEY, QCI_QC_ID NUMBER(10), QCI_TITLE VARCHAR2(200), QCI_ORDER VARCHAR2(50), QCI_FORMULA VARCHAR2(2000));
+CREATE TABLE cfs_srcontent (src_id NUMBER(10) PRIMARY KEY, src_sr_id NUMBER(10), src_qc_id NUMBER(10), src_qci_id NUMBER(10), src_ShowType NUMBER(10), src_ShowPosition NUMBER(10), src_srdetailid NUMBER(10), src_fd_id NUMBER(10));
+CREATE TABLE cfs_srdata (TSK_ID NUMBER(10), SQ VARCHAR2(20), DATAAREA VARCHAR2(50), DWZDM VARCHAR2(50), CCCS_ID NUMBER(10), CSR_ID NUMBER(10), SRD_GRID CLOB, SRD_GUID VARCHAR2(50), SRD_ISCURRENT NUMBER(1), SRD_TIME DATE);
 -- maintenance console accounts, SMS gateway settings and log, tenants, tenant groups and their links, applications to join a tenant
 -- (names chosen here)
 CREATE TABLE MAINTAIN_USERS (MU_USERNAME VARCHAR2(100) PRIMARY KEY, MU_PWD VARCHAR2(200));
@@ -827,6 +842,9 @@ CREATE TABLE RO_TENANT (TN_ID VARCHAR2(40) PRIMARY KEY, TN_CODE VARCHAR2(100), T
 CREATE TABLE RO_TENANTGROUP (TG_ID VARCHAR2(40) PRIMARY KEY, TG_TITLE VARCHAR2(200), TG_PARENTID VARCHAR2(40));
 CREATE TABLE RO_TENANTGROUPLINK (TGL_ID VARCHAR2(40) PRIMARY KEY, TGL_GROUPID VARCHAR2(40), TGL_TENANTID VARCHAR2(40));
 CREATE TABLE RO_TENANTAPPLICATION (TA_ID VARCHAR2(40) PRIMARY KEY, TA_APPLICANT NUMBER(10), TA_PERSONAPPROVING NUMBER(10), TA_INVITECODE VARCHAR2(100), TA_TENANTID VARCHAR2(40), TA_DESCRIPTION VARCHAR2(2000), TA_USERNAME VARCHAR2(100), TA_DWDM VARCHAR2(100), TA_DWTITLE VARCHAR2(200), TA_DWLX VARCHAR2(40), TA_SJDW VARCHAR2(100), TA_CREATETIME DATE);
+-- the units' data states (053 DataStateDao, DaoConst's SYS_DATASTATE): what the consolidation data-entry plug-in asks
+-- of a unit (uploaded or not, GetEntityDataState); a unit with no row is in its original state
+CREATE TABLE SYS_DATASTATE (DS_TASKID NUMBER(10), DS_PERIOD VARCHAR2(20), DS_DATAAREA VARCHAR2(50), DS_ENTITYKEY VARCHAR2(200), DS_FORMID NUMBER(10), DS_DATASTATE NUMBER(10));
 -- the data-state records (053 DataStateRecordDao) that a multi-stage reject (MultiStageWebService/MSDReject.asmx) writes;
 -- the insert gives DSR_ID 0, the next number is taken
 CREATE TABLE SYS_DATASTATERECORD (DSR_ID INT AUTO_INCREMENT PRIMARY KEY, DSR_USERID VARCHAR2(100), DSR_TASKID NUMBER(10), DSR_PERIOD VARCHAR2(20), DSR_DATAAREA VARCHAR2(50), DSR_ENTITYKEY VARCHAR2(200), DSR_FORMID NUMBER(10), DSR_DATASTATE NUMBER(10), DSR_COMMENT VARCHAR2(2000), DSR_CHECKSTATE NUMBER(10), DSR_GROUPTAG VARCHAR2(100), DSR_OPERATETIME DATE DEFAULT CURRENT_TIMESTAMP);
@@ -875,6 +893,15 @@ CREATE TABLE SYS_DATAAREA (
   UPDATETIME DATE,
   PRIMARY KEY (DA_ID)
 );
+-- (the data area split's schemes: 055 SplitSchemeDao, design-time table as its runtime controller reads it: SplitFormOption)
+CREATE TABLE DES_SYS_SPLITSCHEME (
+  SSE_ID NUMBER(10) NOT NULL,
+  SSE_TITLE VARCHAR2(100) NOT NULL,
+  SSE_OPTIONS BLOB NOT NULL,
+  SSE_TASK NUMBER(10) NOT NULL,
+  PRIMARY KEY (SSE_ID)
+);
+CREATE SEQUENCE SEQ_SYS_SPLITSCHEME START WITH 1;
 -- issue 24: the business and common services' jobs beside issue 23's definitions: the parameter
 -- check's log (067 CheckLogDAO, named by CheckLogTableFieldConst), business config (055
 -- BusinessConfigDAO), the dictionary sync queue that saving a dictionary's data fills (055
@@ -1227,3 +1254,21 @@ CREATE TABLE SYS_PLANTASK (
   PT_CYCLETYPESETINFO VARCHAR2(1000) NOT NULL, PT_ISUSE NUMBER(10) NOT NULL, PT_ISRETRY NUMBER(10) NOT NULL,
   PT_RETRYCOUNT NUMBER(10) NOT NULL, PT_RETRYTIME NUMBER(10) NOT NULL, PT_ISDELAYABORT NUMBER(10), PT_DELAYTIME NUMBER(10));
 CREATE SEQUENCE SEQ_PLANTASKDEFINE START WITH 1;
+-- issue 24 (relationship, packages): the data links' enum filter by authority and enum item filter
+-- source link, which 055's DataLinkDAO reads and writes, on the design-time and runtime link tables.
+ALTER TABLE DES_SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
+ALTER TABLE SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
+-- the design-time tasks' period durations (055 ParamTableProvider's CreateTaskPeriodDurationTable, design side),
+-- which the design-time view controller reads with the tasks
+CREATE TABLE DES_SYS_TASKPERIODDURATION (
+  TASK_ID NUMBER(10) NOT NULL,
+  PERIOD_CODE VARCHAR2(20) NOT NULL,
+  START_DATE TIMESTAMP,
+  END_DATE TIMESTAMP,
+  WRITE_TYPE NUMBER(10),
+  WRITE_START_DATE TIMESTAMP,
+  WRITE_END_DATE TIMESTAMP,
+  SERVERCODE VARCHAR2(20),
+  UPDATETIME DATE,
+  PRIMARY KEY (TASK_ID, PERIOD_CODE)
+);
