@@ -158,6 +158,13 @@ namespace CaltaFen.ROL.UI.Model
             {
                 target.SetValue(provider, value, null);
             }
+            // An array the page writes into its options as a script literal (CommentInput's WorkItems
+            // "[{WorkItemId:'a',FormId:7}]", DataInputEntityTree's Domains "['EntityTree']") is the array the script gives.
+            else if (target != null && target.GetSetMethod() != null && target.PropertyType.IsArray
+                && value is String && ((String)value).TrimStart().StartsWith("["))
+            {
+                target.SetValue(provider, Newtonsoft.Json.Linq.JToken.Parse((String)value).ToObject(target.PropertyType), null);
+            }
         }
 
         /// <summary>

@@ -99,7 +99,8 @@ namespace CaltaFen.ROL.Tests
             "Modules/DataInput/PastDataQuery/PopWindow",
             "Modules/Entity/EntityTree/TaskSelect/TaskSelectManager",
             "Modules/MultiStageDeploy/PopUpWindow/ServerTaskConfig",
-            "Modules/MultiStageDeploy/TaskPeriod"
+            "Modules/MultiStageDeploy/TaskPeriod",
+            "Modules/Entity/EntityTree/DataInputEntityTree"
         };
 
         private const string Refusal = "找不到授权信息，实例初始化失败";
@@ -233,6 +234,26 @@ namespace CaltaFen.ROL.Tests
 
             using (HttpWebResponse response = Send(window.Replace(".axd", ".axd?Domains=%5B%27Other%27%5D"), cookies, null))
                 Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
+        /// <summary>
+        /// A model's first load reads what the page gives it: the comment window's WorkItems (the work item and
+        /// form pairs its opener passes, which the page writes into its options as a script array) reach the
+        /// comment model before it loads (there is no form 1: an empty title); without them the window fails, as
+        /// its code-behind reads the parameter unchecked.
+        /// </summary>
+        [Fact]
+        public void CommentWindow_FirstLoadReadsTheWorkItemsThePageGives()
+        {
+            var cookies = SignIn();
+            const string window = "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/multi_Comment_UserControl.axd";
+            Assert.Contains("$.m.define(\"CommentModel\",{provider:{\"OperateName\":\"default\",\"WorkItems\":[{\"WorkItemId\":\"w1\",\"FormId\":1}],\"FormTitles\":[\"\"]",
+                Page(window + "?Domain=DataInput&WorkItems=w1,1", cookies));
+            using (HttpWebResponse response = Send(window + "?Domain=DataInput", cookies, null))
+            {
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Contains("NullReferenceException", new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd());
+            }
         }
 
         /// <summary>The past-data query (batch EFDC): the wizard opens the wizard form window; its data source window is behind the licence check.</summary>
