@@ -1927,10 +1927,9 @@ namespace CaltaFen.ROL.Definitions
             for (int i = 0; i < fds.Count; i++)
             {
                 colData[i] = new List<string>();
-                // The parameter names here use the ":" prefix, while the SQL text uses
-                // Helper.ParameterToken. The bulk parameters reuse these names, so both must refer
-                // to the same placeholder.
-                parameters[i] = oDaAccess.CreateParameter(":" + fds[i].FieldName, System.Data.DbType.String, null);
+                // The parameter names are the bare field names, which the SQL text names after
+                // Helper.ParameterToken; the bulk parameters reuse these names.
+                parameters[i] = oDaAccess.CreateParameter(fds[i].FieldName, System.Data.DbType.String, null);
             }
             // Each row is one line and each value in it is separated by a backtick; a trailing
             // newline is removed first, so it does not produce an empty last row. Split always

@@ -10,6 +10,7 @@ using CaltaFen.ROL.ParamCheck.ParamCheck;
 using CaltaFen.ROL.ParamCheck.Relation;
 using CaltaFen.ROL.ParamIO.Common;
 using CaltaFen.ROL.ParamIO.TextManager;
+using CaltaFen.ROL.ParamIO.XmlReader;
 
 namespace CaltaFen.ROL.ParamIO
 {
@@ -17,6 +18,7 @@ namespace CaltaFen.ROL.ParamIO
     /// 参数包导出：把任务、任务链接、指标分组、存储表、指标、实体视图、表单分组、表单（及其分组关联、数据区域、
     /// 数据链接）、公式方案、公式、公式脚本、打印模板组与打印模板（检查记录表另带任务的业务配置）各写成一个制表符分隔的文本文件（文件名与列名见 ColNameClass，首行为大写列名），大文本
     /// 写在同目录的附属文件中，打成 zip。文本目录是 zip 旁与之同名的文件夹，即导入时解压的默认位置。
+    /// 带实体数据（exportEntityData）时，另有实体视图所读存储表的设计时数据，见 WriteEntityData。
     /// </summary>
     public class ParamExportController : IParamExportController
     {
@@ -83,7 +85,7 @@ namespace CaltaFen.ROL.ParamIO
             set.PrintGroups = all.PrintGroups.Where(g => taskIds.Contains(g.TaskId)).ToList();
             HashSet<int> printGroupIds = new HashSet<int>(set.PrintGroups.Select(g => g.ID));
             set.Prints = all.Prints.Where(p => printGroupIds.Contains(p.TempletGroupId)).ToList();
-            return WriteWithBytes(set.OfServers(serverCode), fileName);
+            return WriteWithBytes(set.OfServers(serverCode), fileName, exportEntityData);
         }
 
         /// <summary>
@@ -95,7 +97,7 @@ namespace CaltaFen.ROL.ParamIO
             ParamSet all = ParamSet.Load(true);
             set.AddForms(all, new HashSet<int>(objectContent.IsCheckAllForms ? all.Forms.Select(f => f.ID)
                 : (objectContent.CheckForms ?? new List<FormDefine>()).Select(f => f.ID)));
-            return WriteWithBytes(set.OfServers(serverCode), fileName);
+            return WriteWithBytes(set.OfServers(serverCode), fileName, exportEntityData);
         }
 
         /// <summary>
@@ -139,9 +141,9 @@ namespace CaltaFen.ROL.ParamIO
             return set;
         }
 
-        private ExportReturnType WriteWithBytes(ParamSet set, string fileName)
+        private ExportReturnType WriteWithBytes(ParamSet set, string fileName, bool exportEntityData = false)
         {
-            Write(set, fileName, null);
+            Write(set, fileName, null, exportEntityData);
             return new ExportReturnType { guid = Guid.NewGuid(), ExportData = File.ReadAllBytes(fileName) };
         }
 
@@ -153,7 +155,7 @@ namespace CaltaFen.ROL.ParamIO
             return Path.Combine(Path.GetDirectoryName(zipFile), Path.GetFileNameWithoutExtension(zipFile)) + Path.DirectorySeparatorChar;
         }
 
-        private static void Write(ParamSet set, string zipFile, string xmlFile)
+        private static void Write(ParamSet set, string zipFile, string xmlFile, bool exportEntityData = false)
         {
             string dir = TextDir(zipFile);
             if (Directory.Exists(dir))
@@ -245,10 +247,35 @@ namespace CaltaFen.ROL.ParamIO
             {
                 c.ID, c.TaskID, c.Desc, SideFile(dir, "CFG_" + c.ID, c.ConfigString), c.ConfigKey, c.BusinessCategory
             });
+            if (exportEntityData)
+                WriteEntityData(dir, set.Tables);
 
             if (File.Exists(zipFile))
                 File.Delete(zipFile);
             ZipUtils.Compress(dir, zipFile);
+        }
+
+        /// <summary>
+        /// 实体数据：包中实体视图所读的存储表，其设计时数据（DES_ 表，按 GetEnumData 读出）各写成一个文本文件，
+        /// 文件名为加 TMP1_ 前缀的表代码（StringUtil.ProcessTalbeName），首行为大写的字段名；这些表在
+        /// paramdef.xml（ColNameClass.ImputXml）中作为字典数据表（tt_DictData）列出，连同其字段
+        /// </summary>
+        private static void WriteEntityData(string dir, List<TableDefine> tables)
+        {
+            IDataDefinitionsManager manager = DataDefinitionsManagerFactory.NewInstance();
+            IDataDefinitionsDesignController data = manager.GetDesignTimeController();
+            IEntityViewDesigntimeController views = manager.GetEntityViewDesignTimeController();
+            TxtTableManager dictTables = new TxtTableManager();
+            foreach (TableDefine table in tables.Where(t => views.GetEntityViewByTable(t.ID).Count > 0))
+            {
+                TxtTableClass text = new TxtTableClass { Name = new StringUtil().ProcessTalbeName(table.Code), TableType = TextTableType.tt_DictData };
+                text.FieldList.xmlTableFieldList.AddRange(data.GetAllFieldsInTable(table.ID).Where(f => !f.Temporary)
+                    .Select(f => new XmlTableField { Name = f.FieldName, DataType = XmlDataType.NdtString, DataSize = f.Size }));
+                dictTables.AddTable(text);
+                WriteTable(dir, text.Name + ".TXT", text.FieldList.xmlTableFieldList.Select(f => f.Name).ToList(),
+                    data.GetEnumData(table.ID).Split('\n').Where(row => row.Length > 0).ToList(), row => row.Split('`'));
+            }
+            dictTables.SaveToXml(dir + ColNameClass.ImputXml);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.BusinessConfig;
 using CaltaFen.ROL.ParamIO.Common;
 using CaltaFen.ROL.ParamIO.TextManager;
+using CaltaFen.ROL.ParamIO.XmlReader;
 
 namespace CaltaFen.ROL.ParamIO
 {
@@ -15,6 +16,8 @@ namespace CaltaFen.ROL.ParamIO
     /// 参数包导入：把参数包（ParamExportController 写的 zip）解压到 PathConst.unZipPath_Import，读出各文本文件
     /// （TxtController），写入设计时参数。已有同编号的对象，覆盖方式（recoverType）为真时更新，否则跳过；
     /// 没有的按包中的编号新增。带作业的导入在后台运行，其状态在 JobStateManager 中。
+    /// 带实体数据（ImportEntityData）时，paramdef.xml 所列字典数据表的文本写入其设计时数据（DES_ 表）：
+    /// 表中还没有数据时加入，已有数据时覆盖方式为真则以包中的替换，否则跳过。
     /// </summary>
     public class ParamImportController : IParamImportController
     {
@@ -25,6 +28,7 @@ namespace CaltaFen.ROL.ParamIO
             public string FileName;
             public bool RecoverType;
             public int? TaskId;
+            public bool EntityData;
         }
 
         public bool ImportFromFile(string fileName)
@@ -35,7 +39,7 @@ namespace CaltaFen.ROL.ParamIO
 
         public Guid ImportFromFile(string fileName, bool recoverType, bool ImportEntityData)
         {
-            return StartJob("参数包导入", new ImportArgs { FileName = fileName, RecoverType = recoverType });
+            return StartJob("参数包导入", new ImportArgs { FileName = fileName, RecoverType = recoverType, EntityData = ImportEntityData });
         }
 
         public Guid ImportCheckRecordAndConfigFromFileToTask(string fileName, bool recoverType, int taskID)
@@ -108,6 +112,17 @@ namespace CaltaFen.ROL.ParamIO
                 set.Links = TxtController.GetDataLinkFromTXT(dir + ColNameClass.ImputDataLink, ColNameClass.getDataLinkCol()).Values.Select(l => l.DataLinkDefine).ToList();
                 set.PrintGroups = TxtController.GetPrintTempletGroupFromTXT(dir + ColNameClass.ImputGRP, ColNameClass.getPrintGroupCol()).Values.Select(g => g.PrintTempletGroup).ToList();
                 set.Prints = TxtController.GetPrintTempletFromTXT(dir + ColNameClass.ImputPrint, ColNameClass.getPrintCol()).Values.Select(p => p.PrintTemplet).ToList();
+                if (args.EntityData && File.Exists(dir + ColNameClass.ImputXml))
+                {
+                    XmlTableReader xml = new XmlTableReader();
+                    xml.LoadFromFile(dir + ColNameClass.ImputXml);
+                    foreach (XmlTableDef table in xml.XmlTableDefList.Where(t => t.TableType == TableType.TT_DictData))
+                    {
+                        TextFileLoader rows = new TextFileLoader();
+                        rows.LoadTextFile(dir + table.Name + ".TXT");
+                        set.EntityData[table.Name.Substring(StringUtil.TableFix.Length)] = rows;
+                    }
+                }
             }
             return Write(set, args.RecoverType, job);
         }
@@ -131,7 +146,7 @@ namespace CaltaFen.ROL.ParamIO
                 else skipped++;
             };
             if (job != null)
-                job.TotalStepCount = 16;
+                job.TotalStepCount = 17;
             Action<string> step = message =>
             {
                 if (job == null) return;
@@ -149,6 +164,16 @@ namespace CaltaFen.ROL.ParamIO
             set.Fields.ForEach(f => put(data.QueryFieldDefine(f.ID) != null, () => data.InsertFieldDefine(f), () => data.UpdateFieldDefine(f)));
             step("正在导入实体视图");
             set.Views.ForEach(v => put(views.QueryEntityView(v.ID) != null, () => views.InsertEntityView(v), () => views.UpdateEntityView(v)));
+            step("正在导入实体数据");
+            foreach (KeyValuePair<string, TextFileLoader> rows in set.EntityData)
+            {
+                TableDefine table = data.QueryTableDefinesByCode(rows.Key);
+                string text = string.Concat(Enumerable.Range(1, rows.Value.GetRowCount()).Select(i => string.Join("`", data.GetAllFieldsInTable(table.ID)
+                    .Where(f => table.Kind != TableKind.TableKind_CustomDict || f.ValueType != FieldValueType.FieldValueType_FilterUserData)
+                    .Select(f => rows.Value.GetCell(f.FieldName, i))) + "\n"));
+                put(data.GetEnumData(table.ID).Length > 0, () => data.UpdateTableDataForEnum(table.ID, text),
+                    () => { data.ClearTableDataForEnum(table.ID); data.UpdateTableDataForEnum(table.ID, text); });
+            }
             step("正在导入任务链接");
             set.TaskLinks.ForEach(l => put(links.QueryOneLinkById(l.Id) != null, () => links.InsertLink(l), () => links.UpdateLink(l)));
             step("正在导入表单分组");

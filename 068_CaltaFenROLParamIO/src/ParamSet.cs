@@ -27,6 +27,10 @@ namespace CaltaFen.ROL.ParamIO
         public List<PrintTempletGroup> PrintGroups = new List<PrintTempletGroup>();
         public List<PrintTemplet> Prints = new List<PrintTemplet>();
         public List<FormulaScriptDefine> Scripts = new List<FormulaScriptDefine>();
+        /// <summary>
+        /// 导入的实体数据：按存储表代码，其数据文本
+        /// </summary>
+        public Dictionary<string, TextManager.TextFileLoader> EntityData = new Dictionary<string, TextManager.TextFileLoader>();
 
         /// <summary>
         /// 设计时或运行时的全部参数

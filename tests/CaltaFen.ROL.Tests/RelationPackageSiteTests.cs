@@ -162,5 +162,67 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(config + "\t2404\t<记录 a=\"1\"/>", _site.ExecuteSql("select CFG_ID, CFG_TASKID, CFG_CONFIG from SYS_BUSINESS_CONFIG where CFG_CONFIGKEY = 'crt';").Trim());
             });
         }
+    
+
+        /// <summary>
+        /// A table that an entity view reads, exported by object with its entity data (its DES_ rows) and
+        /// uploaded back: without the entity data the changed rows stay; with it, rows the table already
+        /// has are kept unless overwriting, and an emptied table gets the package's rows; with the DES_
+        /// table gone, the export with entity data is refused and the import job ends with the error.
+        /// </summary>
+        [Fact]
+        public void ParamPackage_WithEntityData_BringsBackTheTablesRows()
+        {
+            _biz.AtTheSite((access, common) =>
+            {
+                TableDefine table = BizSiteTests.MakeTable(access.GetDesignTimeDefinitionsController(), "T24ENT", TableKind.EnumTable, null, "DM", "MC");
+                _site.ExecuteSql("create table DES_T24ENT (DM VARCHAR(20), MC VARCHAR(20)); insert into DES_T24ENT values ('01', '甲'); insert into DES_T24ENT values ('02', '乙');"
+                    + "insert into DES_SYS_EntityView (EV_ID, EV_TITLE, EV_TABLEID, EV_ISDEF) values (2406, '视图', " + table.ID + ", 1);");
+                var info = new ParamCheckInfo { CheckTables = new List<TableDefine> { table } };
+                byte[] package = common.DownloadSqlldrParamPackageByObject(info, true, false, new List<string>()).ExportData;
+                Func<string> rows = () => _site.ExecuteSql("select DM, MC from DES_T24ENT order by DM;").Trim();
+                _site.ExecuteSql("update DES_T24ENT set MC = '改' where DM = '01'; delete from DES_T24ENT where DM = '02';");
+
+                Assert.True(WaitFor(common, common.UploadSqlldrParamPackage(package, true, false)).ResultCode == 0);
+                Assert.Equal("01\t改", rows());
+                JobStateWapper kept = WaitFor(common, common.UploadSqlldrParamPackage(package, false, true));
+                Assert.Equal("导入完成：新增0个，更新0个，跳过4个", kept.ResultMessage);
+                Assert.Equal("01\t改", rows());
+                Assert.True(WaitFor(common, common.UploadSqlldrParamPackage(package, true, true)).ResultCode == 0);
+                Assert.Equal("01\t甲\n02\t乙", rows());
+                _site.ExecuteSql("delete from DES_T24ENT;");
+                JobStateWapper added = WaitFor(common, common.UploadSqlldrParamPackage(package, false, true));
+                Assert.Equal("导入完成：新增1个，更新0个，跳过3个", added.ResultMessage);
+                Assert.Equal("01\t甲\n02\t乙", rows());
+
+                _site.ExecuteSql("drop table DES_T24ENT;");
+                Assert.ThrowsAny<Exception>(() => common.DownloadSqlldrParamPackageByObject(info, true, false, new List<string>()));
+                JobStateWapper broken = WaitFor(common, common.UploadSqlldrParamPackage(package, true, true));
+                Assert.Equal(-1, broken.ResultCode);
+                Assert.Contains("DES_T24ENT", broken.ResultMessage.ToUpper());
+            });
+        }
+
+        /// <summary>
+        /// A task exported with its entity data carries the rows of its master entity view's table.
+        /// </summary>
+        [Fact]
+        public void ParamPackage_ExportedByTaskWithEntityData_BringsBackItsMasterEntitysRows()
+        {
+            _biz.AtTheSite((access, common) =>
+            {
+                TableDefine table = BizSiteTests.MakeTable(access.GetDesignTimeDefinitionsController(), "T24ENTT", TableKind.EnumTable, null, "DM", "MC");
+                _site.ExecuteSql("create table DES_T24ENTT (DM VARCHAR(20), MC VARCHAR(20)); insert into DES_T24ENTT values ('01', '单位');"
+                    + "insert into DES_SYS_EntityView (EV_ID, EV_TITLE, EV_TABLEID, EV_ISDEF) values (2407, '单位', " + table.ID + ", 1);"
+                    + "insert into DES_SYS_Task (TSK_ID, TSK_Title, TSK_FILEFIX, TSK_TaskSign, TSK_MasterEntitiesID) values (2406, '任务2406', 'T26', 'T2406', '2407');");
+                byte[] package = common.DownloadSqlldrParamPackageByTask(new List<TaskDefine> { new TaskDefine { ID = 2406 } }, true, new List<string>()).ExportData;
+                _site.ExecuteSql("delete from DES_T24ENTT;");
+
+                JobStateWapper state = WaitFor(common, common.UploadSqlldrParamPackage(package, false, true));
+
+                Assert.True(state.ResultCode == 0, state.ResultMessage);
+                Assert.Equal("01\t单位", _site.ExecuteSql("select DM, MC from DES_T24ENTT;").Trim());
+            });
+        }
     }
 }

@@ -345,7 +345,10 @@ namespace CaltaFen.ROL.ParamIO.XmlReader
         public void LoadFromFile(string fileName)
         {
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            doc.Load(fileName);
+            // Read as a file, as TextFileLoader reads the texts beside it: a name taken as a URI
+            // reads a backslash as a separator, another file where a backslash is no separator.
+            using (System.IO.Stream stream = System.IO.File.OpenRead(fileName))
+                doc.Load(stream);
 
             // The root element must be "paramdef", the same root that TxtTableManager.SaveToXml
             // creates.
