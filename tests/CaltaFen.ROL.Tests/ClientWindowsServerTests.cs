@@ -7,6 +7,7 @@ using CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data;
 using CaltaFen.ROL.Client.WinMain;
 using CaltaFen.ROL.DataModel.Impl;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
 using CaltaFen.ROL.UI.Window.Registory;
 using Xunit;
@@ -230,6 +231,126 @@ namespace CaltaFen.ROL.Tests
 
             Assert.NotNull(refused);
             Assert.Contains("实例初始化失败", refused.ToString());
+        }
+
+        /// <summary>
+        /// The client's engine logged in on the site as EngineForm logs it in (103 LoginControl, 070
+        /// CSLoginModal on the engine's session): the requests of the windows that follow carry the
+        /// session and with it the user. 041's amount conversion window (ModelTConversion, 091
+        /// MeasureConversionModel) gives the default setting on first open, saves the user's setting
+        /// under the user (SYS_PROFILE, user 1), gives it back, and deletes it on cancel.
+        /// </summary>
+        [Fact]
+        public void ConversionWindowKeepsTheLoggedInUsersSetting()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';");
+            string config = SiteEngineTests.ClientConfig(_site);
+            string first = null, again = null, saved = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                {
+                    LogIn();
+                    var window = new CaltaFen.ROL.CS.DataInput.MeasureConversion.MeasureConversion();
+                    using (var form = new UIForm())
+                    {
+                        form.Controls.Add(window);
+                        form.Show();
+                        Application.DoEvents();
+                        first = window.Condition.Divisor + "|" + window.Condition.UnitTitle;
+                        window.Condition.Divisor = 1000;
+                        window.Condition.UnitTitle = "千元";
+                        window.Action("ModelNConversion.Submit");
+                        saved = _site.ExecuteSql("SELECT USERID FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';").Trim();
+                        window.Condition = null;
+                        window.Action("ModelNConversion.Init");
+                        again = window.Condition.Divisor + "|" + window.Condition.UnitTitle;
+                        window.CancelMeasureConversion();
+                    }
+                }
+            });
+
+            Assert.Equal("1|万元", first);
+            Assert.Equal("1", saved);
+            Assert.Equal("1000|千元", again);
+            Assert.Equal("", _site.ExecuteSql("SELECT USERID FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';").Trim());
+        }
+
+        /// <summary>
+        /// The rejected-forms window that the upload window's tab opens for a unit (043 CheckRejectForms)
+        /// reaches ModelTCheckRejectForms (053 CheckRejectFormsModel) on the site: its first tab lists the
+        /// unit's rejected forms by title with their reject counts (SYS_DATASTATERECORD); its second tab,
+        /// the forms rejected now, is for tasks uploaded form by form: the seeded task, uploaded as a
+        /// whole (053 SystemParameterJudger by its run options), comes back with the manager's refusal.
+        /// </summary>
+        [Fact]
+        public void RejectedFormsWindowCountsTheUnitsRejectsOnTheSite()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_FormDefine WHERE fm_id IN (9301, 9302); DELETE FROM SYS_DATASTATERECORD WHERE DSR_ENTITYKEY = 'U26';"
+                + "INSERT INTO SYS_FormDefine (fm_id, FM_TaskId, fm_title, fm_order, fm_code, fm_formtype) VALUES (9301, 900, '资产负债表', '9301', 'F9301', 0);"
+                + "INSERT INTO SYS_FormDefine (fm_id, FM_TaskId, fm_title, fm_order, fm_code, fm_formtype) VALUES (9302, 900, '利润表', '9302', 'F9302', 0);"
+                + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9301, 8);"
+                + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9301, 8);"
+                + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9302, 2);");
+            string config = SiteEngineTests.ClientConfig(_site);
+            string[] rows = null;
+            int pages = 0;
+            Exception refused = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var window = new CaltaFen.ROL.CS.DataUpload.CheckRejectForms(900, "2026Y", "A1", "U26", "2/1"))
+                {
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.Action("ModelNCheckRejectForms.CheckRejectForms");
+                    rows = window.CheckRejectFormItems.Select(i => i.Index + ":" + i.FormName + ":" + i.RejectTimes).ToArray();
+                    pages = window.PageCount;
+                    window.SelectedIndex = 1;
+                    refused = Record.Exception(() => window.Action("ModelNCheckRejectForms.CheckRejectForms"));
+                }
+            });
+
+            Assert.Equal(new[] { "1:资产负债表:2" }, rows);
+            Assert.Equal(1, pages);
+            Assert.NotNull(refused);
+            Assert.Contains("此方法暂不支持其他上报类型", refused.Message);
+        }
+
+        /// <summary>
+        /// The comment window of a confirm or reject (041 ConfirmComment) reaches ModelTDataUploadComment
+        /// (072) on the site, which hands the comment on to its domain's upload tool bar.
+        /// </summary>
+        [Fact]
+        public void CommentWindowReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            ModelStateCode state = ModelStateCode.Uninited;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var form = new UIForm())
+                {
+                    var window = new CaltaFen.ROL.CS.DataInput.ConfirmComment("DataUpLoadPlugin_Confirm") { Comment = "同意" };
+                    form.Controls.Add(window);
+                    form.Show();
+                    window.Action("ModelNDataUploadComment.Comment");
+                    state = window.Models[0].State;
+                }
+            });
+
+            Assert.Equal(ModelStateCode.None, state);
+        }
+
+        /// <summary>Logs the engine in as the seeded administrator, as EngineForm does after the client's login.</summary>
+        private void LogIn()
+        {
+            using (var form = new UIForm())
+            {
+                var login = new LoginControl("admin", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5"), _site.Url);
+                form.Controls.Add(login);
+                form.Show();
+                Assert.True(login.LoginServer(), login.Otherinfo);
+            }
         }
 
         /// <summary>

@@ -3,6 +3,10 @@ using System;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.StaticNames;
 
+[assembly: CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgeOptionRegistor(
+    CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgerLevel.SystemParameterLevel,
+    typeof(CaltaFen.ROL.DataState.UploadFlowJudger.SystemParameterJudger))]
+
 namespace CaltaFen.ROL.DataState.UploadFlowJudger
 {
     /// <summary>
