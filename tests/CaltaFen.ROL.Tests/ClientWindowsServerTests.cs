@@ -354,6 +354,36 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 028's entity cache, which the windows' entity trees ask (CacheMgr.EntityCache), reaches
+        /// ModelTEntityCache (039 EntityCacheModel) on the site: the units' data states come from
+        /// SYS_DATASTATE (a unit with no state is Original), and a unit's children need the unit view's
+        /// table through the report data access, so they come back with the licence check's refusal.
+        /// </summary>
+        [Fact]
+        public void EntityCacheReachesItsModelOnTheSite()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_DATASTATE WHERE DS_ENTITYKEY IN ('U261', 'U262');"
+                + "INSERT INTO SYS_DATASTATE VALUES (900, '2026Y', '0', 'U261', 0, 8);"
+                + "DELETE FROM SYS_EntityView WHERE EV_ID = 9261; INSERT INTO SYS_EntityView (EV_ID, EV_TITLE, EV_ORDER, EV_TABLEID, EV_ISDEF) VALUES (9261, '单位', '9261', 9261, 1);");
+            string config = SiteEngineTests.ClientConfig(_site);
+            List<int> states = null;
+            Exception refused = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                {
+                    var cache = new CaltaFen.ROL.Client.Cache.UI.EntityCacheCtrl { TaskId = 900, EntityViewId = 9261, PeriodStr = "2026Y", DataAreaCode = "A1" };
+                    states = cache.QueryEntityStates(new[] { "U261", "U262" });
+                    refused = Record.Exception(() => cache.GetChildItems("U261"));
+                }
+            });
+
+            Assert.Equal(new[] { 8, 0 }, states);
+            Assert.NotNull(refused);
+            Assert.Contains("实例初始化失败", refused.ToString());
+        }
+
+        /// <summary>
         /// The query window (menu code simplequery, 036 QueryForm) as the main form opens it: its
         /// template tree reaches ModelTQueryTempletTree (095 QueryTempletTreeModel) on the site, which
         /// reads the query tables (082 QueryTableProvider) and gives the root group of the window's
