@@ -236,7 +236,8 @@ namespace CaltaFen.ROL.Tests
         /// <summary>
         /// The client's engine logged in on the site as EngineForm logs it in (103 LoginControl, 070
         /// CSLoginModal on the engine's session): the requests of the windows that follow carry the
-        /// session and with it the user. 041's amount conversion window (ModelTConversion, 091
+        /// session and with it the user, and a new session (the old one released) is logged in by the
+        /// login control EngineForm adds to each request. 041's amount conversion window (ModelTConversion, 091
         /// MeasureConversionModel) gives the default setting on first open, saves the user's setting
         /// under the user (SYS_PROFILE, user 1), gives it back, and deletes it on cancel.
         /// </summary>
@@ -248,7 +249,7 @@ namespace CaltaFen.ROL.Tests
             string first = null, again = null, saved = null;
             ClientMiscRound6Tests.RunUi(() =>
             {
-                using (new UIEngine(config, false))
+                using (var engine = new UIEngine(config, false))
                 {
                     LogIn();
                     var window = new CaltaFen.ROL.CS.DataInput.MeasureConversion.MeasureConversion();
@@ -262,6 +263,15 @@ namespace CaltaFen.ROL.Tests
                         window.Condition.UnitTitle = "千元";
                         window.Action("ModelNConversion.Submit");
                         saved = _site.ExecuteSql("SELECT USERID FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';").Trim();
+                        // a session the server no longer holds: the login control that EngineForm adds
+                        // to every request (UserHadLogined) logs the new session in
+                        engine.SessionServer.RelsaseSession(engine.SessionId);
+                        engine.AddLoginControl = (ref UIControl added) =>
+                        {
+                            var login = new LoginControl("admin", "", _site.Url) { UserHadLogined = true };
+                            login.Models[0].Name = "TestLogin";
+                            return added = login;
+                        };
                         window.Condition = null;
                         window.Action("ModelNConversion.Init");
                         again = window.Condition.Divisor + "|" + window.Condition.UnitTitle;
