@@ -394,6 +394,31 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 048's Taltalix scheme chooser reaches ModelTTaltalixTempletSelect (063 TaltalixTempletSelectModel) on
+        /// the site, whose first step, the transfer schemes, goes through 063's scheme tables, which
+        /// serve Oracle and OpenWay only: on the site's MySQL connection they refuse.
+        /// </summary>
+        [Fact]
+        public void TaltalixSchemeChooserReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            Exception refused = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var window = new CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect())
+                {
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.TaskId = window.PeriodKeyData = window.DataAreaCode = "";
+                    refused = Record.Exception(() => window.Action("ModelNTaltalixTempletSelect.Init"));
+                }
+            });
+
+            Assert.NotNull(refused);
+            Assert.Contains("不支持的数据库类型MySql", refused.Message);
+        }
+
+        /// <summary>
         /// The query window (menu code simplequery, 036 QueryForm) as the main form opens it: its
         /// template tree reaches ModelTQueryTempletTree (095 QueryTempletTreeModel) on the site, which
         /// reads the query tables (082 QueryTableProvider) and gives the root group of the window's
