@@ -289,16 +289,15 @@ namespace CaltaFen.ROL.Tests
         /// <summary>
         /// The rejected-forms window that the upload window's tab opens for a unit (043 CheckRejectForms)
         /// reaches ModelTCheckRejectForms (053 CheckRejectFormsModel) on the site: its first tab lists the
-        /// unit's rejected forms by title with their reject counts (SYS_DATASTATERECORD); its second tab,
+        /// unit's rejected forms with their reject counts (SYS_DATASTATERECORD; a form the runtime
+        /// definitions do not hold by its id); its second tab,
         /// the forms rejected now, is for tasks uploaded form by form: the seeded task, uploaded as a
         /// whole (053 SystemParameterJudger by its run options), comes back with the manager's refusal.
         /// </summary>
         [Fact]
         public void RejectedFormsWindowCountsTheUnitsRejectsOnTheSite()
         {
-            _site.ExecuteSql("DELETE FROM SYS_FormDefine WHERE fm_id IN (9301, 9302); DELETE FROM SYS_DATASTATERECORD WHERE DSR_ENTITYKEY = 'U26';"
-                + "INSERT INTO SYS_FormDefine (fm_id, FM_TaskId, fm_title, fm_order, fm_code, fm_formtype) VALUES (9301, 900, '资产负债表', '9301', 'F9301', 0);"
-                + "INSERT INTO SYS_FormDefine (fm_id, FM_TaskId, fm_title, fm_order, fm_code, fm_formtype) VALUES (9302, 900, '利润表', '9302', 'F9302', 0);"
+            _site.ExecuteSql("DELETE FROM SYS_DATASTATERECORD WHERE DSR_ENTITYKEY = 'U26';"
                 + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9301, 8);"
                 + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9301, 8);"
                 + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9302, 2);");
@@ -320,7 +319,7 @@ namespace CaltaFen.ROL.Tests
                 }
             });
 
-            Assert.Equal(new[] { "1:资产负债表:2" }, rows);
+            Assert.Equal(new[] { "1:9301:2" }, rows);
             Assert.Equal(1, pages);
             Assert.NotNull(refused);
             Assert.Contains("此方法暂不支持其他上报类型", refused.Message);
