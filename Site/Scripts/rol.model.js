@@ -22,6 +22,7 @@
         this.setters = {};
         this.elements = [];
         this.options = {};
+        this.entry = $();
     }
 
     Model.prototype = {
@@ -46,14 +47,15 @@
             }
         },
 
-        /* The values sent with a command: bound inputs, then the getters' results. */
+        /* The values sent with a command: bound inputs (an input's text read as the type of the
+           server's value: a list by commas, a number, a flag), then the getters' results. */
         values: function () {
             var values = {}, self = this;
-            $.each(this.provider, function (prop) {
+            $.each(this.provider, function (prop, sample) {
                 var input = self.inputs(prop);
                 if (input.length) {
                     values[prop] = input.is(':checkbox') ? input.is(':checked')
-                        : input.is(':radio') ? input.filter(':checked').val() : input.val();
+                        : input.is(':radio') ? input.filter(':checked').val() : typed(sample, input.val());
                 }
             });
             $.each(this.getters, function (prop, getter) {
@@ -86,6 +88,462 @@
             if (value) jAlert(value, '系统提示');
         }
     };
+
+    /*
+     * What the modules' server scripts call on their models (the [ModelScriptSetter] and
+     * [ModelScriptGetter] scripts, where this is the model, and the domain's AfterScript), each in
+     * its plainest form over the model's own elements. A list the server sends (option HTML, or
+     * [value, text] pairs) goes into a select marked with the provider property's name, made in the
+     * model's element.
+     */
+    $.extend(Model.prototype, {
+        /* The select of a list the server fills (made when absent; not a bound input, so the command does not send it). */
+        list: function (name) {
+            var list = $(this.elements).find('select[data-list="' + name + '"]');
+            if (!list.length && this.elements.length) {
+                list = $('<select multiple="multiple"></select>').attr('data-list', name).appendTo(this.elements[0]);
+            }
+            return list;
+        },
+
+        /* Fills a list: option HTML, or an array of [value, text] (or "value:text") items. */
+        fill: function (name, value) {
+            var list = this.list(name).empty();
+            if (typeof value === 'string') {
+                list.html(value);
+            } else {
+                $.each(value || [], function (i, item) {
+                    var pair = $.isArray(item) ? item : String(item).split(':');
+                    $('<option/>').val(pair[0]).text(pair.length > 1 ? pair[1] : pair[0]).appendTo(list);
+                });
+            }
+            return list;
+        },
+
+        /* Every value in a list, joined by commas. */
+        all: function (name) {
+            return $.map(this.list(name).find('option'), function (o) { return o.value; }).join(',');
+        },
+
+        /* The values chosen in a list, joined by commas. */
+        chosen: function (name) {
+            return $.map(this.list(name).find('option:selected'), function (o) { return o.value; }).join(',');
+        },
+
+        /* A text the server sends to be shown (a span of that name in the model's element). */
+        show: function (name, text) {
+            var span = $(this.elements).find('.ui-model-text[data-name="' + name + '"]');
+            if (!span.length && this.elements.length) {
+                span = $('<span class="ui-model-text"></span>').attr('data-name', name).appendTo(this.elements[0]);
+            }
+            span.text(text == null ? '' : String(text));
+            return span;
+        },
+
+        /* Closes the window that shows this page (the top page's $.ui.window), else the browser window. */
+        closePage: function () {
+            var top = topUi();
+            if (top && window.frameElement) {
+                top.window.close(null, window.top.jQuery(window.frameElement).closest('.ui-window'));
+            } else {
+                window.close();
+            }
+        },
+
+        /* Turns the model's command buttons off (or on). */
+        disable: function (disabled, name) {
+            $(this.elements).find(name ? '[command="' + name + '"]' : '[command]').prop('disabled', disabled !== false);
+        },
+
+        /* The answer's messages. */
+        onShowMessage: function (value) { if (value) jAlert(value, '系统提示'); },
+        onAlertMsg: function (value) { this.onShowMessage(value); },
+        onAlertMessage: function (value) { this.onShowMessage(value); },
+        OnAlertMessage: function (value) { this.onShowMessage(value); },
+        AlertMsg: function (value) { this.onShowMessage(value); },
+        alertMsg: function (value) { this.onShowMessage(value); },
+        ShowMsg: function (value) { this.onShowMessage(value); },
+        onWarning: function (value) { this.onShowMessage(value); },
+        onExcuteMsg: function (value) { if (value) this.show('ExcuteMsg', value); },
+        onParamMsg: function (value) { if (value) jAlert(value, '系统提示'); },
+
+        /* The window closes; with a message, once it is read. */
+        onCloseWindow: function () { this.closePage(); },
+        OnCloseWindow: function () { this.closePage(); },
+        closeWindow: function () { this.closePage(); },
+        onClose: function () { this.closePage(); },
+        CloseWindow: function () { this.closePage(); },
+        onAlertWithClose: function (value) {
+            var self = this;
+            jAlert(value, '系统提示', function () { self.closePage(); });
+        },
+        ShowWarningAndClose: function (value) { this.onAlertWithClose(value); },
+
+        /* A question; the answer yes sends the command the server names. */
+        onOperateComfirm: function (operate) {
+            var self = this;
+            jConfirm(operate.showInfo, '系统提示', function (yes) {
+                if (yes) self.command(operate.commandName, operate.commandArgs);
+            });
+        },
+        /* [question, command]. */
+        onComfirm: function (value) {
+            if (value && value.length) this.onOperateComfirm({ showInfo: value[0], commandName: value[1], commandArgs: value[2] });
+        },
+        /* LTUploadOption: the reject option is carried out once confirmed. */
+        onAlertConfirm: function (value) {
+            this.onOperateComfirm({ showInfo: value, commandName: 'Confirmed' });
+        },
+        /* TargetDataArea: the target data area exists; going on starts the process again with it. */
+        Confirms: function () {
+            this.onOperateComfirm({ showInfo: '此数据分区已存在，是否继续？', commandName: 'ReStartProcess' });
+        },
+        /* EntityGroupSetting: ToDelete deletes once confirmed, ToCancel closes. */
+        onConfirm: function (kind) {
+            var self = this;
+            jConfirm(kind === 'ToDelete' ? '确定删除吗？' : '修改尚未保存，确定关闭吗？', '系统提示', function (yes) {
+                if (!yes) return;
+                if (kind === 'ToDelete') self.command('Delete');
+                else $('#Close').click();
+            });
+        },
+
+        /* The page goes to an address (a download, the next page). */
+        onRedirectUrl: function (url) { window.location.href = url; },
+        onExport: function (url) { if (url) window.location.href = url; },
+
+        /* The wait shown while a long command runs. */
+        onOpenWaitWindow: function () { this.entry.showloadingbar(); },
+        onCloseWaitWindow: function () { this.entry.hideloadingbar(); },
+        HideLoadingBar: function () { this.entry.hideloadingbar(); },
+        IsShowLoading: function () { this.entry.hideloadingbar(); },
+        onHideProcess: function () { this.entry.hideloadingbar(); },
+
+        /* A running job's progress. */
+        onChangeProcessRate: function (value) { this.show('ProcessRate', value + '%'); },
+        onSetCurrentStep: function (value) { this.show('CurrentStep', value); },
+        onSetTotalStep: function (value) { this.show('TotalStep', value); },
+        onSetStatus: function (value) { this.show('Status', value); },
+        ShowProcess: function (value) { this.show('ShowProcess', value); },
+
+        /* Texts the server sends. */
+        onSetDWSelect: function (value) { this.show('DWSelect', value); },
+        onSetFormSelect: function (value) { this.show('FormSelect', value); },
+        onSetOpenState: function (value) { this.openState = value; this.show('OpenState', value); },
+        onSetEntityCount: function (value) { this.show('EntityCount', value); },
+        onSetPageInfo: function (info) {
+            this.show('PageInfo', '第' + info.pageIndex + '/' + info.pageCount + '页，共' + info.itemCount + '条');
+        },
+
+        /* Lists the server fills, and what is chosen in them. */
+        onSetSchemaList: function (value) { this.fill('SetSchemaList', value === 'emputy' ? '' : value); },
+        /* A list the server fills and then adds to; the getter gives every id in it (GroupLinkScheme, SynchronizationScheme, TargetServer). */
+        onBindGroups: function (value) { this.fill('Groups', value); },
+        onBindSelectedGroups: function (value) { this.list('Groups').append(value); },
+        onGetGroups: function () { return this.all('Groups'); },
+        onInitTargetServer: function (value) { this.fill('Servers', value); },
+        onBindSelectedServers: function (value) { this.list('Servers').append(value); },
+        onGetExistServers: function () { return this.all('Servers'); },
+        onBindServerList: function (value) { this.list('Servers').append(value); },
+        onGetSelectedServers: function () { return this.all('Servers'); },
+        /* GroupToScheme: the groups to choose from. */
+        onBindGroupList: function (value) { this.fill('BindGroupList', value); },
+        onGetSelectedGroups: function () { return this.chosen('BindGroupList'); },
+        /* SchemeToGroup, MSDOnceTaskParameter: the schemes linked already, the schemes to choose from; the getter gives both. */
+        onInitSelectedSchemes: function (value) { this.fill('SelectedSchemes', value); },
+        onBindSchemeList: function (value) { this.fill('BindSchemeList', value); },
+        onGetSelectedSchemes: function () {
+            var ids = [], add = function (id) { if (id && $.inArray(id, ids) < 0) ids.push(id); };
+            $.each(this.all('SelectedSchemes').split(','), function (i, id) { add(id); });
+            $.each(this.chosen('BindSchemeList').split(','), function (i, id) { add(id); });
+            return ids.join(',');
+        },
+        onBindDataAreas: function (value) { this.fill('BindDataAreas', value); },
+        /* ServerManager: the server's root units, then the units added to them; the getter gives them all. */
+        onInitRootEntityKeys: function (value) { this.fill('RootEntityKeys', value); },
+        onBindRootEntityKeys: function (value) { this.list('RootEntityKeys').append(value); },
+        onAddSelectItems: function (value) { this.fill('AddSelectItems', value); },
+        onAppendSelectHtml: function (value) { this.list('AppendSelectHtml').append(value); },
+        onAppendToTbody: function (value) {
+            var body = $(this.elements).find('tbody').first();
+            if (!body.length && this.elements.length) body = $('<table><tbody></tbody></table>').appendTo(this.elements[0]).find('tbody');
+            body.append(value);
+        },
+        SetTasks: function (value) { this.fill('SetTasks', value); },
+        SetPeriods: function (value) { this.fill('SetPeriods', value); },
+        SetDataAreas: function (value) { this.fill('SetDataAreas', value); },
+        /* "index~id:title;id:title" (MSDTaskPeriod) or "id:title;..." (TaskSelect): the indexed one chosen. */
+        onSetAllTasks: function (value) { this.fillIndexed('AllTasks', value); },
+        onSetAllSQs: function (value) { this.fillIndexed('AllSQs', value); },
+        fillIndexed: function (name, value) {
+            if (!value) return;
+            var parts = String(value).split('~'), items = parts[parts.length - 1];
+            var list = this.fill(name, items ? items.split(';') : []).prop('multiple', false);
+            if (parts.length > 1) list.prop('selectedIndex', parseInt(parts[0], 10));
+        },
+        onGetTask: function () { return this.list('AllTasks').val(); },
+        onGetPeriod: function () { return this.list('AllSQs').val(); },
+        onSetPeriodMode: function (value) { this.periodMode = value; this.show('PeriodMode', value); },
+        onGetPeriodMode: function () { return this.periodMode; },
+
+        /* Values kept in the page for the model's getters to send back. */
+        saveTimeInterval: function (value) { this.timeInterval = value; },
+        loadTimeInterval: function () { return this.timeInterval; },
+        saveData: function (value) { this.data = value; },
+        loadData: function () { return this.data; },
+        onSaveStepInfo: function (value) { this.stepInfo = value; },
+        onInstanceGuid: function (value) { this.instanceGuid = value; },
+        onReturnInstanceGuid: function () { return this.instanceGuid; },
+        onSetPostState: function (value) { this.postState = value; },
+        onGetPostState: function () { return this.postState; },
+        onSetOperateType: function (value) { this.operateType = value; },
+        onSetSchemeSetting: function (value) { this.schemeSetting = value; },
+        onGetSchemeSetting: function () { return this.schemeSetting; },
+
+        /* Buttons the server turns off or on. */
+        DisabledButton: function (name, disabled) { this.disable(String(disabled) !== 'false', name); },
+        UpdateItemState: function (name, enabled) { this.disable(!enabled, name); },
+        onButtonStatus: function () { this.disable(true); },
+
+        /* The value of a provider property in the page: its bound input, else what the server last sent. */
+        value: function (prop) {
+            var input = this.inputs(prop);
+            return input.length ? typed(this.provider[prop], input.val()) : this.provider[prop];
+        },
+
+        /* DataAreaMergerSplit, RecodeEntitySet: the tab, the rows' count, the page (12 rows a page) and the checked rows. */
+        setTabDiv: function (tab) { this.show('SelectedTab', tab === 'merger' ? '数据分区合并' : '数据分区分离'); },
+        setTableBottom: function (texts) { this.show('DataTableBottom', (texts || []).join('，')); },
+        SetTableButton: function (page) { this.show('PageButtonStatus', '第' + page + '页'); },
+        SetPages: function (rows) {
+            this.totalPages = Math.max(1, Math.ceil(rows / 12));
+            this.show('TotalPages', '共' + this.totalPages + '页');
+        },
+        GetPages: function () { return this.totalPages || 1; },
+        SetSelectedAll: function (value) { $('input.damscheckall').prop('checked', value === 'true'); },
+        onGetCheckedItems: function () { return $.map($('input.chkcharacter:checked'), function (b) { return b.value; }); },
+        GetSplitDataArea: function () { return $('.dataareaoption', this.entry).val(); },
+        /* FormMergerSet: "1" when it is opened for forms, "0" for documents. */
+        onSetMerger: function (value) { this.show('SetMergerStatus', value === '1' ? '表单' : '文档'); },
+        /* EntityFormula: the scheme's formula and its period. */
+        OnSetTaltalixSchemeFormula: function (formula) { this.inputs('TaltalixSchemeFormula').val(formula); },
+        OnGetSchemeFormula: function () { return this.value('TaltalixSchemeFormula'); },
+        OnGetPeriod: function () { return this.value('Period'); },
+        /* ViewDataVerSelect: the data may be edited unless the page says otherwise. */
+        onGetCanEditData: function () { return String(this.value('CanEditData')) !== 'false'; },
+
+        /* DataImportConfig: "schema,user,password,ip,database,type" kept, and shown but for the password. */
+        onSetConfigValue: function (value) {
+            if (!value) return;
+            var parts = String(value).split(','), self = this;
+            this.config = parts;
+            $.each(['Schema', 'UserName', 'PassWord', 'Ip', 'DataBase', 'DoDataType'], function (i, name) {
+                if (name !== 'PassWord') self.show(name, parts[i]);
+            });
+        },
+        /* DataImportExport, FileImport: the separator of the text file's columns. */
+        onGetSplitSymbol: function () { return this.value('SplitSymbol') || ','; },
+
+        /* The wizards (export, past-data query): the step's page, the title, the steps kept. */
+        onSetCurrentUrl: function (url) { this.frame('CurrentUrl', url); },
+        onSetOptionUrl: function (url) { this.frame('optionUrl', url); },
+        onSetMainUrl: function (url) { this.frame('MainUrl', url); },
+        frame: function (name, url) {
+            var frame = $(this.elements).find('iframe[name="' + name + '"]');
+            if (!frame.length && this.elements.length) {
+                frame = $('<iframe frameborder="0" style="width:100%;height:300px"></iframe>').attr('name', name).appendTo(this.elements[0]);
+            }
+            frame.attr('src', url);
+        },
+        onSetDialogTitle: function (titles) { this.show('TitleArray', $.isArray(titles) ? titles.join(' - ') : titles); },
+        onGetStep: function () { return this.step || this.value('Step') || 0; },
+        onGetAllStepInfo: function () { return this.stepInfo ? [this.stepInfo] : []; },
+        onIsStepStatusChanged: function () { return !!this.stepInfo; },
+
+        /* LTUploadOption: [active index, the tasks' option HTML]. */
+        SetOptions: function (value) {
+            this.fill('TaskOptions', value[1] || '').prop('selectedIndex', parseInt(value[0], 10));
+        },
+
+        /* DataInuptTotal, DataInuptMean, DataInuptImport. */
+        onInitTotalSetting: function (value) { this.fill('InitTotalSetting', value); },
+        onInitShowSumOnly: function (value) { this.showSumOnly = value; this.show('InitShowSumOnly', value === 'True' ? '只显示合计' : ''); },
+        onGetShowSumOnly: function () { return this.showSumOnly; },
+        onSetAllValue: function (values) {
+            var self = this;
+            $.each(['MaxValue', 'MinValue', 'CountValue', 'TotalValue', 'MeanValue'], function (i, name) {
+                self.inputs(name).val(values ? values[i] : '');
+            });
+        },
+        ShowOrHideAppendMode: function (hidden) { this.inputs('AppendMode').closest('label').addBack().toggle(!hidden); },
+
+        /* TaskSelectManager: the tasks' table rows. */
+        onSetTaskSelectTableValue: function (html) {
+            var body = $(this.elements).find('tbody').first();
+            if (!body.length && this.elements.length) body = $('<table><tbody></tbody></table>').appendTo(this.elements[0]).find('tbody');
+            body.html(html);
+        },
+
+        /* ImportExcelParaSetting. */
+        onSetTask: function (html) { this.fill('Task', html).prop('multiple', false); },
+        onSetDataArea: function (html) { this.fill('DataArea', html).prop('multiple', false); },
+        onSetViaFtp: function (value) { this.inputs('ViaFtp').val(value); },
+        onGetViaFtp: function () { return this.value('ViaFtp'); },
+        onGetPlanTaskId: function () { return this.value('PlanTaskId'); },
+
+        /* The multi-stage wizards: the tasks and units chosen, the scheme. */
+        onSetTaskSelectResult: function (value) { this.show('TaskSelectResult', (value || []).join(',')); },
+        onNoTaskSelectResult: function (value) { this.show('NoTaskSelectResult', (value || []).join(',')); },
+        onSetSchemeSelectResult: function (id) { this.schemeId = id; },
+        onGetSchemeid: function () { return this.schemeId; },
+        onSetSchemeType: function (type) { this.show('SynType', type); },
+        onSetSchemeIncrement: function (increment) { this.show('IsIncrement', increment ? '增量' : '全量'); },
+        onGoNextStep: function (next) { if (next) this.step = (this.step || 0) + 1; },
+        onGetOpenState: function () { return this.openState; },
+
+        /* The past-data query's windows. */
+        SetIsCivilPickUp: function (value) { this.show('IsCivilPickUp', value ? '民间采集' : ''); },
+        SetSelectFormLink: function (value) { this.show('SelectFormLink', value); },
+        onDBParamStr: function (value) { this.show('DBParamStr', value); },
+        onSetResultForms: function (ids) { this.resultForms = ids; },
+        onGetResult: function () { return this.resultForms || this.chosen('AddSelectItems'); },
+        onCloseTree: function () { this.list('AddSelectItems').hide(); },
+        InsertLogInfo: function (text) { this.log = (this.log ? this.log + '\n' : '') + text; this.show('LogInfo', this.log); },
+        GetLogInfo: function () { return this.log; },
+        /* FormContainer: the page is up; its forms are asked for (the model's OnInit command). */
+        LoadForm: function () { this.command('OnInit'); },
+        EfdcFormulaScheme: function (value) { this.show('SetEfdcFormula', (value || []).join(',')); },
+
+        /* The data-entry studio: the process window, the form selector's tabs. */
+        onNothingDown: function (value) { this.onShowMessage(value); },
+        onSetGroupTabsShow: function () { $(this.elements).find('[name="GroupsHTML"]').show(); },
+        onSetGroupTabsHide: function () { $(this.elements).find('[name="GroupsHTML"]').hide(); },
+        onSetFormTabsShow: function () { $(this.elements).find('[name="FormsHTML"]').show(); },
+        onSetFormTabsHide: function () { $(this.elements).find('[name="FormsHTML"]').hide(); },
+
+        /* DataInuptImport: the file names no sheet the form knows; the user may choose one. */
+        ConfirmToChooseTab: function (tabs) {
+            this.onOperateComfirm({ showInfo: '导入文件中没有与表单对应的页签，是否选择页签？', commandName: 'OpenChooseTabWin', commandArgs: tabs });
+        },
+        /* ImportIniFiles: the import is done; the window closes. */
+        CancelOnClick: function () { this.closePage(); },
+        /* LTUploadOption: a task's check box (its label's click reaches the box too). */
+        optoinclick: function (element) {
+            if (element.type !== 'checkbox') return;
+            this.command(element.checked ? 'Checked' : 'NonChecked', $(element).attr('taskid'));
+        },
+
+        /* ServerTaskConfig: the tasks' list; the periods' check boxes changed are kept for Save ("period&in&out&inUpload&outUpload,..."). */
+        onInit: function (options, serverCode) {
+            var self = this;
+            this.serverCode = serverCode;
+            this.fill('Task', options).prop('multiple', false).off('change.rol').on('change.rol', function () {
+                self.command('TaskChanged', $(this).find('option:selected').attr('taskid'));
+            });
+        },
+        onSelect: function (period) {
+            var state = function (out) { return $('input[period="' + period + '"][out="' + out + '"]').is(':checked') ? '1' : '0'; };
+            this.records = this.records || {};
+            this.records[period] = [period, state('in'), state('out'), state('inUpload'), state('outUpload')].join('&');
+            $(this.elements).find('[command="Save"]').attr('args', $.map(this.records, function (r) { return r; }).join(','));
+        },
+        ClearRecords: function () {
+            this.records = {};
+            $(this.elements).find('[command="Save"]').attr('args', '');
+        },
+        ResetCheckbox: function () { this.ClearRecords(); },
+
+        /* BatchUploadAndSynch: the select-all box ("gid#tag&..." chosen or cleared), the run once confirmed. */
+        onSelectN: function () {
+            var all = $('input[selectall]').is(':checked');
+            var rows = $('input[mark="table_select_multientity"]').prop('checked', all);
+            this.command(all ? 'selectall' : 'clearall', $.map(rows, function (b) { return $(b).attr('gid') + '#' + $(b).attr('tag'); }).join('&'));
+        },
+        onBatchUploadAndSynConfirm: function () {
+            this.onOperateComfirm({ showInfo: '确定对选中的单位批量上报及同步吗？', commandName: 'BatchUploadAndSynConfirm' });
+        },
+
+        /* A list property's value in the page (none chosen: an empty list). */
+        array: function (prop) {
+            var value = this.value(prop);
+            return value == null || value === '' ? [] : $.isArray(value) ? value : String(value).split(',');
+        },
+
+        /* Getters: the page's value of their property (what the user typed into its input, else what the server sent). */
+        onGetPartEntityKeys: function () { return this.array('SelEntityKeys'); },
+        onGetEntityViewId: function () { return this.value('EntityViewId'); },
+        /* UploadStatusQuerySet: 'e' the units, 'f' the forms chosen. */
+        onGetSelectedItem: function (kind) { return kind === 'f' ? $.map(this.array('Forms'), Number) : this.array('Entitys'); },
+        onGetEntitySelected: function () { return this.array('SelectEntity'); },
+        GetTaskId: function () { return this.value('TaskId'); },
+        OnGetTaskId: function () { return this.value('TaskId'); },
+        GetWizardConfig: function () { return this.value('WizardConfig'); },
+        OnGetWizardStepNum: function () { return this.value('StepNum'); },
+        OnGetStepNum: function () { return this.value('StepNum'); },
+        GetFormula: function () { return this.value('GetScheme'); },
+        GetPeriodOptions: function () { return this.array('PeriodOptinons'); },
+        OnCallFormTitle: function () { return this.value('CallFormChooseModule'); },
+        OnGetCallFormChooseTitle: function () { return this.value('CallFormChooseTitle'); },
+        OnGetIsGetFormByEx: function () { return this.value('IsGetFormByEx'); },
+        OnGetIsGetFormsByOut: function () { return this.value('IsGetFormsByOut'); },
+        OnGetResultType: function () { return this.value('GetResultType'); },
+        onGetResultFormTitles: function () { return this.array('ResultFormTitles'); },
+        onGetEntitySelectResult: function () { return this.array('EntityIds'); },
+        onReturnPlanTaskId: function () { var id = this.value('PlanTaskID'); return id == null ? this.value('TaskId') : id; },
+        onGetRootEntityKeys: function () { return this.all('RootEntityKeys'); },
+        /* SynchronizationHistory: mode, type, increment, state, target server; none typed: any ("0", "0", "0", "-1", no server). */
+        onGetSelectedCondition: function () {
+            var condition = this.array('GetSelectedCondition');
+            return condition.length ? condition : ['0', '0', '0', '-1', ''];
+        },
+        onReturnEtlParamStr: function () { return this.value('EtlParamStr'); },
+        onReturnRoParamStr: function () { return this.value('RoParamStr'); },
+        onReturnBoolStr: function () { return this.value('BoolStr'); },
+        onReturnCurUnit: function () { return this.value('CurUnit'); },
+        onReturnDataAreaCode: function () { return this.value('DataAreaCode'); },
+        onReturnDefaultTaskId: function () { return this.value('DefaultTaskId'); },
+        onReturnEntityKeys: function () { return this.value('EntityKeys'); },
+        onReturnIsUpload: function () { return this.value('IsUpload'); },
+        onReturnPeriod: function () { return this.value('Period'); },
+
+        /* A grid model (FloatRegionSchemeSetting's): its data goes to the server by its "save" command. */
+        SaveData: function () { this.command('save'); },
+
+        /* A grid's row check box (value: the row's Gid) and its check-all box: CheckOne "gid,1|0", CheckAll/ClearCheck "gid,gid...". */
+        CheckIsAll: function (box) {
+            this.command('CheckOne', box.value + ',' + (box.checked ? 1 : 0));
+        },
+        CheckAll: function (box) {
+            var boxes = $(box).closest('table').find('input.chkcharacter').prop('checked', box.checked);
+            this.command(box.checked ? 'CheckAll' : 'ClearCheck', $.map(boxes, function (b) { return b.value; }).join(','));
+        },
+        /* SplitFormOption: a row chosen. */
+        OnRowSelected: function (gid) { this.command('SetCurrentRow', gid); },
+        /* UploadPluginRejectComment: a row's comment shown. */
+        ViewCommonInfor: function (gid) { this.command('ViewComment', gid); },
+
+        /* A server tree changed (moved, removed, assigned): the page shows it anew. */
+        onServerTreeOperateType: function () { window.location.reload(); },
+        onAssignServer: function () { window.location.reload(); }
+    });
+
+    /* The loading bar of an element (what the server scripts hide once a long command is done). */
+    $.fn.showloadingbar = function () {
+        return this.each(function () {
+            if (!$(this).children('.ui-loadingbar').length) $('<div class="ui-loadingbar">请稍候…</div>').appendTo(this);
+        });
+    };
+    $.fn.hideloadingbar = function () {
+        return this.each(function () { $(this).find('.ui-loadingbar').addBack('.ui-loadingbar').remove(); });
+    };
+
+    /* An input's text as the type of the server's value for it. */
+    function typed(sample, text) {
+        if ($.isArray(sample)) return text ? String(text).split(',') : [];
+        if (typeof sample === 'number') return text === '' || text == null || isNaN(text) ? null : Number(text);
+        if (typeof sample === 'boolean') return /^(true|1)$/i.test(String(text));
+        return text;
+    }
 
     function report(where, e) {
         if (window.console) console.error(where, e);
@@ -120,9 +578,10 @@
             try { opt = (new Function('return ' + ($(this).attr('opt') || '{}') + ';'))(); } catch (e) { report('opt', e); }
             var options = opt.options || {};
             var model = $.m(options.ModelName || this.id);
-            model.entry = $(this).attr('entry');
+            model.entryType = $(this).attr('entry');
             model.options = options;
             model.elements.push(this);
+            model.entry = $(model.elements);
             $(this).on('click', '[command]', function (event) {
                 event.preventDefault();
                 model.command($(this).attr('command'), $(this).attr('args'));
