@@ -5,10 +5,6 @@ using CaltaFen.ROL.StaticNames;
 // registered for the data states' upload-flow judgement (UploadFlowJudgeOptionManager)
 [assembly: CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgeOptionRegistor(CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgerLevel.SystemParameterLevel, typeof(CaltaFen.ROL.DataState.UploadFlowJudger.SystemParameterJudger))]
 
-[assembly: CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgeOptionRegistor(
-    CaltaFen.ROL.DataState.UploadFlowJudger.UploadFlowJudgerLevel.SystemParameterLevel,
-    typeof(CaltaFen.ROL.DataState.UploadFlowJudger.SystemParameterJudger))]
-
 namespace CaltaFen.ROL.DataState.UploadFlowJudger
 {
     /// <summary>
