@@ -108,7 +108,8 @@ namespace CaltaFen.ROL.Tests
         /// (a version without companies has an empty tree: "no consolidation" for the plug-in).
         /// The work paper's trial balance (WorkPaperTask.GetData) travels through the proxy with its
         /// key/value members: a period without a consolidation system is refused by the site, one
-        /// with a system reaches the report data and its licence refusal.
+        /// with a system reaches the report data and its licence refusal, as do a subject's or a rule's
+        /// offset entries and the investment work paper.
         /// </summary>
         [Fact]
         public void ConsolidationClient_RunsACalculationAndReadsAWorkPaperOnTheSite()
@@ -153,10 +154,178 @@ namespace CaltaFen.ROL.Tests
                 Assert.Contains("没有关联的合并体系", Assert.Throws<SoapException>(() => new WorkPaperTask().GetData(args)).Message);
                 args.CurrentPeriod = "202606";
                 Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetData(args)).Message);
+                args.CldSystemID = "3";
+                args.MainCompInfo = args.CldCompInfo;
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetSubjectWorkPaper("1122", "G", new List<string> { "A" }, args)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetSubjectWorkPaperByRuleId(51, "G", new List<string> { "A" }, args)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => new WorkPaperTask().GetInvestWorkPaperItems(args)).Message);
             }
             finally
             {
                 calcProxy.SetValue(null, null);
+                Proxy.Logout();
+            }
+        }
+
+        /// <summary>
+        /// 029's offset-entry window (the client CttSIHandler) against the site: the system's rule
+        /// groups, their rules (none asked for an empty choice) and the rules' subject directions in
+        /// the column order the window reads (none for no rules); the subjects of the task's system in
+        /// the period (none outside it); a common entry saved, refused again under the same title, read
+        /// back with its lines and deleted (a second delete finds nothing); an offset entry forbidden
+        /// (one that does not exist is not); a record's table that is not defined; the batches of a
+        /// session that loaded nothing are empty. Loading the offset records, the companies, the
+        /// base-data states, the unit view and the other companies' data need the report data: 050's
+        /// refusal, carried back through the dictionary results as well. The data-entry plug-in's
+        /// question whether a unit's data is uploaded is answered from the data states.
+        /// </summary>
+        [Fact]
+        public void OffsetEntryWindow_KeepsCommonEntriesAndReadsRulesOnTheSite()
+        {
+            _site.ExecuteSql(
+                "DELETE FROM CFS_CldSysInfo; DELETE FROM CFS_CldRuleGroup; DELETE FROM CFS_CLDRules; DELETE FROM CFS_CldRuleDetail; DELETE FROM CFS_CommonSubItem; DELETE FROM CFS_CommonSiDetail; DELETE FROM CFS_CttSubItems;\n" +
+                "INSERT INTO CFS_CldSysInfo (Ccsi_Id, Ccsi_Title, Ccsi_Order, Tsk_Id, CCSI_FROMPERIOD, CCSI_TOPERIOD) VALUES (3, '集团合并', '1', 12, '202601', '202612');\n" +
+                "DROP TABLE IF EXISTS CFS_SUB_3;\n" +
+                "CREATE TABLE CFS_SUB_3 (Cfs_T1_Code VARCHAR2(50), Cfs_T1_Title VARCHAR2(200), Cfs_T1_Level NUMBER(10), Cfs_T1_Method NUMBER(10), Cfs_T1_Parent VARCHAR2(50), Cfs_T1_Enabled NUMBER(1), " +
+                    "Cfs_T1_Direct NUMBER(10), Cfs_T1_Endprdfield VARCHAR2(50), Cfs_T1_Fromprdfield VARCHAR2(50), Cfs_T1_Subtype NUMBER(10), Cfs_T1_EnumType NUMBER(10), Sys_Ver_Begin NUMBER(10), Sys_Ver_End NUMBER(10));\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('1122', '应收账款', 2, 0, '1', 1, 0, 'QM', 'QC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('2202', '应付账款', 2, 0, '2', 1, 1, 'QM', 'QC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_CldRuleGroup (CCRG_ID, CCSI_ID, CCRG_PARENT, CCRG_TITLE, CCRG_ORDER) VALUES (5, 3, 0, '往来抵销', '1');\n" +
+                "INSERT INTO CFS_CLDRules (Ccr_Id, Ccrg_Id, Ccr_Title, Ccr_Methed, Ccr_Isenable, Ccr_Order) VALUES (51, 5, '应收应付', 0, 1, '1');\n" +
+                "INSERT INTO CFS_CLDRules (Ccr_Id, Ccrg_Id, Ccr_Title, Ccr_Methed, Ccr_Isenable, Ccr_Order) VALUES (52, 5, '其他往来', 0, 1, '2');\n" +
+                "INSERT INTO CFS_CldRuleDetail (Ccrd_Id, Ccr_Id, Ccrd_Subcode, Ccrd_Direct, Ccrd_Order) VALUES (511, 51, '1122', 0, '1');\n" +
+                "INSERT INTO CFS_CldRuleDetail (Ccrd_Id, Ccr_Id, Ccrd_Subcode, Ccrd_Direct, Ccrd_Order) VALUES (512, 51, '2202', 1, '2');\n" +
+                "INSERT INTO CFS_CttSubItems (Ccss_Id, Ccsi_Id, Ccr_Id, Ccss_Curperiod, Ccss_Status) VALUES (7, 3, 51, '202606', 1);");
+            FieldInfo handlerProxy = typeof(CttSIHandler).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic);
+            FieldInfo calcProxy = typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic);
+            calcProxy.SetValue(null, null);
+            try
+            {
+                Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
+                // the handler keeps the proxy its first use made: this test's is made against the site
+                handlerProxy.SetValue(null, Proxy.GetInstance<CaltaFen.ROL.CFS.Service.Interfaces.ICttSIHandler>());
+
+                Assert.Equal(new[] { "往来抵销" }, CttSIHandler.GetAllRuleGroups("3").Select(g => g.Title).ToArray());
+                Assert.Equal(new[] { 51, 52 }, CttSIHandler.GetRules(new List<int> { 5 }).Select(r => r.ID).ToArray());
+                DataTable directions = CttSIHandler.GetSujectRuleDirec(new List<int> { 51, 52 });
+                Assert.Equal(new[] { "1122|0|51|5", "2202|1|51|5" }, directions.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray());
+                Assert.Null(CttSIHandler.GetSujectRuleDirec(new List<int>()));
+                CttSIHandler.GetSubjects(12, "202606");
+                Assert.Equal("应付账款", CttSIHandler.SubjectInfo["2202"].SubjectName);
+                CttSIHandler.GetSubjects(12, "202701");
+                Assert.Empty(CttSIHandler.SubjectInfo);
+
+                List<CommonCldModel> lines = new List<CommonCldModel>
+                {
+                    new CommonCldModel { Cfs_T1Code = "1122", Ccct_Srccomp = "A", Ccct_Direct = DebitCreditDirection.Debit, Ccct_Cttmoney = 120.5m, Ccct_Desc = "货款" },
+                    new CommonCldModel { Cfs_T1Code = "2202", Ccct_Srccomp = "B", Ccct_Direct = DebitCreditDirection.Credit, Ccct_Cttmoney = 120.5m }
+                };
+                Assert.Equal(0, CttSIHandler.AddCommonSI(lines, "内部货款", "G", 12, "202606", "3"));
+                Assert.Equal(1, CttSIHandler.AddCommonSI(lines, "内部货款", "G", 12, "202606", "3"));
+                CommonSubItem common = CttSIHandler.GetCommonSI("G", 12, "202606").Single();
+                Assert.Equal(new[] { "A 1122 应收账款 120.5 货款", "B 2202 应付账款 120.5 " },
+                    common.commonSiDetails.Select(d => d.DWZDM + " " + d.Ccsid_Sujectcode + " " + d.Ccsid_SujectName + " " + d.Ccsid_Money.ToString("0.##") + " " + d.Ccsid_Desc).ToArray());
+                Assert.Empty(CttSIHandler.GetCommonSI("A", 12, "202606"));
+                Assert.True(CttSIHandler.DeleteCommonSI(new List<int> { common.Ccsi_Id }, "G", "202606"));
+                Assert.False(CttSIHandler.DeleteCommonSI(new List<int> { common.Ccsi_Id }, "G", "202606"));
+                Assert.Empty(CttSIHandler.GetCommonSI("G", 12, "202606"));
+                Assert.Equal("0", _site.ExecuteSql("SELECT COUNT(*) FROM CFS_CommonSiDetail;").Trim());
+
+                Assert.True(CttSIHandler.AllowCtt(new List<int> { 7 }, 0));
+                Assert.Equal("0", _site.ExecuteSql("SELECT Ccss_Status FROM CFS_CttSubItems WHERE Ccss_Id = 7;").Trim());
+                Assert.False(CttSIHandler.AllowCtt(new List<int> { 99 }, 1));
+
+                Assert.Contains("没有编号为 999 的表", Assert.Throws<SoapException>(() => CttSIHandler.GetBaseInfoFilter(new CommonCldModel { TableID = 999 }, 12)).Message);
+                Assert.Null(CttSIHandler.GetCttInfo());
+                CttSIHandler.ClearSession();
+
+                List<string> joined = new List<string> { "A", "B" };
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.QueryCttSiInfo(12, "202606", "DA", joined, "G01", 1)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.QueryNonCttInfo(12, "202606", "DA", joined, 1)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.GetCompaniesDict(12, "202606", "DA", joined, 1)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.CanModifyBaseData(12, "202606", "DA", joined)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => CttSIHandler.GetEntityInfo(new[] { "A" }, 12)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => ManualCalcServiceNew.GetOtherCompanyData(4, "A", 12, "202606", "DA")).Message);
+                _site.ExecuteSql("DELETE FROM SYS_DATASTATE; INSERT INTO SYS_DATASTATE VALUES (12, '202606', '0', 'B', 0, 2);");
+                Assert.False(ManualCalcServiceNew.GetEntityDataState(12, "202606", "A"));
+                Assert.True(ManualCalcServiceNew.GetEntityDataState(12, "202606", "B"));
+            }
+            finally
+            {
+                calcProxy.SetValue(null, null);
+                Proxy.Logout();
+            }
+        }
+
+        /// <summary>
+        /// 029's segment report window (the client SegmentReportHandler) against the site: the
+        /// system's segment reports with their calibers, items and version; the definition's grid
+        /// (the Base64 GridData the window's SetWebGrid reads: items across, rows down), refused for a
+        /// report that does not exist; a report saved for a unit, its current version read back, saved
+        /// again so that the first becomes the history version (an empty grid is not saved); the units
+        /// a caliber item shows within the unit's version, none for an unknown item; the subject fields
+        /// of the query window. Calculating a report, its offset details and the company ranges need
+        /// the report data: 050's refusal.
+        /// </summary>
+        [Fact]
+        public void SegmentReportWindow_SavesVersionsAndReadsDefinitionsOnTheSite()
+        {
+            _site.ExecuteSql(
+                "DELETE FROM CFS_CldSysInfo; DELETE FROM CFS_SegmentRpt; DELETE FROM CFS_SRDetail; DELETE FROM CFS_QUERYCALIBER; DELETE FROM CFS_QUERYCALIBERITEM; DELETE FROM cfs_srdata; DELETE FROM CFS_CldCompanies; DELETE FROM CFS_CldCompSolution;\n" +
+                "INSERT INTO CFS_CldSysInfo (Ccsi_Id, Ccsi_Title, Ccsi_Order, Tsk_Id, CCSI_FROMPERIOD, CCSI_TOPERIOD) VALUES (3, '集团合并', '1', 12, '202601', '202612');\n" +
+                "DROP TABLE IF EXISTS CFS_SUB_3;\n" +
+                "CREATE TABLE CFS_SUB_3 (Cfs_T1_Code VARCHAR2(50), Cfs_T1_Title VARCHAR2(200), Cfs_T1_Level NUMBER(10), Cfs_T1_Method NUMBER(10), Cfs_T1_Parent VARCHAR2(50), Cfs_T1_Enabled NUMBER(1), " +
+                    "Cfs_T1_Direct NUMBER(10), Cfs_T1_Endprdfield VARCHAR2(50), Cfs_T1_Fromprdfield VARCHAR2(50), Cfs_T1_Subtype NUMBER(10), Cfs_T1_EnumType NUMBER(10), Sys_Ver_Begin NUMBER(10), Sys_Ver_End NUMBER(10));\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('1122', '应收账款', 2, 0, '1', 1, 0, 'YSQM', 'YSQC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_SUB_3 VALUES ('2202', '应付账款', 2, 0, '2', 1, 1, 'YFQM', 'YFQC', 0, 1, 1, NULL);\n" +
+                "INSERT INTO CFS_SegmentRpt VALUES (9, 3, '地区分部', NULL, 1, 1, '1');\n" +
+                "INSERT INTO CFS_SRDetail (CSRD_ID, CSR_ID, CSRD_SUBCODE, CSRD_TITLE, CSRD_SUBTYPE, CSRD_ORDER, CSRD_VERGUID) VALUES (91, 9, '1122', '应收账款', 0, '1', 'v1');\n" +
+                "INSERT INTO CFS_SRDetail (CSRD_ID, CSR_ID, CSRD_SUBCODE, CSRD_TITLE, CSRD_SUBTYPE, CSRD_ORDER, CSRD_VERGUID) VALUES (92, 9, '2202', '应付账款', 0, '2', 'v1');\n" +
+                "INSERT INTO CFS_QUERYCALIBER VALUES (6, 9, '地区', '1', 0);\n" +
+                "INSERT INTO CFS_QUERYCALIBERITEM VALUES (61, 6, '华东', '1', 'A,B');\n" +
+                "INSERT INTO CFS_QUERYCALIBERITEM VALUES (62, 6, '华北', '2', 'C');\n" +
+                "INSERT INTO CFS_CldCompSolution (Cccs_Id, Cccs_Title, Tsk_Id, Cccs_Fromperiod, Cccs_Toperiod) VALUES (1, '2026版', 12, '202601', '202612');\n" +
+                "INSERT INTO CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Order) VALUES (1, 1, 'G', NULL, '1');\n" +
+                "INSERT INTO CFS_CldCompanies (Cccp_Id, Cccs_Id, Cccm_Compcode, Cccp_Parentcode, Cccp_Order) VALUES (2, 1, 'A', 'G', '2');");
+            FieldInfo handlerProxy = typeof(SegmentReportHandler).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic);
+            handlerProxy.SetValue(null, null);
+            try
+            {
+                Assert.True(ManualCalcServiceNew.Login("admin", AdminPassword, _site.Url));
+
+                SegmentRpt report = SegmentReportHandler.GetSegmentReportList(3).Single();
+                Assert.Equal("地区分部", report.Title);
+                Assert.Equal("v1", report.VersionGuid);
+                Assert.Equal(new[] { "华东", "华北" }, report.SegmentRptQCs.Single().SegmentRptQCItems.Select(i => i.Title).ToArray());
+                Assert.Empty(SegmentReportHandler.GetSegmentReportList(4));
+                com.miletra.grid.GridData style = com.miletra.grid.GridData.base64ToGrid(SegmentReportHandler.GetGridStyle(9));
+                Assert.Equal(new[] { "华东", "华北", "应收账款", "应付账款" }, new[] { style.getCellData(1, 0), style.getCellData(2, 0), style.getCellData(0, 1), style.getCellData(0, 2) });
+                Assert.Contains("没有编号为 10 的分部报告", Assert.Throws<SoapException>(() => SegmentReportHandler.GetGridStyle(10)).Message);
+
+                Assert.False(SegmentReportHandler.IsExistSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.Null(SegmentReportHandler.GetCurrentSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.True(SegmentReportHandler.SaveSegmentReport(12, "202606", "DA", "G", 1, 9, "grid-1", 1, "v1"));
+                Assert.True(SegmentReportHandler.IsExistSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.False(SegmentReportHandler.IsExistSegmentReport(12, "202606", "DA", "A", 1, 9));
+                Assert.Equal(new[] { "grid-1", "v1" }, SegmentReportHandler.GetCurrentSegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.Null(SegmentReportHandler.GetHistorySegmentReport(12, "202606", "DA", "G", 1, 9));
+                Assert.True(SegmentReportHandler.SaveSegmentReport(12, "202606", "DA", "G", 1, 9, "grid-2", 2, "v1"));
+                Assert.False(SegmentReportHandler.SaveSegmentReport(12, "202606", "DA", "G", 1, 9, "", 2, "v1"));
+                Assert.Equal("grid-2", SegmentReportHandler.GetCurrentSegmentReport(12, "202606", "DA", "G", 1, 9)[0]);
+                Assert.Equal("grid-1", SegmentReportHandler.GetHistorySegmentReport(12, "202606", "DA", "G", 1, 9)[0]);
+
+                Assert.Equal(new[] { "A" }, SegmentReportHandler.GetShowCompaniesCode(12, "202606", "DA", 9, "G", 1, "6", "61", "0"));
+                Assert.Empty(SegmentReportHandler.GetShowCompaniesCode(12, "202606", "DA", 9, "G", 1, "6", "63", "0"));
+                Assert.Equal(new[] { "YSQM 应收账款" }, SegmentReportHandler.GetFieldInfo(12, "202606", false, "1122").Select(f => f.Code + " " + f.Title).ToArray());
+                SegmentReportHandler.ClearSession(9);
+
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => SegmentReportHandler.GetNewSegmentReport(12, "202606", "DA", "G", 1, 9)).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => SegmentReportHandler.GetSegmentReportDetail(12, "202606", "DA", "G", 1, 9, new List<int> { 7 })).Message);
+                Assert.Contains("找不到授权信息", Assert.Throws<SoapException>(() => SegmentReportHandler.GetSegmentCompany(12, "202606", "DA", 9, "G", 1)).Message);
+            }
+            finally
+            {
+                handlerProxy.SetValue(null, null);
                 Proxy.Logout();
             }
         }
