@@ -18,7 +18,7 @@ using Actions = CaltaFen.ROL.UI.Controls.Actions;
 
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
 {
-    [UsingModels(typeof(GroupToSchemeModel),typeof(GroupDSModel))]
+    [UsingModels(typeof(GroupToSchemeModel),typeof(GroupDSModel),typeof(TreeModel))]
     public class GroupToScheme : ModelUserControl
     {
         protected void Page_Load(object sender, EventArgs e)

@@ -26,7 +26,7 @@ using Portal.API;
 
 namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
 {
-    [UsingModels(typeof(TargetServer.TargetServerModel), typeof(TargetServer.ServerDSModel))]
+    [UsingModels(typeof(TargetServer.TargetServerModel), typeof(TargetServer.ServerDSModel), typeof(TreeModel))]
     public partial class TargetServer : CaltaFen.ROL.UI.Model.ModelUserControl
     {
         protected void Page_Load(object sender, EventArgs e)

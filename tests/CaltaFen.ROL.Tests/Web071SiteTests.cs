@@ -240,6 +240,103 @@ namespace CaltaFen.ROL.Tests
             AssertRefused("Modules/DataInput/DataInput/DataInput_UserControl.axd?TaskId=900&Period=2026Y&EntityKey=U1", SignIn());
         }
 
+        /// <summary>
+        /// The default unit views of a task's roles (075 DefaultSetting): Save writes each changed role's view
+        /// (SYS_ACTORENTITYVIEWLINK) and answers 保存成功！; loading the task's views needs report data access and is refused.
+        /// </summary>
+        [Fact]
+        public void DefaultSetting_SavesTheRolesDefaultViews_TheLoadIsRefused()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/Entity/EntityTree/MyEntityView/DefaultSetting_UserControl.axd";
+            _site.ExecuteSql("DELETE FROM SYS_ACTORENTITYVIEWLINK WHERE TASKID = 900;");
+            Page(page, cookies);
+            JObject saved = Command(cookies, page, "DefaultSettingModel", "Save", null,
+                "{\"TaskId\":900,\"Result\":{\"Items\":[{\"Changed\":true,\"RoleKey\":2,\"RoleTitle\":\"系统管理员\",\"View\":{\"Id\":7,\"Title\":\"v\"}},"
+                + "{\"Changed\":false,\"RoleKey\":3,\"RoleTitle\":\"用户\",\"View\":{\"Id\":8,\"Title\":\"w\"}}]}}");
+            Assert.Equal("保存成功！", (string)saved["models"]["DefaultSettingModel"]["AlertMessage"]);
+            Assert.Equal("2\t900\t7\t0", _site.ExecuteSql("SELECT ACTORID, TASKID, EVID, PRIORITY FROM SYS_ACTORENTITYVIEWLINK WHERE TASKID = 900;").Trim());
+            AssertCommandRefused(cookies, page, "DefaultSettingModel", "Cancel", "{\"TaskId\":900}");
+        }
+
+        /// <summary>
+        /// The ETL run window (078 EtlProcess, opened by the data-entry tool item that shows only with the ETL service
+        /// address set): cancelling with no run closes it; cancelling a run asks the service, and its failure is shown.
+        /// </summary>
+        [Fact]
+        public void EtlProcess_CancelTask_ClosesOrShowsTheServicesFailure()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/DataInput/PastDataQuery/Etl/EtlProcess_UserControl.axd?DataAreaCode=&DefaultTaskId=900&EntityKeys=%5B%22U1%22%5D&CurUnit=1&Period=2026Y&IsUpload=0";
+            _site.ExecuteSql("DELETE FROM SYS_OPTION WHERE S_CODE = 'EtlServiceUrl';\nINSERT INTO SYS_OPTION VALUES ('接口', 'EtlServiceUrl', 'http://127.0.0.1:1/etl');");
+            try
+            {
+                Page(page, cookies);
+                Assert.Equal("close", (string)Command(cookies, page, "_EtlProcess", "canceltask", null, "{}")["models"]["_EtlProcess"]["ExcuteMsg"]);
+                string failure = (string)Command(cookies, page, "_EtlProcess", "canceltask", null, "{\"GetInstanceGuid\":\"run-1\"}")["models"]["_EtlProcess"]["ExcuteMsg"];
+                Assert.NotEqual("close", failure);
+                Assert.False(string.IsNullOrEmpty(failure));
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM SYS_OPTION WHERE S_CODE = 'EtlServiceUrl';");
+            }
+        }
+
+        /// <summary>
+        /// The multi-stage pickers (077 GroupToScheme, TargetServer) read the selection of their tree model: with no node
+        /// chosen they say so; all servers as targets filters out the local one; all groups needs a multi-stage network.
+        /// </summary>
+        [Fact]
+        public void MultiStagePickers_ReadTheirTree()
+        {
+            var cookies = SignIn();
+            const string groups = "Modules/MultiStageDeploy/PopUpWindow/GroupToScheme_UserControl.axd";
+            Assert.Contains("$.m.define(\"GroupTreeModel\"", Page(groups, cookies));
+            Assert.Contains("jAlert('服务器选择错误！'", (string)Command(cookies, groups, "GroupToSchemeModel", "GroupTreeSelect", null, "{}")["script"]);
+            Assert.Contains("jAlert('请先选中某个分组！'", (string)Command(cookies, groups, "GroupToSchemeModel", "SelectGroup", "CurrentItem", "{\"GetSelectedGroups\":\"\"}")["script"]);
+            AssertCommandRefused(cookies, groups, "GroupToSchemeModel", "SelectGroup", "{\"GetSelectedGroups\":\"\"}", "All", "本服务器没有配置上下级服务器");
+
+            const string servers = "Modules/MultiStageDeploy/PopUpWindow/TargetServer_UserControl.axd";
+            Assert.Contains("$.m.define(\"ServerTreeModel\"", Page(servers, cookies));
+            Assert.Contains("jAlert('服务器选择错误！'", (string)Command(cookies, servers, "TargetServerModel", "ServerTreeSelect", null, "{}")["script"]);
+            JObject all = Command(cookies, servers, "TargetServerModel", "SelectServer", "All", "{\"GetSelectedServers\":\"\"}");
+            Assert.Equal("", (string)all["models"]["TargetServerModel"]["BindServerList"]);
+            Assert.Contains("jAlert('本地服务器不能作为目标服务器，已被过滤！'", (string)all["script"]);
+        }
+
+        /// <summary>
+        /// The synchronization history's search (077 SynchronizationHistory) sends the page's time inputs: a range
+        /// whose start is not before its end is refused; empty times search without a time condition.
+        /// </summary>
+        [Fact]
+        public void SynchronizationHistory_SearchChecksItsTimeRange()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory_UserControl.axd";
+            string html = Page(page, cookies);
+            Assert.Contains("name=\"FromTime\"", html);
+            Assert.Contains("name=\"ToTime\"", html);
+            const string conditions = "\"GetSelectedCondition\":[\"0\",\"0\",\"0\",\"-1\",\"AllServers\"]";
+            Assert.Contains("jAlert('查询区段的开始时间必须小于结束时间！'", (string)Command(cookies, page, "wfmSynchronizationHistory", "SearchSynchRecord", null,
+                "{\"FromTime\":\"2026-12-14\",\"ToTime\":\"2026-12-01\"," + conditions + "}")["script"]);
+            JObject search = Command(cookies, page, "wfmSynchronizationHistory", "SearchSynchRecord", null, "{\"FromTime\":\"\",\"ToTime\":\"\"," + conditions + "}");
+            Assert.Equal(JTokenType.Null, search["models"]["SynchRecordDSModel"]["Tag"]["FromTime"].Type);
+            Assert.Equal(JTokenType.Null, search["models"]["SynchRecordDSModel"]["Tag"]["State"].Type);
+        }
+
+        private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal)
+        {
+            string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)
+                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider);
+            using (HttpWebResponse response = Send(page, cookies, form))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Contains(refusal, text);
+            }
+        }
+
         /// <summary>The wrapper's address of a module ("path" or "path?query").</summary>
         private static string Wrapper(string module)
         {

@@ -1,4 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.GroupToScheme" %>
+<%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<rol:TreeControl ID="GroupTree" runat="server" ModelName="GroupTreeModel" ModelType="CaltaFen.ROL.UI.Controls.TreeModel, CaltaFen.ROL" Binds="{model:'GroupDSModel',query:'> *'}" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'GroupToSchemeModel',ModelType:'CaltaFen.ROL.Portal.Modules.MultiStageDeploy.GroupToScheme+GroupToSchemeModel, CaltaFen.ROL'}}">
   <input type="button" command="GroupTreeSelect" value="GroupTreeSelect" />
   <input type="button" command="SelectGroup" value="SelectGroup" />
