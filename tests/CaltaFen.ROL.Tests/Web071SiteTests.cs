@@ -325,6 +325,22 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(JTokenType.Null, search["models"]["SynchRecordDSModel"]["Tag"]["State"].Type);
         }
 
+        /// <summary>
+        /// The log window (071 LogInfo, as its openers open it with the guid of the log they cached): the guid reaches
+        /// its form model, which finds no such log (none cached), says the log has expired and closes; its commands reach it.
+        /// </summary>
+        [Fact]
+        public void LogInfo_TheOpenersGuidReachesItsModel()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/DataExchange/DataImportExport/LogInfoModel/LogInfo_UserControl.axd?guid=0f8fad5b-d9cb-469f-a165-70867728950e&Domains=ImportFromExcel";
+            string html = Page(page, cookies);
+            Assert.Contains("$.m.define(\"WebLogInfoForm\",{provider:{\"Info\":\"日志缓存过期!\"", html);
+            Assert.Contains("\"CacheGuid\":\"0f8fad5b-d9cb-469f-a165-70867728950e\"", html);
+            Assert.Contains("\"closeflag\":\"close\"", html);
+            Assert.NotNull(Command(cookies, page, "WebLogInfoForm", "Cancel", null, "{\"CacheGuid\":\"0f8fad5b-d9cb-469f-a165-70867728950e\"}")["models"]);
+        }
+
         private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal)
         {
             string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)

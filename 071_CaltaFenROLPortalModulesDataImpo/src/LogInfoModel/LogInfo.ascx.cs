@@ -30,6 +30,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.LogInfoModel
                 // A missing query parameter leaves the property as it was, so Domains may still be
                 // null when StartsWith is called below.
                 LogInfoCacheGuid = Server.UrlDecode(Request.QueryString["guid"]) ?? "";
+                ((WebFormModel)Models[0]).Provider.CacheGuid = LogInfoCacheGuid;
             }
             if (Request.QueryString["Domains"] != null)
             {
