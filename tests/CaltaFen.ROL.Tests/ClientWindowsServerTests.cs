@@ -7,6 +7,7 @@ using CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data;
 using CaltaFen.ROL.Client.WinMain;
 using CaltaFen.ROL.DataModel.Impl;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Window;
 using CaltaFen.ROL.UI.Window.Core;
 using CaltaFen.ROL.UI.Window.Registory;
 using Xunit;
@@ -230,6 +231,190 @@ namespace CaltaFen.ROL.Tests
 
             Assert.NotNull(refused);
             Assert.Contains("实例初始化失败", refused.ToString());
+        }
+
+        /// <summary>
+        /// The client's engine logged in on the site as EngineForm logs it in (103 LoginControl, 070
+        /// CSLoginModal on the engine's session): the requests of the windows that follow carry the
+        /// session and with it the user, and a new session (the old one released) is logged in by the
+        /// login control EngineForm adds to each request. 041's amount conversion window (ModelTConversion, 091
+        /// MeasureConversionModel) gives the default setting on first open, saves the user's setting
+        /// under the user (SYS_PROFILE, user 1), gives it back, and deletes it on cancel.
+        /// </summary>
+        [Fact]
+        public void ConversionWindowKeepsTheLoggedInUsersSetting()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';");
+            string config = SiteEngineTests.ClientConfig(_site);
+            string first = null, again = null, saved = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (var engine = new UIEngine(config, false))
+                {
+                    LogIn();
+                    var window = new CaltaFen.ROL.CS.DataInput.MeasureConversion.MeasureConversion();
+                    using (var form = new UIForm())
+                    {
+                        form.Controls.Add(window);
+                        form.Show();
+                        Application.DoEvents();
+                        first = window.Condition.Divisor + "|" + window.Condition.UnitTitle;
+                        window.Condition.Divisor = 1000;
+                        window.Condition.UnitTitle = "千元";
+                        window.Action("ModelNConversion.Submit");
+                        saved = _site.ExecuteSql("SELECT USERID FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';").Trim();
+                        // a session the server no longer holds: the login control that EngineForm adds
+                        // to every request (UserHadLogined) logs the new session in
+                        engine.SessionServer.RelsaseSession(engine.SessionId);
+                        engine.AddLoginControl = (ref UIControl added) =>
+                        {
+                            var login = new LoginControl("admin", "", _site.Url) { UserHadLogined = true };
+                            login.Models[0].Name = "TestLogin";
+                            return added = login;
+                        };
+                        window.Condition = null;
+                        window.Action("ModelNConversion.Init");
+                        again = window.Condition.Divisor + "|" + window.Condition.UnitTitle;
+                        window.CancelMeasureConversion();
+                    }
+                }
+            });
+
+            Assert.Equal("1|万元", first);
+            Assert.Equal("1", saved);
+            Assert.Equal("1000|千元", again);
+            Assert.Equal("", _site.ExecuteSql("SELECT USERID FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';").Trim());
+        }
+
+        /// <summary>
+        /// The rejected-forms window that the upload window's tab opens for a unit (043 CheckRejectForms)
+        /// reaches ModelTCheckRejectForms (053 CheckRejectFormsModel) on the site: its first tab lists the
+        /// unit's rejected forms with their reject counts (SYS_DATASTATERECORD; a form the runtime
+        /// definitions do not hold by its id); its second tab,
+        /// the forms rejected now, is for tasks uploaded form by form: the seeded task, uploaded as a
+        /// whole (053 SystemParameterJudger by its run options), comes back with the manager's refusal.
+        /// </summary>
+        [Fact]
+        public void RejectedFormsWindowCountsTheUnitsRejectsOnTheSite()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_DATASTATERECORD WHERE DSR_ENTITYKEY = 'U26';"
+                + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9301, 8);"
+                + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9301, 8);"
+                + "INSERT INTO SYS_DATASTATERECORD (DSR_TASKID, DSR_PERIOD, DSR_DATAAREA, DSR_ENTITYKEY, DSR_FORMID, DSR_DATASTATE) VALUES (900, '2026Y', '0', 'U26', 9302, 2);");
+            string config = SiteEngineTests.ClientConfig(_site);
+            string[] rows = null;
+            int pages = 0;
+            Exception refused = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var window = new CaltaFen.ROL.CS.DataUpload.CheckRejectForms(900, "2026Y", "A1", "U26", "2/1"))
+                {
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.Action("ModelNCheckRejectForms.CheckRejectForms");
+                    rows = window.CheckRejectFormItems.Select(i => i.Index + ":" + i.FormName + ":" + i.RejectTimes).ToArray();
+                    pages = window.PageCount;
+                    window.SelectedIndex = 1;
+                    refused = Record.Exception(() => window.Action("ModelNCheckRejectForms.CheckRejectForms"));
+                }
+            });
+
+            Assert.Equal(new[] { "1:9301:2" }, rows);
+            Assert.Equal(1, pages);
+            Assert.NotNull(refused);
+            Assert.Contains("此方法暂不支持其他上报类型", refused.Message);
+        }
+
+        /// <summary>
+        /// The comment window of a confirm or reject (041 ConfirmComment) reaches ModelTDataUploadComment
+        /// (072) on the site, which hands the comment on to its domain's upload tool bar.
+        /// </summary>
+        [Fact]
+        public void CommentWindowReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            ModelStateCode state = ModelStateCode.Uninited;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var form = new UIForm())
+                {
+                    var window = new CaltaFen.ROL.CS.DataInput.ConfirmComment("DataUpLoadPlugin_Confirm") { Comment = "同意" };
+                    form.Controls.Add(window);
+                    form.Show();
+                    window.Action("ModelNDataUploadComment.Comment");
+                    state = window.Models[0].State;
+                }
+            });
+
+            Assert.Equal(ModelStateCode.None, state);
+        }
+
+        /// <summary>Logs the engine in as the seeded administrator, as EngineForm does after the client's login.</summary>
+        private void LogIn()
+        {
+            using (var form = new UIForm())
+            {
+                var login = new LoginControl("admin", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5"), _site.Url);
+                form.Controls.Add(login);
+                form.Show();
+                Assert.True(login.LoginServer(), login.Otherinfo);
+            }
+        }
+
+        /// <summary>
+        /// 028's entity cache, which the windows' entity trees ask (CacheMgr.EntityCache), reaches
+        /// ModelTEntityCache (039 EntityCacheModel) on the site: the units' data states come from
+        /// SYS_DATASTATE (a unit with no state is Original), and a unit's children need the unit view's
+        /// table through the report data access, so they come back with the licence check's refusal.
+        /// </summary>
+        [Fact]
+        public void EntityCacheReachesItsModelOnTheSite()
+        {
+            _site.ExecuteSql("DELETE FROM SYS_DATASTATE WHERE DS_ENTITYKEY IN ('U261', 'U262');"
+                + "INSERT INTO SYS_DATASTATE VALUES (900, '2026Y', '0', 'U261', 0, 8);"
+                + "DELETE FROM SYS_EntityView WHERE EV_ID = 9261; INSERT INTO SYS_EntityView (EV_ID, EV_TITLE, EV_ORDER, EV_TABLEID, EV_ISDEF) VALUES (9261, '单位', '9261', 9261, 1);");
+            string config = SiteEngineTests.ClientConfig(_site);
+            List<int> states = null;
+            Exception refused = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                {
+                    var cache = new CaltaFen.ROL.Client.Cache.UI.EntityCacheCtrl { TaskId = 900, EntityViewId = 9261, PeriodStr = "2026Y", DataAreaCode = "A1" };
+                    states = cache.QueryEntityStates(new[] { "U261", "U262" });
+                    refused = Record.Exception(() => cache.GetChildItems("U261"));
+                }
+            });
+
+            Assert.Equal(new[] { 8, 0 }, states);
+            Assert.NotNull(refused);
+            Assert.Contains("实例初始化失败", refused.ToString());
+        }
+
+        /// <summary>
+        /// 048's Taltalix scheme chooser reaches ModelTTaltalixTempletSelect (063 TaltalixTempletSelectModel) on
+        /// the site, whose first step, the transfer schemes, goes through 063's scheme tables, which
+        /// serve Oracle and OpenWay only: on the site's MySQL connection they refuse.
+        /// </summary>
+        [Fact]
+        public void TaltalixSchemeChooserReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            Exception refused = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var window = new CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect())
+                {
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.TaskId = window.PeriodKeyData = window.DataAreaCode = "";
+                    refused = Record.Exception(() => window.Action("ModelNTaltalixTempletSelect.Init"));
+                }
+            });
+
+            Assert.NotNull(refused);
+            Assert.Contains("不支持的数据库类型MySql", refused.Message);
         }
 
         /// <summary>
