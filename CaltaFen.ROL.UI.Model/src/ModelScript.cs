@@ -9,7 +9,8 @@ namespace CaltaFen.ROL.UI.Model
 {
     /// <summary>
     /// 模型与页面脚本（$.m）之间的往来：页面上模型的定义（提供器的值与 [ModelScriptGetter]、
-    /// [ModelScriptSetter] 脚本），页面发来的命令（__MODEL、__COMMAND、__ARGS、__PROVIDER 表单项），
+    /// [ModelScriptSetter] 脚本），页面发来的命令（__MODEL、__COMMAND、__ARGS、__PROVIDER 表单项，
+    /// 及页面上其他模型的值 __MODELS），
     /// 以及命令的应答（各模型变了的提供器值与域的 BeforeScript、AfterScript）。
     /// </summary>
     public static class ModelScript
@@ -25,6 +26,9 @@ namespace CaltaFen.ROL.UI.Model
 
         /// <summary>页面送回的提供器属性值（JSON 对象）。</summary>
         public const String ProviderField = "__PROVIDER";
+
+        /// <summary>页面上其他模型送回的值（JSON 对象：实例名 → 提供器属性值）。</summary>
+        public const String ModelsField = "__MODELS";
 
         private static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
         {
@@ -87,6 +91,26 @@ namespace CaltaFen.ROL.UI.Model
             var values = String.IsNullOrEmpty(providerJson) ? new JObject() : JObject.Parse(providerJson);
             values["CommandName"] = command;
             values["CommandArgs"] = args;
+            Write(provider, values);
+        }
+
+        /// <summary>
+        /// 把页面上其他模型送来的值写入域中这次请求的同名模型（命令在域中读它们，如 077 ServerManager、
+        /// TargetServer 读树模型的 SelectedItem）；发命令的模型 model 除外。
+        /// </summary>
+        public static void ApplyOthers(ModelDomain domain, Common.Model model, String modelsJson)
+        {
+            if (String.IsNullOrEmpty(modelsJson)) return;
+            foreach (var pair in JObject.Parse(modelsJson))
+            {
+                var other = domain[pair.Key];
+                if (other != null && other != model && other.Provider != null && !domain.FromEarlierRequest(other) && pair.Value is JObject)
+                    Write(other.Provider, (JObject)pair.Value);
+            }
+        }
+
+        private static void Write(Object provider, JObject values)
+        {
             foreach (var pair in values)
             {
                 var property = provider.GetType().GetProperty(pair.Key, BindingFlags.Public | BindingFlags.Instance);

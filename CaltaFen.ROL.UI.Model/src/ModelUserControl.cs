@@ -135,6 +135,7 @@ namespace CaltaFen.ROL.UI.Model
             var model = _models.Find(m => m.Name == form[ModelScript.ModelField]);
             if (model == null) return;
             ModelScript.Apply(model, form[ModelScript.CommandField], form[ModelScript.ArgsField], form[ModelScript.ProviderField]);
+            ModelScript.ApplyOthers(Domain, model, form[ModelScript.ModelsField]);
             var models = new List<Common.Model>();
             var before = new Dictionary<Common.Model, Newtonsoft.Json.Linq.JObject>();
             for (int i = 0; i < Domain.Count; i++)

@@ -8,6 +8,7 @@
  *   __PROVIDER: the values of the inputs inside the model's elements named after provider
  *   properties, and what the [ModelScriptGetter] scripts return); the answer's changed provider
  *   values go to those inputs and their [ModelScriptSetter] scripts, then the domain's scripts run.
+ *   The page's other models' values go with it (__MODELS), as the command may read them in its domain.
  *   A click on an element with a command attribute inside a model's element sends that command
  *   (its args attribute as the argument).
  * - $.ui.window.open(WebWindowDefine) / close(name), $.ui.status.refresh, $.loadScript, jAlert, jConfirm.
@@ -74,7 +75,8 @@
                     __MODEL: this.name,
                     __COMMAND: name,
                     __ARGS: args == null ? '' : (typeof args === 'string' ? args : JSON.stringify(args)),
-                    __PROVIDER: JSON.stringify(this.values())
+                    __PROVIDER: JSON.stringify(this.values()),
+                    __MODELS: JSON.stringify(others(this))
                 }
             }).done(function (answer) {
                 $.m.answer(answer);
@@ -543,6 +545,18 @@
         if (typeof sample === 'number') return text === '' || text == null || isNaN(text) ? null : Number(text);
         if (typeof sample === 'boolean') return /^(true|1)$/i.test(String(text));
         return text;
+    }
+
+    /* The values of the page's other models (what values() gives), which a command reads in its domain
+       (077's managers and pickers read their tree model's chosen node). */
+    function others(self) {
+        var values = {};
+        $.each(models, function (name, model) {
+            if (model === self) return;
+            var value = model.values();
+            if (!$.isEmptyObject(value)) values[name] = value;
+        });
+        return values;
     }
 
     function report(where, e) {

@@ -363,6 +363,37 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// A tree node chosen in the page reaches the command that reads it in its domain (the page's other models'
+        /// values go with the command): the server manager (077 ServerManager) shows the chosen server, the single
+        /// server's local one, and says 服务器选择错误！ with none chosen; the target server picker (TargetServer) filters
+        /// the chosen local server out and refuses the root node.
+        /// </summary>
+        [Fact]
+        public void MultiStageManagers_AnswerForTheChosenTreeNode()
+        {
+            var cookies = SignIn();
+            const string manager = "Modules/MultiStageDeploy/ServerManager_UserControl.axd";
+            Assert.Contains("$.m.define(\"ServerTreeModel\"", Page(manager, cookies));
+            // The node as the tree's data set gives it: the local server, its Tag its neighbours (none).
+            const string local = "{\"ServerTreeModel\":{\"SelectedItem\":{\"Key\":\"1\",\"Title\":\"本服务器(本地服务器)\",\"Tag\":\"{\\\"PrevID\\\":\\\"\\\",\\\"NextID\\\":\\\"\\\"}\"}}}";
+            JObject shown = Command(cookies, manager, "ServerManagerModel", "ServerTreeSelect", null, "{}", local);
+            Assert.Equal("1", (string)shown["models"]["ServerManagerModel"]["Id"]);
+            Assert.Equal("顶级服务器", (string)shown["models"]["ServerManagerModel"]["Code"]);
+            Assert.Equal("本服务器", (string)shown["models"]["ServerManagerModel"]["Title"]);
+            Assert.Equal("（无上级服务器）", (string)shown["models"]["ServerManagerModel"]["ParentServerCode"]);
+            Assert.Contains("$.m('ServerManagerModel').onSetOpenState('开启');", (string)shown["script"]);
+            Assert.Contains("jAlert('服务器选择错误！'", (string)Command(cookies, manager, "ServerManagerModel", "ServerTreeSelect", null, "{}",
+                "{\"ServerTreeModel\":{}}")["script"]);
+
+            const string servers = "Modules/MultiStageDeploy/PopUpWindow/TargetServer_UserControl.axd";
+            Page(servers, cookies);
+            Assert.Contains("jAlert('本地服务器不能作为目标服务器，已被过滤！'",
+                (string)Command(cookies, servers, "TargetServerModel", "ServerTreeSelect", null, "{\"GetSelectedServers\":\"\"}", local)["script"]);
+            Assert.Contains("jAlert('不允许选择根节点！'", (string)Command(cookies, servers, "TargetServerModel", "SelectServer", "CurrentItem",
+                "{\"GetSelectedServers\":\"\"}", "{\"ServerTreeModel\":{\"SelectedItem\":{\"Key\":\"RootServer\",\"Title\":\"全部服务器\"}}}")["script"]);
+        }
+
+        /// <summary>
         /// The synchronization history's search (077 SynchronizationHistory) sends the page's time inputs: a range
         /// whose start is not before its end is refused; empty times search without a time condition.
         /// </summary>
@@ -455,10 +486,11 @@ namespace CaltaFen.ROL.Tests
             return cookies;
         }
 
-        private JObject Command(CookieContainer cookies, string page, string model, string command, string args, string provider)
+        private JObject Command(CookieContainer cookies, string page, string model, string command, string args, string provider, string models = null)
         {
             string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)
-                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider ?? "{}");
+                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider ?? "{}")
+                + (models == null ? "" : "&__MODELS=" + Uri.EscapeDataString(models));
             using (HttpWebResponse response = Send(page, cookies, form))
             {
                 string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
