@@ -186,7 +186,8 @@ namespace CaltaFen.ROL.UI.Model
                     {
                         try
                         {
-                            method.Invoke(model, null);
+                            var items = method.Invoke(model, null) as IEnumerable<ResultData>; // a data set's items asked for by the page go to its onResultItems
+                            if (items != null) model.Domain.AfterScript += "$.m(" + Newtonsoft.Json.JsonConvert.ToString(model.Name) + ").onResultItems(" + Newtonsoft.Json.JsonConvert.SerializeObject(items) + ");";
                         }
                         catch (System.Reflection.TargetInvocationException ex)
                         {

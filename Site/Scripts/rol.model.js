@@ -529,6 +529,42 @@
         onAssignServer: function () { window.location.reload(); }
     });
 
+    /*
+     * A tree (090 TreeControl, entry ITreeModel): its data set (the Binds option's model, else the page's
+     * data set named after the tree) is asked for each level's nodes (command GetScriptObjects with the
+     * parent's key as ParentId; the answer calls onResultItems). The nodes are nested lists in the tree's
+     * element; a click marks the node, loads its children once, and makes the tree model's SelectedItem
+     * getter give the node as the server reads it ({Key, Title, Tag}).
+     */
+    Model.prototype.onResultItems = function (items) { this.resultItems = items; };
+
+    function tree(model) {
+        var binds = model.options.Binds || {}, stem = model.name.replace(/Model$/, ''), data = null;
+        if (typeof binds === 'string') binds = (new Function('return ' + binds + ';'))();
+        $.each(models, function (name, m) {
+            if (!data && (binds.model ? name === binds.model : m.entryType === 'CaltaFen.ROL.UI.Controls.Data.IWebDataSetModel' && name.indexOf(stem) >= 0)) data = m;
+        });
+        model.treeShown = true;
+        if (!data) return;
+        function load(parent, list) {
+            data.getters.ParentId = function () { return parent; };
+            data.command('GetScriptObjects').done(function () {
+                $.each(data.resultItems || [], function (i, item) {
+                    if (item.Key == null) return;
+                    var node = $('<li><span class="tree-node"></span></li>').appendTo(list);
+                    node.children('span').text(item.Title).on('click', function () {
+                        model.entry.find('.tree-node.selected').removeClass('selected');
+                        $(this).addClass('selected');
+                        model.getters.SelectedItem = function () { return { Key: item.Key, Title: item.Title, Tag: item.Tag }; };
+                        if (item.HasChildren && !node.children('ul').length) load(item.Key, $('<ul></ul>').appendTo(node));
+                    });
+                });
+            });
+            delete data.getters.ParentId;
+        }
+        load('', $('<ul></ul>').appendTo(model.elements[0]));
+    }
+
     /* The loading bar of an element (what the server scripts hide once a long command is done). */
     $.fn.showloadingbar = function () {
         return this.each(function () {
@@ -604,6 +640,9 @@
         $.each(models, function (name, model) {
             $.each(model.initial || {}, function (prop, value) { model.set(prop, value, true); });
             model.initial = null;
+        });
+        $.each(models, function (name, model) {
+            if (model.entryType === 'CaltaFen.ROL.UI.Controls.ITreeModel' && !model.treeShown) tree(model);
         });
     };
 

@@ -86,6 +86,34 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 077 ServerManager: its tree (090 TreeControl) shows the server tree's nodes; the ServerTreeSelect button with
+        /// no node clicked is answered with the error alert, and after a click on the local server's node with that
+        /// server in the form (the node goes in __MODELS as the tree model's SelectedItem).
+        /// </summary>
+        [Fact]
+        public void ServerManager_TheClickedTreeNodeGoesWithTheCommand()
+        {
+            const string tree = "$.m('ServerTreeModel').entry.find('.tree-node:contains(";
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/MultiStageDeploy/ServerManager_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && " + tree + "全部服务器)').length ? 'ready' : ''");
+                // Each answer also carries the page's own notice that multi-stage deployment is off (a jConfirm, left unanswered).
+                browser.Evaluate("$('.ui-alert').remove(); $('input[command=ServerTreeSelect]').click(); ''");
+                Assert.Contains("服务器选择错误！", browser.WaitFor("$('.ui-alert-message').text()"));
+                Assert.Equal("", browser.Evaluate("$('input[name=Title]').val()"));
+
+                browser.Evaluate("$('.ui-alert').remove(); " + tree + "全部服务器)').click(); ''");
+                browser.WaitFor(tree + "本地服务器)').length ? 'shown' : ''");
+                browser.Evaluate("$('.ui-alert').remove(); " + tree + "本地服务器)').click(); $('input[command=ServerTreeSelect]').click(); ''");
+                Assert.Equal("本服务器", browser.WaitFor("$('input[name=Title]').val()"));
+                Assert.Equal("顶级服务器", browser.Evaluate("$('input[name=Code]').val()"));
+                Assert.Equal("1", browser.Evaluate("$('input[name=Id]').val()"));
+                Assert.Equal("1", browser.Evaluate("String($('.tree-node.selected').length)"));
+            }
+        }
+
         private static void Open(PortalSiteTests.Chromium browser)
         {
             browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
