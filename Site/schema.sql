@@ -1272,3 +1272,14 @@ CREATE TABLE DES_SYS_TASKPERIODDURATION (
   UPDATETIME DATE,
   PRIMARY KEY (TASK_ID, PERIOD_CODE)
 );
+
+-- issue 26: to_timestamp, which 021's given SQL (dalSys_EvaluatevalueConfig) writes as Oracle's
+-- to_timestamp('yyyy-MM-dd HH:mm:ss.ff', 'yyyy-mm-dd hh24:mi:ssxff') and MariaDB lacks: the text as a
+-- timestamp (the one format the given SQL passes is MariaDB's own).
+DELIMITER //
+CREATE FUNCTION to_timestamp(v VARCHAR2, f VARCHAR2) RETURN DATETIME(6) AS
+BEGIN
+  RETURN CAST(v AS DATETIME(6));
+END;
+//
+DELIMITER ;

@@ -52,6 +52,11 @@ namespace CaltaFen.ROL.UI.Core
         {
         }
 
+        /// <summary>命令执行完、提供器的值返回客户端之前调用。</summary>
+        public virtual void Unload()
+        {
+        }
+
         /// <summary>请求处理完后调用。</summary>
         public virtual void Dispose()
         {

@@ -212,7 +212,8 @@ namespace CaltaFen.ROL.UI.Core.Engine
                         result.State = "not found";
                         continue;
                     }
-                    var model = (Model)Activator.CreateInstance(type);
+                    var model = typeof(Model).IsAssignableFrom(type) ? (Model)Activator.CreateInstance(type)
+                        : new CaltaFen.ROL.UI.Model.Common.EngineModelHost(type);
                     model.Name = requested.Name;
                     model.ModelId = requested.ModelId;
                     model.IsPostBack = requested.IsPostBack;
@@ -239,6 +240,7 @@ namespace CaltaFen.ROL.UI.Core.Engine
 
                 foreach (var pair in created)
                 {
+                    pair.Key.Unload();
                     foreach (System.Collections.DictionaryEntry entry in pair.Key.Provider)
                     {
                         pair.Value.Provider[(String)entry.Key] = entry.Value;
@@ -296,7 +298,9 @@ namespace CaltaFen.ROL.UI.Core.Engine
                         if (type != null) break;
                     }
                 }
-                if (type != null && (!typeof(Model).IsAssignableFrom(type) || type.IsAbstract)) type = null;
+                // 配置项指向的页面模型由 EngineModelHost 承载
+                var hosted = !String.IsNullOrEmpty(configured) && typeof(CaltaFen.ROL.UI.Model.Common.Model).IsAssignableFrom(type);
+                if (type != null && ((!typeof(Model).IsAssignableFrom(type) && !hosted) || type.IsAbstract)) type = null;
                 _modelTypes[modelId] = type;
                 return type;
             }
