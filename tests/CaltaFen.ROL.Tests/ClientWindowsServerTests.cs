@@ -350,6 +350,69 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(ModelStateCode.None, state);
         }
 
+        /// <summary>
+        /// The printers: the query window's (036 FormPrint, ModelTQueryFormPrint) is 095 CSFormPrinter and the
+        /// data-entry and batch print's (041 FormPrint, ModelTFormPrint) 091 FormPrinter, page models that the
+        /// site's engine hosts (before, the query's printer was not found): each request finds its model.
+        /// </summary>
+        [Fact]
+        public void PrintersReachTheirModelsOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            ModelStateCode queryState = ModelStateCode.Uninited, formState = ModelStateCode.Uninited;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var form = new UIForm())
+                {
+                    var query = new CaltaFen.ROL.Client.Query.FormPrint();
+                    var print = new CaltaFen.ROL.CS.DataInput.Print.FormPrint();
+                    form.Controls.Add(query);
+                    form.Controls.Add(print);
+                    form.Show();
+                    query.Action("ModelNQueryFormPrint.Load");
+                    print.Action("ModelNFormPrint.Load");
+                    queryState = query.Models[0].State;
+                    formState = print.Models[0].State;
+                }
+            });
+
+            Assert.Equal(ModelStateCode.None, queryState);
+            Assert.Equal(ModelStateCode.None, formState);
+        }
+
+        /// <summary>
+        /// The node gather window (menu code NodeGather, 046 NodeGatherCtrl) as the main form opens it: its
+        /// helper reaches NodeGatherHelperTModel (061 NodeGatherHelperModel) on the site, which leaves the
+        /// consolidation base tables (the forms 027's CFS_CldTableList lists) out of the forms to gather.
+        /// </summary>
+        [Fact]
+        public void NodeGatherLeavesOutTheConsolidationBaseTablesOnTheSite()
+        {
+            _site.ExecuteSql("DELETE FROM CFS_CldTableList WHERE Fm_Id = 9262; INSERT INTO CFS_CldTableList (Td_Id, Cctl_Tabletype, Fm_Id) VALUES (9262, 0, 9262);");
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            string forms = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "NodeGather" });
+                using (new UIEngine(config, false))
+                using (var window = (CaltaFen.ROL.CS.Gather.NodeGather.NodeGatherCtrl)WindowRegistory.NewWindow(tag, null))
+                {
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.CurTaskId = 900;
+                    window.GatherFormIdList = "9261;9262;";
+                    window.Action("NodeGatherHelperNModel.GetCFSFormList");
+                    forms = window.GatherFormIdList;
+                }
+            });
+
+            Assert.Equal("9261", forms);
+        }
+
         /// <summary>Logs the engine in as the seeded administrator, as EngineForm does after the client's login.</summary>
         private void LogIn()
         {
