@@ -211,6 +211,54 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The upload window's tool bar (043 DataUploadToolBar in the window the menu code DataState opens) reaches
+        /// ModelTDataUploadToolBar (053 DataUploadToolBarModel) on the site: its first request gives the buttons
+        /// (the counts, the group of upload, confirm and reject, the operations on all children) and no counts while no task is chosen; a command or the
+        /// form choice with no task chosen in the window's entity tree comes back with the model's notice.
+        /// </summary>
+        [Fact]
+        public void UploadWindowsToolBarReachesItsModelOnTheSite()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            string[] items = null;
+            string alert = null;
+            bool needForms = true;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "DataState" });
+                using (new UIEngine(config, false))
+                using (var form = new UIForm())
+                {
+                    var window = (CaltaFen.ROL.CS.DataUpload.Statistics)WindowRegistory.NewWindow(tag, null);
+                    window.DomainName = Guid.NewGuid().ToString();
+                    var bar = new CaltaFen.ROL.CS.DataUpload.DataUploadToolBar();
+                    bar.SetParentWindow(window);
+                    form.Controls.Add(bar);
+                    form.Show();
+                    Application.DoEvents();
+                    var strip = (ToolStrip)bar.Controls.Find("menuStrip", true).Single();
+                    items = strip.Items.Cast<ToolStripItem>().Select(i => i.Name + ":" + i.Text).ToArray();
+                    bar.CommandName = "Reject";
+                    bar.Action("ModelNDataUploadToolBar.Command");
+                    alert = bar.AlertMessage;
+                    bar.Action("ModelNDataUploadToolBar.NeedSelectForm");
+                    needForms = bar.NeedSelectForm;
+                    window.Dispose();
+                }
+            });
+
+            // the count items show their counts only (none while no task is chosen)
+            Assert.Equal(new[] { "HideToolStrip:隐藏单位树", "UnUploadCount:", "UploadCount:", "RejectCount:", "ConfirmCount:", "UploadAll:上报",
+                "ConfirmAll:确认所有下级", "RejectAll:退回所有下级", "Close:关闭" }, items);
+            Assert.Equal("请先选择任务。", alert);
+            Assert.False(needForms);
+        }
+
+        /// <summary>
         /// 028's period cache, which the windows ask for a task's entity view (CacheMgr.PeriodCache),
         /// reaches ModelTPeriodCache (039 PeriodCacheModel) on the site; its answer needs report data
         /// access, so it comes back with the licence check's refusal.
