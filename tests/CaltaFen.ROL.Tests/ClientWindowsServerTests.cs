@@ -450,6 +450,8 @@ namespace CaltaFen.ROL.Tests
                 using (new UIEngine(config, false))
                 using (var window = (CaltaFen.ROL.CS.Gather.NodeGather.NodeGatherCtrl)WindowRegistory.NewWindow(tag, null))
                 {
+                    // the window's gather model reads the logged-in user
+                    LogIn();
                     window.DomainName = Guid.NewGuid().ToString();
                     window.CurTaskId = 900;
                     window.GatherFormIdList = "9261;9262;";
