@@ -1273,6 +1273,13 @@ CREATE TABLE DES_SYS_TASKPERIODDURATION (
   PRIMARY KEY (TASK_ID, PERIOD_CODE)
 );
 
+-- issue 30 (entity views): each role's default unit view of a task (055 ActorEntityViewLinkDao), which 075's
+-- DefaultSetting saves
+CREATE TABLE SYS_ACTORENTITYVIEWLINK (
+  ACTORID NUMBER(10) NOT NULL, TASKID NUMBER(10) NOT NULL, EVID NUMBER(10) NOT NULL, PRIORITY NUMBER(1) NOT NULL,
+  PRIMARY KEY (ACTORID, TASKID)
+);
+
 -- issue 26: to_timestamp, which 021's given SQL (dalSys_EvaluatevalueConfig) writes as Oracle's
 -- to_timestamp('yyyy-MM-dd HH:mm:ss.ff', 'yyyy-mm-dd hh24:mi:ssxff') and MariaDB lacks: the text as a
 -- timestamp (the one format the given SQL passes is MariaDB's own).

@@ -12,6 +12,7 @@ namespace CaltaFen.ROL.UI.Model
         private readonly List<IDomainModel> _models = new List<IDomainModel>();
         private readonly List<KeyValuePair<Type, Delegate>> _listeners = new List<KeyValuePair<Type, Delegate>>();
         private Dictionary<String, dynamic> _userState = new Dictionary<String, dynamic>();
+        private readonly HashSet<IDomainModel> _earlier = new HashSet<IDomainModel>();
 
         /// <summary>构造域</summary>
         /// <param name="id">域号</param>
@@ -109,6 +110,40 @@ namespace CaltaFen.ROL.UI.Model
             return model;
         }
 
+        /// <summary>
+        /// 域（保存在会话中）在新的请求中再用：上次请求的模型留在域中（提供器的值与 UserState 都在），
+        /// 取这次请求的上下文；消息接收方法与脚本只属于一次请求，清空。
+        /// </summary>
+        internal void Rejoin(System.Web.HttpContext httpContext, CaltaFen.Nep.IContext context)
+        {
+            _earlier.Clear();
+            foreach (var model in _models)
+            {
+                _earlier.Add(model);
+                var earlier = model as Common.Model;
+                if (earlier == null) continue;
+                earlier.HttpContext = httpContext;
+                earlier.Context = context;
+            }
+            _listeners.Clear();
+            BeforeScript = null;
+            AfterScript = null;
+        }
+
+        /// <summary>模型是否是上次请求留在域中的。</summary>
+        internal bool FromEarlierRequest(IDomainModel model)
+        {
+            return _earlier.Contains(model);
+        }
+
+        /// <summary>移去上次请求留下的模型，让位于这次请求的同名模型（不调用 OnDestroy）。</summary>
+        internal void Replace(IDomainModel model)
+        {
+            _models.Remove(model);
+            _earlier.Remove(model);
+            RemoveListeners(model);
+        }
+
         /// <summary>加入模型。</summary>
         public void Add(IDomainModel model)
         {
@@ -133,11 +168,18 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>第一个类型为 T 的模型，没有时为 null。</summary>
         public T FindModel<T>()
         {
-            foreach (var model in _models)
+            foreach (var model in Ordered())
             {
                 if (model is T) return (T)(object)model;
             }
             return default(T);
+        }
+
+        /// <summary>域中的模型：这次请求的在前，上次请求留下的在后。</summary>
+        private IEnumerable<IDomainModel> Ordered()
+        {
+            foreach (var model in _models) if (!_earlier.Contains(model)) yield return model;
+            foreach (var model in _models) if (_earlier.Contains(model)) yield return model;
         }
 
         /// <summary>域名，同域号。</summary>
@@ -154,7 +196,7 @@ namespace CaltaFen.ROL.UI.Model
 
         private IDomainModel Find(String name)
         {
-            foreach (var model in _models)
+            foreach (var model in Ordered())
             {
                 if (model.Name == name) return model;
             }

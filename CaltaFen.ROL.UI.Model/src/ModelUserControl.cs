@@ -19,7 +19,9 @@ namespace CaltaFen.ROL.UI.Model
         private ModelDomain _domain;
 
         /// <summary>
-        /// 控件的模型所在的域：未指定时，同一请求中的模型控件共用一个域。
+        /// 控件的模型所在的域：未指定时，同一请求中的模型控件共用一个域。域按域号保存在会话中：
+        /// 打开窗口的一方以地址参数 Domains（如 "['DataInput']"）或 Domain 给出域号，窗口的请求
+        /// 以此找回它的域（其中打开方的模型与 UserState）；没有给出时为 DefaultDomainId。
         /// </summary>
         public ModelDomain Domain
         {
@@ -31,14 +33,49 @@ namespace CaltaFen.ROL.UI.Model
                     _domain = context == null ? null : context.Items[DomainKey] as ModelDomain;
                     if (_domain == null)
                     {
-                        _domain = new ModelDomain(ID ?? GetType().Name);
+                        var id = context == null ? null : DomainIdOf(context.Request.QueryString["Domains"] ?? context.Request.QueryString["Domain"]);
+                        _domain = SessionDomain(id ?? DefaultDomainId, true);
                         if (context != null) context.Items[DomainKey] = _domain;
-                        KeepState(_domain, _domain.Id);
                     }
                 }
                 return _domain;
             }
             set { _domain = value; }
+        }
+
+        /// <summary>
+        /// 会话中按域号 id 保存的域，没有时新建并保存；rejoin 为 true 时它加入这次请求（上次请求的模型留在域中）。
+        /// </summary>
+        private ModelDomain SessionDomain(String id, Boolean rejoin)
+        {
+            var session = Context == null ? null : Context.Session;
+            var key = DomainKey + ":" + id;
+            var domain = session == null ? null : session[key] as ModelDomain;
+            if (domain != null)
+            {
+                if (rejoin) domain.Rejoin(Context, NepContext());
+                return domain;
+            }
+            domain = new ModelDomain(id);
+            if (session != null) session[key] = domain;
+            return domain;
+        }
+
+        /// <summary>地址没有给出域号时控件的模型所在的域（控件所给的，如数据录入工作室的 DataInput）。</summary>
+        protected virtual String DefaultDomainId
+        {
+            get { return "Client"; }
+        }
+
+        /// <summary>Domains 参数（脚本数组 "['A','B']"、JSON 数组或单个域名）中的第一个域名；没有时为 null。</summary>
+        private static String DomainIdOf(String domains)
+        {
+            foreach (var name in (domains ?? "").Trim().TrimStart('[').TrimEnd(']').Split(','))
+            {
+                var id = name.Trim().Trim('\'', '"').Trim();
+                if (id.Length > 0) return id;
+            }
+            return null;
         }
 
         /// <summary>控件以 [UsingModels] 声明的模型，按声明顺序。</summary>
@@ -70,6 +107,8 @@ namespace CaltaFen.ROL.UI.Model
                     String name;
                     if (!shown.TryGetValue(modelType, out name)) name = modelType.Name;
                     var model = domain[name];
+                    // A model that an earlier request left in the domain gives way to this request's own.
+                    for (; model != null && domain.FromEarlierRequest(model); model = domain[name]) domain.Replace(model);
                     if (model == null || !modelType.IsInstanceOfType(model))
                     {
                         model = domain.CreateModel(modelType, name);
@@ -100,6 +139,7 @@ namespace CaltaFen.ROL.UI.Model
             var before = new Dictionary<Common.Model, Newtonsoft.Json.Linq.JObject>();
             for (int i = 0; i < Domain.Count; i++)
             {
+                if (Domain.FromEarlierRequest(Domain[i])) continue;
                 models.Add(Domain[i]);
                 before[Domain[i]] = ModelScript.Values(Domain[i]);
             }
@@ -117,6 +157,13 @@ namespace CaltaFen.ROL.UI.Model
             if (target != null && target.GetSetMethod() != null && target.PropertyType.IsAssignableFrom(type) && value != null)
             {
                 target.SetValue(provider, value, null);
+            }
+            // An array the page writes into its options as a script literal (CommentInput's WorkItems
+            // "[{WorkItemId:'a',FormId:7}]", DataInputEntityTree's Domains "['EntityTree']") is the array the script gives.
+            else if (target != null && target.GetSetMethod() != null && target.PropertyType.IsArray
+                && value is String && ((String)value).TrimStart().StartsWith("["))
+            {
+                target.SetValue(provider, Newtonsoft.Json.Linq.JToken.Parse((String)value).ToObject(target.PropertyType), null);
             }
         }
 
@@ -249,15 +296,12 @@ namespace CaltaFen.ROL.UI.Model
             }
         }
 
-        /// <summary>域的状态数据随会话保存，按域号 id：同一会话中以这个域号打开的窗口看到它。</summary>
+        /// <summary>域的状态数据随会话中域号为 id 的域保存：同一会话中以这个域号打开的窗口看到它。</summary>
         private void KeepState(ModelDomain domain, String id)
         {
-            var session = Context == null ? null : Context.Session;
-            if (session == null) return;
-            String key = DomainKey + ":" + id;
-            var state = session[key] as Dictionary<String, Object>;
-            if (state == null) session[key] = state = new Dictionary<String, Object>();
-            domain.UseState(state);
+            id = DomainIdOf(id);
+            if (Context == null || Context.Session == null || id == null || id == domain.Id) return;
+            domain.UseState(SessionDomain(id, false).UserState);
         }
 
         /// <summary>控件自己的字符串属性 name（模块在 Page_Load 中设定的 ModelName、ModelType），没有时为 null。</summary>
