@@ -1279,3 +1279,14 @@ CREATE TABLE SYS_ACTORENTITYVIEWLINK (
   ACTORID NUMBER(10) NOT NULL, TASKID NUMBER(10) NOT NULL, EVID NUMBER(10) NOT NULL, PRIORITY NUMBER(1) NOT NULL,
   PRIMARY KEY (ACTORID, TASKID)
 );
+
+-- issue 26: to_timestamp, which 021's given SQL (dalSys_EvaluatevalueConfig) writes as Oracle's
+-- to_timestamp('yyyy-MM-dd HH:mm:ss.ff', 'yyyy-mm-dd hh24:mi:ssxff') and MariaDB lacks: the text as a
+-- timestamp (the one format the given SQL passes is MariaDB's own).
+DELIMITER //
+CREATE FUNCTION to_timestamp(v VARCHAR2, f VARCHAR2) RETURN DATETIME(6) AS
+BEGIN
+  RETURN CAST(v AS DATETIME(6));
+END;
+//
+DELIMITER ;
