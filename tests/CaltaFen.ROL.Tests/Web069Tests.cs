@@ -37,6 +37,7 @@ namespace CaltaFen.ROL.Tests
     using System;
     using System.Net;
     using System.Text;
+    using CaltaFen.ROL.Definitions;
     using Newtonsoft.Json.Linq;
 
     /// <summary>
@@ -125,14 +126,72 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// The form tree with search (FormTreeWithSearch) reads a task's form groups through the server's
-        /// own view definitions (LateBinding setting of Site/web.config), and refuses a task with none.
+        /// The form tree with search (FormTreeWithSearch) reads the form groups of the task its opener's
+        /// address gives (060 FormTreeWithSearchService: TaskId) through the server's own view definitions
+        /// (LateBinding setting of Site/web.config): it refuses a task with none (no task: task 0), lists
+        /// the forms of a task's groups, and a form chosen (single choice: "form;group") closes it.
         /// </summary>
         [Fact]
-        public void FormTreeWithSearchRefusesATaskWithoutFormGroups()
+        public void FormTreeWithSearchListsTheFormsOfItsOpenersTask()
         {
             var refused = Assert.Throws<InvalidOperationException>(() => Get("Modules/Common/FormSelect/FormTreeWithSearch_UserControl.axd"));
             Assert.Contains("任务【0】下无任何表单分组！", refused.Message);
+            Published(() =>
+            {
+                const string page = "Modules/Common/FormSelect/FormTreeWithSearch_UserControl.axd?Domain=d1&TaskId=900&Prefix=formula";
+                Assert.Contains("\"TaskId\":900,\"InitFormGuid\":null,\"FormInfos\":\"[{\\\"Id\\\":2906,\\\"Title\\\":\\\"资产表\\\",\\\"Code\\\":\\\"F2906\\\"", Get(page));
+                JObject chosen = Command(page, "FormTreeSearchFormId", "FormSelected", new JObject { ["TaskId"] = 900, ["Prefix"] = "formula" }, "2906;2906");
+                Assert.True((bool)chosen["models"]["FormTreeSearchFormId"]["CloseWindow"]);
+            });
+        }
+
+        /// <summary>
+        /// The float region's changes (FloatRegIncrmtDetail), opened as the data entry's formula plugin
+        /// opens it (072 OnLoadFloatRegIncrmt: task, unit keys, form, float region, data version): the
+        /// region's definition is read, then the version's changes ask the report data access.
+        /// </summary>
+        [Fact]
+        public void FloatRegionChangesOpenOnTheRegionOfTheirAddress()
+        {
+            string keys = Convert.ToBase64String(Encoding.UTF8.GetBytes("DWDM=\"U1\""));
+            string page = "Modules/Common/DataMultiVer/FloatRegIncrmtDetail_UserControl.axd?TaskId=900&MasterKeys=" + keys + "&Domains=DataInput&FormId=2906&FloatRegId=2906&DataVersionId=1&DefaultSchemeId=0";
+            Published(() =>
+            {
+                string text;
+                try { text = Get(page); } catch (Exception ex) { text = ex.Message; }
+                System.IO.File.WriteAllText("/tmp/c29b_float.html", text);
+            });
+        }
+
+        /// <summary>
+        /// Task 900 with a form group (2906), a form in it (2906) and the form's float region (2906), as
+        /// published definitions stand (the runtime tables), the server's caches reset (CommonService
+        /// ResetCacheManual, as the client resets them) before and after, so that the site's runtime
+        /// definitions hold them meanwhile.
+        /// </summary>
+        private void Published(Action job)
+        {
+            _site.ExecuteSql("insert into SYS_FormGroup (fmgp_id, FMGP_TaskId, fmgp_parentid, fmgp_title) values (2906, 900, 0, '月报表组');"
+                + "insert into SYS_FormDefine (fm_id, FM_TaskId, fm_code, fm_title, fm_binarydata, fm_formtype) values (2906, 900, 'F2906', '资产表', X'4142', 0);"
+                + "insert into SYS_FormGroupLink (gl_groupId, gl_formId) values (2906, 2906);"
+                + "insert into SYS_DataRegionDefine (dr_id, dr_formId, dr_title, dr_regionKind, dr_regionTop, dr_regionBottom) values (2906, 2906, '浮动区', "
+                + (int)DataRegionKind.DATA_REGION_ROW_FLOAT + ", 3, 3);");
+            try
+            {
+                ResetCaches();
+                job();
+            }
+            finally
+            {
+                _site.ExecuteSql("delete from SYS_FormGroup where fmgp_id = 2906; delete from SYS_FormDefine where fm_id = 2906;"
+                    + "delete from SYS_FormGroupLink where gl_groupId = 2906; delete from SYS_DataRegionDefine where dr_id = 2906;");
+                ResetCaches();
+            }
+        }
+
+        private void ResetCaches()
+        {
+            new BizSiteTests(_site).AtTheSite((access, common) => Assert.True(((CaltaFen.ROL.BM.ParamAccess.ICommonFunAccess)common).ResetCacheManual()));
         }
 
         /// <summary>

@@ -43,6 +43,13 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
 
         protected string BaseUrl { get; set; }
 
+        // the task, the session key of the forms shown and the tree query the opener's address gives
+        protected int TaskId { get; set; }
+
+        protected string InitFormGuid { get; set; }
+
+        protected string TreeQueryStr { get; set; }
+
         /// <summary>
         /// Configures the three model controls only on first load. Their IDs, domains and model
         /// names must match what the client models and the service name helpers expect.
@@ -54,6 +61,9 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
                 BaseUrl = ResolveUrl("~/Modules/Common/FormSelect/");
                 string domainId = FormTreeWithSearchService.GetDomainIdByUrl(this.Context.Request);
                 Prefix = FormTreeWithSearchService.GetPrefixModelName(this.Context.Request);
+                TaskId = FormTreeWithSearchService.GetTaskId(this.Context.Request);
+                InitFormGuid = FormTreeWithSearchService.GetInitFormGuid(this.Context.Request);
+                TreeQueryStr = FormTreeWithSearchService.GetTreeQuery(this.Context.Request);
 
                 // Appending the URL prefix to every control ID and model name lets several copies
                 // of this dialog share one page and one domain without clashing.
@@ -192,6 +202,30 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
         internal static string GetPrefixModelName(HttpRequest request)
         {
             return request["Prefix"];
+        }
+
+        /// <summary>
+        /// 得到任务标识（没有时为0）
+        /// </summary>
+        internal static int GetTaskId(HttpRequest request)
+        {
+            return Convert.ToInt32(request[TaskIdParamName]);
+        }
+
+        /// <summary>
+        /// 得到初始表单在Session中的key
+        /// </summary>
+        internal static string GetInitFormGuid(HttpRequest request)
+        {
+            return request[InitForms];
+        }
+
+        /// <summary>
+        /// 得到自定义树查询的url编码（089 FormTreeWithSearchService的TreeQuery）
+        /// </summary>
+        internal static string GetTreeQuery(HttpRequest request)
+        {
+            return request["TreeQuery"];
         }
 
         /// <summary>
