@@ -148,7 +148,8 @@ namespace CaltaFen.ROL.Tests
         /// <summary>
         /// The float region's changes (FloatRegIncrmtDetail), opened as the data entry's formula plugin
         /// opens it (072 OnLoadFloatRegIncrmt: task, unit keys, form, float region, data version): the
-        /// region's definition is read, then the version's changes ask the report data access.
+        /// region's definition and the version's changes (021 DataMultiVerDAO's tables, Site/schema.sql) are
+        /// read, then the grid's data asks the report data access (licence refusal).
         /// </summary>
         [Fact]
         public void FloatRegionChangesOpenOnTheRegionOfTheirAddress()
@@ -157,9 +158,9 @@ namespace CaltaFen.ROL.Tests
             string page = "Modules/Common/DataMultiVer/FloatRegIncrmtDetail_UserControl.axd?TaskId=900&MasterKeys=" + keys + "&Domains=DataInput&FormId=2906&FloatRegId=2906&DataVersionId=1&DefaultSchemeId=0";
             Published(() =>
             {
-                string text;
-                try { text = Get(page); } catch (Exception ex) { text = ex.Message; }
-                System.IO.File.WriteAllText("/tmp/c29b_float.html", text);
+                var refused = Assert.Throws<InvalidOperationException>(() => Get(page));
+                Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+                Assert.Contains("FloatRegIncrmtDetailGridModel.LoadGridData", refused.Message);
             });
         }
 
