@@ -99,7 +99,8 @@ namespace CaltaFen.ROL.Tests
             "Modules/DataInput/PastDataQuery/PopWindow",
             "Modules/Entity/EntityTree/TaskSelect/TaskSelectManager",
             "Modules/MultiStageDeploy/PopUpWindow/ServerTaskConfig",
-            "Modules/MultiStageDeploy/TaskPeriod"
+            "Modules/MultiStageDeploy/TaskPeriod",
+            "Modules/Entity/EntityTree/DataInputEntityTree"
         };
 
         private const string Refusal = "找不到授权信息，实例初始化失败";
@@ -206,6 +207,55 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("jAlert('本服务器没有配置上下级服务器，不能进行多级部署的操作'", (string)confirm["script"]);
         }
 
+        /// <summary>
+        /// A window joins its opener's domain (kept in the session under its id, by default Client): the
+        /// synchronization manager's 新建 puts the operation in its domain's UserState and opens the group
+        /// window, which then opens in add mode and answers its own commands (代码不可为空！, and the single
+        /// server's refusal); 编辑 with no group selected is refused; a window naming another domain finds no
+        /// operation and does not open.
+        /// </summary>
+        [Fact]
+        public void SynchronizationGroupWindow_OpensInItsOpenersDomain()
+        {
+            var cookies = SignIn();
+            const string opener = "Modules/MultiStageDeploy/SynchronizationManager_UserControl.axd";
+            const string window = "Modules/MultiStageDeploy/PopUpWindow/SynchronizationGroup_UserControl.axd";
+            Page(opener, cookies);
+            JObject edit = Command(cookies, opener, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"EditSynchronizationGroup\"}");
+            Assert.Equal("jAlert('未选择方案分组！', '系统提示', null);", (string)edit["script"]);
+            JObject add = Command(cookies, opener, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"AddSynchronizationGroup\"}");
+            Assert.Contains("\"Url\":\"/Modules/MultiStageDeploy/PopUpWindow/SynchronizationGroup.ascx\"", (string)add["script"]);
+
+            Assert.Contains("\"SetOperateType\":\"AddSynchronizationGroup\"", Page(window, cookies));
+            JObject empty = Command(cookies, window, "SynchronizationGroupModel", "AddSynchronizationGroup", null, "{\"Code\":\"\"}");
+            Assert.Equal("jAlert('代码不可为空！', '系统提示', null);", (string)empty["script"]);
+            JObject refused = Command(cookies, window, "SynchronizationGroupModel", "AddSynchronizationGroup", null, "{\"Code\":\"G1\",\"Title\":\"g\"}");
+            Assert.Contains("本服务器没有配置上下级服务器", (string)refused["script"]);
+
+            using (HttpWebResponse response = Send(window.Replace(".axd", ".axd?Domains=%5B%27Other%27%5D"), cookies, null))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
+        /// <summary>
+        /// A model's first load reads what the page gives it: the comment window's WorkItems (the work item and
+        /// form pairs its opener passes, which the page writes into its options as a script array) reach the
+        /// comment model before it loads (there is no form 1: an empty title); without them the window fails, as
+        /// its code-behind reads the parameter unchecked.
+        /// </summary>
+        [Fact]
+        public void CommentWindow_FirstLoadReadsTheWorkItemsThePageGives()
+        {
+            var cookies = SignIn();
+            const string window = "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/multi_Comment_UserControl.axd";
+            Assert.Contains("$.m.define(\"CommentModel\",{provider:{\"OperateName\":\"default\",\"WorkItems\":[{\"WorkItemId\":\"w1\",\"FormId\":1}],\"FormTitles\":[\"\"]",
+                Page(window + "?Domain=DataInput&WorkItems=w1,1", cookies));
+            using (HttpWebResponse response = Send(window + "?Domain=DataInput", cookies, null))
+            {
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Contains("NullReferenceException", new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd());
+            }
+        }
+
         /// <summary>The past-data query (batch EFDC): the wizard opens the wizard form window; its data source window is behind the licence check.</summary>
         [Fact]
         public void PastDataQuery_TheWizardOpens_ItsDataIsRefusedByTheLicenceCheck()
@@ -229,7 +279,14 @@ namespace CaltaFen.ROL.Tests
         {
             _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE USERID = 1 AND SECTION = 'Profile_FormShowFormat';\n"
                 + "INSERT INTO SYS_PROFILE VALUES (1, 'Profile_FormShowFormat', 1, 3, '{\"FormFontSize\":\"14px\"}');");
-            string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", SignIn());
+            // The chart window of the studio's plug-in finds the studio's services (IPFSServices) in the
+            // studio's domain DataInput, which its address names: only once the studio has opened.
+            var studio = SignIn();
+            const string chart = "Modules/DataInput/UI.DataInput.Plugin/Chart/DataInuptChart_UserControl.axd?Domains=%5B%27DataInput%27%5D";
+            using (HttpWebResponse response = Send(chart, studio, null))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", studio);
+            Page(chart, studio);
             foreach (string model in new[] { "GlobalBase", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
                 Assert.Contains("$.m.define(\"" + model + "\"", html);
             Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
@@ -238,6 +295,119 @@ namespace CaltaFen.ROL.Tests
             // controller (097's services) finds no workflow for the task, and the plug-ins then ask
             // for report data access, which the licence check refuses.
             AssertRefused("Modules/DataInput/DataInput/DataInput_UserControl.axd?TaskId=900&Period=2026Y&EntityKey=U1", SignIn());
+        }
+
+        /// <summary>
+        /// The default unit views of a task's roles (075 DefaultSetting): Save writes each changed role's view
+        /// (SYS_ACTORENTITYVIEWLINK) and answers 保存成功！; loading the task's views needs report data access and is refused.
+        /// </summary>
+        [Fact]
+        public void DefaultSetting_SavesTheRolesDefaultViews_TheLoadIsRefused()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/Entity/EntityTree/MyEntityView/DefaultSetting_UserControl.axd";
+            _site.ExecuteSql("DELETE FROM SYS_ACTORENTITYVIEWLINK WHERE TASKID = 900;");
+            Page(page, cookies);
+            JObject saved = Command(cookies, page, "DefaultSettingModel", "Save", null,
+                "{\"TaskId\":900,\"Result\":{\"Items\":[{\"Changed\":true,\"RoleKey\":2,\"RoleTitle\":\"系统管理员\",\"View\":{\"Id\":7,\"Title\":\"v\"}},"
+                + "{\"Changed\":false,\"RoleKey\":3,\"RoleTitle\":\"用户\",\"View\":{\"Id\":8,\"Title\":\"w\"}}]}}");
+            Assert.Equal("保存成功！", (string)saved["models"]["DefaultSettingModel"]["AlertMessage"]);
+            Assert.Equal("2\t900\t7\t0", _site.ExecuteSql("SELECT ACTORID, TASKID, EVID, PRIORITY FROM SYS_ACTORENTITYVIEWLINK WHERE TASKID = 900;").Trim());
+            AssertCommandRefused(cookies, page, "DefaultSettingModel", "Cancel", "{\"TaskId\":900}");
+        }
+
+        /// <summary>
+        /// The ETL run window (078 EtlProcess, opened by the data-entry tool item that shows only with the ETL service
+        /// address set): cancelling with no run closes it; cancelling a run asks the service, and its failure is shown.
+        /// </summary>
+        [Fact]
+        public void EtlProcess_CancelTask_ClosesOrShowsTheServicesFailure()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/DataInput/PastDataQuery/Etl/EtlProcess_UserControl.axd?DataAreaCode=&DefaultTaskId=900&EntityKeys=%5B%22U1%22%5D&CurUnit=1&Period=2026Y&IsUpload=0";
+            _site.ExecuteSql("DELETE FROM SYS_OPTION WHERE S_CODE = 'EtlServiceUrl';\nINSERT INTO SYS_OPTION VALUES ('接口', 'EtlServiceUrl', 'http://127.0.0.1:1/etl');");
+            try
+            {
+                Page(page, cookies);
+                Assert.Equal("close", (string)Command(cookies, page, "_EtlProcess", "canceltask", null, "{}")["models"]["_EtlProcess"]["ExcuteMsg"]);
+                string failure = (string)Command(cookies, page, "_EtlProcess", "canceltask", null, "{\"GetInstanceGuid\":\"run-1\"}")["models"]["_EtlProcess"]["ExcuteMsg"];
+                Assert.NotEqual("close", failure);
+                Assert.False(string.IsNullOrEmpty(failure));
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM SYS_OPTION WHERE S_CODE = 'EtlServiceUrl';");
+            }
+        }
+
+        /// <summary>
+        /// The multi-stage pickers (077 GroupToScheme, TargetServer) read the selection of their tree model: with no node
+        /// chosen they say so; all servers as targets filters out the local one; all groups needs a multi-stage network.
+        /// </summary>
+        [Fact]
+        public void MultiStagePickers_ReadTheirTree()
+        {
+            var cookies = SignIn();
+            const string groups = "Modules/MultiStageDeploy/PopUpWindow/GroupToScheme_UserControl.axd";
+            Assert.Contains("$.m.define(\"GroupTreeModel\"", Page(groups, cookies));
+            Assert.Contains("jAlert('服务器选择错误！'", (string)Command(cookies, groups, "GroupToSchemeModel", "GroupTreeSelect", null, "{}")["script"]);
+            Assert.Contains("jAlert('请先选中某个分组！'", (string)Command(cookies, groups, "GroupToSchemeModel", "SelectGroup", "CurrentItem", "{\"GetSelectedGroups\":\"\"}")["script"]);
+            AssertCommandRefused(cookies, groups, "GroupToSchemeModel", "SelectGroup", "{\"GetSelectedGroups\":\"\"}", "All", "本服务器没有配置上下级服务器");
+
+            const string servers = "Modules/MultiStageDeploy/PopUpWindow/TargetServer_UserControl.axd";
+            Assert.Contains("$.m.define(\"ServerTreeModel\"", Page(servers, cookies));
+            Assert.Contains("jAlert('服务器选择错误！'", (string)Command(cookies, servers, "TargetServerModel", "ServerTreeSelect", null, "{}")["script"]);
+            JObject all = Command(cookies, servers, "TargetServerModel", "SelectServer", "All", "{\"GetSelectedServers\":\"\"}");
+            Assert.Equal("", (string)all["models"]["TargetServerModel"]["BindServerList"]);
+            Assert.Contains("jAlert('本地服务器不能作为目标服务器，已被过滤！'", (string)all["script"]);
+        }
+
+        /// <summary>
+        /// The synchronization history's search (077 SynchronizationHistory) sends the page's time inputs: a range
+        /// whose start is not before its end is refused; empty times search without a time condition.
+        /// </summary>
+        [Fact]
+        public void SynchronizationHistory_SearchChecksItsTimeRange()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory_UserControl.axd";
+            string html = Page(page, cookies);
+            Assert.Contains("name=\"FromTime\"", html);
+            Assert.Contains("name=\"ToTime\"", html);
+            const string conditions = "\"GetSelectedCondition\":[\"0\",\"0\",\"0\",\"-1\",\"AllServers\"]";
+            Assert.Contains("jAlert('查询区段的开始时间必须小于结束时间！'", (string)Command(cookies, page, "wfmSynchronizationHistory", "SearchSynchRecord", null,
+                "{\"FromTime\":\"2026-12-14\",\"ToTime\":\"2026-12-01\"," + conditions + "}")["script"]);
+            JObject search = Command(cookies, page, "wfmSynchronizationHistory", "SearchSynchRecord", null, "{\"FromTime\":\"\",\"ToTime\":\"\"," + conditions + "}");
+            Assert.Equal(JTokenType.Null, search["models"]["SynchRecordDSModel"]["Tag"]["FromTime"].Type);
+            Assert.Equal(JTokenType.Null, search["models"]["SynchRecordDSModel"]["Tag"]["State"].Type);
+        }
+
+        /// <summary>
+        /// The log window (071 LogInfo, as its openers open it with the guid of the log they cached): the guid reaches
+        /// its form model, which finds no such log (none cached), says the log has expired and closes; its commands reach it.
+        /// </summary>
+        [Fact]
+        public void LogInfo_TheOpenersGuidReachesItsModel()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/DataExchange/DataImportExport/LogInfoModel/LogInfo_UserControl.axd?guid=0f8fad5b-d9cb-469f-a165-70867728950e&Domains=ImportFromExcel";
+            string html = Page(page, cookies);
+            Assert.Contains("$.m.define(\"WebLogInfoForm\",{provider:{\"Info\":\"日志缓存过期!\"", html);
+            Assert.Contains("\"CacheGuid\":\"0f8fad5b-d9cb-469f-a165-70867728950e\"", html);
+            Assert.Contains("\"closeflag\":\"close\"", html);
+            Assert.NotNull(Command(cookies, page, "WebLogInfoForm", "Cancel", null, "{\"CacheGuid\":\"0f8fad5b-d9cb-469f-a165-70867728950e\"}")["models"]);
+        }
+
+        private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal)
+        {
+            string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)
+                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider);
+            using (HttpWebResponse response = Send(page, cookies, form))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Contains(refusal, text);
+            }
         }
 
         /// <summary>The wrapper's address of a module ("path" or "path?query").</summary>
