@@ -1334,3 +1334,23 @@ BEGIN
 END;
 //
 DELIMITER ;
+
+-- issue 30 (unit table): the unit table definition "DW" that the multi-stage windows (077 PeriodSelect,
+-- MSDSelectEntity) and the other unit lists read by that fixed code: its definition, its key, name, order and
+-- parent fields, and its default view (caption DWMC, sorted by DWSX, parent SJDW), as 055
+-- ParamTableProvider.CreateTableDW writes them into the design-time and runtime stores (055's runtime table
+-- cache reads the DES_ rows, its entity view cache the runtime ones); no task's table (TD_TaskId empty)
+INSERT INTO DES_SYS_TableDefine (TD_ID, TD_TITLE, TD_ORDER, TD_Code, TD_DESC, TD_TABLE_NAME, TD_TABLE_KIND, TD_USE_DATAAREAS, TD_Allow_Balance, TD_GATHER_TYPE, TD_BIZKEY_FDS, TD_NEED_SYNC, TD_SupportDataVer)
+  VALUES (901, '系统单位', '0901', 'DW', '系统单位', 'DW', 40, 0, 0, 0, '9011', 1, 1);
+INSERT INTO SYS_TableDefine (TD_ID, TD_TITLE, TD_ORDER, TD_Code, TD_DESC, TD_TABLE_NAME, TD_TABLE_KIND, TD_USE_DATAAREAS, TD_Allow_Balance, TD_GATHER_TYPE, TD_BIZKEY_FDS, TD_NEED_SYNC, TD_SupportDataVer)
+  VALUES (901, '系统单位', '0901', 'DW', '系统单位', 'DW', 40, 0, 0, 0, '9011', 1, 1);
+INSERT INTO DES_SYS_FieldDefine (FD_ID, FD_TITLE, FD_CODE, FD_DESC, FD_TYPE, FD_SIZE, FD_NULLABLE, FD_VALUETYPE, FD_DEF_VALUE, FD_OWN_TABLEID, FD_REF_Field, FD_TABLE_NAME, FD_FIELD_NAME, FD_ORDER) VALUES
+  (9011, '单位主代码', 'DWZDM', '单位主代码', 2, 40, 0, 113, NULL, 901, NULL, 'DW', 'DWZDM', '1'),
+  (9012, '单位代码', 'DWDM', '单位代码', 2, 39, 0, 113, NULL, 901, NULL, 'DW', 'DWDM', '2'),
+  (9013, '单位名称', 'DWMC', '单位名称', 2, 200, 1, 113, NULL, 901, NULL, 'DW', 'DWMC', '3'),
+  (9014, '单位顺序', 'DWSX', '单位顺序', 2, 12, 1, 118, 'NEWSTRINGORDER()', 901, NULL, 'DW', 'DWSX', '4'),
+  (9015, '上级单位', 'SJDW', '上级单位', 2, 40, 1, 113, NULL, 901, 9011, 'DW', 'SJDW', '5');
+INSERT INTO SYS_FieldDefine SELECT * FROM DES_SYS_FieldDefine WHERE FD_OWN_TABLEID = 901;
+INSERT INTO DES_SYS_EntityView (EV_ID, EV_TITLE, EV_ORDER, EV_TABLEID, EV_ISDEF, EV_CAP_FDS, EV_P_POINTER, EV_SORT_FDS)
+  VALUES (901, '系统单位', '0901', 901, 1, '9013', 9015, 'DWSX+;');
+INSERT INTO SYS_EntityView SELECT * FROM DES_SYS_EntityView WHERE EV_ID = 901;

@@ -30,6 +30,9 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>处理后在页面执行的脚本。</summary>
         public String AfterScript { get; set; }
 
+        /// <summary>打开窗口的消息给的脚本：与 AfterScript 分开保存，模型随后给 AfterScript 赋值也不会冲掉它，页面在 AfterScript 之前执行。</summary>
+        public String WindowScript { get; private set; }
+
         /// <summary>随域保存的状态数据。</summary>
         public Dictionary<String, dynamic> UserState
         {
@@ -128,6 +131,7 @@ namespace CaltaFen.ROL.UI.Model
             _listeners.Clear();
             BeforeScript = null;
             AfterScript = null;
+            WindowScript = null;
         }
 
         /// <summary>模型是否是上次请求留在域中的。</summary>
@@ -236,7 +240,7 @@ namespace CaltaFen.ROL.UI.Model
 
         /// <summary>
         /// 发送消息：按登记顺序调用所有接收此消息类型（或其基类、接口）的方法；打开窗口的消息还在
-        /// AfterScript 中加上在页面打开该窗口的脚本。
+        /// WindowScript 中加上在页面打开该窗口的脚本。
         /// </summary>
         public void SendMessage(Object message)
         {
@@ -268,7 +272,7 @@ namespace CaltaFen.ROL.UI.Model
             var windowOpen = message as CaltaFen.ROL.UI.Controls.MSGWindowOpen;
             if (windowOpen != null && windowOpen.Window != null)
             {
-                AfterScript += windowOpen.ToScript();
+                WindowScript += windowOpen.ToScript();
             }
         }
 

@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.UI.Model
             }
             var answer = new JObject();
             answer["models"] = changed;
-            answer["script"] = (domain.BeforeScript ?? "") + (domain.AfterScript ?? "");
+            answer["script"] = (domain.BeforeScript ?? "") + (domain.WindowScript ?? "") + (domain.AfterScript ?? "");
             return answer.ToString(Formatting.None);
         }
 

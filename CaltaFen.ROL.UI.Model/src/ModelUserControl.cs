@@ -209,7 +209,7 @@ namespace CaltaFen.ROL.UI.Model
                 script.RegisterStartupScript(typeof(ModelUserControl), "model:" + model.Name, ModelScript.Define(model), true);
             }
             script.RegisterStartupScript(typeof(ModelUserControl), "domain:" + Domain.Id,
-                "$(function(){" + Domain.BeforeScript + ";" + Domain.AfterScript + "\n});", true);
+                "$(function(){" + Domain.BeforeScript + ";" + Domain.WindowScript + Domain.AfterScript + "\n});", true);
         }
 
         /// <summary>本次请求的 NEP 上下文（页面为它建立的）；没有时为 null。</summary>

@@ -429,6 +429,40 @@ namespace CaltaFen.ROL.Tests
             Assert.NotNull(Command(cookies, page, "WebLogInfoForm", "Cancel", null, "{\"CacheGuid\":\"0f8fad5b-d9cb-469f-a165-70867728950e\"}")["models"]);
         }
 
+        /// <summary>
+        /// The version period window (077 PeriodSelect, as ServerManager's 添加根单位 opens it): its SelectPeriod opens
+        /// the unit selection over the default view of the unit table DW (seeded, view 901) as of the date entered, given
+        /// as DateTime.ToBinary, then closes itself; a date that does not parse stops the command.
+        /// </summary>
+        [Fact]
+        public void PeriodSelect_OpensTheUnitSelectionOverTheUnitTablesDefaultView()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/MultiStageDeploy/PopUpWindow/PeriodSelect_UserControl.axd";
+            Page(page, cookies);
+            string script = (string)Command(cookies, page, "PeriodSelectModel", "SelectPeriod", null, "{\"VersionPeriod\":\"2026-12-14 10:00\"}")["script"];
+            Assert.Contains("$.ui.window.open({\"Name\":", script);
+            Assert.Contains("/Modules/Entity/EntityTree/SelectEntitys.ascx?EntityViewId=901", script);
+            Assert.Contains("QueryVersionDate=" + DateTime.Parse("2026-12-14 10:00").ToBinary(), script);
+            Assert.EndsWith("$('#CloseWindow').trigger('click')", script);
+            AssertCommandRefused(cookies, page, "PeriodSelectModel", "SelectPeriod", "{\"VersionPeriod\":\"abc\"}", null, "FormatException");
+        }
+
+        /// <summary>
+        /// The unit window of a synchronization scheme (077 MSDSelectEntity): it opens with the default view of the unit
+        /// table DW and all data versions as the unit tree's no-task result; its SetFinish runs the scheme, which the
+        /// single server refuses.
+        /// </summary>
+        [Fact]
+        public void MSDSelectEntity_GivesTheUnitTablesDefaultView_TheSchemeRunIsRefusedOnASingleServer()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/MultiStageDeploy/PopUpWindow/MSDSelectEntity_UserControl.axd?SchemeId=1";
+            Assert.Contains("\"NoTaskSelectResult\":[\"901\",\"" + CaltaFen.ROL.Definitions.TableDefine.DateVersionForAll.ToBinary() + "\",null]", Page(page, cookies));
+            AssertCommandRefused(cookies, page, "MSDSelectEntityModel", "SetFinish", "{\"SchemeId\":\"1\",\"EntityIds\":[\"U1\"]}", null,
+                "本服务器没有配置上下级服务器，不能进行多级部署的操作");
+        }
+
         private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal)
         {
             string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)
