@@ -19,17 +19,17 @@ namespace CaltaFen.ROL.Tests
 
             model.OnLoad(null);
 
-            Assert.StartsWith("$.ui.window.open(", domain.AfterScript);
-            Assert.Contains("\"Url\":\"/Modules/Common/DataAreaMergerSplit/DataAreaMergerSplit.ascx\"", domain.AfterScript);
-            Assert.Contains("\"Name\":\"ConfigsShow\"", domain.AfterScript);
-            Assert.Contains("\"Width\":900", domain.AfterScript);
-            Assert.Contains("\"Modal\":true", domain.AfterScript);
+            Assert.StartsWith("$.ui.window.open(", domain.WindowScript);
+            Assert.Contains("\"Url\":\"/Modules/Common/DataAreaMergerSplit/DataAreaMergerSplit.ascx\"", domain.WindowScript);
+            Assert.Contains("\"Name\":\"ConfigsShow\"", domain.WindowScript);
+            Assert.Contains("\"Width\":900", domain.WindowScript);
+            Assert.Contains("\"Modal\":true", domain.WindowScript);
 
             var again = new ModelDomain("DaIndex");
             var postBack = (DaIndex.DaIndexModel)again.CreateModel(typeof(DaIndex.DaIndexModel));
             postBack.IsPostBack = true;
             postBack.OnLoad(null);
-            Assert.Null(again.AfterScript);
+            Assert.Null(again.WindowScript);
         }
 
         [Fact]
