@@ -24,6 +24,9 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>命令参数，放入提供器的 CommandArgs。</summary>
         public const String ArgsField = "__ARGS";
 
+        /// <summary>页面请被动加载（PassiveLoadData）的模型首次加载时所带的表单项（此时 __PROVIDER 为它的取值脚本所取的值）。</summary>
+        public const String LoadField = "__LOAD";
+
         /// <summary>页面送回的提供器属性值（JSON 对象）。</summary>
         public const String ProviderField = "__PROVIDER";
 
@@ -152,6 +155,23 @@ namespace CaltaFen.ROL.UI.Model
             {
                 if (property.GetIndexParameters().Length == 0) yield return property;
             }
+        }
+
+        /// <summary>
+        /// 提供器属性的值是否由页面给出：有 [ModelScriptGetter] 脚本，或提供器的接口只读它（都无 set）。
+        /// </summary>
+        public static Boolean FromPage(Common.Model model, PropertyInfo property)
+        {
+            if (Script<ModelScriptGetterAttribute>(model, property) != null) return true;
+            var read = false;
+            foreach (var face in model.Provider.GetType().GetInterfaces())
+            {
+                var faceProperty = face.GetProperty(property.Name);
+                if (faceProperty == null) continue;
+                if (faceProperty.CanWrite) return false;
+                read = true;
+            }
+            return read;
         }
 
         /// <summary>属性（或它的访问器，或它所实现的接口属性）上的脚本标记。</summary>

@@ -17,6 +17,7 @@ namespace CaltaFen.ROL.UI.Model
         private const String DomainKey = "CaltaFen.ROL.UI.Model.ModelDomain";
         private readonly List<Common.Model> _models = new List<Common.Model>();
         private ModelDomain _domain;
+        private readonly HashSet<String> _passive = new HashSet<String>();
 
         /// <summary>
         /// 控件的模型所在的域：未指定时，同一请求中的模型控件共用一个域。域按域号保存在会话中：
@@ -134,7 +135,9 @@ namespace CaltaFen.ROL.UI.Model
             var form = Page.Request.Form;
             var model = _models.Find(m => m.Name == form[ModelScript.ModelField]);
             if (model == null) return;
-            ModelScript.Apply(model, form[ModelScript.CommandField], form[ModelScript.ArgsField], form[ModelScript.ProviderField]);
+            // A passive model's first load, asked for by the page (OnLoad ran it): its values all go back.
+            var load = form[ModelScript.LoadField] != null;
+            if (!load) ModelScript.Apply(model, form[ModelScript.CommandField], form[ModelScript.ArgsField], form[ModelScript.ProviderField]);
             ModelScript.ApplyOthers(Domain, model, form[ModelScript.ModelsField]);
             var models = new List<Common.Model>();
             var before = new Dictionary<Common.Model, Newtonsoft.Json.Linq.JObject>();
@@ -142,9 +145,9 @@ namespace CaltaFen.ROL.UI.Model
             {
                 if (Domain.FromEarlierRequest(Domain[i])) continue;
                 models.Add(Domain[i]);
-                before[Domain[i]] = ModelScript.Values(Domain[i]);
+                if (!load || Domain[i] != model) before[Domain[i]] = ModelScript.Values(Domain[i]);
             }
-            Run(model, form[ModelScript.CommandField]);
+            if (!load) Run(model, form[ModelScript.CommandField]);
             var response = Page.Response;
             response.Clear();
             response.ContentType = "application/json";
@@ -205,7 +208,8 @@ namespace CaltaFen.ROL.UI.Model
             var script = Page.ClientScript;
             foreach (var model in _models)
             {
-                script.RegisterStartupScript(typeof(ModelUserControl), "model:" + model.Name, ModelScript.Define(model), true);
+                script.RegisterStartupScript(typeof(ModelUserControl), "model:" + model.Name, ModelScript.Define(model)
+                    + (_passive.Contains(model.Name) ? "$.m(" + Newtonsoft.Json.JsonConvert.ToString(model.Name) + ").passive=true;" : ""), true);
             }
             script.RegisterStartupScript(typeof(ModelUserControl), "domain:" + Domain.Id,
                 "$(function(){" + Domain.BeforeScript + ";" + Domain.AfterScript + "\n});", true);
@@ -245,6 +249,18 @@ namespace CaltaFen.ROL.UI.Model
             }
         }
 
+        /// <summary>控件中被动加载数据（PassiveLoadData）的视图控件所显示的模型的实例名。</summary>
+        private static void PassiveModels(Control parent, HashSet<String> passive)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is ModelUserControl) continue;
+                var view = child as CaltaFen.ROL.UI.Controls.View.WebControl;
+                if (view != null && view.PassiveLoadData) passive.Add(String.IsNullOrEmpty(view.ModelName) ? view.ID : view.ModelName);
+                PassiveModels(child, passive);
+            }
+        }
+
         /// <summary>控件加载（Page_Load）后调用模型的 OnLoad。</summary>
         protected override void OnLoad(EventArgs e)
         {
@@ -256,6 +272,11 @@ namespace CaltaFen.ROL.UI.Model
             if (!String.IsNullOrEmpty(shared)) KeepState(Domain, shared);
             var modelName = Setting("ModelName");
             var modelType = Setting("ModelType");
+            // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
+            // asked before it loads") has its first load when the page asks for it (__LOAD), with the values
+            // its getters read from the page; the page's GET does not load it.
+            PassiveModels(this, _passive);
+            var loading = PostBack && Page.Request.Form[ModelScript.LoadField] != null ? Page.Request.Form[ModelScript.ModelField] : null;
             foreach (var model in _models)
             {
                 if (!String.IsNullOrEmpty(modelName) && modelType != null
@@ -263,11 +284,13 @@ namespace CaltaFen.ROL.UI.Model
                 {
                     model.Name = modelName;
                 }
-                model.IsPostBack = PostBack;
-                if (!PostBack) GiveSettings(model);
+                model.IsPostBack = PostBack && model.Name != loading;
+                if (!model.IsPostBack) GiveSettings(model);
+                if (model.Name == loading) ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
             }
             foreach (var model in _models)
             {
+                if (!PostBack && _passive.Contains(model.Name)) continue;
                 model.OnLoad(Context);
             }
         }
@@ -294,6 +317,15 @@ namespace CaltaFen.ROL.UI.Model
                 {
                     Give(provider, setting.Name, setting.FieldType, setting.GetValue(this));
                 }
+            }
+            // A list the page gives (a getter of its script, or a value the model only reads, as 095
+            // QueryWorkspace's AllPanelsDefine) and has not given yet is, as the page's script sends it at
+            // start, an empty list.
+            foreach (var property in provider.GetType().GetProperties())
+            {
+                if (property.PropertyType.IsArray && property.GetIndexParameters().Length == 0 && property.GetSetMethod() != null
+                    && property.GetValue(provider, null) == null && ModelScript.FromPage(model, property))
+                    property.SetValue(provider, Array.CreateInstance(property.PropertyType.GetElementType(), 0), null);
             }
         }
 

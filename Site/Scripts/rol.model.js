@@ -85,6 +85,21 @@
             });
         },
 
+        /* A passive model's first load (PassiveLoadData), asked for by the page with its getters' values (__LOAD). */
+        load: function () {
+            var self = this;
+            return $.ajax({
+                url: window.location.href,
+                type: 'POST',
+                dataType: 'json',
+                data: { __MODEL: this.name, __LOAD: '1', __PROVIDER: JSON.stringify(this.values()) }
+            }).done(function (answer) {
+                $.m.answer(answer);
+            }).fail(function (xhr) {
+                jAlert(xhr.status + ' ' + xhr.statusText, self.name);
+            });
+        },
+
         /* What the server's scripts ask of any model: show a message. */
         onAlert: function (value) {
             if (value) jAlert(value, '系统提示');
@@ -491,7 +506,11 @@
         OnGetResultType: function () { return this.value('GetResultType'); },
         onGetResultFormTitles: function () { return this.array('ResultFormTitles'); },
         onGetEntitySelectResult: function () { return this.array('EntityIds'); },
-        onReturnPlanTaskId: function () { var id = this.value('PlanTaskID'); return id == null ? this.value('TaskId') : id; },
+        /* The plan task of the page (its address's planTaskId, as the module reads it), else the model's. */
+        onReturnPlanTaskId: function () {
+            var id = this.value('PlanTaskID'), query = /[?&]planTaskId=([^&#]*)/i.exec(window.location.search);
+            return id != null ? id : query ? decodeURIComponent(query[1]) : this.value('TaskId');
+        },
         onGetRootEntityKeys: function () { return this.all('RootEntityKeys'); },
         /* SynchronizationHistory: mode, type, increment, state, target server; none typed: any ("0", "0", "0", "-1", no server). */
         onGetSelectedCondition: function () {
@@ -604,6 +623,9 @@
         $.each(models, function (name, model) {
             $.each(model.initial || {}, function (prop, value) { model.set(prop, value, true); });
             model.initial = null;
+        });
+        $.each(models, function (name, model) {
+            if (model.passive) { model.passive = false; model.load(); }
         });
     };
 

@@ -323,6 +323,25 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
         }
 
+        /// <summary>
+        /// The drill-through query (ROQuery) opens with the query its caller posts (QueryParam: the user, task and
+        /// drags): its workspace's panels (AllPanelsDefine, which the page gives and has none of at start) are an
+        /// empty list on the first load, so the query clears them and adds its block; its first command answers.
+        /// </summary>
+        [Fact]
+        public void DrillThroughQueryOpensAndAnswersItsFirstCommand()
+        {
+            var session = new CookieContainer();
+            const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
+            string html = Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page, new System.Collections.Specialized.NameValueCollection
+            {
+                { "QueryParam", "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900}" }
+            }), session));
+            Assert.Contains("$.m.define(\"QueryWorkspace\"", html);
+            JObject answer = Command(page, "ROQueryModel", "Query", new JObject(), "", session);
+            Assert.Equal("", (string)answer["script"]);
+        }
+
         /// <summary>A model's command as the page script posts it; the answer's JSON.</summary>
         private JObject Command(string path, string model, string command, JObject provider, string args = "", CookieContainer session = null)
         {

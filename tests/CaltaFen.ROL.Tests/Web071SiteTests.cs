@@ -256,6 +256,42 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// A model that waits to be asked before it loads (PassiveLoadData): the single-run plan task window's form
+        /// loads when its page asks, with the plan task id its getter (onReturnPlanTaskId) reads from the page, and
+        /// keeps the plan task's parameters in its domain for the task period window; without an id it answers
+        /// 窗口参数错误！.
+        /// </summary>
+        [Fact]
+        public void PlanTaskWindow_LoadsWithThePlanTaskIdThePageGives()
+        {
+            var cookies = SignIn();
+            const string window = "Modules/MultiStageDeploy/PopUpWindow/PlanTask/MSDOnceTaskParameter_UserControl.axd?planTaskId=9301";
+            _site.ExecuteSql("DELETE FROM SYS_PLANTASK WHERE PT_PLANTASKID = 9301; INSERT INTO SYS_PLANTASK (PT_PLANTASKID, PT_TASKCODE, PT_TASKTITLE,"
+                + " PT_TASKGROUPID, PT_TASKTYPEID, PT_TASKTYPESETINFO, PT_TASKORDER, PT_STARTTIME, PT_STOPTIME, PT_CYCLETYPE, PT_CYCLETYPESETINFO,"
+                + " PT_ISUSE, PT_ISRETRY, PT_RETRYCOUNT, PT_RETRYTIME) VALUES (9301, 'P1', 'p', 0, 0, '{\"TaskId\":900,\"PeriodMode\":2,\"SynchemIDS\":[],\"EntityIds\":[\"U1\"]}',"
+                + " '1', DATE '2026-01-01', DATE '2027-01-01', '单次运行', '0', 1, 0, 0, 0);");
+            try
+            {
+                string html = Page(window, cookies);
+                Assert.Contains("$.m(\"msdPlanTaskForm\").passive=true;", html);
+                Assert.DoesNotContain("窗口参数错误", html);
+
+                JObject loaded = Load(cookies, window, "msdPlanTaskForm", "{\"TaskId\":\"9301\"}");
+                Assert.Equal("", (string)loaded["models"]["msdPlanTaskForm"]["InitSelectedSchemes"]);
+                Assert.False((bool)loaded["models"]["msdPlanTaskForm"]["HasError"]);
+                AssertRefused("Modules/MultiStageDeploy/PopUpWindow/MSDTaskPeriod_UserControl.axd", cookies);
+
+                JObject missing = Load(cookies, window, "msdPlanTaskForm", "{\"TaskId\":\"\"}");
+                Assert.Equal("jAlert('窗口参数错误！', '错误', null);", (string)missing["script"]);
+                Assert.True((bool)missing["models"]["msdPlanTaskForm"]["HasError"]);
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM SYS_PLANTASK WHERE PT_PLANTASKID = 9301;");
+            }
+        }
+
         /// <summary>The past-data query (batch EFDC): the wizard opens the wizard form window; its data source window is behind the licence check.</summary>
         [Fact]
         public void PastDataQuery_TheWizardOpens_ItsDataIsRefusedByTheLicenceCheck()
@@ -492,6 +528,17 @@ namespace CaltaFen.ROL.Tests
                 + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider ?? "{}")
                 + (models == null ? "" : "&__MODELS=" + Uri.EscapeDataString(models));
             using (HttpWebResponse response = Send(page, cookies, form))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.True(response.StatusCode == HttpStatusCode.OK, response.StatusCode + ": " + Reason(text));
+                return JObject.Parse(text);
+            }
+        }
+
+        /// <summary>A passive model's first load as the page script asks for it (__LOAD), with its getters' values.</summary>
+        private JObject Load(CookieContainer cookies, string page, string model, string provider)
+        {
+            using (HttpWebResponse response = Send(page, cookies, "__MODEL=" + Uri.EscapeDataString(model) + "&__LOAD=1&__PROVIDER=" + Uri.EscapeDataString(provider)))
             {
                 string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
                 Assert.True(response.StatusCode == HttpStatusCode.OK, response.StatusCode + ": " + Reason(text));
