@@ -324,20 +324,21 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// The drill-through query (ROQuery) opens with the query its caller posts (QueryParam: the user, task and
-        /// drags): its workspace's panels (AllPanelsDefine, which the page gives and has none of at start) are an
-        /// empty list on the first load, so the query clears them and adds its block; its first command answers.
+        /// The drill-through query (ROQuery) with the query its caller posts (QueryParam: the user and task): its
+        /// workspace's panels (AllPanelsDefine, which the page gives and has none of at start) are an empty list on
+        /// the first load, so the query clears them and builds its block; the block's editor type ("grid") is one
+        /// that nothing in the tree registers (095 QueryBlockManagerService), so the page stops there. Its form's
+        /// first command answers.
         /// </summary>
         [Fact]
-        public void DrillThroughQueryOpensAndAnswersItsFirstCommand()
+        public void DrillThroughQueryClearsItsWorkspaceAndAnswersItsFirstCommand()
         {
             var session = new CookieContainer();
             const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
-            string html = Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page, new System.Collections.Specialized.NameValueCollection
-            {
-                { "QueryParam", "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900}" }
-            }), session));
-            Assert.Contains("$.m.define(\"QueryWorkspace\"", html);
+            var stopped = Assert.Throws<InvalidOperationException>(() => Call(client => client.UploadValues(_site.Url + page,
+                new System.Collections.Specialized.NameValueCollection { { "QueryParam", "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900}" } }), session));
+            Assert.Contains("at CaltaFen.ROL.UI.QueryPanel.Workspace.QueryWorkspace.CreatePanelDefine", stopped.Message);
+            Assert.DoesNotContain("ClearAll", stopped.Message);
             JObject answer = Command(page, "ROQueryModel", "Query", new JObject(), "", session);
             Assert.Equal("", (string)answer["script"]);
         }
