@@ -306,24 +306,28 @@ namespace CaltaFen.ROL.UI.Model
             if (provider == null) return;
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
                 | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            var settings = new HashSet<String>();
             for (var type = GetType(); type != null && type != typeof(ModelUserControl); type = type.BaseType)
             {
                 foreach (var setting in type.GetProperties(flags))
                 {
                     if (setting.GetGetMethod(true) != null) Give(provider, setting.Name, setting.PropertyType, setting.GetValue(this, null));
+                    settings.Add(setting.Name);
                 }
                 // or its fields (069 CompareDataVerSelect's TaskId, DataAreaCode, MasterKeys)
                 foreach (var setting in type.GetFields(flags))
                 {
                     Give(provider, setting.Name, setting.FieldType, setting.GetValue(this));
+                    settings.Add(setting.Name);
                 }
             }
-            // A list the page gives (a getter of its script, or a value the model only reads, as 095
-            // QueryWorkspace's AllPanelsDefine) and has not given yet is, as the page's script sends it at
-            // start, an empty list.
+            // A list the page keeps itself (a getter of its script, or a value the model only reads, as 095
+            // QueryWorkspace's AllPanelsDefine; not a module's setting, as 069 UserFormulaManage's TableIds) is,
+            // as the page's script sends it at start, an empty list.
             foreach (var property in provider.GetType().GetProperties())
             {
                 if (property.PropertyType.IsArray && property.GetIndexParameters().Length == 0 && property.GetSetMethod() != null
+                    && !settings.Contains(property.Name)
                     && property.GetValue(provider, null) == null && ModelScript.FromPage(model, property))
                     property.SetValue(provider, Array.CreateInstance(property.PropertyType.GetElementType(), 0), null);
             }
