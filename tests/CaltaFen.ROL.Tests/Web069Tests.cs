@@ -323,6 +323,26 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
         }
 
+        /// <summary>
+        /// The drill-through query (ROQuery) with the query its caller posts (QueryParam: the user and task): its
+        /// workspace's panels (AllPanelsDefine, which the page gives and has none of at start) are an empty list on
+        /// the first load, so the query clears them and builds its block; the block's editor type ("grid") is one
+        /// that nothing in the tree registers (095 QueryBlockManagerService), so the page stops there. Its form's
+        /// first command answers.
+        /// </summary>
+        [Fact]
+        public void DrillThroughQueryClearsItsWorkspaceAndAnswersItsFirstCommand()
+        {
+            var session = new CookieContainer();
+            const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
+            var stopped = Assert.Throws<InvalidOperationException>(() => Call(client => client.UploadValues(_site.Url + page,
+                new System.Collections.Specialized.NameValueCollection { { "QueryParam", "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900}" } }), session));
+            Assert.Contains("at CaltaFen.ROL.UI.QueryPanel.Workspace.QueryWorkspace.CreatePanelDefine", stopped.Message);
+            Assert.DoesNotContain("ClearAll", stopped.Message);
+            JObject answer = Command(page, "ROQueryModel", "Query", new JObject(), "", session);
+            Assert.Equal("", (string)answer["script"]);
+        }
+
         /// <summary>A model's command as the page script posts it; the answer's JSON.</summary>
         private JObject Command(string path, string model, string command, JObject provider, string args = "", CookieContainer session = null)
         {
