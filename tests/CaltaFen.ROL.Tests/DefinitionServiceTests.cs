@@ -212,7 +212,7 @@ namespace CaltaFen.ROL.Tests
         {
             IDataDefinitionsDesignController data = _client.GetDataDesignController();
             TableDefine table = data.CreateTableDefine();
-            table.Code = "DW";
+            table.Code = "DW23";
             table.Title = "单位表";
             data.InsertTableDefine(table);
             FieldDefine field = data.CreateFieldDefine();
