@@ -237,28 +237,37 @@ namespace CaltaFen.ROL.UI.Model
         /// </summary>
         private static void ShownModels(Control parent, Dictionary<Type, String> shown)
         {
-            foreach (Control child in parent.Controls)
+            foreach (var view in Views(parent))
             {
-                if (child is ModelUserControl) continue;
-                var view = child as CaltaFen.ROL.UI.Controls.View.WebControl;
-                var type = view == null || String.IsNullOrEmpty(view.ModelType) ? null : Type.GetType(view.ModelType, false);
-                if (type != null && !shown.ContainsKey(type))
-                {
-                    shown[type] = String.IsNullOrEmpty(view.ModelName) ? view.ID : view.ModelName;
-                }
-                ShownModels(child, shown);
+                var type = String.IsNullOrEmpty(view.ModelType) ? null : Type.GetType(view.ModelType, false);
+                if (type != null && !shown.ContainsKey(type)) shown[type] = ShownName(view);
             }
         }
 
         /// <summary>控件中被动加载数据（PassiveLoadData）的视图控件所显示的模型的实例名。</summary>
         private static void PassiveModels(Control parent, HashSet<String> passive)
         {
+            foreach (var view in Views(parent))
+            {
+                if (view.PassiveLoadData) passive.Add(ShownName(view));
+            }
+        }
+
+        /// <summary>视图控件给它显示的模型的实例名：ModelName，没有时为控件的 ID。</summary>
+        private static String ShownName(CaltaFen.ROL.UI.Controls.View.WebControl view)
+        {
+            return String.IsNullOrEmpty(view.ModelName) ? view.ID : view.ModelName;
+        }
+
+        /// <summary>控件中的视图控件，按页面中的先后（不含其中另一个模型控件里的）。</summary>
+        private static IEnumerable<CaltaFen.ROL.UI.Controls.View.WebControl> Views(Control parent)
+        {
             foreach (Control child in parent.Controls)
             {
                 if (child is ModelUserControl) continue;
                 var view = child as CaltaFen.ROL.UI.Controls.View.WebControl;
-                if (view != null && view.PassiveLoadData) passive.Add(String.IsNullOrEmpty(view.ModelName) ? view.ID : view.ModelName);
-                PassiveModels(child, passive);
+                if (view != null) yield return view;
+                foreach (var inner in Views(child)) yield return inner;
             }
         }
 
