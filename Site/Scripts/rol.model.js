@@ -746,3 +746,25 @@
 
     $(function () { $.m.attach(document); });
 })(jQuery);
+
+// issue 30 (windows): what the past-data query's windows (078) and the wizards call on their models.
+(function ($) {
+    // The models' prototype, which the runtime above keeps in its closure.
+    $.extend(Object.getPrototypeOf($.m('__prototype')), {
+        /* The wizards' server check answered (GoOnDefault): the default run goes on (the wizard's onDefaultExec). */
+        GoOnDefaultExec: function () { this.command('onDefaultExec'); },
+
+        /* BatchEfdcPostDataQuery: the scheme chosen in the page's scheme tree (its TreeControl TabTree), and the options. */
+        onGetSchemeId: function () {
+            var tree = $.m('TabTree'), item = tree.getters.SelectedItem ? tree.getters.SelectedItem.call(tree) : null;
+            return item ? item.Key : this.value('SchemeId');
+        },
+        onGetTaskId: function () { return this.value('TaskId'); },
+        onGetContainerDoc: function () { return !!this.value('ContainerDoc'); },
+        onGetIsBestrowData: function () { return !!this.value('IsBestrowData'); },
+        onGetStartAccount: function () { return this.value('StartAccount'); },
+        onGetEndAccount: function () { return this.value('EndAccount'); },
+        onGetStartDateTime: function () { return this.value('StartDateTime'); },
+        onGetEndDateTime: function () { return this.value('EndDateTime'); }
+    });
+})(jQuery);

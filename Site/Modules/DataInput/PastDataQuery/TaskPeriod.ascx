@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Wizard.TaskPeriod" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<div id="MainEntryDiv" runat="server"></div>
+<div id="MainEntryDiv" runat="server" entry="CaltaFen.ROL.UI.EntityTree.ITaskSelectModel"></div>
 <rol:WebListControl ID="TaskGroup" runat="server" />
 <rol:WebListControl ID="Task" runat="server" />
 <rol:WebListControl ID="Period" runat="server" />

@@ -1,2 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.EntityTree.TaskSelect.TaskSelect" %>
-<div id="MainEntryDiv" runat="server"></div>
+<div id="MainEntryDiv" runat="server" entry="CaltaFen.ROL.UI.EntityTree.ITaskSelectModel"></div>
