@@ -99,8 +99,14 @@ namespace Mono.WebServer.XSP
                 ResponseData result = host.Process(data);
                 response.StatusCode = result.Status;
                 response.StatusDescription = result.StatusDescription;
+                byte[] sent = result.Body;
                 foreach (string[] header in result.Headers)
                 {
+                    // A response the application flushed before its end (078 DownLoad.ashx) comes framed in
+                    // chunks; this server sends the whole body at once, so it goes out without the framing.
+                    if (string.Equals(header[0], "Transfer-Encoding", StringComparison.OrdinalIgnoreCase)
+                        && header[1].IndexOf("chunked", StringComparison.OrdinalIgnoreCase) >= 0 && sent == result.Body)
+                        sent = Unchunk(sent);
                     if (string.Equals(header[0], "Content-Length", StringComparison.OrdinalIgnoreCase)
                         || string.Equals(header[0], "Transfer-Encoding", StringComparison.OrdinalIgnoreCase)
                         || string.Equals(header[0], "Connection", StringComparison.OrdinalIgnoreCase))
@@ -110,8 +116,8 @@ namespace Mono.WebServer.XSP
                     else
                         response.AddHeader(header[0], header[1]);
                 }
-                response.ContentLength64 = result.Body.Length;
-                response.OutputStream.Write(result.Body, 0, result.Body.Length);
+                response.ContentLength64 = sent.Length;
+                response.OutputStream.Write(sent, 0, sent.Length);
             }
             catch (Exception ex)
             {
@@ -134,6 +140,29 @@ namespace Mono.WebServer.XSP
                 {
                 }
             }
+        }
+
+        /// <summary>The data of a chunked body: each chunk's hexadecimal size line, its bytes and CRLF, up to the empty chunk.</summary>
+        private static byte[] Unchunk(byte[] framed)
+        {
+            var data = new MemoryStream();
+            int at = 0;
+            while (at < framed.Length)
+            {
+                int end = Array.IndexOf(framed, (byte)'\n', at);
+                if (end < 0) break;
+                string line = System.Text.Encoding.ASCII.GetString(framed, at, end - at).Trim();
+                if (line.Length == 0)
+                {
+                    at = end + 1;
+                    continue;
+                }
+                int size = Convert.ToInt32(line.Split(';')[0], 16);
+                if (size == 0) break;
+                data.Write(framed, end + 1, size);
+                at = end + 1 + size + 2;
+            }
+            return data.ToArray();
         }
     }
 }
