@@ -499,6 +499,63 @@ namespace CaltaFen.ROL.Tests
                 "本服务器没有配置上下级服务器，不能进行多级部署的操作");
         }
 
+        /// <summary>
+        /// The past-data query's log window (078 ResultContainer) shows the log its opener left in the domain it names
+        /// (UserState LogInfo): the civil pick-up's import, which opens it so, stops at the licence check before its log;
+        /// the past-data pop window leaves its log in its domain as it opens (its task selector then reaches the check), and
+        /// the log window opened on that domain shows it; its OnOk gives the log as a file through DownLoad.ashx, an empty
+        /// log is refused, and a domain with no log is the code's own error.
+        /// </summary>
+        [Fact]
+        public void ResultContainer_ShowsTheLogItsOpenerLeftInTheDomain_AndGivesItAsAFile()
+        {
+            var cookies = SignIn();
+            AssertCommandRefused(cookies, "Modules/DataInput/PastDataQuery/CivilPickUp/ImportIniFiles_UserControl.axd", "ImportIniFilesID", "Submit",
+                "{\"TaskId\":900,\"EnableForm\":false,\"EnableField\":false}");
+            AssertRefused("Modules/DataInput/PastDataQuery/PopWindow_UserControl.axd", cookies);
+            const string window = "Modules/DataInput/PastDataQuery/ResultContainer_UserControl.axd?Domain=Client";
+            Assert.Contains("\"LogInfo\":\"abcdefgh\\nabcdefg\\n", Page(window, cookies));
+
+            JObject ok = Command(cookies, window, "ResultContainer1", "OnOk", null, "{\"ReturnLogInfo\":\"a\\nb\"}");
+            var file = System.Text.RegularExpressions.Regex.Match((string)ok["script"], "^window.location='/(Modules/DataInput/PastDataQuery/DownLoad.ashx\\?FileAddress=\\w+\\.txt)';$");
+            Assert.True(file.Success, (string)ok["script"]);
+            using (HttpWebResponse response = Send(file.Groups[1].Value, cookies, null))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Equal("a\r\nb", new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd());
+            }
+            Assert.Equal("日志内容为空！", (string)Command(cookies, window, "ResultContainer1", "OnOk", null, "{\"ReturnLogInfo\":\"\"}")["models"]["ResultContainer1"]["AlertMsg"]);
+
+            var studio = SignIn();
+            Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", studio);
+            AssertFails("Modules/DataInput/PastDataQuery/ResultContainer_UserControl.axd?Domain=DataInput", studio, "没有传入日志信息");
+        }
+
+        /// <summary>
+        /// The data-entry studio's filter windows (073, opened on the studio's domain DataInput with the column's data link and
+        /// region) read the form active in the studio's form selector: the studio activates a form only once its task's form has
+        /// loaded, behind the licence check, so each answers the code's own error.
+        /// </summary>
+        [Fact]
+        public void StudioFilterWindows_NeedTheStudiosActiveForm()
+        {
+            var cookies = SignIn();
+            Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", cookies);
+            foreach (string window in new[] { "CustomNumFilter", "CustomPlanFilter", "FilterCharType", "FilterNumType" })
+                AssertFails("Modules/DataInput/UI.DataInput.Plugin/Filter/" + window + "_UserControl.axd?Domains=%5B%27DataInput%27%5D&dataLinkId=1&curRegionId=1",
+                    cookies, "获取当前表单时出错！");
+        }
+
+        private void AssertFails(string path, CookieContainer cookies, string error)
+        {
+            using (HttpWebResponse response = Send(path, cookies, null))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Contains(error, text);
+            }
+        }
+
         private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal)
         {
             string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)

@@ -114,6 +114,44 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 071 ExportWizardForm: the wizard's server check (ServerCheck) is answered with GoOnDefault, whose setter goes on
+        /// with the default run: GoOnDefaultExec sends the wizard's onDefaultExec.
+        /// </summary>
+        [Fact]
+        public void ExportWizard_TheServerCheckGoesOnWithTheDefaultRun()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/DataExchange/DataImportExport/ExportWizardForm_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && $.m('ExportWizardFormModel').elements.length ? 'ready' : ''");
+                browser.Evaluate("window.sent = []; $(document).ajaxSend(function (e, x, o) { sent.push(o.data); });"
+                    + "$('input[command=ServerCheck]').click(); ''");
+                Assert.Contains("__COMMAND=onDefaultExec", browser.WaitFor("sent.length > 1 ? sent[1] : ''"));
+            }
+        }
+
+        /// <summary>
+        /// 078 BatchEfdcPostDataQuery: a command of its model carries the options its getters read from the page (the
+        /// scheme chosen in its scheme tree, the extraction's flags, accounts and dates).
+        /// </summary>
+        [Fact]
+        public void BatchEfdc_TheCommandCarriesTheOptionsTheGettersRead()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcPostDataQuery_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && $.m('BatchEfdcPostDataQueryModel').elements.length ? 'ready' : ''");
+                browser.Evaluate("window.sent = ''; $(document).ajaxSend(function (e, x, o) { sent = decodeURIComponent(o.data); });"
+                    + "$.m('BatchEfdcPostDataQueryModel').command('Check'); ''");
+                string sent = browser.WaitFor("window.sent");
+                Assert.Contains("\"SchemeId\":null", sent);
+                Assert.Contains("\"ContainerDoc\":false", sent);
+                Assert.Contains("\"IsBestrowData\":false", sent);
+                Assert.Contains("\"EndDateTime\":null", sent);
+            }
+        }
+
         private static void Open(PortalSiteTests.Chromium browser)
         {
             browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
