@@ -546,6 +546,32 @@ namespace CaltaFen.ROL.Tests
                     cookies, "获取当前表单时出错！");
         }
 
+        /// <summary>
+        /// The scheme-to-group window (077 SchemeToGroup) opens from the synchronization manager's 管理方案 with the group
+        /// chosen in the manager's group tree (the node as the page sends it; a single server makes no group: its 066 group
+        /// manager refuses): the manager puts the group in its domain and opens the window, whose first load asks for the
+        /// group's schemes and whose tree command asks for all schemes, both refused on a single server; with no group chosen
+        /// the manager says so.
+        /// </summary>
+        [Fact]
+        public void SchemeToGroup_OpensWithTheManagersChosenGroup_ItsSchemesAreRefusedOnASingleServer()
+        {
+            var cookies = SignIn();
+            const string manager = "Modules/MultiStageDeploy/SynchronizationManager_UserControl.axd";
+            const string window = "Modules/MultiStageDeploy/PopUpWindow/SchemeToGroup_UserControl.axd";
+            Page(manager, cookies);
+            Assert.Equal("jAlert('未选择方案分组！', '系统提示', null);",
+                (string)Command(cookies, manager, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"EditSchemeToGroup\"}")["script"]);
+            JObject open = Command(cookies, manager, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"EditSchemeToGroup\"}",
+                "{\"SynchronizationGroupTreeModel\":{\"SelectedItem\":{\"Key\":\"5\",\"Title\":\"g\"}}}");
+            Assert.Contains("\"Url\":\"/Modules/MultiStageDeploy/PopUpWindow/SchemeToGroup.ascx\"", (string)open["script"]);
+
+            AssertFails(window, cookies, "本服务器没有配置上下级服务器，不能进行多级部署的操作");
+            JObject all = Command(cookies, window, "SchemeToGroupModel", "GroupTreeSelect", null, "{}",
+                "{\"GroupTreeModel\":{\"SelectedItem\":{\"Key\":\"AllSchemes\",\"Title\":\"全部同步方案\"}}}");
+            Assert.Equal("jAlert('本服务器没有配置上下级服务器，不能进行多级部署的操作', '系统提示', null);", (string)all["script"]);
+        }
+
         private void AssertFails(string path, CookieContainer cookies, string error)
         {
             using (HttpWebResponse response = Send(path, cookies, null))
