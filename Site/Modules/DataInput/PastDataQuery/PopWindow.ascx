@@ -4,3 +4,5 @@
   <label>ModuleRef <input type="text" name="ModuleRef" /></label>
   <label>TabRef <input type="text" name="TabRef" /></label>
 </rol:WebFormControl>
+<script type="text/javascript" src="<%= TaskSelectJs %>"></script>
+<script type="text/javascript" src="<%= SourDesTaskSelectJs %>"></script>
