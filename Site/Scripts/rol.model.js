@@ -746,3 +746,19 @@
 
     $(function () { $.m.attach(document); });
 })(jQuery);
+
+// issue 30 (091, 092): what 092's unit tree (075 DataInputOneEntityTree's DataInputOneEntityTreeModel) calls on its
+// model: the tree tab chosen, the tab strip hidden.
+(function ($) {
+    $.extend(Object.getPrototypeOf($.m('__prototype')), {
+        /* The tree tab chosen (0 the unit tree, 1 the form tree): its tree's container is shown, the other's hidden. */
+        onTreeTabChange: function (index) {
+            index = parseInt(index, 10) || 0;
+            $('#EntityTreeContainerDiv').toggle(index === 0);
+            $('#FormTreeContainerDiv').toggle(index === 1);
+            $('[id$="LeftTreeTab"] li').removeClass('selected').eq(index).addClass('selected');
+        },
+        /* One tree only (the form tree is off): the tab strip is hidden. */
+        hiddenTab: function () { $('#TreeTabDiv, [id$="LeftTreeTab"]').hide(); }
+    });
+})(jQuery);
