@@ -114,6 +114,41 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 075 DataInputOneEntityTree (092 DataInputOneEntityTreeModel): with the form tree off (the system option
+        /// ShowFormTree) its tab strip is hidden (HiddenTab) and the unit tree shown; with it on, the tab model's click on
+        /// the form tree's tab is answered with TreeTab, and the form tree's container takes the unit tree's place.
+        /// </summary>
+        [Fact]
+        public void OneEntityTree_TheChosenTabsTreeIsShown()
+        {
+            const string page = "Modules/Entity/EntityTree/DataInputOneEntityTree_UserControl.axd";
+            const string shown = "$('#TreeTabDiv').is(':visible') + ' ' + $('#EntityTreeContainerDiv').is(':visible') + ' ' + $('#FormTreeContainerDiv').is(':visible')";
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + page);
+                browser.WaitFor("window.jQuery && $.m && $.m('LeftTreeTab').elements.length ? 'ready' : ''");
+                Assert.Equal("false true false", browser.Evaluate(shown));
+
+                _site.ExecuteSql("INSERT INTO SYS_OPTION VALUES ('数据录入', 'ShowFormTree', 'True');");
+                try
+                {
+                    browser.Navigate(_site.Url + page);
+                    browser.WaitFor("window.jQuery && $.m && $.m('LeftTreeTab').elements.length ? 'ready' : ''");
+                    Assert.Equal("true true false", browser.Evaluate(shown));
+                    // The page does not draw the tabs: the click is the tab model's command, its items and the form tree's index sent.
+                    browser.Evaluate("var tab = $.m('LeftTreeTab'); tab.getters.Items = function () { return tab.provider.Items; };"
+                        + "tab.getters.SelectedIndex = function () { return 1; }; tab.command('Click'); ''");
+                    browser.WaitFor("$('#FormTreeContainerDiv').is(':visible') ? 'form' : ''");
+                    Assert.Equal("true false true", browser.Evaluate(shown));
+                }
+                finally
+                {
+                    _site.ExecuteSql("DELETE FROM SYS_OPTION WHERE S_CODE = 'ShowFormTree';");
+                }
+            }
+        }
+
         private static void Open(PortalSiteTests.Chromium browser)
         {
             browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
