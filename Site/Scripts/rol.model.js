@@ -747,8 +747,8 @@
     $(function () { $.m.attach(document); });
 })(jQuery);
 
-// issue 30 (091, 092): what 092's unit tree (075 DataInputOneEntityTree's DataInputOneEntityTreeModel) calls on its
-// model: the tree tab chosen, the tab strip hidden.
+// issue 30 (091, 092): what 092's models call on their client models: the unit tree's tabs (075 DataInputOneEntityTree's
+// DataInputOneEntityTreeModel), the task selection's lists (TaskSelectModel).
 (function ($) {
     $.extend(Object.getPrototypeOf($.m('__prototype')), {
         /* The tree tab chosen (0 the unit tree, 1 the form tree): its tree's container is shown, the other's hidden. */
@@ -759,6 +759,31 @@
             $('[id$="LeftTreeTab"] li').removeClass('selected').eq(index).addClass('selected');
         },
         /* One tree only (the form tree is off): the tab strip is hidden. */
-        hiddenTab: function () { $('#TreeTabDiv, [id$="LeftTreeTab"]').hide(); }
+        hiddenTab: function () { $('#TreeTabDiv, [id$="LeftTreeTab"]').hide(); },
+
+        /* 092 TaskSelectModel (TaskSelectClient, in the element of 069/077 TaskPeriod whose opt names it): the task groups,
+           tasks, periods and data areas come as option HTML ("Loaded": the list stays; "Empty" or blank: none); a group or
+           task chosen asks for its tasks or periods (GroupChange with the group's name, TaskChange with the task's id). */
+        onSetTaskGroup: function (html) { this.selectList('TaskGroup', html, 'GroupChange'); },
+        onSetTask: function (html) { this.selectList('Task', html, 'TaskChange'); },
+        onSetPeriod: function (html) { this.selectList('Period', html); },
+        onSetDataArea: function (html) { this.selectList('DataArea', html); },
+        selectList: function (name, html, command) {
+            var self = this;
+            if (html === 'Loaded') return;
+            if (!this.elements.length) {
+                $('[opt]').each(function () { if ($(this).attr('opt').indexOf("ModelName:'" + self.name + "'") >= 0) self.elements.push(this); });
+                this.entry = $(this.elements);
+            }
+            var list = this.fill(name, html === 'Empty' ? '' : $.trim(html || '')).prop('multiple', false);
+            if (command) list.off('change.rol').on('change.rol', function () { self.command(command, $(this).val()); });
+        },
+        /* What is chosen, as the model's Submit reads it (a period's tag is its selection info). */
+        onGetAllSelectInfo: function () {
+            var task = this.list('Task').find('option:selected'), period = this.list('Period').find('option:selected'),
+                area = this.list('DataArea').find('option:selected');
+            return JSON.stringify({ TaskID: parseInt(task.val(), 10) || 0, TaskTitle: task.text(), PeriodID: period.val() || '',
+                PeriodTitle: period.text(), PeriodSelectedInfo: period.attr('tag') || '', DataAreaID: area.val() || '', DataAreaTitle: area.text() });
+        }
     });
 })(jQuery);
