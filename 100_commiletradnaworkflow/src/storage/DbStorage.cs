@@ -3,6 +3,9 @@ using System.Data;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
 
+using IList = System.Collections.IList;
+using ArrayList = System.Collections.ArrayList;
+
 namespace com.miletra.dna.workflow.storage
 {
 	/// <summary>
@@ -105,6 +108,31 @@ namespace com.miletra.dna.workflow.storage
 		protected static DateTime Date(object value)
 		{
 			return value == null || value == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(value);
+		}
+
+		/// <summary>
+		/// The records of one page, pages counting from 0; ALLPAGE_INDEX (-1) takes every record, and
+		/// another page that is not there none.
+		/// </summary>
+		protected static IList Page(IList all, int pageIndex, int pageSize)
+		{
+			if (pageIndex == IProcessQuery_Fields.ALLPAGE_INDEX)
+				return all;
+			IList page = new ArrayList();
+			for (int i = pageIndex * pageSize; i >= 0 && i < all.Count && i < (pageIndex + 1) * pageSize; i++)
+				page.Add(all[i]);
+			return page;
+		}
+
+		protected static int Pages(int recordCount, int pageSize)
+		{
+			return (recordCount + pageSize - 1) / pageSize;
+		}
+
+		/// <summary>The refusal of what the WF_ tables do not hold.</summary>
+		protected static NotSupportedException Unkept(string what)
+		{
+			return new NotSupportedException("工作流存储不保存" + what);
 		}
 
 		// ---- the transaction of one storage use, a savepoint in the session's own transaction ----

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using CaltaFen.Nep.DA;
 
 using IList = System.Collections.IList;
 using ArrayList = System.Collections.ArrayList;
@@ -110,6 +112,199 @@ namespace com.miletra.dna.workflow.storage
 				Param("S", state), Param("E", engineName), Param("G", GuidKey(guid))) == 0)
 				Execute("insert into WF_WORKFLOWSTATE (WF_ENGINE, WF_GUID, WF_STATE) values (" + P("E") + ", " + P("G") + ", " + P("S") + ")",
 					Param("E", engineName), Param("G", GuidKey(guid)), Param("S", state));
+		}
+
+		// ---- the older API: versions are WF_VERSION, the major version; every stored one is of sub-version 0 (EMPTY_VERSION) ----
+
+		/// <summary>A workflow of a guid not yet stored, as its version 1.</summary>
+		public virtual void save(Workflow workflow)
+		{
+			if (workflow != null && getAllVersions(workflow.Guid).Count > 0)
+				throw new StorageException("流程[" + workflow.Guid + "]已经存在");
+			deploy(workflow, 1);
+		}
+
+		/// <summary>The latest version of the workflow is replaced by this one.</summary>
+		public virtual void update(Workflow workflow)
+		{
+			deploy(workflow, Latest(workflow == null ? null : workflow.Guid).Version);
+		}
+
+		public virtual void close(string guid)
+		{
+			setState(Latest(guid).Guid, WorkflowStorage_Fields.CLOSE_STATE);
+		}
+
+		public virtual void open(string guid)
+		{
+			setState(Latest(guid).Guid, WorkflowStorage_Fields.OPEN_STATE);
+		}
+
+		public virtual void delete(string guid)
+		{
+			remove(Latest(guid).Guid, 0);
+		}
+
+		public virtual void delete(string guid, int majorVersion, int minorVersion)
+		{
+			if (get(guid, majorVersion, minorVersion) == null || majorVersion <= 0)
+				throw new StorageException("流程[" + guid + "]的版本" + majorVersion + "." + minorVersion + "不存在");
+			remove(guid, majorVersion);
+		}
+
+		public virtual void deleteWorkflow(string guid, int majorVersion, int minVersion)
+		{
+			delete(guid, majorVersion, minVersion);
+		}
+
+		public virtual Workflow get(string guid)
+		{
+			return open(guid, 0);
+		}
+
+		/// <summary>A major version of zero or less gives the latest, as open does.</summary>
+		public virtual Workflow get(string guid, int majorVersion, int minorVersion)
+		{
+			return minorVersion == WorkflowStorage_Fields.EMPTY_VERSION ? open(guid, majorVersion) : null;
+		}
+
+		private Workflow Latest(string guid)
+		{
+			Workflow workflow = open(guid, 0);
+			if (workflow == null)
+				throw new StorageException("流程[" + guid + "]不存在");
+			return workflow;
+		}
+
+		/// <summary>No category is kept, so none is found.</summary>
+		public virtual WorkflowCategory getWorkflowCategory(string guid)
+		{
+			return null;
+		}
+
+		public virtual void saveWorkflowCategory(WorkflowCategory category)
+		{
+			throw Unkept("流程分类");
+		}
+
+		public virtual WorkflowCategory updateWorkflowCategory(string guid, WorkflowCategory category)
+		{
+			throw Unkept("流程分类");
+		}
+
+		public virtual void deleteWorkflowCategory(string guid)
+		{
+			throw Unkept("流程分类");
+		}
+
+		public virtual ArrayList queryAllWorkflows()
+		{
+			return new ArrayList(AllWorkflows);
+		}
+
+		public virtual ArrayList queryAllWorkflows(int majorVersion, int minorVersion)
+		{
+			return Search(majorVersion, minorVersion, 0, -1);
+		}
+
+		/// <summary>The latest version of each workflow.</summary>
+		public virtual ArrayList getAllLastVersionWorkflows()
+		{
+			return Workflows(LastVersions + " order by w.WF_GUID", Param("E", engineName));
+		}
+
+		public virtual ArrayList getAllLastVersionOpenWorkflows()
+		{
+			return Workflows(LastVersions + " and " + StateOf + "=" + P("S") + " order by w.WF_GUID",
+				Param("E", engineName), Param("S", WorkflowStorage_Fields.OPEN_STATE));
+		}
+
+		private string LastVersions
+		{
+			get { return "select w.WF_XML from WF_WORKFLOW w where w.WF_ENGINE=" + P("E") + " and w.WF_VERSION=(select max(v.WF_VERSION) from WF_WORKFLOW v where v.WF_ENGINE=w.WF_ENGINE and v.WF_GUID=w.WF_GUID)"; }
+		}
+
+		private const string StateOf = "coalesce((select s.WF_STATE from WF_WORKFLOWSTATE s where s.WF_ENGINE=w.WF_ENGINE and s.WF_GUID=w.WF_GUID), 0)";
+
+		public virtual ArrayList getAllWorkflowsByGuid(string guid)
+		{
+			return Workflows("select w.WF_XML from WF_WORKFLOW w where w.WF_ENGINE=" + P("E") + " and w.WF_GUID=" + P("G") + " order by w.WF_VERSION",
+				Param("E", engineName), Param("G", GuidKey(guid)));
+		}
+
+		public virtual ArrayList getAllWorkflowsByName(string name)
+		{
+			return Workflows("select w.WF_XML from WF_WORKFLOW w where w.WF_ENGINE=" + P("E") + " and w.WF_NAME=" + P("N") + " order by w.WF_GUID, w.WF_VERSION",
+				Param("E", engineName), Param("N", name));
+		}
+
+		/// <summary>A published workflow carries no category, so a category has none.</summary>
+		public virtual ArrayList getWorkflowsByCategoryId(int category)
+		{
+			return new ArrayList();
+		}
+
+		public virtual ArrayList querySearchPageData(int majorVersion, int minorVersion, int categoryId, int flag, int pageIndex, int pageSize)
+		{
+			return new ArrayList(Page(Search(majorVersion, minorVersion, categoryId, flag), pageIndex, pageSize));
+		}
+
+		public virtual int queryWorkflowCount(WorkflowSearchQueryParamHandler param)
+		{
+			return Pages(Search(param.MajorVersion, param.MinorVersion, param.CategoryId, param.Flag).Count, param.PageSize);
+		}
+
+		/// <summary>
+		/// The stored versions that match: a major version of ALL_VERSION takes every one, a
+		/// sub-version other than ALL_VERSION or EMPTY_VERSION none, a category (above 0) none, and a
+		/// flag of OPEN_STATE or CLOSE_STATE the workflows in that state (another flag any state).
+		/// </summary>
+		private ArrayList Search(int majorVersion, int minorVersion, int categoryId, int flag)
+		{
+			if ((minorVersion != WorkflowStorage_Fields.ALL_VERSION && minorVersion != WorkflowStorage_Fields.EMPTY_VERSION) || categoryId > 0)
+				return new ArrayList();
+			string sql = "select w.WF_XML from WF_WORKFLOW w where w.WF_ENGINE=" + P("E");
+			List<IDaParameter> parameters = new List<IDaParameter> { Param("E", engineName) };
+			if (majorVersion != WorkflowStorage_Fields.ALL_VERSION)
+			{
+				sql += " and w.WF_VERSION=" + P("V");
+				parameters.Add(Param("V", majorVersion));
+			}
+			if (flag == WorkflowStorage_Fields.OPEN_STATE || flag == WorkflowStorage_Fields.CLOSE_STATE)
+			{
+				sql += " and " + StateOf + "=" + P("S");
+				parameters.Add(Param("S", flag));
+			}
+			return Workflows(sql + " order by w.WF_GUID, w.WF_VERSION", parameters.ToArray());
+		}
+
+		/// <summary>A definition is kept as its XML in WF_WORKFLOW, not in files.</summary>
+		public virtual ArrayList queryExternalFileNamesAndPath(string guid)
+		{
+			throw Unkept("流程定义文件");
+		}
+
+		public virtual string[] queryExternalFileNames(string guid)
+		{
+			throw Unkept("流程定义文件");
+		}
+
+		public virtual ArrayList queryXMLFileNames(string guid)
+		{
+			throw Unkept("流程定义文件");
+		}
+
+		public virtual ArrayList queryXMLFileSizes(string guid)
+		{
+			throw Unkept("流程定义文件");
+		}
+
+		private ArrayList Workflows(string sql, params IDaParameter[] parameters)
+		{
+			ArrayList list = new ArrayList();
+			foreach (DataRow row in Query(sql, parameters).Rows)
+				list.Add(Load(row));
+			return list;
 		}
 
 		private Workflow Load(DataRow row)

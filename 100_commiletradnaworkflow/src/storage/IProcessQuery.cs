@@ -2,11 +2,30 @@ using System;
 using System.Collections;
 using com.miletra.dna.workflow.common;
 using com.miletra.dna.workflow.log;
+using EnumProcessState = com.miletra.dna.workflow.engine.EnumProcessState;
+using Process = com.miletra.dna.workflow.engine.Process;
 
 namespace com.miletra.dna.workflow.storage
 {
+	/// <summary>
+	/// 工作流流程查询
+	/// </summary>
 	public interface IProcessQuery
 	{
+		/// <summary>
+		/// PageCount depends on the records per page set here.
+		/// </summary>
+		int PageRecordCount { get; set; }
+
+		int PageCount { get; }
+
+		int TotalRecordCount { get; }
+
+		/// <summary>
+		/// Returns the records on page pageIndex.
+		/// </summary>
+		IList loadPage(int pageIndex);
+
         /// <summary>
         /// 查找指定的流程实例。
         /// </summary>
@@ -30,7 +49,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="id">流程实例ID.</param>
         /// <returns>返回指定的流程实例状态。如果未找到相应的流程实例则返回null。
         /// </returns>
-		Process.ProcessStatus getProcessStatus(int id);
+		EnumProcessState getProcessStatus(int id);
 
         /// <summary>
         /// 根据流程名称查找流程实例
@@ -95,7 +114,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="workflowName">流程名称</param>
         /// <param name="state">流程实例状态(运行prePublish,postPublish,prePublish,postPublish,preLaunch, postRunning, postFinish, postTerminate)</param>
         /// <returns>返回指定的流程实例列表。</returns>
-		IList query(string workflowName, Process.ProcessStatus state);
+		IList query(string workflowName, EnumProcessState state);
 
 
 
@@ -105,7 +124,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="state">流程实例状态。若流程实例状态值IProcessQuery.ALL_STATUS, prePublish, preLaunch,postRunning, postFinish, postTerminate，返回空值</param>
         /// <param name="strict"></param>
         /// <returns>返回指定的流程实例列表。状态参数值错误，返回空列表。</returns>
-		IList query(Process.ProcessStatus state, bool strict);
+		IList query(EnumProcessState state, bool strict);
 
         /// <summary>
         /// 根据流程实例状态、流程实例类型查找流程实例
@@ -113,7 +132,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="state">流程实例状态。若流程实例状态值IProcessQuery.ALL_STATUS, prePublish, preLaunch,postRunning, postFinish, postTerminate，返回空值</param>
         /// <param name="type">流程实例类型</param>
         /// <returns>返回指定的流程实例列表。状态参数值错误，返回空列表。</returns>
-		IList query(Process.ProcessStatus state, int type);
+		IList query(EnumProcessState state, int type);
 
         /// <summary>
         /// 分页查询所有的流程实例列表
@@ -190,7 +209,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="pageIndex">查询的流程实例所在的页码</param>
         /// <param name="pageSize">分页查询的每页大小</param>
         /// <returns>返回指定的流程实例列表</returns>
-		IList query(string workflowName, Process.ProcessStatus state, int pageIndex, int pageSize);
+		IList query(string workflowName, EnumProcessState state, int pageIndex, int pageSize);
 
         /// <summary>
         /// 分页查询指定流程实例状态的流程实例列表。
@@ -203,7 +222,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="pageSize">分页查询的每页大小</param>
         /// <param name="nvps">排序条件</param>
         /// <returns>返回指定的流程实例列表</returns>
-		IList query(string workflowName, Process.ProcessStatus state, int pageIndex, int pageSize, IList nvps);
+		IList query(string workflowName, EnumProcessState state, int pageIndex, int pageSize, IList nvps);
 
         /// <summary>
         /// 分页查询指定流程实例状态的流程实例列表。
@@ -214,7 +233,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="pageIndex">查询的流程实例所在的页码</param>
         /// <param name="pageSize">分页查询的每页大小</param>
         /// <returns>返回指定的流程实例列表</returns>
-		IList query(Process.ProcessStatus state, int pageIndex, int pageSize);
+		IList query(EnumProcessState state, int pageIndex, int pageSize);
 
         /// <summary>
         /// 分页查询指定流程实例状态的流程实例列表。
@@ -226,7 +245,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="pageSize">分页查询的每页大小</param>
         /// <param name="nvps">排序条件</param>
         /// <returns>返回指定的流程实例列表</returns>
-		IList query(Process.ProcessStatus state, int pageIndex, int pageSize, IList nvps);
+		IList query(EnumProcessState state, int pageIndex, int pageSize, IList nvps);
 
         /// <summary>
         /// 分页查询指定流程实例状态的流程实例列表。
@@ -238,7 +257,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="pageIndex">查询的流程实例所在的页码</param>
         /// <param name="pageSize">分页查询的每页大小</param>
         /// <returns>返回指定的流程实例列表</returns>
-		IList query(Process.ProcessStatus state, bool strict, int pageIndex, int pageSize);
+		IList query(EnumProcessState state, bool strict, int pageIndex, int pageSize);
 
         /// <summary>
         /// 分页查询指定流程类型状态为 POSTRUNNING的流程实例列表
@@ -273,7 +292,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="pageIndex">查询的流程实例所在的页码</param>
         /// <param name="pageSize">分页查询的每页大小</param>
         /// <returns>返回指定的流程实例列表</returns>
-		IList query(int type, Process.ProcessStatus state, int pageIndex, int pageSize);
+		IList query(int type, EnumProcessState state, int pageIndex, int pageSize);
 
         /// <summary>
         /// 分页查询指定流程类型且指定状态的流程实例列表
@@ -286,7 +305,7 @@ namespace com.miletra.dna.workflow.storage
         /// <param name="pageSize">分页查询的每页大小</param>
         /// <param name="nvps">排序条件</param>
         /// <returns>返回指定的流程实例列表</returns>
-		IList query(int type, Process.ProcessStatus state, int pageIndex, int pageSize, IList nvps);
+		IList query(int type, EnumProcessState state, int pageIndex, int pageSize, IList nvps);
 
         /// <summary>
         /// 根据用户获取所有流程总数

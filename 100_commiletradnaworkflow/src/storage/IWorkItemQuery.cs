@@ -1,6 +1,10 @@
 using System;
 using System.Collections;
 using com.miletra.dna.workflow.common;
+using NodeWorkItem = com.miletra.dna.workflow.engine.BaseWorkItem;
+using SubProcess = com.miletra.dna.workflow.engine.Process;
+using SubstanceProcess = com.miletra.dna.workflow.engine.Process;
+using User = com.miletra.dna.workflow.orgauth.User;
 
 namespace com.miletra.dna.workflow.storage
 {
@@ -11,9 +15,27 @@ namespace com.miletra.dna.workflow.storage
 	/// while the paged methods return IList. The query overloads differ only in activityName versus
 	/// activityId. A null second argument selects the string overload, since null cannot convert to
 	/// int.
+	/// 工作流任务查询
 	/// </summary>
 	public interface IWorkItemQuery
 	{
+		/// <summary>
+		/// 设置分页时每页的记录数 </summary>
+		/// <param name="value"> 每页的记录数 </param>
+		int PageRecordCount { get; set; }
+
+		/// <summary>
+		/// Follows from TotalRecordCount and PageRecordCount.
+		/// </summary>
+		int PageCount { get; }
+
+		int TotalRecordCount { get; }
+
+		/// <summary>
+		/// Returns the items on page pageIndex.
+		/// </summary>
+		IList loadPage(int pageIndex);
+
         /// <summary>
         /// 查找指定的子流程实例。
         /// </summary>

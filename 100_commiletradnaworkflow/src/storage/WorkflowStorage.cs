@@ -3,13 +3,66 @@ using System.Collections;
 using com.miletra.dna.workflow.common;
 using com.miletra.dna.workflow.define;
 
+using IList = System.Collections.IList;
+using StatusException = com.miletra.dna.workflow.engine.exception.StatusException;
+
 namespace com.miletra.dna.workflow.storage
 {
 	/// <summary>
 	/// 流程存储
+	/// Stores workflow definitions by guid and version.
 	/// </summary>
 	public interface WorkflowStorage
 	{
+		/// <summary>
+		/// 存取存储中所有流程定义
+		/// </summary>
+		IList AllWorkflows { get; }
+
+		/// <summary>
+		/// 保存流程定义到数据存储
+		/// </summary>
+		void deploy(Workflow workflow, long version);
+
+		/// <summary>
+		/// 从流程存储装载流程定义
+		/// </summary>
+		Workflow open(string guid, long version);
+
+		/// <summary>
+		/// 按流程名装载流程最高版本定义
+		/// </summary>
+		Workflow OpenByName(string name, long version);
+
+		/// <summary>
+		/// 从存储删除流程定义 返回被删除流程数量
+		/// </summary>
+		int remove(string guid, long version);
+
+		/// <summary>
+		/// 获取指定流程的所有版本数
+		/// </summary>
+		IList getAllVersions(string guid);
+		/// <summary>
+		/// 清除流程
+		/// </summary>
+		void clear();
+
+		/// <summary>
+		/// 获取流程启动状态
+		/// </summary>
+		/// <param name="guid">guid</param>
+		int getState(string guid);
+
+		/// <summary>
+		/// 设置流程启动状态
+		/// </summary>
+		/// <param name="guid">guid</param>
+		/// <exception cref="StatusException">
+		///  </exception>
+		/// <exception cref="WorkflowException"> </exception>
+		void setState(string guid, int state);
+
         /// <summary>
         /// 创建一个流程。
         /// </summary>
@@ -127,8 +180,6 @@ namespace com.miletra.dna.workflow.storage
         ///         如果待获取的流程实际上尚未存在于BPM持久层，
         ///         则返回null。
         /// </returns>
-		WorkflowCategory getWorkflowCategory(String guid);
-
         /// <summary>
         /// 获取一个流程分类。
         /// </summary>
@@ -137,7 +188,8 @@ namespace com.miletra.dna.workflow.storage
         ///         如果待获取的流程实际上尚未存在于BPM持久层，
         ///         则返回null。
         /// </returns>
-		WorkflowCategory getWorkflowCategory(string name);
+        /// (One member for both: the GUID and the name are strings alike, and a category is found by either.)
+		WorkflowCategory getWorkflowCategory(String guid);
 
         /// <summary>
         /// 保存一个流程分类。
@@ -282,6 +334,8 @@ namespace com.miletra.dna.workflow.storage
         public readonly static int OPEN_STATE = 0;
         /// <summary>
         /// Only 0 and 1 are named here; any other flag value has no defined meaning in this struct.
+        /// The state values of getState/setState (interfaces here cannot declare fields).
+        /// A disabled workflow: the engine refuses to open or start it.
         /// </summary>
         public readonly static int CLOSE_STATE = 1;
     }
