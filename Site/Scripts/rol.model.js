@@ -746,3 +746,38 @@
 
     $(function () { $.m.attach(document); });
 })(jQuery);
+
+// issue 30 (094, 095): what 095's query studio (ROQuery's global model Global, a QueryGlobalBase, and its
+// QueryWorkspace) calls on its models.
+(function ($) {
+    // The models' prototype, which the runtime above keeps in its closure.
+    $.extend(Object.getPrototypeOf($.m('__prototype')), {
+        /* Whether the query may be edited: the model's command buttons go off when not. */
+        __setCanEdit: function (value) { this.canEdit = !!value; this.disable(!value); },
+        /* The condition fields the server gives are kept in the page and go back with each command. */
+        __setConditionDrags: function (value) { this.conditionDrags = value || []; },
+        __getConditionDrags: function () { return this.conditionDrags || []; },
+        /* The ranking: its caption ("A-升序;B-降序") shown, its value ("12+;15-") kept for the server. */
+        __SetMingCiClient: function (caption) { this.show('MingCi', caption); },
+        __SetMingCiValue: function (value) { this.mingCi = value; },
+        __GetMingCiValue: function () { return this.mingCi; },
+        /* The condition formula: the server's (from the formula builder) goes into the condition input, the page's text goes back. */
+        __SetCondition: function (condition) { this.condition = condition; this.inputs('ClientCondition').val(condition); },
+        __GetCondition: function () {
+            var input = this.inputs('ClientCondition');
+            return input.length ? input.val() : this.condition;
+        },
+        /* The condition's syntax check: "0" valid, else the check's message. */
+        __SetConditionValidation: function (value) { this.show('ConditionValidation', value === '0' ? '' : value); }
+    });
+
+    /* QueryWorkspace: a notice (HTML with <br />, its quotes escaped for a script string) shown at the top of the element. */
+    $.fn.showInfo = function (info) {
+        var html = String(info).replace(/\\'/g, "'");
+        return this.each(function () {
+            var box = $(this).children('.ui-info');
+            if (!box.length) box = $('<div class="ui-info"></div>').prependTo(this);
+            box.html(html);
+        });
+    };
+})(jQuery);
