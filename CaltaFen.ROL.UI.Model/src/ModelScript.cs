@@ -36,8 +36,60 @@ namespace CaltaFen.ROL.UI.Model
         private static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
         {
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
-            MaxDepth = 32
+            MaxDepth = 32,
+            ContractResolver = new TypedObjectResolver()
         });
+
+        /// <summary>
+        /// A member typed object that holds a class of the product (095 PanelDefine.Tag: the block's QueryBlockItem)
+        /// goes to the page with its class ("$type") and comes back from the page as that class, as the code casts it
+        /// (095 QueryWorkspace.FindQueryBlock reads the panels the page keeps). Lists, dictionaries and plain values
+        /// go as they are, and come back as the site's JSON gives them (JsonObject: an object a JsonObject, an array
+        /// an ArrayList), as the code reads them (095 QueryBlockItemService.ItemToBlock casts the block's own Tag to
+        /// Dictionary&lt;string, object&gt;).
+        /// </summary>
+        private sealed class TypedObjectResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
+        {
+            protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                if (property.PropertyType == typeof(Object)) property.Converter = new TypedObjectConverter();
+                return property;
+            }
+        }
+
+        private sealed class TypedObjectConverter : JsonConverter
+        {
+            private const String TypeKey = "$type";
+
+            public override Boolean CanConvert(Type objectType)
+            {
+                return objectType == typeof(Object);
+            }
+
+            public override void WriteJson(JsonWriter writer, Object value, JsonSerializer serializer)
+            {
+                var token = JToken.FromObject(value, serializer);
+                if (Typed(value.GetType()) && token is JObject) ((JObject)token).AddFirst(new JProperty(TypeKey, value.GetType().FullName));
+                token.WriteTo(writer);
+            }
+
+            public override Object ReadJson(JsonReader reader, Type objectType, Object existingValue, JsonSerializer serializer)
+            {
+                var token = JToken.Load(reader);
+                var value = token as JObject;
+                var type = value == null || value[TypeKey] == null ? null : typeof(ModelScript).Assembly.GetType((String)value[TypeKey], false);
+                if (type == null || !Typed(type)) return Types.JsonObject.FromToken(token);
+                value.Remove(TypeKey);
+                return value.ToObject(type, serializer);
+            }
+
+            /// <summary>a class of the product (its assembly), not a list or dictionary</summary>
+            private static Boolean Typed(Type type)
+            {
+                return type.Assembly == typeof(ModelScript).Assembly && type.IsClass && !typeof(System.Collections.IEnumerable).IsAssignableFrom(type);
+            }
+        }
 
         /// <summary>
         /// 在页面定义模型的脚本：$.m.define(实例名, {provider: 值, getters: {...}, setters: {...}});
@@ -99,15 +151,16 @@ namespace CaltaFen.ROL.UI.Model
 
         /// <summary>
         /// 把页面上其他模型送来的值写入域中这次请求的同名模型（命令在域中读它们，如 077 ServerManager、
-        /// TargetServer 读树模型的 SelectedItem）；发命令的模型 model 除外。
+        /// TargetServer 读树模型的 SelectedItem）；发命令的模型 model 除外。earlier 为 true 时也写入上次请求
+        /// 留在域中的模型（被动加载的模型首次加载时，页面所在域的其他模型的值：095 查询面板的块读工作区所保存的面板）。
         /// </summary>
-        public static void ApplyOthers(ModelDomain domain, Common.Model model, String modelsJson)
+        public static void ApplyOthers(ModelDomain domain, Common.Model model, String modelsJson, Boolean earlier = false)
         {
             if (String.IsNullOrEmpty(modelsJson)) return;
             foreach (var pair in JObject.Parse(modelsJson))
             {
                 var other = domain[pair.Key];
-                if (other != null && other != model && other.Provider != null && !domain.FromEarlierRequest(other) && pair.Value is JObject)
+                if (other != null && other != model && other.Provider != null && (earlier || !domain.FromEarlierRequest(other)) && pair.Value is JObject)
                     Write(other.Provider, (JObject)pair.Value);
             }
         }

@@ -296,7 +296,11 @@ namespace CaltaFen.ROL.UI.Model
                 }
                 model.IsPostBack = PostBack && model.Name != loading;
                 if (!model.IsPostBack) GiveSettings(model);
-                if (model.Name == loading) ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
+                if (model.Name == loading)
+                {
+                    ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
+                    ModelScript.ApplyOthers(Domain, model, Page.Request.Form[ModelScript.ModelsField], true);
+                }
             }
             foreach (var model in _models)
             {

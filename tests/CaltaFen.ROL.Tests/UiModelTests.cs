@@ -159,7 +159,7 @@ namespace CaltaFen.ROL.Tests
             loaded.LoadData(bytes);
             Assert.Equal("数据", loaded.Body);
             Assert.Equal("报表.xls", loaded.Info["Name"]);
-            var files = Assert.IsType<JsonArray>(loaded.Info["Files"]);
+            var files = Assert.IsType<System.Collections.ArrayList>(loaded.Info["Files"]);
             Assert.Equal(7L, ((JsonObject)files[1])["Size"]);
             Assert.Null(loaded.Info["Missing"]);
         }

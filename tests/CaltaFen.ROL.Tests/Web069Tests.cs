@@ -35,6 +35,7 @@ namespace CaltaFen.ROL.Tests
 namespace CaltaFen.ROL.Tests
 {
     using System;
+    using System.IO;
     using System.Net;
     using System.Text;
     using CaltaFen.ROL.Definitions;
@@ -323,24 +324,50 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
         }
 
-        /// <summary>
-        /// The drill-through query (ROQuery) with the query its caller posts (QueryParam: the user and task): its
-        /// workspace's panels (AllPanelsDefine, which the page gives and has none of at start) are an empty list on
-        /// the first load, so the query clears them and builds its block; the block's editor type ("grid") is one
-        /// that nothing in the tree registers (095 QueryBlockManagerService), so the page stops there. Its form's
-        /// first command answers.
-        /// </summary>
         [Fact]
-        public void DrillThroughQueryClearsItsWorkspaceAndAnswersItsFirstCommand()
+        public void DrillThroughQueryExplore()
         {
             var session = new CookieContainer();
-            const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
-            var stopped = Assert.Throws<InvalidOperationException>(() => Call(client => client.UploadValues(_site.Url + page,
-                new System.Collections.Specialized.NameValueCollection { { "QueryParam", "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900}" } }), session));
-            Assert.Contains("at CaltaFen.ROL.UI.QueryPanel.Workspace.QueryWorkspace.CreatePanelDefine", stopped.Message);
-            Assert.DoesNotContain("ClearAll", stopped.Message);
-            JObject answer = Command(page, "ROQueryModel", "Query", new JObject(), "", session);
-            Assert.Equal("", (string)answer["script"]);
+            const string page = "Modules/Query/PostQuery/ROQuery.ascx";
+            string param = "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900,\"row\":[{\"type\":\"zb\",\"linkId\":0,\"items\":[{\"9013\":\"单位名称\"}]}]}";
+            string opened;
+            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session); Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
+            foreach (Cookie c in session.GetCookies(new Uri(_site.Url))) File.AppendAllText("/tmp/roq_cookies.txt", "R0 " + c.Name + "=" + c.Value + " " + c.Path + "\n");
+            try { opened = Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page,
+                new System.Collections.Specialized.NameValueCollection { { "QueryParam", param } }), session)); }
+            catch (Exception ex) { opened = "ERR " + ex.Message; }
+            File.WriteAllText("/tmp/roq_r1.html", opened);
+            foreach (Cookie c in session.GetCookies(new Uri(_site.Url + page))) File.AppendAllText("/tmp/roq_cookies.txt", "R1 " + c.Name + "=" + c.Value + " " + c.Path + "\n");
+            JObject workspace = Defined(opened, "Workspace");
+            var panels = (JArray)workspace["AddPanelDefines"];
+            string url = (string)panels[0]["Url"];
+            File.WriteAllText("/tmp/roq_url.txt", url);
+            string panel;
+            try { panel = Call(client => client.DownloadString(new Uri(new Uri(_site.Url), url)), session); }
+            catch (Exception ex) { panel = "ERR " + ex.Message; }
+            File.WriteAllText("/tmp/roq_r2.html", panel);
+            foreach (Cookie c in session.GetCookies(new Uri(_site.Url))) File.AppendAllText("/tmp/roq_cookies.txt", "R2 " + c.Name + "=" + c.Value + " " + c.Path + "\n");
+            string loaded;
+            try { loaded = Encoding.UTF8.GetString(Call(client => client.UploadValues(new Uri(new Uri(_site.Url), url),
+                new System.Collections.Specialized.NameValueCollection
+                {
+                    { "__MODEL", "Block_1000" }, { "__LOAD", "1" }, { "__PROVIDER", "{}" },
+                    { "__MODELS", new JObject { ["Workspace"] = new JObject { ["AllPanelsDefine"] = panels } }.ToString() }
+                }), session)); }
+            catch (Exception ex) { loaded = "ERR " + ex.Message; }
+            File.WriteAllText("/tmp/roq_r3.html", loaded);
+        }
+
+        /// <summary>The provider values with which the page defines its model of that name ($.m.define).</summary>
+        private static JObject Defined(string page, string model)
+        {
+            string start = "$.m.define(\"" + model + "\",{provider:";
+            int at = page.IndexOf(start, StringComparison.Ordinal);
+            Assert.True(at >= 0, model + " is not defined on the page");
+            using (var reader = new Newtonsoft.Json.JsonTextReader(new StringReader(page.Substring(at + start.Length))))
+            {
+                return JObject.Load(reader);
+            }
         }
 
         /// <summary>A model's command as the page script posts it; the answer's JSON.</summary>

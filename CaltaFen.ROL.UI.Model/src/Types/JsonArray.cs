@@ -1,12 +1,14 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace CaltaFen.ROL.UI.Model.Types
 {
     /// <summary>
-    /// JSON 数组。可由 JSON 文本转换得到，ToString 给出 JSON 文本。
+    /// JSON 数组（其中嵌套的数组为 ArrayList，见 JsonObject）。可由 JSON 文本转换得到，ToString 给出 JSON 文本。
     /// </summary>
     [Serializable]
     public class JsonArray : List<Object>
@@ -15,7 +17,9 @@ namespace CaltaFen.ROL.UI.Model.Types
         public static JsonArray Parse(String json)
         {
             if (String.IsNullOrEmpty(json)) return null;
-            return (JsonArray)JsonObject.FromToken(JToken.Parse(json));
+            var array = new JsonArray();
+            array.AddRange(((ArrayList)JsonObject.FromToken(JToken.Parse(json))).Cast<Object>());
+            return array;
         }
 
         /// <summary>由 JSON 文本得到数组。</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -6,7 +7,7 @@ using Newtonsoft.Json.Linq;
 namespace CaltaFen.ROL.UI.Model.Types
 {
     /// <summary>
-    /// JSON 对象：键值表。嵌套的对象为 JsonObject，数组为 JsonArray；
+    /// JSON 对象：键值表。嵌套的对象为 JsonObject，数组为 ArrayList（代码按 ArrayList 读取：069 ROQuery 的 JsonToDrags，044 StaticEntityTree）；
     /// 可由 JSON 文本转换得到，ToString 给出 JSON 文本。取不存在的键得到 null。
     /// </summary>
     [Serializable]
@@ -86,7 +87,7 @@ namespace CaltaFen.ROL.UI.Model.Types
                     }
                     return obj;
                 case JTokenType.Array:
-                    var array = new JsonArray();
+                    var array = new ArrayList();
                     foreach (var item in (JArray)token)
                     {
                         array.Add(FromToken(item));
