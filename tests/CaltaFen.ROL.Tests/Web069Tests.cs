@@ -324,38 +324,75 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
         }
 
+        /// <summary>
+        /// The drill-through query (ROQuery) with the query its caller posts (QueryParam: the user, the task and a row of
+        /// fields, parsed as 069's JsonToDrags reads it: its arrays ArrayLists) builds its one block, of editor type
+        /// "grid", as a panel at the grid block editor's address (095 QueryBlockManagerService's registration); the
+        /// panel's page names its model Block_1000, and that model's first load, asked for by the page with the panels
+        /// the page keeps, runs the block's query: report data access, i.e. the licence refusal, shown by the query.
+        /// </summary>
         [Fact]
-        public void DrillThroughQueryExplore()
+        public void DrillThroughQueryBuildsItsGridBlockWhoseQueryReachesTheLicenceCheck()
         {
-            var session = new CookieContainer();
-            const string page = "Modules/Query/PostQuery/ROQuery.ascx";
-            string param = "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900,\"row\":[{\"type\":\"zb\",\"linkId\":0,\"items\":[{\"9013\":\"单位名称\"}]}]}";
-            string opened;
-            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session); Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
-            foreach (Cookie c in session.GetCookies(new Uri(_site.Url))) File.AppendAllText("/tmp/roq_cookies.txt", "R0 " + c.Name + "=" + c.Value + " " + c.Path + "\n");
-            try { opened = Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page,
-                new System.Collections.Specialized.NameValueCollection { { "QueryParam", param } }), session)); }
-            catch (Exception ex) { opened = "ERR " + ex.Message; }
-            File.WriteAllText("/tmp/roq_r1.html", opened);
-            foreach (Cookie c in session.GetCookies(new Uri(_site.Url + page))) File.AppendAllText("/tmp/roq_cookies.txt", "R1 " + c.Name + "=" + c.Value + " " + c.Path + "\n");
-            JObject workspace = Defined(opened, "Workspace");
+            CookieContainer session = SignedInSession();
+            JObject workspace = Defined(DrillThrough("{\"username\":\"admin\",\"modalId\":0,\"taskId\":900,"
+                + "\"row\":[{\"type\":\"zb\",\"linkId\":0,\"items\":[{\"9013\":\"单位名称\"}]}]}", session), "Workspace");
             var panels = (JArray)workspace["AddPanelDefines"];
             string url = (string)panels[0]["Url"];
-            File.WriteAllText("/tmp/roq_url.txt", url);
-            string panel;
-            try { panel = Call(client => client.DownloadString(new Uri(new Uri(_site.Url), url)), session); }
-            catch (Exception ex) { panel = "ERR " + ex.Message; }
-            File.WriteAllText("/tmp/roq_r2.html", panel);
-            foreach (Cookie c in session.GetCookies(new Uri(_site.Url))) File.AppendAllText("/tmp/roq_cookies.txt", "R2 " + c.Name + "=" + c.Value + " " + c.Path + "\n");
-            string loaded;
-            try { loaded = Encoding.UTF8.GetString(Call(client => client.UploadValues(new Uri(new Uri(_site.Url), url),
+            Assert.Equal("/Modules/Query/QueryPanel/Blocks/GridBlock.ascx?BlockId=1000&Domains=['Client']", url);
+            Assert.Equal("grid", (string)panels[0]["Tag"]["BlockType"]);
+            Assert.Equal("9013", (string)panels[0]["Tag"]["QueryDrags"][0]["SelectCode"]);
+
+            Uri panel = new Uri(new Uri(_site.Url), url);
+            Assert.Contains("$.m.define(\"Block_1000\"", Call(client => client.DownloadString(panel), session));
+            JObject answer = JObject.Parse(Encoding.UTF8.GetString(Call(client => client.UploadValues(panel,
                 new System.Collections.Specialized.NameValueCollection
                 {
                     { "__MODEL", "Block_1000" }, { "__LOAD", "1" }, { "__PROVIDER", "{}" },
                     { "__MODELS", new JObject { ["Workspace"] = new JObject { ["AllPanelsDefine"] = panels } }.ToString() }
-                }), session)); }
-            catch (Exception ex) { loaded = "ERR " + ex.Message; }
-            File.WriteAllText("/tmp/roq_r3.html", loaded);
+                }), session)));
+            Assert.Equal(1000, (int)answer["models"]["Block_1000"]["BlockId"]);
+            Assert.Equal("jAlert('找不到授权信息，实例初始化失败','提示');", (string)answer["script"]);
+        }
+
+        /// <summary>
+        /// ROQuery's checks of what its caller posts: no parameter, a row that is no array (the cast JsonToDrags makes)
+        /// -> 参数解析失败; a user the report system does not have -> refused; in each case no block is built.
+        /// </summary>
+        [Fact]
+        public void DrillThroughQueryRefusesABadParameterAndAnUnknownUser()
+        {
+            CookieContainer session = SignedInSession();
+            JObject empty = Defined(DrillThrough(null, session), "ROQueryModel");
+            Assert.Equal("参数解析失败，请检查；", (string)empty["LoginUrlAlert"]);
+
+            string notArray = DrillThrough("{\"username\":\"admin\",\"modalId\":0,\"taskId\":900,\"row\":{\"9013\":\"单位名称\"}}", session);
+            Assert.Equal("参数解析失败，请检查；", (string)Defined(notArray, "ROQueryModel")["LoginUrlAlert"]);
+            Assert.Equal(JTokenType.Null, Defined(notArray, "Workspace")["AddPanelDefines"].Type);
+
+            JObject unknown = Defined(DrillThrough("{\"username\":\"nobody\",\"modalId\":0,\"taskId\":900}", session), "ROQueryModel");
+            Assert.Equal("用户未通过系统验证！", (string)unknown["AlertMsg"]);
+            Assert.Equal("用户在报表系统中不存在，请检查；", (string)unknown["LoginUrlAlert"]);
+        }
+
+        /// <summary>ROQuery opened as its caller opens it: the query posted as QueryParam (none: a plain GET).</summary>
+        private string DrillThrough(string param, CookieContainer session)
+        {
+            const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
+            return param == null ? Get(page, session) : Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page,
+                new System.Collections.Specialized.NameValueCollection { { "QueryParam", param } }), session));
+        }
+
+        /// <summary>
+        /// A session signed in by an earlier request: under xsp a request that signs in (Basic header) sends no cookie
+        /// for the session it starts, so the second request starts the one the later requests keep.
+        /// </summary>
+        private CookieContainer SignedInSession()
+        {
+            var session = new CookieContainer();
+            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
+            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
+            return session;
         }
 
         /// <summary>The provider values with which the page defines its model of that name ($.m.define).</summary>

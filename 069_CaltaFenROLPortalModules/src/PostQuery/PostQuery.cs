@@ -65,7 +65,11 @@ namespace CaltaFen.ROL.Portal.Modules.PostQuery
                 Provider.TaskIds = new int[] { Provider.TaskId };
                 Workspace.ClearAll();
                 QueryBlockItem block = GetBlockItem(null);
-                Workspace.AddQueryBlock(block, false,true);
+                // no drags (the caller's parameter refused) or no saved block: no block to show
+                if (block != null)
+                {
+                    Workspace.AddQueryBlock(block, false,true);
+                }
             }
         }
         public override void OnInit(HttpContext context)
@@ -175,8 +179,7 @@ namespace CaltaFen.ROL.Portal.Modules.PostQuery
                     //作用是加已经保存的样式
                     IRunTimeQueryController queryCont = QueryCacheFactory.GetAuthQueryController(Context);
                     List<IQueryBlock> blocks = queryCont.FindQueryBlockByModal(Provider.ModalId);
-                    // No saved block for this modal returns null before the try, so OnLoad passes
-                    // null to AddQueryBlock.
+                    // No saved block for this modal returns null, and OnLoad adds no block.
                     if (blocks.Count == 0)
                     {
                         return null;
