@@ -746,3 +746,79 @@
 
     $(function () { $.m.attach(document); });
 })(jQuery);
+
+// issue 30 (094, 095): what 095's query studio (ROQuery's global model Global, a QueryGlobalBase, and its
+// QueryWorkspace) calls on its models.
+(function ($) {
+    // The models' prototype, which the runtime above keeps in its closure.
+    $.extend(Object.getPrototypeOf($.m('__prototype')), {
+        /* Whether the query may be edited: the model's command buttons go off when not. */
+        __setCanEdit: function (value) { this.canEdit = !!value; this.disable(!value); },
+        /* The condition fields the server gives are kept in the page and go back with each command. */
+        __setConditionDrags: function (value) { this.conditionDrags = value || []; },
+        __getConditionDrags: function () { return this.conditionDrags || []; },
+        /* The ranking: its caption ("A-升序;B-降序") shown, its value ("12+;15-") kept for the server. */
+        __SetMingCiClient: function (caption) { this.show('MingCi', caption); },
+        __SetMingCiValue: function (value) { this.mingCi = value; },
+        __GetMingCiValue: function () { return this.mingCi; },
+        /* The condition formula: the server's (from the formula builder) goes into the condition input, the page's text goes back. */
+        __SetCondition: function (condition) { this.condition = condition; this.inputs('ClientCondition').val(condition); },
+        __GetCondition: function () {
+            var input = this.inputs('ClientCondition');
+            return input.length ? input.val() : this.condition;
+        },
+        /* The condition's syntax check: "0" valid, else the check's message. */
+        __SetConditionValidation: function (value) { this.show('ConditionValidation', value === '0' ? '' : value); }
+    });
+
+    /* QueryWorkspace: a notice (HTML with <br />, its quotes escaped for a script string) shown at the top of the element. */
+    $.fn.showInfo = function (info) {
+        var html = String(info).replace(/\\'/g, "'");
+        return this.each(function () {
+            var box = $(this).children('.ui-info');
+            if (!box.length) box = $('<div class="ui-info"></div>').prependTo(this);
+            box.html(html);
+        });
+    };
+})(jQuery);
+
+// issue 30 (091, 092): what 092's models call on their client models: the unit tree's tabs (075 DataInputOneEntityTree's
+// DataInputOneEntityTreeModel), the task selection's lists (TaskSelectModel).
+(function ($) {
+    $.extend(Object.getPrototypeOf($.m('__prototype')), {
+        /* The tree tab chosen (0 the unit tree, 1 the form tree): its tree's container is shown, the other's hidden. */
+        onTreeTabChange: function (index) {
+            index = parseInt(index, 10) || 0;
+            $('#EntityTreeContainerDiv').toggle(index === 0);
+            $('#FormTreeContainerDiv').toggle(index === 1);
+            $('[id$="LeftTreeTab"] li').removeClass('selected').eq(index).addClass('selected');
+        },
+        /* One tree only (the form tree is off): the tab strip is hidden. */
+        hiddenTab: function () { $('#TreeTabDiv, [id$="LeftTreeTab"]').hide(); },
+
+        /* 092 TaskSelectModel (TaskSelectClient, in the element of 069/077 TaskPeriod whose opt names it): the task groups,
+           tasks, periods and data areas come as option HTML ("Loaded": the list stays; "Empty" or blank: none); a group or
+           task chosen asks for its tasks or periods (GroupChange with the group's name, TaskChange with the task's id). */
+        onSetTaskGroup: function (html) { this.selectList('TaskGroup', html, 'GroupChange'); },
+        onSetTask: function (html) { this.selectList('Task', html, 'TaskChange'); },
+        onSetPeriod: function (html) { this.selectList('Period', html); },
+        onSetDataArea: function (html) { this.selectList('DataArea', html); },
+        selectList: function (name, html, command) {
+            var self = this;
+            if (html === 'Loaded') return;
+            if (!this.elements.length) {
+                $('[opt]').each(function () { if ($(this).attr('opt').indexOf("ModelName:'" + self.name + "'") >= 0) self.elements.push(this); });
+                this.entry = $(this.elements);
+            }
+            var list = this.fill(name, html === 'Empty' ? '' : $.trim(html || '')).prop('multiple', false);
+            if (command) list.off('change.rol').on('change.rol', function () { self.command(command, $(this).val()); });
+        },
+        /* What is chosen, as the model's Submit reads it (a period's tag is its selection info). */
+        onGetAllSelectInfo: function () {
+            var task = this.list('Task').find('option:selected'), period = this.list('Period').find('option:selected'),
+                area = this.list('DataArea').find('option:selected');
+            return JSON.stringify({ TaskID: parseInt(task.val(), 10) || 0, TaskTitle: task.text(), PeriodID: period.val() || '',
+                PeriodTitle: period.text(), PeriodSelectedInfo: period.attr('tag') || '', DataAreaID: area.val() || '', DataAreaTitle: area.text() });
+        }
+    });
+})(jQuery);
