@@ -111,10 +111,11 @@ namespace Mono.WebServer.XSP
                         || string.Equals(header[0], "Transfer-Encoding", StringComparison.OrdinalIgnoreCase)
                         || string.Equals(header[0], "Connection", StringComparison.OrdinalIgnoreCase))
                         continue;
+                    // Appended, not set: a header sent twice (Set-Cookie of the new session and of the sign-in) keeps both.
                     if (string.Equals(header[0], "Content-Type", StringComparison.OrdinalIgnoreCase))
                         response.ContentType = header[1];
                     else
-                        response.AddHeader(header[0], header[1]);
+                        response.AppendHeader(header[0], header[1]);
                 }
                 response.ContentLength64 = sent.Length;
                 response.OutputStream.Write(sent, 0, sent.Length);

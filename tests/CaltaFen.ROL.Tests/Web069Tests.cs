@@ -334,7 +334,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void DrillThroughQueryBuildsItsGridBlockWhoseQueryReachesTheLicenceCheck()
         {
-            CookieContainer session = SignedInSession();
+            var session = new CookieContainer();
             JObject workspace = Defined(DrillThrough("{\"username\":\"admin\",\"modalId\":0,\"taskId\":900,"
                 + "\"row\":[{\"type\":\"zb\",\"linkId\":0,\"items\":[{\"9013\":\"单位名称\"}]}]}", session), "Workspace");
             var panels = (JArray)workspace["AddPanelDefines"];
@@ -362,7 +362,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void DrillThroughQueryRefusesABadParameterAndAnUnknownUser()
         {
-            CookieContainer session = SignedInSession();
+            var session = new CookieContainer();
             JObject empty = Defined(DrillThrough(null, session), "ROQueryModel");
             Assert.Equal("参数解析失败，请检查；", (string)empty["LoginUrlAlert"]);
 
@@ -381,18 +381,6 @@ namespace CaltaFen.ROL.Tests
             const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
             return param == null ? Get(page, session) : Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page,
                 new System.Collections.Specialized.NameValueCollection { { "QueryParam", param } }), session));
-        }
-
-        /// <summary>
-        /// A session signed in by an earlier request: under xsp a request that signs in (Basic header) sends no cookie
-        /// for the session it starts, so the second request starts the one the later requests keep.
-        /// </summary>
-        private CookieContainer SignedInSession()
-        {
-            var session = new CookieContainer();
-            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
-            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
-            return session;
         }
 
         /// <summary>The provider values with which the page defines its model of that name ($.m.define).</summary>
