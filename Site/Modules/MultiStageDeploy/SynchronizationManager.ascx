@@ -4,7 +4,7 @@
 <rol:WebDataSetControl ID="wdsSynchronizationSchemeList" runat="server" />
 <rol:WebNavigationControl ID="wncGroup" runat="server" />
 <rol:WebNavigationControl ID="wncEntity" runat="server" />
-<rol:TreeControl ID="SynchronizationGroupTree" runat="server" ModelName="SynchronizationGroupTreeModel" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.SynchronizationManager+SynchronizationGroupTreeModel, CaltaFen.ROL" />
+<rol:TreeControl ID="SynchronizationGroupTree" runat="server" ModelName="SynchronizationGroupTreeModel" ModelType="CaltaFen.ROL.Portal.Modules.MultiStageDeploy.SynchronizationManager+SynchronizationGroupTreeModel, CaltaFen.ROL" Binds="{model:'SynchronizationGroupDSModel',query:'> *'}" />
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'SynchronizationManagerModel',ModelType:'CaltaFen.ROL.Portal.Modules.MultiStageDeploy.SynchronizationManager+SynchronizationManagerModel, CaltaFen.ROL'}}">
   <input type="button" command="SynchronizationGroupTreeSelect" value="SynchronizationGroupTreeSelect" />
   <input type="button" command="LoadTablePageData" value="LoadTablePageData" />

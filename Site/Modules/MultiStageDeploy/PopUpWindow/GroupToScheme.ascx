@@ -4,10 +4,10 @@
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'GroupToSchemeModel',ModelType:'CaltaFen.ROL.Portal.Modules.MultiStageDeploy.GroupToScheme+GroupToSchemeModel, CaltaFen.ROL'}}">
   <input type="button" command="GroupTreeSelect" value="GroupTreeSelect" />
   <input type="button" command="SelectGroup" value="SelectGroup" />
-  <input type="button" command="CurrentItem" value="CurrentItem" />
-  <input type="button" command="DirectChildren" value="DirectChildren" />
-  <input type="button" command="AllChildren" value="AllChildren" />
-  <input type="button" command="All" value="All" />
+  <input type="button" command="SelectGroup" args="CurrentItem" value="CurrentItem" />
+  <input type="button" command="SelectGroup" args="DirectChildren" value="DirectChildren" />
+  <input type="button" command="SelectGroup" args="AllChildren" value="AllChildren" />
+  <input type="button" command="SelectGroup" args="All" value="All" />
   <input type="button" command="SetFinish" value="SetFinish" />
   <input type="button" command="LoadTablePageData" value="LoadTablePageData" />
 </div>

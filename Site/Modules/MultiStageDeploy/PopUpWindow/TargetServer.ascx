@@ -4,10 +4,10 @@
 <div entry="CaltaFen.ROL.UI.Controls.IWebFormModel" opt="{options:{ModelName:'TargetServerModel',ModelType:'CaltaFen.ROL.Portal.Modules.MultiStageDeploy.TargetServer+TargetServerModel, CaltaFen.ROL'}}">
   <input type="button" command="ServerTreeSelect" value="ServerTreeSelect" />
   <input type="button" command="SelectServer" value="SelectServer" />
-  <input type="button" command="CurrentItem" value="CurrentItem" />
-  <input type="button" command="DirectChildren" value="DirectChildren" />
-  <input type="button" command="AllChildren" value="AllChildren" />
-  <input type="button" command="All" value="All" />
+  <input type="button" command="SelectServer" args="CurrentItem" value="CurrentItem" />
+  <input type="button" command="SelectServer" args="DirectChildren" value="DirectChildren" />
+  <input type="button" command="SelectServer" args="AllChildren" value="AllChildren" />
+  <input type="button" command="SelectServer" args="All" value="All" />
   <input type="button" command="SetFinish" value="SetFinish" />
   <input type="button" command="LoadTablePageData" value="LoadTablePageData" />
 </div>
