@@ -49,7 +49,7 @@
         },
 
         /* The values sent with a command: bound inputs (an input's text read as the type of the
-           server's value: a list by commas, a number, a flag), then the getters' results. */
+           server's value: a list by commas, a number, a flag), then the getters' results (a text read so too). */
         values: function () {
             var values = {}, self = this;
             $.each(this.provider, function (prop, sample) {
@@ -60,7 +60,7 @@
                 }
             });
             $.each(this.getters, function (prop, getter) {
-                try { values[prop] = getter.call(self); } catch (e) { report(self.name + '.' + prop, e); }
+                try { var value = getter.call(self); values[prop] = typeof value === 'string' ? typed(self.provider[prop], value) : value; } catch (e) { report(self.name + '.' + prop, e); }
             });
             return values;
         },

@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Tests
     [Collection("Site")]
     public class WebScriptsSiteTests
     {
-        private const string UploadOption = "/Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption.ascx?HasError=False";
+        private const string UploadOption = "/Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption.ascx";
         private const string Frame = "$('.ui-window iframe')[0].contentWindow";
         private readonly SiteFixture _site;
 
@@ -39,8 +39,8 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// 072 LTUploadOption in a window of the portal page (opened as the upload plug-in opens it,
-        /// with HasError in its address): OK with "upload and reject" and no task
+        /// 072 LTUploadOption in a window of the portal page (no HasError in its address: the page gives
+        /// its flag getter the text "0", which goes to the server as the flag false): OK with "upload and reject" and no task
         /// chosen is refused with a message and the window stays; plain upload closes it (the
         /// CloseWindow setter's onClose).
         /// </summary>
