@@ -139,7 +139,9 @@ namespace CaltaFen.ROL.Tests
             browser.WaitFor("document.querySelector('input[name=password]') ? 'login' : ''");
             browser.Evaluate("document.querySelector('input[name=account]').value = 'admin';"
                 + "document.querySelector('input[name=password]').value = 'rol123456'; document.forms[0].submit(); ''");
-            browser.WaitFor("window.jQuery && $.m ? $('.portal-module-title').text() : ''");
+            // The module's title stands before its script (MailServerManage.js); the page's models join their
+            // elements only once the page is loaded, and a click before that is lost (a slow script made it so).
+            browser.WaitFor("window.jQuery && $.m && document.readyState === 'complete' ? $('.portal-module-title').text() : ''");
             return browser;
         }
     }
