@@ -114,6 +114,49 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 077 SynchronizationManager: its group tree shows the root of the data set its markup binds it to
+        /// (SynchronizationGroupDSModel, as the code names it); the tree select with nothing clicked is answered
+        /// with the error alert, and after a click on the root the scheme list is set to that group.
+        /// </summary>
+        [Fact]
+        public void SynchronizationManager_TheGroupTreeShowsItsRootAndTheClickedNodeGoesWithTheCommand()
+        {
+            const string root = "$.m('SynchronizationGroupTreeModel').entry.find('.tree-node:contains(全部同步方案)')";
+            const string select = "window.answer = ''; $('.ui-alert').remove(); $.m('SynchronizationManagerModel').command('SynchronizationGroupTreeSelect')"
+                + ".always(function (a, status) { window.answer = status + ' ' + JSON.stringify(a); }); ''";
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/MultiStageDeploy/SynchronizationManager_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && " + root + ".length ? 'ready' : ''");
+                browser.Evaluate(select);
+                Assert.Contains("服务器选择错误！", browser.WaitFor("window.answer"));
+
+                browser.Evaluate(root + ".click(); " + select);
+                Assert.Contains("\"SynchronizationSchemeDSModel\":{\"Tag\":\"AllSchemes\"}", browser.WaitFor("window.answer"));
+            }
+        }
+
+        /// <summary>
+        /// 077 GroupToScheme: the choice buttons send SelectGroup with their mode; CurrentItem with no node
+        /// clicked asks for one, with the root clicked refuses the root.
+        /// </summary>
+        [Fact]
+        public void GroupToScheme_TheCurrentItemButtonTakesTheClickedNode()
+        {
+            const string root = "$.m('GroupTreeModel').entry.find('.tree-node:contains(根分組)')";
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/MultiStageDeploy/PopUpWindow/GroupToScheme_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && " + root + ".length ? 'ready' : ''");
+                browser.Evaluate("$('input[value=CurrentItem]').click(); ''");
+                Assert.Equal("请先选中某个分组！", browser.WaitFor("$('.ui-alert-message').text()"));
+
+                browser.Evaluate("$('.ui-alert').remove(); " + root + ".click(); $('input[value=CurrentItem]').click(); ''");
+                Assert.Contains("不允许选择根分组！", browser.WaitFor("$('.ui-alert-message').text()"));
+            }
+        }
+
         private static void Open(PortalSiteTests.Chromium browser)
         {
             browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
