@@ -27,6 +27,9 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>页面请被动加载（PassiveLoadData）的模型首次加载时所带的表单项（此时 __PROVIDER 为它的取值脚本所取的值）。</summary>
         public const String LoadField = "__LOAD";
 
+        /// <summary>页面关闭（离开）时所发的表单项：页面的模型随之离开它们的域。</summary>
+        public const String CloseField = "__CLOSE";
+
         /// <summary>页面送回的提供器属性值（JSON 对象）。</summary>
         public const String ProviderField = "__PROVIDER";
 

@@ -98,6 +98,7 @@ namespace CaltaFen.ROL.UI.Model
             var domain = Domain;
             var shown = new Dictionary<Type, String>();
             ShownModels(this, shown);
+            var closing = Page != null && Page.Request.Form[ModelScript.CloseField] != null;
             foreach (UsingModelsAttribute usingModels in GetType().GetCustomAttributes(typeof(UsingModelsAttribute), true))
             {
                 foreach (var modelType in usingModels.Models)
@@ -108,6 +109,12 @@ namespace CaltaFen.ROL.UI.Model
                     String name;
                     if (!shown.TryGetValue(modelType, out name)) name = modelType.Name;
                     var model = domain[name];
+                    // The page has closed (rol.model.js posts __CLOSE as it goes): its models leave the domain (OnDestroy).
+                    if (closing)
+                    {
+                        for (; model != null && domain.FromEarlierRequest(model); model = domain[name]) domain.Remove(model);
+                        continue;
+                    }
                     // A model that an earlier request left in the domain gives way to this request's own.
                     for (; model != null && domain.FromEarlierRequest(model); model = domain[name]) domain.Replace(model);
                     if (model == null || !modelType.IsInstanceOfType(model))
@@ -122,11 +129,28 @@ namespace CaltaFen.ROL.UI.Model
                     model.OnInit(Context);
                 }
             }
+            if (closing)
+            {
+                // A domain that no page's model is left in has ended: the session keeps it no longer.
+                if (domain.Count == 0 && Context.Session != null) Context.Session.Remove(DomainKey + ":" + domain.Id);
+                Page.InitComplete += OnPageClosed;
+                return;
+            }
             if (Page != null)
             {
                 Page.LoadComplete += OnPageLoadComplete;
                 Page.PreRenderComplete += OnPagePreRenderComplete;
             }
+        }
+
+        /// <summary>页面关闭时的请求：各模型控件移去了它们的模型，应答空的 JSON，不再加载、呈现页面。</summary>
+        private void OnPageClosed(Object sender, EventArgs e)
+        {
+            var response = Page.Response;
+            response.Clear();
+            response.ContentType = "application/json";
+            response.Write("{}");
+            response.End();
         }
 
         /// <summary>页面发来的命令所指的模型是本控件的模型时，执行命令并以 JSON 应答，不再呈现页面。</summary>

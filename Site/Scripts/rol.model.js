@@ -12,6 +12,7 @@
  *   A click on an element with a command attribute inside a model's element sends that command
  *   (its args attribute as the argument).
  * - $.ui.window.open(WebWindowDefine) / close(name), $.ui.status.refresh, $.loadScript, jAlert, jConfirm.
+ * - When the page goes (pagehide) it posts __CLOSE, and the server takes the page's models out of their domain.
  */
 (function ($) {
     var models = {};
@@ -745,4 +746,9 @@
     };
 
     $(function () { $.m.attach(document); });
+
+    /* The page goes (its window closed, the page left or closed): the server takes its models out of their domain (__CLOSE). */
+    $(window).on('pagehide', function () {
+        if (!$.isEmptyObject(models) && navigator.sendBeacon) navigator.sendBeacon(window.location.href, new URLSearchParams({ __CLOSE: '1' }));
+    });
 })(jQuery);

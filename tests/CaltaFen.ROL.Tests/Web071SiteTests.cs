@@ -237,6 +237,29 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// A page's models leave their domain when the page goes (rol.model.js posts __CLOSE on pagehide; OnDestroy), and
+        /// a domain left without models ends: the group window, closed, opens again with the operation its manager left
+        /// (the manager's models keep the domain); once the manager has gone too, it finds none.
+        /// </summary>
+        [Fact]
+        public void ClosedPages_LeaveTheDomain_WhichEndsWithTheLast()
+        {
+            var cookies = SignIn();
+            const string opener = "Modules/MultiStageDeploy/SynchronizationManager_UserControl.axd";
+            const string window = "Modules/MultiStageDeploy/PopUpWindow/SynchronizationGroup_UserControl.axd";
+            Page(opener, cookies);
+            Command(cookies, opener, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"AddSynchronizationGroup\"}");
+            Page(window, cookies);
+            Close(window, cookies);
+            Assert.Contains("\"SetOperateType\":\"AddSynchronizationGroup\"", Page(window, cookies));
+
+            Close(window, cookies);
+            Close(opener, cookies);
+            using (HttpWebResponse response = Send(window, cookies, null))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
+        /// <summary>
         /// A model's first load reads what the page gives it: the comment window's WorkItems (the work item and
         /// form pairs its opener passes, which the page writes into its options as a script array) reach the
         /// comment model before it loads (there is no form 1: an empty title); without them the window fails, as
@@ -578,6 +601,13 @@ namespace CaltaFen.ROL.Tests
                 Assert.True(response.StatusCode == HttpStatusCode.OK, response.StatusCode + ": " + Reason(text));
                 return JObject.Parse(text);
             }
+        }
+
+        /// <summary>The page goes, as rol.model.js tells the server (__CLOSE).</summary>
+        private void Close(string page, CookieContainer cookies)
+        {
+            using (HttpWebResponse response = Send(page, cookies, "__CLOSE=1"))
+                Assert.Equal("{}", new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd());
         }
 
         private HttpWebResponse Send(string path, CookieContainer cookies, string form, string authorization = null)
