@@ -94,7 +94,8 @@ namespace CaltaFen.ROL.Tests
                 browser.WaitFor("document.querySelector('input[name=password]') ? 'login' : ''");
                 browser.Evaluate("document.querySelector('input[name=account]').value = 'admin';"
                     + "document.querySelector('input[name=password]').value = 'rol123456'; document.forms[0].submit(); ''");
-                Assert.Equal("邮件服务器设置", browser.WaitFor("window.jQuery && $.m ? $('.portal-module-title').text() : ''"));
+                // Loaded: the title stands before the module's script, and the models join their elements only then.
+                Assert.Equal("邮件服务器设置", browser.WaitFor("window.jQuery && $.m && document.readyState === 'complete' ? $('.portal-module-title').text() : ''"));
 
                 browser.Evaluate("$('input[name=ServerName]').val('smtp.test'); $('input[command=submit]').click(); ''");
 
