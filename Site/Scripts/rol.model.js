@@ -15,7 +15,7 @@
  * - When the page goes (pagehide) it posts __CLOSE, and the server takes the page's models out of their domain.
  */
 (function ($) {
-    var models = {};
+    var models = {}, served = false; /* served: the server defined models in this page */
 
     function Model(name) {
         this.name = name;
@@ -625,6 +625,7 @@
 
     $.m.define = function (name, def) {
         var model = $.m(name);
+        served = true;
         $.extend(model.getters, def.getters);
         $.extend(model.setters, def.setters);
         model.initial = def.provider || {};
@@ -749,7 +750,7 @@
 
     /* The page goes (its window closed, the page left or closed): the server takes its models out of their domain (__CLOSE). */
     $(window).on('pagehide', function () {
-        if (!$.isEmptyObject(models) && navigator.sendBeacon) navigator.sendBeacon(window.location.href, new URLSearchParams({ __CLOSE: '1' }));
+        if (served && navigator.sendBeacon) navigator.sendBeacon(window.location.href, new URLSearchParams({ __CLOSE: '1' }));
     });
 })(jQuery);
 
