@@ -153,7 +153,8 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal("请先选中某个分组！", browser.WaitFor("$('.ui-alert-message').text()"));
 
                 browser.Evaluate("$('.ui-alert').remove(); " + root + ".click(); $('input[value=CurrentItem]').click(); ''");
-                Assert.Contains("不允许选择根分组！", browser.WaitFor("$('.ui-alert-message').text()"));
+                // The click also asks for the root's children, which the single server refuses (an alert of its own).
+                Assert.Equal("不允许选择根分组！", browser.WaitFor("$('.ui-alert-message:contains(根分组)').text()"));
             }
         }
 
