@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Tests
     [Collection("Site")]
     public class WebScriptsSiteTests
     {
-        private const string UploadOption = "/Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption.ascx?HasError=False";
+        private const string UploadOption = "/Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption.ascx";
         private const string Frame = "$('.ui-window iframe')[0].contentWindow";
         private readonly SiteFixture _site;
 
@@ -39,8 +39,8 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// 072 LTUploadOption in a window of the portal page (opened as the upload plug-in opens it,
-        /// with HasError in its address): OK with "upload and reject" and no task
+        /// 072 LTUploadOption in a window of the portal page (no HasError in its address: the page gives
+        /// its flag getter the text "0", which goes to the server as the flag false): OK with "upload and reject" and no task
         /// chosen is refused with a message and the window stays; plain upload closes it (the
         /// CloseWindow setter's onClose).
         /// </summary>
@@ -111,6 +111,50 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal("顶级服务器", browser.Evaluate("$('input[name=Code]').val()"));
                 Assert.Equal("1", browser.Evaluate("$('input[name=Id]').val()"));
                 Assert.Equal("1", browser.Evaluate("String($('.tree-node.selected').length)"));
+            }
+        }
+
+        /// <summary>
+        /// 077 SynchronizationManager: its group tree shows the root of the data set its markup binds it to
+        /// (SynchronizationGroupDSModel, as the code names it); the tree select with nothing clicked is answered
+        /// with the error alert, and after a click on the root the scheme list is set to that group.
+        /// </summary>
+        [Fact]
+        public void SynchronizationManager_TheGroupTreeShowsItsRootAndTheClickedNodeGoesWithTheCommand()
+        {
+            const string root = "$.m('SynchronizationGroupTreeModel').entry.find('.tree-node:contains(全部同步方案)')";
+            const string select = "window.answer = ''; $('.ui-alert').remove(); $.m('SynchronizationManagerModel').command('SynchronizationGroupTreeSelect')"
+                + ".always(function (a, status) { window.answer = status + ' ' + JSON.stringify(a); }); ''";
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/MultiStageDeploy/SynchronizationManager_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && " + root + ".length ? 'ready' : ''");
+                browser.Evaluate(select);
+                Assert.Contains("服务器选择错误！", browser.WaitFor("window.answer"));
+
+                browser.Evaluate(root + ".click(); " + select);
+                Assert.Contains("\"SynchronizationSchemeDSModel\":{\"Tag\":\"AllSchemes\"}", browser.WaitFor("window.answer"));
+            }
+        }
+
+        /// <summary>
+        /// 077 GroupToScheme: the choice buttons send SelectGroup with their mode; CurrentItem with no node
+        /// clicked asks for one, with the root clicked refuses the root.
+        /// </summary>
+        [Fact]
+        public void GroupToScheme_TheCurrentItemButtonTakesTheClickedNode()
+        {
+            const string root = "$.m('GroupTreeModel').entry.find('.tree-node:contains(根分組)')";
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/MultiStageDeploy/PopUpWindow/GroupToScheme_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && " + root + ".length ? 'ready' : ''");
+                browser.Evaluate("$('input[value=CurrentItem]').click(); ''");
+                Assert.Equal("请先选中某个分组！", browser.WaitFor("$('.ui-alert-message').text()"));
+
+                browser.Evaluate("$('.ui-alert').remove(); " + root + ".click(); $('input[value=CurrentItem]').click(); ''");
+                // The click also asks for the root's children, which the single server refuses (an alert of its own).
+                Assert.Equal("不允许选择根分组！", browser.WaitFor("$('.ui-alert-message:contains(根分组)').text()"));
             }
         }
 
@@ -212,7 +256,9 @@ namespace CaltaFen.ROL.Tests
             browser.WaitFor("document.querySelector('input[name=password]') ? 'login' : ''");
             browser.Evaluate("document.querySelector('input[name=account]').value = 'admin';"
                 + "document.querySelector('input[name=password]').value = 'rol123456'; document.forms[0].submit(); ''");
-            browser.WaitFor("window.jQuery && $.m ? $('.portal-module-title').text() : ''");
+            // The module's title stands before its script (MailServerManage.js); the page's models join their
+            // elements only once the page is loaded, and a click before that is lost (a slow script made it so).
+            browser.WaitFor("window.jQuery && $.m && document.readyState === 'complete' ? $('.portal-module-title').text() : ''");
             return browser;
         }
     }
