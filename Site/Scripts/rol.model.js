@@ -851,3 +851,49 @@
         onGetEndDateTime: function () { return this.value('EndDateTime'); }
     });
 })(jQuery);
+
+// issue 30 (sweep): what the server scripts of the pages the sweep opened call and no script defined.
+(function ($) {
+    $.extend(Object.getPrototypeOf($.m('__prototype')), {
+        /* 058 ManagerForm (the mail server page, the wizards): the units chosen, and the forms' count the server last gave. */
+        onGetEntityCount: function () { return this.onGetEntitySelected().length; },
+        onGetFormCount: function () { return parseInt(this.value('TotalFormCount'), 10) || 0; },
+
+        /* 060 FieldChooseForm: the chosen items (each a choose item's JSON, the formula the server sets among them) and the
+           flag of the button that opened the chooser, sent back with the choice. */
+        onSetCurFormular: function (item) { $('<option/>').val(item).text(item).appendTo(this.list('SelectResult')); },
+        onGetAllResult: function () { return $.map(this.list('SelectResult').find('option'), function (o) { return o.value; }); },
+        onSetIdentifyFlag: function (flag) { this.identifyFlag = flag; },
+        onGetIdentifyFlag: function () { return this.identifyFlag || this.value('IdentifyFlag'); },
+        onCloseFieldWindow: function () { this.closePage(); },
+
+        /* 060 PeriodWebForm, MultiSelectForm, FormulaFieldForm: the options to choose from; SelectFormGroup: the form groups. */
+        onAddItems: function (html) { this.list('Items').append(html); },
+        onAddSelItems: function (html) { this.list('SelItems').append(html); },
+
+        /* 089 RejectReasonModel: the wrong formulas of the unit. */
+        onSetErrorFmlsInfo: function (value) { this.show('ErrorFmlsInfo', value); },
+
+        /* 060 FormulaInfoWebForm: the formula list (FormulaHtml: li items with name = index, errorMsg, sceneData, taskId,
+           eType), the current one clicked; the getters read it, SetNextFml moves on to the next. */
+        AddFormulaList: function (html) {
+            var list = $(this.elements).find('ul[data-list="FormulaHtml"]');
+            if (!list.length) list = $('<ul data-list="FormulaHtml"></ul>').appendTo(this.elements[0]);
+            list.html(html).children('li').first().addClass('current');
+            list.off('click.fml').on('click.fml', 'li', function () { $(this).addClass('current').siblings().removeClass('current'); });
+        },
+        formulas: function () { return $(this.elements).find('ul[data-list="FormulaHtml"] > li'); },
+        currentFormula: function () { return this.formulas().filter('.current'); },
+        GetCurrentFormula: function () { return this.currentFormula().text(); },
+        onGetCurrentFormulaType: function () { return this.currentFormula().attr('eType'); },
+        onGetCurrentSceneData: function () { return this.currentFormula().attr('sceneData'); },
+        GetCurrentIndex: function () { return parseInt(this.currentFormula().attr('name'), 10) || 0; },
+        GetAllFmlExprs: function () { return $.map(this.formulas(), function (li) { return $(li).text(); }); },
+        GetAllDataItems: function () { return $.map(this.formulas(), function (li) { return $(li).attr('sceneData') || ''; }); },
+        GetAllFmlType: function () { return $.map(this.formulas(), function (li) { return $(li).attr('eType'); }); },
+        onSetNextFml: function () {
+            var next = this.currentFormula().next('li');
+            if (next.length) next.addClass('current').siblings().removeClass('current');
+        }
+    });
+})(jQuery);
