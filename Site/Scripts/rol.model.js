@@ -894,6 +894,24 @@
         onSetNextFml: function () {
             var next = this.currentFormula().next('li');
             if (next.length) next.addClass('current').siblings().removeClass('current');
-        }
+        },
+        Warning: function (value) { this.onShowMessage(value); },
+        /* The first formula's description and scene data, the description's caption, and what the server hides or turns on. */
+        initErrMsg: function (value) { this.show('ErrMsg', value); },
+        initFieldData: function (value) { this.show('FieldData', value); },
+        ChangeErrorMsg: function (title) { this.show('ErrMsgTitle', title); },
+        HideBtnUpDown: function () { $(this.elements).find('[command="OnUp"],[command="OnDown"]').hide(); },
+        HideErrorMsg: function () { $(this.elements).find('.ui-model-text[data-name="ErrMsg"],.ui-model-text[data-name="ErrMsgTitle"]').hide(); },
+        HideSceneData: function () { $(this.elements).find('.ui-model-text[data-name="FieldData"]').hide(); },
+        onSetBtnUpEnable: function () { this.disable(false, 'OnUp'); },
+        /* The group's expression type and whether new formulas are made, kept in the page. */
+        onSetGroupExprType: function (type) { this.exprType = type; },
+        onSetIsCreateNew: function (value) { this.isCreateNew = value; },
+
+        /* 058 DataCalManager (ManagerForm): every step's information, kept in the page. */
+        onSetAllStepInfoStr: function (value) { this.allStepInfo = value; },
+
+        /* 069 UpForm: the upload's message, then the window closes. */
+        CloseWindowWithMsg: function (value) { this.onAlertWithClose(value); }
     });
 })(jQuery);
