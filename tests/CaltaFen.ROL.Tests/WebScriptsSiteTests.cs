@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Tests
     /// the model (a [ModelScriptSetter] script, or the domain's AfterScript) now acts in the page.
     /// </summary>
     [Collection("Site")]
-    public class WebScriptsSiteTests
+    public partial class WebScriptsSiteTests
     {
         private const string UploadOption = "/Modules/DataInput/DataInput/Plugins/FmlPlugin/DataUploadPlugin/UploadPlugin/PageModel/LTUploadOption.ascx";
         private const string Frame = "$('.ui-window iframe')[0].contentWindow";
