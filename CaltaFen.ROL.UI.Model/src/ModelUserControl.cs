@@ -282,6 +282,9 @@ namespace CaltaFen.ROL.UI.Model
             if (!String.IsNullOrEmpty(shared)) KeepState(Domain, shared);
             var modelName = Setting("ModelName");
             var modelType = Setting("ModelType");
+            // A view control that Page_Load names anew (069 FormTreeWithSearch's prefixed ModelNames) names its model so.
+            var named = new Dictionary<Type, String>();
+            ShownModels(this, named);
             // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
             // asked before it loads") has its first load when the page asks for it (__LOAD), with the values
             // its getters read from the page; the page's GET does not load it.
@@ -289,6 +292,8 @@ namespace CaltaFen.ROL.UI.Model
             var loading = PostBack && Page.Request.Form[ModelScript.LoadField] != null ? Page.Request.Form[ModelScript.ModelField] : null;
             foreach (var model in _models)
             {
+                String shownName;
+                if (named.TryGetValue(model.GetType(), out shownName)) model.Name = shownName;
                 if (!String.IsNullOrEmpty(modelName) && modelType != null
                     && (modelType == model.GetType().FullName || modelType.StartsWith(model.GetType().FullName + ",")))
                 {
@@ -298,7 +303,12 @@ namespace CaltaFen.ROL.UI.Model
                 if (!model.IsPostBack) GiveSettings(model);
                 if (model.Name == loading) ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
             }
-            foreach (var model in _models)
+            // Those no view control shows load first (as this control loads before the controls in it), the others
+            // as their controls stand in the page (069 FormTreeWithSearch's data set listens before the form
+            // beside it sends it the task).
+            var shown = new List<Type>();
+            foreach (var view in Views(this)) shown.Add(String.IsNullOrEmpty(view.ModelType) ? null : Type.GetType(view.ModelType, false));
+            foreach (var model in System.Linq.Enumerable.OrderBy(_models, m => shown.IndexOf(m.GetType())))
             {
                 if (!PostBack && _passive.Contains(model.Name)) continue;
                 model.OnLoad(Context);

@@ -129,7 +129,9 @@ namespace CaltaFen.ROL.Tests
         /// The form tree with search (FormTreeWithSearch) reads the form groups of the task its opener's
         /// address gives (060 FormTreeWithSearchService: TaskId) through the server's own view definitions
         /// (LateBinding setting of Site/web.config): it refuses a task with none (no task: task 0), lists
-        /// the forms of a task's groups, and a form chosen (single choice: "form;group") closes it.
+        /// the forms of a task's groups in its tree (its models named with the address's prefix, as its
+        /// Page_Load names their controls: the tree's data set takes the task the form sends it), and a
+        /// form chosen (single choice: "form;group") closes it.
         /// </summary>
         [Fact]
         public void FormTreeWithSearchListsTheFormsOfItsOpenersTask()
@@ -139,9 +141,14 @@ namespace CaltaFen.ROL.Tests
             Published(() =>
             {
                 const string page = "Modules/Common/FormSelect/FormTreeWithSearch_UserControl.axd?Domain=d1&TaskId=900&Prefix=formula";
-                Assert.Contains("\"TaskId\":900,\"InitFormGuid\":null,\"FormInfos\":\"[{\\\"Id\\\":2906,\\\"Title\\\":\\\"资产表\\\",\\\"Code\\\":\\\"F2906\\\"", Get(page));
-                JObject chosen = Command(page, "FormTreeSearchFormId", "FormSelected", new JObject { ["TaskId"] = 900, ["Prefix"] = "formula" }, "2906;2906");
-                Assert.True((bool)chosen["models"]["FormTreeSearchFormId"]["CloseWindow"]);
+                var session = new CookieContainer();
+                // the window opens in its opener's session (a page's first GET through the site gives no session cookie)
+                Command(page, "formulaFormTreeSearchForm", "Cancel", new JObject(), "", session);
+                Assert.Contains("\"TaskId\":900,\"InitFormGuid\":null,\"FormInfos\":\"[{\\\"Id\\\":2906,\\\"Title\\\":\\\"资产表\\\",\\\"Code\\\":\\\"F2906\\\"", Get(page, session));
+                string groups = (string)Command(page, "formulaFormTreeDataSetSearchForm", "GetScriptObjects", new JObject { ["ParentId"] = "" }, "", session)["script"];
+                Assert.Contains("月报表组", groups);
+                JObject chosen = Command(page, "formulaFormTreeSearchForm", "FormSelected", new JObject { ["TaskId"] = 900, ["Prefix"] = "formula" }, "2906;2906", session);
+                Assert.True((bool)chosen["models"]["formulaFormTreeSearchForm"]["CloseWindow"]);
             });
         }
 
@@ -309,6 +316,35 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("\"DataAreaOptions\":\"\"", Get(page));
             var refused = Assert.Throws<InvalidOperationException>(() => Command(page, "TargetDataAreaMModel", "StartProcess", new JObject { ["IsCreateNew"] = true }, "新分区"));
             Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+        }
+
+        /// <summary>
+        /// The write-back record (WriteBackRecord, opened by 058's check results with the audit model as
+        /// InvokeModel): its fields are the final accounts' write-back fields, which this site, not a
+        /// final-accounts one (no IsFinalAccountBusiness), has none of: the code's own refusal. Its paging
+        /// command is answered on the grid (an empty page).
+        /// </summary>
+        [Fact]
+        public void WriteBackRecordRefusesWithoutWriteBackFieldsAndPages()
+        {
+            const string page = "Modules/Common/AuditWriteBack/WriteBackRecord_UserControl.axd?Domain=wb29&InvokeModel=BatchCheck";
+            Assert.Contains("无法获取回写指标！", Assert.Throws<InvalidOperationException>(() => Get(page)).Message);
+            JObject paged = Command(page, "WriteBackRecord", "LoadDataByPage", new JObject(), "1");
+            Assert.Equal(1, (int)paged["models"]["AuditWriteBackGrid"]["PageIndex"]);
+            Assert.Equal("[]", paged["models"]["AuditWriteBackGrid"]["FormData"]["Fload"]["AuditWriteBack"].ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        /// <summary>
+        /// The duplicate-code units (RecodeEntitySet) with its own parameter (TaskId): its form settings
+        /// command lists the task's forms through the data merge service (licence refusal).
+        /// </summary>
+        [Fact]
+        public void DuplicateCodeUnitsFormSettingReachesTheLicenceRefusal()
+        {
+            const string page = "Modules/Common/DataAreaMergerSplit/RecodeEntitySet_UserControl.axd?TaskId=900";
+            var refused = Assert.Throws<InvalidOperationException>(() => Command(page, "RecodeEntity", "Form", new JObject { ["TaskId"] = 900 }));
+            Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+            Assert.Contains("RecodeEntityModel.GetFormList", refused.Message);
         }
 
         /// <summary>

@@ -177,15 +177,18 @@ namespace CaltaFen.ROL.Tests
             AssertRefused("Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/FileupLoad_UserControl.axd", cookies);
         }
 
-        /// <summary>The entity tree: its tree, data sets and filter list are defined on the page for the selection.</summary>
+        /// <summary>
+        /// The entity tree: its tree, data sets and filter list are defined on the page for the selection, under
+        /// the names its Page_Load gives their controls (ModelNameBase + "Tree", "DS", "List"; none given here).
+        /// </summary>
         [Fact]
         public void EntityTree_OpensWithItsTreeAndDataSets()
         {
             string html = Page("Modules/Entity/EntityTree/EntityTree_UserControl.axd?Domains=['EntitySelect']", SignIn());
             Assert.Contains("$.m.define(\"EntityTreeModel\",{provider:{\"EntityGroupId\":0", html);
-            Assert.Contains("$.m.define(\"EntityTree_Entitys_WebTreeControl\"", html);
-            Assert.Contains("$.m.define(\"EntityTree_EntitysDS\"", html);
-            Assert.Contains("$.m.define(\"EntityTree_EntityFilter_WebListControl\"", html);
+            Assert.Contains("$.m.define(\"Tree\"", html);
+            Assert.Contains("$.m.define(\"DS\"", html);
+            Assert.Contains("$.m.define(\"List\"", html);
         }
 
         /// <summary>
