@@ -129,6 +129,8 @@ namespace CaltaFen.ROL.UI.Model
                 earlier.Context = context;
             }
             _listeners.Clear();
+            _loadMessages = null;
+            _loading = 0;
             BeforeScript = null;
             AfterScript = null;
             WindowScript = null;
@@ -230,12 +232,34 @@ namespace CaltaFen.ROL.UI.Model
             return model == null ? null : model.ProviderObject as T;
         }
 
-        /// <summary>登记消息接收方法；返回的登记 Dispose 后不再接收。</summary>
+        /// <summary>
+        /// 登记消息接收方法；返回的登记 Dispose 后不再接收。页面的模型加载时（Loading）登记的方法也收到
+        /// 此前在这次加载中已发出的这类消息（069 FormTreeWithSearch 的表单在数据集登记之前发出任务，
+        /// FloatRegionSchemeSetting 的表单在表格登记之前发出方案）。
+        /// </summary>
         public IMessageHandler<TMessage> Register<TMessage>(MessageListener<TMessage> listener)
         {
             if (listener == null) throw new ArgumentNullException("listener");
             _listeners.Add(new KeyValuePair<Type, Delegate>(typeof(TMessage), listener));
+            if (_loadMessages != null)
+            {
+                foreach (var sent in _loadMessages.ToArray())
+                {
+                    if (sent.Item3 ? sent.Item2 is TMessage : sent.Item2.GetType() == typeof(TMessage)) listener(sent.Item1, (TMessage)sent.Item2);
+                }
+            }
             return new MessageHandler<TMessage>(this, listener);
+        }
+
+        /// <summary>页面的模型加载时发出的消息（发送方、消息，是否也给基类与接口的接收方法）；不在加载时为 null。</summary>
+        private List<Tuple<Object, Object, bool>> _loadMessages;
+        private int _loading;
+
+        /// <summary>页面（含其中的模型控件）开始（true）、结束（false）加载它的模型。</summary>
+        internal void Loading(bool begin)
+        {
+            if (begin && _loading++ == 0) _loadMessages = new List<Tuple<Object, Object, bool>>();
+            if (!begin && --_loading == 0) _loadMessages = null;
         }
 
         /// <summary>
@@ -262,6 +286,7 @@ namespace CaltaFen.ROL.UI.Model
         public void SendMessage(Object sender, Object message, bool inherit)
         {
             if (message == null) throw new ArgumentNullException("message");
+            if (_loadMessages != null) _loadMessages.Add(Tuple.Create(sender, message, inherit));
             foreach (var pair in _listeners.ToArray())
             {
                 if (inherit ? pair.Key.IsInstanceOfType(message) : pair.Key == message.GetType())

@@ -301,17 +301,21 @@ namespace CaltaFen.ROL.UI.Model
                 }
                 model.IsPostBack = PostBack && model.Name != loading;
                 if (!model.IsPostBack) GiveSettings(model);
+                if (!model.IsPostBack) GiveOptions(model);
                 if (model.Name == loading) ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
             }
-            // Those no view control shows load first (as this control loads before the controls in it), the others
-            // as their controls stand in the page (069 FormTreeWithSearch's data set listens before the form
-            // beside it sends it the task).
-            var shown = new List<Type>();
-            foreach (var view in Views(this)) shown.Add(String.IsNullOrEmpty(view.ModelType) ? null : Type.GetType(view.ModelType, false));
-            foreach (var model in System.Linq.Enumerable.OrderBy(_models, m => shown.IndexOf(m.GetType())))
+            Domain.Loading(true);
+            try
             {
-                if (!PostBack && _passive.Contains(model.Name)) continue;
-                model.OnLoad(Context);
+                foreach (var model in _models)
+                {
+                    if (!PostBack && _passive.Contains(model.Name)) continue;
+                    model.OnLoad(Context);
+                }
+            }
+            finally
+            {
+                Domain.Loading(false);
             }
         }
 
@@ -350,6 +354,23 @@ namespace CaltaFen.ROL.UI.Model
                     && !settings.Contains(property.Name)
                     && property.GetValue(provider, null) == null && ModelScript.FromPage(model, property))
                     property.SetValue(provider, Array.CreateInstance(property.PropertyType.GetElementType(), 0), null);
+            }
+        }
+
+        /// <summary>
+        /// The values the page's view control gives its model's client in its options beside its own
+        /// (069 FloatRegionSchemeSetting's TaskId and SchemeId), which the model reads on its first load.
+        /// </summary>
+        private void GiveOptions(Common.Model model)
+        {
+            var own = new HashSet<String>();
+            foreach (var field in typeof(CaltaFen.ROL.UI.Controls.View.WebControl).GetFields())
+                if (field.IsLiteral && field.Name.StartsWith("OPT_")) own.Add((String)field.GetValue(null));
+            foreach (var view in Views(this))
+            {
+                if (ShownName(view) != model.Name || model.Provider == null) continue;
+                foreach (var option in view.Options)
+                    if (!own.Contains(option.Key) && option.Value != null) Give(model.Provider, option.Key, option.Value.GetType(), option.Value);
             }
         }
 

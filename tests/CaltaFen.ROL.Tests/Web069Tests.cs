@@ -203,6 +203,27 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The float region setting (FloatRegionSchemeSetting) of a task: its form sends the scheme to show
+        /// (none chosen: the default, one row a float region of the task, 055 FloatRegionSettingService's
+        /// groups and links) to its grid as the page loads; the default scheme asked for again answers the same.
+        /// </summary>
+        [Fact]
+        public void FloatRegionSettingShowsTheTasksFloatRegions()
+        {
+            const string page = "Modules/Common/FloatRegionSetting/FloatRegionSchemeSetting_UserControl.axd?TaskId=900";
+            Published(() =>
+            {
+                const string row = "\"Fload\":{\"3\":[{\"Key\":\"2906\",\"1\":{\"Value\":\"[F2906]浮动区\"}";
+                string shown = Get(page);
+                Assert.Contains("$.m.define(\"FloatRegionSchemeSettingModel\",{provider:{\"AlertMessage\":null,\"TaskId\":900", shown);
+                Assert.Contains(row, shown);
+                JObject reset = Command(page, "FloatRegionSchemeSettingModel", "SetDefaultScheme", new JObject { ["TaskId"] = 900 });
+                Assert.Contains(row, reset["models"]["FloatRegionSettingGrid"]["FormData"].ToString(Newtonsoft.Json.Formatting.None));
+                Assert.Contains("任务信息缺失！", Get("Modules/Common/FloatRegionSetting/FloatRegionSchemeSetting_UserControl.axd"));
+            });
+        }
+
+        /// <summary>
         /// The form and formula mappings (FormMapping, FormulaMapping) open: their names come from the
         /// server's formula runtime (BaseMappingConst, over the formula scripts of the schema).
         /// </summary>

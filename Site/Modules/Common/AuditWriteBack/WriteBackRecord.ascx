@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.AuditWriteBack.WriteBackRecord" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
+<rol:GridControl ID="AuditWriteBackGrid" runat="server" ModelType="CaltaFen.ROL.UI.Common.AuditWriteBack.AuditWriteBackGridModel, CaltaFen.ROL" />
 <rol:WebFormControl ID="WriteBackRecord" runat="server" ModelType="CaltaFen.ROL.UI.Common.AuditWriteBack.WriteBackRecordModel, CaltaFen.ROL">
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>Period <input type="text" name="Period" /></label>
@@ -12,4 +13,3 @@
   <label>PageIndex <input type="text" name="PageIndex" /></label>
   <input type="button" command="LoadDataByPage" value="LoadDataByPage" />
 </rol:WebFormControl>
-<rol:GridControl ID="AuditWriteBackGrid" runat="server" ModelType="CaltaFen.ROL.UI.Common.AuditWriteBack.AuditWriteBackGridModel, CaltaFen.ROL" />

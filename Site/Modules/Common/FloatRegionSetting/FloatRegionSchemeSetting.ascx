@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting" %>
 <%@ Register Assembly="CaltaFen.ROL" Namespace="CaltaFen.ROL.UI.Controls.View" TagPrefix="rol" %>
-<rol:WebFormControl ID="WebFormControl1" runat="server" ModelType="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting+FloatRegionSchemeSettingFormModel, CaltaFen.ROL">
+<rol:WebFormControl ID="WebFormControl1" runat="server" ModelName="FloatRegionSchemeSettingModel" ModelType="CaltaFen.ROL.Portal.Modules.Common.FloatRegionSetting.FloatRegionSchemeSetting+FloatRegionSchemeSettingFormModel, CaltaFen.ROL">
   <label>AlertMessage <input type="text" name="AlertMessage" /></label>
   <label>TaskId <input type="text" name="TaskId" /></label>
   <label>SchemeId <input type="text" name="SchemeId" /></label>
