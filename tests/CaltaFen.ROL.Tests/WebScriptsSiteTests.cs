@@ -114,6 +114,79 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 075 DataInputOneEntityTree (092 DataInputOneEntityTreeModel): with the form tree off (the system option
+        /// ShowFormTree) its tab strip is hidden (HiddenTab) and the unit tree shown; with it on, the tab model's click on
+        /// the form tree's tab is answered with TreeTab, and the form tree's container takes the unit tree's place.
+        /// </summary>
+        [Fact]
+        public void OneEntityTree_TheChosenTabsTreeIsShown()
+        {
+            const string page = "Modules/Entity/EntityTree/DataInputOneEntityTree_UserControl.axd";
+            const string shown = "$('#TreeTabDiv').is(':visible') + ' ' + $('#EntityTreeContainerDiv').is(':visible') + ' ' + $('#FormTreeContainerDiv').is(':visible')";
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + page);
+                browser.WaitFor("window.jQuery && $.m && $.m('LeftTreeTab').elements.length ? 'ready' : ''");
+                Assert.Equal("false true false", browser.Evaluate(shown));
+
+                _site.ExecuteSql("INSERT INTO SYS_OPTION VALUES ('数据录入', 'ShowFormTree', 'True');");
+                try
+                {
+                    browser.Navigate(_site.Url + page);
+                    browser.WaitFor("window.jQuery && $.m && $.m('LeftTreeTab').elements.length ? 'ready' : ''");
+                    Assert.Equal("true true false", browser.Evaluate(shown));
+                    // The page does not draw the tabs: the click is the tab model's command, its items and the form tree's index sent.
+                    browser.Evaluate("var tab = $.m('LeftTreeTab'); tab.getters.Items = function () { return tab.provider.Items; };"
+                        + "tab.getters.SelectedIndex = function () { return 1; }; tab.command('Click'); ''");
+                    browser.WaitFor("$('#FormTreeContainerDiv').is(':visible') ? 'form' : ''");
+                    Assert.Equal("true false true", browser.Evaluate(shown));
+                }
+                finally
+                {
+                    _site.ExecuteSql("DELETE FROM SYS_OPTION WHERE S_CODE = 'ShowFormTree';");
+                }
+            }
+        }
+
+        /// <summary>
+        /// 071 ExportWizardForm: the wizard's server check (ServerCheck) is answered with GoOnDefault, whose setter goes on
+        /// with the default run: GoOnDefaultExec sends the wizard's onDefaultExec.
+        /// </summary>
+        [Fact]
+        public void ExportWizard_TheServerCheckGoesOnWithTheDefaultRun()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/DataExchange/DataImportExport/ExportWizardForm_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && $.m('ExportWizardFormModel').elements.length ? 'ready' : ''");
+                browser.Evaluate("window.sent = []; $(document).ajaxSend(function (e, x, o) { sent.push(o.data); });"
+                    + "$('input[command=ServerCheck]').click(); ''");
+                Assert.Contains("__COMMAND=onDefaultExec", browser.WaitFor("sent.length > 1 ? sent[1] : ''"));
+            }
+        }
+
+        /// <summary>
+        /// 078 BatchEfdcPostDataQuery: a command of its model carries the options its getters read from the page (the
+        /// scheme chosen in its scheme tree, the extraction's flags, accounts and dates).
+        /// </summary>
+        [Fact]
+        public void BatchEfdc_TheCommandCarriesTheOptionsTheGettersRead()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcPostDataQuery_UserControl.axd");
+                browser.WaitFor("window.jQuery && $.m && $.m('BatchEfdcPostDataQueryModel').elements.length ? 'ready' : ''");
+                browser.Evaluate("window.sent = ''; $(document).ajaxSend(function (e, x, o) { sent = decodeURIComponent(o.data); });"
+                    + "$.m('BatchEfdcPostDataQueryModel').command('Check'); ''");
+                string sent = browser.WaitFor("window.sent");
+                Assert.Contains("\"SchemeId\":null", sent);
+                Assert.Contains("\"ContainerDoc\":false", sent);
+                Assert.Contains("\"IsBestrowData\":false", sent);
+                Assert.Contains("\"EndDateTime\":null", sent);
+            }
+        }
+
         private static void Open(PortalSiteTests.Chromium browser)
         {
             browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
