@@ -298,6 +298,7 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>控件加载（Page_Load）后调用模型的 OnLoad。</summary>
         protected override void OnLoad(EventArgs e)
         {
+            var before = new List<ModelUserControl>(Nested(this));
             base.OnLoad(e);
             // A module's Page_Load names the model of its ModelType (069 FieldMapping, MappingTable).
             // A window opened on another's domain (069 FormulaBuildCtrl's ShareDomain, also handed to its
@@ -309,6 +310,14 @@ namespace CaltaFen.ROL.UI.Model
             // A view control that Page_Load names anew (069 FormTreeWithSearch's prefixed ModelNames) names its model so.
             var named = new Dictionary<Type, String>();
             ShownModels(this, named);
+            // A view control of no model type whose client options name a model (075 EntityTree's container,
+            // <ModelNameBase>Model, as 092 VersionEntityTree asks for it) names the one model no view control shows.
+            var unshown = _models.FindAll(m => !named.ContainsKey(m.GetType()));
+            foreach (var view in Views(this))
+            {
+                var option = System.Text.RegularExpressions.Regex.Match(view.Attributes["opt"] ?? "", @"ModelName:'([^']+)'");
+                if (String.IsNullOrEmpty(view.ModelType) && option.Success && unshown.Count == 1) named[unshown[0].GetType()] = option.Groups[1].Value;
+            }
             // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
             // asked before it loads") has its first load when the page asks for it (__LOAD), with the values
             // its getters read from the page; the page's GET does not load it.
@@ -333,6 +342,20 @@ namespace CaltaFen.ROL.UI.Model
                 }
             }
             Domain.Loading(true);
+            // The model controls that Page_Load added (069 EnumDataManage's 075 VersionEntityTree, its EntityTree) load
+            // after this one and name their models then: this control's models, which may ask for them by those
+            // names, load once those have.
+            var added = new List<ModelUserControl>(Nested(this)).FindAll(c => !before.Contains(c));
+            if (added.Count == 0) LoadModels();
+            foreach (var control in added)
+                control._loaded += () => { added.Remove(control); if (added.Count == 0) LoadModels(); };
+        }
+
+        /// <summary>Raised when the control's models have loaded.</summary>
+        private event Action _loaded;
+
+        private void LoadModels()
+        {
             try
             {
                 foreach (var model in _models)
@@ -344,6 +367,17 @@ namespace CaltaFen.ROL.UI.Model
             finally
             {
                 Domain.Loading(false);
+            }
+            if (_loaded != null) _loaded();
+        }
+
+        /// <summary>The model controls in the control (not those inside another model control).</summary>
+        private static IEnumerable<ModelUserControl> Nested(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is ModelUserControl) yield return (ModelUserControl)child;
+                else foreach (var inner in Nested(child)) yield return inner;
             }
         }
 

@@ -341,6 +341,24 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The enumeration data (EnumDataManage) opens with its unit tree (092 VersionEntityTree over 075 EntityTree, the
+        /// unit table DW's default view): VersionEntityTree finds the tree's model under the name its container's options
+        /// give it (&lt;ModelNameBase&gt;Model) and reloads it with the view's units, report data access (licence refusal);
+        /// a unit chosen (EntityTreeSelected) is answered with the unit's key and title.
+        /// </summary>
+        [Fact]
+        public void EnumDataOpensWithItsUnitTreeAndAUnitChosenReachesTheServer()
+        {
+            const string page = "Modules/Common/EnumDataManage/EnumDataManage_UserControl.axd";
+            var refused = Assert.Throws<InvalidOperationException>(() => Get(page));
+            Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+            Assert.Contains("EntityTreeModel.Reload", refused.Message);
+            JObject chosen = Command(page, "EnumDataManageModel", "EntityTreeSelected", new JObject(), "U1;单位一");
+            Assert.Equal("U1", (string)chosen["models"]["EnumDataManageModel"]["EntityTreeSelectedKey"]);
+            Assert.Equal("单位一", (string)chosen["models"]["EnumDataManageModel"]["EntityTreeSelectedTitle"]);
+        }
+
+        /// <summary>
         /// The write-back record (WriteBackRecord, opened by 058's check results with the audit model as
         /// InvokeModel): its fields are the final accounts' write-back fields, which this site, not a
         /// final-accounts one (no IsFinalAccountBusiness), has none of: the code's own refusal. Its paging
