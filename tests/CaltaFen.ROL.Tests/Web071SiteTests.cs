@@ -179,13 +179,14 @@ namespace CaltaFen.ROL.Tests
 
         /// <summary>
         /// The entity tree: its tree, data sets and filter list are defined on the page for the selection, under
-        /// the names its Page_Load gives their controls (ModelNameBase + "Tree", "DS", "List"; none given here).
+        /// the names its Page_Load gives their controls (ModelNameBase + "Tree", "DS", "List", and its container's
+        /// options "Model"; none given here).
         /// </summary>
         [Fact]
         public void EntityTree_OpensWithItsTreeAndDataSets()
         {
             string html = Page("Modules/Entity/EntityTree/EntityTree_UserControl.axd?Domains=['EntitySelect']", SignIn());
-            Assert.Contains("$.m.define(\"EntityTreeModel\",{provider:{\"EntityGroupId\":0", html);
+            Assert.Contains("$.m.define(\"Model\",{provider:{\"EntityGroupId\":0", html);
             Assert.Contains("$.m.define(\"Tree\"", html);
             Assert.Contains("$.m.define(\"DS\"", html);
             Assert.Contains("$.m.define(\"List\"", html);
