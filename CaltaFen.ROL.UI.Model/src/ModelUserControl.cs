@@ -98,6 +98,7 @@ namespace CaltaFen.ROL.UI.Model
             var domain = Domain;
             var shown = new Dictionary<Type, String>();
             ShownModels(this, shown);
+            var closing = Page != null && Page.Request.Form[ModelScript.CloseField] != null;
             foreach (UsingModelsAttribute usingModels in GetType().GetCustomAttributes(typeof(UsingModelsAttribute), true))
             {
                 foreach (var modelType in usingModels.Models)
@@ -108,6 +109,12 @@ namespace CaltaFen.ROL.UI.Model
                     String name;
                     if (!shown.TryGetValue(modelType, out name)) name = modelType.Name;
                     var model = domain[name];
+                    // The page has closed (rol.model.js posts __CLOSE as it goes): its models leave the domain (OnDestroy).
+                    if (closing)
+                    {
+                        for (; model != null && domain.FromEarlierRequest(model); model = domain[name]) domain.Remove(model);
+                        continue;
+                    }
                     // A model that an earlier request left in the domain gives way to this request's own.
                     for (; model != null && domain.FromEarlierRequest(model); model = domain[name]) domain.Replace(model);
                     if (model == null || !modelType.IsInstanceOfType(model))
@@ -122,11 +129,28 @@ namespace CaltaFen.ROL.UI.Model
                     model.OnInit(Context);
                 }
             }
+            if (closing)
+            {
+                // A domain that no page's model is left in has ended: the session keeps it no longer.
+                if (domain.Count == 0 && Context.Session != null) Context.Session.Remove(DomainKey + ":" + domain.Id);
+                Page.InitComplete += OnPageClosed;
+                return;
+            }
             if (Page != null)
             {
                 Page.LoadComplete += OnPageLoadComplete;
                 Page.PreRenderComplete += OnPagePreRenderComplete;
             }
+        }
+
+        /// <summary>页面关闭时的请求：各模型控件移去了它们的模型，应答空的 JSON，不再加载、呈现页面。</summary>
+        private void OnPageClosed(Object sender, EventArgs e)
+        {
+            var response = Page.Response;
+            response.Clear();
+            response.ContentType = "application/json";
+            response.Write("{}");
+            response.End();
         }
 
         /// <summary>页面发来的命令所指的模型是本控件的模型时，执行命令并以 JSON 应答，不再呈现页面。</summary>
@@ -282,6 +306,9 @@ namespace CaltaFen.ROL.UI.Model
             if (!String.IsNullOrEmpty(shared)) KeepState(Domain, shared);
             var modelName = Setting("ModelName");
             var modelType = Setting("ModelType");
+            // A view control that Page_Load names anew (069 FormTreeWithSearch's prefixed ModelNames) names its model so.
+            var named = new Dictionary<Type, String>();
+            ShownModels(this, named);
             // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
             // asked before it loads") has its first load when the page asks for it (__LOAD), with the values
             // its getters read from the page; the page's GET does not load it.
@@ -289,6 +316,8 @@ namespace CaltaFen.ROL.UI.Model
             var loading = PostBack && Page.Request.Form[ModelScript.LoadField] != null ? Page.Request.Form[ModelScript.ModelField] : null;
             foreach (var model in _models)
             {
+                String shownName;
+                if (named.TryGetValue(model.GetType(), out shownName)) model.Name = shownName;
                 if (!String.IsNullOrEmpty(modelName) && modelType != null
                     && (modelType == model.GetType().FullName || modelType.StartsWith(model.GetType().FullName + ",")))
                 {
@@ -296,9 +325,18 @@ namespace CaltaFen.ROL.UI.Model
                 }
                 model.IsPostBack = PostBack && model.Name != loading;
                 if (!model.IsPostBack) GiveSettings(model);
-                if (model.Name == loading) ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
+                if (model.Name == loading)
+                {
+                    ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
+                    ModelScript.ApplyOthers(Domain, model, Page.Request.Form[ModelScript.ModelsField], true);
+                }
             }
-            foreach (var model in _models)
+            // Those no view control shows load first (as this control loads before the controls in it), the others
+            // as their controls stand in the page (069 FormTreeWithSearch's data set listens before the form
+            // beside it sends it the task).
+            var shown = new List<Type>();
+            foreach (var view in Views(this)) shown.Add(String.IsNullOrEmpty(view.ModelType) ? null : Type.GetType(view.ModelType, false));
+            foreach (var model in System.Linq.Enumerable.OrderBy(_models, m => shown.IndexOf(m.GetType())))
             {
                 if (!PostBack && _passive.Contains(model.Name)) continue;
                 model.OnLoad(Context);

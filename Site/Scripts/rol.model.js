@@ -12,9 +12,10 @@
  *   A click on an element with a command attribute inside a model's element sends that command
  *   (its args attribute as the argument).
  * - $.ui.window.open(WebWindowDefine) / close(name), $.ui.status.refresh, $.loadScript, jAlert, jConfirm.
+ * - When the page goes (pagehide) it posts __CLOSE, and the server takes the page's models out of their domain.
  */
 (function ($) {
-    var models = {};
+    var models = {}, served = false; /* served: the server defined models in this page */
 
     function Model(name) {
         this.name = name;
@@ -49,7 +50,7 @@
         },
 
         /* The values sent with a command: bound inputs (an input's text read as the type of the
-           server's value: a list by commas, a number, a flag), then the getters' results. */
+           server's value: a list by commas, a number, a flag), then the getters' results (a text read so too). */
         values: function () {
             var values = {}, self = this;
             $.each(this.provider, function (prop, sample) {
@@ -60,7 +61,7 @@
                 }
             });
             $.each(this.getters, function (prop, getter) {
-                try { values[prop] = getter.call(self); } catch (e) { report(self.name + '.' + prop, e); }
+                try { var value = getter.call(self); values[prop] = typeof value === 'string' ? typed(self.provider[prop], value) : value; } catch (e) { report(self.name + '.' + prop, e); }
             });
             return values;
         },
@@ -624,6 +625,7 @@
 
     $.m.define = function (name, def) {
         var model = $.m(name);
+        served = true;
         $.extend(model.getters, def.getters);
         $.extend(model.setters, def.setters);
         model.initial = def.provider || {};
@@ -745,6 +747,11 @@
     };
 
     $(function () { $.m.attach(document); });
+
+    /* The page goes (its window closed, the page left or closed): the server takes its models out of their domain (__CLOSE). */
+    $(window).on('pagehide', function () {
+        if (served && navigator.sendBeacon) navigator.sendBeacon(window.location.href, new URLSearchParams({ __CLOSE: '1' }));
+    });
 })(jQuery);
 
 // issue 30 (094, 095): what 095's query studio (ROQuery's global model Global, a QueryGlobalBase, and its

@@ -35,6 +35,7 @@ namespace CaltaFen.ROL.Tests
 namespace CaltaFen.ROL.Tests
 {
     using System;
+    using System.IO;
     using System.Net;
     using System.Text;
     using CaltaFen.ROL.Definitions;
@@ -129,7 +130,9 @@ namespace CaltaFen.ROL.Tests
         /// The form tree with search (FormTreeWithSearch) reads the form groups of the task its opener's
         /// address gives (060 FormTreeWithSearchService: TaskId) through the server's own view definitions
         /// (LateBinding setting of Site/web.config): it refuses a task with none (no task: task 0), lists
-        /// the forms of a task's groups, and a form chosen (single choice: "form;group") closes it.
+        /// the forms of a task's groups in its tree (its models named with the address's prefix, as its
+        /// Page_Load names their controls: the tree's data set takes the task the form sends it), and a
+        /// form chosen (single choice: "form;group") closes it.
         /// </summary>
         [Fact]
         public void FormTreeWithSearchListsTheFormsOfItsOpenersTask()
@@ -139,9 +142,14 @@ namespace CaltaFen.ROL.Tests
             Published(() =>
             {
                 const string page = "Modules/Common/FormSelect/FormTreeWithSearch_UserControl.axd?Domain=d1&TaskId=900&Prefix=formula";
-                Assert.Contains("\"TaskId\":900,\"InitFormGuid\":null,\"FormInfos\":\"[{\\\"Id\\\":2906,\\\"Title\\\":\\\"资产表\\\",\\\"Code\\\":\\\"F2906\\\"", Get(page));
-                JObject chosen = Command(page, "FormTreeSearchFormId", "FormSelected", new JObject { ["TaskId"] = 900, ["Prefix"] = "formula" }, "2906;2906");
-                Assert.True((bool)chosen["models"]["FormTreeSearchFormId"]["CloseWindow"]);
+                var session = new CookieContainer();
+                // the window opens in its opener's session (a page's first GET through the site gives no session cookie)
+                Command(page, "formulaFormTreeSearchForm", "Cancel", new JObject(), "", session);
+                Assert.Contains("\"TaskId\":900,\"InitFormGuid\":null,\"FormInfos\":\"[{\\\"Id\\\":2906,\\\"Title\\\":\\\"资产表\\\",\\\"Code\\\":\\\"F2906\\\"", Get(page, session));
+                string groups = (string)Command(page, "formulaFormTreeDataSetSearchForm", "GetScriptObjects", new JObject { ["ParentId"] = "" }, "", session)["script"];
+                Assert.Contains("月报表组", groups);
+                JObject chosen = Command(page, "formulaFormTreeSearchForm", "FormSelected", new JObject { ["TaskId"] = 900, ["Prefix"] = "formula" }, "2906;2906", session);
+                Assert.True((bool)chosen["models"]["formulaFormTreeSearchForm"]["CloseWindow"]);
             });
         }
 
@@ -312,6 +320,35 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The write-back record (WriteBackRecord, opened by 058's check results with the audit model as
+        /// InvokeModel): its fields are the final accounts' write-back fields, which this site, not a
+        /// final-accounts one (no IsFinalAccountBusiness), has none of: the code's own refusal. Its paging
+        /// command is answered on the grid (an empty page).
+        /// </summary>
+        [Fact]
+        public void WriteBackRecordRefusesWithoutWriteBackFieldsAndPages()
+        {
+            const string page = "Modules/Common/AuditWriteBack/WriteBackRecord_UserControl.axd?Domain=wb29&InvokeModel=BatchCheck";
+            Assert.Contains("无法获取回写指标！", Assert.Throws<InvalidOperationException>(() => Get(page)).Message);
+            JObject paged = Command(page, "WriteBackRecord", "LoadDataByPage", new JObject(), "1");
+            Assert.Equal(1, (int)paged["models"]["AuditWriteBackGrid"]["PageIndex"]);
+            Assert.Equal("[]", paged["models"]["AuditWriteBackGrid"]["FormData"]["Fload"]["AuditWriteBack"].ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        /// <summary>
+        /// The duplicate-code units (RecodeEntitySet) with its own parameter (TaskId): its form settings
+        /// command lists the task's forms through the data merge service (licence refusal).
+        /// </summary>
+        [Fact]
+        public void DuplicateCodeUnitsFormSettingReachesTheLicenceRefusal()
+        {
+            const string page = "Modules/Common/DataAreaMergerSplit/RecodeEntitySet_UserControl.axd?TaskId=900";
+            var refused = Assert.Throws<InvalidOperationException>(() => Command(page, "RecodeEntity", "Form", new JObject { ["TaskId"] = 900 }));
+            Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+            Assert.Contains("RecodeEntityModel.GetFormList", refused.Message);
+        }
+
+        /// <summary>
         /// The data version choice (CompareDataVerSelect) takes the task and unit keys its caller puts in
         /// the address; the unit's key field of the task is report data access (licence refusal).
         /// </summary>
@@ -324,23 +361,86 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// The drill-through query (ROQuery) with the query its caller posts (QueryParam: the user and task): its
-        /// workspace's panels (AllPanelsDefine, which the page gives and has none of at start) are an empty list on
-        /// the first load, so the query clears them and builds its block; the block's editor type ("grid") is one
-        /// that nothing in the tree registers (095 QueryBlockManagerService), so the page stops there. Its form's
-        /// first command answers.
+        /// The drill-through query (ROQuery) with the query its caller posts (QueryParam: the user, the task and a row of
+        /// fields, parsed as 069's JsonToDrags reads it: its arrays ArrayLists) builds its one block, of editor type
+        /// "grid", as a panel at the grid block editor's address (095 QueryBlockManagerService's registration); the
+        /// panel's page names its model Block_1000, and that model's first load, asked for by the page with the panels
+        /// the page keeps, runs the block's query: report data access, i.e. the licence refusal, shown by the query.
         /// </summary>
         [Fact]
-        public void DrillThroughQueryClearsItsWorkspaceAndAnswersItsFirstCommand()
+        public void DrillThroughQueryBuildsItsGridBlockWhoseQueryReachesTheLicenceCheck()
+        {
+            CookieContainer session = SignedInSession();
+            JObject workspace = Defined(DrillThrough("{\"username\":\"admin\",\"modalId\":0,\"taskId\":900,"
+                + "\"row\":[{\"type\":\"zb\",\"linkId\":0,\"items\":[{\"9013\":\"单位名称\"}]}]}", session), "Workspace");
+            var panels = (JArray)workspace["AddPanelDefines"];
+            string url = (string)panels[0]["Url"];
+            Assert.Equal("/Modules/Query/QueryPanel/Blocks/GridBlock.ascx?BlockId=1000&Domains=['Client']", url);
+            Assert.Equal("grid", (string)panels[0]["Tag"]["BlockType"]);
+            Assert.Equal("9013", (string)panels[0]["Tag"]["QueryDrags"][0]["SelectCode"]);
+
+            Uri panel = new Uri(new Uri(_site.Url), url);
+            Assert.Contains("$.m.define(\"Block_1000\"", Call(client => client.DownloadString(panel), session));
+            JObject answer = JObject.Parse(Encoding.UTF8.GetString(Call(client => client.UploadValues(panel,
+                new System.Collections.Specialized.NameValueCollection
+                {
+                    { "__MODEL", "Block_1000" }, { "__LOAD", "1" }, { "__PROVIDER", "{}" },
+                    { "__MODELS", new JObject { ["Workspace"] = new JObject { ["AllPanelsDefine"] = panels } }.ToString() }
+                }), session)));
+            Assert.Equal(1000, (int)answer["models"]["Block_1000"]["BlockId"]);
+            Assert.Equal("jAlert('找不到授权信息，实例初始化失败','提示');", (string)answer["script"]);
+        }
+
+        /// <summary>
+        /// ROQuery's checks of what its caller posts: no parameter, a row that is no array (the cast JsonToDrags makes)
+        /// -> 参数解析失败; a user the report system does not have -> refused; in each case no block is built.
+        /// </summary>
+        [Fact]
+        public void DrillThroughQueryRefusesABadParameterAndAnUnknownUser()
+        {
+            CookieContainer session = SignedInSession();
+            JObject empty = Defined(DrillThrough(null, session), "ROQueryModel");
+            Assert.Equal("参数解析失败，请检查；", (string)empty["LoginUrlAlert"]);
+
+            string notArray = DrillThrough("{\"username\":\"admin\",\"modalId\":0,\"taskId\":900,\"row\":{\"9013\":\"单位名称\"}}", session);
+            Assert.Equal("参数解析失败，请检查；", (string)Defined(notArray, "ROQueryModel")["LoginUrlAlert"]);
+            Assert.Equal(JTokenType.Null, Defined(notArray, "Workspace")["AddPanelDefines"].Type);
+
+            JObject unknown = Defined(DrillThrough("{\"username\":\"nobody\",\"modalId\":0,\"taskId\":900}", session), "ROQueryModel");
+            Assert.Equal("用户未通过系统验证！", (string)unknown["AlertMsg"]);
+            Assert.Equal("用户在报表系统中不存在，请检查；", (string)unknown["LoginUrlAlert"]);
+        }
+
+        /// <summary>ROQuery opened as its caller opens it: the query posted as QueryParam (none: a plain GET).</summary>
+        private string DrillThrough(string param, CookieContainer session)
+        {
+            const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
+            return param == null ? Get(page, session) : Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page,
+                new System.Collections.Specialized.NameValueCollection { { "QueryParam", param } }), session));
+        }
+
+        /// <summary>
+        /// A session signed in by an earlier request: under xsp a request that signs in (Basic header) sends no cookie
+        /// for the session it starts, so the second request starts the one the later requests keep.
+        /// </summary>
+        private CookieContainer SignedInSession()
         {
             var session = new CookieContainer();
-            const string page = "Modules/Query/PostQuery/ROQuery_UserControl.axd";
-            var stopped = Assert.Throws<InvalidOperationException>(() => Call(client => client.UploadValues(_site.Url + page,
-                new System.Collections.Specialized.NameValueCollection { { "QueryParam", "{\"username\":\"admin\",\"modalId\":0,\"taskId\":900}" } }), session));
-            Assert.Contains("at CaltaFen.ROL.UI.QueryPanel.Workspace.QueryWorkspace.CreatePanelDefine", stopped.Message);
-            Assert.DoesNotContain("ClearAll", stopped.Message);
-            JObject answer = Command(page, "ROQueryModel", "Query", new JObject(), "", session);
-            Assert.Equal("", (string)answer["script"]);
+            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
+            Get("Modules/Common/Idc/GetIdcString_UserControl.axd?SorceValue=D2143569X", session);
+            return session;
+        }
+
+        /// <summary>The provider values with which the page defines its model of that name ($.m.define).</summary>
+        private static JObject Defined(string page, string model)
+        {
+            string start = "$.m.define(\"" + model + "\",{provider:";
+            int at = page.IndexOf(start, StringComparison.Ordinal);
+            Assert.True(at >= 0, model + " is not defined on the page");
+            using (var reader = new Newtonsoft.Json.JsonTextReader(new StringReader(page.Substring(at + start.Length))))
+            {
+                return JObject.Load(reader);
+            }
         }
 
         /// <summary>A model's command as the page script posts it; the answer's JSON.</summary>

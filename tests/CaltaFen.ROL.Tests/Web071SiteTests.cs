@@ -177,15 +177,18 @@ namespace CaltaFen.ROL.Tests
             AssertRefused("Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/FileupLoad_UserControl.axd", cookies);
         }
 
-        /// <summary>The entity tree: its tree, data sets and filter list are defined on the page for the selection.</summary>
+        /// <summary>
+        /// The entity tree: its tree, data sets and filter list are defined on the page for the selection, under
+        /// the names its Page_Load gives their controls (ModelNameBase + "Tree", "DS", "List"; none given here).
+        /// </summary>
         [Fact]
         public void EntityTree_OpensWithItsTreeAndDataSets()
         {
             string html = Page("Modules/Entity/EntityTree/EntityTree_UserControl.axd?Domains=['EntitySelect']", SignIn());
             Assert.Contains("$.m.define(\"EntityTreeModel\",{provider:{\"EntityGroupId\":0", html);
-            Assert.Contains("$.m.define(\"EntityTree_Entitys_WebTreeControl\"", html);
-            Assert.Contains("$.m.define(\"EntityTree_EntitysDS\"", html);
-            Assert.Contains("$.m.define(\"EntityTree_EntityFilter_WebListControl\"", html);
+            Assert.Contains("$.m.define(\"Tree\"", html);
+            Assert.Contains("$.m.define(\"DS\"", html);
+            Assert.Contains("$.m.define(\"List\"", html);
         }
 
         /// <summary>
@@ -233,6 +236,29 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("本服务器没有配置上下级服务器", (string)refused["script"]);
 
             using (HttpWebResponse response = Send(window.Replace(".axd", ".axd?Domains=%5B%27Other%27%5D"), cookies, null))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
+        /// <summary>
+        /// A page's models leave their domain when the page goes (rol.model.js posts __CLOSE on pagehide; OnDestroy), and
+        /// a domain left without models ends: the group window, closed, opens again with the operation its manager left
+        /// (the manager's models keep the domain); once the manager has gone too, it finds none.
+        /// </summary>
+        [Fact]
+        public void ClosedPages_LeaveTheDomain_WhichEndsWithTheLast()
+        {
+            var cookies = SignIn();
+            const string opener = "Modules/MultiStageDeploy/SynchronizationManager_UserControl.axd";
+            const string window = "Modules/MultiStageDeploy/PopUpWindow/SynchronizationGroup_UserControl.axd";
+            Page(opener, cookies);
+            Command(cookies, opener, "SynchronizationGroupToolbarModel", "", null, "{\"ClickedItem\":\"AddSynchronizationGroup\"}");
+            Page(window, cookies);
+            Close(window, cookies);
+            Assert.Contains("\"SetOperateType\":\"AddSynchronizationGroup\"", Page(window, cookies));
+
+            Close(window, cookies);
+            Close(opener, cookies);
+            using (HttpWebResponse response = Send(window, cookies, null))
                 Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
         }
 
@@ -323,7 +349,7 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", studio);
             Page(chart, studio);
-            foreach (string model in new[] { "GlobalBase", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
+            foreach (string model in new[] { "Global", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
                 Assert.Contains("$.m.define(\"" + model + "\"", html);
             Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
 
@@ -661,6 +687,13 @@ namespace CaltaFen.ROL.Tests
                 Assert.True(response.StatusCode == HttpStatusCode.OK, response.StatusCode + ": " + Reason(text));
                 return JObject.Parse(text);
             }
+        }
+
+        /// <summary>The page goes, as rol.model.js tells the server (__CLOSE).</summary>
+        private void Close(string page, CookieContainer cookies)
+        {
+            using (HttpWebResponse response = Send(page, cookies, "__CLOSE=1"))
+                Assert.Equal("{}", new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd());
         }
 
         private HttpWebResponse Send(string path, CookieContainer cookies, string form, string authorization = null)
