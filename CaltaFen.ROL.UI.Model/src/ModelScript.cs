@@ -230,6 +230,14 @@ namespace CaltaFen.ROL.UI.Model
             return read;
         }
 
+        /// <summary>The page's option that a property's getter gives ("return this.options['X'];": X); null for another getter or none.</summary>
+        internal static String OptionOf(Common.Model model, PropertyInfo property)
+        {
+            var getter = Script<ModelScriptGetterAttribute>(model, property);
+            var option = getter == null ? null : System.Text.RegularExpressions.Regex.Match(getter.Script, @"^\s*return\s+this\.options\['(\w+)'\]\s*;?\s*$");
+            return option != null && option.Success ? option.Groups[1].Value : null;
+        }
+
         /// <summary>属性（或它的访问器，或它所实现的接口属性）上的脚本标记。</summary>
         private static T Script<T>(Common.Model model, PropertyInfo property) where T : Attribute
         {

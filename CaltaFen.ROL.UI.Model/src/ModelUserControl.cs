@@ -224,7 +224,16 @@ namespace CaltaFen.ROL.UI.Model
                     }
                 }
             }
-            model.Command();
+            // A model whose own Command hides the runtime's instead of overriding it (092 TaskSelectModelBase's
+            // virtual Command, 060 FieldTableItemTab's and 098 FormTraceModel's ICommand.Command) takes the command there.
+            try
+            {
+                type.GetMethod("Command", Type.EmptyTypes).Invoke(model, null);
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+            }
         }
 
         /// <summary>在页面上定义本控件的模型，并（每个域一次）执行域的脚本。</summary>
@@ -314,10 +323,16 @@ namespace CaltaFen.ROL.UI.Model
             // its getters read from the page; the page's GET does not load it.
             PassiveModels(this, _passive);
             var loading = PostBack && Page.Request.Form[ModelScript.LoadField] != null ? Page.Request.Form[ModelScript.ModelField] : null;
+            // A page's element that names its model in its options, with no view control of the runtime (077 TaskPeriod's
+            // MainEntryDiv: "{options:{ModelName:'TaskSelectClient',...}}"), names the first model of this control that
+            // calls itself so (092 TaskSelectModelBase.ModelName, the name it looks its own provider up by).
+            var elementNames = new HashSet<String>();
+            ElementModelNames(this, elementNames);
             foreach (var model in _models)
             {
                 String shownName;
                 if (named.TryGetValue(model.GetType(), out shownName)) model.Name = shownName;
+                else if (elementNames.Remove(OwnName(model) ?? "")) model.Name = OwnName(model);
                 if (!String.IsNullOrEmpty(modelName) && modelType != null
                     && (modelType == model.GetType().FullName || modelType.StartsWith(model.GetType().FullName + ",")))
                 {
@@ -325,6 +340,7 @@ namespace CaltaFen.ROL.UI.Model
                 }
                 model.IsPostBack = PostBack && model.Name != loading;
                 if (!model.IsPostBack) GiveSettings(model);
+                if (!model.IsPostBack) GiveOptions(model);
                 if (model.Name == loading)
                 {
                     ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
@@ -379,6 +395,61 @@ namespace CaltaFen.ROL.UI.Model
                     && property.GetValue(provider, null) == null && ModelScript.FromPage(model, property))
                     property.SetValue(provider, Array.CreateInstance(property.PropertyType.GetElementType(), 0), null);
             }
+        }
+
+        /// <summary>
+        /// The options a module's Page_Load gives the view control that shows a model (073 CustomNumFilter's DataLinkId,
+        /// CurRegionId; DataInuptImport's DataInputImport_TaskId, CurrentFormCode) are, as the page keeps and sends them,
+        /// its provider's values before its first load: the option of the property's name, or the one the property's
+        /// getter reads ("return this.options['DataInputImport_TaskId'];"), a text read as the property's type as the
+        /// page reads it (a flag "true" or "1"; a text that is no number gives no number).
+        /// </summary>
+        private void GiveOptions(Common.Model model)
+        {
+            var provider = model.Provider;
+            if (provider == null) return;
+            foreach (var view in Views(this))
+            {
+                if (ShownName(view) != model.Name) continue;
+                foreach (var property in provider.GetType().GetProperties())
+                {
+                    Object value;
+                    if (property.GetSetMethod() == null || property.GetIndexParameters().Length > 0
+                        || !view.Options.TryGetValue(ModelScript.OptionOf(model, property) ?? property.Name, out value) || value == null) continue;
+                    if (property.PropertyType == typeof(Boolean) && value is String)
+                        value = System.Text.RegularExpressions.Regex.IsMatch((String)value, "^(true|1)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    try
+                    {
+                        property.SetValue(provider, Newtonsoft.Json.Linq.JToken.FromObject(value).ToObject(property.PropertyType), null);
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException
+                        || ex is Newtonsoft.Json.JsonException)
+                    {
+                        // an option that is no value of the property's type (a text for a number) gives the property nothing
+                    }
+                }
+            }
+        }
+
+        /// <summary>The model names that the options of the page's elements (the opt attribute a module writes) give.</summary>
+        private static void ElementModelNames(Control parent, HashSet<String> names)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is ModelUserControl) continue;
+                var element = child as System.Web.UI.HtmlControls.HtmlControl;
+                var name = element == null ? null : System.Text.RegularExpressions.Regex.Match(element.Attributes["opt"] ?? "", @"ModelName\s*:\s*'([^']+)'");
+                if (name != null && name.Success) names.Add(name.Groups[1].Value);
+                ElementModelNames(child, names);
+            }
+        }
+
+        /// <summary>The name a model calls itself by (its ModelName, as 092 TaskSelectModelBase's); null when it has none.</summary>
+        private static String OwnName(Common.Model model)
+        {
+            var property = model.GetType().GetProperty("ModelName", System.Reflection.BindingFlags.Instance
+                | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            return property != null && property.PropertyType == typeof(String) ? (String)property.GetValue(model, null) : null;
         }
 
         /// <summary>域的状态数据随会话中域号为 id 的域保存：同一会话中以这个域号打开的窗口看到它。</summary>

@@ -573,6 +573,33 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The studio's Excel import window (073 DataInuptImport) opens with the task and form code of its address: its
+        /// Page_Load puts them into its form control's options, which its provider's getters read
+        /// (DataInputImport_TaskId for DataInputImportTaskId), and its first load looks the form up in the task (task 900
+        /// holds no form F1).
+        /// </summary>
+        [Fact]
+        public void StudioImportWindow_OpensWithItsTaskAndFormCode()
+        {
+            string html = Page("Modules/DataInput/UI.DataInput.Plugin/Import/DataInuptImport_UserControl.axd?Domains=%5B%27DataInput%27%5D&TaskId=900&Period=2026Y&DefaultEntity=U1&CurrentFormCode=F1", SignIn());
+            Assert.Contains("$.m.define(\"DataInputImport\",{provider:{\"AlertMessage\":\"未找到表单！\",\"FolderName\":null,\"DataInputImportTaskId\":\"900\"", html);
+        }
+
+        /// <summary>
+        /// The multi-stage task period's task selector (077 TaskPeriod: 092 TaskSelectModel, which its page's options and the
+        /// code call TaskSelectClient): the page's choice (TaskSelected, the selection as onGetAllSelectInfo gives it, its task
+        /// id a JSON number) reaches the selector's own Command, which takes the task and shows it in the status bar.
+        /// </summary>
+        [Fact]
+        public void TaskPeriod_TheSelectorsChoiceReachesItsCommand()
+        {
+            JObject answer = Command(SignIn(), "Modules/MultiStageDeploy/TaskPeriod_UserControl.axd", "TaskSelectClient", "TaskSelected", null,
+                "{\"AllSelectInfo\":\"{\\\"TaskID\\\":900,\\\"TaskTitle\\\":\\\"月报\\\",\\\"DataAreaID\\\":\\\"\\\"}\",\"HasPeriodTable\":false}");
+            Assert.Equal("900", (string)answer["models"]["TaskSelectClient"]["TaskId"]);
+            Assert.Equal("$.ui.status.refresh(null,[\"900&月报&&&\"]);", (string)answer["script"]);
+        }
+
+        /// <summary>
         /// The scheme-to-group window (077 SchemeToGroup) opens from the synchronization manager's 管理方案 with the group
         /// chosen in the manager's group tree (the node as the page sends it; a single server makes no group: its 066 group
         /// manager refuses): the manager puts the group in its domain and opens the window, whose first load asks for the

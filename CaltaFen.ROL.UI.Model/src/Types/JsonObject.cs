@@ -7,7 +7,8 @@ using Newtonsoft.Json.Linq;
 namespace CaltaFen.ROL.UI.Model.Types
 {
     /// <summary>
-    /// JSON 对象：键值表。嵌套的对象为 JsonObject，数组为 ArrayList（代码按 ArrayList 读取：069 ROQuery 的 JsonToDrags，044 StaticEntityTree）；
+    /// JSON 对象：键值表。嵌套的对象为 JsonObject，数组为 ArrayList（代码按 ArrayList 读取：069 ROQuery 的 JsonToDrags，044 StaticEntityTree），
+    /// 整数为 int（超出 int 时为 long），小数为 double；
     /// 可由 JSON 文本转换得到，ToString 给出 JSON 文本。取不存在的键得到 null。
     /// </summary>
     [Serializable]
@@ -93,6 +94,11 @@ namespace CaltaFen.ROL.UI.Model.Types
                         array.Add(FromToken(item));
                     }
                     return array;
+                case JTokenType.Integer:
+                    // an integer is an int where it fits, as the code unboxes it ((int)json["TaskID"], 092 TaskSelectModel.Submit;
+                    // 044 StaticEntityTree, 095 ConditionTree), a long beyond
+                    var integer = ((JValue)token).Value;
+                    return integer is long && (long)integer >= Int32.MinValue && (long)integer <= Int32.MaxValue ? (Object)(int)(long)integer : integer;
                 case JTokenType.Null:
                 case JTokenType.Undefined:
                     return null;
