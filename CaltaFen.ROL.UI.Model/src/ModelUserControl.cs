@@ -347,15 +347,18 @@ namespace CaltaFen.ROL.UI.Model
                     ModelScript.ApplyOthers(Domain, model, Page.Request.Form[ModelScript.ModelsField], true);
                 }
             }
-            // Those no view control shows load first (as this control loads before the controls in it), the others
-            // as their controls stand in the page (069 FormTreeWithSearch's data set listens before the form
-            // beside it sends it the task).
-            var shown = new List<Type>();
-            foreach (var view in Views(this)) shown.Add(String.IsNullOrEmpty(view.ModelType) ? null : Type.GetType(view.ModelType, false));
-            foreach (var model in System.Linq.Enumerable.OrderBy(_models, m => shown.IndexOf(m.GetType())))
+            Domain.Loading(true);
+            try
             {
-                if (!PostBack && _passive.Contains(model.Name)) continue;
-                model.OnLoad(Context);
+                foreach (var model in _models)
+                {
+                    if (!PostBack && _passive.Contains(model.Name)) continue;
+                    model.OnLoad(Context);
+                }
+            }
+            finally
+            {
+                Domain.Loading(false);
             }
         }
 
@@ -398,29 +401,36 @@ namespace CaltaFen.ROL.UI.Model
         }
 
         /// <summary>
-        /// The options a module's Page_Load gives the view control that shows a model (073 CustomNumFilter's DataLinkId,
-        /// CurRegionId; DataInuptImport's DataInputImport_TaskId, CurrentFormCode) are, as the page keeps and sends them,
-        /// its provider's values before its first load: the option of the property's name, or the one the property's
-        /// getter reads ("return this.options['DataInputImport_TaskId'];"), a text read as the property's type as the
-        /// page reads it (a flag "true" or "1"; a text that is no number gives no number).
+        /// The options a module's Page_Load gives the view control that shows a model beside the control's own (069
+        /// FloatRegionSchemeSetting's TaskId and SchemeId; 073 CustomNumFilter's DataLinkId, CurRegionId; DataInuptImport's
+        /// DataInputImport_TaskId, CurrentFormCode) are, as the page keeps and sends them, its provider's values before its
+        /// first load: the option of the property's name, or the one the property's getter reads
+        /// ("return this.options['DataInputImport_TaskId'];"), a text read as the property's type as the page reads it (a
+        /// flag "true" or "1"; a text that is no number gives no number; a script array literal an array).
         /// </summary>
         private void GiveOptions(Common.Model model)
         {
             var provider = model.Provider;
             if (provider == null) return;
+            var own = new HashSet<String>();
+            foreach (var field in typeof(CaltaFen.ROL.UI.Controls.View.WebControl).GetFields())
+                if (field.IsLiteral && field.Name.StartsWith("OPT_")) own.Add((String)field.GetValue(null));
             foreach (var view in Views(this))
             {
                 if (ShownName(view) != model.Name) continue;
                 foreach (var property in provider.GetType().GetProperties())
                 {
                     Object value;
-                    if (property.GetSetMethod() == null || property.GetIndexParameters().Length > 0
-                        || !view.Options.TryGetValue(ModelScript.OptionOf(model, property) ?? property.Name, out value) || value == null) continue;
+                    var option = ModelScript.OptionOf(model, property) ?? property.Name;
+                    if (property.GetSetMethod() == null || property.GetIndexParameters().Length > 0 || own.Contains(option)
+                        || !view.Options.TryGetValue(option, out value) || value == null) continue;
                     if (property.PropertyType == typeof(Boolean) && value is String)
                         value = System.Text.RegularExpressions.Regex.IsMatch((String)value, "^(true|1)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     try
                     {
-                        property.SetValue(provider, Newtonsoft.Json.Linq.JToken.FromObject(value).ToObject(property.PropertyType), null);
+                        var token = property.PropertyType.IsArray && value is String && ((String)value).TrimStart().StartsWith("[")
+                            ? Newtonsoft.Json.Linq.JToken.Parse((String)value) : Newtonsoft.Json.Linq.JToken.FromObject(value);
+                        property.SetValue(provider, token.ToObject(property.PropertyType), null);
                     }
                     catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException
                         || ex is Newtonsoft.Json.JsonException)
