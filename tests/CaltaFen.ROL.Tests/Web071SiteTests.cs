@@ -346,7 +346,7 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", studio);
             Page(chart, studio);
-            foreach (string model in new[] { "Global", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
+            foreach (string model in new[] { "Global", "Toolbar", "EntitySelector", "FormSelector", "InformationViewer" })
                 Assert.Contains("$.m.define(\"" + model + "\"", html);
             Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
 
@@ -354,6 +354,22 @@ namespace CaltaFen.ROL.Tests
             // controller (097's services) finds no workflow for the task, and the plug-ins then ask
             // for report data access, which the licence check refuses.
             AssertRefused("Modules/DataInput/DataInput/DataInput_UserControl.axd?TaskId=900&Period=2026Y&EntityKey=U1", SignIn());
+        }
+
+        /// <summary>
+        /// The studio's form selector hides the forms whose active condition the chosen unit fails
+        /// (InitFormHidden): it asks the entity selector (by its name, EntitySelector) for the unit and
+        /// the studio's services for the task, and the unit's values need report data access, which
+        /// the licence check refuses.
+        /// </summary>
+        [Fact]
+        public void DataInputStudio_FormSelectorAsksTheEntitySelectorForTheUnit_TheHiddenFormsAreRefused()
+        {
+            var cookies = SignIn();
+            const string studio = "Modules/DataInput/DataInput/DataInput_UserControl.axd";
+            Page(studio, cookies);
+            AssertCommandRefused(cookies, studio, "FormSelector", "InitFormHidden", "{}", models:
+                "{\"Global\":{\"WorkingTaskId\":900,\"WorkPeriod\":\"2026Y\"},\"EntitySelector\":{\"TaskId\":900,\"EntityKeys\":\"DW=\\\"U1\\\"\"}}");
         }
 
         /// <summary>
@@ -605,10 +621,11 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
-        private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal)
+        private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal, string models = null)
         {
             string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)
-                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider);
+                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider)
+                + (models == null ? "" : "&__MODELS=" + Uri.EscapeDataString(models));
             using (HttpWebResponse response = Send(page, cookies, form))
             {
                 string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
