@@ -306,6 +306,9 @@ namespace CaltaFen.ROL.UI.Model
             if (!String.IsNullOrEmpty(shared)) KeepState(Domain, shared);
             var modelName = Setting("ModelName");
             var modelType = Setting("ModelType");
+            // A view control that Page_Load names anew (069 FormTreeWithSearch's prefixed ModelNames) names its model so.
+            var named = new Dictionary<Type, String>();
+            ShownModels(this, named);
             // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
             // asked before it loads") has its first load when the page asks for it (__LOAD), with the values
             // its getters read from the page; the page's GET does not load it.
@@ -313,6 +316,8 @@ namespace CaltaFen.ROL.UI.Model
             var loading = PostBack && Page.Request.Form[ModelScript.LoadField] != null ? Page.Request.Form[ModelScript.ModelField] : null;
             foreach (var model in _models)
             {
+                String shownName;
+                if (named.TryGetValue(model.GetType(), out shownName)) model.Name = shownName;
                 if (!String.IsNullOrEmpty(modelName) && modelType != null
                     && (modelType == model.GetType().FullName || modelType.StartsWith(model.GetType().FullName + ",")))
                 {
@@ -320,16 +325,25 @@ namespace CaltaFen.ROL.UI.Model
                 }
                 model.IsPostBack = PostBack && model.Name != loading;
                 if (!model.IsPostBack) GiveSettings(model);
+                if (!model.IsPostBack) GiveOptions(model);
                 if (model.Name == loading)
                 {
                     ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
                     ModelScript.ApplyOthers(Domain, model, Page.Request.Form[ModelScript.ModelsField], true);
                 }
             }
-            foreach (var model in _models)
+            Domain.Loading(true);
+            try
             {
-                if (!PostBack && _passive.Contains(model.Name)) continue;
-                model.OnLoad(Context);
+                foreach (var model in _models)
+                {
+                    if (!PostBack && _passive.Contains(model.Name)) continue;
+                    model.OnLoad(Context);
+                }
+            }
+            finally
+            {
+                Domain.Loading(false);
             }
         }
 
@@ -368,6 +382,23 @@ namespace CaltaFen.ROL.UI.Model
                     && !settings.Contains(property.Name)
                     && property.GetValue(provider, null) == null && ModelScript.FromPage(model, property))
                     property.SetValue(provider, Array.CreateInstance(property.PropertyType.GetElementType(), 0), null);
+            }
+        }
+
+        /// <summary>
+        /// The values the page's view control gives its model's client in its options beside its own
+        /// (069 FloatRegionSchemeSetting's TaskId and SchemeId), which the model reads on its first load.
+        /// </summary>
+        private void GiveOptions(Common.Model model)
+        {
+            var own = new HashSet<String>();
+            foreach (var field in typeof(CaltaFen.ROL.UI.Controls.View.WebControl).GetFields())
+                if (field.IsLiteral && field.Name.StartsWith("OPT_")) own.Add((String)field.GetValue(null));
+            foreach (var view in Views(this))
+            {
+                if (ShownName(view) != model.Name || model.Provider == null) continue;
+                foreach (var option in view.Options)
+                    if (!own.Contains(option.Key) && option.Value != null) Give(model.Provider, option.Key, option.Value.GetType(), option.Value);
             }
         }
 
