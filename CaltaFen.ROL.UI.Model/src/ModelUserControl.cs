@@ -324,7 +324,7 @@ namespace CaltaFen.ROL.UI.Model
             var unshown = _models.FindAll(m => !named.ContainsKey(m.GetType()));
             foreach (var view in Views(this))
             {
-                var option = System.Text.RegularExpressions.Regex.Match(view.Attributes["opt"] ?? "", @"ModelName:'([^']+)'");
+                var option = System.Text.RegularExpressions.Regex.Match(view.Attributes["opt"] ?? "", @"ModelName\s*:\s*'([^']+)'");
                 if (String.IsNullOrEmpty(view.ModelType) && option.Success && unshown.Count == 1) named[unshown[0].GetType()] = option.Groups[1].Value;
             }
             // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
