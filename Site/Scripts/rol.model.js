@@ -86,14 +86,15 @@
             });
         },
 
-        /* A passive model's first load (PassiveLoadData), asked for by the page with its getters' values (__LOAD). */
+        /* A passive model's first load (PassiveLoadData), asked for by the page with its getters' values (__LOAD)
+           and the page's other models' (__MODELS), written before the load. */
         load: function () {
             var self = this;
             return $.ajax({
                 url: window.location.href,
                 type: 'POST',
                 dataType: 'json',
-                data: { __MODEL: this.name, __LOAD: '1', __PROVIDER: JSON.stringify(this.values()) }
+                data: { __MODEL: this.name, __LOAD: '1', __PROVIDER: JSON.stringify(this.values()), __MODELS: JSON.stringify(others(this)) }
             }).done(function (answer) {
                 $.m.answer(answer);
             }).fail(function (xhr) {
@@ -850,4 +851,74 @@
         onGetStartDateTime: function () { return this.value('StartDateTime'); },
         onGetEndDateTime: function () { return this.value('EndDateTime'); }
     });
+})(jQuery);
+
+// issue 29 (ROQuery panels): the panel container (090 WebPanelContainerControl, entry IWebPanelContainerModel), as
+// 095's QueryWorkspace fills it: the panels the server defines (AddPanelDefines, UpdatePanelDefines, DeletePanelsName
+// by Name) are shown in the container's element, each its page (Url) in a frame, and kept for the getter
+// AllPanelsDefine. A panel's page sends its container's values with its models' loads and commands, so that the
+// block's first load finds its panel.
+(function ($) {
+    var entry = 'CaltaFen.ROL.UI.Controls.IWebPanelContainerModel';
+
+    /* A panel's box: its title (unless IsTitleVisible is false), its page in a frame; the whole container when IsFullScreen. */
+    function show(model, define) {
+        var element = $(model.elements[0]).css({ position: 'relative' });
+        var box = $('<div class="ui-panel"><div class="ui-panel-title"></div><iframe frameborder="0"></iframe></div>').attr('name', define.Name).data('define', define);
+        box.children('.ui-panel-title').text(define.Title || (define.Tag && define.Tag.BlockName) || '').toggle(define.IsTitleVisible !== false);
+        var height = define.IsFullScreen ? Math.max(define.Height, $(window).height() - element.offset().top - 10) : define.Height;
+        box.css(define.IsFullScreen ? { width: '100%' } : { position: 'absolute', left: define.Left, top: define.Top, width: define.Width });
+        element.css('min-height', Math.max(parseInt(element.css('min-height'), 10) || 0, define.IsFullScreen ? height : define.Top + define.Height));
+        box.children('iframe').attr('data-container', model.name).css({ width: '100%', height: height, border: 0 }).attr('src', define.Url);
+        return box;
+    }
+
+    function panel(model, name) {
+        return $(model.elements).children('.ui-panel').filter(function () { return $(this).attr('name') === name; });
+    }
+
+    /* The server's panels, added or updated: a panel of that name shows its new definition anew (one unchanged stays). */
+    function put(model, defines) {
+        $.each(defines || [], function (i, define) {
+            var box = panel(model, define.Name);
+            if (box.length && JSON.stringify(box.data('define')) === JSON.stringify(define)) return;
+            var shown = show(model, define);
+            if (box.length) box.replaceWith(shown); else shown.appendTo(model.elements[0]);
+        });
+    }
+
+    function join(model) {
+        if (model.panels) return;
+        model.panels = true;
+        model.setters.AddPanelDefines = function (defines) { put(this, defines); };
+        model.setters.UpdatePanelDefines = function (defines) { put(this, defines); };
+        model.setters.DeletePanelsName = function (names) {
+            var self = this;
+            $.each(names || [], function (i, name) { panel(self, name).remove(); });
+        };
+        /* The panels the page shows, as the server defined them. */
+        model.getters.AllPanelsDefine = function () {
+            return $.map($(this.elements).children('.ui-panel'), function (box) { return $(box).data('define'); });
+        };
+    }
+
+    /* The page's panel containers join before the runtime gives its models their first values. */
+    var attach = $.m.attach;
+    $.m.attach = function (root) {
+        $(root || document).find('[entry="' + entry + '"]').addBack('[entry="' + entry + '"]').each(function () {
+            var opt = {};
+            try { opt = (new Function('return ' + ($(this).attr('opt') || '{}') + ';'))(); } catch (e) { /* the runtime reports it */ }
+            join($.m((opt.options || {}).ModelName || this.id));
+        });
+        return attach.apply(this, arguments);
+    };
+
+    /* A panel's page: its container's model (in the page that shows the panel) goes with this page's models' requests. */
+    try {
+        var frame = window.frameElement, name = frame && frame.getAttribute('data-container');
+        if (name && window.parent.jQuery && window.parent.jQuery.m) {
+            var container = window.parent.jQuery.m(name);
+            $.m(name).values = function () { return container.values(); };
+        }
+    } catch (e) { /* another origin */ }
 })(jQuery);

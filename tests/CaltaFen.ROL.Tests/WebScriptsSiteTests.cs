@@ -231,6 +231,27 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        /// <summary>
+        /// 069 ROQuery posted by its caller (QueryParam: admin, task 900, a row of field 9013): its panel container
+        /// (Workspace) shows the panel the server's workspace defines (the grid block's page), whose first load
+        /// goes with the panels the page keeps (AllPanelsDefine) and is answered with the block's query: the licence refusal.
+        /// </summary>
+        [Fact]
+        public void DrillThrough_TheWorkspaceShowsItsPanelWithTheQuerysAnswer()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Evaluate("var form = $('<form method=\"post\" action=\"Modules/Query/PostQuery/ROQuery_UserControl.axd\"></form>');"
+                    + "$('<input type=\"hidden\" name=\"QueryParam\"/>').val(JSON.stringify({ username: 'admin', modalId: 0, taskId: 900,"
+                    + " row: [{ type: 'zb', linkId: 0, items: [{ 9013: '单位名称' }] }] })).appendTo(form); form.appendTo(document.body).submit(); ''");
+                const string panel = "$.m('Workspace').entry.children('.ui-panel[name=\"1000\"]').children('iframe')";
+                Assert.Equal("/Modules/Query/QueryPanel/Blocks/GridBlock.ascx?BlockId=1000&Domains=['Client']",
+                    browser.WaitFor("window.jQuery && $.m && location.href.indexOf('ROQuery') > 0 ? " + panel + ".attr('src') : ''"));
+                Assert.Equal("找不到授权信息，实例初始化失败", browser.WaitFor(InFrameValue("$('.ui-alert-message').text()", panel + "[0].contentWindow")));
+                Assert.Equal("1000", browser.Evaluate(InFrameValue("String($.m('Block_1000').provider.BlockId)", panel + "[0].contentWindow")));
+            }
+        }
+
         private static void Open(PortalSiteTests.Chromium browser)
         {
             browser.Evaluate("$.ui.window.open({Name:'UploadOption', Title:'上报选项', Url:'" + UploadOption + "', Width:400, Height:300}); ''");
@@ -242,10 +263,10 @@ namespace CaltaFen.ROL.Tests
             browser.Evaluate(Frame + ".eval(\"" + script.Replace("\"", "\\\"") + "\"); ''");
         }
 
-        /// <summary>An expression evaluated in the window's page ('' until its runtime is there).</summary>
-        private static string InFrameValue(string expression)
+        /// <summary>An expression evaluated in the window's page (or another frame's; '' until its runtime is there).</summary>
+        private static string InFrameValue(string expression, string frame = Frame)
         {
-            return "(function(){try{var w=" + Frame + "; return w.jQuery && w.jQuery.m ? w.eval(\"" + expression.Replace("\"", "\\\"")
+            return "(function(){try{var w=" + frame + "; return w.jQuery && w.jQuery.m ? w.eval(\"" + expression.Replace("\"", "\\\"")
                 + "\") : '';}catch(e){return '';}})()";
         }
 
