@@ -160,7 +160,7 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("数据", loaded.Body);
             Assert.Equal("报表.xls", loaded.Info["Name"]);
             var files = Assert.IsType<System.Collections.ArrayList>(loaded.Info["Files"]);
-            Assert.Equal(7L, ((JsonObject)files[1])["Size"]);
+            Assert.Equal(7, ((JsonObject)files[1])["Size"]);
             Assert.Null(loaded.Info["Missing"]);
         }
 
