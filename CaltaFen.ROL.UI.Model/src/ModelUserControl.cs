@@ -224,7 +224,16 @@ namespace CaltaFen.ROL.UI.Model
                     }
                 }
             }
-            model.Command();
+            // A model whose own Command hides the runtime's instead of overriding it (092 TaskSelectModelBase's
+            // virtual Command, 060 FieldTableItemTab's and 098 FormTraceModel's ICommand.Command) takes the command there.
+            try
+            {
+                type.GetMethod("Command", Type.EmptyTypes).Invoke(model, null);
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+            }
         }
 
         /// <summary>在页面上定义本控件的模型，并（每个域一次）执行域的脚本。</summary>
@@ -298,6 +307,7 @@ namespace CaltaFen.ROL.UI.Model
         /// <summary>控件加载（Page_Load）后调用模型的 OnLoad。</summary>
         protected override void OnLoad(EventArgs e)
         {
+            var before = new List<ModelUserControl>(Nested(this));
             base.OnLoad(e);
             // A module's Page_Load names the model of its ModelType (069 FieldMapping, MappingTable).
             // A window opened on another's domain (069 FormulaBuildCtrl's ShareDomain, also handed to its
@@ -306,13 +316,32 @@ namespace CaltaFen.ROL.UI.Model
             if (!String.IsNullOrEmpty(shared)) KeepState(Domain, shared);
             var modelName = Setting("ModelName");
             var modelType = Setting("ModelType");
+            // A view control that Page_Load names anew (069 FormTreeWithSearch's prefixed ModelNames) names its model so.
+            var named = new Dictionary<Type, String>();
+            ShownModels(this, named);
+            // A view control of no model type whose client options name a model (075 EntityTree's container,
+            // <ModelNameBase>Model, as 092 VersionEntityTree asks for it) names the one model no view control shows.
+            var unshown = _models.FindAll(m => !named.ContainsKey(m.GetType()));
+            foreach (var view in Views(this))
+            {
+                var option = System.Text.RegularExpressions.Regex.Match(view.Attributes["opt"] ?? "", @"ModelName\s*:\s*'([^']+)'");
+                if (String.IsNullOrEmpty(view.ModelType) && option.Success && unshown.Count == 1) named[unshown[0].GetType()] = option.Groups[1].Value;
+            }
             // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
             // asked before it loads") has its first load when the page asks for it (__LOAD), with the values
             // its getters read from the page; the page's GET does not load it.
             PassiveModels(this, _passive);
             var loading = PostBack && Page.Request.Form[ModelScript.LoadField] != null ? Page.Request.Form[ModelScript.ModelField] : null;
+            // A page's element that names its model in its options, with no view control of the runtime (077 TaskPeriod's
+            // MainEntryDiv: "{options:{ModelName:'TaskSelectClient',...}}"), names the first model of this control that
+            // calls itself so (092 TaskSelectModelBase.ModelName, the name it looks its own provider up by).
+            var elementNames = new HashSet<String>();
+            ElementModelNames(this, elementNames);
             foreach (var model in _models)
             {
+                String shownName;
+                if (named.TryGetValue(model.GetType(), out shownName)) model.Name = shownName;
+                else if (elementNames.Remove(OwnName(model) ?? "")) model.Name = OwnName(model);
                 if (!String.IsNullOrEmpty(modelName) && modelType != null
                     && (modelType == model.GetType().FullName || modelType.StartsWith(model.GetType().FullName + ",")))
                 {
@@ -320,16 +349,50 @@ namespace CaltaFen.ROL.UI.Model
                 }
                 model.IsPostBack = PostBack && model.Name != loading;
                 if (!model.IsPostBack) GiveSettings(model);
+                if (!model.IsPostBack) GiveOptions(model);
                 if (model.Name == loading)
                 {
                     ModelScript.Apply(model, null, null, Page.Request.Form[ModelScript.ProviderField]);
                     ModelScript.ApplyOthers(Domain, model, Page.Request.Form[ModelScript.ModelsField], true);
                 }
             }
-            foreach (var model in _models)
+            Domain.Loading(true);
+            // The model controls that Page_Load added (069 EnumDataManage's 075 VersionEntityTree, its EntityTree) load
+            // after this one and name their models then: this control's models, which may ask for them by those
+            // names, load once those have.
+            var added = new List<ModelUserControl>(Nested(this)).FindAll(c => !before.Contains(c));
+            if (added.Count == 0) LoadModels();
+            foreach (var control in added)
+                control._loaded += () => { added.Remove(control); if (added.Count == 0) LoadModels(); };
+        }
+
+        /// <summary>Raised when the control's models have loaded.</summary>
+        private event Action _loaded;
+
+        private void LoadModels()
+        {
+            try
             {
-                if (!PostBack && _passive.Contains(model.Name)) continue;
-                model.OnLoad(Context);
+                foreach (var model in _models)
+                {
+                    if (!PostBack && _passive.Contains(model.Name)) continue;
+                    model.OnLoad(Context);
+                }
+            }
+            finally
+            {
+                Domain.Loading(false);
+            }
+            if (_loaded != null) _loaded();
+        }
+
+        /// <summary>The model controls in the control (not those inside another model control).</summary>
+        private static IEnumerable<ModelUserControl> Nested(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is ModelUserControl) yield return (ModelUserControl)child;
+                else foreach (var inner in Nested(child)) yield return inner;
             }
         }
 
@@ -369,6 +432,68 @@ namespace CaltaFen.ROL.UI.Model
                     && property.GetValue(provider, null) == null && ModelScript.FromPage(model, property))
                     property.SetValue(provider, Array.CreateInstance(property.PropertyType.GetElementType(), 0), null);
             }
+        }
+
+        /// <summary>
+        /// The options a module's Page_Load gives the view control that shows a model beside the control's own (069
+        /// FloatRegionSchemeSetting's TaskId and SchemeId; 073 CustomNumFilter's DataLinkId, CurRegionId; DataInuptImport's
+        /// DataInputImport_TaskId, CurrentFormCode) are, as the page keeps and sends them, its provider's values before its
+        /// first load: the option of the property's name, or the one the property's getter reads
+        /// ("return this.options['DataInputImport_TaskId'];"), a text read as the property's type as the page reads it (a
+        /// flag "true" or "1"; a text that is no number gives no number; a script array literal an array).
+        /// </summary>
+        private void GiveOptions(Common.Model model)
+        {
+            var provider = model.Provider;
+            if (provider == null) return;
+            var own = new HashSet<String>();
+            foreach (var field in typeof(CaltaFen.ROL.UI.Controls.View.WebControl).GetFields())
+                if (field.IsLiteral && field.Name.StartsWith("OPT_")) own.Add((String)field.GetValue(null));
+            foreach (var view in Views(this))
+            {
+                if (ShownName(view) != model.Name) continue;
+                foreach (var property in provider.GetType().GetProperties())
+                {
+                    Object value;
+                    var option = ModelScript.OptionOf(model, property) ?? property.Name;
+                    if (property.GetSetMethod() == null || property.GetIndexParameters().Length > 0 || own.Contains(option)
+                        || !view.Options.TryGetValue(option, out value) || value == null) continue;
+                    if (property.PropertyType == typeof(Boolean) && value is String)
+                        value = System.Text.RegularExpressions.Regex.IsMatch((String)value, "^(true|1)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    try
+                    {
+                        var token = property.PropertyType.IsArray && value is String && ((String)value).TrimStart().StartsWith("[")
+                            ? Newtonsoft.Json.Linq.JToken.Parse((String)value) : Newtonsoft.Json.Linq.JToken.FromObject(value);
+                        property.SetValue(provider, token.ToObject(property.PropertyType), null);
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException
+                        || ex is Newtonsoft.Json.JsonException)
+                    {
+                        // an option that is no value of the property's type (a text for a number) gives the property nothing
+                    }
+                }
+            }
+        }
+
+        /// <summary>The model names that the options of the page's elements (the opt attribute a module writes) give.</summary>
+        private static void ElementModelNames(Control parent, HashSet<String> names)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is ModelUserControl) continue;
+                var element = child as System.Web.UI.HtmlControls.HtmlControl;
+                var name = element == null ? null : System.Text.RegularExpressions.Regex.Match(element.Attributes["opt"] ?? "", @"ModelName\s*:\s*'([^']+)'");
+                if (name != null && name.Success) names.Add(name.Groups[1].Value);
+                ElementModelNames(child, names);
+            }
+        }
+
+        /// <summary>The name a model calls itself by (its ModelName, as 092 TaskSelectModelBase's); null when it has none.</summary>
+        private static String OwnName(Common.Model model)
+        {
+            var property = model.GetType().GetProperty("ModelName", System.Reflection.BindingFlags.Instance
+                | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            return property != null && property.PropertyType == typeof(String) ? (String)property.GetValue(model, null) : null;
         }
 
         /// <summary>域的状态数据随会话中域号为 id 的域保存：同一会话中以这个域号打开的窗口看到它。</summary>

@@ -177,15 +177,19 @@ namespace CaltaFen.ROL.Tests
             AssertRefused("Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/FileupLoad_UserControl.axd", cookies);
         }
 
-        /// <summary>The entity tree: its tree, data sets and filter list are defined on the page for the selection.</summary>
+        /// <summary>
+        /// The entity tree: its tree, data sets and filter list are defined on the page for the selection, under
+        /// the names its Page_Load gives their controls (ModelNameBase + "Tree", "DS", "List", and its container's
+        /// options "Model"; none given here).
+        /// </summary>
         [Fact]
         public void EntityTree_OpensWithItsTreeAndDataSets()
         {
             string html = Page("Modules/Entity/EntityTree/EntityTree_UserControl.axd?Domains=['EntitySelect']", SignIn());
-            Assert.Contains("$.m.define(\"EntityTreeModel\",{provider:{\"EntityGroupId\":0", html);
-            Assert.Contains("$.m.define(\"EntityTree_Entitys_WebTreeControl\"", html);
-            Assert.Contains("$.m.define(\"EntityTree_EntitysDS\"", html);
-            Assert.Contains("$.m.define(\"EntityTree_EntityFilter_WebListControl\"", html);
+            Assert.Contains("$.m.define(\"Model\",{provider:{\"EntityGroupId\":0", html);
+            Assert.Contains("$.m.define(\"Tree\"", html);
+            Assert.Contains("$.m.define(\"DS\"", html);
+            Assert.Contains("$.m.define(\"List\"", html);
         }
 
         /// <summary>
@@ -346,7 +350,7 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", studio);
             Page(chart, studio);
-            foreach (string model in new[] { "Global", "ToolbarBase", "EntitySelectorBase", "FormSelectorBase", "InformationViewerBase" })
+            foreach (string model in new[] { "Global", "Toolbar", "EntitySelector", "FormSelector", "InformationViewer" })
                 Assert.Contains("$.m.define(\"" + model + "\"", html);
             Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
 
@@ -354,6 +358,22 @@ namespace CaltaFen.ROL.Tests
             // controller (097's services) finds no workflow for the task, and the plug-ins then ask
             // for report data access, which the licence check refuses.
             AssertRefused("Modules/DataInput/DataInput/DataInput_UserControl.axd?TaskId=900&Period=2026Y&EntityKey=U1", SignIn());
+        }
+
+        /// <summary>
+        /// The studio's form selector hides the forms whose active condition the chosen unit fails
+        /// (InitFormHidden): it asks the entity selector (by its name, EntitySelector) for the unit and
+        /// the studio's services for the task, and the unit's values need report data access, which
+        /// the licence check refuses.
+        /// </summary>
+        [Fact]
+        public void DataInputStudio_FormSelectorAsksTheEntitySelectorForTheUnit_TheHiddenFormsAreRefused()
+        {
+            var cookies = SignIn();
+            const string studio = "Modules/DataInput/DataInput/DataInput_UserControl.axd";
+            Page(studio, cookies);
+            AssertCommandRefused(cookies, studio, "FormSelector", "InitFormHidden", "{}", models:
+                "{\"Global\":{\"WorkingTaskId\":900,\"WorkPeriod\":\"2026Y\"},\"EntitySelector\":{\"TaskId\":900,\"EntityKeys\":\"DW=\\\"U1\\\"\"}}");
         }
 
         /// <summary>
@@ -570,6 +590,33 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The studio's Excel import window (073 DataInuptImport) opens with the task and form code of its address: its
+        /// Page_Load puts them into its form control's options, which its provider's getters read
+        /// (DataInputImport_TaskId for DataInputImportTaskId), and its first load looks the form up in the task (task 900
+        /// holds no form F1).
+        /// </summary>
+        [Fact]
+        public void StudioImportWindow_OpensWithItsTaskAndFormCode()
+        {
+            string html = Page("Modules/DataInput/UI.DataInput.Plugin/Import/DataInuptImport_UserControl.axd?Domains=%5B%27DataInput%27%5D&TaskId=900&Period=2026Y&DefaultEntity=U1&CurrentFormCode=F1", SignIn());
+            Assert.Contains("$.m.define(\"DataInputImport\",{provider:{\"AlertMessage\":\"未找到表单！\",\"FolderName\":null,\"DataInputImportTaskId\":\"900\"", html);
+        }
+
+        /// <summary>
+        /// The multi-stage task period's task selector (077 TaskPeriod: 092 TaskSelectModel, which its page's options and the
+        /// code call TaskSelectClient): the page's choice (TaskSelected, the selection as onGetAllSelectInfo gives it, its task
+        /// id a JSON number) reaches the selector's own Command, which takes the task and shows it in the status bar.
+        /// </summary>
+        [Fact]
+        public void TaskPeriod_TheSelectorsChoiceReachesItsCommand()
+        {
+            JObject answer = Command(SignIn(), "Modules/MultiStageDeploy/TaskPeriod_UserControl.axd", "TaskSelectClient", "TaskSelected", null,
+                "{\"AllSelectInfo\":\"{\\\"TaskID\\\":900,\\\"TaskTitle\\\":\\\"月报\\\",\\\"DataAreaID\\\":\\\"\\\"}\",\"HasPeriodTable\":false}");
+            Assert.Equal("900", (string)answer["models"]["TaskSelectClient"]["TaskId"]);
+            Assert.Equal("$.ui.status.refresh(null,[\"900&月报&&&\"]);", (string)answer["script"]);
+        }
+
+        /// <summary>
         /// The scheme-to-group window (077 SchemeToGroup) opens from the synchronization manager's 管理方案 with the group
         /// chosen in the manager's group tree (the node as the page sends it; a single server makes no group: its 066 group
         /// manager refuses): the manager puts the group in its domain and opens the window, whose first load asks for the
@@ -605,10 +652,11 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
-        private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal)
+        private void AssertCommandRefused(CookieContainer cookies, string page, string model, string command, string provider, string args = null, string refusal = Refusal, string models = null)
         {
             string form = "__MODEL=" + Uri.EscapeDataString(model) + "&__COMMAND=" + Uri.EscapeDataString(command)
-                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider);
+                + "&__ARGS=" + Uri.EscapeDataString(args ?? "") + "&__PROVIDER=" + Uri.EscapeDataString(provider)
+                + (models == null ? "" : "&__MODELS=" + Uri.EscapeDataString(models));
             using (HttpWebResponse response = Send(page, cookies, form))
             {
                 string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
