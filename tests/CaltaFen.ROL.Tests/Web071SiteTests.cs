@@ -155,8 +155,8 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// Importing a text file: the entry page opens the import window, whose file import needs the
-        /// report data access and answers with the licence check's refusal.
+        /// Importing a text file, and external data: each entry page opens its import window, whose import needs
+        /// the report data access and answers with the licence check's refusal.
         /// </summary>
         [Fact]
         public void TextFileImport_EntryOpensTheImportWindow_TheImportIsRefusedByTheLicenceCheck()
@@ -165,6 +165,9 @@ namespace CaltaFen.ROL.Tests
             string entry = Page("Modules/DataExchange/DataImportExport/TxtFileImport/EntryPage_UserControl.axd", cookies);
             Assert.Contains("$.ui.window.open({\"Name\":\"FileImportWin\",\"Title\":\"导入文本数据\",\"Url\":\"/Modules/DataExchange/DataImportExport/TxtFileImport/FileImport.ascx", entry);
             AssertRefused("Modules/DataExchange/DataImportExport/TxtFileImport/FileImport_UserControl.axd", cookies);
+            entry = Page("Modules/DataExchange/DataImportExport/DataImportExport/EntryPage_UserControl.axd", cookies);
+            Assert.Contains("\"Name\":\"DataImportWin\",\"Title\":\"外部数据导入\",\"Url\":\"/Modules/DataExchange/DataImportExport/DataImportExport/DataImport.ascx", entry);
+            AssertRefused("Modules/DataExchange/DataImportExport/DataImportExport/DataImport_UserControl.axd", cookies);
         }
 
         /// <summary>An Excel import: the import page opens with its model; the upload window is behind the licence check.</summary>
