@@ -1279,7 +1279,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin.CS
                 wd.Buttons = "close";
                 wd.Modal = true;
                 wd.Url = string.Format(
-                    "~/Modules/DataInputr/UI.DataInput.Plugin/GoPage/DataInuptGoPage.ascx?RegionId={0}&Domains=['DataInput']&TaskId={1}",
+                    "~/Modules/DataInput/UI.DataInput.Plugin/GoPage/DataInuptGoPage.ascx?RegionId={0}&Domains=['DataInput']&TaskId={1}",
                         CurrentRegionTableField.ToString(), ((IPluggableFormStudio)studio).Services.WorkingTask.ID);
                 ((IPluggableFormStudio)studio).Services.OpenWindow(wd);
 
