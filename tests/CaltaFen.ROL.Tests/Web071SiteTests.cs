@@ -353,7 +353,7 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             string html = Page("Modules/DataInput/DataInput/DataInput_UserControl.axd", studio);
             Page(chart, studio);
-            foreach (string model in new[] { "Global", "Toolbar", "EntitySelector", "FormSelector", "InformationViewer" })
+            foreach (string model in new[] { "Global", "Toolbar", "EntitySelector", "FormSelector", "InformationViewer", "FormEditor" })
                 Assert.Contains("$.m.define(\"" + model + "\"", html);
             Assert.Contains("\"UserData\":{\"OpenCheckFloatFilterData\":false,\"Profile_FormShowFormat\":{\"FormFontSize\":\"14px\"}}", html);
 

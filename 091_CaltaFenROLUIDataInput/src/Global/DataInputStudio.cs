@@ -1,5 +1,6 @@
 using System;
 using CaltaFen.ROL.UI.DataInput.EntitySelector;
+using CaltaFen.ROL.UI.DataInput.FormEditor;
 using CaltaFen.ROL.UI.DataInput.FormSelector;
 using CaltaFen.ROL.UI.DataInput.InformationViewer;
 using CaltaFen.ROL.UI.DataInput.Toolbar;
@@ -15,7 +16,7 @@ namespace CaltaFen.ROL.UI.DataInput.Global
     /// 工作室初始化并接入登记给 IPluggableFormStudio 的插件，插件的工具项及其处理方法因而在每次
     /// 请求中都在，工具项的单击（工具条模型的命令）到达其处理方法。
     /// </summary>
-    [UsingModels(typeof(GlobalBase), typeof(ToolbarBase), typeof(EntitySelectorBase), typeof(FormSelectorBase), typeof(InformationViewerBase))]
+    [UsingModels(typeof(GlobalBase), typeof(ToolbarBase), typeof(EntitySelectorBase), typeof(FormSelectorBase), typeof(InformationViewerBase), typeof(GridFormEditorBase))]
     public class DataInputStudio : global::Portal.API.Module
     {
         public const string ParamName_EntityKey = "EntityKey";

@@ -5,3 +5,4 @@
 <rol:WebFormControl ID="EntitySelector" runat="server" ModelType="CaltaFen.ROL.UI.DataInput.EntitySelector.EntitySelectorBase, CaltaFen.ROL" />
 <rol:WebFormControl ID="FormSelector" runat="server" ModelType="CaltaFen.ROL.UI.DataInput.FormSelector.FormSelectorBase, CaltaFen.ROL" />
 <rol:WebFormControl ID="InformationViewer" runat="server" ModelType="CaltaFen.ROL.UI.DataInput.InformationViewer.InformationViewerBase, CaltaFen.ROL" />
+<rol:GridControl ID="FormEditor" runat="server" ModelType="CaltaFen.ROL.UI.DataInput.FormEditor.GridFormEditorBase, CaltaFen.ROL" />
