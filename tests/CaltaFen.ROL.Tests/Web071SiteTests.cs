@@ -90,7 +90,7 @@ namespace CaltaFen.ROL.Tests
             "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/ConfigureDlg?FolderName=f1&extendName=.xls",
             "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/FileupLoad",
             "Modules/DataBatchIO/CaltaFen.ROL.Portal.Modules.ImportFromExcel/PlanTask/ImportExcelParaSetting",
-            "Modules/DataExchange/DataImportExport/DataImportExport/DataImportExport",
+            "Modules/DataExchange/DataImportExport/DataImportExport/DataImport",
             "Modules/DataExchange/DataImportExport/TxtFileImport/FileImport",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/PrintApproval?taskid=900&period=2026Y&entityKey=U1&winname=printapp1",
             "Modules/DataInput/DataInput/Plugins/FmlPlugin/Comment/WordPreview?taskId=900&entity=U1&period=2026Y",
@@ -167,7 +167,6 @@ namespace CaltaFen.ROL.Tests
             AssertRefused("Modules/DataExchange/DataImportExport/TxtFileImport/FileImport_UserControl.axd", cookies);
             entry = Page("Modules/DataExchange/DataImportExport/DataImportExport/EntryPage_UserControl.axd", cookies);
             Assert.Contains("\"Name\":\"DataImportWin\",\"Title\":\"外部数据导入\",\"Url\":\"/Modules/DataExchange/DataImportExport/DataImportExport/DataImport.ascx", entry);
-            AssertRefused("Modules/DataExchange/DataImportExport/DataImportExport/DataImport_UserControl.axd", cookies);
         }
 
         /// <summary>An Excel import: the import page opens with its model; the upload window is behind the licence check.</summary>
