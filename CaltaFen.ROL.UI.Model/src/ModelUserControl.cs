@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web.UI;
 using CaltaFen.ROL.UI.Model.Common;
 
@@ -324,8 +325,8 @@ namespace CaltaFen.ROL.UI.Model
             var unshown = _models.FindAll(m => !named.ContainsKey(m.GetType()));
             foreach (var view in Views(this))
             {
-                var option = System.Text.RegularExpressions.Regex.Match(view.Attributes["opt"] ?? "", @"ModelName\s*:\s*'([^']+)'");
-                if (String.IsNullOrEmpty(view.ModelType) && option.Success && unshown.Count == 1) named[unshown[0].GetType()] = option.Groups[1].Value;
+                var option = OptModelName(view.Attributes["opt"]);
+                if (String.IsNullOrEmpty(view.ModelType) && option != null && unshown.Count == 1) named[unshown[0].GetType()] = option;
             }
             // A model whose view control loads it passively (090 WebControl.PassiveLoadData: it "waits to be
             // asked before it loads") has its first load when the page asks for it (__LOAD), with the values
@@ -434,6 +435,11 @@ namespace CaltaFen.ROL.UI.Model
             }
         }
 
+        /// <summary>The view control's own options (090 WebControl's OPT_ names: ModelName, Domains, ...), which are no provider's values.</summary>
+        private static readonly HashSet<String> OwnOptions = new HashSet<String>(
+            typeof(CaltaFen.ROL.UI.Controls.View.WebControl).GetFields()
+                .Where(field => field.IsLiteral && field.Name.StartsWith("OPT_")).Select(field => (String)field.GetValue(null)));
+
         /// <summary>
         /// The options a module's Page_Load gives the view control that shows a model beside the control's own (069
         /// FloatRegionSchemeSetting's TaskId and SchemeId; 073 CustomNumFilter's DataLinkId, CurRegionId; DataInuptImport's
@@ -446,9 +452,6 @@ namespace CaltaFen.ROL.UI.Model
         {
             var provider = model.Provider;
             if (provider == null) return;
-            var own = new HashSet<String>();
-            foreach (var field in typeof(CaltaFen.ROL.UI.Controls.View.WebControl).GetFields())
-                if (field.IsLiteral && field.Name.StartsWith("OPT_")) own.Add((String)field.GetValue(null));
             foreach (var view in Views(this))
             {
                 if (ShownName(view) != model.Name) continue;
@@ -456,7 +459,7 @@ namespace CaltaFen.ROL.UI.Model
                 {
                     Object value;
                     var option = ModelScript.OptionOf(model, property) ?? property.Name;
-                    if (property.GetSetMethod() == null || property.GetIndexParameters().Length > 0 || own.Contains(option)
+                    if (property.GetSetMethod() == null || property.GetIndexParameters().Length > 0 || OwnOptions.Contains(option)
                         || !view.Options.TryGetValue(option, out value) || value == null) continue;
                     if (property.PropertyType == typeof(Boolean) && value is String)
                         value = System.Text.RegularExpressions.Regex.IsMatch((String)value, "^(true|1)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
@@ -482,10 +485,17 @@ namespace CaltaFen.ROL.UI.Model
             {
                 if (child is ModelUserControl) continue;
                 var element = child as System.Web.UI.HtmlControls.HtmlControl;
-                var name = element == null ? null : System.Text.RegularExpressions.Regex.Match(element.Attributes["opt"] ?? "", @"ModelName\s*:\s*'([^']+)'");
-                if (name != null && name.Success) names.Add(name.Groups[1].Value);
+                var name = element == null ? null : OptModelName(element.Attributes["opt"]);
+                if (name != null) names.Add(name);
                 ElementModelNames(child, names);
             }
+        }
+
+        /// <summary>The model name that a page element's client options (its opt attribute: "{options:{ModelName:'X',...}}") give; null for none.</summary>
+        private static String OptModelName(String opt)
+        {
+            var name = System.Text.RegularExpressions.Regex.Match(opt ?? "", @"ModelName\s*:\s*'([^']+)'");
+            return name.Success ? name.Groups[1].Value : null;
         }
 
         /// <summary>The name a model calls itself by (its ModelName, as 092 TaskSelectModelBase's); null when it has none.</summary>
