@@ -70,8 +70,7 @@ namespace CaltaFen.ROL.Tests
         {
             using (var browser = SignedIn())
             {
-                browser.Navigate(_site.Url + "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory_UserControl.axd");
-                browser.WaitFor("window.jQuery && $.m && $.m('wfmSynchronizationHistory').elements.length ? 'ready' : ''");
+                OpenPage(browser, "Modules/MultiStageDeploy/PopUpWindow/SynchronizationHistory_UserControl.axd", "wfmSynchronizationHistory");
                 browser.Evaluate("window.answer = ''; $.m('wfmSynchronizationHistory').command('SearchSynchRecord').always(function (a, status) {"
                     + " window.answer = status + ' ' + JSON.stringify(a.models || {}); }); ''");
                 string answer = browser.WaitFor("window.answer");
@@ -170,15 +169,13 @@ namespace CaltaFen.ROL.Tests
             const string shown = "$('#TreeTabDiv').is(':visible') + ' ' + $('#EntityTreeContainerDiv').is(':visible') + ' ' + $('#FormTreeContainerDiv').is(':visible')";
             using (var browser = SignedIn())
             {
-                browser.Navigate(_site.Url + page);
-                browser.WaitFor("window.jQuery && $.m && $.m('LeftTreeTab').elements.length ? 'ready' : ''");
+                OpenPage(browser, page, "LeftTreeTab");
                 Assert.Equal("false true false", browser.Evaluate(shown));
 
                 _site.ExecuteSql("INSERT INTO SYS_OPTION VALUES ('数据录入', 'ShowFormTree', 'True');");
                 try
                 {
-                    browser.Navigate(_site.Url + page);
-                    browser.WaitFor("window.jQuery && $.m && $.m('LeftTreeTab').elements.length ? 'ready' : ''");
+                    OpenPage(browser, page, "LeftTreeTab");
                     Assert.Equal("true true false", browser.Evaluate(shown));
                     // The page does not draw the tabs: the click is the tab model's command, its items and the form tree's index sent.
                     browser.Evaluate("var tab = $.m('LeftTreeTab'); tab.getters.Items = function () { return tab.provider.Items; };"
@@ -202,8 +199,7 @@ namespace CaltaFen.ROL.Tests
         {
             using (var browser = SignedIn())
             {
-                browser.Navigate(_site.Url + "Modules/DataExchange/DataImportExport/ExportWizardForm_UserControl.axd");
-                browser.WaitFor("window.jQuery && $.m && $.m('ExportWizardFormModel').elements.length ? 'ready' : ''");
+                OpenPage(browser, "Modules/DataExchange/DataImportExport/ExportWizardForm_UserControl.axd", "ExportWizardFormModel");
                 browser.Evaluate("window.sent = []; $(document).ajaxSend(function (e, x, o) { sent.push(o.data); });"
                     + "$('input[command=ServerCheck]').click(); ''");
                 Assert.Contains("__COMMAND=onDefaultExec", browser.WaitFor("sent.length > 1 ? sent[1] : ''"));
@@ -219,8 +215,7 @@ namespace CaltaFen.ROL.Tests
         {
             using (var browser = SignedIn())
             {
-                browser.Navigate(_site.Url + "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcPostDataQuery_UserControl.axd");
-                browser.WaitFor("window.jQuery && $.m && $.m('BatchEfdcPostDataQueryModel').elements.length ? 'ready' : ''");
+                OpenPage(browser, "Modules/DataInput/PastDataQuery/BatchEfdc/BatchEfdcPostDataQuery_UserControl.axd", "BatchEfdcPostDataQueryModel");
                 browser.Evaluate("window.sent = ''; $(document).ajaxSend(function (e, x, o) { sent = decodeURIComponent(o.data); });"
                     + "$.m('BatchEfdcPostDataQueryModel').command('Check'); ''");
                 string sent = browser.WaitFor("window.sent");
@@ -250,6 +245,13 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal("找不到授权信息，实例初始化失败", browser.WaitFor(InFrameValue("$('.ui-alert-message').text()", panel + "[0].contentWindow")));
                 Assert.Equal("1000", browser.Evaluate(InFrameValue("String($.m('Block_1000').provider.BlockId)", panel + "[0].contentWindow")));
             }
+        }
+
+        /// <summary>Opens the module page in the browser and waits until its model named model is joined to its elements.</summary>
+        private void OpenPage(PortalSiteTests.Chromium browser, string page, string model)
+        {
+            browser.Navigate(_site.Url + page);
+            browser.WaitFor("window.jQuery && $.m && $.m('" + model + "').elements.length ? 'ready' : ''");
         }
 
         private static void Open(PortalSiteTests.Chromium browser)

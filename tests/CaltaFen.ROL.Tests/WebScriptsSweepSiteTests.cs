@@ -34,8 +34,7 @@ namespace CaltaFen.ROL.Tests
         {
             using (var browser = SignedIn())
             {
-                browser.Navigate(_site.Url + "Modules/Common/FieldChoose/FieldChooseCtrl_UserControl.axd");
-                browser.WaitFor("window.jQuery && $.m && $.m('FieldChooseForm').elements.length ? 'ready' : ''");
+                OpenPage(browser, "Modules/Common/FieldChoose/FieldChooseCtrl_UserControl.axd", "FieldChooseForm");
                 browser.Evaluate("window.answer = ''; $.m('FieldChooseForm').command('onOk').always(function (a, status) {"
                     + " window.answer = status + ' ' + JSON.stringify(a); }); ''");
                 string answer = browser.WaitFor("window.answer");
@@ -50,8 +49,7 @@ namespace CaltaFen.ROL.Tests
         {
             using (var browser = SignedIn())
             {
-                browser.Navigate(_site.Url + "Modules/Common/FormulaBuild/PeriodChooseWebForm_UserControl.axd");
-                browser.WaitFor("window.jQuery && $.m && $.m('PeriodWebForm').elements.length ? 'ready' : ''");
+                OpenPage(browser, "Modules/Common/FormulaBuild/PeriodChooseWebForm_UserControl.axd", "PeriodWebForm");
                 Assert.Equal("年,半年,季,月,旬,周,日,不定期",
                     browser.WaitFor("$.m('PeriodWebForm').entry.find('select[data-list=Items] option').map(function () { return this.value; }).get().join(',')"));
             }
@@ -66,8 +64,7 @@ namespace CaltaFen.ROL.Tests
         {
             using (var browser = SignedIn())
             {
-                browser.Navigate(_site.Url + "Modules/Common/FormulaBuild/FormulaInfoWebForm_UserControl.axd");
-                browser.WaitFor("window.jQuery && $.m && $.m('FormulaInfoWebForm').elements.length ? 'ready' : ''");
+                OpenPage(browser, "Modules/Common/FormulaBuild/FormulaInfoWebForm_UserControl.axd", "FormulaInfoWebForm");
                 browser.Evaluate("$('input[command=OnDown]').click(); ''");
                 Assert.Equal("请输入公式", browser.WaitFor("$('.ui-alert-message').text()"));
 
