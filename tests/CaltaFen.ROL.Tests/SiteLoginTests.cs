@@ -146,7 +146,7 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>One SMTP session's commands and data, answered as a server that takes the mail.</summary>
-        private static string ReceiveOneMail(TcpListener listener)
+        internal static string ReceiveOneMail(TcpListener listener)
         {
             var session = new StringBuilder();
             using (TcpClient client = listener.AcceptTcpClient())

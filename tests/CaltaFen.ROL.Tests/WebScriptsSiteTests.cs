@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -22,19 +25,37 @@ namespace CaltaFen.ROL.Tests
         /// <summary>
         /// 069 MailServerManager: the save's errors come back as ErrorTag, whose setter calls the
         /// model's onError (MailServerManage.js): a port that is no number, and a mail server that does
-        /// not answer the test mail.
+        /// not answer the test mail; a server that takes the test mail (an SMTP listener here) has the
+        /// setting stored, and SuccessTag's onSuccess says so.
         /// </summary>
         [Fact]
         public void MailServer_TheSavesErrorsAreShownInThePage()
         {
-            using (var browser = SignedIn())
+            var smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            int port = ((IPEndPoint)smtp.LocalEndpoint).Port;
+            try
             {
-                browser.Evaluate("$('input[name=ServerName]').val('127.0.0.1'); $('input[name=ServerPort]').val('port');"
-                    + "$('input[name=Name]').val('admin@rol.test'); $('input[name=PassWrod]').val('x'); $('input[command=submit]').click(); ''");
-                Assert.Contains("format", browser.WaitFor("$('.ui-alert-message').text()"));
+                using (var browser = SignedIn())
+                {
+                    browser.Evaluate("$('input[name=ServerName]').val('127.0.0.1'); $('input[name=ServerPort]').val('port');"
+                        + "$('input[name=Name]').val('admin@rol.test'); $('input[name=PassWrod]').val('x'); $('input[command=submit]').click(); ''");
+                    Assert.Contains("format", browser.WaitFor("$('.ui-alert-message').text()"));
 
-                browser.Evaluate("$('.ui-alert input').click(); $('input[name=ServerPort]').val('1'); $('input[command=submit]').click(); ''");
-                Assert.Equal("邮件服务器设置不正确，请重新配置！", browser.WaitFor("$('.ui-alert-message').text()"));
+                    browser.Evaluate("$('.ui-alert input').click(); $('input[name=ServerPort]').val('1'); $('input[command=submit]').click(); ''");
+                    Assert.Equal("邮件服务器设置不正确，请重新配置！", browser.WaitFor("$('.ui-alert-message').text()"));
+
+                    Task<string> mail = Task.Run(() => SiteLoginTests.ReceiveOneMail(smtp));
+                    browser.Evaluate("$('.ui-alert input').click(); $('input[name=ServerPort]').val('" + port + "'); $('input[command=submit]').click(); ''");
+                    Assert.Equal("邮件服务器设置成功！", browser.WaitFor("$('.ui-alert-message').text()"));
+                    Assert.Contains("RCPT TO:<admin@rol.test>", mail.Result);
+                    Assert.Equal("127.0.0.1\t" + port + "\tadmin@rol.test\tx", _site.ExecuteSql("SELECT SERVERNAME, SERVERPORT, NAME, PASSWORD FROM SYS_MAILSERVERS;").Trim());
+                }
+            }
+            finally
+            {
+                smtp.Stop();
+                _site.ExecuteSql("DELETE FROM SYS_MAILSERVERS;");
             }
         }
 

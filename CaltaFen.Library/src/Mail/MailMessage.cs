@@ -61,6 +61,8 @@ namespace CaltaFen.Library.Mail
             {
                 _message.From = new MailAddress(FromAddress);
                 _smtpClient.Credentials = new NetworkCredential(userName, password);
+                // An unset body goes as empty text (Mono's SmtpClient fails on a null body).
+                _message.Body = _message.Body ?? string.Empty;
                 _smtpClient.Send(_message);
                 return true;
             }
