@@ -31,7 +31,8 @@ namespace Mono.WebServer.XSP
                         return 1;
                 }
             }
-            root = Path.GetFullPath(root);
+            // The application's folder ends with a separator, as ASP.NET hosts give it (code appends file names to it).
+            root = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             var host = (AppHost)ApplicationHost.CreateApplicationHost(typeof(AppHost), "/", root);
             var listener = new HttpListener();
             listener.Prefixes.Add("http://" + (address == "0.0.0.0" ? "*" : address) + ":" + port + "/");
