@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Web;
+using System.Web.Hosting;
 using System.Web.UI;
 using CaltaFen.Nep;
 using CaltaFen.ROL.UI.Controls;
@@ -57,6 +58,12 @@ namespace Portal.API
                 {
                     continue;
                 }
+                string path = PortalDecribption.Load().GetModuleDefaultPage(module.type);
+                // A module without a web control (a client window's module) stays out of the page.
+                if (path != null && !HostingEnvironment.VirtualPathProvider.FileExists(path))
+                {
+                    continue;
+                }
                 Control cell;
                 if (!cells.TryGetValue(module.cellid ?? string.Empty, out cell))
                 {
@@ -64,7 +71,6 @@ namespace Portal.API
                 }
                 cell.Controls.Add(new LiteralControl("<div class='portal-module' module='" + HttpUtility.HtmlAttributeEncode(module.reference)
                     + "'><div class='portal-module-title'>" + HttpUtility.HtmlEncode(module.title) + "</div>"));
-                string path = PortalDecribption.Load().GetModuleDefaultPage(module.type);
                 if (path == null)
                 {
                     cell.Controls.Add(new LiteralControl(HttpUtility.HtmlEncode(module.type) + "</div>"));

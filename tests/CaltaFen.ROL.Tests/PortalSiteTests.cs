@@ -53,6 +53,8 @@ namespace CaltaFen.ROL.Tests
                 Assert.Contains("$.m.define(\"" + Module + "\",{provider:{\"Id\":\"0\"", html);
                 Assert.Contains("\"Info\":function(value){this.onAlert(value);", html);
             }
+            // A client's tab (数据上报): its module names a client window, no web control, and stays out of the page.
+            Assert.DoesNotContain("portal-module", Read(Send("Default.aspx?TabRef=cs-upload", cookies, null)));
         }
 
         [Fact]
