@@ -463,6 +463,104 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("9261", forms);
         }
 
+        /// <summary>
+        /// The main form's tool button 个人信息管理 (UserProfileFrm by the model) on the site, the engine logged in: the
+        /// window shows the user's profile from ModelTUserProfile (070), and a changed mobile and mail are saved to
+        /// SYS_USERS with the model's message.
+        /// </summary>
+        [Fact]
+        public void ProfileButtonShowsAndSavesTheUsersProfile()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            string shown = null, message = null;
+            DialogResult closed = DialogResult.None;
+            try
+            {
+                ClientMiscRound6Tests.RunUi(() =>
+                {
+                    using (new UIEngine(config, false))
+                    using (var main = new MainForm())
+                    using (var timer = new Timer { Interval = 100 })
+                    {
+                        LogIn();
+                        timer.Tick += (s, e) =>
+                        {
+                            var msg = Application.OpenForms.OfType<CaltaFen.CommonControl.CommonMsgDlg>().FirstOrDefault(f => f.Visible);
+                            if (msg != null)
+                            {
+                                message = string.Join("|", StartTests.AllControls(msg).OfType<Label>().Select(l => l.Text));
+                                msg.DialogResult = DialogResult.OK;
+                                return;
+                            }
+                            var frm = Application.OpenForms.OfType<CaltaFen.ROL.Client.WinMain.Login.UserProfileFrm>().FirstOrDefault(f => f.Visible);
+                            if (frm != null && shown == null)
+                            {
+                                TextBox[] boxes = frm.Controls.OfType<TextBox>().ToArray();
+                                shown = string.Join("|", boxes.Take(4).Select(b => b.Text));
+                                boxes[2].Text = "13800000001";
+                                boxes[3].Text = "admin@example.org";
+                                frm.FormClosed += (f, a) => closed = frm.DialogResult;
+                                // clicked after this tick: the timer does not tick again inside its own handler
+                                frm.BeginInvoke(new Action(frm.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick));
+                            }
+                        };
+                        timer.Start();
+                        ((ToolStripButton)typeof(MainForm).GetField("ChangePwd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main)).PerformClick();
+                    }
+                });
+
+                Assert.Equal("admin|系统管理员||", shown);
+                Assert.Equal("保存成功!", message);
+                Assert.Equal(DialogResult.OK, closed);
+                Assert.Equal("13800000001\tadmin@example.org", _site.ExecuteSql("SELECT UMOBILPHONE, UEMAIL FROM SYS_USERS WHERE UKEY = 1;").Trim());
+            }
+            finally
+            {
+                _site.ExecuteSql("UPDATE SYS_USERS SET UMOBILPHONE = '', UEMAIL = '' WHERE UKEY = 1;");
+            }
+        }
+
+        /// <summary>
+        /// The menu item 个人信息 (module type UserProfile): the main form opens its tag's window, the profile
+        /// window by the model, which shows the logged-in user.
+        /// </summary>
+        [Fact]
+        public void ProfileMenuItemOpensTheProfileWindow()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            string shown = null;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                var item = new ToolStripMenuItem("个人信息") { Tag = tagCode.Invoke(menuMgr, new object[] { "UserProfile" }) };
+                using (new UIEngine(config, false))
+                using (var main = new MainForm())
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    LogIn();
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (Form frm in Application.OpenForms)
+                        {
+                            if (frm.Visible)
+                            {
+                                shown = frm.GetType().Name + ":" + string.Join("|", StartTests.AllControls(frm).OfType<TextBox>().Take(2).Select(b => b.Text));
+                                frm.Close();
+                                return;
+                            }
+                        }
+                    };
+                    timer.Start();
+                    typeof(MainForm).GetMethod("Onclick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { item, new ParamsEventArgs() });
+                }
+            });
+
+            Assert.Equal("UserProfileFrm:admin|系统管理员", shown);
+        }
+
         /// <summary>Logs the engine in as the seeded administrator, as EngineForm does after the client's login.</summary>
         private void LogIn()
         {

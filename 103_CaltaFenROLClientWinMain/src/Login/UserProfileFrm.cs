@@ -1,17 +1,33 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using CaltaFen.ROL.Client.Webservice.CommonService;
+using CaltaFen.ROL.Client.Webservice.Convent;
+using CaltaFen.ROL.UI.Window;
+using CaltaFen.ROL.UI.Window.DataBind;
+using CaltaFen.ROL.UI.Window.Registory;
+
+[assembly: Window("UserProfileFrm", typeof(CaltaFen.ROL.Client.WinMain.Login.UserProfileFrm))]
 
 namespace CaltaFen.ROL.Client.WinMain.Login
 {
     /// <summary>
     /// 用户信息窗体：姓名、手机、电子邮箱，允许时也可改密码。确定时把输入写回 UserProfile，
     /// 由 OnSave 保存；保存成功后 UserProfile.NewPwd 为登录要用的密码（未改时为原密码），
-    /// 窗体以 DialogResult.OK 关闭。
+    /// 窗体以 DialogResult.OK 关闭。由模型加载时（IsModel），打开时由个人信息模型（ModelTUserProfile）取登录用户的
+    /// 信息，确定时由它保存并显示它的提示。
     /// </summary>
-    public class UserProfileFrm : Form
+    public class UserProfileFrm : UIForm
     {
+        /// <summary>
+        /// 个人信息模型（ModelTUserProfile）的数据项
+        /// </summary>
+        public class Provider
+        {
+            public CaltaFen.ROL.Portal.Modules.CSWinMain.UserProfileClass UserProfile { get; set; }
+        }
+
         private readonly TextBox _tbLoginName;
         private readonly TextBox _tbUserName;
         private readonly TextBox _tbMobile;
@@ -21,7 +37,7 @@ namespace CaltaFen.ROL.Client.WinMain.Login
         private UserProfileClass _userProfile;
 
         public UserProfileFrm()
-            : this(false)
+            : this(true)
         {
         }
 
@@ -49,6 +65,27 @@ namespace CaltaFen.ROL.Client.WinMain.Login
             Controls.Add(btnCancel);
             AcceptButton = btnOk;
             CancelButton = btnCancel;
+
+            var provider = new ProviderSource();
+            provider.Bindings.Add(new PropertyBinding { Control = this, Member = "ModelUserProfile", Name = "UserProfile" });
+            Models.Add(new CaltaFen.ROL.UI.Window.Core.ModelDefine
+            {
+                Name = "ModelNUserProfile",
+                ModelType = "ModelTUserProfile",
+                ProviderType = typeof(Provider).FullName,
+                Provider = provider,
+                IsPostBack = false
+            });
+            Load += UserProfileFrm_Load;
+        }
+
+        private void UserProfileFrm_Load(object sender, EventArgs e)
+        {
+            if (IsModel)
+            {
+                Action("ModelNUserProfile.Init");
+                UserProfile = TransferCopy.Copy<UserProfileClass>(ModelUserProfile);
+            }
         }
 
         private TextBox AddRow(string caption, int top, bool isPwd)
@@ -68,6 +105,12 @@ namespace CaltaFen.ROL.Client.WinMain.Login
         /// 保存用户信息的处理
         /// </summary>
         public OnSaveProfile OnSave { get; set; }
+
+        /// <summary>
+        /// 个人信息模型收发的用户信息
+        /// </summary>
+        [Browsable(false)]
+        public CaltaFen.ROL.Portal.Modules.CSWinMain.UserProfileClass ModelUserProfile { get; set; }
 
         /// <summary>
         /// 编辑的用户信息
@@ -96,7 +139,7 @@ namespace CaltaFen.ROL.Client.WinMain.Login
             {
                 return;
             }
-            if (string.IsNullOrEmpty(_tbMobile.Text.Trim()) || string.IsNullOrEmpty(_tbEmail.Text.Trim()))
+            if (!IsModel && (string.IsNullOrEmpty(_tbMobile.Text.Trim()) || string.IsNullOrEmpty(_tbEmail.Text.Trim())))
             {
                 CommonControl.CommonMsgDlg.MsgDlg("手机号和电子邮箱都要填写");
                 return;
@@ -112,7 +155,17 @@ namespace CaltaFen.ROL.Client.WinMain.Login
             _userProfile.UserEmail = _tbEmail.Text.Trim();
             _userProfile.IsSavePwdChange = _tbNewPwd.Enabled && !string.IsNullOrEmpty(_tbNewPwd.Text);
             _userProfile.NewPwd = _userProfile.IsSavePwdChange ? _tbNewPwd.Text : _userProfile.OldPwd;
-            if (OnSave != null)
+            if (IsModel)
+            {
+                ModelUserProfile = TransferCopy.Copy<CaltaFen.ROL.Portal.Modules.CSWinMain.UserProfileClass>(_userProfile);
+                Action("ModelNUserProfile.Save");
+                CommonControl.CommonMsgDlg.MsgDlg(ModelUserProfile.AlertMessage);
+                if (ModelUserProfile.AlertMessage != "保存成功!")
+                {
+                    return;
+                }
+            }
+            else if (OnSave != null)
             {
                 string errStr;
                 if (!OnSave(_userProfile, out errStr))
