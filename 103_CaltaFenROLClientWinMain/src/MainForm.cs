@@ -446,8 +446,7 @@ namespace CaltaFen.ROL.Client.WinMain
                     WebMainForm web = new WebMainForm();
                     web.OnFuncAct += _selfSetCtrl_OnFuncAct;
               
-                    url = url.TrimEnd('/') + "/default.aspx";
-                    web.Init(userName, psw, url);
+                    web.Init(userName, psw, url.TrimEnd('/') + "/default.aspx");
                     
                     web.BackColor = this.ParentForm.BackColor;
                     web.FormBorderStyle = FormBorderStyle.None;
