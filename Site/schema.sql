@@ -84,7 +84,8 @@ INSERT INTO SYS_PWDHISTORY (PW_USERKEY, PW_VERSON, PW_DATA, PW_DATE) VALUES (1, 
 -- ParamTableProvider.CreateTablePortalTab/CreateTablePortalModule). The client's menus (070
 -- CSTabsListModal over PortalMenuMaker): a top tab for each menu, a child tab for each item, whose
 -- first module's type is the code that 103 MenuMgrClass maps to a window; the module types are
--- described in Modules/CSWinMain/ModuleSettings.config.
+-- described in Modules/CSWinMain/ModuleSettings.config, those of a web module (DataInput,
+-- EnumDataManage: in the portal the tab shows the web module) in that module's folder.
 CREATE TABLE SYS_TABS (
   TCODE VARCHAR2(50) NOT NULL PRIMARY KEY,
   TTITLE VARCHAR2(100),
@@ -110,6 +111,7 @@ INSERT INTO SYS_TABS VALUES ('cs-data', '数据处理', NULL, 'Workspace', 0, '0
 INSERT INTO SYS_TABS VALUES ('cs-upload', '数据上报', 'cs-data', 'Workspace', 0, '0000000011', 0);
 INSERT INTO SYS_TABS VALUES ('cs-gather', '节点汇总', 'cs-data', 'Workspace', 0, '0000000012', 0);
 INSERT INTO SYS_TABS VALUES ('cs-import', 'Excel导入', 'cs-data', 'Workspace', 0, '0000000013', 0);
+INSERT INTO SYS_TABS VALUES ('cs-input', '数据录入', 'cs-data', 'Workspace', 0, '0000000014', 0);
 INSERT INTO SYS_TABS VALUES ('cs-query', '查询', NULL, 'Workspace', 0, '0000000020', 0);
 INSERT INTO SYS_TABS VALUES ('cs-simplequery', '简单查询', 'cs-query', 'Workspace', 0, '0000000021', 0);
 INSERT INTO SYS_TABS VALUES ('cs-system', '系统', NULL, 'Workspace', 0, '0000000030', 0);
@@ -119,6 +121,7 @@ INSERT INTO SYS_TABS VALUES ('cs-profile', '个人信息', 'cs-system', 'Workspa
 INSERT INTO SYS_MODULES VALUES ('cs-upload-m', '数据上报', 'cs-upload', 'DataState', 'default', 'Workspace', NULL, 0, 1, '0000000011');
 INSERT INTO SYS_MODULES VALUES ('cs-gather-m', '节点汇总', 'cs-gather', 'NodeGather', 'default', 'Workspace', NULL, 0, 1, '0000000012');
 INSERT INTO SYS_MODULES VALUES ('cs-import-m', 'Excel导入', 'cs-import', 'ImportFromExcel', 'default', 'Workspace', NULL, 0, 1, '0000000013');
+INSERT INTO SYS_MODULES VALUES ('cs-input-m', '数据录入', 'cs-input', 'DataInput', 'default', 'Workspace', NULL, 0, 1, '0000000014');
 INSERT INTO SYS_MODULES VALUES ('cs-simplequery-m', '简单查询', 'cs-simplequery', 'simplequery', 'default', 'Workspace', NULL, 0, 1, '0000000021');
 INSERT INTO SYS_MODULES VALUES ('cs-enum-m', '枚举数据管理', 'cs-enum', 'EnumDataManage', 'default', 'Workspace', NULL, 0, 1, '0000000031');
 INSERT INTO SYS_MODULES VALUES ('cs-print-m', '批量打印', 'cs-print', 'BatchPrint', 'default', 'Workspace', NULL, 0, 1, '0000000032');
@@ -863,6 +866,47 @@ CREATE TABLE SYS_MAILSERVERS (
 INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '0001', 0);
 INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
 INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
+
+-- The portal's tabs of the web modules that open on their own (no opener's parameter or window), a top tab
+-- for each group of their ModuleSettings.config, a tab under it for each module.
+INSERT INTO SYS_TABS VALUES ('common', '通用模块', NULL, 'Workspace', 0, '0003', 0);
+INSERT INTO SYS_TABS VALUES ('daindex', '数据分区合并分离', 'common', 'Workspace', 0, '000301', 0);
+INSERT INTO SYS_TABS VALUES ('idc', '组织机构代码校验位', 'common', 'Workspace', 0, '000302', 0);
+INSERT INTO SYS_TABS VALUES ('netspeed', '网速测试', 'common', 'Workspace', 0, '000303', 0);
+INSERT INTO SYS_TABS VALUES ('dataexchange', '数据交换', NULL, 'Workspace', 0, '0004', 0);
+INSERT INTO SYS_TABS VALUES ('dataimport', '外部数据导入', 'dataexchange', 'Workspace', 0, '000401', 0);
+INSERT INTO SYS_TABS VALUES ('dataimportconfig', '中间库配置', 'dataexchange', 'Workspace', 0, '000402', 0);
+INSERT INTO SYS_TABS VALUES ('formatexport', '导出数据格式文件', 'dataexchange', 'Workspace', 0, '000403', 0);
+INSERT INTO SYS_TABS VALUES ('txtimport', '导入文本数据', 'dataexchange', 'Workspace', 0, '000404', 0);
+INSERT INTO SYS_TABS VALUES ('dataexport', '数据导出', 'dataexchange', 'Workspace', 0, '000405', 0);
+INSERT INTO SYS_TABS VALUES ('excel', 'Excel 导入', NULL, 'Workspace', 0, '0005', 0);
+INSERT INTO SYS_TABS VALUES ('excelimport', '导入Excel', 'excel', 'Workspace', 0, '000501', 0);
+INSERT INTO SYS_TABS VALUES ('pastdata', '历史数据查询', NULL, 'Workspace', 0, '0006', 0);
+INSERT INTO SYS_TABS VALUES ('efdc', 'EFDC批量取数', 'pastdata', 'Workspace', 0, '000601', 0);
+INSERT INTO SYS_TABS VALUES ('pickupimport', '数据提取参数导入', 'pastdata', 'Workspace', 0, '000602', 0);
+INSERT INTO SYS_TABS VALUES ('etl', 'ETL参数设置', 'pastdata', 'Workspace', 0, '000603', 0);
+INSERT INTO SYS_TABS VALUES ('entitytree', '单位树', NULL, 'Workspace', 0, '0007', 0);
+INSERT INTO SYS_TABS VALUES ('defaultview', '默认单位视图', 'entitytree', 'Workspace', 0, '000701', 0);
+INSERT INTO SYS_TABS VALUES ('taskselect', '任务选择管理', 'entitytree', 'Workspace', 0, '000702', 0);
+INSERT INTO SYS_TABS VALUES ('msd', '多级部署', NULL, 'Workspace', 0, '0008', 0);
+INSERT INTO SYS_TABS VALUES ('servermanager', '服务器管理', 'msd', 'Workspace', 0, '000801', 0);
+INSERT INTO SYS_TABS VALUES ('syncmanager', '同步管理', 'msd', 'Workspace', 0, '000802', 0);
+INSERT INTO SYS_MODULES VALUES ('daindex', '数据分区合并分离', 'daindex', 'DaIndex', 'default', 'Workspace', NULL, 0, 1, '000301');
+INSERT INTO SYS_MODULES VALUES ('idc', '组织机构代码校验位', 'idc', 'GetIdcString', 'default', 'Workspace', NULL, 0, 1, '000302');
+INSERT INTO SYS_MODULES VALUES ('netspeed', '网速测试', 'netspeed', 'NetSpeed', 'default', 'Workspace', NULL, 0, 1, '000303');
+INSERT INTO SYS_MODULES VALUES ('dataimport', '外部数据导入', 'dataimport', 'DataImportExportEntryPage', 'default', 'Workspace', NULL, 0, 1, '000401');
+INSERT INTO SYS_MODULES VALUES ('dataimportconfig', '中间库配置', 'dataimportconfig', 'EntryPageConfig', 'default', 'Workspace', NULL, 0, 1, '000402');
+INSERT INTO SYS_MODULES VALUES ('formatexport', '导出数据格式文件', 'formatexport', 'EntryPageFormatExport', 'default', 'Workspace', NULL, 0, 1, '000403');
+INSERT INTO SYS_MODULES VALUES ('txtimport', '导入文本数据', 'txtimport', 'TxtFileImportEntryPage', 'default', 'Workspace', NULL, 0, 1, '000404');
+INSERT INTO SYS_MODULES VALUES ('dataexport', '数据导出', 'dataexport', 'ExportPopWindow', 'default', 'Workspace', NULL, 0, 1, '000405');
+INSERT INTO SYS_MODULES VALUES ('excelimport', '导入Excel', 'excelimport', 'index', 'default', 'Workspace', NULL, 0, 1, '000501');
+INSERT INTO SYS_MODULES VALUES ('efdc', 'EFDC批量取数', 'efdc', 'BatchEfdcWizard', 'default', 'Workspace', NULL, 0, 1, '000601');
+INSERT INTO SYS_MODULES VALUES ('pickupimport', '数据提取参数导入', 'pickupimport', 'ImportIniFilesForm', 'default', 'Workspace', NULL, 0, 1, '000602');
+INSERT INTO SYS_MODULES VALUES ('etl', 'ETL参数设置', 'etl', 'EtlExcuteTask', 'default', 'Workspace', NULL, 0, 1, '000603');
+INSERT INTO SYS_MODULES VALUES ('defaultview', '默认单位视图', 'defaultview', 'DefaultSetting', 'default', 'Workspace', NULL, 0, 1, '000701');
+INSERT INTO SYS_MODULES VALUES ('taskselect', '任务选择管理', 'taskselect', 'TaskSelectManager', 'default', 'Workspace', NULL, 0, 1, '000702');
+INSERT INTO SYS_MODULES VALUES ('servermanager', '服务器管理', 'servermanager', 'ServerManager', 'default', 'Workspace', NULL, 0, 1, '000801');
+INSERT INTO SYS_MODULES VALUES ('syncmanager', '同步管理', 'syncmanager', 'SynchronizationManager', 'default', 'Workspace', NULL, 0, 1, '000802');
 
 -- issue 29: the tables 069's modules read beside issue 23's definitions: the formula scripts
 -- (055 FormulaDAO, read when the formula runtime loads: FormMapping, EntityMapping, FormulaMapping) and
