@@ -473,5 +473,56 @@ namespace CaltaFen.ROL.Tests
                 Assert.Empty(messages);
             });
         }
+
+        /// <summary>
+        /// The administrator's menu as the main form builds it from the site's tabs (MenuMgrClass) holds
+        /// 数据处理 → 数据录入 (module type DataInput, whose web module allows the administrator), tagged
+        /// CsDataInputPlugin; clicked, the main form opens the studio in its client area. (The studio's unit
+        /// tree gets no task list from this site, and its selector's load then fails: the client's own
+        /// exception handler shows that; here the UI thread's handler takes it.)
+        /// </summary>
+        [Fact]
+        public void TheMainFormsMenuItemOpensTheStudio()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                System.Threading.ThreadExceptionEventHandler taken = (s, e) => { };
+                Application.ThreadException += taken;
+                try
+                {
+                    using (new UIEngine(config, false))
+                    using (var form = new UIForm())
+                    using (var main = new MainForm())
+                    {
+                        form.Controls.Add(main);
+                        form.Show();
+                        using (var loginForm = new UIForm())
+                        {
+                            var login = new LoginControl("admin", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5"), _site.Url);
+                            loginForm.Controls.Add(login);
+                            loginForm.Show();
+                            Assert.True(login.LoginServer(), login.Otherinfo);
+                        }
+                        typeof(MainForm).GetMethod("SetCtrWorker_RunWorkerCompleted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { null, null });
+                        var menu = (MenuStrip)typeof(MainForm).GetField("MainmenuStrip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+                        var data = (ToolStripMenuItem)menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "数据处理");
+                        ToolStripItem item = data.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "数据录入");
+                        Assert.Equal("CsDataInputPlugin", item.Tag);
+
+                        data.ShowDropDown();
+                        item.PerformClick();
+                        var studio = Assert.Single(StartTests.AllControls(main).OfType<CsDataInputGlobalBase>());
+                        Assert.True(studio.Inited);
+                        Assert.Equal("cs-input", studio.SelfTag);
+                    }
+                }
+                finally
+                {
+                    Application.ThreadException -= taken;
+                }
+            });
+        }
     }
 }

@@ -57,6 +57,44 @@ namespace CaltaFen.ROL.Tests
             Assert.DoesNotContain("portal-module", Read(Send("Default.aspx?TabRef=cs-upload", cookies, null)));
         }
 
+        /// <summary>
+        /// Every tab of the administrator's portal menu (Site/schema.sql's rows) loads: the page, or, where
+        /// the module's first load asks the report data access (the web EnumDataManage, TaskSelectManager),
+        /// the licence check's refusal. 数据录入 shows the web studio, which takes the task, period and unit
+        /// of the page's address and is initialised with them (its plug-ins then ask the report data access).
+        /// </summary>
+        [Fact]
+        public void EveryTabOfTheMenuLoads_AndTheDataEntryTabTakesTheTaskOfItsAddress()
+        {
+            var cookies = new CookieContainer();
+            string start = Read(Send("default.aspx", cookies, null, BasicHeader("rol123456")));
+            var refused = new System.Collections.Generic.List<string>();
+            int count = 0;
+            foreach (System.Text.RegularExpressions.Match tab in System.Text.RegularExpressions.Regex.Matches(start, "<a tab='([^']+)'"))
+            {
+                count++;
+                using (HttpWebResponse response = Send("Default.aspx?TabRef=" + tab.Groups[1].Value, cookies, null))
+                {
+                    string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                    if (response.StatusCode != HttpStatusCode.OK)
+                    {
+                        Assert.True(text.Contains("找不到授权信息，实例初始化失败"), tab.Groups[1].Value + ": " + response.StatusCode);
+                        refused.Add(tab.Groups[1].Value);
+                    }
+                }
+            }
+            Assert.Equal(35, count);
+            Assert.Equal(new[] { "cs-enum", "taskselect" }, refused);
+
+            Assert.Contains("$.m.define(\"Global\"", Read(Send("cs-input.tab.aspx", cookies, null)));
+            using (HttpWebResponse response = Send("cs-input.tab.aspx?TaskId=900&Period=2026Y&EntityKey=U1", cookies, null))
+            {
+                string text = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                Assert.Contains("GlobalBase.Init", text);
+                Assert.Contains("找不到授权信息，实例初始化失败", text);
+            }
+        }
+
         [Fact]
         public void TheControlWrapperServesTheControlAlone()
         {

@@ -87,7 +87,7 @@ namespace CaltaFen.ROL.Tests
 
                         tabs.GetPortalMenu();
                         Assert.Equal(new[] { "系统", "查询", "数据处理" }, tabs.Tabs.Select(t => t.Title));
-                        Assert.Equal(new[] { "DataState", "NodeGather", "ImportFromExcel" },
+                        Assert.Equal(new[] { "DataState", "NodeGather", "ImportFromExcel", "DataInput" },
                             tabs.Tabs[2].ChildMenuTab.Select(t => t.Code).Reverse());
                         Assert.Equal("cs-simplequery", tabs.Tabs[1].ChildMenuTab.Single().Reskey);
                     }
