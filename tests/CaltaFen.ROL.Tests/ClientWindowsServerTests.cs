@@ -585,6 +585,8 @@ namespace CaltaFen.ROL.Tests
             _site.ExecuteSql("DELETE FROM SYS_DATASTATE WHERE DS_ENTITYKEY IN ('U261', 'U262');"
                 + "INSERT INTO SYS_DATASTATE VALUES (900, '2026Y', '0', 'U261', 0, 8);"
                 + "DELETE FROM SYS_EntityView WHERE EV_ID = 9261; INSERT INTO SYS_EntityView (EV_ID, EV_TITLE, EV_ORDER, EV_TABLEID, EV_ISDEF) VALUES (9261, '单位', '9261', 9261, 1);");
+            // the site's definitions, which an earlier request may have read, read the view again
+            new BizSiteTests(_site).AtTheSite((access, common) => Assert.True(((CaltaFen.ROL.BM.ParamAccess.ICommonFunAccess)common).ResetCacheManual()));
             string config = SiteEngineTests.ClientConfig(_site);
             List<int> states = null;
             Exception refused = null;
