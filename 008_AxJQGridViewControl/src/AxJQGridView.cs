@@ -14,7 +14,7 @@ namespace AxJQGridViewControl
     /// class fails when the control is created, not at compile time.
     /// </summary>
     [AxHost.ClsidAttribute("{7ca5368e-34d7-4d3e-b6e4-55c33a6dbddb}"), DesignTimeVisible(true)]
-    public class AxJQGridView : AxHost
+    public partial class AxJQGridView : AxHost
     {
         /// <summary>
         /// Null until AttachInterfaces casts the control successfully. Every member except Font and
@@ -2467,17 +2467,7 @@ namespace AxJQGridViewControl
             }
             catch (Exception)
             {
-                // The stand-in of stubs/JQGridViewControl has no connection point: its events,
-                // named as the methods of IJQGridViewEvents, are joined to the sink's methods.
-                if (this.ocx != null && this.eventMulticaster != null)
-                {
-                    foreach (System.Reflection.MethodInfo method in typeof(IJQGridViewEvents).GetMethods())
-                    {
-                        System.Reflection.EventInfo e = this.ocx.GetType().GetEvent(method.Name);
-                        if (e != null)
-                            e.AddEventHandler(this.ocx, Delegate.CreateDelegate(e.EventHandlerType, this.eventMulticaster, method.Name));
-                    }
-                }
+                this.JoinStandInEvents();
             }
         }
 

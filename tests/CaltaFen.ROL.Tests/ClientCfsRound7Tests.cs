@@ -12,7 +12,6 @@ using CaltaFen.ROL.Client.CFS;
 using CaltaFen.ROL.Client.CFS.Task.Task;
 using CaltaFen.ROL.Client.CFS.View.CldCalc;
 using com.miletra.grid;
-using JQGridViewControl;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -59,7 +58,7 @@ namespace CaltaFen.ROL.Tests
             try
             {
                 AxJQGridView ax = new AxJQGridView();
-                typeof(AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ax, new JQGridViewStandIn());
+                ax.CreateControl();
                 ax.SetWebGrid(GridData.gridToBase64(Report("40")));
 
                 SegmentReportUserControl control = (SegmentReportUserControl)FormatterServices.GetUninitializedObject(typeof(SegmentReportUserControl));

@@ -6,15 +6,13 @@ using CaltaFen.ROL.CS.DataInput;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.UI.DataInput.New.FormEditor;
-using JQGridViewControl;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The data-entry client's comment window (part 041 AnnotationForm) over the grid stand-in
-    /// (Mono's AxHost hosts no control, so the form's AxJQGridView is handed the stand-in as its
-    /// control): one row per form with its saved comment, 同步所有 copies the first comment to
+    /// The data-entry client's comment window (part 041 AnnotationForm), its grid on the grid's
+    /// stand-in: one row per form with its saved comment, 同步所有 copies the first comment to
     /// every form, and the per-form comments are read back by form id.
     /// </summary>
     public class ClientDataInputRound6Tests
@@ -34,14 +32,12 @@ namespace CaltaFen.ROL.Tests
         {
             using (var form = new AnnotationForm())
             {
-                // The form makes its grid when the per-form tab is first opened; here it is made
-                // as that handler does, with the stand-in as its control.
-                var grid = new AxJQGridView();
-                typeof(AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(grid, new JQGridViewStandIn());
-                typeof(AnnotationForm).GetField("axJQGridView", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, grid);
+                // The form makes its grid when the per-form tab is first opened, and fills it.
                 form.Commets = new Dictionary<int, string> { { 7, "已核对" }, { 9, "待补充" } };
-
-                form.SetInformationToWindow(new Dictionary<int, string> { { 7, "资产负债表" }, { 8, "利润表" }, { 9, "现金流量表" } });
+                form._lst = new Dictionary<int, string> { { 7, "资产负债表" }, { 8, "利润表" }, { 9, "现金流量表" } };
+                Field<TabControl>(form, "tabControl1").SelectedIndex = 1;
+                Call(form, "tabControl1_SelectedIndexChanged", null, System.EventArgs.Empty);
+                var grid = Field<AxJQGridView>(form, "axJQGridView");
                 Assert.Equal("利润表", grid.GridData.GetCell(1, 3).CellData);
                 Assert.Equal(new Dictionary<int, string> { { 7, "已核对" }, { 9, "待补充" } }, Call(form, "GetEachContext"));
 
@@ -55,7 +51,7 @@ namespace CaltaFen.ROL.Tests
         public void FormEditorShowsTheFixedDataAndLocksReadOnlyAndCalculatedLinks()
         {
             var grid = new AxJQGridView();
-            typeof(AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(grid, new JQGridViewStandIn());
+            grid.CreateControl();
             grid.GridData.Reset(4, 4);
             string style = grid.GetWebGrid();
 

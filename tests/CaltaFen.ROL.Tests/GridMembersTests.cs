@@ -1,4 +1,3 @@
-using System.Reflection;
 using AxJQGridViewControl;
 using CaltaFen.GridViewComm;
 using JQGridViewControl;
@@ -8,16 +7,14 @@ namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Part 012's grid helper GridViewConFun over 008's AxJQGridView, whose control is the grid
-    /// stand-in (Mono's AxHost hosts no control, so the wrapper is handed the stand-in as its
-    /// control, as its AttachInterfaces would).
+    /// stand-in.
     /// </summary>
     public class GridMembersTests
     {
         private static AxJQGridView Grid(int cols, int rows)
         {
             var ax = new AxJQGridView();
-            var control = new JQGridViewStandIn();
-            typeof(AxJQGridView).GetField("ocx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ax, control);
+            ax.CreateControl();
             ax.GridData.Reset(cols, rows);
             return ax;
         }
