@@ -234,12 +234,6 @@ namespace JQGridViewControl
             set { throw Unsupported("ShowProportion"); }
         }
 
-        TxNextDirection IJQGridView.NextDirection
-        {
-            get { throw Unsupported("NextDirection"); }
-            set { throw Unsupported("NextDirection"); }
-        }
-
         int IJQGridView.LeftCol
         {
             get { throw Unsupported("LeftCol"); }

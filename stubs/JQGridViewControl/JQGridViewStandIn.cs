@@ -33,6 +33,7 @@ namespace JQGridViewControl
         private int tailColCount;
         private int tailRowCount;
         private bool modified;
+        private TxNextDirection nextDirection = TxNextDirection.dirDown; // value chosen here: until a caller sets one
 
         public JQGridViewStandIn()
         {
@@ -188,6 +189,13 @@ namespace JQGridViewControl
         {
             get { return this.tailRowCount; }
             set { this.tailRowCount = value; }
+        }
+
+        /// <summary>Where the current cell moves when an edit is entered with Enter.</summary>
+        TxNextDirection IJQGridView.NextDirection
+        {
+            get { return this.nextDirection; }
+            set { this.nextDirection = value; }
         }
 
         int IJQGridView.CurCol
@@ -600,6 +608,13 @@ namespace JQGridViewControl
             {
                 this.EndEdit(e.KeyCode == Keys.Enter);
                 e.Handled = e.SuppressKeyPress = true;
+                if (e.KeyCode == Keys.Enter)
+                {
+                    int col = this.curCol + (this.nextDirection == TxNextDirection.dirRight ? 1 : this.nextDirection == TxNextDirection.dirLeft ? -1 : 0);
+                    int row = this.curRow + (this.nextDirection == TxNextDirection.dirDown ? 1 : this.nextDirection == TxNextDirection.dirUp ? -1 : 0);
+                    if (col >= 0 && row >= 0 && col < this.grid.ColCount && row < this.grid.RowCount)
+                        this.SelectCell(col, row);
+                }
             }
         }
 

@@ -306,7 +306,7 @@ namespace CaltaFen.ROL.Tests
             public Task() { _MasterEntitiesID = new int[0]; }
         }
 
-        /// <summary>Task 7 with the attachment forms 4 (封面) and 5 (资产负债表), one region of two links.</summary>
+        /// <summary>Task 7 with the attachment form 4 (封面) and the grid form 5 (资产负债表), one region of two links.</summary>
         private static IViewDefinitionsManager Views()
         {
             IRunTimeViewController controller = Stand.Of<IRunTimeViewController>((name, args) =>
@@ -316,7 +316,7 @@ namespace CaltaFen.ROL.Tests
                     case "QueryTaskDefine":
                         return new Task { ID = 7, Title = "月报" };
                     case "QueryFormById":
-                        return new FormDefine { ID = (int)args[0], TaskId = 7, FormType = FormType.FORM_TYPE_ATTACHMENT, Title = (int)args[0] == 5 ? "资产负债表" : "封面" };
+                        return new FormDefine { ID = (int)args[0], TaskId = 7, FormType = (int)args[0] == 5 ? FormType.Statement : FormType.FORM_TYPE_ATTACHMENT, Title = (int)args[0] == 5 ? "资产负债表" : "封面" };
                     case "GetAllRegionsInForm":
                         return new List<DataRegionDefine> { new DataRegionDefine { ID = 3, Title = "资产负债表", RegionKind = DataRegionKind.drkSimpleTable, RegionLeft = 1, RegionTop = 1, RegionRight = 2, RegionBottom = 1 } };
                     case "GetAllLinksInForm":
@@ -391,12 +391,15 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(7, studio.OldTaskId);
                 Assert.Equal("月报", studio.WorkingTask.Title);
 
-                // the form selector model gives the form's definition; the studio puts the
-                // attachment editor in, with the form's parameters (editor-helper model), and asks
-                // the editor model for the data
+                // the form selector model gives the form's definition; the studio puts the grid
+                // editor in (its grid shows the grid's stand-in), with the form's parameters
+                // (editor-helper model), and asks the editor model for the data
                 ChooseForm(studio, 5);
                 Assert.Equal("资产负债表", studio.FormSelector.ActiveFormDefine.Title);
-                var editor = Assert.IsType<FormAttachEditorCtrl>(studio.CurFormEditor);
+                var editor = Assert.IsType<FormGridEditorCtrl>(studio.CurFormEditor);
+                var grid = StartTests.AllControls(editor).OfType<AxJQGridViewControl.AxJQGridView>().Single();
+                Assert.True(grid.IsHandleCreated);
+                Assert.IsType<JQGridViewControl.JQGridViewStandIn>(Assert.Single(grid.Controls.Cast<Control>()));
                 Assert.Equal(5, editor.FormDefine.ID);
                 // (the engine sends a request that failed again: the asks repeat)
                 Assert.Equal(new[] { "LoadData|5" }, ModelTFormEditor.Asked.Distinct());
