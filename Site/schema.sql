@@ -1369,10 +1369,14 @@ DELIMITER ;
 -- parent fields, and its default view (caption DWMC, sorted by DWSX, parent SJDW), as 055
 -- ParamTableProvider.CreateTableDW writes them into the design-time and runtime stores (055's runtime table
 -- cache reads the DES_ rows, its entity view cache the runtime ones); no task's table (TD_TaskId empty)
-INSERT INTO DES_SYS_TableDefine (TD_ID, TD_TITLE, TD_ORDER, TD_Code, TD_DESC, TD_TABLE_NAME, TD_TABLE_KIND, TD_USE_DATAAREAS, TD_Allow_Balance, TD_GATHER_TYPE, TD_BIZKEY_FDS, TD_NEED_SYNC, TD_SupportDataVer)
-  VALUES (901, '系统单位', '0901', 'DW', '系统单位', 'DW', 40, 0, 0, 0, '9011', 1, 1);
-INSERT INTO SYS_TableDefine (TD_ID, TD_TITLE, TD_ORDER, TD_Code, TD_DESC, TD_TABLE_NAME, TD_TABLE_KIND, TD_USE_DATAAREAS, TD_Allow_Balance, TD_GATHER_TYPE, TD_BIZKEY_FDS, TD_NEED_SYNC, TD_SupportDataVer)
-  VALUES (901, '系统单位', '0901', 'DW', '系统单位', 'DW', 40, 0, 0, 0, '9011', 1, 1);
+-- its field group: every table stands in one (055 CheckTableDefine), and the client's definition cache (028) passes
+-- over a table without one, so the client's unit trees find no "DW"
+INSERT INTO DES_SYS_FieldGroup (FG_ID, FG_PID, FG_ORDER, FG_TITLE) VALUES (900, 0, '0900', '系统表');
+INSERT INTO SYS_FieldGroup SELECT * FROM DES_SYS_FieldGroup WHERE FG_ID = 900;
+INSERT INTO DES_SYS_TableDefine (TD_ID, TD_TITLE, TD_ORDER, TD_Code, TD_DESC, TD_TABLE_NAME, TD_TABLE_KIND, TD_USE_DATAAREAS, TD_Allow_Balance, TD_OWN_GRPID, TD_GATHER_TYPE, TD_BIZKEY_FDS, TD_NEED_SYNC, TD_SupportDataVer)
+  VALUES (901, '系统单位', '0901', 'DW', '系统单位', 'DW', 40, 0, 0, 900, 0, '9011', 1, 1);
+INSERT INTO SYS_TableDefine (TD_ID, TD_TITLE, TD_ORDER, TD_Code, TD_DESC, TD_TABLE_NAME, TD_TABLE_KIND, TD_USE_DATAAREAS, TD_Allow_Balance, TD_OWN_GRPID, TD_GATHER_TYPE, TD_BIZKEY_FDS, TD_NEED_SYNC, TD_SupportDataVer)
+  VALUES (901, '系统单位', '0901', 'DW', '系统单位', 'DW', 40, 0, 0, 900, 0, '9011', 1, 1);
 INSERT INTO DES_SYS_FieldDefine (FD_ID, FD_TITLE, FD_CODE, FD_DESC, FD_TYPE, FD_SIZE, FD_NULLABLE, FD_VALUETYPE, FD_DEF_VALUE, FD_OWN_TABLEID, FD_REF_Field, FD_TABLE_NAME, FD_FIELD_NAME, FD_ORDER) VALUES
   (9011, '单位主代码', 'DWZDM', '单位主代码', 2, 40, 0, 113, NULL, 901, NULL, 'DW', 'DWZDM', '1'),
   (9012, '单位代码', 'DWDM', '单位代码', 2, 39, 0, 113, NULL, 901, NULL, 'DW', 'DWDM', '2'),

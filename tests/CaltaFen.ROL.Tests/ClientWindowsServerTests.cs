@@ -170,6 +170,60 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 枚举数据管理 (menu code EnumDataManage, 041 EnumDataManageForm) as the main form opens it, shown:
+        /// its unit tree (the default view of the unit table DW) asks the site for the units, which the report
+        /// data access reads, so the window's load ends in the licence refusal; the window stands with its
+        /// grid, the grid's stand-in inside AxJQGridView, and its 增加1行 writes the new row through AxJQGridView.
+        /// </summary>
+        [Fact]
+        public void EnumWindowShowsItsGridAndItsUnitTreeEndsInTheLicenceRefusal()
+        {
+            string config = SiteEngineTests.ClientConfig(_site);
+            WindowRegistrationRound13Tests.StartClientExtensions();
+            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
+                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
+            Exception refused = null;
+            bool shown = false, hosted = false;
+            string row = null;
+            bool editable = false;
+            System.Threading.ThreadExceptionEventHandler failed = (s, e) => refused = e.Exception;
+            Application.ThreadException += failed;
+            ClientMiscRound6Tests.RunUi(() =>
+            {
+                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
+                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "EnumDataManage" });
+                using (new UIEngine(config, false))
+                using (var form = new UIForm())
+                {
+                    LogIn();
+                    var window = (CaltaFen.ROL.CS.DataInput.EnumManage.EnumDataManageForm)WindowRegistory.NewWindow(tag, null);
+                    window.DomainName = Guid.NewGuid().ToString();
+                    window.Dock = DockStyle.Fill;
+                    form.Controls.Add(window);
+                    form.Show();
+                    Application.DoEvents();
+                    shown = form.Visible;
+                    var grid = StartTests.AllControls(window).OfType<AxJQGridViewControl.AxJQGridView>().Single();
+                    hosted = grid.IsHandleCreated && grid.Controls[0] is JQGridViewControl.JQGridViewStandIn && grid.Controls[0].Visible;
+                    // the grid as the window's style sets it: key, number and one field column, title row
+                    grid.GridData.Reset(3, 2);
+                    StartTests.AllControls(window).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                        .Single(i => i.Text == "增加1行").PerformClick();
+                    row = grid.GridData.GetCell(1, 2).CellData;
+                    editable = grid.GridData.GetCell(2, 2).CanModify && !grid.GridData.GetCell(1, 2).CanModify;
+                }
+            });
+            Application.ThreadException -= failed;
+
+            Assert.True(shown);
+            Assert.True(hosted);
+            Assert.NotNull(refused);
+            Assert.Contains("找不到授权信息，实例初始化失败", refused.Message);
+            Assert.Equal("1", row);
+            Assert.True(editable);
+        }
+
+        /// <summary>
         /// The upload window (menu code DataState, 043 Statistics) as the main form opens it: its tab
         /// of units (DataUploadTab) reaches ModelTDataUploadTab (053 DataUploadTabModel) on the site,
         /// which gives the five state tabs; with no task chosen in the window's entity tree the unit
@@ -485,8 +539,7 @@ namespace CaltaFen.ROL.Tests
         public void EntityCacheReachesItsModelOnTheSite()
         {
             _site.ExecuteSql("DELETE FROM SYS_DATASTATE WHERE DS_ENTITYKEY IN ('U261', 'U262');"
-                + "INSERT INTO SYS_DATASTATE VALUES (900, '2026Y', '0', 'U261', 0, 8);"
-                + "DELETE FROM SYS_EntityView WHERE EV_ID = 9261; INSERT INTO SYS_EntityView (EV_ID, EV_TITLE, EV_ORDER, EV_TABLEID, EV_ISDEF) VALUES (9261, '单位', '9261', 9261, 1);");
+                + "INSERT INTO SYS_DATASTATE VALUES (900, '2026Y', '0', 'U261', 0, 8);");
             string config = SiteEngineTests.ClientConfig(_site);
             List<int> states = null;
             Exception refused = null;
@@ -494,7 +547,7 @@ namespace CaltaFen.ROL.Tests
             {
                 using (new UIEngine(config, false))
                 {
-                    var cache = new CaltaFen.ROL.Client.Cache.UI.EntityCacheCtrl { TaskId = 900, EntityViewId = 9261, PeriodStr = "2026Y", DataAreaCode = "A1" };
+                    var cache = new CaltaFen.ROL.Client.Cache.UI.EntityCacheCtrl { TaskId = 900, EntityViewId = 901, PeriodStr = "2026Y", DataAreaCode = "A1" };
                     states = cache.QueryEntityStates(new[] { "U261", "U262" });
                     refused = Record.Exception(() => cache.GetChildItems("U261"));
                 }
