@@ -480,9 +480,10 @@ namespace CaltaFen.ROL.Tests
         /// <summary>
         /// The administrator's menu as the main form builds it from the site's tabs (MenuMgrClass) holds
         /// 数据处理 → 数据录入 (module type DataInput, whose web module allows the administrator), tagged
-        /// CsDataInputPlugin; clicked, the main form opens the studio in its client area. (The studio's unit
-        /// tree gets no task list from this site, and its selector's load then fails: the client's own
-        /// exception handler shows that; here the UI thread's handler takes it.)
+        /// CsDataInputPlugin; clicked, the main form opens the studio in its client area. Its unit selector
+        /// asks the server's task list (092 ModelTaskSelect), which needs the report data access: the one
+        /// error is 050's licence refusal (the client's exception handler shows it; here the UI thread's
+        /// handler takes it).
         /// </summary>
         [Fact]
         public void TheMainFormsMenuItemOpensTheStudio()
@@ -491,7 +492,8 @@ namespace CaltaFen.ROL.Tests
             WindowRegistrationRound13Tests.StartClientExtensions();
             ClientMiscRound6Tests.RunUi(() =>
             {
-                System.Threading.ThreadExceptionEventHandler taken = (s, e) => { };
+                var errors = new List<Exception>();
+                System.Threading.ThreadExceptionEventHandler taken = (s, e) => errors.Add(e.Exception);
                 Application.ThreadException += taken;
                 try
                 {
@@ -519,6 +521,7 @@ namespace CaltaFen.ROL.Tests
                         var studio = Assert.Single(StartTests.AllControls(main).OfType<CsDataInputGlobalBase>());
                         Assert.True(studio.Inited);
                         Assert.Equal("cs-input", studio.SelfTag);
+                        Assert.Contains("找不到授权信息，实例初始化失败", Assert.Single(errors).Message);
                     }
                 }
                 finally
