@@ -248,6 +248,21 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The portal's EFDC批量取数 tab (078 BatchEfdcWizard) opens 089's wizard window, whose step configuration
+        /// (InitStepTemp) is answered by InitStepTempFinish with the step flags the page keeps: the wizard is on its first step.
+        /// </summary>
+        [Fact]
+        public void EfdcWizard_TheFirstCommandTakesTheWizardToItsFirstStep()
+        {
+            using (var browser = SignedIn())
+            {
+                browser.Navigate(_site.Url + "Default.aspx?TabRef=efdc");
+                Assert.Equal("EFDC批量取数时期选择", browser.WaitFor(InFrameValue(
+                    "$('.ui-alert-message').text() || ($.m('UIWizardForm').provider.CurrentStep === '0' ? $('.wizard-title').text() : '')")));
+            }
+        }
+
+        /// <summary>
         /// 069 ROQuery posted by its caller (QueryParam: admin, task 900, a row of field 9013): its panel container
         /// (Workspace) shows the panel the server's workspace defines (the grid block's page), whose first load
         /// goes with the panels the page keeps (AllPanelsDefine) and is answered with the block's query: the licence refusal.

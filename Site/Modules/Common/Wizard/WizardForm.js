@@ -47,7 +47,8 @@ UIWizard.form = function (name) {
         OnChangeFinishBtnStatus: function (value) { button('OnFinish', value); },
         OnChangeCancelBtnStatus: function (value) { button('OnCancel', value); },
 
-        /* The steps' configuration (WizardParam JSON): a frame for each step, then the server loads the first. */
+        /* The steps' configuration (WizardParam JSON): a frame for each step, then the server loads the first
+           (once the provider's later values, such as IsEachStepLoaded, have reached their setters). */
         OnInitStepTemp: function (value) {
             state.param = typeof value === 'string' ? JSON.parse(value) : value;
             var steps = find('.wizard-steps').empty();
@@ -55,7 +56,7 @@ UIWizard.form = function (name) {
                 $('<div class="wizard-step"><iframe frameborder="0" style="width:100%;height:360px;border:0"></iframe></div>')
                     .attr('step', i).attr('title', step.StepTitle || '').hide().appendTo(steps);
             });
-            model.command('InitStepTempFinish');
+            setTimeout(function () { model.command('InitStepTempFinish'); }, 0);
         },
         /* [current, next] and [current, previous]: the step to show. */
         OnLoadNextStep: function (value) { show(value[1]); },
