@@ -249,7 +249,8 @@ namespace CaltaFen.ROL.Tests
 
         /// <summary>
         /// The portal's EFDC批量取数 tab (078 BatchEfdcWizard) opens 089's wizard window, whose step configuration
-        /// (InitStepTemp) is answered by InitStepTempFinish with the step flags the page keeps: the wizard is on its first step.
+        /// (InitStepTemp) loads each step's page in a frame and is answered by InitStepTempFinish with the step flags the page
+        /// keeps: the wizard is on its first step, whose page shows (its model as the step's parameters name it).
         /// </summary>
         [Fact]
         public void EfdcWizard_TheFirstCommandTakesTheWizardToItsFirstStep()
@@ -259,6 +260,7 @@ namespace CaltaFen.ROL.Tests
                 browser.Navigate(_site.Url + "Default.aspx?TabRef=efdc");
                 Assert.Equal("EFDC批量取数时期选择", browser.WaitFor(InFrameValue(
                     "$('.ui-alert-message').text() || ($.m('UIWizardForm').provider.CurrentStep === '0' ? $('.wizard-title').text() : '')")));
+                Assert.Equal("0", browser.WaitFor(InFrameValue("$.m('UIWizardStepFormTaskSelect').options.StepNum", Frame + ".$('.wizard-step:visible iframe')[0].contentWindow")));
             }
         }
 

@@ -19,13 +19,16 @@ UIWizard.form = function (name) {
 
     function find(selector) { return $(model.elements).find(selector); }
 
-    /* Shows step i (its frame loads the step's page the first time) and hides the others. */
+    /* Shows step i and hides the others. */
     function show(i) {
         find('.wizard-step, .wizard-process').hide();
-        var step = find('.wizard-step[step="' + i + '"]');
-        var frame = step.find('iframe');
-        if (!frame.attr('src') && state.param) frame.attr('src', state.param.StepParams[i].StepUrl);
-        step.show();
+        find('.wizard-step[step="' + i + '"]').show();
+    }
+
+    /* A step's page, with what WizardStepForm.ascx reads of its StepParam (its number, model and domain). */
+    function stepUrl(step, i) {
+        return step.StepUrl + (step.StepUrl.indexOf('?') < 0 ? '?' : '&') + $.param({ StepNum: i, ModelName: step.ModelName,
+            ModelType: step.ModelType, ProviderType: step.ProviderType, ClientModelType: step.ClientModelType, Domain: step.DomainName, OtherInfo: step.OtherInfo || '' });
     }
 
     /* [enabled, visible] of a command's button. */
@@ -47,16 +50,17 @@ UIWizard.form = function (name) {
         OnChangeFinishBtnStatus: function (value) { button('OnFinish', value); },
         OnChangeCancelBtnStatus: function (value) { button('OnCancel', value); },
 
-        /* The steps' configuration (WizardParam JSON): a frame for each step, then the server loads the first
-           (once the provider's later values, such as IsEachStepLoaded, have reached their setters). */
+        /* The steps' configuration (WizardParam JSON): each step's page in a frame, its model in the wizard's domain;
+           once they have loaded the server sends the first its reload (MsgReloadStep) and makes it current. */
         OnInitStepTemp: function (value) {
             state.param = typeof value === 'string' ? JSON.parse(value) : value;
-            var steps = find('.wizard-steps').empty();
+            var steps = find('.wizard-steps').empty(), loads = [];
             $.each(state.param.StepParams || [], function (i, step) {
-                $('<div class="wizard-step"><iframe frameborder="0" style="width:100%;height:360px;border:0"></iframe></div>')
-                    .attr('step', i).attr('title', step.StepTitle || '').hide().appendTo(steps);
+                var frame = $('<iframe frameborder="0" style="width:100%;height:360px;border:0"></iframe>').attr('src', stepUrl(step, i));
+                loads.push($.Deferred(function (loaded) { frame.on('load', loaded.resolve); }));
+                $('<div class="wizard-step"></div>').attr('step', i).attr('title', step.StepTitle || '').append(frame).hide().appendTo(steps);
             });
-            setTimeout(function () { model.command('InitStepTempFinish'); }, 0);
+            $.when.apply($, loads).done(function () { model.command('InitStepTempFinish'); });
         },
         /* [current, next] and [current, previous]: the step to show. */
         OnLoadNextStep: function (value) { show(value[1]); },
@@ -76,7 +80,7 @@ UIWizard.form = function (name) {
         /* Values the server keeps on the page between its commands. */
         OnSetTotalStep: function (value) { state.total = value; },
         OnGetTotalStep: function () { return state.total; },
-        OnSetCurrentStep: function (value) { state.current = value; },
+        OnSetCurrentStep: function (value) { state.current = value; show(value); },
         OnGetCurrentStep: function () { return state.current; },
         OnSetIsEachStepResultUpdate: function (value) { state.updated = value; },
         OnGetIsEachStepResultUpdate: function () { return state.updated; },
