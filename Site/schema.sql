@@ -1,9 +1,9 @@
 -- The database of the site (MariaDB). The given SQL is Oracle's: MariaDB runs it in its Oracle mode
 -- (the server is started with --sql-mode=ORACLE and --lower-case-table-names=1, see README).
--- Each issue adds the tables and sequences its jobs read and write in a section of its own.
+-- Each section below holds the tables and sequences that one group of jobs reads and writes.
 SET sql_mode='ORACLE';
 
--- issue 22: the server's start (login, password history, options, users and roles)
+-- the server's start (login, password history, options, users and roles)
 CREATE TABLE SYS_USERS (
   UKEY NUMBER(10) NOT NULL PRIMARY KEY,
   UCODE VARCHAR2(100) NOT NULL,
@@ -147,7 +147,7 @@ CREATE TABLE SYS_CSONLINEINFO (
   CS_EXTINFO VARCHAR2(1000)
 );
 
--- issue 23: the definition services (tasks, forms, groups, data regions and links, formulas, schemes and
+-- the definition services (tasks, forms, groups, data regions and links, formulas, schemes and
 -- formula variables, print templets, table authority, task links, entity views, tables, fields and field
 -- groups), at design time (DES_) and run time, with the sequences of their identifiers
 CREATE TABLE DES_SYS_Task (
@@ -806,7 +806,8 @@ CREATE SEQUENCE SEQ_FORMGROUPDEFINE START WITH 1 INCREMENT BY 1;
 CREATE SEQUENCE SEQ_TASKDEFINE START WITH 1 INCREMENT BY 1;
 CREATE SEQUENCE SEQ_TABLE_AUTH START WITH 1 INCREMENT BY 1;
 CREATE SEQUENCE SEQ_SYS_TaskLink START WITH 1 INCREMENT BY 1;
--- issue 25: the consolidation (027) and maintenance (064) services
+
+-- the consolidation (027) and maintenance (064) services
 -- consolidation systems, rule groups, rules, rule details, work-paper styles, companies and company versions, calc status
 -- (names as CfsTableFieldConst gives them; a system's subjects are in its own table CFS_SUB_<system id>)
 CREATE TABLE CFS_CldSysInfo (Ccsi_Id NUMBER(10) PRIMARY KEY, Ccsi_Title VARCHAR2(200), Ccsi_Desc VARCHAR2(500), Ccsi_Order VARCHAR2(50), Ccsi_Options VARCHAR2(4000), Td_Id NUMBER(10), Tsk_Id NUMBER(10), CCSI_FROMPERIOD VARCHAR2(20), CCSI_TOPERIOD VARCHAR2(20));
@@ -848,7 +849,8 @@ CREATE TABLE SYS_DATASTATE (DS_TASKID NUMBER(10), DS_PERIOD VARCHAR2(20), DS_DAT
 -- the data-state records (053 DataStateRecordDao) that a multi-stage reject (MultiStageWebService/MSDReject.asmx) writes;
 -- the insert gives DSR_ID 0, the next number is taken
 CREATE TABLE SYS_DATASTATERECORD (DSR_ID INT AUTO_INCREMENT PRIMARY KEY, DSR_USERID VARCHAR2(100), DSR_TASKID NUMBER(10), DSR_PERIOD VARCHAR2(20), DSR_DATAAREA VARCHAR2(50), DSR_ENTITYKEY VARCHAR2(200), DSR_FORMID NUMBER(10), DSR_DATASTATE NUMBER(10), DSR_COMMENT VARCHAR2(2000), DSR_CHECKSTATE NUMBER(10), DSR_GROUPTAG VARCHAR2(100), DSR_OPERATETIME DATE DEFAULT CURRENT_TIMESTAMP);
--- issue 28: the portal's tabs and modules (102 PortalDao), and the mail server setting of the
+
+-- the portal's tabs and modules (102 PortalDao), and the mail server setting of the
 -- MailServerManager module (019 MailServerDao); seed: one tab with that module.
 CREATE SEQUENCE SEQ_PORTAL START WITH 1000;
 CREATE TABLE SYS_MAILSERVERS (
@@ -864,7 +866,7 @@ INSERT INTO SYS_TABS VALUES ('system', '系统管理', NULL, 'Workspace', 0, '00
 INSERT INTO SYS_TABS VALUES ('mailserver', '邮件服务器', 'system', 'Workspace', 0, '0002', 0);
 INSERT INTO SYS_MODULES VALUES ('mailserver', '邮件服务器设置', 'mailserver', 'MailServerManager', 'default', 'Workspace', '', 0, 1, '0001');
 
--- issue 29: the tables 069's modules read beside issue 23's definitions: the formula scripts
+-- the tables 069's modules read beside the definition services' tables: the formula scripts
 -- (055 FormulaDAO, read when the formula runtime loads: FormMapping, EntityMapping, FormulaMapping) and
 -- the data areas (055 AreaManager: TargetDataArea), as 055 ParamTableProvider creates them
 CREATE TABLE SYS_FORMULASCRIPTDEFINE (
@@ -975,7 +977,8 @@ CREATE TABLE SYS_FLOATREGIONSETTING (
   FRT_ISGROUPSETTING NUMBER(1) NOT NULL,
   PRIMARY KEY (FRT_ID, FRT_SCHEMEID, FRT_ISGROUPSETTING)
 );
--- issue 24: the business and common services' jobs beside issue 23's definitions: the parameter
+
+-- the business and common services' jobs beside the definition services' tables: the parameter
 -- check's log (067 CheckLogDAO, named by CheckLogTableFieldConst), business config (055
 -- BusinessConfigDAO), the dictionary sync queue that saving a dictionary's data fills (055
 -- DictionarySyncStatusDAO), with the sequences of their ids
@@ -1175,7 +1178,8 @@ CREATE SEQUENCE SEQ_QUERYLEVELDEFINE START WITH 1;
 CREATE SEQUENCE SEQ_QUERYDATALINK START WITH 1;
 CREATE SEQUENCE SEQ_QUERYSELECTITEM START WITH 1;
 CREATE SEQUENCE SEQ_QUERYCAUTION START WITH 1;
--- issue 30: the modules of 071-078: the review comments with their work-item and form links (098
+
+-- the modules of 071-078: the review comments with their work-item and form links (098
 -- CommentDAO), the unit groups (050 EntityGroupDao) with the sequence of their ids, and each user's unit
 -- group of a task (055 ActorEntityGroupLinkDao, its insert's column order)
 CREATE TABLE SYS_COMMENT (
@@ -1189,7 +1193,8 @@ CREATE TABLE SYS_ENTITYGROUP (
   SERVERCODE VARCHAR2(10), UPDATETIME DATE);
 CREATE SEQUENCE SEQ_SYS_ENTITYGROUP START WITH 1;
 CREATE TABLE SYS_ACTORENTITYGROUPLINK (ACTORID NUMBER(10), TASKID NUMBER(10), EGID NUMBER(10), PRIORITY NUMBER(1));
--- issue 27: the data-entry studio - the users' profiles (080 ProfileInfoProviderDB; 055 ParamTableProvider's
+
+-- the data-entry studio - the users' profiles (080 ProfileInfoProviderDB; 055 ParamTableProvider's
 -- CreateTableProfile), which the studio's models read.
 CREATE TABLE SYS_PROFILE (
   USERID NUMBER(10) NOT NULL,
@@ -1232,7 +1237,8 @@ CREATE TABLE SYS_TASKCONFIG (
   ROLEKEY NUMBER(10)
 );
 CREATE TABLE SYS_TASKIDCONFIG_DW (TCID VARCHAR2(36) NOT NULL, DWZDM VARCHAR2(40) NOT NULL);
--- issue 30 (workflow storage): 100's workflow storage (com.miletra.dna.workflow.storage Db*): published workflows by
+
+-- 100's workflow storage (com.miletra.dna.workflow.storage Db*): published workflows by
 -- engine, guid and version with their state, process instances with their parameters, work items with their
 -- participants, links and dimensions, time events, commissions and the engine's log
 CREATE TABLE WF_WORKFLOW (
@@ -1317,7 +1323,7 @@ CREATE TABLE WF_LOG (
   LG_STACK CLOB
 );
 
--- issue 30: the plan tasks (055 ParamTableProvider.CreateTablePlanTask, with the two columns 087 PlanTaskDAO adds) that the
+-- the plan tasks (055 ParamTableProvider.CreateTablePlanTask, with the two columns 087 PlanTaskDAO adds) that the
 -- multi-stage and Excel import plan-task windows read, with the sequence of their ids
 CREATE TABLE SYS_PLANTASK (
   PT_PLANTASKID NUMBER(10) NOT NULL PRIMARY KEY, PT_TASKCODE VARCHAR2(20) NOT NULL, PT_TASKTITLE VARCHAR2(300) NOT NULL,
@@ -1327,7 +1333,8 @@ CREATE TABLE SYS_PLANTASK (
   PT_CYCLETYPESETINFO VARCHAR2(1000) NOT NULL, PT_ISUSE NUMBER(10) NOT NULL, PT_ISRETRY NUMBER(10) NOT NULL,
   PT_RETRYCOUNT NUMBER(10) NOT NULL, PT_RETRYTIME NUMBER(10) NOT NULL, PT_ISDELAYABORT NUMBER(10), PT_DELAYTIME NUMBER(10));
 CREATE SEQUENCE SEQ_PLANTASKDEFINE START WITH 1;
--- issue 24 (relationship, packages): the data links' enum filter by authority and enum item filter
+
+-- the relationship search and parameter packages: the data links' enum filter by authority and enum item filter
 -- source link, which 055's DataLinkDAO reads and writes, on the design-time and runtime link tables.
 ALTER TABLE DES_SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
 ALTER TABLE SYS_DataLinkDefine ADD (dl_filterenumbyauth NUMBER(10), dl_EnumItemFilterSrcLink NUMBER(10));
@@ -1346,14 +1353,14 @@ CREATE TABLE DES_SYS_TASKPERIODDURATION (
   PRIMARY KEY (TASK_ID, PERIOD_CODE)
 );
 
--- issue 30 (entity views): each role's default unit view of a task (055 ActorEntityViewLinkDao), which 075's
+-- each role's default unit view of a task (055 ActorEntityViewLinkDao), which 075's
 -- DefaultSetting saves
 CREATE TABLE SYS_ACTORENTITYVIEWLINK (
   ACTORID NUMBER(10) NOT NULL, TASKID NUMBER(10) NOT NULL, EVID NUMBER(10) NOT NULL, PRIORITY NUMBER(1) NOT NULL,
   PRIMARY KEY (ACTORID, TASKID)
 );
 
--- issue 26: to_timestamp, which 021's given SQL (dalSys_EvaluatevalueConfig) writes as Oracle's
+-- to_timestamp, which 021's given SQL (dalSys_EvaluatevalueConfig) writes as Oracle's
 -- to_timestamp('yyyy-MM-dd HH:mm:ss.ff', 'yyyy-mm-dd hh24:mi:ssxff') and MariaDB lacks: the text as a
 -- timestamp (the one format the given SQL passes is MariaDB's own).
 DELIMITER //
@@ -1364,7 +1371,7 @@ END;
 //
 DELIMITER ;
 
--- issue 30 (unit table): the unit table definition "DW" that the multi-stage windows (077 PeriodSelect,
+-- the unit table definition "DW" that the multi-stage windows (077 PeriodSelect,
 -- MSDSelectEntity) and the other unit lists read by that fixed code: its definition, its key, name, order and
 -- parent fields, and its default view (caption DWMC, sorted by DWSX, parent SJDW), as 055
 -- ParamTableProvider.CreateTableDW writes them into the design-time and runtime stores (055's runtime table

@@ -226,7 +226,7 @@ namespace CaltaFen.ROL.WebService
             return new ModelTUserProfile { Context = ctx };
         }
 
-        // issue 24: the common service's other operations
+        // the common service's other operations
 
         /// <summary>
         /// A failure is answered in the result object (its error flag and message), as the callers read it.
@@ -697,7 +697,7 @@ namespace CaltaFen.ROL.WebService
 
         #endregion
 
-        #region issue 24 (relationship, packages): 关系查找、参数包
+        #region 关系查找、参数包
 
         /// <summary>
         /// 关系查找（067 RelationShip 在设计时参数缓存中查找），结果为 RelationShipData 的 JSON

@@ -755,7 +755,7 @@
     });
 })(jQuery);
 
-// issue 30 (094, 095): what 095's query studio (ROQuery's global model Global, a QueryGlobalBase, and its
+// What 095's query studio (ROQuery's global model Global, a QueryGlobalBase, and its
 // QueryWorkspace) calls on its models.
 (function ($) {
     // The models' prototype, which the runtime above keeps in its closure.
@@ -790,7 +790,7 @@
     };
 })(jQuery);
 
-// issue 30 (091, 092): what 092's models call on their client models: the unit tree's tabs (075 DataInputOneEntityTree's
+// What 092's models call on their client models: the unit tree's tabs (075 DataInputOneEntityTree's
 // DataInputOneEntityTreeModel), the task selection's lists (TaskSelectModel).
 (function ($) {
     $.extend(Object.getPrototypeOf($.m('__prototype')), {
@@ -831,7 +831,7 @@
     });
 })(jQuery);
 
-// issue 30 (windows): what the past-data query's windows (078) and the wizards call on their models.
+// What the past-data query's windows (078) and the wizards call on their models.
 (function ($) {
     // The models' prototype, which the runtime above keeps in its closure.
     $.extend(Object.getPrototypeOf($.m('__prototype')), {
@@ -853,7 +853,7 @@
     });
 })(jQuery);
 
-// issue 29 (ROQuery panels): the panel container (090 WebPanelContainerControl, entry IWebPanelContainerModel), as
+// ROQuery's panels: the panel container (090 WebPanelContainerControl, entry IWebPanelContainerModel), as
 // 095's QueryWorkspace fills it: the panels the server defines (AddPanelDefines, UpdatePanelDefines, DeletePanelsName
 // by Name) are shown in the container's element, each its page (Url) in a frame, and kept for the getter
 // AllPanelsDefine. A panel's page sends its container's values with its models' loads and commands, so that the
@@ -923,7 +923,7 @@
     } catch (e) { /* another origin */ }
 })(jQuery);
 
-// issue 30 (sweep): what the server scripts of the pages the sweep opened call and no script defined.
+// What the server scripts of the site's other module pages call on their models.
 (function ($) {
     $.extend(Object.getPrototypeOf($.m('__prototype')), {
         /* 058 ManagerForm (the mail server page, the wizards): the units chosen, and the forms' count the server last gave. */

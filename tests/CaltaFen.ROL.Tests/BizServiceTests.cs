@@ -7,7 +7,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Issue 24: the server's business logic behind BMBusinessService and CommonService (the business
+    /// The server's business logic behind BMBusinessService and CommonService (the business
     /// factory that BusinessFactoryProvider binds late, its enum data and definitions controllers).
     /// </summary>
     public class BizServiceTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Issue 24's jobs through the client's own callers (023's business-service clients, 025's access
+    /// The business and common services' jobs through the client's own callers (023's business-service clients, 025's access
     /// factory and common-service access, 031's business config client) against the running site:
     /// BMBusinessService.asmx and CommonService.asmx over the server's business factory, check
     /// manager, parameter publisher and business config controller.
@@ -99,7 +99,7 @@ namespace CaltaFen.ROL.Tests
             {
                 IBusinessConfigController configs = access.GetBusinessConfigController();
 
-                int id = configs.InsertConfig(new BusinessConfigIOProxy { TaskID = 2401, ConfigKey = "issue24", BusinessCategory = "test", ConfigString = "<a/>" });
+                int id = configs.InsertConfig(new BusinessConfigIOProxy { TaskID = 2401, ConfigKey = "config1", BusinessCategory = "test", ConfigString = "<a/>" });
                 BusinessConfigIOProxy back = configs.QueryConfigsByTaskID(2401).Single();
                 Assert.Equal(id, back.ID);
                 Assert.Equal("<a/>", back.ConfigString);

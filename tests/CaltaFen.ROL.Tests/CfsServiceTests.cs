@@ -15,18 +15,12 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Issue 25: the server side of the consolidation (027) and maintenance (064) services, in a
-    /// session over the tests' SQLite database with the tables of Site/schema.sql's issue-25 section.
+    /// The server side of the consolidation (027) and maintenance (064) services, in a session over
+    /// the tests' SQLite database with the tables of Site/schema.sql's section of those services.
     /// </summary>
     public class CfsServiceTests
     {
-        /// <summary>The statements of one "-- issue NN" section of Site/schema.sql.</summary>
-        internal static IEnumerable<string> SchemaSection(int issue)
-        {
-            return SchemaSection(issue + "\\b");
-        }
-
-        /// <summary>The statements of the section of Site/schema.sql whose heading, after "-- issue ", matches the pattern.</summary>
+        /// <summary>The statements of the section of Site/schema.sql whose heading, after "-- ", matches the pattern (to the next blank line).</summary>
         internal static IEnumerable<string> SchemaSection(string heading)
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
@@ -35,18 +29,18 @@ namespace CaltaFen.ROL.Tests
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             }
             string text = File.ReadAllText(Path.Combine(dir, "Site", "schema.sql"));
-            Match section = Regex.Match(text, "^-- issue " + heading + ".*?(?=^-- issue \\d|\\z)", RegexOptions.Multiline | RegexOptions.Singleline);
+            Match section = Regex.Match(text, "^-- " + heading + ".*?(?=^\\s*$|\\z)", RegexOptions.Multiline | RegexOptions.Singleline);
             return Regex.Replace(section.Value, "^--.*$", string.Empty, RegexOptions.Multiline)
                 .Split(';').Select(s => s.Trim()).Where(s => s.Length > 0);
         }
 
-        /// <summary>The work in a session whose database has the issue-25 tables (tables made as InSqliteSession says).</summary>
+        /// <summary>The work in a session whose database has the section's tables (tables made as InSqliteSession says).</summary>
         private static void InSession(Action<IContext> work)
         {
             RolContextTests.EnsureStarted();
             PartsRound13DTests.InSqliteSession(ctx =>
             {
-                foreach (string statement in SchemaSection(25).Where(s => !s.StartsWith("CREATE SEQUENCE")))
+                foreach (string statement in SchemaSection("the consolidation \\(027\\) and maintenance \\(064\\) services").Where(s => !s.StartsWith("CREATE SEQUENCE")))
                 {
                     // (SQLite numbers a primary key itself, and knows no AUTO_INCREMENT nor sequences)
                     ctx.Dao.ExecuteNonQuery(Regex.Replace(statement, "^CREATE TABLE", "create\ntable").Replace(" AUTO_INCREMENT", string.Empty));

@@ -13,7 +13,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Issue 24's relationship search and parameter packages through 025's common-service access
+    /// The relationship search and parameter packages through 025's common-service access
     /// against the running site (CommonService.asmx over 067 RelationShip and 068's package managers).
     /// </summary>
     [Collection("Site")]

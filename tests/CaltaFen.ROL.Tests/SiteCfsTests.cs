@@ -20,8 +20,8 @@ using MessageType = CaltaFen.ROL.CFS.ProBar.MessageType;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Issue 25 against the running site: the consolidation client's callers (029) and the
-    /// maintenance client (064) reach webservice/*.asmx over SOAP, and the multi-stage reject
+    /// The consolidation and maintenance services against the running site: the consolidation client's
+    /// callers (029) and the maintenance client (064) reach webservice/*.asmx over SOAP, and the multi-stage reject
     /// reaches MultiStageWebService/MSDReject.asmx through 053's own proxy.
     /// </summary>
     [Collection("Site")]

@@ -3,8 +3,8 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The client methods that the sweep of the site's module pages found called by their server scripts and
-    /// defined by no script (rol.model.js, block "issue 30 (sweep)"), in chromium against the running site.
+    /// The client methods that the server scripts of the site's other module pages call (rol.model.js, its
+    /// last block), in chromium against the running site.
     /// </summary>
     public partial class WebScriptsSiteTests
     {

@@ -20,8 +20,8 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Issue 30: the data-input workflow of the server (097's services over 100's engine and its
-    /// database storage, Site/schema.sql's section "issue 30 (workflow storage)"), in a session over
+    /// The data-input workflow of the server (097's services over 100's engine and its database
+    /// storage, Site/schema.sql's section "100's workflow storage"), in a session over
     /// the tests' SQLite database, through the callers of 097 and 098 (the engine service, 098's
     /// WfStartHelper and WorkflowController, a work item completed as ActionBATRunner completes it).
     /// </summary>
@@ -67,7 +67,7 @@ namespace CaltaFen.ROL.Tests
                 {
                     PartsRound13DTests.InSqliteSession(ctx =>
                     {
-                        foreach (string statement in CfsServiceTests.SchemaSection("30 \\(workflow storage\\)"))
+                        foreach (string statement in CfsServiceTests.SchemaSection("100's workflow storage"))
                             ctx.Dao.ExecuteNonQuery(Regex.Replace(statement, "^CREATE TABLE", "create\ntable"));
                         ctx.Session.Login("admin");
                         work(ctx);
