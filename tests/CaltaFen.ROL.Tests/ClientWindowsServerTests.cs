@@ -140,15 +140,12 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             ModelStateCode state = ModelStateCode.Uninited;
             bool postedBack = false;
             string alert = null;
             ClientMiscRound6Tests.RunUi(() =>
             {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "ImportFromExcel" });
+                string tag = WindowRegistrationRound13Tests.MenuTag("ImportFromExcel");
                 using (new UIEngine(config, false))
                 {
                     var window = (CaltaFen.ROL.CS.ImportFromExcel.FileUpload)WindowRegistory.NewWindow(tag, null);
@@ -180,8 +177,6 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             Exception refused = null;
             bool shown = false, hosted = false;
             string row = null;
@@ -190,8 +185,7 @@ namespace CaltaFen.ROL.Tests
             Application.ThreadException += failed;
             ClientMiscRound6Tests.RunUi(() =>
             {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "EnumDataManage" });
+                string tag = WindowRegistrationRound13Tests.MenuTag("EnumDataManage");
                 using (new UIEngine(config, false))
                 using (var form = new UIForm())
                 {
@@ -234,15 +228,12 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             string[] tabs = null;
             string error = null;
             int rows = -1;
             ClientMiscRound6Tests.RunUi(() =>
             {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "DataState" });
+                string tag = WindowRegistrationRound13Tests.MenuTag("DataState");
                 using (new UIEngine(config, false))
                 {
                     var window = (CaltaFen.ROL.CS.DataUpload.Statistics)WindowRegistory.NewWindow(tag, null);
@@ -275,15 +266,12 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             string[] items = null;
             string alert = null;
             bool needForms = true;
             ClientMiscRound6Tests.RunUi(() =>
             {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "DataState" });
+                string tag = WindowRegistrationRound13Tests.MenuTag("DataState");
                 using (new UIEngine(config, false))
                 using (var form = new UIForm())
                 {
@@ -494,13 +482,10 @@ namespace CaltaFen.ROL.Tests
             _site.ExecuteSql("DELETE FROM CFS_CldTableList WHERE Fm_Id = 9262; INSERT INTO CFS_CldTableList (Td_Id, Cctl_Tabletype, Fm_Id) VALUES (9262, 0, 9262);");
             string config = SiteEngineTests.ClientConfig(_site);
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             string forms = null;
             ClientMiscRound6Tests.RunUi(() =>
             {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "NodeGather" });
+                string tag = WindowRegistrationRound13Tests.MenuTag("NodeGather");
                 using (new UIEngine(config, false))
                 using (var window = (CaltaFen.ROL.CS.Gather.NodeGather.NodeGatherCtrl)WindowRegistory.NewWindow(tag, null))
                 {
@@ -583,13 +568,10 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             string shown = null;
             ClientMiscRound6Tests.RunUi(() =>
             {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                var item = new ToolStripMenuItem("个人信息") { Tag = tagCode.Invoke(menuMgr, new object[] { "UserProfile" }) };
+                var item = new ToolStripMenuItem("个人信息") { Tag = WindowRegistrationRound13Tests.MenuTag("UserProfile") };
                 using (new UIEngine(config, false))
                 using (var main = new MainForm())
                 using (var timer = new Timer { Interval = 100 })
@@ -694,8 +676,6 @@ namespace CaltaFen.ROL.Tests
                 + "INSERT INTO SYS_QueryModalGroup (qmg_id, qmg_title, qmg_ParentID, qmg_funtype) VALUES (71, '月报查询', '0', 0);");
             string config = SiteEngineTests.ClientConfig(_site);
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             string[] nodes = null;
             string notice = null;
             ClientMiscRound6Tests.RunUi(() =>
@@ -714,8 +694,7 @@ namespace CaltaFen.ROL.Tests
                     }
                 };
                 timer.Start();
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "simplequery" });
+                string tag = WindowRegistrationRound13Tests.MenuTag("simplequery");
                 using (new UIEngine(config, false))
                 {
                     var window = (CaltaFen.ROL.Client.Query.QueryForm)WindowRegistory.NewWindow(tag, null);

@@ -181,8 +181,6 @@ namespace CaltaFen.ROL.Tests
         private static void WithStudio(Action<CsDataInputGlobalBase, Form, List<string>> act, string config = null, Action login = null)
         {
             WindowRegistrationRound13Tests.StartClientExtensions();
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             ClientMiscRound6Tests.RunUi(() =>
             {
                 var messages = new List<string>();
@@ -195,8 +193,7 @@ namespace CaltaFen.ROL.Tests
                         dlg.DialogResult = ((Button)dlg.AcceptButton).DialogResult;
                     }
                 };
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
-                string tag = (string)tagCode.Invoke(menuMgr, new object[] { "DataInput" });
+                string tag = WindowRegistrationRound13Tests.MenuTag("DataInput");
                 Assert.Equal("CsDataInputPlugin", tag);
                 IWindow window = WindowRegistory.NewWindow(tag, null);
                 Assert.Equal(EnumWindowStyle.InnerChild, window.WindowStyle);

@@ -23,6 +23,14 @@ namespace CaltaFen.ROL.Tests
         private static readonly object StartLock = new object();
         private static bool _started;
 
+        /// <summary>The window tag that the main form's menu (103 MenuMgrClass.GetCSTagCode) gives a module type.</summary>
+        internal static string MenuTag(string moduleType)
+        {
+            Type menuMgr = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass");
+            return (string)menuMgr.GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Activator.CreateInstance(menuMgr, new MenuStrip(), null), new object[] { moduleType });
+        }
+
         /// <summary>
         /// The client's extension start, once per test process as once per client: a second one
         /// would hand the same registrations to PluginService's static list again (each plug-in
@@ -45,17 +53,14 @@ namespace CaltaFen.ROL.Tests
         {
             StartClientExtensions();
 
-            MethodInfo tagCode = typeof(EngineForm).Assembly.GetType("CaltaFen.ROL.Client.WinMain.MenuMgrClass")
-                .GetMethod("GetCSTagCode", BindingFlags.Instance | BindingFlags.NonPublic);
             object[] opened = new object[6];
             string[] tags = new string[6];
             ClientMiscRound6Tests.RunUi(() =>
             {
-                object menuMgr = Activator.CreateInstance(tagCode.DeclaringType, new MenuStrip(), null);
                 int i = 0;
                 foreach (string code in new[] { "DataState", "NodeGather", "ImportFromExcel", "BatchCheck", "EnumDataManage", "simplequery" })
                 {
-                    tags[i] = (string)tagCode.Invoke(menuMgr, new object[] { code });
+                    tags[i] = MenuTag(code);
                     opened[i] = WindowRegistory.NewWindow(tags[i], null);
                     i++;
                 }
