@@ -44,14 +44,14 @@ namespace CaltaFen.ROL.Tests
 
         private static void WithDictionary(List<string> rows, List<string> calls, System.Action<IDesignTimeEnumDataController> body)
         {
-            var before = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Dictionary(rows, calls));
+            var before = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Dictionary(rows, calls));
             try
             {
                 body(BusinessFactoryProvider.NewInstance().GetBusinessController());
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", before);
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", before);
             }
         }
 

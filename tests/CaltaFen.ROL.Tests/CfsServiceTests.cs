@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.Tests
         private static void InSession(Action<IContext> work)
         {
             RolContextTests.EnsureStarted();
-            PartsRound13DTests.InSqliteSession(ctx =>
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
             {
                 foreach (string statement in SchemaSection("the consolidation \\(027\\) and maintenance \\(064\\) services").Where(s => !s.StartsWith("CREATE SEQUENCE")))
                 {

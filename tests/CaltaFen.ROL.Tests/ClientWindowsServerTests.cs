@@ -48,13 +48,13 @@ namespace CaltaFen.ROL.Tests
                 if (n == "QueryAllTableDefineByTask") throw new InvalidOperationException("无授权许可");
                 return n == "QueryTableDefineByCodeInTask" ? table : null;
             });
-            var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
+            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
                 Stand.Of<IDataDefinitionsManager>((n, a) => n == "GetRuntimeController" ? runtime : null));
             try
             {
                 TableDefine found = null;
                 Exception refused = null;
-                ClientMiscRound6Tests.RunUi(() =>
+                ExtractionAndGoToLineDialogTests.RunUi(() =>
                 {
                     using (var engine = new UIEngine(null, false))
                     {
@@ -75,8 +75,8 @@ namespace CaltaFen.ROL.Tests
                 // in one assembly the factory may hand out the client's own caller (030): that
                 // comes back to ParameterModel, which refuses it instead of calling itself without end
                 // (once the application has started, the nested request's own context refuses first)
-                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", (IDataDefinitionsManager)new DataDefinitionManger());
-                ClientMiscRound6Tests.RunUi(() =>
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", (IDataDefinitionsManager)new DataDefinitionManger());
+                ExtractionAndGoToLineDialogTests.RunUi(() =>
                 {
                     using (var engine = new UIEngine(null, false))
                     {
@@ -88,7 +88,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
             }
         }
     
@@ -103,7 +103,7 @@ namespace CaltaFen.ROL.Tests
         {
             RolContextTests.EnsureStarted();
             object[] values = null;
-            PartsRound13DTests.InSqliteSession(ctx =>
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
             {
                 ctx.Dao.ExecuteNonQuery("create\ntable SYS_OPTION (S_ID INTEGER, S_GROUP TEXT, S_CODE TEXT, S_VALUE TEXT)");
                 ctx.Dao.ExecuteNonQuery("insert into SYS_OPTION (S_ID, S_GROUP, S_CODE, S_VALUE) values (1, 'DataInput', 'PageRows', '50')");
@@ -139,13 +139,13 @@ namespace CaltaFen.ROL.Tests
         public void MenuWindowReachesItsModelOnTheSite()
         {
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             ModelStateCode state = ModelStateCode.Uninited;
             bool postedBack = false;
             string alert = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                string tag = WindowRegistrationRound13Tests.MenuTag("ImportFromExcel");
+                string tag = WindowRegistrationTests.MenuTag("ImportFromExcel");
                 using (new UIEngine(config, false))
                 {
                     var window = (CaltaFen.ROL.CS.ImportFromExcel.FileUpload)WindowRegistory.NewWindow(tag, null);
@@ -176,16 +176,16 @@ namespace CaltaFen.ROL.Tests
         public void EnumWindowShowsItsGridAndItsUnitTreeEndsInTheLicenceRefusal()
         {
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             Exception refused = null;
             bool shown = false, hosted = false;
             string row = null;
             bool editable = false;
             System.Threading.ThreadExceptionEventHandler failed = (s, e) => refused = e.Exception;
             Application.ThreadException += failed;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                string tag = WindowRegistrationRound13Tests.MenuTag("EnumDataManage");
+                string tag = WindowRegistrationTests.MenuTag("EnumDataManage");
                 using (new UIEngine(config, false))
                 using (var form = new UIForm())
                 {
@@ -227,13 +227,13 @@ namespace CaltaFen.ROL.Tests
         public void UploadWindowsTabReachesItsModelOnTheSite()
         {
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             string[] tabs = null;
             string error = null;
             int rows = -1;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                string tag = WindowRegistrationRound13Tests.MenuTag("DataState");
+                string tag = WindowRegistrationTests.MenuTag("DataState");
                 using (new UIEngine(config, false))
                 {
                     var window = (CaltaFen.ROL.CS.DataUpload.Statistics)WindowRegistory.NewWindow(tag, null);
@@ -265,13 +265,13 @@ namespace CaltaFen.ROL.Tests
         public void UploadWindowsToolBarReachesItsModelOnTheSite()
         {
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             string[] items = null;
             string alert = null;
             bool needForms = true;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                string tag = WindowRegistrationRound13Tests.MenuTag("DataState");
+                string tag = WindowRegistrationTests.MenuTag("DataState");
                 using (new UIEngine(config, false))
                 using (var form = new UIForm())
                 {
@@ -310,7 +310,7 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             Exception refused = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (new UIEngine(config, false))
                 {
@@ -337,7 +337,7 @@ namespace CaltaFen.ROL.Tests
             _site.ExecuteSql("DELETE FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';");
             string config = SiteEngineTests.ClientConfig(_site);
             string first = null, again = null, saved = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (var engine = new UIEngine(config, false))
                 {
@@ -395,7 +395,7 @@ namespace CaltaFen.ROL.Tests
             string[] rows = null;
             int pages = 0;
             Exception refused = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (new UIEngine(config, false))
                 using (var window = new CaltaFen.ROL.CS.DataUpload.CheckRejectForms(900, "2026Y", "A1", "U26", "2/1"))
@@ -424,7 +424,7 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             ModelStateCode state = ModelStateCode.Uninited;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (new UIEngine(config, false))
                 using (var form = new UIForm())
@@ -450,7 +450,7 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             ModelStateCode queryState = ModelStateCode.Uninited, formState = ModelStateCode.Uninited;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (new UIEngine(config, false))
                 using (var form = new UIForm())
@@ -481,11 +481,11 @@ namespace CaltaFen.ROL.Tests
         {
             _site.ExecuteSql("DELETE FROM CFS_CldTableList WHERE Fm_Id = 9262; INSERT INTO CFS_CldTableList (Td_Id, Cctl_Tabletype, Fm_Id) VALUES (9262, 0, 9262);");
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             string forms = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                string tag = WindowRegistrationRound13Tests.MenuTag("NodeGather");
+                string tag = WindowRegistrationTests.MenuTag("NodeGather");
                 using (new UIEngine(config, false))
                 using (var window = (CaltaFen.ROL.CS.Gather.NodeGather.NodeGatherCtrl)WindowRegistory.NewWindow(tag, null))
                 {
@@ -515,7 +515,7 @@ namespace CaltaFen.ROL.Tests
             DialogResult closed = DialogResult.None;
             try
             {
-                ClientMiscRound6Tests.RunUi(() =>
+                ExtractionAndGoToLineDialogTests.RunUi(() =>
                 {
                     using (new UIEngine(config, false))
                     using (var main = new MainForm())
@@ -567,11 +567,11 @@ namespace CaltaFen.ROL.Tests
         public void ProfileMenuItemOpensTheProfileWindow()
         {
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             string shown = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                var item = new ToolStripMenuItem("个人信息") { Tag = WindowRegistrationRound13Tests.MenuTag("UserProfile") };
+                var item = new ToolStripMenuItem("个人信息") { Tag = WindowRegistrationTests.MenuTag("UserProfile") };
                 using (new UIEngine(config, false))
                 using (var main = new MainForm())
                 using (var timer = new Timer { Interval = 100 })
@@ -623,7 +623,7 @@ namespace CaltaFen.ROL.Tests
             string config = SiteEngineTests.ClientConfig(_site);
             List<int> states = null;
             Exception refused = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (new UIEngine(config, false))
                 {
@@ -648,7 +648,7 @@ namespace CaltaFen.ROL.Tests
         {
             string config = SiteEngineTests.ClientConfig(_site);
             Exception refused = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (new UIEngine(config, false))
                 using (var window = new CaltaFen.ROL.CS.TallaVo.TaltalixTempletSelect())
@@ -675,10 +675,10 @@ namespace CaltaFen.ROL.Tests
             _site.ExecuteSql("DELETE FROM SYS_QueryModalGroup WHERE qmg_id = 71;"
                 + "INSERT INTO SYS_QueryModalGroup (qmg_id, qmg_title, qmg_ParentID, qmg_funtype) VALUES (71, '月报查询', '0', 0);");
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             string[] nodes = null;
             string notice = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 var timer = new Timer { Interval = 200 };
                 timer.Tick += (s, e) =>
@@ -694,7 +694,7 @@ namespace CaltaFen.ROL.Tests
                     }
                 };
                 timer.Start();
-                string tag = WindowRegistrationRound13Tests.MenuTag("simplequery");
+                string tag = WindowRegistrationTests.MenuTag("simplequery");
                 using (new UIEngine(config, false))
                 {
                     var window = (CaltaFen.ROL.Client.Query.QueryForm)WindowRegistory.NewWindow(tag, null);

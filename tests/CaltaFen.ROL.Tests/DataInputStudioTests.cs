@@ -180,8 +180,8 @@ namespace CaltaFen.ROL.Tests
         /// </summary>
         private static void WithStudio(Action<CsDataInputGlobalBase, Form, List<string>> act, string config = null, Action login = null)
         {
-            WindowRegistrationRound13Tests.StartClientExtensions();
-            ClientMiscRound6Tests.RunUi(() =>
+            WindowRegistrationTests.StartClientExtensions();
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 var messages = new List<string>();
                 var timer = new Timer { Interval = 10 };
@@ -193,7 +193,7 @@ namespace CaltaFen.ROL.Tests
                         dlg.DialogResult = ((Button)dlg.AcceptButton).DialogResult;
                     }
                 };
-                string tag = WindowRegistrationRound13Tests.MenuTag("DataInput");
+                string tag = WindowRegistrationTests.MenuTag("DataInput");
                 Assert.Equal("CsDataInputPlugin", tag);
                 IWindow window = WindowRegistory.NewWindow(tag, null);
                 Assert.Equal(EnumWindowStyle.InnerChild, window.WindowStyle);
@@ -333,8 +333,8 @@ namespace CaltaFen.ROL.Tests
         private static void WithTask(Action<CsDataInputGlobalBase, List<string>> act)
         {
             RolContextTests.EnsureStarted();
-            var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", Views());
-            var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Stand.Of<IDataDefinitionsManager>((n, a) => null));
+            var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", Views());
+            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Stand.Of<IDataDefinitionsManager>((n, a) => null));
             ModelTFormEditor.Asked.Clear();
             try
             {
@@ -349,8 +349,8 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
-                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+                AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
             }
         }
 
@@ -486,8 +486,8 @@ namespace CaltaFen.ROL.Tests
         public void TheMainFormsMenuItemOpensTheStudio()
         {
             string config = SiteEngineTests.ClientConfig(_site);
-            WindowRegistrationRound13Tests.StartClientExtensions();
-            ClientMiscRound6Tests.RunUi(() =>
+            WindowRegistrationTests.StartClientExtensions();
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 var errors = new List<Exception>();
                 System.Threading.ThreadExceptionEventHandler taken = (s, e) => errors.Add(e.Exception);

@@ -81,7 +81,7 @@ namespace CaltaFen.ROL.Tests
                 .ToList();
             var pages = new List<CheckErrorViewModel.PageInfo>();
             var shown = new List<List<CheckErrorItem>>();
-            PartsRound13DTests.InSqliteSession(session =>
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(session =>
             {
                 IContext ctx = OneConnection(session);
                 ctx.Dao.ExecuteNonQuery("create\ntable SYS_GATHERERROR (gc_TaskId INTEGER, gc_Type INTEGER, gc_Order TEXT, gc_Value TEXT, gc_ExtInfo TEXT)");

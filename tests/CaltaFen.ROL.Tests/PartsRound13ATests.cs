@@ -187,7 +187,7 @@ namespace CaltaFen.ROL.Tests
         private static void InSession(Action<IContext> work)
         {
             RolContextTests.EnsureStarted();
-            PartsRound13DTests.InSqliteSession(work);
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(work);
         }
 
         /// <summary>A table of the in-memory database, made on the session Dao's own connection (the Dao takes DML only).</summary>
@@ -317,7 +317,7 @@ namespace CaltaFen.ROL.Tests
         {
             IDataDefinitionsRuntimeController runtime = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
                 name == "QueryFieldDefine" && (int)args[0] != 99 ? new FieldDefine { ID = (int)args[0] } : null);
-            var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
+            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
                 Stand.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? runtime : null));
             IList<FieldDefine> fields = null, otherPeriod = null;
             try
@@ -332,7 +332,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
             }
             // the list of the default data area; ids that are empty, not numbers or no field are left out
             Assert.Equal(new[] { 12, 15 }, fields.Select(f => f.ID));
@@ -368,7 +368,7 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            var before = CsDataInputRound11Tests.Swap(typeof(BusinessConfigManagerFactory), "instance",
+            var before = AttachmentUploadDownloadTests.Swap(typeof(BusinessConfigManagerFactory), "instance",
                 Stand.Of<IBusinessConfigControllerManager>((name, args) => name == "GetController" ? controller : null));
             try
             {
@@ -388,7 +388,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(BusinessConfigManagerFactory), "instance", before);
+                AttachmentUploadDownloadTests.Swap(typeof(BusinessConfigManagerFactory), "instance", before);
             }
         }
 
@@ -403,7 +403,7 @@ namespace CaltaFen.ROL.Tests
                 calls.Add(name + "(" + string.Join(",", args.Select(a => a is TaskDefine ? ((TaskDefine)a).Title : Convert.ToString(a))) + ")");
                 return name == "InsertTaskDefine" ? (object)42 : null;
             });
-            var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+            var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
                 Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
             try
             {
@@ -423,7 +423,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+                AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
             }
         }
 
@@ -438,7 +438,7 @@ namespace CaltaFen.ROL.Tests
                 calls.Add(name + "(" + string.Join(",", args) + ")");
                 return name.StartsWith("GetAllForms") ? new List<FormDefine> { new FormDefine { ID = 5 } } : null;
             });
-            var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+            var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
                 Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
             try
             {
@@ -458,7 +458,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+                AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
             }
         }
     }

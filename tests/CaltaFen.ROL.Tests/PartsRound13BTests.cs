@@ -134,7 +134,7 @@ namespace CaltaFen.ROL.Tests
             IParamAccessManager manager = Stand.Of<IParamAccessManager>((name, args) =>
                 name == "get_Accesstype" ? (object)info.CurParamType : name == "GetDataDefinitionsRunTimeController" ? source : null);
             CacheMgr.ClearCache();
-            var managerBefore = CsDataInputRound11Tests.Swap(typeof(ParamAccessFactory), "_paraAccess", manager);
+            var managerBefore = AttachmentUploadDownloadTests.Swap(typeof(ParamAccessFactory), "_paraAccess", manager);
             try
             {
                 IDataDefinitionsRuntimeController cache = CacheMgr.RuntimeDataController;
@@ -147,7 +147,7 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(ParamAccessFactory), "_paraAccess", managerBefore);
+                AttachmentUploadDownloadTests.Swap(typeof(ParamAccessFactory), "_paraAccess", managerBefore);
                 info.CurParamType = before;
                 CacheMgr.ClearCache();
             }
@@ -175,7 +175,7 @@ namespace CaltaFen.ROL.Tests
         {
             bool changed = false;
             ModelTUpdate.Received = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (new UIEngine(null, false))
                 using (var edit = new UnitEdit { EuconfigId = "3", SelectAction = "Update", Info = "旧消息" })
@@ -217,7 +217,7 @@ namespace CaltaFen.ROL.Tests
         {
             int entityView = 0;
             string[][] periods = null;
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 try
                 {

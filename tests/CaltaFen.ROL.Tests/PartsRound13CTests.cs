@@ -261,10 +261,10 @@ namespace CaltaFen.ROL.Tests
         /// <summary>Runs the body on an STA thread inside an in-process engine, with form 7's definitions.</summary>
         private static void WithFormSeven(List<int> asked, Action body)
         {
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", FormSeven(asked));
-                var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", TableThirty());
+                var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", FormSeven(asked));
+                var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", TableThirty());
                 try
                 {
                     using (new UIEngine(null, false))
@@ -276,8 +276,8 @@ namespace CaltaFen.ROL.Tests
                 finally
                 {
                     CsDataInputCacheManager.NewFormParaCache().Clear();
-                    CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
-                    CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+                    AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+                    AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
                 }
             });
         }
@@ -358,9 +358,9 @@ namespace CaltaFen.ROL.Tests
         /// <summary>Runs the body on an STA thread with task 7's form selector loaded in a window.</summary>
         private static void WithTaskSevenSelector(Action<CaltaFen.ROL.CS.ImportFromExcel.ImportFormSelector, TreeNode> body)
         {
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
-                var access = CsDataInputRound11Tests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", TaskSevenForms());
+                var access = AttachmentUploadDownloadTests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", TaskSevenForms());
                 try
                 {
                     using (new UIEngine(null, false))
@@ -375,7 +375,7 @@ namespace CaltaFen.ROL.Tests
                 }
                 finally
                 {
-                    CsDataInputRound11Tests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", access);
+                    AttachmentUploadDownloadTests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", access);
                 }
             });
         }
@@ -448,7 +448,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void GatherFormSelectorChoosesAllFormsOfTheTaskAndFiltersByGroup()
         {
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (var engine = new UIEngine(null, false))
                 using (var form = new UIForm())
@@ -513,7 +513,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void TaskTodoFetchGivesTheItemsOfEveryToDoSourceWithoutRaisingDone()
         {
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 var todo = CaltaFen.ROL.BLL.ToDo.ToDoItemIntegration.Default;
                 todo.Register(new Source("h13-upload", "上报：月报", "上报：季报"));
@@ -568,7 +568,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void TallaVoSchemeChooserShowsTheListsOfTheSchemePicked()
         {
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (var engine = new UIEngine(null, false))
                 using (var form = new UIForm())

@@ -60,7 +60,7 @@ namespace CaltaFen.ROL.Tests
         {
             string config = ClientConfig(_site);
             Assert.Contains("http://127.0.0.1:" + _site.RemotingPort + "/EngineServer.rem", File.ReadAllText(config));
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 using (var engine = new UIEngine(config, false))
                 {

@@ -58,14 +58,14 @@ namespace CaltaFen.ROL.Tests
         private static void InSession(Action<IContext> work)
         {
             RolContextTests.EnsureStarted();
-            PartsRound13DTests.WithEngine(() =>
+            SendersProfilesPluginsAndParticipantTests.WithEngine(() =>
             {
                 var manager = new ParticipantStrategyManager();
                 var registor = new ParticipantStrategyRegistor(9730, typeof(NamedUsers));
                 manager.Register(typeof(NamedUsers).Assembly, registor);
                 try
                 {
-                    PartsRound13DTests.InSqliteSession(ctx =>
+                    SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
                     {
                         foreach (string statement in CfsServiceTests.SchemaSection("100's workflow storage"))
                             ctx.Dao.ExecuteNonQuery(Regex.Replace(statement, "^CREATE TABLE", "create\ntable"));
@@ -243,7 +243,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void TheReportWorkflowsStrategiesAndHandlers_AreRegisteredByTheLibrary()
         {
-            WindowRegistrationRound13Tests.StartClientExtensions();
+            WindowRegistrationTests.StartClientExtensions();
             Assert.IsType<CaltaFen.ROL.Workflow.Report.Participant.Impl.PsGivenUser>(new ParticipantStrategies(null).getStrategy(1002));
             Assert.IsType<CaltaFen.ROL.Workflow.Report.Participant.Impl.Ps_WorkFlowEntity_Roles>(new ParticipantStrategies(null).getStrategy(1009));
             Assert.Equal(new[] { "Initialize", "ShortMessage", "StartWorkflow" },

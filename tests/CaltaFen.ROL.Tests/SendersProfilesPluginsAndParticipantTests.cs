@@ -23,10 +23,10 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Round 13, parts 065 (message senders), 074 (data-input print buttons), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// Parts 065 (message senders), 074 (data-input print buttons), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
     /// participant strategies): each job run the way the program joins it.
     /// </summary>
-    public class PartsRound13DTests
+    public class SendersProfilesPluginsAndParticipantTests
     {
         /// <summary>
         /// Runs the action with a settings engine holding the test assembly, as the program's
@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.Tests
             object before = current.GetValue(null);
             try
             {
-                new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, new[] { typeof(PartsRound13DTests).Assembly }, null, false);
+                new SettingsEngine(AppDomain.CurrentDomain.BaseDirectory, null, new[] { typeof(SendersProfilesPluginsAndParticipantTests).Assembly }, null, false);
                 action();
             }
             finally
@@ -305,7 +305,7 @@ namespace CaltaFen.ROL.Tests
 
             service.UnRegister(asm, middle);
             Assert.Equal(new[] { typeof(EarlyPlugin), typeof(LatePlugin) }, PluginService.GetPlugins(typeof(AStudio)).ConvertAll(p => p.GetType()).ToArray());
-            Assert.Empty(PluginService.GetPlugins(typeof(PartsRound13DTests)));
+            Assert.Empty(PluginService.GetPlugins(typeof(SendersProfilesPluginsAndParticipantTests)));
         }
 
         [Fact]

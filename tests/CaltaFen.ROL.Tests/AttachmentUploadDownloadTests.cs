@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.Tests
     /// global services task and data area, and 021's FormFileAccess stores the files as the
     /// attachment form's BLOB.
     /// </summary>
-    public class CsDataInputRound11Tests
+    public class AttachmentUploadDownloadTests
     {
         /// <summary>A task with no master entities (so no period among the entity keys).</summary>
         private class Task : TaskDefine

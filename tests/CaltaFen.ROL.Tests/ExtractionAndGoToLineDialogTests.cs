@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// 040 financial extraction (scheme and period choice) and 012's go-to-line, under xvfb.
     /// </summary>
-    public class ClientMiscRound6Tests
+    public class ExtractionAndGoToLineDialogTests
     {
         internal static void RunUi(Action action)
         {

@@ -23,7 +23,7 @@ namespace CaltaFen.ROL.Tests
     /// reads the floating area's total code and saved levels from the global services
     /// (ModelNGlobalBase) in the same domain.
     /// </summary>
-    public class ClientWindowRound12Tests
+    public class DataInputTotalWindowTests
     {
         /// <summary>The items the test exchanges with the global services and the message listener.</summary>
         public class GlobalItems
@@ -84,8 +84,8 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void TotalWindowShowsTheAreasLevelsAndSubmitsTheTickedOnes()
         {
-            var defs = CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Definitions());
-            var views = CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Definitions());
+            var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
                 Stand.Of<IViewDefinitionsManager>((n, a) => n == "GetRuntimeViewController" ? Stand.Of<IRunTimeViewController>((m, b) => null) : null));
             var userData = new Dictionary<string, object> { { "FloadCode", "T1[F2]" }, { "FloadGrade", "22" }, { "FloadOnlySum", "true" } };
             var global = new UiModelTests.ValuesProvider();
@@ -135,8 +135,8 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                CsDataInputRound11Tests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
-                CsDataInputRound11Tests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+                AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
             }
             if (error != null) throw new Exception("UI thread failed", error);
 

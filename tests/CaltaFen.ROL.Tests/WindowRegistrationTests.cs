@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.Tests
     /// tags the main menu gets from MenuMgrClass open their windows through MainForm's
     /// WindowRegistory.NewWindow(tag, params).
     /// </summary>
-    public class WindowRegistrationRound13Tests
+    public class WindowRegistrationTests
     {
         private static readonly object StartLock = new object();
         private static bool _started;
@@ -55,7 +55,7 @@ namespace CaltaFen.ROL.Tests
 
             object[] opened = new object[6];
             string[] tags = new string[6];
-            ClientMiscRound6Tests.RunUi(() =>
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 int i = 0;
                 foreach (string code in new[] { "DataState", "NodeGather", "ImportFromExcel", "BatchCheck", "EnumDataManage", "simplequery" })
