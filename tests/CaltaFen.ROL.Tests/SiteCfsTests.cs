@@ -354,11 +354,11 @@ namespace CaltaFen.ROL.Tests
             _site.ExecuteSql("DELETE FROM MAINTAIN_USERS; DELETE FROM MAINTAIN_POSTSMS; DELETE FROM RO_TENANT; DELETE FROM RO_TENANTGROUP; DELETE FROM RO_TENANTGROUPLINK;");
             try
             {
-                PartsRound13CTests.CenterService(_site.Url, "admin", "wrong");
+                ClientSelectorsAndMaintainProxyTests.CenterService(_site.Url, "admin", "wrong");
                 Exception refused = Assert.Throws<Exception>(() => MaintainProxy.CreateMaintainUser());
                 Assert.Equal("账号或密码错误！", refused.Message);
 
-                PartsRound13CTests.CenterService(_site.Url, "admin", AdminPassword);
+                ClientSelectorsAndMaintainProxyTests.CenterService(_site.Url, "admin", AdminPassword);
                 IMaintainUser users = MaintainProxy.CreateMaintainUser();
                 Assert.True(users.InsertUser(new MaintainUsers { UserName = "ops", Pwd = "secret" }));
                 Assert.False(users.InsertUser(new MaintainUsers { UserName = "ops", Pwd = "again" }));

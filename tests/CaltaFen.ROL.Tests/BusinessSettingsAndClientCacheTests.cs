@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.Tests
     /// parameter access factory), 026 (the calculation progress log), 028 (the client caches
     /// behind CacheMgr), 032 (the evaluation-unit editor) and 039 (the cache classes).
     /// </summary>
-    public class PartsRound13BTests
+    public class BusinessSettingsAndClientCacheTests
     {
         /// <summary>
         /// 045 FormulaBuilder.CheckFormula: the login URL and web-service mode go into the shared

@@ -141,9 +141,12 @@ namespace UI.CS.DataInput.FormEditor
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Round-13 jobs of parts 042-064 (helper tc).
+    /// Jobs of parts 042 (the data-entry client's form-parameter cache), 043 (the main window's
+    /// to-do fetch), 046 (the node-gather form selector), 047 (the Excel import's form selector),
+    /// 048 (the TallaVo export's scheme chooser) and 064 (MaintainProxy's login to the central
+    /// service and its manager calls).
     /// </summary>
-    public class PartsRound13CTests
+    public class ClientSelectorsAndMaintainProxyTests
     {
         private const string LoginOk =
             "<NewLoginResponse xmlns=\"http://tempuri.org/\"><NewLoginResult><HasErr>false</HasErr></NewLoginResult></NewLoginResponse>";

@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.Tests
     /// Server parts 061 and 054: the float-row settings a gather takes from its template, and the
     /// export helper the import/export factory hands out for the configured import type.
     /// </summary>
-    public class ServerRound6Tests
+    public class GatherTemplateAndImportExportFactoryTests
     {
         [Fact]
         public void GatherHelper_ReadsTheTemplatesFloatSettings_AndReportsTheFaultyOnes()

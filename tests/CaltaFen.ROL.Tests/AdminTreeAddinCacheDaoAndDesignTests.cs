@@ -30,7 +30,7 @@ namespace CaltaFen.ROL.Tests
     using ModelDefine = CaltaFen.ROL.UI.Window.Core.ModelDefine;
 
     /// <summary>A plug-in of the add-in host (005): counts its connections in the host's context.</summary>
-    public class PartsRound13APlugin : Plugin
+    public class CountingAddinPlugin : Plugin
     {
         public override void OnConnection() { Context["connected"] = (int)(Context["connected"] ?? 0) + 1; }
 
@@ -38,10 +38,12 @@ namespace CaltaFen.ROL.Tests
     }
 
     /// <summary>
-    /// Round 13, branch ta: the jobs of parts 001, 002, 005, 011, 016 and 022, each run the way
-    /// the program runs it.
+    /// Jobs of parts 001 (the admin assembly manager page), 002 (the multi-choice tree's commands
+    /// and search), 005 (the add-in host's plug-ins), 011 (cache synchronisation's hosts and
+    /// callback), 016 (the session's Dao), 020 (filter fields and the period-table filter config)
+    /// and 022 (the designer's batch of definition operations), each run the way the program runs it.
     /// </summary>
-    public class PartsRound13ATests
+    public class AdminTreeAddinCacheDaoAndDesignTests
     {
         /// <summary>The values the assembly manager page exchanges with its model.</summary>
         public class AssemblyItems
@@ -160,13 +162,13 @@ namespace CaltaFen.ROL.Tests
         {
             var items = new Dictionary<string, object>();
             var written = new List<string>();
-            string file = Path.GetFileName(typeof(PartsRound13APlugin).Assembly.Location);
+            string file = Path.GetFileName(typeof(CountingAddinPlugin).Assembly.Location);
             IPluginContext context = Stand.Of<IPluginContext>((name, args) =>
             {
                 switch (name)
                 {
-                    case "get_BasePath": return Path.GetDirectoryName(typeof(PartsRound13APlugin).Assembly.Location);
-                    case "get_Plugins": return new[] { typeof(PartsRound13APlugin).FullName + "," + file, "NoComma", "Any.Type,missing.dll" };
+                    case "get_BasePath": return Path.GetDirectoryName(typeof(CountingAddinPlugin).Assembly.Location);
+                    case "get_Plugins": return new[] { typeof(CountingAddinPlugin).FullName + "," + file, "NoComma", "Any.Type,missing.dll" };
                     case "get_Item": object value; items.TryGetValue((string)args[0], out value); return value;
                     case "set_Item": items[(string)args[0]] = args[1]; return null;
                     case "Wirte": written.Add((string)args[0]); return null;
