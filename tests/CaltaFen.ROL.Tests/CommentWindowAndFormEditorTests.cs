@@ -13,9 +13,11 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// The data-entry client's comment window (part 041 AnnotationForm), its grid on the grid's
     /// stand-in: one row per form with its saved comment, 同步所有 copies the first comment to
-    /// every form, and the per-form comments are read back by form id.
+    /// every form, and the per-form comments are read back by form id. Part 041's form grid editor
+    /// (FormGridEditor): shows a form's fixed data, locks read-only and calculated links, and finds
+    /// a cell's link.
     /// </summary>
-    public class ClientDataInputRound6Tests
+    public class CommentWindowAndFormEditorTests
     {
         private static object Call(object target, string name, params object[] args)
         {

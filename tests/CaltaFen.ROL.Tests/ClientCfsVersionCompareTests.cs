@@ -16,7 +16,11 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class ClientCfsRound7Tests
+    /// <summary>
+    /// 029's segment report control (SegmentReportUserControl): its version compare takes the
+    /// history and current versions from the segment report service and grays the cells that differ.
+    /// </summary>
+    public class ClientCfsVersionCompareTests
     {
         // The segment report service: answers the history and the current version of the report.
         private class SegmentService : RealProxy

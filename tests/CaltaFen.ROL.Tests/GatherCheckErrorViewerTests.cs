@@ -14,9 +14,9 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Round 14, part 061: the gather's check-error viewer, run the way the program runs it.
+    /// 061: the gather's check-error viewer, run the way the program runs it.
     /// </summary>
-    public class GatherRound14Tests
+    public class GatherCheckErrorViewerTests
     {
         /// <summary>An interface whose calls go to the target, but for those the function answers (it gives Pass for the rest).</summary>
         private class Over : RealProxy

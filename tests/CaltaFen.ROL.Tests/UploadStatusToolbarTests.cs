@@ -49,7 +49,7 @@ namespace CaltaFen.ROL.Tests
     /// 043 upload-status toolbar: loads its items through the model, then a status view sets
     /// which actions are open (no AxHost window involved).
     /// </summary>
-    public class ClientUploadRound7Tests
+    public class UploadStatusToolbarTests
     {
         [Fact]
         public void ConfirmedViewClosesUploadAndConfirmButKeepsReject()

@@ -19,7 +19,7 @@ namespace CaltaFen.ROL.Tests
     /// 091's AttachmentsProvider: the page asks for one template file of an attachment form by
     /// formId and attach (the file's FileGuid); the form's binary data is a BlobFiles container.
     /// </summary>
-    public class AttachmentRound11Tests
+    public class AttachmentTemplateAndFormPopUpTests
     {
         private static byte[] Get(AttachmentsProvider provider, string query)
         {

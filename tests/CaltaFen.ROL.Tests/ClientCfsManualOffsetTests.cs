@@ -11,7 +11,12 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class ClientCfsRound6Tests
+    /// <summary>
+    /// 029's offset-entry handler (the client CttSIHandler), against a listener of its own: a manual
+    /// offset adds the server's entry to the entry cache and takes the chosen records out of the
+    /// non-offset cache.
+    /// </summary>
+    public class ClientCfsManualOffsetTests
     {
         private static CommonCldModel Record(int tableId, string rowNum)
         {
