@@ -10,9 +10,9 @@ namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Survey query grids (095 SurveyGridCommon): the header a topic's statistics rule gives is
-    /// laid over the grid's column head.
+    /// laid over the grid's column head; a topic drag of plain items makes no survey block.
     /// </summary>
-    public class QueryRound6Tests
+    public class SurveyQueryGridTests
     {
         private static QueryBlock SurveyBlock(QuerySelectItem topicItem, Dictionary<string, StatiscalBase> rules)
         {

@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.Tests
     /// by form is read from the task's run option, and must agree with the upload flow that the
     /// data state's SystemParameterJudger (part 053) gives for the same task.
     /// </summary>
-    public class UploadRound6Tests
+    public class FormByFormUploadTests
     {
         /// <summary>Answers the view definitions reads with tasks by id (any other call: null).</summary>
         private class Views : RealProxy

@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.Tests
     /// id to data link id (the reg/lid of the published survey's inputs), are written through the
     /// survey regions' data links for the unit, task and data area, and read back the same way.
     /// </summary>
-    public class SurveyRound11Tests
+    public class SurveyFormAnswersTests
     {
         /// <summary>
         /// Answers the view definitions (the form's regions and their links) and the data access

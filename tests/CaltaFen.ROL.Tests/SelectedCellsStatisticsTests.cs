@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.Tests
     /// 073's statistics window of the data-entry page (DataInuptMean): the cells the user selected
     /// are in the session, and the first load hands the page max, min, count, total and mean.
     /// </summary>
-    public class UploadRound7Tests
+    public class SelectedCellsStatisticsTests
     {
         [Fact]
         public void MeanWindowShowsTheStatisticsOfTheSelectedCells()

@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.Tests
     /// The data-entry screen's engine toolbar (091 New ToolbarBase) as a plugin and the client
     /// use it within one engine domain.
     /// </summary>
-    public class DataInputRound7Tests
+    public class DataInputToolbarTests
     {
         [Fact]
         public void ToolbarRunsTheClickedButtonAndStartsAnewOnTaskChange()

@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.Tests
     /// FormStyleProvider.WriteXsltFormStyle), which the browser applies to the form-data XML of
     /// FormXLSTerviceHandler (root/Fixed/Reg/Lid, root/Fload/Reg/Row/Lid).
     /// </summary>
-    public class DataInputRound6Tests
+    public class XsltFormStyleTests
     {
         /// <summary>Cells of the form: data link and region by (col,row); row regions by row.</summary>
         private class FormSource : IGridDataSource
