@@ -6,7 +6,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The web modules of branch ui-tree: the portal index layout designer (094).
+    /// The portal index layout designer (094): the layout type chosen tells the add-scheme form whether it edits or adds.
     /// </summary>
     public class UiTreeTests
     {

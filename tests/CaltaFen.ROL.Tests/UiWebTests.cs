@@ -7,7 +7,9 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The web modules of branch ui-web: a module's model opening its window through the domain.
+    /// Web modules' models and their domain: the data-area merge/split page (069 DaIndex) opens its
+    /// window through the domain on the first load only; the data-input export dialog (073
+    /// DataInuptExport) sends its chosen settings on submit only.
     /// </summary>
     public class UiWebTests
     {

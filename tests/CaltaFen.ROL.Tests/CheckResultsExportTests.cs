@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.Tests
     /// Client data input (part 041): the check results shown in the information viewer are
     /// exported to an .xls sheet, one line a row, coloured by the line's mark.
     /// </summary>
-    public class Client2Tests
+    public class CheckResultsExportTests
     {
         [Fact]
         public void CheckResultsExportOneLineARowColouredByTheirMark()

@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Tests
     /// with the formula as it was run for the erring cell, the row and column of the wildcard
     /// value put in place of each '*', and a reference that names only a row given the column.
     /// </summary>
-    public class BizRest2Tests
+    public class WildcardFormulaCheckErrorTests
     {
         [Fact]
         public void CheckErrorShowsTheWildcardFormulaForTheErringCell()

@@ -10,7 +10,12 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class Start2Tests
+    /// <summary>
+    /// The client's definition web-service callers (031 EntityViewDesigntimeCtrlWSImpl,
+    /// FormulaVarDefinitionsDesignCtrlWSImpl, DesignTimeViewCtrlWSImpl) against a stand-in that
+    /// answers one SOAP call: the request each sends and how it reads the answer or the server's error.
+    /// </summary>
+    public class ClientDefinitionServicesTests
     {
         private static int FreePort()
         {

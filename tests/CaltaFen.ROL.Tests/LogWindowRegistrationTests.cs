@@ -6,7 +6,12 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class UiWeb3Tests
+    /// <summary>
+    /// 089 LogWindowInfoService, the log windows' extension point: a LogWindowExtension registered
+    /// under a flag is found by that flag (a new ILogWindowInfo each time) until it is unregistered;
+    /// a later extension with the same flag does not replace the first.
+    /// </summary>
+    public class LogWindowRegistrationTests
     {
         public class FirstLog : ILogWindowInfo
         {
@@ -27,16 +32,16 @@ namespace CaltaFen.ROL.Tests
         {
             var service = new LogWindowInfoService();
             var first = new LogWindowExtension("UiWeb3Flag", typeof(FirstLog));
-            service.Register(typeof(UiWeb3Tests).Assembly, first);
+            service.Register(typeof(LogWindowRegistrationTests).Assembly, first);
             // a later extension with the same flag does not replace the first
-            service.Register(typeof(UiWeb3Tests).Assembly, new LogWindowExtension("UiWeb3Flag", typeof(SecondLog)));
+            service.Register(typeof(LogWindowRegistrationTests).Assembly, new LogWindowExtension("UiWeb3Flag", typeof(SecondLog)));
 
             ILogWindowInfo info = LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag");
             Assert.IsType<FirstLog>(info);
             Assert.NotSame(info, LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag"));
             Assert.Null(LogWindowInfoService.GetWindowLogInfo("UiWeb3Other"));
 
-            service.UnRegister(typeof(UiWeb3Tests).Assembly, first);
+            service.UnRegister(typeof(LogWindowRegistrationTests).Assembly, first);
             Assert.Null(LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag"));
         }
     }

@@ -10,7 +10,12 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class UiWeb4Tests
+    /// <summary>
+    /// The Excel import's file upload (076 FileUploadModel, into 059's FileManage folders): an
+    /// uploaded .xls lands in a new import folder whose name goes back to the page, a .zip is
+    /// unpacked there without its directories, and other file types are refused.
+    /// </summary>
+    public class ExcelImportFileUploadTests
     {
         private static FileUploadModel Upload(string fileName, byte[] content)
         {
