@@ -124,7 +124,7 @@ namespace CaltaFen.ROL.Tests
             {
                 AppUtilx.ExecProcedure(ctx =>
                 {
-                    ctx.Session.Login("h11-attachments");
+                    ctx.Session.Login("attachments-user");
                     AuthorityTicket allowed = Stand.Of<AuthorityTicket>((n, a) => n == "canAct" ? (object)true : null);
                     ctx.GetRolContext().SetAuthorityTicket(DataAuthority.FormResKey, allowed);
                     ctx.GetRolContext().SetAuthorityTicket(DataAuthority.AreaResKey, allowed);

@@ -16,7 +16,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void CheckResultsExportOneLineARowColouredByTheirMark()
         {
-            string file = Path.Combine(Path.GetTempPath(), "client2-" + Guid.NewGuid().ToString("N") + ".xls");
+            string file = Path.Combine(Path.GetTempPath(), "check-results-" + Guid.NewGuid().ToString("N") + ".xls");
             try
             {
                 string text = "审核结果\nＸ 表一 合计不等\n？ 表二 待查\n第四行";

@@ -31,18 +31,18 @@ namespace CaltaFen.ROL.Tests
         public void RegisteredLogWindowIsFoundByItsFlagUntilUnregistered()
         {
             var service = new LogWindowInfoService();
-            var first = new LogWindowExtension("UiWeb3Flag", typeof(FirstLog));
+            var first = new LogWindowExtension("TestLogFlag", typeof(FirstLog));
             service.Register(typeof(LogWindowRegistrationTests).Assembly, first);
             // a later extension with the same flag does not replace the first
-            service.Register(typeof(LogWindowRegistrationTests).Assembly, new LogWindowExtension("UiWeb3Flag", typeof(SecondLog)));
+            service.Register(typeof(LogWindowRegistrationTests).Assembly, new LogWindowExtension("TestLogFlag", typeof(SecondLog)));
 
-            ILogWindowInfo info = LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag");
+            ILogWindowInfo info = LogWindowInfoService.GetWindowLogInfo("TestLogFlag");
             Assert.IsType<FirstLog>(info);
-            Assert.NotSame(info, LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag"));
-            Assert.Null(LogWindowInfoService.GetWindowLogInfo("UiWeb3Other"));
+            Assert.NotSame(info, LogWindowInfoService.GetWindowLogInfo("TestLogFlag"));
+            Assert.Null(LogWindowInfoService.GetWindowLogInfo("OtherLogFlag"));
 
             service.UnRegister(typeof(LogWindowRegistrationTests).Assembly, first);
-            Assert.Null(LogWindowInfoService.GetWindowLogInfo("UiWeb3Flag"));
+            Assert.Null(LogWindowInfoService.GetWindowLogInfo("TestLogFlag"));
         }
     }
 }

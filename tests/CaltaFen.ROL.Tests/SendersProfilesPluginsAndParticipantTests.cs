@@ -99,13 +99,13 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void ConfigLoader_ReadsTheDefaultConfigNodeOfTheRoot_WhateverOtherAttributesTheRootHas()
         {
-            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "r13d");
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config-loader");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "sms.xml"),
                 "<SmsConfig defaultConfig=\"smsA\" version=\"1\"><!-- a note --><smsA url=\"http://127.0.0.1/sms\" user=\"u1\" /><smsB url=\"x\" /></SmsConfig>");
             var config = new Dictionary<string, string>();
 
-            ConfigLoader.LoadConfig("~/r13d/sms.xml", "SmsConfig", config, null);
+            ConfigLoader.LoadConfig("~/config-loader/sms.xml", "SmsConfig", config, null);
 
             Assert.Equal("smsA", config["defaultConfig"]);
             Assert.Equal("http://127.0.0.1/sms", config["url"]);
@@ -113,7 +113,7 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(3, config.Count);
 
             var none = new Dictionary<string, string>();
-            ConfigLoader.LoadConfig("~/r13d/missing.xml", "SmsConfig", none, null);
+            ConfigLoader.LoadConfig("~/config-loader/missing.xml", "SmsConfig", none, null);
             Assert.Empty(none);
         }
 
