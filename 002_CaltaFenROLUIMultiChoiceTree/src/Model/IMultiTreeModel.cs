@@ -36,11 +36,11 @@ namespace CaltaFen.ROL.UI.MultiChoiceTree.Model
             if (provider.Event != MTreeHelper.Event.FindNext) return;
 
             string[] seps = new string[] { "^&*" };
-            // RemoveEmptyEntries drops an empty pattern, so an empty pattern with an index yields
-            // one element and datas[1] throws.
-            var datas = provider.Sender.ToString().Split(seps, StringSplitOptions.RemoveEmptyEntries);
+            // Empty entries are kept so that the pattern always stays at position 0 and the index at position 1.
+            var datas = provider.Sender.ToString().Split(seps, StringSplitOptions.None);
             var findStr = datas[0];
-            int searchIndex = int.Parse(datas[1]);
+            int searchIndex;
+            if (datas.Length < 2 || !int.TryParse(datas[1], out searchIndex)) return;
 
             if (!string.IsNullOrEmpty(findStr))
             {
