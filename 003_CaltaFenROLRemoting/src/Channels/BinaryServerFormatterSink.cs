@@ -35,6 +35,8 @@ namespace CaltaFen.ROL.Remoting.Channels
 
                 GZipStream requestWithGZipStream = new GZipStream(requestStream, CompressionMode.Decompress, true);
                 ServerProcessing processing = _sink.ProcessMessage(sinkStack, requestMsg, requestHeaders, requestWithGZipStream,out responseMsg,out responseHeaders,out responseStream);
+                if (responseStream == null)
+                    return processing;
                 var ms = new MemoryStream(responseStream.Length >int.MaxValue? int.MaxValue : (int)responseStream.Length);
                 var ss = new GZipStream(ms, CompressionMode.Compress, true);
                 var tolen = responseStream.Length > int.MaxValue ? int.MaxValue : (int)responseStream.Length;
