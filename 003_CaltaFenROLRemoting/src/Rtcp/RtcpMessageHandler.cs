@@ -164,18 +164,24 @@ namespace CaltaFen.ROL.Remoting.Rtcp
                 }
                 int tTokenId = tIdToken.IntegerValue;
                 IMethodCallMessage tCall;
-                this._callMessages.TryGetValue(tTokenId, out tCall);
+                lock (this._waiters)
+                {
+                    this._callMessages.TryGetValue(tTokenId, out tCall);
+                }
                 MethodResponse tResponse = null;
                 if (tCall != null)
                 {
                     tResponse = (MethodResponse)this._returnFormatter.DeserializeMethodResponse(new MemoryStream(tBodyToken.Data), null, tCall);
                 }
                 AutoResetEvent tAutoResetEvent;
-                this._waiters.TryGetValue(tTokenId, out tAutoResetEvent);
-                if (tAutoResetEvent != null)
+                lock (this._waiters)
                 {
-                    this._results[tTokenId] = tResponse;
-                    tAutoResetEvent.Set();
+                    this._waiters.TryGetValue(tTokenId, out tAutoResetEvent);
+                    if (tAutoResetEvent != null)
+                    {
+                        this._results[tTokenId] = tResponse;
+                        tAutoResetEvent.Set();
+                    }
                 }
                 this.Tick();
             }
@@ -200,11 +206,14 @@ namespace CaltaFen.ROL.Remoting.Rtcp
                 return null;
             }
             MemoryStream tMemoryStream = new MemoryStream();
-            int tBodyId = this._autoId++;
+            int tBodyId = Interlocked.Increment(ref this._autoId) - 1;
             this._callFormatter.Serialize(tMemoryStream, msg);
             AutoResetEvent tAutoResetEvent = new AutoResetEvent(false);
-            this._waiters[tBodyId] = tAutoResetEvent;
-            this._callMessages[tBodyId] = ((IMethodCallMessage)msg);
+            lock (this._waiters)
+            {
+                this._waiters[tBodyId] = tAutoResetEvent;
+                this._callMessages[tBodyId] = ((IMethodCallMessage)msg);
+            }
             this.Tick();
             TcpConnection tConnect = this.GetConnection();
             if (tConnect != null)
@@ -221,10 +230,13 @@ namespace CaltaFen.ROL.Remoting.Rtcp
                 if (tAutoResetEvent.WaitOne(this.Timeout))
                 {
                     IMethodReturnMessage tIMethodReturnMessage;
-                    this._results.TryGetValue(tBodyId, out tIMethodReturnMessage);
-                    this._results.Remove(tBodyId);
-                    this._waiters.Remove(tBodyId);
-                    this._callMessages.Remove(tBodyId);
+                    lock (this._waiters)
+                    {
+                        this._results.TryGetValue(tBodyId, out tIMethodReturnMessage);
+                        this._results.Remove(tBodyId);
+                        this._waiters.Remove(tBodyId);
+                        this._callMessages.Remove(tBodyId);
+                    }
                     tConnect.Release();
                     tAutoResetEvent.Close();
                     if (tIMethodReturnMessage != null)
@@ -234,9 +246,12 @@ namespace CaltaFen.ROL.Remoting.Rtcp
                 }
                 else
                 {
-                    this._results.Remove(tBodyId);
-                    this._waiters.Remove(tBodyId);
-                    this._callMessages.Remove(tBodyId);
+                    lock (this._waiters)
+                    {
+                        this._results.Remove(tBodyId);
+                        this._waiters.Remove(tBodyId);
+                        this._callMessages.Remove(tBodyId);
+                    }
                     tConnect.Release();
                     tAutoResetEvent.Close();
                     throw new Exception("request timeout.");
