@@ -69,7 +69,11 @@ namespace CaltaFen.ROL.Remoting.Rtcp
         /// <param name="data"></param>
         private void CleanTimerBackcall(object data)
         {
-            string[] tCliendIds = this._handlers.Keys.ToArray();
+            string[] tCliendIds;
+            lock (this._handlers)
+            {
+                tCliendIds = this._handlers.Keys.ToArray();
+            }
             foreach (string tClientId in tCliendIds)
             {
                 RtcpMessageHandler tHandler;
@@ -114,15 +118,18 @@ namespace CaltaFen.ROL.Remoting.Rtcp
         private void Regsiter(string clientId, TcpClient client)
         {
             RtcpMessageHandler tHandler;
-            this._handlers.TryGetValue(clientId, out tHandler);
-            if (tHandler == null)
+            lock (this._handlers)
             {
-                 tHandler = new RtcpMessageHandler(_channel, null, int.MaxValue, false)
+                this._handlers.TryGetValue(clientId, out tHandler);
+                if (tHandler == null)
                 {
-                    Name = clientId,
-                };
-                tHandler.OnListenerEnd += this.ConnectClosed;
-                this._handlers[clientId] = tHandler;
+                     tHandler = new RtcpMessageHandler(_channel, null, int.MaxValue, false)
+                    {
+                        Name = clientId,
+                    };
+                    tHandler.OnListenerEnd += this.ConnectClosed;
+                    this._handlers[clientId] = tHandler;
+                }
             }
             tHandler.Register(new TcpConnection(client));
         }
@@ -173,13 +180,22 @@ namespace CaltaFen.ROL.Remoting.Rtcp
                         {
                             TcpClient tTcpClient = this._tcpListener.AcceptTcpClient();
                             tTcpClient.NoDelay = true;
-                            Token tToken = new TokenStream(tTcpClient.GetStream()).ReadToken();
-                            if (tToken != null)
+                            ThreadPool.QueueUserWorkItem(state =>
                             {
-                                this.Regsiter(tToken.StringValue, tTcpClient);
-                                continue;
-                            }
-                            tTcpClient.Close();
+                                try
+                                {
+                                    Token tToken = new TokenStream(tTcpClient.GetStream()).ReadToken();
+                                    if (tToken != null)
+                                    {
+                                        this.Regsiter(tToken.StringValue, tTcpClient);
+                                        return;
+                                    }
+                                }
+                                catch (Exception)
+                                {
+                                }
+                                tTcpClient.Close();
+                            });
                         }
 
                     }
