@@ -581,10 +581,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput
             bool isAllSameAsCanOperateForms = true;
             if (!_isRunAll)             //只检查当前表单
             {
-                // The current form id is passed to CheckFactory twice, because it is added to a
-                // list that already holds it.
+                // Form 0 is passed to CheckFactory next to the current form id, so task-level
+                // formulas are checked as well.
                 int curFormId = formIds[0];
-                formIds.Add(curFormId);
+                formIds.Add(0);
                 checkForms = CheckFactory.NewCheckForms(formIds, false, false);
                 if (_errorCache == null)
                 {
