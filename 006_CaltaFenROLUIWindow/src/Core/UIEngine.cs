@@ -39,6 +39,7 @@ namespace CaltaFen.ROL.UI.Window.Core
 		private Dictionary<String, String> _curTaskFinder;
 		private Dictionary<String, String> _runTaskFinder1 = new Dictionary<String, String>(50);
 		private Dictionary<String, String> _runTaskFinder2 = new Dictionary<String, String>(50);
+		private readonly object _taskFinderLock = new object();
 
 		/// <summary>
 		/// 执行引擎
@@ -80,12 +81,15 @@ namespace CaltaFen.ROL.UI.Window.Core
 			// Results live in two alternating dictionaries. Once the current one holds more than
 			// 30 entries, writing switches to the other, which is cleared first. A result
 			// therefore survives at least one switch before it is dropped.
-			var cache = GetTaskCache();
-			foreach (var itor in taskResults)
+			lock (_taskFinderLock)
 			{
-				// Add throws on a duplicate key; task ids are fresh Guids, so a key never repeats
-				// within one batch.
-				cache.Add(itor.Key, itor.Value);
+				var cache = GetTaskCache();
+				foreach (var itor in taskResults)
+				{
+					// Add throws on a duplicate key; task ids are fresh Guids, so a key never repeats
+					// within one batch.
+					cache.Add(itor.Key, itor.Value);
+				}
 			}
 		}
 
@@ -118,7 +122,10 @@ namespace CaltaFen.ROL.UI.Window.Core
 		{
 			// Both generations are searched, because a result may sit in the one that is no longer
 			// being written.
-			return _runTaskFinder1.TryGetValue(taskGuid, out errorMsg) || _runTaskFinder2.TryGetValue(taskGuid, out errorMsg);
+			lock (_taskFinderLock)
+			{
+				return _runTaskFinder1.TryGetValue(taskGuid, out errorMsg) || _runTaskFinder2.TryGetValue(taskGuid, out errorMsg);
+			}
 		}
 
 		private void AsyncCallThread()
@@ -140,7 +147,7 @@ namespace CaltaFen.ROL.UI.Window.Core
 						var postRespnses = new List<ContentRespnse>();
 						var getRespnses = new List<ContentRespnse>();
 
-						while (_asyncTasks.Count > 0)
+						lock (_asyncTasks) while (_asyncTasks.Count > 0)
 						{
 							var task = _asyncTasks.Dequeue();
 							// A null value marks success. On failure the catch below replaces
@@ -432,9 +439,8 @@ namespace CaltaFen.ROL.UI.Window.Core
 		/// <returns>是否重新链接</returns>
 		private bool ReConnectAndRePorcessRequest(Exception ex, string method, IWindow window, string expressions, Dictionary<string, HashSet<string>> exceptPropery)
 		{
-			// Returns true only for a connection failure. With no ReConnection delegate set it
-			// also returns true without resending, and ProcessRequest then treats the request as
-			// finished.
+			// Returns true only for a connection failure that was reconnected and resent. With no
+			// ReConnection delegate set it returns false, so ProcessRequest keeps the error.
 			if (CheckConnectionOff(ex))
 			{
 				if (ReConnection != null)
@@ -454,6 +460,10 @@ namespace CaltaFen.ROL.UI.Window.Core
 					{
 						return false;
 					}
+				}
+				else
+				{
+					return false;
 				}
 				return true;
 			}
@@ -569,7 +579,7 @@ namespace CaltaFen.ROL.UI.Window.Core
 			var task = NewTask(method, window, expressions, null);
 			if (task != null)
 			{
-				this._asyncTasks.Enqueue(task);
+				lock (_asyncTasks) this._asyncTasks.Enqueue(task);
 				this._asyncWaiter.Set();
 			}
 		}
@@ -586,7 +596,7 @@ namespace CaltaFen.ROL.UI.Window.Core
 			var task = NewTask(method, window, expressions, null);
 			if (task != null)
 			{
-				this._asyncTasks.Enqueue(task);
+				lock (_asyncTasks) this._asyncTasks.Enqueue(task);
 				this._asyncWaiter.Set();
 			}
 			else
@@ -897,13 +907,20 @@ namespace CaltaFen.ROL.UI.Window.Core
 					_engine.SessionId = response.SessionId;
 					// Domains are matched to responses by position. Any surplus on either side is
 					// ignored.
-					for (int i = 0; i < response.Domains.Length && i < _contentResponses.Count; i++)
+					try
 					{
-						_contentResponses[i].HandleDomain(response.Domains[i]);
+						for (int i = 0; i < response.Domains.Length && i < _contentResponses.Count; i++)
+						{
+							_contentResponses[i].HandleDomain(response.Domains[i]);
+						}
+						if (!String.IsNullOrEmpty(response.Expressions))
+						{
+							ExpressionRunner.Run(response.Expressions, this, _engine);
+						}
 					}
-					if (!String.IsNullOrEmpty(response.Expressions))
+					catch (Exception ex)
 					{
-						ExpressionRunner.Run(response.Expressions, this, _engine);
+						throw new ResponseException(ex.Message, ex);
 					}
 				}
 				else
