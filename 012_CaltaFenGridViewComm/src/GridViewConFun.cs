@@ -819,9 +819,9 @@ namespace CaltaFen.GridViewComm
             if (fieldCount == 1)
             {
                 GridField field = AXJQGridView.GetSelectedField(0);
-                // Returns true only for a single selection whose Top + 1 equals Bottom and whose
+                // Returns true only for a single selection whose Top equals Bottom and whose
                 // Left equals Right. The cell tested is the one at Top.
-                if ((field.Top + 1 == field.Bottom) && (field.Left == field.Right))
+                if ((field.Top == field.Bottom) && (field.Left == field.Right))
                 {
                     JQGridCell cell = (JQGridCell)AXJQGridView.GridData.GetCell(field.Right, field.Top);
                     if (cell.FontBold)
@@ -872,7 +872,7 @@ namespace CaltaFen.GridViewComm
                 GridField field = AXJQGridView.GetSelectedField(0);
                 // This uses the same selection shape rule as TestCellsFontBold, here checking
                 // italic.
-                if ((field.Top + 1 == field.Bottom) && (field.Left == field.Right))
+                if ((field.Top == field.Bottom) && (field.Left == field.Right))
                 {
                     JQGridCell cell = (JQGridCell)AXJQGridView.GridData.GetCell(field.Right, field.Top);
                     if (cell.FontItalic)
@@ -1032,9 +1032,8 @@ namespace CaltaFen.GridViewComm
                     }
                     if (currentRow > 0 && currentRow <= AXJQGridView.RowCount)
                     {
-                        // Each insert uses the grid's CurRow, while the range check and the reset
-                        // use currentRow.
-                        AXJQGridView.GridData.InsertRow(AXJQGridView.CurRow);
+                        // Each insert, the range check and the reset all use currentRow.
+                        AXJQGridView.GridData.InsertRow(currentRow);
                         ResetRowColToDefaultStatus(currentRow, true);
                     }
                 }
@@ -1258,7 +1257,7 @@ namespace CaltaFen.GridViewComm
                     CurCol = field.Right;
                 }
 	        }
-            if (CurCol > 0 && CurCol <= AXJQGridView.RowCount)
+            if (CurCol > 0 && CurCol <= AXJQGridView.ColCount)
             {
                 AXJQGridView.GridData.InsertCol(CurCol);
                 ResetRowColToDefaultStatus(CurCol, false);
@@ -1280,7 +1279,7 @@ namespace CaltaFen.GridViewComm
                     CurCol = field.Right;
                 }
             }
-            if (CurCol > 0 && CurCol <= AXJQGridView.RowCount)
+            if (CurCol > 0 && CurCol <= AXJQGridView.ColCount)
             {
                 AXJQGridView.GridData.InsertCol(CurCol);
                 ResetRowColToDefaultStatus(CurCol, false);
@@ -2496,8 +2495,8 @@ namespace CaltaFen.GridViewComm
         }
         public void threadFun()
         {
-            // show runs on its own thread and works directly on the grid control.
-            Thread thr = new Thread(new ThreadStart(this.show));
+            // show is started from its own thread but runs on the grid control's UI thread.
+            Thread thr = new Thread(new ThreadStart(() => this.AXJQGridView.Invoke(new MethodInvoker(this.show))));
             thr.Start();
         }
 
