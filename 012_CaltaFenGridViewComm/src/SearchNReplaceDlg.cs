@@ -214,6 +214,10 @@ namespace CaltaFen.GridViewComm
                             {
                                 newValue = comboBoxToReplaceStr.Text;
                             }
+                            else
+                            {
+                                newValue = oldValue;
+                            }
                             break;
                     }
                 }
@@ -683,6 +687,7 @@ namespace CaltaFen.GridViewComm
                 }
                 else if (searchedList.Count > 0)
                 {
+                    _currIndex = 0;
                     Point cellPoint = new Point(searchedList.Items[0].X, searchedList.Items[0].Y);
                     cell = _aXJQGridView.GridData.GetCell(cellPoint.X, cellPoint.Y);
                     if (!cell.CanModify || cell.CellData == null)
@@ -694,19 +699,9 @@ namespace CaltaFen.GridViewComm
                     
                     if (index >= 0)
                     {
-                        while (index >= 0)
-                        {
-                            string matchedSubstr = oldValue.Substring(index, searchStr.Length);
-                            string newValue = oldValue.Replace(matchedSubstr, comboBoxToReplaceStr.Text);
-                            if (!checkBoxAllFit.Checked)
-                            {
-                                newValue = newValue.Replace(matchedSubstr.ToLower(), comboBoxToReplaceStr.Text);
-                            }
-                            cell.CellData = newValue;
-                            cellDataChanged = true;
-                            oldValue = newValue;
-                            index = oldValue.ToLower().IndexOf(searchStr.ToLower());
-                        }
+                        String newValue = ReplaceFoundContext(checkBoxCaseSensitive.Checked, checkBoxAllFit.Checked, oldValue);
+                        cell.CellData = newValue;
+                        cellDataChanged = true;
                     }
                 }
                 else
