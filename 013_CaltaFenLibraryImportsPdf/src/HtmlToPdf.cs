@@ -85,6 +85,7 @@ namespace CaltaFen.Library.Imports.Pdf
 
         private void SetBitmap()
         {
+            Bitmaps.Clear();
             // 创建丝墨打印窗口
             using (WebBrowser webBrowser = new WebBrowser())
             {
@@ -100,7 +101,8 @@ namespace CaltaFen.Library.Imports.Pdf
 
                 if(webBrowser.Document == null || webBrowser.Document.Body == null)
                 {
-                    throw new HtmlToPdfException("加载Html出错!");
+                    _autoResetEvent.Set();
+                    return;
                 }
 
                 int tmp = 0; //用于计算位移量

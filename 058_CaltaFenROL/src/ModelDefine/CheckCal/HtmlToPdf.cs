@@ -31,8 +31,8 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
         private string StaticUrl;  //带有数据的Html
         /// <summary>
         /// Filled by setBitmap on the STA thread and read by CreatPdf only after that thread has
-        /// ended. It is never cleared, so a second CreatPdf call on the same instance also adds the
-        /// earlier screenshots.
+        /// ended. setBitmap clears it first, so a second CreatPdf call on the same instance holds
+        /// only its own screenshots.
         /// </summary>
         private List<Bitmap> Bitmaps = new List<Bitmap>();  //截图列表
 
@@ -88,6 +88,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
         /// </summary>
         public void setBitmap()
         {
+            Bitmaps.Clear();
             // WebBrowser is an ActiveX control. It must be created on an STA thread, which is why
             // CreatPdf runs this method on its own thread.
             using (WebBrowser objWebBrowser = new WebBrowser())
@@ -104,7 +105,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                 }
                 if (objWebBrowser.Document == null || objWebBrowser.Document.Body == null)
                 {
-                    throw new HtmlToPdfException("加载Html出错!");
+                    return;
                 }
 
                 int Count = 0;
