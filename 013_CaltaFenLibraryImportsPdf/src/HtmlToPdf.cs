@@ -58,10 +58,11 @@ namespace CaltaFen.Library.Imports.Pdf
                 string directory = Path.GetDirectoryName(savePdfPath);
                 foreach (Bitmap bitmap in Bitmaps)
                 {
-                    string bitmapName = string.Format("{0}.bmp", tmp++);
+                    string bitmapName = string.Format("{0}_{1}.bmp", Path.GetFileNameWithoutExtension(url), tmp++);
                     string path = Path.Combine(directory, bitmapName);
                     bitmap.Save(path);
                     iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(System.IO.File.ReadAllBytes(path));
+                    System.IO.File.Delete(path);
                     img.ScalePercent(75);
                     doc.Add(img);
                 }
@@ -155,10 +156,11 @@ namespace CaltaFen.Library.Imports.Pdf
                 string directory = Path.GetDirectoryName(savePdfPath);
                 foreach (Bitmap bitmap in Bitmaps)
                 {
-                    string bitmapName = string.Format("{0}.bmp", tmp++);
+                    string bitmapName = string.Format("{0}_{1}.bmp", Path.GetFileNameWithoutExtension(url), tmp++);
                     string path = Path.Combine(directory, bitmapName);
                     bitmap.Save(path);
                     iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(System.IO.File.ReadAllBytes(path));
+                    System.IO.File.Delete(path);
                     img.ScalePercent(75);
                     doc.Add(img);
                 }

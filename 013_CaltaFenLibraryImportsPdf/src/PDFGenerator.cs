@@ -25,7 +25,7 @@ namespace CaltaFen.Library.Imports.Pdf
         {
             HtmlToPdf htmlToPdf = new HtmlToPdf();
             string pdfDirectory = @"\temp";
-            string htmlPath = @"\temp\pdf.html";
+            string htmlPath = Path.Combine(pdfDirectory, Guid.NewGuid().ToString("N") + ".html");
             if (!Directory.Exists(pdfDirectory))
             {
                 Directory.CreateDirectory(pdfDirectory);
@@ -44,7 +44,14 @@ namespace CaltaFen.Library.Imports.Pdf
                 }
             }
             string path = Path.Combine(pdfDirectory, pdfName);
-            htmlToPdf.PrintPdf(htmlPath, path, outputStream); //执行转换
+            try
+            {
+                htmlToPdf.PrintPdf(htmlPath, path, outputStream); //执行转换
+            }
+            finally
+            {
+                System.IO.File.Delete(htmlPath);
+            }
         }
 
         /// <summary>
@@ -57,7 +64,7 @@ namespace CaltaFen.Library.Imports.Pdf
         {
             HtmlToPdf htmlToPdf = new HtmlToPdf();
             string pdfDirectory = @"\temp";
-            string htmlPath = @"\temp\pdf.html";
+            string htmlPath = Path.Combine(pdfDirectory, Guid.NewGuid().ToString("N") + ".html");
             if (!Directory.Exists(pdfDirectory))
             {
                 Directory.CreateDirectory(pdfDirectory);
@@ -76,7 +83,14 @@ namespace CaltaFen.Library.Imports.Pdf
                 }
             }
             string path = Path.Combine(pdfDirectory, pdfName);
-            htmlToPdf.CreatPdf(htmlPath, path, outputStream); //执行转换
+            try
+            {
+                htmlToPdf.CreatPdf(htmlPath, path, outputStream); //执行转换
+            }
+            finally
+            {
+                System.IO.File.Delete(htmlPath);
+            }
         }
 
         /// <summary>
