@@ -8,11 +8,11 @@ namespace CaltaFen.Library.UIClient.SimpleDataGridControl
     [Flags()]
     public enum GridStyle
     {
-        gs_DataWritable = 0,
+        gs_DataWritable = 32,
         gs_Thousandth  = 1,
         gs_ZebraicRows  = 2,
-        gs_ColSizable = 3,
+        gs_ColSizable = 8,
         gs_RowSizable  = 4,
-        gs_RangeSelect = 5
+        gs_RangeSelect = 16
     }
 }
