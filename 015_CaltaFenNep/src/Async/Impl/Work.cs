@@ -68,8 +68,16 @@ namespace CaltaFen.Nep.Async.Impl
         #region -- 取消作业
         private bool CancelQueuing()
         {
-            return ReferenceEquals(Interlocked.CompareExchange(ref _state, AsyncState.Canceled,
-                AsyncState.Queuing), AsyncState.Queuing);
+            if (ReferenceEquals(Interlocked.CompareExchange(ref _state, AsyncState.Canceled,
+                AsyncState.Queuing), AsyncState.Queuing))
+            {
+                lock (_syncLock)
+                {
+                    Monitor.PulseAll(_syncLock);
+                }
+                return true;
+            }
+            return false;
         }
 
         private object Lock4Canceling
@@ -104,6 +112,10 @@ namespace CaltaFen.Nep.Async.Impl
                 // Only Canceling becomes Canceled, so a final state the worker set in the meantime
                 // is kept.
                 Interlocked.CompareExchange(ref _state, AsyncState.Canceled, AsyncState.Canceling);
+                lock (_syncLock)
+                {
+                    Monitor.PulseAll(_syncLock);
+                }
                 return true;
             }
             return false;
