@@ -146,7 +146,8 @@ namespace CaltaFen.Nep.Impl
 
 			// User sessions are abandoned before the log writer is interrupted and before the
 			// system session is abandoned.
-			lock (_sessions)
+			_sessionsLock.EnterWriteLock();
+			try
 			{
 				foreach (var s in _sessions.Values)
 				{
@@ -160,6 +161,10 @@ namespace CaltaFen.Nep.Impl
 					}
 				}
 				_sessions.Clear();
+			}
+			finally
+			{
+				_sessionsLock.ExitWriteLock();
 			}
 
 			try
@@ -324,7 +329,8 @@ namespace CaltaFen.Nep.Impl
 		/// </summary>
 		internal void SessionAbandoned(string httpSessionId, Session session)
 		{
-			lock (_sessions)
+			_sessionsLock.EnterWriteLock();
+			try
 			{
 				Session mySession;
 				if (_sessions.TryGetValue(httpSessionId, out mySession))
@@ -332,6 +338,10 @@ namespace CaltaFen.Nep.Impl
 					if (mySession != session) throw new AssertionException();
 					_sessions.Remove(httpSessionId);
 				}
+			}
+			finally
+			{
+				_sessionsLock.ExitWriteLock();
 			}
 		}
 
@@ -391,6 +401,10 @@ namespace CaltaFen.Nep.Impl
 								logInfo.Write(dao);
 								LogCollector.Instance.CollectLogInfos(context, logInfo);
 							}
+							catch (ThreadInterruptedException)
+							{
+								throw;
+							}
 							catch (Exception e)
 							{
 								Exception exception = e;
@@ -430,6 +444,15 @@ namespace CaltaFen.Nep.Impl
 							logInfo = logInfo.Next;
 							connectedCheckCount = 30;
 						} while (logInfo != null);
+					}
+					catch (ThreadInterruptedException)
+					{
+						throw;
+					}
+					catch (Exception e)
+					{
+						XLog.XLog.Log(NepPseudoSessionXid, Context.ContextKind.System, XLogType.Error,
+							string.Format(@"记录日志时出现错误：{0}", e.Message), e);
 					}
 					finally
 					{
