@@ -115,7 +115,7 @@ namespace CaltaFen.Nep.Log
 
                     if (head == null)
                     {
-                        ThreadInterruptedException interrupted = _interrupted;
+                        ThreadInterruptedException interrupted = Interlocked.Exchange(ref _interrupted, null);
 
                         if (interrupted != null)
                         {

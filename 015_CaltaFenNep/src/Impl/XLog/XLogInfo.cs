@@ -21,8 +21,8 @@ namespace CaltaFen.Nep.Impl.XLog
         private static volatile XLogInfo _logInfos;
 
         /// <summary>
-        /// This is set once an interrupt arrives. After that, Get throws whenever the stack is
-        /// empty, so the writer stops only after it has drained the queue.
+        /// This is set once an interrupt arrives. After that, Get throws and clears it once the
+        /// stack is empty, so the writer stops only after it has drained the queue.
         /// </summary>
         private static ThreadInterruptedException _interrupted;
 
@@ -90,7 +90,7 @@ namespace CaltaFen.Nep.Impl.XLog
 
                 if (head == null)
                 {
-                    ThreadInterruptedException interrupted = _interrupted;
+                    ThreadInterruptedException interrupted = Interlocked.Exchange(ref _interrupted, null);
 
                     if (interrupted != null)
                     {
