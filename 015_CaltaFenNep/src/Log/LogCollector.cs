@@ -49,7 +49,7 @@ namespace CaltaFen.Nep.Log
 
                     try
                     {
-                        _logSavedEvent(this, new LogNotifyArgs(_logInfos.AsReadOnly()));
+                        _logSavedEvent(this, new LogNotifyArgs(new List<LogInfo>(_logInfos).AsReadOnly()));
                     }
                     catch (Exception ex)
                     {
@@ -118,6 +118,7 @@ namespace CaltaFen.Nep.Log
                 if (isCommit)
                 {
                     NotifyLogInfos((List<LogInfo>)context[typeName]);
+                    ((IKeyValue)context)[typeName] = null;
                 }
                 else
                 {
@@ -139,6 +140,7 @@ namespace CaltaFen.Nep.Log
                 while (Interlocked.CompareExchange(ref this._isThreadStart, 1, 0) == 0)
                 {
                     _thread = new Thread(Notify);
+                    _thread.IsBackground = true;
                     _thread.Start();
                 }
                 this._logSavedEvent += value;
