@@ -100,9 +100,15 @@ namespace CaltaFen.Nep
         {
             get
             {
-                // When _count is greater than zero, the view still covers the whole backing array,
-                // including unused null slots.
-                return new ReadOnlyCollection<Exception>(_inners ?? EmptyInters);
+                // The view covers only the used slots of the backing array.
+                int count = _count;
+                if (count == 0)
+                {
+                    return new ReadOnlyCollection<Exception>(EmptyInters);
+                }
+                Exception[] used = new Exception[count];
+                Array.Copy(_inners, used, count);
+                return new ReadOnlyCollection<Exception>(used);
             }
         }
 
