@@ -299,9 +299,12 @@ namespace CaltaFen.Nep.Util
 			do
 			{
 				loopChild._parent = null;
-				// The ring is left intact among the old children; only parent links are cleared.
+				// Each old child is re-linked to itself as a lone ring, and its parent link is cleared.
 				// The loop stops when it returns to the head.
-				loopChild = loopChild._nextSibling;
+				var nextChild = loopChild._nextSibling;
+				loopChild._nextSibling = loopChild;
+				loopChild._prevSibling = loopChild;
+				loopChild = nextChild;
 			} while (loopChild != child);
 		}
 
