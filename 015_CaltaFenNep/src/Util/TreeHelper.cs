@@ -213,8 +213,7 @@ namespace CaltaFen.Nep.Util
             {
                 // The first child's PrevSibling is used as the last child, so the sibling ring is
                 // walked from the tail backwards.
-                node = node.PrevSibling;
-                curTreeNode = node;
+                curTreeNode = node.PrevSibling;
                 do
                 {
                     // The previous sibling is read before the move, because MoveToAhead unlinks
@@ -227,8 +226,11 @@ namespace CaltaFen.Nep.Util
                         curTreeNode.MoveToAhead(parentTreeNode);
                     }
 
+                    if (ReferenceEquals(curTreeNode, node))
+                        break;
+
                     curTreeNode = nextBrotherTreeNode;
-                } while (!ReferenceEquals(curTreeNode, node));
+                } while (true);
             }
 
             return rootNode;
