@@ -64,8 +64,8 @@ namespace CaltaFen.Nep.DA.Impl.Log
         }
 
         /// <summary>
-        /// Thread body: it runs until Get throws on interrupt, and the empty catch lets that end
-        /// the thread quietly.
+        /// Thread body: it runs until Get throws on interrupt, and the catch clears the writer
+        /// field if it still holds this thread and ends the thread quietly.
         /// </summary>
         private static void Writer()
         {
@@ -131,6 +131,7 @@ namespace CaltaFen.Nep.DA.Impl.Log
             }
             catch
             {
+                Interlocked.CompareExchange(ref _writer, null, Thread.CurrentThread);
             }
         }
 
@@ -161,6 +162,7 @@ namespace CaltaFen.Nep.DA.Impl.Log
             }
             Thread thread = new Thread(Writer);
             thread.Name = "NEP_DALOGWRITER";
+            thread.IsBackground = true;
             // Only one writer can be registered; a second call loses the exchange and returns
             // false.
             if (Interlocked.CompareExchange(ref _writer, thread, null) != null)
@@ -236,8 +238,8 @@ namespace CaltaFen.Nep.DA.Impl.Log
         private static readonly object Lock = new object();
 
         /// <summary>
-        /// Static and never cleared: once the writer has been interrupted, every later empty Get
-        /// throws.
+        /// Static and cleared when rethrown: once the writer has been interrupted, its next empty
+        /// Get throws.
         /// </summary>
         private static ThreadInterruptedException _interrupted;
 
@@ -290,7 +292,9 @@ namespace CaltaFen.Nep.DA.Impl.Log
                     // pending are written first.
                     if (_interrupted != null)
                     {
-                        throw _interrupted;
+                        ThreadInterruptedException interrupted = _interrupted;
+                        _interrupted = null;
+                        throw interrupted;
                     }
                     _readerWaiting = true;
                     lock (Lock)

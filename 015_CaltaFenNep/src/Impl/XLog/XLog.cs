@@ -112,7 +112,8 @@ namespace CaltaFen.Nep.Impl.XLog
 
         /// <summary>
         /// Body of the writer thread. It drains batches from the queue forever, and any exception,
-        /// including the interrupt raised by StopWriter, ends the thread through the empty catch.
+        /// including the interrupt raised by StopWriter, ends the thread through the catch, which
+        /// clears the writer field if it still holds this thread.
         /// </summary>
         private static void Writer()
         {
@@ -191,6 +192,7 @@ namespace CaltaFen.Nep.Impl.XLog
             }
             catch
             {
+                Interlocked.CompareExchange(ref _writer, null, Thread.CurrentThread);
             }
         }
 
