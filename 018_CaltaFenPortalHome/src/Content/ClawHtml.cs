@@ -128,6 +128,7 @@ namespace CaltaFen.Portal.Home.Content
                 catch (Exception e)
                 {
                     Console.Write(e.ToString());
+                    this.isNextpage = false;
                 }
                 finally
                 {
@@ -216,7 +217,7 @@ namespace CaltaFen.Portal.Home.Content
             // for SetUrl.
             string str1 = r.Replace(r.Replace(temp, string.Empty), string.Empty).TrimEnd('>');
 
-            string str = str1.Trim('\"');
+            string str = str1.Trim('\"', '\'');
             //超链接
             this.nextUrl = SetUrl(str);
 
@@ -334,7 +335,7 @@ namespace CaltaFen.Portal.Home.Content
                     //去掉开头：href=
                     string str1 = hrefRegex.Replace(hrefRegex.Replace(nom1.ToString().Trim(), string.Empty), string.Empty).TrimEnd('>');
                     //去掉开头和结尾
-                    link = str1.Trim('"').Trim();
+                    link = str1.Trim('"', '\'').Trim();
 
                     #region 除去'<', '>'
                     //除去">........................</" 格式字符
@@ -344,7 +345,7 @@ namespace CaltaFen.Portal.Home.Content
                     while (m.Success)
                     {
                         //去掉结尾</*>
-                        text = new Regex("</[^<>]*>$", RegexOptions.IgnoreCase | RegexOptions.Multiline).Replace(m.ToString(), string.Empty).TrimStart('>').Trim();
+                        text = new Regex("</[^<>]*>$", RegexOptions.IgnoreCase | RegexOptions.Multiline).Replace(text, string.Empty).TrimStart('>').Trim();
                         //再次匹配
                         m = containsReg.Match(text);
                     }
@@ -376,9 +377,10 @@ namespace CaltaFen.Portal.Home.Content
         /// </summary>
         private string SetUrl(string url)
         {
-            string webNameRegexString = @"(?<=http://)\w+(\.\w+)*[^/]*/";   //以http://开始 以/结束 中间大于一个字符            
+            string webNameRegexString = @"(?<=https?://)\w+(\.\w+)*[^/]*/";   //以http://或https://开始 以/结束 中间大于一个字符            
             string linkRegexString = "^/.*$";                               //以/开始的地址
-            string rootRegexString = @"(?<=http://)\w+(\.\w+)*.*/(?<=[^/]*)";        //以http://开始 以/结束
+            string rootRegexString = @"(?<=https?://)\w+(\.\w+)*.*/(?<=[^/]*)";        //以http://或https://开始 以/结束
+            string scheme = this.netUrl.StartsWith("https://", StringComparison.OrdinalIgnoreCase) ? "https://" : "http://";
             Match webNameMatch, linkMatch;
             //如果返回的是地址，直接返回
             webNameMatch = Regex.Match(url, webNameRegexString, RegexOptions.IgnoreCase | RegexOptions.Multiline);
@@ -392,10 +394,10 @@ namespace CaltaFen.Portal.Home.Content
             {
                 //取网址中的站点部分拼接
                 webNameMatch = Regex.Match(this.netUrl, webNameRegexString, RegexOptions.IgnoreCase | RegexOptions.Multiline);
-                return "http://" + webNameMatch.ToString().TrimEnd('/') + '/' + url.TrimStart('/');
+                return scheme + webNameMatch.ToString().TrimEnd('/') + '/' + url.TrimStart('/');
             }
             webNameMatch = Regex.Match(this.netUrl, rootRegexString, RegexOptions.IgnoreCase | RegexOptions.Multiline);
-            return "http://" + webNameMatch.ToString().TrimEnd('/') + '/' + url.TrimStart('/');
+            return scheme + webNameMatch.ToString().TrimEnd('/') + '/' + url.TrimStart('/');
         }
     }
 }
