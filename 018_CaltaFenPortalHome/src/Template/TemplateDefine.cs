@@ -174,7 +174,7 @@ namespace CaltaFen.Portal.Home.Template
             }
             StringBuilder sb = new StringBuilder();
             // The trailing comma is trimmed so the IN list stays well formed.
-            sb.Append("select * from SYS_HOMETEMPLATE where HT_GROUPID={0} or HT_GROUPID in (" + ids.TrimEnd(',') + ") order by HT_ORDER");
+            sb.Append("select * from SYS_HOMETEMPLATE where HT_GROUPID={0} or HT_GROUPID in (" + (ids.Length > 0 ? ids.TrimEnd(',') : "{0}") + ") order by HT_ORDER");
             using (IDataReader dr = this.ExecuteReader(sb.ToString(), pars.ToArray()))
             {
                 while (dr.Read())
