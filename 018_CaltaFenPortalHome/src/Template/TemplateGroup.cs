@@ -216,7 +216,16 @@ namespace CaltaFen.Portal.Home.Template
 		/// <returns>组下面子组织</returns>
 		private List<TemplateGroup> resurseGroup(IEnumerable<TemplateGroup> templateGroups, string groupId)
 		{
+			return resurseGroup(templateGroups, groupId, new HashSet<string>());
+		}
+
+		private List<TemplateGroup> resurseGroup(IEnumerable<TemplateGroup> templateGroups, string groupId, HashSet<string> visited)
+		{
 			List<TemplateGroup> lgroup = new List<TemplateGroup>();
+			if (!visited.Add(groupId ?? string.Empty))
+			{
+				return lgroup;
+			}
 			int childNum = 0;
 			TemplateGroup tempGroup = new TemplateGroup();
 			foreach (TemplateGroup group in templateGroups)
@@ -226,7 +235,7 @@ namespace CaltaFen.Portal.Home.Template
 				if (group.ParentGroupId == groupId
 					&& group.Id != groupId)
 				{
-					lgroup.AddRange(resurseGroup(templateGroups, group.Id));
+					lgroup.AddRange(resurseGroup(templateGroups, group.Id, visited));
 					childNum++;
 				}
 				if (group.Id == groupId)
@@ -284,10 +293,14 @@ namespace CaltaFen.Portal.Home.Template
 		public void UpdateId(string oldId, string newId)
 		{
 
-			// Only the group row is changed; templates and child groups that hold the old id keep
+			// The group row and its child groups are changed; templates that hold the old id keep
 			// it.
 			ExecuteQuery(
 				"update SYS_HOMETEMPLATEGROUP set HTG_ID={0} where HTG_ID={1}",
+				newId, oldId
+				);
+			ExecuteQuery(
+				"update SYS_HOMETEMPLATEGROUP set HTG_GROUPID={0} where HTG_GROUPID={1}",
 				newId, oldId
 				);
 
