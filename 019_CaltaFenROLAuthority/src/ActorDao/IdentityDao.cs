@@ -315,9 +315,16 @@ namespace CaltaFen.ROL.Authority.ActorDao
                dao.CreateParameter("TITLE", DbType.String, identity.Title)
            };
            dao.ExecuteNonQuery(_sqlInsert, parametersInsert);
-            // The value returned is the key already held by the identity object. It is not read
-            // back from the sequence used in the insert.
-            return ((Actor)identity).Key;
+            // The value returned is the newest key stored for this user and code, which is the
+            // row just inserted with the sequence value.
+            IDaParameter[] parametersKey = 
+            {
+                dao.CreateParameter(FN_IDTL_USERKEY, DbType.Int32, userKey),
+                dao.CreateParameter("CODE", DbType.String, identity.Code)
+            };
+            string sqlKey = string.Format("select max({0}) from {1} where {2} = {3}USERKEY and {4} = {3}CODE",
+                FN_ID_KEY, TN_IDENTITY, FN_ID_USERKEY, ParameterToken, FN_ID_CODE);
+            return Convert.ToInt32(dao.ExecuteScalar(sqlKey, parametersKey));
         }
 
         /// <summary>
