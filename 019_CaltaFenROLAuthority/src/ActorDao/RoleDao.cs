@@ -481,8 +481,12 @@ namespace CaltaFen.ROL.Authority.ActorDao
             {
                 role.Description = o.ToString();
             }
-            // IsResponsibility is always set to true on load, whatever the stored column holds.
+            // IsResponsibility defaults to true on load when the stored column is empty.
             role.IsResponsibility = true;
+            if ((o = dr[FnIsResponsibility]) != DBNull.Value)
+            {
+                role.IsResponsibility = Convert.ToInt32(o) != 0;
+            }
             if ((o = dr[FnWorkFlow]) != DBNull.Value)
             {
                 // Only the value 1 means the role is used in workflow; any other number is false.
