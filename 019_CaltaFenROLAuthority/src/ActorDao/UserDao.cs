@@ -453,27 +453,31 @@ namespace CaltaFen.ROL.Authority.ActorDao
             out IList<com.miletra.authority.actors.User> existUsers, out IList<com.miletra.authority.actors.User> newUsers)
         {
             IDao dao = AppUtils.CurrentContext.Dao;
-            IDaParameter[] parameters = new IDaParameter[users.Count];
-            for (int i = 0, j = users.Count; i < j; i++)
-            {
-                parameters[i] = dao.CreateParameter("CODE" + i, DbType.String, users[i].Code);
-            }
-
             existUsers = new List<com.miletra.authority.actors.User>();
             newUsers = new List<com.miletra.authority.actors.User>();
-            using (IDaReader dr = dao.ExecuteReader(GenerateSqlExistOrNew(users.Count), parameters))
+            for (int m = 0; m < users.Count; m += 1000)
             {
-                while (dr.Read())
+                int n = Math.Min(1000, users.Count - m);
+                IDaParameter[] parameters = new IDaParameter[n];
+                for (int i = 0; i < n; i++)
                 {
-                    existUsers.Add((com.miletra.authority.actors.User)GenerateUser(dr));
+                    parameters[i] = dao.CreateParameter("CODE" + i, DbType.String, users[m + i].Code);
                 }
 
-                foreach (com.miletra.authority.actors.User user in users)
+                using (IDaReader dr = dao.ExecuteReader(GenerateSqlExistOrNew(n), parameters))
                 {
-                    if (!existUsers.Contains(user))
+                    while (dr.Read())
                     {
-                        newUsers.Add(user);
+                        existUsers.Add((com.miletra.authority.actors.User)GenerateUser(dr));
                     }
+                }
+            }
+
+            foreach (com.miletra.authority.actors.User user in users)
+            {
+                if (!existUsers.Contains(user))
+                {
+                    newUsers.Add(user);
                 }
             }
         }
