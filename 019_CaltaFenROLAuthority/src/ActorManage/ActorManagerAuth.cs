@@ -104,8 +104,9 @@ namespace CaltaFen.ROL.Authority.ActorManage
                 if (haveFurtherPrivilege)
                 {
                     //判断是否有表单级权限
-                    if (formIds != null && formIds.Count >= 0)
+                    if (formIds != null && formIds.Count > 0)
                     {
+                        bool canActForm = false;
                         foreach (int formId in formIds)
                         {
                             // Every listed form ID must exist. An unknown ID throws
@@ -118,9 +119,10 @@ namespace CaltaFen.ROL.Authority.ActorManage
                             }
                             else
                             {
-                                haveFurtherPrivilege = FormCategory.ResourceJudger.canAct(userKey, formDefine.ResKey, AccessOperation);
+                                canActForm = canActForm || FormCategory.ResourceJudger.canAct(userKey, formDefine.ResKey, AccessOperation);
                             }
                         }
+                        haveFurtherPrivilege = canActForm;
                     }
                     else //首先判断有无上报权限
                     {
