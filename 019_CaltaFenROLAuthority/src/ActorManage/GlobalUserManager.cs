@@ -115,7 +115,7 @@ namespace CaltaFen.ROL.Authority.ActorManage
             // The out value is set first so that every early return leaves it null.
             suncessCodes = null;
             bool flag = false;
-            System.Collections.Generic.IList<string> sincluded = null;
+            System.Collections.Generic.IList<string> sincluded = new System.Collections.Generic.List<string>();
             // If any of the three comma lists is null or empty, the method returns false and
             // neither deletes nor inserts.
             if (string.IsNullOrEmpty(ucodes) || string.IsNullOrEmpty(ukeys) || string.IsNullOrEmpty(uservercodes))
@@ -133,24 +133,24 @@ namespace CaltaFen.ROL.Authority.ActorManage
                 return false;
             }
 
-            // With delUser set, only users of the first server code are deleted. This happens
-            // before parsing and outside the lock.
-            if (delUser && arr3.Length > 0)
-            {
-                _dao.DeleteByServerCode(arr3[0]);
-            }
-
             System.Collections.IList users = new System.Collections.ArrayList();
             for (int i = 0; i < arr1.Length; i++)
             {
                 GlobalUser usr = new GlobalUser();
                 // Convert.ToInt32 throws FormatException or OverflowException on a non-numeric or
-                // out-of-range key. By then any requested deletion has already run.
+                // out-of-range key. This happens before any requested deletion runs.
                 usr.Key = Convert.ToInt32(arr2[i]);
                 usr.Code = arr1[i];
                 usr.ServerCode = new ServerCode(arr3[i]);
                 users.Add(usr);
             }
+            // With delUser set, only users of the first server code are deleted. This happens
+            // after parsing and outside the lock.
+            if (delUser && arr3.Length > 0)
+            {
+                _dao.DeleteByServerCode(arr3[0]);
+            }
+
             // Only the DAO insert itself is serialised. Building the user list runs unlocked.
             lock (InitLock)
                 flag = _dao.BatchInsert(users, sincluded);
