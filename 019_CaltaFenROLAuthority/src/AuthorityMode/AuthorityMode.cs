@@ -35,10 +35,9 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                         var configPath = System.Web.Hosting.HostingEnvironment.MapPath(ConfigFilePath);
                         if (File.Exists(configPath))
                         {
-                            // The file is opened for read and write though only read, so a
-                            // read-only file or one locked by another process throws during type
-                            // initialisation.
-                            var fs = File.Open(configPath, FileMode.Open, FileAccess.ReadWrite);
+                            // The file is opened for read only and shares access with other
+                            // processes that hold it open.
+                            var fs = File.Open(configPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                             var xd = new XmlDocument();
                             // A null resolver stops external entities and DTDs in the config from
                             // being fetched.
