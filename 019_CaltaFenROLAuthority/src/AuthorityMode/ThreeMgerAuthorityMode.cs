@@ -459,7 +459,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                 }
                 String unitKey = dataRow.EntityKeyData;
                 String unitTitle = dataRow.RowCaption;
-                XmlNode netUserNode = rootUnitNodeList[i].SelectSingleNode("//SystemAdministrator");
+                XmlNode netUserNode = rootUnitNodeList[i].SelectSingleNode(".//SystemAdministrator");
                 ThreeMgerAuthorityModeAttributes threeMgerAttributes = ((ThreeMgerAuthorityModeAttributes) this.ModeAttributes);
                 try
                 {
@@ -473,7 +473,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                         AppendErrorCommentNode(e, xmlDocument, netUserNode);
                     }
                 }
-                netUserNode = rootUnitNodeList[i].SelectSingleNode("//SecurityAdministrator");
+                netUserNode = rootUnitNodeList[i].SelectSingleNode(".//SecurityAdministrator");
                 try
                 {
                     int secuAdminUserKey = ForceUser(netUserNode, 11, unitKey, unitTitle);
@@ -486,7 +486,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                         AppendErrorCommentNode(e, xmlDocument, netUserNode);
                     }
                 }
-                netUserNode = rootUnitNodeList[i].SelectSingleNode("//SecurityAuditor");
+                netUserNode = rootUnitNodeList[i].SelectSingleNode(".//SecurityAuditor");
                 try
                 {
                     int secuAuditorUserKey = ForceUser(netUserNode, 12, unitKey, unitTitle);
@@ -773,7 +773,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                         List<int> secuAuditorKeys = new List<int>();
                         actorManager.getRoleLinkedUsersKey(this._securityAuditorKey, secuAuditorKeys);
                         HashSet<int> secuAuditorUserKeys = new HashSet<int>(secuAuditorKeys);
-                        HashSet<Object> resourcesKey = (operationId == 0 || operationId == 1 || operationId == 2)
+                        HashSet<Object> resourcesKey = (operationId == 0 || operationId == 1 || operationId == 2 || operationId == 4)
                                                            ? allowResourcesKey
                                                            : forbidResourcesKey;
                         foreach (int userKey in userKeysInSameEntity)
@@ -995,7 +995,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                 }
                 else
                 {
-                    forbidResourcesKey.Add(this._systemAdministratorKey);
+                    forbidResourcesKey.Add(this._securityAdministratorKey);
                 }
             }
 
@@ -1189,7 +1189,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                                 }
                                 else
                                 {
-                                    resourcesKey = (operationId == 0 || operationId == 4) ? allowResourcesKey : forbidResourcesKey;
+                                    resourcesKey = (operationId == 0 || operationId == 4 || operationId == 3) ? allowResourcesKey : forbidResourcesKey;
                                 }
                                 if (!resourcesKey.Contains(userKey))
                                 {
@@ -1201,7 +1201,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                 }
                 else
                 {
-                    forbidResourcesKey.Add(this._systemAdministratorKey);
+                    forbidResourcesKey.Add(this._securityAuditorKey);
                 }
             }
 
@@ -1625,7 +1625,7 @@ namespace CaltaFen.ROL.Authority.AuthorityMode
                 {
                     return;
                 }
-                HashSet<Object> resourcesKey = (operationId == 0 || operationId == 4)
+                HashSet<Object> resourcesKey = (operationId == 0 || operationId == 4 || operationId == 3)
                                                    ? allowResourcesKey
                                                    : forbidResourcesKey;
                 IList usersKey = UserServerProxy.CreateRoUserManager().getAllUsersKey();
