@@ -200,9 +200,9 @@ namespace CaltaFen.ROL.Authority
                 if (!Directory.Exists(tempAddress))
                     Directory.CreateDirectory(tempAddress);
 
-                // The file name doubles as the sheet name, so it must also be acceptable to NPOI
-                // as a sheet name.
-                HSSFWorkbook wb = GenerateExcel(fileName, users);
+                // The sheet name is derived from the file name, trimmed and cleaned so that NPOI
+                // accepts it as a sheet name.
+                HSSFWorkbook wb = GenerateExcel(NPOI.SS.Util.WorkbookUtil.CreateSafeSheetName(fileName), users);
                 FileStream stream = new FileStream(saveAddress, FileMode.Create);
                 wb.Write(stream);
                 stream.Close();
