@@ -237,11 +237,15 @@ namespace CaltaFen.ROL.Authority.ImportExport
                         string entityJoinStr = cellEntity.ToString().Trim();
                         if (!string.IsNullOrEmpty(entityJoinStr))
                         {
-                            // Unit codes are split on ';' exactly as typed. "code|title" text from
-                            // an export is kept whole, and empty parts throw in AddUserEntityLink.
+                            // Unit codes are split on ';' and each part is trimmed. "code|title" text from
+                            // an export is kept whole, and empty parts are skipped.
                             string[] entityCodes = entityJoinStr.Split(';');
                             foreach (var code in entityCodes)
-                                data.AddUserEntityLink(loginName, code);
+                            {
+                                string trimmedCode = code.Trim();
+                                if (!string.IsNullOrEmpty(trimmedCode))
+                                    data.AddUserEntityLink(loginName, trimmedCode);
+                            }
                         }
                     }
                 }

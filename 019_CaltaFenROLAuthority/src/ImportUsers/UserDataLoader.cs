@@ -269,7 +269,11 @@ namespace CaltaFen.ROL.Authority.ImportUsers
                                 var uels = uelStr.Split(',', ';');
                                 foreach (var uel in uels)
                                 {
-                                    userImportData.AddUserUnitLink(uid, uel);
+                                    var unitCode = uel.Trim();
+                                    if (!string.IsNullOrEmpty(unitCode))
+                                    {
+                                        userImportData.AddUserUnitLink(uid, unitCode);
+                                    }
                                 }
                             }
                         }
