@@ -529,16 +529,25 @@ namespace CaltaFen.ROL.Authority.ImportUsers
                 throw new ImportUserException("正在执行中，不能重入");
             }
 
-            if (null == this._importUserRunner)
+            IAsyncHandle<ImportUserResult> importHandle;
+            try
             {
-                throw new ApplicationException("用户导入异步执行器使用错误，对未进行准备的执行器调用了导入操作。");
+                if (null == this._importUserRunner)
+                {
+                    throw new ApplicationException("用户导入异步执行器使用错误，对未进行准备的执行器调用了导入操作。");
+                }
+
+                if (null == paramter) throw new ArgumentNullException("paramter");
+
+                paramter.Check();
+                //开启异步导入
+                importHandle = context.AsyncDo<ImportUserParamter, ImportUserResult>(this.DoImport, (ImportUserParamter)paramter.Clone());
             }
-
-            if (null == paramter) throw new ArgumentNullException("paramter");
-
-            paramter.Check();
-            //开启异步导入
-            IAsyncHandle<ImportUserResult> importHandle = context.AsyncDo<ImportUserParamter, ImportUserResult>(this.DoImport, (ImportUserParamter)paramter.Clone());
+            catch
+            {
+                Interlocked.Exchange(ref this._executing, 0);
+                throw;
+            }
 
             return new AsyncImportUserJobState(importHandle);
         }
