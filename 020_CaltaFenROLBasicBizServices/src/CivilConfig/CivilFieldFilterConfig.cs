@@ -454,8 +454,11 @@ namespace CaltaFen.ROL.BasicBizServices.CivilConfig
                 //一条公式中，指标来自多个表
                 throw new Exception(string.Format("[{0}]节点下的{1}项对应的公式{2}错误，原因是一条过滤公式包含2个存储表。", formCode, identFml, originalFml));
             }
-            // Throws when no token matched a field of this form, because the set is then empty.
-            tableCode = tableCodes.ToList()[0];
+            // When no token matched a field of this form, tableCode stays empty.
+            if (tableCodes.Count > 0)
+            {
+                tableCode = tableCodes.ToList()[0];
+            }
             return fmlItem;
         }
 
