@@ -241,13 +241,14 @@ namespace CaltaFen.ROL.BasicBizServices.CivilConfig
                         }
                         //判断是否有公式定义
                         Dictionary<string, List<string>> fmls = item.Value.FmlItems;
-                        // This flag is not reset between storage tables, so every group after the
-                        // first begins with " and ".
+                        // This flag is reset for each storage table, so each group starts without
+                        // a leading " and ".
                         bool isHeadConcat = false;//标记前面是否存在过滤公式
                         foreach (var fmlEntry in fmls)
                         {
                             List<string> exs = fmlEntry.Value;
                             StringBuilder sbFml = new StringBuilder();
+                            isHeadConcat = false;
                             foreach (var ex in exs)
                             {
                                 if (isHeadConcat)
