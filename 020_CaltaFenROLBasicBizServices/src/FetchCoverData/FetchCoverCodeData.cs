@@ -535,9 +535,13 @@ namespace CaltaFen.ROL.BasicBizServices.FetchCoverData
 
             if (sourceDataTable.Count < entityKeys.Count)
             {
-                HashSet<string> set = new HashSet<string>(entityKeys);
-                int num = entityKeys.Count - sourceDataTable.Count;
-                for (int i = 0; i < num; i++)
+                string entityDimName = GetEntityDimensionName(sourTaskId, context);
+                HashSet<string> set = new HashSet<string>();
+                for (int j = 0; j < sourceDataTable.Count; j++)
+                {
+                    set.Add(Convert.ToString(sourceDataTable[j].RowKeys[entityDimName]));
+                }
+                for (int i = 0; i < entityKeys.Count; i++)
                 {
                     // When the source query returned no rows, every requested unit is reported as
                     // failed. Names are looked up by DWZDM in the destination task's entity table,
@@ -557,11 +561,11 @@ namespace CaltaFen.ROL.BasicBizServices.FetchCoverData
                         }
                         break;
                     }
-                    if (!set.Contains(sourceDataTable[i].RowKeyData))
+                    if (!set.Contains(entityKeys[i]))
                     {
                         ++fetchDataResult.FaildCount;
-                        IDataRow sourDataRow = entityTable.FindRow(sourceDataTable[i].RowKeyData);
-                        string entityName = GetEntityName(sourDataRow, sourceDataTable[i].RowKeyData, false);
+                        IDataRow sourDataRow = entityTable.FindRow("{DWZDM:\"" + entityKeys[i] + "\"}");
+                        string entityName = GetEntityName(sourDataRow, entityKeys[i], false);
                         KeyValuePair<string, string> detailResult = SetFetchResultDetails(entityName, " 失败：来源任务没有此单位！");
                         fetchDataResult.Details.Insert(0, detailResult);
                     }
@@ -662,9 +666,13 @@ namespace CaltaFen.ROL.BasicBizServices.FetchCoverData
             // 分支1：查看是否有目标任务没有,来源任务有的指标、来源任务没有,来源任务有的指标；分支2：查看是否目标任务没有,来源任务有的指标
             if (sourceDataTable.Count < entityKeys.Count)
             {
-                HashSet<string> set = new HashSet<string>(entityKeys);
-                int num = entityKeys.Count - sourceDataTable.Count;
-                for (int i = 0; i < num; i++)
+                string entityDimName = GetEntityDimensionName(sourTaskId, context);
+                HashSet<string> set = new HashSet<string>();
+                for (int j = 0; j < sourceDataTable.Count; j++)
+                {
+                    set.Add(Convert.ToString(sourceDataTable[j].RowKeys[entityDimName]));
+                }
+                for (int i = 0; i < entityKeys.Count; i++)
                 {
                     // When the source query returned no rows, every requested unit is reported as
                     // failed. Names are looked up by DWZDM in the destination task's entity table,
@@ -684,11 +692,11 @@ namespace CaltaFen.ROL.BasicBizServices.FetchCoverData
                         }
                         break;
                     }
-                    if (!set.Contains(sourceDataTable[i].RowKeyData))
+                    if (!set.Contains(entityKeys[i]))
                     {
                         ++fetchDataResult.FaildCount;
-                        IDataRow sourDataRow = entityTable.FindRow(sourceDataTable[i].RowKeyData);
-                        string entityName = GetEntityName(sourDataRow, sourceDataTable[i].RowKeyData, false);
+                        IDataRow sourDataRow = entityTable.FindRow("{DWZDM:\"" + entityKeys[i] + "\"}");
+                        string entityName = GetEntityName(sourDataRow, entityKeys[i], false);
                         KeyValuePair<string, string> detailResult = SetFetchResultDetails(entityName, " 失败：来源任务没有此单位！");
                         fetchDataResult.Details.Insert(0, detailResult);
                     }
