@@ -189,6 +189,7 @@ namespace CaltaFen.ROL.BasicBizServices.FieldFilter
             //总是默认选中根节点
             treeProvider.SelectedKeys = new Dictionary<string, string[]>() { { "RootNode", new string[] { "RootNode" } } };
             treeProvider.UnfoldedKeys = new string[][] { new string[] { "RootNode" } };
+            Provider.FormKey = "RootNode";
         }
 
         private void PopUpFieldSelector()
@@ -358,9 +359,11 @@ namespace CaltaFen.ROL.BasicBizServices.FieldFilter
             }
             catch (Exception ex)
             {
-                // The exception message goes straight into the script string, so a quote in it can
-                // break the jAlert call.
-                Domain.AfterScript = "jAlert('过滤指标保存失败：<br />" + ex.Message + "', '系统提示', null);";
+                // The exception message is escaped for the single-quoted script string before it
+                // goes into the jAlert call.
+                string message = (ex.Message ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'")
+                    .Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                Domain.AfterScript = "jAlert('过滤指标保存失败：<br />" + message + "', '系统提示', null);";
             }
         }
 
