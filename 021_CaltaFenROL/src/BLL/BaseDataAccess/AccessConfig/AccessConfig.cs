@@ -457,9 +457,9 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess.AccessConfig
             private static void LoadAuthorizedClientConfig(AccessConfig accessConfig, XmlNode accessConfigNode)
             {
                 AccessService ownerAccessService = accessConfig._ownerAccessService;
-                // A "//" path searches the whole document, not just this service's node, so it
-                // picks up entries from every Access section.
-                var authorizedClients = accessConfigNode.SelectNodes(String.Format("//{0}", XmlTagAuthorizedClient));
+                // A ".//" path searches only this service's node, so it picks up entries from
+                // this Access section alone.
+                var authorizedClients = accessConfigNode.SelectNodes(String.Format(".//{0}", XmlTagAuthorizedClient));
 
                 if (authorizedClients == null || authorizedClients.Count == 0)
                     throw new AccessConfigErrorException(ownerAccessService, "尚未配置接入目标授权IP列表。");
@@ -483,7 +483,7 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess.AccessConfig
 
             private static void LoadSyslogConfig(AccessConfig accessConfig, XmlNode accessConfigNode)
             {
-                var syslogNodes = accessConfigNode.SelectNodes(String.Format("//{0}", XmlTagSyslog));
+                var syslogNodes = accessConfigNode.SelectNodes(String.Format(".//{0}", XmlTagSyslog));
 
                 // The list is recreated here, so a repeated load does not keep earlier entries.
                 accessConfig._objectSyslogIPEndPoints = new List<IPEndPoint>();
@@ -588,12 +588,12 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess.AccessConfig
 
 
             /// <summary>
-            /// Returns true when the tag exists. Only the first matching node in the document is
-            /// used.
+            /// Returns true when the tag exists. Only the first matching node in this service's
+            /// node is used.
             /// </summary>
             private static Boolean LoadDataConfig(AccessConfig accessConfig, XmlNode accessConfigNode, AccessData data, String xmlTag)
             {
-                XmlNode node = accessConfigNode.SelectSingleNode(String.Format("//{0}", xmlTag));
+                XmlNode node = accessConfigNode.SelectSingleNode(String.Format(".//{0}", xmlTag));
 
                 if (node != null)
                 {
@@ -644,7 +644,7 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess.AccessConfig
             {
                 AccessService ownerAccessService = accessConfig._ownerAccessService;
 
-                var entityTableNode = accessConfigNode.SelectSingleNode(String.Format("//{0}", XmlTagEntityTable));
+                var entityTableNode = accessConfigNode.SelectSingleNode(String.Format(".//{0}", XmlTagEntityTable));
 
                 if (entityTableNode == null)
                     throw new AccessConfigErrorException(ownerAccessService, "尚未配置基础实体表名。");
@@ -676,7 +676,7 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess.AccessConfig
 
                 accessConfig._baseEntityTableName = entityTableName;
 
-                var fieldMappingNodes = accessConfigNode.SelectNodes(String.Format("//{0}", XmlTagFieldMapping));
+                var fieldMappingNodes = accessConfigNode.SelectNodes(String.Format(".//{0}", XmlTagFieldMapping));
 
                 if (fieldMappingNodes == null || fieldMappingNodes.Count == 0)
                     throw new AccessConfigErrorException(ownerAccessService, "尚未配置实体指标映射。");
@@ -721,7 +721,7 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess.AccessConfig
                     accessConfig._baseEntityFieldMapping[fieldInTable.ID] = fieldExpression;
                 }
 
-                var attrMappingNodes = accessConfigNode.SelectNodes(String.Format("//{0}", XmlTagattrMapping));
+                var attrMappingNodes = accessConfigNode.SelectNodes(String.Format(".//{0}", XmlTagattrMapping));
 
                 if (attrMappingNodes == null || attrMappingNodes.Count == 0)
                     throw new AccessConfigErrorException(ownerAccessService, "尚未配置实体属性映射。");
