@@ -16,7 +16,8 @@ namespace CaltaFen.ROL.BLL.BaseDataAccess
 
         public static AccessService GetWorkingAccessService(string name)
         {
-            AccessService accessService = GetAccessService(name);
+            AccessService accessService;
+            _serviceInstances.TryGetValue(name, out accessService);
 
             // Returns null when the service is missing or not working, so callers need only a null
             // check.
