@@ -1228,19 +1228,23 @@ namespace CaltaFen.ROL.BLL
                 {
                     filter.Append(" and ");
                 }
-                // Numbers go in bare, strings and enums in double quotes, and dates and times in
-                // single quotes; any other field type adds only the " and " joiner.
+                // Numbers go in bare, dates and times in single quotes, and strings, enums and
+                // any other field type in double quotes.
                 if (dimRelatedField.Type == FieldType.FIELDTYPE_DECIMAL || dimRelatedField.Type == FieldType.FIELDTYPE_FLOAT || dimRelatedField.Type == FieldType.FIELDTYPE_INTEGER)
                 {
                     filter.AppendFormat("{0}[{1}]={2}", tableCode, dimRelatedField.Code, obj);
                 }
-                if (dimRelatedField.Type == FieldType.FIELDTYPE_STRING || dimRelatedField.Type == FieldType.FIELDTYPE_ENUM)
+                else if (dimRelatedField.Type == FieldType.FIELDTYPE_STRING || dimRelatedField.Type == FieldType.FIELDTYPE_ENUM)
                 {
                     filter.AppendFormat("{0}[{1}]=\"{2}\"", tableCode, dimRelatedField.Code, obj);
                 }
-                if (dimRelatedField.Type == FieldType.FIELDTYPE_DATE || dimRelatedField.Type == FieldType.FIELDTYPE_TIME)
+                else if (dimRelatedField.Type == FieldType.FIELDTYPE_DATE || dimRelatedField.Type == FieldType.FIELDTYPE_TIME || dimRelatedField.Type == FieldType.FIELDTYPE_DATETIME)
                 {
                     filter.AppendFormat("{0}[{1}]='{2}'", tableCode, dimRelatedField.Code, obj);
+                }
+                else
+                {
+                    filter.AppendFormat("{0}[{1}]=\"{2}\"", tableCode, dimRelatedField.Code, obj);
                 }
             }
             if (filter == null)
@@ -1517,8 +1521,9 @@ namespace CaltaFen.ROL.BLL
                                                         int ver, IContext rolContext, DimValueSet rowKeys,OperateType operateType)
         {
             FloatDataIncrmtDefine floatDataIncrmtDefine = new FloatDataIncrmtDefine();
-            // The link list stays empty, so the query returns no link columns.
-            List<DataLinkDefine> regionInputLinksBs = new List<DataLinkDefine>();
+            // The query returns the link columns of the region.
+            IList<DataLinkDefine> regionLinks = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().GetAllLinksInRegion(dataRegId);
+            List<DataLinkDefine> regionInputLinksBs = regionLinks == null ? new List<DataLinkDefine>() : new List<DataLinkDefine>(regionLinks);
             Dictionary<int, int> captionLookupColumn = new Dictionary<int, int>();
             //获取规则
             IDataTable dataTable = GetFloadData(entityKeys, dataAreaCode, taskId, rolContext, regionInputLinksBs, ref captionLookupColumn, rowKeys);
@@ -1530,7 +1535,12 @@ namespace CaltaFen.ROL.BLL
                 IDataRow dataRow = dataTable[0];
                 for (int i = 0; i < dataRow.FieldsInfo.FieldCount; i++)
                 {
-                    floadData.Add(dataRow.FieldsInfo.GetDataLink(i).ID.ToString(), dataRow.GetAsString(i));
+                    DataLinkDefine dataLink = dataRow.FieldsInfo.GetDataLink(i);
+                    if (null == dataLink)
+                    {
+                        continue;
+                    }
+                    floadData.Add(dataLink.ID.ToString(), dataRow.GetAsString(i));
                 }
                 floadDataDesc = new FloadDataDesc { FloadData = floadData };
             }
@@ -2597,22 +2607,22 @@ namespace CaltaFen.ROL.BLL
             {
                 if (CellToExcelFormatDic.Count != 0)
                     return;
-                // The field is swapped for a new instance while the lock is held on the old one,
-                // so later callers lock a different object.
-                CellToExcelFormatDic = new Dictionary<int, string>();
+                // The same instance is filled while the lock is held, so later callers lock the
+                // same object.
+                CellToExcelFormatDic.Clear();
 
                 //通用
                 CellToExcelFormatDic.Add(General, GeneralFormat);
 
                 //日期20
                 CellToExcelFormatDic.Add(DateTimeType + 0, "yyyy-m-d");
-                CellToExcelFormatDic.Add(DateTimeType + 1, "yyyy-m-d hh:mm:dd");
-                CellToExcelFormatDic.Add(DateTimeType + 2, "yyyy-m-d hh:mm:dd.0");
-                CellToExcelFormatDic.Add(DateTimeType + 3, "yyyy-m-d hh:mm:dd.00");
-                CellToExcelFormatDic.Add(DateTimeType + 4, "yyyy-m-d hh:mm:dd.000");
+                CellToExcelFormatDic.Add(DateTimeType + 1, "yyyy-m-d hh:mm:ss");
+                CellToExcelFormatDic.Add(DateTimeType + 2, "yyyy-m-d hh:mm:ss.0");
+                CellToExcelFormatDic.Add(DateTimeType + 3, "yyyy-m-d hh:mm:ss.00");
+                CellToExcelFormatDic.Add(DateTimeType + 4, "yyyy-m-d hh:mm:ss.000");
                 for (int i = DateTimeType + 5; i < DateTimeTypeEnd; i++)
                 {
-                    CellToExcelFormatDic.Add(i, "yyyy-m-d hh:mm:dd");
+                    CellToExcelFormatDic.Add(i, "yyyy-m-d hh:mm:ss");
                 }
 
                 //无分组20不带小数0-20
