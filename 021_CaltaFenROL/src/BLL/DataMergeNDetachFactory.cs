@@ -23,8 +23,9 @@ namespace CaltaFen.ROL.BLL
             // Each call builds a new service for the given context and overwrites the static
             // field, so the field only holds the one made by the latest call. A caller keeping an
             // earlier instance is not affected by later calls.
-            DataMergeNDetachFactory._dataMergeNDetachService = new DataMergeNDetachService(rolContext);
-            return _dataMergeNDetachService;
+            IDataMergeNDetachService dataMergeNDetachService = new DataMergeNDetachService(rolContext);
+            DataMergeNDetachFactory._dataMergeNDetachService = dataMergeNDetachService;
+            return dataMergeNDetachService;
         }
         #endregion
 
