@@ -403,28 +403,29 @@ namespace CaltaFen.ROL.Definitions
             IDao dao = Context.Dao;
 
             //清除其中可能存在的数据
-            bool isExists = false;
+            HashSet<string> createdTables = new HashSet<string>();
             string tableName;
-            // Existing tables are emptied; missing ones are created with the source table's
-            // columns and no rows.
+            // Existing tables are emptied when clearData is set; missing ones are created with the
+            // source table's columns and no rows.
             foreach (TableDefine tabledef in tables)
             {
                 tableName = tablePre + tabledef.Code;
                 if (dao.ExistsTable(tableName))
                 {
-                    dao.ExecuteNonQuery("truncate table " + tableName);
-                    isExists = true;
+                    if (clearData)
+                    {
+                        dao.ExecuteNonQuery("truncate table " + tableName);
+                    }
                 }
                 else
                 {
                     dao.ExecuteNonQuery(" create table " + tableName + " as select * from " + tabledef.Code + " where 1=0 ");
-                    isExists = false;
+                    createdTables.Add(tableName);
                 }
             }
 
-            // isExists reflects only the last table in the loop, so whether keys are added depends
-            // on that one table.
-            if (!isExists) //如果已经存在这样的表，则不再修改主键定义。（规定：临时表的主键不允许修改）
+            // Keys are added only to the tables created above.
+            if (createdTables.Count > 0) //如果已经存在这样的表，则不再修改主键定义。（规定：临时表的主键不允许修改）
             {
                 string sql = "alter table {0} add constraint {1} primary key ({2})";
                 StringBuilder keys = new StringBuilder();
@@ -432,7 +433,7 @@ namespace CaltaFen.ROL.Definitions
                 string KeyName;//主键名
                 foreach (TableDefine tabledef in tables)
                 {
-                    if (tabledef.BizKeyFieldCount == 0)
+                    if (tabledef.BizKeyFieldCount == 0 || !createdTables.Contains(tablePre + tabledef.Code))
                     {
                         continue;
                     }
@@ -440,7 +441,7 @@ namespace CaltaFen.ROL.Definitions
                     keys.Length = 0;
 
                     newTab = tablePre + tabledef.Code;
-                    KeyName = tablePre + "PK_" + tabledef.Code;
+                    KeyName = area.Code + "_PK_" + tabledef.Code;
                     // The constraint name is cut to 30 characters to stay within the database's
                     // name-length limit.
                     if (KeyName.Length > 30)

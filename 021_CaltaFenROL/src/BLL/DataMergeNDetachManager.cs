@@ -320,20 +320,21 @@ namespace CaltaFen.ROL.BLL
             // areas with a dot. For example, area code A1 and table T gives A1_T or A1.T.
             String prefix = area.Code + (area.AreaType == DataAreaType.Configuration ? "_" : ".");
             IDao dao = AppUtils.CurrentContext.Dao;
-            Boolean existed = false;
+            HashSet<String> createdTables = new HashSet<String>();
             foreach (TableDefine table in tableDefines)
             {
                 // The area table name is built from every defined table, not only the tables of
                 // one task.
                 string newTableName = prefix + table.Code;
-                // Note that with clearData false, an existing table is still truncated.
+                // Note that an existing table is truncated only when clearData is true.
                 if (dao.ExistsTable(newTableName))
                 {
                     // Table names are put straight into the SQL text, so codes must already be
                     // valid identifiers.
-                    dao.ExecuteNonQuery("truncate table " + newTableName);
-
-                    existed = true;
+                    if (clearData)
+                    {
+                        dao.ExecuteNonQuery("truncate table " + newTableName);
+                    }
                 }
                 else if (dao.ExistsTable(table.Code))
                 {
@@ -341,27 +342,25 @@ namespace CaltaFen.ROL.BLL
                     // because the 1=0 condition matches nothing. If neither the area table nor the
                     // base table exists, nothing is done for that table.
                     dao.ExecuteNonQuery(" create table " + newTableName + " as select * from " + table.Code + " where 1=0 ");
-                    existed = false;
+                    createdTables.Add(newTableName);
                 }
             }
-            // existed keeps only the value from the last table that had either branch taken. Keys
-            // are therefore added or skipped for all tables together, based on that last table
-            // alone.
-            if (!existed)
+            // Keys are added only to the area tables that were newly created above.
+            if (createdTables.Count > 0)
             {
                 const String sqlPlm = "alter table {0} add constraint {1} primary key ({2})";
                 StringBuilder fieldsText = new StringBuilder();
 
                 foreach (TableDefine table in tableDefines)
                 {
-                    if (table.BizKeyFieldCount != 0)
+                    if (table.BizKeyFieldCount != 0 && createdTables.Contains(prefix + table.Code))
                     {
                         fieldsText.Length = 0;
                         String realtableName = prefix + table.Code;
-                        // The key name is cut to 30 characters. For example, prefix A1. plus PK_
+                        // The key name is cut to 30 characters. For example, A1_ plus PK_
                         // plus a 26-character code gives 32 characters, which becomes 30. Two long
                         // codes can end up with the same key name.
-                        String keyname = prefix + "PK_" + table.Code;
+                        String keyname = area.Code + "_PK_" + table.Code;
                         if (keyname.Length > 30)
                         {
                             keyname = keyname.Substring(0, 30);
@@ -451,12 +450,15 @@ namespace CaltaFen.ROL.BLL
         /// <returns></returns>
         public List<FormDefine> GetAllFormDefineByType(int taskId, FormType formType)
         {
-            // formType is not applied, so every form of the task is returned.
+            // Only forms of the given formType are returned.
             IList<FormDefine> selectedForms = _runtimeViewController.QueryAllFormDefinesByTask(taskId);
             List<FormDefine> fDefines = new List<FormDefine>();
             foreach (FormDefine fDefine in selectedForms)
             {
-                fDefines.Add(fDefine);
+                if (fDefine.FormType == formType)
+                {
+                    fDefines.Add(fDefine);
+                }
             }
             return fDefines;
         }
