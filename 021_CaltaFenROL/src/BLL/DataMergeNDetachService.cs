@@ -2080,6 +2080,7 @@ namespace CaltaFen.ROL.BLL
             if (null == tagDataUpdator)
                 return;
 
+            IDataUpdator ownUpdator = tagDataUpdator;
             for (int i = 0; i < srcData.Count; i++)
             {
                 // A source row whose key already exists in the target is first deleted from the
@@ -2089,9 +2090,14 @@ namespace CaltaFen.ROL.BLL
                 if (null != tarDataRow)
                 {
                     tagDataUpdator.CommitChanges();
+                    if (tagDataUpdator != ownUpdator)
+                    {
+                        tagDataUpdator.Dispose();
+                    }
                     tagDataUpdator = DataInputCommon.GetDataUpdator(targetCondition, dataRegionDefine);
                     tagDataUpdator.AddDeletedRow(srcData[i].RowKeys);
                     tagDataUpdator.CommitChanges();
+                    tagDataUpdator.Dispose();
                     tagDataUpdator = DataInputCommon.GetDataUpdator(targetCondition, dataRegionDefine);
                 }
                 // Every source row is inserted as a new row, including those whose old copy was
@@ -2127,6 +2133,14 @@ namespace CaltaFen.ROL.BLL
 
                 // Each inserted row is validated right after it is filled.
                 insertRow.ValidateAll(true);
+            }
+
+            // Rows inserted through an updater opened here are committed here; the caller
+            // commits and disposes its own updater.
+            if (tagDataUpdator != ownUpdator)
+            {
+                tagDataUpdator.CommitChanges();
+                tagDataUpdator.Dispose();
             }
         }
 
@@ -2217,31 +2231,31 @@ namespace CaltaFen.ROL.BLL
                         if (bodyRow.FieldsInfo.GetCanWrite(j, true))
                         {
                             AbstractData srcString = (AbstractData)srcData[i].GetValue(j);
-                            // This indexes the target by the source row number; with more source
-                            // rows than target rows, the lookup goes past the end of the target
-                            // data.
-                            AbstractData tarString = (AbstractData)tarData[i].GetValue(j);
+                            // This indexes the target by the source row number; source rows past
+                            // the end of the target data are compared with an empty value.
+                            AbstractData tarString = i < tarData.Count ? (AbstractData)tarData[i].GetValue(j) : null;
+                            string tarValue = null == tarString ? null : tarString.AsString;
                             //无内容差异的格子不进行对比
                             if (srcString.AsString != null
-                                && tarString.AsString != null
-                                && !srcString.AsString.Equals(tarString.AsString))
+                                && tarValue != null
+                                && !srcString.AsString.Equals(tarValue))
                             {
                                 diffResult.DiffData.Add(srcDataAreaCode, srcString.AsString);
-                                diffResult.DiffData.Add(tarDAtaAreaCode, tarString.AsString);
+                                diffResult.DiffData.Add(tarDAtaAreaCode, tarValue);
 
                                 diffResults.Add(diffResult);
                             }
-                            else if(srcString.AsString != null && tarString.AsString == null)
+                            else if(srcString.AsString != null && tarValue == null)
                             {
                                 diffResult.DiffData.Add(srcDataAreaCode, srcString.AsString);
                                 diffResult.DiffData.Add(tarDAtaAreaCode, "");
 
                                 diffResults.Add(diffResult);
                             }
-                            else if(srcString.AsString == null && tarString.AsString != null)
+                            else if(srcString.AsString == null && tarValue != null)
                             {
                                 diffResult.DiffData.Add(srcDataAreaCode, "");
-                                diffResult.DiffData.Add(tarDAtaAreaCode, tarString.AsString);
+                                diffResult.DiffData.Add(tarDAtaAreaCode, tarValue);
 
                                 diffResults.Add(diffResult);
                             }
