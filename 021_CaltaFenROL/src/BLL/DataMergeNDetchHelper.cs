@@ -704,14 +704,14 @@ namespace CaltaFen.ROL.BLL
             strUpdate.Append(selectField);
             strUpdate.Append(" From ");
             strUpdate.Append(originalTable);
-            strUpdate.Append(" , ");
-            strUpdate.Append(targetTable);
             strUpdate.Append(" Where ");
-            // The subquery joins source and target with no condition between them. Only the target
-            // unit code is compared with the given code.
+            // The subquery takes the source row with the same unit code as the target row, and
+            // the outer WHERE limits the update to the given code.
+            strUpdate.Append(string.Format(" {0}.{1} = {2}.{1} ) ", originalTable, dwzdmStr, targetTable));
+            strUpdate.Append(" Where ");
             strUpdate.Append(string.Format(" {0}.{1} ", targetTable, dwzdmStr));
             strUpdate.Append(" = ");
-            strUpdate.Append(ToSqlLiteral(DWCODE) + ")");
+            strUpdate.Append(ToSqlLiteral(DWCODE));
 
             return strUpdate.ToString();
         }
@@ -761,9 +761,11 @@ namespace CaltaFen.ROL.BLL
             strUpdate.Append(" , ");
             strUpdate.Append(Temp_TableName);
             strUpdate.Append(" WHERE ");
-            // The subquery selects source rows by the temporary table's codes. The outer EXISTS
-            // limits the update to target rows whose code is listed there.
+            // The subquery selects the source row whose code is listed in the temporary table and
+            // matches the target row. The outer EXISTS limits the update to target rows whose code
+            // is listed there.
             strUpdate.Append(string.Format("{0}.{1} = {2}.{3}", originalTable, dwzdmStr, Temp_TableName, "CODE"));
+            strUpdate.Append(string.Format(" AND {0}.{1} = {2}.{1}", originalTable, dwzdmStr, targetTable));
             strUpdate.Append(" ) ");
 
             strUpdate.Append(" WHERE EXISTS ");
@@ -821,8 +823,8 @@ namespace CaltaFen.ROL.BLL
             strUpdate.Append(selectField);
             strUpdate.Append(" From ");
             strUpdate.Append(originalTable);
-            strUpdate.Append(" , ");
-            strUpdate.Append(targetTable);
+            strUpdate.Append(" Where ");
+            strUpdate.Append(string.Format(" {0}.{1} = {2}.{1} ) ", originalTable, dwzdmStr, targetTable));
             strUpdate.Append(" Where ");
             strUpdate.Append(targetTable);
             strUpdate.Append(".");
@@ -1174,8 +1176,6 @@ namespace CaltaFen.ROL.BLL
             strSelect.Append(originalTableName);
             strSelect.Append(" WHERE NOT EXISTS ");
             strSelect.Append(" ( SELECT 1 FROM ");
-            strSelect.Append(originalTableName);
-            strSelect.Append(" , ");
             strSelect.Append(targetTableName);
             bool flg = false;
             if (!string.IsNullOrEmpty(conditionStr))
@@ -1185,7 +1185,7 @@ namespace CaltaFen.ROL.BLL
                 strSelect.Append(conditionStr);
             }
             // When neither key columns nor a unit code column are found, the subquery has no
-            // WHERE. NOT EXISTS then depends only on whether the join of the two tables is empty.
+            // WHERE. NOT EXISTS then depends only on whether the target table is empty.
             if (!string.IsNullOrEmpty(dwzdmStr))
             {
                 if (flg)
@@ -1256,9 +1256,15 @@ namespace CaltaFen.ROL.BLL
             strSelect.Append(originalTable);
             if (!string.IsNullOrEmpty(BlockedDWCodeConditionStr))
             {
-                strSelect.Append(" WHERE ");
+                strSelect.Append(" WHERE ( ");
                 strSelect.Append(BlockedDWCodeConditionStr);
+                strSelect.Append(" ) AND ");
             }
+            else
+            {
+                strSelect.Append(" WHERE ");
+            }
+            strSelect.Append(string.Format(" NOT EXISTS ( SELECT 1 FROM {0} WHERE {0}.{1} = {2}.{1} ) ", targetTable, dwzdmStr, originalTable));
 
             return strSelect.ToString();
         }
@@ -1517,8 +1523,8 @@ namespace CaltaFen.ROL.BLL
             string whereConditionStr = string.Join(" OR ", whereCondition.ToArray());
 
             // The OR of IN clauses is wrapped in parentheses so that the following AND with the
-            // period binds to the whole unit filter.
-            whereConditionStr = " ( " + whereConditionStr + " ) ";
+            // period binds to the whole unit filter. An empty code list leaves no unit filter.
+            whereConditionStr = string.IsNullOrEmpty(whereConditionStr) ? " ( 1 = 1 ) " : " ( " + whereConditionStr + " ) ";
 
             string aFieldStr = string.Join(",", aList.ToArray());
             string bFieldStr = string.Join(",", bList.ToArray());
@@ -1675,8 +1681,8 @@ namespace CaltaFen.ROL.BLL
                     whereCondition.Add("( c." + fields[i].ColumnDbName + " = b." + fields[i].ColumnDbName + " ) ");
                 }
             }
-            // The unit code and period conditions are placed inside the NOT EXISTS subquery, and
-            // the period is written as a quoted literal.
+            // The unit code and period conditions are placed inside the NOT EXISTS subquery and
+            // again on the source rows b, and the period is written as a quoted literal.
             sql.Append(" WHERE ( ");
             string whereConditionStr = string.Join(" AND ", whereCondition.ToArray());
             if (!string.IsNullOrEmpty(whereConditionStr))
@@ -1693,7 +1699,9 @@ namespace CaltaFen.ROL.BLL
             sql.Append(" = ");
             sql.Append(" " + ToSqlLiteral(period));
             sql.Append(" ) ");
-            sql.Append("))");
+            sql.Append(")");
+            sql.Append(string.Format(" AND b.{0} = {1} AND b.{2} = {3}", dwzdmStr, ToSqlLiteral(DWCODE), sqStr, ToSqlLiteral(period)));
+            sql.Append(")");
             return sql.ToString();
         }
 
@@ -1757,8 +1765,8 @@ namespace CaltaFen.ROL.BLL
             string whereConditionStr = string.Join(" OR ", whereCondition.ToArray());
 
             // The parentheses keep the OR chain of chunks together before it is ANDed with the
-            // period filter.
-            whereConditionStr = " ( " + whereConditionStr + " ) ";
+            // period filter. An empty code list leaves no unit filter.
+            whereConditionStr = string.IsNullOrEmpty(whereConditionStr) ? " ( 1 = 1 ) " : " ( " + whereConditionStr + " ) ";
             string aFieldStr = string.Join(",", aList.ToArray());
             string bFieldStr = string.Join(",", bList.ToArray());
             string tFieldStr = string.Join(",", tList.ToArray());
