@@ -434,9 +434,8 @@ namespace CaltaFen.ROL.BLL
 		/// <returns></returns>
 		public bool UpdateDataVersion(DataVersionDefine mDataVersionDefine)
 		{
-			// The id is filled in even though the WHERE clause does not use VERSION_ID. A new id
-			// assigned here ends up in the SET part if GetDataVersionSqlStrOfUpdate includes
-			// VERSION_ID.
+			// The id is filled in before the statement is built. A new id assigned here is also
+			// used in the WHERE clause, so it then matches no stored row.
 			if (mDataVersionDefine.VersionId < 1)
 			{
 				mDataVersionDefine.VersionId = GetDataMultiVerSeqValueForNext();
@@ -447,17 +446,19 @@ namespace CaltaFen.ROL.BLL
 			sqlBuilder.Append(" set ");
 			sqlBuilder.Append(DataMultiVerHelper.GetDataVersionSqlStrOfUpdate());
 			sqlBuilder.Append(" where ");
-			// Rows are located by task, area and business key, not by VERSION_ID. There is no "is
+			// Rows are located by task, area, business key and VERSION_ID. There is no "is
 			// null" branch here, so '=' does not match rows whose DATA_AREA_CODE is NULL.
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "TASK_ID");
 			sqlBuilder.Append(" and ");
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DATA_AREA_CODE");
 			sqlBuilder.Append(" and ");
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "MASTET_KEYS");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "VERSION_ID");
 
 			IDao iDao = CaltaFen.Nep.AppUtils.CurrentContext.Dao;
 			// The same parameter set feeds both the SET list and the WHERE conditions, so
-			// GetDataVersionParas must supply TASK_ID, DATA_AREA_CODE and MASTET_KEYS.
+			// GetDataVersionParas must supply TASK_ID, DATA_AREA_CODE, MASTET_KEYS and VERSION_ID.
 			return iDao.ExecuteNonQuery(sqlBuilder.ToString(), DataMultiVerHelper.GetDataVersionParas(iDao, mDataVersionDefine)) > 0;
 		}
 
@@ -484,13 +485,14 @@ namespace CaltaFen.ROL.BLL
 			sqlBuilder.Append(" set ");
 			sqlBuilder.Append(DataMultiVerHelper.GetDataVersionSqlStrOfUpdate());
 			sqlBuilder.Append(" where ");
-			// Every version of the same task, area and business key matches these conditions, so
-			// each item can update more than one row.
+			// Each item updates only its own version of the task, area and business key.
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "TASK_ID");				// = :TASK_ID 
 			sqlBuilder.Append(" and ");
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DATA_AREA_CODE");		// = :DATA_AREA_CODE
 			sqlBuilder.Append(" and ");
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "MASTET_KEYS");			// = :MASTET_KEYS
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "VERSION_ID");			// = :VERSION_ID
 
 			IDao iDao = CaltaFen.Nep.AppUtils.CurrentContext.Dao;
 			IBulkOps bulkOps = iDao.ForBulkOps();
@@ -1046,10 +1048,9 @@ namespace CaltaFen.ROL.BLL
 		/// <returns></returns>
 		public bool IsNewestDataRecord(DataVersionDefine mDataVersionDefine)
 		{
-			// Compares the index with the number of versions minus one. For example, with 3
-			// versions the result is true only for index 2. GetNewestDataRecord numbers versions
-			// from 1 upward, so the result depends on how the indexes were assigned.
-			return mDataVersionDefine.VersionIndex == GetVersionCount(mDataVersionDefine.TaskId, mDataVersionDefine.DataAreaCode, mDataVersionDefine.MasterKeys) - 1;
+			// Compares the index with the highest stored index. For example, with versions 1..3
+			// the result is true only for index 3, matching GetNewestDataRecord's numbering.
+			return mDataVersionDefine.VersionIndex == GetMaxVersionIndex(mDataVersionDefine.TaskId, mDataVersionDefine.DataAreaCode, mDataVersionDefine.MasterKeys);
 		}
 
 		/// <summary>
@@ -1373,9 +1374,16 @@ namespace CaltaFen.ROL.BLL
 			sqlBuilder.Append(" set ");
 			sqlBuilder.Append(DataMultiVerHelper.GetFixedTableSqlStrOfUpdate());
 			sqlBuilder.Append(" where ");
-			// Only VERSION_ID is in the WHERE clause. Every increment row of that version gets the
-			// same new values.
+			// Addressed by version, form, region, link and dimension data.
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "VERSION_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "FORM_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DATAREGION_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DATALINK_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DIMENSION_DATA");
 
 			IDao iDao = CaltaFen.Nep.AppUtils.CurrentContext.Dao;
 			return iDao.ExecuteNonQuery(sqlBuilder.ToString(), DataMultiVerHelper.GetFixedTableParas(iDao, mFixedTableIncrmtDefine)) > 0;
@@ -1394,9 +1402,17 @@ namespace CaltaFen.ROL.BLL
 			sqlBuilder.Append(" set ");
 			sqlBuilder.Append(DataMultiVerHelper.GetFixedTableSqlStrOfUpdate());
 			sqlBuilder.Append(" where ");
-			// Each item's parameters update every row of its VERSION_ID. Items that share a
-			// version overwrite each other, and the last one applied wins.
+			// Each item updates its own row, addressed by version, form, region, link and
+			// dimension data.
 			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "VERSION_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "FORM_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DATAREGION_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DATALINK_ID");
+			sqlBuilder.Append(" and ");
+			sqlBuilder.AppendFormat(" {1}={0}{1} ", DataMultiVerDAO.PARAS_FLAG, "DIMENSION_DATA");
 
 			IDao iDao = CaltaFen.Nep.AppUtils.CurrentContext.Dao;
 			IBulkOps bulkOps = iDao.ForBulkOps();
