@@ -737,7 +737,7 @@ namespace CaltaFen.ROL.BLL
             {
                 foreach (FixedDataIncrmtDefine currentData in currentDatas)
                 {
-                    if (originalData.FormId != currentData.FormId || originalData.DataRegionId != currentData.DataRegionId || originalData.DataLinkId != currentData.DataLinkId)
+                    if (originalData.FormId == currentData.FormId && originalData.DataRegionId == currentData.DataRegionId && originalData.DataLinkId == currentData.DataLinkId && originalData.OriginalData != currentData.OriginalData)
                     {
                         //数据发生变化
                         returnList.Add(originalData);
@@ -767,7 +767,7 @@ namespace CaltaFen.ROL.BLL
             {
                 foreach (FloatDataIncrmtDefine currentData in currentDatas)
                 {
-                    if (originalData.FormId != currentData.FormId || originalData.DataRegionId != currentData.DataRegionId || originalData.RowKeys != currentData.RowKeys || originalData.OperateType != currentData.OperateType)
+                    if (originalData.FormId == currentData.FormId && originalData.DataRegionId == currentData.DataRegionId && originalData.RowKeys == currentData.RowKeys && (originalData.OperateType != currentData.OperateType || originalData.OriginalData != currentData.OriginalData))
                     {
                         //数据发生变化
                         returnList.Add(originalData);
@@ -1366,11 +1366,14 @@ namespace CaltaFen.ROL.BLL
             {
                 DataInputCondition condition = new DataInputCondition();
                 condition.Context = rolContext;
-                // The period field key is used as the period value, not a value read from
-                // MasterKeys.
+                // The period field key is resolved to its value read from MasterKeys.
                 string period = DataInputCommon.GetEntityFieldKey(rolContext, mcurrDataVersionDefine.TaskId, true);
                 NameValueSet entityKeys = new NameValueSet();
                 entityKeys.ParseString(mcurrDataVersionDefine.MasterKeys);
+                if (!string.IsNullOrEmpty(period))
+                {
+                    period = entityKeys[period].ToString();
+                }
                 condition.Period = period;
                 condition.EntityKeys = entityKeys;
                 condition.FormId = mFloatDataIncrmtDefine.FormId;
