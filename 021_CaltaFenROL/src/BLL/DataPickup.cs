@@ -218,7 +218,7 @@ namespace CaltaFen.ROL.BLL
                                     }
                                     if (!string.IsNullOrEmpty(filter))
                                     {
-                                        condition.FloatRegionFilter.Add(region.ID, filter);
+                                        condition.FloatRegionFilter[region.ID] = filter;
                                     }
 
                                     IReadonlyTable srcData = DataInputCommon.GetData(condition, region);
