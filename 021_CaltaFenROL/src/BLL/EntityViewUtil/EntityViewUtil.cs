@@ -358,9 +358,9 @@ namespace CaltaFen.ROL.BLL.EntityViewUtil
             for (int pos = 0; pos < taskDefine.MasterEntitiesID.Length; pos++)
             {
                 int viewID = taskDefine.MasterEntitiesID[pos];
-                // A master ID with no view definition would fail on the TableID read.
+                // A master ID with no view definition is skipped.
                 EntityViewDefine entityViewDefine = GetEntityViewDefine(viewID);
-                if (!sa.IsPeriodEntity(entityViewDefine.TableID) &&
+                if (entityViewDefine != null && !sa.IsPeriodEntity(entityViewDefine.TableID) &&
                     EntityViewCanAct(Context.GetRolContext(context).UserID, entityViewDefine))
                 {
                     return entityViewDefine;
