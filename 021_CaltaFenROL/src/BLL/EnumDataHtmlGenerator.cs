@@ -219,7 +219,7 @@ namespace CaltaFen.ROL.BLL
                 return string.Empty;
             // Line breaks are removed and double quotes escaped so the caption can sit inside a
             // double-quoted JavaScript string on one line.
-            return input.Replace("\r", "").Replace("\n", "").Replace("\"","\\\"");
+            return input.Replace("\r", "").Replace("\n", "").Replace("\\", "\\\\").Replace("\"","\\\"");
         }
 
         private static void GetEntiyDataStr(StringBuilder sb, IEntityTable entityData, string viewId, bool noCache)
@@ -651,20 +651,25 @@ namespace CaltaFen.ROL.BLL
                 var row = allRows[i];
                 if (!addedKey.Contains(row.EntityKeyData))
                 {
+                    if (addedKey.Count > 0)
+                        sb.Append(",");
                     addedKey.Add(row.EntityKeyData);
                     var group = allEntityGroups[row.EntityKeyData];
                     var maxVersionDate = group.MaxDateOfVersionEndDate;
+                    sb.Append("\"").Append(row.EntityKeyData).Append("\":[");
                     for (int j = 0; j < group.Entities.Count; j++)
                     {
-                        int versionDateStart = ConverDateToInt(minversionBeginDate, row.VersionBeginDate);
-                        // The offsets and captions here come from the row in the outer loop, and
-                        // the comma test uses the outer index.
-                        int versionDateEnd = ConverDateToInt(minversionBeginDate, row.VersionEndDate);
-                        bool entityIsNewest = maxVersionDate == row.VersionEndDate;
-                        if (i != 0)
+                        var d = group.Entities[j];
+                        int versionDateStart = ConverDateToInt(minversionBeginDate, d.VersionBeginDate);
+                        // The offsets and captions here come from each version row in the group,
+                        // and the comma test uses the inner index.
+                        int versionDateEnd = ConverDateToInt(minversionBeginDate, d.VersionEndDate);
+                        bool entityIsNewest = maxVersionDate == d.VersionEndDate;
+                        if (j != 0)
                             sb.Append(",");
-                        BuildJsForOneEntityWithVersion(sb, versionDateStart, versionDateEnd, row.RowCaption, entityIsNewest);
+                        BuildJsForOneEntityWithVersion(sb, versionDateStart, versionDateEnd, d.RowCaption, entityIsNewest);
                     }
+                    sb.Append("]");
                 }
             }
         }
