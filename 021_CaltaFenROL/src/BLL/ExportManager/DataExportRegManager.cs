@@ -18,8 +18,8 @@ namespace CaltaFen.ROL.BLL.ExportManager
         /// </summary>
         private static readonly List<KeyValuePair<FormType, Type>> BuilderTypes = new List<KeyValuePair<FormType, Type>>();
         /// <summary>
-        /// Stays null until the first lookup runs InitInstance, so Register before any lookup locks
-        /// on null and fails.
+        /// Stays null until a lookup runs InitInstance while the settings engine is available;
+        /// Register and UnRegister leave it untouched until then.
         /// </summary>
         private static List<KeyValuePair<FormType, ExportDataBuilder>> _builderInstances = null;
 
@@ -42,13 +42,13 @@ namespace CaltaFen.ROL.BLL.ExportManager
                         throw new Exception("此类型的导出文档数据构造器已经注册，不能重复注册");
                     }
                 }
-                // The type is added to BuilderTypes before its instance exists, so when no
-                // instance can be made the lists lose alignment.
+                // The type is added to BuilderTypes before its instance exists; the instance list
+                // gets an entry even when no instance can be made.
                 ExportDataBuilder builder = GetInstance(exporter.BuilderType);
                 KeyValuePair<FormType, ExportDataBuilder> obj = new KeyValuePair<FormType, ExportDataBuilder>(exporter.BindedFormType, builder);
-                // No settings entry for the assembly means no instance; the type stays registered
-                // anyway.
-                if (builder == null)
+                // No settings entry for the assembly means no instance; a null entry keeps the
+                // type's place. Before the first lookup InitInstance builds the list later.
+                if (_builderInstances == null)
                 {
                     return;
                 }
@@ -56,7 +56,7 @@ namespace CaltaFen.ROL.BLL.ExportManager
                 {
                     // Key-value pairs compare by key and value, so a repeat is skipped only when
                     // the same builder object is already present.
-                    if (_builderInstances.Contains(obj))
+                    if (builder != null && _builderInstances.Contains(obj))
                     {
                         return;
                     }
@@ -84,11 +84,14 @@ namespace CaltaFen.ROL.BLL.ExportManager
             }
             // Removes the instance at the type's index, so this is correct only while both lists
             // line up one to one.
-            lock (_builderInstances)
+            if (_builderInstances != null)
             {
-                if (index >= 0)
+                lock (_builderInstances)
                 {
-                    _builderInstances.RemoveAt(index);
+                    if (index >= 0)
+                    {
+                        _builderInstances.RemoveAt(index);
+                    }
                 }
             }
         }
@@ -103,9 +106,12 @@ namespace CaltaFen.ROL.BLL.ExportManager
                 InitInstance();
             }
             List<ExportDataBuilder> list = new List<ExportDataBuilder>();
+            if (_builderInstances == null)
+                return list;
             foreach (KeyValuePair<FormType, ExportDataBuilder> keyvalueItem in _builderInstances)
             {
-                list.Add(keyvalueItem.Value);
+                if (keyvalueItem.Value != null)
+                    list.Add(keyvalueItem.Value);
             }
             return list;
         }
@@ -135,6 +141,8 @@ namespace CaltaFen.ROL.BLL.ExportManager
             {
                 InitInstance();
             }
+            if (_builderInstances == null)
+                return null;
             int index = -1;
             for (int i = 0; i < BuilderTypes.Count; i++)
             {
@@ -158,9 +166,11 @@ namespace CaltaFen.ROL.BLL.ExportManager
             var builders = new List<ExportDataBuilder>();
             if (_builderInstances == null)
                 InitInstance();
+            if (_builderInstances == null)
+                return builders;
             for (int i = 0; i < BuilderTypes.Count; i++)
             {
-                if (BuilderTypes[i].Key.Equals(bFormType))
+                if (BuilderTypes[i].Key.Equals(bFormType) && _builderInstances[i].Value != null)
                 {
                     builders.Add(_builderInstances[i].Value);
                 }
@@ -187,29 +197,35 @@ namespace CaltaFen.ROL.BLL.ExportManager
         }
         private static void InitInstance()
         {
-            // Assigned before the null check, so with no settings engine later calls see an empty
-            // list and never retry.
-            _builderInstances = new List<KeyValuePair<FormType, ExportDataBuilder>>();
+            // Assigned only once the settings engine exists, so later calls retry until then.
             if (SettingsEngine.Current == null)
                 return;
+            _builderInstances = new List<KeyValuePair<FormType, ExportDataBuilder>>();
             foreach (var item in BuilderTypes)
             {
                 var type = item.Value;
                 var asmName = type.Assembly.FullName.Split(',')[0];
                 var typeName = type.FullName;
 
-                // Types whose assembly has no settings entry are skipped, which shifts later
-                // instances against BuilderTypes.
+                // Types whose assembly has no settings entry get a null entry, which keeps later
+                // instances aligned with BuilderTypes.
                 if (SettingsEngine.Current[asmName] != null)
                 {
                     lock (_builderInstances)
                     {
                         var instance = (ExportDataBuilder)SettingsEngine.Current[asmName].CurrentVersionAssembly.CreateInstance(typeName);
                         var keyvalueItem = new KeyValuePair<FormType, ExportDataBuilder>(item.Key, instance);
-                        if (!_builderInstances.Contains(keyvalueItem))
+                        if (instance == null || !_builderInstances.Contains(keyvalueItem))
                         {
                             _builderInstances.Add(keyvalueItem);
                         }
+                    }
+                }
+                else
+                {
+                    lock (_builderInstances)
+                    {
+                        _builderInstances.Add(new KeyValuePair<FormType, ExportDataBuilder>(item.Key, null));
                     }
                 }
             }
