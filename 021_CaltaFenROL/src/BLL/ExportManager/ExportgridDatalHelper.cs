@@ -139,26 +139,28 @@ namespace CaltaFen.ROL.BLL.ExportManager
                 // the label it came from, so results can be written back after the single query
                 // runs.
                 Dictionary<int, int> expressionItemsDictionary = new Dictionary<int, int>();
+                Dictionary<int, string> expressionTextDictionary = new Dictionary<int, string>();
                 for (int labelItemsIndex = 0; labelItemsIndex < labelItemsSize; labelItemsIndex++)
                 {
                     LabelItem labelItem = labelItems.get_Renamed(labelItemsIndex);
                     string expression = labelItem.Expression; //打印标签值
                     // Each "{...}" pair in the label is treated as one placeholder. Start and end
-                    // positions are always taken from the text as read before this loop, and
-                    // beginStr and endStr are cut from that same text.
+                    // positions are taken from the label's current text, and beginStr and endStr
+                    // are cut from that same text.
                     int startIndex = expression.IndexOf('{');
                     do
                     {
                         if (startIndex >= 0)
                         {
                             int endIndex = expression.IndexOf('}', startIndex);
+                            if (endIndex < 0) break;
                             string beginStr = expression.Substring(0, startIndex);
                             string endStr = expression.Substring(endIndex + 1);
                             string analyzeExpression = expression.Substring(startIndex + 1, endIndex - startIndex - 1);
                             // A leading '#' marks a form property such as the title or money unit.
                             // Any other text is either the [sys_unittitle] token or a formula that
                             // the data query evaluates.
-                            if (analyzeExpression[0] != '#')
+                            if (analyzeExpression.Length > 0 && analyzeExpression[0] != '#')
                             {
                                 //判断是否为系统单位名称：[sys_unittitle]
                                 if (analyzeExpression == "[sys_unittitle]")
@@ -212,6 +214,7 @@ namespace CaltaFen.ROL.BLL.ExportManager
                                         // braces are replaced with the query result in the pass
                                         // after ExecuteReader.
                                         expressionItemsDictionary[expIndex] = labelItemsIndex;
+                                        expressionTextDictionary[expIndex] = analyzeExpression;
                                     }
                                     else
                                     {
@@ -282,10 +285,12 @@ namespace CaltaFen.ROL.BLL.ExportManager
                                         break;
                                 }
                             }
-                            // Searching resumes just past the current '{' in the text as read
-                            // before the loop. For example, "A{x}B{y}" finds '{' at 1 and then at
-                            // 5.
-                            startIndex = expression.IndexOf('{', startIndex + 1);
+                            // Searching resumes just past the current placeholder, or the text that
+                            // replaced it, in the label's current text. For example, "A{x}B{y}"
+                            // with {x} kept finds '{' at 1 and then at 5.
+                            int nextIndex = endIndex + 1 + labelItem.Expression.Length - expression.Length;
+                            expression = labelItem.Expression;
+                            startIndex = expression.IndexOf('{', nextIndex);
                         }
                         else
                         {
@@ -302,33 +307,24 @@ namespace CaltaFen.ROL.BLL.ExportManager
                         //拿到Expression对应的数据集中的结果
                         IDataRow liteDataRow = resultDataTable[0];
                         // Each formula column writes its value into the current text of the label
-                        // it came from, replacing braces from the left. The counter oldIndex moves
-                        // the search start past that many further '{' before each replacement.
+                        // it came from, replacing the first remaining placeholder holding its own
+                        // formula.
                         foreach (int expression in expressionItemsDictionary.Keys)
                         {
                             int index = expressionItemsDictionary[expression];
                             LabelItem oldLabelItem = labelItems.get_Renamed(index);
                             string oldExpression = oldLabelItem.Expression;
-                            int oldStartIndex = oldExpression.IndexOf('{');
-                            int oldIndex = 0;
-                            do
+                            string oldPlaceholder = "{" + expressionTextDictionary[expression] + "}";
+                            int oldStartIndex = oldExpression.IndexOf(oldPlaceholder, StringComparison.Ordinal);
+                            if (oldStartIndex >= 0)
                             {
-                                for (int p = 0; p < oldIndex; p++)
-                                {
-                                    oldStartIndex = oldExpression.IndexOf('{', oldStartIndex + 1);
-                                }
-                                if (oldStartIndex >= 0)
-                                {
-                                    int oldEndIndex = oldExpression.IndexOf('}', oldStartIndex);
-                                    string oldBeginStr = oldExpression.Substring(0, oldStartIndex);
-                                    string oldEndStr = oldExpression.Substring(oldEndIndex + 1);
-                                    // GetAsString is read by the column index, and that index is
-                                    // the key of this dictionary entry.
-                                    oldExpression = oldBeginStr + liteDataRow.GetAsString(expression) + oldEndStr;
-                                    oldStartIndex = oldExpression.IndexOf('{', oldStartIndex + 1);
-                                    oldIndex++;
-                                }
-                            } while (oldStartIndex >= 0);
+                                int oldEndIndex = oldExpression.IndexOf('}', oldStartIndex);
+                                string oldBeginStr = oldExpression.Substring(0, oldStartIndex);
+                                string oldEndStr = oldExpression.Substring(oldEndIndex + 1);
+                                // GetAsString is read by the column index, and that index is
+                                // the key of this dictionary entry.
+                                oldExpression = oldBeginStr + liteDataRow.GetAsString(expression) + oldEndStr;
+                            }
                             oldLabelItem.Expression = oldExpression;
                         }                      
                     }
@@ -393,6 +389,7 @@ namespace CaltaFen.ROL.BLL.ExportManager
                     printLabelIndexList.Add(j);
                 }
             }
+            printLabelIndexList.Reverse();
             foreach (int index in printLabelIndexList)
             {
                 labelItems.remove(index);
