@@ -104,7 +104,7 @@ namespace CaltaFen.ROL.BLL
             pictureFile.CreatedTime = blobSection.ModifyTime;
 
             // Width and height are taken from the decoded image.
-            Bitmap bitmap = new Bitmap(blobSection.DataStream);
+            Bitmap bitmap = new Bitmap(new MemoryStream(bytesData));
             pictureFile.Width = bitmap.Width;
             pictureFile.Height = bitmap.Height;
             return pictureFile;
