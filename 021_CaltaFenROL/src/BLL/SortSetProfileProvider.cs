@@ -18,13 +18,8 @@ namespace CaltaFen.ROL.BLL
             DataInputSortSetProfileStrategy streategy = new DataInputSortSetProfileStrategy(userId, formId, regId);
             DataInputProfileContext<string> context = new DataInputProfileContext<string>(streategy);
 
-            // Empty contents mean the user's saved sort setting is deleted instead of saved.
-            if (string.IsNullOrEmpty(contents))
-            {
-                return context.DeleteProfile();                
-            }
-
-            // Without an HTTP context, only the stored profile is written.
+            // Without an HTTP context, only the stored profile is written. The session copy takes
+            // empty contents too, so the page does not bring back a deleted sort.
             if (System.Web.HttpContext.Current != null)
             {
                 Dictionary<string, object> dict = System.Web.HttpContext.Current.Session["SortSetProfile"] as Dictionary<string, object>;
@@ -33,6 +28,12 @@ namespace CaltaFen.ROL.BLL
                 {
                     dict[formId+"_"+regId] = contents;
                 }
+            }
+
+            // Empty contents mean the user's saved sort setting is deleted instead of saved.
+            if (string.IsNullOrEmpty(contents))
+            {
+                return context.DeleteProfile();                
             }
 
             ProfileDef<string> profile = new ProfileDef<string>();
