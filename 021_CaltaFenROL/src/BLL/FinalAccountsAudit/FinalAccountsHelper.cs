@@ -24,8 +24,9 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
     public class FinalAccountsHelper
     {
         /// <summary>
-        /// Static, so every caller shares this one map. GetAuditInfoByKey clears and refills it on
-        /// each call, and its keys 0 to 3 follow the order of the columns that method adds.
+        /// Static, so every caller shares this one map. GetAuditInfoByKey builds a new map and
+        /// replaces it on each call, and its keys 0 to 3 follow the order of the columns that
+        /// method adds.
         /// </summary>
         private static Dictionary<int, FieldDefine> _auditDataDefine = new Dictionary<int, FieldDefine>();
         public static Dictionary<int, FieldDefine> AuditDataDefine
@@ -1345,19 +1346,19 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
             // The shared map is rebuilt. Key 0 is the unit-code field, 1 the YSDM field, 2
             // costEditor[1] and 3 costEditor[0], which is the same order as the columns added to
             // the query.
-            AuditDataDefine.Clear();
+            Dictionary<int, FieldDefine> auditDataDefine = new Dictionary<int, FieldDefine>();
 
             string dwmField = FormOperationHelper.CreateHepler().GetFieldName_Dwzdm(elemtOfEntityCodeTmp[0]);
             // Produces an expression such as "T[ D]", with a space after the opening bracket.
             string unitCode = elemtOfEntityCodeTmp[0] + "[ " + dwmField + "]";
             dataQuery.AddExpressionColumn(unitCode);
-            AuditDataDefine.Add(0, GetFieldByCode(dwmField, elemtOfEntityCodeTmp[0]));
+            auditDataDefine.Add(0, GetFieldByCode(dwmField, elemtOfEntityCodeTmp[0]));
 
             if (elemtOfEntityCodeTmp != null)
             {
                 FieldDefine field = GetFieldByCode(elemtOfEntityCodeTmp[1], elemtOfEntityCodeTmp[0]);
                 dataQuery.AddColumn(field);
-                AuditDataDefine.Add(1, field);
+                auditDataDefine.Add(1, field);
 
             }
 
@@ -1365,14 +1366,15 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
             {
                 FieldDefine field2 = GetFieldByCode(costEditor[1], tableCode);
                 dataQuery.AddColumn(field2);
-                AuditDataDefine.Add(2, field2);
+                auditDataDefine.Add(2, field2);
             }
             if (costEditor[0] != null && tableCode != null)
             {
                 FieldDefine field3 = GetFieldByCode(costEditor[0], tableCode);
                 dataQuery.AddColumn(field3);
-                AuditDataDefine.Add(3, field3);
+                auditDataDefine.Add(3, field3);
             }
+            _auditDataDefine = auditDataDefine;
             IReadonlyTable readonlyTable = GenearteDataTable(dataQuery);
             if (readonlyTable.Count > 0)
             {
