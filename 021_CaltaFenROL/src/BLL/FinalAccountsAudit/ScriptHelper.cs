@@ -1476,7 +1476,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
 
             // 增加限制条件,仅限编制单位可操作
             // 判断是否是下级编制单位
-            bool isYJYSDW = FinalAccountsHelper.CheckIsYJYSDW(entityKey, taskId, period, areaCode);
+            bool isYJYSDW = FinalAccountsHelper.CheckIsYJYSDW(entityKeyData, taskId, curPeriod, areaCode);
             if (!isYJYSDW)
             {
                 return false;
@@ -1497,7 +1497,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
                 curWorkNodeCode = "ZGYWC";
             }
 
-            if (FinalAccountsHelper.CheckWorkNodeIsFinished(entityKey, taskId, period, areaCode, curWorkNodeCode))
+            if (FinalAccountsHelper.CheckWorkNodeIsFinished(entityKeyData, taskId, curPeriod, areaCode, curWorkNodeCode))
             {
                 return false;
             }
@@ -1509,7 +1509,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
                 List<int> tempDataLinkFields = GetDataLinksMatchFields(curWorkChuShiOrms, AuditTableCode);
                 // Editable only when none of the current section's fields have data links in this
                 // task.
-                return tempDataLinkFields.Count == 0;
+                return tempDataLinkFields == null || tempDataLinkFields.Count == 0;
             }
             else
             {
