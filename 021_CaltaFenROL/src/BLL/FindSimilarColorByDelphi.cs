@@ -108,9 +108,12 @@ namespace CaltaFen.ROL.BLL
         {
             ColorEx result;
             // A cached answer skips the linear search over all palette colours.
-            if (_cachFlyWeight.TryGetValue(bgrColor, out result))
+            lock (_cachFlyWeight)
             {
-                return result;
+                if (_cachFlyWeight.TryGetValue(bgrColor, out result))
+                {
+                    return result;
+                }
             }
             ColorEx colorEx = new ColorEx(bgrColor);
             // Strict greater-than keeps the first of equally near colours.
@@ -129,9 +132,12 @@ namespace CaltaFen.ROL.BLL
                 orginalIndex++;
             }
             result = _delphiExcelColors[currentIndex];
-            // The shared dictionary is written without locking, so concurrent first lookups of one
-            // value can race.
-            _cachFlyWeight.Add(bgrColor, result);
+            // The shared dictionary is written under a lock; concurrent first lookups of one
+            // value store the same answer.
+            lock (_cachFlyWeight)
+            {
+                _cachFlyWeight[bgrColor] = result;
+            }
             return result;
         }
    }
