@@ -121,6 +121,8 @@ namespace CaltaFen.ROL.BLL
                 {
                     return;
                 }
+                // An empty cell's old value is recorded as a null original.
+                string originalData = null == oldValue ? null : oldValue.ToString();
                 DataLinkDefine dataLinkDefine = dataTable.FieldsInfo.GetDataLink(fieldIndex);
                 FieldDefine fieldDefine = dataTable.FieldsInfo.GetFieldDefine(fieldIndex);
                 // If the column has a direct data link, its mapped links are taken from Condition.
@@ -132,8 +134,8 @@ namespace CaltaFen.ROL.BLL
                         return;
                     foreach (DataLinkDefine dataLink in Condition.FieldDataLinksIndex[dataLinkDefine.ID])
                     {
-                        FixedDataIncrmtDefine fixedDataIncrmtDefine = DataInputCommon.GetFixDataIncrmtDefine(Condition.FormId, Condition.DataRegId, Condition.MasterKeys, dataTable, dataLink, Condition.Ver, oldValue.ToString(), Condition.CaptionLookupColumn);
-                        fixedDataIncrmtDefine.OriginalData = oldValue.ToString();
+                        FixedDataIncrmtDefine fixedDataIncrmtDefine = DataInputCommon.GetFixDataIncrmtDefine(Condition.FormId, Condition.DataRegId, Condition.MasterKeys, dataTable, dataLink, Condition.Ver, originalData, Condition.CaptionLookupColumn);
+                        fixedDataIncrmtDefine.OriginalData = originalData;
                         _fixedDataIncrmtDefines.Add(fixedDataIncrmtDefine);
                         //增加日志
                         FormDefine formDefine = RunTimeViewController.QueryFormById(Condition.FormId);
@@ -156,8 +158,8 @@ namespace CaltaFen.ROL.BLL
                     Dictionary<int, List<DataLinkDefine>> dict = RunTimeViewController.GetDataLinkByField(fieldDefines, Condition.TaskId);
                     foreach (DataLinkDefine dataLink in dict[fieldDefine.ID])
                     {
-                        FixedDataIncrmtDefine fixedDataIncrmtDefine = DataInputCommon.GetFixDataIncrmtDefine(Condition.FormId, Condition.DataRegId, Condition.MasterKeys, dataTable, dataLink, Condition.Ver, oldValue.ToString(), Condition.CaptionLookupColumn);
-                        fixedDataIncrmtDefine.OriginalData = oldValue.ToString();
+                        FixedDataIncrmtDefine fixedDataIncrmtDefine = DataInputCommon.GetFixDataIncrmtDefine(Condition.FormId, Condition.DataRegId, Condition.MasterKeys, dataTable, dataLink, Condition.Ver, originalData, Condition.CaptionLookupColumn);
+                        fixedDataIncrmtDefine.OriginalData = originalData;
                         _fixedDataIncrmtDefines.Add(fixedDataIncrmtDefine);
                         //增加日志
                         FormDefine formDefine = RunTimeViewController.QueryFormById(Condition.FormId);
