@@ -90,11 +90,11 @@ namespace CaltaFen.ROL.BLL
         /// <param name="obj">被复制的数据对象实例</param>
         public void CopyFrom(FixedDataIncrmtDefine obj)
         {
-            // Only the version, form, data link, original data and update time are copied.
-            // DataRegionId, DimensionData, DescData and DataFromVerId keep the target's values.
+            // Only the version, form, data region, data link, original data and update time are copied.
+            // DimensionData, DescData and DataFromVerId keep the target's values.
             VersionId = obj.VersionId;
             FormId = obj.FormId;
-
+            DataRegionId = obj.DataRegionId;
             DataLinkId = obj.DataLinkId;
 
             // A null source leaves the existing note data in place, so copying cannot clear it.
