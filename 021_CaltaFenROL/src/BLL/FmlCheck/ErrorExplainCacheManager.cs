@@ -63,8 +63,12 @@ namespace CaltaFen.ROL.BLL.FmlCheck
                     var dic = new Dictionary<string, CheckErrorExplainInfo>(1);
                     foreach (var item in ret)
                     {
-                        // Dictionary.Add throws if the same user code appears twice under one key.
-                        dic.Add(item.UserCode, item);
+                        // Rows are ordered by ADDTIME DESC, so the first item kept per user code
+                        // is that user's most recent explanation.
+                        if (!dic.ContainsKey(item.UserCode))
+                        {
+                            dic.Add(item.UserCode, item);
+                        }
                     }
                     return dic;
                 }
@@ -87,7 +91,7 @@ namespace CaltaFen.ROL.BLL.FmlCheck
 
         static ErrorExplainCache() {
             _SqlFormat = "SELECT * FROM SYS_CHECK_ERROREXPLAIN WHERE ENTITY_KEY {0} " +
-                "AND DATAKEYINFO LIKE '%{1}%' ORDER BY ENTITY_KEY,FML_ID,WILDCARDNUMINFO,ADDTIME DESC";
+                "AND DATAKEYINFO LIKE '%{1}%' ORDER BY ADDTIME DESC";
         }
 
         private static string EscapeSqlValue(string value)
