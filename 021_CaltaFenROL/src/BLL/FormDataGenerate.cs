@@ -40,13 +40,12 @@ namespace CaltaFen.ROL.BLL
 
         public virtual FormData QueryTableData(int formId, NameValueSet masterKeys)
         {
-            // Init leaves the earlier region list in place when the form is not found, so stale
-            // regions from a previous formId may be queried.
+            // Init clears the region list when the form is not found, so no regions are queried.
             Init(formId);
 
             FormData result = new FormData();
-            // One query object is shared by all regions, and columns are added region by region.
-            // Each later ExecuteQuery therefore includes the columns of earlier regions as well.
+            // A new query object is created for each region, so each ExecuteQuery includes only
+            // the columns of its own region.
             IDataQuery query = DefaultDataAccessProvider.NewDataQuery(_rolContext);
             if (this._dataRegionDefineList == null || this._dataRegionDefineList.Count < 1)
             {
@@ -55,6 +54,7 @@ namespace CaltaFen.ROL.BLL
 
             foreach (DataRegionDefine dataRegionDefine in this._dataRegionDefineList)
             {
+                query = DefaultDataAccessProvider.NewDataQuery(_rolContext);
                 IList<DataLinkDefine> links = this._runTimeViewControl.GetAllLinksInRegion(dataRegionDefine.ID);
                 foreach (DataLinkDefine link in links)
                 {
@@ -120,6 +120,7 @@ namespace CaltaFen.ROL.BLL
             // a null list throws.
             foreach (DataRegionDefine dataRegionDefine in this._dataRegionDefineList)
             {
+                query = DefaultDataAccessProvider.NewDataQuery(this.RolContext);
                 IList<DataLinkDefine> links = this._runTimeViewControl.GetAllLinksInRegion(dataRegionDefine.ID);
                 foreach (DataLinkDefine link in links)
                 {
@@ -167,10 +168,9 @@ namespace CaltaFen.ROL.BLL
                    FormDataFload flodDatas = dataSet.Fload;
                       FormDataFloadRegion floadData = flodDatas[dataRegionDefine.ID.ToString()];
 
-                        // Floating changes, including Add, are applied only when the region
-                        // already holds at least one row. Adds to an empty floating region are
-                        // skipped.
-                        if (table != null && table.Count > 0)
+                        // Floating changes, including Add, are applied whenever the region's
+                        // table is available, even when it holds no rows yet.
+                        if (table != null)
                         {
                             for (int i = 0; i < floadData.Count; i++)
                             {
@@ -246,6 +246,7 @@ namespace CaltaFen.ROL.BLL
                 this._formDefine = this._runTimeViewControl.QueryFormById(formId);
                 if (this._formDefine == null)
                 {
+                    this._dataRegionDefineList = null;
                     return;
                 }
 
