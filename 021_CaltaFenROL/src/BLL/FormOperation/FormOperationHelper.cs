@@ -189,12 +189,14 @@ namespace CaltaFen.ROL.BLL.FormOperation
             if (data != null)
             {
                 // A locked top row or column set in the grid wins. The cell scan below runs only
-                // when nothing is locked or the grid could not be read.
+                // when nothing is locked; a grid that could not be read gives -1.
                 if (formRegionKind == DataRegionKind.列表 && data.lockTopRow() > -1)
                     return data.lockTopRow();
                 if (formRegionKind == DataRegionKind.横表 && data.lockTopCol() > -1)
                     return data.lockTopCol();
             }
+            if (data == null)
+                return -1;
             return GetGridDataTitlePos(data, formRegionKind);
         }
 
@@ -230,7 +232,7 @@ namespace CaltaFen.ROL.BLL.FormOperation
             {
                 for (int iMinor = 0; iMinor < minor; iMinor++)
                 {
-                    var cell= gridData.getCell(iMinor,iMajor);
+                    var cell = dataRegionKind == DataRegionKind.横表 ? gridData.getCell(iMajor, iMinor) : gridData.getCell(iMinor, iMajor);
                     if (cell != null && cell.SilverHead)
                         return iMajor;
                 }
