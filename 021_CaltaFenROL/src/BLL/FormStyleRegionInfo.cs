@@ -46,9 +46,9 @@ namespace CaltaFen.ROL.BLL
                 dataRegions.Add(dataRegion);
             }
 
-            // With drop-lists already rejected, three kinds means fixed, row-float and
-            // column-float all occur together.
-            if (_allDataRegions.Count > 2)
+            // Row-float and column-float regions may not occur together, with or without fixed
+            // regions.
+            if (_allDataRegions.ContainsKey(DataRegionKind.DATA_REGION_ROW_FLOAT) && _allDataRegions.ContainsKey(DataRegionKind.DATA_REGION_COLUMN_FLOAT))
             {
                 throw new NotSupportedException("不支持既有浮动行又有浮动列的表单。");
             }
