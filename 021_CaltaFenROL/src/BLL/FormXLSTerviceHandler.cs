@@ -29,7 +29,7 @@ namespace CaltaFen.ROL.BLL
         {
             // The file is read fully into memory before any header is written.
             string strXmlPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XMLFile1.xml");
-            FileStream files = new FileStream(strXmlPath, FileMode.Open);
+            FileStream files = new FileStream(strXmlPath, FileMode.Open, FileAccess.Read, FileShare.Read);
             byte[] buffer = new byte[files.Length];
             files.Read(buffer, 0, (int)files.Length);
             files.Close();
