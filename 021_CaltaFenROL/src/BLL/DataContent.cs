@@ -12,26 +12,26 @@ namespace CaltaFen.ROL.BLL
         /// <summary>
         /// Add total row: the value FormEditorBase.DataExport uses.
         /// </summary>
-        AddTotalRow = 4,
+        AddTotalRow = DetaiAndTotal,
         /// <summary>
         /// Dc all: the value FormEditorBase.DataExport uses.
         /// </summary>
-        DcAll = 5,
+        DcAll = DetaiAndTotal,
         /// <summary>
         /// Dc alternate: the value FormEditorBase.DataExport uses.
         /// </summary>
-        DcAlternate = 6,
+        DcAlternate = Total,
         /// <summary>
         /// Dc none: the value FormEditorBase.DataExport uses.
         /// </summary>
-        DcNone = 7,
+        DcNone = Detail,
         /// <summary>
         /// Only show total row: the value FormEditorBase.DataExport uses.
         /// </summary>
-        OnlyShowTotalRow = 8,
+        OnlyShowTotalRow = Total,
         /// <summary>
         /// Original data: the value FormEditorBase.DataExport uses.
         /// </summary>
-        OriginalData = 9,
+        OriginalData = Detail,
     }
 }

@@ -914,6 +914,7 @@ namespace CaltaFen.ROL.BLL
                 query.DefaultTaskId = taskId;
                 query.MasterKeys = masterKey;
                 Dictionary<int, int> exChanged = new Dictionary<int, int>();
+                Dictionary<int, string> exTexts = new Dictionary<int, string>();
 
                 for (int i = 0; i < itemCount; i++)
                 {
@@ -928,11 +929,12 @@ namespace CaltaFen.ROL.BLL
                         if (flag >= 0)
                         {
                             int seFlag = labelStr.IndexOf('}', flag);
+                            if (seFlag < 0) break;
                             string t1 = labelStr.Substring(0, flag);
                             string otString = labelStr.Substring(seFlag + 1);
                             string exMes = labelStr.Substring(flag + 1, seFlag - flag - 1);
 
-                            if (exMes[0] != '#')
+                            if (exMes.Length > 0 && exMes[0] != '#')
                             {
                                 if (exMes != "[sys_unittitle]")
                                 {
@@ -943,6 +945,7 @@ namespace CaltaFen.ROL.BLL
                                         // has several formulas, the last one overwrites the
                                         // earlier ones.
                                         exChanged[sequence] = i;
+                                        exTexts[sequence] = exMes;
                                     }
                                     else
                                     {
@@ -1017,9 +1020,15 @@ namespace CaltaFen.ROL.BLL
                                 }
                             }
 
-                            // The search continues in the original label text, not in the replaced
-                            // expression, so the positions stay consistent within labelStr.
-                            flag = labelStr.IndexOf('{', flag + 1);
+                            // After a replacement the search continues in the replaced expression,
+                            // just past the inserted text, so later groups keep earlier values.
+                            int next = seFlag + 1;
+                            if (labelItem.Expression != labelStr)
+                            {
+                                next = labelItem.Expression.Length - otString.Length;
+                                labelStr = labelItem.Expression;
+                            }
+                            flag = labelStr.IndexOf('{', next);
                         }
                     } while (flag >= 0);
                 }
@@ -1034,26 +1043,16 @@ namespace CaltaFen.ROL.BLL
                             int senIndex = exChanged[sequence];
                             LabelItem labelItemChanged = labelItems.get_Renamed(senIndex);
                             String lableStrChanged = labelItemChanged.Expression;
-                            int tEn = lableStrChanged.IndexOf('{');
-                            int tCount = 0;
-                            do
+                            // Each formula value replaces the first remaining placeholder
+                            // holding its own formula.
+                            int tEn = lableStrChanged.IndexOf("{" + exTexts[sequence] + "}", StringComparison.Ordinal);
+                            if (tEn >= 0)
                             {
-                                // Formula values are put in from the label's first remaining
-                                // brace. Groups already replaced are skipped by tCount.
-                                for (int ti = 0; ti < tCount; ti++)
-                                {
-                                    tEn = lableStrChanged.IndexOf('{', tEn + 1);
-                                }
-                                if (tEn >= 0)
-                                {
-                                    int q1 = lableStrChanged.IndexOf('}', tEn);
-                                    string s1 = lableStrChanged.Substring(0, tEn);
-                                    string s2 = lableStrChanged.Substring(q1 + 1);
-                                    lableStrChanged = s1 + dataRow.GetAsString(sequence) + s2;
-                                    tEn = lableStrChanged.IndexOf('{', tEn + 1);
-                                    tCount++;
-                                }
-                            } while (tEn >= 0);
+                                int q1 = lableStrChanged.IndexOf('}', tEn);
+                                string s1 = lableStrChanged.Substring(0, tEn);
+                                string s2 = lableStrChanged.Substring(q1 + 1);
+                                lableStrChanged = s1 + dataRow.GetAsString(sequence) + s2;
+                            }
 
                             labelItemChanged.Expression = lableStrChanged;
                         }
@@ -1084,7 +1083,7 @@ namespace CaltaFen.ROL.BLL
             for (int i = 0, length = curTask.MasterEntitiyCount; i < length; i++)
             {
                 EntityViewDefine curEntityView = eviewCtl.QueryEntityView(curTask.MasterEntitiesID[i]);
-                if (!simpleAccess.IsPeriodEntity(curEntityView.TableID))
+                if (curEntityView != null && !simpleAccess.IsPeriodEntity(curEntityView.TableID))
                 {
                     return curEntityView;
                 }
