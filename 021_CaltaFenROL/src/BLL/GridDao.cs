@@ -31,8 +31,8 @@ namespace CaltaFen.ROL.BLL
             }
             if (m_SyncDao == null)
             {
-                // The created manager is not assigned, so m_SyncDao stays null.
-                DataDefinitionSyncManagerFactory.NewInstance();
+                // The created manager is stored for the later form updates.
+                m_SyncDao = DataDefinitionSyncManagerFactory.NewInstance();
             }
         }
 
