@@ -114,6 +114,7 @@ namespace CaltaFen.ROL.BLL
 				{
 					loginfo.ParentModule = moduleName;
 					loginfo.UserId = userId;
+					loginfo.OperateUser = userId.ToString();
 					loginfo.ComputerName = ip;
 					context.LogOutsideTransaction<LogInfo>(loginfo);
 				}
@@ -129,6 +130,7 @@ namespace CaltaFen.ROL.BLL
 				{
 					loginfo.ParentModule = moduleName;
 					loginfo.UserId = userId;
+					loginfo.OperateUser = userId.ToString();
 					loginfo.ComputerName = ip;
 					context.LogOutsideTransaction<LogInfo>(loginfo);
 				}
