@@ -1254,7 +1254,7 @@ namespace CaltaFen.ROL.BLL.MultiDimInput
                         // A row matches only if each linked column equals the dimension's current
                         // DimValue. The first mismatch rules the row out, so the rest of its
                         // columns are not compared.
-                        if (dimItem != null && dimItemKeys.ContainsKey(dataLink.ID) && !dimItemKeys[dataLink.ID].DimValue.Equals(dimValue))
+                        if (dimItem != null && dimItemKeys.ContainsKey(dataLink.ID) && !string.Equals(dimItemKeys[dataLink.ID].DimValue, dimValue))
                         {
                             dimEquals = false;
                             break;
