@@ -229,6 +229,10 @@ namespace CaltaFen.ROL.BLL
         {
             IDataDefinitionsRuntimeController dataDefineRuntimeController = DataDefinitionsManagerFactory.NewInstance().GetRuntimeController();
             EntityViewDefine masterEntityView = GetEntityViewDefine(task);
+            if (masterEntityView == null)
+            {
+                return null;
+            }
             TableDefine masterTable = dataDefineRuntimeController.QueryTableDefine(masterEntityView.TableID);
 
             IEntityQuery queryEntity = DefaultDataAccessProvider.NewEntityQuery(context);

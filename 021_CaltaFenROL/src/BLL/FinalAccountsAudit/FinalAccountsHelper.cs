@@ -1090,6 +1090,11 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit
         {
             TaskDefine taskDefine = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().QueryTaskDefine(taskID);
             IEntityQuery entityQuery = PeriodHelper.GetEntityQuery(taskDefine, period, context);
+            // A task with no non-period master view has no units to query.
+            if (entityQuery == null)
+            {
+                throw new ApplicationException("没有查找到EntityViewId");
+            }
             entityQuery.FilterRowByAuthority = filterAuthority;
             return entityQuery;
         }
