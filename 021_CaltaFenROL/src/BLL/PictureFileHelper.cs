@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Drawing;
+using System.IO;
 using CaltaFen.ROL.UI.Model.Types;
 
 namespace CaltaFen.ROL.BLL
@@ -295,9 +296,8 @@ namespace CaltaFen.ROL.BLL
             }
             // FileGuid must be valid guid text, or the Guid constructor throws FormatException.
             this.Base64Data = UI.Model.Service.ImageBytesCache.GetBase64Data(new Guid(blobSection.FileGuid), filebyte);
-            // Bitmap reads the same stream that was just read to its end, so building it relies on
-            // the stream position it is given.
-            Bitmap bitmap = new Bitmap(blobSection.DataStream);//charpter4010.添加读取图片宽高信息
+            // Bitmap is built from the bytes already read, since the source stream is now at its end.
+            Bitmap bitmap = new Bitmap(new MemoryStream(filebyte));//charpter4010.添加读取图片宽高信息
 
             // Sizes already present in InfoData are kept; the measured width and height are added
             // only when missing.
