@@ -432,7 +432,7 @@ namespace CaltaFen.ROL.BLL
                                 case FieldType.FT_MONEY:
                                     return (2).ToString();;//数字
                                 case FieldType.FT_INTEGER:
-                                    return "3";
+                                    return (1).ToString();
                                 case FieldType.FT_CHAR:
                                     return (4).ToString();//中文
                                 case FieldType.FT_LONG:
