@@ -24,7 +24,7 @@ namespace CaltaFen.ROL.BLL
             // Null contents delete the saved total setting instead of saving it.
             if (contents == null)
             {
-                return context.DeleteProfile();
+                return DeleteProfile(userId, formId, regId);
             }
 
             if (System.Web.HttpContext.Current != null)
