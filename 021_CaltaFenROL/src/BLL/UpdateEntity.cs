@@ -554,12 +554,12 @@ namespace CaltaFen.ROL.BLL
             #region 记录单位权限，用于设置单位权限记录
             // Existence is checked against every version, with no period filter. A unit that
             // exists in any period is not treated as new and gets no owner grant. Only keys absent
-            // from all versions reach SetEntityAuthority.
+            // from all versions reach SetEntityAuthority, and none in mode 4, which adds no units.
             IEntityTable allEntityTable = GetEntityTableWithAllVersion(context);
             foreach (DimValueSet rowKeyData in needUpdateRowKeyDatas)
             {
                 IDataRow dataRow = allEntityTable.FindRow(rowKeyData);
-                if (dataRow == null)
+                if (dataRow == null && updateMode != (int)EntityUpdateModeEnum.UpdateExistEntityButNotAddNewEntity)
                 {
                     // The list is built before any insert, so it reflects the state before this
                     // update. It is rebuilt on the retry, after filtering out error rows.
@@ -678,7 +678,7 @@ namespace CaltaFen.ROL.BLL
                         for (int indexOfRowColDefines = 0; indexOfRowColDefines < _fieldDefines.Count; indexOfRowColDefines++)
                         {
                             FieldDefine fielDefineOfPerCol = _fieldDefines[indexOfRowColDefines];
-                            string rowColValue = eachRowValues[indexOfRowColDefines];
+                            string rowColValue = indexOfRowColDefines < eachRowValues.Length ? eachRowValues[indexOfRowColDefines] : null;
                             if (IsFieldCanWrite(unitDataRow, fielDefineOfPerCol, !isRowExist))
                             {
                                 try
