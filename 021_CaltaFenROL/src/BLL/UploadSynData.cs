@@ -160,8 +160,11 @@ namespace CaltaFen.ROL.BLL
                 // For example, with dwzdmlen 18 the cut starts at index 8 and keeps indexes 8 to
                 // 16. Callers must pass the real code length, because the offset comes from
                 // dwzdmlen and not from the value.
-                dwzdm = dwzdm.Substring((dwzdmlen - 10));
-                dwzdm=dwzdm.Substring(0,9);
+                if (dwzdm != "0")
+                {
+                    dwzdm = dwzdm.Substring((dwzdmlen - 10));
+                    dwzdm=dwzdm.Substring(0,9);
+                }
                 if (!string.IsNullOrEmpty(str) && dwzdm != "0")
                 {
                     // The record has the form <comp id='...' code='value' ... />, one per
