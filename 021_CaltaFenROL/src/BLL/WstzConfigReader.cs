@@ -241,6 +241,7 @@ namespace CaltaFen.ROL.BLL
             // Setting XmlResolver to null stops external entities and DTDs from being resolved.
             XmlDocument xdData = new XmlDocument();
             xdData.XmlResolver = null;
+            xdData.PreserveWhitespace = true;
 
             xdData.LoadXml(xmlData);
             XmlNode root = xdData.SelectSingleNode(rootTag);
@@ -254,11 +255,10 @@ namespace CaltaFen.ROL.BLL
                 //生成新的单位代码
                 string newValue = WstzServicesManager.FormatDwzdm(oldValue, region, comptype);
 
-                // Replaces every occurrence of the old code anywhere in the raw string, not just
-                // in the id attribute, and later iterations see earlier replacements.
-                ReLoadXmlData(ref xmlData, oldValue, newValue);
+                // Only the id attribute of this comp node is changed.
+                XmlNodeList[i].Attributes["id"].InnerText = newValue;
             }
-            return xmlData;
+            return xdData.OuterXml;
         }
         /// <summary>
         /// 替换xml串中属性的值为报表中的新的值
