@@ -119,6 +119,7 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
 			List<List<string>> checkEntitysGroup = GetEachCheckEntitysGroup (this.CheckEntitys, out maxErrorCounts);
 			
 			BatchCheckJobStatc batchJobState = new BatchCheckJobStatc (base.CheckId);
+			this._batchJobState = batchJobState;
 			
 			// Subscribed before any group starts, so a finish seen through IsFinished can always
 			// trigger the save.
@@ -132,8 +133,8 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
 				batchJobState.AddJobState(checkJobState);
 				i++;
 			}
-			// Registered under CheckId. OnCheckFinishedEvent fetches this same object by that id
-			// and locks on it, so both finish paths share one lock.
+			// Registered under CheckId. OnCheckFinishedEvent locks on this same object and saves
+			// only once it is registered, so both finish paths share one lock.
 			JobStateManager.AddJobState (batchJobState);
 			return batchJobState;
 		}
@@ -164,9 +165,9 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
 		private void OnCheckFinishedEvent(IContext context)
 		{
 			JobState jobState = JobStateManager.GetJobState (this.CheckId);
-			lock (jobState) {
+			lock (this._batchJobState) {
 				this._finishCount ++;
-				if (_finishCount == checkProcessorList.Count && !_isFinished) {
+				if (jobState != null && _finishCount == checkProcessorList.Count && !_isFinished) {
 					CheckErrorProcesserWithDbGroup.SaveCheckBaseInfo (this, context);
 					//审核公式执行结果落库
 					CheckErrorProcesserWithDbGroup.SaveCheckFormulaInfo (checkProcessorList, context);
@@ -177,6 +178,8 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
 		}
 		
 		private int _finishCount = 0;
+		
+		private BatchCheckJobStatc _batchJobState;
 		
 		private IList<CheckErrorProcesserWithDbGroup> checkProcessorList = new List<CheckErrorProcesserWithDbGroup> ();
 		
@@ -345,10 +348,12 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
 			/// </summary>
 			public override DateTime EndTime {
 				get {
-					if (this._endTime == DateTime.MinValue && this.IsFinished) {
-						foreach (JobState jobState in this._eachCheckJobState) {
-							if(this._endTime < jobState.EndTime){
-								this._endTime = jobState.EndTime;
+					if (this.IsFinished) {
+						if (this._endTime == DateTime.MinValue) {
+							foreach (JobState jobState in this._eachCheckJobState) {
+								if(this._endTime < jobState.EndTime){
+									this._endTime = jobState.EndTime;
+								}
 							}
 						}
 						
