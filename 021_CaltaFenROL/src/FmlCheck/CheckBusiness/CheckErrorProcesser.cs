@@ -303,9 +303,9 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
             }
 
             // Output can grow past the input: each '*' becomes the row or column text and a
-            // bracket with no comma gets ",col" appended, so twice the formula length is assumed
-            // to be enough; longer wildcard values can overrun this buffer.
-            char[] results = new char[fmlStrInRo.Length * 2];
+            // bracket with no comma gets ",col" appended, so each input character is given room
+            // for the whole wildcard value plus one.
+            char[] results = new char[fmlStrInRo.Length * (wildCardInfoTmp.Length + 1)];
 
             int readLength = 0;
 
