@@ -118,7 +118,7 @@ namespace CaltaFen.ROL.FmlCheck.CheckBusiness
             HttpContext.Current.Session["CheckEntityInfos"] = entityKeys;
             // isShowLink is false only on this write-back path; every other builder passes true or
             // omits the parameter, and the parser defaults a missing value to true.
-            return GetCheckResultUrl(isShowQuery, isShowCheckHistoryInfo, WriteBackButtonStyle.ShowWriteBackButton, isBackDefaultPage, checkId, true);
+            return GetCheckResultUrl(isShowQuery, isShowCheckHistoryInfo, WriteBackButtonStyle.ShowWriteBackButton, isBackDefaultPage, checkId, false);
         }
         /// <summary>
         /// 根据检查后返回的单位个数以及等级过关时的设置确定是否显示写回按钮。当单位为1时，不显示写回，仅显示通过或是不过关的按钮。只有当参数不为NoShowAnyButton并且单位大于1时才显示写回按钮
