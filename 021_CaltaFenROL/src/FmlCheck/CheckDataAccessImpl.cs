@@ -170,13 +170,13 @@ namespace CaltaFen.ROL.FmlCheck
             sqlString.Append(" = '").Append(checkId.ToString("N")).Append("'");
             this._Dao.ExecuteNonQuery(sqlString.ToString());
             sqlString.Length = 0;
-            sqlString.Append("delete from SYS_CHECK_ENTITY where CHECK_ID ='").Append(checkId).Append("'");
+            sqlString.Append("delete from SYS_CHECK_ENTITY where CHECK_ID ='").Append(checkId.ToString("N")).Append("'");
             this._Dao.ExecuteNonQuery(sqlString.ToString());
             sqlString.Length = 0;
-             sqlString.Append("delete from sys_check_errorinfo where CHECK_ID = '").Append(checkId).Append("'");
+             sqlString.Append("delete from sys_check_errorinfo where CHECK_ID = '").Append(checkId.ToString("N")).Append("'");
              this._Dao.ExecuteNonQuery(sqlString.ToString());
              sqlString.Length = 0;
-             sqlString.Append("delete from sys_check_formula where CHECK_ID='").Append(checkId).Append("'");
+             sqlString.Append("delete from sys_check_formula where CHECK_ID='").Append(checkId.ToString("N")).Append("'");
              this._Dao.ExecuteNonQuery(sqlString.ToString());
              sqlString.Length = 0;
         }
@@ -308,7 +308,7 @@ namespace CaltaFen.ROL.FmlCheck
         public IList<ICheckFormulaInfo> ReadCheckFormulaInfo(Guid checkId)
         {
             StringBuilder sqlString = new StringBuilder("select * from sys_check_formula where ");
-            sqlString.Append(FieldCheckGuid).Append(" = '");
+            sqlString.Append(FieldCheckId).Append(" = '");
             sqlString.Append(checkId.ToString("N")).Append("'");
             IDataReader dataReader = null;
             List<ICheckFormulaInfo> checkFormulaInfoList = null;
@@ -333,7 +333,7 @@ namespace CaltaFen.ROL.FmlCheck
         public IList<ICheckErrorInfo> ReadCheckErrorInfo(Guid checkId)
         {
             StringBuilder sqlString = new StringBuilder("select t.* from sys_check_errorinfo t,sys_formula t1 where t.check_id='");
-            sqlString.Append(checkId).Append("'");
+            sqlString.Append(checkId.ToString("N")).Append("'");
             sqlString.Append(" and t.fml_id = t1.fml_id order by t.fml_order ");
 
             List<ICheckErrorInfo> checkErrorInfoList = null;
@@ -1833,14 +1833,14 @@ namespace CaltaFen.ROL.FmlCheck
                     // Oracle paging numbers the sorted rows in an inner query and keeps rows
                     // startIndex through startIndex + findCount - 1. For example, startIndex 11
                     // and findCount 10 gives ROWNUM <= 20 and nn >= 11, which is rows 11 to 20.
-                    // The MySQL branch passes startIndex and startIndex + findCount straight to
-                    // LIMIT.
+                    // The MySQL branch passes startIndex - 1 as the offset and findCount as the
+                    // row count to LIMIT.
                     sqlString.Append("WHERE ROWNUM <= ").Append(startIndex + findCount - 1).Append(") ").Append("where nn >= ").Append(startIndex);
                     break;
                 case DatabaseType.MySql:
-                    // MySQL LIMIT takes an offset and then a row count; both values here come
-                    // straight from the arguments.
-                    sqlString.Append(") D LIMIT ").Append(startIndex).Append(",").Append(startIndex + findCount);
+                    // MySQL LIMIT takes an offset and then a row count; the 1-based startIndex
+                    // becomes a 0-based offset.
+                    sqlString.Append(") D LIMIT ").Append(startIndex - 1).Append(",").Append(findCount);
                     break;
                 default:
                     throw new DatabaseException(string.Format("不支持的数据库类型{0}", this._Dao.DatabaseType));
