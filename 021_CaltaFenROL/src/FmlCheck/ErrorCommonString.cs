@@ -90,7 +90,7 @@ namespace CaltaFen.ROL.FmlCheck
         /// </summary>
         public static string GetBlank(int blankCount)
         {
-            StringBuilder errorBlankBuilder = new StringBuilder(blankCount);
+            StringBuilder errorBlankBuilder = new StringBuilder(Math.Max(blankCount, 0));
             for (int i = 0; i < blankCount; i++)
             {
                 errorBlankBuilder.Append(" ");
