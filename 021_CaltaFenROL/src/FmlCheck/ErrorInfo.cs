@@ -1195,7 +1195,7 @@ namespace CaltaFen.ROL.FmlCheck
 			// 25-21+1 = 5. A page past the end gives zero or less.
 			int count = entityKeyInfos.Length - startIndex + 1 > pageCount ? pageCount : entityKeyInfos.Length - startIndex + 1;
 
-			if (count == 0)
+			if (count <= 0)
 			{
 				return null;
 			}
@@ -1222,7 +1222,7 @@ namespace CaltaFen.ROL.FmlCheck
 
 				StringBuilder option = new StringBuilder();
 
-				option.Append("<span class=\"").Append(entityCssFix).Append("\"  style=\"padding: 2px 0px 0px 20px;\">").Append(GetHtmlCode(dataRow.RowCaption)).Append("</span>");
+				option.Append("<span class=\"").Append(entityCssFix).Append("\"  style=\"padding: 2px 0px 0px 20px;\">").Append(GetHtmlCode(dataRow == null ? entityKey : dataRow.RowCaption)).Append("</span>");
 				entityOption.Add("html", option.ToString());
 				entityOption.Add("tag", "");
 
@@ -1242,9 +1242,9 @@ namespace CaltaFen.ROL.FmlCheck
 			{
 				entityKey = CheckDataAccessImpl.GetEntityKeyByKeyValue(entityInfoKey, dimKey);
 				dataRow = entityTable.FindByEntityKey(entityKey);
-				// Plain IndexOf is ordinal and case-sensitive; a unit missing from entityTable
-				// throws here.
-				if (dataRow.RowCaption.IndexOf(searchStr) != -1)
+				// Plain IndexOf is ordinal and case-sensitive; a unit missing from entityTable is
+				// searched by its key, as the options show it.
+				if ((dataRow == null ? entityKey : dataRow.RowCaption).IndexOf(searchStr) != -1)
 				{
 					searchResult.Add(entityInfoKey);
 				}
