@@ -224,10 +224,10 @@ namespace CaltaFen.ROL.FmlCheck
             sql.Append("SELECT COUNT(*) NCOUNT ")
                 .Append("FROM SYS_CHECK_FORMULA f,SYS_CHECK_ERRORINFO t ")
                 .Append("WHERE t.CHECK_ID = f.CHECK_ID AND t.FML_ID = f.FML_ID  AND ");
-            // Unlike the detail query, this count has no unit filter, so it can exceed the rows
-            // returned by GetFormErrorInfoSql when EntityKeys is set.
+            // Like the detail query, this count filters units, here on the error table alias t.
             AddCheckId(sql, "f");
             AddFormId(sql, "f");
+            AddEntity(sql, dao, "t");
             AddShowTypeByFormula(sql, "f");
             AddInfluReport(sql, "f");
             return sql.ToString();
