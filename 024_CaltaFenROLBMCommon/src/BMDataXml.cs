@@ -266,6 +266,14 @@ namespace CaltaFen.ROL.BM.Common
                 SetNodeAttribute(item_node, AttrKeyValue, value[i]);
             }
 
+            for (int i = value.Count; ; i++)
+            {
+                XmlNode old_node = GetDataNode(key_node, AttrKeyItem + i.ToString());
+                if (old_node == null)
+                    break;
+                key_node.RemoveChild(old_node);
+            }
+
         }
 
 
