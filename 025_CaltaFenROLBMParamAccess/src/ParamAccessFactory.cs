@@ -25,8 +25,7 @@ namespace CaltaFen.ROL.BM.ParamAccess
             }
             else
             {
-                // The manager's Accesstype is compared here, so the reuse check depends on what
-                // value it holds.
+                // The manager's Accesstype, set when it was built, is compared here.
                 if (_paraAccess.Accesstype != LocalFactory.GetInfoVariable().CurParamType)
                 {
                     _paraAccess = CreateNew();
@@ -46,15 +45,15 @@ namespace CaltaFen.ROL.BM.ParamAccess
             {
                 case ParamAccessType.WEBSERVICE:
                     {
-                        return new WsParamAccessManager();
+                        return new WsParamAccessManager { Accesstype = tempType };
                     }
                 case ParamAccessType.METADATABASE:
                     {
-                        return new MdParamAccessManager();
+                        return new MdParamAccessManager { Accesstype = tempType };
                     }
                 default:
                     {
-                        return new WsParamAccessManager();
+                        return new WsParamAccessManager { Accesstype = tempType };
                     }
             }
         }
