@@ -536,7 +536,7 @@ namespace CaltaFen.ROL.CFS.ProBar
         public void Clear()
         {
             richTextBox.Clear();
-            progressBar.Value = 0;
+            progressBar.Value = progressBar.Minimum;
         }
         #endregion
 
@@ -563,13 +563,13 @@ namespace CaltaFen.ROL.CFS.ProBar
         /// <param name="e"></param>
         private void RoCfsProgressBar_Resize(object sender, EventArgs e)
         {
-            label2.Location = new Point(0, this.Size.Height - 18);
+            label2.Location = new Point(0, pnlProgress.Height - 18);
             // The offset of 75 matches the button's designer width, so the button stays flush with
             // the right edge.
             bt_export.Location = new Point(this.Size.Width - 75, 0);
             // The bar starts where label2 ends and fills the rest of the width. With the designer
             // sizes, a control 175 wide and a label 72 wide give a bar at x=72 that is 103 wide.
-            progressBar.Location = new Point(label2.Width, this.Size.Height - 20);
+            progressBar.Location = new Point(label2.Width, pnlProgress.Height - 20);
             progressBar.Size = new Size(this.Size.Width - label2.Width,20);
             // The log leaves 45 pixels for the header and progress row when the bar is shown, and
             // 30 when only the header row remains.
@@ -581,7 +581,7 @@ namespace CaltaFen.ROL.CFS.ProBar
         {
             // label2 is AutoSize, so changing ProgressText or the font resizes it. The bar is then
             // moved and narrowed to stay right after the label.
-            progressBar.Location = new Point(label2.Width, this.Size.Height - 20);
+            progressBar.Location = new Point(label2.Width, pnlProgress.Height - 20);
             progressBar.Size = new Size(this.Size.Width - label2.Width,20);
         }
         #endregion
