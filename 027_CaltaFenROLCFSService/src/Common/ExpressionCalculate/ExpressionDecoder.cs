@@ -247,7 +247,7 @@ namespace CaltaFen.ROL.CFS.Service.Common.ExpressionCalculate
                     else
                     {
                         //和ope一样的操作，左侧的先操作掉
-                        if (opeStack.Count > 0 && opeStack.Peek().Operation != "(")
+                        if (opeStack.Count > 0 && opeStack.Peek().Operation != "(" && opeStack.Peek().NodeType != NodeType.Formula)
                         {
                             numStack.Push(opeStack.Pop());
                         }
