@@ -23,9 +23,9 @@ namespace CaltaFen.ROL.CFS.Service.Common
             }
             else
             {
-                // Alpha is always 0, so every unpacked colour is fully transparent. ColorToUint
+                // Alpha is always 255, so every unpacked colour is fully opaque. ColorToUint
                 // drops alpha anyway, so a round trip keeps only R, G and B.
-                System.Int32 alpha = 0;
+                System.Int32 alpha = 255;
                 // Worked example: 0x00FF8040 gives blue 0xFF, green 0x80 and red 0x40.
                 System.Int32 blue = (byte)(color >> 16);
                 System.Int32 green = (byte)(color >> 8);
