@@ -134,6 +134,7 @@ namespace CaltaFen.ROL.CFS.Service.Entities
             cldModelInfo.Ccct_Issynced = Ccct_Issynced;
             cldModelInfo.Ccct_Modifysource = Ccct_Modifysource;
             cldModelInfo.Ccct_Modifytime = Ccct_Modifytime;
+            cldModelInfo.Ccct_Mode = Ccct_Mode;
             cldModelInfo.Ccct_Money = Ccct_Money;
             cldModelInfo.Ccct_Order = Ccct_Order;
             cldModelInfo.Ccct_Producttype = Ccct_Producttype;
