@@ -322,12 +322,13 @@ namespace CaltaFen.ROL.CFS.Service.Entities
         public SegmentRptDetail() { }
 
         /// <summary>
-        /// SegmentReportId is not copied and stays 0 in the copy, and Title is assigned twice.
+        /// Title is assigned twice.
         /// CellStyle is shared by reference.
         /// </summary>
         public SegmentRptDetail(SegmentRptDetail s)
         {
             this.Id = s.Id;
+            this.SegmentRptId = s.SegmentRptId;
             this.Order = s.Order;
             this.Title = s.Title;
             this.SubType = s.SubType;
