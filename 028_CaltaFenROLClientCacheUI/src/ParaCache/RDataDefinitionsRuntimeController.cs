@@ -27,8 +27,7 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
 		private readonly Dictionary<string, Definitions.TableDefine> _tableCodeFinder = new Dictionary<string, Definitions.TableDefine>();
 
 		/// <summary>
-		/// Keyed by table id followed by field code as one string, so table 1 with code "23" and
-		/// table 12 with code "3" both give "123".
+		/// Keyed by table id, a colon, then the field code as one string.
 		/// </summary>
 		private readonly Dictionary<string, Definitions.FieldDefine> _fieldCodeFinder = new Dictionary<string, Definitions.FieldDefine>();
 
@@ -272,7 +271,7 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
 			{
 				var item = Field2CacheItem(field, tableKey);
 				cacheTable.AddChildItem(item);
-				_fieldCodeFinder.Add(tableId + field.Code, field);
+				_fieldCodeFinder.Add(tableId + ":" + field.Code, field);
 			}
 			_tableFieldsLoadFinder[tableId] = true;
 		}
@@ -290,8 +289,12 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
 			}
 			CheckTreeInit();
 			var item = Cache.FindSingChildByKey(GetTableKey(tableId));
+			// Returns null when the id is not in the tree.
+			if (item == null)
+			{
+				return null;
+			}
 			InitTableFields(tableId);
-			// Throws NullReferenceException when the id is not in the tree.
 			return item.Tag as Definitions.TableDefine;
 		}
 
@@ -412,7 +415,7 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
 			}
 			CheckTreeInit();
 			Definitions.FieldDefine field;
-			if (_fieldCodeFinder.TryGetValue(tableId + fieldCode, out field))
+			if (_fieldCodeFinder.TryGetValue(tableId + ":" + fieldCode, out field))
 			{
 				return field;
 			}
