@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CaltaFen.ROL.BM.Common;
 using CaltaFen.ROL.BM.ParamAccess;
 using CaltaFen.ROL.CS.Cache.Common;
@@ -92,6 +93,7 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
         return _viewController.QueryEntityView(entityViewId);
       }
 
+      ResetIfCleared();
       CacheItemBase item = Cache.FindCacheItemBy(entityViewId.ToString());
       // Once everything is loaded a cache miss means the view does not exist, so no single fetch
       // is made.
@@ -159,6 +161,7 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
         return _viewController.GetAllEntityView();
       }
 
+      ResetIfCleared();
       List<EntityViewDefine> list = new List<EntityViewDefine>();
       if (_allLoaded) //已加载，直接从Cache 中读取
       {
@@ -252,6 +255,15 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
     #endregion
 
     #region
+    private void ResetIfCleared()
+    {
+      // The list may be emptied through CacheCenter without going through ClearCache.
+      if (_allLoaded && !Cache.GetCacheList().Any())
+      {
+        _allLoaded = false;
+      }
+    }
+
     private CacheItemBase EntityView2CacheItem(EntityViewDefine entityViewDefine)
     {
       // The key is the id as text, matching the lookup in QueryEntityView; Tag holds the full
