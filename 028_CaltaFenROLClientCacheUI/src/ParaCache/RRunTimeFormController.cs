@@ -54,8 +54,8 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
         /// </summary>
         private readonly Dictionary<int, bool> _formDetailLoadFinder = new Dictionary<int, bool>();
         /// <summary>
-        /// The key is the group id followed by the form code, with no separator. Group 12 with code
-        /// "A1" gives "12A1". Adding a duplicate key throws while the tree is built.
+        /// The key is the group id, a "|" separator and the form code. Group 12 with code
+        /// "A1" gives "12|A1". Adding a duplicate key throws while the tree is built.
         /// </summary>
         private readonly Dictionary<string, FormDefine> _formCodeFinder = new Dictionary<string, FormDefine>();
         private readonly Dictionary<string, DataLinkDefine> _linkPosFinder = new Dictionary<string, DataLinkDefine>();
@@ -503,7 +503,7 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
                         var cii = FormCache.FindSingChildByKey(ci.ParentKey);
                         cacheItemDict.Add(ci.ParentKey, cii);
                     }
-                   _formCodeFinder.Add(fgroup.Key + form.Code, form);
+                   _formCodeFinder.Add(fgroup.Key + "|" + form.Code, form);
                 }
             }
 
@@ -676,9 +676,9 @@ namespace CaltaFen.ROL.Client.Cache.UI.ParaCache
             }
             CheckTreeInit();
             FormDefine result;
-            // The lookup key is the number passed in followed by the code. It matches
-            // _formCodeFinder entries built from group id + code.
-            if (_formCodeFinder.TryGetValue(taskId + formDefineCode, out result))
+            // The lookup key is the number passed in, a "|" separator and the code. It matches
+            // _formCodeFinder entries built from group id + "|" + code.
+            if (_formCodeFinder.TryGetValue(taskId + "|" + formDefineCode, out result))
             {
                 InitFormDetail(result.ID);
                 return FilterFormDefine(result);
