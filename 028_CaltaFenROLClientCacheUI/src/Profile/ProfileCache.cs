@@ -44,7 +44,17 @@ namespace CaltaFen.ROL.Client.Cache.UI.Profile
 
         private void BackLoad()
         {
-            var thread = new Thread(BackLoadByThread);
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    BackLoadByThread();
+                }
+                catch (Exception)
+                {
+                    // Lookups keep going to the store while _allLoaded stays false.
+                }
+            });
             thread.Name = "Back";
             thread.Start();
         }
@@ -63,9 +73,8 @@ namespace CaltaFen.ROL.Client.Cache.UI.Profile
                 foreach (ProfileInfo profile in profiles)
                 {
                     var item = ProfileInfo2CacheItem(profile);
-                    // Dictionary.Add throws if the store returns two profiles with the same
-                    // section, which ends this thread without setting _allLoaded.
-                    dic.Add(item.Key, item);
+                    // A repeated section keeps the last profile returned by the store.
+                    dic[item.Key] = item;
                 }
 
                 _backLoading = true;
@@ -84,10 +93,11 @@ namespace CaltaFen.ROL.Client.Cache.UI.Profile
                             CacheItemBase queryItem;
                             if (dic.TryGetValue(item.Key, out queryItem))
                             {
-                                // An already cached entry keeps its object but takes the stored
-                                // profile; the loaded copy's Tag is cleared to mark it as
-                                // consumed.
-                                item.Tag = queryItem.Tag;
+                                // An already cached entry keeps its object and, unless it has
+                                // uncommitted changes, takes the stored profile; the loaded
+                                // copy's Tag is cleared to mark it as consumed.
+                                if (!_profileChanged.ContainsKey(item.Key))
+                                    item.Tag = queryItem.Tag;
                                 queryItem.Tag = null;
                             }
                         }
@@ -137,17 +147,23 @@ namespace CaltaFen.ROL.Client.Cache.UI.Profile
                 return _profileCtrl.InsertProfiles(new[] { profile });
             }
 
-            // Marks the section for CommitChange. Unlike QueryProfile, this path takes no lock.
-            if (!_profileChanged.ContainsKey(profile.Section))
-                _profileChanged.Add(profile.Section, true);
-
-            // An existing entry is left as it is, so inserting a section that is already cached
-            // does not replace its profile.
-            var item = Cache.FindCacheItemBy(profile.Section);
-            if (item == null)
+            lock (this)
             {
-                item = ProfileInfo2CacheItem(profile);
-                Cache.AddItem(item);
+                // Marks the section for CommitChange.
+                if (!_profileChanged.ContainsKey(profile.Section))
+                    _profileChanged.Add(profile.Section, true);
+
+                // An existing entry takes the given profile.
+                var item = Cache.FindCacheItemBy(profile.Section);
+                if (item == null)
+                {
+                    item = ProfileInfo2CacheItem(profile);
+                    Cache.AddItem(item);
+                }
+                else
+                {
+                    item.Tag = profile;
+                }
             }
             return 1;
         }
@@ -186,21 +202,24 @@ namespace CaltaFen.ROL.Client.Cache.UI.Profile
 
             // Before the full load, the row may exist only in the store, so the delete always goes
             // to the store and returns its result.
-            if (!_allLoaded)
+            lock (this)
             {
-                var v = Cache.FindCacheItemBy(profileBase.Section);
-                if (v != null)
+                if (!_allLoaded)
+                {
+                    var v = Cache.FindCacheItemBy(profileBase.Section);
+                    if (v != null)
+                        Cache.RemoveByKey(profileBase.Section);
+                    return _profileCtrl.DeleteProfilesBySection(new[] { profileBase.Section });
+                }
+                var item = Cache.FindCacheItemBy(profileBase.Section);
+                if (item != null)
+                {
                     Cache.RemoveByKey(profileBase.Section);
-                return _profileCtrl.DeleteProfilesBySection(new[] { profileBase.Section });
+                    return _profileCtrl.DeleteProfilesBySection(new[] { profileBase.Section });
+                }
+                // After the full load, 0 means the section was not cached and nothing was removed.
+                return 0;
             }
-            var item = Cache.FindCacheItemBy(profileBase.Section);
-            if (item != null)
-            {
-                Cache.RemoveByKey(profileBase.Section);
-                return 1;
-            }
-            // After the full load, 0 means the section was not cached and nothing was removed.
-            return 0;
         }
 
         //系统查询某用户配置信息中的某个字段
@@ -259,17 +278,17 @@ namespace CaltaFen.ROL.Client.Cache.UI.Profile
             {
                 if (!_allLoaded)
                 {
-                    // Replaces the partial cache with the full list, but _allLoaded stays false,
-                    // so this call reloads every time.
-                    Cache.ClearCache();
+                    // Adds the stored profiles that are not cached yet; cached entries are kept, and
+                    // the cache is then complete.
                     var v = _profileCtrl.QueryProfilesByUser();
 
                     foreach (var pro in v)
                     {
-                        Cache.AddItem(ProfileInfo2CacheItem(pro));
+                        if (Cache.FindCacheItemBy(pro.Section) == null)
+                            Cache.AddItem(ProfileInfo2CacheItem(pro));
                     }
 
-                    return v;
+                    _allLoaded = true;
                 }
 
                 var list = new List<ProfileInfo>();
@@ -291,23 +310,26 @@ namespace CaltaFen.ROL.Client.Cache.UI.Profile
                 return _profileCtrl.UpdateProfiles(new[] { profile });
             }
 
-            if (!_profileChanged.ContainsKey(profile.Section))
-                _profileChanged.Add(profile.Section, true);
-
-            var item = Cache.FindCacheItemBy(profile.Section);
-            if (item == null)
+            lock (this)
             {
-                // A placeholder marked for serialization is created so that the entry exists, then
-                // its Tag is replaced by the given profile below.
-                var newProfile = new ProfileInfo();
-                newProfile.Section = profile.Section;
-                newProfile.IsSerialize = true;
-                item = ProfileInfo2CacheItem(newProfile);
+                if (!_profileChanged.ContainsKey(profile.Section))
+                    _profileChanged.Add(profile.Section, true);
 
-                Cache.AddItem(item);
+                var item = Cache.FindCacheItemBy(profile.Section);
+                if (item == null)
+                {
+                    // A placeholder marked for serialization is created so that the entry exists, then
+                    // its Tag is replaced by the given profile below.
+                    var newProfile = new ProfileInfo();
+                    newProfile.Section = profile.Section;
+                    newProfile.IsSerialize = true;
+                    item = ProfileInfo2CacheItem(newProfile);
+
+                    Cache.AddItem(item);
+                }
+
+                item.Tag = profile;
             }
-
-            item.Tag = profile;
 
             return 1;
         }
