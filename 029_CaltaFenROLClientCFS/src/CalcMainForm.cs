@@ -219,8 +219,9 @@ namespace CaltaFen.ROL.Client.CFS
             BindCompVersionData();//绑定体系相关层级
             // Selecting index 0 raises CmbCompVersionSelectedIndexChanged. Index 0 (or less)
             // always maps CmpVersionId to -1, meaning default loading. If BindCompVersionData
-            // found no versions, the list is empty and this assignment throws.
-            this._cmbCompVersion.SelectedIndex = 0;//默认显示层级
+            // found no versions, the list is empty and no index is selected.
+            if (this._cmbCompVersion.Items.Count > 0)
+                this._cmbCompVersion.SelectedIndex = 0;//默认显示层级
         }
 
         private void CmbCompVersionSelectedIndexChanged(object sender, EventArgs e)
