@@ -66,7 +66,7 @@ namespace CaltaFen.ROL.Client.CFS {
         //@param true 是 false否 
         protected bool CompanyNodeUpSbState {
             get {
-                if (CompanyStatus == null) {
+                if (CompanyStatus == null || CurrentCompanyNode == null) {
                     return false;
                 }
                 // False when no status is loaded or the current code has no entry.
@@ -93,7 +93,7 @@ namespace CaltaFen.ROL.Client.CFS {
         public static string DataArea { get; set; }
         protected static string CurrentCompanyName {
             get {
-                if (CompanyTreeNode != null && CompanyTreeNode.ContainsKey(CurrentCompanyNode)) {
+                if (CompanyTreeNode != null && CurrentCompanyNode != null && CompanyTreeNode.ContainsKey(CurrentCompanyNode)) {
                     var node = CompanyTreeNode[CurrentCompanyNode];
                     // Node text may read "code|name". The name after the first bar is returned,
                     // and text with no bar is returned whole.
