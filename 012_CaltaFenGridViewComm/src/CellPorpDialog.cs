@@ -867,7 +867,7 @@ namespace CaltaFen.GridViewComm {
                 return SystemColors.WindowText;
             }
 
-            int alpha = 0;
+            int alpha = 255;
             int blue = ((int)color >> 16) & 0xFF;
             int green = ((int)color >> 8) & 0xFF;
             int red = (int)color & 0xFF;

@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.Client.CFS
             {
                 return SystemColors.WindowText;
             }
-            int a = 0;
+            int a = 255;
             int r = (int)(color >> 16) & 255;
             int g = (int)(color >> 8) & 255;
             int b = (int)(color & 255);
