@@ -75,7 +75,17 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 DataAreaId = DataArea,
                 CmpVersionId = CmpVersionId
             };
-            _completedCalcClick(sender, args);
+            try
+            {
+                _completedCalcClick(sender, args);
+            }
+            catch
+            {
+                btnCompleteCalc.Enabled = true;
+                SetLockTab(false);
+                IsLockTab = false;
+                throw;
+            }
             // Polling starts only after the handlers have run. The form is then disabled until the
             // job reports its end or the service call fails.
             tmrGetCompleteInfo.Enabled = true;
