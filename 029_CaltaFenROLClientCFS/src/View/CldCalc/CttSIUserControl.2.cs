@@ -289,17 +289,18 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
             using (frmSingleSI frmSingleSi = new frmSingleSI())
             {
                 var adjustCttSI = inputAdjustCttSI.ToList()[0];
-                // The dialog gets a clone as the original entry, while its detail lines are passed
-                // by reference with TableName and RowNum cleared. This changes the cached entry's
-                // lines even if the dialog is cancelled.
+                // The dialog gets a clone as the original entry, and its detail lines come from a
+                // second clone with TableName and RowNum cleared, so the cached entry's lines stay
+                // as they were.
                 frmSingleSi.InputCttSI = (CttSubItems)adjustCttSI.Clone();
 
-                foreach (var ccm in adjustCttSI.SIInfo)
+                var siInfoCopy = ((CttSubItems)adjustCttSI.Clone()).SIInfo;
+                foreach (var ccm in siInfoCopy)
                 {
                     ccm.TableName = null;
                     ccm.RowNum = null;
                 }
-                frmSingleSi.CommonCldModelList = adjustCttSI.SIInfo;
+                frmSingleSi.CommonCldModelList = siInfoCopy;
                 frmSingleSi.QueryArgs = QueryArgs;
                 frmSingleSi.RuleGroups = ruleGroups;
 
