@@ -941,7 +941,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 JQGridViewControl.JQGridCell dc = jqgvSegmentReport.GridData.GetCell(e.col, e.row);
                 if (!string.IsNullOrEmpty(dc.CellData))
                 {
-                    if (dc.BackColor.Equals(GridViewHelper.ColorToUint(Color.Gray)))
+                    if (dc.BackColor.Equals(GridViewHelper.ColorToUint(Color.Gray)) && dc.CellData.Contains("|"))
                     {
                         dc.CellData = dc.CellData.Split('|')[1];
                     }
