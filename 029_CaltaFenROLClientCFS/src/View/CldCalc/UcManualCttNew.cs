@@ -470,6 +470,11 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                     //如果进度条小于0表示已经计算完毕
                     if (ci[i].Prog < 0)
                     {
+                        if (!IsCancelCalculate)
+                        {
+                            continue;
+                        }
+                        tmrInterval.Enabled = false;
                         // A negative Prog marks the end of the run. BtnCalculateClick(null, null)
                         // then takes the cancel branch, which stops the timer and restores the
                         // button text.
