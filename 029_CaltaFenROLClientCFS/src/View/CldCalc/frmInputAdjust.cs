@@ -572,9 +572,9 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
             int cttSubID;
             int startRow, endRow;
             //抵销表串通分录
-            if (this.jqgvAdjust.RowCount > 2)
+            if (this.jqgvAdjust.RowCount > 2 || this.jqgvAdjust.GridData.GetCell(9, 1).CellData != null)
             {
-                // With several data rows, numbering continues from the last row's id and new rows
+                // With any filled data row, numbering continues from the last row's id and new rows
                 // go after the last row. For example, four data rows ending with id 2 put the
                 // first applied entry at row 5 with id 3.
                 cttSubID = System.Convert.ToInt32(this.jqgvAdjust.GridData.GetCell(9, this.jqgvAdjust.RowCount - 1).CellData);
@@ -707,7 +707,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
             int cttSubID;
             int startRow, endRow;
             //抵销表串通分录
-            if (jqgvAdjust.RowCount > 2)
+            if (jqgvAdjust.RowCount > 2 || this.jqgvAdjust.GridData.GetCell(9, 1).CellData != null)
             {
                 cttSubID = System.Convert.ToInt32(this.jqgvAdjust.GridData.GetCell(9, this.jqgvAdjust.RowCount - 1).CellData);
                 startRow = this.jqgvAdjust.GridData.RowCount;
@@ -982,6 +982,13 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                             }
                         }
                     }
+                    else if (ccmSrccompList.Count == 1)
+                    {
+                        foreach (var s in ccmList)
+                        {
+                            s.Ccct_Dstcomp = ccmSrccompList[0];
+                        }
+                    }
                     else
                     {
                         // A null return stops the save; btnConfirm treats null like an empty list.
@@ -1053,7 +1060,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                         //只存在该自行编制分录抵销方单位填充为自己,由管理人员进行查看并进行核对
                         foreach (var s in ccmList)
                         {
-                            // A single unit is its own counterparty here, in the final entry only.
+                            // A single unit is its own counterparty here.
                             s.Ccct_Dstcomp = ccmSrccompList[0];
                         }
                     }
@@ -1103,6 +1110,10 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 };
 
                 jqgvAdjust.Invoke(updategvDelegate);
+            }
+            else
+            {
+                RefreshData(list);
             }
 
         }
