@@ -239,6 +239,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
         /// </summary>
         private void GetCommonCldModelList()
         {
+            this.CttSubItems.Ccss_Cttmoney = 0;
             for (int i = 1; i < this.jqgvManualCtt.RowCount; i++)
             {
                 this.CttSubItems.SIInfo[i - 1].Ccct_Cttmoney = Convert.ToDecimal(this.jqgvManualCtt.GridData.GetCell(7, i).CellData);
@@ -248,7 +249,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 this.CttSubItems.SIInfo[i - 1].Ccct_Modifytime = DateTime.Now;
                 this.CttSubItems.SIInfo[i - 1].Ccct_Modifysource = CommonTableSrc.Ahead;
                 this.CttSubItems.SIInfo[i - 1].Ccct_Srctype = CommonTableSrc.Current;
-                // A row with a debit amount adds its offset to the current value of Ccss_Cttmoney;
+                // A row with a debit amount adds its offset to Ccss_Cttmoney, which starts from 0;
                 // credit rows add nothing.
                 if (!string.IsNullOrEmpty(this.jqgvManualCtt.GridData.GetCell(5, i).CellData))
                 {
