@@ -138,7 +138,7 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
                 // The Contains check comes first because Hashtable.Add throws on a duplicate key.
                 // The same display string can occur twice when two subjects have the same name and
                 // code.
-                if (!this.firstSubject.Contains(str) && item.Value.IsCategory == IsCategory.No)
+                if (!this.firstSubject.Contains(str) && item.Value.IsCategory == IsCategory.Category)
                 {
                     this.firstSubject.Add(str, null);
                 }
