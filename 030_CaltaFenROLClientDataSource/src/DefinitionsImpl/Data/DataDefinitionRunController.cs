@@ -36,7 +36,7 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data
         {
             List<object> pm = new List<object>();
             pm.Add(tableDefineCode);
-            this.ModelCaller.MethodName = "QueryTableDefinesByCode";
+            this.ModelCaller.MethodName = "QueryTableDefineByCode";
             this.ModelCaller.ParameterList = pm;
             this.ModelCaller.Call();
             return (TableDefine)this.ModelCaller.Provider["Result"];
