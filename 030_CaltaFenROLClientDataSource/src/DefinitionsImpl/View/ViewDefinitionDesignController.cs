@@ -1085,10 +1085,11 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.View
         /// <param name="updateRelatedParam">是否更新与之相关的参数。</param>
         public void UpdateTaskDefine(TaskDefine taskDefine, bool updateRelatedParam)
         {
-            // Only taskDefine is placed in the list, so this sends the same single-argument
-            // request as the overload above, and updateRelatedParam does not reach the backend.
+            // Both arguments are placed in the list, so the backend selects the two-argument
+            // overload by argument count.
             List<object> parameterList = new List<object>();
             parameterList.Add(taskDefine);
+            parameterList.Add(updateRelatedParam);
             ModelCaller.MethodName = "UpdateTaskDefine";
             ModelCaller.ParameterList = parameterList;
             ModelCaller.Call();
