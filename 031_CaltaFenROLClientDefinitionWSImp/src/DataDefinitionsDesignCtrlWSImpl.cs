@@ -666,12 +666,16 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
 
         public void DeleteTableDefines(int[] tableIds, bool delFieldDefine)
         {
-            // Null or empty input skips the call entirely. Unlike the single-item delete, no
-            // ReturnObject is checked here, so service-side errors are not raised as exceptions.
+            // Null or empty input skips the call entirely. As with the single-item delete, the
+            // ReturnObject is checked and service-side errors are raised as exceptions.
             if (tableIds == null || tableIds.Length == 0)
                 return;
 
-            this.dataService.DeleteTableDefines(tableIds, delFieldDefine);
+            ReturnObject result = this.dataService.DeleteTableDefines(tableIds, delFieldDefine);
+            if (result.HasErr)
+            {
+                throw new Exception(result.ErrMessage);
+            }
         }
 
         public List<TableDefine> CreateTableDefines(int count)
