@@ -195,7 +195,7 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
         }
 
         /// <summary>
-        /// Unlike the single update, the service result is ignored, so errors are not raised.
+        /// As with the single update, a service error becomes a plain Exception with the service message.
         /// </summary>
         public void UpdateFormulaDefines(CaltaFen.ROL.Definitions.FormulaDefine[] formulaDefines)
         {
@@ -204,7 +204,9 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
             {
                 a[i] = formulaDefines[i].ToWsFormulaDefine();
             }
-            fService.UpdateFormulaDefines(a);
+            ws.ReturnObject result = fService.UpdateFormulaDefines(a);
+            if (result.HasErr)
+                throw new Exception(result.ErrMessage);
         }
 
         /// <summary>
