@@ -291,10 +291,15 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
         /// <returns></returns>
         public IList<FormGroup> GetAllFormGroupsInTask(int taskId)
         {
-            // Only the root groups of the task are fetched here, the same call
-            // QueryRootGroupsByTask makes; child groups are not descended into.
+            // The root groups of the task are fetched first, then the child groups of every
+            // group in the list are appended, so all nested groups are included.
             Webservice.FormService.FormGroup[] formGroup = formServer.GetRootFormGroupsByTask(taskId);
-            return ViewTypeConvert.ToDBFormGroups(formGroup).ToList();
+            List<FormGroup> result = ViewTypeConvert.ToDBFormGroups(formGroup).ToList();
+            for (int i = 0; i < result.Count; i++)
+            {
+                result.AddRange(GetChildFormGroups(result[i].ID));
+            }
+            return result;
         }
 
         /// <summary>
@@ -403,8 +408,8 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
                 }
             }
 
-            // When no link sits at the given position the caller gets an exception, never null.
-            throw new NotImplementedException();
+            // When no link sits at the given position the caller gets null.
+            return null;
         }
 
         /// <summary>
