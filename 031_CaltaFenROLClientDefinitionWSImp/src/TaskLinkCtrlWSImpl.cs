@@ -73,12 +73,20 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
         }
 
         /// <summary>
-        /// Calls DeleteLinkByLinkTask, so taskId is treated as the link task id, the same as in
-        /// DeleteLinkByLinkTask below.
+        /// Queries the links of the task and deletes each one, returning the sum of the service results.
         /// </summary>
         public int DeleteLink(int taskId)
         {
-            return TaskLinkService.DeleteLinkByLinkTask(taskId);
+            CaltaFen.ROL.Client.Webservice.TaskLinkService.TaskLinkDefine[] links = TaskLinkService.QueryLinksByTask(taskId);
+            int result = 0;
+            if (links != null)
+            {
+                foreach (CaltaFen.ROL.Client.Webservice.TaskLinkService.TaskLinkDefine link in links)
+                {
+                    result += TaskLinkService.DeleteLinkByDefine(link);
+                }
+            }
+            return result;
         }
 
         public int DeleteLinkByLinkTask(int linkTaskId)
