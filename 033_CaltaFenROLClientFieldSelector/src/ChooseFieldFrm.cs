@@ -675,6 +675,7 @@ namespace CaltaFen.ROL.Client.FieldSelector
             TabPage tabpage = new TabPage("所有表单分组");
             LoadAllForms(tabpage);
             GrouptabCon.TabPages.Add(tabpage);
+            pages.Add(tabpage);
             //取出一级分组
             if (_currentTaskId >= 0)
             {
@@ -1192,10 +1193,12 @@ namespace CaltaFen.ROL.Client.FieldSelector
                         // The entry is reset first, so nothing of the replaced field's other
                         // properties carries over. Element 0 becomes the expression in column 1,
                         // and element 1 becomes the title in column 2.
+                        int oldFieldId = selectFieldList[selectFieldGridView.CurRow - 1].FieldId;
                         selectFieldList[selectFieldGridView.CurRow - 1].Clear();//初始化属性
                         selectFieldList[selectFieldGridView.CurRow - 1].FieldCode = formulaValue[0];
                         selectFieldList[selectFieldGridView.CurRow - 1].FieldCodeStr = formulaValue[1];
                         selectFieldList[selectFieldGridView.CurRow - 1].FieldOwner = CommonClass.FieldsOwnerType.fot_Formula;
+                        selectFieldId[selectFieldId.IndexOf(oldFieldId)] = selectFieldList[selectFieldGridView.CurRow - 1].FieldId;
                         gridControl.setCellData(1, selectFieldGridView.CurRow, formulaValue[0]);
                         gridControl.setCellData(2, selectFieldGridView.CurRow, formulaValue[1]);
                     } 
