@@ -425,13 +425,11 @@ namespace CaltaFen.ROL.Client.FieldSelector.CommonForm
                         {
                             int tempFieldId = Convert.ToInt32(tempCellScriptMess[1]);
                             setFieldInfo(fieldsInfo, tempFieldId, cellData, _dataLinkDefinesInCurrentForm[i].PosX, _dataLinkDefinesInCurrentForm[i].PosY);
-                            _selectedFieldsInfo.Add(fieldsInfo);
                         }
                         if (tempCellScriptMess[0].Equals("Link"))
                         {
                             int tempLinkDefineId = Convert.ToInt32(tempCellScriptMess[1]);
                             setLinkInfo(fieldsInfo, tempLinkDefineId, cellData, _dataLinkDefinesInCurrentForm[i].PosX, _dataLinkDefinesInCurrentForm[i].PosY);
-                            _selectedFieldsInfo.Add(fieldsInfo);
                         }
                     }
                 }
@@ -836,6 +834,7 @@ namespace CaltaFen.ROL.Client.FieldSelector.CommonForm
         private void axJQGridView1_OnDblClick(object sender, EventArgs e)
         {
             IfFieldCell = false;
+            IfLinkCell = false;
             JQGridCell tempJQGridCell = new JQGridCellClass();
             // The double-click event is raised only for cells carrying a Field or Link script.
             tempJQGridCell = GV_Form.GridData.GetCell(GV_Form.CurCol, GV_Form.CurRow);
@@ -863,6 +862,7 @@ namespace CaltaFen.ROL.Client.FieldSelector.CommonForm
         private void axJQGridView1_AfterSelectCell(object sender, IJQGridViewEvents_AfterSelectCellEvent e)
         {
             IfFieldCell = false;
+            IfLinkCell = false;
             JQGridCell tempJQGridCell = new JQGridCellClass();
             tempJQGridCell = GV_Form.GridData.GetCell(e.colNum, e.rowNum);
             if (tempJQGridCell.CellScript != null)
