@@ -544,13 +544,11 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
                             // i is the link's position, matching the index written into the cell
                             // script.
                             setFieldInfo(info, fieldId, cellData, _dataLinkDefinesInCurrentForm[i].PosX, _dataLinkDefinesInCurrentForm[i].PosY, i);
-                            _selectedFieldsInfo.Add(info);
                         }
                         if (scripts[0].Equals("Link"))
                         {
                             var linkId = Convert.ToInt32(scripts[1]);
                             setLinkInfo(info, linkId, cellData, _dataLinkDefinesInCurrentForm[i].PosX, _dataLinkDefinesInCurrentForm[i].PosY);
-                            _selectedFieldsInfo.Add(info);
                         }
                     }
                 }
@@ -571,7 +569,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 			// The result is null when no tab is selected (SelectedIndex -1).
 			if (tabControl_form.SelectedIndex >= 0)
 			{
-				selectedForm = _formDefines[this.tabControl_form.SelectedIndex];
+				selectedForm = (FormDefine)tabControl_form.SelectedTab.Tag;
 			}
 
 			return selectedForm;
@@ -854,7 +852,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 					}
 				}
 
-				if ( _fieldDefinesInCurrentForm.Count > 0 )
+				if ( _dataLinkDefinesInCurrentForm.Count > 0 )
 				{
 					// Moves the current cell to the first link's position.
 					GV_Form.SetCurrent( _dataLinkDefinesInCurrentForm[ 0 ].PosX, _dataLinkDefinesInCurrentForm[ 0 ].PosY );
@@ -1055,8 +1053,8 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 			}
 			if ( tabControl_form.SelectedIndex >= 0 )
 			{
-				// The tab position is used as the index into _formDefines.
-				var currentFormDefine = _formDefines[ tabControl_form.SelectedIndex ];
+				// The selected tab's Tag holds its FormDefine.
+				var currentFormDefine = (FormDefine)tabControl_form.SelectedTab.Tag;
 				if ( clearCache )
 				{
 					ResetCurrentFormCache( currentFormDefine );
@@ -1092,8 +1090,8 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
                 {
                     var curFormDefine = _formDefines[i];
                     // After load has filtered _formDefines this check skips nothing, so tab i
-                    // stays paired with _formDefines[i]. SetFormShowContent, GetSelectedTabInfo
-                    // and the info builders index _formDefines by tab position on that basis.
+                    // stays paired with _formDefines[i]. SetFormShowContent indexes _formDefines
+                    // by tab position on that basis.
                     if (curFormDefine.FormType == FormType.ft_BaseReport || curFormDefine.FormType == FormType.ft_Report)
                     {
                         switch (_formShowContent)
@@ -1201,6 +1199,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
         public void axJQGridView1_OnDblClick(object sender, EventArgs e)
         {
             IfFieldCell = false;
+            IfLinkCell = false;
             var cell = new JQGridViewControl.JQGridCell();
             cell = GV_Form.GridData.GetCell(GV_Form.CurCol, GV_Form.CurRow);
             if (cell.CellScript != null)
@@ -1283,6 +1282,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
         public void axJQGridView1_AfterSelectCell(object sender, AxJQGridViewControl.IJQGridViewEvents_AfterSelectCellEvent e )
         {
             IfFieldCell = false;
+            IfLinkCell = false;
             var cell = new JQGridViewControl.JQGridCell();
             // Uses the event's column and row. CurFieldInfo is one shared object overwritten in
             // place, so a handler that keeps it sees the next selection's values.
@@ -1307,7 +1307,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
                     }
                 }
             }
-            this.AfterSelectCell( this, new EventArgs() );
+            OnAfterSelectCell( new EventArgs() );
         }
 
         /// <summary>
@@ -1356,6 +1356,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 			// written in the cell script.
 			if ( _fieldDefinesInCurrentForm[ i ] != null )
 			{
+				var ownerForm = GetSelectedTabInfo();
 				fieldsInfo.FieldCode = _fieldDefinesInCurrentForm[ i ].Code;
 				fieldsInfo.FieldId = _fieldDefinesInCurrentForm[i].ID;
 				fieldsInfo.FieldName = _fieldDefinesInCurrentForm[ i ].Title;
@@ -1381,7 +1382,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 						}
 						else
 						{
-							fieldsInfo.FieldCodeStr = _formDefines[tabControl_form.SelectedIndex].Code + "[" + _dataLinkDefinesInCurrentForm[linkid].RowNum + "," + _dataLinkDefinesInCurrentForm[linkid].ColNum + "]";
+							fieldsInfo.FieldCodeStr = ownerForm.Code + "[" + _dataLinkDefinesInCurrentForm[linkid].RowNum + "," + _dataLinkDefinesInCurrentForm[linkid].ColNum + "]";
 						}
 						break;
 					case FieldShowMode.fsm_Code:
@@ -1398,11 +1399,11 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 						break;
 				}
 				fieldsInfo.FieldOwner = FieldsOwnerType.fot_Form;
-				// Owner values come from the selected tab's form, found by tab position.
-				fieldsInfo.OwnerCode = _formDefines[ tabControl_form.SelectedIndex ].Code;
-				fieldsInfo.OwnerId = _formDefines[ tabControl_form.SelectedIndex ].ID;
-				fieldsInfo.OwnerName = _formDefines[ tabControl_form.SelectedIndex ].Title;
-				fieldsInfo.TaskID = _formDefines[ tabControl_form.SelectedIndex ].TaskId;
+				// Owner values come from the selected tab's form, held in its Tag.
+				fieldsInfo.OwnerCode = ownerForm.Code;
+				fieldsInfo.OwnerId = ownerForm.ID;
+				fieldsInfo.OwnerName = ownerForm.Title;
+				fieldsInfo.TaskID = ownerForm.TaskId;
 			}
 		}
 
@@ -1419,13 +1420,14 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 			// i is a position in the current link list, not a link ID.
 			if ( _dataLinkDefinesInCurrentForm[ i ] != null )
 			{
+				var ownerForm = GetSelectedTabInfo();
 				fieldsInfo.FieldCode = _dataLinkDefinesInCurrentForm[ i ].LinkExpression;
 				fieldsInfo.FieldId = _dataLinkDefinesInCurrentForm[i].ID;
 				fieldsInfo.FieldName = _dataLinkDefinesInCurrentForm[ i ].Title;
 				fieldsInfo.FieldPosX = PosX;
 				fieldsInfo.FieldPosY = PosY;
 				fieldsInfo.link = _dataLinkDefinesInCurrentForm[ i ];
-				fieldsInfo.FieldCodeStr = _formDefines[ tabControl_form.SelectedIndex ].Code;
+				fieldsInfo.FieldCodeStr = ownerForm.Code;
 
 				// With form "B01" this gives "B01[<expression>]" when RowNum and ColNum are both
 				// 0, otherwise "B01[3,2]" for RowNum 3, ColNum 2.
@@ -1438,10 +1440,10 @@ namespace CaltaFen.ROL.Client.FormulaMaker.Comm
 					fieldsInfo.FieldCodeStr += "[" + _dataLinkDefinesInCurrentForm[ i ].RowNum + "," + _dataLinkDefinesInCurrentForm[ i ].ColNum + "]";
 				}
 				fieldsInfo.FieldOwner = FieldsOwnerType.fot_Form;
-				fieldsInfo.OwnerCode = _formDefines[ tabControl_form.SelectedIndex ].Code;
-				fieldsInfo.OwnerId = _formDefines[ tabControl_form.SelectedIndex ].ID;
-				fieldsInfo.OwnerName = _formDefines[ tabControl_form.SelectedIndex ].Title;
-				fieldsInfo.TaskID = _formDefines[ tabControl_form.SelectedIndex ].TaskId;
+				fieldsInfo.OwnerCode = ownerForm.Code;
+				fieldsInfo.OwnerId = ownerForm.ID;
+				fieldsInfo.OwnerName = ownerForm.Title;
+				fieldsInfo.TaskID = ownerForm.TaskId;
 			}
 		}
 
