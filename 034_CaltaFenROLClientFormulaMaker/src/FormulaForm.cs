@@ -1624,7 +1624,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             List<ReturnFieldsInfo> Info = formsFrm.GetCellsSelectedInfo();
             if ((formsFrm.keyEnsure & (Keys.Alt | Keys.Control)) == (Keys.Alt | Keys.Control))
             {
-                string FieldName = _formsFrm.CurFieldInfo.FieldName;
+                string FieldName = formsFrm.CurFieldInfo.FieldName;
                 TB_explain.Text = TB_explain.Text.Remove(TB_explain.SelectionStart, TB_explain.SelectionLength);
                 if (TB_explain.SelectionLength == 0 && FieldName.Trim() != null)
                 {
@@ -1650,11 +1650,11 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             if (CB_Period.Checked)
             {
                 PeriodStr = "";
-                if (Convert.ToInt32(TB_Year.Text.Trim()) > 0)
+                if (IsPositiveNumber(TB_Year.Text))
                 {
                     PeriodStr = PeriodStr = "," + this.Year_bt.Text + TB_Year.Text.Trim() + "N";
                 }
-                if (Convert.ToInt32(TB_SQ.Text.Trim()) > 0)
+                if (IsPositiveNumber(TB_SQ.Text))
                 {
                     PeriodStr = PeriodStr + "," + this.Bt_SQ.Text + TB_SQ.Text.Trim() + getChar();
                 }
@@ -1815,7 +1815,10 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                     }
                 }
                 int k = str.IndexOf(']');
-                str = str.Insert(k, PeriodStr);
+                if (k >= 0)
+                {
+                    str = str.Insert(k, PeriodStr);
+                }
 
                 if (_defaultTaskId > 0)
                 {
@@ -1947,11 +1950,11 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             if (CB_Period.Checked)
             {
                 PeriodStr = "";
-                if (Convert.ToInt32(TB_Year.Text.Trim()) > 0)
+                if (IsPositiveNumber(TB_Year.Text))
                 {
                     PeriodStr = PeriodStr = "," + this.Year_bt.Text + TB_Year.Text.Trim() + "N";
                 }
-                if (Convert.ToInt32(TB_SQ.Text.Trim()) > 0)
+                if (IsPositiveNumber(TB_SQ.Text))
                 {
                     PeriodStr = PeriodStr + "," + this.Bt_SQ.Text + TB_SQ.Text.Trim();
                     if (getChar() != "")
@@ -2034,7 +2037,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                 int nextfalg = curInx;
                 int strlen = strFormulaText.Length;
                 int index = strFormulaText.IndexOf('=');
-                string pdstr = strFormulaText.Substring(0, index);
+                string pdstr = index >= 0 ? strFormulaText.Substring(0, index) : strFormulaText;
                 // Scan right from the caret. A '[' found first means the caret is not inside
                 // brackets, so nextfalg goes back to curInx and the range test below fails. A ']'
                 // found first makes the inner loop walk left to its '['. For "A[3,5]=B[2,4]" with
@@ -2185,6 +2188,12 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             {
                 dataTimePanel.Visible = false;
             }
+        }
+
+        private static bool IsPositiveNumber(string text)
+        {
+            int value;
+            return int.TryParse(text.Trim(), out value) && value > 0;
         }
 
         private string getChar()
@@ -2505,7 +2514,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                                 }
                                 else
                                 {
-                                    result += CheckFormula(default(BusinessInterface.CheckExprType), exprAreaId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);
+                                    result += CheckFormula(exprType, exprAreaId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);
                                 }
 
                                 if (!string.IsNullOrEmpty(result))
@@ -2711,8 +2720,8 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                     {
                         curInx = TB_Formula.SelectionStart;
                         string s = TB_Formula.Text;
-                        string s1 = s.Substring(0, s.Length - selectText.Length);
-                        TB_Formula.Text = s1 + str;
+                        string s1 = s.Remove(curInx, selectText.Length);
+                        TB_Formula.Text = s1.Insert(curInx, str);
                         curInx = curInx + str.Length - ((Formula)TV_FormulaTree.TreeView.SelectedNode.Tag).Position;
                         TB_Formula.Text = TB_Formula.Text.Insert(curInx, selectText);
                         curInx = curInx + selectText.Length + ((Formula)TV_FormulaTree.TreeView.SelectedNode.Tag).MoveNum;
@@ -2733,8 +2742,8 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                     {
                         curInx = TB_explain.SelectionStart;
                         string s = TB_explain.Text;
-                        string s1 = s.Substring(0, s.Length - selectText.Length);
-                        TB_explain.Text = s1 + str;
+                        string s1 = s.Remove(curInx, selectText.Length);
+                        TB_explain.Text = s1.Insert(curInx, str);
                         curInx = curInx + str.Length - ((Formula)TV_FormulaTree.TreeView.SelectedNode.Tag).Position;
                         TB_explain.Text = TB_explain.Text.Insert(curInx, selectText);
                         curInx = curInx + selectText.Length + ((Formula)TV_FormulaTree.TreeView.SelectedNode.Tag).MoveNum;
@@ -2764,17 +2773,17 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             formulaDefine.Description = TB_explain.Text.Trim();
 
             string messageVerify = string.Empty;
-            if (formulaDefine.UseCheck)
+            if (formulaDefine.UseCheck && CheckFormula != null)
             {
                 messageVerify = CheckFormula(BusinessInterface.CheckExprType.CET_Verify, _currentTaskId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);// 审核检查
             }
             string messageCalc = string.Empty;
-            if (formulaDefine.UseCalculate)
+            if (formulaDefine.UseCalculate && CheckFormula != null)
             {
                 messageCalc = CheckFormula(BusinessInterface.CheckExprType.CET_Calc, _currentTaskId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);// 运算检查
             }
             string messageAdjust = string.Empty;
-            if (formulaDefine.UseBalance)
+            if (formulaDefine.UseBalance && CheckFormula != null)
             {
                 messageAdjust = CheckFormula(BusinessInterface.CheckExprType.CET_Balance, _currentTaskId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);// 平衡调整检查
             }
@@ -2843,6 +2852,10 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                     Formulas.Add(newFormula.ID, newFormula);
                     FormulaIDList = Formulas.Keys.ToList();
                 }
+                else
+                {
+                    return;
+                }
             }
             Formulas[FormulaIDList[FormulaIndex]].Expression = TB_Formula.Text.Trim();
             Formulas[FormulaIDList[FormulaIndex]].Description = TB_explain.Text.Trim();
@@ -2853,17 +2866,17 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             formulaDefine.Description = TB_explain.Text.Trim();
 
             string messageVerify = string.Empty;
-            if (formulaDefine.UseCheck)
+            if (formulaDefine.UseCheck && CheckFormula != null)
             {
                 messageVerify = CheckFormula(BusinessInterface.CheckExprType.CET_Verify, _currentTaskId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);// 审核检查
             }
             string messageCalc = string.Empty;
-            if (formulaDefine.UseCalculate)
+            if (formulaDefine.UseCalculate && CheckFormula != null)
             {
                 messageCalc = CheckFormula(BusinessInterface.CheckExprType.CET_Calc, _currentTaskId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);// 运算检查
             }
             string messageAdjust = string.Empty;
-            if (formulaDefine.UseBalance)
+            if (formulaDefine.UseBalance && CheckFormula != null)
             {
                 messageAdjust = CheckFormula(BusinessInterface.CheckExprType.CET_Balance, _currentTaskId, formulaDefine.FormID, formulaDefine.Expression, formulaDefine.DataItems);// 平衡调整检查
             }
@@ -2904,7 +2917,7 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             }
             // Down stays usable while a creator exists, since stepping past the end makes a new
             // formula.
-            if (CreateFormulaDefine == null)
+            if (CreateFormulaDefine == null && FormulaIndex == Formulas.Count - 1)
             {
                 BT_Down.Enabled = false;
             }
@@ -3024,6 +3037,9 @@ namespace CaltaFen.ROL.Client.FormulaMaker
             {
                 Formulas[FormulaIDList[FormulaIndex]].AutoExecute = false;
             }
+            int formulaId = FormulaIDList[FormulaIndex];
+            if (ReturnListID.IndexOf(formulaId) < 0)
+                ReturnListID.Add(FormulaIDList[FormulaIndex]);
         }
 
         private void radioButton_checkLogic_Click(object sender, EventArgs e)
@@ -3068,8 +3084,8 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                     {
                         curInx = TB_Formula.SelectionStart;
                         string s = TB_Formula.Text;
-                        string s1 = s.Substring(0, s.Length - selectText.Length);
-                        TB_Formula.Text = s1 + str;
+                        string s1 = s.Remove(curInx, selectText.Length);
+                        TB_Formula.Text = s1.Insert(curInx, str);
                         // Same caret rule as the plain insert: the caret lands inside the
                         // parentheses before the selected text is put there.
                         curInx = curInx + str.Length - ((Formula)TV_FormulaTree.TreeView.SelectedNode.Tag).Position;
@@ -3098,8 +3114,8 @@ namespace CaltaFen.ROL.Client.FormulaMaker
                     {
                         curInx = TB_explain.SelectionStart;
                         string s = TB_explain.Text;
-                        string s1 = s.Substring(0, s.Length - selectText.Length);
-                        TB_explain.Text = s1 + str;
+                        string s1 = s.Remove(curInx, selectText.Length);
+                        TB_explain.Text = s1.Insert(curInx, str);
                         curInx = curInx + str.Length - ((Formula)TV_FormulaTree.TreeView.SelectedNode.Tag).Position;
                         TB_explain.Text = TB_explain.Text.Insert(curInx, selectText);
                         curInx = curInx + selectText.Length + ((Formula)TV_FormulaTree.TreeView.SelectedNode.Tag).MoveNum;
