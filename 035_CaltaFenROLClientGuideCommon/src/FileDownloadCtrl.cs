@@ -222,14 +222,16 @@ namespace CaltaFen.ROL.Client.GuideCommon
                         int j;
                         for (j = ReTryCount; j > 0; j--)
                         {
+                            Data = new byte[0];
+                            AlertMsg = string.Empty;
                             //
                             //加载数据
                             //
                             this.Action("ModelNFileDownloadCtrl.Download");
-                            // Unlike the first attempt, a retry accepts a piece of the right
-                            // length without checking AlertMsg.
-                            if ((Data.Length == FileDownloadConst.PerTransferSize && CurStep < TotalStep) ||
-                                (Data.Length == (int)FileSize - (CurStep - 1) * FileDownloadConst.PerTransferSize && CurStep == TotalStep))//保证返回数据长度正确
+                            // Like the first attempt, a retry accepts a piece only if its length
+                            // is right and AlertMsg is empty.
+                            if (string.IsNullOrEmpty(AlertMsg) && ((Data.Length == FileDownloadConst.PerTransferSize && CurStep < TotalStep) ||
+                                (Data.Length == (int)FileSize - (CurStep - 1) * FileDownloadConst.PerTransferSize && CurStep == TotalStep)))//保证返回数据长度正确
                             {
                                 FileData.AddRange(Data);
                                 // Resetting j to ReTryCount marks success, because a loop that
