@@ -134,7 +134,7 @@ namespace CaltaFen.ROL.Client.GuideCommon
                         this.CurStep = i + 1;
                         // Remaining bytes from this block's start offset; the last block is sized
                         // to what is left so Read fills it exactly.
-                        int FileBlockSize = (int)this.FileSize - ((this.CurStep - 1) * FileUploadConst.PerTransferSize);
+                        int FileBlockSize = (int)Math.Min(this.FileSize - ((long)(this.CurStep - 1) * FileUploadConst.PerTransferSize), FileUploadConst.PerTransferSize);
                         this.Data = (FileBlockSize < FileUploadConst.PerTransferSize) ? new byte[FileBlockSize] : new byte[FileUploadConst.PerTransferSize];
 
                         //读取文件并传送
@@ -165,13 +165,19 @@ namespace CaltaFen.ROL.Client.GuideCommon
                             for (int k = 1; k <= retryCount; k++)
                             {
                                 this.Action("ModelNFileUploadCtrl.Upload");
-                                if (AlertMsg == "上传成功")
+                                if (AlertMsg == "上传成功" || AlertMsg == "上传完成")
                                 {
                                     if (this.Invoke_RefreshProcess == null)
                                         this.Invoke_RefreshProcess = new RefreshProcessHandler(this.RefreshProcessFun);
                                     this.Invoke_RefreshProcess(this.CurStep, this.Data.Count() * this.CurStep);
                                     break;
                                 }
+                            }
+                            if (AlertMsg == "上传完成")
+                            {
+                                ShowMessageBoxTimeout("上传完成！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information, 1000);
+                                this.DialogResult = DialogResult.OK;
+                                break;
                             }
                         }
 
