@@ -94,6 +94,11 @@ namespace CaltaFen.ROL.Client.GuideCommon
                         this.ResultListHash.Add(this.FormulaSchemeId.ToString(), this.FormulaList[this.FormulaSchemeId]);
                         this.lstResult.Items.Add(new ListBoxItem(this.FormulaSchemeId.ToString(), this.FormulaList[this.FormulaSchemeId]));
                     }
+                    else
+                    {
+                        this.IsSelected = false;
+                        this.FormulaSchemeId = -1;
+                    }
                 }
                 else
                 {
