@@ -265,9 +265,10 @@ namespace CaltaFen.ROL.Client.GuideCommon
             int areaIndex = DataAreaItemsMember.Items.IndexOf(cmbDataArea.SelectedItem.ToString());
             DataAreaCodeMember = DataAreaItemsMember.Code[areaIndex];
             DataAreaTitleMember = cmbDataArea.SelectedItem.ToString();
-            // Assumes a template is selected; with an empty template list SelectedItem is null and
-            // this cast dereference fails.
-            CurrentPrintTempletId = ((PrintTempletGroup)cmbPrintTemplet.SelectedItem).ID;
+            // With an empty template list SelectedItem is null and the current template Id is
+            // kept.
+            if (cmbPrintTemplet.SelectedItem != null)
+                CurrentPrintTempletId = ((PrintTempletGroup)cmbPrintTemplet.SelectedItem).ID;
             Action("ModelNPrintTaskSelect.Submit");
             // Uses TaskSelectInfo, which Submit is expected to fill; PeriodKeyDataMember was set
             // just above.
@@ -358,7 +359,7 @@ namespace CaltaFen.ROL.Client.GuideCommon
             taskGroupItemsBinding.Member = "TaskGroupItems";
             taskGroupItemsBinding.Name = "TaskGroupItems";
             taskGroupBinding.Control = this;
-            taskGroupBinding.Member = "TaskGroupMember";
+            taskGroupBinding.Member = "TaskGroup";
             taskGroupBinding.Name = "TaskGroup";
             providerPrintTaskSelect.Bindings.Add(taskItemsBinding);
             providerPrintTaskSelect.Bindings.Add(periodItemsBinding);

@@ -70,7 +70,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
 
         private void TaskGroupChanged()
         {
-            if (Provider["TaskGroupMember"] != null)
+            if (Provider["TaskGroup"] != null)
             {
                 IList<TaskDefine> listAll = EntityUtil.GetAllTasksGroup(Context);
                 if (listAll.Count == 0)
