@@ -1,7 +1,9 @@
 using System;
+using System.Threading.Tasks;
 using CaltaFen.Nep;
 using CaltaFen.Nep.Async;
 using CaltaFen.Nep.Special;
+using CaltaFen.Nep.Util;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -105,6 +107,24 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(AsyncState.Error, failedState);
             Assert.NotNull(failure);
             Assert.Contains("boom", failure.ToString());
+        }
+
+        [Fact]
+        public void BuildLinkedTree_MovesALastRootRecordUnderItsLaterParent()
+        {
+            // key|parent key: C comes before its parent P, and is the last record left at the root
+            string[] records = { "R|", "C|P", "P|R" };
+            Task<LinkedTreeNode<string>> build = Task.Run(() => TreeHelper.BuildLinkedTree<string, string>(records,
+                r => r.Split('|')[0], r => r.Split('|')[1]));
+
+            Assert.True(build.Wait(TimeSpan.FromSeconds(10)), "the tree was not built");
+            LinkedTreeNode<string> root = build.Result;
+            Assert.Equal(1, root.ChildCount);
+            LinkedTreeNode<string> r1 = root.TheFirstChild;
+            Assert.Equal("R|", r1.Data);
+            Assert.Equal(1, r1.ChildCount);
+            Assert.Equal("P|R", r1.TheFirstChild.Data);
+            Assert.Equal("C|P", r1.TheFirstChild.TheFirstChild.Data);
         }
     }
 }
