@@ -65,5 +65,16 @@ namespace CaltaFen.ROL.Tests
             for (int row = 0; row < 5; row++)
                 Assert.Equal(26, ax.GridData.get_RowHeights(row));
         }
+
+        [Fact]
+        public void InsertColumnIsTakenInAGridWiderThanItIsHigh()
+        {
+            AxJQGridView ax = Grid(6, 3);
+            ax.SetCurrent(4, 1);
+
+            Assert.True(new GridViewConFun { AXJQGridView = ax }.insertCol());
+
+            Assert.Equal(7, ax.ColCount);
+        }
     }
 }
