@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using AxJQGridViewControl;
 using CaltaFen.GridViewComm;
 using CaltaFen.ROL.CS.CWExtraction;
 using CaltaFen.ROL.Definitions;
@@ -150,6 +151,36 @@ namespace CaltaFen.ROL.Tests
             });
             Assert.Equal(20, typed);
             Assert.Equal(7, cancelled);
+        }
+
+        [Fact]
+        public void ReplaceAllAfterFindNextReplacesEachMatchOnce()
+        {
+            // 012: GridViewConFun.ShowSearchNReplaceDlg in replace mode, "a" -> "ab" (the key in its
+            // replacement): Find Next, then Replace All -> each of the two cells replaced once.
+            string first = null, second = null;
+            RunUi(() =>
+            {
+                AxJQGridView ax = new AxJQGridView();
+                ax.CreateControl();
+                ax.GridData.Reset(4, 3);
+                ax.GridData.set_CellData(1, 1, "a");
+                ax.GridData.set_CellData(2, 1, "a");
+                DriveDialog<SearchNReplaceDlg, bool>(() => GridViewConFun.ShowSearchNReplaceDlg(ax), dlg =>
+                {
+                    All(dlg).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>())
+                        .Single(b => b.Name == "toolStripButtonQuickReplace").PerformClick();
+                    All(dlg).OfType<ComboBox>().Single(c => c.Name == "comboBoxString").Text = "a";
+                    All(dlg).OfType<ComboBox>().Single(c => c.Name == "comboBoxToReplaceStr").Text = "ab";
+                    All(dlg).OfType<Button>().Single(b => b.Name == "btnNext").PerformClick();
+                    All(dlg).OfType<Button>().Single(b => b.Name == "btnReplaceAll").PerformClick();
+                    dlg.Close();
+                });
+                first = ax.GridData.get_CellData(1, 1);
+                second = ax.GridData.get_CellData(2, 1);
+            });
+            Assert.Equal("ab", first);
+            Assert.Equal("ab", second);
         }
     }
 }
