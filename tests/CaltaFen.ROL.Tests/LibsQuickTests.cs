@@ -1,12 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using CaltaFen.ROL.Authority.Actors;
+using CaltaFen.ROL.Authority.ImportExport;
+using CaltaFen.ROL.UI.Model.Types;
 using CaltaFen.ROL.UserService;
+using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Authority (part 019): a user's data check.
+    /// Authority (part 019): a user's data check; the user import sheet.
     /// </summary>
     public class LibsQuickTests
     {
@@ -22,6 +28,29 @@ namespace CaltaFen.ROL.Tests
 
             user.MobilePhone = "13812345678";
             user.check();
+        }
+
+        [Fact]
+        public void UserImportSheetTakesTheUnitCodesOfACellTypedWithSpacesAndATrailingSeparator()
+        {
+            var workbook = new HSSFWorkbook();
+            var sheet = workbook.CreateSheet("users");
+            var head = sheet.CreateRow(0);
+            head.CreateCell(0).SetCellValue("登录名");
+            head.CreateCell(1).SetCellValue("姓名");
+            head.CreateCell(2).SetCellValue("所属单位");
+            var row = sheet.CreateRow(1);
+            row.CreateCell(0).SetCellValue("zhang");
+            row.CreateCell(1).SetCellValue("张三");
+            row.CreateCell(2).SetCellValue("A01; B02;");
+            var bytes = new MemoryStream();
+            workbook.Write(bytes);
+
+            var util = new ImportUserUtil(1, new UploadFileStream.Section("users.xls", new MemoryStream(bytes.ToArray())));
+
+            object data = typeof(ImportUserUtil).GetField("_data", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(util);
+            var links = (Dictionary<string, List<string>>)data.GetType().GetProperty("UserEntityLink").GetValue(data);
+            Assert.Equal(new[] { "A01", "B02" }, links["zhang"]);
         }
     }
 }
