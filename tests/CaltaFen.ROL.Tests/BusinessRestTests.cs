@@ -29,5 +29,21 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("项目", grid.getCellData(1, 2));
             Assert.Equal("收入", grid.getCellData(1, 3));
         }
+
+        [Fact]
+        public void ExportDropsEveryPageNumberLabelAndKeepsTheOthers()
+        {
+            GridData grid = new GridData(3, 3);
+            grid.setCellData(1, 1, "项目");
+            grid.Labels.add(new LabelItem { Expression = "第{#PageNumber}页", Position = 2 });
+            grid.Labels.add(new LabelItem { Expression = "共{#PageNumber}页", Position = 9 });
+            grid.Labels.add(new LabelItem { Expression = "单位：元", Position = 0 });
+
+            new DataExportManager(new ExportParameter()).InsertPrintLabel(new List<GridData> { grid });
+
+            Assert.Equal(4, grid.RowCount);
+            Assert.Equal("单位：元", grid.getCellData(1, 1));
+            Assert.Equal("项目", grid.getCellData(1, 2));
+        }
     }
 }
