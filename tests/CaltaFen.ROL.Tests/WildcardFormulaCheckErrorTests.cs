@@ -19,6 +19,12 @@ namespace CaltaFen.ROL.Tests
         }
 
         [Fact]
+        public void CheckErrorShowsAShortWildcardFormulaWithTwoDigitRowAndColumn()
+        {
+            Assert.Equal("[12,34]", CheckErrorProcessBase.GetFmlReplaceByWild("[*]", "12,34"));
+        }
+
+        [Fact]
         public void FormulaWithoutWildcardPositionIsShownAsWritten()
         {
             Assert.Equal("[A,*]>0", CheckErrorProcessBase.GetFmlReplaceByWild("[A,*]>0", "0,0"));
