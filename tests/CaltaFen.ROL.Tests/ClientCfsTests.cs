@@ -3,10 +3,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading.Tasks;
 using System.Web.Services.Protocols;
+using System.Windows.Forms;
+using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.CFS.Service.Interfaces;
+using CaltaFen.ROL.Client.CFS;
 using CaltaFen.ROL.Client.CFS.Task.Web_References;
 using CaltaFen.ROL.Communicate;
 using Xunit;
@@ -128,6 +133,32 @@ namespace CaltaFen.ROL.Tests
             finally
             {
                 listener.Stop();
+            }
+        }
+
+        // The calc window's version list for a task whose period has no company versions: the
+        // list stays empty and the window loads with the default tree.
+        [Fact]
+        public void TheCalcFormLoadsWhenTheTaskHasNoCompanyVersions()
+        {
+            FieldInfo provider = typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic);
+            object providerBefore = provider.GetValue(null);
+            provider.SetValue(null, Stand.Of<IManualCalcOpProvider>((name, args) => name == "GetCompanyVersions" ? new CldProject[0] : null));
+            try
+            {
+                CalcMainForm form = (CalcMainForm)FormatterServices.GetUninitializedObject(typeof(CalcMainForm));
+                GC.SuppressFinalize(form);
+                ComboBox versions = new ComboBox();
+                typeof(CalcMainForm).GetField("_cmbCompVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, versions);
+
+                typeof(CalcMainForm).GetMethod("InitControl", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+                Assert.Equal(0, versions.Items.Count);
+                Assert.Equal(-1, versions.SelectedIndex);
+            }
+            finally
+            {
+                provider.SetValue(null, providerBefore);
             }
         }
     }
