@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -9,10 +10,12 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
+using CaltaFen.ROL.CFS.Service.Common;
 using CaltaFen.ROL.CFS.Service.Entities;
 using CaltaFen.ROL.CFS.Service.Interfaces;
 using CaltaFen.ROL.Client.CFS;
 using CaltaFen.ROL.Client.CFS.Task.Web_References;
+using CaltaFen.ROL.Client.CFS.View.CldCalc;
 using CaltaFen.ROL.Communicate;
 using Xunit;
 
@@ -160,6 +163,28 @@ namespace CaltaFen.ROL.Tests
             {
                 provider.SetValue(null, providerBefore);
             }
+        }
+
+        // The entry dialog's subject trees: a subject group cannot be picked as a line's subject,
+        // an ordinary subject under it can.
+        [Fact]
+        public void TheEntryDialogRefusesSubjectGroupsAndTakesOrdinarySubjects()
+        {
+            frmSingleSI dialog = (frmSingleSI)FormatterServices.GetUninitializedObject(typeof(frmSingleSI));
+            GC.SuppressFinalize(dialog);
+            Hashtable refused = new Hashtable();
+            typeof(frmSingleSI).GetField("firstSubject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, refused);
+            Dictionary<string, Subject> subjects = new Dictionary<string, Subject>
+            {
+                { "1", new Subject { SubjectCode = "1", SubjectName = "资产类", ParentCode = "", IsCategory = IsCategory.Category } },
+                { "1122", new Subject { SubjectCode = "1122", SubjectName = "应收账款", ParentCode = "1", IsCategory = IsCategory.None } }
+            };
+
+            typeof(frmSingleSI).GetMethod("AddSubjectTree", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(dialog, new object[] { Stand.Of<JQGridViewControl.TreeEditor>((name, args) => null), 0, "", subjects });
+
+            Assert.True(refused.Contains("资产类|1"));
+            Assert.False(refused.Contains("应收账款|1122"));
         }
     }
 }
