@@ -91,6 +91,38 @@ namespace CaltaFen.ROL.Tests
                 AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
             }
         }
+
+        /// <summary>
+        /// 030: a table definition asked by its code (the "DW" table that many callers read) comes
+        /// from the runtime controller's QueryTableDefineByCode.
+        /// </summary>
+        [Fact]
+        public void TableDefinitionByCodeComesFromTheRuntimeController()
+        {
+            var table = new TableDefine();
+            IDataDefinitionsRuntimeController runtime = Stand.Of<IDataDefinitionsRuntimeController>((n, a) =>
+                n == "QueryTableDefineByCode" && (string)a[0] == "DW" ? table : null);
+            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
+                Stand.Of<IDataDefinitionsManager>((n, a) => n == "GetRuntimeController" ? runtime : null));
+            try
+            {
+                TableDefine found = null;
+                ExtractionAndGoToLineDialogTests.RunUi(() =>
+                {
+                    using (var engine = new UIEngine(null, false))
+                    {
+                        engine.DefineServer.Register("ParamProvider", engine.DefineServer.GetDefine(typeof(ParamProviderDefine).FullName));
+                        found = new DataDefinitionManger().GetRuntimeController().QueryTableDefineByCode("DW");
+                    }
+                });
+
+                Assert.Same(table, found);
+            }
+            finally
+            {
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+            }
+        }
     
 
         /// <summary>
