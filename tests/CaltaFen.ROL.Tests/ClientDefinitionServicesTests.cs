@@ -137,6 +137,38 @@ namespace CaltaFen.ROL.Tests
         }
 
         [Fact]
+        public async Task DeletingATasksLinksDeletesTheLinksOfThatTask()
+        {
+            string url = "http://localhost:" + FreePort() + "/rol/webservice/TaskLinkService.asmx";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
+            listener.Start();
+            try
+            {
+                Task<string[]> served = Task.Run(async () => new[] {
+                    await ServeOnce(listener,
+                        "<QueryLinksByTaskResponse xmlns=\"http://tempuri.org/\"><QueryLinksByTaskResult>" +
+                        "<TaskLinkDefine><Id>31</Id><Code>1</Code><TaskId>4</TaskId><LinkTaskId>9</LinkTaskId></TaskLinkDefine>" +
+                        "</QueryLinksByTaskResult></QueryLinksByTaskResponse>"),
+                    await ServeOnce(listener,
+                        "<DeleteLinkByDefineResponse xmlns=\"http://tempuri.org/\"><DeleteLinkByDefineResult>1</DeleteLinkByDefineResult></DeleteLinkByDefineResponse>") });
+
+                int deleted = new TaskLinkCtrlWSImpl(url).DeleteLink(4);
+
+                Assert.Equal(1, deleted);
+                string[] requests = await served;
+                Assert.Contains("http://tempuri.org/QueryLinksByTask", requests[0]);
+                Assert.Contains("<currentTaskId>4</currentTaskId>", requests[0]);
+                Assert.Contains("http://tempuri.org/DeleteLinkByDefine", requests[1]);
+                Assert.Contains("<Id>31</Id>", requests[1]);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public async Task AFormsReportDataIsReadFromTheServersFormService()
         {
             string url = "http://localhost:" + FreePort() + "/rol/webservice/FormService.asmx";
