@@ -56,6 +56,11 @@ namespace CaltaFen.ROL.Client.Query.GridBlock
             {
                 Dimpanel.Controls.RemoveAt(i);
             }
+            ConditionLeft = 5;
+            ConditionTop = 8;
+            _comboBox = null;
+            isFirstAdd = true;
+            this.Height = PanelHeight;
             this.Refresh();
         }
 
