@@ -20,6 +20,7 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
             // The flags are OR'ed in so options already set in the control's state are kept.
             this.axJQGridView.ActOptions |= (int)ActOptions.OP_USEKEY_FOR_MOVECELL;
             this.axJQGridView.ActOptions |= (int)ActOptions.OP_ROW_SIZEABLE_AUTOSIZE;
+            base.OnLoad(e);
         }
 
         private List<string> listInfo;
