@@ -218,9 +218,8 @@ namespace CaltaFen.ROL.Client.Query
 
                 foreach (QueryDragDefine drag in block.QueryDrags)
                 {
-                    // Periods are looked for on row drags only, while units are looked for on both
-                    // rows and columns.
-                    if (drag.DragType == QueryDragType.RowDrag)
+                    // Periods are looked for on both rows and columns, as units are.
+                    if (drag.DragType == QueryDragType.RowDrag || drag.DragType == QueryDragType.ColDrag)
                     {
                         if (drag.ViewId == ReportEntityViewId)
                         {
