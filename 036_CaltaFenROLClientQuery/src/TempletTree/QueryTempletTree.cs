@@ -576,12 +576,12 @@ namespace CaltaFen.ROL.Client.Query.TempletTree
             }
             CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem dataItem =
                 Converter.ControlConvertToTreeNodeDataItem((CaltaFen.Library.UIClient.TreeControlEx.TreeNodeDataItem)e.Node.Tag);
-            // Groups are not forwarded to the host. The GroupNodes check also stops items that
+            // Groups are not forwarded to the host. The NodesCount check also stops items that
             // were loaded as groups because they have children, even though their EntityCss is not
             // the group name.
             if (!dataItem.EntityCss.Equals(Const_TempletGroup))
             {
-                if (this.GroupNodes.ContainsKey(e.Node.Name))
+                if (((CaltaFen.Library.UIClient.TreeControlEx.TreeNodeDataItem)e.Node.Tag).NodesCount > 0)
                 {
                     return;
                 }
@@ -631,7 +631,7 @@ namespace CaltaFen.ROL.Client.Query.TempletTree
                 Converter.ControlConvertToTreeNodeDataItem((CaltaFen.Library.UIClient.TreeControlEx.TreeNodeDataItem)e.Node.Tag);
             if (!dataItem.EntityCss.Equals(Const_TempletGroup))
             {
-                if (this.GroupNodes.ContainsKey(e.Node.Name))
+                if (((CaltaFen.Library.UIClient.TreeControlEx.TreeNodeDataItem)e.Node.Tag).NodesCount > 0)
                 {
                     return;
                 }
