@@ -123,7 +123,7 @@ namespace CaltaFen.ROL.Client.WinMain.Common.Login
         private void FixedUrl()
         {
             string tempAddr = _cmbUrl.Text.Trim().Replace("\\", "/").ToLower();
-            if (!tempAddr.StartsWith("http://"))
+            if (!tempAddr.StartsWith("http://") && !tempAddr.StartsWith("https://"))
             {
                 tempAddr = "http://" + tempAddr;
             }

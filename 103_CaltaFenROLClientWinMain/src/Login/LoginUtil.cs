@@ -282,6 +282,8 @@ namespace CaltaFen.ROL.Client.WinMain.Login
 
             if (webName.StartsWith("http://"))
                 webName = webName.Substring(7);
+            else if (webName.StartsWith("https://"))
+                webName = webName.Substring(8);
 
             webName = webName.Split('/')[0];
             return webName;
