@@ -17,6 +17,7 @@ namespace CaltaFen.ROL.Client.WinMain.Common
     {
         private static string _serverUrl;
         private static bool _themeLoaded;
+        private static bool _themeFailed;
         private static bool _loaded;
         private static Dictionary<string, ImgInfo> _obsoleteDic= new Dictionary<string, ImgInfo>();
         private static string _loginTopUrl;
@@ -47,6 +48,7 @@ namespace CaltaFen.ROL.Client.WinMain.Common
         {
             _loaded = false;
             _themeLoaded = false;
+            _themeFailed = false;
             _obsoleteDic = LoadServerVerInfo();
             _loaded = true;
             BackDownLoadThemes();
@@ -68,9 +70,20 @@ namespace CaltaFen.ROL.Client.WinMain.Common
             {
                 if (kvp.Value.Obsolete)
                 {
-                    using (var stream = GetUrlFileStream(GetFullUrl(kvp.Value.Url)))
+                    try
                     {
-                        SaveStream2File(stream, GetFullThemeFileName(kvp.Value.Url));
+                        using (var stream = GetUrlFileStream(GetFullUrl(kvp.Value.Url)))
+                        {
+                            if (stream.Length == 0)
+                            {
+                                _themeFailed = true;
+                            }
+                            SaveStream2File(stream, GetFullThemeFileName(kvp.Value.Url));
+                        }
+                    }
+                    catch
+                    {
+                        _themeFailed = true;
                     }
                 }
             }
@@ -84,18 +97,22 @@ namespace CaltaFen.ROL.Client.WinMain.Common
         public static void BackUpdateThemes()
         {
             var themesThread = new Thread(BackUpdateThemesAction);
+            themesThread.IsBackground = true;
             themesThread.Start();
         }
 
 
         private static void BackUpdateThemesAction()
         {
-            var loop = 0;
-            // Waits at most ten 300 ms sleeps, about 3 seconds, and then overwrites the version
-            // file even if images are still downloading.
-            while (!_themeLoaded && loop++ < 10)
+            // Waits until the image downloads have finished, and overwrites the version file only
+            // if every image was fetched.
+            while (!_themeLoaded)
             {
                 Thread.Sleep(300);
+            }
+            if (_themeFailed)
+            {
+                return;
             }
 
             using (var stream = GetUrlFileStream(GetFullUrl("AppThemes.xml")))
