@@ -69,7 +69,7 @@ namespace CaltaFen.ROL.CS.Cache.Common
 
         private static void Init()
         {
-            _cacheStatusKeeper = new System.Web.Caching.Cache();
+            _cacheStatusKeeper = System.Web.HttpRuntime.Cache;
             _cacheFinder = new Dictionary<string, CacheBase>();
             _expirationFinder = new Dictionary<string, ExpirationSetting>();
         }
@@ -118,7 +118,7 @@ namespace CaltaFen.ROL.CS.Cache.Common
                     cache.CacheName,
                     cache,
                     null,
-                    DateTime.Now,
+                    System.Web.Caching.Cache.NoAbsoluteExpiration,
                     slidingExpiration,
                     CacheItemPriority.Normal,
                     OnCacheExprie);
@@ -165,9 +165,8 @@ namespace CaltaFen.ROL.CS.Cache.Common
 
         public static void UnRegAllCache()
         {
-            // A fresh Cache object replaces the old one; entries in the old one can still expire
-            // and call back.
-            _cacheStatusKeeper = new System.Web.Caching.Cache();
+            // The runtime cache is kept; entries already in it can still expire and call back.
+            _cacheStatusKeeper = System.Web.HttpRuntime.Cache;
             _cacheFinder.Clear();
             _expirationFinder.Clear();
         }
