@@ -3,10 +3,9 @@ namespace CaltaFen.ROL.CS.Cache
     public class DataCacheManager
     {
         /// <summary>
-        /// The instance is held per object, so each DataCacheManager keeps its own inner instance
-        /// rather than one shared across callers.
+        /// The instance is held statically, so one DataCacheManager is shared across callers.
         /// </summary>
-        private DataCacheManager _cacheManager;
+        private static DataCacheManager _cacheManager;
         private CaltaFen.ROL.CS.Cache.EntityCache.IEntityCache _entityCacheTree;
                 
         protected DataCacheManager()
@@ -14,18 +13,17 @@ namespace CaltaFen.ROL.CS.Cache
         }
         
         /// <summary>
-        /// The inner instance and the entity cache tree are created together on first call; later
-        /// calls return the same inner instance.
+        /// The shared instance and its entity cache tree are created together on first call; later
+        /// calls return the same shared instance.
         /// </summary>
-        public DataCacheManager Sigleton()
+        public static DataCacheManager Sigleton()
         {
             if (_cacheManager == null)
             {
                 _cacheManager = new DataCacheManager();
 
-                // The tree is assigned to the outer object, not to the new inner instance, whose
-                // own tree stays null.
-                _entityCacheTree = new CaltaFen.ROL.CS.Cache.EntityCache.EntityCacheDefaultImpl();
+                // The tree is assigned to the new shared instance.
+                _cacheManager._entityCacheTree = new CaltaFen.ROL.CS.Cache.EntityCache.EntityCacheDefaultImpl();
             }
             return _cacheManager;
         }
