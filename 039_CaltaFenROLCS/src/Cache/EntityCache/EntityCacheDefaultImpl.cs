@@ -52,8 +52,7 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
             this.CurEntityViewId = entityViewId;
             this.QueryDateTime = queryVerDateTime;
             // The provider is optional at this point. SetDataProvider copies the same context
-            // later, but it does not copy PeriodStr, so a provider attached after Reset keeps its
-            // own period.
+            // later.
             if (_dataProvider != null)
             {
                 _dataProvider.TaskId = taskId;
@@ -110,6 +109,7 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
             this._dataProvider.TaskId = this.CurTaskId;
             this._dataProvider.QueryVerDateTime = this.QueryDateTime;
             this._dataProvider.DataAreaCode = this.CurDataAreaCode;
+            this._dataProvider.PeriodStr = this.CurPeriodStr;
             this._dataProvider.EntityViewId = this.CurEntityViewId;
         }
 
@@ -334,19 +334,22 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
                 }
             }
 
-            // Unlike GetChildItems, there is no fallback to the root level here. existSameEntity
-            // must be non-null, and only direct children are cached.
+            // Unlike GetChildItems, there is no fallback to the root level here. Nothing is cached
+            // when existSameEntity is null, and otherwise only direct children are cached.
             String[] entityPath = _dataProvider.GetPathByEntityKey(parentEntityKey);
             EntityTreeItem existSameEntity = this.DoLocalEntityByEntityPath(entityPath);
 
             List<TreeNodeDataItem> rtnItems = _dataProvider.GetChildItems(parentEntityKey);
-            foreach (TreeNodeDataItem rtnItem in rtnItems)
+            if (existSameEntity != null)
             {
-                EntityTreeItem entityItem = new EntityTreeItem(this.Cache, rtnItem.EntityKeyData, rtnItem.RowCaption);
-                entityItem.Tag = rtnItem;
-                existSameEntity.AddChildItem(entityItem);
+                foreach (TreeNodeDataItem rtnItem in rtnItems)
+                {
+                    EntityTreeItem entityItem = new EntityTreeItem(this.Cache, rtnItem.EntityKeyData, rtnItem.RowCaption);
+                    entityItem.Tag = rtnItem;
+                    existSameEntity.AddChildItem(entityItem);
+                }
+                existSameEntity.ChildLoaded = true;
             }
-            existSameEntity.ChildLoaded = true;
             return rtnItems;
         }
 
@@ -813,12 +816,15 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
                 {
                     CacheCenter.UnRegCache(cacheName);
                     this._cacheFinder.Remove(cacheName);
-                    // When any view matches, the current tree and key are reset, even if the match
-                    // was another view's tree. The next access rebuilds from the current context.
-                    this._curCache = null;
+                    // When the matched tree is the current one, the current tree and key are
+                    // reset. The next access rebuilds from the current context.
+                    if (this._curCache != null && cacheName.Equals(this._curCache.CacheName))
+                    {
+                        this._curCache = null;
+                        this._queryDateTime = DateTime.MinValue;
+                        this._curCacheKey = null;
+                    }
                     this._loadedRootFinder.Remove(cacheName);
-                    this._queryDateTime = DateTime.MinValue;
-                    this._curCacheKey = null;
                 }
             }
         }
@@ -896,9 +902,10 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
             {
                 childModel = childItems[0];
             }
-            // This branch dereferences childModel while it is null.
+            // A key that the provider does not return yet gets a new model built here.
             if (childModel == null)
             {
+                childModel = new TreeNodeDataItem();
                 childModel.EntityCss = bblx.StartsWith("BBLX") ? bblx : "BBLX_" + bblx;
                 childModel.EntityKeyData = entityKey;
                 childModel.Level = parentModel == null ? 0 : parentModel.Level + 1;
@@ -977,7 +984,13 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
                 || (model.ParentsEntityKeyDataPath != null && model.ParentsEntityKeyDataPath.Length > 0
                 && !model.ParentsEntityKeyDataPath[model.ParentsEntityKeyDataPath.Length - 1].Equals(newParentEntityKey)))
             {
-                // When the node was a root, its path is empty and this indexing throws.
+                // When the node was a root, its path is empty and it is removed from the roots.
+                if (model.ParentsEntityKeyDataPath == null || model.ParentsEntityKeyDataPath.Length == 0)
+                {
+                    this.Cache.RemoveItem(item);
+                }
+                else
+                {
                 string oldParentEntityKey = model.ParentsEntityKeyDataPath[model.ParentsEntityKeyDataPath.Length - 1];
                 CacheTreeItemBase oldParent = this.Cache.FindSingChildByKey(oldParentEntityKey);
                 if (oldParent == null)
@@ -988,6 +1001,7 @@ namespace CaltaFen.ROL.CS.Cache.EntityCache
                 // the new parent.
                 oldParent.RemoveItem(item);
                 (oldParent.Tag as TreeNodeDataItem).NodesCount -= 1;
+                }
 
                 CacheTreeItemBase newParent = this.Cache.FindSingChildByKey(newParentEntityKey);
                 if (newParent == null)
