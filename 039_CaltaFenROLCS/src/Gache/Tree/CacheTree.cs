@@ -120,7 +120,7 @@ namespace CaltaFen.ROL.CS.Gache.Tree
             {
                 _keyFinder.Remove(key);
             }
-            if (_valueFinder != null)
+            if (_valueFinder != null && !string.IsNullOrEmpty(value))
             {
                 _valueFinder.Remove(value);
             }
