@@ -52,10 +52,11 @@ namespace CaltaFen.ROL.CS.Gache.Tree
             }
             else
             {
-                if (!_parentFinder.TryGetValue(parentKey , out  parent))
+                if (!_parentFinder.TryGetValue(parentKey , out  parent)
+                    && !_notFountParentFinder.TryGetValue(parentKey, out parent))
                 {
                     // Placeholder for a parent not yet seen; a second group for the same missing
-                    // parent throws on Add.
+                    // parent reuses it.
                     parent = new CacheTreeItemBase(_cacheTree, parentKey, null);
                     _notFountParentFinder.Add(parentKey, parent);
                 }
