@@ -233,9 +233,9 @@ namespace CaltaFen.ROL.CS.Gache.Tree
                 // the same key.
                 _treeKeyFinder.Remove(key);
             }
-            if (_treeValueFinder != null)
+            if (_treeValueFinder != null && !string.IsNullOrEmpty(value))
             {
-                // A null value throws here, though null values are never indexed.
+                // Null or empty values are never indexed, so they are not removed.
                 _treeValueFinder.Remove(value);
             }
         }
