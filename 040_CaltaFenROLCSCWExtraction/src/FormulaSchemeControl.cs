@@ -270,7 +270,7 @@ namespace CaltaFen.ROL.CS.CWExtraction
 
                     try
                     {
-                        if (_frmlogmain == null)
+                        if (_frmlogmain == null || (_frmlogcontrol != null && _frmlogmain.Controls.Contains(_frmlogcontrol)))
                         {
                             _frmlogmain = new FormLogMain();
                             _frmlogmain.MaximizeBox = false;
