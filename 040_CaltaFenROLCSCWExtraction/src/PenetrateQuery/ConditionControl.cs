@@ -125,7 +125,7 @@ namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 
         public void SetOnlyChild(bool flag)
         {
-            this.chb_OnlyChild.Checked = false;
+            this.chb_OnlyChild.Checked = flag;
         }
 
         protected override void Dispose(bool disposing)
