@@ -122,12 +122,13 @@ namespace CaltaFen.ROL.CS.CWExtraction.PenetrateQuery
 				if (loadAction == LoadAction.Init)
 				{
 					// On the first load, one link is taken from each same-period entry, always the
-					// first element of its list. An entry with an empty list throws here.
+					// first element of its list. An entry with an empty list is skipped.
 					DataLinks = new List<int>();
 					if (GatherEntityMember.SamePeriodLinks != null && GatherEntityMember.SamePeriodLinks.Count > 0)
 						foreach (var item in GatherEntityMember.SamePeriodLinks)
 						{
-							DataLinks.Add(item.Value[0].DataLinkId);
+							if (item.Value != null && item.Value.Any())
+								DataLinks.Add(item.Value[0].DataLinkId);
 						}
 
 					this.Action("ModelNGatherDetail.Init");
