@@ -277,9 +277,9 @@ namespace CaltaFen.ROL.CS.CWExtraction
             try
             {
                 // Saving runs only if the extraction call set IsSuccessMember through its binding
-                // and the window has not already closed through cancel. A user cancel does not
-                // stop this check from passing, because CancelExtraction runs on its own thread.
-                if (IsSuccessMember && this.status != StatusEnum.Caneled)
+                // and the window has not already closed through cancel. A user cancel sets
+                // IsCancelMember, which also stops this check from passing.
+                if (IsSuccessMember && !this.IsCancelMember && this.status != StatusEnum.Caneled)
                 {
                     this.Invoke(this.EventSetContet, "正在保存数据，请稍候...");
                     // The cancel button is disabled before saving, so a save that has started
@@ -294,8 +294,7 @@ namespace CaltaFen.ROL.CS.CWExtraction
                     // span.ToString() gives "hh:mm:ss.fffffff", which Convert.ToDateTime reads as
                     // a time of day on today's date. For example, a run of 1 min 5.25 s shows as
                     // "00时01分05.25秒". A span of one day or more prints as "d.hh:mm:ss" and does
-                    // not parse, and the empty catch below then swallows the error, so the panel
-                    // stays open.
+                    // not parse, and the catch below then shows the error and closes the panel.
                     DateTime time = Convert.ToDateTime(span.ToString());
                     EndTime = string.Format("结束时间：{0}", endTime);
                     TotalTime = string.Format("共用时：{0}", time.ToString("HH时mm分ss.ff秒"));
@@ -308,7 +307,23 @@ namespace CaltaFen.ROL.CS.CWExtraction
                     this.Invoke(this.EventCancel);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ExceptionMessageMember = ex.Message;
+                try
+                {
+                    if (this.status != StatusEnum.Caneled)
+                    {
+                        this.Invoke(new MethodInvoker(() =>
+                        {
+                            MessageBox.Show(ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            this.UCProcess_EventCancel();
+                        }));
+                    }
+                }
+                catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { }
+            }
         }
         #endregion
         #region 取消
@@ -335,7 +350,8 @@ namespace CaltaFen.ROL.CS.CWExtraction
         public void Run()
         {
             // The work runs on a ThreadPool thread, which is a background thread and will not keep
-            // the process alive by itself.
+            // the process alive by itself. A cancel of an earlier run does not carry over.
+            this.IsCancelMember = false;
             ThreadPool.QueueUserWorkItem(new WaitCallback(Extraction));
         }
     }
