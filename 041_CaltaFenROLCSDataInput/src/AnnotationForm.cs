@@ -120,13 +120,21 @@ namespace CaltaFen.ROL.CS.DataInput
 
                 this.Action("ModelNCsCommentModel.OnSubmit");
 
-                // Reached only if OnSubmit does not throw; on an exception the host stays hidden
+                // Reached only if OnSubmit does not throw; on an exception the host is shown again
                 // and no DialogResult is set, while the progress display still ends in finally.
                 if (ParentForm != null)
                 {
                     ParentForm.DialogResult = DialogResult.OK;
                     ParentForm.Close();
                 }
+            }
+            catch (Exception ex)
+            {
+                if (ParentForm != null)
+                {
+                    ParentForm.Visible = true;
+                }
+                CommonMsgDlg.WarnDlg(ex.Message);
             }
             finally
             {
