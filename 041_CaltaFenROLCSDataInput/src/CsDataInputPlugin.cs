@@ -2009,9 +2009,9 @@ namespace CaltaFen.ROL.CS.DataInput
                         }
                         for (int i = 0; i < floatCells.Length; i++)
                         {
-                            // ParaInfo is dereferenced here before the null check below, so every
-                            // selected cell must have ParaInfo.
-                            int unitLinkId = floatCells[i].ParaInfo.DataLinkId;
+                            // A cell without ParaInfo gets link id 0 here, so the check below
+                            // skips it.
+                            int unitLinkId = floatCells[i].ParaInfo == null ? 0 : floatCells[i].ParaInfo.DataLinkId;
                             FormDataFloadRegionData flad = floatCells[i].FloatDataInfo;
                             //浮动区域为空时浮动行的key设置为空值
 
@@ -2155,7 +2155,7 @@ namespace CaltaFen.ROL.CS.DataInput
                         }
                         for (int i = 0; i < floatCells.Length; i++)
                         {
-                            int unitLinkId = floatCells[i].ParaInfo.DataLinkId;
+                            int unitLinkId = floatCells[i].ParaInfo == null ? 0 : floatCells[i].ParaInfo.DataLinkId;
                             FormDataFloadRegionData flad = floatCells[i].FloatDataInfo;
                             if (flad == null)
                             {
