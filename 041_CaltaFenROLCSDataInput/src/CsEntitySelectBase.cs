@@ -30,6 +30,10 @@ namespace CaltaFen.ROL.CS.DataInput
         public CsEntitySelectBase(int task, string period, string entity, string dataArea)
         {
             this.InitializeComponent();
+            this.Task = task;
+            this.Period = period;
+            this.Entity = entity;
+            this.DataArea = dataArea;
             this.providerEntitySelector.OnSetted += new System.EventHandler<ProviderSourceEvent>(this.ProviderValueSetted);
             this.dataInputEntityTree.EntitySelectAfterEvent += new EventEntitySelect(this.DataInputEntityTreeEntitySelectAfterEvent);
             this.dataInputEntityTree.EntitySelectBeforeEvent += new EventEntitySelect(this.DataInputEntityTreeEntitySelectBeforeEvent);
