@@ -413,7 +413,10 @@ namespace CaltaFen.ROL.CS.DataInput
                         findingGroupId = -1;
                     }
                 }
-                TabGroupSelector.SetSelectedIndex(_groupIdToIndex[findingGroupId]);
+                if (_groupIdToIndex.ContainsKey(findingGroupId))
+                {
+                    TabGroupSelector.SetSelectedIndex(_groupIdToIndex[findingGroupId]);
+                }
                 _isGroupChange = false;
             }
             else
@@ -421,7 +424,10 @@ namespace CaltaFen.ROL.CS.DataInput
                 if (codeId != Code)
                 {
                     _isGroupChange = false;
-                    TabFormSelector.SetSelectedIndex(_formIdToIndex[codeId]);
+                    if (_formIdToIndex.ContainsKey(codeId))
+                    {
+                        TabFormSelector.SetSelectedIndex(_formIdToIndex[codeId]);
+                    }
                 }
             }
             // Clear the target after the switch so later rebuilds go back to the active form.
@@ -753,6 +759,10 @@ namespace CaltaFen.ROL.CS.DataInput
             var cacheItems = new List<ToolStripMenuItem>();
             foreach (FormGroupItem groupItem in GroupItemss)
             {
+                if (groupItem.Forms.Length == 0 && groupItem.Groups.Length == 0)
+                {
+                    continue;
+                }
                 var pItem = new ToolStripMenuItem();
                 pItem.Text = groupItem.Title;
                 pItem.Tag = groupItem.GroupId;
@@ -913,6 +923,7 @@ namespace CaltaFen.ROL.CS.DataInput
             {
                 return;
             }
+            _isGroupChange = true;
             // Index 0 goes through the direct handler call below instead of SetSelectedIndex.
             if (_groupIdToIndex.ContainsKey(NewFormGroupSelectId) && _groupIdToIndex[NewFormGroupSelectId] != 0)
             {
@@ -924,6 +935,7 @@ namespace CaltaFen.ROL.CS.DataInput
                                       new TabControlCancelEventArgs(TabGroupSelector.TabItems[0], 0, false,
                                                                     TabControlAction.Selecting));
             }
+            _isGroupChange = false;
         }
         private bool _isGroupItemClear;
         private bool _isFormItemClear;
@@ -1222,6 +1234,11 @@ namespace CaltaFen.ROL.CS.DataInput
                         TabGroupSelector.TabItems.RemoveAt(groupIndex);
                         groupIndex--;
                     }
+                }
+                _groupIdToIndex.Clear();
+                for (int groupIndex = 0; groupIndex < TabGroupSelector.TabItems.Count; groupIndex++)
+                {
+                    _groupIdToIndex.Add(FormItemTabPage.GetGroupItemByTabPage(TabGroupSelector.TabItems[groupIndex]).GroupId, groupIndex);
                 }
             }
             if (TabFormSelector.TabItems.Count == 0)
