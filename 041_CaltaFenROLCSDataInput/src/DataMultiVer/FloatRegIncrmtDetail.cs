@@ -171,9 +171,8 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
                             {
                                 // The template already holds one entry row, so only Count - 1 rows
                                 // are added. For example, 4 entries insert 3 rows. These rows are
-                                // appended after the last grid row, while the group branch inserts
-                                // after FloatRegStartNum.
-                                this.axJQGridView1.GridData.InsertMultiRow(this.axJQGridView1.GridData.RowCount + 1, float_region.Count - 1);
+                                // inserted after FloatRegStartNum, as in the group branch.
+                                this.axJQGridView1.GridData.InsertMultiRow(Data.FloatRegStartNum + 1, float_region.Count - 1);
                             }
 
                             for (int i = 0; i < float_region.Count; i++)
@@ -405,6 +404,7 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
             int rowCount = 0;
 
 
+            string cscript = string.Empty;
             //得到浮动区域数据
             float_data = (FormDataFload)this.myFloatControl.FormData.Fload;
             float_region = (FormDataFloadRegion)float_data[Data.FloatRegionId.ToString()];
@@ -426,7 +426,7 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
                     {
                         // Rows are inserted into the grid as it stands, without reloading the
                         // template first.
-                        this.axJQGridView1.GridData.InsertMultiRow(this.axJQGridView1.GridData.RowCount + 1, float_region.Count - 1);
+                        this.axJQGridView1.GridData.InsertMultiRow(Data.FloatRegStartNum + 1, float_region.Count - 1);
                     }
 
                     for (int i = 0; i < float_region.Count; i++)
@@ -447,14 +447,18 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
                             //第一行不需要插入
                             if (rowCount <= 1)
                             {
-                                // Only values and visibility are set here. Cell scripts, read-only
+                                // Values, visibility and cell scripts are set here. Read-only
                                 // flags and group colors are left as the grid already has them.
                                 this.axJQGridView1.GridData.set_CellData(linkdefine.PosX, linkdefine.PosY, cell.Value);
+                                cell.Attributes.TryGetValue("fkey", out cscript);
+                                this.axJQGridView1.GridData.GetCell(linkdefine.PosX, linkdefine.PosY).CellScript = cscript + "+" + dataId;
                                 this.axJQGridView1.set_RowVisible(linkdefine.PosY, true);
                             }
                             else
                             {
                                 this.axJQGridView1.GridData.set_CellData(linkdefine.PosX, linkdefine.PosY + rowCount - 1, cell.Value);
+                                cell.Attributes.TryGetValue("fkey", out cscript);
+                                this.axJQGridView1.GridData.GetCell(linkdefine.PosX, linkdefine.PosY + rowCount - 1).CellScript = cscript + "+" + dataId;
                                 this.axJQGridView1.set_RowVisible(linkdefine.PosY + rowCount - 1, true);
                             }
                         }
@@ -495,11 +499,15 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
                             if (rowCount <= 1)
                             {
                                 this.axJQGridView1.GridData.set_CellData(linkdefine.PosX, linkdefine.PosY, cell.Value);
+                                cell.Attributes.TryGetValue("fkey", out cscript);
+                                this.axJQGridView1.GridData.GetCell(linkdefine.PosX, linkdefine.PosY).CellScript = cscript + "+" + dataId;
                                 this.axJQGridView1.set_ColVisible(linkdefine.PosX, true);
                             }
                             else
                             {
                                 this.axJQGridView1.GridData.set_CellData(linkdefine.PosX + rowCount - 1, linkdefine.PosY, cell.Value);
+                                cell.Attributes.TryGetValue("fkey", out cscript);
+                                this.axJQGridView1.GridData.GetCell(linkdefine.PosX + rowCount - 1, linkdefine.PosY).CellScript = cscript + "+" + dataId;
                                 this.axJQGridView1.set_ColVisible(linkdefine.PosX + rowCount - 1, true);
                             }
                         }
@@ -541,11 +549,15 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
                             if (rowCount <= 1)
                             {
                                 this.axJQGridView1.GridData.set_CellData(linkdefine.PosX, linkdefine.PosY, cell.Value);
+                                cell.Attributes.TryGetValue("fkey", out cscript);
+                                this.axJQGridView1.GridData.GetCell(linkdefine.PosX, linkdefine.PosY).CellScript = cscript + "+" + dataId;
                                 this.axJQGridView1.set_RowVisible(linkdefine.PosY, true);
                             }
                             else
                             {
                                 this.axJQGridView1.GridData.set_CellData(linkdefine.PosX, linkdefine.PosY + rowCount - 1, cell.Value);
+                                cell.Attributes.TryGetValue("fkey", out cscript);
+                                this.axJQGridView1.GridData.GetCell(linkdefine.PosX, linkdefine.PosY + rowCount - 1).CellScript = cscript + "+" + dataId;
                                 this.axJQGridView1.set_RowVisible(linkdefine.PosY + rowCount - 1, true);
                             }
                         }
