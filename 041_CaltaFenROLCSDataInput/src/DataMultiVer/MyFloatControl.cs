@@ -40,9 +40,9 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer
             // Every call to MyAction restarts paging at page 1. CurrentPageIndex is bound by name
             // in providerSource1, so the reset page index is part of what the model sees.
             CurrentPageIndex = 1;
-            // DomainName is cleared before the action runs, so the "DataMulti" value set by the
-            // constructors does not apply to this call.
-            DomainName = string.Empty;
+            // DomainName is set before the action runs, so the "DataMulti" value set by the
+            // constructors applies to this call.
+            DomainName = "DataMulti";
             this.Action("ModelNFloatRegIncrmtDetail.InitFloatIncrmtDetail");
         }
 
