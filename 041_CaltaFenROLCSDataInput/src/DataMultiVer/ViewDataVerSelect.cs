@@ -80,7 +80,7 @@ namespace CaltaFen.ROL.CS.DataInput.DataMultiVer {
                 if (IsCompare) {
                     cell.DataType = JQGridViewControl.TxCellDataType.cdtBool;
                 }
-                cell.CanInput = false;
+                cell.CanInput = IsCompare;
                 cell.HorzAlign = JQGridViewControl.TxCellTextAlign.cta_Center;
 
                 cell = axJQGridView1.GridData.GetCell(2, 1);
