@@ -45,11 +45,11 @@ namespace CaltaFen.ROL.CS.DataInput
         void FileSelectChanged(object sender, EventArgs e)
         {
             var listSelectItems = _attachListView.listView.SelectedItems;
-            // When the selection becomes empty the method returns early and FileIndexs keeps the
-            // previous selection. IsDeleteFile can therefore still see rows the user has already
-            // deselected.
+            // When the selection becomes empty FileIndexs is cleared, so IsDeleteFile does not
+            // see rows the user has already deselected.
             if (listSelectItems == null || listSelectItems.Count == 0)
             {
+                FileIndexs = null;
                 return;
             }
             // A new array is built on every change, so FileIndexs always holds the current
@@ -87,9 +87,9 @@ namespace CaltaFen.ROL.CS.DataInput
                 foreach (var index in FileIndexs)
                 {
                     msg.AppendLine().Append("  ");
-                    // Each index was taken from the same list view when the selection changed. If
-                    // the list is reloaded with fewer items after that, an old index can fall
-                    // outside Items and this line will throw.
+                    // Each index was taken from the same list view when the selection changed.
+                    // FileIndexs is cleared when the list is reloaded, so an old index is not
+                    // used against the new rows.
                     strFileName = _attachListView.listView.Items[index].SubItems[0].Text;
                     msg.Append(strFileName);
                 }
@@ -121,6 +121,7 @@ namespace CaltaFen.ROL.CS.DataInput
             // The rows are cleared before the Files key is checked. A form with no attachments
             // therefore shows an empty list rather than the previous form's files.
             _attachListView.ListViewItems.Clear();
+            FileIndexs = null;
             Dictionary<string, object> data = (Dictionary<string, object>)formData;
             if (data == null)
             {
@@ -161,8 +162,8 @@ namespace CaltaFen.ROL.CS.DataInput
                         AttachData.Add(strFileName);
                     }
                     string strModifyTime = file["ModifyTime"].ToString();
-                    string strDescription = file["Description"] != null ? file["Description"].ToString() : string.Empty;
-                    string strDataType = file["DataType"] != null ? file["DataType"].ToString() : string.Empty;
+                    string strDescription = file.ContainsKey("Description") && file["Description"] != null ? file["Description"].ToString() : string.Empty;
+                    string strDataType = file.ContainsKey("DataType") && file["DataType"] != null ? file["DataType"].ToString() : string.Empty;
                     // When no DataType is given, the extension of the file name is used instead.
                     // For example, "plan.xls" gives ".xls". A name with no extension leaves the
                     // type empty, and it then gets icon 5.
