@@ -386,7 +386,7 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
             OpenFileDialog OpenFDlg = new OpenFileDialog();
             OpenFDlg.Filter = "所有文件(*.*)|*.*";
             OpenFDlg.Multiselect = false;
-            // Extensions are compared with exact case, so ".EXE" is not matched by this list.
+            // Extensions are lower-cased before comparison, so ".EXE" is matched by this list.
             List<String> unsippportList = new List<string> { ".exe", ".cmd", ".bat", ".vbs", ".js", ".inf", ".reg" };
 
             if (OpenFDlg.ShowDialog(this) == DialogResult.OK)
@@ -398,7 +398,7 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
                     CommonMsgDlg.WarnDlg("提示", "禁止上传空文件。");
                     return;
                 }
-                if (unsippportList.Contains(file.Extension))
+                if (unsippportList.Contains(file.Extension.ToLowerInvariant()))
                 {
                     CommonMsgDlg.WarnDlg("提示", "禁止上传" + file.Extension.Remove(0, 1) + "类型的文件。");
                     return;
