@@ -406,7 +406,7 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
             {
                 if (TotalCount > 0)
                 {
-                    tsbtnNextItem.Enabled = tsbtnLastItem.Enabled = false;
+                    tsbtnPrevItem.Enabled = tsbtnNextItem.Enabled = tsbtnLastItem.Enabled = false;
                 }
                 else
                 {
@@ -624,8 +624,8 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
         {
             if (CheckSaveData()) return;
 
-            // Page 0 is also the value CheckPageState treats as the new-record card.
-            PageIndex = 0;
+            // Page 1 is the first record; page 0 is the new-record card in CheckPageState.
+            PageIndex = 1;
             RowKeyData = string.Empty;
             LoadData();
         }
