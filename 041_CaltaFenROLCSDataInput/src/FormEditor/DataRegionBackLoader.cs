@@ -131,9 +131,8 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
                 if (!info.PagesLoaded)
                     loadInfos.Add(info);
             }
-            // Returns every page including loaded ones; callers that need only pending pages check
-            // PagesLoaded themselves.
-            return _loadInfos;
+            // Returns only the pages that have not been loaded yet.
+            return loadInfos;
         }
 
         public List<RegionDataLoadInfo> GetLoadInfos(int curRowId, int rowCount, FormDataFixed formPageTag)
@@ -170,7 +169,7 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
                 return null;
             int pageSize = int.Parse(pCountInfo.PageSize);
             int newPageSize = this._pageSize;
-            if (pageSize <= newPageSize)
+            if (pageSize < newPageSize)
             {
                 loadInfo.PageStart = 0;
                 // Whole new-size pages already shown are skipped; e.g. an original page size of
