@@ -49,13 +49,13 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
         /// <param name="formData"></param>
         public override void DoLoadData(FormData formData)
         {
-            // Fixed must be a Dictionary<string, object>; any other type makes this null and the
-            // ContainsKey call below throws.
+            // Fixed is expected to be a Dictionary<string, object>; any other type makes this null
+            // and leaves modalId at 0.
             Dictionary<string, object> dwQueryInfo = formData.Fixed as Dictionary<string, object>;
             int modalId = 0;
             // A missing key, null value, non-numeric text or a value of zero or less leaves
             // modalId at 0, so the grid is never bound and export and print only warn.
-            if (dwQueryInfo.ContainsKey(Const_QueryModal) && dwQueryInfo[Const_QueryModal] != null
+            if (dwQueryInfo != null && dwQueryInfo.ContainsKey(Const_QueryModal) && dwQueryInfo[Const_QueryModal] != null
                 && int.TryParse(dwQueryInfo[Const_QueryModal].ToString(), out modalId) && modalId > 0)
             {
                 _gridEditor.SetModalID(modalId, FunType);
