@@ -152,9 +152,8 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
 
                 string key = GetLoadDataInfoKey(loadInfo);
 
-                // Already first in the queue; also assumes the queue is non-empty, since indexing
-                // an empty list throws.
-                if (key == GetLoadDataInfoKey(_loadDatas[0]))
+                // Already first in the queue; an empty queue has no head to compare.
+                if (_loadDatas.Count > 0 && key == GetLoadDataInfoKey(_loadDatas[0]))
                     return;
 
                 // Remove matches by reference, so the same RegionDataLoadInfo instance must be
@@ -350,7 +349,15 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
         {
             // Appends to err.log in the application folder; the writer is closed even if writing
             // fails.
-            StreamWriter sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "err.log", true, System.Text.Encoding.UTF8);
+            StreamWriter sw;
+            try
+            {
+                sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "err.log", true, System.Text.Encoding.UTF8);
+            }
+            catch
+            {
+                return;
+            }
             try
             {
                 sw.WriteLine("===============================" + DateTime.Now.ToString("M/d/yyyy hh:mm:ss tt") + "================================================");
@@ -389,11 +396,13 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
             try
             {
                 _cancelLoaded = false;
+                Loading = true;
                 _loadThread = new Thread(this.BackLoadDataStart);
                 _loadThread.Start();
             }
             catch (Exception e)
             {
+                Loading = false;
                 WriteException(e);
             }
         }
@@ -562,7 +571,14 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
 
         internal void ReInit()
         {
-            // Resets the shared counter first so a lock left held by an aborted thread does not
+            // Thread.Abort raises ThreadAbortException in the load thread; its finally blocks
+            // still run and clear Loading and _inited.
+            if(_loadThread!=null)
+            {
+                _loadThread.Abort();
+                _loadThread.Join();
+            }
+            // Resets the shared counter so a lock left held by an aborted thread does not
             // block later callers.
             _lock = 0;
             Loading = false;
@@ -572,10 +588,6 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
             _loadDatas = null;
             _loadDataIdxFinder.Clear();
             _dataFinder.Clear();
-            // Thread.Abort raises ThreadAbortException in the load thread; its finally blocks
-            // still run and clear Loading and _inited.
-            if(_loadThread!=null)
-                _loadThread.Abort();
         }
 
         internal DataRegionBackLoader GetRegion(int regionId)
