@@ -80,15 +80,18 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
             {
                 // FileMode.Create truncates the file, so every save rewrites all entries instead
                 // of appending.
-                using (FileStream fs = new FileStream(cacheFileName, FileMode.Create, FileAccess.Write))
+                lock (_lockObj)
                 {
-                    using (StreamWriter sw = new StreamWriter(fs, Encoding.UTF8))
+                    using (FileStream fs = new FileStream(cacheFileName, FileMode.Create, FileAccess.Write))
                     {
-                        foreach (KeyValuePair<string, string> item in _cache)
+                        using (StreamWriter sw = new StreamWriter(fs, Encoding.UTF8))
                         {
-                            sw.WriteLine(item.Key + ";" + item.Value);
+                            foreach (KeyValuePair<string, string> item in _cache)
+                            {
+                                sw.WriteLine(item.Key + ";" + item.Value);
+                            }
+                            sw.Flush();
                         }
-                        sw.Flush();
                     }
                 }
             }
@@ -105,17 +108,21 @@ namespace CaltaFen.ROL.CS.DataInput.FormEditor
         {
             // Adds a new form or overwrites the old one. The stored value is "row|col", e.g. row
             // 2, col 3 becomes "2|3".
-            if (!_cache.ContainsKey(formId.ToString()))
+            lock (_lockObj)
             {
-                _cache.Add(formId.ToString(), row + "|" + col);
-            }
-            else
-            {
-                _cache[formId.ToString()] = row + "|" + col;
+                CheckLoad();
+                if (!_cache.ContainsKey(formId.ToString()))
+                {
+                    _cache.Add(formId.ToString(), row + "|" + col);
+                }
+                else
+                {
+                    _cache[formId.ToString()] = row + "|" + col;
+                }
             }
             // The dictionary is changed before the save starts, so the thread writes the new
-            // value. CheckLoad is not called here, so a save made before any lookup writes only
-            // what is in memory.
+            // value. CheckLoad is called first, so a save made before any lookup keeps the
+            // entries already in the file.
             UpdateCache();
         }
 
