@@ -370,16 +370,17 @@ namespace CaltaFen.ROL.CS.DataInput
             try
             {
                 editor.ParaHelper = DataCache.DataController.CsDataInputCacheManager.NewFormParaCache().GetFormParas(newFormId);
-                // The editor model loads the data of the form the form selector model holds.
-                editor.Action("ModelNFormEditor.LoadData");
+                // The editor asks its model for the data of the form the form selector model
+                // holds and shows it.
+                editor.LoadData();
             }
             catch (Exception ex)
             {
                 // The editor stays empty (and read-only as the form is) with the reason shown.
                 editor.FormData = null;
                 CaltaFen.CommonControl.CommonMsgDlg.WarnDlg("表单加载失败：" + ex.Message);
+                editor.ReLoadData(false);
             }
-            editor.LoadData();
             if (editor.ReadOnly)
             {
                 editor.SetDataWritable(false);

@@ -42,7 +42,7 @@ namespace CaltaFen.ROL.CS.DataInput
     {
         private int _formId;
         /// <summary>
-        /// Form data held aside by LoadData and put back into FormData by SaveData.
+        /// Form data held aside by LoadData as it was before the last load.
         /// </summary>
         private FormData _formDataCache;
         private NameValueSet _entityKeys;
@@ -324,11 +324,8 @@ namespace CaltaFen.ROL.CS.DataInput
 
         public void LoadData()
         {
-            // The current FormData is held aside and the property cleared before any handler runs,
-            // so BeforeDataLoad handlers and DoLoadData see FormData as null and get the previous
-            // data only through the argument passed to DoLoadData.
+            // The current FormData is held aside before any handler runs.
             _formDataCache = FormData;
-            FormData = null;
 
             Loaded = false;
 
@@ -343,15 +340,17 @@ namespace CaltaFen.ROL.CS.DataInput
                 catch (PriorityEventCancel)
                 {
                     // A BeforeDataLoad handler cancels by throwing PriorityEventCancel; the method
-                    // then returns with Loaded false and FormData still null, and AfterDataLoad is
+                    // then returns with Loaded false and FormData as it was, and AfterDataLoad is
                     // not raised.
                     return;
                 }
             }
 
-            // DoLoadData receives the data that was held aside at the start, not the live FormData
-            // property, which is null at this point unless a handler or an override has set it.
-            DoLoadData(_formDataCache);
+            // The editor model's load action fills FormData, and DoLoadData then receives the
+            // loaded data.
+            Action("ModelNFormEditor.LoadData");
+
+            DoLoadData(FormData);
 
             if (_afterDataLoad != null)
             {
@@ -374,7 +373,7 @@ namespace CaltaFen.ROL.CS.DataInput
             {
                 // The named load action runs only on a forced reload; a plain reload only reloads
                 // from the FormData already held, with no Before/AfterDataLoad events raised.
-                Action("GridFormEditorBase.LoadData");
+                Action("ModelNFormEditor.LoadData");
             }
 
             DoLoadData(FormData);
@@ -406,10 +405,6 @@ namespace CaltaFen.ROL.CS.DataInput
 
         public void SaveData()
         {
-            // FormData is put back from the value held aside by the last LoadData before any save
-            // step runs; if LoadData has never run, this sets FormData to null.
-            FormData = _formDataCache;
-
             if (_beforeDataSave != null)
             {
                 try
