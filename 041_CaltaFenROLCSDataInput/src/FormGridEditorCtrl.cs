@@ -423,7 +423,7 @@ namespace CaltaFen.ROL.CS.DataInput {
             	return;
             }
             
-            if (string.IsNullOrEmpty(this.AlertMessage) || this.AlertMessage.IndexOf("删除成功") < -1){
+            if (string.IsNullOrEmpty(this.AlertMessage) || this.AlertMessage.IndexOf("删除成功") < 0){
 	            return;
             }
             
