@@ -184,7 +184,8 @@ namespace CaltaFen.ROL.CS.DataInput
                     this._oldTaskId = taskId;
                     this._oldPeriod = period;
                     this._oldDataAreaCode = dataAreaCode;
-                    InitGroup();
+                    this._selectedKey = string.Empty;
+                    ReInitTreeView();
                 }
                 else
                 {
@@ -193,6 +194,7 @@ namespace CaltaFen.ROL.CS.DataInput
                     if (this.EntityKeys != entityKey)
                     {
                         this._entityKeys = entityKey;
+                        this._selectedKey = string.Empty;
                         this.Action(ActionServer.NewInstance().ReturnActionStr("ModelNFormSelectorBase", "ChangeGroupStatus"));
                     }
                 }
@@ -226,6 +228,10 @@ namespace CaltaFen.ROL.CS.DataInput
                         break;
                     default:
                         break;
+                }
+                if (this._selectedKey == string.Empty && cmbFormType.SelectedItem != null)
+                {
+                    cmbFormType_SelectedIndexChanged(cmbFormType, EventArgs.Empty);
                 }
             }
             catch (Exception ex)
@@ -299,9 +305,13 @@ namespace CaltaFen.ROL.CS.DataInput
             MultiTree(GroupFormItems, treeControlEx1.TreeView.Nodes);
             if (_formid != 0 && _groupid != 0)
             {
-                // This lookup assumes the group is at the root level. A form inside a nested
-                // group, or one that has been hidden, throws NullReferenceException here.
-                treeControlEx1.TreeView.SelectedNode = treeControlEx1.TreeView.Nodes[_groupid.ToString()].Nodes[_formid.ToString()];
+                // The form node is searched at every level. A hidden form is not selected.
+                var selNode = treeControlEx1.TreeView.Nodes.Find(_formid.ToString(), true)
+                    .FirstOrDefault(n => n.Tag != null && n.Parent != null && n.Parent.Name == _groupid.ToString());
+                if (selNode != null)
+                {
+                    treeControlEx1.TreeView.SelectedNode = selNode;
+                }
             }
             SetEvents();
         }
