@@ -135,7 +135,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                 // Keeps the text after the first full-width colon, so "A：B" gives "B". With no
                 // colon, IndexOf returns -1 and the whole expression is shown.
                 txtExpression.Text = ErrorExplainMember.Expression.Substring(ErrorExplainMember.Expression.IndexOf('：') + 1);
-                rtfErrorExplain.Text = ErrorExplainMember.ErrorExplain[5].Trim();//绑定出错解释信息
+                rtfErrorExplain.Text = ErrorExplainMember.ErrorExplain[0].Trim();//绑定出错解释信息
                 // IsFirst is sent to the model through its binding. It is true when no explanation
                 // exists yet.
                 IsFirstMember = string.IsNullOrEmpty(rtfErrorExplain.Text);//控制删除是否可用
