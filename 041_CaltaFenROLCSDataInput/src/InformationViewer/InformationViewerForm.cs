@@ -193,7 +193,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                     // Row 0 is hidden and row 1 is the header, so shown item i is on row i + 2.
                     // Item 0 goes on row 2.
                     int rowIndex = i + 2;
-                    if (listIndex > 0 && !this.infosDict.ContainsKey(rowIndex))
+                    if (listIndex >= 0 && !this.infosDict.ContainsKey(rowIndex))
                     {
                         this.infosDict.Add(rowIndex, listIndex);
                     }
@@ -547,7 +547,7 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                             if (this.infosDict.ContainsKey(e.rowNum))
                             {
                                 var tempIndex = infosDict[e.rowNum];
-                                Information information = tempIndex <= 0 || tempIndex >= this.Informations.Count ? null : this.Informations[tempIndex];
+                                Information information = tempIndex < 0 || tempIndex >= this.Informations.Count ? null : this.Informations[tempIndex];
                                 if (information != null && information.Data!=null && information.Data is CheckErrorData)
                                 {
                                     CheckErrorData informationError = (CheckErrorData)information.Data;
