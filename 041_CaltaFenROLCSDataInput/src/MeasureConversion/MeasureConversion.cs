@@ -200,7 +200,13 @@ namespace CaltaFen.ROL.CS.DataInput.MeasureConversion
                 }
                 if (this.lab1.Enabled)
                 {
-                    _divisor = Convert.ToDouble(tb1.Text);
+                    double divisor;
+                    if (!double.TryParse(tb1.Text, out divisor))
+                    {
+                        CommonMsgDlg.WarnDlg("无效的转换参数");
+                        return;
+                    }
+                    _divisor = divisor;
                 }
 
                 if (lab2.Enabled)
