@@ -278,24 +278,32 @@ namespace CaltaFen.ROL.CS.DataInput.Print
                         {
                             SetFormSelectData();
                         }
-                        // The entity list is reloaded only when the task or period has changed
-                        // since the last load. The first visit, when TaskId is 0, only sets the
+                        // The entity list is reloaded only when the task, period or data area has
+                        // changed since the last load. The first visit, when TaskId is 0, only sets the
                         // values, because the control loads its data itself when it is first
                         // shown.
                         if (entitySelectGuide.TaskId != 0 && entitySelectGuide.TaskId != TaskId)
                         {
                             entitySelectGuide.TaskId = TaskId;
                             entitySelectGuide.PeriodStr = PeriodKeyData;
+                            entitySelectGuide.DataArea = DataAreaCode;
                             entitySelectGuide.Reload();
                         }
                         if (entitySelectGuide.TaskId == 0)
                         {
                             entitySelectGuide.TaskId = TaskId;
                             entitySelectGuide.PeriodStr = PeriodKeyData;
+                            entitySelectGuide.DataArea = DataAreaCode;
                         }
                         if (entitySelectGuide.PeriodStr != PeriodKeyData)
                         {
                             entitySelectGuide.PeriodStr = PeriodKeyData;
+                            entitySelectGuide.DataArea = DataAreaCode;
+                            entitySelectGuide.Reload();
+                        }
+                        if (entitySelectGuide.DataArea != DataAreaCode)
+                        {
+                            entitySelectGuide.DataArea = DataAreaCode;
                             entitySelectGuide.Reload();
                         }
                         entitySelectGuide.Dock = DockStyle.Fill;
