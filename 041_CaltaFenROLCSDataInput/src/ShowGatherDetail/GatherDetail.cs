@@ -323,6 +323,10 @@ namespace CaltaFen.ROL.CS.DataInput.ShowGatherDetail
             }
             // Reset on every load so the tree's first automatic selection is ignored again.
             FirstLoadEntityTree = true;
+            if (IsUsedByEFDC)
+            {
+                this.axJQGridView.ActOptions &= ~(int)JTGridActions.jActAllowCutCopy;//Ctrl + C，X
+            }
             this.btnSave.Enabled = true;
             // Version data is read-only. Copying is turned off and Save is disabled.
             if (IsVersionData)
@@ -443,8 +447,7 @@ namespace CaltaFen.ROL.CS.DataInput.ShowGatherDetail
 
         private void btnClose_Click(object sender, EventArgs e)
         {
-            // The parent form is closed from here only when there are unsaved edits and the user
-            // confirms.
+            // With unsaved edits, the parent form is closed only when the user confirms.
             if (IsChangeData)
             {
                 if (CommonMsgDlg.YesNoDlg("表单数据已经修改，您确定要放弃修改，退出当前窗口吗？") == DialogResult.Yes)
@@ -454,6 +457,10 @@ namespace CaltaFen.ROL.CS.DataInput.ShowGatherDetail
                         this.ParentForm.Close();
                     }
                 }
+            }
+            else if (this.ParentForm != null)
+            {
+                this.ParentForm.Close();
             }
         }
 
@@ -669,13 +676,16 @@ namespace CaltaFen.ROL.CS.DataInput.ShowGatherDetail
                                 case "2"://单选, 基础
                                 case "3"://单选, 自有
                                     (editor as TreeEditor).TreeLeafOnly = true;
+                                    (editor as TreeEditor).MultiSelect = false;
                                     break;
                                 case "18"://单选, 合计
                                 case "26"://单选, 合并
                                     (editor as TreeEditor).TreeLeafOnly = false;
+                                    (editor as TreeEditor).MultiSelect = false;
                                     break;
                                 case "17"://多选, 基础
                                 case "25"://多选, 自有
+                                    (editor as TreeEditor).TreeLeafOnly = true;
                                     (editor as TreeEditor).MultiSelect = true;
                                     break;
                                 case "19"://多选, 合计
