@@ -348,8 +348,7 @@ namespace CaltaFen.ROL.CS.DataInput.TrackData
                 {
                     ConditionLeft = 5;
                     ConditionTop += 25;
-                    DimAddLine(title, dragType);
-                    return;
+                    pnlConditionDrag.Height += PanelHeight;
                 }
             }
 
@@ -484,10 +483,12 @@ namespace CaltaFen.ROL.CS.DataInput.TrackData
         {
             // Cleared first so a message from an earlier call is not read as this call's result.
             AlertMsg = string.Empty;
+            bool loaded = false;
             ShowGIFProc.Start("", "正在加载追溯数据，请稍候");
             try
             {
                 Action("ModelNTrackDataCtrl.GetTrackData");
+                loaded = true;
             }
             catch (Exception ex)
             {
@@ -500,8 +501,16 @@ namespace CaltaFen.ROL.CS.DataInput.TrackData
                 ShowGIFProc.End();
             }
 
-            // Runs even when the load threw, drawing whatever TrackDataNodes holds; GetTrackData
-            // does not check AlertMsg.
+            // On a failed load or a warning nothing is drawn; the warning is shown and cleared.
+            if (!loaded || !string.IsNullOrEmpty(AlertMsg))
+            {
+                if (!string.IsNullOrEmpty(AlertMsg))
+                {
+                    CommonMsgDlg.WarnDlg(AlertMsg);
+                    AlertMsg = string.Empty;
+                }
+                return;
+            }
             ShowTrackData();
         }
 
