@@ -119,8 +119,8 @@ namespace CaltaFen.ROL.CS.DataInput.Upload
                     }
                 }
                 ((System.Collections.Generic.Dictionary<string, object>)((IPFSServices)ParentWindow).UserData)["SelectedFormIds"] = formIds;
-                // The comment action runs only when NeedComment is false, as the flag stands.
-                if (!NeedComment)
+                // The comment action runs only when NeedComment is true.
+                if (NeedComment)
                 {
                     Action("ModelNFormUpload.Comment");
                 }
