@@ -44,9 +44,9 @@ namespace CaltaFen.ROL.CS.DataInput
 
         private bool HasDisplayChilds(FormGroupItem groupItems)
         {
-            // Only forms held directly count. A group whose matching forms are all in subgroups is
-            // skipped with those subgroups.
-            return groupItems.Forms.Any(formItem => IsFormInWork(formItem.FormId));
+            // Forms held directly or in any subgroup count.
+            return groupItems.Forms.Any(formItem => IsFormInWork(formItem.FormId))
+                || (null != groupItems.Groups && groupItems.Groups.Any(HasDisplayChilds));
         }
 
         private void FillForms(FormGroupItem[] groupItems, TreeNodeCollection nodes)
@@ -54,7 +54,7 @@ namespace CaltaFen.ROL.CS.DataInput
             if (null == groupItems || 0 == groupItems.Length) return;
 
             // Every call, recursive ones too, adds its own "99999" node, so nested groups sit
-            // under a further 所有报表 node.
+            // under a further 所有报表 node. A "99999" node left empty is removed again.
             nodes.Add("99999", "所有报表");//根节点
             for (int i = 0; i < groupItems.Count(); i++)
             {
@@ -80,6 +80,11 @@ namespace CaltaFen.ROL.CS.DataInput
                     FillForms(groupItems[i].Groups, nodes["99999"].Nodes[groupItems[i].GroupId.ToString()].Nodes);
             }
 
+            if (nodes["99999"].Nodes.Count == 0)
+            {
+                nodes.RemoveByKey("99999");
+                return;
+            }
             nodes["99999"].Expand();
         }
 
