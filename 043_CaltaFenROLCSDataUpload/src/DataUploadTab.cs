@@ -389,7 +389,7 @@ namespace CaltaFen.ROL.CS.DataUpload
         /// </summary>
         private void JqGridViewOnDblClick(object sender, EventArgs e)
         {
-            if (axJQGridView1.CurCol == 3)
+            if (axJQGridView1.CurCol == 3 && SelectedIndex == 7 && axJQGridView1.CurRow > 1)
             {
                 var item = WorkFlowToDoItems[axJQGridView1.CurRow - 2];
                 var paramEvtArgs = new ParamsEventArgs { Parent = this.ParentForm, Params = new object[] { item.TaskId, item.Period, item.Unit, item.DataAreaCode, string.Empty } };
@@ -1010,12 +1010,12 @@ namespace CaltaFen.ROL.CS.DataUpload
         }
 
         /// <summary>
-        /// Rebuilds SelectedKeys from the checkbox column. Scanning starts at row 1, the header.
+        /// Rebuilds SelectedKeys from the checkbox column. Scanning starts at row 2, the first data row.
         /// </summary>
         private void CheckSelectKeys()
         {
             SelectedKeys = new List<WebTableKey>();
-            for (int i = 1; i < axJQGridView1.GridData.RowCount; i++)
+            for (int i = 2; i < axJQGridView1.GridData.RowCount; i++)
             {
                 var cell = axJQGridView1.GridData.GetCell(1, i).ConvertToControlCell();
                 if (cell.state == JQGridViewControl.TControlCellStatus.ccsChecked)
@@ -1141,7 +1141,7 @@ namespace CaltaFen.ROL.CS.DataUpload
         private void axJQGridView1_OnCellClick(object sender, AxJQGridViewControl.IJQGridViewEvents_OnCellClickEvent e)
         {
             // 上报统计查看 上报 确认 退回数据
-            if (e.rowNum != 1 && tabControl1.SelectedTab.Text != "未上报")
+            if (e.rowNum != 1 && tabControl1.SelectedTab.Text != "待办事项")
             {
                 // When the rejected-forms column is shown, no cell click opens anything.
                 if (ViewRejectForms)
