@@ -238,6 +238,7 @@ namespace CaltaFen.ROL.CS.DataUpload
                     EnableDic["Reject"] = true;
                     break;
                 case "未上报(不包含退回)":
+                    EnableDic["Upload"] = true;
                     EnableDic["Confirm"] = false;
                     EnableDic["Reject"] = false;
                     if (IsSecond)
@@ -361,7 +362,6 @@ namespace CaltaFen.ROL.CS.DataUpload
                     {
                         childItem.Width = btnItemWidth;
                     }
-                    strip.Items.Add(splitBtn);
                 }
                 else
                 {
@@ -385,6 +385,7 @@ namespace CaltaFen.ROL.CS.DataUpload
                     splitBtn.Name = "UploadAll";
                     splitBtn.ButtonClick += new EventHandler(this.OnToolBarItemClick);
                     _toolStripItemDic.Add(item.Code, tool);
+                    strip.Items.Add(splitBtn);
                     tempGroupContent = item.Group;
                 }
             }
