@@ -119,7 +119,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                     axJQGridView1.GridData.GetCell(col, row).CellScript = f.EntityId;
                 }
             }
-            else if (col == 3 || col == 4)
+            else if ((col == 3 || col == 4) && row > 1)
             {
                 string cellData = axJQGridView1.GridData.GetCell(col, row).CellData;
                 DateTime date = DateTime.Now;
@@ -223,6 +223,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                 // only reached if the validation above passed.
                 Action("ModelNDwManage.SaveChange");
                 CommonMsgDlg.MsgDlg("单位版本已保存。");
+                isModifided = false;
                 // When called from the tree, the dialog stays open so the newly selected unit can
                 // load.
                 if (!treeInvoke)
@@ -265,6 +266,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                         }
                         axJQGridView1.GridData.set_CellData(4, i - 1, endTime);
                         axJQGridView1.GridData.DeleteRow(i);
+                        Tables.RemoveAt(i - 2);
                         isModifided = true;
                     }
                 }
@@ -451,16 +453,17 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                     axJQGridView1.GridData.set_CellData(JQ_BEGIN, i + 1, axJQGridView1.GridData.GetCell(JQ_END, i).CellData);
                     axJQGridView1.GridData.set_CellData(JQ_END, i + 1, axJQGridView1.GridData.GetCell(JQ_END, i).CellData);
                     axJQGridView1.GridData.set_CellData(JQ_UNIT, i + 1, axJQGridView1.GridData.GetCell(JQ_UNIT, i).CellData);
+                    axJQGridView1.GridData.GetCell(JQ_UNIT, i + 1).CellScript = axJQGridView1.GridData.GetCell(JQ_UNIT, i).CellScript;
 
                     Table mixTable = new Table();
-                    // The copy is appended to the end of Tables, not placed next to its source.
+                    // The copy is placed in Tables right after its source, matching the grid row.
                     // Save writes grid rows back to Tables by position.
                     mixTable.StartTime = Tables[i - 2].StartTime;
                     mixTable.EndTime = Tables[i - 2].EndTime;
                     mixTable.Others = Tables[i - 2].Others;
                     mixTable.Title = Tables[i - 2].Title;
 
-                    Tables.Add(mixTable);
+                    Tables.Insert(i - 1, mixTable);
                     break;
                 }
             }
@@ -531,7 +534,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
         private void entityTree1_EntityTreeAfterSelectEvent(object sender, TreeViewEventArgs e)
         {
             // The event was raised by this code, either on reset or when the old node was
-            // reselected after Cancel, so there is nothing to ask.
+            // reselected, so there is nothing to ask.
             if (this.selfInvoke)
             {
                 return;
@@ -543,6 +546,13 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                 if (result == DialogResult.Yes)
                 {
                     Save(true);
+                    if (isModifided)
+                    {
+                        selfInvoke = true;
+                        this.entityTree1.UserTreeMember.TreeView.SelectedNode = _currentNode;
+                        selfInvoke = false;
+                        return;
+                    }
                     isModifided = false;
                 }
                 else if (result == DialogResult.Cancel)
@@ -551,7 +561,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                     // again, which selfInvoke then skips.
                     selfInvoke = true;
                     this.entityTree1.UserTreeMember.TreeView.SelectedNode = _currentNode;
-                    isModifided = false;
+                    selfInvoke = false;
                     return;
                 }
                 else
