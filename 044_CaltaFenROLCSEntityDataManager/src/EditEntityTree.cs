@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using TreeNodeDataItem = CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem;
 
@@ -174,7 +175,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
             copytreenode.Tag = Converter.TreeNodeDataItemConvertToControl(item); //节点数据
             copytreenode.ToolTipText = item.RowCaption + "\n第" + item.Level + "级" + "\n子节点个数：" + item.NodesCount;
             //修改的树节点父节点和树节点父节点字符串相等则直接修改
-            if (item.ParentsEntityKeyDataPath.Equals(oldItem.ParentsEntityKeyDataPath))
+            if (item.ParentsEntityKeyDataPath.SequenceEqual(oldItem.ParentsEntityKeyDataPath))
             {
                 EditTreeView.SelectedNode.Name = item.EntityKeyData;
                 EditTreeView.SelectedNode.Text = item.RowCaption;
@@ -194,16 +195,16 @@ namespace CaltaFen.ROL.CS.EntityDataManager
         {
             //获取树节点
             TreeNode node = EditTreeView.SelectedNode;
-            ((IEntityCacheUpdate)CacheMgr.EntityCache).DeleteChildItem(entityKey, withChild);
             #region 选中的树节点是根节点时候
             // The root is recognised only when both its name and its caption match. The cache
-            // delete above has already run by the time this check is reached.
+            // delete runs only after this check has passed.
             if (node.Name.Equals("Root") && node.Text.Equals("根节点"))
             {
                 CommonMsgDlg.WarnDlg("请勿删除根节点。");
                 return;
             }
             #endregion
+            ((IEntityCacheUpdate)CacheMgr.EntityCache).DeleteChildItem(entityKey, withChild);
 
             #region 当删除模式不携带子节点时
             if (withChild == EntityDeleteType.NOTIFY_CONFIRM_WITHOUT_CHILD)
