@@ -185,6 +185,11 @@ namespace CaltaFen.ROL.CS.EntityDataManager.EntityGroup
         private void gropTree_BeforeExpand(object sender, TreeViewCancelEventArgs e)
         {
             // 点击"+"符号时的操作
+            // Children are loaded only while the placeholder, which has no Tag, is still present.
+            if (e.Node.Nodes.Count == 0 || e.Node.Nodes[0].Tag != null)
+            {
+                return;
+            }
             e.Node.Nodes.RemoveAt(0);
             // The root node's Tag is the string "AllGroups", not a GroupTreeItem, so the cast
             // below is valid only for group nodes.
@@ -193,14 +198,20 @@ namespace CaltaFen.ROL.CS.EntityDataManager.EntityGroup
                 // ParentId must be set before Action. Every public property here is bound to the
                 // ModelNEntityGroup provider, so GetAllGroups reads ParentId and writes
                 // GroupTreeItems and AlertMessage back into these properties.
+                int savedParentId = this.ParentId;
                 this.ParentId = Convert.ToInt32(((GroupTreeItem)e.Node.Tag).ID);
                 Action("ModelNEntityGroup.GetAllGroups");
+                this.ParentId = savedParentId;
                 if (GroupTreeItems != null && GroupTreeItems.Count > 0)
                 {
                     foreach (GroupTreeItem item in GroupTreeItems)
                     {
                         TreeNode node = e.Node.Nodes.Add(item.Name);
                         node.Tag = item;
+                        if (item.HasChildren)
+                        {
+                            node.Nodes.Add("假节点");
+                        }
                     }
                 }
                 else
@@ -654,13 +665,15 @@ namespace CaltaFen.ROL.CS.EntityDataManager.EntityGroup
             gropTree.BeginUpdate();
             gropTree.Nodes["AllGroups"].Nodes.Clear();
             Init();
-            // Each id on the path is looked for among the root's direct children. Selecting a node
-            // raises gropTree_AfterSelect, which reloads the form fields.
+            // Each id on the path is looked for among the direct children of the node found for the
+            // previous id. Selecting a node raises gropTree_AfterSelect, which reloads the form fields.
+            TreeNode pathNode = gropTree.Nodes["AllGroups"];
             for (int i = 0; i < CurrentItemPath.Length; i++)
             {
                 if (CurrentItemPath[i] != "AllGroups")
                 {
-                    LoopFindAndSelectNode(gropTree.Nodes["AllGroups"], Convert.ToInt32(CurrentItemPath[i]));
+                    LoopFindAndSelectNode(pathNode, Convert.ToInt32(CurrentItemPath[i]));
+                    pathNode = gropTree.SelectedNode ?? pathNode;
                 }
             }
 
