@@ -188,6 +188,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                                 // Steps back so the guide stays on step 1 while no entity is
                                 // selected.
                                 selectGuide.CurStep -= 1;
+                                SetBtnState(selectGuide.CurStep);
                                 CommonMsgDlg.ErrorDlg("错误", "请选择实体。");
                             }
                             else
