@@ -263,7 +263,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                         }
                         else
                         {
-                            Buttons[j].Enabled = !(Boolean)flag;
+                            Buttons[j].Enabled = flag == null || !(Boolean)flag;
                         }
                     }
                     else if (name.ToString() == "DWLX" || name.ToString() == "BBLX")
@@ -282,7 +282,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                             TextBoxs[j].Enabled = !(Boolean)flag;
                         }
                         //串码只读优先级最高
-                        Buttons[j].Enabled = !(Boolean)flag;
+                        Buttons[j].Enabled = flag == null || !(Boolean)flag;
                     }
                     else if (name.ToString() == "DWZDM")
                     {
@@ -304,7 +304,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                             TextBoxs[j].Enabled = !(Boolean)flag;
                         }
                         //串码只读优先级最高
-                        Buttons[j].Enabled = !(Boolean)flag;
+                        Buttons[j].Enabled = flag == null || !(Boolean)flag;
 
                     }
                     else
@@ -312,7 +312,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                         object value;
                         if (dictionary.TryGetValue("Value", out value))
                         {
-                            TextBoxs[j].Text = value.ToString();
+                            TextBoxs[j].Text = value == null ? string.Empty : value.ToString();
                         }
                         object flag;
                         dictionary.TryGetValue("Readonly", out flag);
@@ -321,7 +321,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                             TextBoxs[j].Enabled = !(Boolean)flag;
                         }
                         //串码只读优先级最高
-                        Buttons[j].Enabled = !(Boolean)flag;
+                        Buttons[j].Enabled = flag == null || !(Boolean)flag;
                     }
 
                     j++;
@@ -531,7 +531,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                             {
                                 if (button.Name == tempVar)
                                 {
-                                    button.Enabled = !(Boolean) readonlyFlag;
+                                    button.Enabled = readonlyFlag == null || !(Boolean) readonlyFlag;
                                 }
                             }
                         }
@@ -567,7 +567,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                             {
                                 if (button.Name == tempVar)
                                 {
-                                    button.Enabled = !(Boolean) readonlyFlag;
+                                    button.Enabled = readonlyFlag == null || !(Boolean) readonlyFlag;
                                 }
                             }
                         }
@@ -643,7 +643,7 @@ namespace CaltaFen.ROL.CS.EntityDataManager
                 for (var i = 0; i < TextBoxs.Count; i++)
                 {
                     GetFieldsValue[i] = new string[2];
-                    if (Labels[i].Name == "DWLX")
+                    if (Labels[i].Name == "DWLX" || Labels[i].Name == "BBLX")
                     {
                         GetFieldsValue[i][0] = Labels[i].Name;
                         if (TextBoxs[i].Text == string.Empty)
