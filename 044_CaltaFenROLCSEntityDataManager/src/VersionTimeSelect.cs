@@ -68,7 +68,8 @@ namespace CaltaFen.ROL.CS.EntityDataManager
             this.CancelButton = btnCancle;
             txtVersionTime.Text = VersionDataTime.ToString("yyyy-MM-dd");
             this.monthCalendar.MaxSelectionCount = 1;
-            this.monthCalendar.SelectionStart = VersionDataTime;
+            if (VersionDataTime >= this.monthCalendar.MinDate)
+                this.monthCalendar.SelectionStart = VersionDataTime;
             this.monthCalendar.DateSelected += monthCalendar_DateSelected;
             // The drop-down is created here, so the calendar button works only after Load. Zero
             // margins and padding let it wrap the calendar tightly.
