@@ -280,12 +280,19 @@ namespace CaltaFen.ROL.CS.Formula
             ParamAccessFactory.NewInstance().Accesstype = ParamAccessType.WebService;
             // The result is the string the service returns for this expression, passed back to the
             // dialog unchanged.
-            string returnstr = ParamAccessFactory.NewInstance().GetEnumDataDesignController().SyntaxCheck(exprType, taskId, formId, mainExpression, subExpression);
-            // Both mode settings are restored to Local once the call returns. Without this, every
-            // later delegate call on this builder, and any other code using the same factory,
-            // would keep going to the web service.
-            LocalFactory.GetInfoVariable().CurParamType = ParamAccessType.Local;
-            ParamAccessFactory.NewInstance().Accesstype = ParamAccessType.Local;
+            string returnstr;
+            try
+            {
+                returnstr = ParamAccessFactory.NewInstance().GetEnumDataDesignController().SyntaxCheck(exprType, taskId, formId, mainExpression, subExpression);
+            }
+            finally
+            {
+                // Both mode settings are restored to Local once the call returns. Without this, every
+                // later delegate call on this builder, and any other code using the same factory,
+                // would keep going to the web service.
+                LocalFactory.GetInfoVariable().CurParamType = ParamAccessType.Local;
+                ParamAccessFactory.NewInstance().Accesstype = ParamAccessType.Local;
+            }
             return returnstr;
         }
 
@@ -348,17 +355,23 @@ namespace CaltaFen.ROL.CS.Formula
             LocalFactory.GetInfoVariable().CurParamType = ParamAccessType.WebService;
             LocalFactory.GetInfoVariable().CurUrl = webServiceAddress;
             ParamAccessFactory.NewInstance().Accesstype = ParamAccessType.WebService;
-            EnumClass returnClass = ParamAccessFactory.NewInstance().GetEnumDataDesignController().GetEnumDataByEntityView(viewid);
-            // The collection is cleared first, so loading a view again replaces the tree instead
-            // of adding a second copy of the nodes.
-            Treenodes.Clear();
-            for (var i = 0; i <= returnClass.Nodes.Count - 1; i++)
+            try
             {
-                AddNodeToTreeView(Treenodes, returnClass.Nodes[i]);
+                EnumClass returnClass = ParamAccessFactory.NewInstance().GetEnumDataDesignController().GetEnumDataByEntityView(viewid);
+                // The collection is cleared first, so loading a view again replaces the tree instead
+                // of adding a second copy of the nodes.
+                Treenodes.Clear();
+                for (var i = 0; i <= returnClass.Nodes.Count - 1; i++)
+                {
+                    AddNodeToTreeView(Treenodes, returnClass.Nodes[i]);
+                }
             }
-            // Local mode is restored only after the tree has been filled.
-            LocalFactory.GetInfoVariable().CurParamType = ParamAccessType.Local;
-            ParamAccessFactory.NewInstance().Accesstype = ParamAccessType.Local;
+            finally
+            {
+                // Local mode is restored after the tree has been filled, or when loading it fails.
+                LocalFactory.GetInfoVariable().CurParamType = ParamAccessType.Local;
+                ParamAccessFactory.NewInstance().Accesstype = ParamAccessType.Local;
+            }
         }
 
         #endregion
