@@ -216,7 +216,7 @@ namespace CaltaFen.ROL.CS.ImportFromExcel
             {
                 // The cell stores the node key and shows its value. Unknown text is shown as
                 // typed.
-                if (versionNodes.ContainsKey(e.data))
+                if (versionNodes != null && versionNodes.ContainsKey(e.data))
                 {
                     e.show = versionNodes.ValueOf(e.data);
                     return;
@@ -401,7 +401,7 @@ namespace CaltaFen.ROL.CS.ImportFromExcel
             TaskInfo.DataAreaCode = dataAreaKeyValue.Key;
 
             EntityKeyData = new List<KeyValue>();
-            for (int i = 0; i < Files.Count(); i++)
+            for (int i = 0; Files != null && i < Files.Count(); i++)
             {
                 // Reads through OnGetCellData, so this is the buffer value for file i.
                 var entityVersionCode = axJQGridView.GridData.get_CellData(2, i + 2);
@@ -413,7 +413,7 @@ namespace CaltaFen.ROL.CS.ImportFromExcel
                 }
                 EntityKeyData.Add(new KeyValue(Files[i], entityVersionCode));
             }
-            // Reached only when Files is empty, since the loop adds one entry per file or returns.
+            // Reached only when Files is empty or missing, since the loop adds one entry per file or returns.
             if (EntityKeyData.Count <= 0)
             {
                 CommonMsgDlg.WarnDlg("请先将文件与单位关联。");
