@@ -24,14 +24,14 @@ namespace CaltaFen.ROL.DataAccess
 		{
 			// The limit comes from DataOptions.MaxBatchJobCount. The log entry is written outside
 			// the transaction, so it survives a rollback.
-			if (_jobCount >= DataOptions.MaxBatchJobCount)
+			if (Interlocked.Increment(ref _jobCount) > DataOptions.MaxBatchJobCount)
 			{
+				Interlocked.Decrement(ref _jobCount);
 				LogInfo log = LogUtils.NewLogInfo(LogKind.LOGKIND_ERROR, "并发执行控制", "当前并发太多，服务器繁忙，请稍后再试",
 				                                  Context.GetRolContext(context).UserID, "作业调度");
 				context.LogOutsideTransaction(log);
 				throw new InvalidDataValueException("当前并发太多，服务器繁忙，请稍后再试");
 			}
-			Interlocked.Increment(ref _jobCount);
 		}
 
 		/// <summary>
