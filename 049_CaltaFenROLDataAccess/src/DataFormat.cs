@@ -112,20 +112,20 @@ namespace CaltaFen.ROL.DataAccess
             DateTimeFormatsTable.Add("@307", "MM'-'dd");
             DateTimeFormatsTable.Add("@400", "yyyy'年'M'月'd'日' H'点'm'分'");
             DateTimeFormatsTable.Add("@401", "yyyy'年'MM'月'dd'日' HH'点'mm'分'");
-            DateTimeFormatsTable.Add("@402", "yyyy'年'M'月'd'日' h'点'm'分' a");
-            DateTimeFormatsTable.Add("@403", "yyyy'年'MM'月'dd'日' hh'点'mm'分' a");
+            DateTimeFormatsTable.Add("@402", "yyyy'年'M'月'd'日' h'点'm'分' tt");
+            DateTimeFormatsTable.Add("@403", "yyyy'年'MM'月'dd'日' hh'点'mm'分' tt");
             DateTimeFormatsTable.Add("@404", "yyyy'-'M'-'d H:m");
             DateTimeFormatsTable.Add("@405", "yyyy'-'MM'-'dd HH:mm");
-            DateTimeFormatsTable.Add("@406", "yyyy'-'M'-'d h:m a");
-            DateTimeFormatsTable.Add("@407", "yyyy'-'MM'-'dd hh:mm a");
+            DateTimeFormatsTable.Add("@406", "yyyy'-'M'-'d h:m tt");
+            DateTimeFormatsTable.Add("@407", "yyyy'-'MM'-'dd hh:mm tt");
             DateTimeFormatsTable.Add("@408", "M'月'd'日' H'点'm'分'");
             DateTimeFormatsTable.Add("@409", "MM'月'dd'日' HH'点'mm'分'");
-            DateTimeFormatsTable.Add("@410", "M'月'd'日' h'点'm'分' a");
-            DateTimeFormatsTable.Add("@411", "MM'月'dd'日' hh'点'mm'分' a");
+            DateTimeFormatsTable.Add("@410", "M'月'd'日' h'点'm'分' tt");
+            DateTimeFormatsTable.Add("@411", "MM'月'dd'日' hh'点'mm'分' tt");
             DateTimeFormatsTable.Add("@412", "M'-'d H:m");
             DateTimeFormatsTable.Add("@413", "MM'-'dd HH:mm");
-            DateTimeFormatsTable.Add("@414", "M'-'d h:m a");
-            DateTimeFormatsTable.Add("@415", "MM'-'dd hh:mm a");
+            DateTimeFormatsTable.Add("@414", "M'-'d h:m tt");
+            DateTimeFormatsTable.Add("@415", "MM'-'dd hh:mm tt");
             DateTimeFormatsTable.Add("@416", "yyyy'年'M'月'd'日' H'点'm'分's'秒'");
             DateTimeFormatsTable.Add("@417", "yyyy'年'MM'月'dd'日' HH'点'mm'分'ss'秒'");
             DateTimeFormatsTable.Add("@418", "yyyy'年'M'月'd'日' h'点'm'分's'秒' tttt");
@@ -308,7 +308,7 @@ namespace CaltaFen.ROL.DataAccess
                         return dvalue.ToString(DataFormat.DefaultDateFormat);
                     }
                 case DataType.DateTime:
-                    return data.AsDate.ToString(DataFormat.DefaultDateTimeFormat);
+                    return data.AsDateTime.ToString(DataFormat.DefaultDateTimeFormat);
                 default:
                     break;
             }
