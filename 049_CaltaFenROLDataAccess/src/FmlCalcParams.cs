@@ -97,9 +97,11 @@ namespace CaltaFen.ROL.DataAccess {
 
     /// <see cref="System.ICloneable.Clone"/>
     public object Clone() {
-      // The form and formula lists are copied, but _runSchemeIds is still shared with the
-      // original.
+      // The scheme, form and formula lists are copied.
       FmlRunParams c = (FmlRunParams)this.MemberwiseClone();
+      if (c._runSchemeIds != null) {
+        c._runSchemeIds = new List<int>(this._runSchemeIds);
+      }
       if (c._runFormIds != null) {
         c._runFormIds = new List<int>(this._runFormIds);
       }
