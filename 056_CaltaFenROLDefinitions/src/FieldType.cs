@@ -244,7 +244,7 @@ namespace CaltaFen.ROL.Definitions
 		FIELD_TYPE_UNKNOWN = ft_Error,
 		FIELD_TYPE_VARCHAR = ft_String,
 		/// <summary>
-		/// Accurate value: ROLConvert stores it as DbType.DateTime and maps it to expression type 32 (back from 37).
+		/// Accurate value: ROLConvert stores it as DbType.Decimal and maps it to expression type 32 (back from 37).
 		/// </summary>
 		FIELDTYPE_ACCURATE = 10,
 		FIELDTYPE_AUTO = ft_Integer,

@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.Tests
         {
             Assert.Equal(DbType.Double, ROLConvert.ToDbType(FieldType.FT_FLOAT));
             Assert.Equal(DbType.Binary, ROLConvert.ToDbType(FieldType.FIELDTYPE_FILE));
-            Assert.Equal(DbType.DateTime, ROLConvert.ToDbType(FieldType.FIELDTYPE_ACCURATE));
+            Assert.Equal(DbType.Decimal, ROLConvert.ToDbType(FieldType.FIELDTYPE_ACCURATE));
             Assert.Equal(32, ROLConvert.ToExprssionType(FieldType.FIELDTYPE_FMT_STRING));
             Assert.Equal(FieldType.FIELDTYPE_ACCURATE, ROLConvert.ToFieldType(37));
             Assert.Equal(FieldType.ft_Picture, ROLConvert.ToFieldType(32));

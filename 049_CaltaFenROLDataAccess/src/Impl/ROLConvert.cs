@@ -187,8 +187,8 @@ namespace CaltaFen.ROL.DataAccess.Impl
 						{
 							ExprType2FieldType[37] = fieldType;
 
-							// Accurate is stored as DbType.DateTime.
-							FieldType2DbType[(byte)fieldType] = DbType.DateTime;
+							// Accurate is stored as DbType.Decimal.
+							FieldType2DbType[(byte)fieldType] = DbType.Decimal;
 							FieldType2ExprType[(byte)fieldType] = 32;
 							break;
 						}
