@@ -164,18 +164,15 @@ namespace CaltaFen.ROL.DataAccess.State
 		{
 			get 
 			{
-				// -1 marks "not yet computed". The total is cached on first read, so sub-jobs
-				// added afterwards are not counted in it.
-				if (_totleStepCount < 0)
+				// Summed on every read, so sub-jobs added afterwards and updated totals are counted.
+				int totleStepCount = 0;
+				foreach (KeyValuePair<Guid, JobState> entry in _subJobStates)
 				{
-					_totleStepCount = 0;
-					foreach (KeyValuePair<Guid, JobState> entry in _subJobStates)
-					{
-						_totleStepCount += entry.Value.TotalStepCount;
-					}
+					totleStepCount += entry.Value.TotalStepCount;
 				}
+				_totleStepCount = totleStepCount;
 
-				return _totleStepCount;
+				return totleStepCount;
 			}
 		}
 
@@ -203,10 +200,10 @@ namespace CaltaFen.ROL.DataAccess.State
 		/// <summary>
 		/// 返回是否存在异常
 		/// </summary>
-		public Exception ErrorException
+		public override Exception ErrorException
 		{
-			// This property hides the base one rather than overriding it. Through a JobState
-			// reference the base value is read instead. It returns the first sub-job error found,
+			// This property overrides the base one, so it is also used through a JobState
+			// reference. It returns the first sub-job error found,
 			// in dictionary order.
 			get 
 			{
@@ -272,12 +269,20 @@ namespace CaltaFen.ROL.DataAccess.State
 		/// <summary>
 		/// 任务是否结束
 		/// </summary>
-		public bool IsFinished { get; set; }
+		public new bool IsFinished
+		{
+			get { return base.IsFinished; }
+			set { base.IsFinished = value; }
+		}
 
 		/// <summary>
 		/// 当前步人描述
 		/// </summary>
-		public String CurrentMessage { get; set; }
+		public new String CurrentMessage
+		{
+			get { return base.CurrentMessage; }
+			set { base.CurrentMessage = value; }
+		}
 
 		#region Method
 
