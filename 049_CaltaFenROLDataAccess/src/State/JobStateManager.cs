@@ -18,6 +18,11 @@ namespace CaltaFen.ROL.DataAccess.State
 		private static readonly Dictionary<Guid, JobState> States = new Dictionary<Guid, JobState>(1000);
 
 		/// <summary>
+		/// Time a sweep first saw a finished job without an EndTime. Guarded by the States lock.
+		/// </summary>
+		private static readonly Dictionary<Guid, DateTime> FinishSeen = new Dictionary<Guid, DateTime>();
+
+		/// <summary>
 		/// 添加一个新的作业状态
 		/// </summary>
 		/// <param name="state"></param>
@@ -40,14 +45,29 @@ namespace CaltaFen.ROL.DataAccess.State
 					List<Guid> removes = new List<Guid>();
 					foreach (JobState jobstate in States.Values)
 					{
-						if (jobstate.IsFinished && jobstate.EndTime < checkTime)
+						if (jobstate.IsFinished)
 						{
-							removes.Add(jobstate.Guid);
+							DateTime endTime = jobstate.EndTime;
+							// Jobs that never stamp EndTime are timed from the first sweep that sees them finished.
+							if (endTime == DateTime.MinValue && !FinishSeen.TryGetValue(jobstate.Guid, out endTime))
+							{
+								endTime = DateTime.Now;
+								FinishSeen[jobstate.Guid] = endTime;
+							}
+							if (endTime < checkTime)
+							{
+								removes.Add(jobstate.Guid);
+							}
+						}
+						else
+						{
+							FinishSeen.Remove(jobstate.Guid);
 						}
 					}
 					foreach (Guid gid in removes)
 					{
 						States.Remove(gid);
+						FinishSeen.Remove(gid);
 					}
 
 				}
