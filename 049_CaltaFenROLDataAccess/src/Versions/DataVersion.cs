@@ -76,10 +76,13 @@ namespace CaltaFen.ROL.DataAccess.Versions
         {
             DataVersion dataVersion;
             // Creates a version on first request and reuses it afterwards.
-            if (!_versionCollections.TryGetValue(versionId, out dataVersion))
+            lock (_versionCollections)
             {
-                dataVersion = new DataVersion(versionId);
-                _versionCollections.Add(versionId, dataVersion);
+                if (!_versionCollections.TryGetValue(versionId, out dataVersion))
+                {
+                    dataVersion = new DataVersion(versionId);
+                    _versionCollections.Add(versionId, dataVersion);
+                }
             }
 
             return dataVersion;
