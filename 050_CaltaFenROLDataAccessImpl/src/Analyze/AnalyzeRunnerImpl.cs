@@ -178,7 +178,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
             Dictionary<int, IList> selectEntityInfos, string jobTitle)
         {
             // Sets _executing from 0 to 1 atomically, so only one caller can start a run. The flag
-            // is cleared in the finally below and again by the background thread when it ends.
+            // is cleared in the finally below if no run was scheduled, otherwise by the background
+            // thread when it ends.
             if (Interlocked.CompareExchange(ref _executing, 1, 0) == 1)
             {
                 throw new ExecuteException("正在执行中，不能重入");
@@ -186,10 +187,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
 
             _context = context;
 
+            bool scheduled = false;
             try
             {
                 this._analMasterKeys = masterKeys;
                 this.RunNetWork(selectEntityInfos, jobTitle);
+                scheduled = true;
 
                 LogInfo logInfo = LogUtils.NewLogInfo(LogKind.FormulaAnalisys, "数据分析", "执行数据分析功能",
                     Context.GetRolContext(this._context).UserID, "数据分析")
@@ -198,9 +201,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
             }
             finally
             {
-                // Clearing the flag here can happen before the async work has finished, because
-                // RunNetWork only schedules it.
-                Interlocked.Exchange(ref _executing, 0);
+                // Once RunNetWork has scheduled the async work, the background thread clears the
+                // flag when it ends.
+                if (!scheduled)
+                {
+                    Interlocked.Exchange(ref _executing, 0);
+                }
             }
 
             return _jobState;
