@@ -114,9 +114,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze {
 
 		public void CollectFloatExecutor(AnalExecRegion analRegion, ArrayList fixRollbackRegions, ArrayList regionPrecursors, bool listSourceIsFloat) {
 			if (listSourceIsFloat) {
-				// The branch tests the list condition's float flag but adds the list filter's item
+				// The branch tests the list filter's float flag and adds the list filter's item
 				// and executor.
-				if (CurrentListConditionIsFloat) {
+				if (null != CurrentListFliterEvalItem && CurrentListFliterIsFloat) {
 					analRegion.DoListConditions.Add(CurrentListFliterEvalItem);
 				} else if (null != CurrentListFliterEvalItem) {
 					analRegion.RollBackConditions.Add(CurrentListFliterEvalItem);
