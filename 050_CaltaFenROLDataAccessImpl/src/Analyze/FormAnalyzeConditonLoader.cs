@@ -207,7 +207,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
                     // With no IF the whole expression is a float fetch formula.
                     if (ifThenElseNodeCount <= 0)
                     {
-                        AddFloatFetchExpression(dataLink, expression);
+                        _floatDataRegionFetchFormulas.AddFormula(dataLink.DataRegionID,
+                            new FetchFormulaInfo(expression, dataLink.PosX, dataLink.PosY));
                     }
                     else if (ifThenElseNodeCount > 2)
                     {
@@ -225,7 +226,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
                             expression.RetriveWriteUID();
                             _analNetwork.ArrangeCalcExpression(expression);
 
-                            AddFloatFetchExpression(dataLink, expression);
+                            _floatDataRegionFetchFormulas.AddFormula(dataLink.DataRegionID,
+                                new FetchFormulaInfo(expression, dataLink.PosX, dataLink.PosY));
                         }
                         else
                         {
