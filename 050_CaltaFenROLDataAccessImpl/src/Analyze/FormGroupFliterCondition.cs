@@ -38,9 +38,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze {
 			var runtimeController = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
 
 			IList<FormGroup> formGrous = runtimeController.GetFormGroupsByFormId(_formId);
-			// With no groups, Count stays 0 and the arrays are never created, so later calls that
-			// read Executors.Length would hit null.
+			// With no groups, Count is 0 and the arrays are created empty, so later calls that
+			// read Executors.Length see no entries.
 			if (null == formGrous) {
+				Count = 0;
+				InitCondition();
 				return;
 			}
 
