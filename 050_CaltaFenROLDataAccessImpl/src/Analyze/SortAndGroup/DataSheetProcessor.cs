@@ -339,7 +339,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup
             dataTable.Columns.Add(fieldColumn);
             var minLength = dataTable.Compute("min(MinLength)", "true");
             dataTable.Columns.Remove(fieldColumn);
-            return Convert.ToInt32(minLength);
+            return minLength is DBNull ? int.MaxValue : Convert.ToInt32(minLength);
         }
     }
 }
