@@ -111,7 +111,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup
 			while (originalList.Count != 0)
 			{
 				nextList = originalList;
-				originalList.Clear();
+				originalList = new List<TreeNode>();
 				foreach (var child in nextList)
 				{
 					if (child.GetChildren() != null)
