@@ -124,11 +124,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup
                     var result = 0;
                     if (sourceValue.GetType().ToString().Contains("Int"))
                     {
-                        if ((int)sourceValue > (int)compareValue)
+                        if (Convert.ToDecimal(sourceValue) > Convert.ToDecimal(compareValue))
                         {
                             result = 1;
                         }  
-                        else
+                        else if (Convert.ToDecimal(sourceValue) < Convert.ToDecimal(compareValue))
 						{
 							result = -1;
 						}
@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup
                         {
                             result = 1;
                         }
-						else
+						else if ((double)sourceValue < (double)compareValue)
 						{
 							result = -1;
 						}
