@@ -157,7 +157,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                 string code = (string)resourceKey;
                 DataAreaDefine define = this._areaCache.Contoller.QueryDataAreaByCode(code);
                
-                // define is not null-checked, so an unknown code throws here.
+                // An unknown code has no define, so it links to no groups.
+                if (define == null)
+                {
+                    return;
+                }
                 System.Collections.Generic.List<int> ids = this._areaCache.Contoller.GetAllLinkGroupIdByAreaId(define.ID);
                 foreach(int groupId in ids){
                     resourceGroupsKey.Add(groupId);
