@@ -88,7 +88,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         {
             int intResGroupKey = (int)resGroupKey;
             TaskDefine task = _designTimeViewController.QueryTaskDefine(intResGroupKey-TaskKeyOffset);
-            // Task is not checked for null, so an unknown key fails here.
+            // An unknown key yields no group.
+            if (task == null)
+            {
+                return null;
+            }
             return new ResourceGroupImpl { ResKey = task.ResKey, Title = task.Title };
         }
 
