@@ -437,9 +437,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     {
                         if(TaskCanAct(actorKey, task.ResKey, BasicOperationSet.ACT))
                         {
-                            // MasterEntitiesID is not checked for null here, unlike in
+                            // MasterEntitiesID is checked for null here, as in
                             // GetControlData.
                             int[] entityIds = task.MasterEntitiesID;
+                            if (entityIds == null)
+                                continue;
                             foreach (int entityId in entityIds)
                             {
                                 allowResourcesKey.Add(entityId);
