@@ -268,8 +268,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     var td = Cache.FindTable(GetTableId(key));
                     if (td != null)
                     {
-                        // Owner group id 0 still gives a key ("td_0"), not null.
-                        parentGroupsKey.Add(TableResourceGroup.GetTableKey(td.OwnerGroupID));
+                        // Owner group id 0 still gives a key ("fgd_0"), not null.
+                        parentGroupsKey.Add(GetFieldGroupResKey(td.OwnerGroupID));
                     }
                 }
             }

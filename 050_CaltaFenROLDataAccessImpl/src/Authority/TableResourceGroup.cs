@@ -21,8 +21,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
             }
             this.ResKey = GetTableKey(tableDefine.ID);
             this.Title = tableDefine.Title;
-            // The parent is also given a "td_" key, built from the owner group id.
-            this.ParentGroupKey = GetTableKey(tableDefine.OwnerGroupID);
+            // The parent is the owner field group's "fgd_" key, built from the owner group id.
+            this.ParentGroupKey = FieldGroup.FieldGroupResourceKeyPrefix + tableDefine.OwnerGroupID;
         }
 
         public TableResourceGroup(DataDefinitionsCache cache, int groupKey)
