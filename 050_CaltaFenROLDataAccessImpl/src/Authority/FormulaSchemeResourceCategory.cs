@@ -67,9 +67,21 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
 
         public override void getIncludingResourceKeys(System.Collections.IList resItemKeys, System.Collections.IList resourcesKey)
         {
+            resourcesKey.Clear();
             for (int i = 0; i < resItemKeys.Count; i++)
             {
-                resourcesKey.Add(resItemKeys[i]);
+                int key = Convert.ToInt32(resItemKeys[i]);
+                if (key > TaskKeyOffset)
+                {
+                    foreach (FormulaSchemeDefine scheme in controller.GetAllFormulaSchemeDefines(key - TaskKeyOffset))
+                    {
+                        resourcesKey.Add(scheme.ID);
+                    }
+                }
+                else
+                {
+                    resourcesKey.Add(resItemKeys[i]);
+                }
             }
         }
 
