@@ -154,7 +154,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                         linkDutyControlString = OrControlString(linkDutyControlString,// 取并集
                             _defaultLoader.getControlString(userLink, "vgd__children"));
                     }
-                    dutyControlString = CombineControlString(dutyControlString, linkDutyControlString); // vgd__owner 和children
+                    dutyControlString = OrControlString(dutyControlString, linkDutyControlString); // vgd__owner 和children
                 }
             }
             // When only inherited data is wanted, the actor's own default string is left out, so
