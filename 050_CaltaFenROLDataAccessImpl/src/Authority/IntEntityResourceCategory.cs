@@ -61,8 +61,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     {
                         _entityCacheLock.ReleaseReaderLock();
                     }
-                    // row is used after the lock without a null check, so an unknown key throws
-                    // here.
+                    // An unknown key has no group.
+                    if (row == null)
+                        return null;
                     var parent = (int)row.ParentEntityKey;
                     if (_missingParents.Contains(parent))
                         parent = 0;
