@@ -4,7 +4,7 @@ using CaltaFen.ROL.Definitions;
 
 namespace CaltaFen.ROL.DataAccess.Impl.Authority
 {
-    internal class TableResourceGroup : ResourceGroupImpl
+    internal class TableResourceGroup : ResourceGroupImpl, com.miletra.authority.resources.IResourceGroup
     {
         /// <summary>
         /// Unused in key building: table keys are "td_" strings. Only the visited check in
@@ -36,8 +36,13 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
         }
 
         /// <summary>
-        /// Hides the base getter, so only a reference typed as TableResourceGroup sees this value.
+        /// Hides the base getter; the interface is implemented again so that it sees this value too.
         /// </summary>
         public new object ParentGroupKey { get; set; }
+
+        object com.miletra.authority.resources.IResourceGroup.ParentGroupKey
+        {
+            get { return ParentGroupKey; }
+        }
     }
 }
