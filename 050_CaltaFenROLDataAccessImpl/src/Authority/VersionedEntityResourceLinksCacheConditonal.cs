@@ -27,7 +27,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority {
         /// <summary>
         /// 所有资源的条件组键值
         /// </summary>
-        private static object _allResKey;
+        private object _allResKey;
         #endregion
 
         #region 缓存
