@@ -82,7 +82,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data.Blob
             lock (_transactionLocks)
             {
                 //因为使用的是写平反，所以只需要与其它事务比较一下即可，因为其它事务肯定不是独占的。
-                CustomTransaction curTran = _allTransaction[customTransaction.TransactionId];
+                CustomTransaction curTran = GetTransaction(customTransaction.TransactionId);
                 // The first registered transaction that shares a record with this one supplies its
                 // lock object, so both serialize on it; with no overlap a fresh object is used.
                 foreach (KeyValuePair<long, object> kv in _transactionLocks)
