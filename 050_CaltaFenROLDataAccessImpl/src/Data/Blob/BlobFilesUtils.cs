@@ -181,12 +181,15 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data.Blob
             return localBlobFiles;
         }
 
+        private static readonly object _blobFileConfigLock = new object();
+
         /// <summary>
-        /// The check and both assignments run without a lock, so concurrent first calls can each
-        /// query the config and add field types to the shared HashSet.
+        /// The check and both assignments run under a lock, so only one first call queries the
+        /// config and adds field types to the shared HashSet.
         /// </summary>
         private static void GetBlobFileConfig()
         {
+            lock (_blobFileConfigLock)
             if (_blobFileConfig == null)
             {
                 var result =
