@@ -14,11 +14,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data.Blob
         public string GetRootFolder()
         {
             string path = BlobFilesUtils.BlobFileConfig.RootPath;
-            // A leading backslash is removed before MapPath, so the configured root is mapped
-            // within the web application.
+            // A leading backslash is replaced with "~/" before MapPath, so the configured root is
+            // mapped from the web application's root.
             if (path.StartsWith(PathSpliter))
             {
-                path = path.Remove(0, PathSpliter.Length);
+                path = "~/" + path.Remove(0, PathSpliter.Length);
             }
             // Needs HttpContext.Current, so this only works while a request is being handled.
             return HttpContext.Current.Server.MapPath(path);
