@@ -139,7 +139,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
             _rowFilterNode = null;
             _orderByIndex = -1;
             _singleOrderByFieldIndex = -1;
-            _orderByIsDescending.Clear();
+            _orderByIsDescending = null;
             _colValueFilters = new QueryFilterValueClassify();
             this._table._fieldsInfo.Reset();
         }
