@@ -352,7 +352,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     value = intValue;
                 }
                 long longValue;
-                if (Int64.TryParse(sValue, out longValue))
+                if (!(value is int) && Int64.TryParse(sValue, out longValue))
                 {
                     value = longValue;
                 }
@@ -407,7 +407,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     value = intValue;
                 }
                 long longValue;
-                if (Int64.TryParse(sValue, out longValue))
+                if (!(value is int) && Int64.TryParse(sValue, out longValue))
                 {
                     value = longValue;
                 }
@@ -437,7 +437,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     value = intValue;
                 }
                 long longValue;
-                if (Int64.TryParse(sValue, out longValue))
+                if (!(value is int) && Int64.TryParse(sValue, out longValue))
                 {
                     value = longValue;
                 }
@@ -494,7 +494,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     value = intValue;
                 }
                 long longValue;
-                if (Int64.TryParse(sValue, out longValue))
+                if (!(value is int) && Int64.TryParse(sValue, out longValue))
                 {
                     value = longValue;
                 }
