@@ -138,10 +138,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
             string or = string.IsNullOrEmpty(orderbyFields) ? "" : "order by";
             _sqlString = string.Format("select {0} from {1} {2} {3} {4} {5} {6}", selectFields, fromJoinsTables, wh, whereCondition, groupBy, or, orderbyFields);
             // The count query leaves out ORDER BY, which does not change the count. With GROUP BY
-            // it nests count(count(*)), so the result is the number of groups rather than a count
-            // per group.
-            _sqlCountString = string.Format("select {0} from {1} {2} {3} {4}", 
-                string.IsNullOrEmpty(groupBy) ? "count(*)" : "count(count(*))",	//处理有分组情况
+            // it counts the rows of the grouped query as a derived table, so the result is the
+            // number of groups rather than a count per group.
+            _sqlCountString = string.Format(
+                string.IsNullOrEmpty(groupBy) ? "select count(*) from {0} {1} {2} {3}" : "select count(*) from (select 1 from {0} {1} {2} {3}) t__cnt",	//处理有分组情况
                 fromJoinsTables, wh, whereCondition, groupBy);
         }
 
