@@ -41,6 +41,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
 					throw new ArgumentException("父节点指针设置无效，必须指向能唯一定位记录的指标");
 				}
 				this.EntityKeyField = parentReferField;
+				this._entityKeyQueryField = defCache.QueryAllocator.AllocField(new Expressions.FieldDefineNodeBuilder(defCache, parentReferField));
 			}
 			else
 			{
@@ -107,6 +108,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
 		private string _groupByClause;
 		private Boolean _isChildQuery;
 		private ArgumentItem _parentArgument;
+		private QueryField _entityKeyQueryField;
 
 		internal int _recidFieldIndex;
 		internal int[] _bizKeyFieldIndexes;
@@ -163,7 +165,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
 				// stays valid SQL.
 				string decollator = (string.IsNullOrEmpty(root_condition) == true) ? "" : "where";
 				string all_parent = string.Format("(select distinct {0}.{1} from {2} {3} {4})",
-						this.ParentField.Table.Alias, this.ParentField.FieldName,
+						this._entityKeyQueryField.Table.Alias, this._entityKeyQueryField.FieldName,
 						this._fromJoinsTables, decollator, root_condition);
 				string findRoot = string.Format("({0}.{1} is null or {0}.{1} not in {2})",
 						this.ParentField.Table.Alias, this.ParentField.FieldName, all_parent);
