@@ -226,6 +226,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     // Column value filters still go into WHERE, even for left and empty joins.
                     BuildTableColFilterValues(table, _whereCondition, true, ref _whereNeedAnd);
                 }
+                if (!needAnd)
+                {
+                    _fromJoinsTables.Append("1=1");
+                }
             }
             foreach (QueryTable table in _emptyJoinTables)
             {
@@ -459,14 +463,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     {
                         subQuery.SqlBuffer.Append(fieldName);
                         subQuery.SqlBuffer.Append(',');
-                        // "序号" is left out of the partition, so rows are ranked within each
-                        // combination of the other loop dimensions. For example, with loop
-                        // dimensions (unit, 序号) the SQL is "rank () over(partition by UNITF order
-                        // by ORD) f__order".
-                        if (rankColumn != null && !"序号".Equals(dimName))
-                        {
-                            rankColumn.Append(fieldName).Append(',');
-                        }
+                    }
+                    // "序号" is left out of the partition, so rows are ranked within each
+                    // combination of the other loop dimensions. For example, with loop
+                    // dimensions (unit, 序号) the SQL is "rank () over(partition by UNITF order
+                    // by ORD) f__order".
+                    if (rankColumn != null && !"序号".Equals(dimName))
+                    {
+                        rankColumn.Append(fieldName).Append(',');
                     }
                 }
             }
@@ -504,6 +508,21 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
 
         protected void BuildSelectFields(QueryTable table, QueryFields tableFields, SubQueryInfo subQuery, bool isFullJoin)
         {
+            if (subQuery == null) return;
+            TableRunInfo tableInfo = DataDefinitions.GetTableInfo(table.TableName);
+            for (int i = 0, n = LoopDimensions.Count; i < n; i++)
+            {
+                string dimName = LoopDimensions[i];
+                if (table.OpenDimensions.Contains(dimName))
+                {
+                    string fieldName = tableInfo.GetDimensionField(dimName).FieldName;
+                    if (tableFields.IndexOfFieldName(fieldName) >= 0)
+                    {
+                        subQuery.SqlBuffer.Append(fieldName);
+                        subQuery.SqlBuffer.Append(',');
+                    }
+                }
+            }
         }
 
         private void AppendSelectSql(QuerySqlExpr queryField, string gather, StringBuilder sqlBuffer, bool isSubQuery)
@@ -1093,15 +1112,15 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 string dimName = LoopDimensions[i];
                 if (ColValueFilters.DimensionFilterValues.ContainsKey(dimName))
                 {
-                    // Assumes the dimension already has an entry in _loopDimensionInfos. A missing
-                    // key throws.
-                    DimensionInfo dimInfo = ResultTable._loopDimensionInfos[dimName];
+                    // The data type is taken from the first full-join table, which opens every
+                    // loop dimension.
+                    var dimDataType = DataDefinitions.GetTableInfo(_fullJoinTables[0].TableName).DimensionDataTypes[dimName];
                     if (needAnd) sqlBuffer.Append(" and ");
                     needAnd = true;
 
                     sqlBuffer.Append(_loopDimensionCoalesce[dimName]);
                     sqlBuffer.Append(" IN (");
-                    BuildColFilterValues(sqlBuffer, dimInfo.DataType == IntDataType, ColValueFilters.DimensionFilterValues[dimName]);
+                    BuildColFilterValues(sqlBuffer, dimDataType == IntDataType, ColValueFilters.DimensionFilterValues[dimName]);
                     sqlBuffer.Append(") ");
                 }
             }
