@@ -44,6 +44,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
 
         private int _hashCode;
 
+        private string _keyString;
+
         private string _relativePath;
 
         private readonly Dictionary<FieldDefine, object> _KeyValues = new Dictionary<FieldDefine, object>();
@@ -575,9 +577,18 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
             NoMasterKeyValues = others;
             if (masterKeys.Count == 1)
             {
-                // With a single master key the entity is always masterDimensions[0], and Period
-                // stays null.
-                EntityKey = MasterKeyValues[masterDimensions[0]].ToString();
+                // With a single master key the entity is the first master dimension the table has,
+                // and Period stays null.
+                var entityDimension = masterDimensions[0];
+                for (int i = 0; i < masterDimensions.Count; i++)
+                {
+                    if (dimensions.Contains(masterDimensions[i]))
+                    {
+                        entityDimension = masterDimensions[i];
+                        break;
+                    }
+                }
+                EntityKey = MasterKeyValues[entityDimension].ToString();
             }
             else
             {
@@ -616,7 +627,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
             // not from the path, so it stays stable across instances.
             pathBuilder.Append(keyValues).Append(_tableName).Append(_fieldName);
 
-            this._hashCode = pathBuilder.ToString().GetHashCode();
+            this._keyString = pathBuilder.ToString();
+            this._hashCode = this._keyString.GetHashCode();
 
             // Only key values that map to a dimension field of the table are kept. Adding a
             // dimension field twice would throw.
@@ -687,8 +699,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
         }
 
         /// <summary>
-        /// Equality relies only on the hash code, so two different keys whose strings hash alike
-        /// compare equal.
+        /// Equality compares the key string behind the hash code; instances that stopped before
+        /// building it equal only themselves.
         /// </summary>
         protected override Boolean EqualsEx(Object obj)
         {
@@ -710,7 +722,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
 
         private bool CompareTo(FieldKeyInfos fieldKeyInfos)
         {
-            return this._hashCode == fieldKeyInfos._hashCode;
+            return this._hashCode == fieldKeyInfos._hashCode && this._keyString != null
+                   && string.Equals(this._keyString, fieldKeyInfos._keyString);
         }
     }
 }
