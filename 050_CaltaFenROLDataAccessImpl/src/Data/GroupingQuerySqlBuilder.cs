@@ -256,7 +256,17 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 string orderByPart = ReplaceDimensionValues(_orderByClause.Length > 0 ? _orderByClause.ToString(0, _orderByClause.Length - 1) : "");
                 // union all pairs columns by position, so the detail list must end with the flag
                 // just as the grouped list does.
-                string detailSelectPart = ReplaceDimensionValues(detailBuilder.SelectFields + ",-1 as f__gf");
+                StringBuilder detailGrpByCols = new StringBuilder();
+                if (_grpByColIndex2Alias != null && ResultTable._groupByNodeIndex2SelectColumnIndex != null)
+                {
+                    // Expression grouping columns are repeated in the detail list in the same order.
+                    SortedList<int, int> selectIndex2ColIndex = new SortedList<int, int>();
+                    foreach (KeyValuePair<int, int> pair in ResultTable._groupByNodeIndex2SelectColumnIndex)
+                        selectIndex2ColIndex.Add(pair.Value, pair.Key);
+                    foreach (int colIndex in selectIndex2ColIndex.Values)
+                        detailGrpByCols.Append(",(").Append(_grpByColIndex2Expr[colIndex]).Append(") as ").Append(_grpByColIndex2Alias[colIndex]);
+                }
+                string detailSelectPart = ReplaceDimensionValues(detailBuilder.SelectFields + detailGrpByCols.ToString() + ",-1 as f__gf");
                 string whereKeyword = string.IsNullOrEmpty(wherePart) ? "" : "where";
                 string orderByKeyword = string.IsNullOrEmpty(orderByPart) ? "" : "order by";
 
@@ -552,7 +562,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 // 保存所有GroupBy的SQL表达式
                 if (tempFieldSql.Length > 0)
                 {
-                    _grpByColIndex2Expr.Add(columnIndex, tempFieldSql.ToString());
+                    _grpByColIndex2Expr[columnIndex] = tempFieldSql.ToString();
                     // The buffer is reused for the next column, so it must be emptied here.
                     tempFieldSql.Length = 0;
                 }
