@@ -159,7 +159,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
         /// </summary>
         protected void SetupFields()
         {
-            int count = _queryNodes.Count;
+            // The row filter node, when present, is the last node and is no column of the table.
+            int count = _queryNodes.Count - (_rowFilterNode == null ? 0 : 1);
             for (int i = 0; i < count; i++)
             {
                 Node node = _queryNodes[i];
