@@ -1887,6 +1887,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 }
 
                 BuildVersionDimension(sqlBuffer, ROLConvert.ToExprssionType(fieldDefine.Type) == 3, useAlias, fieldDefine.FieldName);
+                needAnd = true;
             }
         }
 
@@ -1968,6 +1969,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     sqlBuffer.Append(" and ");
                 }
                 BuildVersionDimension(sqlBuffer, ROLConvert.ToExprssionType(fieldDefine.Type) == 3, "tss.", fieldDefine.FieldName);
+                needAnd = true;
             }
         }
 
