@@ -107,8 +107,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                     manager.ResetCache(define, DataAreaCode);
                 }
 
-                foreach (UpdateAction action in _updateActions)
+                for (int i = 0; i < _updateActions.Count; i++)
                 {
+                    UpdateAction action = _updateActions[i];
                     try
                     {
                         action.DoUpdate();
