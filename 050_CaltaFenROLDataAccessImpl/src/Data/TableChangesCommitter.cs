@@ -108,7 +108,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data {
       // match "SYS_VER_BEGIN=" in the where clause. Example: no RowID, 3 dims, dated, update: 5 -
       // 2 + 1 = 4 parameters.
       if (_tableInfo.TableDefine.SupportDatedVersion) {
-        parameterCount -= 2;
+        if (forInsert || _tableInfo.RowIDField == null) parameterCount -= 2;
         parameterCount += forInsert ? 2 : (forDelete ? 0 : (_tableInfo.RowIDField != null ? 0 : 1));
       }
 
@@ -636,7 +636,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data {
       // Keys that are all null mean the row was never stored. An empty row is skipped, a setting
       // table is treated as deleted by someone else, and any other table fills in its keys and is
       // inserted instead.
-      if (IsAllKeyNull(_updateCommand, _validValueArgumentsCount)) {
+      if (IsAllKeyNull(_updateCommand, _validValueArgumentsCount + _keyUpdateArguments.Count)) {
         if (IsAllValueNull(_updateCommand)) {
           return false;
         }
