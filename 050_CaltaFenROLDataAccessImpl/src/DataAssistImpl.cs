@@ -676,6 +676,9 @@ namespace CaltaFen.ROL.DataAccess.Impl {
                 FieldDefine keyField = tableInfo.GetDimensionField(dimName);
 
                 // f__key
+                if (str1.Length > 0) {
+                    str1.Append(" || ' ' || ");
+                }
                 str1.Append(alias);
                 str1.Append('.');
                 str1.Append(keyField.FieldName);
