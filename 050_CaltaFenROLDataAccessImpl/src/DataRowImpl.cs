@@ -1028,7 +1028,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
                     TableRunInfo realTable = _table.Cache.DataDefinitions.GetTableInfo(fieldDefine.TableName);
                     // The entity key comes from the first dimension of the entity's table, taken
                     // from the row keys or, failing that, from MasterKeys. If the key is found in
-                    // neither, no entity check is made and the row-level check is skipped as well.
+                    // neither, no entity check is made and the row-level check runs instead.
                     object entityKey = this.RowKeys[realTable.Dimensions[0]];
                     if (entityKey == null)
                     {
@@ -1040,6 +1040,10 @@ namespace CaltaFen.ROL.DataAccess.Impl
                             realEntityDefine, _table.DataAreaCode, entityKey, CaltaFen.ROL.DataAccess.Authority.EntityOperations.Update,
                             _table.QueryVersionStartDate, _table.QueryVersionDate))
                             throw new AuthorizationException();
+                    }
+                    else
+                    {
+                        finalCheck = false;
                     }
                 }
             }
