@@ -374,7 +374,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
 				if (dataRow.RowState != DataRowState.Added)
 					oldValue = DataRowWrapper.ReadFieldValue(dataRow, lookupCKColumnIndex, DataRowVersion.Original, lookupCKeyInfo);
 
-				if (curValue != oldValue)
+				if (!object.Equals(curValue, oldValue))
 				{
 					TableRunInfo tableRunInfo = this.Cache.DataDefinitions.GetTableInfo(lookupItem.ValueField.TableName);
 					DimValueSet rowKeys = new DimValueSet(tableRunInfo.Dimensions);
