@@ -358,7 +358,26 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 				{
 					parent.DeleteSubGroup(groupid);
 				}
-				_modalgroups.Remove(groupid);
+				RemoveGroupAndDescendants(groupid);
+			}
+		}
+		
+		private void RemoveGroupAndDescendants(int groupid)
+		{
+			var ids = new List<int>{ groupid };
+			for(int i = 0; i < ids.Count; i++)
+			{
+				foreach(var kv in _modalgroups)
+				{
+					if(kv.Value.ModalGroup.ParentID == ids[i] && !ids.Contains(kv.Key))
+					{
+						ids.Add(kv.Key);
+					}
+				}
+			}
+			foreach(var id in ids)
+			{
+				_modalgroups.Remove(id);
 			}
 		}
 		
