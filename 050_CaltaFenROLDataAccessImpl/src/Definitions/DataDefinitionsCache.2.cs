@@ -138,8 +138,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 		public bool ParseSearchField(string fieldSign, out FieldDefine fieldDefine)
 		{
 			// A true result can still return null in fieldDefine when the title matched more than
-			// one field. Keys are stored in upper case, so callers must pass an upper-case sign.
-			return _parseSearch.TryGetValue(fieldSign, out fieldDefine);
+			// one field. Keys are stored in upper case, so the sign is converted before the lookup.
+			return _parseSearch.TryGetValue(fieldSign.ToUpper(), out fieldDefine);
 		}
 
 		#region 对外开放属性
@@ -468,9 +468,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 				SingleKeyField = _dimFields[0];
 			}
 			_dimensions = DimensionSet.ValueOf(dimNames);
-			// This goes through the property, so an earlier ErrorMessage would throw here. None
-			// can be set at this point.
-			if (Dimensions.Count == 0)
+			// This reads the field directly, so an ErrorMessage set by the constructor does not
+			// throw here.
+			if (_dimensions.Count == 0)
 			{
 				ErrorMessage = string.Format("表{0}没有定义逻辑主键", TableDefine.Code);
 				return;

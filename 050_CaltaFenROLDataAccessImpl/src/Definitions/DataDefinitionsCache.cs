@@ -475,7 +475,7 @@ public class DataDefinitionsCache  {
     /// <summary>
     /// Returns null on success and an error message otherwise. The table sign falls back to the
     /// default table name; with neither, the field is looked up across all tables. The signs are
-    /// used as given, so callers must pass upper-case text to match the upper-cased keys.
+    /// upper-cased before the lookup to match the upper-cased keys.
     /// </summary>
     public string ParseSearchField(string tableSign, string fieldSign, string defaultTableName, out FieldDefine fieldDefine) {
         fieldDefine = null;
@@ -484,12 +484,12 @@ public class DataDefinitionsCache  {
             finalTableName = defaultTableName;
         }
         if (string.IsNullOrEmpty(finalTableName)) {
-            if (!_fieldParseSearch.TryGetValue(fieldSign, out fieldDefine)) {
+            if (!_fieldParseSearch.TryGetValue(fieldSign.ToUpper(), out fieldDefine)) {
                 return string.Format("指标[{0}]不存在", fieldSign);
             }
         } else {
             TableRunInfo tableController;
-            if (!_tableParseSearch.TryGetValue(finalTableName, out tableController)){
+            if (!_tableParseSearch.TryGetValue(finalTableName.ToUpper(), out tableController)){
                 return string.Format("存储表{0}不存在", tableSign);
             }
             if (tableController == null) {
