@@ -136,7 +136,7 @@ public class DataDefinitionsCache  {
     }
 
     internal TableRunInfo GetTableInfo(TableDefine tableDefine) {
-        return GetTableInfo(tableDefine.TableName);
+        return GetTableInfo(string.IsNullOrEmpty(tableDefine.TableName) ? tableDefine.ID.ToString() : tableDefine.TableName);
     }
 
     public bool IsKeyField(FieldDefine fieldDefine) {
