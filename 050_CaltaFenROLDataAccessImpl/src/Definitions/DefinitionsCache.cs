@@ -39,6 +39,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
         private readonly NBCompatibleParser _compatibleParser;
         private ScriptManager _scriptManger;
         private Parser _analParser;
+        private int _analParserTaskId;
+        private int _analParserBaseTaskId;
 
         private readonly List<BaseDefine> _buildingObjects = new List<BaseDefine>();
 
@@ -284,14 +286,16 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
         }
 
         /// <summary>
-        /// Only the first call creates the parser. Later calls return that same instance even when
-        /// they pass different task IDs.
+        /// The parser is kept and reused while later calls pass the same task IDs. Different task
+        /// IDs create a new parser.
         /// </summary>
         internal Parser CreateAnalParser(int analTaskId, int baseTaskId)
         {
-            if (_analParser == null)
+            if (_analParser == null || _analParserTaskId != analTaskId || _analParserBaseTaskId != baseTaskId)
             {
                 _analParser = new AnalParser(analTaskId, baseTaskId, this);
+                _analParserTaskId = analTaskId;
+                _analParserBaseTaskId = baseTaskId;
             }
             return _analParser;
         }
@@ -323,7 +327,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
                 {
                     foreach (FieldDefine fieldDefine in tableInfo.Fields)
                     {
-                        BuildCalculation(_parser, fieldDefine);
+                        if (!_builtCalculation.ContainsKey(fieldDefine.ID))
+                        {
+                            BuildCalculation(_parser, fieldDefine);
+                        }
                     }
                 }
                 BuildFieldCalcRelations();
@@ -687,7 +694,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
                 //数据链接创建过程中是通过引用的数据链接来调度数据链接创建的，易造成缓存不完整。
                 lock (this)
                 {
-                    this.BuildExpressionDataLink(_dataLinkParser, dataLink);
+                    if (_buildingObjects.IndexOf(dataLink) < 0)
+                    {
+                        this.BuildExpressionDataLink(_dataLinkParser, dataLink);
+                    }
                     dataLinkInfo = (DataLinkRunInfo)dataLink.RuntimeInfo;
                 }
             }
