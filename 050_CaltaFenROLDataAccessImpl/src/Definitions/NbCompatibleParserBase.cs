@@ -203,9 +203,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
             // than 0 so that a name part exists.
             if ((idIndex = current.IndexOf("@")) > 0 && int.TryParse(current.Substring(idIndex + 1), out taskId))
             {
-                // This keeps idIndex - 1 characters, so the character just before '@' is dropped
-                // as well as the tag.
-                current = current.Substring(0, idIndex - 1);
+                // This keeps idIndex characters, so only the '@' and the tag are dropped.
+                current = current.Substring(0, idIndex);
             }
             if (!StringHelper.isSymbol(current))
             {
@@ -241,6 +240,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
                     if (dynamicDataNode != null)
                     {
                         dynamicDataNode.Token = parsingToken.Current;
+                        if (currentIndex > 0)
+                        {
+                            parsingToken.RestoreCurrent(currentIndex);
+                        }
                         return dynamicDataNode;
                     }
                 }
