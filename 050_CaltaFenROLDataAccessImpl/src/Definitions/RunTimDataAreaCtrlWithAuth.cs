@@ -109,7 +109,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
             bool allow = DataAuthority.CanDeleteDataArea(_context, groupId.ToString());
             if (!allow)
                 throw new com.miletra.authority.AuthorityException("没有删除权限，不能删除该数据分区分组。");
-            DelRes(QueryGroupById(groupId));
+            DelRes(_controller.QueryGroupById(groupId));
             _controller.DelGroup(groupId);
         }
         #endregion
@@ -144,7 +144,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 
         public void DelDataAreaById(int id)
         {
-            DataAreaDefine dataArea = QueryDataAreaById(id);
+            DataAreaDefine dataArea = _controller.QueryDataAreaById(id);
+            if (dataArea == null)
+                return;
             bool allow = DataAuthority.CanDeleteDataArea(_context, dataArea.Code);
             if (!allow)
                 throw new com.miletra.authority.AuthorityException("没有删除权限，不能删除数据分区。");
@@ -164,7 +166,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 
         public void DelDataAreaByCode(string code)
         {
-            DataAreaDefine define = QueryDataAreaByCode(code);
+            DataAreaDefine define = _controller.QueryDataAreaByCode(code);
+            if (define == null)
+                return;
             DelDataAreaById(define.ID);
         }
 
@@ -280,7 +284,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 
         public List<DataAreaDefine> GetAllUnGroupedDataAreas()
         {
-            return _controller.GetAllUnGroupedDataAreas();
+            return ToValidArea(_controller.GetAllUnGroupedDataAreas());
         }
 
         public List<string> GetAllTableSpace()
