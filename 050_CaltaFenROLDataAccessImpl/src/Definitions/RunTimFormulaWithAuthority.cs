@@ -146,7 +146,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
         /// </summary>
         public void DeleteFormula(int lFormulaId, int lSchemeId)
         {
-            if (DataAuthority.CanDeleteScheme(_mContext, lSchemeId))
+            var vFormula = _mController.QueryFormulaDefine(lFormulaId);
+            int vSchemeId = vFormula != null ? vFormula.SchemeID : lSchemeId;
+            if (DataAuthority.CanDeleteScheme(_mContext, vSchemeId))
                 _mController.DeleteFormulaDefine(lFormulaId);
             else
                 throw new AuthorityException("您没有删除公式的权限！");
