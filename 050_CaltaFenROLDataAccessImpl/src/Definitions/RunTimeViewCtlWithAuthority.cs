@@ -498,7 +498,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
         /// <returns>任务定义</returns>
         public TaskDefine QueryTaskDefineByCodeWithoutProfile(string code)
         {
-            return _runTimeViewControl.QueryTaskDefineByCode(code);
+            TaskDefine result = _runTimeViewControl.QueryTaskDefineByCode(code);
+            if (result != null && DataAuthority.CanUseTask(_context, result.ID))
+            {
+                return result;
+            }
+            return null;
         }
 
         /// <summary>
@@ -508,7 +513,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
         /// <returns>任务定义</returns>
         public TaskDefine QueryTaskDefineByFilefixWithoutProfile(string filefix)
         {
-            return _runTimeViewControl.QueryTaskDefineByFilefix(filefix);
+            TaskDefine result = _runTimeViewControl.QueryTaskDefineByFilefix(filefix);
+            if (result != null && DataAuthority.CanUseTask(_context, result.ID))
+            {
+                return result;
+            }
+            return null;
         }
 
         /// <summary>
@@ -614,29 +624,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
             {
                 return false;
             }
-            switch (this.Authority)
-            {
-                case AuthorityOptions.ReadOnly:
-                    if (DataAuthority.CanReadForm(_context, formGroup.ID))
-                    {
-                        return true;
-                    }
-                    return false;
-                case AuthorityOptions.PreferenceWrite:
-                    if (DataAuthority.CanReadForm(_context, formGroup.ID) && !DataAuthority.CanWriteForm(_context, formGroup.ID))
-                    {
-                        return true;
-                    }
-                    return false;
-                case AuthorityOptions.OnlyWrite:
-                    if (DataAuthority.CanWriteForm(_context, formGroup.ID))
-                    {
-                        return true;
-                    }
-                    return false;
-                default:
-                    return false;
-            }
+            return FormGropCanVisible(this.GetAllFormsInGroup(formGroup.ID));
         }
 
         #endregion
