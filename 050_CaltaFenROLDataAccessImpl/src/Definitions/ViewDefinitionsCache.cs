@@ -80,9 +80,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 			IList<FormDefine> formDefines = controller.QueryAllFormDefines();
 			_formNameSearch = new Dictionary<FormKey, FormCache>(formDefines.Count);
 			_formParseSearch = new Dictionary<int, Dictionary<string, FormCache>>(20);
-			// This is shared across all tasks, so a code registered under one task also affects
+			// Each task keeps its own set, so a code registered under one task does not affect
 			// how titles are treated in other tasks.
-			HashSet<string> processedFormCode = new HashSet<string>();
+			Dictionary<int, HashSet<string>> processedFormCodes = new Dictionary<int, HashSet<string>>();
 			foreach (FormDefine formDefine in formDefines)
 			{
 				FormCache formCache = new FormCache(controller, formDefine);
@@ -94,13 +94,19 @@ namespace CaltaFen.ROL.DataAccess.Impl.Definitions
 				{
 					_formParseSearch.Add(taskId, new Dictionary<string, FormCache>(100));
 				}
+				HashSet<string> processedFormCode;
+				if (!processedFormCodes.TryGetValue(taskId, out processedFormCode))
+				{
+					processedFormCode = new HashSet<string>();
+					processedFormCodes.Add(taskId, processedFormCode);
+				}
 				// The code is added before the title and number, so a code claimed earlier keeps
 				// priority over a title or number with the same text.
 				AddCodeToParseSearch(taskId, formDefine.Code, formCache, processedFormCode);
 				AddTitleOrNumberToParseSearch(taskId, formDefine.Title, formCache, processedFormCode);
 				AddTitleOrNumberToParseSearch(taskId, formDefine.SerialNumber, formCache, processedFormCode);
 			}
-			processedFormCode.Clear();
+			processedFormCodes.Clear();
 		}
 
 		/// <summary>
