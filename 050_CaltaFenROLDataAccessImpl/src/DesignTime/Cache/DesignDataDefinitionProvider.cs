@@ -336,7 +336,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache
                 {
                     ICollection<FieldDefine> allFieldInTable = DataController.GetAllFieldsInTable(fieldDefine.OwnerTableID);
                     foreach (FieldDefine fd in allFieldInTable)
-                        _fieldId2FieldDefineDic[fd.ID] = fd;
+                        if (fd.ID != fieldId)
+                            _fieldId2FieldDefineDic[fd.ID] = fd;
                 }
             }
         }
@@ -430,9 +431,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache
             if (!TryGetTableDefineByTableId(tableId, out tableDefine))
                 throw new ArgumentException(string.Format("储存表{0}不存在", tableId));
 
-            // Goes through TableName; a table whose TableName is empty was registered under its id
-            // as text, so an empty name here fails the name check instead.
-            return GetTableInfo(tableDefine.TableName);
+            // Resolved by id, so a table with an empty or shared TableName gets its own run info.
+            DesignTableRunInfo designTableRunInfo;
+            if (!TryGetTableRunInfoByDic(tableDefine.ID, out designTableRunInfo))
+            {
+                designTableRunInfo = CreateDesignTableRunInfoAndInitFieldDic(tableDefine);
+            }
+
+            return designTableRunInfo;
         }
 
         /// <summary>
