@@ -65,6 +65,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache
         /// 专用于分析模型表达式计算的解析器
         /// </summary>
         private Parser _analParser;
+        private int _analParserTaskId;
+        private int _analParserBaseTaskId;
 
         /// <summary>
         /// 获取指标定义的分解器
@@ -700,10 +702,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache
                     }
                 }
 
-                // Dictionary.Add throws on a duplicate id. If the id already holds VoidExpression
-                // from an earlier failure, a rebuild of that id lands in catch, and Add throws
-                // again there.
-                _builtCalculation.Add(fieldDefine.ID, expression);
+                // The indexer replaces a VoidExpression left by an earlier failure, so a rebuild
+                // of that id stores its new result.
+                _builtCalculation[fieldDefine.ID] = expression;
                 return expression;
             }
             catch (Exception ex)
@@ -712,7 +713,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache
                     fieldDefine.Code, ex.Message));
                 // Failures are cached as VoidExpression and logged, not thrown.
                 // CreateFieldDefineNode turns that into its "cannot parse" exception.
-                _builtCalculation.Add(fieldDefine.ID, VoidExpression);
+                _builtCalculation[fieldDefine.ID] = VoidExpression;
                 return VoidExpression;
             }
             finally
@@ -799,8 +800,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.Cache
 
         internal Parser CreateAnalParser(int analTaskId, int baseTaskId)
         {
-            if (_analParser == null)
+            if (_analParser == null || _analParserTaskId != analTaskId || _analParserBaseTaskId != baseTaskId)
+            {
                 _analParser = new DesignAnalParser(analTaskId, baseTaskId, this);
+                _analParserTaskId = analTaskId;
+                _analParserBaseTaskId = baseTaskId;
+            }
             return _analParser;
         }
 
