@@ -824,7 +824,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess
         public virtual string GetAsString(int columnIndex)
         {
             CheckFieldCanReadAndThrowWhenInvalid(columnIndex);
-            FieldDefine fieldDefine = this._entityTable.EntityQueryHelper.FieldInfos.GetFieldDefine(columnIndex);
+            FieldsInfoImpl fieldInfos = this._entityTable.EntityQueryHelper.FieldInfos;
+            FieldDefine fieldDefine = fieldInfos == null ? _entityTable.EntityQueryHelper.ColFieldDefines[columnIndex] : fieldInfos.GetFieldDefine(columnIndex);
             return InternalGetAsString(columnIndex, fieldDefine);
         }
 
@@ -842,7 +843,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess
 
         protected virtual string InternalGetAsString(int columnIndex, FieldDefine fieldDefine)
         {
-            FieldType type = this._entityTable.EntityQueryHelper.FieldInfos.GetDataType(columnIndex);
+            FieldsInfoImpl fieldInfos = this._entityTable.EntityQueryHelper.FieldInfos;
+            FieldType type = fieldInfos == null ? fieldDefine.Type : fieldInfos.GetDataType(columnIndex);
             object value = DataRowWrapper.ReadNormalFieldValue(_dataRow, columnIndex);
             // When the field definition is null, -1 fraction digits and no show format are passed,
             // so the default formatting applies.
@@ -1238,9 +1240,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess
                         oldVer = new Ver(dependField);
                         nodes.Add(dependField, oldVer);
                     }
-                    Ver oldLink = oldVer.Next;
-                    oldVer.Next = newVer;
-                    newVer.Next = oldLink;
+                    Ver edge = new Ver(fieldDefine);
+                    edge.Next = oldVer.Next;
+                    oldVer.Next = edge;
                     // The field whose default value references dependField gets one more incoming
                     // edge, so it cannot be dequeued until dependField has been handled.
                     newVer.Indegree++;
@@ -1272,10 +1274,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.DesignTime.DataAccess
                     ++count;
                     for (Ver dependedVer = ver.Next; dependedVer != null; dependedVer = dependedVer.Next)
                     {
-                        dependedVer.Indegree--;
-                        if (dependedVer.Indegree == 0)
+                        Ver target = nodes[dependedVer.Item];
+                        target.Indegree--;
+                        if (target.Indegree == 0)
                         {
-                            queue.Enqueue(dependedVer);
+                            queue.Enqueue(target);
                         }
                     }
                 }
