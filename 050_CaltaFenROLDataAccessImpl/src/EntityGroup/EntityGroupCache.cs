@@ -11,8 +11,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
 {
    /// <summary>
    /// Process-wide cache of entity groups, group-to-entity mappings and update flags, all held in
-   /// static dictionaries. Only creation of the instance is locked; later reads and writes are not
-   /// synchronised.
+   /// static dictionaries. Creation of the instance and reads and writes of the dictionaries are
+   /// synchronised on one lock.
    /// </summary>
    internal class EntityGroupCache
     {
@@ -25,7 +25,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
 
         private static Dictionary<string, bool> _groupupdatetag = null;
 
-        private static EntityGroupCache _entityGroupCache = null;
+        private static volatile EntityGroupCache _entityGroupCache = null;
+
+        // The instance being filled; only the thread holding the lock sees it set.
+        private static EntityGroupCache _creatingCache = null;
 
         /// <summary>
         /// The constructor clears any existing static maps, so creating another instance would wipe
@@ -109,18 +112,29 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <returns></returns>
         public static EntityGroupCache Instance()
         {            
-            // Double-checked creation. The instance is assigned before InitGroupCache runs, so
-            // another thread can get it while it is still filling; if initialisation throws, the
-            // empty instance stays.
+            // Double-checked creation. The instance is assigned only after InitGroupCache has run,
+            // so a failed initialisation is tried again on the next call. InitGroupCache creates
+            // an EntityGroupDao, which calls back here on the same thread and gets the instance
+            // being filled.
             if (_entityGroupCache == null)
             {
                 lock (lockhelp)
                 {
                     if (_entityGroupCache == null)
                     {
-                        _entityGroupCache = new EntityGroupCache();
-                        //初始化分组信息
-                        InitGroupCache();
+                        if (_creatingCache != null)
+                            return _creatingCache;
+                        _creatingCache = new EntityGroupCache();
+                        try
+                        {
+                            //初始化分组信息
+                            InitGroupCache();
+                            _entityGroupCache = _creatingCache;
+                        }
+                        finally
+                        {
+                            _creatingCache = null;
+                        }
                     }
                 }
             }
@@ -134,11 +148,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         public object GetGroup(int key)
         {         
             EntityGroupDefine entityGroupDefine;
-            if (_entityGroups.TryGetValue(key,out entityGroupDefine))
+            lock (lockhelp)
             {
-                // Returns a deep copy made by binary serialisation, so changes made by the caller
-                // do not reach the cache.
-                return Clone(entityGroupDefine);
+                if (_entityGroups.TryGetValue(key,out entityGroupDefine))
+                {
+                    // Returns a deep copy made by binary serialisation, so changes made by the caller
+                    // do not reach the cache.
+                    return Clone(entityGroupDefine);
+                }
             }
             return null;
         }
@@ -150,9 +167,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         public object GetGroupNoClone(int key)
         {
             EntityGroupDefine entityGroupDefine;
-            if (_entityGroups.TryGetValue(key, out entityGroupDefine))
+            lock (lockhelp)
             {
-                return entityGroupDefine;
+                if (_entityGroups.TryGetValue(key, out entityGroupDefine))
+                {
+                    return entityGroupDefine;
+                }
             }
             return null;
         }        
@@ -163,7 +183,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="value"> </param>
         public void UpdateGroup(int key, EntityGroupDefine value)
         {
-            _entityGroups[key] = value;
+            lock (lockhelp)
+            {
+                _entityGroups[key] = value;
+            }
 
         }
         /// <summary>
@@ -172,7 +195,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="key"></param>
         public void RemoveGroup(int key)
         { 
-           _entityGroups.Remove(key);
+           lock (lockhelp)
+           {
+               _entityGroups.Remove(key);
+           }
         }
         /// <summary>
         /// 获取实体分组映射的实体缓存
@@ -182,9 +208,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         public IList<string> GetEntitys(string key)
         {
             IList<string> entityTables;
-            if (_groupviewentitys.TryGetValue(key, out entityTables))
+            lock (lockhelp)
             {
-                return entityTables;
+                if (_groupviewentitys.TryGetValue(key, out entityTables))
+                {
+                    return entityTables;
+                }
             }
             return null;
         }
@@ -195,7 +224,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="value"> </param>
         public void UpdateGroupEntiys(string key, IList<string> value)
         {
-            _groupviewentitys[key] = value;
+            lock (lockhelp)
+            {
+                _groupviewentitys[key] = value;
+            }
         } 
         /// <summary>
         /// 移除实体分组映射的实体缓存
@@ -203,7 +235,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="key"></param>
         public void RemoveFromGroup(string key)
         {
-            _groupviewentitys.Remove(key);
+            lock (lockhelp)
+            {
+                _groupviewentitys.Remove(key);
+            }
         }
         /// <summary>
         /// 根据子key移除所有映射
@@ -211,18 +246,19 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="subKey"></param>
         public void RemoveFromGroupBySubKey(string subKey)
         {
+            lock (lockhelp)
+            {
             int counter = 0;   
             string[] keys = new string[_groupviewentitys.Keys.Count];   
             _groupviewentitys.Keys.CopyTo(keys, 0);   
             while (counter < keys.Length)
             {
-                // A plain Contains test on "subKey_". For example, subKey "1" also matches keys
-                // that contain "11_" or "21_", not only keys that start with "1_".
-                if (keys.GetValue(counter).ToString().Contains(string.Format("{0}_",subKey.ToString())))
+                if (MatchesSubKey(keys.GetValue(counter).ToString(), subKey))
                 {
                     _groupviewentitys.Remove(keys.GetValue(counter).ToString());
                 }
                 counter++;
+            }
             }
         }
         /// <summary>
@@ -233,9 +269,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         public bool GetGroupEntityTag(string key)
         {
             bool tag;
-            if (_groupupdatetag.TryGetValue(key, out tag))
+            lock (lockhelp)
             {
-                return tag;
+                if (_groupupdatetag.TryGetValue(key, out tag))
+                {
+                    return tag;
+                }
             }
             return false;
 
@@ -247,7 +286,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="value"> </param>
         public void UpdateGroupEntityTag(string key, bool value)
         {
-            _groupupdatetag[key] = value;
+            lock (lockhelp)
+            {
+                _groupupdatetag[key] = value;
+            }
         }
         /// <summary>
         /// 更新实体存在和更新标注
@@ -258,9 +300,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
            List<string> tkey=new List<string>();   
            // Matching keys are collected first, because assigning to a dictionary while
            // enumerating its keys would throw.
+           lock (lockhelp)
+           {
            foreach (string o in _groupupdatetag.Keys)
            {
-               if (o.ToString().Contains(string.Format("{0}_", subkey.ToString())))
+               if (MatchesSubKey(o, subkey))
                {
                    tkey.Add(o); 
                }            
@@ -268,6 +312,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
            for (int i = 0; i < tkey.Count; i++)
            {
                _groupupdatetag[tkey[i]] = value;
+           }
            }
            
        }
@@ -277,6 +322,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="subkey"></param>
         public void RemoveGroupEntityTagBySubKey(string subkey)
         {
+            lock (lockhelp)
+            {
             int counter = 0;   
             string[] keys = new string[_groupupdatetag.Keys.Count];   
             // The keys are copied to an array first, so removing entries during the loop does not
@@ -284,12 +331,21 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
             _groupupdatetag.Keys.CopyTo(keys, 0);   
             while (counter < keys.Length)
             {
-                if (keys.GetValue(counter).ToString().Contains(string.Format("{0}_", subkey.ToString())))
+                if (MatchesSubKey(keys.GetValue(counter).ToString(), subkey))
                 {
                     _groupupdatetag.Remove(keys.GetValue(counter).ToString());
                 }
                 counter++;   
             }
+            }
+        }
+        /// <summary>
+        /// Whether the key, "groupId_entityViewId_dataAreaCode", starts with the sub key (a group id)
+        /// as its whole first segment.
+        /// </summary>
+        private static bool MatchesSubKey(string key, string subKey)
+        {
+            return key.StartsWith(subKey + "_", StringComparison.Ordinal);
         }
         /// <summary>
         /// 移除实体存在和更新标注
@@ -297,7 +353,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <param name="key"></param>
         public void RemoveGroupEntityTag(string key)
         {
-            _groupupdatetag.Remove(key);
+            lock (lockhelp)
+            {
+                _groupupdatetag.Remove(key);
+            }
         }
         /// <summary>
         /// 获取所有分组缓存
@@ -305,7 +364,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <returns></returns>
         public ICollection GetAllEntityGroup()
         {
+            lock (lockhelp)
+            {
             return Clone(_entityGroups.Values) as ICollection;           
+            }
         }
         /// <summary>
         /// 获取所有分组缓存但不克隆，用于高效处理，一定要注意不要修改，否则缓存会被污染
@@ -313,9 +375,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <returns></returns>
         public ICollection GetAllEntityGroupNoClone()
         {
-            // This returns the live values collection of the cache; whatever the caller changes in
-            // it changes the cache.
-            return _entityGroups.Values;
+            // The list is copied under the lock, but its items are the cached instances; whatever
+            // the caller changes in them changes the cache.
+            lock (lockhelp)
+            {
+                return new List<EntityGroupDefine>(_entityGroups.Values);
+            }
         }
         /// <summary>
         /// 实体克隆
