@@ -217,7 +217,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
                 catch (Exception e)
                 {
                   
-                    result.Add(entity,e.Message);
+                    result[entity] = e.Message;
                 }
  
             }
