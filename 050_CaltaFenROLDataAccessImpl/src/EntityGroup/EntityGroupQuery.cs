@@ -297,6 +297,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         {
             if (item != null)
             {
+                if (!_judger.canAct(operatorId, item.ID, UpdateAction))
+                    throw new ROLDataException("当前用户对分组无修改权限");
                 item.Check();
                 //检查是否有同名的分组
                 if (!CheckForUpdate(item))
@@ -686,9 +688,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
         /// <returns>实体列表</returns>
         public IList<string> QueryEntitysByGroup(EntityGroupDefine group, IContext context, EntityViewDefine entityView, int operatorId)
         {
-            // The view passed in replaces the instance view only when it is not null. Line 657
-            // then assigns it again unconditionally, so a null argument clears the view after the
-            // check has already passed.
+            // The view passed in replaces the instance view only when it is not null. The later
+            // assignment keeps the instance view when the argument is null.
             if (entityView != null)
             {
                 this.EntityView = entityView;
@@ -706,7 +707,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
             {
                 throw new ROLDataException("分组信息为空");
             }
-            this.EntityView = entityView;
+            this.EntityView = entityView ?? this.EntityView;
             IList<string> retlist = null;
             IEntityQuery query = null;
             IEntityTable entityTable = null;
@@ -969,14 +970,13 @@ namespace CaltaFen.ROL.DataAccess.Impl.EntityGroup
                 if (group.IsAuto)
                 {
                     query.RowFilter = group.FilterExp;
-                    // The query was created with the context argument, but it runs with the
-                    // Context property, which this method does not set.
-                    table = query.ExecuteReader(Context);
+                    // The query is created and run with the context argument.
+                    table = query.ExecuteReader(context);
                     value = GetEntitys(table);
                 }
                 else
                 {
-                    table = query.ExecuteReader(Context);
+                    table = query.ExecuteReader(context);
                     value = GetEntitys(table, group.ID);
                 }
                 return CreateCache(key, value);
