@@ -308,6 +308,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
                         childrenRows[j] = childrenRows[j - 1];
                     }
                     childrenRows[0] = row;
+                    if (prevNodeIndex >= 0) prevNodeIndex++;
                     hasNextNode = true;
                     // The scan stops once the next node has been moved and the prior-year node is
                     // either already known or not being looked for.
