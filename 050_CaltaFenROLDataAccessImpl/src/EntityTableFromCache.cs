@@ -43,6 +43,9 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 
 		bool _surportVersion;
 
+		Node _rowFilterNode;
+		ExprExecContext _rowFilterContext;
+
 		/// <summary>
 		/// 操作权限，设为-1可绕过根据操作权限的筛选
 		/// </summary>
@@ -103,6 +106,8 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 				condNodeContext = _cache.EntityTable.CreateExprExecContext(this.Context);
 				FunctionNode.InitNodeContext((NodeContainer)condNode, condNodeContext.GlobalContext);
 			}
+			_rowFilterNode = condNode;
+			_rowFilterContext = condNodeContext;
 
 			ResourceCategory orgCategory = null;
 				// Setting AuthorityOperations to -1 before Initialize skips the permission lookup
@@ -153,7 +158,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 
 			// With fewer than 22 visible rows a linear scan of _myEntities is used for lookups;
 			// otherwise the cache table's indexes are used and each hit is checked with
-			// CanReadRow.
+			// CanReadRow and the row filter.
 			_searchBySelf = _myEntities.Count < 22;
 		}
 
@@ -347,7 +352,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 				return null;
 			} else {
 				IDataRow dataRow = _cacheTable.FindRow(rowKeys);
-				if (dataRow != null && !CanReadRow(dataRow)) {
+				if (dataRow != null && (!CanReadRow(dataRow) || (_rowFilterNode != null && !((DataRowImpl)dataRow).Evaluate(_rowFilterNode, _rowFilterContext).AsBool))) {
 					dataRow = null;
 				}
 				return dataRow;
@@ -455,7 +460,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 				return null;
 			} else {
 				IDataRow dataRow = _cacheTable.FindByRowRecID(rowRecID);
-				if (dataRow != null && !CanReadRow(dataRow)) {
+				if (dataRow != null && (!CanReadRow(dataRow) || (_rowFilterNode != null && !((DataRowImpl)dataRow).Evaluate(_rowFilterNode, _rowFilterContext).AsBool))) {
 					dataRow = null;
 				}
 				return dataRow;
@@ -879,7 +884,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 				return null;
 			} else {
 				IDataRow dataRow = _cacheTable.FindByEntityKey(entityKey);
-				if (dataRow != null && !CanReadRow(dataRow)) {
+				if (dataRow != null && (!CanReadRow(dataRow) || (_rowFilterNode != null && !((DataRowImpl)dataRow).Evaluate(_rowFilterNode, _rowFilterContext).AsBool))) {
 					dataRow = null;
 				}
 				return dataRow;
