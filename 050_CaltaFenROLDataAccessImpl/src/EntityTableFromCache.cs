@@ -976,8 +976,8 @@ namespace CaltaFen.ROL.DataAccess.Impl {
                 }
                 // 查找关键字 (BizOrder次小)
                 int[] bizFieldIndexes = ((EntityTableWrapper)_cacheTable.TableWrapper)._bizKeyFieldIndexes;
-                // Each matching key field adds the row again, so a row can appear more than once
-                // when several key fields match.
+                // The first matching key field adds the row, so a row appears once even when
+                // several key fields match.
                 for (int i2 = 0; i2 < bizFieldIndexes.Length; i2++)
                 {
                     fieldAsStringValue = dataRow.InternalGetAsString(bizFieldIndexes[i2]);
@@ -989,6 +989,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
                                 searchRows.Insert(inner++, dataRow);
                             else
                                 searchRows.Add(dataRow);
+                            break;
                         }
                     }
                 } // for

@@ -719,6 +719,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
                         {
                             result.Add(row);
                         }
+                        break;
                     }
                 }
             }
