@@ -642,11 +642,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
                             if (isActiveCondition || isConfigConditon)
                             {
                                 // The condition joins the form's active condition and the
-                                // configured condition with "and" only when the active condition
-                                // is present. If only one of them is set, the text carries extra
+                                // configured condition with "and" only when both conditions
+                                // are present. If only one of them is set, the text carries extra
                                 // spaces but no dangling "and". For example, with active "A>0" and
                                 // config "B=1" the result reads "A>0  and  B=1".
-                                condition = $@"{activeCondition} {(isActiveCondition ? " and " : "")} {conditionStr}";
+                                condition = $@"{activeCondition} {(isActiveCondition && isConfigConditon ? " and " : "")} {conditionStr}";
                             }
                             string fml = "";
                             string desc = "";
