@@ -142,8 +142,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
         {
             DefinitionsCache definitionCache = (DefinitionsCache)((Framework.ROLContext)Context.GetRolContext(context)).Instance.CompiledCache;
             com.miletra.expression.parsing.Parser parser = definitionCache.CreateFormulaParserEBDA(selector.TaskId, true);
-            // This loop runs without the lock, and caches are built lazily as it goes. Selected
+            // This loop runs under the lock, and caches are built lazily as it goes. Selected
             // caches are visited in insertion order, which follows form order.
+            lock (_caches)
             for (int i = 0, le = _caches.Count; i < le; i++)
             {
                 FormFormulaCache cache = _caches[i];
