@@ -98,6 +98,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
                     Dictionary<int, int> formInGroupForTask;
                     // The form and group map is shared by the calc and check lists. The first list
                     // built for a task fills it, and the second list reuses its keys.
+                    lock (_formInGroupCache)
+                    {
                     if (_formInGroupCache.TryGetValue(taskId, out formInGroupForTask))
                     {
                         //保证 创建 _caches 后，allForms 还存在
@@ -118,9 +120,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
 
                         Stack<int> allFormGroups = new Stack<int>();
                         IList<FormGroup> allFormGroups0 = runtimeViewController.QueryRootGroupsByTask(taskId);
-                        foreach (FormGroup formGroup in allFormGroups0)
+                        for (int i = allFormGroups0.Count - 1; i >= 0; i--)
                         {
-                            allFormGroups.Push(formGroup.ID);
+                            allFormGroups.Push(allFormGroups0[i].ID);
                         }
                         // Depth-first walk of the group tree. Children are pushed in reverse so
                         // they are popped in their listed order, which keeps forms in group order.
@@ -151,6 +153,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
 
                         allForms = allForms0;
                         _formInGroupCache.Add(taskId, formInGroupForTask);
+                    }
                     }
 
                     cacheList = new FormFormulaCacheList();
@@ -297,10 +300,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
 
             Dictionary<int, RelatedFormulas> cacheTask;
 
-            // Fast path without the lock. The result is rechecked under the lock before anything
+            // Fast path under the lock. The result is rechecked under the lock before anything
             // is built.
-            if (_relatedCache.TryGetValue(taskSchemeId, out cacheTask))//创建过，直接取出来
-                return cacheTask;
+            lock (_relatedCache)
+                if (_relatedCache.TryGetValue(taskSchemeId, out cacheTask))//创建过，直接取出来
+                    return cacheTask;
 
 
             lock (_relatedCache)
