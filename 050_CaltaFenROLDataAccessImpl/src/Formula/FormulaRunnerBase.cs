@@ -141,9 +141,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
         /// </summary>
         public ICollection<FormulaVarDefine> GetAllNeedSetVar()
         {
-            // This throws whenever AddVariables has run. It only passes when no expression was
-            // ever added.
-            if (_isPrepared)
+            // This throws until AddVariables has run. It only passes once an expression has
+            // been added.
+            if (!_isPrepared)
             {
                 throw new InvalidOperationException("请调用Prepare方法后进行调用。");
             }
