@@ -448,6 +448,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
             }
             catch(Exception e)
             {
+                Interlocked.Exchange(ref this._executing, 0);
                 this._jobState.FinishJob(0, null, e);
                 context.MarkException(e);
             }
@@ -517,6 +518,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Formula
             }
             catch (Exception e)
             {
+                Interlocked.Exchange(ref this._executing, 0);
                 this._jobState.FinishJob(0, null, e);
                 context.MarkException(e);
             }
