@@ -199,7 +199,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Impl
 					}
 					else
 					{
-						IList<CaltaFen.ROL.DataAccess.IDataRow> dataRows3 = cache.EntityTable.GetAllChildRows(currentEntity);
+						//顶级实体没有父实体，其兄弟为全部顶级实体。
+						IList<CaltaFen.ROL.DataAccess.IDataRow> dataRows3 = currentRow.ParentEntityKey == null ? cache.EntityTable.GetRootRows() : cache.EntityTable.GetChildRows(currentRow.ParentEntityKey);
 						SetDimensionFilterValueList(currentEntity, dataQuery, dataRows3);
 					}
 					break;
