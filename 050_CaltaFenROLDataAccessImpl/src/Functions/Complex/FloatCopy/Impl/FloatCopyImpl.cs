@@ -38,7 +38,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.FloatCopy.Impl
         static bool DoDestClear(IContext context, FloatCopyInfo floatCopyInfo, int taskId, INameValueProvider masterKeys)
         {
             IDataQuery destDataRetriever = DefaultDataAccessProvider.NewDataQuery(context);
-            destDataRetriever.DefaultTaskId = taskId;
+            destDataRetriever.DefaultTaskId = floatCopyInfo.DestTaskId;
             destDataRetriever.DefaultGroupName = floatCopyInfo.DestFormCode;
             destDataRetriever.MasterKeys = new NameValueSet(masterKeys);
             destDataRetriever.RowFilter = floatCopyInfo.ClearCondition;
@@ -114,7 +114,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.FloatCopy.Impl
             }
 
             IDataQuery destDataRetriever = DefaultDataAccessProvider.NewDataQuery(context);
-            destDataRetriever.DefaultTaskId = taskId;
+            destDataRetriever.DefaultTaskId = floatCopyInfo.DestTaskId;
             destDataRetriever.DefaultGroupName = floatCopyInfo.DestFormCode;
             destDataRetriever.MasterKeys = new NameValueSet(masterKeys);
 

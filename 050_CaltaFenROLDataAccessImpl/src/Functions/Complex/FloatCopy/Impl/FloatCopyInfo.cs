@@ -148,7 +148,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.FloatCopy.Impl
                         this._srcFormCode = srcFormCode;
                         this._destFormCode = destFormCode;
                         this._srcTaskId = srcTaskId;
-                        this._destTaskId = destTaskId;
+                        this._destTaskId = taskLinkTaskId_dest ?? destTaskId;
                         this._parsed = true;
                     }
                 }
