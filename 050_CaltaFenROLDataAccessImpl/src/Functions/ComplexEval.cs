@@ -178,19 +178,18 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
 		{
 			Node keyNode = parameters[0];
 			AbstractData keyData = keyNode.GetResult(expExecContext);
-			// Keys are always split on ';'; the optional separator argument affects only how
-			// results are joined.
-			List<AbstractData> keys = SplitKeyData(keyData, ';');
+			AbstractData separatorData = parameters[2].GetResult(expExecContext);
+			// The separator is optional and its default is ';', so a VOID argument falls back to
+			// that.
+			string separator = object.ReferenceEquals(separatorData, VoidData.VOID) ? ';'.ToString(): separatorData.AsString;
+			// Keys are split on the separator character; it is also used to join the results.
+			List<AbstractData> keys = SplitKeyData(keyData,
+				string.IsNullOrEmpty(separator) ? ';' : separator[0]);
 
 			if (keys.Count == 0)
 			{
 				return AbstractData.getNullValue(ROLDataType.TEXT);
 			}
-
-			AbstractData separatorData = parameters[2].GetResult(expExecContext);
-			// The separator is optional and its default is ';', so a VOID argument falls back to
-			// that.
-			string separator = object.ReferenceEquals(separatorData, VoidData.VOID) ? ';'.ToString(): separatorData.AsString;
 
 			StringBuilder resultBuilder = new StringBuilder();
 
