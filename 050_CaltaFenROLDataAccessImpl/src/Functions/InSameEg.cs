@@ -129,8 +129,19 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
         {
             HashSet<string> nameValues = new HashSet<string>(); // 如果用户未绑定实体或者绑定的是非基础数据表中的实体，会返回一个空集合
 
+            Dictionary<EntityViewDefine, HashSet<string>> viewCaches = null;
+            if (rolExecContext.FuncDataCaches.FunctionCache.ContainsKey(_cacheKey))
+            {
+                viewCaches = (Dictionary<EntityViewDefine, HashSet<string>>)rolExecContext.FuncDataCaches.FunctionCache[_cacheKey];
+            }
+            else
+            {
+                viewCaches = new Dictionary<EntityViewDefine, HashSet<string>>();
+                rolExecContext.FuncDataCaches.FunctionCache[_cacheKey] = viewCaches;
+            }
+
             // 没有使用缓存
-            if (!rolExecContext.FuncDataCaches.FunctionCache.ContainsKey(_cacheKey))
+            if (!viewCaches.ContainsKey(entityView))
             {
                 int userId = CaltaFen.Nep.Context.GetRolContext(rolExecContext.Context).UserID;
 
@@ -167,11 +178,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
                 }
 
                 // 缓存起来
-                rolExecContext.FuncDataCaches.FunctionCache[_cacheKey] = nameValues;
+                viewCaches[entityView] = nameValues;
             }
             else
             {
-                nameValues = (HashSet<string>)rolExecContext.FuncDataCaches.FunctionCache[_cacheKey];
+                nameValues = viewCaches[entityView];
             }
 
             return nameValues;
