@@ -138,8 +138,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             if (tableDefine.SupportDatedVersion)
             {
                 string curPeriod = exprExecContext.CurrentDimValues["时期"] as string;
-                // Reset on every build, so a missing period leaves the key without one.
-                this._needPeriodVersion = false;
+                // Set for every versioned table; a missing period still leaves the key without one.
+                this._needPeriodVersion = true;
                 if (curPeriod != null)
                 {
                     this._needPeriodVersion = true;
