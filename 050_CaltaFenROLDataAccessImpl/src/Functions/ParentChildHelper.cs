@@ -244,7 +244,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             string key, cacheAttribute;
             EntityViewDefine defEntityView = null;
             var masterRows = ParentChildHelper.GetEntityTable(exprExecContext, parameters, isMasterEntityDw, entityView, ref defEntityView, out key);
-            if (defEntityView == null)
+            if (defEntityView == null || masterRows == null)
             {
                 return StringData.NULL;
             }
@@ -260,12 +260,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
                 return new StringData(result);
             }
 
+            bool added = false;
             try
             {
                 // Guards against re-entry: if this entity view ID is already being queried further
                 // up the same call context, the lookup stops with a null result instead of
                 // starting a nested query.
-                if (!LoopChecker.TryAddEntityView(rolContext, entityView.ID))
+                added = LoopChecker.TryAddEntityView(rolContext, defEntityView.ID);
+                if (!added)
                 {
                     return StringData.NULL;
                 }
@@ -312,10 +314,13 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             finally
             {
                 // Runs even when the query throws or returns early, so the ID does not stay
-                // registered and block later lookups in the same context. It also runs when
-                // TryAddEntityView returned false, which removes the outer caller's entry before
-                // that caller finishes.
-                LoopChecker.RemoveEntityView(rolContext, entityView.ID);
+                // registered and block later lookups in the same context. Only the caller that
+                // added the ID removes it, so the outer caller's entry stays until that caller
+                // finishes.
+                if (added)
+                {
+                    LoopChecker.RemoveEntityView(rolContext, defEntityView.ID);
+                }
             }
         }
 
@@ -341,14 +346,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             string key, cacheAttribute;
             EntityViewDefine defEntityView = null;
             var masterRows = ParentChildHelper.GetEntityTable(exprExecContext, parameters, isMasterEntityDw, entityView, ref defEntityView, out key);
-            if (defEntityView == null)
+            if (defEntityView == null || masterRows == null)
             {
                 return StringData.NULL;
             }
             // The cache key uses the same shape as the parents key, with "CHILDREN" as the suffix.
-            // It does not distinguish direct children from all descendants, so whichever mode runs
-            // first sets the cached value for the unit.
-            cacheAttribute = string.Format("{0}_{1}", key, Const_Children);
+            // It also includes the mode, so direct children and all descendants are cached
+            // separately for the unit.
+            cacheAttribute = string.Format("{0}_{1}_{2}", key, Const_Children, isDirectChild ? "DIRECT" : "ALL");
 
             if (context.ContainsKey(cacheAttribute))
             {
@@ -356,9 +361,11 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
                 return new StringData(result);
             }
 
+            bool added = false;
             try
             {
-                if (!LoopChecker.TryAddEntityView(rolContext, entityView.ID))
+                added = LoopChecker.TryAddEntityView(rolContext, defEntityView.ID);
+                if (!added)
                 {
                     return null;
                 }
@@ -402,7 +409,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             }
             finally
             {
-                LoopChecker.RemoveEntityView(rolContext, entityView.ID);
+                if (added)
+                {
+                    LoopChecker.RemoveEntityView(rolContext, defEntityView.ID);
+                }
             }
         }
 
