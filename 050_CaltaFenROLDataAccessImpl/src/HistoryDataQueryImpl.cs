@@ -227,7 +227,7 @@ namespace CaltaFen.ROL.DataAccess.Impl
             int defaultSchemeId;
 
             HashSet<int> results = new HashSet<int>();
-            DataQueryBuilder builder = BuildQuery_Fml(context, taskId, out defaultSchemeId, true);
+            DataQueryBuilder builder = BuildQuery_Fml(context, taskId, out defaultSchemeId, false);
             if (builder == null)
                 return new List<int>(0);
 
