@@ -39,8 +39,9 @@ namespace CaltaFen.ROL.DataAccess.Impl
 
 				CaltaFen.ROL.Authority.AuthorityMode.AuthorityMode.CurrentMode.ApplyConfiguration();
 			}
-			catch (System.Exception)
+			catch (System.Exception ex)
 			{
+				System.Diagnostics.Trace.TraceError(ex.ToString());
 			}
 		}
 	}
