@@ -69,7 +69,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
         /// <param name="script"></param>
         public void ReRegisterTaskScript(int taskId, string script)
         {
-            if (TaskScripts.ContainsKey(taskId))
+            if (HasRegister(taskId))
             {
                 UnRegisterTaskScript(taskId);
             }
@@ -83,7 +83,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
         /// <returns></returns>
         public bool HasRegister(int taskId)
         {
-            return TaskScripts.ContainsKey(taskId);
+            lock (TaskScripts)
+            {
+                return TaskScripts.ContainsKey(taskId);
+            }
         }
 
         /// <summary>
@@ -96,9 +99,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
             ScriptInstance scripinstance;
             // An already registered task is returned as is; the new script text is ignored. Use
             // ReRegisterTaskScript to replace it.
-            if (TaskScripts.TryGetValue(taskId, out scripinstance))
+            lock (TaskScripts)
             {
-                return scripinstance;
+                if (TaskScripts.TryGetValue(taskId, out scripinstance))
+                {
+                    return scripinstance;
+                }
             }
 
             ScriptInstance instance = new ScriptInstance();
@@ -113,6 +119,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
             //注册脚本
             lock (TaskScripts)
             {
+                if (TaskScripts.TryGetValue(taskId, out scripinstance))
+                {
+                    return scripinstance;
+                }
                 Registerscript(instance.NameSpace, instance.OutName, instance);
                 TaskScripts.Add(taskId, instance);
             }
@@ -199,7 +209,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
             // definition, then the common script under id 0.
             if (HasRegister(taskid))
             {
-                instance = TaskScripts[taskid];
+                lock (TaskScripts)
+                    TaskScripts.TryGetValue(taskid, out instance);
             }
             else if (register)
             {
@@ -210,7 +221,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
             if (instance == null && HasRegister(0))
             {
                 //加载公共脚本
-                instance = TaskScripts[0];
+                lock (TaskScripts)
+                    TaskScripts.TryGetValue(0, out instance);
             }
 
             if (instance != null)
@@ -224,9 +236,12 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
         public ScriptInstance RegisterTaskScript(int taskId)
         {
           ScriptInstance scripinstance;
-            if (TaskScripts.TryGetValue(taskId, out scripinstance))
+            lock (TaskScripts)
             {
-                return scripinstance;
+                if (TaskScripts.TryGetValue(taskId, out scripinstance))
+                {
+                    return scripinstance;
+                }
             }
 
             FormulaScriptDefine define = FormulaDefinitionsManagerFactory.NewInstance().getRuntimeController().GetFormulaScriptDefineByTaskId(taskId);
@@ -265,6 +280,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
                     Registerscript(instance.NameSpace,instance.OutName, instance);
                     TaskScripts.Add(taskId, instance);
                 }
+                else
+                {
+                    instance = TaskScripts[taskId];
+                }
             }
             return instance;
         }
@@ -297,11 +316,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
         {
             // Unloads the executor and, in release mode, deletes the compiled file before the
             // entry is removed.
-            if (TaskScripts.ContainsKey(taskId))
+            lock (TaskScripts)
             {
-                var instance = TaskScripts[taskId];
-                instance.UnExecute();
-                TaskScripts.Remove(taskId);
+                if (TaskScripts.ContainsKey(taskId))
+                {
+                    var instance = TaskScripts[taskId];
+                    instance.UnExecute();
+                    TaskScripts.Remove(taskId);
+                }
             }
         }        
     }
