@@ -30,9 +30,9 @@ namespace CaltaFen.ROL.DataAccess.Impl
             this.IsDesignData = isDesignData;
             this.UseDataArea = useDataArea;
 
-            // UseDataArea is not part of the key, so two infos differing only in it share one
-            // cached name.
-            var key = string.Format("{0};{1};{2};{3}", this.TableName, this.DataAreaCode, this.IsDesignData, tableKind);
+            // UseDataArea is part of the key, so two infos differing only in it get separate
+            // cached names.
+            var key = string.Format("{0};{1};{2};{3};{4}", this.TableName, this.DataAreaCode, this.IsDesignData, tableKind, this.UseDataArea);
             _hashCode = key.GetHashCode();
         }
 
@@ -74,7 +74,8 @@ namespace CaltaFen.ROL.DataAccess.Impl
             {
                 return false;
             }
-            return this._hashCode == ((TableNameInfo)obj)._hashCode;
+            var other = (TableNameInfo)obj;
+            return this._hashCode == other._hashCode && string.Equals(this.TableName, other.TableName) && string.Equals(this.DataAreaCode, other.DataAreaCode) && this.IsDesignData == other.IsDesignData && this.TableKind == other.TableKind && this.UseDataArea == other.UseDataArea;
         }
     }
 
