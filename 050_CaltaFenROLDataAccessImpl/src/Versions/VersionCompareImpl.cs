@@ -89,7 +89,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                     //返回结果集
                     IDataQuery dataQuery = GetDataQuery(context, taskId, dataArea, masterKeys as INameValueProvider, region, dataVersions, ref dataLinkCache, ref dataLinks);
                     //处理表格区域查询结果集
-                    System.Collections.Generic.List<DataLinkVersionValues> fixedRegionVersionValues = GetFixedRegionVersionValuesByDataLinks(context, dataQuery, dataLinks, dataLinkCache, versionIds.Count);
+                    System.Collections.Generic.List<DataLinkVersionValues> fixedRegionVersionValues = GetFixedRegionVersionValuesByDataLinks(context, dataQuery, dataLinks, dataLinkCache, existVerId.Count);
                     result.AddRange(fixedRegionVersionValues);
                 }
                 else
@@ -100,7 +100,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                     //返回结果集
                     IDataQuery dataQuery = GetDataQuery(context, taskId, dataArea, masterKeys as INameValueProvider, region, dataVersions, ref dataLinkCache, ref dataLinks);
                     //处理表格区域查询结果集
-                    System.Collections.Generic.List<DataLinkVersionValues> floatRegionVersionValues = GetFloatRegionVersionValuesByDataLinks(context, dataQuery, dataLinks, dataLinkCache, versionIds.Count);
+                    System.Collections.Generic.List<DataLinkVersionValues> floatRegionVersionValues = GetFloatRegionVersionValuesByDataLinks(context, dataQuery, dataLinks, dataLinkCache, existVerId.Count);
                     result.AddRange(floatRegionVersionValues);
                 }
             }
@@ -202,7 +202,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                     //返回结果集
                     IDataQuery dataQuery = GetDataQuery(context, taskId, dataArea, masterKeys as INameValueProvider, tableField.Value, dataVersions, null, ref fieldDefineCache);
                     //处理表格区域查询结果集
-                    System.Collections.Generic.List<FieldVersionValues> fixedFieldVersionValues = GetFixedFieldVersionValuesByFields(context, dataQuery, tableField.Value, fieldDefineCache, versionIds.Count);
+                    System.Collections.Generic.List<FieldVersionValues> fixedFieldVersionValues = GetFixedFieldVersionValuesByFields(context, dataQuery, tableField.Value, fieldDefineCache, existVerId.Count);
                     result.AddRange(fixedFieldVersionValues);
                 }
                 else
@@ -214,7 +214,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                     //返回结果集
                     IDataQuery dataQuery = GetDataQuery(context, taskId, dataArea, masterKeys as INameValueProvider, tableField.Value, dataVersions, tableDefine, ref fieldDefineCache);
                     //处理表格区域查询结果集
-                    System.Collections.Generic.List<FieldVersionValues> floatFieldVersionValues = GetFloatFieldVersionValuesByFields(context, dataQuery, tableField.Value, fieldDefineCache, versionIds.Count);
+                    System.Collections.Generic.List<FieldVersionValues> floatFieldVersionValues = GetFloatFieldVersionValuesByFields(context, dataQuery, tableField.Value, fieldDefineCache, existVerId.Count);
                     result.AddRange(floatFieldVersionValues);
                 }
             }
@@ -291,7 +291,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                     //返回结果集
                     IDataQuery dataQuery = GetDataQuery(context, taskId, dataArea, masterKeys as INameValueProvider, null, dataVersions, ref dataLinkCache, ref links);
                     //处理表格区域查询结果集
-                    System.Collections.Generic.List<DataLinkVersionValues> fixedRegionVersionValues = GetFixedRegionVersionValuesByDataLinks(context, dataQuery, links, dataLinkCache, versionIds.Count);
+                    System.Collections.Generic.List<DataLinkVersionValues> fixedRegionVersionValues = GetFixedRegionVersionValuesByDataLinks(context, dataQuery, links, dataLinkCache, existVerId.Count);
                     result.AddRange(fixedRegionVersionValues);
                 }
                 else
@@ -301,7 +301,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                     //返回结果集
                     IDataQuery dataQuery = GetDataQuery(context, taskId, dataArea, masterKeys as INameValueProvider, null, dataVersions, ref dataLinkCache, ref links);
                     //处理表格区域查询结果集
-                    System.Collections.Generic.List<DataLinkVersionValues> floatRegionVersionValues = GetFloatRegionVersionValuesByDataLinks(context, dataQuery, links, dataLinkCache, versionIds.Count);
+                    System.Collections.Generic.List<DataLinkVersionValues> floatRegionVersionValues = GetFloatRegionVersionValuesByDataLinks(context, dataQuery, links, dataLinkCache, existVerId.Count);
                     result.AddRange(floatRegionVersionValues);
                 }
             }
@@ -1082,12 +1082,13 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
         {
             System.Collections.Generic.List<DataLinkVersionValues> floatRegionVersionValues = new System.Collections.Generic.List<DataLinkVersionValues>();
 
-            System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<IDataRow>> versionDatas = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<IDataRow>>();
+            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<IDataRow>> versionDatas = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<IDataRow>>();
             for (int index = 0; index < dataTable.TotalCount; index++)
             {
                 IDataRow dataRow = dataTable[index];
                 System.Collections.Generic.List<IDataRow> versionRows;
-                if (versionDatas.TryGetValue(dataRow.Version.VersionId, out versionRows))
+                string groupPeriod = dataRow.GetAsString(periodField) ?? string.Empty;
+                if (versionDatas.TryGetValue(groupPeriod, out versionRows))
                 {
                     versionRows.Add(dataRow);
                 }
@@ -1095,14 +1096,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                 {
                     versionRows = new System.Collections.Generic.List<IDataRow>();
                     versionRows.Add(dataRow);
-                    versionDatas.Add(dataRow.Version.VersionId, versionRows);
+                    versionDatas.Add(groupPeriod, versionRows);
                 }
             }
 
             //<dataLinkId,<scheme,<value,ordervalues>>>
             System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<OrderVersionItem>>>>
                 floatVersionValuesCache = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<OrderVersionItem>>>>();
-            foreach (KeyValuePair<int, System.Collections.Generic.List<IDataRow>> versionData in versionDatas)
+            foreach (KeyValuePair<string, System.Collections.Generic.List<IDataRow>> versionData in versionDatas)
             {
                 System.Collections.Generic.IList<IDataRow> dataRows = versionData.Value;
                 int order = 0;
@@ -1236,12 +1237,13 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
         {
             System.Collections.Generic.List<FieldVersionValues> floatFieldVersionValues = new System.Collections.Generic.List<FieldVersionValues>();
 
-            System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<IDataRow>> versionDatas = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<IDataRow>>();
+            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<IDataRow>> versionDatas = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<IDataRow>>();
             for (int index = 0; index < dataTable.TotalCount; index++)
             {
                 IDataRow dataRow = dataTable[index];
                 System.Collections.Generic.List<IDataRow> versionRows;
-                if (versionDatas.TryGetValue(dataRow.Version.VersionId, out versionRows))
+                string groupPeriod = dataRow.GetAsString(periodField) ?? string.Empty;
+                if (versionDatas.TryGetValue(groupPeriod, out versionRows))
                 {
                     versionRows.Add(dataRow);
                 }
@@ -1249,14 +1251,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                 {
                     versionRows = new System.Collections.Generic.List<IDataRow>();
                     versionRows.Add(dataRow);
-                    versionDatas.Add(dataRow.Version.VersionId, versionRows);
+                    versionDatas.Add(groupPeriod, versionRows);
                 }
             }
 
             //<fieldId,<scheme,<value,ordervalues>>>
             System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<OrderVersionItem>>>>
                 floatVersionValuesCache = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<OrderVersionItem>>>>();
-            foreach (KeyValuePair<int, System.Collections.Generic.List<IDataRow>> versionData in versionDatas)
+            foreach (KeyValuePair<string, System.Collections.Generic.List<IDataRow>> versionData in versionDatas)
             {
                 System.Collections.Generic.IList<IDataRow> dataRows = versionData.Value;
                 int order = 0;
@@ -1457,11 +1459,16 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
         {
             //链接集合
             System.Collections.Generic.IList<DataLinkDefine> allLinks = new System.Collections.Generic.List<DataLinkDefine>();
-            // Links are read from the region only when one is given. With a null region no columns
-            // are added here, and the dataLinks passed in stay as they are.
+            // Links are read from the region only when one is given. With a null region the
+            // dataLinks passed in are used, and dataLinks is rebuilt from the ones queried here.
             if (dataRegionDefine != null)
             {
                 allLinks = _viewCtrl.GetAllLinksInRegion(dataRegionDefine.ID);
+            }
+            else
+            {
+                allLinks = dataLinks;
+                dataLinks = new System.Collections.Generic.List<DataLinkDefine>();
             }
             IDataQuery dataQuery = CaltaFen.ROL.DataAccess.DefaultDataAccessProvider.NewDataQuery(context);
             dataQuery.DefaultTaskId = taskId;
