@@ -107,6 +107,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                     }
                     tableIds.Add(tableDefine.ID);
                     IDataQuery dq = GetDataQuery(regionDefine, versionInfo);
+                    AddColumnsOfSameTable(dq, formDefines, regionDefine, tableDefine.ID);
                     // Only rows of the source version are read; the query's master keys carry no
                     // version, so this collection alone selects it.
                     dq.Versions = VersionCollection.CreateNewVersionCollection(new List<DataVersion>(){DataVersion.GetVersion(sourceVersionId)});
@@ -139,6 +140,34 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
                             dr_new.ValidateAll();
                         }
                         dataTable.CommitChanges(true);
+                    }
+                }
+            }
+        }
+
+        private void AddColumnsOfSameTable(IDataQuery dq, IList<FormDefine> formDefines, DataRegionDefine firstRegion, int tableId)
+        {
+            foreach (var formDefine in formDefines)
+            {
+                ICollection<TableDefine> tableDfIds = _dataController.QueryTableDefineByForm(formDefine.ID);
+                if (tableDfIds.Count == 1 && tableDfIds.ElementAt(0).Kind == TableKind.TABLE_KIND_PART_VIEW)
+                {
+                    continue;
+                }
+                foreach (var regionDefine in _viewDefinitions.GetAllRegionsInForm(formDefine.ID))
+                {
+                    if (regionDefine.ID == firstRegion.ID)
+                    {
+                        continue;
+                    }
+                    TableDefine tableDefine = GetTableDefine(regionDefine);
+                    if (tableDefine == null || tableDefine.ID != tableId)
+                    {
+                        continue;
+                    }
+                    foreach (DataLinkDefine linkDefine in _viewDefinitions.GetAllLinksInRegion(regionDefine.ID))
+                    {
+                        dq.AddColumn(linkDefine);
                     }
                 }
             }
