@@ -277,7 +277,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Versions
             sb.Append(" delete from ");
             sb.Append(GetTableName(versionInfo.TaskId));
             string where = GetWhereCondition(versionInfo, dbParameters, dao, versionId, true);
-            if (!string.IsNullOrEmpty(where))
+            // The Version parameter is always present; any further parameter is a master-key filter.
+            if (!string.IsNullOrEmpty(where) && dbParameters.Count > 1)
             {
                 sb.Append(" WHERE ");
                 sb.Append(where);
