@@ -37,8 +37,8 @@ namespace CaltaFen.ROL.DataModel.Impl
             }
             set
             {
-                // The setter works on the factory held before the assignment; when none is held it
-                // makes a fresh one, which is then dropped.
+                // The assigned factory is stored first; when none is given a fresh one is made.
+                _factory = value;
                 if (_factory == null)
                     _factory = new FactoryDesc ();
 
@@ -48,13 +48,10 @@ namespace CaltaFen.ROL.DataModel.Impl
                 {
                     _factory.Controllers = new List<ControllerDesc>();
                 }
-                // Only adds this controller when a controller with the same name is already
-                // registered, so a name can appear more than once.
-                if (_factory.FindController(ControllerName) != null)
+                // Only adds this controller when no controller with the same name is registered.
+                if (_factory.FindController(ControllerName) == null)
                     _factory.Controllers.Add (this);
 
-                // The new factory is stored as given; its controller list is not touched here.
-                _factory = value;
 
             }
         
