@@ -117,7 +117,7 @@ namespace CaltaFen.ROL.DataModel.Impl
         {
             if (typeof(T)==typeof(DateTime))
 	        {
-                return (T)new object();
+                return (T)Activator.CreateInstance(typeof(T));
             }
             throw new Exception("");
         }
@@ -135,9 +135,8 @@ namespace CaltaFen.ROL.DataModel.Impl
 
         public static T InvokeMethod<T>(MethodDescription methodDescriptione, object[] param)
         {
-            // Instance methods are invoked on a plain object, so Invoke throws unless the
-            // declaring type is object itself.
-            object obj = methodDescriptione.IsStaticMethod ? null : new object();
+            // Instance methods are invoked on a new instance of InstanceType.
+            object obj = methodDescriptione.IsStaticMethod ? null : Activator.CreateInstance(methodDescriptione.InstanceType);
             // GetMethod by name alone throws AmbiguousMatchException when the name is overloaded.
             return (T)methodDescriptione.InstanceType.GetMethod(methodDescriptione.MethodName).Invoke(obj, param);
         }
