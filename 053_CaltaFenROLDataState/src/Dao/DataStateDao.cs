@@ -642,7 +642,7 @@ namespace CaltaFen.ROL.DataState.Dao
                 bool isFirstFormId = allFormIds == string.Empty;
                 foreach (int formId in formIds)
                 {
-                    dataStates[entityKey].Add(formId, RolDataState.Original);
+                    dataStates[entityKey][formId] = RolDataState.Original;
                     if (!isTempTable)
                     {
                         if (isFirstFormId)
