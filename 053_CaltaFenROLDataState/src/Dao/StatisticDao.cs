@@ -1205,6 +1205,11 @@ on s.DS_TASKID = " + paramFix + @"PNFIXTASKID and
                 queryCount += periodColIndex;
                 foreach (var p in kv.Value)
                 {
+                    // The first pair of a task is joined to the pairs of earlier tasks, if any.
+                    if (periodColIndex == kv.Value.Count && periodValues.Count > 0)
+                    {
+                        sbQueryWhereSql.Append(" or ");
+                    }
                     sbQueryWhereSql.Append("(");
                     sbQueryWhereSql.Append("DS_TASKID");
                     sbQueryWhereSql.Append(" = ");
@@ -1226,10 +1231,6 @@ on s.DS_TASKID = " + paramFix + @"PNFIXTASKID and
                     }
                 }
                 --taskPeriodscolIndex;
-                if (taskPeriodscolIndex > 0)
-                {
-                    sbQueryWhereSql.Append(" or ");
-                }
             }
 
             // The empty check comes after the loop because queryCount is only known once every
