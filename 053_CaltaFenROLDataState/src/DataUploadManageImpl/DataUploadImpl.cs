@@ -2678,9 +2678,9 @@ namespace CaltaFen.ROL.DataState.DataUploadManageImpl
                             var records = new List<InsertRecord>(formStates.Count);
                             foreach (var kv in formStates)
                             {
-                                if (kv.Value == RolDataState.Original || kv.Value == RolDataState.Rejected)
+                                if (GetJudger(state)(kv.Value))
 								{
-                                    records.Add(new InsertRecord(entityKey, kv.Key, RolDataState.Uploaded, string.Empty, checkState, groupTag));
+                                    records.Add(new InsertRecord(entityKey, kv.Key, state, string.Empty, checkState, groupTag));
 								}
                             }
                             this.DataStateRecordDao.Insert(context.GetRolContext().UserTitle, taskId, period, string.Empty, records, context);
@@ -2697,7 +2697,7 @@ namespace CaltaFen.ROL.DataState.DataUploadManageImpl
             {
                 try
                 {
-                    var record = new InsertRecord(entityKey, 0, RolDataState.Uploaded, string.Empty, checkState, groupTag);
+                    var record = new InsertRecord(entityKey, 0, state, string.Empty, checkState, groupTag);
                     this.DataStateRecordDao.Insert(context.GetRolContext().UserTitle, taskId, period, string.Empty, record, context);
                     return true;
                 }
