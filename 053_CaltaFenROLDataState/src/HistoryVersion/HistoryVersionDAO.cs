@@ -213,7 +213,7 @@ namespace CaltaFen.ROL.DataState.HistoryVersion
         public void DeleteHistoryVersion(string versionguid)
         {
             IDao dao = AppUtils.CurrentContext.Dao;
-            string sql = "DELETE * FROM SYS_VERSION WHERE V_ID = :ID";
+            string sql = "DELETE FROM SYS_VERSION WHERE V_ID = :ID";
             IDaParameter param1 = dao.CreateParameter("ID", DbType.String, versionguid);
             dao.ExecuteNonQuery(sql, param1);
         }
@@ -228,7 +228,7 @@ namespace CaltaFen.ROL.DataState.HistoryVersion
         public void DeleteHistoryVersions(int taskid, string period, string datakeyinfo, int formid)
         {
             IDao dao = AppUtils.CurrentContext.Dao;
-            string sql = "DELETE * FROM SYS_VERSION WHERE V_TASKID = :TASKID AND V_PERIOD = :PERIOD AND V_DATAKEYINFO = :DATAKEYINFO AND V_FORMID = :FORMID";
+            string sql = "DELETE FROM SYS_VERSION WHERE V_TASKID = :TASKID AND V_PERIOD = :PERIOD AND V_DATAKEYINFO = :DATAKEYINFO AND V_FORMID = :FORMID";
             IDaParameter param1 = dao.CreateParameter("TASKID", DbType.Int32, taskid);
             IDaParameter param2 = dao.CreateParameter("PERIOD", DbType.String, period);
             IDaParameter param3 = dao.CreateParameter("DATAKEYINFO", DbType.String, datakeyinfo);
@@ -246,7 +246,7 @@ namespace CaltaFen.ROL.DataState.HistoryVersion
         {
             IDao dao = AppUtils.CurrentContext.Dao;
             // This removes versions of every form and data area under the task and period.
-            string sql = "DELETE * FROM SYS_VERSION WHERE V_TASKID = :TASKID AND V_PERIOD = :PERIOD";
+            string sql = "DELETE FROM SYS_VERSION WHERE V_TASKID = :TASKID AND V_PERIOD = :PERIOD";
             IDaParameter param1 = dao.CreateParameter("TASKID", DbType.Int32, taskid);
             IDaParameter param2 = dao.CreateParameter("PERIOD", DbType.String, period);
 
@@ -261,7 +261,7 @@ namespace CaltaFen.ROL.DataState.HistoryVersion
         {
             IDao dao = AppUtils.CurrentContext.Dao;
             // This removes versions of every period, form and data area under the task.
-            string sql = "DELETE * FROM SYS_VERSION WHERE V_TASKID = :TASKID";
+            string sql = "DELETE FROM SYS_VERSION WHERE V_TASKID = :TASKID";
             IDaParameter param1 = dao.CreateParameter("TASKID", DbType.Int32, taskid);
 
             dao.ExecuteNonQuery(sql, param1);
