@@ -282,7 +282,7 @@ namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
             _DwzdmCalculationHash.Add("[DWDM]+[DWLX]");
             _DwzdmCalculationHash.Add("DW[DWDM]+DW[DWLX]");
             _DwzdmCalculationHash.Add("DW[DWDM]+[DWLX]");
-            _DwzdmCalculationHash.Add("DW[DWDM]+DW[DWLX]");
+            _DwzdmCalculationHash.Add("[DWDM]+DW[DWLX]");
         }
         private static readonly HashSet<string> _DwzdmCalculationHash;
         private static HashSet<string> _bblxStrHash;
