@@ -141,8 +141,7 @@ namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
             {
                 _eachRowValues.Add(_dwzdmFieldInfo, dwzdmValue);
             }
-            // Recorded for every row, including rows later dropped by AddEnd with hasError, so row
-            // counts must stay aligned by the caller.
+            // Recorded for every row; AddEnd removes the entry again when the row has an error.
             _allDwzdm.Add(dwzdmValue);
         }
 
@@ -156,6 +155,10 @@ namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
         {
             if (hasError)
             {
+                if (_allDwzdm.Count > _rowIndex)
+                {
+                    _allDwzdm.RemoveAt(_allDwzdm.Count - 1);
+                }
                 _eachRowValues.Clear();
                 return;
             }
@@ -224,7 +227,7 @@ namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
                 paras.Add(new BulkValuesParameter(asiFieldInfoWithTableInfo.FieldDefine.FieldName, ROLConvert.ToDbType(asiFieldInfoWithTableInfo.FieldDefine.Type), paramValues));
             }
             IBulkOps bulkOps = context.Dao.ForBulkOps();
-            int addCount = bulkOps.ExecuteNonQuery(GetInsertSqlStr(), paras.ToArray());
+            int addCount = dwzdmValid.Count == 0 ? 0 : bulkOps.ExecuteNonQuery(GetInsertSqlStr(), paras.ToArray());
 
             // Buffers are cleared only after a successful insert; if the insert throws, the batch
             // stays buffered.
@@ -255,6 +258,7 @@ namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
                     return data.AsCurrency;
                 case FieldType.String:
                 case FieldType.ShortString:
+                case FieldType.Memo:
                     return data.AsString;
                 case FieldType.Bool:
                     return data.AsBool;
@@ -263,8 +267,6 @@ namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
                 case FieldType.Date:
                     return data.AsDate;
                 case FieldType.Datetime:
-                // Memo fields are converted as date-time here, the same as Datetime.
-                case FieldType.Memo:
                     return data.AsDateTime;
                 default:
                     throw new ArgumentException(string.Format("不支持将值【{0}】转换成指标类型【{1}】对应的值。", value, fieldDefine.Type));
@@ -306,14 +308,17 @@ namespace CaltaFen.ROL.DataTransfer.AsiTransferBusiness
 
         private int DeleteDataInTable(IContext context, IEnumerable<string> dwzdmValid, string sq)
         {
+            if (!dwzdmValid.Any())
+            {
+                return 0;
+            }
             var strBuilder = new StringBuilder();
             strBuilder.Append("delete from ").Append(_tableDefine.TableName).Append(" where ").Append(this._tableInfos.DwzdmStr).Append(" in (");
             foreach (string temp_dwzdm in dwzdmValid)
             {
                 strBuilder.Append("'").Append(EscapeSqlValue(temp_dwzdm)).Append("',");
             }
-            // Drops the trailing comma; with no valid unit codes this removes the opening
-            // parenthesis instead and the statement is malformed.
+            // Drops the trailing comma.
             strBuilder.Length -= ",".Length;
             // Quotes inside values are doubled so they stay inside the SQL string literal.
             strBuilder.Append(") and ").Append(_tableInfos.SqField.FieldName).Append(" ='").Append(EscapeSqlValue(sq)).Append("'");
