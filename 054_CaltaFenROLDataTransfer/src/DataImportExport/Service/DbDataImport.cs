@@ -225,7 +225,7 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Service
                 if (!keys.Contains(para.Fields[i].Code))
                 {
                     sb.Append(string.Format(" A.{0}=T.{0} ", para.Fields[i].Code));
-                    if (i + 1 < para.Fields.Count)
+                    if (para.Fields.Skip(i + 1).Any(f => !keys.Contains(f.Code)))
                     {
                         sb.Append(",");
                     }
@@ -282,7 +282,7 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Service
                 if (!keys.Contains(para.Fields[i].Code)) //过滤关键字，不做update
                 {
                     sb.AppendLine(string.Format("A.{0}=NVL(T.{0},A.{0})", para.Fields[i].Code));
-                    if (i + 1 < para.Fields.Count)
+                    if (para.Fields.Skip(i + 1).Any(f => !keys.Contains(f.Code)))
                     {
                         sb.Append(",");
                     }
@@ -330,7 +330,7 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Service
         /// <param name="configInfo">配置信息.</param>
         private void CreateMiddleDataBaseLink(IContext context, ConfigInfo configInfo)
         {
-            string sql = string.Format("CREATE DATABASE LINK {4}  CONNECT TO {0} IDENTIFIED BY {1} USING '(DESCRIPTION = (ADDRESS_LIST =(ADDRESS = (PROTOCOL = TCP)(HOST = {2})(PORT = 1521)))(CONNECT_DATA =(SERVICE_NAME = {3}) ))'",
+            string sql = string.Format("CREATE DATABASE LINK {4}  CONNECT TO {0} IDENTIFIED BY \"{1}\" USING '(DESCRIPTION = (ADDRESS_LIST =(ADDRESS = (PROTOCOL = TCP)(HOST = {2})(PORT = 1521)))(CONNECT_DATA =(SERVICE_NAME = {3}) ))'",
                 configInfo.UserName, configInfo.PassWord, configInfo.Ip, configInfo.DataBase, DBName);
             context.Dao.ForDdlOps().DoCreate(sql);
         }
