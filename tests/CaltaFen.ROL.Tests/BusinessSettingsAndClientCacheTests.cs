@@ -330,6 +330,41 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 039 EntityCacheDefaultImpl.InserChildItem, as 044 EditEntityTree adds a unit: a key that
+        /// the provider does not return yet gets a new item under its parent, on the parent's path.
+        /// </summary>
+        [Fact]
+        public void EntityCacheInsertsAChildThatTheProviderDoesNotReturnYet()
+        {
+            var root = new CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem("BBLX_0", "R", new string[0], "总部", 0) { RowKeyData = "R|7" };
+            IEntityDataProvider provider = Stand.Of<IEntityDataProvider>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "GetChildItems": return new List<CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem> { root };
+                    case "QueryEntityByEntityKeys": return new List<CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem>();
+                }
+                return null;
+            });
+            var cache = new EntityCacheDefaultImpl();
+            cache.SetDataProvider(provider);
+            cache.Reset(7, 1, "", Guid.NewGuid().ToString("N"));
+            try
+            {
+                cache.GetRootItems();
+                var added = cache.InserChildItem("R", "分部", "B", "1");
+
+                Assert.Equal("BBLX_1", added.EntityCss);
+                Assert.Equal("B|7", added.RowKeyData);
+                Assert.Equal(new[] { "R" }, cache.QueryPathByEntityKey("B"));
+            }
+            finally
+            {
+                cache.ClearCache();
+            }
+        }
+
+        /// <summary>
         /// 039 CacheList, under every parameter cache: the first item of a key wins, lookups and
         /// the ordered list agree after a removal.
         /// </summary>
