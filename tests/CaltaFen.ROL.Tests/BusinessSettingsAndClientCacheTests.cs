@@ -365,6 +365,43 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 039 EntityCacheDefaultImpl.ClearCache(view): clearing another view's tree keeps the
+        /// current one, whose roots are still read from the cache.
+        /// </summary>
+        [Fact]
+        public void EntityCacheClearingAnotherViewKeepsTheCurrentTree()
+        {
+            int loads = 0;
+            IEntityDataProvider provider = Stand.Of<IEntityDataProvider>((name, args) =>
+            {
+                if (name == "GetChildItems")
+                {
+                    loads++;
+                    return new List<CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem> { new CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem("BBLX_0", "R", new string[0], "总部", 0) };
+                }
+                return null;
+            });
+            var cache = new EntityCacheDefaultImpl();
+            cache.SetDataProvider(provider);
+            string area = Guid.NewGuid().ToString("N");
+            try
+            {
+                cache.Reset(7, 1, "", area);
+                cache.GetRootItems();
+                cache.Reset(8, 1, "", area);
+                cache.GetRootItems();
+                cache.ClearCache("7");
+
+                Assert.Equal(new[] { "R" }, cache.GetRootItems().Select(i => i.EntityKeyData).ToArray());
+                Assert.Equal(2, loads);
+            }
+            finally
+            {
+                cache.ClearCache();
+            }
+        }
+
+        /// <summary>
         /// 039 CacheList, under every parameter cache: the first item of a key wins, lookups and
         /// the ordered list agree after a removal.
         /// </summary>
