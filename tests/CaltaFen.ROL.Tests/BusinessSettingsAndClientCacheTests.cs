@@ -402,6 +402,42 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 039 EntityCacheDefaultImpl.UpdateChildItem, as 044 EditEntityTree moves a unit: a root
+        /// given a parent leaves the roots and takes the parent's path.
+        /// </summary>
+        [Fact]
+        public void EntityCacheMovesARootUnderAParent()
+        {
+            IEntityDataProvider provider = Stand.Of<IEntityDataProvider>((name, args) =>
+            {
+                if (name == "GetChildItems")
+                {
+                    return new List<CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem>
+                    {
+                        new CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem("BBLX_0", "R", new string[0], "总部", 0),
+                        new CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem("BBLX_0", "S", new string[0], "分部", 0)
+                    };
+                }
+                return null;
+            });
+            var cache = new EntityCacheDefaultImpl();
+            cache.SetDataProvider(provider);
+            cache.Reset(7, 1, "", Guid.NewGuid().ToString("N"));
+            try
+            {
+                cache.GetRootItems();
+                cache.UpdateChildItem("S", "R", "分部", "S", "1");
+
+                Assert.Equal(new[] { "R" }, cache.QueryPathByEntityKey("S"));
+                Assert.Equal(new[] { "R" }, cache.GetRootItems().Select(i => i.EntityKeyData).ToArray());
+            }
+            finally
+            {
+                cache.ClearCache();
+            }
+        }
+
+        /// <summary>
         /// 039 CacheList, under every parameter cache: the first item of a key wins, lookups and
         /// the ordered list agree after a removal.
         /// </summary>
