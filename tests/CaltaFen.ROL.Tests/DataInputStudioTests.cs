@@ -408,6 +408,21 @@ namespace CaltaFen.ROL.Tests
         }
 
         [Fact]
+        public void ReloadingTheShownFormAsksTheEditorModelForItsDataAgain()
+        {
+            WithTask((studio, messages) =>
+            {
+                // a tool item's reload (refresh, another data version, ...) calls the editor's
+                // LoadData: it asks the editor model for the form's data again
+                ChooseForm(studio, 5);
+                ModelTFormEditor.Asked.Clear();
+                // (in-process the data query ends in an error, as above)
+                Record.Exception(() => ((FormEditorCtrlBase)studio.CurFormEditor).LoadData());
+                Assert.Equal(new[] { "LoadData|5" }, ModelTFormEditor.Asked.Distinct());
+            });
+        }
+
+        [Fact]
         public void NoFormChosenAsksNothingAndAReadOnlyFormsEditorIsReadOnly()
         {
             WithTask((studio, messages) =>
