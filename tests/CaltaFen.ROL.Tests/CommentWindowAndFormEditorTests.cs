@@ -15,7 +15,7 @@ namespace CaltaFen.ROL.Tests
     /// stand-in: one row per form with its saved comment, 同步所有 copies the first comment to
     /// every form, and the per-form comments are read back by form id. Part 041's form grid editor
     /// (FormGridEditor): shows a form's fixed data, locks read-only and calculated links, and finds
-    /// a cell's link.
+    /// a cell's link; its background loader of a region's further pages.
     /// </summary>
     public class CommentWindowAndFormEditorTests
     {
@@ -94,6 +94,26 @@ namespace CaltaFen.ROL.Tests
             Assert.False(grid.GridData.GetCell(2, 1).CanModify);
             Assert.False(grid.GridData.GetCell(3, 1).CanModify);
             Assert.Equal("11", editor.GetLinkId(new CaltaFen.ROL.Client.GridEditor.LinkPos { Col = 1, Row = 1 }));
+        }
+
+        [Fact]
+        public void BackgroundLoaderQueuesOnlyThePagesNeitherShownNorLoaded()
+        {
+            // region 3 came with its first page of 100 of 250 records; the loader pages by 100 too
+            var loaderType = typeof(FormGridEditorCtrl).Assembly.GetType("CaltaFen.ROL.CS.DataInput.FormEditor.DataRegionBackLoader");
+            var loader = System.Activator.CreateInstance(loaderType, true);
+            loaderType.GetProperty("RegionId").SetValue(loader, 3);
+            var setting = new FormDataFixed(new Dictionary<string, object>
+            {
+                { "3", new Dictionary<string, object> { { "PageCount", "3" }, { "PageSize", "100" }, { "RecCount", "250" } } }
+            });
+            MethodInfo all = loaderType.GetMethod("GetAllLoadInfo");
+            var pages = (List<RegionDataLoadInfo>)all.Invoke(loader, new object[] { setting });
+            Assert.Equal(new[] { 1, 2 }, pages.ConvertAll(p => p.CurPageIdx));
+
+            pages[0].PagesLoaded = true;
+            pages = (List<RegionDataLoadInfo>)all.Invoke(loader, new object[] { setting });
+            Assert.Equal(new[] { 2 }, pages.ConvertAll(p => p.CurPageIdx));
         }
     }
 }
