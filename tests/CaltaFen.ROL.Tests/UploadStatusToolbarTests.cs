@@ -91,5 +91,37 @@ namespace CaltaFen.ROL.Tests
             Assert.True(ui.Join(20000), "UI thread hung");
             if (error != null) throw new Exception("UI thread failed", error);
         }
+
+        [Fact]
+        public void NotSubmittedViewReopensUploadAfterConfirmedView()
+        {
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    using (new UIEngine(null, false))
+                    using (var form = new UIForm())
+                    {
+                        var bar = new DataUploadToolBar { Dock = DockStyle.Fill };
+                        form.Controls.Add(bar);
+                        form.Show();
+                        Application.DoEvents();
+                        var strip = (ToolStrip)bar.Controls.Find("menuStrip", true).Single();
+                        var upload = ((ToolStripSplitButton)strip.Items["UploadAll"]).DropDownItems["Upload"];
+
+                        bar.UpdataStatistics("已确认");
+                        Assert.False(upload.Enabled);
+                        bar.UpdataStatistics("未上报(不包含退回)");
+                        Assert.True(upload.Enabled);
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000), "UI thread hung");
+            if (error != null) throw new Exception("UI thread failed", error);
+        }
     }
 }
