@@ -1,5 +1,9 @@
+using System.Data;
 using System.Linq;
+using CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup;
+using CaltaFen.ROL.DataAccess.Impl.Data;
 using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
+using com.miletra.expression.executors;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -24,6 +28,20 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { "2026", "old" }, directory.GetDirectories().Select(d => d.Filename));
             Assert.Equal(new[] { "report.xls" }, directory.GetFiles("xls").Select(f => f.Filename));
             Assert.Equal(2, directory.GetFiles("").Count);
+        }
+
+        [Fact]
+        public void InnerGroupConditionIsAcceptedOnATableWithNoRows()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("DWDM", typeof(string));
+            DataTableWrapper wrapper = new DataTableWrapper((ExprGlobalContext)null);
+            wrapper.ReplaceDataTable(table);
+
+            DataSheetProcessor processor = new DataSheetProcessor(wrapper);
+            processor.AddInnerFieldGroupCondition("DWDM", "22", GroupType.gt_Group);
+
+            Assert.Equal(new[] { "DWDM" }, wrapper.DataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
         }
     }
 }
