@@ -1,5 +1,6 @@
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup;
 using CaltaFen.ROL.DataAccess.Impl.Data;
 using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
@@ -10,7 +11,8 @@ namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Data access (part 050): the FTP attachment store reads a server's directory listing (Unix
-    /// or Windows lines) to tell whether a file is there and to pick files and folders.
+    /// or Windows lines) to tell whether a file is there and to pick files and folders; the row
+    /// count query of a grouped query.
     /// </summary>
     public class DataAccessTests
     {
@@ -42,6 +44,19 @@ namespace CaltaFen.ROL.Tests
             processor.AddInnerFieldGroupCondition("DWDM", "22", GroupType.gt_Group);
 
             Assert.Equal(new[] { "DWDM" }, wrapper.DataTable.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+        }
+
+        [Fact]
+        public void GroupedRowCountQueryNestsNoAggregate()
+        {
+            var wrapper = new EntityTableWrapper();
+            typeof(EntityTableWrapper).GetMethod("SetSql", BindingFlags.Instance | BindingFlags.NonPublic,
+                    null, new[] { typeof(bool), typeof(string), typeof(string), typeof(string), typeof(string), typeof(string) }, null)
+                .Invoke(wrapper, new object[] { false, "a.DW", "T1 a", "", "", "group by a.DW" });
+            string countSql = (string)typeof(DataTableWrapper).GetField("_sqlCountString", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wrapper);
+
+            Assert.DoesNotContain("count(count", countSql);
+            Assert.StartsWith("select count(*) from (select 1 from T1 a", countSql);
         }
     }
 }
