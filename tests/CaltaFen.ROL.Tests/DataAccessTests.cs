@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
 using CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup;
 using CaltaFen.ROL.DataAccess.Impl.Data;
 using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
+using CaltaFen.ROL.DataAccess.Impl.Definitions;
+using CaltaFen.ROL.Definitions;
 using com.miletra.expression.executors;
 using Xunit;
 
@@ -12,7 +15,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// Data access (part 050): the FTP attachment store reads a server's directory listing (Unix
     /// or Windows lines) to tell whether a file is there and to pick files and folders; the row
-    /// count query of a grouped query.
+    /// count query of a grouped query and the field search of a table.
     /// </summary>
     public class DataAccessTests
     {
@@ -57,6 +60,19 @@ namespace CaltaFen.ROL.Tests
 
             Assert.DoesNotContain("count(count", countSql);
             Assert.StartsWith("select count(*) from (select 1 from T1 a", countSql);
+        }
+
+        [Fact]
+        public void TableFieldSearchIgnoresCase()
+        {
+            var field = new FieldDefine { ID = 1, Code = "zb01", Title = "Amount", FieldName = "ZB01" };
+            var table = new TableRunInfo(new TableDefine { ID = 1, Code = "T1", TableName = "T1" }, new List<FieldDefine> { field });
+
+            FieldDefine found;
+            Assert.True(table.ParseSearchField("amount", out found));
+            Assert.Same(field, found);
+            Assert.True(table.ParseSearchField("zb01", out found));
+            Assert.Same(field, found);
         }
     }
 }
