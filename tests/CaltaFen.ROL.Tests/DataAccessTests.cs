@@ -4,6 +4,8 @@ using System.Linq;
 using System.Reflection;
 using CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup;
 using CaltaFen.ROL.DataAccess.Impl.Data;
+using CaltaFen.ROL.DataAccess.Impl;
+using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.Definitions;
@@ -73,6 +75,18 @@ namespace CaltaFen.ROL.Tests
             Assert.Same(field, found);
             Assert.True(table.ParseSearchField("zb01", out found));
             Assert.Same(field, found);
+        }
+
+        [Fact]
+        public void PriorYearRowBeforeNextRowEndsSecondInChildOrder()
+        {
+            IList<IDataRow> rows = new[] { "1100", "1000", "1001" }
+                .Select(key => Stand.Of<IDataRow>((name, args) => name == "get_EntityKey" ? key : null)).ToList();
+
+            typeof(EntityTableBase).GetMethod("AdjustDifferNodePos", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { "1002", rows, 0 });
+
+            Assert.Equal(new object[] { "1001", "1000", "1100" }, rows.Select(row => row.EntityKey));
         }
     }
 }
