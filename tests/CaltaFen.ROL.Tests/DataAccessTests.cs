@@ -88,5 +88,21 @@ namespace CaltaFen.ROL.Tests
 
             Assert.Equal(new object[] { "1001", "1000", "1100" }, rows.Select(row => row.EntityKey));
         }
+
+        [Fact]
+        public void GroupFlagsAreSetOnlyForTheGivenGroupId()
+        {
+            System.Type cacheType = typeof(EntityTableBase).Assembly.GetType("CaltaFen.ROL.DataAccess.Impl.EntityGroup.EntityGroupCache");
+            object cache = System.Activator.CreateInstance(cacheType, true);
+            foreach (string key in new[] { "1_5_A", "11_5_A", "3_1_A" })
+            {
+                cacheType.GetMethod("UpdateGroupEntityTag").Invoke(cache, new object[] { key, false });
+            }
+
+            cacheType.GetMethod("UpdateGroupEntityTagBySubKey").Invoke(cache, new object[] { "1", true });
+
+            Assert.Equal(new[] { true, false, false }, new[] { "1_5_A", "11_5_A", "3_1_A" }
+                .Select(key => (bool)cacheType.GetMethod("GetGroupEntityTag").Invoke(cache, new object[] { key })));
+        }
     }
 }
