@@ -104,5 +104,27 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { true, false, false }, new[] { "1_5_A", "11_5_A", "3_1_A" }
                 .Select(key => (bool)cacheType.GetMethod("GetGroupEntityTag").Invoke(cache, new object[] { key })));
         }
+
+        [Fact]
+        public void TableNameWithAndWithoutDataAreaAreCachedApart()
+        {
+            Assembly impl = typeof(EntityTableBase).Assembly;
+            System.Type infoType = impl.GetType("CaltaFen.ROL.DataAccess.Impl.TableNameInfo");
+            object names = System.Activator.CreateInstance(impl.GetType("CaltaFen.ROL.DataAccess.Impl.TableNameCache"), true);
+            MethodInfo realName = names.GetType().GetMethod("GetRealTableName");
+            IAreaManager before = AttachmentUploadDownloadTests.Swap(typeof(AreaManagerFactory), "DefaultInstance",
+                Stand.Of<IAreaManager>((name, args) => name == "GetFullName" ? args[0] + "." + args[1] : null));
+            try
+            {
+                object inArea = realName.Invoke(names, new[] { System.Activator.CreateInstance(infoType, "T1", "a1", false, TableKind.tk_Entity, true) });
+                object plain = realName.Invoke(names, new[] { System.Activator.CreateInstance(infoType, "T1", "a1", false, TableKind.tk_Entity, false) });
+
+                Assert.Equal(new[] { "A1.T1", "T1" }, new[] { inArea, plain });
+            }
+            finally
+            {
+                AttachmentUploadDownloadTests.Swap(typeof(AreaManagerFactory), "DefaultInstance", before);
+            }
+        }
     }
 }
