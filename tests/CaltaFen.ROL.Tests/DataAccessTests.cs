@@ -8,8 +8,10 @@ using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
+using CaltaFen.ROL.DataAccess.Impl.Formula;
 using CaltaFen.ROL.Definitions;
 using com.miletra.expression.executors;
+using com.miletra.expression.nodes;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -125,6 +127,27 @@ namespace CaltaFen.ROL.Tests
             {
                 AttachmentUploadDownloadTests.Swap(typeof(AreaManagerFactory), "DefaultInstance", before);
             }
+        }
+        }
+
+        [Fact]
+        private class OneFormulaRunner : FormulaRunnerBase
+        {
+            public OneFormulaRunner() : base(null, null) { }
+
+            public override void Prepare(string dataAreaCode, FormulaSelector formulaSelector, string currentPeriod)
+            {
+                AddVariables(Expression.VoidExpression);
+            }
+        }
+
+        [Fact]
+        public void NeedSetVariablesAreListedAfterPrepareArrangedAFormula()
+        {
+            var runner = new OneFormulaRunner();
+            runner.Prepare("", null, null);
+
+            Assert.Empty(runner.GetAllNeedSetVar());
         }
     }
 }
