@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using CaltaFen.ROL.DataAccess;
+using CaltaFen.ROL.DataAccess.Impl;
 using CaltaFen.ROL.DataAccess.Impl.Analyze.SortAndGroup;
 using CaltaFen.ROL.DataAccess.Impl.Data;
-using CaltaFen.ROL.DataAccess.Impl;
-using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Formula;
@@ -19,7 +19,9 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// Data access (part 050): the FTP attachment store reads a server's directory listing (Unix
     /// or Windows lines) to tell whether a file is there and to pick files and folders; the row
-    /// count query of a grouped query and the field search of a table.
+    /// count query of a grouped query, the field search of a table, a group condition on an empty
+    /// table, the child order of entity rows, the entity group cache's update flags, the cached
+    /// real table names, and the variables a formula runner lists after its Prepare.
     /// </summary>
     public class DataAccessTests
     {
@@ -128,9 +130,7 @@ namespace CaltaFen.ROL.Tests
                 AttachmentUploadDownloadTests.Swap(typeof(AreaManagerFactory), "DefaultInstance", before);
             }
         }
-        }
 
-        [Fact]
         private class OneFormulaRunner : FormulaRunnerBase
         {
             public OneFormulaRunner() : base(null, null) { }
