@@ -166,6 +166,13 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 		/// The permitted set is checked first; without it the ticket decides, passing the version
 		/// date range only when the table supports dated versions.
 		/// </summary>
+		/// <summary>
+		/// CanReadRow and the row filter, for a row found through the cache table's indexes.
+		/// </summary>
+		bool CanSeeRow(IDataRow dataRow) {
+			return CanReadRow(dataRow) && (_rowFilterNode == null || ((DataRowImpl)dataRow).Evaluate(_rowFilterNode, _rowFilterContext).AsBool);
+		}
+
 		bool CanReadRow(IResItem dataRow) {
 			if (_canActHashSet != null) {
 				return _canActHashSet.Contains(dataRow.ResKey);
@@ -352,7 +359,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 				return null;
 			} else {
 				IDataRow dataRow = _cacheTable.FindRow(rowKeys);
-				if (dataRow != null && (!CanReadRow(dataRow) || (_rowFilterNode != null && !((DataRowImpl)dataRow).Evaluate(_rowFilterNode, _rowFilterContext).AsBool))) {
+				if (dataRow != null && !CanSeeRow(dataRow)) {
 					dataRow = null;
 				}
 				return dataRow;
@@ -460,7 +467,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 				return null;
 			} else {
 				IDataRow dataRow = _cacheTable.FindByRowRecID(rowRecID);
-				if (dataRow != null && (!CanReadRow(dataRow) || (_rowFilterNode != null && !((DataRowImpl)dataRow).Evaluate(_rowFilterNode, _rowFilterContext).AsBool))) {
+				if (dataRow != null && !CanSeeRow(dataRow)) {
 					dataRow = null;
 				}
 				return dataRow;
@@ -884,7 +891,7 @@ namespace CaltaFen.ROL.DataAccess.Impl {
 				return null;
 			} else {
 				IDataRow dataRow = _cacheTable.FindByEntityKey(entityKey);
-				if (dataRow != null && (!CanReadRow(dataRow) || (_rowFilterNode != null && !((DataRowImpl)dataRow).Evaluate(_rowFilterNode, _rowFilterContext).AsBool))) {
+				if (dataRow != null && !CanSeeRow(dataRow)) {
 					dataRow = null;
 				}
 				return dataRow;

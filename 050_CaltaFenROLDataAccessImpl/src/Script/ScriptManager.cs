@@ -207,18 +207,15 @@ namespace CaltaFen.ROL.DataAccess.Impl.Script
             ScriptInstance instance = null;
             // Lookup order: the registered task script, then on-demand compilation from the stored
             // definition, then the common script under id 0.
-            if (HasRegister(taskid))
-            {
-                lock (TaskScripts)
-                    TaskScripts.TryGetValue(taskid, out instance);
-            }
-            else if (register)
+            lock (TaskScripts)
+                TaskScripts.TryGetValue(taskid, out instance);
+            if (instance == null && register)
             {
                 instance = RegisterTaskScript(taskid);
             }
 
             object obj = null;
-            if (instance == null && HasRegister(0))
+            if (instance == null)
             {
                 //加载公共脚本
                 lock (TaskScripts)

@@ -166,7 +166,6 @@ namespace CaltaFen.ROL.CS.Cache.Common
         public static void UnRegAllCache()
         {
             // The runtime cache is kept; entries already in it can still expire and call back.
-            _cacheStatusKeeper = System.Web.HttpRuntime.Cache;
             _cacheFinder.Clear();
             _expirationFinder.Clear();
         }
