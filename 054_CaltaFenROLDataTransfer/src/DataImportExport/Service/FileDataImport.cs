@@ -71,6 +71,7 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Service
                                     importParaFile.TableName = subtable.Code;
                                     importParaFile.Fields = subtable.Column;
                                     importParaFile.SplitStr = project.SplitSym;
+                                    DoImport(importParaFile);
                                 }
                             }
                         }
@@ -180,8 +181,12 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Service
         /// <param name="fieldValues">每一行的值数据.</param>
         private void AddValueList(List<column> columns, List<object>[] valuesArr, string[] fieldValues)
         {
-            for (int i = 0; i < fieldValues.Length; i++)
+            for (int i = 0; i < columns.Count; i++)
             {
+                if (columns[i].Index < 0 || columns[i].Index >= fieldValues.Length)
+                {
+                    throw new DataImportException("导入错误：数据格式不正确");
+                }
                 if (object.Equals(valuesArr[i], null))
                 {
                     valuesArr[i] = new List<object>();
@@ -271,7 +276,8 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Service
         {
             try
             {
-                string fileOutPath = HttpRuntime.AppDomainAppPath + "Data/Import";
+                string fileOutPath = HttpRuntime.AppDomainAppPath + "Data/Import/" + Guid.NewGuid().ToString("N");
+                Directory.CreateDirectory(fileOutPath);
                 SharpZipLibHelper.Decompress(sourceFile, fileOutPath);
                 return fileOutPath;
             }
