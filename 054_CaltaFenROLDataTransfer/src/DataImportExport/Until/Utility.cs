@@ -206,10 +206,9 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Until
                 foreach (var column in unitcat.Column)
                 {
                     var unitcatColumnCode = column.Code;
-                    // unitcat.Code has already been converted at this point. Field mapping rows
-                    // only match when their ThirdTable equals the converted table code, not the
-                    // third-party one.
-                    var unitcatColumnRes = mappingInfos.Where(m => m.ThirdTable == unitcat.Code && m.ThirdField == unitcatColumnCode);
+                    // unitcat.Code has already been converted at this point, so field mapping rows
+                    // are matched against the third-party table code.
+                    var unitcatColumnRes = mappingInfos.Where(m => m.ThirdTable == unitcatTableCode && m.ThirdField == unitcatColumnCode);
                     if (unitcatColumnRes.FirstOrDefault() != null)
                     {
                         column.Code = unitcatColumnRes.FirstOrDefault().RoField;
@@ -237,9 +236,9 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Until
                         foreach (var column in baseTable.Column)
                         {
                             var baseTableColumnCode = column.Code;
-                            // Same as the unit table: columns are matched against the already
-                            // converted base table code.
-                            var baseTableColumnRes = mappingInfos.Where(m => m.ThirdTable == baseTable.Code && m.ThirdField == baseTableColumnCode);
+                            // Same as the unit table: columns are matched against the
+                            // third-party base table code.
+                            var baseTableColumnRes = mappingInfos.Where(m => m.ThirdTable == baseTableTableCode && m.ThirdField == baseTableColumnCode);
                             if (baseTableColumnRes.FirstOrDefault() != null)
                             {
                                 column.Code = baseTableColumnRes.FirstOrDefault().RoField;
@@ -262,8 +261,8 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Until
                             foreach (var column in subtable.Column)
                             {
                                 var subTableColumnCode = column.Code;
-                                // Columns are matched against the converted subtable code.
-                                var subTableColumnRes = mappingInfos.Where(m => m.ThirdTable == subtable.Code && m.ThirdField == subTableColumnCode);
+                                // Columns are matched against the third-party subtable code.
+                                var subTableColumnRes = mappingInfos.Where(m => m.ThirdTable == subtableTableCode && m.ThirdField == subTableColumnCode);
                                 if (subTableColumnRes.FirstOrDefault() != null)
                                 {
                                     column.Code = subTableColumnRes.FirstOrDefault().RoField;
@@ -315,6 +314,10 @@ namespace CaltaFen.ROL.DataTransfer.DataImportExport.Until
                 {
                     //针对特殊类型的日期数据格式。例如clob类型，必须要用如下方式导入。
                     sqlStr.Append("TO_DATE (:" + fieldDefines[i].ColumnDbName + ",'yyyy-mm-dd HH24:mi:ss')");
+                }
+                else
+                {
+                    sqlStr.Append(":" + fieldDefines[i].ColumnDbName);
                 }
                 if (i + 1 < fieldDefines.Count)
                 {
