@@ -309,7 +309,7 @@ namespace CaltaFen.ROL.DataTransfer.ErrorExplain
                     DateTime addTime = reader["ADDTIME"] is DBNull ? DateTime.MinValue : Convert.ToDateTime(reader["ADDTIME"]);
                     string errorDesc = reader["ERROR_DESC"] is DBNull ? string.Empty : reader["ERROR_DESC"].ToString();
                     var info = new ErrorExplainInfoEx(ucode, addTime, fmlId, errorDesc, wildCardInfo, dataKeyInfo, entityKey);
-                    dic.Add(info.KeyStr, info);
+                    dic[info.KeyStr] = info;
                 }
             }
             return dic;
