@@ -253,11 +253,11 @@ namespace CaltaFen.ROL.DataTransfer.ErrorExplain
                         {
                             tmpErrorInfo.FormCode = string.Empty;
                         }
-                        // Key is entity, Fdhbm, wildcard info and rule id joined by "_". Fdhbm is
-                        // still unset here, because it is filled only after the read loop, so rows
-                        // differing only in floating-row values collapse to one entry.
+                        // Key is entity, data key info, wildcard info and rule id joined by "_".
+                        // Fdhbm is filled only after the read loop, so the data key info, which
+                        // carries the floating-row values, keeps rows of different floating rows apart.
                         var sTmpAllKey = string.Join("_", new String[] {
-                            tmpErrorInfo.EntityKey, tmpErrorInfo.Fdhbm, tmpErrorInfo.wildCardInfo , tmpErrorInfo.FmlId.ToString()
+                            tmpErrorInfo.EntityKey, tmpErrorInfo.DataKeyInfo, tmpErrorInfo.wildCardInfo , tmpErrorInfo.FmlId.ToString()
                         });
 
 
