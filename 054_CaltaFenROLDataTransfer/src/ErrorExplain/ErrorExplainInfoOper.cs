@@ -171,8 +171,12 @@ namespace CaltaFen.ROL.DataTransfer.ErrorExplain
                     string line;
 
                     //EntityKey  FormCode   FmlCode  FmlExpr  Fdhbm ErrorInfo
-                    while (!String.IsNullOrEmpty(line = sr.ReadLine()))
+                    while ((line = sr.ReadLine()) != null)
                     {
+                        if (line.Length == 0)
+                        {
+                            continue;
+                        }
                         // Strips NUL padding from both ends of the line so that the last field
                         // compares cleanly.
                         line = line.Trim('\0');
