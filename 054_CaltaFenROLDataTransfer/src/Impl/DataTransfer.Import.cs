@@ -485,9 +485,10 @@ namespace CaltaFen.ROL.DataTransfer.Impl
                 case DatabaseType.Oracle:
                     break;
                 case DatabaseType.MySql:
-                    // Turns Oracle-style ":" placeholders into "?" for MySQL. This also changes
-                    // any ':' in the SQL text, such as a table or field name containing one.
-                    sqlstr = sqlstr.Replace(":", "?");
+                    // Turns Oracle-style ":" placeholders into "?" for MySQL, keeping the
+                    // STR_TO_DATE time pattern intact. This also changes any other ':' in the
+                    // SQL text, such as a table or field name containing one.
+                    sqlstr = sqlstr.Replace(":", "?").Replace("%H?%i?%s", "%H:%i:%s");
                     break;
                 case DatabaseType.SqlServer:
                 // Only Oracle and MySQL get this far. SQL Server and any other database type
