@@ -120,20 +120,19 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass
             using (StreamReader sr = new StreamReader(filePath, Encoding.Default))
             {
                 string line = string.Empty;
-                // Skips lines up to and including the [MapCompSec] header. A blank line before the
-                // header ends the skip early, and the next loop then starts reading from after
-                // that blank line.
+                // Skips lines up to and including the [MapCompSec] header. Blank lines before the
+                // header are skipped as well; the skip ends early only at end of file.
                 do
                 {
                     line = sr.ReadLine();
-                    if (string.IsNullOrEmpty(line))
+                    if (line == null)
                     {
                         break;
                     }
 
                     // Trailing NUL characters are trimmed as well as whitespace.
                     line = line.Trim().Trim(new char[] { '\0' });
-                } while (!string.IsNullOrEmpty(line) && line != @"[MapCompSec]");
+                } while (line != @"[MapCompSec]");
 
                 // Reads "ro=nb" pairs until end of file, a blank line or the next section header
                 // containing "[".
