@@ -969,6 +969,11 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass
                             throw new DatabaseException("不支持的数据库类型!");
                         }
                 }
+                foreach (var field in parts)
+                {
+                    _configValues[field] = _modifyValues[field];
+                }
+                _modifyValues.Clear();
             }
 
             void InitConfigValues(IContext rolContext)
