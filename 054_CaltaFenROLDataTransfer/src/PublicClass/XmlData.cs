@@ -385,9 +385,9 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass
         /// <returns></returns> 
         public static string GetRootPath() 
         { 
-            // The char constructor overload is StringBuilder(string), so the separator char must
-            // be converted to a string here. The resulting path is "/root".
-            StringBuilder sbPath = new StringBuilder(ServerXmlNode.XieXian); 
+            // A char argument would pick the StringBuilder(int capacity) overload, so the separator
+            // char is converted to a string here. The resulting path is "/root".
+            StringBuilder sbPath = new StringBuilder(ServerXmlNode.XieXian.ToString()); 
             sbPath.Append(TagRoot); 
             return sbPath.ToString(); 
         } 
