@@ -21,9 +21,8 @@ namespace CaltaFen.ROL.DataTransfer
 
         private string _DataName;
         /// <summary>
-        /// This holds keys from ToStringByEqual so repeat adds can be found quickly. It is only
-        /// created by the constructors that take a table type, so the five-argument constructor
-        /// leaves it null and AddFieldInfo(field, bool) then throws.
+        /// This holds keys from ToStringByEqual so repeat adds can be found quickly. It is
+        /// created by every constructor.
         /// </summary>
         private System.Collections.Generic.Dictionary<string, ServerFieldInfo> _fieldInfoDic;
         /// <summary>
@@ -71,6 +70,7 @@ namespace CaltaFen.ROL.DataTransfer
             _DbTableName = dbTableName;
             _DataName = dataName;
             _DbTempTableName = dbTempTableName;
+            _fieldInfoDic = new System.Collections.Generic.Dictionary<string, ServerFieldInfo>();
         }
 
         /// <summary>
