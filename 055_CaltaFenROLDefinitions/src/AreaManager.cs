@@ -18,10 +18,12 @@ namespace CaltaFen.ROL.Definitions
     public class AreaManager : IAreaManager
     {
         /// <summary>
-        /// Holds the cache and also serves as the lock object for writes; LoadAreaSetting replaces
-        /// the instance, so a write holding the old lock can still run alongside a reload.
+        /// Holds the cache; LoadAreaSetting replaces the instance, so writes, reloads and full
+        /// copies lock _syncRoot instead of the dictionary.
         /// </summary>
         private Dictionary<string, AreaSetting> _areaSettingList;
+
+        private readonly object _syncRoot = new object();
 
         private bool _loaded = false;
 
@@ -60,7 +62,7 @@ namespace CaltaFen.ROL.Definitions
         {
             // The database write and the cache update happen under one lock, so two writers in the
             // same instance cannot interleave them.
-            lock (_areaSettingList)
+            lock (_syncRoot)
             {
                 IDao dao = Context.Dao;
                 string owner = Owner;
@@ -81,7 +83,7 @@ namespace CaltaFen.ROL.Definitions
 
         public int BulkInsertArea(IList<AreaSetting> areaSettingList)
         {
-            lock (_areaSettingList)
+            lock (_syncRoot)
             {
                 int result = 0;
                 return result;
@@ -97,7 +99,7 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         public int UpdateArea(AreaSetting areaSetting)
         {
-            lock (_areaSettingList)
+            lock (_syncRoot)
             {
                 IDao dao = Context.Dao;
                 string owner = Owner;
@@ -138,7 +140,7 @@ namespace CaltaFen.ROL.Definitions
         public int DeleteArea(AreaSetting areaSetting)
         {
 
-            lock (_areaSettingList)
+            lock (_syncRoot)
             {
                 IDao dao = Context.Dao;
                 string owner = Owner;
@@ -213,9 +215,12 @@ namespace CaltaFen.ROL.Definitions
         public Dictionary<string, AreaSetting> GetAllAreaSetting()
         {
             Dictionary<string, AreaSetting> areseSetting = new Dictionary<string, AreaSetting>();
-            foreach (KeyValuePair<string, AreaSetting> p in _areaSettingList)
+            lock (_syncRoot)
             {
-                areseSetting.Add(p.Key, p.Value);
+                foreach (KeyValuePair<string, AreaSetting> p in _areaSettingList)
+                {
+                    areseSetting.Add(p.Key, p.Value);
+                }
             }
             return areseSetting;
 
@@ -233,22 +238,26 @@ namespace CaltaFen.ROL.Definitions
                 owner = dao.UserId;
             }
             StringBuilder sb = new StringBuilder(GetSelectSql(owner));
-            // A fresh dictionary is built and assigned before reading; readers on other threads
-            // can see it while it is still filling.
-            _areaSettingList = new Dictionary<string, AreaSetting>();
-            using (IDataReader reader = dao.ExecuteReader(sb.ToString(), 0))
+            // A fresh dictionary is filled first and assigned only once complete, under the
+            // same lock the writers use.
+            lock (_syncRoot)
             {
-                while (reader.Read())
+                Dictionary<string, AreaSetting> areaSettingList = new Dictionary<string, AreaSetting>();
+                using (IDataReader reader = dao.ExecuteReader(sb.ToString(), 0))
                 {
-                    AreaSetting areaSetting = new AreaSetting();
-                    // Column order follows GetSelectSql: code, tablespace, user; a duplicate code
-                    // makes Add throw.
-                    areaSetting.Code = reader.GetString(0);
-                    areaSetting.TableSpace = reader.GetValue(1).ToString();
-                    areaSetting.User = reader.GetValue(2).ToString();
+                    while (reader.Read())
+                    {
+                        AreaSetting areaSetting = new AreaSetting();
+                        // Column order follows GetSelectSql: code, tablespace, user; a duplicate code
+                        // makes Add throw.
+                        areaSetting.Code = reader.GetString(0);
+                        areaSetting.TableSpace = reader.GetValue(1).ToString();
+                        areaSetting.User = reader.GetValue(2).ToString();
 
-                    _areaSettingList.Add(areaSetting.Code, areaSetting);
+                        areaSettingList.Add(areaSetting.Code, areaSetting);
+                    }
                 }
+                _areaSettingList = areaSettingList;
             }
         }
         #endregion
