@@ -78,6 +78,28 @@ namespace CaltaFen.ROL.Definitions
             hasInit = true;
         }
 
+        private void ReindexProxy(BusinessConfigIOProxy proxy, string configKey, int taskID)
+        {
+            if (proxy.ConfigKey != configKey)
+            {
+                m_bussnessByKey[proxy.ConfigKey].Remove(proxy);
+                if (!m_bussnessByKey.ContainsKey(configKey))
+                {
+                    m_bussnessByKey.Add(configKey, new List<BusinessConfigIOProxy>());
+                }
+                m_bussnessByKey[configKey].Add(proxy);
+            }
+            if (proxy.TaskID != taskID)
+            {
+                m_businessByTaskId[proxy.TaskID].Remove(proxy);
+                if (!m_businessByTaskId.ContainsKey(taskID))
+                {
+                    m_businessByTaskId.Add(taskID, new List<BusinessConfigIOProxy>());
+                }
+                m_businessByTaskId[taskID].Add(proxy);
+            }
+        }
+
         /// <summary>
         /// 获取一个可配置业务对象
         /// </summary>
@@ -157,6 +179,7 @@ namespace CaltaFen.ROL.Definitions
                 proxy.Desc = config.Desc;
                 if (!m_businessById.ContainsKey(proxy.ID))
                 {
+                    m_businessList.Add(proxy);
                     m_businessById.Add(proxy.ID, proxy);
                 }
                 if (!m_bussnessByKey.ContainsKey(proxy.ConfigKey))
@@ -259,6 +282,7 @@ namespace CaltaFen.ROL.Definitions
             }
             m_dao.Update(config, serializeDelegate);
             BusinessConfigIOProxy proxy = m_businessById[config.ID];
+            ReindexProxy(proxy, config.ConfigKey, config.TaskID);
             proxy.ID = config.ID;
             proxy.ConfigKey = config.ConfigKey;
             proxy.TaskID = config.TaskID;
@@ -295,6 +319,7 @@ namespace CaltaFen.ROL.Definitions
             config.ID = id;
             if (!m_businessById.ContainsKey(config.ID))
             {
+                m_businessList.Add(config);
                 m_businessById.Add(config.ID, config);
             }
             if (!m_bussnessByKey.ContainsKey(config.ConfigKey))
@@ -332,6 +357,7 @@ namespace CaltaFen.ROL.Definitions
                 return;
             }
             BusinessConfigIOProxy proxy = m_businessById[config.ID];
+            ReindexProxy(proxy, config.ConfigKey, config.TaskID);
             proxy.ID = config.ID;
             proxy.ConfigKey = config.ConfigKey;
             proxy.TaskID = config.TaskID;
