@@ -167,7 +167,7 @@ namespace CaltaFen.ROL.DefinitionImpl.Biz
             {
                 return true;
             }
-            FieldDefine dfField1 = null;
+            FieldDefine dfField1 = field1;
             if (0 != field1.ReferField)
             {
                 dfField1 = dataDesignController.QueryFieldDefine(field1.ReferField);
@@ -179,7 +179,7 @@ namespace CaltaFen.ROL.DefinitionImpl.Biz
                 }
 
             }
-            FieldDefine dfField2 = null;
+            FieldDefine dfField2 = field2;
             if (0 != field2.ReferField)
             {
                 dfField2 = dataDesignController.QueryFieldDefine(field2.ReferField);
@@ -188,7 +188,7 @@ namespace CaltaFen.ROL.DefinitionImpl.Biz
                     dfField2 = dataDesignController.QueryFieldDefine(dfField2.ReferField);
                 }
             }
-            if ((dfField1 != null) && (dfField2 != null) && dfField1.Equals(dfField2))
+            if ((dfField1 != null) && (dfField2 != null) && dfField1.ID == dfField2.ID)
             {
                 return true;
             }
