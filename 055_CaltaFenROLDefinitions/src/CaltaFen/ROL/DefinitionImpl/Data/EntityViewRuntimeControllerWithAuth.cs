@@ -14,6 +14,9 @@ namespace CaltaFen.ROL.DefinitionImpl.Data
         {
             EntityViewRuntimeController ctl = new EntityViewRuntimeController();
             EntityViewDefine view = ctl.QueryEntityView(entityViewId);
+            if (view == null) {
+                return null;
+            }
 
             com.miletra.authority.AuthorityJudger ajudger = com.miletra.authority.Integration.Default.GetJudger("EntityView");
             // The view is checked against its ResKey; when the operator may not act on it the
