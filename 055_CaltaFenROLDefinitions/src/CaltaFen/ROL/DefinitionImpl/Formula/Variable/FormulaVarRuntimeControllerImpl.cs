@@ -126,6 +126,8 @@ namespace CaltaFen.ROL.DefinitionImpl.Formula.Variable
             // returns.
             if (taskData.ContainsKey(taskid))
                 taskData.Remove(taskid);
+            foreach (var item in allData.Where(t => t.TaskId == taskid).ToList())
+                allData.Remove(item);
             return tempDao.DeleteByTask(taskid);
         }
 
@@ -147,6 +149,7 @@ namespace CaltaFen.ROL.DefinitionImpl.Formula.Variable
             // group, and later ones join it. A null vars throws at the foreach.
             foreach (var item in vars)
             {
+                allData.Add(item);
                 if (taskData.TryGetValue(item.TaskId, out temp))
                 {
                     temp.Add(item);
