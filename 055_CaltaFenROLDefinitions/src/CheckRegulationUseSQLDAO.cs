@@ -343,7 +343,7 @@ namespace CaltaFen.ROL.Definitions
 
 				"" +
 
-					 "  fm_taskid not in (select tsk.tsk_id from des_sys_task tsk)" +
+					 "  fm_taskid not in (select tsk.tsk_id from " + this.GetTaskDefineTableName() + " tsk)" +
 
 					  " ");
 			IDao dao = this.Context.Dao;
