@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaltaFen.Nep;
+using CaltaFen.ROL.DataAccess.State;
 
 namespace CaltaFen.ROL.Definitions
 {
@@ -79,15 +80,18 @@ namespace CaltaFen.ROL.Definitions
         }
 
         /// <summary>
-        /// Publishes only to the given area and without parameter sync; unlike ClearArea, the
-        /// result of the publish call is not checked here.
+        /// Publishes only to the given area and without parameter sync; like ClearArea, a failed
+        /// publish job is turned into an exception.
         /// </summary>
         private void InitArea(DataAreaDefine area)
         {
             IParameterPublish publisher = DataDefinitionsManagerFactory.NewPublisher();
             publisher.PublisAssignedAreaOnly = true;
             publisher.NoSyncParameter = true;
-            publisher.PublishParameterToDataArea(area);
+            if (JobStateManager.GetJobState(publisher.PublishParameterToDataArea(area)).ResultCode != 0)
+            {
+                throw new Exception(publisher.GetPublishErrorAndWarningMessage());
+            }
         }
 
 

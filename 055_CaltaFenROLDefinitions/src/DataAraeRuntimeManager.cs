@@ -5,6 +5,7 @@ using com.miletra.uds.parameter.framework.domain.module;
 using com.miletra.uds.parameter.framework.module;
 using CaltaFen.Nep;
 using CaltaFen.Nep.DA;
+using CaltaFen.ROL.DataAccess.State;
 
 namespace CaltaFen.ROL.Definitions
 {
@@ -389,7 +390,10 @@ namespace CaltaFen.ROL.Definitions
             IParameterPublish parameterPublish = DataDefinitionsManagerFactory.NewPublisher();
             parameterPublish.PublisAssignedAreaOnly = true;
             parameterPublish.NoSyncParameter = true;
-            parameterPublish.PublishParameterToDataArea(area);
+            if (JobStateManager.GetJobState(parameterPublish.PublishParameterToDataArea(area)).ResultCode != 0)
+            {
+                throw new Exception(parameterPublish.GetPublishErrorAndWarningMessage());
+            }
         }
 
         /// <summary>
