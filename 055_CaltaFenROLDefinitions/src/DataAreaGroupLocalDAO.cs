@@ -382,9 +382,9 @@ namespace CaltaFen.ROL.Definitions {
         /// </summary>
         /// <returns></returns>
         private string GetDataAreaGroupTableName() {
-            // The group table name is resolved from ParamTableType.DataArea and the current
+            // The group table name is resolved from ParamTableType.DataAreaGroup and the current
             // design-time or runtime parameter type.
-            return ParamTableProvider.GetTableName(ParamTableType.DataArea, _ParamType);
+            return ParamTableProvider.GetTableName(ParamTableType.DataAreaGroup, _ParamType);
         }
         #endregion
         /// <summary>
