@@ -700,9 +700,8 @@ namespace CaltaFen.ROL.Definitions
                 if (i != 0)
                     sql.Append(" or ");
                 // Each server code gets its own numbered parameter, SERVERCODE0, SERVERCODE1 and
-                // so on, joined with OR. The column name is written with the index as well, which
-                // must match the database's column naming.
-                sql.AppendFormat(" {0}={1}{0} ", "SERVERCODE" + i, Helper.ParameterToken);
+                // so on, joined with OR. The column name is written without the index.
+                sql.AppendFormat(" {0}={1}{0}{2} ", "SERVERCODE", Helper.ParameterToken, i);
                 paraList.Add(dao.CreateParameter("SERVERCODE" + i, DbType.String, servers[i].Code));
                 i++;
             }

@@ -626,10 +626,7 @@ namespace CaltaFen.ROL.Definitions
                 {
                     sb.Append(" or ");
                 }
-                // The format arguments here are in the opposite order from the other queries.
-                // Argument 0 is "SERVERCODE" plus the index and argument 1 is the token, giving
-                // for example " SERVERCODE0=:SERVERCODE0 ".
-                sb.AppendFormat(" {0}={1}{0} ", "SERVERCODE" + i, Helper.ParameterToken);
+                sb.AppendFormat(" {0}={1}{0}{2} ", "SERVERCODE", Helper.ParameterToken, i);
                 daParList.Add(dao.CreateParameter("SERVERCODE" + i, DbType.String, servers[i].Code));
             }
             while (servers.Count > ++i);
