@@ -760,9 +760,8 @@ namespace CaltaFen.ROL.Definitions
             {
                 FieldDefine newField = new FieldDefine();
                 newField.CopyFrom(fieldDefine);
-                // This clears the source object's ID, not the copy's, so the new field is inserted
-                // with the source's ID still copied in.
-                fieldDefine.ID = 0;
+                // The copy's ID is cleared so the new field is inserted as a new row.
+                newField.ID = 0;
                 newField.Code = newCode;
                 IDao oDaAccess = Context.Dao;
                 try
@@ -823,6 +822,7 @@ namespace CaltaFen.ROL.Definitions
                     // The fields loaded from the source group are reused: each gets the prefixed
                     // code and is inserted as a new row, then linked to the target group.
                     fieldDefine.Code = newCodePre + fieldDefine.Code;
+                    fieldDefine.ID = 0;
                     fieldDefine.ID = m_FieldDAO.InsertField(fieldDefine);
                     m_LinkDAO.AddFieldToGroup(fieldDefine.ID, targetGroupId);
                 }
@@ -1252,8 +1252,7 @@ namespace CaltaFen.ROL.Definitions
                     
                     oldTd.Name = "DES_" + table.Code;
                     td.Name = oldTd.Name;
-                    // Failures of the rebuild are ignored, so the new field definitions stay even
-                    // if the physical table is not altered.
+                    // Failures of the rebuild are passed on to the caller.
                     try
                     {
                         IAlterTable alterTable = DboManager.GetAlterTableInstance(td.Name);
@@ -1261,6 +1260,7 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch
                     {
+                        throw;
                     }
                 }
             }
@@ -1406,7 +1406,7 @@ namespace CaltaFen.ROL.Definitions
                     fdPCode = CreateFieldDefine();
                     fdPCode.CopyFrom(fdCode);
                     fdPCode.ID = 0;
-                    fdTitle.ValueType = FieldValueType.FieldValueType_General;
+                    fdPCode.ValueType = FieldValueType.FieldValueType_General;
                     fdPCode.Code = preCode + "PCODE";
                     fdPCode.Title = "父节点";
                     fdPCode.Nullable = true;
@@ -1428,7 +1428,7 @@ namespace CaltaFen.ROL.Definitions
                             FieldDefine fdLVCode = CreateFieldDefine();
                             fdLVCode.CopyFrom(fdCode);
                             fdLVCode.ID = 0;
-                            fdTitle.ValueType = FieldValueType.FieldValueType_General;
+                            fdLVCode.ValueType = FieldValueType.FieldValueType_General;
                             fdLVCode.Code = preCode + "LV_" + i;
                             fdLVCode.Title = "级次编码" + i;
                             fdLVCode.Nullable = true;
@@ -1957,8 +1957,8 @@ namespace CaltaFen.ROL.Definitions
                         for (; k < vals.Length; k++)
                         {
                             // If a row has more values than there are fields, this index runs past
-                            // the column arrays, and the resulting exception is swallowed by the
-                            // catch below.
+                            // the column arrays, and the resulting exception is recorded and
+                            // rethrown by the catch below.
                             colData[k].Add(vals[k]);
                         }
                         int curOffsetidx = 0;
@@ -2003,9 +2003,9 @@ namespace CaltaFen.ROL.Definitions
             }
             catch (Exception ex)
             {
-                // Import failures are only recorded on the context and are not rethrown, so a
-                // caller sees a normal return even when no rows were written.
+                // Import failures are recorded on the context and rethrown to the caller.
                 Context.MarkException(ex);
+                throw;
             }
         }
         /// <summary>
