@@ -459,9 +459,13 @@ namespace CaltaFen.ROL.Definitions
         /// <returns>属性对象</returns>
         public ICollection<FieldDefine> QueryFieldByCode(string fieldCode)
         {
-            // The indexer throws KeyNotFoundException for an unknown code, and this method does
-            // not upper-case its argument.
-            List<int> fieldIds = m_FieldsIdFinderByCode[fieldCode];
+            // An unknown code gives an empty list, and this method does not upper-case its
+            // argument.
+            List<int> fieldIds;
+            if (!m_FieldsIdFinderByCode.TryGetValue(fieldCode, out fieldIds))
+            {
+                return new List<FieldDefine>();
+            }
             List<FieldDefine> fields = new List<FieldDefine>();
             foreach (var id in fieldIds)
             {
@@ -629,8 +633,7 @@ namespace CaltaFen.ROL.Definitions
                 GetChildFieldGroups(node, false, ref fieldGroups);
                 return fieldGroups;
             }
-            // Returns null for an unknown group, not an empty list; QueryAllFieldGroups depends on
-            // roots always being found.
+            // Returns null for an unknown group, not an empty list.
             return null;
         }
 
@@ -765,8 +768,7 @@ namespace CaltaFen.ROL.Definitions
         /// <returns>泛型列表信息封装属性分组元数据运行时结构只读结果集</returns>
         public ICollection<FieldGroup> GetAllFieldGroupByFieldCode(string fieldCode)
         {
-            // The code is upper-cased before lookup; an unknown code throws inside
-            // QueryFieldByCode.
+            // The code is upper-cased before lookup; an unknown code gives an empty result.
             var fields = QueryFieldByCode(fieldCode.ToUpper());
             foreach (var field in fields)
             {
@@ -792,7 +794,7 @@ namespace CaltaFen.ROL.Definitions
                 FieldGroup tempFG = (FieldGroup)m_GroupTree[i].LinkValue;
                 fieldGroups.Add(tempFG);
                 // Each root is followed by its descendants in post-order.
-                fieldGroups.AddRange(GetChildFieldGroups(tempFG.ID));
+                GetChildFieldGroups(m_GroupTree[i], true, ref fieldGroups);
             }
 
             return fieldGroups;
