@@ -220,12 +220,12 @@ namespace CaltaFen.ROL.Definitions {
             List<IDaParameter> ps = new List<IDaParameter>();
             IDao dao = Context.Dao;
             // The loop body runs before the count check, which is why the empty list is rejected
-            // above. For two servers the clause becomes "SERVERCODE0=p SERVERCODE0 or
-            // SERVERCODE1=p SERVERCODE1", with p being the parameter token.
+            // above. For two servers the clause becomes "SERVERCODE=p SERVERCODE0 or
+            // SERVERCODE=p SERVERCODE1", with p being the parameter token.
             do {
                 if (i != 0)
                     sql.Append(" or ");
-                sql.AppendFormat(" {0}={1}{0} ", "SERVERCODE" + i, Helper.ParameterToken);
+                sql.AppendFormat(" {0}={1}{2} ", "SERVERCODE", Helper.ParameterToken, "SERVERCODE" + i);
                 // Each server gets its own numbered parameter so the names stay unique within one
                 // statement.
                 ps.Add(dao.CreateParameter("SERVERCODE" + i, DbType.String, servers[i].Code));
