@@ -133,9 +133,9 @@ namespace CaltaFen.ROL.Definitions
                 entityView = condition.CurrentEntityView;
             }
             bool re = false;
-            // The table is always opened under condition.TaskId, even when the view is the
+            // The table is opened under the task that owns the view: the checked task for the
             // previous-year one.
-            using (entityTable = GetEntityTable(context, entityView, "", condition.TaskId, true))
+            using (entityTable = GetEntityTable(context, entityView, "", record.Key.CheckType == EntityCheckUpType.Decrease ? condition.CheckTask : condition.TaskId, true))
             {
                 IDataRow dataRow = null;
                 dataRow = entityTable.FindByEntityKey(record.Key.DWZDM);
