@@ -485,7 +485,8 @@ namespace CaltaFen.ROL.Definitions
             }
 
             // Only saved reasons whose unit code is among last year's units produce records. Each
-            // one goes into both the result and nameRecord, keyed by unit code.
+            // one goes into the result keyed by unit code, and into nameRecord keyed by unit name,
+            // where the first one with a given name wins.
             foreach (var key in jsRecordInDb.Keys)
             {
                 if (lastYEntitys.ContainsKey(key))
@@ -514,7 +515,10 @@ namespace CaltaFen.ROL.Definitions
                     record.CheckUpData = data;
                     resulset.Add(key, record);
 
-                    nameRecord.Add(key,record);
+                    if (!nameRecord.ContainsKey(data.DWMC))
+                    {
+                        nameRecord.Add(data.DWMC, record);
+                    }
                 }
             }
 
