@@ -302,10 +302,10 @@ namespace CaltaFen.ROL.Definitions
             sbSql.Append(" from ");
             sbSql.Append(GetTableName());
             sbSql.Append(" where ");
-            sbSql.AppendFormat(" {1}={0}{1} ", this.Helper.ParameterToken, SQLColNames.EVPPointer);
+            sbSql.AppendFormat(" ({1}={0}{1} ", this.Helper.ParameterToken, SQLColNames.EVPPointer);
             sbSql.AppendFormat(" or {1} like {0}{1} ", this.Helper.ParameterToken, SQLColNames.EVCapFds);
             sbSql.AppendFormat(" or {1} = {0}{1} ", this.Helper.ParameterToken, SQLColNames.EVIconId);
-            sbSql.AppendFormat(" or {1} like {0}{1} ", this.Helper.ParameterToken, SQLColNames.EVSortfds);
+            sbSql.AppendFormat(" or {1} like {0}{1}) ", this.Helper.ParameterToken, SQLColNames.EVSortfds);
             sbSql.AppendFormat(" and {1} = {0}{1} ", this.Helper.ParameterToken, SQLColNames.EVTabId);
 
             IDao dao = this.Context.Dao;
