@@ -44,6 +44,7 @@ namespace CaltaFen.ROL.Definitions {
             // The view is checked and completed before insertion; any exception it raises stops
             // the insert.
             entityView.CheckAndComplete();
+            CheckEntityView(entityView);
             return m_EntityViewDAO.InsertEntityView(entityView); 
         }
 

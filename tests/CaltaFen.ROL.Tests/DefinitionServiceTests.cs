@@ -191,12 +191,17 @@ namespace CaltaFen.ROL.Tests
             links.DeleteLinkById(linkId);
             Assert.Empty(links.QueryLinksByTask(task.ID));
 
+            IDataDefinitionsDesignController data = _client.GetDataDesignController();
+            TableDefine table = data.CreateTableDefine();
+            table.Code = "DW42";
+            table.Title = "单位表";
+            data.InsertTableDefine(table);
             IEntityViewDesigntimeController views = _client.GetEntityViewDesignController();
             EntityViewDefine view = views.CreateEntityView();
-            view.TableID = 42;
+            view.TableID = table.ID;
             view.Title = "单位视图";
             views.InsertEntityView(view);
-            Assert.Equal("单位视图", views.GetEntityViewByTable(42).Single().Title);
+            Assert.Equal("单位视图", views.GetEntityViewByTable(table.ID).Single().Title);
         }
 
         [Fact]
