@@ -19,7 +19,8 @@ namespace CaltaFen.ROL.Definitions
         public EntityViewRuntimeController()
         {
             m_EntityViewDAO = new EntityViewDefineLocalDAO(ParamType.Runtime);
-            // The cache is filled once, here, from the runtime parameters. Every query method
+            // The cache is loaded here from the runtime parameters and kept in step by insert,
+            // update and delete. Every query method
             // reads only this dictionary.
             LoadCache();
         }
@@ -59,7 +60,9 @@ namespace CaltaFen.ROL.Definitions
             // and any exception stops the insert before the DAO is called.
             entityView.CheckAndComplete();
             CheckEntityView(entityView);
-            return m_EntityViewDAO.InsertEntityView(entityView);
+            int result = m_EntityViewDAO.InsertEntityView(entityView);
+            m_EntityById[entityView.ID] = entityView;
+            return result;
         }
 
         /// <summary>
@@ -71,6 +74,7 @@ namespace CaltaFen.ROL.Definitions
             entityView.CheckAndComplete();
             CheckEntityView(entityView);
             m_EntityViewDAO.UpdateEntityView(entityView);
+            m_EntityById[entityView.ID] = entityView;
         }
 
         /// <summary>
@@ -80,6 +84,7 @@ namespace CaltaFen.ROL.Definitions
         public void DeleteEntityView(int entityViewId)
         {
             m_EntityViewDAO.DelEntityView(entityViewId);
+            m_EntityById.Remove(entityViewId);
         }
 
         /// <summary>
