@@ -440,10 +440,11 @@ namespace CaltaFen.ROL.Definitions
                                 exDefine.OwnerFormCode = tarCompareForm.Code;
                                 exDefine.OwnerFormID = tarCompareForm.ID;
                                 FieldLinkDefine link = fieldLinkDAO.CreateFieldLink(fmfd, exDefine, CurTaskCode, tarTaskCode, mapType);
-                                // The key is table code and field code, so two current fields with
-                                // the same pair make Add throw.
+                                // The key is table code and field code, so only the first link for
+                                // the same pair is kept.
                                 string key = string.Format("{0}_{1}", link.CurTableCode, link.CurFieldCode);
-                                resultTask.Add(key, link);
+                                if (!resultTask.ContainsKey(key))
+                                    resultTask.Add(key, link);
                             }
 
                         }
