@@ -1423,10 +1423,10 @@ namespace CaltaFen.ROL.Definitions
                     FieldDefine curFd1 = new FieldDefine();
                     FieldDefineDaoHelper.DataReader2Field(reader, ref curFd1);
                     // Keys take the "TableName_Code" form so they match the keys built from the
-                    // link rows in CreateFieldLinkByTask. A duplicate pair in the result throws on
-                    // Add.
+                    // link rows in CreateFieldLinkByTask. A duplicate pair in the result keeps the
+                    // last row read.
                     string curKey = string.Format("{0}_{1}", curFd1.TableName, curFd1.Code);
-                    fieldsInMapping.Add(curKey, curFd1);
+                    fieldsInMapping[curKey] = curFd1;
                 }
             }
             return fieldsInMapping;
@@ -1668,8 +1668,12 @@ namespace CaltaFen.ROL.Definitions
             string taskFormTable = ParamTableProvider.GetTableName(ParamTableType.TaskFormGroup, parmType);
             string taskFormLinkTable = ParamTableProvider.GetTableName(ParamTableType.TaskFormLink, parmType);
 
-            // An empty CurFormIDs is not replaced here, so it ends up as "not in ()" in the SQL.
+            // An empty CurFormIDs is replaced by a subquery that returns no rows, so no form is excluded.
             string curFormStr = FieldMapingHelper.ArrayJionChar<Int32>(CurFormIDs, ",");
+            if (curFormStr.Trim() == "")
+            {
+                curFormStr = string.Format("select fx.fm_id from {0} fx where 1 = 0", formTable);
+            }
 
 
             string currFormStr = string.Format(@"select fgl.gl_formid
