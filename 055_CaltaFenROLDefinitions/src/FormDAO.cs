@@ -59,7 +59,7 @@ namespace CaltaFen.ROL.Definitions {
 			// An ID of zero or below means the caller has none yet, so a sequence value is taken.
 			// The value is written back to formDefine, and it is also the return value.
 			if (formDefine.ID <= 0) {
-				formDefine.ID = ParamTableProvider.GetSeqValueForNext(ParamTableType.Field);
+				formDefine.ID = ParamTableProvider.GetSeqValueForNext(ParamTableType.Form);
 			}
 
 			DatabaseHelper helper = this.Helper;
