@@ -575,7 +575,7 @@ namespace CaltaFen.ROL.Definitions
 			sql.Append("gl_groupId");
 			if (!isRecursion)//若不是递归，则写死
 			{
-				sql.Append(" =:");
+				sql.Append(" =").Append(Helper.ParameterToken);
 				sql.Append("gl_groupId");
 			}
 			else 
