@@ -548,9 +548,8 @@ namespace CaltaFen.ROL.Definitions
         /// <param name="formulaSchemeID">公式方案定义ID</param>
         public void DeleteFormulaSchemeDefine(int formulaSchemeID)
         {
-            // Formulas are removed from the runtime store one by one before the scheme step. Only
-            // the scheme row and the cache are updated afterwards; the formula cache entries are
-            // left as they were.
+            // Formulas are removed from the runtime store one by one before the scheme step. The
+            // scheme row is removed afterwards, and the scheme and formula cache entries with it.
             FormulaSchemeDefine fsd = this.m_Dao.GetFormulaSchemeByID(formulaSchemeID);
 
             List<FormulaDefine> formulaDefineList = m_Dao.GetFormulasBySchemeID(fsd.ID);
@@ -572,6 +571,26 @@ namespace CaltaFen.ROL.Definitions
             foreach (FormulaDefine formula in formulaDefineList)
             {
                 m_DesignDao.DelFormula(formula);
+            }
+
+            foreach (FormulaDefine formula in formulaDefineList)
+            {
+                if (CacheSynParameter.IsUseCacheSyn)
+                {
+                    string formulaKeys = "Delete|FormulaDefine:" + formula.ID;
+
+                    object[] formulaParams = new object[1];
+                    formulaParams[0] = formula.ID;
+
+                    _cacheSyncManager.SwitchOnClusterNotifier(true);
+                    _cacheSyncManager.NotifyDataChanged(formulaKeys,
+                        new SyncMethodInfo(_strguid,
+                            "DeleteFormulaDefineCache", flags), formulaParams);
+                }
+                else
+                {
+                    DeleteFormulaDefineCache(formula.ID);
+                }
             }
 
             if (CacheSynParameter.IsUseCacheSyn)
@@ -662,7 +681,7 @@ namespace CaltaFen.ROL.Definitions
         {
             string order = orinFormula.Order;
             orinFormula.Order = targetFormula.Order;
-            orinFormula.Order = order;
+            targetFormula.Order = order;
             m_FormulaSchemeDictById[orinFormula.ID] = orinFormula;
             m_FormulaSchemeDictById[targetFormula.ID] = targetFormula;
 
@@ -725,15 +744,17 @@ namespace CaltaFen.ROL.Definitions
         public int InsertFormulaDefine(FormulaDefine formulaDefine)
         {
             formulaDefine.CheckAndComplete();
-            this.m_Dao.GetFormulaByID(formulaDefine.ID);
+            if (this.m_Dao.GetFormulaByID(formulaDefine.ID) != null)
+                throw new FormulaInsertException(ResourceRefConst.formulaInsertExceptionIDExist);
 
             //相同方案下公式编码不允许重复
-            this.Context.ForStepByStep().DoStep<FormulaDefine>(delegate(IContext ctx)
+            FormulaDefine sameCodeFormula = this.Context.ForStepByStep().DoStep<FormulaDefine>(delegate(IContext ctx)
             {
                 return this.m_Dao.GetFormulaByCode(formulaDefine.Code, formulaDefine.SchemeID);
             });
 
-            this.m_DesignDao.GetFormulaByCode(formulaDefine.Code, formulaDefine.SchemeID);
+            if (sameCodeFormula != null || this.m_DesignDao.GetFormulaByCode(formulaDefine.Code, formulaDefine.SchemeID) != null)
+                throw new FormulaInsertException(ResourceRefConst.formulaInsertExceptionCodeExist);
 
             int intResult = Context.ForStepByStep().DoStep<int>(delegate(IContext ctx)
             {
@@ -814,7 +835,9 @@ namespace CaltaFen.ROL.Definitions
             formulaDefine.CheckAndComplete();
 
             //相同方案下公式编码不允许重复
-            this.m_Dao.GetFormulaByCode(formulaDefine.Code, formulaDefine.SchemeID);
+            FormulaDefine sameCodeFormula = this.m_Dao.GetFormulaByCode(formulaDefine.Code, formulaDefine.SchemeID);
+            if (sameCodeFormula != null && sameCodeFormula.ID != formulaDefine.ID)
+                throw new Exception("相同方案下公式编码不允许重复！");
 
             IStepByStepWorker sw = this.Context.ForStepByStep();
             sw.DoStep(delegate(IContext ctx)
@@ -868,19 +891,36 @@ namespace CaltaFen.ROL.Definitions
             m_FormulasDictByCode[formulaDefine.Code].Add(formulaDefine);
 
             //重置m_FormulaByScheme
-            List<FormulaDefine> fdefines = m_FormulasByScheme[formulaDefine.SchemeID];
+            List<FormulaDefine> oldSchemeFormulas = null;
+            if (oldFormula.SchemeID != formulaDefine.SchemeID
+                && m_FormulasByScheme.TryGetValue(oldFormula.SchemeID, out oldSchemeFormulas))
+            {
+                oldSchemeFormulas.RemoveAll(delegate(FormulaDefine f) { return f.ID == formulaDefine.ID; });
+            }
+
+            List<FormulaDefine> fdefines = null;
+            if (!m_FormulasByScheme.TryGetValue(formulaDefine.SchemeID, out fdefines))
+            {
+                fdefines = new List<FormulaDefine>();
+            }
 
             List<FormulaDefine> fdefieList = new List<FormulaDefine>();
+            bool replaced = false;
             foreach (FormulaDefine ffdefine in fdefines)
             {
                 if (ffdefine.ID == formulaDefine.ID)
                 {
                     fdefieList.Add(formulaDefine);
+                    replaced = true;
                 }
                 else
                 {
                     fdefieList.Add(ffdefine);
                 }
+            }
+            if (!replaced)
+            {
+                fdefieList.Add(formulaDefine);
             }
 
             m_FormulasByScheme[formulaDefine.SchemeID] = fdefieList;
