@@ -203,21 +203,21 @@ namespace CaltaFen.ROL.Definitions.HistoryFieldLink
             sqlBuilder.Append(" select count(*) from ");
             sqlBuilder.Append(GetTableName());
             sqlBuilder.Append(" where ");
-            // Only the current task, current unit and target task are compared; HDW_TARDW is not
-            // part of the match, so two mappings that differ only in target unit count as the same
-            // one.
+            // The current task, current unit, target task and target unit are all compared.
             sqlBuilder.AppendFormat(" {1}={0}{1} ", Helper.ParameterToken, "HDW_CURTASKCODE").Append(" and ");
             sqlBuilder.AppendFormat(" {1}={0}{1} ", Helper.ParameterToken, "HDW_CURDW").Append(" and ");
             // The "=" test never matches NULL, so a mapping with a null key field is never found
             // as existing and is always inserted as new.
-            sqlBuilder.AppendFormat(" {1}={0}{1} ", Helper.ParameterToken, "HDW_TARTASKCODE");
+            sqlBuilder.AppendFormat(" {1}={0}{1} ", Helper.ParameterToken, "HDW_TARTASKCODE").Append(" and ");
+            sqlBuilder.AppendFormat(" {1}={0}{1} ", Helper.ParameterToken, "HDW_TARDW");
 
             var dao = Context.Dao;
             var paras = new[]
             {
                 dao.CreateParameter("HDW_CURTASKCODE", DbType.String, dwMapping.CurTaskCode),
                 dao.CreateParameter("HDW_CURDW", DbType.String, dwMapping.CurDW),
-                dao.CreateParameter("HDW_TARTASKCODE", DbType.String, dwMapping.TarTaskCode)
+                dao.CreateParameter("HDW_TARTASKCODE", DbType.String, dwMapping.TarTaskCode),
+                dao.CreateParameter("HDW_TARDW", DbType.String, dwMapping.TarDW)
             };
 
             var obj = dao.ExecuteScalar(sqlBuilder.ToString(), paras);
@@ -322,7 +322,7 @@ namespace CaltaFen.ROL.Definitions.HistoryFieldLink
         /// <param name="dwMapping">单位对应关系</param>
         public void InsertDWMapping(HistoryDWMappingDefine dwMapping)
         {
-            // When a match on the three key fields exists, the call becomes an update keyed on
+            // When a match on the four key fields exists, the call becomes an update keyed on
             // dwMapping.ID, not on the row that was found; if the caller's ID is below 1, that
             // update can hit no row at all.
             if (FindDWMappingExists(dwMapping))
