@@ -131,11 +131,11 @@ namespace CaltaFen.ROL.Definitions.HistoryFieldLink
                 //验证是否有重名
                 foreach (string eqStr in equalStrings.EqualStringList)
                 {
-                    // Contains is a substring test on the joined text, so "ab" matches a stored
-                    // group "abc,d"; matching is not per value.
-                    var eqStrRoot = eqStrs.Where(xe => xe.Value.Contains(eqStr));
-                    // With no group containing this value, a new group is added under a fresh
-                    // GroupID, not the caller's, and the loop stops after the first value checked.
+                    // A stored group matches when it holds any of the new values, compared value by
+                    // value.
+                    var eqStrRoot = eqStrs.Where(xe => xe.Value.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries).Intersect(equalStrings.EqualStringList).Any()).ToList();
+                    // With no group containing any of these values, a new group is added under a
+                    // fresh GroupID, not the caller's, and the loop stops.
                     if (eqStrRoot.Count() == 0)
                     {
                         root.Add(new XElement("EqualString", new XAttribute("GroupID", Guid.NewGuid()), String.Join(",", equalStrings.EqualStringList.ToArray())));
@@ -155,8 +155,7 @@ namespace CaltaFen.ROL.Definitions.HistoryFieldLink
                     }
                     var tempvalue = String.Join(",", equalStrings.EqualStringList.ToArray());
                     eqStrRoot.First().Value = tempvalue;
-                    // Only the first value in the list is ever checked, because every branch above
-                    // breaks out of the loop.
+                    // The loop body runs once, because every branch above breaks out of the loop.
                     break;
                 }
                 xEle.Save(_filePath);
@@ -206,8 +205,8 @@ namespace CaltaFen.ROL.Definitions.HistoryFieldLink
                 //验证是否有重名
                 foreach (string eqStr in equalStrings.EqualStringList)
                 {
-                    // Each new value is checked, by substring match, against every stored group.
-                    var eqStrRoot = eqStrs.Where(xe => xe.Value.Contains(eqStr));
+                    // Each new value is checked, by exact value match, against every stored group.
+                    var eqStrRoot = eqStrs.Where(xe => xe.Value.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries).Contains(eqStr));
                     if (eqStrRoot.Count() != 0)
                     {
                         // If any group other than this one contains the value, the update is
