@@ -266,6 +266,7 @@ namespace CaltaFen.ROL.Definitions
                 lo.IsDefault = Convert.ToBoolean(Convert.ToInt32(dataReader["SLT_ISDEFAULT"].ToString()));
                 lo.IsCurrent = Convert.ToBoolean(Convert.ToInt32(dataReader["SLT_ISCURRENT"].ToString()));
                 lo.Directory = dataReader["SLT_DIRECTORY"].ToString();
+                lo.Version = Convert.ToDouble(dataReader["SLT_VERSION"]);
                 // Reads at most the first byte to get a size, then allocates that many bytes and
                 // reads again into the buffer.
                 int byteIndex = dataReader.GetOrdinal("SLT_DATA");
