@@ -4038,7 +4038,7 @@ namespace CaltaFen.ROL.Definitions
         /// <summary>
         /// 检查结果表
         /// </summary>
-        public const string ECP_TABLENAME = "ECS_TABLENAME";
+        public const string ECP_TABLENAME = "ECP_TABLENAME";
         /// <summary>
         /// 隶属年度
         /// </summary>
