@@ -279,7 +279,8 @@ namespace CaltaFen.ROL.Definitions
                 foreach (var seqName in seqNames)
                 {
                     // A failure on one sequence is swallowed so the remaining sequences are still
-                    // processed; there is no report of which ones were skipped.
+                    // processed, unless the sequence was dropped and could not be created again.
+                    var dropped = false;
                     try
                     {
                         // Oracle stores unquoted sequence names in upper case, so mixed-case names
@@ -313,6 +314,7 @@ namespace CaltaFen.ROL.Definitions
                                         // failed create leaves it missing.
                                         sql = string.Format("drop sequence {0}", seq_name);
                                         dao.ForDdlOps().DoDrop(sql);
+                                        dropped = true;
                                         sql = string.Format("create sequence {0} minvalue {1} maxvalue {2} start with {3} increment by {4} ", seq_name, newStartValue, newEndValue, curValue, increment);
                                         dao.ForDdlOps().DoCreate(sql);
                                     }
@@ -320,6 +322,7 @@ namespace CaltaFen.ROL.Definitions
                                     {
                                         sql = string.Format("drop sequence {0}", seq_name);
                                         dao.ForDdlOps().DoDrop(sql);
+                                        dropped = true;
                                         sql = string.Format("create sequence {0} minvalue {1} maxvalue {2} start with {3} increment by {4} ", seq_name, newStartValue, newEndValue, newStartValue, increment);
                                         dao.ForDdlOps().DoCreate(sql);
                                     }
@@ -329,6 +332,8 @@ namespace CaltaFen.ROL.Definitions
                     }
                     catch (Exception)
                     {
+                        if (dropped)
+                            throw;
                     }
                 }
             });          
