@@ -292,20 +292,10 @@ namespace CaltaFen.ROL.Definitions
                 }
             }
 
-            // Both keys were added to dicField above, so these lookups find the fields. Each key
-            // column gets its own single-column unique constraint rather than one constraint over
-            // both.
-            FieldItem fd1 = null;
-            FieldItem fd2 = null;
-            dicField.TryGetValue(DaoTableTaskDepends.TSK_ID, out fd1);
-            dicField.TryGetValue(DaoTableTaskDepends.DTS_FUNTYPE, out fd2);
-            if (!string.IsNullOrEmpty(fd1.ColumnDbName))
+            // The key columns together form one composite primary key.
+            if (!string.IsNullOrEmpty(strPrimaryField))
             {
-                DboManager.AddConstraint(GetIndexName(tableName, fd1.ColumnDbName), ConstraintType.Unique, td, fd1.ColumnDbName);
-            }
-            if (!string.IsNullOrEmpty(fd2.ColumnDbName))
-            {
-                DboManager.AddConstraint(GetIndexName(tableName, fd2.ColumnDbName), ConstraintType.Unique, td, fd2.ColumnDbName);
+                DboManager.AddConstraint(GetParmaryKeyName(tableName), ConstraintType.Primary, td, strPrimaryField.TrimEnd(','));
             }
         }
 
