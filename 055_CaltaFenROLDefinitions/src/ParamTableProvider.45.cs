@@ -168,9 +168,8 @@ namespace CaltaFen.ROL.Definitions
             item.NumericScale = 0;
             item.AllowDBNull = false;
             item.IsKey = true;
-            // Both key columns are flagged unique on their own as well as being part of the
-            // composite primary key.
-            item.IsUnique = true;
+            // Neither key column is unique on its own; only the composite primary key is.
+            item.IsUnique = false;
             fields.Add(item.ColumnDbName, item);
             // Kept so the index step below can name this column without a dictionary lookup.
             FieldItem taskIdItem = item;
@@ -183,7 +182,7 @@ namespace CaltaFen.ROL.Definitions
             item.NumericScale = 0;
             item.AllowDBNull = false;
             item.IsKey = true;
-            item.IsUnique = true;
+            item.IsUnique = false;
             fields.Add(item.ColumnDbName, item);
             FieldItem periodCodeItem = item;
             item = new FieldItem();
