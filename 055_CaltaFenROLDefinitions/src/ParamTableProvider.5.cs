@@ -255,7 +255,7 @@ namespace CaltaFen.ROL.Definitions
 			{
 				ColumnDbName = "UPDATETIME",
 				ColumnName = "时间戳",
-				DbDataType = DataType.BIGINT,
+				DbDataType = DataType.TIMESTAMP,
 				ColumnSize = 0,
 				NumericPrecision = 0,
 				NumericScale = 0,
