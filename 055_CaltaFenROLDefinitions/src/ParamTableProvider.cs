@@ -138,16 +138,15 @@ namespace CaltaFen.ROL.Definitions
                     tableName = "SplitScheme";
                     break;
                 case ParamTableType.DataVersion:
-                    // After prefixing, this gives "SYS_SYS_DATAVERSION". That differs from the
-                    // literal "SYS_DATAVERSION" that CreateAllParamTable passes when it creates
-                    // the table.
-                    tableName = "SYS_DATAVERSION";
+                    // After prefixing, this gives "SYS_DATAVERSION", the same literal that
+                    // CreateAllParamTable passes when it creates the table.
+                    tableName = "DATAVERSION";
                     break;
                 case ParamTableType.FixedDataIncrement:
-                    tableName = "SYS_FIXEDDATAINCREMENT";
+                    tableName = "FIXEDDATAINCREMENT";
                     break;
                 case ParamTableType.FloatDataIncrement:
-                    tableName = "SYS_FLOATDATAINCREMENT";
+                    tableName = "FLOATDATAINCREMENT";
                     break;
                 case ParamTableType.TaskPeriodDuration:
                     tableName = "TASKPERIODDURATION";
