@@ -225,8 +225,7 @@ namespace CaltaFen.ROL.Definitions
             }
             if (!dataReader.IsDBNull(9))
             {
-                // The int written by GetFieldParas is read back through GetBoolean.
-                pt.BigDataChanged = dataReader.GetBoolean(9);
+                pt.BigDataChanged = System.Convert.ToInt32(dataReader.GetValue(9)) != 0;
             }
 
         }

@@ -193,7 +193,7 @@ namespace CaltaFen.ROL.Definitions
             if (!dataReader.IsDBNull(10))
                 pg.ActiveCondition = string.IsNullOrEmpty(dataReader.GetString(10)) ? string.Empty : dataReader.GetString(10);
             if (!dataReader.IsDBNull(11))
-                pg.BigDataChanged = dataReader.GetBoolean(11);
+                pg.BigDataChanged = System.Convert.ToInt32(dataReader.GetValue(11)) != 0;
             if (!dataReader.IsDBNull(12))
                 pg.GatherCoverData = dataReader.GetString(12);
             if (!dataReader.IsDBNull(13))
