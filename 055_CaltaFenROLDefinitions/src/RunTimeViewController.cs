@@ -1777,15 +1777,16 @@ namespace CaltaFen.ROL.Definitions
             }
             // The first clause is covered by the second whenever forms is non-empty. Only equal
             // counts pass, for example 3 forms with 3 hidden.
+            bool allHidden = true;
             if ((forms.Count != 0 && groupHiddenForms.Count == 0) || forms.Count != groupHiddenForms.Count)
             {
-                return false;
+                allHidden = false;
             }
             IList<FormGroup> fGroups = GetChildFormGroups(formGroup.ID);
             foreach (FormGroup fGroup in fGroups)
             {
-                // The first child that is not fully hidden returns false at once. Later siblings
-                // are not examined, so they are never added even if they are hidden.
+                // Every child is examined, so hidden subgroups are recorded even when this group
+                // or a sibling is not fully hidden.
                 if (IsAllFormsHidden(fGroup, hiddenForms, ref filteredFormGroups))
                 {
                     // Dictionary.Add throws on a duplicate key. Each group ID is reached once per
@@ -1795,10 +1796,10 @@ namespace CaltaFen.ROL.Definitions
                 }
                 else
                 {
-                    return false;
+                    allHidden = false;
                 }
             }
-            return true;
+            return allHidden;
         }
         #endregion
 
