@@ -282,7 +282,7 @@ namespace CaltaFen.ROL.Definitions
             sqlStr.Append("evt_module").Append("=");
             sqlStr.Append(Helper.ParameterToken).Append("evt_module").Append(",");
             sqlStr.Append("EVT_TIME").Append("=");
-            sqlStr.Append(Helper.ParameterToken).Append("EVT_TIME").Append(",");
+            sqlStr.Append(Helper.ToDateSql(Helper.ParameterToken + "EVT_TIME", DateFormatString.DateTime, true)).Append(",");
             sqlStr.Append("evt_user").Append("=");
             sqlStr.Append(Helper.ParameterToken).Append("evt_user").Append(",");
             sqlStr.Append("EVT_FILTERTAG").Append("=");
@@ -668,9 +668,9 @@ namespace CaltaFen.ROL.Definitions
             //创建临时表：user
             string tableName;
             bool tempHasUser;
-            // loadAuthority is false here. Without an explicit user list, a non-admin caller only
-            // sees their own entries, unlike the ID list and count queries.
-            if (CreateUserTemp(ICondition.User, user, false, out tableName, out tempHasUser))
+            // loadAuthority is true here, as in the ID list and count queries, so a non-admin
+            // caller also sees the entries of users granted to them.
+            if (CreateUserTemp(ICondition != null ? ICondition.User : null, user, true, out tableName, out tempHasUser))
             {
                 //分页信息
                 int rowStart = 0;
@@ -718,12 +718,16 @@ namespace CaltaFen.ROL.Definitions
                 string sql = sqlStr +
                     BuideSqlCondition(ref dbParmList, ICondition, dao, user, null, "desc") + querySubSql + "  order by evt_time desc";
 
-                // Export ignores the condition's paging and keeps the defaults, so it returns rows
-                // 1 to 14. A null condition also keeps the defaults.
+                // Export ignores the condition's paging and turns paging off, so it returns every
+                // matching row. A null condition keeps the defaults.
                 if (findtype != "export" && ICondition != null)
                 {
                     rowStart = ICondition.rowStart;
                     rowEnd = ICondition.rowEnd;
+                }
+                else if (findtype == "export")
+                {
+                    rowEnd = 0;
                 }
 
                 //执行查询
@@ -780,7 +784,7 @@ namespace CaltaFen.ROL.Definitions
                 // The count uses the same filters and visibility rules as the ID list query, so
                 // the total matches what that query returns.
                 string sql = sqlStr +
-                             BuideSqlCondition(ref dbParmList, condition, dao, user, null, "desc") + querySubSql + "  order by evt_time desc";
+                             BuideSqlCondition(ref dbParmList, condition, dao, user, null, "desc") + querySubSql;
 
 
                 //执行查询
@@ -1013,14 +1017,20 @@ namespace CaltaFen.ROL.Definitions
                     sqlStr.Append(Helper.ParameterToken).Append("evt_module").Append(" and ");
                     dbParmList.Add(GetConditionParams(dao, "evt_module", "%" + condition.ParentModule + "%"));
                 }
-                // Unlike the searches, the user filter here is bound as one string inside IN ( ),
-                // not expanded through a temporary table.
+                // Unlike the searches, the user filter here binds each listed user key as its own
+                // parameter inside IN ( ), not through a temporary table.
                 if (condition.User != null && condition.User != "")
                 {
                     sqlStr.Append("evt_user").Append(" in ").Append("(");
                     blnNeedWhere = true;
-                    sqlStr.Append(Helper.ParameterToken).Append("evt_user").Append(")").Append(" and ");
-                    dbParmList.Add(GetConditionParams(dao, "evt_user", condition.User));
+                    string[] userarr = condition.User.Trim().Split(new char[0]);
+                    for (int i = 0; i < userarr.Length; i++)
+                    {
+                        if (i > 0) sqlStr.Append(",");
+                        sqlStr.Append(Helper.ParameterToken).Append("evt_user" + i);
+                        dbParmList.Add(GetConditionParams(dao, "evt_user" + i, userarr[i]));
+                    }
+                    sqlStr.Append(")").Append(" and ");
                 }
                 if (condition.StartTime != null && condition.StartTime.Trim() != "")
                 {
@@ -1233,8 +1243,8 @@ namespace CaltaFen.ROL.Definitions
 
             //String OperatorTime
             var strParam3 = dao.CreateParameter();
-            // The time is bound as a string. The insert wraps it in a date conversion, while the
-            // update assigns it as given.
+            // The time is bound as a string. Both the insert and the update wrap it in a date
+            // conversion.
             strParam3.DbType = DbType.String;
             strParam3.ParameterName = "EVT_TIME";
             strParam3.Value = qLog.OperatorTime;
