@@ -185,8 +185,8 @@ namespace CaltaFen.ROL.Definitions
                     sbSql.Append(" or ");
                 }
                 // Here the argument order is the opposite of the update and delete conditions: {0}
-                // is the numbered name and {1} the token.
-                sbSql.AppendFormat(" {0}={1}{0} ", TableAuthConstraints.SERVERCODE+ i, Helper.ParameterToken);
+                // is the column name, {1} the token and {2} the number.
+                sbSql.AppendFormat(" {0}={1}{0}{2} ", TableAuthConstraints.SERVERCODE, Helper.ParameterToken, i);
                 paramDaoList.Add(dao.CreateParameter(TableAuthConstraints.SERVERCODE + i, DbType.String, servers[i].Code));
 
                 i++;
