@@ -174,18 +174,21 @@ namespace CaltaFen.ROL.Definitions
             sb.Append(" from ");
             sb.Append(GetTableName());
             sb.Append(" where ");
-            // The only filter is TD_Code. The taskId argument is not used in the query.
+            // The only filter is TD_Code. A table of the given task comes first, so another
+            // task's table of that code is returned only when the task has none.
             sb.AppendFormat(" {1}={0}{1} ",Helper.ParameterToken, "TD_Code");
 
             sb.Append(" order by ");
+            sb.AppendFormat(" case when {1}={0}{1} then 0 else 1 end, ", Helper.ParameterToken, "TD_TaskId");
             sb.Append("TD_ORDER");
             IDao dao = this.Context.Dao;
             IDaParameter parTableCode = dao.CreateParameter("TD_Code", DbType.String, tableCode);
+            IDaParameter parTaskId = dao.CreateParameter("TD_TaskId", DbType.Int32, taskId);
             TableDefine tableDefine = null;
 
-            using (IDataReader reader = dao.ExecuteReader(sb.ToString(), parTableCode))
+            using (IDataReader reader = dao.ExecuteReader(sb.ToString(), parTableCode, parTaskId))
             {
-                // Only the first row in TD_ORDER order is mapped. Null is returned when no row
+                // Only the first row in that order is mapped. Null is returned when no row
                 // matches.
                 if (reader.Read())
                 {
@@ -316,7 +319,7 @@ namespace CaltaFen.ROL.Definitions
             {
                 sb.Append(" t2.");
                 sb.Append("dl_linkExpression");
-                sb.Append(" regexp '[0-9]' <> 0 and ");
+                sb.Append(" regexp '^[0-9]+$' and ");
             }
             sb.Append("t2.");
             sb.Append("dl_dataRegionId");
