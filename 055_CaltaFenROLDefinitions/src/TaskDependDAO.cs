@@ -151,9 +151,8 @@ namespace CaltaFen.ROL.Definitions
             sqlStr.Append(" select ");
             sqlStr.Append("*");
             sqlStr.Append(" from ");
-            // The table is joined to SYS_USERS with no join condition, so every matching
-            // dependency row repeats once per user row.
-            sqlStr.Append(GetTableName()).Append(",").Append("SYS_USERS ");
+            // Only the dependency table is read, so each matching row appears once.
+            sqlStr.Append(GetTableName());
             sqlStr.Append(" where ").Append("DTS_TASK").Append("=");
             sqlStr.Append(Helper.ParameterToken).Append("DTS_TASK").Append(" and ");
             sqlStr.Append("DTS_FUNTYPE").Append("=");
