@@ -15,6 +15,7 @@ namespace CaltaFen.ROL.Definitions
         private ITaskLinkDesignController _designTimeLinkCtrl;
         private ITaskLinkRuntimeController _runtimeLinkCtrl;
         private ITaskLinkController _LinkCtrl;
+        private ParamType _linkCtrlType;
         
         #endregion 字段
         #region 方法
@@ -48,11 +49,12 @@ namespace CaltaFen.ROL.Definitions
         /// <returns></returns>
         public ITaskLinkController GetController(ParamType type)
         {
-            // Only the first call's type takes effect; later calls with a different ParamType
-            // still get the cached controller for the original storage area.
-            if (_LinkCtrl==null)
+            // The cached controller is rebuilt when a call passes a different ParamType
+            // than the one it was created for.
+            if (_LinkCtrl==null || !Equals(_linkCtrlType, type))
             {
                 _LinkCtrl = new TaskLinkController(type);
+                _linkCtrlType = type;
             }
             return _LinkCtrl;
         }
