@@ -170,10 +170,13 @@ namespace CaltaFen.ROL.Definitions
             else
             {
                 // Example with 2-byte characters: a 4-character string of 8 bytes and maxLen 6
-                // give max 3 and dif 4, so 3 characters are kept.
-                int max = maxLen / 2;
-                int dif = utf8Len - str.Length;
-                return str.Remove(dif > max ? max : dif);
+                // keeps 3 characters, the longest prefix that fits.
+                int len = str.Length;
+                while (len > 0 && Encoding.Default.GetByteCount(str.Substring(0, len)) > maxLen)
+                {
+                    len--;
+                }
+                return str.Substring(0, len);
             }
         }
     }
