@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace CaltaFen.ROL.Definitions
 {
@@ -308,10 +310,10 @@ namespace CaltaFen.ROL.Definitions
             {
                 return null;
             }
-            // Groups are split on "or" or "OR" wherever they appear, including inside words. Each
+            // Groups are split on "or" or "OR" only where they stand as whole words. Each
             // group must be wrapped in one character on each side, such as parentheses; "(a and b)
             // or (c)" gives [["a ", " b"], ["c"]].
-            string[] temp = entityView.EnumItemMappingExp.Split(new string[] { "or", "OR" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] temp = Regex.Split(entityView.EnumItemMappingExp, @"\bor\b|\bOR\b").Where(s => s.Length > 0).ToArray();
 
             string[][] mappings = new string[temp.Length][];
 
@@ -323,7 +325,7 @@ namespace CaltaFen.ROL.Definitions
                 var str = t1.Substring(0, t1.Length - 1);
                 // Parts keep their surrounding spaces, and mixed case such as "And" is not a
                 // separator.
-                string[] temp1 = str.Split(new string[] { "and", "AND" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] temp1 = Regex.Split(str, @"\band\b|\bAND\b").Where(s => s.Length > 0).ToArray();
                 mappings[i] = temp1;
             }
             return mappings;
