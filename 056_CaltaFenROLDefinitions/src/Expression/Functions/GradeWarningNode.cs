@@ -214,8 +214,7 @@ namespace CaltaFen.ROL.Definitions.Expression.Functions
         }
 
         /// <summary>
-        /// Follows the same IF shape as IsGradeWarningNode. The casts assume that method already
-        /// accepted this node, and any other node gives 0.
+        /// Follows the same IF shape as IsGradeWarningNode; any other node gives 0.
         /// </summary>
         public static int GetLastWarningLevel(Node node)
         {
@@ -228,11 +227,11 @@ namespace CaltaFen.ROL.Definitions.Expression.Functions
                 IfThenElseNode ifElseNode = (IfThenElseNode)node;
                 if (ifElseNode.IsElseVoid())
                 {
-                    return ((GradeWarningNode)ifElseNode.ThenNode).LastWarningLevel;
+                    return GetLastWarningLevel(ifElseNode.ThenNode);
                 }
                 else if (ifElseNode.IsThenVoid())
                 {
-                    return ((GradeWarningNode)ifElseNode.ElseNode).LastWarningLevel;
+                    return GetLastWarningLevel(ifElseNode.ElseNode);
                 }
             }
             return 0;
