@@ -177,7 +177,7 @@ namespace CaltaFen.ROL.Definitions
                 // Append mode adds to an existing file when IsDeleteFirst is false. The
                 // StreamWriter is used only to close the stream, and the bytes are written raw.
                 var fs = new FileStream(filePath, FileMode.Append);
-                using (var sw = new StreamWriter(fs, System.Text.Encoding.UTF8))
+                using (var sw = new StreamWriter(fs, new UTF8Encoding(false)))
                 {
                     fs.Write(data, 0, data.Length);
                     fs.Flush();
@@ -209,7 +209,7 @@ namespace CaltaFen.ROL.Definitions
                 using (File.Create(filePath))
                 { }
                 var fs = new FileStream(filePath, FileMode.Append);
-                using (var sw = new StreamWriter(fs, System.Text.Encoding.UTF8))
+                using (var sw = new StreamWriter(fs, new UTF8Encoding(false)))
                 {
                     fs.Write(data, 0, data.Length);
                     fs.Flush();
@@ -303,9 +303,8 @@ namespace CaltaFen.ROL.Definitions
                         addWatermarkImage(g, waterImgPath, position);
                         break;
                     case WM_TEXT:
-                        // The text watermark is sized against the original image size, not the
-                        // 118x76 thumbnail it is drawn on.
-                        addWatermarkText(g, "HELLO", position, tmpImage.Width, tmpImage.Height);
+                        // The text watermark is sized against the 118x76 thumbnail it is drawn on.
+                        addWatermarkText(g, "HELLO", position, borderWidth, borderHeight);
                         break;
                     default:
                         break;
