@@ -61,6 +61,9 @@ namespace CaltaFen.ROL.Definitions.Formula.Variable
 			InitType = formulaVar.InitType;
 			EnumIdNumber = formulaVar.EnumIdNumber;
 			TaskId = formulaVar.TaskId;
+			InitVal = formulaVar.InitVal;
+			UpdateTime = formulaVar.UpdateTime;
+			ServerCode = formulaVar.ServerCode;
 		}
 
 		public string VarCode
