@@ -327,7 +327,7 @@ namespace CaltaFen.ROL.Definitions
             // Trailing separators are trimmed first so that no empty entry is left before the new
             // one. Duplicates are not checked, and an empty list gains a leading separator: ""
             // becomes ";X".
-            DataItems = DataItems.TrimEnd( ';' );
+            DataItems = ( DataItems ?? "" ).TrimEnd( ';' );
             DataItems += ";" + item;
         }
 
@@ -369,7 +369,7 @@ namespace CaltaFen.ROL.Definitions
                     ResourceRefConst.formulaInsertDataItemNotNull);
 
             // Works the same way as AddDataItemIntoSet, applied to AdjustItems.
-            AdjustItems = AdjustItems.TrimEnd(';');
+            AdjustItems = (AdjustItems ?? "").TrimEnd(';');
             AdjustItems += ";" + item;
         }
 
