@@ -137,22 +137,12 @@ namespace CaltaFen.ROL.Definitions
 
     public class FieldLinkControllerManagerFactory
     {
-        /// <summary>
-        /// Shared singleton. The null check is not locked, so two threads may both create an
-        /// instance, and the last assignment wins.
-        /// </summary>
-        private static volatile IFieldLinkController fieldlinkCtrl;
-
         public static IFieldLinkController CreateFieldLinkDAO(IContext context)
         {
-            if (fieldlinkCtrl == null)
-            {
-                fieldlinkCtrl = LateBindingManager.NewBindingInstance<IFieldLinkController>();
-            }
-            // Every call replaces the context on the one shared controller, so all callers see the
-            // latest context passed.
-            fieldlinkCtrl.RolContext = context;
-            return fieldlinkCtrl;
+            IFieldLinkController ctrl = LateBindingManager.NewBindingInstance<IFieldLinkController>();
+            // Each call gets its own controller, so each caller keeps the context it passed.
+            ctrl.RolContext = context;
+            return ctrl;
         }
         private static volatile CaltaFen.ROL.Definitions.HistoryFieldLink.IHistoryDWMappingController historyMapCtrl;
         public static CaltaFen.ROL.Definitions.HistoryFieldLink.IHistoryDWMappingController CreateHistoryDWMappingController()
