@@ -479,9 +479,10 @@ namespace CaltaFen.ROL.Definitions
                         xml_file_Level2.AppendChild(xml_versionType_Level3);
                     }
                     saveDoc.Save(versionXmlPath);
+                    return true;
                 }
             }
-            // Always returns false, whether or not the file was written.
+            // Returns false when no file was written.
             return false;
         }
 
