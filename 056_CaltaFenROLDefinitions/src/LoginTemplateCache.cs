@@ -208,15 +208,15 @@ namespace CaltaFen.ROL.Definitions
                 return;
             }
 
-            // The side with more folders drives the loop. For example, with 3 database folders and
-            // 4 server folders the server keys are walked.
+            // The side with more folders is walked first, followed by folders found only on the
+            // other side.
             var centerDirectory = dbs;
             if (dbs.Keys.Count < servers.Keys.Count)
             {
                 centerDirectory = servers;
             }
 
-            foreach (var key in centerDirectory.Keys)
+            foreach (var key in centerDirectory.Keys.Union(dbs.Keys).Union(servers.Keys).ToList())
             {
                 IDictionary<string, LoginTemplate> dbTemps = null;
                 dbs.TryGetValue(key, out dbTemps);
@@ -225,12 +225,19 @@ namespace CaltaFen.ROL.Definitions
                     dbTemps = new Dictionary<string, LoginTemplate>();
                 }
 
-                // This indexer throws KeyNotFoundException when the database has a folder that the
-                // server copy lacks.
-                var serverTemps = servers[key];
-                // The side holding more templates in this folder is walked. Templates missing from
-                // the other side are copied across and added to its in-memory dictionary.
-                if (dbTemps.Count >= serverTemps.Count)
+                // A folder that the server copy lacks starts empty and is added to it.
+                IDictionary<string, LoginTemplate> serverTemps = null;
+                servers.TryGetValue(key, out serverTemps);
+                if (serverTemps == null)
+                {
+                    serverTemps = new Dictionary<string, LoginTemplate>();
+                    servers[key] = serverTemps;
+                }
+
+                // The database side of this folder is walked first: templates missing on the server
+                // are copied across and added to its in-memory dictionary, and templates on both
+                // sides are compared by version. The server side then adds what the database lacks.
+                if (dbTemps.Count > 0)
                 {
                     foreach (var name in dbTemps.Keys)
                     {
@@ -248,7 +255,8 @@ namespace CaltaFen.ROL.Definitions
                         }
                     }
                 }
-                else
+
+                if (serverTemps.Count > 0)
                 {
                     foreach (var name in serverTemps.Keys)
                     {
@@ -259,10 +267,6 @@ namespace CaltaFen.ROL.Definitions
                         {
                             WriteDataToDb(key, directory.FolderPath[key], serverTemp, true);
                             dbTemps[name] = serverTemp;
-                        }
-                        else
-                        {
-                            WriteData(key, serverTemp, dbTemp);
                         }
                     }
                 }
@@ -765,8 +769,8 @@ namespace CaltaFen.ROL.Definitions
 
         /// <summary>
         /// A renamed entry is moved under its new key. In the database this means a delete followed
-        /// by an insert, so the row gets a new Id from the DAO. With no old entry the item is only
-        /// persisted. For the Db type it is not added to the in-memory cache.
+        /// by an insert, so the row gets a new Id from the DAO. With no old entry the item is
+        /// persisted, and added to the in-memory cache only for the Server type.
         /// </summary>
         public void UpdateToCach(CacheType type, LoginTemplate item, string oldName)
         {
@@ -806,6 +810,7 @@ namespace CaltaFen.ROL.Definitions
                 }
                 else
                 {
+                    cache[folder][item.Name] = item;
                     var directory = new LoginDirectory();
                     directory.UpdateVersionXml(folder, ServerVersion[folder].Values.ToArray());
                 }
