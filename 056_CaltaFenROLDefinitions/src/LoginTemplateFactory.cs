@@ -22,7 +22,8 @@ namespace CaltaFen.ROL.Definitions
             {
                 lock (InitLock)
                 {
-                    _cacheInstance = new LoginTemplateCache();
+                    if (_cacheInstance == null)
+                        _cacheInstance = new LoginTemplateCache();
                 }
             }
             return _cacheInstance;
