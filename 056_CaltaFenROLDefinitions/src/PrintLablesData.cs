@@ -271,7 +271,7 @@ namespace CaltaFen.ROL.Definitions
                 {
                     wr.Close();
                 }
-                return buffer.GetBuffer();
+                return buffer.ToArray();
             }
             finally
             {
@@ -351,8 +351,8 @@ namespace CaltaFen.ROL.Definitions
         public static string PrintData2LabelXML(PrintLablesData pData)
         {
             // Builds a labels document with one label element per item: its settings go in
-            // attributes and its expression becomes the element text. Values are inserted exactly
-            // as they are.
+            // attributes and its expression becomes the element text. Text values are XML-escaped
+            // when inserted.
             StringBuilder Labels = new StringBuilder();
 
             Labels.Append(StrHeader);
@@ -383,16 +383,16 @@ namespace CaltaFen.ROL.Definitions
                 }
                 fontStyle = String.Join(",", fontStyleList.ToArray());
                 Labels.Append(StrLabelContentPrior);
-                Labels.Append("name=\"" + pData.Labels.get_Renamed(i).Name + "\" ");
+                Labels.Append("name=\"" + System.Security.SecurityElement.Escape(pData.Labels.get_Renamed(i).Name) + "\" ");
                 Labels.Append("position=\"" + pData.Labels.get_Renamed(i).Position + "\" ");
-                Labels.Append("font=\"" + pData.Labels.get_Renamed(i).Font.Name + "\" ");
+                Labels.Append("font=\"" + System.Security.SecurityElement.Escape(pData.Labels.get_Renamed(i).Font.Name) + "\" ");
                 Labels.Append("fontSize=\"" + (float)pData.Labels.get_Renamed(i).Font.Size + "\" ");
                 Labels.Append("printScope=\"" + pData.Labels.get_Renamed(i).PrintScope + "\" ");
                 // index is the item's position in the list.
                 Labels.Append("index=\"" + i.ToString() + "\" ");
                 Labels.Append("fontStyles=\"" + fontStyle + "\"");
                 Labels.Append(">");
-                Labels.Append(pData.Labels.get_Renamed(i).Expression);
+                Labels.Append(System.Security.SecurityElement.Escape(pData.Labels.get_Renamed(i).Expression));
                 Labels.Append(StrLabelContentRear);
 
             }
