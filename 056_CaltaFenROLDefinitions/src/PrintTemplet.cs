@@ -67,6 +67,7 @@ namespace CaltaFen.ROL.Definitions
             TempletGroupId = obj.TempletGroupId;
             FormId = obj.FormId;
             PrintData = obj.PrintData;
+            PrintLabels = obj.PrintLabels;
             this.ServerCode = obj.ServerCode;
             UpdateTime = obj.UpdateTime;
             BigDataChanged = obj.BigDataChanged;
