@@ -11,8 +11,8 @@ namespace CaltaFen.ROL.Definitions.SystemLog
     {
         public void AsyncSend(SyslogMessage message, IPEndPoint endPoint)
         {
-            // Each send uses a new UdpClient, which the callback closes. EndSend rethrows send
-            // errors on the callback thread, and Close is then skipped.
+            // Each send uses a new UdpClient, which the callback closes. Send errors raised by
+            // EndSend are handled on the callback thread, and Close still runs.
             UdpClient sender = new UdpClient();
             sender.BeginSend(message.Text, message.Text.Length, endPoint, DefaultCallBack, sender);
         }
@@ -20,8 +20,17 @@ namespace CaltaFen.ROL.Definitions.SystemLog
         private void DefaultCallBack(IAsyncResult asyncResult)
         {
             UdpClient sender = (UdpClient)asyncResult.AsyncState;
-            sender.EndSend(asyncResult);
-            sender.Close();
+            try
+            {
+                sender.EndSend(asyncResult);
+            }
+            catch (SocketException)
+            {
+            }
+            finally
+            {
+                sender.Close();
+            }
         }
     }
 }
