@@ -181,10 +181,9 @@ namespace CaltaFen.ROL.Definitions
                 if (num >= sqlLen || i == arySize - 1)
                 {
                     dict.Add(dictAry, str);
-                    // The size uses arySize - i, so it counts the id just written; for 1000 ids
-                    // the second chunk gets 1000 - 799 = 201 slots but only 200 are filled,
-                    // leaving a trailing null.
-                    int aryLen = arySize - i > sqlLen ? sqlLen : arySize - i;
+                    // The size uses arySize - i - 1, the ids still to come; for 1000 ids
+                    // the second chunk gets 1000 - 799 - 1 = 200 slots, all of them filled.
+                    int aryLen = arySize - i - 1 > sqlLen ? sqlLen : arySize - i - 1;
                     str = new string[aryLen];
                     num = 0;
                     dictAry++;
@@ -225,7 +224,7 @@ namespace CaltaFen.ROL.Definitions
            
             // Only the first chunk, dict[0], is queried, so one page returns at most sqlLen logs
             // however large rowEnd - rowStart is.
-            Dictionary<int, string[]> dict = this.ParseToStr(logCondition.rowStart, cacheid, dictAry);
+            Dictionary<int, string[]> dict = this.ParseToStr(logCondition == null ? 0 : logCondition.rowStart, cacheid, dictAry);
             
             ISystemLogRuntimeController systemLogManager = SystemLogManagerFactory.NewInstance();
 
@@ -250,11 +249,11 @@ namespace CaltaFen.ROL.Definitions
             // For export, rowEnd is an absolute end index, not a length, and is clamped to the
             // cache size. Non-positive bounds mean from 0, or up to the page length GetCacheObj
             // returned.
-            if (logCondition.rowStart > 0)
+            if (logCondition != null && logCondition.rowStart > 0)
             {
                 addnum = logCondition.rowStart;
             }
-            if (logCondition.rowEnd > 0)
+            if (logCondition != null && logCondition.rowEnd > 0)
             {
                 arqySize = logCondition.rowEnd;
             }
@@ -310,7 +309,7 @@ namespace CaltaFen.ROL.Definitions
              
             // Unlike QueryLogItems, this queries every chunk from rowStart onward and appends the
             // results in chunk order.
-            Dictionary<int, string[]> dict = this.ParseToStr(logCondition.rowStart, cacheid, dictAry);
+            Dictionary<int, string[]> dict = this.ParseToStr(logCondition == null ? 0 : logCondition.rowStart, cacheid, dictAry);
              
             ISystemLogRuntimeController systemLogManager = SystemLogManagerFactory.NewInstance();
             List<ISystemLog> logresult = new List<ISystemLog>();
