@@ -236,9 +236,9 @@ namespace CaltaFen.ROL.Definitions
             this.Description = targetObj.Description;
             this.FromPeriod = targetObj.FromPeriod;
             this.ToPeriod = targetObj.ToPeriod;
-            // Setting EntitiesID is skipped for a null or empty string, so a source with no master
-            // entities leaves the target's list unchanged.
-            this.EntitiesID = targetObj.EntitiesID;
+            // The master entity IDs are copied as an array, so a source with no master entities
+            // also leaves the target with none.
+            this._MasterEntitiesID = targetObj._MasterEntitiesID == null ? null : (int[])targetObj._MasterEntitiesID.Clone();
             this.FromPeriod = targetObj.FromPeriod;
             this.ToPeriod = targetObj.ToPeriod;
             this.RunOptions = targetObj.RunOptions;
