@@ -60,11 +60,11 @@ namespace CaltaFen.ROL.Definitions
         {
             // Both conditions must hold. The validity window needs EndDate on or after StartDate,
             // and both write dates must be set with end on or after start. If either write date is
-            // null, saving is refused, even when WriteType is the "不控制" mode.
+            // null, saving is refused, unless WriteType is the "不控制" mode.
             get
             {
                 return EndDate >= StartDate && //任务的有效性设置
-                    (WriteEndDate.HasValue && WriteStartDate.HasValue && WriteEndDate >= WriteStartDate);
+                    ((int)WriteType == 0 || (WriteEndDate.HasValue && WriteStartDate.HasValue && WriteEndDate >= WriteStartDate));
             }
         }
 
