@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.Definitions.View
 
                 // 嵌入分析参数
                 if (!string.IsNullOrEmpty(data.UnitFindMode) &&
-                    !string.IsNullOrEmpty(data.ShowCaption))
+                    (!string.IsNullOrEmpty(data.ShowCaption) || data.AutoExecute))
                 {
                     s += "[General]\r\n";
                     s += "ShowCondition=" + data.ShowCondition + "\r\n";
@@ -571,7 +571,7 @@ namespace CaltaFen.ROL.Definitions.View
                         // GroupID and NeedPlusRow are optional, so data saved without them still
                         // loads. When one is absent, the blank line or next section stops the
                         // match.
-                        if (!String.IsNullOrEmpty(Lines[i]) && Lines[i].IndexOf(AnalConst.SecGroupID) > 0)
+                        if (!String.IsNullOrEmpty(Lines[i]) && Lines[i].IndexOf(AnalConst.SecGroupID) == 0)
                         {
                             fr.GroupID = Convert.ToInt32(GetKey(Lines[i]));
                             i += 1;
@@ -581,7 +581,7 @@ namespace CaltaFen.ROL.Definitions.View
                             fr.GroupID = 0;
                         }
 
-                        if (!String.IsNullOrEmpty(Lines[i]) && Lines[i].IndexOf(AnalConst.SecNeedPlusRow) > 0)
+                        if (!String.IsNullOrEmpty(Lines[i]) && Lines[i].IndexOf(AnalConst.SecNeedPlusRow) == 0)
                         {
                             fr.NeedPlusRow = Convert.ToBoolean(Convert.ToInt32(GetKey(Lines[i])));
                             i += 1;
