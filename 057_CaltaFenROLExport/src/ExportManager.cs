@@ -1191,13 +1191,13 @@ namespace CaltaFen.ROL.Export {
 
 				if (leftColIndex != -1 && centerColIndex == -1 && rightColIndex == -1) {
 					//表格合并
-					gridData.mergeCells(1, leftColIndex, 13, leftColIndex);
+					gridData.mergeCells(1, rowBegin + leftColIndex, 13, rowBegin + leftColIndex);
 
-					GridCell leftCell = gridData.getCell(1, leftColIndex);
+					GridCell leftCell = gridData.getCell(1, rowBegin + leftColIndex);
 					//指定标签数据表达式
 					//在gridData中的哪个单元格里面加特定数据
 					SetCellData(leftCell, leftTempLabelItem, 0);
-					gridData.setRowHeights(leftColIndex, SetRowHeight(leftTempLabelItem.Font.Size, leftTempLabelItem.Font.Name));
+					gridData.setRowHeights(rowBegin + leftColIndex, SetRowHeight(leftTempLabelItem.Font.Size, leftTempLabelItem.Font.Name));
 					gridData.setCell(leftCell);
 				}
 				else if (leftColIndex == -1 && centerColIndex != -1 && rightColIndex == -1) {
@@ -1268,7 +1268,7 @@ namespace CaltaFen.ROL.Export {
 				}
 				else if (leftColIndex == -1 && centerColIndex != -1 && rightColIndex != -1) {
 
-					MergeCells(gridData, (rowBegin + leftColIndex), null, centerTempLabelItem);
+					MergeCells(gridData, (rowBegin + centerColIndex), null, centerTempLabelItem);
 
 					int FN2 = centerTempLabelItem.Font.Size;
 					string fontName = rightTempLabelItem.Font.Name;
@@ -1289,10 +1289,9 @@ namespace CaltaFen.ROL.Export {
 				}
 				else {//左中右都有
 
-					// Unlike the other branches, this one merges at leftColIndex without adding
-					// rowBegin. For headers the two values agree because rowBegin is 1 and the
-					// rows are counted from the top.
-					MergeCells(gridData, leftColIndex, leftTempLabelItem, centerTempLabelItem);
+					// Like the other branches, this one merges at rowBegin plus the label's row
+					// index.
+					MergeCells(gridData, (rowBegin + leftColIndex), leftTempLabelItem, centerTempLabelItem);
 
 					int FN1 = leftTempLabelItem.Font.Size;//左边标签的字号
 					int FN2 = centerTempLabelItem.Font.Size; //中间标签的字号
