@@ -165,7 +165,10 @@ namespace CaltaFen.ROL.Export
         /// </summary>
         public void AddLogInfoForShow(LogInfoForShow logInfo)
         {
-            LogInfos.Add(logInfo);
+            lock (LogInfos)
+            {
+                LogInfos.Add(logInfo);
+            }
             if (logInfo.Type == LogKind.Error || logInfo.Type == LogKind.Wranning)
             {
                 HasError = true;
@@ -181,16 +184,24 @@ namespace CaltaFen.ROL.Export
         }
 
         /// <summary>
-        /// 这个方法从多线程调用可能就会有问题！
+        /// 在锁内复制日志列表后再生成消息，可从多线程调用。
         /// </summary>
         public string GetLogInfoForShowToUi()
         {
-            return LogInfoForShow.GetMessageForShow(LogInfos, true, false);
+            return LogInfoForShow.GetMessageForShow(GetLogInfosSnapshot(), true, false);
         }
 
         public void LogToFile(string logFile)
         {
-            LogInfoForShow.WriteAllLogs(logFile, LogInfos);
+            LogInfoForShow.WriteAllLogs(logFile, GetLogInfosSnapshot());
+        }
+
+        private List<LogInfoForShow> GetLogInfosSnapshot()
+        {
+            lock (LogInfos)
+            {
+                return new List<LogInfoForShow>(LogInfos);
+            }
         }
 
         internal void LogToDb(IContext context, string ip)
