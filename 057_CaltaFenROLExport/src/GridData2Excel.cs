@@ -49,6 +49,10 @@ namespace CaltaFen.ROL.Export
         /// 专门存储输出的所有的数据词典
         /// </summary>
         private Dictionary<string, Excel.IDataValidationConstraint> _dicFinder = new Dictionary<string, Excel.IDataValidationConstraint>();
+        /// <summary>
+        /// 是否已经通过EndExport写出工作簿
+        /// </summary>
+        private bool _isExported;
 
         #endregion
         #region 构造函数
@@ -232,13 +236,25 @@ namespace CaltaFen.ROL.Export
                                 // A single cell with no span is not merged.
                                 if (jqCell.RowSpan > 1 || jqCell.ColSpan > 1)
                                 {
-                                    // The region uses the source grid coordinates shifted by one,
-                                    // not the sheet's row and col counters. It is built from the
-                                    // block's full extent taken from the top-left cell.
-                                    sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(jqCell.CellTop - 1, // firstRow
-                                        jqCell.CellBottom - 1, // lastRow
-                                        jqCell.CellLeft - 1, // firstCol
-                                        jqCell.CellRight - 1)); // lastCol
+                                    // The region uses the sheet's row and col counters. Its extent
+                                    // counts only the visible rows and columns of the block.
+                                    int lastMergeRow = row;
+                                    for (int r = jqCell.CellTop + 1; r <= jqCell.CellBottom; r++)
+                                    {
+                                        if (gridData.getRowVisible(r)) lastMergeRow++;
+                                    }
+                                    int lastMergeCol = col;
+                                    for (int c = jqCell.CellLeft + 1; c <= jqCell.CellRight; c++)
+                                    {
+                                        if (gridData.getColVisible(c)) lastMergeCol++;
+                                    }
+                                    if (lastMergeRow > row || lastMergeCol > col)
+                                    {
+                                        sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(row, // firstRow
+                                            lastMergeRow, // lastRow
+                                            col, // firstCol
+                                            lastMergeCol)); // lastCol
+                                    }
                                 }
                             }
 
@@ -454,6 +470,7 @@ namespace CaltaFen.ROL.Export
                 // Everything is written at once here. Sheets created earlier exist only in memory
                 // until this call.
                 this._workbook.Write(_fs);
+                this._isExported = true;
                 if (_fs.CanWrite)
                 {
                     this._fs.Flush();
@@ -564,9 +581,12 @@ namespace CaltaFen.ROL.Export
         {
             if (_workbook != null)
             {
-                // Disposing writes the workbook through EndExport. Calling EndExport and then
-                // Dispose writes it a second time from offset 0.
-                this.EndExport();
+                // Disposing writes the workbook through EndExport, unless EndExport has already
+                // written it.
+                if (!this._isExported)
+                {
+                    this.EndExport();
+                }
                 ((IDisposable)_workbook).Dispose();
             }
         }
