@@ -73,8 +73,8 @@ namespace CaltaFen.ROL.FmlRun.CS.Check {
             _getErrorExplainStatus = new GetErrorExplainStatus();
             bool can = _getErrorExplainStatus.CanErrorUpdate(checkResultBaseInfo.TaskId,checkResultBaseInfo.PeriodCode,string.Empty,
                         Convert.ToInt32(temp[1]), temp[0], Convert.ToInt32(temp[6]), Context);
-            // A refusal only sets the alert; ErrorInfo is still loaded and Submit does not check
-            // this result again.
+            // A refusal only sets the alert here; ErrorInfo is still loaded and Submit checks
+            // the rights again.
             if (!can) {
                 Provider[ErrorExplainConst.AlertMsg] = string.Format("用户{0}不能编辑此出错说明！原因：{1}",
                     GetUserName(Context), _getErrorExplainStatus.ErrorMsg);
@@ -83,6 +83,17 @@ namespace CaltaFen.ROL.FmlRun.CS.Check {
         }
 
         private void Submit() {
+            Guid checkResultKey = new Guid(Provider[ErrorExplainConst.ErrorId].ToString());
+            ICheckDataAccess checkDataAccess = new CheckDataAccessImpl(Context.Dao);
+            var param = checkDataAccess.GetErrorExplainParam(checkResultKey, GetUserName(Context));
+            ICheckBaseInfo checkResultBaseInfo = checkDataAccess.GetCheckBaseInfoByErrorId(checkResultKey);
+            _getErrorExplainStatus = new GetErrorExplainStatus();
+            if (!_getErrorExplainStatus.CanErrorUpdate(checkResultBaseInfo.TaskId, checkResultBaseInfo.PeriodCode, string.Empty,
+                        Convert.ToInt32(param[1]), param[0], Convert.ToInt32(param[6]), Context)) {
+                AlertMsg = string.Format("用户{0}不能编辑此出错说明！原因：{1}",
+                    GetUserName(Context), _getErrorExplainStatus.ErrorMsg);
+                return;
+            }
             if (SaveInfo()) {
                 StringBuilder logDetail = new StringBuilder("保存EntityKey:");
                 logDetail.Append(ErrorInfo[0]).Append(",fmlExpr:").Append(ErrorInfo[4]).Append(",FormId:").Append(ErrorInfo[1])
