@@ -151,6 +151,13 @@ namespace CaltaFen.ROL.FmlRun.CS.Check
                         checkDataAccess.DealCheckRecord(checkGuid);
                     }
                 }
+                else
+                {
+                    WriteLog(LogKind.Error, "数据审核错误",
+                        finishMsg.Ex.Message, GetUserId(Context),
+                        ModuleName);
+                    Provider["AlertMessage"] = finishMsg.Ex.Message;
+                }
             }
             else if (finishMsg.FinishInfo != "success")
             {
