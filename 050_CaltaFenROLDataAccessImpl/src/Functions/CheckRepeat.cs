@@ -338,10 +338,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
                     {
                         sqlBuilder.Append(" and ");
                     }
-                    // Nvl replaces a null on either side with the field code as text, so null
+                    // Coalesce replaces a null on either side with the field code as text, so null
                     // values still join to the subquery group and are treated as equal to each
                     // other.
-                    sqlBuilder.AppendFormat("Nvl(trim({0}.{1}), '{1}')=Nvl({2}.{1}, '{1}')", Const_TableAlias, fieldDefine.Code, Const_SubTableAlias);
+                    sqlBuilder.AppendFormat("Coalesce(trim({0}.{1}), '{1}')=Coalesce({2}.{1}, '{1}')", Const_TableAlias, fieldDefine.Code, Const_SubTableAlias);
                     bFirst = true;
                 }
                 sqlBuilder.Append(" where ");

@@ -155,7 +155,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
             var enumFieldValues = this.GetEnumTitleCache(enums);
 
             Dictionary<string, List<string>> rejectDatasDic = new Dictionary<string, List<string>>();
-            string flag = string.Empty;
+            string flag = null;
             StringBuilder sbFlag = new StringBuilder();
             List<string> lstEntitys = new List<string>();
             foreach (var dic in result)
@@ -182,7 +182,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
                         lstEntitys.Add(d.Value);
                     }
                 }
-                if (string.IsNullOrEmpty(flag))
+                if (flag == null)
                 {
                     flag = sbFlag.ToString();
                 }
@@ -554,7 +554,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
             //设置数据
             currentRow = 2;
             int lastRowIdx = currentRow;
-            string currentValue = string.Empty;
+            string currentValue = null;
             StringBuilder sBcheckValue = new StringBuilder();
             for (int i = 0; startRow < result.Count; startRow++, i++)
             {
@@ -654,7 +654,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
                     }
                 }
                 //如果为空
-                if (string.IsNullOrEmpty(currentValue))
+                if (currentValue == null)
                 {
                     currentValue = sBcheckValue.ToString();
                 }
@@ -704,6 +704,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
                         rowGrid.VertAlign = (int)TextAlignments.Center;
                         rowGrid.SilverHead = false;
                         rowGrid.CanModify = false;
+                        gridData.setCell(rowGrid);
                         if (rowSpan > 1)
                         {
                             gridData.mergeCells(c, currentRow, c, currentRow + rowSpan - 1);
@@ -1156,7 +1157,7 @@ namespace CaltaFen.ROL.FmlRun.CheckRepeat
                 // itself, so two empty values count as equal and rows whose values differ only by
                 // surrounding spaces still match the grouped sub-query. The grouped side is
                 // already trimmed in BuildSubGroupQuery.
-                sbSql.AppendFormat("Nvl(trim({0}.{1}), '{1}')=Nvl({2}.{1}, '{1}')", Const_TableAlias, field.Code, Const_SubTableAlias);
+                sbSql.AppendFormat("Coalesce(trim({0}.{1}), '{1}')=Coalesce({2}.{1}, '{1}')", Const_TableAlias, field.Code, Const_SubTableAlias);
                 hasField = true;
             }
             sbSql.Append(" where ");
