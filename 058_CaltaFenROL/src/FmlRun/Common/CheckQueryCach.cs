@@ -12,8 +12,8 @@ namespace CaltaFen.ROL.FmlRun.Common
     class CheckQueryCach : ICheckQueryCachOper
     {
         /// <summary>
-        /// A static map shared by every request and user in the process. Dictionary is not
-        /// thread-safe, and entries stay until ReleaseCach is called for them.
+        /// A static map shared by every request and user in the process, used only under its own
+        /// lock. Entries stay until ReleaseCach is called for them.
         /// </summary>
         private static Dictionary<string, CheckQueryInfo> _instance;
         static CheckQueryCach()
@@ -23,63 +23,81 @@ namespace CaltaFen.ROL.FmlRun.Common
 
         public void SetEntityInfos(string guid, Dictionary<string, string> entityInfos)
         {
-            CheckQueryInfo queryInfo = null;
-            if (!_instance.TryGetValue(guid, out queryInfo))
+            lock (_instance)
             {
-                queryInfo = new CheckQueryInfo();
+                CheckQueryInfo queryInfo = null;
+                if (!_instance.TryGetValue(guid, out queryInfo))
+                {
+                    queryInfo = new CheckQueryInfo();
+                }
+                queryInfo.EntityInfos = entityInfos;
+                _instance[guid] = queryInfo;
             }
-            queryInfo.EntityInfos = entityInfos;
-            _instance[guid] = queryInfo;
         }
 
         public Dictionary<string, string> GetEntityInfos(string guid)
         {
-            CheckQueryInfo queryInfo = null;
-            if (_instance.TryGetValue(guid, out queryInfo))
+            lock (_instance)
             {
-                return queryInfo.EntityInfos;
+                CheckQueryInfo queryInfo = null;
+                if (_instance.TryGetValue(guid, out queryInfo))
+                {
+                    return queryInfo.EntityInfos;
+                }
+                return null;
             }
-            return null;
         }
 
         public string[] GetEntityKeys(string guid)
         {
-            CheckQueryInfo queryInfo = null;
-            if (_instance.TryGetValue(guid, out queryInfo))
+            lock (_instance)
             {
-                // Throws if only the check users were stored for this guid, because EntityInfos is
-                // then null.
-                return queryInfo.EntityInfos.Keys.ToArray();
+                CheckQueryInfo queryInfo = null;
+                if (_instance.TryGetValue(guid, out queryInfo))
+                {
+                    // Throws if only the check users were stored for this guid, because EntityInfos is
+                    // then null.
+                    return queryInfo.EntityInfos.Keys.ToArray();
+                }
+                return null;
             }
-            return null;
         }
 
         public void SetCheckUserInfos(string guid, Dictionary<string, string> userInfos)
         {
-            CheckQueryInfo queryInfo = null;
-            if (!_instance.TryGetValue(guid, out queryInfo))
+            lock (_instance)
             {
-                queryInfo = new CheckQueryInfo();
+                CheckQueryInfo queryInfo = null;
+                if (!_instance.TryGetValue(guid, out queryInfo))
+                {
+                    queryInfo = new CheckQueryInfo();
+                }
+                queryInfo.CheckUserInfos = userInfos;
+                _instance[guid] = queryInfo;
             }
-            queryInfo.CheckUserInfos = userInfos;
-            _instance[guid] = queryInfo;
         }
 
         public Dictionary<string, string> GetCheckUserInfos(string guid)
         {
-            CheckQueryInfo queryInfo = null;
-            if (_instance.TryGetValue(guid, out queryInfo))
+            lock (_instance)
             {
-                return queryInfo.CheckUserInfos;
+                CheckQueryInfo queryInfo = null;
+                if (_instance.TryGetValue(guid, out queryInfo))
+                {
+                    return queryInfo.CheckUserInfos;
+                }
+                return null;
             }
-            return null;
         }
 
         public void ReleaseCach(string guid)
         {
-            if (_instance.ContainsKey(guid))
+            lock (_instance)
             {
-                _instance.Remove(guid);
+                if (_instance.ContainsKey(guid))
+                {
+                    _instance.Remove(guid);
+                }
             }
         }
     }
