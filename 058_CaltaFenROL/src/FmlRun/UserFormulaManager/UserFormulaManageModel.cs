@@ -70,8 +70,8 @@ namespace CaltaFen.ROL.FmlRun.UserFormulaManager
 
         public override void OnInit(HttpContext context)
         {
-            // Calls base.OnLoad, not base.OnInit, so base load logic also runs during init.
-            base.OnLoad(context);
+            // Runs base init logic first.
+            base.OnInit(context);
             // Gets the formula builder's result after Edit opens it.
             Register<MsgFormulaResultReturn>(onGetFormulas);//注册返回
         }
