@@ -167,15 +167,15 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
         }        
 
         /// <summary>
-        /// Builds one option element by plain concatenation; value, tag and text are inserted
-        /// without HTML encoding.
+        /// Builds one option element by plain concatenation; value and tag are inserted as given,
+        /// and the text is HTML-encoded.
         /// </summary>
         private string GetOptionString(string value, string tag, string html)
         {
             StringBuilder optionString = new StringBuilder();
             optionString.Append("<option value='").Append(value);
             optionString.Append("' tag='").Append(tag);
-            optionString.Append("'>").Append(html).Append("</option>");
+            optionString.Append("'>").Append(HttpUtility.HtmlEncode(html)).Append("</option>");
             return optionString.ToString();
 
         }
