@@ -263,6 +263,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             {
                 return;
             }
+            CurrentPage = 1;
             switch (Provider.treeItemType)
             {
                 case 1:
