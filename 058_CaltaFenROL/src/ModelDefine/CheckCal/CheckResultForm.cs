@@ -788,7 +788,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                 StringBuilder builder = new StringBuilder();
                 if (!isShowCheckHistory)
                 {
-                    builder.Append("<option value='").Append(checkBaseInfos[0].CheckGuid.ToString("N")).Append("'>").Append(checkBaseInfos[0].CheckDesc).Append("</option>");
+                    builder.Append("<option value='").Append(checkBaseInfos[0].CheckGuid.ToString("N")).Append("'>").Append(HttpUtility.HtmlEncode(checkBaseInfos[0].CheckDesc)).Append("</option>");
                 }
                 else
                 {
@@ -802,13 +802,13 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                             {
                                 builder2.Append("<option value='");
                                 builder2.Append(info.CheckGuid.ToString("N")).Append("' ");
-                                builder2.Append(">").Append(info.CheckDesc).Append("</option>");
+                                builder2.Append(">").Append(HttpUtility.HtmlEncode(info.CheckDesc)).Append("</option>");
                                 continue;
                             }
                         }
                         builder.Append("<option value='");
                         builder.Append(info.CheckGuid.ToString("N")).Append("' ");
-                        builder.Append(">").Append(info.CheckDesc).Append("</option>");
+                        builder.Append(">").Append(HttpUtility.HtmlEncode(info.CheckDesc)).Append("</option>");
                     }
                     if (builder2.Length > 0)
                     {
@@ -830,7 +830,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                 StringBuilder builder = new StringBuilder();
                 if (!isShowCheckHistory)
                 {
-                    builder.Append("<option value='").Append(checkBaseInfos[0].CheckGuid.ToString("N")).Append("'>").Append(checkBaseInfos[0].CheckDesc).Append("</option>");
+                    builder.Append("<option value='").Append(checkBaseInfos[0].CheckGuid.ToString("N")).Append("'>").Append(HttpUtility.HtmlEncode(checkBaseInfos[0].CheckDesc)).Append("</option>");
                 }
                 else
                 {
@@ -838,7 +838,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                     foreach (ICheckBaseInfo info in checkBaseInfos)
                     {
                         builder.Append((num++ == 0) ? "<option selected='selected' value='" : "<option value='");
-                        builder.Append(info.CheckGuid.ToString("N")).Append("'>").Append(info.CheckDesc).Append("</option>");
+                        builder.Append(info.CheckGuid.ToString("N")).Append("'>").Append(HttpUtility.HtmlEncode(info.CheckDesc)).Append("</option>");
                     }
                 }
                 base.Provider.CheckListOption = builder.ToString();
