@@ -261,10 +261,12 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                     ShowErrorExplain();
                 }
               
-                // Always runs on first load, even in the explained-error view. It fills the error
-                // list and entity list for the current check id, so in that view it runs after
-                // ShowErrorExplain has filled them.
-                onChangCheckId(this, new MsgCheckId(CheckResultForm.GetCheckId(Domain)));
+                // Runs on first load outside the explained-error view. It fills the error list and
+                // entity list for the current check id.
+                if (!FunctionIsShowErrorExplain())
+                {
+                    onChangCheckId(this, new MsgCheckId(CheckResultForm.GetCheckId(Domain)));
+                }
             }
         }
 
@@ -274,10 +276,20 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             return Provider.FunctionName == "ErrorExplainShow";
         }
 
+        private string[] GetErrorExplainEntityKeys()
+        {
+            ICheckDataAccess dataAccess = new CheckDataAccessImpl(Context.Dao);
+            using (IEntityTable table = dataAccess.GetEntityTableByTaskId(CheckResultForm.GetTaskId(Domain), CheckResultForm.GetPeriod(Domain), Context))
+            {
+                var entityList = dataAccess.GetEntitysWithErrorExplain(table, CheckResultForm.GetPeriod(Domain));
+                return entityList == null ? new string[0] : entityList.ToArray();
+            }
+        }
+
         /// <summary>
         /// Turns each entity dimension value into a key string holding the task's entity dimension
         /// and the period dimension, both set by name. Returns null when the input is null or
-        /// empty, so callers that chain ToList on the result will throw.
+        /// empty, which callers treat as no keys.
         /// </summary>
         private string[] GetEntityKeyValue(string[] entityValue, string period, int taskId)
         {
@@ -318,7 +330,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             if (Provider.selectedEntitys != null)
             {
                 var entityKeyValues = Provider.selectedEntitys;
-                entityKeyValues = GetEntityKeyValue(entityKeyValues, CheckResultForm.GetPeriod(Domain), CheckResultForm.GetTaskId(Domain));
+                entityKeyValues = GetEntityKeyValue(entityKeyValues, CheckResultForm.GetPeriod(Domain), CheckResultForm.GetTaskId(Domain)) ?? new string[0];
                 int totalCount = dataAccess.GetEntityErrorCountWithErrorExplain(entityKeyValues.ToList());
                 TotalPage = GetTotalPage(PageCount, totalCount);
                 int curPage = CurrentPage;
@@ -842,9 +854,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
         {
             if (Provider.cbShowAllEntity)
             {
-                string[] entityKeyValues = GetEntityKeyValue(Provider.selectedEntitys,
-                                                             CheckResultForm.GetPeriod(Domain),
-                                                             CheckResultForm.GetTaskId(Domain));
+                string[] entityKeyValues = GetErrorExplainEntityKeys();
                 Provider.ErrorInfo = (ErrorInfo.InstanceWithClass(Context.Dao, CheckResultForm.GetIsShowLink(Domain))).
                     GetErrorInfoWithErrorExplain(entityKeyValues, PageCount, currentPage);
             }
@@ -852,7 +862,7 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             {
                 string[] entityKeyValues = GetEntityKeyValue(Provider.selectedEntitys,
                                                              CheckResultForm.GetPeriod(Domain),
-                                                             CheckResultForm.GetTaskId(Domain));
+                                                             CheckResultForm.GetTaskId(Domain)) ?? new string[0];
                 Provider.ErrorInfo = (ErrorInfo.InstanceWithClass(Context.Dao, CheckResultForm.GetIsShowLink(Domain))).
                     GetErrorInfoWithErrorExplain(entityKeyValues, PageCount, currentPage);
             }
@@ -906,11 +916,14 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
             ICheckDataAccess dataAccess = new CheckDataAccessImpl(Context.Dao);
             using (IEntityTable entityTable = dataAccess.GetEntityTableByTaskId(CheckResultForm.GetTaskId(Domain), CheckResultForm.GetPeriod(Domain), Context))
             {
+                var entityList = dataAccess.GetEntitysWithErrorExplain(entityTable, CheckResultForm.GetPeriod(Domain));
+                if (entityList == null || entityList.Count == 0)
+                {
+                    return;
+                }
                 SendMessage(new MsgAddListItem(
                     (ErrorInfo.InstanceWithClass(Context.Dao, CheckResultForm.GetIsShowLink(Domain))).
-                        GetEntityOptionWithErrorExplain(GetEntityKeyValue(Provider.selectedEntitys,
-                                                                          CheckResultForm.GetPeriod(Domain),
-                                                                          CheckResultForm.GetTaskId(Domain)),
+                        GetEntityOptionWithErrorExplain(entityList.ToArray(),
                                                         CheckResultForm.GetTaskId(Domain),
                                                         Context, EntityPageCount, currentEntityPage, entityTable)));
             }
@@ -967,14 +980,14 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
 
         /// <summary>
         /// Selected values are turned into dimension keys before the lookup. An empty selection
-        /// makes GetEntityKeyValue return null, and then ToList throws.
+        /// makes GetEntityKeyValue return null, which is treated as no keys.
         /// </summary>
         private void EntityChangeWithErrorExplain(string[] entityValue)
         {
             Provider.cbShowAllEntity = false;
 
             string[] entityKeyValues = GetEntityKeyValue(entityValue, CheckResultForm.GetPeriod(Domain),
-                                                         CheckResultForm.GetTaskId(Domain));
+                                                         CheckResultForm.GetTaskId(Domain)) ?? new string[0];
             Provider.ErrorInfo = (ErrorInfo.InstanceWithClass(Context.Dao, CheckResultForm.GetIsShowLink(Domain))).
                 GetErrorInfoWithErrorExplain(entityKeyValues, PageCount, 1);
             CurrentPage = 1;
