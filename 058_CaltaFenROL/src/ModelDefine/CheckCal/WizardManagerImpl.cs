@@ -128,9 +128,10 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
 			//只能根据前台传递过来选中实体信息确定数据过滤范围
 			if (entitys.Count == 0)
 			{
-				// With no entities selected, step 2 is left without data. This assumes
-				// allStepInfo[2] is not null, which the else branch does not assume.
-				allStepInfo[2]._info = null;
+				// With no entities selected, step 2 is left without data. A null
+				// allStepInfo[2] already carries no data and is left as it is.
+				if (allStepInfo[2] != null)
+					allStepInfo[2]._info = null;
 			}
 			else
 			{
