@@ -238,9 +238,8 @@ namespace CaltaFen.ROL.FormDataIO
 		public override string ToString()
 		{
 			var byteData = ToByteArray();
-			// Flush writes with Encoding.Default but this decodes as UTF-8, so non-ASCII text only
-			// round-trips when those encodings agree.
-			return Encoding.UTF8.GetString(byteData);
+			// Flush writes with Encoding.Default, so the bytes are decoded with the same encoding.
+			return Encoding.Default.GetString(byteData);
 		}
 
 		/// <summary>
