@@ -100,7 +100,7 @@ namespace CaltaFen.ROL.FormDataIO
                     FieldNames = FieldNames,
                     DataAdapter = DataAdapter,
                     FunctionDatas = data.GetRange(0, DataAdapter.FunctionFieldsCount).ToArray(),
-                    Datas = data.GetRange(DataAdapter.FunctionFieldsCount, FieldNames.Length > data.Count ? data.Count : FieldNames.Length).ToArray()
+                    Datas = data.GetRange(DataAdapter.FunctionFieldsCount, FieldNames.Length > data.Count - DataAdapter.FunctionFieldsCount ? data.Count - DataAdapter.FunctionFieldsCount : FieldNames.Length).ToArray()
                 });
             }
         }
@@ -230,15 +230,14 @@ namespace CaltaFen.ROL.FormDataIO
                             var cell = row.GetCell(i);
                             if (cell != null)
                             {
-                                // Reading StringCellValue throws on numeric function cells.
-                                dataRow.FunctionDatas[i] = cell.StringCellValue;
+                                // Function cells are read as text whatever their cell type.
+                                dataRow.FunctionDatas[i] = getCellValue(cell);
                             }
                         }
 
                         bool isEmptyRow = true;
-                        // Loops over absolute sheet columns. Datas[i] uses the sheet column
-                        // without subtracting funcLen, so data lands funcLen slots later than its
-                        // field.
+                        // Loops over absolute sheet columns. Datas uses the sheet column minus
+                        // funcLen, so each value lands at its field's index.
                         for (int i = funcLen; i < (FieldNames.Length + DataAdapter.FunctionFieldsCount); i++)
                         {
                             var cell = row.GetCell(i);
@@ -247,7 +246,7 @@ namespace CaltaFen.ROL.FormDataIO
                                 var cellValue = getCellValue(cell);
                                 if (!string.IsNullOrEmpty(cellValue.Trim()))
                                 {
-                                    dataRow.Datas[i] = getCellValue(cell).Split('|')[0].Trim(new char[] { '\n', '\t', '\r', '\v', '\f' }).Trim();
+                                    dataRow.Datas[i - funcLen] = getCellValue(cell).Split('|')[0].Trim(new char[] { '\n', '\t', '\r', '\v', '\f' }).Trim();
                                     isEmptyRow = false;
                                 }
                             }
@@ -318,9 +317,11 @@ namespace CaltaFen.ROL.FormDataIO
                 fileType = FileType.Excel;
             if ((path.Length > 4) && (path.Substring(path.Length - 4).ToLower() == "xlsx"))
                 fileType = FileType.Excel2007;
-            // The stream is never closed here.
-            var fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-            LoadFromStream(fs, fileType);
+            // The stream is closed once loading ends.
+            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                LoadFromStream(fs, fileType);
+            }
         }
 
         /// <summary>
