@@ -181,6 +181,8 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
                         for (int m = 1; m < rowCount; m++)
                         {
                             IRow row = sheet.GetRow(m);
+                            if (row == null)
+                                continue;
                             // Dictionary.Add throws on a repeated file name, including the same
                             // name in two sheets or two files of a zip.
                             dic.Add(row.GetCell(0).ToString(), new string[] { row.GetCell(1).ToString(), row.GetCell(2).ToString() });

@@ -19,12 +19,12 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
             _sheet = sheet;
             IRow firstRow = _sheet.GetRow(0);
             // ColCount starts from the first row only; LastCellNum is already one past the last
-            // cell, so with cells in columns 0..4 this gives 6 before trimming. Throws if row 0
+            // cell, so with cells in columns 0..4 this gives 6 before trimming. Gives 0 if row 0
             // does not exist.
-            ColCount = firstRow.LastCellNum+1;
-            // PhysicalNumberOfRows counts existing rows, not the highest index, so sparse sheets
-            // start with a RowCount lower than the last used row index.
-            RowCount = _sheet.PhysicalNumberOfRows;
+            ColCount = firstRow == null ? 0 : firstRow.LastCellNum+1;
+            // LastRowNum is the highest used row index, so RowCount starts one past it even on
+            // sparse sheets.
+            RowCount = _sheet.LastRowNum + 1;
             while (RowCount > 0)
             {
                 // Trims empty rows from the bottom, spanning every column up to ColCount - 1; a
@@ -232,8 +232,12 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
             {
                 try
                 {
-                    // Only numeric formula results are read; a string or boolean formula result
+                    // Numeric, string and boolean formula results are read; any other result
                     // falls through to the empty string.
+                    if (cell.CachedFormulaResultType == CellType.String)
+                        return cell.StringCellValue;
+                    if (cell.CachedFormulaResultType == CellType.Boolean)
+                        return cell.BooleanCellValue.ToString();
                     return cell.NumericCellValue.ToString();
                 }
                 catch (Exception)
