@@ -414,7 +414,7 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
             var unitKeys = new NameValueSet();
             unitKeys[field.Code] = unitKeyData;
             if (!string.IsNullOrEmpty(periodKeyData)) unitKeys["时期"] = periodKeyData;
-            return null;
+            return unitKeys;
         }
 
         #region 操作日志
@@ -483,8 +483,10 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
                 {
                     table.CommitChanges(true,true);
                 }
-                catch (Exception)
+                catch (Exception ee)
                 {
+                    HasError = true;
+                    _opLogs.Add(new OpLog(LogType.Error, ee.Message));
                 }
             }
             else
@@ -501,8 +503,10 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
                 {
                     table.CommitChanges(true);
                 }
-                catch (Exception)
+                catch (Exception ee)
                 {
+                    HasError = true;
+                    _opLogs.Add(new OpLog(LogType.Error, ee.Message));
                 }
             }
             else
