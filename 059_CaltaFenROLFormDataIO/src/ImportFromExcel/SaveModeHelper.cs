@@ -32,6 +32,7 @@ namespace CaltaFen.ROL.FormDataIO.ImportFromExcel
         public SaveModeHelper(IList<DataLinkDefine> links)
         {
             allLinks = links;
+            HasError = true;
             if (allLinks != null)
             {
                 foreach (var link in allLinks)
