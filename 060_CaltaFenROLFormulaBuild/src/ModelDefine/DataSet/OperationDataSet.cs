@@ -262,18 +262,18 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet
         #region IResultScriptModel 成员
 
         /// <summary>
-        /// Returns at most 100 items per request, reduced by the provider's Index. The loop still
-        /// starts at 0, so Index shortens the page rather than offsetting it. For example, with 150
-        /// items and Index 60, items 0 to 89 are sent. The success marker always follows the items.
+        /// Returns at most 100 items per request, starting at the provider's Index. For example,
+        /// with 150 items and Index 60, items 60 to 149 are sent. The success marker always follows
+        /// the items.
         /// </summary>
         public override IEnumerable<CaltaFen.ROL.UI.Model.ResultData> GetScriptObjects()
         {
             string parentId = this.ParentId;
             UI.Controls.WebTreeItem[] treeItems = this.GetTreeItem(parentId);
 
-            int index = 0;
-            // If Index exceeds the item count, c becomes negative and no items are sent.
-            for (int i = index, c = Math.Min(100, treeItems.Length - ((IResultScriptModelProvider)this.Provider).Index); i < c; i++)
+            int index = ((IResultScriptModelProvider)this.Provider).Index;
+            // If Index exceeds the item count, c falls below index and no items are sent.
+            for (int i = index, c = index + Math.Min(100, treeItems.Length - index); i < c; i++)
             {
                 yield return treeItems[i];
             }
