@@ -194,11 +194,11 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
             object result;
             if (jsonObj.TryGetValue("FieldCode", out result))
             {
-                this._fieldCode = result.ToString();
+                this._fieldCode = result != null ? result.ToString() : null;
             }
             if (jsonObj.TryGetValue("FieldTitle", out result))
             {
-                this._fieldTitle = result.ToString();
+                this._fieldTitle = result != null ? result.ToString() : null;
             }
             if (jsonObj.TryGetValue("FieldId", out result))
             {
@@ -206,11 +206,11 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
             }
             if (jsonObj.TryGetValue("TableCode", out result))
             {
-                this._tableCode = result.ToString();
+                this._tableCode = result != null ? result.ToString() : null;
             }
             if (jsonObj.TryGetValue("Calculation", out result))
             {
-                this._calculation = result.ToString();
+                this._calculation = result != null ? result.ToString() : null;
             }
             if (jsonObj.TryGetValue("FieldType", out result))
             {
