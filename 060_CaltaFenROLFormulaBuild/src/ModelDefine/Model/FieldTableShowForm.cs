@@ -96,9 +96,9 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
         protected string GetJsonByTask(TaskDefine taskDefine)
         {
             StringBuilder json = new StringBuilder(100);
-            // Builds a JS object literal with unquoted keys. The title is not escaped, so a quote
-            // in it breaks the text.
-            json.Append(@"{ID:").Append(taskDefine.ID).Append(@",Title:""").Append(taskDefine.Title).Append(@"""}");
+            // Builds a JS object literal with unquoted keys. Backslashes and double quotes in the
+            // title are escaped.
+            json.Append(@"{ID:").Append(taskDefine.ID).Append(@",Title:""").Append((taskDefine.Title ?? string.Empty).Replace(@"\", @"\\").Replace(@"""", @"\""")).Append(@"""}");
             return json.ToString();
         }
     }
