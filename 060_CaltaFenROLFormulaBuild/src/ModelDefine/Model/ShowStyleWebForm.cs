@@ -134,7 +134,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
             }
             {
                 StringBuilder sb = new StringBuilder();
-                foreach (TaskDefine task in TaskDefineList)
+                foreach (TaskDefine task in TaskDefineList ?? new List<TaskDefine>())
                 {
                     sb.Append("<option value='").Append(task.ID);
                     // The title is HTML-encoded in both the title attribute and the visible text
@@ -209,9 +209,9 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
             }
 
             Domain.UserState["CurrentFmlTaskId"] = taskId;
-            // The indexer throws KeyNotFoundException when DefaultShowFormIds exists but has no
-            // entry for this task.
-            Domain.UserState["Formula_DefaultFormId"] = formulaAccess.DefaultShowFormIds == null ? -1 : formulaAccess.DefaultShowFormIds[taskId];
+            // A task with no entry in DefaultShowFormIds gets -1, the same as when the map is
+            // missing.
+            Domain.UserState["Formula_DefaultFormId"] = formulaAccess.DefaultShowFormIds == null || !formulaAccess.DefaultShowFormIds.ContainsKey(taskId) ? -1 : formulaAccess.DefaultShowFormIds[taskId];
 
         }
     }
