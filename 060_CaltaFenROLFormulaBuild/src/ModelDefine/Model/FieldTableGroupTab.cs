@@ -71,9 +71,8 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 
             var formGroups = dataOperation.GetAllFormGroupByTaskFormIds(taskId, formIds);//获取Task组，以及最上级的表单分组
             var dataOpts = new DataOptions(taskId);
-            // This indexes formGroups[0] without checking, so it assumes the data call returns at
-            // least one group.
-            if (!dataOpts.ShowAllFormGroupItem && formGroups[0].Title.Equals(@"所有表单分组"))
+            // An empty list is skipped.
+            if (!dataOpts.ShowAllFormGroupItem && formGroups.Count > 0 && formGroups[0].Title.Equals(@"所有表单分组"))
             {
                 formGroups.RemoveAt(0);
             }

@@ -81,9 +81,9 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
             DataOptions dataOptions = new DataOptions(taskId);
             if (dataOptions.ShowAllFormGroupItem == false)
             {
-                // formGroup[0] throws on an empty list; this assumes the "all groups" entry, if
+                // An empty list is skipped; this assumes the "all groups" entry, if
                 // any, comes first.
-                if (formGroup[0].Title.Equals("所有表单分组"))
+                if (formGroup.Count > 0 && formGroup[0].Title.Equals("所有表单分组"))
                 {
                     formGroup.RemoveAt(0);
                 }
