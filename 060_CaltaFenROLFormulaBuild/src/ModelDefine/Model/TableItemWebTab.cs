@@ -195,8 +195,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 
             if (showFormIds == null)
             {
-                // FilterByTaskId returns null for a task with no forms, so the foreach below would
-                // throw a NullReferenceException.
+                // FilterByTaskId returns an empty list for a task with no forms.
                 formList = dataOperation.GetAllChildFormDefineByIds(id, new List<int>());
 
                 formList = FilterByTaskId(Convert.ToInt32(Domain.UserState["FormulaTaskId"]), formList);
@@ -250,7 +249,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 
             if (allInTask == null || allInTask.Count == 0)
             {
-                return null;
+                return new List<FormDefine>();
             }
 
             // Form ids in GetAllFormByTask must be unique or Add throws. The lookup keeps the
