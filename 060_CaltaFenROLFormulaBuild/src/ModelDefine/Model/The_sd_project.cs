@@ -676,8 +676,10 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
 				return;
 			}
 			// CurrentFmlTaskId is only stored when the incoming task id is positive; if absent,
-			// the indexer throws rather than returning zero.
-			FormulaAccessList formulaAccessList = new FormulaAccessList(list, Convert.ToInt32(base.Domain.UserState["CurrentFmlTaskId"]), true, Convert.ToBoolean(base.Domain.UserState["CreateNewFormula"]), -1, ExprType.BOOL);
+			// the task id passed in on first load is used.
+			object currentFmlTaskId;
+			int fmlTaskId = base.Domain.UserState.TryGetValue("CurrentFmlTaskId", out currentFmlTaskId) ? Convert.ToInt32(currentFmlTaskId) : Convert.ToInt32(base.Domain.UserState["FormulaTaskId"]);
+			FormulaAccessList formulaAccessList = new FormulaAccessList(list, fmlTaskId, true, Convert.ToBoolean(base.Domain.UserState["CreateNewFormula"]), -1, ExprType.BOOL);
 			formulaAccessList.SetIdentify(base.Provider.identifyFlag);
 			base.SendMessage(new MsgFormulaResultReturn(formulaAccessList));
 			base.Provider.CloseFormulaWindow = true;
