@@ -48,10 +48,10 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public {
 		List<FieldAccess> _AllChooseItems;
 
 		/// <summary>
-		/// This constructor leaves _jsonData null, so any getter or setter then throws
-		/// NullReferenceException.
+		/// This constructor starts with an empty _jsonData.
 		/// </summary>
 		public FieldAccessArray() {
+			_jsonData = new Dictionary<string, object>();
 		}
 
 		public void SetIsTryFormulaToField(bool isTryFormulaToField) {
