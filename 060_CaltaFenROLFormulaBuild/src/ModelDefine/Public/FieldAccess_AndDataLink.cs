@@ -143,7 +143,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
             get
             {
                 object tag = null;
-                if (!_jsonData.TryGetValue(TagName, out tag))
+                if (_jsonData == null || !_jsonData.TryGetValue(TagName, out tag))
                 { return null; }
                 return Convert.ToString(tag);
             }
