@@ -40,8 +40,8 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
                 object o;
                 if (_jsonData.TryGetValue(TaskIdName, out o) && o != null)
                 {
-                    // A direct unbox: the value must be a boxed int, or the cast throws.
-                    return (int)o;
+                    // Convert.ToInt32 accepts a boxed int as well as a number from JSON.
+                    return Convert.ToInt32(o);
                 }
                 return -1;
             }
