@@ -199,6 +199,15 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
             {
                 _jsonData = new Dictionary<string, object>();
             }
+            _jsonData[IsMultiName] = isMulti;
+            _jsonData[CreateNewFormulaName] = isCreateNew;
+            if (formulaAccesses != null)
+            {
+                foreach (FormulaAccess fa in formulaAccesses)
+                {
+                    Add(fa);
+                }
+            }
             if (taskIds != null)
             {
                 if (taskIds.Count > 0)
@@ -277,10 +286,11 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
             set
             {
                 // An existing TaskId other than -1 is kept. If TaskIdName was never set, the
-                // indexer throws KeyNotFoundException, and a null value throws as well.
+                // first value is used; a null value throws.
                 if (value.Count > 0)
                 {
-                    _jsonData[TaskIdName] = _jsonData[TaskIdName].ToString() != "-1" ? _jsonData[TaskIdName] : value[0];
+                    object currentTaskId;
+                    _jsonData[TaskIdName] = _jsonData.TryGetValue(TaskIdName, out currentTaskId) && currentTaskId.ToString() != "-1" ? currentTaskId : value[0];
                 }
                 ArrayList as1 = new ArrayList(value.Count);
                 foreach (int i in value)
@@ -303,14 +313,13 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
                 {
                     return null;
                 }
-                // The value must be a Dictionary<string, object> holding ArrayList values, which
-                // is the deserialized form. The Dictionary<string, IList> that SetMultiTaskInfo
-                // stores fails this cast.
-                Dictionary<string, object> d1 = (Dictionary<string, object>)lstTasks;
+                // The value is either the deserialized Dictionary<string, object> holding ArrayList
+                // values or the Dictionary<string, IList> that SetMultiTaskInfo stores.
+                IDictionary d1 = (IDictionary)lstTasks;
                 Dictionary<int, List<int>> as1 = new Dictionary<int, List<int>>(d1.Count);
-                foreach (KeyValuePair<string, object> item in d1)
+                foreach (DictionaryEntry item in d1)
                 {
-                    ArrayList dd2 = item.Value as ArrayList;
+                    IList dd2 = item.Value as IList;
                     List<int> le1 = new List<int>(dd2.Count);
                     foreach (object i in dd2)
                     {
@@ -473,6 +482,7 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
                 _jsonData[FormulaListName] = new ArrayList();
             }
             ((IList)_jsonData[FormulaListName]).Add((Dictionary<string, object>)formulaAccess);
+            _FormulaList = null;
 
 
         }
@@ -489,8 +499,8 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Public
                 {
                     return new List<FormulaAccess>();
                 }
-                // The cache is rebuilt when it is null or empty. A non-empty cache is not rebuilt,
-                // so formulas added by Add after the first read do not appear.
+                // The cache is rebuilt when it is null or empty; Add clears it, so formulas added
+                // after the first read appear.
                 if (_FormulaList == null || _FormulaList.Count == 0)
                 {
 
