@@ -505,11 +505,11 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine {
             }
             //验证正在编辑的公式
             for (int i = 0; i < verifyIndex; i++) {
-                VerifyFormula(syntaxChecker, formulaExprs[i], taskId, fmlFormId, context, eTypes[i], dataItems[i], out exception);
+                VerifyFormula(syntaxChecker, formulaExprs[i], taskId, fmlFormId, context, eTypes[i], (dataItems != null && i < dataItems.Length) ? dataItems[i] : null, out exception);
             }
             // Only this last result is returned, so failures in the saved or earlier formulas
             // never reach the caller.
-            string message = VerifyFormula(syntaxChecker, formulaExprs[verifyIndex], taskId, fmlFormId, context, eTypes[verifyIndex], dataItems[verifyIndex], out exception);
+            string message = VerifyFormula(syntaxChecker, formulaExprs[verifyIndex], taskId, fmlFormId, context, eTypes[verifyIndex], (dataItems != null && verifyIndex < dataItems.Length) ? dataItems[verifyIndex] : null, out exception);
             return message;
         }
 
