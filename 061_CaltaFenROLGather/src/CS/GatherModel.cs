@@ -271,7 +271,7 @@ namespace CaltaFen.ROL.Gather.CS
 
 			try
 			{
-				Int32 taskId = Int32.Parse(Provider[ProviderConst.GatherProcessId].ToString());
+				Int32 taskId = Int32.Parse(Provider[ProviderConst.GatherTaskId].ToString());
 
 				List<CheckErrorItem> errors = GatherMgr.GetErrorItem(Context, taskId);
 				// Only the no-error case sets CheckErrorCount.
@@ -304,14 +304,15 @@ namespace CaltaFen.ROL.Gather.CS
 					result.HasErr = true;
 					result.ErrMessage = errors;
 				}
-				// ActionResult is written only on the normal path. When an exception is caught,
-				// the result is not stored.
+				// ActionResult is written on the normal path here. When an exception is caught,
+				// the result is stored in the catch block.
 				Provider[ProviderConst.ActionResult] = result;
 			}
 			catch (Exception ex)
 			{
 				result.HasErr = true;
 				result.ErrMessage = ex.Message;
+				Provider[ProviderConst.ActionResult] = result;
 			}
 		}
 
