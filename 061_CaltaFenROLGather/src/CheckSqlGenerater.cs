@@ -42,6 +42,7 @@ namespace CaltaFen.ROL.Gather
 
             foreach(var t in SplitGatherTable(gtTable))
             {
+                sb.Length = 0;
                 sb.Append(" select ");
                 
                 // A full outer join leaves one side null when only the parent or only the children
