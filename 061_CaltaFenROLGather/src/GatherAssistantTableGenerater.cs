@@ -461,8 +461,10 @@ namespace CaltaFen.ROL.Gather
                     childRowIndexs.Add(entityValue.Count);
                     entityValue.IdValues.Add(childRow.EntityKeyData);
                     entityValue.PIdValues.Add(parentRow.EntityKeyData);
+                    entityValue.MIdValues.Add(null);
                     entityValue.TitleValues.Add(childRow.Title);
                     entityValue.LevelValues.Add(level);
+                    entityValue.IsMinus.Add(1);
 
                     // Recursion happens only for children that have children, so leaves never
                     // raise the level.
