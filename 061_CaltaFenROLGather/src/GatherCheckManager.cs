@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 
 using CaltaFen.Nep;
 
@@ -70,6 +71,8 @@ namespace CaltaFen.ROL.Gather
 
         static bool locked = false;
 
+        static readonly object taskIdLock = new object();
+
         /// <summary>
         /// 获取最新任务ID
         /// 当任务ID超出设设置值时，从头添加，用先添加的record覆盖在添加时清除老的record
@@ -78,8 +81,9 @@ namespace CaltaFen.ROL.Gather
         /// <returns></returns>
         public static int GetNewTaskId(IContext context)
         {
-            // Busy-waits on a plain static flag. Checking and then setting the flag are separate
-            // steps, and the loop spins the CPU while it waits.
+            // A monitor admits one caller at a time, so checking and then setting the flag
+            // cannot interleave between threads.
+            Monitor.Enter(taskIdLock);
             while (locked)
             {
             }
@@ -100,6 +104,7 @@ namespace CaltaFen.ROL.Gather
             finally
             {
                 locked = false;
+                Monitor.Exit(taskIdLock);
             }
         }
 
