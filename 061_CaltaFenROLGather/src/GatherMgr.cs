@@ -412,7 +412,10 @@ namespace CaltaFen.ROL.Gather
             {
                 // 检查之前钩子函数的调用
                 if (CheckBeforeGather(context, parentEntityKey, condition, ExecuterType.et_NodeGather) == false)
+                {
+                    BacthJobControl.ReleaseJob();
                     return 0;
+                }
 
                 condition.NodeGather = true;
                 // Difference-table direction needs a table code and an enum value. It also creates
@@ -503,7 +506,10 @@ namespace CaltaFen.ROL.Gather
             {
                 // 检查之前钩子函数的调用
                 if (!CheckBeforeGather(context, parentEntityKey, condition, ExecuterType.et_SelGather))
+                {
+                    BacthJobControl.ReleaseJob();
                     return 0;
+                }
 
                 IEntityQuery entityQuery = Init(context, condition, minusTableCode, minusFieldValue);
 
@@ -555,6 +561,7 @@ namespace CaltaFen.ROL.Gather
             {
                 if (!CheckBeforeGather(context, null, condition, ExecuterType.et_BatchGather))
                 {
+                    BacthJobControl.ReleaseJob();
                     return 0;
                 }
 
@@ -651,7 +658,10 @@ namespace CaltaFen.ROL.Gather
             {
                 // 检查之前钩子函数的调用
                 if (!CheckBeforeGather(context, parentEntityKey, condition, ExecuterType.et_Check))
+                {
+                    BacthJobControl.ReleaseJob();
                     return 0;
+                }
 
                 Init(context, condition, null, null);
                 //根据条件生成相应的数据表
@@ -703,6 +713,7 @@ namespace CaltaFen.ROL.Gather
             {
                 if (!CheckBeforeGather(context, null, condition, ExecuterType.et_Evaluate))
                 {
+                    BacthJobControl.ReleaseJob();
                     return 0;
                 }
                 // 强制差额存储
@@ -754,6 +765,7 @@ namespace CaltaFen.ROL.Gather
             {
                 if (!CheckBeforeGather(context, null, condition, ExecuterType.et_Evaluate))
                 {
+                    BacthJobControl.ReleaseJob();
                     return 0;
                 }
                 // 强制差额存储
