@@ -432,7 +432,7 @@ namespace CaltaFen.ROL.Gather
                     sqlTemplate.AppendFormat("code{0}", codeLevel + (gt.ClassifyLevels[i].Count - 1));
                     for (int j = gt.ClassifyLevels[i].Count - 1; j > 0; j--)
                     {
-                        sqlTemplate.AppendFormat(", code{0})", codeLevel + (gt.ClassifyLevels[i].Count - 1 - j));
+                        sqlTemplate.AppendFormat(", code{0})", codeLevel + (j - 1));
                     }
 
                     sqlTemplate.Append(" as ").Append(gt.ClassifyFields[i].FieldName).Append(",");
@@ -534,7 +534,7 @@ namespace CaltaFen.ROL.Gather
                         continue;
                     }
 
-                    if (gt.ClassifyLevels[0].Count < 1)
+                    if (gt.ClassifyLevels[i].Count < 1)
                     {
                         sqlTemplate.Append(" t1.").Append(gt.ClassifyFields[i].FieldName).Append(",");
                     }
@@ -557,10 +557,11 @@ namespace CaltaFen.ROL.Gather
                     }
                 }
 
+                sqlTemplate.Length -= 1;
+                sqlTemplate.Append("),");
             }
 
-            // Removes the last comma, then the closing parenthesis ends either rollup( or the
-            // derived table.
+            // Removes the last comma, then the closing parenthesis ends the derived table.
             sqlTemplate.Length -= 1;
             sqlTemplate.Append(")");
 
