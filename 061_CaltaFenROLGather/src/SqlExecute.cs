@@ -72,9 +72,9 @@ namespace CaltaFen.ROL.Gather
                 return;
             }
 
-            // Cache mode flushes only once the buffer passes MaxSqlCount. For example, with the
-            // default 10 it flushes at 11 or more.
-            if (_sqlBuffer.Count > MaxSqlCount)
+            // Cache mode flushes once the buffer passes MaxSqlCount, or at once when forceExec is
+            // set. For example, with the default 10 it flushes at 11 or more.
+            if (forceExec || _sqlBuffer.Count > MaxSqlCount)
             {
                 DoExecSql(_curTableId, _sqlBuffer.ToArray());
                 _sqlBuffer.Clear();
