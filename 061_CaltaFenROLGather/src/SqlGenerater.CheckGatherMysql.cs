@@ -40,7 +40,7 @@ namespace CaltaFen.ROL.Gather
             foreach (GatherTableInfo gt in gtList)
             {
                 sb.Length = 0;
-                sb.Append(" select ");
+                sb.Append(" select distinct ");
                 // Each key comes from whichever joined side has the row. This way a parent with no
                 // children, or children with no parent row, still shows its key.
                 sb.AppendFormat(" IFNULL(IFNULL(tt.{0}, st1.{0}), st2.{0}) as {0},", gt.BizField.FieldName);
@@ -63,8 +63,8 @@ namespace CaltaFen.ROL.Gather
                     // A missing value on either side counts as 0. A parent row absent from one
                     // side then reports as a difference instead of dropping out through NULL
                     // comparison.
-                    sb.AppendFormat(" IFNULL(tt.{0}, 0) as {1}{0},", f.FieldName, PreStrOfPValue);
-                    sb.AppendFormat(" IFNULL(IFNULL(st1.{0}, st2.{0}), 0) as {1}{0},", f.FieldName, PreStrOfChildValue);
+                    sb.AppendFormat(" IFNULL(st1.{0}, 0) as {1}{0},", f.FieldName, PreStrOfPValue);
+                    sb.AppendFormat(" IFNULL(st2.{0}, 0) as {1}{0},", f.FieldName, PreStrOfChildValue);
                 }
                 // Drops the trailing comma left by the last appended column.
                 sb.Length--;
@@ -115,7 +115,7 @@ namespace CaltaFen.ROL.Gather
                 sb.Append(" where ");
                 foreach(FieldDefine f in gt.GatherFields)
                 {
-                    sb.AppendFormat(" IFNULL(tt.{0}, 0) <> IFNULL(IFNULL(st1.{0}, st2.{0}), 0) or ", f.FieldName);
+                    sb.AppendFormat(" IFNULL(st1.{0}, 0) <> IFNULL(st2.{0}, 0) or ", f.FieldName);
                 }
                 // Removes the trailing "or " (three characters) after the last condition.
                 sb.Length -= 3;
