@@ -359,14 +359,14 @@ namespace CaltaFen.ROL.Gather
                         for (int j = 1; j < gt.ClassifyLevels[i].Count; j++)
                         {
                             // Nests the code columns of one field. For example, with 3 levels
-                            // starting at code1 this builds IFNULL(IFNULL(code3, code1), code2).
+                            // starting at code1 this builds IFNULL(IFNULL(code3, code2), code1).
                             // fieldIdx then moves on by 3.
                             sb.Append("IFNULL(");
                         }
                         sb.AppendFormat("code{0}", fieldIdx + gt.ClassifyLevels[i].Count - 1);
                         for (int j = gt.ClassifyLevels[i].Count - 1; j > 0; j--)
                         {
-                            sb.AppendFormat(", code{0})", fieldIdx + gt.ClassifyLevels[i].Count - 1 - j);
+                            sb.AppendFormat(", code{0})", fieldIdx + j - 1);
                         }
                         sb.Append(" as ").Append(gt.ClassifyFields[i].FieldName).Append(",");
 
@@ -464,7 +464,7 @@ namespace CaltaFen.ROL.Gather
                     // the plain group key already covers it.
                     if (i != 0 || gt.ClassifyLevels[0].Count >= 2)
                     {
-                        if (gt.ClassifyLevels[0].Count < 1)
+                        if (gt.ClassifyLevels[i].Count < 1)
                         {
                             sb.Append(" t1.").Append(gt.ClassifyFields[i].FieldName).Append(",");
                         }
@@ -487,9 +487,9 @@ namespace CaltaFen.ROL.Gather
             // list.
             sb.Length -= 1;
 
-            // This parenthesis closes either the rollup list or the derived table opened after
-            // "from". The outer query needs a closed derived table in both cases.
-            sb.Append(")");
+            // This closes the rollup list when one was emitted, and always the derived table
+            // opened after "from". The outer query needs a closed derived table in both cases.
+            sb.Append(totalLevelCount > 1 && gt.ClassifyFields != null ? "))" : ")");
 
             string sel = sb.ToString();
             if (gt.OrderField != null)
