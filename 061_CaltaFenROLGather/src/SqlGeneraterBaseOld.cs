@@ -149,7 +149,7 @@ namespace CaltaFen.ROL.Gather
                         sqlBuilder.Append(field.FieldName).Append(",");
                     }
                 }
-                sqlBuilder.Append(GetFieldsConnectStr(gtTable.GatherFields, null, false, minusValue));
+                sqlBuilder.Append(GetFieldsConnectStr(gtTable.GatherFields, null, false, false));
                 sqlBuilder.Append(" from ");
                 sqlBuilder.Append("(").Append(tempSql).Append(")");
             }
