@@ -137,7 +137,7 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                     sbFields.Remove(sbFields.Length - 1, 1);
                 }
                 StringBuilder stb = new StringBuilder();
-                stb.Append(string.Format("SELECT {0} FROM {1} {2} ", sbFields, tableName, "a"));
+                stb.Append(string.Format("SELECT {0} FROM {1} {2} {3}", sbFields, tableName, "a", wheresql ?? string.Empty));
                 //二进制列
                 int binaryCount;
                 int clobCount;
@@ -731,7 +731,7 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                     tableNames[i] = UseEscapeStr(tableNames[i], 1);
                     if (string.IsNullOrEmpty(tableNames[i]) || !DboManager.ObjectExsist(tableNames[i], DataBaseObjectType.Table))
                     {
-                        return 0;
+                        continue;
                     }
 
                     if (string.IsNullOrEmpty(ua_filePath))
@@ -2138,7 +2138,7 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                                 }
                                 if (impDao.ForBulkOps().ExecuteNonQuery(stb.ToString(), 0, bulkValues) != fileIndex + 1)
                                 {
-                                    return;
+                                    throw new ImportExportException("执行插入表数据出错");
                                 }
                                 fileIndex = -1;
                                 for (int i = 0; i < values.Length; i++)
