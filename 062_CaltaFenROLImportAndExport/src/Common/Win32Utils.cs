@@ -45,6 +45,8 @@ namespace CaltaFen.ROL.ImportAndExport.Common
 
                     proc.StartInfo.CreateNoWindow = true;
                     proc.Start();
+                    proc.BeginOutputReadLine();
+                    proc.BeginErrorReadLine();
                     proc.WaitForExit();
                     proc.Close();
 
@@ -71,7 +73,8 @@ namespace CaltaFen.ROL.ImportAndExport.Common
                 proc.StartInfo.CreateNoWindow = true;
                 proc.Start();
                 // Output is read fully before WaitForExit, so a full pipe cannot stall the child.
-                // Standard error is redirected but never read.
+                // Standard error is drained asynchronously.
+                proc.BeginErrorReadLine();
                 retStr = proc.StandardOutput.ReadToEnd();
                 proc.WaitForExit();
                 proc.Close();
