@@ -115,6 +115,11 @@ namespace CaltaFen.ROL.ImportAndExport
                     CreateNewZipDirectory();
                 }
                 ZipDirToFile(ZipDirectory);
+                if (expFailNum > 0)
+                {
+                    job.ErrorException = new Exception(string.Format("导出成功：{0} 张参数表\n导出失败：{1} 张参数表\n", expSuccessNum, expFailNum));
+
+                }
                 job.IsFinished = true;
             }
             catch (Exception ex)
@@ -127,12 +132,8 @@ namespace CaltaFen.ROL.ImportAndExport
                 if (_fileDirectory != null)
                 {
                     Directory.Delete(_fileDirectory, true);
+                    _fileDirectory = null;
                 }
-            }
-            if (expFailNum > 0)
-            {
-                job.ErrorException = new Exception(string.Format("导出成功：{0} 张参数表\n导出失败：{1} 张参数表\n", expSuccessNum, expFailNum));
-
             }
         }
 
@@ -354,6 +355,7 @@ namespace CaltaFen.ROL.ImportAndExport
                 if (!ZipUtils.UnZipFromFile(tmpFile, tempPath, out errorMsg))
                 {
                     job.ErrorException = new Exception("解压文件出现错误："+errorMsg);                    
+                    job.IsFinished = true;
                     return guid;
                 }
                 tempPath = Win32Utils.IncludePathSeprator(tempPath);
@@ -379,6 +381,10 @@ namespace CaltaFen.ROL.ImportAndExport
                 DealEntityTable();
                 job.CurrentStep = job.CurrentStep + 1;
                 job.CurrentStep = job.TotalStepCount;
+                if (impFailNum > 0)
+                {
+                    job.ErrorException = new Exception(string.Format("导入成功：{0} 张参数表\n导入失败：{1} 张参数表\n", impSuccessNum, impFailNum));
+                }
             }
             catch (Exception ex)
             {
@@ -387,11 +393,6 @@ namespace CaltaFen.ROL.ImportAndExport
             finally
             {
                 job.IsFinished = true;
-            }
-
-            if (impFailNum > 0)
-            {
-                job.ErrorException = new Exception(string.Format("导入成功：{0} 张参数表\n导入失败：{1} 张参数表\n", impSuccessNum, impFailNum));
             }
         }
 

@@ -95,6 +95,10 @@ namespace CaltaFen.ROL.ImportAndExport.DataBackupRestoration
                 job.CurrentMessage = string.Format(MsgFormat, "数据库表", "压缩数据", "正在压缩数据...");
                 this.CreateNewZipDirectory();
                 this.ZipDirToFile(_zipDirectory);
+
+                if (expFailNum > 0) {
+                    job.ErrorException = new Exception(string.Format("导出成功：{0} 张表\n导出失败：{1} 张表\n", expSuccessNum, expFailNum));
+                }
             }
             catch (Exception ex)
             {
@@ -106,11 +110,8 @@ namespace CaltaFen.ROL.ImportAndExport.DataBackupRestoration
 
                 if (_fileDirectory != null) {
                     Directory.Delete(_fileDirectory, true);
+                    _fileDirectory = null;
                 }
-            }
-
-            if (expFailNum > 0) {
-                job.ErrorException = new Exception(string.Format("导出成功：{0} 张表\n导出失败：{1} 张表\n", expSuccessNum, expFailNum));
             }
         }
 
@@ -389,6 +390,7 @@ namespace CaltaFen.ROL.ImportAndExport.DataBackupRestoration
 
                 if (!ZipUtils.UnZipFromFile(tmpFile, tempPath, out errorMsg)) {
                     importJobState.ErrorException = new Exception("解压文件出现错误：" + errorMsg);
+                    importJobState.IsFinished = true;
                     return guid;
                 }
 
@@ -475,17 +477,16 @@ namespace CaltaFen.ROL.ImportAndExport.DataBackupRestoration
                 if (job.IsFinished) { return; }
 
                 job.CurrentStep = job.TotalStepCount;
+
+                if (impFailNum > 0) {
+                    job.ErrorException = new Exception(string.Format("导入成功：{0} 张表\n导入失败：{1} 张表\n", impSuccessNum, impFailNum));
+                }
             }
             catch (Exception ex) {
                 job.ErrorException = new Exception("数还原份失败："+ex.Message);
             }finally{
                 job.IsFinished = true;
                 guid = Guid.Empty; // 置空，保证下次导入时该变量不是上次导入的变量
-            }
-
-
-            if (impFailNum > 0) {
-                job.ErrorException = new Exception(string.Format("导入成功：{0} 张表\n导入失败：{1} 张表\n", impSuccessNum, impFailNum));
             }
         }
 
