@@ -1066,7 +1066,7 @@ namespace CaltaFen.ROL.TallaVo.Common {
 					return downLogPath;
 				case "3":
 					//表示指标描述文件
-					return GetLogFileZipPath(order,false);
+					return GetTaltalixDownServerTxt(order);
 				default:
 					break;
 			}
@@ -1119,9 +1119,9 @@ namespace CaltaFen.ROL.TallaVo.Common {
 		{
 			string taskIniPath = Path.Combine(taskPath, TaskInfoIni);
 			string tarTaskIni = TaltalixDownConst.GetTaskIniFile(isUp, order);
-			// Copy without overwrite throws IOException when TaskInfo.ini already exists at the
-			// target, so this can run only once per order root.
-			File.Copy(taskIniPath, tarTaskIni);
+			// An existing TaskInfo.ini at the target is overwritten, so this can run again for
+			// the same order root.
+			File.Copy(taskIniPath, tarTaskIni, true);
 		}
 
 
