@@ -339,7 +339,7 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
         /// <param name="entityKeys">客户端允许传输的单位集合，如果为null则使用浏览器传输的xml中全部的单位</param>
         internal void SetEntitys(List<string> entityKeys)
         {
-            this._entityKeys = entityKeys;
+            this._entityKeys = entityKeys ?? _parseXml.GetAllEntityInfos().Select(e => e.DWZDM).ToList();
         }
 
         /// <summary>
@@ -348,12 +348,12 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
         /// <param name="formIds">客户端允许传输的表单集合，如果为null则使用浏览器传输的xml中全部的表单</param>
         public void SetForms(List<int> formIds)
         {
-            _formDefineDealing = new FormDeal(formIds);
+            _formDefineDealing = formIds == null ? new FormDeal(_taskId) : new FormDeal(formIds);
         }
 
         public void SetForms(List<FormDefine> formDefines) 
         {
-            _formDefineDealing = new FormDeal(formDefines);
+            _formDefineDealing = formDefines == null ? new FormDeal(_taskId) : new FormDeal(formDefines);
         }
 
         private INbToRoMapping _nbToRoFormMap;
