@@ -156,7 +156,7 @@ namespace CaltaFen.ROL.TallaVo.NbTransferBusiness
             TaltalixDownConst.PrepareTableMapFile(_isUp, _taskOrder, transPARA, switchPARA, _taltalixScheme.RoTaskId, taskDefine.Title);
             TaltalixDownConst.PrepareEntityMapFile(_isUp, _taskOrder, switchPARA);
             TaltalixDownConst.PrepareNbRolSetFile(_isUp, _taskOrder, transPARA, switchPARA, _taltalixScheme.RoTaskId,
-                taskBase.PeriodFormat, taskBase.PeriodFormat, context); 
+                taskBase.PeriodFormat, transTaskBase.PeriodFormat, context); 
             TaltalixDownConst.PrepareTaskIniFile(_isUp, _taskOrder, _taskFolder);
             _clientXml = Path.Combine(taskRootFolder, "MapClient.xml");
             // Overwrites any MapClient.xml left in the root by an earlier run.
