@@ -715,7 +715,7 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDataAccess.TaltalixScheme
         /// <summary>
         /// 方案管理数据表格名称。
         /// </summary>
-        internal static readonly string SchemeTableName = "SYS_TRANSFERSCHEME";
+        internal const string SchemeTableName = "SYS_TRANSFERSCHEME";
 
         /// <summary>
         /// 获取表格的名称。
