@@ -207,22 +207,33 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDeploy
 				DirectoryInfo taskFolderInfo = new DirectoryInfo(taskFolderAbsolutePath);
 				DirectoryInfo taskParentFolderInfo = taskFolderInfo.Parent;
 
-				// The empty task folder is created before extraction, so a failed download or
-				// unzip leaves an empty folder that later calls treat as present.
+				// The empty task folder is created before extraction; it is removed again if the
+				// download or unzip fails, so later calls do not treat it as present.
 				Directory.CreateDirectory(taskParentFolderInfo.FullName);
-				Directory.CreateDirectory(taskFolderAbsolutePath);
+				try
+				{
+					Directory.CreateDirectory(taskFolderAbsolutePath);
 
-				// The zip is written next to the task folder with a fixed name, which is why
-				// downloads must not run concurrently.
-				string zipFilePath = Path.Combine(taskParentFolderInfo.FullName, @"task.zip");
+					// The zip is written next to the task folder with a fixed name, which is why
+					// downloads must not run concurrently.
+					string zipFilePath = Path.Combine(taskParentFolderInfo.FullName, @"task.zip");
 
-				byte[] zipContent = TaltalixAccessFactory.GetTaltalixTaskAccess().QueryTaskZip(rolContext, taskInfo.TaskGuid);
+					byte[] zipContent = TaltalixAccessFactory.GetTaltalixTaskAccess().QueryTaskZip(rolContext, taskInfo.TaskGuid);
 
-				File.WriteAllBytes(zipFilePath, zipContent);
+					File.WriteAllBytes(zipFilePath, zipContent);
 
-				SharpZipLibHelper.FastUnZipFile(zipFilePath, taskFolderAbsolutePath);
+					SharpZipLibHelper.FastUnZipFile(zipFilePath, taskFolderAbsolutePath);
 
-				File.Delete(zipFilePath);
+					File.Delete(zipFilePath);
+				}
+				catch
+				{
+					if (Directory.Exists(taskFolderAbsolutePath))
+					{
+						Directory.Delete(taskFolderAbsolutePath, true);
+					}
+					throw;
+				}
 			}
 		}
 
@@ -388,16 +399,16 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDeploy
 		}
 
 		/// <summary>
-		/// The source file is deleted before the database update, so if the update fails the
-		/// mapping exists in neither place.
+		/// The source file is deleted after the database update, so if the update fails the
+		/// file is kept.
 		/// </summary>
 		public static void SaveFieldMappingFileToDb(string fieldMappingFilePath, Guid schemeGuid, IContext rolContext)
 		{
 			CheckArgument(fieldMappingFilePath, schemeGuid, rolContext);
 
 			byte[] formMappingContent = File.ReadAllBytes(fieldMappingFilePath);
-			File.Delete(fieldMappingFilePath);
 			TaltalixAccessFactory.GetTaltalixSchemeAccess(true).UpdateSchemeFieldMap(rolContext, formMappingContent, schemeGuid);
+			File.Delete(fieldMappingFilePath);
 		}
 
 		public static void SaveFormMappingFileToDb(string formMappingFilePath, Guid schemeGuid, IContext rolContext)
@@ -405,8 +416,8 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDeploy
 			CheckArgument(formMappingFilePath, schemeGuid, rolContext);
 
 			byte[] formMappingContent = File.ReadAllBytes(formMappingFilePath);
-			File.Delete(formMappingFilePath);
 			TaltalixAccessFactory.GetTaltalixSchemeAccess(true).UpdateSchemeFormMap(rolContext, formMappingContent, schemeGuid);
+			File.Delete(formMappingFilePath);
 		}
 
 		public static void SaveEntityMappingFileToDb(string entityMapFilePath, Guid schemeGuid, IContext rolContext)
@@ -414,8 +425,8 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDeploy
 			CheckArgument(entityMapFilePath, schemeGuid, rolContext);
 
 			byte[] entityContent = File.ReadAllBytes(entityMapFilePath);
-			File.Delete(entityMapFilePath);
 			TaltalixAccessFactory.GetTaltalixSchemeAccess(true).UpdateSchemeEntityMap(rolContext, entityContent, schemeGuid);
+			File.Delete(entityMapFilePath);
 		}
 
 		public static void SaveFormulaMappingFileToDb(string formulaPath, Guid schemeGuid, IContext rolContext)
@@ -423,8 +434,8 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDeploy
 			CheckArgument(formulaPath, schemeGuid, rolContext);
 
 			byte[] formulaContent = File.ReadAllBytes(formulaPath);
-			File.Delete(formulaPath);
 			TaltalixAccessFactory.GetTaltalixSchemeAccess(true).UpdateSchemeFormulaMap(rolContext, formulaContent, schemeGuid);
+			File.Delete(formulaPath);
 		}
 
 		public static void SavePeriodMappingFileToDb(string periodPath, Guid schemeGuid, IContext rolContext)
@@ -432,8 +443,8 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDeploy
 			CheckArgument(periodPath, schemeGuid, rolContext);
 
 			byte[] periodContent = File.ReadAllBytes(periodPath);
-			File.Delete(periodPath);
 			TaltalixAccessFactory.GetTaltalixSchemeAccess(true).UpdateSchemePeriodMap(rolContext, periodContent, schemeGuid);
+			File.Delete(periodPath);
 		}
 		
 		/// <summary>
