@@ -20,8 +20,7 @@ namespace CaltaFen.ROL.MsgSendingManager
         private static readonly List<KeyValuePair<MsgSendingType, Type>> SenderTypes = new List<KeyValuePair<MsgSendingType, Type>>();
 
         /// <summary>
-        /// This field stays null until InitInstance runs; the lock in Register needs it to be
-        /// non-null.
+        /// This field stays null until InitInstance runs while the settings engine is available.
         /// </summary>
         private static List<KeyValuePair<MsgSendingType, IMsgSender>> _msgSenderInstances;
 
@@ -50,15 +49,15 @@ namespace CaltaFen.ROL.MsgSendingManager
                 }
                 IMsgSender instance = GetInstance(sendingModel.MsgType, sendingModel.SenderType);
                 KeyValuePair<MsgSendingType, IMsgSender> item2 = new KeyValuePair<MsgSendingType, IMsgSender>(sendingModel.MsgType, instance);
-                // If no instance could be created, the type entry stays registered without a
-                // matching instance, and the two lists fall out of step.
-                if (instance == null)
+                // If no instance could be created, a null entry keeps the two lists in step. Before
+                // the instance list exists, InitInstance creates the instance later.
+                if (_msgSenderInstances == null)
                 {
                     return;
                 }
                 lock (_msgSenderInstances)
                 {
-                    if (_msgSenderInstances.Contains(item2))
+                    if (instance != null && _msgSenderInstances.Contains(item2))
                     {
                         return;
                     }
@@ -86,11 +85,15 @@ namespace CaltaFen.ROL.MsgSendingManager
                     SenderTypes.RemoveAt(tempIndex);
                 }
             }
+            if (_msgSenderInstances == null)
+            {
+                return;
+            }
             lock (_msgSenderInstances)
             {
                 // The instance is removed at the index the type had, which relies on the two lists
                 // being in step.
-                if (tempIndex >= 0)
+                if (tempIndex >= 0 && tempIndex < _msgSenderInstances.Count)
                 {
                     _msgSenderInstances.RemoveAt(tempIndex);
                 }
@@ -103,15 +106,22 @@ namespace CaltaFen.ROL.MsgSendingManager
         public static List<IMsgSender> GetAllMsgSenders()
         {
             // The instance list is created lazily on first use. If the settings engine is not
-            // ready yet, the list stays empty.
+            // ready yet, the list stays null and is created on a later call.
             if (_msgSenderInstances == null)
             {
                 InitInstance();
             }
             List<IMsgSender> returnValue = new List<IMsgSender>();
+            if (_msgSenderInstances == null)
+            {
+                return returnValue;
+            }
             foreach (KeyValuePair<MsgSendingType, IMsgSender> item in _msgSenderInstances)
             {
-                returnValue.Add(item.Value);
+                if (item.Value != null)
+                {
+                    returnValue.Add(item.Value);
+                }
             }
             return returnValue;
         }
@@ -158,7 +168,7 @@ namespace CaltaFen.ROL.MsgSendingManager
                     break;
                 }
             }
-            if (specialIndex < 0)
+            if (specialIndex < 0 || _msgSenderInstances == null)
             {
                 return null;
             }
@@ -181,7 +191,10 @@ namespace CaltaFen.ROL.MsgSendingManager
             {
                 if (SenderTypes[i].Key.Equals(sendingType))
                 {
-                    returnValue.Add(_msgSenderInstances[i].Value);
+                    if (_msgSenderInstances != null && _msgSenderInstances[i].Value != null)
+                    {
+                        returnValue.Add(_msgSenderInstances[i].Value);
+                    }
                 }
             }
             return returnValue;
@@ -213,13 +226,13 @@ namespace CaltaFen.ROL.MsgSendingManager
         /// </summary>
         private static void InitInstance()
         {
-            // The list is replaced before anything else, so later calls do not run InitInstance
-            // again, even when this call adds nothing.
-            _msgSenderInstances = new List<KeyValuePair<MsgSendingType, IMsgSender>>();
+            // The list is only created once the settings engine is available, so later calls run
+            // InitInstance again until then.
             if (SettingsEngine.Current == null)
             {
                 return;
             }
+            _msgSenderInstances = new List<KeyValuePair<MsgSendingType, IMsgSender>>();
             foreach (KeyValuePair<MsgSendingType, Type> item in SenderTypes)
             {
                 Type type = item.Value;
@@ -239,6 +252,13 @@ namespace CaltaFen.ROL.MsgSendingManager
                         {
                             _msgSenderInstances.Add(valuePair);
                         }
+                    }
+                }
+                else
+                {
+                    lock (_msgSenderInstances)
+                    {
+                        _msgSenderInstances.Add(new KeyValuePair<MsgSendingType, IMsgSender>(item.Key, null));
                     }
                 }
             }
