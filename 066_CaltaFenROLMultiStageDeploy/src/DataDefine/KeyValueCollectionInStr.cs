@@ -194,7 +194,11 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
 
                     foreach (string valueItem in valueArr)
                     {
-                        // Every '|'-separated segment must contain ':', or Substring throws.
+                        if (string.IsNullOrEmpty(valueItem))
+                        {
+                            continue;
+                        }
+                        // Every non-empty '|'-separated segment must contain ':', or Substring throws.
                         string keyDic1 = valueItem.Substring(0, valueItem.IndexOf(SPLITCHAR1));
                         string valueDic1 = valueItem.Substring(valueItem.IndexOf(SPLITCHAR1) + 1);
                         if (!string.IsNullOrEmpty(valueDic1))
