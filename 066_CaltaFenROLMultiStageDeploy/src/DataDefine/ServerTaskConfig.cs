@@ -250,9 +250,10 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
         #region 私有相关操作
         /// <summary>
         /// Force only queues changes and never writes to _configInfo, so the Can* checks keep
-        /// returning the loaded values. A stored entry is queued for update only when its flag
-        /// actually changes. A missing entry is queued for insert only when it is being blocked,
-        /// because allowing it already matches the default.
+        /// returning the loaded values. A stored entry is queued for update when its flag
+        /// actually changes, or when an update for it is already pending. A missing entry is queued
+        /// for insert when it is being blocked or already has a pending insert, because allowing it
+        /// otherwise already matches the default.
         /// </summary>
         private void Force(int taskId, string period, int index, bool allow)
         {
@@ -262,14 +263,14 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
             {
                 if (dic.TryGetValue(period, out arrs))
                 {
-                    if (arrs[index] != allow)
+                    if (arrs[index] != allow || (_configInfoNeedUpdate.ContainsKey(taskId) && _configInfoNeedUpdate[taskId].ContainsKey(period)))
                     {
                         ForceUpdateInfo(taskId, period, index, allow);
                     }
                 }
                 else
                 {
-                    if (allow == false)
+                    if (allow == false || (_configInfoNeedInsert.ContainsKey(taskId) && _configInfoNeedInsert[taskId].ContainsKey(period)))
                     {
                         // For example, ForceSynchOutConfig(7, p, false) with no stored row queues
                         // {false, true, true, true} for insert.
@@ -279,7 +280,7 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
             }
             else
             {
-                if (allow == false)
+                if (allow == false || (_configInfoNeedInsert.ContainsKey(taskId) && _configInfoNeedInsert[taskId].ContainsKey(period)))
                 {
                     ForceInsertInfo(taskId, period, index, allow);
                 }
