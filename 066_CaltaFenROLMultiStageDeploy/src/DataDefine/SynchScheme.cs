@@ -242,9 +242,13 @@ namespace CaltaFen.ROL.MultiStageDeploy.DataDefine
         /// <param name="str">经过编码的，可用于存储的“目标服务器”信息</param>
         public void DeserializeTargetServer(string str)
         {
-            // Split on "" yields one empty element, so an empty string adds one ServerCode("")
-            // instead of leaving the list empty. A null str throws.
+            // Split on "" yields one empty element, so an empty string is handled first and
+            // leaves the list empty. A null str throws.
             TargetServer.Clear();
+            if (str.Length == 0)
+            {
+                return;
+            }
             foreach (string targetServer in str.Split(','))
             {
                 TargetServer.Add(new ServerCode(targetServer));
