@@ -23,13 +23,13 @@ namespace CaltaFen.ROL.MultiStageDeploy.Resource
         /// </summary>
         public string OwnerControlString
         {
-            // One FullAccess character for each operation except the last; for example, a set of
-            // size 3 gives 2 characters.
+            // One FullAccess character for each operation; for example, a set of
+            // size 3 gives 3 characters.
             get
             {
                 string result = string.Empty;
                 char ch = ControlDataPacking.getPackedData(ControlData.FullAccess);
-                int j = this.operationSet.Size - 1;
+                int j = this.operationSet.Size;
                 for (int i = 0; i < j; i++)
                 {
                     result += ch;
