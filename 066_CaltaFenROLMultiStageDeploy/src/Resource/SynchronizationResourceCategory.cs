@@ -167,11 +167,11 @@ namespace CaltaFen.ROL.MultiStageDeploy.Resource
             foreach (object groupKey in resourceGroupsKey)
             {
                 SynchSchemeGroup group = dm.GroupManager.QuerySynchronizationGroup(Convert.ToInt32(groupKey), 1);
-                // Break ends the whole loop at the first missing or top-level group, so later keys
-                // in the list are never examined.
+                // Missing or top-level groups are skipped, and the remaining keys in the list are
+                // still examined.
                 if (group == null || group.ParentGroupId == 0)
                 {
-                    break;
+                    continue;
                 }
                 parentGroupsKey.Add(group.ParentGroupId);
             }
