@@ -702,7 +702,7 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck {
 		/// <summary>
 		/// 任务的主控实体存在重复
 		/// </summary>
-		public const string Task_EntityFieldsExistsSameItem_Key = "2-04";
+		public const string Task_EntityFieldsExistsSameItem_Key = "4-04";
 
 		/// <summary>
 		/// 任务[ID:{0},标题:{1}]前缀[{2}]的主控实体[{3}]存在重复
