@@ -20,8 +20,8 @@ namespace CaltaFen.ROL.ParamIO.Common
         /// </summary>
         public static void SaveToFile(List<string> list, string fileName)
         {
-            // OpenOrCreate starts writing at position 0 of an existing file.
-            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write))
+            // Create replaces the content of an existing file.
+            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
             {
                
                 using (System.IO.StreamWriter swpk = new System.IO.StreamWriter(fs, System.Text.Encoding.Default))
@@ -43,7 +43,7 @@ namespace CaltaFen.ROL.ParamIO.Common
         /// </summary>
         public static void SaveToFile(string value, string fileName)
         {
-            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite))
+            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
             {
 
                 using (System.IO.StreamWriter swpk = new System.IO.StreamWriter(fs, System.Text.Encoding.Default))
@@ -68,7 +68,7 @@ namespace CaltaFen.ROL.ParamIO.Common
         /// </summary>
         public static void SaveToFile(byte[] value, string fileName)
         {
-            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write))
+            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
             {
                 // A null array writes nothing, but the file is still created.
                 if (value != null)
@@ -107,7 +107,7 @@ namespace CaltaFen.ROL.ParamIO.Common
 
         /// <summary>
         /// Shortens the file by oldValue.Length, then writes value. The writer starts at the
-        /// stream's position, which is 0 after opening, not at the new end.
+        /// new end of the file.
         /// </summary>
         public static void ChangeFileEnd(string value,string oldValue, string fileName)
         {
@@ -117,6 +117,7 @@ namespace CaltaFen.ROL.ParamIO.Common
                 // bytes, which only matches the text when each character took one byte in the
                 // default encoding.
                 fs.SetLength(fs.Length - (oldValue == null ? "" : oldValue).Length);
+                fs.Seek(0, System.IO.SeekOrigin.End);
                 using (System.IO.StreamWriter swpk = new System.IO.StreamWriter(fs, System.Text.Encoding.Default))
                 {
                     string str = "";
