@@ -151,7 +151,7 @@ namespace CaltaFen.ROL.ParamIO.Common
                     using (FileStream streamReader = File.OpenRead(file))
                     {
                         byte[] data = new byte[4096];
-                        ZipEntry entry = new ZipEntry(file.Substring(_compSource.Length));
+                        ZipEntry entry = new ZipEntry(file.Substring(_compSource.Length).TrimStart('\\', '/'));
                         entry.DateTime = DateTime.Now;
                         s.PutNextEntry(entry); //将entry一串字节数据加进s压缩文件流
                         int size;
