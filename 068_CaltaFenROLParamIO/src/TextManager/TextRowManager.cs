@@ -51,6 +51,8 @@ namespace CaltaFen.ROL.ParamIO.TextManager
 
         private System.Collections.Generic.Dictionary<string, int> _rowInfos = new System.Collections.Generic.Dictionary<string, int>(); // 行关键字查找优化
 
+        private System.Collections.Generic.List<string> _rowKeyCols = null; // key columns the row index was built from
+
         public int RowCount { get; set; }
 
         public int ColCount { get; set; }
@@ -69,6 +71,7 @@ namespace CaltaFen.ROL.ParamIO.TextManager
             // loaded, RowCount is 5.
             if (RowCount < row) RowCount = row;
             if (ColCount < col) ColCount = col;
+            _rowKeyCols = null;
             CaltaFen.ROL.ParamIO.TextManager.TextRowList rowc;
             rowCols.TryGetValue(row, out rowc);
             if (rowc == null)
@@ -112,6 +115,7 @@ namespace CaltaFen.ROL.ParamIO.TextManager
         public void BuildRowKey(System.Collections.Generic.List<string> colNames)
         {
             _rowInfos.Clear();
+            _rowKeyCols = new List<string>(colNames);
 
             System.Collections.Generic.List<int> colIndexs = new List<int>();
             foreach (var item in colNames)
@@ -122,9 +126,8 @@ namespace CaltaFen.ROL.ParamIO.TextManager
             }
 
             string tempValue = "";
-            // Row 0 is skipped as the header, and the loop stops before RowCount, so the row at
-            // index RowCount is never keyed.
-            for (int i = 1; i < this.RowCount; i++)
+            // Row 0 is skipped as the header; rows 1 through RowCount are keyed.
+            for (int i = 1; i <= this.RowCount; i++)
             {
                 tempValue = "";
 
@@ -149,7 +152,7 @@ namespace CaltaFen.ROL.ParamIO.TextManager
         {
             System.Collections.Generic.List<string> orderRowValues;
             //检查关键字段数量是否一致
-            if (_rowInfos.Count != colNames.Count)
+            if (_rowKeyCols == null || !_rowKeyCols.SequenceEqual(colNames))
             {
                 this.BuildRowKey(colNames);
             }
@@ -169,13 +172,12 @@ namespace CaltaFen.ROL.ParamIO.TextManager
         public System.Collections.Generic.List<string> GetRowDatas(int row)
         {
             System.Collections.Generic.List<string> rowvals = new System.Collections.Generic.List<string>();
-            // Stops before ColCount, so the cell at the highest column index is left out, and
-            // missing cells are dropped rather than padded, which shifts the positions of later
-            // values.
-            for (int i = 0; i < ColCount; i++)
+            // Covers columns 0 through ColCount; missing cells are padded with "" so later
+            // values keep their positions.
+            for (int i = 0; i <= ColCount; i++)
             {
                 TextCell col = GetItem(i, row);
-                if (col != null) rowvals.Add(col.Data);
+                rowvals.Add(col != null ? col.Data : "");
             }
             return rowvals;
         }
@@ -204,6 +206,7 @@ namespace CaltaFen.ROL.ParamIO.TextManager
             rowCols.Clear();
             _colInfos.Clear();
             _rowInfos.Clear();
+            _rowKeyCols = null;
             RowCount = 0;
             ColCount = 0;
         }
