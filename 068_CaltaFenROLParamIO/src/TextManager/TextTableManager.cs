@@ -303,9 +303,9 @@ namespace CaltaFen.ROL.ParamIO.TextManager
         /// <param name="aValue">日期</param>
         public void WriteValue(int fieldIndex, DateTime aValue)
         {
-            // Only the date is written here, while the CTL for date fields expects 'yyyy-mm-dd
+            // Date and time are written as the CTL for date fields expects: 'yyyy-mm-dd
             // HH24:MI:SS'.
-            string str = aValue.ToString("yyyy-MM-dd");
+            string str = aValue.ToString("yyyy-MM-dd HH:mm:ss");
             WriteValueWithoutCheck(fieldIndex, str);
         }
         /// <summary>
@@ -429,7 +429,7 @@ namespace CaltaFen.ROL.ParamIO.TextManager
 
             // While the row is still buffered, only the buffer is changed. Once the buffer has
             // been flushed, the file text itself is rewritten.
-            if (_currBuffRowIdx >= 0 && _currBuffRowIdx < RowBuffCount - 1)
+            if (_currBuffRowIdx >= 0)
             {
                 _dataBuffer.SetRowTexts(_currBuffRowIdx, delimiter, newLastRowStr);
             }
@@ -460,6 +460,12 @@ namespace CaltaFen.ROL.ParamIO.TextManager
             }
 
             AppendDataStrToFile(TmpStr);
+
+            if (_currBuffRowIdx >= 0)
+            {
+                ClearBuffer();
+                _currBuffRowIdx = -1;
+            }
         }
 
         /// <summary>
