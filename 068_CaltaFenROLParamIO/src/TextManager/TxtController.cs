@@ -705,7 +705,7 @@ namespace CaltaFen.ROL.ParamIO.TextManager
         public static string ConvertString(string fileName)
         {
             String retstr = "";
-            using (FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read))
+            using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
                 using (StreamReader sr = new StreamReader(fs, Encoding.Default))
                 {
