@@ -82,8 +82,8 @@ namespace CaltaFen.ROL.ParamIO.XmlReader
 
         /// <summary>
         /// Uses an exact, case-sensitive match. It returns -1 if the name is missing, and callers
-        /// pass that straight to the indexer, which then throws. When Count is 0 and _searchPos is
-        /// 0, the backward loop indexes an empty list.
+        /// pass that straight to the indexer, which then throws. The backward loop starts at the
+        /// last field when _searchPos is beyond it.
         /// </summary>
         public int IndexOfName(string name)
         {
@@ -95,7 +95,7 @@ namespace CaltaFen.ROL.ParamIO.XmlReader
                 }
             }
 
-            for (int i = _searchPos; i >= 0; i--)
+            for (int i = Math.Min(_searchPos, Count - 1); i >= 0; i--)
             {
                 if (String.Compare(_xmlTableFieldList[i].Name, name) == 0)
                 {
