@@ -88,6 +88,10 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
             {
                 CurrentVersionId = ((string)Provider["VersionId"]).Split(',')[0];
             }
+            else
+            {
+                CurrentVersionId = null;
+            }
 
             IRunTimeViewController _rumtimeController = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
             IList<DataRegionDefine> dataRegionList = _rumtimeController.GetAllRegionsInForm(Convert.ToInt32(Provider["FormId"]));
@@ -176,8 +180,8 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
 
         private void OnFormSelectChange(String modelname, object msg)
         {
-            // In compare mode the whole comparison is rebuilt for the form already in FormId.
-            // Otherwise the form id comes from the message.
+            // The form id comes from the message. In compare mode the whole comparison is
+            // rebuilt for that form.
             if (_isCompare)
             {
 
@@ -187,6 +191,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                 }
 
                 IRunTimeViewController _rumtimeController = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
+                Provider["FormId"] = ((FormSelectChangeMsg)msg).FormId;
                 IList<DataRegionDefine> dataRegionList = _rumtimeController.GetAllRegionsInForm(Convert.ToInt32(Provider["FormId"]));
                 int fixednum = 0;
                 int floatnum = 0;
@@ -283,8 +288,18 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                 {
                     CompareType = "FixedRegion";
                     _myData.MyFixedFormData = this.LoadFormData();
-                    CompareType = "FloatRegion";
-                    _myData.MyFloatFormData = this.LoadFormData();
+                    FormDefine formDefine = _rumtimeController.QueryFormById(Convert.ToInt32(Provider["FormId"]));
+                    if (formDefine.FormType == FormType.FORM_TYPE_FLOAT)
+                    {
+                        CompareType = "FloatRegion";
+                        _myData.MyFloatGridData = GridData.gridToBase64(LoadGridData());
+                        _myData.MyFloatFormData = this.LoadFormData();
+                    }
+                    else
+                    {
+                        _myData.MyFloatGridData = null;
+                        _myData.MyFloatFormData = null;
+                    }
                     _myData.EntityInfoStr = _entityInfoStr;
                     _myData.FormInfoStr = _formInfoStr;
                 }
@@ -715,14 +730,14 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                 // When the first id is -10000, the current-data entry, it is removed with its
                 // comma so only stored version ids remain. For example, "-10000,12,15" becomes
                 // "12,15". The seven characters are "-10000" plus the separator.
-                realCurVersionId = Provider["VersionId"].ToString().Substring(7, Provider["VersionId"].ToString().Length - 7);
+                realCurVersionId = Provider["VersionId"].ToString().Length > 7 ? Provider["VersionId"].ToString().Substring(7) : string.Empty;
             }
-            string[] versionIds = realCurVersionId.Split(',');
+            string[] versionIds = realCurVersionId.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             // These hold only stored version ids. A current-data column is filled from the live
             // row (originalData), never from this array. That is why the current-data branch below
             // loops to colCount - 1 and writes from column 6.
-            int[] _versionIdS = new int[realCurVersionId.Split(',').Length];
-            for (int i = 0; i < realCurVersionId.Split(',').Length; i++)
+            int[] _versionIdS = new int[versionIds.Length];
+            for (int i = 0; i < versionIds.Length; i++)
             {
                 _versionIdS[i] = int.Parse(versionIds[i]);
             }
@@ -868,6 +883,10 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                                 {
                                     fdData["5"].Value = version1;
                                 }
+                                else if (amountConversionInfo != null && string.IsNullOrEmpty(CurrentVersionId))
+                                {
+                                    fdData["5"].Value = AmountConvert(row, dataLinkDefine, amountConversionInfo, _dataLinkDefine.Type, version1);
+                                }
                                 else
                                 {
                                     row.SetAsString(dataLinkDefine, version1);
@@ -924,7 +943,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                             }
 
                         }
-                        else if (colCount > 2)
+                        else
                         {
                             // With no current data, every id has its own stored value and column j
                             // + 5 maps to _versionIdS[j].

@@ -898,14 +898,14 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
                     // Drops the leading "-10000," prefix, which is 7 characters: "-10000,12,15"
                     // becomes "12,15". The sentinel stands for the live data and is not a stored
                     // version id, so it must not reach int.Parse or the version service.
-                    strVersionIds = this.Provider.VersionIds.Substring(7, this.Provider.VersionIds.Length - 7);
+                    strVersionIds = this.Provider.VersionIds.Length > 7 ? this.Provider.VersionIds.Substring(7) : string.Empty;
                 }
 
-                string[] strVerIds = strVersionIds.Split(new char[] { ',' });
+                string[] strVerIds = strVersionIds.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
-                int[] asVerIds = new int[strVersionIds.Split(new char[] { ',' }).Length];
+                int[] asVerIds = new int[strVerIds.Length];
 
-                for (int i = 0; i < strVersionIds.Split(new char[] { ',' }).Length; i++)
+                for (int i = 0; i < strVerIds.Length; i++)
                 {
                     asVerIds[i] = int.Parse(strVerIds[i]);
                 }
