@@ -3973,7 +3973,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                             originalData = result1.AsString;
                             break;
                         case FieldType.FIELD_TYPE_FLOAT:
-                            AbstractData result2 = visitor.OnFloat((double)(Single.Parse(originalData)), AmountConvertInfo);
+                            AbstractData result2 = visitor.OnFloat(Double.Parse(originalData), AmountConvertInfo);
                             originalData = result2.AsString;
                             break;
                         default:

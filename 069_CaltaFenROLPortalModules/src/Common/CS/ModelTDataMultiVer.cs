@@ -1124,7 +1124,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                     result = dataRow.GetAsString(dataLinkDefine) ?? string.Empty;
                     break;
                 case FieldType.FIELD_TYPE_FLOAT:
-                    abstractData = visitor.OnFloat(float.Parse(originalData), amountConversionInfo);
+                    abstractData = visitor.OnFloat(double.Parse(originalData), amountConversionInfo);
                     dataRow.SetAsString(dataLinkDefine, abstractData.AsString);
                     result = dataRow.GetAsString(dataLinkDefine) ?? string.Empty;
                     break;

@@ -232,8 +232,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                 {
                     var dataLinkIndex = _dataQuery.AddColumn(dataLink);
                     // Dictionary.Add throws on a duplicate key. A second load on the same instance
-                    // would re-add the same link IDs, the catch would swallow that, and the form
-                    // would come back empty.
+                    // would re-add the same link IDs, and the load would fail with that error.
                     _dataLinkIndex.Add(dataLink.ID, dataLinkIndex);
 
                     //枚举类型数据
@@ -284,8 +283,8 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                     foreach (var keyValuePair in floatData)
                     {
                         // Keys in the serialized row data are link IDs held as strings. A key that
-                        // is not numeric makes int.Parse throw, and the whole page falls into the
-                        // catch below.
+                        // is not numeric makes int.Parse throw, and the whole page load fails with
+                        // that error.
                         if (_dataLinkIndex.ContainsKey(int.Parse(keyValuePair.Key)) &&
                             addRow.FieldsInfo.GetCanWrite(_dataLinkIndex[int.Parse(keyValuePair.Key)], true))
                         {
@@ -311,9 +310,9 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                                         value = abstractData4.AsString;
                                         break;
                                     case FieldType.FIELD_TYPE_FLOAT:
-                                        // Float values are parsed as Single before widening, so
-                                        // they carry only single precision into the conversion.
-                                        var abstractData3 = dataVisitor.OnFloat((Double) Single.Parse(value),
+                                        // Float values are parsed as Double, so they carry full
+                                        // double precision into the conversion.
+                                        var abstractData3 = dataVisitor.OnFloat(Double.Parse(value),
                                             amountConvert);
                                         value = abstractData3.AsString;
                                         break;
@@ -418,14 +417,13 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                     AddEmptyFloadRow(floatFormData, _dataLinkDefines);
                 }
 
-                // This call is skipped when an exception is thrown, and the catch below swallows
-                // every error, so a failure returns the form with whatever rows were already
-                // added.
+                // This call is skipped when an exception is thrown, and the catch below passes
+                // the error on to the caller.
                 dataUpdator.Dispose();
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             return hisFormData;

@@ -528,7 +528,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
                         str = dataRow.GetAsString(dataLinkDefine) ?? string.Empty;
                         break;
                     case FieldType.FIELD_TYPE_FLOAT:
-                        abstractData = amountConversionVisitor.OnFloat(float.Parse(originalData), amountConversionInfo);
+                        abstractData = amountConversionVisitor.OnFloat(double.Parse(originalData), amountConversionInfo);
                         dataRow.SetAsString(dataLinkDefine, abstractData.AsString);
                         str = dataRow.GetAsString(dataLinkDefine) ?? string.Empty;
                         break;

@@ -621,7 +621,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
                                             postData = transData.AsString;
                                             break;
                                         case FieldType.FIELD_TYPE_FLOAT:
-                                            transData = converter.OnFloat(float.Parse(postData), conversionInfo);
+                                            transData = converter.OnFloat(double.Parse(postData), conversionInfo);
                                             postData = transData.AsString;
                                             break;
                                         case FieldType.FIELD_TYPE_DECIMAL:
