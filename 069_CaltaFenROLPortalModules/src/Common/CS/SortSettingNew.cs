@@ -29,10 +29,10 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
     {
         /// <summary>
         /// Static, so one dictionary is shared by every instance and every user in the process.
-        /// Null means nothing is loaded. GetData reloads it from the stored profile when it is null
-        /// or empty.
+        /// Null means nothing is loaded. GetData reloads it from the stored profile on every open.
         /// </summary>
         static Dictionary<string, int> SortField = new Dictionary<string, int>();//设置过的实体集合
+        private static readonly object SortFieldLock = new object();
         public override void Action(string name)
         {
             switch (name)
@@ -72,19 +72,22 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
         private void GetData()
         {
             // This reads the saved sort string for the current user, form and region.
-            // InitFrmProvider parses it only when SortField holds nothing yet.
+            // InitFrmProvider parses it on every open, so SortField always matches this request.
             string value = SortSetProfileProvider.QueryProfile(GetUserId(Context), (int)Provider["ProviderActiveFormId"], (int)Provider["ProviderRegionId"]);
             int index = 0;//记录设置过的顺序字段个数
-            if (SortField == null || SortField.Count == 0)
+            Dictionary<string, int> loadedSortField;
+            lock (SortFieldLock)
             {
+                SortField = null;
                 this.InitFrmProvider(value, (bool)Provider["ProviderUseUserState"]);//初始化SortField
+                loadedSortField = SortField;
             }
             if (!(bool)Provider["ProviderUseUserState"])//不使用 使用 排序设置弹出框 内默认的已经设置过的排序集合
             {
                 //指定区域字段的集合
                 Helper helper = this.InitHelper((int)Provider["ProviderTaskId"]);
-                // This is the same dictionary object as SortField, not a copy.
-                Dictionary<string, int> LoadSortField = SortField;
+                // This is the dictionary loaded above for this request, not a copy.
+                Dictionary<string, int> LoadSortField = loadedSortField;
                 List<FieldDefine> FieldList = helper.GetFieldInRegion((int)Provider["ProviderRegionId"]);
                 int Fieldcount = FieldList.Count();
                 // There is one row per field in the region, and each row has four columns: key,
