@@ -1043,6 +1043,10 @@ namespace CaltaFen.ROL.Portal.Modules.Common.DataMultiVer
                                     {
                                         floadRegionData["5"].Value = originalFirstValue;
                                     }
+                                    else if (amountConversionInfo != null && string.IsNullOrEmpty(this.Provider.CurrentVersionId))
+                                    {
+                                        floadRegionData["5"].Value = AmountConvert(currDataRow, dataLinkDefine, amountConversionInfo, fieldDefine.Type, originalFirstValue);
+                                    }
                                     else
                                     {
                                         // The value is written into the live row and read back
