@@ -231,5 +231,28 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("单位表", data.QueryTableDefine(table.ID).Title);
             Assert.Equal(new[] { "DWMC" }, data.GetAllFieldsInTable(table.ID).Select(f => f.Code).ToArray());
         }
+
+        [Fact]
+        public void DataService_ATreePeriodDictionarysParentAndLevelFieldsAreNoPeriodFields()
+        {
+            IDataDefinitionsDesignController data = _client.GetDataDesignController();
+            TableDefine table = data.CreateTableDefineForEnum(new EnumDefineInfo
+            {
+                Code = "QJ48", Title = "期间", CodeLen = 4, TreeType = EnumTreeType.CodeRuleTree, CodeStruct = "2,2", IsPeriodDict = true
+            });
+
+            Assert.Equal(new[] { "QJ48CODE" }, data.GetAllFieldsInTable(table.ID)
+                .Where(f => f.ValueType == FieldValueType.FieldValueType_PeriodDict).Select(f => f.Code).ToArray());
+        }
+
+        [Fact]
+        public void DataService_AnEnumRowWithMoreValuesThanFieldsIsReportedNotSavedSilently()
+        {
+            IDataDefinitionsDesignController data = _client.GetDataDesignController();
+            TableDefine table = data.CreateTableDefineForEnum(new EnumDefineInfo { Code = "ZD48", Title = "字典", CodeLen = 4 });
+
+            Exception refused = Assert.ThrowsAny<Exception>(() => data.UpdateTableDataForEnum(table.ID, "01`一`多余\n"));
+            Assert.Contains("保存错误", refused.Message);
+        }
     }
 }
