@@ -108,6 +108,11 @@ namespace CaltaFen.ROL.Tests
                 configs.UpdateConfig(back);
                 Assert.Equal("<b/>", configs.QueryConfigsByTaskID(2401).Single().ConfigString);
 
+                back.TaskID = 2402;
+                configs.UpdateConfig(back);
+                Assert.Empty(configs.QueryConfigsByTaskID(2401));
+                Assert.Equal(id, configs.QueryConfigsByTaskID(2402).Single().ID);
+
                 configs.DeleteConfig(id);
                 Assert.Empty(configs.QueryConfigsByTaskID(2401));
             });
