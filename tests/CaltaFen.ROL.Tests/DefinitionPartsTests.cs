@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using CaltaFen.Library.DAO;
 using CaltaFen.ROL.DataTransfer.DataImportExport.Until;
 using com.miletra.grid;
@@ -43,6 +44,18 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("INSERT INTO T_DW(DWDM,TBRQ )  VALUES(:DWDM,TO_DATE (:TBRQ,'yyyy-mm-dd HH24:mi:ss') ) ",
                 Utility.GenInSertSql(fields, "T_DW").ToString());
             Assert.Null(Utility.GenInSertSql(new List<FieldItem>(), "T_DW"));
+        }
+
+        // A header label row with only a left label lands on the inserted row 1, the row marked "up".
+        [Fact]
+        public void ExportLabelGridPutsALoneLeftHeaderLabelOnItsLabelRow()
+        {
+            GridData labelGrid = new GridData(13, 1);
+            var labels = new Dictionary<int, List<LabelItem>> { { 3, new List<LabelItem> { new LabelItem { Expression = "单位：元", Position = 3 } } } };
+            typeof(CaltaFen.ROL.Export.ExportManager).GetMethod("FillGrid", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { labelGrid, labels, 1, false });
+            Assert.Equal("up", labelGrid.getCellData(0, 1));
+            Assert.Equal("单位：元", labelGrid.getCellData(1, 1));
         }
     }
 }
