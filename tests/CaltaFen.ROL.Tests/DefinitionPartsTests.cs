@@ -57,5 +57,29 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("up", labelGrid.getCellData(0, 1));
             Assert.Equal("单位：元", labelGrid.getCellData(1, 1));
         }
+
+        // Excel export skips hidden rows, so a merged block below a hidden row is merged on the sheet's rows.
+        [Fact]
+        public void ExcelExportMergesABlockBelowAHiddenRowOnTheSheetRows()
+        {
+            GridData grid = new GridData(3, 4);
+            grid.setCellData(1, 2, "合计");
+            grid.mergeCells(1, 2, 2, 3);
+            grid.setRowVisible(1, false);
+            string path = Path.Combine(Path.GetTempPath(), "defs-" + System.Guid.NewGuid().ToString("N") + ".xls");
+            try
+            {
+                using (var fs = new FileStream(path, FileMode.CreateNew))
+                using (var excel = new CaltaFen.ROL.Export.GridData2Excel(fs, true))
+                {
+                    var region = excel.WriteGridData(grid, "S1").GetMergedRegion(0);
+                    Assert.Equal("0 1 0 1", region.FirstRow + " " + region.LastRow + " " + region.FirstColumn + " " + region.LastColumn);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
