@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.Linq;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.Definitions.View;
 using CaltaFen.ROL.TaskSetting;
 using Xunit;
 using DataReaderProxy = CaltaFen.ROL.TaskSetting.DataReaderProxy;
@@ -8,8 +10,9 @@ using DataReaderProxy = CaltaFen.ROL.TaskSetting.DataReaderProxy;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Definitions (055) and task setting (087): the run-time names the business-config DAO and the
-    /// event log write to, and a task state read from the row TaskStateDAO selects.
+    /// Definitions (055, 056) and task setting (087): the run-time names the business-config DAO and
+    /// the event log write to, a task state read from the row TaskStateDAO selects, and a form's
+    /// analysis settings read back from the bytes they are saved as.
     /// </summary>
     public class DefsTests
     {
@@ -51,6 +54,21 @@ namespace CaltaFen.ROL.Tests
                 // The one row is used up, so a second read finds none.
                 Assert.Null((TaskStateDefine)proxy);
             }
+        }
+
+        [Fact]
+        public void AFormAnalysisComesBackFromItsSavedBytes()
+        {
+            // an embedded analysis that runs by itself needs no button caption
+            var anal = new FormAnalDefine { ShowCondition = "[A1]>0", AutoExecute = true, UnitFindMode = "1", FindCondition = "" };
+            anal.FloatingRows.Add(new FloatingRowListProp { Num = 2, MaxRowCount = 10, GroupID = 3, NeedPlusRow = true });
+
+            var back = FormAnalDefine.ToAnalDefine(FormAnalDefine.ToAnalData(anal));
+
+            Assert.Equal("[A1]>0", back.ShowCondition);
+            Assert.Equal("1", back.UnitFindMode);
+            Assert.Equal(3, back.FloatingRows.Single().GroupID);
+            Assert.True(back.FloatingRows.Single().NeedPlusRow);
         }
     }
 }
