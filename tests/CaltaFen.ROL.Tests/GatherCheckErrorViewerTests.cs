@@ -106,5 +106,39 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(stored.Select(e => e.EntityRowKey).OrderBy(k => k),
                 shown[0].Concat(shown[1]).Select(e => e.EntityRowKey).OrderBy(k => k));
         }
+
+        /// <summary>
+        /// 061: the node check's statement on MySQL (CheckSqlGeneraterMysql, read by GatherExecuter
+        /// as P_ = the parent's own value, C_ = its children's sum): parent P holds 5 while its
+        /// children hold 3 and 4, and parent Q holds no row while its child holds 2; each parent
+        /// comes back once, with its own value as P_ and the children's sum as C_.
+        /// </summary>
+        [Fact]
+        public void NodeCheckOnMySql_ParentFiveChildrenSeven_AndParentWithoutRow_ComeBackOnce_OwnValueAsParent()
+        {
+            RolContextTests.EnsureStarted();
+            Assembly gather = typeof(GatherAssistantTable).Assembly;
+            object table = Activator.CreateInstance(gather.GetType("CaltaFen.ROL.Gather.GatherTableInfo"), true);
+            Action<string, object> set = (name, value) => table.GetType().GetField(name).SetValue(table, value);
+            set("BizField", new CaltaFen.ROL.Definitions.FieldDefine { FieldName = "DWDM" });
+            set("GatherFields", new List<CaltaFen.ROL.Definitions.FieldDefine> { new CaltaFen.ROL.Definitions.FieldDefine { FieldName = "AMT", GatherType = CaltaFen.ROL.Definitions.FieldGatherType.SumFieldValue } });
+            set("SrcTableName", "SRC");
+            object generater = Activator.CreateInstance(gather.GetType("CaltaFen.ROL.Gather.CheckSqlGeneraterMysql"), true);
+            generater.GetType().GetProperty("MaxsFieldSupport").SetValue(generater, 450);
+            var assTable = new GatherAssistantTable { Table = "TMP_GATHER_T", MaxLevel = 1 };
+            string sql = ((string[])generater.GetType().GetMethod("BuildFloatClassifySql").Invoke(generater, new[] { table, assTable, null }))[0];
+            var rows = new List<string>();
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SRC (DWDM TEXT, AMT INTEGER)");
+                ctx.Dao.ExecuteNonQuery("create\ntable TMP_GATHER_T (GT_ID TEXT, GT_PID TEXT, GT_LEVEL INTEGER)");
+                ctx.Dao.ExecuteNonQuery("insert into SRC values ('P', 5), ('A', 3), ('B', 4), ('C', 2)");
+                ctx.Dao.ExecuteNonQuery("insert into TMP_GATHER_T values ('A', 'P', 1), ('B', 'P', 1), ('C', 'Q', 1)");
+                using (var reader = ctx.Dao.ExecuteReader(sql))
+                    while (reader.Read())
+                        rows.Add(reader["DWDM"] + " " + reader["P_AMT"] + " " + reader["C_AMT"]);
+            });
+            Assert.Equal(new[] { "P 5 7", "Q 0 2" }, rows.OrderBy(r => r).ToArray());
+        }
     }
 }
