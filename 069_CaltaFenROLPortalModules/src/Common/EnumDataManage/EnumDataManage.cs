@@ -1392,14 +1392,21 @@ namespace CaltaFen.ROL.Portal.Modules.Common.EnumDataManage
 
                             if (modifyRow == null || designModifyRow == null)
                             {
-                                break;
+                                continue;
                             }
                             //而被修改的记录的共享标识必须是非共享的，不能修改共享的枚举数据
                             bool rowCanBeModified = Common.IsEnumDataIsolated(modifyRow, UnitIdFieldDefine, Common.GetSharedEnumFlag(UnitIdFieldDefine));
                             if (!rowCanBeModified)
                             {
                                 alertMsg.AppendFormat("代码为{0}的枚举为共享枚举，修改失败！", gridFormDataRegionData.Key);
-                                break;
+                                continue;
+                            }
+                            //修改的行先删除再插入，所以修改后的代码被其它行占用时不修改，以免删除后无法再插入
+                            var modifiedCode = gridFormDataRegionData["2"].Value;
+                            if (this.IsEnumCodeTakenAfterSave(modifiedCode, modifyRow, allShowFieldDefineInSelectdEnumTable.ElementAt(0), runTimeEntityTable, gridFormDataRegion, gridFormDataRegionData))
+                            {
+                                alertMsg.Append(this.SetErrorStrWhenEnumCodeExist(modifiedCode, runTimeEntityTable));
+                                continue;
                             }
                             if (!checkedDeleteRowEntityKeyValues.Contains(modifyRow.EntityKeyData))
                             {
@@ -1438,6 +1445,10 @@ namespace CaltaFen.ROL.Portal.Modules.Common.EnumDataManage
 
                         var stateCode = (FormDataFloadRegionData.StateCode)gridFormDataRegionData.State;
                         if (stateCode != FormDataFloadRegionData.StateCode.Inserted && stateCode != FormDataFloadRegionData.StateCode.Modified)
+                        {
+                            continue;
+                        }
+                        if (stateCode == FormDataFloadRegionData.StateCode.Modified && !checkedDeleteRowEntityKeyValues.Contains(gridFormDataRegionData.Key))
                         {
                             continue;
                         }
@@ -1519,7 +1530,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.EnumDataManage
                     {
                         string afterScript = string.Format("$.m('EnumDataManageToolbarModel').DisabledButton('{0}', '{1}');$.m('EnumDataGridModel')._isGridValueChanged=false;jAlert('保存成功！{2}{3}', '系统提示', null)",
                                                                           EnumDataManageToolbarModel.ItemName_SaveEnumData, EnumDataManageToolbarModel.ItemName_SaveEnumData_Icon_Disabled,
-                                                                          string.IsNullOrEmpty(alertMsg.ToString()) ? "" : "其中：", alertMsg.ToString());
+                                                                          string.IsNullOrEmpty(alertMsg.ToString()) ? "" : "其中：", HttpUtility.JavaScriptStringEncode(alertMsg.ToString()));
 
                         this.Domain.AfterScript += afterScript;
                         Common.WritLog(Context, runTimeEntityTable.EntityTableDefine.TableName, stringBuilder.ToString());
@@ -1583,6 +1594,38 @@ namespace CaltaFen.ROL.Portal.Modules.Common.EnumDataManage
                     errorStr = "";
                 }
                 return hasEnumCodeExistInEntityTable;
+            }
+
+            /// <summary>
+            /// 修改后的枚举代码在保存后是否被其它行占用：表中本次未修改的行，或表格中其它新增、修改的行
+            /// </summary>
+            private bool IsEnumCodeTakenAfterSave(string newValue, IDataRow modifyRow, FieldDefine enumCodeDefine, IEntityTable entityTable, FormDataFloadRegion gridRegion, FormDataFloadRegionData modifyLine)
+            {
+                var modifiedKeys = new HashSet<string>();
+                for (var i = 0; i < gridRegion.Count; i++)
+                {
+                    var line = (FormDataFloadRegionData)gridRegion[i];
+                    if (line == modifyLine || (line.State != (int)FormDataFloadRegionData.StateCode.Modified && line.State != (int)FormDataFloadRegionData.StateCode.Inserted))
+                    {
+                        continue;
+                    }
+                    if (line.State == (int)FormDataFloadRegionData.StateCode.Modified)
+                    {
+                        modifiedKeys.Add(line.Key);
+                    }
+                    if (line["2"].Value == newValue)
+                    {
+                        return true;
+                    }
+                }
+                foreach (IDataRow row in entityTable.GetAllRows())
+                {
+                    if (row.EntityKeyData != modifyRow.EntityKeyData && !modifiedKeys.Contains(row.EntityKeyData) && row.GetValue(enumCodeDefine).AsString == newValue)
+                    {
+                        return true;
+                    }
+                }
+                return false;
             }
 
             /// <summary>
