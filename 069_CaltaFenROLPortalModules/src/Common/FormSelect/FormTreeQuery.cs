@@ -366,7 +366,10 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
 			{	//表单分组
 				FormGroup fg = rvc.QueryFormGroup(-intKey);
 				title = fg.Title;
-                if (fg.ParentID != 0)
+				// With a preset form list the groups sit at the root of the tree, so they have no parent.
+                if (fg.ParentID != 0 && !(Domain.UserState.ContainsKey(FormTreeWithSearchDataSet.InitFormTreeFormIds)
+					&& Domain.UserState[FormTreeWithSearchDataSet.InitFormTreeFormIds] != null
+					&& !string.IsNullOrEmpty(Domain.UserState[FormTreeWithSearchDataSet.InitFormTreeFormIds].ToString())))
                 {
 					return new MTreeItem(key, title, true) { ParentId = (-fg.ParentID).ToString() };
                 }

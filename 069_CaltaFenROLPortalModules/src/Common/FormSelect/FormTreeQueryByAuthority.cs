@@ -296,15 +296,18 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
             int userdefinedKey = Convert.ToInt32(key);
             string title;//节点名称
             FormGroup groupDefine;
-            // A negative key is a group. Its parent is linked only under a task and only for
-            // non-root groups, and root groups are returned without a parent.
+            // A negative key is a group. Its parent is linked only under a task without a preset
+            // form list and only for non-root groups; other groups are returned without a parent.
             if (userdefinedKey < 0)
             {
                 groupDefine = controller.QueryFormGroup(-userdefinedKey);
                 title = groupDefine.Title;
                 //执行了任务查询的使用任务的实体树查询
                 int taskId = Convert.ToInt32(Domain.UserState[FormTreeWithSearchDataSet.InitFormTreeTaskId]);
-                if (taskId != 0 && groupDefine.ParentID != 0)//非根节点
+                bool hasInitForms = Domain.UserState.ContainsKey(FormTreeWithSearchDataSet.InitFormTreeFormIds) &&
+                    Domain.UserState[FormTreeWithSearchDataSet.InitFormTreeFormIds] != null &&
+                    !string.IsNullOrEmpty(Domain.UserState[FormTreeWithSearchDataSet.InitFormTreeFormIds].ToString());
+                if (taskId != 0 && groupDefine.ParentID != 0 && !hasInitForms)//非根节点
                 {
                     return new MTreeItem(key, title, true) { ParentId = (-groupDefine.ParentID).ToString() };
                 }
