@@ -47,7 +47,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.FormSelect
         private void OnInitFormTreeDataSet(object sender, MsgInitFormTreeDataSet msg)
         {
             // Ignores messages meant for a dialog with a different prefix.
-            if (FormTreeWithSearchService.GetTreeDataSourceModelName(msg.Prefix) != this.Name) return;
+            if (FormTreeWithSearchService.GetTreeDsModelName(msg.Prefix) != this.Name) return;
             Provider.Tag = msg.Key;
             InitDsQuery();
             // The task and initial ids are kept in the domain's user state for later requests.
