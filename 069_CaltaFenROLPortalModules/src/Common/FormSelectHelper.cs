@@ -39,15 +39,18 @@ namespace CaltaFen.ROL.Portal.Modules.Common
 
             #region --定义器与控制器--
 
+            private IRunTimeViewCtlWithAuthority formGetter;
+
             /// <summary>
-            /// A new controller is created on each access, so each call below uses its own
-            /// instance.
+            /// The controller is created on first access and kept, so each call below uses the
+            /// same instance.
             /// </summary>
             private IRunTimeViewCtlWithAuthority FormGetter
             {
                 get
                 {
-                    return DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(Context);
+                    if (formGetter == null) formGetter = DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(Context);
+                    return formGetter;
                 }
             }
 
@@ -64,9 +67,8 @@ namespace CaltaFen.ROL.Portal.Modules.Common
             #region 客户端数据获取
 
             /// <summary>
-            /// There is no getter; the value goes to FormGetter.Authority. FormGetter builds a new
-            /// controller on every read, so this setting is not seen by later reads unless the
-            /// provider hands back a shared instance.
+            /// There is no getter; the value goes to FormGetter.Authority. FormGetter keeps its
+            /// controller, so this setting is seen by later reads.
             /// </summary>
             private AuthorityOptions AuthorityOption { set { this.FormGetter.Authority = value; } }
 
