@@ -493,13 +493,13 @@ namespace CaltaFen.ROL.Portal.Modules.Common.SortFieldSetting
                             // The table definition is re-fetched only when OwnerTableID changes.
                             // This assumes fields of one table arrive together, so a table
                             // repeated later is simply fetched again.
-                            dictFieldes.Add(tableDefine.Code + "[" + item.Code + "]", item);
+                            dictFieldes[tableDefine.Code + "[" + item.Code + "]"] = item;
                             if ((Domain.UserState).ContainsKey("SortFieldDragList") && Domain.UserState["SortFieldDragList"] != null)
                             {
                                 // When a drag list exists, the bare field code is added as a
-                                // second key. Add throws if two fields share a code or if a code
-                                // collides with a "Table[Field]" key.
-                                dictFieldes.Add(item.Code, item);
+                                // second key. A later field replaces an earlier one with the
+                                // same key.
+                                dictFieldes[item.Code] = item;
                             }
 
                         }
@@ -610,7 +610,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.SortFieldSetting
                                         // the key is built from field 11 (RestrictValue) plus
                                         // field 12 (FieldCode). The drag-list variant omits the
                                         // brackets.
-                                        if (rowData[15.ToString()].Value != "0")
+                                        if (rowData[15.ToString()].Value != "0" && rowData[15.ToString()].Value != "不排序")
                                         {
                                             SortField += rowData[11.ToString()].Value;
                                             if ((Domain.UserState).ContainsKey("SortFieldDragList") && Domain.UserState["SortFieldDragList"] != null)
@@ -623,7 +623,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.SortFieldSetting
                                                 SortField += rowData[12.ToString()].Value;
                                                 SortField += "]";
                                             }
-                                            SortField += rowData[15.ToString()].Value == "1" ? "+" : "-";
+                                            SortField += (rowData[15.ToString()].Value == "1" || rowData[15.ToString()].Value == "升序") ? "+" : "-";
                                             SortField += ";";
                                         }
                                         // The dict key always keeps the "RestrictValue[FieldCode]"
