@@ -298,7 +298,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
             }
 
             /// <summary>
-            /// Selected entities belong to the previous task, so they are cleared and paging
+            /// Selected entities and split options belong to the previous task, so they are cleared and paging
             /// restarts at page 1 before reloading.
             /// </summary>
             protected void OnTaskChanged(object sender, MSGTaskDDChanged msg)
@@ -307,6 +307,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
                 {
                     ParamCacheController.SelectedEntitys.Clear();
                 }
+                // The split options are built again for the new task when the option dialog opens.
+                ParamCacheController.SplitOptions = null;
                 Provider.CurrentPageIndex = 1;
                 ReloadDs(ParamCacheController.IsMerger);
             }
@@ -349,11 +351,11 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
                     {
                         // "default" is the display code of the area with an empty code; the
                         // service expects "".
-                        dtmdService.DuplicateDataMerge(Convert.ToInt32(CurrentTask), entityConfig, entity == "default" ? string.Empty : entity, ParamCacheController.TargetDataArea.Code, CurrentPeriod, msg.IsKeepTree);
+                        dtmdService.DuplicateDataMerge(Convert.ToInt32(CurrentTask), entityConfig, entity == "default" ? string.Empty : entity, ParamCacheController.TargetDataArea.Code == "default" ? string.Empty : ParamCacheController.TargetDataArea.Code, CurrentPeriod, msg.IsKeepTree);
                     }
                     else
                     {
-                        dtmdService.DuplicateDataMerge(Convert.ToInt32(CurrentTask), entityConfig, GetSplitForms(), entity == "default" ? string.Empty : entity, ParamCacheController.TargetDataArea.Code, CurrentPeriod, msg.IsKeepTree);
+                        dtmdService.DuplicateDataMerge(Convert.ToInt32(CurrentTask), entityConfig, GetSplitForms(), entity == "default" ? string.Empty : entity, ParamCacheController.TargetDataArea.Code == "default" ? string.Empty : ParamCacheController.TargetDataArea.Code, CurrentPeriod, msg.IsKeepTree);
                     }
                 }
                 if (ParamCacheController.IsMerger)
@@ -902,10 +904,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
                         Provider.SetSelectAllStatue = "flase";
                         break;
                     case "BtnMgrUp":
-                        // Clamps only below 0, so Up from page 1 gives page 0, which ReloadDs
-                        // turns into -1.
-                        int index = Provider.CurrentPageIndex - 1 < 0 ? 0 : Provider.CurrentPageIndex - 1;
-                        Provider.PageButtonStatus = Convert.ToString(index + 1);
+                        // Clamps at page 1, so Up from page 1 stays on page 1.
+                        int index = Provider.CurrentPageIndex - 1 < 1 ? 1 : Provider.CurrentPageIndex - 1;
+                        Provider.PageButtonStatus = Convert.ToString(index);
                         Provider.CurrentPageIndex = index;
                         ReloadDs(ParamCacheController.IsMerger);
                         Provider.SetSelectAllStatue = "flase";
@@ -936,7 +937,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
                     case "BtnMgrGo":
                         //快速跳转
                         int pageIndex = Convert.ToInt32(Provider.TxtMgrPage);
-                        if (pageIndex < 0) { pageIndex = 0; }
+                        if (pageIndex < 1) { pageIndex = 1; }
                         if (pageIndex > Provider.TotalPages)
                         {
                             pageIndex = Provider.TotalPages;
