@@ -283,7 +283,32 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
         /// <summary>
         /// 获取或者设置实例
         /// </summary>
-        private static DataAreaParamCache CacheInstance { set; get; }
+        private static DataAreaParamCache CacheInstance
+        {
+            set
+            {
+                HttpContext httpContext = HttpContext.Current;
+                if (httpContext != null && httpContext.Session != null)
+                {
+                    httpContext.Session[CacheSessionKey] = value;
+                    return;
+                }
+                fallbackInstance = value;
+            }
+            get
+            {
+                HttpContext httpContext = HttpContext.Current;
+                if (httpContext != null && httpContext.Session != null)
+                {
+                    return httpContext.Session[CacheSessionKey] as DataAreaParamCache;
+                }
+                return fallbackInstance;
+            }
+        }
+
+        private const string CacheSessionKey = "ParamCacheManager.DataAreaParamCache";
+
+        private static DataAreaParamCache fallbackInstance;
 
         /// <summary>
         /// 获取参数类
@@ -291,7 +316,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
         /// <returns></returns>
         public static DataAreaParamCache GetCacheController()
         {
-            // A single static instance is shared by all requests and users in the process. It is
+            // One instance is kept per user session (a shared one only when no session exists). It is
             // created lazily on first use.
             if (CacheInstance == null)
             {
