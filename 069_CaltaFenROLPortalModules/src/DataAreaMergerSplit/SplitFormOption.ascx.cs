@@ -366,8 +366,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
 
             
             /// <summary>
-            /// This only sets Checked on cached options whose Gid is in the session map; it never
-            /// clears Checked. Assigning the list back is what stores it in the cache. A null
+            /// This sets Checked on cached options whose Gid is in the session map and clears it on
+            /// the rest. Assigning the list back is what stores it in the cache. A null
             /// session map or a null cache list throws.
             /// </summary>
             private void ConvertToOption()
@@ -381,6 +381,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
                     if (tempDictionary.ContainsKey(item.Gid))
                     {
                         item.Checked = "Checked";
+                    }
+                    else
+                    {
+                        item.Checked = string.Empty;
                     }
                 }
                 ParamCacheController.SplitOptions = mergeOptions;
