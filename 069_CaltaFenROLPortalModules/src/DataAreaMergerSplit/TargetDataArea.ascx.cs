@@ -100,7 +100,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataAreaMergerSplit
                     {
                         if (!IsSource(value))
                         {
-                            darr.Append("<option  value='" + value + "'>" + d.Title + "</option>");
+                            darr.Append("<option  value='" + HttpUtility.HtmlAttributeEncode(value) + "'>" + HttpUtility.HtmlEncode(d.Title) + "</option>");
                         }
                     }
                 }
