@@ -22,7 +22,11 @@ namespace CaltaFen.ROL.Portal.Modules.FieldChoose
         /// <summary>
         /// 各方分析区域
         /// </summary>
-        public string Domain { get; set; }
+        public string Domain
+        {
+            get { return (string)ViewState["Domain"]; }
+            set { ViewState["Domain"] = value; }
+        }
 
         protected void Page_Load(object sender, EventArgs e)
         {
