@@ -41,7 +41,6 @@ namespace CaltaFen.ROL.Portal.Modules.FormulaBuild
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
             {
                 BaseJsUrl = ResolveUrl("~/Modules/Common/FormulaBuild/js/");
                 BaseCssUrl = ResolveUrl("~/App_Themes/Default/Formula/");
