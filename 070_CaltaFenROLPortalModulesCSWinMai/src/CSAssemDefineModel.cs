@@ -115,9 +115,9 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
                 AssemblyDefine loadFileIni = (AssemblyDefine)this.Provider[ProviderLoadFileInifo];
                 if (loadFileIni != null)
                 {
-                    if (File.Exists(folderUrl + "\\" + loadFileIni.Name))
+                    if (File.Exists(folderUrl + "\\" + Path.GetFileName(loadFileIni.Name)))
                     {
-                        File.Delete(folderUrl + "\\" + loadFileIni.Name);
+                        File.Delete(folderUrl + "\\" + Path.GetFileName(loadFileIni.Name));
                     }
                     iniUrl = System.IO.Path.GetTempPath() + Guid.NewGuid() + ".ini";
                     //将服务器程序集更新配置写入文件
