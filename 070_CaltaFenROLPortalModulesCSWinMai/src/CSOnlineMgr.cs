@@ -106,11 +106,12 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain {
                         //大于的历史的记录才会入库
                         UpdateOnlineInfo(context, _curOnlineInfo, _curOnlineInfo.CurDate);
                     }
+                    var curActive = _curOnlineInfo.CurActive;
                     _curDate = now;
                     _curOnlineInfo = new CsOnlineInfo();
                     _curOnlineInfo.CurDate = _curDate;
                     _curOnlineInfo.HisCount = GetTotalHistory(context);
-                    _curOnlineInfo.CurActive = 0;
+                    _curOnlineInfo.CurActive = curActive;
                 }
                 _hasTable = true;
             }
