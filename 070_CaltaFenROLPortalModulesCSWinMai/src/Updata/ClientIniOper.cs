@@ -160,9 +160,15 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain.Updata {
                 if (!File.Exists(tempIni))
                 {
                     File.Copy(serverUpdateIni, tempIni);
-                    CreateUpdateIni(tempIni, updateFolder, true);
-                    File.Copy(tempIni, serverAllFileInfo);
-                    File.Delete(tempIni);
+                    try
+                    {
+                        CreateUpdateIni(tempIni, updateFolder, true);
+                        File.Copy(tempIni, serverAllFileInfo);
+                    }
+                    finally
+                    {
+                        File.Delete(tempIni);
+                    }
                 }
                 else
                 {
