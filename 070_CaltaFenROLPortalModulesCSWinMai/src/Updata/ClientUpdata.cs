@@ -17,8 +17,8 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain.Updata {
         /// <param name="parentFolder">文件所在的文件夹</param>
         /// <returns>需要更新的客户端文件路径</returns>
         public List<string> GetDownFiles(string clientIniFilePath,string serverIniFilePath,string parentFolder) {
-            List<ClientFileInfo> clientFileInfos = ClientIniFactory.GetFileInfos(clientIniFilePath);
-            List<ClientFileInfo> serverFileInfos = ClientIniFactory.GetFileInfos(serverIniFilePath);
+            List<ClientFileInfo> clientFileInfos = ClientIniFactory.GetFileInfos(clientIniFilePath) ?? new List<ClientFileInfo>();
+            List<ClientFileInfo> serverFileInfos = ClientIniFactory.GetFileInfos(serverIniFilePath) ?? new List<ClientFileInfo>();
             Dictionary<string,bool> hasServerFiles = new Dictionary<string,bool>(serverFileInfos.Count);
             //通过ini文件获取服务器上更新文件的版本信息
             Dictionary<string, ClientFileInfo> serverSubFileInfos = new Dictionary<string, ClientFileInfo>(serverFileInfos.Count);
