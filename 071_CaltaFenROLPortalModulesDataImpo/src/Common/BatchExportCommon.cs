@@ -320,9 +320,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.Common
                             string xlsFile = string.Empty;
                             var labelGrid = isExportPrintLabel ? exportManager.SetLabelGrid(pair.Value, entity.EntityKeys, labelParam, form.Id, formDataExport.ExpCondition, ref xlsFile) : null;
                             IGridToPdf gridToPdf = new GridToPdf.GridToPdf();
-                            // Every grid of a form is written under the same name, form.Title +
-                            // ".pdf", in the entity folder.
-                            gridToPdf.ExportPdf(pair.Value, pdfPath, form.Title + ".pdf", pdfParameter, isExportPrintLabel, labelGrid);
+                            // Every grid of a form is written under the same name, the sanitised
+                            // form.Title + ".pdf", in the entity folder.
+                            gridToPdf.ExportPdf(pair.Value, pdfPath, ToFileName(form.Title) + ".pdf", pdfParameter, isExportPrintLabel, labelGrid);
 
                             exportState.AddLogInfoForShow(ExportManager.GetLogGenerateTempFileFinished(entity.Title, form.Title,
                                DateTime.Now - now, ResExportExcel.PdfFileType));
