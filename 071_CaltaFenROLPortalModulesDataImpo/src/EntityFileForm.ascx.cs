@@ -125,10 +125,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport
                     int i = 0;
                     foreach (string key in entityKeys)
                     {
-                        // A key outside the view or hidden by authority is not guarded; whatever
-                        // FindByEntityKey returns for it is dereferenced.
-                        string entityTitle = tbl.FindByEntityKey(key).RowCaption;
-                        entityTitles[i++] = entityTitle;
+                        // A key outside the view or hidden by authority has no row and gets no title.
+                        var entityRow = tbl.FindByEntityKey(key);
+                        entityTitles[i++] = entityRow == null ? null : entityRow.RowCaption;
                     }
                 }
 

@@ -345,7 +345,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.CS
             EntityViewDefine entityViewDefine = runtimeViewController.QueryEntityView(entityViewId);
             IEntityQuery query = DefaultDataAccessProvider.NewEntityQuery(Context);
             // The query filters rows by the user's authority. A selected key the user cannot see
-            // gives a null row and throws.
+            // gives a null row and is left out.
             query.LoadMode = EntityLoadMode.CellsPaging;
             query.FilterRowByAuthority = true;
             query.EntityView = entityViewDefine;
@@ -354,7 +354,12 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.CS
             {
                 foreach (string key in entitySelectKeyDatas)
                 {
-                    string entityTitle = entityTable.FindByEntityKey(key).RowCaption;
+                    var entityRow = entityTable.FindByEntityKey(key);
+                    if (entityRow == null)
+                    {
+                        continue;
+                    }
+                    string entityTitle = entityRow.RowCaption;
                     com.miletra.expression.common.INameValueProvider entityNameValues = entityTable.FindByEntityKey(key).RowKeys;
 
                     com.miletra.expression.common.NameValueSet entity = new com.miletra.expression.common.NameValueSet();

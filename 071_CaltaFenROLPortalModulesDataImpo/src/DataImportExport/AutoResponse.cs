@@ -229,7 +229,12 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.DataImportExport
 				{
 					foreach (string entityKey in entityKeyList)
 					{
-						string rowTitle = table.FindByEntityKey(entityKey).RowCaption;
+						var entityRow = table.FindByEntityKey(entityKey);
+						if (entityRow == null)
+						{
+							continue;
+						}
+						string rowTitle = entityRow.RowCaption;
 						// An entity with an empty caption is titled by its key.
 						if (String.IsNullOrEmpty(rowTitle))
 						{
