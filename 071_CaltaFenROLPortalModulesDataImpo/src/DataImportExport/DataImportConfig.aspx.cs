@@ -66,7 +66,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.DataImportExport
                 ConfigInfo info = new ConfigInfoDAO().GetConfigInfo();
                 if (info != null)
                 {
-                    Provider.ConfigValue = string.Concat(info.Schema, ",", info.UserName, ",", info.PassWord, ",", info.Ip, ",", info.DataBase, ",", info.DoDataType);
+                    Provider.ConfigValue = string.Concat(info.Schema, ",", info.UserName, ",", "", ",", info.Ip, ",", info.DataBase, ",", info.DoDataType);
                 }
             }
 
@@ -87,6 +87,11 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.DataImportExport
                 if (!string.IsNullOrEmpty(para))
                 {
                     string[] args = para.Split(',');
+                    ConfigInfo existing = new ConfigInfoDAO().GetConfigInfo();
+                    if (args.Length > 1 && string.IsNullOrEmpty(args[1]) && existing != null)
+                    {
+                        args[1] = existing.PassWord;
+                    }
                     DoDataType doDataType = (DoDataType)Enum.Parse(typeof(DoDataType), args[6], true);
                     ConfigInfo configInfo = new ConfigInfo(ImportType.MiddleDB, args[0], args[1], args[2], args[3], args[5], "", doDataType);
                     if (new ConfigInfoDAO().GetConfigInfo() == null)
