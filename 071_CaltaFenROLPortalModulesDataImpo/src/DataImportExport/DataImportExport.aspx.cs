@@ -398,7 +398,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.DataImportExport
                     System.IO.Directory.CreateDirectory(virtualPath);
                 }
                 string fileName = System.IO.Path.GetFileName(section.FileName);
-                string path = virtualPath + fileName;
+                string uniqueDir = virtualPath + Guid.NewGuid().ToString("N") + "/";
+                System.IO.Directory.CreateDirectory(uniqueDir);
+                string path = uniqueDir + fileName;
                 if (System.IO.File.Exists(path))
                 {
                     System.IO.File.Delete(path);

@@ -284,9 +284,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport
                         this.Provider.ShowMessage = "文件名称不合法，请选择后缀为" + extractLower + "的文件";
                         return;
                     }
-                    string sFullName = GetDir();
+                    string sFullName = GetDir() + Guid.NewGuid().ToString("N") + "\\";
+                    Directory.CreateDirectory(sFullName);
                     // Path.GetFileName strips any client-side directory so the file lands inside
-                    // the store folder. Same-named uploads overwrite each other.
+                    // the store folder.
                     string _fileName = Path.GetFileName(sec.FileName);
                     string excelFilePath = sFullName + _fileName;
                     sec.SaveToFile(excelFilePath);
