@@ -69,8 +69,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.DataImportExport
             {
                 if (!IsPostBack)
                 {
-                    // The query string carries IsOnLoad twice, first "true" then "false".
-                    string url = string.Format("~/Modules/Entity/EntityTree/TaskSelect/TaskSelect.ascx?Domains={0}&IsOnLoad={1}&HidePerioed=false&HideDataArea=true&IsOnLoad=false", "['FormatExport']", "true");
+                    // The query string carries IsOnLoad once, set to "true".
+                    string url = string.Format("~/Modules/Entity/EntityTree/TaskSelect/TaskSelect.ascx?Domains={0}&IsOnLoad={1}&HidePerioed=false&HideDataArea=true", "['FormatExport']", "true");
                     WebWindowDefine win = new WebWindowDefine("导出数据格式文件", ResolveControlUrl(url), true);
                     win.Width = 420;
                     win.Height = 200;
