@@ -21,13 +21,14 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport
         {
             string file_address = ExportManager.TempAddress;
             string file_name = System.Web.HttpContext.Current.Request["FileAddress"];
+            string header_name = file_name;
             // Throws when the request has no user agent header.
             string user_agent = System.Web.HttpContext.Current.Request.ServerVariables["http_user_agent"].ToLower();
             if (user_agent.IndexOf("firefox") == -1)
             {
                 //firefox不要转，其余(IE7,IE8,chorme)转
                 //该方式文件名不能出现空格，否则没有解码
-                file_name = HttpUtility.UrlEncode(file_name, System.Text.Encoding.UTF8);
+                header_name = HttpUtility.UrlEncode(header_name, System.Text.Encoding.UTF8);
             }
             string delete_name = System.Web.HttpContext.Current.Request["DeleteAddress"];
             // Path.Combine returns its second argument when that is rooted, so both request values
@@ -48,7 +49,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport
             stream.Read(fileBytes, 0, fileBytes.Length);
             stream.Close();
             System.Web.HttpContext.Current.Response.ContentType = "application/msexcel";
-            System.Web.HttpContext.Current.Response.AddHeader("Content-Disposition", "attachment; filename=" + file_name);
+            System.Web.HttpContext.Current.Response.AddHeader("Content-Disposition", "attachment; filename=" + header_name);
             System.Web.HttpContext.Current.Response.BinaryWrite(fileBytes);
             context.Response.Flush();
         }
