@@ -151,10 +151,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport
             string[] SelEntityKeys { get; }
 
             /// <summary>
-            /// Declared as a script setter on a get-only property; the id is read from the client's
+            /// Declared as a script getter on a get-only property; the id is read from the client's
             /// onGetEntityViewId.
             /// </summary>
-            [ModelScriptSetter("return this.onGetEntityViewId();")]
+            [ModelScriptGetter("return this.onGetEntityViewId();")]
             int EntityViewId { get; }
         }
     }
