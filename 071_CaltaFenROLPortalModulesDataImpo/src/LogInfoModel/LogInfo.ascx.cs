@@ -106,8 +106,12 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.LogInfoModel
                 {
                     var theMager = LoginfoCacheManager.CreateInstance();
                     var theCache = theMager.Get(Provider.CacheGuid);
-                    // Theme Get returns null once the cache expires, and there is no null check on
-                    // this path.
+                    // Theme Get returns null once the cache expires, which is reported to the user.
+                    if (theCache == null)
+                    {
+                        Provider.Info = "日志缓存过期!";
+                        return;
+                    }
                     var sDownLoadUrl = theCache.GetDownLoadUrl(this.HttpContext);
 
                     // An earlier BeforeScript is kept; the redirect is only set when none is
