@@ -194,8 +194,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport
             }
 
             /// <summary>
-            /// Matches tasks on exact group name, so the ungrouped label or "UngroupedTask" will
-            /// not match tasks whose group name is empty. The first match is preselected and
+            /// Matches tasks on exact group name; an empty name or "UngroupedTask" matches tasks
+            /// whose group name is empty. The first match is preselected and
             /// returned.
             /// </summary>
             private string BuildTaskString(string groupName, out TaskDefine defaultTask)
@@ -204,9 +204,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataImportExport.TxtFileImport
                 IList<TaskDefine> tasks = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().GetAllTaskDefines();
                 bool first = true;
                 defaultTask = null;
+                bool ungrouped = string.IsNullOrEmpty(groupName) || groupName == "UngroupedTask";
                 foreach (TaskDefine task in tasks)
                 {
-                    if (task.GroupName == groupName)
+                    if (ungrouped ? string.IsNullOrEmpty(task.GroupName) : task.GroupName == groupName)
                     {
                         if (first)
                         {
