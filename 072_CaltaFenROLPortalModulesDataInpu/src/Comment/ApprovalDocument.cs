@@ -76,9 +76,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
         /// </summary>
         public ApprovalDocument(ModelDomain domain, IContext context, int taskid, string period, string eneityKeyDate)
         {
-            InitApproval(context, taskid, period, eneityKeyDate);
             this.Domain = domain;
             this.HadModelDomain = true;
+            InitApproval(context, taskid, period, eneityKeyDate);
         }
 
         /// <summary>
@@ -189,6 +189,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
             // Rebuilds the document in export mode first, because the file name and contents come
             // from the fresh WordBuilder.
             PreviewWord(true);
+            if (WordBuilder == null)
+            {
+                return string.Empty;
+            }
             string docFileName = string.Format("{0}_{1}.doc", WordBuilder.DocTitle, DateTime.Now.ToString("yyyy_MM_dd_hhmmssffff"));
             string xlsFileName = string.Format("{0}_{1}.xlsx", WordBuilder.DocTitle, DateTime.Now.ToString("yyyy_MM_dd_hhmmssffff"));
             string zipFileName = WordBuilder.DocTitle + "批复文档.rar";
@@ -269,7 +273,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
         {
             string pfhWhVal;
             WordBuilder = GetWordBuilder(out pfhWhVal, isForExport);
-            return WordBuilder.HtmlText;
+            return WordBuilder == null ? string.Empty : WordBuilder.HtmlText;
         }
         /// <summary>
         /// 获取批复文档Model
@@ -279,8 +283,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
         WordBuilder GetWordBuilder(out string templateTitle, bool isForExport)
         {
             List<String> formCodes;
-            // Returns null when parameters are missing or the title is empty. PreviewWord then
-            // dereferences it, so callers depend on the alert or the exception raised earlier.
+            // Returns null when parameters are missing or the title is empty. PreviewWord and
+            // ExportWord then return an empty string.
             if (!ReadWordExportParas(out templateTitle, out formCodes))
             {
                 return null;

@@ -57,6 +57,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
             {
                 IDocumentApproval documentApproval = new ApprovalDocument(Domain, Context, Provider.TaskId, Provider.Period, Provider.EntityKey);
                 var filename = documentApproval.ExportWord(true);
+                if (string.IsNullOrEmpty(filename))
+                {
+                    return;
+                }
                 var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
                 filename = filename.Replace(baseDirectory, "").Replace('\\', '/');
                 var uri = string.Format("http://{0}/{1}", context.Request.Url.Authority, filename);
