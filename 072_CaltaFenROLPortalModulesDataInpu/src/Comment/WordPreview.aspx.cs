@@ -143,6 +143,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
 					Directory.CreateDirectory(folderName);
 				}
 				PreviewWord(true);
+				if (_wordBuilder == null)
+				{
+					return;
+				}
 				var wordName = string.Format("{0}_{1}.doc", _wordBuilder.DocTitle, DateTime.Now.ToString(formatFilter));
 				var excelName = string.Format("{0}_{1}.xlsx", _wordBuilder.DocTitle, DateTime.Now.ToString(formatFilter));
 				var rarName = _wordBuilder.DocTitle + "批复文档.rar";
@@ -304,7 +308,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.Comment
 				//文档模板
 				string templateTitle;
 				_wordBuilder = GetWordBuilder(out templateTitle, isForExport);
-				return _wordBuilder.HtmlText;
+				return _wordBuilder == null ? string.Empty : _wordBuilder.HtmlText;
 			}
 			/// <summary>
 			/// Word预览保存写回参数。
