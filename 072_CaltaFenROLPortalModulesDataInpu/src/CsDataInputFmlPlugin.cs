@@ -85,7 +85,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
 
         #region 下层报送审核和审核信息查看
 
-        private static bool _isCompareDataVersion = false;
+        private bool _isCompareDataVersion = false;
 
         //综合分析定义，如果不为空，表示该表单启用了综合分析功能
         private FormAnalDefine _formAnalDefine;
@@ -1166,6 +1166,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
                 // The name "warnning" is not a button key, so the method runs only while
                 // _isLoadCheck is set and skips the no-formula message and logging.
                 RunWarnningFormulas("warnning");
+                _isLoadCheck = false;
                 List<int> autoCalcLinks = _dataAssist.GetAutoCalcDataLinks(_taskId, _defaultSchemeId, formId);
                 foreach (int dataLink in autoCalcLinks)
                 {
@@ -1280,14 +1281,16 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
         }
 
         /// <summary>
-        /// _errorCache is not reset here. A second save-check in the same instance adds the same
-        /// keys again and throws.
+        /// _errorCache is reset here, so each save-check starts with fresh buckets.
         /// </summary>
         private void ExcuteCheck(int formId, IFormulaRunner fmlRunner)
         {
             var checkParams = new FmlCheckParams(_taskId, _defaultSchemeId);
             checkParams.RunFormId = formId;
             checkParams.RunJobKind = CheckJobKind.Check;
+            this._errorCache = new Dictionary<int, SortedList<string, List<CheckErrorData>>>();
+            this._isWarnning = false;
+            CheckDataAccess = null;
             this._errorCache.Add(0, new SortedList<string, List<CheckErrorData>>());
             this._errorCache[0].Add(SystemFormulaTag, new List<CheckErrorData>());
             this._errorCache.Add(formId, new SortedList<string, List<CheckErrorData>>());
@@ -1316,6 +1319,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
             if (!_buttonClickParams.TryGetValue(code, out param))
                 return;
             IsInvalidDataValue = false;//运算按钮可用标记 2014/1/20
+            this._isWarnning = false;
+            CheckDataAccess = null;
             string actionName = null;
             int runFormId = _studio.FormSelector.ActiveFormId;
             int schemeId = param.SchemeId;
@@ -1781,8 +1786,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
             {
                 calcParams.RunFormIds = DataAuthority.GetCanOperateFormsInTask(_context, _taskId, 0);
             }
-            // Every run form needs an error bucket before Execute. Reusing _errorCache without
-            // resetting it throws on a duplicate key if this runs twice.
+            // Every run form needs an error bucket before Execute. _errorCache is reset first so
+            // keys from an earlier run do not clash.
+            this._errorCache = new Dictionary<int, SortedList<string, List<CheckErrorData>>>();
             foreach (int id in calcParams.RunFormIds)
             {
                 this._errorCache.Add(id, new SortedList<string, List<CheckErrorData>>());
@@ -1809,6 +1815,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
             _isAllCheck = true;
             _errorCount = 0;
             _submitErrorCount = 0;
+            _hasExplainError = false;
+            _canUploadIfExplained = false;
+            _haveError = false;
+            this._isWarnning = false;
             _submitCheckLevel = _studio.Services.WorkingTask.SubmitCheckLevel;
             if (fmlRunner.HasFormula)
             {

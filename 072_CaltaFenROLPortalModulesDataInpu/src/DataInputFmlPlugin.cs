@@ -95,7 +95,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
         private IExtraction cwExtractionApi;
         private string _dataAreaCode;
         private bool _hasWarnningFmls;
-		private static bool _isCompareDataVersion;
+		private bool _isCompareDataVersion;
 
 
         //[ID=MSG] 窗体单次定位中，窗体ID和数据主键缓存
