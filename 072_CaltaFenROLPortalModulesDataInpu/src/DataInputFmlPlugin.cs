@@ -3162,24 +3162,29 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
 		}
 
 		/// <summary>
-		/// This polls without sleeping until every job has finished. The first finished job
-		/// carrying an error is rethrown, and the remaining jobs are not awaited. Each finished job
-		/// counts exactly once through the HashSet.
+		/// This polls without sleeping until every job has finished, and disposes each job's
+		/// runner once its job has finished. The error of the first finished job carrying one is
+		/// rethrown after all jobs have finished. Each finished job counts exactly once through the
+		/// HashSet.
 		/// </summary>
 		private static void WaitAndDispose(Dictionary<JobState, IDisposable> jobStatesAndResources) {
 			var disposedJobStates = new HashSet<JobState>();
+			Exception error = null;
 			// The loop ends only when every job has finished. An empty dictionary returns at once.
 			while (disposedJobStates.Count != jobStatesAndResources.Count) {
 				foreach (var stateAndRes in jobStatesAndResources) {
 					var state = stateAndRes.Key;
 					if (!disposedJobStates.Contains(state) && state.IsFinished) {
-						if (state.ErrorException != null) {
-							throw state.ErrorException;
-						} else {
-							disposedJobStates.Add(stateAndRes.Key);
+						disposedJobStates.Add(stateAndRes.Key);
+						stateAndRes.Value.Dispose();
+						if (error == null) {
+							error = state.ErrorException;
 						}
 					}
 				}
+			}
+			if (error != null) {
+				throw error;
 			}
 		}
 
