@@ -117,26 +117,53 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
     }
 
     /// <summary>
-    /// Static holder for the reject-comment cache; all members act on the same process-wide
+    /// Static holder for the reject-comment cache; all members act on the current session's
     /// instance.
     /// </summary>
     public class ParamCacheManager
     {
         /// <summary>
-        /// One instance shared by every request in the application domain, with no locking;
-        /// "session" here means whatever last reset it, not an ASP.NET session.
+        /// One instance per ASP.NET session (one shared instance only when there is no session),
+        /// guarded by CacheLock.
         /// </summary>
-        static RejectCommentCache CacheInstance { get; set; }
+        static RejectCommentCache CacheInstance
+        {
+            get
+            {
+                var httpContext = System.Web.HttpContext.Current;
+                if (httpContext != null && httpContext.Session != null)
+                {
+                    return httpContext.Session[CacheSessionKey] as RejectCommentCache;
+                }
+                return fallbackInstance;
+            }
+            set
+            {
+                var httpContext = System.Web.HttpContext.Current;
+                if (httpContext != null && httpContext.Session != null)
+                {
+                    httpContext.Session[CacheSessionKey] = value;
+                    return;
+                }
+                fallbackInstance = value;
+            }
+        }
+        const string CacheSessionKey = "ParamCacheManager.RejectCommentCache";
+        static RejectCommentCache fallbackInstance;
+        static readonly object CacheLock = new object();
         public static RejectCommentCache GetCacheController()
         {
             // Lazy creation: after ControllerDispose the next call builds a fresh, empty cache
             // rather than returning null.
-            if (CacheInstance == null)
+            lock (CacheLock)
             {
-                CacheInstance = new RejectCommentCache();
-            }
+                if (CacheInstance == null)
+                {
+                    CacheInstance = new RejectCommentCache();
+                }
 
-            return CacheInstance;
+                return CacheInstance;
+            }
         }
 
         /// <summary>
@@ -147,8 +174,12 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         {
             try
             {
-                CacheInstance = new RejectCommentCache();
-                CacheInstance.IsParent = isParent;
+                var cache = new RejectCommentCache();
+                cache.IsParent = isParent;
+                lock (CacheLock)
+                {
+                    CacheInstance = cache;
+                }
                 return true;
             }
             catch (Exception)
@@ -161,7 +192,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         {
             // Leaves the instance null; callers must go through GetCacheController, not
             // CacheInstance, to get a usable cache again.
-            CacheInstance = null;
+            lock (CacheLock)
+            {
+                CacheInstance = null;
+            }
             return true;
         }
     }
