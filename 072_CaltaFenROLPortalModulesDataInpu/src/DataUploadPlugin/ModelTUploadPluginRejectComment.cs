@@ -217,7 +217,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                 // it. They are used again after disposal, in the state loop.
                 using (entityTable)
                 {
-                    childRows = entityTable.GetChildRows(entityKey);
+                    childRows = entityTable.GetChildRows(entityKey) ?? new List<IDataRow>();
                     IDataRow entityDataRow = entityTable.FindByEntityKey(entityKey);
                     // The unit itself is added first so the key order matches column 0 of the task
                     // array.
