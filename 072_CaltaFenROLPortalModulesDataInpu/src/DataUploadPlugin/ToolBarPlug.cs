@@ -69,6 +69,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         private IDataAssist _dataAssist;
         private IRunTimeViewController _formController;
         private ICheckDataAccess _checkAccess;
+        private bool _uploadFailed;
 
         private int TaskID
         {
@@ -795,7 +796,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                 if (studio.Services.IsDataAdmin || workItem != null)
                 {
                     studio.ToolBar.UpdateItemState("DataInput_Fml_CalcForm", enableAll,
-                        studio.Services.IsDataAdmin || workInfo.CanEdit);
+                        studio.Services.IsDataAdmin || (workInfo != null && workInfo.CanEdit));
                 }
                 else
                 {
@@ -1815,6 +1816,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         /// </summary>
         private void StartUpload(bool hasError, string comment)
         {
+            _uploadFailed = false;
             try
             {
                 Upload(hasError, comment);
@@ -1863,6 +1865,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             }
             catch (Exception e)
             {
+                _uploadFailed = true;
                 SendMessage(e.Message);
             }
 
@@ -2009,7 +2012,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                 List<string> entityKeys = new List<string>(1);
                 entityKeys.Add(EntityKey);
                 // Mode 0 is the confirm step of the annual-check sync. When it fails the buttons
-                // and client tree are left as they are, but "confirmed" is still reported below.
+                // and client tree are left as they are, and the sync failure message stands.
                 if (SynUploadData(entityKeys, 0))
                 {
                     SetButtonState();
@@ -2019,6 +2022,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                     {
                         SendMessageToClientEntityTree((int)RolDataState.Confirmed);
                     }
+                }
+                else
+                {
+                    return;
                 }
                 studio.Services.RefreshStatus(GetStatuTxt());
                 SendMessage(StaticName.Confirm + "成功！");
@@ -2426,6 +2433,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                     strList = BatchRejectTask(uploadPlugin, msg.TaskList);
                 }
                 StartUpload(msg.HasError, msg.Comment);
+                if (_uploadFailed)
+                {
+                    return;
+                }
                 string mobileMsg = GetMobileMessage(strList);
                 SendMessage(StaticName.Upload + "成功！" + (hasMutilTask && !string.IsNullOrEmpty(mobileMsg) ? ("<br/>所选任务" + StaticName.Return + "成功：<br/>" + mobileMsg) : ""));
             }
