@@ -41,6 +41,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         private IDataAssist _dataAssist;
         private IRunTimeViewController _formController;
         private string _entityDimension = string.Empty;
+        private bool _lastUploadFailed;
 
         private int TaskID { get { return (this.studio as IPluggableFormStudio).Services.WorkingTask.ID; } }
         private int FormID { get { return this.studio.FormSelector.ActiveFormId; } }
@@ -1073,6 +1074,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         /// <param name="hasError"></param>
         private void StartUpload(bool hasError, string comment)
         {
+            _lastUploadFailed = false;
             try
             {
                 this.Upload(hasError, comment);
@@ -1135,10 +1137,12 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             }
             catch (DataUploadAuthorityException auditEx)
             {
+                _lastUploadFailed = true;
                 this.SendMessage(auditEx.Message);
             }
             catch (Exception e)
             {
+                _lastUploadFailed = true;
                 this.SendMessage(e.Message);
                 //上报失败，这一次就取消自动上报
                 (this.studio as IPluggableFormStudio).Services.UserData["AutoUpload"] = false;
@@ -1240,6 +1244,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                     // The returns happen before the upload. If a return throws, nothing is
                     // uploaded.
                     StartUpload(message.HasError, message.Comment);
+                    if (_lastUploadFailed)
+                    {
+                        return;
+                    }
                     String compareStr = GetMobileMessage(mobileSendInfor).Trim();
                     if (isReject)
                     {
