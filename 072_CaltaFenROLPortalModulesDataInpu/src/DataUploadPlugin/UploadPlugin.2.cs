@@ -2968,7 +2968,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
             {
                 //当前单位已无法上传
                 if (
-                    DataUploadManager.Instance.GetCurrentState(taskId, forms == null ? 0 : forms[0], period, areaCode,
+                    DataUploadManager.Instance.GetCurrentState(taskId, forms == null || forms.Count == 0 ? 0 : forms[0], period, areaCode,
                                                                entityKey) == RolDataState.None)
                 {
                     errorMsg = StaticName.Upload + "失败，" + StaticName.Upload + "已经截止！";
