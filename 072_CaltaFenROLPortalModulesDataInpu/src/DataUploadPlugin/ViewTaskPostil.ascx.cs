@@ -100,7 +100,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                         var root = SettingsEngine.Current.RootPath + System.Configuration.ConfigurationManager.AppSettings["UploadTempPath"].Replace("~", "");
                         // The file name comes from the task or form title, so the same title
                         // overwrites the earlier export.
-                        string name = (isTask ? task.Title : form.Title) + "_批注信息.txt";
+                        string name = string.Join("_", ((isTask ? task.Title : form.Title) ?? string.Empty).Split(Path.GetInvalidFileNameChars())) + "_批注信息.txt";
                         if (!System.IO.Directory.Exists(root))
                         {
                             System.IO.Directory.CreateDirectory(root);
