@@ -27,9 +27,8 @@ namespace CaltaFen.ROL.UI.DataInput.Plugin
         {
             this.Domains = this.Request.QueryString["Domains"] == null ? "" : this.Request.QueryString["Domains"];
             this.FilterSettingGrid.Domains = Domains;
-            // ToScriptArray may return an empty string for missing Domains, leaving the Domains
-            // option value empty in the emitted object.
-            FilterSettingDiv.Attributes.Add("opt", string.Format("{{options:{{ Domains:{0},ModelName:'FilterSetting'}}}}", ToScriptArray(Domains)));
+            // Missing Domains is emitted as an empty array so the options object stays valid.
+            FilterSettingDiv.Attributes.Add("opt", string.Format("{{options:{{ Domains:{0},ModelName:'FilterSetting'}}}}", string.IsNullOrEmpty(Domains) ? "[]" : ToScriptArray(Domains)));
         }
 
         /// <summary>
