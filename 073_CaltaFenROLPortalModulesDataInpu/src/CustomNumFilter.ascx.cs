@@ -157,10 +157,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                             profile.CurrentShowCondition = show;
                             profile.DataLinkId = Convert.ToString(Provider.DataLinkId);
                             profile.DataType = Provider.DataType;
-                            // FilterFlag is what is stored as FilterKey, so SetDefaultCondition
+                            // NumFilterKey is what is stored as FilterKey, so SetDefaultCondition
                             // only reloads profiles saved with "custom" or "between" in this
                             // field.
-                            profile.FilterKey = Provider.FilterFlag;
+                            profile.FilterKey = Provider.NumFilterKey;
                             manager.SaveFilterTempItemProfile(profile);
                             // The page receives the raw command JSON, not just the condition, so
                             // it sees both "filter" and "show" exactly as the client sent them.
