@@ -110,7 +110,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
         {
             #region 服务对象
 
-            private static IPFSServices _pfsServices;
+            private IPFSServices _pfsServices;
             #endregion
 
             #region 方案窗体加载事件
@@ -721,9 +721,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                     if (hasSortExpr)
                     {
                         Dictionary<string, object> cancelTotalState_BeforePlanSortTemp =
-                            new Dictionary<string, object>();
-                        cancelTotalState_BeforePlanSortTemp.Add(Convert.ToString(regionId),
-                                                                _pfsServices.UserData["CancelTotal_" + regionId]);
+                            cancelTotalState_BeforePlanSort as Dictionary<string, object> ?? new Dictionary<string, object>();
+                        cancelTotalState_BeforePlanSortTemp[Convert.ToString(regionId)] =
+                                                                _pfsServices.UserData["CancelTotal_" + regionId];
                         _pfsServices.UserData["CancelTotalState_BeforePlanSort"] =
                             cancelTotalState_BeforePlanSortTemp;
                         _pfsServices.UserData["CancelTotal_" + regionId] = true;
@@ -745,8 +745,14 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                     return null;
                 }
 
-                // A cached value that is not a Dictionary<string, object> makes this null and the
-                // loop below throws; entries that are not FilterTempSetDef are stored as null.
+                // The cache may hold the typed dictionary DataInputFilterItemDefManager stores or an
+                // object-valued one; the object form is converted entry by entry, entries that are
+                // not FilterTempSetDef becoming null.
+                var typedRegFilterTempSetDefCache = dataInputRegFilterTempSetDefCache as Dictionary<string, FilterTempSetDef>;
+                if (typedRegFilterTempSetDefCache != null)
+                {
+                    return typedRegFilterTempSetDefCache;
+                }
                 var regFilterTempSetDefCache = dataInputRegFilterTempSetDefCache as Dictionary<string, object>;
                 var tmpRegFilterTempSetDefCache = new Dictionary<string, FilterTempSetDef>();
                 foreach (var filterTempPair in regFilterTempSetDefCache)
@@ -787,9 +793,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                 }
 
 
-                // The stored value is a Dictionary<string, PlanFilterItemDef> from an earlier
-                // call, so this cast depends on the type the user data keeps there.
-                var prevPlanFilterItemDef = (Dictionary<string, object>)_pfsServices.UserData[refCondition];
+                // The stored value is the Dictionary<string, PlanFilterItemDef> of an earlier call,
+                // or null when that call had no plans.
+                var prevPlanFilterItemDef = _pfsServices.UserData[refCondition] as Dictionary<string, PlanFilterItemDef>;
                 // The stored snapshot is replaced before the compare, so the next call compares
                 // against this state.
                 _pfsServices.UserData[refCondition] = Provider.PlanFilterItemDic;
@@ -834,7 +840,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                 currentPlanId = filterTempCache[formAndRegConnKey].UsedPlanId;
 
                 // A used plan that was not in the earlier snapshot gives no reload.
-                if (prevPlanFilterItemDef.ContainsKey(currentPlanId))
+                if (prevPlanFilterItemDef != null && prevPlanFilterItemDef.ContainsKey(currentPlanId))
                 {
                     var prevCurPlanFilterItemDef = (PlanFilterItemDef)prevPlanFilterItemDef[currentPlanId];
                     PlanFilterItemDef curPlanFilterItemDef = Provider.PlanFilterItemDic[currentPlanId];
@@ -1014,9 +1020,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                 {
                     string sortExpr = string.IsNullOrEmpty(Provider.SortExpr) ? "" : Provider.SortExpr;
 
-                    // The sort expression goes into the query string unencoded.
+                    // The sort expression goes into the query string URL-encoded.
                     string queryString = string.Format("?InputValue={0}&RegionId={1}&Domains=['DataInput']&TaskId={2}&FormId={3}&OpenSituation={4}",
-                        sortExpr, formProvider.CurRegionId, taskId, formId, FilterIdentify);
+                        HttpUtility.UrlEncode(sortExpr), formProvider.CurRegionId, taskId, formId, FilterIdentify);
 
                     string webPage = ModelPage.ResolveControlUrl("~/Modules/Common/SortFieldSetting/SortSetting.ascx" + queryString);
                     WebWindowDefine popWindowDef = new WebWindowDefine("排序设置", webPage, true)
