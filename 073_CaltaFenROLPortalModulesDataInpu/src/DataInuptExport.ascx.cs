@@ -41,7 +41,11 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
         /// <summary>
         /// 当前任务ID
         /// </summary>
-        public static string TaskId { get; set; }
+        public static string TaskId
+        {
+            get { return HttpContext.Current.Items["DataInuptExport.TaskId"] as string; }
+            set { HttpContext.Current.Items["DataInuptExport.TaskId"] = value; }
+        }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["Domains"] != null)
