@@ -128,17 +128,17 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                 decimal sumTotal = 0;
                 int i;
                 decimal currVal;
+                decimal maxVal = Convert.ToDecimal(selectedFields[0]);
+                decimal minVal = maxVal;
                 for (i = 0; i < selectedFields.Count; i++)
                 {
                     currVal = Convert.ToDecimal(selectedFields[i]);
                     sumTotal += currVal;
+                    if (currVal > maxVal) maxVal = currVal;
+                    if (currVal < minVal) minVal = currVal;
                 }
-                // Sorted after summing; ArrayList.Sort compares elements as stored, so string
-                // entries sort by text, e.g. "10" before "9", and Max or Min may not be numeric
-                // extremes.
-                selectedFields.Sort();
-                Provider.MaxValue = (Convert.ToDecimal(selectedFields[value1 - 1])).ToString("n" + spaceNum);
-                Provider.MinValue = (Convert.ToDecimal(selectedFields[0])).ToString("n" + spaceNum);
+                Provider.MaxValue = maxVal.ToString("n" + spaceNum);
+                Provider.MinValue = minVal.ToString("n" + spaceNum);
                 Provider.CountValue = value1.ToString();
                 Provider.TotalValue = sumTotal.ToString("n" + spaceNum);
                 // Rounded to 2 places before formatting, e.g. 10 / 3 gives 3.33; with spaceNum 3
