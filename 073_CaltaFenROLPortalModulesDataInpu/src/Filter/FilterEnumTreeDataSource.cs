@@ -17,7 +17,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin.Filter
         /// <summary>
         /// 上下文环境
         /// </summary>
-        private static IContext _context;
+        private IContext _context;
 
         /// <summary>
         /// 实体视图Id
