@@ -510,15 +510,17 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
                     throw new Exception("筛选条件设置出错！");
                 }
                 string nameArgs = item.CurrentCondition.Substring(fIndex + 1, lIndex - fIndex - 1);
-                // Splitting on ',' breaks values that contain commas, so they do not match their
-                // stored entries.
-                string[] names = nameArgs.Split(',');
+                // The outer quotes are removed and the values are split on "," between quotes, so
+                // commas inside a value stay part of it.
+                if (nameArgs.Length >= 2 && nameArgs.StartsWith("\"") && nameArgs.EndsWith("\""))
+                {
+                    nameArgs = nameArgs.Substring(1, nameArgs.Length - 2);
+                }
+                string[] names = nameArgs.Split(new string[] { "\",\"" }, StringSplitOptions.None);
                 for (int i = 0; i < names.Length; i++)
                 {
-                    // The length argument is the index of the last quote minus one; that gives the
-                    // text between the quotes only when the opening quote is at index 0, as in "a"
-                    // -> a.
-                    string txt = names[i].Substring(names[i].IndexOf('"') + 1, names[i].LastIndexOf('"') - 1);
+                    // Each piece is already the text between the quotes, as in "a" -> a.
+                    string txt = names[i];
                     storageItems.Add(txt);
                 }
                 return storageItems;
