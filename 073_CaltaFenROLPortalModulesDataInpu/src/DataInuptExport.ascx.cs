@@ -52,7 +52,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
             {
                 Domains = Request.QueryString["Domains"] ?? "";
                 TaskId = Request.QueryString["TaskId"] ?? "0";
-                MainEntryDiv.Attributes.Add("opt", string.Format("{{options:{{ Domains:{0},ModelName:'DataInuptExport'}}}}", Domains));
+                MainEntryDiv.Attributes.Add("opt", string.Format("{{options:{{ Domains:{0},ModelName:'DataInuptExport'}}}}", string.IsNullOrEmpty(Domains) ? "[]" : Domains));
             }
             CurrentPath = ResolveUrl("~" + "/Modules/DataInput/UI.DataInput.Plugin/Export");
         }

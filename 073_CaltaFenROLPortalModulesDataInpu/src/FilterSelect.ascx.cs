@@ -41,9 +41,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin
 
         private static string NormalizeDomains(string domains)
         {
-            // An empty or null value is passed through unchanged, not turned into "[]".
+            // An empty or null value is turned into "[]".
             if (string.IsNullOrEmpty(domains))
-                return domains;
+                return "[]";
             var serializer = new JavaScriptSerializer();
             string[] names;
             try
