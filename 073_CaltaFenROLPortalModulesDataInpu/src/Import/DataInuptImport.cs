@@ -251,6 +251,11 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.Plugin.Import
                 IRunTimeViewController controller = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController();
                 FormDefine formDefine = controller.QueryFormByCodeInTask(Convert.ToInt32(Provider.DataInputImportTaskId), Provider.CurrentFormCode);
 
+                if (unitRow == null)
+                {
+                    Provider.AlertMessage = "未找到导入单位！";
+                    return;
+                }
                 NameValueSet masterKeys = GetMasterKeys(unitRow.EntitySelectInfo, period);
                 //判断当前表单是否为汇总表
                 FormDefine coverFormDefine = DataInputCommon.GetCoverFormInTask(Convert.ToInt32(Provider.DataInputImportTaskId));
