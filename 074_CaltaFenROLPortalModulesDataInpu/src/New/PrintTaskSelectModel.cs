@@ -23,8 +23,8 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
             PrintTempletManagerFactory.NewInstance().GetRuntimeController();
 
         /// <summary>
-        /// These statics are shared by every instance in the process; TaskChanged writes them and
-        /// Submit reads them, so Submit uses whatever task was last changed, by any user.
+        /// These statics are shared by every instance in the process; TaskChanged writes them, so
+        /// they hold whatever task was last changed, by any user.
         /// </summary>
         public static bool HasPeriodTable;
         public static string PeriodViewId;
@@ -168,11 +168,13 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
                 Provider["TaskId"] = taskId.ToString();
                 var taskTitle = taskChange.Value;
 
-                var hasPeriodTable = HasPeriodTable;
-                // The IDs come from the strings TaskChanged wrote; with no period table they stay
-                // 0 and the period fields stay null.
-                var periodViewId = hasPeriodTable ? int.Parse(PeriodViewId) : 0;
-                var periodTableId = hasPeriodTable ? int.Parse(PeriodTableId) : 0;
+                var submitTask = DefaultDataAccessProvider.NewRunTimeViewCtlWithAuthority(Context).QueryTaskDefine(taskId);
+                var submitPeriodView = EntityUtil.GetPeriodEntityView(Context, submitTask);
+                var hasPeriodTable = submitPeriodView != null;
+                // The IDs come from the submitted task's period view; with no period table they
+                // stay 0 and the period fields stay null.
+                var periodViewId = hasPeriodTable ? Convert.ToInt32(submitPeriodView.ID) : 0;
+                var periodTableId = hasPeriodTable ? Convert.ToInt32(submitPeriodView.TableID) : 0;
                 string periodKeyData = null;
                 string periodEntitySelectInfo = null;
                 string periodTitle = null;
@@ -263,9 +265,9 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin.New
                         dataArea.Items.Add(curDataArea.Title);
                         dataArea.Code.Add(curDataArea.Code);
                     }
-                    // curArea is null when there are no active data areas, and this line then
-                    // throws.
-                    dataArea.SelectedIndex = dataArea.Items.IndexOf(curArea.Title);
+                    // curArea is null when there are no active data areas, and then nothing is
+                    // selected.
+                    dataArea.SelectedIndex = curArea == null ? -1 : dataArea.Items.IndexOf(curArea.Title);
                     Provider["DataAreaItems"] = dataArea;
                 }
             }            
