@@ -107,11 +107,11 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin
             // The template button is enabled only when the app setting is exactly the lowercase
             // string "true"; a missing key leaves it disabled.
             _studio.ToolBar.UpdateItemState("print_template", ConfigurationSettings.AppSettings["PrintTemplateEnabled"] == "true", true);
-            var fd = _studio.FormSelector.ActiveFormDefine;
+            var fd = _studio.FormSelector != null ? _studio.FormSelector.ActiveFormDefine : null;
             var isForm = (fd != null && (fd.FormType == (CaltaFen.ROL.Definitions.FormType.事实) || fd.FormType == (CaltaFen.ROL.Definitions.FormType.数据集) || fd.FormType == (CaltaFen.ROL.Definitions.FormType.自定义)));
-            // Preview is not set here, so outside the block below it keeps whatever state it
-            // already had.
+            // Preview is reset to enabled here, so only the block below can disable it.
             _studio.ToolBar.UpdateItemState("print_print", isForm, true);
+            _studio.ToolBar.UpdateItemState("print_preview", true, true);
 
             bool IsSingleForm = false;
             // A missing "IsSingleForm" key means multi-form, which enables batch print; when
