@@ -523,14 +523,14 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.PrintPlugin
                 else if (name == "pt_close")
                 {
                     // Closes the helper windows, then under single sign-on (sso=1) goes to the URL
-                    // after "returnurl=" (10 characters skipped), closes the tab when that is
-                    // empty, or uses the configured default page.
+                    // after "returnurl=" (10 characters skipped) when it is a path on this site,
+                    // closes the tab when it is empty or elsewhere, or uses the configured default page.
                     Domain.AfterScript += "$.ui.window.close('TaskSelector');$.ui.window.close('PrintSchemeManager');" +
                     "var CurrentUrl=window.location.href;" +
                     "if(CurrentUrl.toLowerCase().indexOf('sso=1')!=-1){" +
                     "if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1){" +
                     "var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);"+
-                    "if(jumpUrl!=''){"+
+                    "if(jumpUrl!=''&&((jumpUrl.charAt(0)=='/'&&jumpUrl.charAt(1)!='/'&&jumpUrl.charAt(1)!='\\\\')||jumpUrl.indexOf(window.location.protocol+'//'+window.location.host+'/')==0)){"+
                     "window.location.href=jumpUrl;" +
                     "}else{"+
                     "window.open('','_self','');"+

@@ -230,8 +230,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                     return;
 
                 // The offset of 10 is the length of "returnurl=", so jumpUrl is everything after
-                // it; an empty value closes the window instead.
-                Domain.AfterScript += "var CurrentUrl=window.location.href;if(CurrentUrl.toLowerCase().indexOf('sso=1')!=-1){if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1){var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);if(jumpUrl!=''){window.location.href=jumpUrl;}else{window.open('','_self','');window.close();}}else{" + global::Portal.API.Config.SSOGetDefultPageUrl() + "}}else{" + global::Portal.API.Config.GetDefultPageUrl() + "}";
+                // it; an empty value, or one that is not a path on this site, closes the window instead.
+                Domain.AfterScript += "var CurrentUrl=window.location.href;if(CurrentUrl.toLowerCase().indexOf('sso=1')!=-1){if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1){var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);if(jumpUrl!=''&&((jumpUrl.charAt(0)=='/'&&jumpUrl.charAt(1)!='/'&&jumpUrl.charAt(1)!='\\\\')||jumpUrl.indexOf(window.location.protocol+'//'+window.location.host+'/')==0)){window.location.href=jumpUrl;}else{window.open('','_self','');window.close();}}else{" + global::Portal.API.Config.SSOGetDefultPageUrl() + "}}else{" + global::Portal.API.Config.GetDefultPageUrl() + "}";
             }
         }
     }

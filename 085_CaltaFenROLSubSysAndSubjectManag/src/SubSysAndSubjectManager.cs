@@ -1194,15 +1194,15 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 else if (Provider.CommandName == "CloseWindow")
                 {
                     // In an SSO session (url contains "sso=1"), the page goes to whatever follows
-                    // "returnurl=", skipping that prefix's 10 characters. If nothing follows it,
-                    // the window closes. Without returnurl, the portal's SSO default page script
-                    // runs. Outside SSO, the normal default page script runs. All checks ignore
-                    // case.
+                    // "returnurl=", skipping that prefix's 10 characters, when that is a path on this
+                    // site. If nothing follows it, or it points elsewhere, the window closes. Without
+                    // returnurl, the portal's SSO default page script runs. Outside SSO, the normal
+                    // default page script runs. All checks ignore case.
                     Domain.AfterScript +=
                         ("var CurrentUrl=window.location.href;if(CurrentUrl.toLowerCase().indexOf('sso=1')!=-1)" +
                          "{if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1)" +
                          "{var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);" +
-                         "if(jumpUrl!=''){window.location.href=jumpUrl;}else{window.open('','_self','');window.close();}}else{" +
+                         "if(jumpUrl!=''&&((jumpUrl.charAt(0)=='/'&&jumpUrl.charAt(1)!='/'&&jumpUrl.charAt(1)!='\\\\')||jumpUrl.indexOf(window.location.protocol+'//'+window.location.host+'/')==0)){window.location.href=jumpUrl;}else{window.open('','_self','');window.close();}}else{" +
                          global::Portal.API.Config.SSOGetDefultPageUrl() + "}}else{" + global::Portal.API.Config.GetDefultPageUrl() + "}");
                 }
 

@@ -560,7 +560,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                 "if(CurrentUrl.toLowerCase().indexOf('sso=1')!=-1){" +
                     "if(CurrentUrl.toLowerCase().indexOf('returnurl=')!=-1){" +
                        "var jumpUrl=CurrentUrl.substring(CurrentUrl.toLowerCase().indexOf('returnurl=')+10);" +
-                       "if(jumpUrl!=''){" +
+                       "if(jumpUrl!=''&&((jumpUrl.charAt(0)=='/'&&jumpUrl.charAt(1)!='/'&&jumpUrl.charAt(1)!='\\\\')||jumpUrl.indexOf(window.location.protocol+'//'+window.location.host+'/')==0)){" +
                           "window.location.href=jumpUrl;" +
                        "}else{" +
                           "window.open('','_self','');" +
