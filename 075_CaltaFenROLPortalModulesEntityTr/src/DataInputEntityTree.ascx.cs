@@ -513,10 +513,15 @@ namespace CaltaFen.ROL.Portal.Modules.EntityTree
                 {
                     // Unlike the vertical case, a set Left width is kept and Right absorbs the
                     // difference. Example: width 800, Center 500, Left 200 gives Right 100.
-                    if (layOutView.Left.Width != 0)
+                    if (layOutView.Left.IsHidden)
                     {
-                        layOutView.Right.Width = width - layOutView.Center.Width - layOutView.Left.Width;
-                        return layOutView.Left.Width;
+                        layOutView.Right.Width = width - layOutView.Center.Width;
+                        return 0;
+                    }
+                    if (leftW != 0 && leftW + layOutView.Center.Width <= width)
+                    {
+                        layOutView.Right.Width = width - layOutView.Center.Width - leftW;
+                        return leftW;
                     }
                     var temp = width - layOutView.Center.Width - layOutView.Right.Width;
                     if (temp >= 0)
