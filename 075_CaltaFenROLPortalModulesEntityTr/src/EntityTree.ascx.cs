@@ -661,16 +661,16 @@ namespace CaltaFen.ROL.Portal.Modules.EntityTree
                         {
                             // Unlike the vertical case, a Left panel with an explicit width keeps
                             // it and Right takes the remainder. For example, 800 - 500 - 200
-                            // leaves Right 100, and this can go negative if Center plus Left
-                            // exceed the width.
+                            // leaves Right 100. If Center plus Left exceed the width, Right keeps
+                            // its width and Left gets what Right leaves.
                             if (haveLeft)
                             {
                                 // haveLeft is true only when LayOutView found a Left panel, so
                                 // Left is not null here.
-                                if (layOutView.Left.Width != 0)
+                                if (layOutView.Left.Width != 0 && leftW + layOutView.Center.Width <= this.width)
                                 {
-                                    layOutView.Right.Width = this.width - layOutView.Center.Width - layOutView.Left.Width;
-                                    return layOutView.Left.Width;
+                                    layOutView.Right.Width = this.width - layOutView.Center.Width - leftW;
+                                    return leftW;
                                 }
                                 else
                                 {
