@@ -107,7 +107,7 @@ namespace CaltaFen.ROL.Portal.Modules.EntityTree.MyEntityView
                 if (!IsPostBack)
                 {
                     Provider.IsPostBack = false;
-                    // "Use now" starts on for both new and existing groups. It is not read from
+                    // "Use now" starts on for a new group. An existing group takes it from
                     // the stored link priority.
                     Provider.UseNow = true;
                     ActorEntityGroupLink actorEntityGroupLink;
@@ -124,6 +124,7 @@ namespace CaltaFen.ROL.Portal.Modules.EntityTree.MyEntityView
                     else
                     {
                         Provider.HasAGroup = true;
+                        Provider.UseNow = actorEntityGroupLink.Priority;
                         Provider.GroupName = entityGroup.Name;
                         if (string.IsNullOrEmpty(entityGroup.FilterExp))
                         {
