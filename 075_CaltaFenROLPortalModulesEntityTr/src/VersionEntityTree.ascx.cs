@@ -61,6 +61,7 @@
             EntityTree.ModelNameBase = this.ModelNameBase;
             EntityTree.Mode = TreeMode.ReadOnly;
             EntityTree.QueryVersionDate = this.QueryVersionDate;
+            EntityTree.EntityViewId = this.EntityViewId;
             // Combined with ReadOnly mode, this keeps the tree fixed to one view.
             EntityTree.CanChangeView = false;
             this.EntityTreeContainerDiv.Controls.Add(EntityTree);
