@@ -166,7 +166,10 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
                     dataAreaData[i] = new string[2] { dataAreaDefine.Code, dataAreaDefine.Title };
                 }
                 Provider.SetDataAreas = dataAreaData;
-                Provider.DataAreaCode = dataAreaData[0][0];
+                if (string.IsNullOrEmpty(Provider.DataAreaCode) && dataAreaData.Length > 0)
+                {
+                    Provider.DataAreaCode = dataAreaData[0][0];
+                }
 
                 OnTaskChanged();                
             }
@@ -224,8 +227,11 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
                         if (!string.IsNullOrEmpty(Provider.DataInputImport_DefaultEntity))
                         {
                             IDataRow entityRow = entityTable.FindByEntityKey(Provider.DataInputImport_DefaultEntity);
-                            configureInfo.EntityKeyData = entityRow.EntityKeyData;
-                            configureInfo.EntityTitle = entityRow.RowCaption;
+                            if (entityRow != null)
+                            {
+                                configureInfo.EntityKeyData = entityRow.EntityKeyData;
+                                configureInfo.EntityTitle = entityRow.RowCaption;
+                            }
                         }
                         else
                         {
@@ -442,7 +448,7 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
                 List<OpLog> OpLoglist = new List<OpLog>();
                 if (configInfoDic != null && configInfoDic.Count > 0)
                 {
-                    IEntityTable entityTable = GetEntityTable();
+                    using (IEntityTable entityTable = GetEntityTable())
                     foreach (ConfigureInfo info in configures)
                     {
                         if (configInfoDic.ContainsKey(info.FileName))  //包含该文件
