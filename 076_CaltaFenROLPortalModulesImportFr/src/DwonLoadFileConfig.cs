@@ -26,15 +26,17 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
             HttpContext.Current.Response.ContentType = "application/octet-stream";
             HttpContext.Current.Response.AddHeader("Content-Disposition", "attachment; filename=" + FileName);
 
-            // A missing or expired session entry makes data1 null, and Length then throws.
+            // A missing or expired session entry makes data1 null; nothing is sent then.
             byte[] data1 = (byte[])httpContext.Session[httpContext.Request.QueryString["id"]];
+            if (data1 == null)
+                return;
             HttpContext.Current.Response.AddHeader("Content-Length", data1.Length.ToString());
             //缓存流中的数据  
             HttpContext.Current.Response.BinaryWrite(data1);
             HttpContext.Current.Response.Flush();
-            // Response.End normally aborts the thread, so the Session.Remove below may not run.
-            HttpContext.Current.Response.End();
+            // Response.End normally aborts the thread, so the session entry is removed before it.
             httpContext.Session.Remove(httpContext.Request.QueryString["id"]);
+            HttpContext.Current.Response.End();
         }
         public override bool IsReusable
         {
