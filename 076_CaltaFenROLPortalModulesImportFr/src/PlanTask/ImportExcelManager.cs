@@ -203,7 +203,7 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel.PlanTask
                         string sheetName = workbook.GetSheetName(i);
                         var sheet = workbook.GetSheetAt(i);
                         string[] ab = sheetName.Split(' ');
-                        FormDefine form = new FormDefine();
+                        FormDefine form = null;
                         //如果sheetname为表单codeTitle
                         if (ab.Length == 2)
                         {//按code查询表单和指标
@@ -362,7 +362,7 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel.PlanTask
                         string sheetName = workbook.GetSheetName(i);
                         var sheet = workbook.GetSheetAt(i);
                         string[] ab = sheetName.Split(' ');
-                        FormDefine form = new FormDefine();
+                        FormDefine form = null;
                         //如果sheetname为表单codeTitle
                         if (ab.Length == 2)
                         {//按code查询表单和指标
