@@ -70,11 +70,11 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel.PlanTask
         public class ImportExcelParaSettingFormModel : WebForm<IImportExcelParaSettingProvider>
         {
             /// <summary>
-            /// Static, so shared by every instance of this form. They are rebuilt on each first
-            /// load, and Command relies on the copies from that load.
+            /// Per instance of this form. They are built on each first load, and Command rebuilds
+            /// the one it looks up for the current user.
             /// </summary>
-            static Dictionary<string, string> tasksList;
-            static Dictionary<string, string> dataAreasList;
+            Dictionary<string, string> tasksList;
+            Dictionary<string, string> dataAreasList;
 
             public override void OnLoad(HttpContext context)
             {
@@ -131,11 +131,15 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel.PlanTask
                     case "TaskChange":
                         // The client posts back the option text, a title, so it is mapped back to
                         // the id.
+                        tasksList = new Dictionary<string, string>();
+                        GetAllTasks();
                         selectedTaskId = GetKey(Provider.CommandArgs);
                         Provider.SelectedTaskId = selectedTaskId;
                         SetTask(Provider.CommandArgs);
                         break;
                     case "DataAreaChange":
+                        dataAreasList = new Dictionary<string, string>();
+                        GetDataAreas();
                         selectedDataAreaCode = GetCode(Provider.CommandArgs);
                         Provider.SelectedDataAreaCode = selectedDataAreaCode;
                         SetDataArea(Provider.CommandArgs);
