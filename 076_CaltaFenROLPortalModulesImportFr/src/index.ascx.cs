@@ -581,6 +581,8 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
                 Guid jobGuid = (Guid)paras[8];
                 //具体导入数据程序
                 List<OpLog> opLogs = new List<OpLog>();
+                try
+                {
 
                 //实例化视图管理器
                 ViewDefinitionsManagerFactory.NewInstance();
@@ -810,6 +812,12 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
                 else
                 {
                     FinishJob(1, new Exception("读取文件出错"), opLogs, "");
+                }
+                }
+                catch (Exception importEx)
+                {
+                    opLogs.Add(new OpLog(LogType.Error, importEx.Message));
+                    FinishJob(2, importEx, opLogs, "");
                 }
             }
             #endregion
