@@ -154,11 +154,10 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                     try
                     {
                         //获取选择的分组
-                        if (!string.IsNullOrEmpty(Provider.GetGroups))
                         {
                             // The ids currently shown on the client are the target state of the
                             // binding.
-                            string[] selectGoups = Provider.GetGroups.Split(',');
+                            string[] selectGoups = string.IsNullOrEmpty(Provider.GetGroups) ? new string[0] : Provider.GetGroups.Split(',');
                             int schemeId = int.Parse(this.Domain.UserState["SelectedSynchronizationSchemeId"].ToString());
                             //已经绑定的分组情况
                             List<SynchSchemeGroup> synchGroups = new List<SynchSchemeGroup>();
@@ -185,8 +184,8 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                             }
                         }
 
-                        // These closing steps also run when GetGroups is empty, so the window
-                        // closes without deleting any existing links.
+                        // These closing steps also run when GetGroups is empty, after every
+                        // existing link has been deleted.
                         this.Domain.AfterScript = "$.m('GroupLinkSchemeModel').onCloseWindow(true);";
                         //Send message to SynchronizationScheme，update the Select_SynchronizationScheme's scripts
                         this.SendMessage(new ReLoadSynchronizationSchemeMsg());
