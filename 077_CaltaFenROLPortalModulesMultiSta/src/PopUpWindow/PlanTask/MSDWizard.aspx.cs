@@ -209,11 +209,9 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow.PlanTask
                                     return;
                                 }
                                 // The session key alone does not decide this: the check fires only
-                                // when the scheme-type value pushed by the client through
-                                // OnSchemType equals 4, so a task-type scheme with any other
-                                // SynType value gets past here and fails later when the task
-                                // selection is read.
-                                if (!Domain.UserState.ContainsKey("TaskSelectResult") && Provider.SynType == 4)
+                                // for a task-type scheme, the same test that decides below
+                                // whether the task selection is read.
+                                if (!Domain.UserState.ContainsKey("TaskSelectResult") && GetSynType() == SynchType.Task)
                                 {
                                     Domain.AfterScript = "jAlert('请设置数据同步的任务和时期！', '系统提示', null);";
                                     return;
