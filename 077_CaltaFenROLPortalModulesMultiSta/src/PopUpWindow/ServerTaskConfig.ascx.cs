@@ -122,10 +122,12 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow
                     IList<TaskDefine> taskDefines = runtimeController.GetAllTaskDefines();
 
                     string contents = string.Empty;
+                    object firstTaskId = null;
                     for (int i = 0; i < taskDefines.Count; i++)
                     {
                         if (DataAuthority.CanUseTask(this.Context, taskDefines[i].ID))
                         {
+                            if (firstTaskId == null) firstTaskId = taskDefines[i].ID;
                             contents += string.Format("<option taskid='{0}'{2}>{1}</option>", taskDefines[i].ID, taskDefines[i].Title, i < 1 ? " select='select'" : string.Empty);
                         }
                     }
@@ -135,7 +137,7 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow
 
                     if (((IResultScriptModelProvider)this.Provider).Tag == null)
                     {
-                        ((IResultScriptModelProvider)this.Provider).Tag = new object[] { taskDefines.Count > 0 ? taskDefines[0].ID : 0, false, false, false, false, serverCode, new List<Item>()};
+                        ((IResultScriptModelProvider)this.Provider).Tag = new object[] { firstTaskId ?? 0, false, false, false, false, serverCode, new List<Item>()};
                     }
                 }
             }
@@ -311,7 +313,13 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.PopUpWindow
 
             private void OnTaskChanged()
             {
-                this.TaskId = Convert.ToInt32(this.Provider.CommandArgs);
+                int taskId = Convert.ToInt32(this.Provider.CommandArgs);
+                if (!DataAuthority.CanUseTask(this.Context, taskId))
+                {
+                    Alert = "您没有进行该操作的权限。";
+                    return;
+                }
+                this.TaskId = taskId;
                 ReloadDs();
             }
 
