@@ -130,11 +130,10 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                 {
                     try
                     {
-                        // With an empty selection nothing is deleted or inserted, so clearing
-                        // every scheme and saving leaves the existing links as they were.
-                        if (!string.IsNullOrEmpty(Provider.GetSelectedSchemes))
+                        // With an empty selection every existing link of the group is deleted
+                        // and nothing is inserted.
                         {
-                            string[] schemes = Provider.GetSelectedSchemes.Split(',');
+                            string[] schemes = string.IsNullOrEmpty(Provider.GetSelectedSchemes) ? new string[0] : Provider.GetSelectedSchemes.Split(',');
                             int groupId = int.Parse(((Dictionary<string, object>)Domain.UserState)["SelectedSynchronizationGroupId"].ToString());
 
                             var userState = Nep.Context.GetRolContext(Context);
