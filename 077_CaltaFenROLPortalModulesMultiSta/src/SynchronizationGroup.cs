@@ -136,9 +136,8 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                         {
                             //添加错误日志
                             base.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.Error, "多级部署", "错误信息:" + e.Message + "堆栈：" + e.StackTrace.ToString() + "内部异常：" + (e.InnerException != null ? e.InnerException.Message : "") + "内部错误堆栈：" + (e.InnerException != null && e.InnerException.StackTrace != null ? e.InnerException.StackTrace.ToString() : ""), Nep.Context.GetRolContext(this.Context).UserID, "多级部署"));
-                            // Rethrowing here sends the failure to the outer catch, so the dialog
-                            // stays open and the user sees the error message instead of a close.
-                            throw e;
+                            // The group is already saved, so the failure is only logged and the
+                            // dialog closes as after any save.
                         }
 
 
