@@ -153,8 +153,8 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                     bool bool_IsSelectedLocalServer = false;
                     switch (range)
                     {
-                        // Only this range checks for a missing selection or the root node. The
-                        // other ranges parse item.Key directly.
+                        // Each range that reads the tree selection first checks for a missing
+                        // selection or the root node.
                         case "CurrentItem":
                             if (item == null)
                             {
@@ -187,8 +187,17 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                             Provider.BindServerList = ServerBuilder.ToString();
                             break;
                         case "DirectChildren":
-                            // If no node is selected, or the root is selected, int.Parse fails
-                            // here. Nothing in this branch catches that exception.
+                            // A missing selection or the root node is rejected before int.Parse.
+                            if (item == null)
+                            {
+                                Domain.AfterScript += "jAlert('请先选中某个服务器！', '系统提示', null);";
+                                return;
+                            }
+                            if (item.Key == "RootServer")
+                            {
+                                Domain.AfterScript += "jAlert('不允许选择根节点！', '系统提示', null);";
+                                return;
+                            }
                             MSDManagerFactory.GetDataManageInstance().ServerManager.GetChildrenServer(int.Parse(item.Key), userId, serverList);
                             // With no children found, the loop is skipped and BindServerList is
                             // left as it was.
@@ -211,6 +220,16 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy
                         case "AllChildren":
                             // Same filtering as "DirectChildren", but over every descendant of the
                             // selected node.
+                            if (item == null)
+                            {
+                                Domain.AfterScript += "jAlert('请先选中某个服务器！', '系统提示', null);";
+                                return;
+                            }
+                            if (item.Key == "RootServer")
+                            {
+                                Domain.AfterScript += "jAlert('不允许选择根节点！', '系统提示', null);";
+                                return;
+                            }
                             MSDManagerFactory.GetDataManageInstance().ServerManager.GetAllChildrenServer(int.Parse(item.Key), userId, serverList);
                             if (serverList.Count == 0) break;
                             foreach (var s in serverList)
