@@ -533,9 +533,9 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.BatchEfdc
 
             #region 表单提数
             /// <summary>
-            /// Runs the after-extract calculation once, then extracts and saves each form on its
-            /// own and the save-after calculation once. The result is that of the last form only,
-            /// so a failure in an earlier form is not counted when a later form succeeds.
+            /// Extracts each form on its own and, when that succeeds, runs the after-extract
+            /// calculation for it and saves it; then runs the save-after calculation once. The
+            /// result is false when any form fails.
             /// </summary>
             private bool ExtractByForm(string[] formIds, string[] periodOption, FormulaSchemeDefine schemeDefine, IExtraction cwExtractionApi, ref List<string> logLit)
             {
@@ -546,17 +546,18 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.BatchEfdc
                     FormIdsList.Add(Convert.ToInt32(item));
                 }
 
-                cwExtractionApi.CalcBeforeOrAfterExtract(FormIdsList, ref logLit, ExtractCalcType.AfterExtract);
                 foreach (var formId in formIds)
                 {
                     FormDefine formDefine = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().QueryFormById(Convert.ToInt32(formId));
                     logLit.Add("--------------------------------------------");
                     logLit.Add(string.Format("【表单：{0}】", formDefine.Title));
-                    result = cwExtractionApi.Extraction(new string[] { formId }, schemeDefine, Provider.ContainerDoc, ref logLit, periodOption[0], periodOption[1], periodOption[2], periodOption[3]);
-                    if (result)
+                    var formResult = cwExtractionApi.Extraction(new string[] { formId }, schemeDefine, Provider.ContainerDoc, ref logLit, periodOption[0], periodOption[1], periodOption[2], periodOption[3]);
+                    if (formResult)
                     {
-                        result = cwExtractionApi.SaveReportData(ref logLit, Provider.IsBestrowData);
+                        cwExtractionApi.CalcBeforeOrAfterExtract(new List<int> { Convert.ToInt32(formId) }, ref logLit, ExtractCalcType.AfterExtract);
+                        formResult = cwExtractionApi.SaveReportData(ref logLit, Provider.IsBestrowData);
                     }
+                    result = result && formResult;
                 }
                 cwExtractionApi.CalcBeforeOrAfterExtract(FormIdsList, ref logLit, ExtractCalcType.SaveAfter);
                 logLit.Add("--------------------------------------------");
