@@ -178,8 +178,9 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CivilPickUp
                         var fieldFilterHelper = new CivilFieldFilterHelper();
                         Provider.IsCivilPickUp = isPeriodFilter || fieldFilterHelper.IsTaskFieldFilterEnable(taskDefine.ID);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        Provider.AlertMessage = "加载数据失败：" + ex.Message;
                     }
                     finally
                     {
