@@ -207,7 +207,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CivilPickUp
                                                                                rolContext.UserID, "数据提取配置参数导入"));
                         // A parse error in either file blocks both database writes, so a task
                         // never gets only half of its settings. Exceptions caught inside the
-                        // parsers are only added to the log and do not set these flags.
+                        // parsers are added to the log and also set these flags.
                         if (periodConfigError || fieldConfigError)
                         {
                             //弹出日志
@@ -330,7 +330,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CivilPickUp
 
             /// <summary>
             /// Returns an empty dictionary with no error when indicator import is disabled. An
-            /// exception is logged but leaves fieldConfigError false.
+            /// exception is logged and sets fieldConfigError.
             /// </summary>
             private Dictionary<string,CivilFieldFilterItem> ImportFieldIniFileToDB(List<string> msgs, TaskDefine taskDefine, string fileName, out bool fieldConfigError)
             {
@@ -353,6 +353,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CivilPickUp
                     }
                     catch (Exception ex)
                     {
+                        fieldConfigError = true;
                         msgs.Add(string.Format("\t导入出现异常，异常信息为{0}", ex.Message));
                     }
                     finally
@@ -388,6 +389,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CivilPickUp
                     }
                     catch (Exception ex)
                     {
+                        periodConfigError = true;
                         msgs.Add(string.Format("\t导入出现异常，异常信息为{0}", ex.Message));
                     }
                     finally
