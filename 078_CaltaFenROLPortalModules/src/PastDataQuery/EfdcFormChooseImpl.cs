@@ -21,8 +21,8 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
 
         public IList<FormDefine> GetAllFormDefines()
         {
-            // FilterFormDefine throws on a null or empty list, so a task with no batch forms
-            // raises ArgumentException here.
+            // FilterFormDefine returns an empty list for a null or empty list, so a task with no
+            // batch forms yields no forms here.
             IList<FormDefine> formDefines = DataCheckRunTimeAuthority.GetAllBatchFormDefines(TaskId, FormChooseParam.RolContext, _domainParam);
             return FilterFormDefine(formDefines);
         }
@@ -46,7 +46,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
             foreach (FormGroup group in formGrops)
             {
                 // Groups are kept only when at least one form survives the filter. If a group's
-                // raw form list is empty, the filter throws instead of skipping the group.
+                // raw form list is empty, the filter returns an empty list and the group is skipped.
                 IList<FormDefine> forms = GetFormDefinesByGroup(group.ID);
                 if (forms != null && forms.Count != 0)
                 {
@@ -125,7 +125,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
         {
             if (formDefines == null || formDefines.Count == 0)
             {
-                throw new ArgumentException("传入的表单列表为空，不能进行财务数据过滤");
+                return new List<FormDefine>(0);
             }
 
             List<FormDefine> result = new List<FormDefine>(formDefines.Count);
