@@ -51,13 +51,25 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.Etl.CS
         /// </summary>
         private void ParseStr()
         {
-            // Empty segments are dropped, so an empty entry in one list shifts the pairing of
-            // every later entry. The trailing '?' written by AllModelsToString is discarded the
-            // same way.
-            _etlParams = EtlParamStr.Split(new[] {_inner}, StringSplitOptions.RemoveEmptyEntries);
-            _roParams = RoParamStr.Split(new[] {_inner}, StringSplitOptions.RemoveEmptyEntries);
-            _boolStrs = BoolStr.Split(new[] {_inner}, StringSplitOptions.RemoveEmptyEntries);
+            // Empty segments are kept, so an empty entry stays paired with its row. Only the
+            // trailing '?' written by AllModelsToString is discarded.
+            _etlParams = SplitEntries(EtlParamStr);
+            _roParams = SplitEntries(RoParamStr);
+            _boolStrs = SplitEntries(BoolStr);
             _count = _etlParams.Length;
+        }
+
+        private String[] SplitEntries(String str)
+        {
+            if (str.Length == 0)
+            {
+                return new String[0];
+            }
+            if (str[str.Length - 1] == _inner)
+            {
+                str = str.Substring(0, str.Length - 1);
+            }
+            return str.Split(new[] {_inner}, StringSplitOptions.None);
         }
 
         /// <summary>
