@@ -115,8 +115,8 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
                 {
                     result = "\r\n执行结果：历史数据提取成功!";
                 }
-                // TxtInfo is the condition summary followed by the result text; it is only set on
-                // the success path, so after an exception it keeps its earlier value.
+                // TxtInfo is the condition summary followed by the result text; after an exception
+                // it holds the error text instead.
                 TxtInfo = dataPickup.GetConditionInfo();
                 TxtInfo += result;
 
@@ -126,6 +126,7 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
             {
                 // Exceptions are logged and swallowed, so callers get no error and must rely on
                 // TxtInfo.
+                TxtInfo = "\r\n执行结果：历史数据提取失败! 异常为:" + ex.Message;
                 WriteLog(LogKind.DataInputPasthistoryPickup, "历史数据提取", string.Format("用户({0}),源时期({1})到目标时期({2})历史数据提取: 异常为:{3}", Context.GetLoginName(CurModel.Context), perCondition.Period, condition.Period, ex.Message), GetUserId(CurModel.Context), "批量操作菜单");
             }
         }
