@@ -105,8 +105,10 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery
                 PopResultForm();
                 Provider.CloseWindow = "success";
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                WriteLog(LogKind.HistoryDataImport, "提取历史数据失败", ex.ToString(), GetUserId(this.Context), ModuleName);
+                this.Provider.Warning = "提取历史数据失败：" + ex.Message;
             }
         }
         protected void PopResultForm()
