@@ -1,4 +1,6 @@
 using System;
+using System.Web;
+using System.Web.Script.Serialization;
 using CaltaFen.ROL.UI.Controls.View;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -83,7 +85,19 @@ namespace CaltaFen.ROL.Portal.Modules.Wizard
             Period.ListenSelectIndex = 1;
             DataArea.ListenSelectIndex = 1;
             TaskGroup.ListenSelectIndex = 1;
-            MainEntryDiv.Attributes.Add("opt", string.Format("{{options:{{ Domains:{0},ModelName:'TaskSelectClient',TaskId:'{1}',PeriodKeyData:'{2}',DataAreaId:'{3}'}}}}", Domains, TaskId, PeriodKeyData, DataAreaId));
+            // Domains is a script literal (an array such as ['Client']), so it is re-serialized
+            // rather than quoted; any other text becomes a quoted string.
+            var serializer = new JavaScriptSerializer();
+            string domainsLiteral;
+            try
+            {
+                domainsLiteral = serializer.Serialize(serializer.DeserializeObject(Domains));
+            }
+            catch (ArgumentException)
+            {
+                domainsLiteral = serializer.Serialize(Domains);
+            }
+            MainEntryDiv.Attributes.Add("opt", string.Format("{{options:{{ Domains:{0},ModelName:'TaskSelectClient',TaskId:'{1}',PeriodKeyData:'{2}',DataAreaId:'{3}'}}}}", domainsLiteral, HttpUtility.JavaScriptStringEncode(TaskId), HttpUtility.JavaScriptStringEncode(PeriodKeyData), HttpUtility.JavaScriptStringEncode(DataAreaId)));
 
             //注册串控件的js
             RegisterScriptInclude("TaskSelect", ResolveUrl("~/Modules/DataInput/PastDataQuery/TaskSelectScheme.js"));
