@@ -1223,6 +1223,46 @@ CREATE SEQUENCE SEQ_QUERYDATALINK START WITH 1;
 CREATE SEQUENCE SEQ_QUERYSELECTITEM START WITH 1;
 CREATE SEQUENCE SEQ_QUERYCAUTION START WITH 1;
 
+-- the home page's layout schemes, their windows and the windows' layout properties (079 NoticeTableProvider's
+-- CreateTableLayoutScheme, CreateTableLayoutSchemeWindowProperty, CreateTableLayoutSchemeProperty), which the
+-- site's start reads into 079's LayoutSchemeDefinitionCache (the authority's "sys_LayoutSchemes"), with the
+-- sequences of their ids; lswp_WindowProperty as a BLOB, as 079 LayoutSchemeWindowPropertyDAO writes and reads bytes
+CREATE TABLE SYS_LayoutScheme (
+  ls_id NUMBER(10) NOT NULL,
+  ls_title VARCHAR2(300),
+  ls_schemestyle VARCHAR2(1000),
+  ls_schemepageurl VARCHAR2(1000),
+  ls_schemepageselectlayout VARCHAR2(1000),
+  ls_order VARCHAR2(1000),
+  CONSTRAINT PK_SYS_LayoutScheme PRIMARY KEY (ls_id)
+);
+CREATE TABLE SYS_LayoutSchemeProperty (
+  lsp_id NUMBER(10) NOT NULL,
+  lsp_showtitle NUMBER(1),
+  lsp_titlecolor VARCHAR2(300),
+  lsp_titleicon VARCHAR2(1000),
+  lsp_titlebaricon VARCHAR2(1000),
+  lsp_windowbackgroundimg VARCHAR2(1000),
+  lsp_height VARCHAR2(50),
+  lsp_width VARCHAR2(50),
+  lsp_isshow NUMBER(1),
+  CONSTRAINT PK_SYS_LayoutSchemeProperty PRIMARY KEY (lsp_id)
+);
+CREATE TABLE SYS_LayoutSchemeWindowProperty (
+  lswp_id NUMBER(10) NOT NULL,
+  lswp_Title VARCHAR2(300),
+  lswp_LayoutSchemeId NUMBER(10),
+  lswp_WindowProperty BLOB,
+  lswp_Module VARCHAR2(1000),
+  lswp_Position VARCHAR2(60),
+  lswp_Order VARCHAR2(1000),
+  lswp_showtitlebar NUMBER(1),
+  CONSTRAINT PK_sys_layoutSchemewp PRIMARY KEY (lswp_id)
+);
+CREATE SEQUENCE SEQ_LayoutScheme START WITH 1;
+CREATE SEQUENCE SEQ_LayoutSchemeProperty START WITH 1;
+CREATE SEQUENCE SEQ_LayoutSchemeWindowProperty START WITH 1;
+
 -- the modules of 071-078: the review comments with their work-item and form links (098
 -- CommentDAO), the unit groups (050 EntityGroupDao) with the sequence of their ids, and each user's unit
 -- group of a task (055 ActorEntityGroupLinkDao, its insert's column order)

@@ -25,10 +25,12 @@ namespace CaltaFen.ROL.PortalIndexModules.Common
             _layoutSchemes = new Dictionary<int, LayoutScheme.LayoutScheme>();
             _layoutSchemeWindowProperties = new Dictionary<int, LayoutSchemeWindowProperty>();
             _layoutSchemeProperties = new Dictionary<int, LayoutSchemeProperty>();
+
+            buildCache();
         }
 
         /// <summary>
-        /// Nothing shown calls this method. A second call on a filled cache throws, because
+        /// The constructor calls this method once. A second call on a filled cache throws, because
         /// Dictionary.Add rejects a key that is already present.
         /// </summary>
         private void buildCache()
