@@ -197,16 +197,16 @@ namespace CaltaFen.ROL.PortalIndexModules.Common
 
             LayoutScheme.LayoutScheme layoutScheme = null;
 
-            // A scheme is looked up only for a group key, using the complemented value; a positive
-            // key adds nothing to the list.
-            if (this.isResGroupKey(nKey))
+            // A scheme is looked up only for a resource key, and its group key (the complemented
+            // ID) is added; a group key adds nothing to the list.
+            if (!this.isResGroupKey(nKey))
             {
-                layoutScheme = this._layoutSchemeCache.Contoller.GetOneLayoutScheme(~nKey);
+                layoutScheme = this._layoutSchemeCache.Contoller.GetOneLayoutScheme(nKey);
             }
 
             if (layoutScheme != null)
             {
-                resourceGroupsKey.Add(layoutScheme.ResKey);
+                resourceGroupsKey.Add(~layoutScheme.ID);
             }
         }
 
