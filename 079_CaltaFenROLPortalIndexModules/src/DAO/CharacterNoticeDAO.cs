@@ -113,7 +113,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     // The ordinal is taken once because GetBytes needs a column index, not a name.
                     int contentOrdinal = reader.GetOrdinal("cn_content");
@@ -216,7 +216,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     
                     int contentOrdinal = reader.GetOrdinal("cn_content");
@@ -378,7 +378,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -466,7 +466,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -598,7 +598,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -695,7 +695,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -870,7 +870,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -918,14 +918,13 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             CharacterNotice characterNotice = null;
 
             StringBuilder sb = new StringBuilder();
-            sb.Append(" select ");
+            sb.Append(" select * from ( select ");
             sb.Append("*");
             sb.Append(" from ");
             sb.Append(GetTableName());
             sb.Append(" where ");
-            // The row limit is applied by the WHERE clause, before any ORDER BY, so exactly one
-            // row comes back, chosen among the ids greater than the given one.
-            sb.Append(" rownum=1 and ");
+            // The row limit is applied by the outer query, after the inner ORDER BY, so exactly
+            // one row comes back: the lowest id greater than the given one.
             sb.Append("cn_id").Append(" > ");
             sb.Append(":").Append("cn_id");
             // The subquery takes the type of the current notice. If that id does not exist, the
@@ -934,7 +933,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             sb.Append(" and ");
             // The type 4 filter keeps the users' own notices out of public navigation.
             sb.Append("cn_noticetype").Append(" <> 4 "); //用户公告不显示
-            sb.Append(" order by ").Append("cn_order");
+            sb.Append(" order by ").Append("cn_id").Append(" ) where rownum=1 ");
             
             IDao nextDao = NoticeTableProvider.GetCharacterNoticeDAO();
 
@@ -970,7 +969,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -1015,19 +1014,18 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
         {
             CharacterNotice characterNotice = null;
             StringBuilder sb = new StringBuilder();
-            sb.Append(" select ");
+            sb.Append(" select * from ( select ");
             sb.Append("*");
             sb.Append(" from ");
             sb.Append(GetTableName());
             sb.Append(" where ");
-            // Like GetNextCharacter, one row is taken among the qualifying ids, before ordering.
-            sb.Append(" rownum=1 and ");
+            // Like GetNextCharacter, one row is taken after ordering: the highest id lower than the given one.
             sb.Append("cn_id").Append(" < ");
             sb.Append(":").Append("cn_id");
             sb.Append(" and CN_NOTICETYPE=(select CN_NOTICETYPE from " + GetTableName() + " where cn_id=" + characterNoticeId + ")");
             sb.Append(" and ");
             sb.Append("cn_noticetype").Append(" <> 4 "); //用户公告不显示
-            sb.Append(" order by ").Append("cn_order");
+            sb.Append(" order by ").Append("cn_id").Append(" desc ) where rownum=1 ");
 
             IDao prevDao = NoticeTableProvider.GetCharacterNoticeDAO();
 
@@ -1063,7 +1061,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -1112,12 +1110,11 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             CharacterNotice characterNotice = null;
 
             StringBuilder sb = new StringBuilder();
-            sb.Append(" select ");
+            sb.Append(" select * from ( select ");
             sb.Append("*");
             sb.Append(" from ");
             sb.Append(GetTableName());
             sb.Append(" where ");
-            sb.Append(" rownum=1 and ");
             sb.Append("cn_id").Append(" > ");
             sb.Append(":").Append("cn_id");
             sb.Append(" and CN_NOTICETYPE=(select CN_NOTICETYPE from " + GetTableName() + " where cn_id=" + characterNoticeId + ")");
@@ -1127,7 +1124,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             // Both binds are passed, and they must stay in placeholder order: cn_id first, then
             // cn_userid.
             sb.Append("cn_userid").Append(" = :").Append("cn_userid").Append(" "); //用户公告UserID一致
-            sb.Append(" order by ").Append("cn_order");
+            sb.Append(" order by ").Append("cn_id").Append(" ) where rownum=1 ");
 
             IDao nextDao = NoticeTableProvider.GetCharacterNoticeDAO();
 
@@ -1163,7 +1160,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
@@ -1208,12 +1205,11 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
         {
             CharacterNotice characterNotice = null;
             StringBuilder sb = new StringBuilder();
-            sb.Append(" select ");
+            sb.Append(" select * from ( select ");
             sb.Append("*");
             sb.Append(" from ");
             sb.Append(GetTableName());
             sb.Append(" where ");
-            sb.Append(" rownum=1 and ");
             sb.Append("cn_id").Append(" < ");
             sb.Append(":").Append("cn_id");
             sb.Append(" and CN_NOTICETYPE=(select CN_NOTICETYPE from " + GetTableName() + " where cn_id=" + characterNoticeId + ")");
@@ -1221,7 +1217,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             sb.Append("cn_noticetype").Append(" = 4 "); //所有用户公告显示
             sb.Append(" and ");
             sb.Append("cn_userid").Append(" = :").Append("cn_userid").Append(" "); //用户ID一致
-            sb.Append(" order by ").Append("cn_order");
+            sb.Append(" order by ").Append("cn_id").Append(" desc ) where rownum=1 ");
 
             IDao prevDao = NoticeTableProvider.GetCharacterNoticeDAO();
 
@@ -1257,7 +1253,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     }
                     if (reader["cn_userid"] != null)
                     {
-                        characterNotice.UserID = reader["cn_createuserid"].ToString();
+                        characterNotice.UserID = reader["cn_userid"].ToString();
                     }
                     int contentOrdinal = reader.GetOrdinal("cn_content");
                     if (!string.IsNullOrEmpty(reader["cn_content"].ToString()) && reader["cn_content"].ToString().Length > 0)
