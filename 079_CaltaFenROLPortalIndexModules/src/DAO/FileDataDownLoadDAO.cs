@@ -280,8 +280,8 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             // one row.
             sql.Append(" rownum=1 and  ");
             sql.Append("fddl_id");
-            sql.Append(" > ");
-            sql.Append(":" + "fddl_id");
+            sql.Append(" = (select min(fddl_id) from " + GetTableName() + " where fddl_id > ");
+            sql.Append(":" + "fddl_id").Append(")");
             IDao dao = NoticeTableProvider.GetCharacterNoticeDAO();
             using (IDataReader dr = dao.ExecuteReader(sql.ToString(), GetIdParam("fddl_id", fileDataDownLoadId)))
             {
@@ -340,8 +340,8 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             sql.Append(" where ");
             sql.Append(" rownum=1 and  ");
             sql.Append("fddl_id");
-            sql.Append(" < ");
-            sql.Append(":" + "fddl_id");
+            sql.Append(" = (select max(fddl_id) from " + GetTableName() + " where fddl_id < ");
+            sql.Append(":" + "fddl_id").Append(")");
             IDao dao = NoticeTableProvider.GetCharacterNoticeDAO();
             using (IDataReader dr = dao.ExecuteReader(sql.ToString(), GetIdParam("fddl_id", fileDataDownLoadId)))
             {
@@ -456,7 +456,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
             sql.Append(" from ");
             sql.Append(GetTableName());
             sql.Append(" where ");
-            sql.Append("ls_title");
+            sql.Append("fddl_title");
             sql.Append("=");
             sql.Append(":" + "ls_title");
 
