@@ -187,9 +187,9 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     layoutSchemeWindowProperty.Order = reader["lswp_Order"].ToString();
                     layoutSchemeWindowProperty.Module = reader["lswp_Module"].ToString();
                     // The indexer returns DBNull rather than null for a NULL column, so these null
-                    // checks do not skip NULL values. Convert.ToInt32 on DBNull yields 0, which
-                    // becomes false here.
-                    if (reader["lswp_showtitlebar"] != null)
+                    // checks do not skip NULL values. The title-bar check compares with DBNull.Value,
+                    // so a NULL title-bar column leaves ShowTitleBar unset.
+                    if (reader["lswp_showtitlebar"] != DBNull.Value)
                     {
                         layoutSchemeWindowProperty.ShowTitleBar = Convert.ToBoolean(Convert.ToInt32(reader["lswp_showtitlebar"]));
                     }
@@ -265,7 +265,7 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
                     layoutSchemeWindowProperty.Title = reader["lswp_Title"].ToString();
                     layoutSchemeWindowProperty.Order = reader["lswp_Order"].ToString();
                     layoutSchemeWindowProperty.Module = reader["lswp_Module"].ToString();
-                    if (reader["lswp_showtitlebar"] != null)
+                    if (reader["lswp_showtitlebar"] != DBNull.Value)
                     {
                         layoutSchemeWindowProperty.ShowTitleBar = Convert.ToBoolean(Convert.ToInt32(reader["lswp_showtitlebar"]));
                     }
