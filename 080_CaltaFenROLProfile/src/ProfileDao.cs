@@ -75,9 +75,8 @@ namespace CaltaFen.ROL.Profile
         }
 
         /// <summary>
-        /// Counts rows matching the user and section key. The scalar is cast straight to decimal,
-        /// so a provider that returns count(*) as any other numeric type throws
-        /// InvalidCastException.
+        /// Counts rows matching the user and section key. The scalar is converted to decimal,
+        /// so a provider may return count(*) as any numeric type.
         /// </summary>
         public bool ExsitProfile<T>(ProfileDef<T> profile)
         {
@@ -104,7 +103,7 @@ namespace CaltaFen.ROL.Profile
             object obj = _dao.ExecuteScalar(builder.ToString(), CommandType.Text, this.GetPrimaryKeyParamList(_dao, profile));
             if (obj != null)
             {
-                decimal a = (decimal)obj;
+                decimal a = Convert.ToDecimal(obj);
                 if (a > 0)
                 {
                     return true;
@@ -185,9 +184,9 @@ namespace CaltaFen.ROL.Profile
         }
 
         /// <summary>
-        /// Lists all sections for one user; an empty list means no rows were found. Unlike the
-        /// single-row query, USERID is read with GetInt32, and the returned items have no
-        /// TypeConverDelegate set.
+        /// Lists all sections for one user; an empty list means no rows were found. As in the
+        /// single-row query, USERID is read as a double and truncated to int; unlike it, the
+        /// returned items have no TypeConverDelegate set.
         /// </summary>
         public List<ProfileDef<T>> QueryProfile<T>(int userID, Converter<string, T> typeConverDelegate)
         {
@@ -205,7 +204,7 @@ namespace CaltaFen.ROL.Profile
                 while (reader.Read())
                 {
                     ProfileDef<T> profileInstance = new ProfileDef<T>();
-                    profileInstance.UserID = reader.GetInt32(0);
+                    profileInstance.UserID = (int)Convert.ToDouble(reader.GetValue(0));
 
                     profileInstance.Section = reader.GetString(1);
                     profileInstance.IsSerialize = reader.GetBoolean(2);
