@@ -250,8 +250,8 @@ namespace CaltaFen.ROL.Profile {
             selectFields.Add(SectionConst.PROFILE_SECTION);
             selectFields.Add(SectionConst.PROFILE_CONTENT);
 
-            // This overload does not qualify the table with the owner schema, so the table name
-            // resolves against the connection's default schema.
+            // This overload qualifies the table with the owner schema, like the other statements
+            // in this class.
             stringBuilder = new StringBuilder(this.GetSelectSql(selectFields));
             stringBuilder.Append(SqlLexicon.SPACE).Append("WHERE").Append(SqlLexicon.SPACE).Append(SectionConst.PROFILE_USERID)
                    .Append(Db.Symbol.EQUAL_TO).Append(userid.ToString()).Append(SqlLexicon.SPACE).Append(SqlLexicon.AND).Append(SqlLexicon.SPACE).Append(SectionConst.PROFILE_SECTION).Append(SqlLexicon.SPACE).Append("in").Append(" (");
@@ -507,7 +507,12 @@ namespace CaltaFen.ROL.Profile {
             // between, so it must carry its own leading space for the SQL to parse.
             sb.Remove(sb.Length - 1, 1);
 
-            sb.Append(SqlLexicon.FROM).Append(SqlLexicon.SPACE).Append(SectionConst.PROFILE);
+            string owner = this.Owner;
+            if (string.IsNullOrEmpty(owner)) {
+                owner = this.Dao.UserId;
+            }
+
+            sb.Append(SqlLexicon.FROM).Append(SqlLexicon.SPACE).Append(owner).Append(Db.Token.DOT).Append(SectionConst.PROFILE);
 
             return sb.ToString();
         }
