@@ -328,6 +328,7 @@ namespace CaltaFen.ROL.Query.Common
         {
             if (!m_sumNodeLoad)
             {
+                m_SumLevelNode.Clear();
                 List<LevelNode> list = GetLevelNodes();
                 foreach (LevelNode sum in list)
                 {
@@ -339,8 +340,8 @@ namespace CaltaFen.ROL.Query.Common
                     }
                 }
                 // Setting the flag last means a failure during the loop leaves the cache marked as
-                // unloaded. The dictionary is never cleared, so after NodeChanged, entries for
-                // nodes that have since been deleted remain.
+                // unloaded. The dictionary is cleared before each rebuild, so after NodeChanged it
+                // holds only the current group nodes.
                 m_sumNodeLoad = true; //放在后面可能影响并发，但是考虑到m_sumNodes的前后一致性，务必使其放在后面
             }
 
