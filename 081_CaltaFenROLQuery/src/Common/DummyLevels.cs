@@ -48,10 +48,11 @@ namespace CaltaFen.ROL.Query.Common
             if (Root == null)
             {
                 // The first append copies the list but shares the DummyLevel objects with the
-                // source, so later changes to those levels show in both collections. Root is not
-                // assigned on this path, so a second call takes this branch again and replaces the
-                // list.
+                // source, so later changes to those levels show in both collections. Root and the
+                // leaf level are taken from the source, so a second call grafts nodes under Root.
                 m_Levels = new List<DummyLevel>(levels.m_Levels.ToArray());
+                Root = levels.Root;
+                LeafLevel = levels.LeafLevel;
             }
             else
             {
@@ -182,8 +183,8 @@ namespace CaltaFen.ROL.Query.Common
                     }
                 }
             }
-            // Level is the position at the time of adding; InsertLevel does not renumber the
-            // levels after it.
+            // Level is the position at the time of adding; InsertLevel renumbers the levels
+            // after it.
             level.Level = m_Levels.Count;
 
             if (head)
@@ -253,6 +254,10 @@ namespace CaltaFen.ROL.Query.Common
             }
             newLevel.Child = rightlevel;
             m_Levels.Insert(index, newLevel);
+            for (int i = index; i < m_Levels.Count; i++)
+            {
+                m_Levels[i].Level = i;
+            }
             NodeChanaged();
 
             return newLevel;
