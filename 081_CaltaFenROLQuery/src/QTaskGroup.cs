@@ -114,13 +114,17 @@ namespace CaltaFen.ROL.Query
                         {
                             case '0':
                                 // A task ID that is already in the list is not added again. In
-                                // that case tmptask stays null in this unit, so that unit's
-                                // groups, forms and regions are dropped.
+                                // that case the existing task is used for this unit's
+                                // groups, forms and regions.
                                 index = FormIndexOfById(id);
                                 if (index < 0)
                                 {
                                     tmptask = new QTaskDefine { ID = id };
                                     _valuelist.Add(tmptask);
+                                }
+                                else
+                                {
+                                    tmptask = _valuelist[index];
                                 }
                                 break;
                             case '1':
