@@ -1141,12 +1141,14 @@ namespace CaltaFen.ROL.Query
                 {
                     var ci = value_Renamed[i];
                     // Every character other than digits, '.' and '-' is dropped. Example:
-                    // "1,234.5" becomes 1234.5, but "1.2.3" or "5-3" makes Double.Parse throw.
+                    // "1,234.5" becomes 1234.5, while text such as "1.2.3" or "5-3" that still
+                    // does not parse gives 0.
                     if (Char.IsDigit(ci) || ci == '.' || ci == '-') sb.Append(ci);
                 }
                 // Text with no digit, '.' or '-' gives 0 instead of an exception.
                 if (sb.Length == 0) return 0; 
-                return Double.Parse(sb.ToString());
+                double result;
+                return Double.TryParse(sb.ToString(), out result) ? result : 0;
 			}
             
 			set
@@ -1173,12 +1175,13 @@ namespace CaltaFen.ROL.Query
                 {
                     var ci = value_Renamed[i];
                     // Digits stop at the first '.', so the value is truncated: "12.9" gives 12. A
-                    // value beyond the int range makes int.Parse throw.
+                    // value beyond the int range, or text that does not parse, gives 0.
                     if (Char.IsDigit(ci) || ci == '-') sb.Append(ci);
                     else if (ci == '.') break;
                 }
                 if (sb.Length == 0) return 0; 
-                return int.Parse(sb.ToString());
+                int result;
+                return int.TryParse(sb.ToString(), out result) ? result : 0;
 			}
             
 			set
