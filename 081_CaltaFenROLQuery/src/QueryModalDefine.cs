@@ -98,12 +98,13 @@ namespace CaltaFen.ROL.Query
         }
 
         /// <summary>
-        /// Description is not copied, so a copied template has a null Description until it is set.
+        /// Description is copied along with the other fields.
         /// </summary>
         public void CopyFrom(QueryModalDefine Modal)
         {
             _ID = Modal._ID;
             Title = Modal.Title;
+            Description = Modal.Description;
             Order = Modal.Order;
             GroupId = Modal.GroupId;
             UserId = Modal.UserId;
