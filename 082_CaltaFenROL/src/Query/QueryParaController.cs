@@ -327,7 +327,7 @@ namespace CaltaFen.ROL.Query
 
         /// <summary>
         /// Walks views until it meets an enumeration table whose single business key field is an
-        /// aggregate key, then stops; result is never assigned, so the method always returns null.
+        /// aggregate key, then stops and returns that view, or null when none matches.
         /// </summary>
         public QEntityView getSQEntityViewByTask(int taskid, IContext context)
         {
@@ -344,6 +344,7 @@ namespace CaltaFen.ROL.Query
                             FieldDefine fdef = this.getfieldDefinebyId(tdef.BizKeyFieldsID[0]);
                             if (fdef.ValueType == FieldValueType.AggregateKey)
                             {
+                                result = x;
                                 break;
                             }
                         }
@@ -706,8 +707,8 @@ namespace CaltaFen.ROL.Query
         }
 
         /// <summary>
-        /// Parses the range string into task shells; with needdata, each task is filled with its
-        /// form groups, forms and regions and the group is marked Loaded.
+        /// Parses the range string into task shells; with needdata, each task the caller can access
+        /// is filled with its form groups, forms and regions and the group is marked Loaded.
         /// </summary>
         public QTaskGroup GetQTaskGroupByRange(string range, bool needdata,IContext context)
         {
@@ -727,6 +728,10 @@ namespace CaltaFen.ROL.Query
                     { 
                     taskdef.CopyFrom(taskrootdef);
                     
+                    }
+                    else
+                    {
+                        continue;
                     }
                     // A task that already lists child groups only has them refreshed; otherwise
                     // its root groups are fetched and the whole tree is loaded from the task's
