@@ -214,8 +214,7 @@ namespace CaltaFen.ROL.Query
             {
                 case QueryTableType.qt_QueryModalDefine:
                     // The table is created before its sequence. Both steps skip an object that is
-                    // already present, apart from the block table creator, which has no existence
-                    // check.
+                    // already present.
                     provider.CreateTableQueryModalDefine(QueryTableProvider.GetTableName(tabletype, QueryParamType.pt_Create));
                     provider.CreateSeqQueryModalDefine();
                     break;
@@ -281,11 +280,12 @@ namespace CaltaFen.ROL.Query
         }
 
         /// <summary>
-        /// This also returns the ".nextval" form. Any SQL that uses it advances the sequence.
+        /// Returns the ".currval" form. SQL that uses it reads the current value without advancing
+        /// the sequence.
         /// </summary>
         public static string GetSeqFieldForCur(QueryTableType tableType)
         {
-            return GetSeqName(tableType) + ".nextval";
+            return GetSeqName(tableType) + ".currval";
         }
 
         /// <summary>
@@ -767,6 +767,10 @@ namespace CaltaFen.ROL.Query
         /// </summary>
         private void CreateTableQueryBlockDefine(string tableName)
         {
+            if (DboManager.TableExsist(tableName))
+            {
+                return;
+            }
             // 先创建字段，再创建表
             Dictionary<string, FieldItem> dict = new Dictionary<string, FieldItem>();
 
