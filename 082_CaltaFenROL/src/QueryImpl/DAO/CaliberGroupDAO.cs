@@ -68,7 +68,7 @@ namespace CaltaFen.ROL.QueryImpl.DAO
 			// query instead. The result must parse as an integer, or Int32.Parse throws.
 			if (caliberGroup.ID <= 0)
 			{
-                Object scalar = dao.ExecuteScalar(QueryTableProvider.GetSqlForCurSeq(QueryTableType.qt_Caliber));
+                Object scalar = dao.ExecuteScalar(QueryTableProvider.GetSqlForCurSeq(QueryTableType.qt_CaliberGroup));
 				caliberGroup.ID = Int32.Parse(scalar.ToString());
 			}
 			// Placeholders bind by name to the four parameters built in GetAllParams.
