@@ -552,7 +552,7 @@ namespace CaltaFen.ROL.QueryImpl.DAO
         /// </summary>
         private IDaParameter[] GetUpdateParams(IDao dao, QueryDragDefine queryDragDefine)
         {
-            IDaParameter[] paramlist = new IDaParameter[23];
+            IDaParameter[] paramlist = new IDaParameter[24];
             IDaParameter param = dao.CreateParameter();
             param.DbType = DbType.Int32;
             param.ParameterName = "qdd_id";
@@ -659,7 +659,7 @@ namespace CaltaFen.ROL.QueryImpl.DAO
             param.DbType = DbType.Int32;
             param.ParameterName = "QDD_ForwardSum";
             param.Value = Convert.ToInt32(queryDragDefine.ForwardSum);
-            paramlist[15] = param;
+            paramlist[23] = param;
 
             param = dao.CreateParameter();
             param.DbType = DbType.String;
