@@ -9,6 +9,7 @@ using static CaltaFen.Nep.AppUtils;
 using System.IO;
 using CaltaFen.ROL.Definitions;
 using com.miletra.util;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace CaltaFen.ROL.QueryImpl.DAO
@@ -228,6 +229,7 @@ namespace CaltaFen.ROL.QueryImpl.DAO
                 ms = new MemoryStream(bytes);
                 ms.Flush();
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new ReportPropertyBinder();
                 object obj = bf.Deserialize(ms);
                 if (obj is Dictionary<string, object>)
                     return (Dictionary<string, object>)obj;
@@ -237,6 +239,41 @@ namespace CaltaFen.ROL.QueryImpl.DAO
                 return new Dictionary<string, object>();
             }
             return new Dictionary<string, object>();
+        }
+
+        private sealed class ReportPropertyBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null && IsAllowed(type))
+                    return type;
+                throw new SerializationException("Unexpected type in report property: " + typeName);
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsPrimitive || type.IsEnum || type == typeof(object) || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid))
+                    return true;
+                if (type.IsGenericType && type.Assembly == typeof(object).Assembly)
+                {
+                    Type def = type.GetGenericTypeDefinition();
+                    bool known = def == typeof(Dictionary<,>) || def == typeof(List<>) || def == typeof(KeyValuePair<,>)
+                        || (def.Namespace == "System.Collections.Generic" && def.Name.EndsWith("EqualityComparer`1"));
+                    if (!known)
+                        return false;
+                    foreach (Type arg in type.GetGenericArguments())
+                    {
+                        if (!IsAllowed(arg))
+                            return false;
+                    }
+                    return true;
+                }
+                return false;
+            }
         }
 
         public void ExchangeQueryModalGroup(int modalGroupId1, int modalGroupId2)
