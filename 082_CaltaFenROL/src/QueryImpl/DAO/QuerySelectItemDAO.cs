@@ -144,7 +144,7 @@ namespace CaltaFen.ROL.QueryImpl.DAO
                     item.GatherType = (QueryGatherType)int.Parse(reader[QuerySelectItemDbConst.qsi_GatherType].ToString());
                     item.DotNum = int.Parse(reader[QuerySelectItemDbConst.qsi_DotNum].ToString());
                     item.TaskId = string.IsNullOrEmpty(reader[QuerySelectItemDbConst.qsi_TaskId].ToString())?-1:int.Parse(reader[QuerySelectItemDbConst.qsi_TaskId].ToString());
-                    item.JECS =(double) int.Parse(reader[QuerySelectItemDbConst.qsi_JECS].ToString());
+                    item.JECS = Convert.ToDouble(reader[QuerySelectItemDbConst.qsi_JECS]);
                     item.IsHotZB = (reader[QuerySelectItemDbConst.qsi_HotZb] == null ? "0" : reader[QuerySelectItemDbConst.qsi_HotZb].ToString()) == "1";
                     item.HotRelatedBlock = reader["QSI_HOTRELATEDBLOCK"] == null ? "" : reader["QSI_HOTRELATEDBLOCK"].ToString();
                     if (reader["QSI_SOURCETAG"] != null && !(reader["QSI_SOURCETAG"] is DBNull))
@@ -155,8 +155,8 @@ namespace CaltaFen.ROL.QueryImpl.DAO
                     {
                         item.ShowCodeImp = (DataLinkEnumStyle)(byte)Convert.ToInt32(reader["QSI_SHOWCODEIMP"].ToString());
                     }
-                    item.RowNum = int.Parse(reader[QuerySelectItemDbConst.qsi_ROWNUM] == null ? "0" : reader[QuerySelectItemDbConst.qsi_ROWNUM].ToString());
-                    item.ColNum = int.Parse(reader[QuerySelectItemDbConst.qsi_COLNUM] == null ? "0" : reader[QuerySelectItemDbConst.qsi_COLNUM].ToString());
+                    item.RowNum = int.Parse(reader[QuerySelectItemDbConst.qsi_ROWNUM] == null || reader[QuerySelectItemDbConst.qsi_ROWNUM] is DBNull ? "0" : reader[QuerySelectItemDbConst.qsi_ROWNUM].ToString());
+                    item.ColNum = int.Parse(reader[QuerySelectItemDbConst.qsi_COLNUM] == null || reader[QuerySelectItemDbConst.qsi_COLNUM] is DBNull ? "0" : reader[QuerySelectItemDbConst.qsi_COLNUM].ToString());
                     item.PreWarn = reader[QuerySelectItemDbConst.qsi_PREWARM] == null ? null : reader[QuerySelectItemDbConst.qsi_PREWARM].ToString();
                     item.Guid = reader[QuerySelectItemDbConst.qsi_GUID] == null ? null : reader[QuerySelectItemDbConst.qsi_GUID].ToString();
                     if (string.IsNullOrEmpty(item.Guid))
