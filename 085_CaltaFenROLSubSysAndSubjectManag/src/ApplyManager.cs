@@ -367,6 +367,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 {
                     case CommonMethod.OperateType.Add:
                         var addData = GetSuperRolContext(context);
+                        try
+                        {
                         var insetedRow = dataUpdator.AddInsertedRow();
                         foreach (var fieldDefine in fieldDefines)
                         {
@@ -391,9 +393,13 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                             }
                         }
                         insetedRow.ValidateAll();
+                        }
+                        finally
+                        {
                         // The tickets are put back before CommitChanges runs, so the commit uses
                         // the caller's own authority.
                         ClearCanAct(context, addData);
+                        }
                         break;
                     case CommonMethod.OperateType.Edit:
                         using (var dataTable = dataQuery.ExecuteReader(context))
@@ -401,6 +407,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                             if (dataTable.Count < 1)
                                 return;
                             var editData = GetSuperRolContext(context);
+                            try
+                            {
                             for (var rowIndex = 0; rowIndex < dataTable.Count; rowIndex++)
                             {
                                 var editRow = dataUpdator.AddModifiedRow(dataTable[rowIndex].RowKeys);
@@ -424,7 +432,11 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                                 }
                                 editRow.ValidateAll();
                             }
+                            }
+                            finally
+                            {
                             ClearCanAct(context, editData);
+                            }
                         }
                         break;
                     case CommonMethod.OperateType.Delete:
@@ -456,6 +468,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 if (dataTable == null)
                     return;
                 var updData = GetSuperRolContext(context);
+                try
+                {
                 if (dataTable.Count < 1)
                 {
                     // The new row takes its key from the query's master keys through
@@ -483,7 +497,11 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                         }
                     }
                 }
+                }
+                finally
+                {
                 ClearCanAct(context, updData);
+                }
                 // Runs after the tickets are restored, in the same way as UpdateFormData.
                 dataTable.CommitChanges(true);
             }
@@ -526,8 +544,12 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 // Built after the field list is final, so _fieldDefineIndex covers the
                 // business-mode field as well.
                 var dataQuery = GetDataQuery(context, (NameValueSet)masterKeys, fieldDefines, filterExp);
-                var dataTable = dataQuery.ExecuteReader(context);
-                if (dataTable == null || dataTable.Count < 1)
+                bool hasNoRows;
+                using (var dataTable = dataQuery.ExecuteReader(context))
+                {
+                    hasNoRows = dataTable == null || dataTable.Count < 1;
+                }
+                if (hasNoRows)
                 {
                     UpdateFormData(context, dataQuery, fieldDefines, valueDefines, CommonMethod.OperateType.Add);
                 }
@@ -838,8 +860,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                             }
                         }
                         var dataQuery = DefaultDataAccessProvider.NewDataQuery(context);
-                        // This sets the stored-table ID as DefaultTaskId.
-                        dataQuery.DefaultTaskId = subsystemTableDefine.ID;
+                        // This sets the task ID as DefaultTaskId.
+                        dataQuery.DefaultTaskId = taskDefine.ID;
                         dataQuery.DataAreaCode = string.Empty;
                         dataQuery.MasterKeys = new NameValueSet();
                         var format = new StringBuilder();
@@ -912,8 +934,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                 }
                 foreach (var applyStateDefine in applyStateDefines)
                 {
-                    // Deletes by code and kind only, not by period.
-                    if (applyStateManager.DeleteApplyState(applyStateDefine.Code, ApplyKind.SubSystem))
+                    // Deletes only the stale state's own period.
+                    if (applyStateManager.DeleteApplyState(applyStateDefine.Code, ApplyKind.SubSystem, applyStateDefine.Period))
                     {
                         exportContent += "—删除应用状态：子系统编码：" + applyStateDefine.Code + " / 时期：" + applyStateDefine.Period + "\r\n";
                     }
