@@ -515,7 +515,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
       // PERIOD is compared as a string, so earlier means lexically smaller; this only matches time
       // order if periods use a fixed-width format, e.g. "2023-09" < "2023-10" but "2023-9" >
       // "2023-10".
-      sqlCmd.Append("select COUNT(*) from SYS_APPLYSTATE where CODE=:CODE and APPLYKIND=:APPLYKIND and PERIOD<:PERIOD");
+      sqlCmd.Append("select COUNT(*) from SYS_APPLYSTATE where CODE=:CODE and APPLYKIND=:APPLYKIND and PERIOD<:PERIOD and ISAPPLIED=1");
 
       IDaParameter idaParameterCode = dao.CreateParameter("CODE", DbType.String, applyCode);
       IDaParameter idaParameterApplyKind = dao.CreateParameter("APPLYKIND", DbType.Int32, applyKind);
@@ -526,8 +526,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
         object returnValue = dao.ExecuteScalar(sqlCmd.ToString(), idaParameterCode, idaParameterApplyKind, idaParameterPeriod);
         int existNum = 0;
 
-        // Counts any earlier row, whatever its ISAPPLIED value, so a row saved as not applied
-        // still counts as history.
+        // Counts only earlier rows stored as applied, so a row saved as not applied is not
+        // history.
         if (!int.TryParse(returnValue.ToString(), out existNum) || existNum <= 0)
         {
           return false;
