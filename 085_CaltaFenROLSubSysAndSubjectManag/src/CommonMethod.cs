@@ -98,13 +98,14 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                     day = 0;
                     break;
                 case 2:
-                    day = now.Month < 6 ? 1 : 2;
+                    day = now.Month <= 6 ? 1 : 2;
                     break;
                 case 3:
                     day = (int)Math.Ceiling(now.Month / 3.0);
                     break;
                 case 4:
-                    day = now.Month - 1;
+                    now = now.AddMonths(-1);
+                    day = now.Month;
                     break;
                 case 5:
                     day = (int)Math.Ceiling(now.DayOfYear / 10.0);

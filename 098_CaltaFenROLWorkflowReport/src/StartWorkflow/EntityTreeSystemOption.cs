@@ -67,8 +67,8 @@ namespace CaltaFen.ROL.SystemOption
                     i = 0;
                     break;
                 case com.miletra.period.PeriodType.HALF_YEAR:
-                    // Months 1 to 5 give half 1, and from June on half 2.
-                    i = time.Month < 6 ? 1 : 2;
+                    // Months 1 to 6 give half 1, and from July on half 2.
+                    i = time.Month <= 6 ? 1 : 2;
                     break;
                 case com.miletra.period.PeriodType.SEASON:
                     // Example: August is 8/3.0 = 2.67, which rounds up to season 3.
