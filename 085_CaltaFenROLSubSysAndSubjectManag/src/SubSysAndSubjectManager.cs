@@ -616,7 +616,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                                 foreach (ApplyStateDefine applyState in lstApplyState)
                                 {
                                     bool isUploaded = new CommonMethod().IsFormUploaded(applyManager, context,
-                                                                                        subject.Code, GetCurrentPeriod());
+                                                                                        subject.Code, applyState.Period);
                                     if (isUploaded)
                                     {
                                         canDelete = false;
