@@ -261,9 +261,9 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                         subSysCode = Domain.UserState["SubSystemCode"].ToString();
 
                         var formDefine = _runTimeViewController.QueryFormByCodeInTask(taskDefine.ID, subSysCode.Split('-')[2]);
-                        // The code is rebuilt from the typed three digits, so an edit can point at
-                        // a different code than the one opened.
-                        subSysCode = provCode + '-' + taskCode + '-' + formDefine.Code + '-' + this.Provider.SubSysCode;
+                        // The code is rebuilt from the three digits of the code opened, so an edit
+                        // always targets the subsystem that was opened.
+                        subSysCode = provCode + '-' + taskCode + '-' + formDefine.Code + '-' + subSysCode.Split('-')[3];
 
                         var exCode = String.Empty;
                         if (subSystemManager.IsSubSysTitleExist(provCode, formDefine.Code, this.Provider.SubSysTitle.Trim(' '), ref exCode))
@@ -312,8 +312,8 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                     {
                         Domain.UserState["ApplyCode"] = subSysCode;
                         Domain.UserState["ApplyInfo"] = "应用该子系统到当前年份的可用时期？";
-                        var defaultPeriod = CommonMethod.GetDefaultPeriod(new com.miletra.period.PeriodWrapper(taskDefine.FromPeriod).Type);
-                        var period = new com.miletra.period.PeriodWrapper(defaultPeriod).Period;
+                        var defaultPeriod = CommonMethod.GetDefaultPeriod(new global::com.miletra.period.PeriodWrapper(taskDefine.FromPeriod).Type);
+                        var period = new global::com.miletra.period.PeriodWrapper(defaultPeriod).Period;
                         WebWindowDefine WindowDefine = new WebWindowDefine("子系统应用",
                             ResolveControlUrl(string.Format("~/Modules/SubSysAndSubjectManager/ApplyToPeriod.ascx?CurrentPeriod={0}", period)), true);
                         WindowDefine.Name = "ApplyToPeriod";
