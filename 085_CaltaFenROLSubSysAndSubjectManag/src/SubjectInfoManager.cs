@@ -193,8 +193,10 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
         }
         /// <summary>
         /// Per-form caches shared by all instances, filled once per form and never cleared, so
-        /// later table changes are not seen for an already cached form. Access is unsynchronised.
+        /// later table changes are not seen for an already cached form. Access is guarded by
+        /// _formCacheLock.
         /// </summary>
+        private static readonly object _formCacheLock = new object();
         private static Dictionary<int, Dictionary<int, string>> _formSubjectLinkFields;
         private static Dictionary<int, Dictionary<int, DataLinkDefine>> _formSubjectDataLink;
 
@@ -207,19 +209,22 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
             subjectDataLink = new Dictionary<int, DataLinkDefine>();
             // Both caches are created together and always given the same keys, so checking one is
             // enough.
-            if (_formSubjectLinkFields == null)
+            lock (_formCacheLock)
             {
-                _formSubjectLinkFields = new Dictionary<int, Dictionary<int, string>>();
-                _formSubjectDataLink = new Dictionary<int, Dictionary<int, DataLinkDefine>>();
-            }
+                if (_formSubjectLinkFields == null)
+                {
+                    _formSubjectLinkFields = new Dictionary<int, Dictionary<int, string>>();
+                    _formSubjectDataLink = new Dictionary<int, Dictionary<int, DataLinkDefine>>();
+                }
 
-            if (_formSubjectLinkFields.ContainsKey(formId))
-            {
-                // The cached dictionaries themselves are handed out; a caller that modifies them
-                // changes the cache for every later call.
-                subjectLinkFields = _formSubjectLinkFields[formId];
-                subjectDataLink = _formSubjectDataLink[formId];
-                return;
+                if (_formSubjectLinkFields.ContainsKey(formId))
+                {
+                    // The cached dictionaries themselves are handed out; a caller that modifies them
+                    // changes the cache for every later call.
+                    subjectLinkFields = _formSubjectLinkFields[formId];
+                    subjectDataLink = _formSubjectDataLink[formId];
+                    return;
+                }
             }
             var subjects = this._subjectInfoDao.GetAllSubjectInfo(this.Context.Dao);
             foreach (SubjectInfoDefine sid in subjects)
@@ -253,16 +258,25 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                             }
                         }
 
-                        // Here the trailing ';' is kept, e.g. "12;15;". Two subjects resolving to
-                        // the same fieldId make Add throw, and the form is then not cached.
-                        subjectLinkFields.Add(fieldId, fields);
-                        subjectDataLink.Add(fieldId, fieldToDataLink[fieldId]);
+                        // Here the trailing ';' is kept, e.g. "12;15;". Only the first subject
+                        // resolving to a given fieldId is kept.
+                        if (!subjectLinkFields.ContainsKey(fieldId))
+                        {
+                            subjectLinkFields.Add(fieldId, fields);
+                            subjectDataLink.Add(fieldId, fieldToDataLink[fieldId]);
+                        }
                     }
                 }
             }
 
-            _formSubjectLinkFields.Add(formId, subjectLinkFields);
-            _formSubjectDataLink.Add(formId, subjectDataLink);
+            lock (_formCacheLock)
+            {
+                if (!_formSubjectLinkFields.ContainsKey(formId))
+                {
+                    _formSubjectLinkFields.Add(formId, subjectLinkFields);
+                    _formSubjectDataLink.Add(formId, subjectDataLink);
+                }
+            }
         }
 
         /// <summary>
