@@ -54,12 +54,15 @@ namespace CaltaFen.ROL.Survey.Cache
 
         internal void AddSurvey(int id, SurveyBase survey)
         {
-            // The key is recorded so that ResetCache can remove it later; the add itself is not
+            // The key is recorded so that ResetCache can remove it later; the add itself is
             // done under the lock.
             string key = GetKey(id);
-            // 记录键
-            _cachedKeys.Add(key);
-            CacheMgr.Add(key, survey, _timeSpan);
+            lock (_lockObj)
+            {
+                // 记录键
+                _cachedKeys.Add(key);
+                CacheMgr.Add(key, survey, _timeSpan);
+            }
         }
 
         internal void UpdateSurvey(int id, SurveyBase survey)
