@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.Survey.Common
         /// <summary>
         /// 对象维度配置表达式的正则表达式
         /// </summary>
-        public const string RegexString = @"[\w\u4e00-\u9fa5]+\[([^,]+,){1,3}[^,]+\]";
+        public const string RegexString = @"[\w\u4e00-\u9fa5]+\[([^,\]]+,){1,3}[^,\]]+\]";
 
         /// <summary>
         /// GetTopicInfos uses the first '[' to split the title from the bracketed parts.
