@@ -15,17 +15,17 @@ namespace CaltaFen.ROL.Survey.Controllers
             {
                 return publisher.ParameterPublish().ToString();
             }
-            var runTask = DesignCtrl.ViewCtrl.GetAllTaskDefines();
+            var runTask = RuntimeCtrl.ViewCtrl.GetAllTaskDefines();
             Dictionary<int, int> hasPublishTasks = new Dictionary<int, int>();
             foreach (var item in runTask)
             {
-                // Add throws ArgumentException if the design-time list holds the same ID twice.
+                // Add throws ArgumentException if the runtime list holds the same ID twice.
                 hasPublishTasks.Add(item.ID, 0);
             }
 
-            foreach (TaskDefine item in RuntimeCtrl.ViewCtrl.GetAllTaskDefines())
+            foreach (TaskDefine item in DesignCtrl.ViewCtrl.GetAllTaskDefines())
             {
-                // If any runtime task is missing from design time, a full publish is done rather
+                // If any design-time task is missing from runtime, a full publish is done rather
                 // than publishing just this task.
                 if (!hasPublishTasks.ContainsKey(item.ID))
                 {
