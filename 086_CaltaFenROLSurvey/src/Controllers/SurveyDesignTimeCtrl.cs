@@ -207,7 +207,7 @@ namespace CaltaFen.ROL.Survey.Controllers
             List<CaltaFen.ROL.Definitions.FieldGroup> fieldGroups = DesignCtrl.DataCtrl.QueryFieldGroupByTitleInTask(taskId, formGroup.Title);
             if (fieldGroups.Count > 0)
             {
-                return null;
+                return formGroupNew;
             }
 
             CaltaFen.ROL.Definitions.FieldGroup fieldGroup = DesignCtrl.DataCtrl.CreateFieldGroup();
@@ -222,7 +222,7 @@ namespace CaltaFen.ROL.Survey.Controllers
                 fieldGroups = DesignCtrl.DataCtrl.QueryFieldGroupByTitleInTask(taskId, parentGroup.Title);
                 if (fieldGroups.Count == 0)
                 {
-                    return null;
+                    return formGroupNew;
                 }
                 fieldGroup.ParentID = fieldGroups[0].ID;
             }
