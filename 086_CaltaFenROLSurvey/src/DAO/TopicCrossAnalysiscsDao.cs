@@ -71,9 +71,9 @@ namespace CaltaFen.ROL.Survey.DAO
 
       var dataTableCollection = data.Tables;  
 
-      // The result table is looked up by the table name. If the data set names it differently, the
-      // indexer returns null.
-      DataTable dataTable = dataTableCollection[_tableName] ;
+      // The result table is taken by position, because the data set gives it a default name
+      // rather than the table name.
+      DataTable dataTable = dataTableCollection.Count > 0 ? dataTableCollection[0] : null ;
 
       return dataTable; 
     } 
