@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using CaltaFen.ROL.Survey.Common;
 using CaltaFen.ROL.Survey.Topic;
@@ -344,7 +345,8 @@ namespace CaltaFen.ROL.Survey.Definition
                             byte[] buf = Convert.FromBase64String(relationSNode.Attributes["value"].Value);
                             MemoryStream ms = new MemoryStream(buf);
                             ms.Flush();
-                            TopicRules = (Dictionary<string, StatiscalBase>)new BinaryFormatter().Deserialize(ms);
+                            BinaryFormatter formatter = new BinaryFormatter { Binder = new TopicRulesBinder() };
+                            TopicRules = (Dictionary<string, StatiscalBase>)formatter.Deserialize(ms);
                         }
                     }
                 }
@@ -354,6 +356,48 @@ namespace CaltaFen.ROL.Survey.Definition
         /// 题目对应的统计规则
         /// </summary>
         public Dictionary<string, StatiscalBase> TopicRules { get; set; }
+
+        private sealed class TopicRulesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !IsAllowed(type))
+                {
+                    throw new SerializationException("Type not permitted in topic rules: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    foreach (Type arg in type.GetGenericArguments())
+                    {
+                        if (!IsAllowed(arg))
+                        {
+                            return false;
+                        }
+                    }
+                    type = type.GetGenericTypeDefinition();
+                }
+                if (type.Assembly == typeof(StatiscalBase).Assembly)
+                {
+                    return true;
+                }
+                if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(Nullable<>))
+                {
+                    return true;
+                }
+                return type.Namespace == "System.Collections.Generic";
+            }
+        }
 
         public XmlElement ToXml(XmlDocument xmlDoc)
         {
