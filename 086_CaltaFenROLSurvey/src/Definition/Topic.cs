@@ -336,10 +336,10 @@ namespace CaltaFen.ROL.Survey.Definition
                         this.AppendTopic(newTopic);
                         return newTopic;
                     }
-                    // A copy in the middle takes the next sibling number of the source and is
-                    // placed right after it. Example: copying 2.1 gives 2.2, and FixTopicNO then
+                    // A copy in the middle provisionally shares the source's number and is placed
+                    // right after it. Example: copying 2.1 gives 2.2, and FixTopicNO then
                     // shifts the rest.
-                    newTopic.TopicNO = TopicNoWrapper.GetNextNO(srcTopic.TopicNO);
+                    newTopic.TopicNO = srcTopic.TopicNO;
                     this._topicList.Insert(insertPos + 1, newTopic);
                     this._topicFinder.Add(newTopic.Id, newTopic);
                     this.FixTopicNO();
