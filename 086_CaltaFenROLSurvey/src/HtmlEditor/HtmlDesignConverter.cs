@@ -1490,7 +1490,7 @@ namespace CaltaFen.ROL.Survey.HtmlEditor
             {
                 int lid = singleText.GetDataLinkId();
                 bool isTextBox=(singleText.CtrlType == CtrlType.ct_TextBox); 
-                sb.Append(string.Format("&nbsp;<input id='Text' type='text'  style='width:95%;margin-left:0px' lid='{0}' reg='{1}' maxlength='{2}'  {3}/>&nbsp;", lid, _surveyBase.BaseRegionId, singleText.WordMax == 0 ? 999 : singleText.WordMax, isTextBox ? string.Empty : VerifyNumber));
+                sb.Append(string.Format("&nbsp;<input id='Text' type='text'  style='width:95%;margin-left:0px' lid='{0}' reg='{1}' maxlength='{2}'  {3}/>&nbsp;", lid, _surveyBase.BaseRegionId, singleText.WordMax == 0 ? 999 : singleText.WordMax, isTextBox ? string.Empty : VerifyDotNumber));
             }
             else
             {
