@@ -114,6 +114,7 @@ namespace CaltaFen.ROL.Survey.HtmlEditor
                 writer.WriteLine("</ul>");
                 writer.WriteLine("</div>");
                 writer.WriteLine("<div style='clear: both;'></div>");
+                writer.WriteLine("</div>");
             }
             // Closes the outer question div opened first. Every open tag above has a matching
             // close in both branches.
