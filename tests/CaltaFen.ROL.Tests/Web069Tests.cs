@@ -341,6 +341,24 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The data area merge and split (DataAreaMergerSplit) of two users at once: each user's
+        /// choice of merge or split is kept in the user's own wizard state (ParamCacheManager, one a
+        /// session), so a user who chose split, paging after another user chose merge, still gets
+        /// the units of the split (none from the default area) and not the data areas of a merge.
+        /// </summary>
+        [Fact]
+        public void MergeOrSplitChoiceOfTwoUsersIsKeptApart()
+        {
+            const string page = "Modules/Common/DataAreaMergerSplit/DataAreaMergerSplit_UserControl.axd";
+            var splitting = new CookieContainer();
+            var merging = new CookieContainer();
+            Assert.Equal("请选择任务!", (string)Command(page, "DataAreaMegrAndSplit", "Split", new JObject(), "", splitting)["models"]["DataAreaMegrAndSplit"]["AlertMsg"]);
+            Assert.Equal("请选择任务!", (string)Command(page, "DataAreaMegrAndSplit", "Merger", new JObject(), "", merging)["models"]["DataAreaMegrAndSplit"]["AlertMsg"]);
+            JObject paged = Command(page, "DataAreaMegrAndSplit", "BtnMgrFirst", new JObject { ["SplitSourceCode"] = "default" }, "", splitting);
+            Assert.Equal("[\"已选0个\",\"共0个单位\"]", paged["models"]["DataAreaMegrAndSplit"]["DataTableBottom"].ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        /// <summary>
         /// The enumeration data (EnumDataManage) opens with its unit tree (092 VersionEntityTree over 075 EntityTree, the
         /// unit table DW's default view): VersionEntityTree finds the tree's model under the name its container's options
         /// give it (&lt;ModelNameBase&gt;Model) and reloads it with the view's units, report data access (licence refusal);
