@@ -511,6 +511,19 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The log window's export (071 LogInfo, 导出) of a log no longer cached says that the log has expired.
+        /// </summary>
+        [Fact]
+        public void LogInfo_ExportOfAnExpiredLog_SaysTheLogHasExpired()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/DataExchange/DataImportExport/LogInfoModel/LogInfo_UserControl.axd?guid=7c9e6679-7425-40de-944b-e07fc1f90ae7&Domains=ImportFromExcel";
+            Page(page, cookies);
+            JObject export = Command(cookies, page, "WebLogInfoForm", "Input_Export", null, "{\"CacheGuid\":\"7c9e6679-7425-40de-944b-e07fc1f90ae7\"}");
+            Assert.Equal("日志缓存过期!", (string)export["models"]["WebLogInfoForm"]["Info"]);
+        }
+
+        /// <summary>
         /// The version period window (077 PeriodSelect, as ServerManager's 添加根单位 opens it): its SelectPeriod opens
         /// the unit selection over the default view of the unit table DW (seeded, view 901) as of the date entered, given
         /// as DateTime.ToBinary, then closes itself; a date that does not parse stops the command.
