@@ -524,6 +524,24 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The middle database's configuration (071 DataImportConfig) shows the stored configuration without its
+        /// password, and a save with the password left empty keeps the stored one.
+        /// </summary>
+        [Fact]
+        public void DataImportConfig_ShowsTheConfigurationWithoutItsPassword_AndASaveWithoutOneKeepsIt()
+        {
+            var cookies = SignIn();
+            const string page = "Modules/DataExchange/DataImportExport/DataImportExport/DataImportConfig_UserControl.axd";
+            _site.ExecuteSql("DELETE FROM SYS_DATAIMPORTCONFIG;\nINSERT INTO SYS_DATAIMPORTCONFIG (CF_IMPORTMODE, CF_USERNAME, CF_PASSWORD, CF_IP, CF_DATABASE, CF_SCHEMA, CF_MANU, CF_DATAMODE)"
+                + " VALUES ('MiddleDB', 'mid', 'secret9', '10.0.0.5', 'middb', 'MIDS', '', 'Cover');");
+            string html = Page(page, cookies);
+            Assert.Contains("MIDS,mid,,10.0.0.5,middb,Cover", html);
+            Assert.DoesNotContain("secret9", html);
+            Command(cookies, page, "FormModel", "Insert", "mid2,,10.0.0.6,middb,1521,MIDS,Cover", null);
+            Assert.Equal("mid2\tsecret9\t10.0.0.6", _site.ExecuteSql("SELECT CF_USERNAME, CF_PASSWORD, CF_IP FROM SYS_DATAIMPORTCONFIG;").Trim());
+        }
+
+        /// <summary>
         /// The version period window (077 PeriodSelect, as ServerManager's 添加根单位 opens it): its SelectPeriod opens
         /// the unit selection over the default view of the unit table DW (seeded, view 901) as of the date entered, given
         /// as DateTime.ToBinary, then closes itself; a date that does not parse stops the command.
