@@ -160,6 +160,45 @@ namespace CaltaFen.ROL.Tests
             Assert.Contains("DataInput_PrintAll visible=True enabled=False", PlugPrintInto(null, true));
         }
 
+        [Fact]
+        public void PrintPlugin_OfTheOlderStudio_EnablesPreviewAgain_WhenAMultidimensionalDynamicFormGivesWayToAnOrdinaryOne()
+        {
+            var states = new List<string>();
+            var refresh = new PriorityEvent<ToolBarRefresh>();
+            var toolBar = Stand.Of<IPFSToolBar>((name, args) =>
+            {
+                if (name == "UpdateItemState") states.Add(args[0] + " visible=" + args[1] + " enabled=" + args[2]);
+                return name == "get_OnToolBarRefresh" ? refresh : null;
+            });
+            FormType active = FormType.多维动态表;
+            var selector = Stand.Of<IFormSelector>((name, args) =>
+                name == "get_ActiveFormType" ? (object)active : name == "get_ActiveFormDefine" ? new FormDefine { FormType = active } : null);
+            var keys = new com.miletra.expression.common.NameValueSet();
+            keys["DWDM"] = "U1";
+            var entities = Stand.Of<IEntitySelector>((name, args) =>
+                name == "get_EntityData" ? new Dictionary<string, object>() : name == "get_EntityKeys" ? (object)keys : null);
+            var services = Stand.Of<IPFSServices>((name, args) =>
+                name == "get_WorkingTask" ? new TaskDefine { ID = 900 } : name == "get_UserData" ? (object)new Dictionary<string, object>() : null);
+            var studio = Stand.Of<IPluggableFormStudio>((name, args) =>
+                name == "get_ToolBar" ? toolBar : name == "get_FormSelector" ? selector : name == "get_EntitySelector" ? entities : name == "get_Services" ? (object)services : null);
+            var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+                Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? Stand.Of<IRunTimeViewController>((n, a) => null) : null));
+            try
+            {
+                new Portal.Modules.DataInput.PrintPlugin.PrintPlugin().PlugIn(null, studio);
+                Assert.Equal("print_preview visible=False enabled=False", states.FindLast(s => s.StartsWith("print_preview ")));
+
+                active = FormType.事实;
+                states.Clear();
+                refresh.Invoke();
+            }
+            finally
+            {
+                AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+            }
+            Assert.Equal("print_preview visible=True enabled=True", states.FindLast(s => s.StartsWith("print_preview ")));
+        }
+
         /// <summary>
         /// Runs the work in a session of the started application (the tests' SQLite database).
         /// On closing, the Dao of part 016 makes a DDL helper for a context that wrote, and has
