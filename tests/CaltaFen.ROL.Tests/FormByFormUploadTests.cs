@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Web;
+using System.Web.SessionState;
 using CaltaFen.ROL.DataState.UploadFlowJudger;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin;
@@ -13,7 +16,8 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// The upload plug-in of data entry (part 072, UploadPlugin): whether a task is submitted form
     /// by form is read from the task's run option, and must agree with the upload flow that the
-    /// data state's SystemParameterJudger (part 053) gives for the same task.
+    /// data state's SystemParameterJudger (part 053) gives for the same task; the tasks chosen in
+    /// its reject dialog are kept for each user's session.
     /// </summary>
     public class FormByFormUploadTests
     {
@@ -78,6 +82,35 @@ namespace CaltaFen.ROL.Tests
             finally
             {
                 field.SetValue(null, before);
+            }
+        }
+
+        private static HttpContext SignedInSession(string id)
+        {
+            var http = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+            SessionStateUtility.AddHttpSessionStateToContext(http, new HttpSessionStateContainer(id, new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            return http;
+        }
+
+        [Fact]
+        public void TheTasksChosenInTheRejectDialogStayWithTheUserWhoChoseThem()
+        {
+            var previous = HttpContext.Current;
+            try
+            {
+                HttpContext.Current = SignedInSession("first");
+                var chosen = new List<CommonWebTableItem> { new CommonWebTableItem { Code = "900", Title = "task 900" } };
+                ParamCacheManager.GetCacheController().SetSelectedParentTask(chosen);
+                ParamCacheManager.GetCacheController().IsParent = true;
+
+                HttpContext.Current = SignedInSession("second");
+                Assert.Null(ParamCacheManager.GetCacheController().ParentTasks);
+                Assert.False(ParamCacheManager.GetCacheController().IsParent);
+            }
+            finally
+            {
+                HttpContext.Current = previous;
             }
         }
     }
