@@ -43,5 +43,34 @@ namespace CaltaFen.ROL.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void MeanWindowShowsTheNumericMaxAndMin_OfValuesWithDifferentDigitCounts()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            var current = HttpContext.Current;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                var http = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+                SessionStateUtility.AddHttpSessionStateToContext(http, new HttpSessionStateContainer("s", new SessionStateItemCollection(),
+                    new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+                HttpContext.Current = http;
+                http.Session["Mean_SelectedFields"] = new ArrayList { "9", "10", "2.5" };
+
+                var model = (DataInuptMeanModel)new ModelDomain("DataInput").CreateModel(typeof(DataInuptMeanModel));
+                model.OnLoad(http);
+
+                // 10 is the largest and 2.5 the smallest, though as text "9" sorts last and "10" first
+                var p = (DataInuptMeanProvider)model.Provider;
+                Assert.Equal("10.0", p.MaxValue);
+                Assert.Equal("2.5", p.MinValue);
+            }
+            finally
+            {
+                HttpContext.Current = current;
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
