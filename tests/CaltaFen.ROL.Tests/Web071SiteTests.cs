@@ -623,6 +623,23 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The filter selection and filter setting windows (073 FilterSelect, FilterSetting) opened without a Domains value:
+        /// the options object their element hands the page script holds an empty array for Domains, so it still parses.
+        /// </summary>
+        [Fact]
+        public void FilterWindowsOpenedWithoutDomains_HaveAnOptionsObjectThatParses()
+        {
+            var cookies = SignIn();
+            foreach (string window in new[] { "FilterSelect", "FilterSetting" })
+            {
+                string html = Page("Modules/DataInput/UI.DataInput.Plugin/Filter/" + window + "_UserControl.axd", cookies);
+                var opt = System.Text.RegularExpressions.Regex.Match(html, "opt=\"([^\"]*ModelName[^\"]*)\"");
+                Assert.True(opt.Success, window);
+                Assert.Equal("{options:{ Domains:[],ModelName:'" + window + "'}}", System.Net.WebUtility.HtmlDecode(opt.Groups[1].Value));
+            }
+        }
+
+        /// <summary>
         /// The studio's Excel import window (073 DataInuptImport) opens with the task and form code of its address: its
         /// Page_Load puts them into its form control's options, which its provider's getters read
         /// (DataInputImport_TaskId for DataInputImportTaskId), and its first load looks the form up in the task (task 900
