@@ -23,7 +23,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Parts 065 (message senders), 074 (data-input print buttons), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// Parts 065 (message senders), 074 (data-input print buttons), 078 (the past-data query's ETL parameters), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
     /// participant strategies): each job run the way the program joins it.
     /// </summary>
     public class SendersProfilesPluginsAndParticipantTests
@@ -210,6 +210,25 @@ namespace CaltaFen.ROL.Tests
             Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(work));
             var closeErrors = closing as MultiInnersException;
             Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+        }
+
+        // ---- 078 PastDataQuery (ETL parameters) ----
+
+        [Fact]
+        public void EtlParameters_SavedWithARowWithoutASelectionFlag_KeepEachRowWithItsOwnFlag()
+        {
+            // The three lists as the page gets them from LoadDataFromDB and sends them back: the
+            // first row's flag was stored as NULL, so its entry is empty.
+            RolContextTests.EnsureStarted();
+            object rows = null;
+            InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_ETL_PARAMTB (ISSELECTED TEXT, ETLPARAM TEXT, ROPARAM TEXT)");
+                var etl = new CaltaFen.ROL.Portal.Modules.PastDataQuery.Etl.CS.DaoBase { BoolStr = "?1?", EtlParamStr = "etlA?etlB?", RoParamStr = "roA?roB?" };
+                etl.Save();
+                rows = ctx.Dao.ExecuteScalar("select group_concat(ETLPARAM || ':' || ROPARAM || ':' || ifnull(ISSELECTED, ''), ' ') from SYS_ETL_PARAMTB");
+            });
+            Assert.Equal("etlA:roA: etlB:roB:1", rows);
         }
 
         // ---- 079 PortalIndexModules ----
