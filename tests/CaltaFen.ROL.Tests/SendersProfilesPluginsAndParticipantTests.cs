@@ -329,6 +329,21 @@ namespace CaltaFen.ROL.Tests
             Assert.False(noHistory);
         }
 
+        [Fact]
+        public void ApplyState_StoredAsNotAppliedInAnEarlierPeriod_IsNoHistory()
+        {
+            RolContextTests.EnsureStarted();
+            bool history = true;
+            InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_APPLYSTATE (ID INTEGER, CODE TEXT, APPLYKIND INTEGER, TASKID INTEGER, PERIOD TEXT, ISAPPLIED INTEGER)");
+                var states = new ApplyStateManager();
+                states.AddApplyState(new ApplyStateDefine { ID = 1, Code = "SUB02", ApplyKind = ApplyKind.SubSystem, TaskId = 3, Period = "2026-03", IsApplied = false });
+                history = states.IsApplyInHistory("SUB02", ApplyKind.SubSystem, "2026-04");
+            });
+            Assert.False(history);
+        }
+
         // ---- 093 UI.Plugin ----
 
         public class AStudio : IStudio
