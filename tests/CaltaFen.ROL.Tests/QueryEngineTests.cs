@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using CaltaFen.ROL.Query;
+using CaltaFen.ROL.QueryImpl.DAO;
 using CaltaFen.ROL.UI.QueryPanel.Block;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using Xunit;
@@ -7,6 +9,7 @@ namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Query panel (095): transposing a query block swaps its rows and columns in place.
+    /// Query storage (082): the select items of a drag are read back from their table.
     /// </summary>
     public class QueryEngineTests
     {
@@ -44,6 +47,24 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(QueryLayoutType.lyt_Col, item.QueryDrags[0].LayoutType);
             Assert.Equal(QueryLayoutType.lyt_Row, item.QueryDrags[1].LayoutType);
             Assert.Equal(QueryLayoutType.lyt_Condition, item.QueryDrags[2].LayoutType);
+        }
+
+        [Fact]
+        public void SelectItems_WithAFractionalUnitFactorAndNoRowOrColumnNumber_AreReadBack()
+        {
+            RolContextTests.EnsureStarted();
+            IList<QuerySelectItem> items = null;
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_QuerySelectItem (qsi_id INTEGER, qsi_title TEXT, qsi_order TEXT, qsi_code TEXT, qsi_dragid INTEGER, qsi_DotNum INTEGER, qsi_TaskId INTEGER, qsi_FieldType INTEGER, qsi_GatherType INTEGER, qsi_ROWNUM INTEGER, qsi_COLNUM INTEGER, qsi_PREWARM TEXT, qsi_GUID TEXT, qsi_HotZb INTEGER, QSI_HOTRELATEDBLOCK TEXT, QSI_SHOWCODEIMP INTEGER, QSI_SOURCETAG BLOB, qsi_JECS REAL)");
+                new QuerySelectItemDAO().InsertQuerySelectItem(new QuerySelectItem { ID = 1, Title = "in thousands", Code = "101", DragId = 7, TaskId = 3, JECS = 0.001 });
+                ctx.Dao.ExecuteNonQuery("insert into SYS_QuerySelectItem (qsi_id, qsi_title, qsi_order, qsi_code, qsi_dragid, qsi_DotNum, qsi_TaskId, qsi_FieldType, qsi_GatherType, qsi_JECS) values (2, 'plain', 'b', '102', 7, 2, 3, 0, 0, 1)");
+                items = new QuerySelectItemDAO().QuerySelectItemBydragId(7);
+            });
+            Assert.Equal(2, items.Count);
+            Assert.Equal(0.001, items[0].JECS, 6);
+            Assert.Equal(0, items[1].RowNum);
+            Assert.Equal(0, items[1].ColNum);
         }
     }
 }
