@@ -1,6 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.Query.DataAccess.Common;
+using CaltaFen.ROL.Survey;
+using CaltaFen.ROL.Survey.Common;
+using CaltaFen.ROL.Survey.Controllers;
+using CaltaFen.ROL.Survey.Definition;
 using CaltaFen.ROL.Survey.Statistical;
 using CaltaFen.ROL.UI.QueryPanel.Common;
 using com.miletra.grid;
@@ -11,6 +19,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// Survey query grids (095 SurveyGridCommon): the header a topic's statistics rule gives is
     /// laid over the grid's column head; a topic drag of plain items makes no survey block.
+    /// Survey questions (086 TopicCollection): a copied question is numbered in its place.
     /// </summary>
     public class SurveyQueryGridTests
     {
@@ -60,6 +69,46 @@ namespace CaltaFen.ROL.Tests
         {
             QueryBlock block = SurveyBlock(new QuerySelectItem { Code = "9", Title = "x" }, null);
             Assert.False(SurveyGridCommon.IsSurveyQueryBlock(block, null));
+        }
+
+        /// <summary>Hands out topic ids in place of the runtime topic table's sequence.</summary>
+        private class TopicIds : RealProxy
+        {
+            private int _next = 100;
+            public TopicIds() : base(typeof(IRunTimeTopicDataCtrl)) { }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                if (call.MethodName != "GetNextTopicId")
+                    throw new NotSupportedException(call.MethodName);
+                return new ReturnMessage(++_next, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void CopiedQuestion_IsNumberedAfterItsSource_AndTheNextQuestionKeepsItsSubQuestion()
+        {
+            FieldInfo ctrl = typeof(SurveyService).GetField("_runTimeTopicDataCtrl", BindingFlags.NonPublic | BindingFlags.Static);
+            object before = ctrl.GetValue(null);
+            ctrl.SetValue(null, new TopicIds().GetTransparentProxy());
+            try
+            {
+                var topics = new TopicCollection();
+                ITopicBase first = topics.AppendTopic(topics.CreateTopic(TopicType.SingleText));
+                ITopicBase second = topics.AppendTopic(topics.CreateTopic(TopicType.SingleText));
+                ITopicBase sub = topics.AppendTopic(topics.CreateTopic(TopicType.SingleText));
+                topics.LevelDown(sub.Id);
+                Assert.Equal("2.1", sub.TopicNO);
+
+                ITopicBase copy = topics.CopyTopic(first.Id);
+
+                Assert.Equal(new[] { first.Id, copy.Id, second.Id, sub.Id }, topics.QueryAllTopic().ConvertAll(t => t.Id).ToArray());
+                Assert.Equal(new[] { "1", "2", "3", "3.1" }, topics.QueryAllTopic().ConvertAll(t => t.TopicNO).ToArray());
+            }
+            finally
+            {
+                ctrl.SetValue(null, before);
+            }
         }
     }
 }
