@@ -185,7 +185,7 @@ namespace CaltaFen.ROL.Portal.Modules.ImportFromExcel
                                 continue;
                             // Dictionary.Add throws on a repeated file name, including the same
                             // name in two sheets or two files of a zip.
-                            dic.Add(row.GetCell(0).ToString(), new string[] { row.GetCell(1).ToString(), row.GetCell(2).ToString() });
+                            dic.Add(Convert.ToString(row.GetCell(0)), new string[] { Convert.ToString(row.GetCell(1)), Convert.ToString(row.GetCell(2)) });
                         }
                     }
                 }
