@@ -475,6 +475,24 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The target server picker (077 TargetServer) adds the direct or all children of the server chosen in its tree:
+        /// with no server chosen, or the root, it says so as it does for the chosen server alone.
+        /// </summary>
+        [Fact]
+        public void TargetServer_ChildrenOfNoServerOrTheRoot_AreRefusedWithAnAlert()
+        {
+            var cookies = SignIn();
+            const string servers = "Modules/MultiStageDeploy/PopUpWindow/TargetServer_UserControl.axd";
+            Page(servers, cookies);
+            const string root = "{\"ServerTreeModel\":{\"SelectedItem\":{\"Key\":\"RootServer\",\"Title\":\"全部服务器\"}}}";
+            foreach (string range in new[] { "DirectChildren", "AllChildren" })
+            {
+                Assert.Contains("jAlert('请先选中某个服务器！'", (string)Command(cookies, servers, "TargetServerModel", "SelectServer", range, "{\"GetSelectedServers\":\"\"}")["script"]);
+                Assert.Contains("jAlert('不允许选择根节点！'", (string)Command(cookies, servers, "TargetServerModel", "SelectServer", range, "{\"GetSelectedServers\":\"\"}", root)["script"]);
+            }
+        }
+
+        /// <summary>
         /// The synchronization history's search (077 SynchronizationHistory) sends the page's time inputs: a range
         /// whose start is not before its end is refused; empty times search without a time condition.
         /// </summary>
