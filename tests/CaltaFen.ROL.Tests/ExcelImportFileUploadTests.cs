@@ -69,5 +69,35 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("文件格式不正确。", refused.Provider["AlertMessage"]);
             Assert.Null(refused.Provider["FolderName"]);
         }
+
+        /// <summary>
+        /// The uploaded mapping sheet (076 UpConfigFile: 文件名, 单位名, 单位主代码) is read into the
+        /// file-to-unit mapping; a row whose unit name is left empty is read with an empty name.
+        /// </summary>
+        [Fact]
+        public void UploadedMappingSheetWithAnEmptyUnitNameIsRead()
+        {
+            var workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            var sheet = workbook.CreateSheet("配置");
+            var header = sheet.CreateRow(0);
+            header.CreateCell(0).SetCellValue("文件名");
+            header.CreateCell(1).SetCellValue("单位名");
+            header.CreateCell(2).SetCellValue("单位主代码");
+            var row = sheet.CreateRow(1);
+            row.CreateCell(0).SetCellValue("a.xls");
+            row.CreateCell(2).SetCellValue("U1");
+            var folder = new FileManage();
+            var content = new MemoryStream();
+            workbook.Write(content);
+            content.Position = 0;
+            folder.AddFile("Config.xls", content);
+
+            var dic = new Dictionary<string, string[]>();
+            typeof(CaltaFen.ROL.Portal.Modules.ImportFromExcel.UpConfigFileFormModel)
+                .GetMethod("FillDictionaryByUpFile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(new CaltaFen.ROL.Portal.Modules.ImportFromExcel.UpConfigFileFormModel(), new object[] { folder, dic });
+            folder.DeleteAll();
+            Assert.Equal(new[] { "", "U1" }, dic["a.xls"]);
+        }
     }
 }
