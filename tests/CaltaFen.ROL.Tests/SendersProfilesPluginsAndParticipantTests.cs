@@ -258,6 +258,32 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("a.aspx", one.SchemePageUrl);
         }
 
+        [Fact]
+        public void LayoutSchemeCache_MadeAsTheSiteStartMakesIt_HoldsTheStoredWindowsAndTheirLayoutProperties()
+        {
+            RolContextTests.EnsureStarted();
+            PortalIndexModules.LayoutScheme.LayoutSchemeWindowProperty window = null;
+            PortalIndexModules.LayoutScheme.LayoutSchemeProperty property = null;
+            InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_LAYOUTSCHEME (ls_id INTEGER, ls_title TEXT, ls_schemestyle TEXT, ls_schemepageurl TEXT, ls_schemepageselectlayout TEXT, ls_order TEXT)");
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_LAYOUTSCHEMEWINDOWPROPERTY (lswp_id INTEGER, lswp_Title TEXT, lswp_LayoutSchemeId INTEGER, lswp_WindowProperty BLOB, lswp_Module TEXT, lswp_Position TEXT, lswp_Order TEXT, lswp_showtitlebar INTEGER)");
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_LAYOUTSCHEMEPROPERTY (lsp_id INTEGER, lsp_showtitle INTEGER, lsp_titlecolor TEXT, lsp_titleicon TEXT, lsp_titlebaricon TEXT, lsp_windowbackgroundimg TEXT, lsp_height TEXT, lsp_width TEXT, lsp_isshow INTEGER)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_LAYOUTSCHEME values (9801, 'home', '', 'home.aspx', '', '01')");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_LAYOUTSCHEMEWINDOWPROPERTY values (9802, 'news', 9801, null, 'Notice', 'left', '01', 1)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_LAYOUTSCHEMEPROPERTY values (9802, 1, 'red', '', '', '', '200', '300', 1)");
+                var cache = new PortalIndexModules.Common.LayoutSchemeDefinitionCache();
+                window = cache.GetLayoutSchemeWindowPropertyInfo(9802);
+                property = cache.GetLayoutSchemePropertyInfo(9802);
+            });
+            Assert.NotNull(window);
+            Assert.Equal("news", window.Title);
+            Assert.Equal(9801, window.LayoutSchemeId);
+            Assert.NotNull(property);
+            Assert.Equal("red", property.TitleColor);
+            Assert.Equal("300", property.Width);
+        }
+
         // ---- 080 Profile ----
 
         [Fact]
