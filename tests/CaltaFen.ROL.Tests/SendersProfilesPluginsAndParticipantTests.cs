@@ -284,6 +284,23 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("300", property.Width);
         }
 
+        [Fact]
+        public void LayoutSchemeWindows_OneWithoutATitleBarSetting_AreAllReadForTheirScheme()
+        {
+            RolContextTests.EnsureStarted();
+            List<PortalIndexModules.LayoutScheme.LayoutSchemeWindowProperty> windows = null;
+            InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_LAYOUTSCHEMEWINDOWPROPERTY (lswp_id INTEGER, lswp_Title TEXT, lswp_LayoutSchemeId INTEGER, lswp_WindowProperty BLOB, lswp_Module TEXT, lswp_Position TEXT, lswp_Order TEXT, lswp_showtitlebar INTEGER)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_LAYOUTSCHEMEWINDOWPROPERTY values (9811, 'news', 9810, null, 'Notice', 'left', '01', 1)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_LAYOUTSCHEMEWINDOWPROPERTY values (9812, 'files', 9810, null, 'FileDown', 'right', '02', null)");
+                windows = new LayoutSchemeWindowPropertyDAO().GetLayoutSchemeWindowPropertyByLayoutSchemeId(9810);
+            });
+            Assert.Equal(new[] { "news", "files" }, windows.ConvertAll(w => w.Title).ToArray());
+            Assert.True(windows[0].ShowTitleBar);
+            Assert.False(windows[1].ShowTitleBar);
+        }
+
         // ---- 080 Profile ----
 
         [Fact]
