@@ -21,6 +21,10 @@ namespace CaltaFen.ROL.Survey.Mapping
         /// Holds the last access time per id. This is what eviction sorts on.
         /// </summary>
         static readonly Dictionary<int, System.DateTime> AccessDic = new Dictionary<int, System.DateTime>(10000);
+        /// <summary>
+        /// Shared lock object for the three static dictionaries.
+        /// </summary>
+        static readonly object SyncRoot = new object();
 
         public MappingCacheManager()
         {
@@ -33,15 +37,16 @@ namespace CaltaFen.ROL.Survey.Mapping
         public void Insert(Mapping mapping)
         {
             //如果MappingId不存在则添加
+            lock (SyncRoot)
             if (!MappingIdDic.ContainsKey(mapping.MappingId))
             {
                 //检查容量
                 CheckCapacity();
 
-                // URIs are keys here, so inserting a new id whose URI is already cached makes Add
-                // throw after the id entry has already been added.
+                // URIs are keys here, so a new id whose URI is already cached takes over
+                // that URI key.
                 MappingIdDic.Add(mapping.MappingId, mapping);
-                MappingUriDic.Add(mapping.MappingUri, mapping);
+                MappingUriDic[mapping.MappingUri] = mapping;
                 AccessDic.Add(mapping.MappingId, System.DateTime.Now);
             }
         }
@@ -82,6 +87,7 @@ namespace CaltaFen.ROL.Survey.Mapping
         public void Delete(int mappingId)
         {
             // Ids that are not cached are ignored.
+            lock (SyncRoot)
             if (IsExist(mappingId))
             {
                 string uri = MappingIdDic[mappingId].MappingUri;
@@ -99,10 +105,11 @@ namespace CaltaFen.ROL.Survey.Mapping
         /// <param name="mapping">映射</param>
         public void Update(Mapping mapping)
         {
+            lock (SyncRoot)
             if (IsExist(mapping.MappingId))
             {
-                // If the URI changed, the old URI key stays in the URI dictionary, still pointing
-                // at the old object.
+                // If the URI changed, the old URI key is removed from the URI dictionary first.
+                MappingUriDic.Remove(MappingIdDic[mapping.MappingId].MappingUri);
                 MappingIdDic[mapping.MappingId] = mapping;
                 MappingUriDic[mapping.MappingUri] = mapping;
                 AccessDic[mapping.MappingId] = System.DateTime.Now;
@@ -120,9 +127,12 @@ namespace CaltaFen.ROL.Survey.Mapping
 
             // The indexer throws KeyNotFoundException when the id is not cached. Callers check
             // IsExist first.
-            list.Add(MappingIdDic[mappingId]);
+            lock (SyncRoot)
+            {
+                list.Add(MappingIdDic[mappingId]);
 
-            AccessDic[mappingId] = System.DateTime.Now;    //更新访问时间
+                AccessDic[mappingId] = System.DateTime.Now;    //更新访问时间
+            }
 
             return list;
         }
@@ -135,9 +145,12 @@ namespace CaltaFen.ROL.Survey.Mapping
             List<Mapping> list = new List<Mapping>();
 
             // Same rule as above: callers must check IsExistUri first, or this throws.
-            list.Add(MappingUriDic[uri]);
+            lock (SyncRoot)
+            {
+                list.Add(MappingUriDic[uri]);
 
-            AccessDic[MappingUriDic[uri].MappingId] = System.DateTime.Now;   //更新访问时间
+                AccessDic[MappingUriDic[uri].MappingId] = System.DateTime.Now;   //更新访问时间
+            }
 
             return list;
         }
@@ -161,6 +174,7 @@ namespace CaltaFen.ROL.Survey.Mapping
             // Returns null for an uncached id. A hit also refreshes that entry's access time.
             string uri = null;
 
+            lock (SyncRoot)
             if (IsExist(mappingId))
             {
                 Mapping mapping = MappingIdDic[mappingId];
@@ -178,7 +192,7 @@ namespace CaltaFen.ROL.Survey.Mapping
         /// </summary>
         public bool IsExist(int mappingId)
         {
-            return MappingIdDic.ContainsKey(mappingId);
+            lock (SyncRoot) { return MappingIdDic.ContainsKey(mappingId); }
         }
 
         /// <summary>
@@ -186,7 +200,7 @@ namespace CaltaFen.ROL.Survey.Mapping
         /// </summary>
         public bool IsExistUri(string uri)
         {
-            return MappingUriDic.ContainsKey(uri);
+            lock (SyncRoot) { return MappingUriDic.ContainsKey(uri); }
         }
 
         /// <summary>
@@ -194,9 +208,9 @@ namespace CaltaFen.ROL.Survey.Mapping
         /// </summary>
         public void Dispose()
         {
-            // The lock is on this instance, while the dictionaries are shared across all
+            // The lock is the shared lock object, as the dictionaries are shared across all
             // instances. Clear empties the whole cache for everyone.
-            lock (this)
+            lock (SyncRoot)
             {
                 MappingIdDic.Clear();
                 MappingUriDic.Clear();
