@@ -192,7 +192,7 @@ namespace CaltaFen.ROL.Survey.Mapping
             IDaParameter typeParam = dao.CreateParameter();
             typeParam.DbType = DbType.String;
             typeParam.ParameterName = MappingUriConst.MP_TYPE;
-            typeParam.Value = mapping.MappingType;
+            typeParam.Value = (int)mapping.MappingType;
             daParams[3] = typeParam;
 
             IDaParameter startParam = dao.CreateParameter();
