@@ -351,7 +351,7 @@ namespace CaltaFen.ROL.Survey
                     {
                         if (rowList is ArrayList)
                         {
-                            ((ArrayList)rowList).Insert(y, new object());
+                            ((ArrayList)rowList).Insert(y, null);
                         }
                     }
                 }
