@@ -39,22 +39,13 @@ namespace CaltaFen.ROL.Survey.Paras
         {
             get
             {
-                // Looks up a field group in the task whose title equals the form title. If there
-                // is none, the chain of groups is built.
+                // Follows the survey's group path from the root, reusing a group only under the
+                // same parent and building the missing ones.
                 if (_fieldGroupOfSurvey == null)
                 {
                     try
                     {
-                        var form = DesignCtrl.ViewCtrl.QueryFormById(_surveyId);
-                        var groups = DesignCtrl.DataCtrl.QueryFieldGroupByTitleInTask(Task.ID, form.Title);
-                        if (groups.Count == 0)
-                        {
-                            _fieldGroupOfSurvey = FixFieldGroup();
-                        }
-                        else
-                        {
-                            _fieldGroupOfSurvey = groups[0];
-                        }
+                        _fieldGroupOfSurvey = FixFieldGroup();
                     }
                     catch (Exception)
                     {
@@ -86,12 +77,22 @@ namespace CaltaFen.ROL.Survey.Paras
             for (int i = titles.Length - 1; i >= 0; i--)
             {
                 var title = titles[i];
-                // Lookup uses task ID 0. An existing group with the same title is reused as the
-                // parent instead of being created.
-                var groups = DesignCtrl.DataCtrl.QueryFieldGroupByTitleInTask(0, title);
-                if (groups.Count > 0)
+                // Lookup uses the task ID. An existing group with the same title under the same
+                // parent is reused as the parent instead of being created.
+                var groups = DesignCtrl.DataCtrl.QueryFieldGroupByTitleInTask(Task.ID, title);
+                var parentId = parent == null ? 0 : parent.ID;
+                FieldGroup existing = null;
+                foreach (var item in groups)
                 {
-                    parent = groups[0];
+                    if (item.ParentID == parentId)
+                    {
+                        existing = item;
+                        break;
+                    }
+                }
+                if (existing != null)
+                {
+                    parent = existing;
                 }
                 else
                 {
