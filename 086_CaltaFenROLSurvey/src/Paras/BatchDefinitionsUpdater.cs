@@ -268,6 +268,16 @@ namespace CaltaFen.ROL.Survey.Paras
                     ViewCtrl.AddFormToGroup(int.Parse(arr[0]), int.Parse(arr[1]));
                 }
             }
+            _taskTrace.ClearChange();
+            _formGroupTrace.ClearChange();
+            _formTrace.ClearChange();
+            _regionTrace.ClearChange();
+            _dataLinkTrace.ClearChange();
+            _tableTrace.ClearChange();
+            _fieldTrace.ClearChange();
+            _fieldGroupTrace.ClearChange();
+            _entityTrace.ClearChange();
+            _formGroupLink.ClearChange();
         }
 
         /// <summary>
