@@ -512,6 +512,7 @@ namespace CaltaFen.ROL.Survey.Paras
             {
                 return;
             }
+            this._updater.BeginUpdate();
             IDesignTimeViewController viewCtrl = DesignCtrl.ViewCtrl;
             // A form with no data regions has never had storage built. This is the first save, so
             // everything is created from scratch. Only here does surveyId matter, as the source
@@ -1088,6 +1089,10 @@ namespace CaltaFen.ROL.Survey.Paras
                 {
                     newSurvey.BaseRegionId = regionDefine.ID;
                 }
+                else if (oldRegion.ID == oldSurvey.AssRegionId)
+                {
+                    newSurvey.AssRegionId = regionDefine.ID;
+                }
 
                 //插入数据链路
                 List<DataLinkDefine> oldDefines = DesignCtrl.ViewCtrl.GetAllLinksInRegion(oldRegion.ID);
@@ -1249,6 +1254,10 @@ namespace CaltaFen.ROL.Survey.Paras
                 if (oldRegion.ID == oldSurvey.BaseRegionId)
                 {
                     newSurvey.BaseRegionId = regionDefine.ID;
+                }
+                else if (oldRegion.ID == oldSurvey.AssRegionId)
+                {
+                    newSurvey.AssRegionId = regionDefine.ID;
                 }
                 // GatherFields is a semicolon list of field IDs, each one remapped. Empty items
                 // are skipped, and the trailing ";" is trimmed. A non-numeric item makes int.Parse
