@@ -796,10 +796,13 @@ namespace CaltaFen.ROL.Survey.Paras
                 //更新时期表
                 BaseTaskParas btp = new BaseTaskParas(task, 0);
                 // The period table is found through the task's period reference field. Its rows
-                // are always rebuilt here, whatever updatePeriod is.
-                TableDefine SqTable = DesignCtrl.DataCtrl.QueryTableDefine(btp.RefSQField.OwnerTableID);
-                DataDefinitionSyncManagerFactory.NewInstance().AddSyncRecord(new DictionarySyncRecord() { TableCode = SqTable.Code });
-                FixPeriodData(task, SqTable, periodList);
+                // are rebuilt here only when updatePeriod is set.
+                if (updatePeriod)
+                {
+                    TableDefine SqTable = DesignCtrl.DataCtrl.QueryTableDefine(btp.RefSQField.OwnerTableID);
+                    DataDefinitionSyncManagerFactory.NewInstance().AddSyncRecord(new DictionarySyncRecord() { TableCode = SqTable.Code });
+                    FixPeriodData(task, SqTable, periodList);
+                }
 
                 _updater.UpdateTaskDefine(task);
                 _updater.EndUpdate();
@@ -827,12 +830,15 @@ namespace CaltaFen.ROL.Survey.Paras
             {
                 DesignCtrl.FormulaCtrl.DeleteFormulaSchemeDefine(formulaScheme.ID);
             }
+            if (!delLinkedParas) return;
 
             IDesignTimeEnumDataController cnt = BusinessFactoryProvider.NewInstance().GetBusinessController();
             try
             {
                 foreach (int entityViewId in task.MasterEntitiesID)
                 {
+                    if (GetLinkedTaskByEntityViewId(entityViewId, id) != null)
+                        continue;
                     BatchDefinitionsUpdater delUpdater = new BatchDefinitionsUpdater();
                     delUpdater.BeginUpdate();
 
