@@ -155,7 +155,8 @@ namespace CaltaFen.ROL.Survey.Topic
             string chStr = string.Empty;
             while (intValue > 0) //大于0循环
             {
-                chStr = ((char)(intValue % 26 + _charStart - 1) + chStr);
+                intValue--;
+                chStr = ((char)(intValue % 26 + _charStart) + chStr);
                 intValue = intValue / 26;
             }
             return chStr;
