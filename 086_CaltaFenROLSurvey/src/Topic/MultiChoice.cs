@@ -327,10 +327,12 @@ namespace CaltaFen.ROL.Survey.Topic
         public override TopicBase CopyTopic()
         {
             // The base copy must create a MultiChoice, or the cast throws; MinChoice and MaxChoice
-            // are not carried over here.
+            // are carried over here.
             var objBase = base.CopyTopic();
             var o = (MultiChoice)objBase;
             o.RowCount = this.RowCount;
+            o.MinChoice = this.MinChoice;
+            o.MaxChoice = this.MaxChoice;
             foreach (var optionItem in this.OptionsX)
             {
                 var topicOptionBase = optionItem.CopyOption();
