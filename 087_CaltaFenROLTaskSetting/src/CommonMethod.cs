@@ -299,26 +299,26 @@ namespace CaltaFen.ROL.TaskSetting
                         int week = int.Parse(addMonths.Split('-')[1]);
                         int dayOfMonth = 0;//某月中的号数
                         //计算某月中的号数
-                        if (week > (int)new DateTime(dtNow.Year, int.Parse(months[countMonth - 1]), 1).DayOfWeek - 1)
+                        if (week > ((int)new DateTime(dtNow.Year, int.Parse(months[countMonth - 1]), 1).DayOfWeek + 6) % 7)
                         {
-                            dayOfMonth = (weekNum - 1) * 7 + week - ((int)new DateTime(dtNow.Year, int.Parse(months[countMonth - 1]), 1).DayOfWeek - 1);
+                            dayOfMonth = (weekNum - 1) * 7 + week - (((int)new DateTime(dtNow.Year, int.Parse(months[countMonth - 1]), 1).DayOfWeek + 6) % 7);
                         }
                         else
                         {
-                            dayOfMonth = weekNum * 7 + week - ((int)new DateTime(dtNow.Year, int.Parse(months[countMonth - 1]), 1).DayOfWeek - 1);
+                            dayOfMonth = weekNum * 7 + week - (((int)new DateTime(dtNow.Year, int.Parse(months[countMonth - 1]), 1).DayOfWeek + 6) % 7);
                         }
                         //判断星期出现次数号数是否小于等于当前号数
                         if (dtNow <= new DateTime(dtNow.Year, int.Parse(months[countMonth - 1]), dayOfMonth, startHour, startMin, 0))
                         {
                             for (int count1 = 0; count1 < countMonth; count1++)
                             {
-                                if (week > (int)new DateTime(dtNow.Year, int.Parse(months[count1]), 1).DayOfWeek - 1)
+                                if (week > ((int)new DateTime(dtNow.Year, int.Parse(months[count1]), 1).DayOfWeek + 6) % 7)
                                 {
-                                    dayOfMonth = (weekNum - 1) * 7 + week - ((int)new DateTime(dtNow.Year, int.Parse(months[count1]), 1).DayOfWeek - 1);
+                                    dayOfMonth = (weekNum - 1) * 7 + week - (((int)new DateTime(dtNow.Year, int.Parse(months[count1]), 1).DayOfWeek + 6) % 7);
                                 }
                                 else
                                 {
-                                    dayOfMonth = weekNum * 7 + week - ((int)new DateTime(dtNow.Year, int.Parse(months[count1]), 1).DayOfWeek - 1);
+                                    dayOfMonth = weekNum * 7 + week - (((int)new DateTime(dtNow.Year, int.Parse(months[count1]), 1).DayOfWeek + 6) % 7);
                                 }
                                 if (dtNow <= new DateTime(dtNow.Year, int.Parse(months[count1]), dayOfMonth, startHour, startMin, 0))
                                 {
@@ -330,9 +330,10 @@ namespace CaltaFen.ROL.TaskSetting
                         else
                         {
                             // Uses the first listed month next year, with the day worked out from
-                            // this year's calendar before AddYears(1).
-                            dayOfMonth = (weekNum - 1) * 7 + week - ((int)new DateTime(dtNow.Year, int.Parse(months[0]), 1).DayOfWeek - 1);
-                            time = new DateTime(dtNow.Year, int.Parse(months[0]), dayOfMonth, startHour, startMin, 0).AddYears(1);
+                            // next year's calendar.
+                            int firstDayOffset = ((int)new DateTime(dtNow.Year + 1, int.Parse(months[0]), 1).DayOfWeek + 6) % 7;
+                            dayOfMonth = (week > firstDayOffset ? weekNum - 1 : weekNum) * 7 + week - firstDayOffset;
+                            time = new DateTime(dtNow.Year + 1, int.Parse(months[0]), dayOfMonth, startHour, startMin, 0);
                         }
                     }
                     break;
@@ -537,6 +538,10 @@ namespace CaltaFen.ROL.TaskSetting
                     {
                         //生成对应的token
                         CancelTokenSource token = new CancelTokenSource();
+                        lock (locksyn)
+                        {
+                            tokens[planTaskId] = token;
+                        }
 
                         //设置执行参数
                         MethodInfo miGetParameter = CaltaFen.ROL.UI.Model.Util.TypeUtil.GetMethod(TaskTypeDll.GetType(), "GetParameter");
