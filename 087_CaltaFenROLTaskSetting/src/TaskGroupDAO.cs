@@ -195,6 +195,7 @@ namespace CaltaFen.ROL.TaskSetting
                 throw new ArgumentNullException("taskGroup");
             }
             taskGroup.CheckAndComplete();
+            DatabaseHelper dbHelper = new DatabaseHelper(AppUtils.CurrentContext);
             StringBuilder sb = new StringBuilder();
             sb.Append("update ").Append(TaskGroupTableName);
             sb.Append(" set ");
@@ -206,7 +207,7 @@ namespace CaltaFen.ROL.TaskSetting
             // TG_TaskGroupId from the same ID.
             sb.Append(taskGroup.ID);
             IDao dao = ParamTableProvider.GetDAO();
-            dao.ExecuteNonQuery(sb.ToString(), GetTaskGroupParams(dao, taskGroup, true));
+            dao.ExecuteNonQuery(sb.Replace(ParamToken, dbHelper.ParameterToken).ToString(), GetTaskGroupParams(dao, taskGroup, true));
         }
 
         /// <summary>
