@@ -159,9 +159,10 @@ namespace CaltaFen.ROL.TaskSetting
             sb.Append(taskType.ID);
 
             IDao dao = ParamTableProvider.GetDAO();
-            // Unlike the insert, the ":" tokens are sent unreplaced here.
+            DatabaseHelper helper = new DatabaseHelper(AppUtils.CurrentContext);
+            // As in the insert, the ":" tokens are swapped for the provider token here.
             dao.ExecuteNonQuery(
-                sb.ToString(),
+                sb.Replace(":", helper.ParameterToken).ToString(),
                 GetTaskTypeParams(dao, taskType, true));
         }
 
