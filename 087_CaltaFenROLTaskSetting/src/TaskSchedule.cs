@@ -87,7 +87,10 @@ namespace CaltaFen.ROL.TaskSetting
                 // negative and keeps retrying.
                 if (RetryCount == 0)
                 {
-                    TaskSetting.ThreadManager.RetryPlanTaskHashtable.Remove(Id);//清除hashtable里的对应节点
+                    lock (TaskSetting.ThreadManager.RetryPlanTaskHashtable)
+                    {
+                        TaskSetting.ThreadManager.RetryPlanTaskHashtable.Remove(Id);//清除hashtable里的对应节点
+                    }
                     XmlOperateMethod.DeleteXmlOption("RetryTask", PlanTaskIds);//删除Xml里的对应节点
                 }
                 else

@@ -340,9 +340,12 @@ namespace CaltaFen.ROL.TaskSetting
             // leaves the second run untracked.
             int key = Math.Abs(Guid.NewGuid().GetHashCode());
 
-            if (!RuningPlanTaskHashtable.Contains(key))
+            lock (RuningPlanTaskHashtable)
             {
-                RuningPlanTaskHashtable.Add(key, planTaskIds.ToString());
+                if (!RuningPlanTaskHashtable.Contains(key))
+                {
+                    RuningPlanTaskHashtable.Add(key, planTaskIds.ToString());
+                }
             }
             try
             {
@@ -382,7 +385,10 @@ namespace CaltaFen.ROL.TaskSetting
                 // "ExecutingTask" option are removed even after a failure. Cancellation depends on
                 // this: SynRefleshTokens drops the tokens of ids that no longer appear among the
                 // running groups.
-                RuningPlanTaskHashtable.Remove(key);
+                lock (RuningPlanTaskHashtable)
+                {
+                    RuningPlanTaskHashtable.Remove(key);
+                }
                 XmlOperateMethod.DeleteXmlOption("ExecutingTask", key.ToString());
             }
         }
@@ -397,9 +403,12 @@ namespace CaltaFen.ROL.TaskSetting
         {
             string[] planTaskIdArray = planTaskIds.ToString().Split(',');
             int key = Math.Abs(Guid.NewGuid().GetHashCode());
-            if (!RuningPlanTaskHashtable.Contains(key))
+            lock (RuningPlanTaskHashtable)
             {
-                RuningPlanTaskHashtable.Add(key, planTaskIds.ToString());
+                if (!RuningPlanTaskHashtable.Contains(key))
+                {
+                    RuningPlanTaskHashtable.Add(key, planTaskIds.ToString());
+                }
             }
 
             try
@@ -468,7 +477,10 @@ namespace CaltaFen.ROL.TaskSetting
                             if (((TaskSchedule)obj).PlanTaskIds == planTaskIds.ToString())
                             {
                                 ((TaskSchedule)obj).Schedule.ScheduledTimer.Dispose();
-                                RetryPlanTaskHashtable.Remove(((TaskSchedule)obj).Id);
+                                lock (RetryPlanTaskHashtable)
+                                {
+                                    RetryPlanTaskHashtable.Remove(((TaskSchedule)obj).Id);
+                                }
                             }
                         }
                         XmlOperateMethod.DeleteXmlOption("RetryTask", planTaskIds.ToString());
@@ -499,7 +511,10 @@ namespace CaltaFen.ROL.TaskSetting
                             if (((TaskSchedule)obj).PlanTaskIds == planTaskIds.ToString())
                             {
                                 ((TaskSchedule)obj).Schedule.ScheduledTimer.Dispose();
-                                RetryPlanTaskHashtable.Remove(((TaskSchedule)obj).Id);
+                                lock (RetryPlanTaskHashtable)
+                                {
+                                    RetryPlanTaskHashtable.Remove(((TaskSchedule)obj).Id);
+                                }
                             }
                         }
                         XmlOperateMethod.DeleteXmlOption("RetryTask", planTaskIds.ToString());
@@ -525,7 +540,10 @@ namespace CaltaFen.ROL.TaskSetting
             }
             finally
             {
-                RuningPlanTaskHashtable.Remove(key);
+                lock (RuningPlanTaskHashtable)
+                {
+                    RuningPlanTaskHashtable.Remove(key);
+                }
                 XmlOperateMethod.DeleteXmlOption("ExecutingTask", key.ToString());
             }
         }
@@ -542,9 +560,12 @@ namespace CaltaFen.ROL.TaskSetting
             string[] planTaskIdArray = planTaskIdsInString.Split(',');
             object privateParam = ((IList)param)[1];
             int key = Math.Abs(Guid.NewGuid().GetHashCode());
-            if (!RuningPlanTaskHashtable.Contains(key))
+            lock (RuningPlanTaskHashtable)
             {
-                RuningPlanTaskHashtable.Add(key, planTaskIdsInString.ToString());
+                if (!RuningPlanTaskHashtable.Contains(key))
+                {
+                    RuningPlanTaskHashtable.Add(key, planTaskIdsInString.ToString());
+                }
             }
             try
             {
@@ -654,7 +675,10 @@ namespace CaltaFen.ROL.TaskSetting
             }
             finally
             {
-                RuningPlanTaskHashtable.Remove(key);
+                lock (RuningPlanTaskHashtable)
+                {
+                    RuningPlanTaskHashtable.Remove(key);
+                }
                 XmlOperateMethod.DeleteXmlOption("ExecutingTask", key.ToString());
             }
         }
@@ -709,9 +733,13 @@ namespace CaltaFen.ROL.TaskSetting
             for (int i = 0; i < _tokes.Count; i++)
             {
                 int ID = int.Parse(_tokes.Keys.ElementAt(i).ToString());
-                // A token survives only if its id equals the entire id string of a running group.
-                // A token whose id sits inside a multi-id group like "3,5" therefore gets removed.
-                if (!RuningPlanTaskHashtable.ContainsValue(ID.ToString()))
+                // A token survives only if its id is one of the ids of a running group.
+                bool running;
+                lock (RuningPlanTaskHashtable)
+                {
+                    running = RuningPlanTaskHashtable.Values.Cast<object>().Any(v => v.ToString().Split(',').Contains(ID.ToString()));
+                }
+                if (!running)
                 {
                     _tokes.Remove(ID);
                     i--;
@@ -729,11 +757,11 @@ namespace CaltaFen.ROL.TaskSetting
 
             ITaskSettingController runtimeController = ManagerFactory.NewInstance().getRuntimeController();
             PlanTaskDefine planTask = runtimeController.GetPlanTaskById(planTaskId);
-            // A retry entry is removed when its id string contains the aborted id as a substring,
-            // so id 1 also matches "12,13". The entry's timer is not disposed here.
+            // A retry entry is removed when its id list contains the aborted id. The entry's timer
+            // is not disposed here.
             foreach (object obj in new ArrayList(RetryPlanTaskHashtable.Values))
             {
-                if (((TaskSchedule)obj).PlanTaskIds.Contains(planTaskId.ToString()))
+                if (((TaskSchedule)obj).PlanTaskIds.Split(',').Contains(planTaskId.ToString()))
                 {
                     RetryPlanTaskHashtable.Remove(((TaskSchedule)obj).Id);
                     XmlOperateMethod.DeleteXmlOption("RetryTask", ((TaskSchedule)obj).PlanTaskIds);
