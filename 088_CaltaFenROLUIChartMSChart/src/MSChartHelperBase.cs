@@ -516,9 +516,9 @@ namespace CaltaFen.ROL.UI.Chart.MSChart
             if (chartSetting.Main.ChartType == MSChartType.Bar || (MSChartType)chartSetting.Main.ChartType == MSChartType.Column)
             {
                 _series["PointWidth"] = chartSetting.BarAndColumn.PointWidth.ToString();
-                // The DrawingStyle custom attribute is only written when the setting equals
+                // The DrawingStyle custom attribute is only written when the setting differs from
                 // Default.
-                if ((DrawingStyle)chartSetting.BarAndColumn.DrawingStyle == DrawingStyle.Default)
+                if ((DrawingStyle)chartSetting.BarAndColumn.DrawingStyle != DrawingStyle.Default)
                 {
                     _series["DrawingStyle"] = chartSetting.BarAndColumn.DrawingStyle.ToString();
                 }
