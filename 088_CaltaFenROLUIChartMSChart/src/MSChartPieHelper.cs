@@ -388,8 +388,8 @@ namespace CaltaFen.ROL.UI.Chart.MSChart
             }
             else
             {
-                // For other types every series shares Area0.
-                _series.ChartArea = "Area0";
+                // For other types each row's series also goes to its own area.
+                _series.ChartArea = "Area" + rowIndex;
                 if (chartSetting.Legend.Position != MSChartLegendPosition.None && dataResource.IsShowLegend)
                 {
                     _series.Legend = "Legend0";
