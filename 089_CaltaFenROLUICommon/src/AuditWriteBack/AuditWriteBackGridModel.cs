@@ -355,9 +355,9 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                         string entityKey = floatRegionData.Key;
 
                         bool hasAdd = false;
-                        // An entity with no stored row gets a new row built from its key's
+                        // A modified entity with no stored row gets a new row built from its key's
                         // dimension values, and the key dimension is set explicitly.
-                        if (!entityKey2DataRows.TryGetValue(entityKey, out IDataRow row))
+                        if (!entityKey2DataRows.TryGetValue(entityKey, out IDataRow row) && (FormDataFloadRegionData.StateCode)floatRegionData.State == FormDataFloadRegionData.StateCode.Modified)
                         {
                             hasAdd = true;
                             DimValueSet dimValueSet = new DimValueSet(dataTable.RowDimensions);
@@ -366,8 +366,8 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                             row = dataTable.AppendRow(dimValueSet);
                         }
 
-                        // Only modified rows are written; rows in other states are left untouched,
-                        // and appended rows are still passed to the commit below.
+                        // Only modified rows are written; rows in other states are left untouched
+                        // and get no appended row.
                         switch ((FormDataFloadRegionData.StateCode)floatRegionData.State)
                         {
                             case FormDataFloadRegionData.StateCode.Origin:
@@ -513,10 +513,10 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                     case InfoShowType.UseAndModifiableSystemInfo:
                         dataCell.Value = info.AuditDetail;
                         int modifyState = 0;
-                        // State 2 is set when the stored note is empty or already equals the
+                        // State 2 is set when the stored note is empty or differs from the
                         // suggestion, and 0 otherwise; a row left at 0 is taken as Origin on save
                         // and is not written back.
-                        if (string.IsNullOrEmpty(originalValue) || originalValue.Equals(info.AuditDetail))
+                        if (!info.AuditDetail.Equals(originalValue))
                         {
                             modifyState = 2;
                         }
