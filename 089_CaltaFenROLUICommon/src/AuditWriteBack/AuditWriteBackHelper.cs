@@ -651,7 +651,7 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                 // formulas are skipped, and a unit without a title falls back to its key.
                 if (i > 0)
                     errorInfoJson += ",";
-                errorInfoJson = errorInfoJson + "{'EntityKey':'" + item.Key + "','EntityTitle':'" + entityTitle + "','ErrorFmlCount':'" + item.Value.Count + "','ErrorFormulas':[";
+                errorInfoJson = errorInfoJson + "{'EntityKey':'" + EscapeQuote(item.Key) + "','EntityTitle':'" + EscapeQuote(entityTitle) + "','ErrorFmlCount':'" + item.Value.Count + "','ErrorFormulas':[";
                 int j = 0;
                 foreach (FormulaDefine formula in item.Value)
                 {
@@ -665,7 +665,7 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                     if (j > 0)
                         errorInfoJson += ",";
                     string code = string.IsNullOrEmpty(formula.Code) ? "[系统公式]" : formula.Code;
-                    errorInfoJson = errorInfoJson + "{'Code':'" + code + "','OwnScheme':'" + ownScheme + "','OwnForm':'" + ownForm  + "','Expression':'" + HttpUtility.HtmlDecode(formula.Expression) + "'}";
+                    errorInfoJson = errorInfoJson + "{'Code':'" + EscapeQuote(code) + "','OwnScheme':'" + EscapeQuote(ownScheme) + "','OwnForm':'" + EscapeQuote(ownForm)  + "','Expression':'" + EscapeQuote(HttpUtility.HtmlDecode(formula.Expression)) + "'}";
                     j++;
                 }
                 errorInfoJson += "]}";
@@ -677,6 +677,13 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                 return "[" + errorInfoJson + "]";
             }
             return string.Empty;
+        }
+
+        private static string EscapeQuote(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            return text.Replace("\\", "\\\\").Replace("'", "\\'");
         }
 
         private Dictionary<string, string> GetEntityTitle(IContext context, int taskId, string period, string dataArea, List<string> entityList)
@@ -917,6 +924,8 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                                     else
                                         value = defValue;
                                 }
+                                if (!isBlankRow && !isWriteBackField)
+                                    continue;
                                 // Reference fields receive only non-empty values, converted from
                                 // caption to key by GetEnumValue. An empty value leaves the
                                 // reference cell untouched, whereas plain fields are overwritten
