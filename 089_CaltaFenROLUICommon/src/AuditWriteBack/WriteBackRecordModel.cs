@@ -63,6 +63,7 @@ namespace CaltaFen.ROL.UI.Common.AuditWriteBack
                         Provider.WriteBackEntityKeys = writeBackEntityKeys;
                         Provider.DicEntityKeys = dicEntityKeys;
                         Provider.WriteBackEntityInfo = writeBackEntityInfo;
+                        SetEntitysFilterInfo(commitEntityKeys, commitUnitKeys, filterEntityKeysAndCaption);
 
                         int recordCount = writeBackEntityKeys.Count;
                         int pageIndex = Provider.PageIndex;
