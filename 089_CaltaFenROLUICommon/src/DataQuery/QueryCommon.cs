@@ -242,7 +242,8 @@ namespace CaltaFen.ROL.UI.Common.DataQuery
         public static bool IsPeriodView(IContext context, int viewId)
         {
             ISimpleAccess access = DefaultDataAccessProvider.NewSimpleAccess(context);
-            return access.IsPeriodEntity(GetEntityViewDefine(viewId, context).TableID);
+            IEntityViewRuntimeController entityViewCtrl = DataDefinitionsManagerFactory.NewInstance().GetEntityViewRuntimeController();
+            return access.IsPeriodEntity(entityViewCtrl.QueryEntityView(viewId).TableID);
         }
         #endregion
         #endregion
