@@ -156,10 +156,13 @@ namespace CaltaFen.ROL.UI.Common.Mapping
             _nbToRo = new Dictionary<string, string>();
 
 
-            // With no initial mappings the list is empty and _baseTitle stays null, so
-            // InsertKeyValue and DelAllValues would fail on it.
+            // With no initial mappings the list is empty and _baseTitle starts empty, so
+            // InsertKeyValue and DelAllValues can still use it.
             if (_entityInitParam.MapKeyValues == null)
+            {
+                this._baseTitle = baseTitle;
                 return;
+            }
 
             using (MappingKeyDataSet keyDataSet = new MappingKeyDataSet(this.Type))
             {
@@ -175,10 +178,11 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                         // initialisation, unlike SetValue, which only warns.
                         if (_roToNb.ContainsKey(value.Key))
                             throw new BaseSourceException("映射关系有重复，网报值" + value.Key + "已经映射了平台值" + _roToNb[value.Key]);
-                        if (_nbToRo.ContainsKey(value.Value))
+                        if (!string.IsNullOrEmpty(value.Value) && _nbToRo.ContainsKey(value.Value))
                             throw new BaseSourceException("映射关系有重复，平台值" + value.Value + "已经被设置过，与其对应的值为" + _nbToRo[value.Value]);
                         _roToNb.Add(value.Key, value.Value);
-                        _nbToRo.Add(value.Value, value.Key);
+                        if (!string.IsNullOrEmpty(value.Value))
+                            _nbToRo.Add(value.Value, value.Key);
                         baseTitle.AddKeyTitle(value.Key, keyDataSet.GetTitle(this.BaseMappingConst, value.Key));
                         _mappingKeyValues.Add(value);
                     }
@@ -371,9 +375,9 @@ namespace CaltaFen.ROL.UI.Common.Mapping
             }
 
             // If the current page is now past the end, move back to the last page; with an empty
-            // list this gives -1.
+            // list this gives 0.
             if (_page.IsOutOfBound<KeyValue>(_currentPage, 0, this._mappingKeyValues))
-                _currentPage = TotalPage - 1;
+                _currentPage = Math.Max(TotalPage - 1, 0);
 
             return true;
         }
