@@ -568,7 +568,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping.EntityMapping
             // empty.
             bool isSave = !IsMappingDataNull();
             IMappingDataGeneral mappingData = GetMappingData();
-            List<MappingSource.KeyValue> values = mappingData.MappingValues;
+            List<MappingSource.KeyValue> values = isSave ? mappingData.MappingValues : null;
             Dictionary<string, KeyValueDic> keyValueDic = new Dictionary<string, KeyValueDic>();
             if (values == null || values.Count == 0)
                 isSave = false;
