@@ -152,8 +152,14 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                         MemoryStream stream = new MemoryStream();
                         long lengh = msg.FileSection.DataStream.Length;
                         byte[] bytes = new byte[lengh];
-                        msg.FileSection.DataStream.Read(bytes, 0, (int)lengh);
-                        stream.Write(bytes, 0, (int)lengh);
+                        int offset = 0;
+                        int read;
+                        while (offset < lengh && (read = msg.FileSection.DataStream.Read(bytes, offset, (int)lengh - offset)) > 0)
+                        {
+                            offset += read;
+                        }
+                        stream.Write(bytes, 0, offset);
+                        stream.Position = 0;
 
                         using (StreamReader reader = new StreamReader(stream))
                         {
@@ -330,11 +336,11 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                                     {
                                         // The set holds exactly one element here, so ElementAt(0)
                                         // is that form.
-                                        formCode = formCodeList.ElementAt(0);
                                         // The table code is set only on this path. When the prefix
                                         // or section name is itself a form code, TableCode stays
                                         // empty and is filled later from the field's owning table.
-                                        tableCode = nbMapping.ParentCode;
+                                        tableCode = formCode;
+                                        formCode = formCodeList.ElementAt(0);
                                     }
                                 }
                                 else
@@ -963,7 +969,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                     // not the form's own code. Otherwise it is reported as ambiguous.
                     if (_fieldCodesHasSame.Contains(fieldCode))//指标代码存在重复，而且数据表也重复
                     {
-                        if (tableCode != _formDefine.Code)
+                        if (!string.IsNullOrEmpty(tableCode) && tableCode != _formDefine.Code)
                         {
                             // The table is looked up by code across the whole task, not only
                             // within this form.
