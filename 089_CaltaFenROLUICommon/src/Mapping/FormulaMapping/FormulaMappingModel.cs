@@ -231,8 +231,8 @@ namespace CaltaFen.ROL.UI.Common.Mapping.FormulaMapping
                         if (this.Provider.OldSchemeId != -1
                             && string.IsNullOrEmpty(this.Provider.GetOldFormCode) == false)
                         {
-                            // The previous form is saved under the scheme now in the domain.
-                            FormulaArgConst.SaveFormData(this.Domain, this.Provider.GetOldFormCode, FormulaArgConst.GetSchemeId(this.Domain));
+                            // The previous form is saved under the previously selected scheme.
+                            FormulaArgConst.SaveFormData(this.Domain, this.Provider.GetOldFormCode, this.Provider.OldSchemeId);
                         }
 
                         
