@@ -548,9 +548,9 @@ namespace CaltaFen.ROL.UI.Common.Mapping.MappingSource
                 string rightValue = mappingValue.GetMappingValue(leftValue);
                 // The old mapping is released first so that re-saving the same value does not hit
                 // the duplicate check.
-                if (!string.IsNullOrEmpty(rightValue) && this._nbToRo.ContainsKey(rightValue))
+                if (!string.IsNullOrEmpty(rightValue) && this._nbToRo.ContainsKey(GetFieldWithFormCode(formCode, rightValue)))
                 {
-                    this._nbToRo.Remove(rightValue);
+                    this._nbToRo.Remove(GetFieldWithFormCode(formCode, rightValue));
                 }
 
                 string checkNbVal = string.Empty;
