@@ -200,9 +200,14 @@ namespace CaltaFen.ROL.UI.Common.Mapping.Tool
 							string key = typeArray[0].Trim();
 							string value = typeArray[1].Trim();
 							// A pair that comes before any section header gets the empty string as
-							// its section, which has not been added to _values, so the lookup
-							// throws.
-							this._values[strTrim].SetMappingValue(key, value,false);
+							// its section, which is added to _values on first use.
+							KeyValueDic dic;
+							if (!this._values.TryGetValue(strTrim, out dic))
+							{
+								dic = new KeyValueDic();
+								this._values.Add(strTrim, dic);
+							}
+							dic.SetMappingValue(key, value,false);
 						}
 						else
 						{
