@@ -57,12 +57,12 @@ namespace CaltaFen.ROL.UI.Common.Mapping.EntityMapping
         }
 
         /// <summary>
-        /// Disposing the writer also closes mappingDataStream, so a caller that wants to read it
-        /// back afterwards has to use ToArray rather than reading or seeking the stream.
+        /// The writer leaves mappingDataStream open, so the caller can read or seek it back
+        /// afterwards.
         /// </summary>
         public static void SaveDataToFileStream(FormulaMappingData formulaMappingData, ref System.IO.MemoryStream mappingDataStream)
         {
-            using (var stream = new System.IO.StreamWriter(mappingDataStream))
+            using (var stream = new System.IO.StreamWriter(mappingDataStream, new System.Text.UTF8Encoding(false, true), 1024, true))
             {
                 //1.序列化配置数据
                 stream.Write(formulaMappingData.GetStringInfo());

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 namespace CaltaFen.ROL.UI.Common.Mapping.Tool
 {
@@ -56,9 +57,9 @@ namespace CaltaFen.ROL.UI.Common.Mapping.Tool
                 throw new ArgumentNullException("mappingDataStream");
             }
             
-            // Disposing the writer also closes mappingDataStream, so the caller cannot read it
-            // back after this call.
-            using (var writer = new StreamWriter(mappingDataStream))
+            // The writer leaves mappingDataStream open, so the caller can read it back after
+            // this call.
+            using (var writer = new StreamWriter(mappingDataStream, new UTF8Encoding(false, true), 1024, true))
             {
                 foreach (var pair in values)
                 {
