@@ -19,14 +19,17 @@ namespace CaltaFen.ROL.UI.Common.ModuleButton
         public List<ToolItem> QueryButtonItems(ModuleConfigration module, int taskId, string pluginCode, IContext context) {
             ModulePlugin modulePlugin = ModuleButtonManagerService.GetModulePlugin(module.ModuleName);
             List<ToolItem> result = new List<ToolItem>();
+            if (modulePlugin == null)
+            {
+                return result;
+            }
             foreach (object code in modulePlugin.Plugins.Keys)
             {
                 if (string.IsNullOrEmpty(pluginCode) || pluginCode == code.ToString())
                 {
-                    // A plugin that is not a ToolbarPlugin gives null here, and the next line then
-                    // throws.
+                    // A plugin that is not a ToolbarPlugin gives null here and adds no items.
                     ToolbarPlugin plugin = modulePlugin.Plugins[code] as ToolbarPlugin;
-                    IList<ToolItem> items = plugin.InitPlugin(context, taskId, module.TabRef, module.ModuleRef);
+                    IList<ToolItem> items = plugin != null ? plugin.InitPlugin(context, taskId, module.TabRef, module.ModuleRef) : null;
                     if (items != null)
                     {
                         foreach (ToolItem item in items)
@@ -51,8 +54,10 @@ namespace CaltaFen.ROL.UI.Common.ModuleButton
                     foreach (string key in cacheTemp.Keys) {
                         if (cacheTemp[key].Keys.Count > 0) {
                             foreach (string tempbutton in cacheTemp[key].Keys) {
-                                // Add throws if two groups hold the same button name.
-                                tempresult.Add(tempbutton, cacheTemp[key][tempbutton]);
+                                // If two groups hold the same button name, the first one is kept.
+                                if (!tempresult.ContainsKey(tempbutton)) {
+                                    tempresult.Add(tempbutton, cacheTemp[key][tempbutton]);
+                                }
                             }
                         }
                     }
@@ -76,8 +81,10 @@ namespace CaltaFen.ROL.UI.Common.ModuleButton
                     // null entry into an empty dictionary.
                     modulePluginCache.AdminConfig[taskId][module.TabRef][module.ModuleRef] = null;
                 }
-                // Buttons is enumerated before its null check, so a null Buttons cache throws
-                // here.
+                // A null Buttons cache holds no user buttons, so there is nothing more to clear.
+                if (modulePluginCache.Buttons == null) {
+                    return;
+                }
                 foreach (int key in modulePluginCache.Buttons.Keys) {
                     if (modulePluginCache.Buttons != null && modulePluginCache.Buttons.ContainsKey(key) && modulePluginCache.Buttons[key].ContainsKey(taskId) && modulePluginCache.Buttons[key][taskId].ContainsKey(module.TabRef) && modulePluginCache.Buttons[key][taskId][module.TabRef].ContainsKey(module.ModuleRef)) {
                         modulePluginCache.Buttons[key][taskId][module.TabRef].Remove(module.ModuleRef);
