@@ -27,6 +27,7 @@ namespace CaltaFen.ROL.UI.Common.ModuleButton
         {
             // Removes this module's cached buttons for every user under the task, so the next
             // InitButton call rebuilds them.
+            if (ButtonCache.Buttons != null)
             foreach (int key in ButtonCache.Buttons.Keys)
             {
                 if (CheckContains(key, taskId, module.TabRef, module.ModuleRef, null))
@@ -36,7 +37,8 @@ namespace CaltaFen.ROL.UI.Common.ModuleButton
             }
 
             // Setting the admin entry to null, rather than removing it, still forces a reload:
-            // ButtonState reloads on null. This throws if the task or tab level was never created.
+            // ButtonState reloads on null. Missing task or tab levels are created first.
+            this.InitAdminConfig(taskId, module);
             ButtonCache.AdminConfig[taskId][module.TabRef][module.ModuleRef] = null;
         }
 
@@ -68,9 +70,12 @@ namespace CaltaFen.ROL.UI.Common.ModuleButton
                         {
                             foreach (string tmpKey in tmpResult.Keys)
                             {
-                                // Add throws if two plugins of one module define the same button
-                                // name.
-                                buttons.Add(tmpKey, tmpResult[tmpKey]);
+                                // If two plugins of one module define the same button name, the
+                                // first one is kept, as ModuleButtonConfigDAO does.
+                                if (!buttons.ContainsKey(tmpKey))
+                                {
+                                    buttons.Add(tmpKey, tmpResult[tmpKey]);
+                                }
                             }
                         }
                     }
