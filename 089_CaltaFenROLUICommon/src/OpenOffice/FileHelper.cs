@@ -20,6 +20,8 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
         public const string htmlExtension = ".html";
         public const string htmExtension = ".htm";
 
+        private static readonly Random sharedRandom = new Random();
+
         /// <summary>
         /// 生成新文件名称
         /// </summary>
@@ -27,16 +29,20 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
         /// <returns></returns>
         public static string GenerateFileName(string filepath)
         {
-            // A new Random per call is seeded from the clock, so two calls in the same tick can
-            // return the same number; together with the seconds-resolution timestamp, names can
-            // repeat under fast calls.
-            Random r = new Random();
+            // One shared Random serves every call, so calls in the same tick still draw different
+            // numbers alongside the seconds-resolution timestamp.
+            Random r = sharedRandom;
+            int next;
+            lock (r)
+            {
+                next = r.Next();
+            }
             string extension = Path.GetExtension(filepath);
             string path = Path.GetDirectoryName(filepath); //返回地址
             // "hh" is the 12-hour clock, so 01:00 and 13:00 give the same stamp; uniqueness rests
             // on the random suffix. Example: 20240105013005 followed by the random number and
             // ".pdf".
-            string filename = string.Format("{0}{1}{2}", DateTime.Now.ToString("yyyyMMddhhmmss"), r.Next().ToString(), extension);
+            string filename = string.Format("{0}{1}{2}", DateTime.Now.ToString("yyyyMMddhhmmss"), next.ToString(), extension);
             return Path.Combine(path, filename);
         }
 
