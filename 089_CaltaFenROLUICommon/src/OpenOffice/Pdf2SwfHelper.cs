@@ -23,6 +23,11 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
         public static int PixelsPer { get; set; }
 
         /// <summary>
+        /// 转换同步锁
+        /// </summary>
+        private static readonly object ConvertLock = new object();
+
+        /// <summary>
         /// The converter path is read once, when the type is first used; a later change in
         /// configuration is not seen until the process restarts.
         /// </summary>
@@ -86,9 +91,11 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
             //swf文件已存在时不转换
             if (File.Exists(Pdf2SwfProc) && File.Exists(pdfPath) && !File.Exists(swfPath))
             {
-                object Lock = new object();
+                object Lock = ConvertLock;
                 lock (Lock)
                 {
+                    if (File.Exists(swfPath))
+                        return false;
                     StringBuilder arg = new StringBuilder();
                     arg.Append(" \"" + pdfPath + "\"");
                     arg.Append(" -o \"" + swfPath + "\"");
@@ -113,11 +120,12 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
                     // cannot block on a full error pipe while this thread waits.
                     pro.BeginErrorReadLine();
                     pro.WaitForExit();
+                    int exitCode = pro.ExitCode;
                     pro.Close();
                     pro.Dispose();
-                    // Returns true once the process exits, whatever its exit code; false only when
-                    // the tool, the input is missing, or the output already exists.
-                    return true;
+                    // Returns true when the process exits with code 0; false when it fails, when
+                    // the tool or the input is missing, or when the output already exists.
+                    return exitCode == 0;
                 }
             }
             return false;
