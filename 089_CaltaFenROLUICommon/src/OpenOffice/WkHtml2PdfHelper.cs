@@ -10,6 +10,7 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
     /// </summary>
     public static class WkHtml2PdfHelper
     {
+        private static readonly object SyncRoot = new object();
         /// <summary>
         /// html转换为pdf（不支持中文）
         /// </summary>
@@ -40,7 +41,7 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
                 throw new FileNotFoundException(string.Format("{0},不是html格式文件", htmlFilePath));
             }
 
-            object Lock = new object();
+            object Lock = SyncRoot;
             lock (Lock)
             {
                 if (string.IsNullOrEmpty(htmlFilePath))
@@ -94,13 +95,15 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
                     // the output second.
                     pro.StartInfo.Arguments = " \"" + htmlFilePath + "\" \"" + path + "\"";
                     pro.StartInfo.UseShellExecute = false;
-                    // Standard output and error are redirected but never read, so a tool that
-                    // writes a lot could fill the pipe and stall WaitForExit.
+                    // Standard output and error are redirected and drained asynchronously, so a
+                    // tool that writes a lot cannot fill the pipe and stall WaitForExit.
                     pro.StartInfo.RedirectStandardInput = true;
                     pro.StartInfo.RedirectStandardOutput = true;
                     pro.StartInfo.RedirectStandardError = true;
                     pro.StartInfo.CreateNoWindow = true;
                     pro.Start();
+                    pro.BeginOutputReadLine();
+                    pro.BeginErrorReadLine();
                     pro.WaitForExit();
                     pro.Close();
 
