@@ -135,8 +135,9 @@ namespace CaltaFen.ROL.UI.Common.TaskSelect
 
                     this.SendMessage(msgResult);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    this.SendMessage(new MsgCtrlResultResponse(msg.StepNum, null, ex.Message));
                 }
             }
         }
