@@ -384,7 +384,7 @@ namespace CaltaFen.ROL.UI.Common.Wizard
                 //调用委托中的方法resultObjectEquals，传入检查的值
                 return _delResultObjectEquals.Invoke(newValue, oldValue, currentStepNum);
             }
-            return oldValue.Equals(newValue);
+            return !oldValue.Equals(newValue);
         }
 
         protected void ChangeNextBtnTitle()
