@@ -711,11 +711,11 @@ namespace CaltaFen.ROL.UI.Controls.View
         }
 
         /// <summary>
-        /// Writes the closing tag directly rather than popping the writer's tag stack.
+        /// Closes the div by popping the writer's tag stack.
         /// </summary>
         public override void RenderEndTag(HtmlTextWriter writer)
         {
-            writer.Write("</div>");
+            writer.RenderEndTag();
         }
     }
 }
