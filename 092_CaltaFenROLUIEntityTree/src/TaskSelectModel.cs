@@ -246,11 +246,11 @@ namespace CaltaFen.ROL.UI.EntityTree
                 DataAreaDefine dataArea = dataAreaListSelection.ElementAt(i);
                 if (i == defaultDataAreaIndex)
                 {
-                    dataAreaBuilder.Append("<option selected='selected' value='").Append(dataArea.Code).Append("'>").Append(dataArea.Title).Append("</option>");
+                    dataAreaBuilder.Append("<option selected='selected' value='").Append(HttpUtility.HtmlAttributeEncode(dataArea.Code)).Append("'>").Append(HttpUtility.HtmlEncode(dataArea.Title)).Append("</option>");
                 }
                 else
                 {
-                    dataAreaBuilder.Append("<option value='").Append(dataArea.Code).Append("'>").Append(dataArea.Title).Append("</option>");
+                    dataAreaBuilder.Append("<option value='").Append(HttpUtility.HtmlAttributeEncode(dataArea.Code)).Append("'>").Append(HttpUtility.HtmlEncode(dataArea.Title)).Append("</option>");
                 }
             }
 

@@ -44,8 +44,8 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis{
                 StringBuilder selectOptions = new StringBuilder();
                 foreach (DataAreaDefine dataArea in dataAreas)
                 {
-                    // Code and title are appended without HTML encoding.
-                    selectOptions.Append("<option value='").Append(dataArea.Code).Append("'>").Append(dataArea.Title).Append("</option>");
+                    // Code and title are HTML encoded before being appended.
+                    selectOptions.Append("<option value='").Append(HttpUtility.HtmlAttributeEncode(dataArea.Code)).Append("'>").Append(HttpUtility.HtmlEncode(dataArea.Title)).Append("</option>");
                 }
                 Provider.DataAreaOptionHtml = selectOptions.ToString();
                 // The entity view id is stored in the domain user state so that later steps can

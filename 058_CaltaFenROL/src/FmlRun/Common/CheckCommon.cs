@@ -339,7 +339,7 @@ namespace CaltaFen.ROL.FmlRun.Common
                     isSelected = " selected='selected' ";
                 }
 
-                stringBuilder.Append("<option value='").Append(dataArea.Key).Append("' code='").Append(dataArea.Key).Append("' ").Append(isSelected).Append(" >").Append(dataArea.Value).Append("</option>");
+                stringBuilder.Append("<option value='").Append(System.Web.HttpUtility.HtmlAttributeEncode(dataArea.Key)).Append("' code='").Append(System.Web.HttpUtility.HtmlAttributeEncode(dataArea.Key)).Append("' ").Append(isSelected).Append(" >").Append(System.Web.HttpUtility.HtmlEncode(dataArea.Value)).Append("</option>");
             }
 
             return stringBuilder.ToString();

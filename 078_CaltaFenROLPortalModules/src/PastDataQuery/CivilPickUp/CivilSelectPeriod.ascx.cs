@@ -297,11 +297,11 @@ namespace CaltaFen.ROL.Portal.Modules.PastDataQuery.CivilPickUp
                     // shown as the default data-area label.
                     if (dataAreaDefine.Code.Equals(Provider.CurDataArea))
                     {
-                        strBuider.Append("<option selected='selected' value='" + dataAreaDefine.Code + "'>" + title + "</option>");
+                        strBuider.Append("<option selected='selected' value='" + HttpUtility.HtmlAttributeEncode(dataAreaDefine.Code) + "'>" + HttpUtility.HtmlEncode(title) + "</option>");
                     }
                     else
                     {
-                        strBuider.Append("<option value='" + dataAreaDefine.Code + "'>" + title + "</option>");
+                        strBuider.Append("<option value='" + HttpUtility.HtmlAttributeEncode(dataAreaDefine.Code) + "'>" + HttpUtility.HtmlEncode(title) + "</option>");
                     }
                 }
                 Provider.DataAreasList = strBuider.ToString();
