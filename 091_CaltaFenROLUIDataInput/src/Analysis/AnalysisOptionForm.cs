@@ -43,10 +43,10 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis
                 }
 
                 // The response is sent even when errorMsg is set, with the values as
-                // {IsCreateEntity, SelectedEntity} in that order. SelectedEntity.ToString() throws
-                // if it is null.
+                // {IsCreateEntity, SelectedEntity} in that order. A null SelectedEntity is sent
+                // as an empty string.
                 MsgCtrlResultResponse response = new MsgCtrlResultResponse(msg.StepNum,
-                    new string[] { Provider.IsCreateEntity.ToString(), Provider.SelectedEntity.ToString() }, errorMsg);
+                    new string[] { Provider.IsCreateEntity.ToString(), Provider.SelectedEntity ?? string.Empty }, errorMsg);
                 this.SendMessage(response);
             }
         }
