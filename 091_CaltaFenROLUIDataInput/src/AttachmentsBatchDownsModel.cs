@@ -253,8 +253,10 @@ namespace CaltaFen.ROL.UI.DataInput
                                 using (FileStream fs = new FileStream(fileName, FileMode.Create))
                                 {
                                     byte[] data = new byte[sourceReader.BaseStream.Length];
-                                    sourceReader.BaseStream.Read(data, 0, (int)sourceReader.BaseStream.Length);
-                                    fs.Write(data, 0, data.Length);
+                                    int offset = 0, read;
+                                    while (offset < data.Length && (read = sourceReader.BaseStream.Read(data, offset, data.Length - offset)) > 0)
+                                        offset += read;
+                                    fs.Write(data, 0, offset);
                                     fs.Flush();
 
                                 }
