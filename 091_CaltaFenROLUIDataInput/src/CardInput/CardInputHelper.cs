@@ -575,8 +575,8 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
                 //获取查询器
                 var regFormData = GetRegData(context, masterKeys, taskId, dataArea, dataReg, ref curRowKey, operateType, out dataRowCount, out curRowIndex, dataRowKeys, autoCalcLinks, financialFields, ref readOnlyLinks);
 
-                // Every region needs a Regions entry, because regFormData.Regions[...] throws for
-                // a region that GetRegData returned early because it had no links.
+                // Every region needs a Regions entry. GetRegData adds one even for a region that
+                // has no links.
                 retValue.Regions.Add(dataReg.ID.ToString(), regFormData.Regions[dataReg.ID.ToString()]);
                 if (regFormData.Fixed.Count != 0 || regFormData.Fload.Count != 0)
                 {
@@ -615,6 +615,7 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
             var dataLinksInRegion = ViewGetter.GetAllLinksInRegion(dataReg.ID);
             if (dataLinksInRegion == null || dataLinksInRegion.Count < 1)
             {
+                regFormData.Regions.Add(dataReg.ID.ToString(), regionData);
                 return regFormData;
             }
             SetDataLinksProp(regionData.DataLinks, dataLinksInRegion);
@@ -860,7 +861,7 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
             }
             // The "LoadData" case in the switch below can never be reached, because this branch
             // already returns for "LoadData". A load reselects the current key and falls back to
-            // the first row, with curRowIndex left at 0.
+            // the first row.
             if (string.IsNullOrEmpty(operateType) || operateType.Equals("Cancel") || operateType.Equals("Refresh") || operateType.Equals("LoadData"))
             {
                 if (!string.IsNullOrEmpty(curRowKey))
@@ -876,9 +877,15 @@ namespace CaltaFen.ROL.UI.DataInput.CardInput
                     }
                 }
 
-                // A missing or stale key shows the first row without updating curRowKey or
-                // curRowIndex. Callers must not read curRowIndex 0 as "no data" here.
-                return row ?? rTable[0];
+                // A missing or stale key shows the first row, and curRowKey and curRowIndex
+                // follow the row shown.
+                if (row == null)
+                {
+                    row = rTable[0];
+                    curRowIndex = 1;
+                }
+                curRowKey = row.RowKeyData;
+                return row;
             }
 
             switch (operateType)
