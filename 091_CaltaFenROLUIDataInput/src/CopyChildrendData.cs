@@ -274,7 +274,7 @@ namespace CaltaFen.ROL.UI.DataInput
 
             /*查找下级前，当前表单为多维表单不能执行查找下级数据的功能：多维多级表单本身占了一个层级，
               * 因此有多个底层（即浮动表的层级从ver10后就变成两级了，因为多维本身就是一级）*/
-            if (multiDimSet != null && multiDimSet.Count < 1)
+            if (multiDimSet != null && multiDimSet.Count > 0)
             {
                 disableResons = "表单为多维度表单";
                 return false;
@@ -866,15 +866,14 @@ namespace CaltaFen.ROL.UI.DataInput
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
         /// <summary>
-        /// Static, so one map is shared by every instance and every thread. IsContainOrderBizKey
-        /// clears and refills it, and DoCopy reads it afterwards. Two concurrent copies for
-        /// different forms can therefore see each other's entries, and DoCopy only finds regions if
-        /// the eligibility check ran first for the same form.
+        /// One map per instance. IsContainOrderBizKey clears and refills it, and DoCopy reads it
+        /// afterwards on the same instance. DoCopy only finds regions if the eligibility check ran
+        /// first for the same form.
         /// </summary>
-        private static IDictionary<int, bool> dataRegionOrderBizKeyDic = new Dictionary<int, bool>();
+        private IDictionary<int, bool> dataRegionOrderBizKeyDic = new Dictionary<int, bool>();
     }
 }
