@@ -237,14 +237,16 @@ namespace CaltaFen.ROL.UI.DataInput
                 string text = _selectedData[rowNum][colNum];
                 if (string.IsNullOrEmpty(text))
                     return 0;
-                return Convert.ToDouble(text);
+                double textValue;
+                return double.TryParse(text, out textValue) ? textValue : 0;
             }
             if (_selectedData[colNum] == null)
                 return 0;
             string str = _selectedData[colNum][rowNum];
             if (string.IsNullOrEmpty(str))
                 return 0;
-            return Convert.ToDouble(str);
+            double strValue;
+            return double.TryParse(str, out strValue) ? strValue : 0;
            
         }
 

@@ -191,14 +191,16 @@ namespace CaltaFen.ROL.UI.DataInput.New
                 if (_selectedData[rowNum] == null) return 0;
                 var dataItem = _selectedData[rowNum][colNum];
                 if (string.IsNullOrEmpty(dataItem)) return 0;
-                return Convert.ToDouble(dataItem);
+                double value;
+                return double.TryParse(dataItem, out value) ? value : 0;
             }
             else
             {
                 if (_selectedData[colNum] == null) return 0;
                 var dataItem = _selectedData[colNum][rowNum];
                 if (string.IsNullOrEmpty(dataItem)) return 0;
-                return Convert.ToDouble(dataItem);
+                double value;
+                return double.TryParse(dataItem, out value) ? value : 0;
             }
         }
 
