@@ -34,7 +34,7 @@ namespace CaltaFen.ROL.UI.DataInput
 
                RefreshChart();
             }
-            else
+            else if (this.Provider.ChartData != null)
             {
                ((DataInputChartData)this.Provider.ChartData).Init();
             }            
