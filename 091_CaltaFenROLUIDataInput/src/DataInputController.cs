@@ -88,10 +88,12 @@ namespace CaltaFen.ROL.UI.DataInput
                 try
                 {
                     int taskID = 0;
-                    // An unparsable taskId becomes 0, but a missing formId or index makes
-                    // int.Parse throw, which the catch turns into a failure reply.
+                    // An unparsable taskId or index becomes 0; without a usable formId no form
+                    // is looked up.
                     int.TryParse(taskId, out taskID);
-                    var formdefine = _runTimeViewController.QueryFormById(int.Parse(formId));
+                    int formID, indexValue;
+                    int.TryParse(index, out indexValue);
+                    var formdefine = int.TryParse(formId, out formID) ? _runTimeViewController.QueryFormById(formID) : null;
 
                     // Large FMDM forms always answer success with an empty link, without looking
                     // anything up.
@@ -106,7 +108,7 @@ namespace CaltaFen.ROL.UI.DataInput
                     }
 
                     //换成以公式为参数的链接查询
-                    List<DataLinkDefine> dataLinks = simpleAccess.GetExpressionClickLinks(expresstion, taskID, formdefine == null ? null : formdefine.Code, int.Parse(index));
+                    List<DataLinkDefine> dataLinks = simpleAccess.GetExpressionClickLinks(expresstion, taskID, formdefine == null ? null : formdefine.Code, indexValue);
                     if (dataLinks == null)
                     {
                         builder.AppendLine("{");
