@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Text;
+using System.Security;
 using com.miletra.expression.common;
 using CaltaFen.Nep;
 using com.miletra.expression.data;
@@ -170,10 +171,10 @@ namespace CaltaFen.ROL.UI.DataInput
                 if (null == formDefine)
                     return "";
                 bool bIsAllowable = formDefine.MeasureUnit != null && AmountUnitManager.IsAllowableMeasureUnit(formDefine.MeasureUnit);
-                // A missing or disallowed unit is returned as it is, with no conversion title
-                // applied.
+                // A disallowed unit is returned as it is and a missing one as "", with no conversion
+                // title applied.
                 if (!bIsAllowable)
-                    return formDefine.MeasureUnit;
+                    return formDefine.MeasureUnit ?? "";
                 if (measureConvertProfileDefine == null)
                 {
                     if (null == defaultConvertProfileDefine)
@@ -434,7 +435,7 @@ namespace CaltaFen.ROL.UI.DataInput
             if (xmlNode.Attributes != null)
             {
                 string lableName = xmlNode.Attributes["name"].Value;
-                sb.Append(lableName);
+                sb.Append(SecurityElement.Escape(lableName));
                 // A label with empty text is written as a self-closing element with no value
                 // lookup.
                 if (xmlNode.InnerText.Equals(""))
@@ -453,9 +454,9 @@ namespace CaltaFen.ROL.UI.DataInput
                     }
                 }
                 sb.Append("\">");
-                // Appending InnerText escapes the XML again, so the label names and values are not
-                // escaped a second time.
-                sb.Append(xmlNode.InnerText);
+                // The label names and values are escaped before they are appended to the XML
+                // output.
+                sb.Append(SecurityElement.Escape(xmlNode.InnerText));
                 sb.Append("</label>");
                 return sb;
             }
