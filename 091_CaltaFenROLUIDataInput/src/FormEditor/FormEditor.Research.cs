@@ -250,9 +250,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             Register<EntityChange>(OnEntityChange);
             Register<UnitChangeMsg>(OnUnitChanged);
 
-            // AfterDataSave may return the global editor's event, so this handler can be added to
-            // a shared event.
-            AfterDataSave.Add(OnAfterDataSave);
+            // The handler is added to this editor's own event, so it is never added to a shared
+            // event.
+            _onAfterDataSave.Add(OnAfterDataSave);
         }
 
         private void OnUnitChanged(object sender,UnitChangeMsg msg)
@@ -316,6 +316,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         public override void LoadData()
         {
             FormData fd = LoadFormData();
+            if (fd == null)
+            {
+                return;
+            }
             fd.CurPeriod = WorkPeriod;
 
             Provider.FormData = (Dictionary<string, object>)fd;
@@ -421,7 +425,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
         public override void Loaded()
         {
-            _onFormLoaded.Invoke(FormId);
+            FormLoaded.Invoke(FormId);
         }
         public int CurrentDataLink
         {
@@ -472,6 +476,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         protected void PopFormId()
         {
             _formId = _formStack.Pop();
+            _editHelper.Reset();
         }
 
         /// <summary>
@@ -480,10 +485,15 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         /// <param name="formId"></param>
         public override void LoadForm(int formId)
         {
-            // The form type is read before _formId changes, so it is taken from the definition the
-            // helper currently holds.
+            // The form type is read after _formId changes, so it is taken from the form being
+            // loaded. Reading FormId first keeps its first read from replacing the new id, and the
+            // helper is reset so it drops the previous form's definition.
+            if (FormId != formId)
+            {
+                _formId = formId;
+                _editHelper.Reset();
+            }
             Provider.FormType = Convert.ToInt32(FormDefine.FormType);
-            _formId = formId;
             GridDataSource = new GridDataDaoSource(formId);
             //打开表单的数值精度变更
             GridDataSource.IsPermillage = DataOptions.UseGroupingForNumber;
@@ -936,6 +946,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 Dictionary<int, bool> floagIsEmpty = new Dictionary<int, bool>();
                 foreach (DataRegionDefine item in regions)
                 {
+                    formid = item.ID;
                     //固定情况下 读取全部数据，切片数据也为反馈区域的全部数据
                     FormData fdr = _editHelper.GetRegData(pfs.DataAreaCode, pfs.WorkingTask.ID, item);
 
@@ -1063,7 +1074,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                     //数据保存是后台过程，实际不存在当前会话
                     //需要通过缓存直接更新formdata
                     var f = (Dictionary<string, object>)FromDataCache.Get(tick);
-                    f["formdata"] = fd;
+                    if (f != null)
+                    {
+                        f["formdata"] = fd;
+                    }
                 }
             }
             else
@@ -1367,6 +1381,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                             //数据保存是后台过程，实际不存在当前会话
                             //需要通过缓存直接更新formdata
                             var f = (Dictionary<string, object>)FromDataCache.Get(tick);
+                            if (f == null)
+                            {
+                                return false;
+                            }
                             // The same FormData object stays in the cache entry, so every edit
                             // below also changes what the style handler serves for this tick.
                             var bkformdata = (FormData)f["formdata"];
@@ -2252,23 +2270,27 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             // restores the previous form.
             PushFormId(formId);
 
-
-            IPFSServices pfs = Domain.FindModel<IPFSServices>();
-            int taskId = pfs.WorkingTask.ID;
-            if (!isCustomTemplet)//报表打印
+            try
             {
-                ReportPrintLoad(template, labels, taskId);
-                return;
+                IPFSServices pfs = Domain.FindModel<IPFSServices>();
+                int taskId = pfs.WorkingTask.ID;
+                if (!isCustomTemplet)//报表打印
+                {
+                    ReportPrintLoad(template, labels, taskId);
+                    return;
+                }
+                //自定义打印
+                if (template == null || "".Equals(template))
+                {
+                    throw new ArgumentNullException("template", "打印模板为空！");
+                }
+                Plugin.IEntitySelector entitySelector = Domain.FindModel<Plugin.IEntitySelector>();
+                BillPrintLoad(template, labels, taskId, entitySelector.EntityKeys);
             }
-            //自定义打印
-            if (template == null || "".Equals(template))
+            finally
             {
-                throw new ArgumentNullException("template", "打印模板为空！");
+                PopFormId();
             }
-            Plugin.IEntitySelector entitySelector = Domain.FindModel<Plugin.IEntitySelector>();
-            BillPrintLoad(template, labels, taskId, entitySelector.EntityKeys);
-
-            PopFormId();
         }
 
         public void PrintLoad(int taskId, string workPeriod, string dataAreaCode, string entityKeys
@@ -2291,9 +2313,16 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             globalModel.PushTask(new Global.GlobalTask() { WorkingTaskId = taskId, DataAreaCode = dataAreaCode, WorkPeriod = workPeriod });
             entitySelector.PushEntity(entityKeys);
             _entityKeys = null;
-            PrintLoad(formId, template, labels, isCustomTemplet);
-            entitySelector.PopEntity();
-            globalModel.PopTask();
+            try
+            {
+                PrintLoad(formId, template, labels, isCustomTemplet);
+            }
+            finally
+            {
+                entitySelector.PopEntity();
+                _entityKeys = null;
+                globalModel.PopTask();
+            }
         }
 
         //打印任务开始
