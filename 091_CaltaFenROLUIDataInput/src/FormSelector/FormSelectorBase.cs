@@ -240,12 +240,12 @@ namespace CaltaFen.ROL.UI.DataInput.FormSelector
 		
 				}
 				// With no visible form, the entity is flagged and the user is alerted. The entity
-				// title is placed unescaped inside a quoted JavaScript string.
+				// title is placed escaped inside a quoted JavaScript string.
 				if (counnt == 0)
 				{
 					pfsService.UserData["NoFormUnderEntity"] = true;
 					string title = "单位【" + model.EntityTitle + "】下无表单！";
-					Domain.AfterScript = Domain.AfterScript + "jAlert('" + title + "', '系统提示', null);";
+					Domain.AfterScript = Domain.AfterScript + "jAlert('" + System.Web.HttpUtility.JavaScriptStringEncode(title) + "', '系统提示', null);";
 
 				}
 				else
@@ -1018,9 +1018,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormSelector
 		{
 			get
 			{
-				// The definition is cached after the first lookup and is not reloaded when
+				// The definition is cached after the first lookup and is reloaded when
 				// ActiveFormId changes. Id 0 returns the cached value, which may be null.
-				if (ActiveFormId != 0 && _formDefine == null)
+				if (ActiveFormId != 0 && (_formDefine == null || _formDefine.ID != ActiveFormId))
 				{
 					_formDefine = RunTimeViewControl.QueryFormById(ActiveFormId);
 				}
