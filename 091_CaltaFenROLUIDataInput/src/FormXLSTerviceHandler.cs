@@ -111,7 +111,7 @@ namespace CaltaFen.ROL.UI.DataInput
             {
                 if (val.ToString() == "True" || val.ToString() == "False")
                 {
-                    return string.Format(" {0}=\"{1}\" ", type, val.ToString() == "true" ? "0" : "1");
+                    return string.Format(" {0}=\"{1}\" ", type, val.ToString() == "True" ? "0" : "1");
                 }
                 return string.Format(" {0}=\"{1}\" ", type, val);
             }
@@ -149,7 +149,7 @@ namespace CaltaFen.ROL.UI.DataInput
             {
                 if (val.ToString() == "True" || val.ToString() == "False")
                 {
-                    return string.Format(" {0}=\"{1}\" ", type, val.ToString() == "true" && flag != false ? "0" : "1");
+                    return string.Format(" {0}=\"{1}\" ", type, val.ToString() == "True" && flag != false ? "0" : "1");
                 }
                 return string.Format(" {0}=\"{1}\" ", type, val);
             }
@@ -795,7 +795,7 @@ namespace CaltaFen.ROL.UI.DataInput
 
                         //取值数据前面加符号
 
-                        var symb = GetDollarSymb(gridDataFormat) + sign1;
+                        var symb = GetDollarSymb(gridDataFormat);
 
                         resultValues[1] = symb + resultValues[1];
                     }
