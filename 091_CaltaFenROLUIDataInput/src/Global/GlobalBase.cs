@@ -95,9 +95,14 @@ namespace CaltaFen.ROL.UI.DataInput.Global
             if (Provider.IsSupportWorkflow)
             {
                 WorkflowController workController = new WorkflowController();
-                // taskConfig is dereferenced below without a null check, so this path assumes a
-                // config exists for the unit once workflow support is on.
+                // A unit with no config for this task and period has no pending work, so
+                // CurrentWork is cleared and false is returned.
                 TaskConfig taskConfig = workController.QueryConfigByTaskIdAndUnit(Provider.WorkingTaskId, unit, Provider.WorkPeriod);
+                if (taskConfig == null)
+                {
+                    CurrentWork = null;
+                    return false;
+                }
                 IList<KeyValuePair<DnaProcessInstance, IDictionary<string, string>>> exProperties;
                 List<DnaWorkItem> workItems = workController.QueryActiveWorkItems(Provider.WorkingTaskId, Provider.WorkPeriod, Provider.DataAreaCode, unit, Context.GetRolContext(Context).UserName, taskConfig.WORKFLOWID, out exProperties);
                 var workItemGrouper = new WorkItemGrouper(Context);
@@ -202,9 +207,10 @@ namespace CaltaFen.ROL.UI.DataInput.Global
             #endregion
 
             // Clearing these forces the next read to reload them from the provider values just
-            // set. _dataAreaCode is not cleared, so an earlier cached value survives a re-init.
+            // set.
             _workingTask = null;
             _workPeriod = null;
+            _dataAreaCode = null;
 
             // Inited is read before PluginIn, so the toolbar refresh below runs only on the first
             // initialisation.
