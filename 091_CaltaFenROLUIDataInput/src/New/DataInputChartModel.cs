@@ -32,7 +32,8 @@ namespace CaltaFen.ROL.UI.DataInput.New
                 // The parsed row lists are rebuilt here with Init, since only SelectedData and the
                 // titles are read back from Provider.
                 var data = (DataInputChartData)Provider["ChartData"];
-                data.Init();
+                if (data != null)
+                    data.Init();
             }
         }
 
