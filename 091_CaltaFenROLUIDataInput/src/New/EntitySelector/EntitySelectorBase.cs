@@ -126,9 +126,8 @@ namespace CaltaFen.ROL.UI.DataInput.New.EntitySelector
 
         public bool IsEntityChanged()
         {
-            // This compares the two values as objects, so it tests reference identity, not string
-            // content.
-            return Provider["EntityKeys"] != Provider["OldEntityKeys"];
+            // This compares the two values by their string content.
+            return !string.Equals(Convert.ToString(Provider["EntityKeys"]), Convert.ToString(Provider["OldEntityKeys"]));
         }
 
         private bool IsTaskChanged(int taskId)
