@@ -576,8 +576,8 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 
         /// <summary>
         /// Auto-calculated links of the first readable auto-execute scheme are locked and given the
-        /// auto-calc colour. The field write-permission check sits inside the same branch, so it
-        /// only runs when such a scheme exists.
+        /// auto-calc colour. The field write-permission check runs whether or not such a scheme
+        /// exists.
         /// </summary>
         private void InitCalcDataLinkColor(int taskId, string period, string entityKey, string areaCode, int canInputFormId,
             DataRegionDefine dataRegion, IDictionary<int, int> mapLinksByRegion)
@@ -610,6 +610,8 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                     }
                 }
 
+            }
+
                 //判断单元格是否可编辑和设置颜色
                 if (DataOptions.EnableFieldAuthority)
                 {
@@ -624,14 +626,13 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                         {
                             // Fields the user cannot write become read-only cells. They keep their
                             // colour.
-                            if (!DataAuthority.CanWriteField(Context, field))
+                            if (!DataAuthority.CanWriteField(Context, field) && mapLinksByRegion.ContainsKey(item.Key))
                             {
-                                SetDataLinkReadOnly(item.Key, true);
+                                SetDataLinkReadOnly(mapLinksByRegion[item.Key], true);
                             }
                         }
                     }
                 }
-            }
         }
 
         private void InitEfdcDataLinkColor(int taskId, string period, string entityKey, string areaCode, DataRegionDefine dataRegion,
