@@ -40,12 +40,11 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
             }
             else
             {
-                // Reads from the current position yet sizes the buffer by the full Length, so the
-                // stream should be at its start. One Read call may return fewer bytes than asked,
+                // Rewinds to the start and reads the full Length, repeating reads as needed,
                 // and a stream over 2 GB overflows the int cast.
                 BinaryReader read = new BinaryReader(stream);
-                FileBuffer = new byte[stream.Length];
-                read.Read(FileBuffer, 0, (int)stream.Length);
+                stream.Position = 0;
+                FileBuffer = read.ReadBytes((int)stream.Length);
             }
         }
     }
