@@ -129,10 +129,10 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 
                 if (_regNewRecordMark == null)
                 {
-                    // The dictionary stored in the provider and the one returned are separate
-                    // instances on first access. Entries added then are not kept.
-                    Provider["RegNewRecordMark"] = new Dictionary<int, bool>();
+                    // On first access, a new dictionary is stored in the provider and returned,
+                    // so entries added then are kept.
                     _regNewRecordMark = new Dictionary<int, bool>();
+                    Provider["RegNewRecordMark"] = _regNewRecordMark;
                 }
 
                 return _regNewRecordMark;
@@ -166,10 +166,10 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 
                 if (_dataRegRowKeys == null)
                 {
-                    // On first access, the provider holds a different instance from the one
-                    // returned, so entries added then are not kept.
-                    Provider["DataRegRowKeys"] = new Dictionary<int, string>();
+                    // On first access, the provider holds the same instance as the one
+                    // returned, so entries added then are kept.
                     _dataRegRowKeys = new Dictionary<int, string>();
+                    Provider["DataRegRowKeys"] = _dataRegRowKeys;
                 }
                 return _dataRegRowKeys;
             }
@@ -254,7 +254,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
 
         public override void Loaded()
         {
-            _onFormLoaded.Invoke(FormId);
+            FormLoaded.Invoke(FormId);
         }
 
         public int CurrentDataLink
@@ -302,12 +302,17 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
         protected void PopFormId()
         {
             _formId = _formStack.Pop();
+            _editHelper.Reset();
         }
 
         public override void LoadForm(int formId)
         {
-            Provider["FormType"] = Convert.ToInt32(FormDefine.FormType);
+            if (formId != _formId)
+            {
+                _editHelper.Reset();
+            }
             _formId = formId;
+            Provider["FormType"] = Convert.ToInt32(FormDefine.FormType);
             GridDataSource = new GridDataDaoSource(formId);
         }
 
@@ -1586,29 +1591,35 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
             {
                 throw new ArgumentNullException("formId", "打印表单ID不存在！");
             }
-            // The form id is pushed for the duration of the print. An exception before PopFormId
-            // leaves the pushed id in place.
+            // The form id is pushed for the duration of the print and popped afterwards, also
+            // when an exception occurs.
             PushFormId(formId);
-            var type = (IModel)Domain.FindModel<IPFSServices>();
-            var type1 = type.Origin<IPFSServices>();
-            var taskId = type1.WorkingTask.ID;
-            if (!isCustomTemplet)
+            try
             {
-                ReportPrintLoad(template, labels, taskId);
-
-            }
-            else
-            {
-                if (template == null || "".Equals(template))
+                var type = (IModel)Domain.FindModel<IPFSServices>();
+                var type1 = type.Origin<IPFSServices>();
+                var taskId = type1.WorkingTask.ID;
+                if (!isCustomTemplet)
                 {
-                    throw new ArgumentNullException("template", "打印模板为空！");
-                }
+                    ReportPrintLoad(template, labels, taskId);
 
-                var model = Domain.FindModel<IEntitySelector>();
-                var entityselector = model.Origin<IEntitySelector>();
-                BillPrintLoad(template, labels, taskId, entityselector.EntityKeys);
+                }
+                else
+                {
+                    if (template == null || "".Equals(template))
+                    {
+                        throw new ArgumentNullException("template", "打印模板为空！");
+                    }
+
+                    var model = Domain.FindModel<IEntitySelector>();
+                    var entityselector = model.Origin<IEntitySelector>();
+                    BillPrintLoad(template, labels, taskId, entityselector.EntityKeys);
+                }
             }
-            PopFormId();
+            finally
+            {
+                PopFormId();
+            }
         }
 
         /// <summary>
@@ -1646,9 +1657,16 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                     global.PushTask(new GlobalTask { WorkingTaskId = taskId, DataAreaCode = dataAreaCode, WorkPeriod = workPeriod });
                     entitySelector.PushEntity(entityKeys);
                     _entityKeys = null;
-                    PrintLoad(formId, template, labels, isCustomTemplet);
-                    entitySelector.PopEntity();
-                    global.PopTask();
+                    try
+                    {
+                        PrintLoad(formId, template, labels, isCustomTemplet);
+                    }
+                    finally
+                    {
+                        entitySelector.PopEntity();
+                        global.PopTask();
+                        _entityKeys = null;
+                    }
                 }
             }
         }
@@ -1766,8 +1784,8 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
         {
             if (dataLinkId > 0)
             {
-                // Clearing read-only on an Unprotected link is skipped. In every other case, an
-                // entry of true is written for the link.
+                // Clearing read-only on an Unprotected link is skipped. In every other case, the
+                // link's entry is set to isReadonly.
                 if (!isReadonly)
                 {
                     var link = _runTimeViewController.QueryDataLinkDefine(dataLinkId);
@@ -1776,7 +1794,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                         return;
                     }
                 }
-                _dataLinkEditable[dataLinkId.ToString()] = true;
+                _dataLinkEditable[dataLinkId.ToString()] = isReadonly;
                 Provider["DataLinkEditable"] = _dataLinkEditable;
             }
         }
@@ -2039,8 +2057,8 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                     break;
                 case "BackLoadData":
                     // BackLoadData loads one floating region page by page. Setting
-                    // _regionDataLoadInfo narrows DataRegions to that single region, and it stays
-                    // set for later loads of this instance.
+                    // _regionDataLoadInfo narrows DataRegions to that single region until the
+                    // back-load ends.
                     _regionDataLoadInfo = (RegionDataLoadInfo)Provider["BackLoadRegionInfo"];
                     var regions = (Regions)LoadDataSetting.Paging;
                     var pagingInfo = (PagingInfo)regions[_regionDataLoadInfo.RegionId.ToString()];
@@ -2071,6 +2089,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                         }
                         Provider["BackLoaderFormData"] = regFormData;
                     }
+                    _regionDataLoadInfo = null;
                     break;
                 default:
                     break;
