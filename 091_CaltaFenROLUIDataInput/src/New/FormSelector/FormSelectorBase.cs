@@ -131,8 +131,8 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormSelector
             if (pfsServices != null)
             {
                 // With the task services present, the data-area code passed to the authority
-                // checks becomes an empty string; otherwise it stays null.
-                dataAreaCode = "";
+                // checks is the current data area; otherwise it stays null.
+                dataAreaCode = pfsServices.DataAreaCode;
             }
             //判断实体权限
             bool noEntityAuthrority = false;
