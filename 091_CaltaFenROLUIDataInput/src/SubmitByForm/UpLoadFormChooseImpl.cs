@@ -150,7 +150,7 @@ namespace CaltaFen.ROL.UI.DataInput.SubmitByForm
             string areaCode = FormChooseParam.FormChooseDomain.UserState["AreaCode"].ToString();
             string entityKey = FormChooseParam.FormChooseDomain.UserState["EntityKey"].ToString();
             string operateType = FormChooseParam.FormChooseDomain.UserState["OperateType"].ToString();
-            return GetAllRootFormGroupInTask(FormChooseParam.RolContext, TaskId, entityKey, period, areaCode, operateType);
+            return GetAllRootFormGroupInTask(FormChooseParam.RolContext, taskId, entityKey, period, areaCode, operateType);
         }
 
         /// <summary>
@@ -183,11 +183,10 @@ namespace CaltaFen.ROL.UI.DataInput.SubmitByForm
             {
                 return new List<FormGroup>(0);
             }
-            // Master keys, hidden groups and hidden forms are built once for the whole loop. Note
-            // that TaskId is used here rather than the taskId argument.
-            com.miletra.expression.common.NameValueSet masterkeys = new com.miletra.expression.common.NameValueSet(DataInputCommon.CreateMasterKeys(context, TaskId, entityKey, period));
-            Dictionary<string, object> hiddenGroups = DataInputCommon.GetHiddenGroups(context, masterkeys, areaCode, TaskId);
-            Dictionary<string, object> hiddenForms = DataInputCommon.GetHiddenForms(context, masterkeys, areaCode, TaskId);
+            // Master keys, hidden groups and hidden forms are built once for the whole loop.
+            com.miletra.expression.common.NameValueSet masterkeys = new com.miletra.expression.common.NameValueSet(DataInputCommon.CreateMasterKeys(context, taskId, entityKey, period));
+            Dictionary<string, object> hiddenGroups = DataInputCommon.GetHiddenGroups(context, masterkeys, areaCode, taskId);
+            Dictionary<string, object> hiddenForms = DataInputCommon.GetHiddenForms(context, masterkeys, areaCode, taskId);
 
             List<FormGroup> result = new List<FormGroup>(tmpGroup.Count);
             IList<FormDefine> tmpAllForms;
@@ -198,7 +197,7 @@ namespace CaltaFen.ROL.UI.DataInput.SubmitByForm
                 // state and rights checks.
                 if (!hiddenGroups.ContainsKey(group.ID.ToString(CultureInfo.InvariantCulture)))
                 {
-                    tmpAllForms = GetFormDefinesByGroup(context, TaskId, entityKey, period, areaCode, operateType, group.ID, hiddenForms);
+                    tmpAllForms = GetFormDefinesByGroup(context, taskId, entityKey, period, areaCode, operateType, group.ID, hiddenForms);
                     if (tmpAllForms != null && tmpAllForms.Count != 0)
                     {
                         result.Add(group);
@@ -272,11 +271,10 @@ namespace CaltaFen.ROL.UI.DataInput.SubmitByForm
             {
                 return new List<FormGroup>(0);
             }
-            // Hidden sets come from the property TaskId, while the per-group form lookup below
-            // uses the taskId argument.
-            com.miletra.expression.common.NameValueSet masterkeys = new com.miletra.expression.common.NameValueSet(DataInputCommon.CreateMasterKeys(context, TaskId, entityKey, period));
-            Dictionary<string, object> hiddenGroups = DataInputCommon.GetHiddenGroups(context, masterkeys, areaCode, TaskId);
-            Dictionary<string, object> hiddenForms = DataInputCommon.GetHiddenForms(context, masterkeys, areaCode, TaskId);
+            // Hidden sets and the per-group form lookup below use the taskId argument.
+            com.miletra.expression.common.NameValueSet masterkeys = new com.miletra.expression.common.NameValueSet(DataInputCommon.CreateMasterKeys(context, taskId, entityKey, period));
+            Dictionary<string, object> hiddenGroups = DataInputCommon.GetHiddenGroups(context, masterkeys, areaCode, taskId);
+            Dictionary<string, object> hiddenForms = DataInputCommon.GetHiddenForms(context, masterkeys, areaCode, taskId);
 
             List<FormGroup> result = new List<FormGroup>();
             IList<FormDefine> tmpAllForms;

@@ -269,9 +269,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.PageM
             /// <param name="taskId"></param>
             public IList<FormGroup> GetAllRootFormGroupInTask(int taskId)
             {
-                // Uses FormChooseParam.TaskId, not the taskId argument; the argument has no
-                // effect.
-                IList<FormGroup> childGroups = viewController.GetAllRootFormGroupsByTask(FormChooseParam.TaskId);
+                IList<FormGroup> childGroups = viewController.GetAllRootFormGroupsByTask(taskId);
                 if (childGroups == null || childGroups.Count == 0)
                 {
                     return new List<FormGroup>(0);
