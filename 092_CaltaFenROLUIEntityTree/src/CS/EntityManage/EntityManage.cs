@@ -401,7 +401,7 @@ namespace CaltaFen.ROL.UI.EntityTree.CS.EntityManage
                 if (!string.IsNullOrEmpty(ParentId))
                 {                    
                     var tables = this.FindEntityTableDefines(controller.QueryTableDefineByGroupId(int.Parse(ParentId.Substring(2))));
-                    for (int i = startIndex + allNodesCount; i < tables.Count; i++)
+                    for (int i = startIndex; i < tables.Count; i++)
                     {
                         if (allNodesCount >= maxRenderSize)
                         {
