@@ -383,7 +383,7 @@ namespace CaltaFen.ROL.UI.EntityTree
         {
             List<KeyValuePair<string, TimeError>> KeyValuePairs = new List<KeyValuePair<string, TimeError>>();
             IDao dao = context.Dao;
-            var sqlstr = "select * from dw where dwzdm = '{0}'";
+            var sqlstr = "select * from dw where dwzdm = '{0}'" + (SupportDatedVersion ? " order by sys_ver_end" : "");
             foreach (String s in dwzdm)
             {
                 var sql = string.Format(sqlstr, EscapeSql(s));
@@ -572,7 +572,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                 ++result;
 
                 DatabaseHelper helper = new DatabaseHelper(context);
-                String dateSql = helper.ToDateSql(kvp.Value.ToString("yy-MM-dd"), DateFormatString.Oralce, false);
+                String dateSql = helper.ToDateSql(kvp.Value.ToString("yyyy-MM-dd"), DateFormatString.Oralce, false);
                 String sqlangdTime = helper.ToDateSql(time, DateFormatString.Oralce, false);
 
                 dao.ExecuteNonQuery(String.Format(updateSql, EscapeSql(kvp.Key) , dateSql, sqlangdTime));
@@ -681,7 +681,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                 DatabaseHelper helper = new DatabaseHelper(context);
                 IDao dao = context.Dao;
 
-                string currstr = current.ToString("yy-MM-dd");
+                string currstr = current.ToString("yyyy-MM-dd");
                 String dateSql = helper.ToDateSql(currstr, DateFormatString.Oralce, false);
 
                 string sql = "select sys_ver_begin from dw where dwzdm='" + EscapeSql(dwzdm) + "' and sys_ver_begin<= " + dateSql + " and sys_ver_end>" + dateSql;
