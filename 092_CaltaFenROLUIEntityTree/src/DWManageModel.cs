@@ -136,6 +136,7 @@ namespace CaltaFen.ROL.UI.EntityTree
             List<int> relatedBizKeys;
             if (fdBizDic.TryGetValue(fieldid, out relatedBizKeys))
             {
+                fdBizDic.Remove(fieldid);
                 foreach (int id in relatedBizKeys)
                 {
                     IEnumerable<TableDefine> relatedTable = alltables.Where(n => n.BizKeyFieldsID.Contains(id));
