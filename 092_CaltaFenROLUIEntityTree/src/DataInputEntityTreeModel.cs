@@ -1668,10 +1668,9 @@ using global::Portal.API;
                     model.Provider.OldEntityViewId = data.EntityViewId;
                     model.Provider.EntityViewId = data.NewEntityViewId;
                     model.Provider.OldEntityGroupId = data.EntityGroupId;
-                    // This line assigns the new group id to EntityViewId, overwriting the view id
-                    // set two lines above; the Reload call below receives both ids as explicit
-                    // arguments.
-                    model.Provider.EntityViewId = data.NewEntityGroupId;
+                    // This line records the new group id; the Reload call below receives both ids
+                    // as explicit arguments.
+                    model.Provider.EntityGroupId = data.NewEntityGroupId;
 
                     // A group switch reuses the version date stored on the tree model, while the
                     // unchanged-group branch recomputes the period end date.
