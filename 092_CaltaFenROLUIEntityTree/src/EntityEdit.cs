@@ -200,7 +200,7 @@ namespace CaltaFen.ROL.UI.EntityTree
             JsonObject jsonObject = new JsonObject();
             jsonObject.Add("Code", fieldDefine.Code);
             jsonObject.Add("Value", value);
-            if (fieldDefine.ReferField != 0)
+            if (fieldDefine.ReferField != 0 && value != null)
             {
                 string title = EntityUtil.GetTitleByFieldDefine(context, fieldDefine.ReferField, value.ToString());
                 if (!string.IsNullOrEmpty(title))
