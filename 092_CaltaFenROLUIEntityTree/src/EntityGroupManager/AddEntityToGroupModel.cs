@@ -44,14 +44,14 @@ namespace CaltaFen.ROL.UI.EntityTree.EntityGroupManager
                     // selection is then inserted, so an entity left unticked drops out of the
                     // group. If the insert throws, the group stays emptied.
                     instance.RemoveAllEntityFromGroup(Int32.Parse(item.Key), Nep.Context.GetRolContext(this.Context).UserID);
-                    instance.InsertEntitysToGroup(new List<string>(entityStr.Split(',')), Int32.Parse(item.Key), Nep.Context.GetRolContext(this.Context).UserID);
+                    instance.InsertEntitysToGroup(new List<string>(entityStr.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)), Int32.Parse(item.Key), Nep.Context.GetRolContext(this.Context).UserID);
                     // Needs "EntityViewId" already in the shared user state; without it the lookup
                     // throws and the catch shows the message.
                     Domain.FindModel<EntityGroupManagerModel>().ReloadEntityTree(Int32.Parse(((Dictionary<string, object>)Domain.UserState)["EntityViewId"].ToString()), Int32.Parse(item.Key));
           
-                    // The count is the number of comma pieces, so "a,b,c" reports 3 and an empty
-                    // string still reports 1.
-                    Domain.AfterScript += "$.m('EntityGroupManagerModel').onSetEntityCount('" + (entityStr.Split(',').Length) + "');";
+                    // The count is the number of non-empty comma pieces, so "a,b,c" reports 3 and an empty
+                    // string reports 0.
+                    Domain.AfterScript += "$.m('EntityGroupManagerModel').onSetEntityCount('" + (entityStr.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length) + "');";
                     Domain.AfterScript += "$.ui.window.close('AddEntityToGroup');";
                     Domain.AfterScript += "jAlert('操作成功！', '系统提示', null);";
 
