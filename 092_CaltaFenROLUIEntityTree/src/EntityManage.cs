@@ -68,7 +68,7 @@ namespace CaltaFen.ROL.UI.EntityTree
             get
             {
                 if (_TableId < 0)
-                    if (Provider.EntityItem.Key.Substring(0, 1) != "3")
+                    if (Provider == null || Provider.EntityItem == null || Provider.EntityItem.Key == null || Provider.EntityItem.Key.Substring(0, 1) != "3")
                     {
                         if (Provider == null || Provider.EntityItem == null || Provider.EntityItem.Key == null)
                         {
@@ -101,7 +101,7 @@ namespace CaltaFen.ROL.UI.EntityTree
         {
             get
             {
-                if (Provider.EntityItem.Key.Substring(0, 1) == "3")
+                if (Provider != null && Provider.EntityItem != null && Provider.EntityItem.Key != null && Provider.EntityItem.Key.Substring(0, 1) == "3")
                 {
                     if (Provider == null || Provider.EntityItem == null || Provider.EntityItem.Key == null) return -1;
                     string[] ids = Provider.EntityItem.Key.Substring(4).Split('_');
@@ -1985,6 +1985,8 @@ namespace CaltaFen.ROL.UI.EntityTree
                             DataUploadManager.Instance.DeleteDataState(task.ID, new List<String>() { key });//维护数据状态
                             IEntityQuery q1 = EntityUtil.NewEntityQuery(Context, EntityUtil.GetPeriodEntityView(Context, task), System.DateTime.Now);
                             IEntityTable t1 = q1.ExecuteReader(Context);
+                            using (t1)
+                            {
                             ICollection<IDataRow> ts1 = t1.GetAllRows();
 
                             for (int i = 0; i < ts1.Count; i++)
@@ -1995,6 +1997,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                                 {
                                     EntityUtil.GetMasterKeys(task.ID, key, mkeytemp, Context);
                                 }
+                            }
                             }
                         }
                     } 
