@@ -34,7 +34,7 @@ namespace CaltaFen.ROL.UI.EntityTree
         // 强制视图切换的键标识，随 MSGResetEntityTree 传来
         private string ForceViewKey { get; set; }
 
-        public EntityTreeDSModel(string name, Model.Model.ScopeCode scope)          
+        public EntityTreeDSModel(string name, Model.Model.ScopeCode scope) : base(name, scope)
         {
             
         }
@@ -91,6 +91,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                 // getters below do not query again for this reload.
                 _entityViewdefine = data.EntityViewDefine;
                 _entityTable = data.EntityTable;
+                _treeItemBuilder = null;
                 ForceViewKey = data.ForceViewKey;
 
                 ReloadEx(data.SelectedKeys);
