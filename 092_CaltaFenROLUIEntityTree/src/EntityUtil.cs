@@ -433,11 +433,11 @@ namespace CaltaFen.ROL.UI.EntityTree
         /// <returns></returns>
         public static IEntityTable QueryEntityTableWithoutAuthority(IContext context, EntityViewDefine entityViewDefine, NameValueSet masterKey)
         {
-            // Despite the name, FilterRowByAuthority is still set to true here.
+            // As the name says, FilterRowByAuthority is set to false here.
             IEntityQuery entityQuery = DefaultDataAccessProvider.NewEntityQuery(context);
             entityQuery.MasterKeys = masterKey;
             entityQuery.LoadMode = EntityLoadMode.FilterRow;
-            entityQuery.FilterRowByAuthority = true;
+            entityQuery.FilterRowByAuthority = false;
             entityQuery.EntityView = entityViewDefine;
             return entityQuery.ExecuteReader(context);
         }
