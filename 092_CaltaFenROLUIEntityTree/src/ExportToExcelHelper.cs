@@ -124,8 +124,8 @@ namespace CaltaFen.ROL.UI.EntityTree
         public string BuildColumnName(int colIndex, string pColumnName)
         {
             string columnName = ((char)(65 + colIndex % 26)) + pColumnName;
-            colIndex /= 26;
-            if (colIndex > 0)
+            colIndex = colIndex / 26 - 1;
+            if (colIndex >= 0)
             {
                 return BuildColumnName(colIndex, columnName);
             }
@@ -331,9 +331,9 @@ namespace CaltaFen.ROL.UI.EntityTree
         {
             var ms = new System.IO.MemoryStream();
             _workbook.Write(ms);
-            // GetBuffer returns the whole internal array, which can be longer than the written
-            // data; ToArray would return exactly ms.Length bytes.
-            return ms.GetBuffer();
+            // ToArray returns exactly ms.Length bytes, unlike GetBuffer, which returns the whole
+            // internal array and can be longer than the written data.
+            return ms.ToArray();
         }
     }
 }
