@@ -491,8 +491,9 @@ namespace CaltaFen.ROL.UI.EntityTree
                     IEntityTable referTable = query.ExecuteReader(_context);
                     IList<IDataRow> rows = referTable.GetAllRows();
 
-                    // ToDictionary throws if two rows share an entity key.
-                    keyCaptions = rows.ToDictionary(r => r.EntityKeyData, r => r.RowCaption);
+                    // Rows that share an entity key, such as several versions, keep the caption of
+                    // the first one read.
+                    keyCaptions = rows.GroupBy(r => r.EntityKeyData).ToDictionary(g => g.Key, g => g.First().RowCaption);
                     // The cache is kept per referenced field for the life of this helper and is
                     // never refreshed.
                     _keyCaptionsCache.Add(fieldDefine.ReferField, keyCaptions);
