@@ -69,7 +69,7 @@ namespace CaltaFen.ROL.UI.EntityTree
 
                     // The description is shown as HTML, with lines joined by <br />. It reads e.g.
                     // "描述:X<br />子分组:2个<br />实体:5个".
-                    string groupDesc = "描述:" + field.Description;
+                    string groupDesc = "描述:" + HttpUtility.HtmlEncode(field.Description);
                     ICollection<FieldGroup> childGroups = controller.GetChildFieldGroups(field.ID);
                     groupDesc += "<br />子分组:" + (childGroups == null ? 0 : childGroups.Count) + "个";
                     groupDesc += "<br />实体:" + childEntities.Count + "个";
@@ -88,11 +88,11 @@ namespace CaltaFen.ROL.UI.EntityTree
                 }
                 else if (this.ParentId.Substring(0, 1) == "g")
                 {
-                    // The entity list is indexed from currentIndex on its own, apart from the
-                    // groups already yielded.
-                    renderCount = 0;
+                    // The entity list continues the index after the groups, and shares the page
+                    // limit with the groups already yielded.
+                    int entityStart = Math.Max(0, currentIndex - (fields == null ? 0 : fields.Count));
                     ICollection<TableDefine> childEntities = FindEntityTableDefines(controller.QueryTableDefineByGroupId(int.Parse(this.ParentId.Substring(2))));
-                    for (int i = currentIndex + renderCount; i < childEntities.Count; i++)
+                    for (int i = entityStart; i < childEntities.Count; i++)
                     {
                         if (renderCount >= maxRenderSize)
                         {
@@ -116,7 +116,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                         }
 
 
-                        string tableDesc = "描述:" + table.Description;
+                        string tableDesc = "描述:" + HttpUtility.HtmlEncode(table.Description);
 
                         // The id prefix tells the client whether the table supports dated
                         // versions. The else branch below parses the rest of the id as the table
