@@ -33,11 +33,10 @@ namespace CaltaFen.ROL.UI.EntityTree
                 int gridCol = col + 1;
                 FieldDefine fieldDefine = _FieldDefines[col];
 
-                // Because fieldDefine is null here, reading Code from it throws a
-                // NullReferenceException.
+                // A null field definition gets an empty header.
                 if (fieldDefine == null)
                 {
-                    gridData.setCellData(gridCol, 1, _FieldDefines[col].Code);
+                    gridData.setCellData(gridCol, 1, string.Empty);
                     continue;
                 }
                 int colWidth = CalculateColWidth(fieldDefine);
