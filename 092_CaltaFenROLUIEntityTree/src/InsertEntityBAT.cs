@@ -157,10 +157,10 @@ namespace CaltaFen.ROL.UI.EntityTree
                         DimValueSet masterSet = InsertEntityDataSource.GetMasterKeySet(row);
 
                         //校验数据版本是否存在
-                        if (versionEntityTable != null)
+                        if (versionEntityTable != null && masterSet != null)
                         {
                             // Only the first dimension of the master key is looked up. A null
-                            // masterSet would fail here before the null branch below is reached.
+                            // masterSet skips this check and reaches the null branch below.
                             IDataRow test = versionEntityTable.FindByEntityKey(masterSet[0]);
                             if (test == null)
                             {
