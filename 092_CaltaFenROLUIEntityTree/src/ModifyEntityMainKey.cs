@@ -260,11 +260,10 @@ namespace CaltaFen.ROL.UI.EntityTree
 
             foreach (TaskDefine task in FormCtrl.GetAllTaskDefines())
             {
-                // Assumes each task has a non-period entity table; a null result would throw here
-                // and stop the whole change.
+                // A task without a non-period entity table has nothing to rename and is skipped.
                 TableDefine tableDefine = FindEntityTable(task, rc);
                 //无主键表、DW表不处理
-                if (tableDefine.Code.Equals("DW", StringComparison.OrdinalIgnoreCase) || tableDefine.BizKeyFieldsID.Length == 0)
+                if (tableDefine == null || tableDefine.Code.Equals("DW", StringComparison.OrdinalIgnoreCase) || tableDefine.BizKeyFieldsID.Length == 0)
                 {
                     continue;
                 }
