@@ -40,12 +40,19 @@ namespace CaltaFen.ROL.UI.EntityTree.New
                 this.Provider["CurrentEntityViewId"] = id;
                 TaskInfo info = (TaskInfo)this.Provider["TaskInfo"];
                 // Replays the stored task so counts and the default path are rebuilt. This resets
-                // "CurrentEntityViewId" to the task's default view, undoing the assignment above.
+                // "CurrentEntityViewId" to the task's default view, so it is set again below.
                 this.OnGetTaskInfo("TaskSelectSubmit", new MSGTaskSelect(info.TaskId, info.TaskTitle,
                                                     info.HasPeriodTable, info.PeriodViewId, info.PeriodTableId, info.PeriodKeyData, info.PeriodEntitySelectInfo,
                                                     info.PeriodTitle, info.DataAreaCode, info.DataAreaTitle));
-                // The table returned here is not disposed.
-                this.GetDefaultPathString(id);
+                this.Provider["CurrentEntityViewId"] = id;
+                IEntityTable tb = this.GetDefaultPathString(id);
+                if (tb != null)
+                {
+                    using (tb)
+                    {
+                        this.Provider["EntityViewCount"] = tb.TotalCount;
+                    }
+                }
             }
         }
 
@@ -143,7 +150,11 @@ namespace CaltaFen.ROL.UI.EntityTree.New
                     int entityId;
                     if (this.Provider["CurrentEntityViewId"] != null && int.TryParse((this.Provider["CurrentEntityViewId"]).ToString(), out entityId))
                     {
-                        this.GetDefaultPathString(entityId);
+                        IEntityTable tb = this.GetDefaultPathString(entityId);
+                        if (tb != null)
+                        {
+                            tb.Dispose();
+                        }
                     }
                     break;
                 case "SeletedEntityChange":
