@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.UI.EntityTree.New
         /// <returns></returns>
         public static IEnumerable<string> GetAllTaskGroups(IList<TaskDefine> taskDefines)
         {
-            return taskDefines.Select(n => n.GroupName);
+            return taskDefines.Select(n => n.GroupName).Distinct();
         }
 
         /// <summary>
