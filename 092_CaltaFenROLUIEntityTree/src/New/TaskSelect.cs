@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 
         /// <summary>
         /// These three are static, so every instance in the process shares them. Submit reads
-        /// whatever the last TaskChanged call stored here.
+        /// the period view of the submitted task itself.
         /// </summary>
         static public bool HasPeriodTable;
 
@@ -522,12 +522,14 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 
                 #region 是否是时间段片，读取对应的数据
 
-                // This relies on the static state from the most recent TaskChanged call.
-                bool hasPeriodTable = HasPeriodTable;
+                // The period view is read from the submitted task.
+                EntityViewDefine periodViewDef = EntityUtil.GetPeriodEntityView(Context, EntityUtil.QueryTaskDefine(Context, currentTaskId));
 
-                int? periodViewId = hasPeriodTable ? int.Parse(PeriodViewId) : (int?)null;
+                bool hasPeriodTable = periodViewDef != null;
 
-                int? periodTableId = hasPeriodTable ? int.Parse(PeriodTableId) : (int?)null;
+                int? periodViewId = hasPeriodTable ? int.Parse(periodViewDef.ID.ToString()) : (int?)null;
+
+                int? periodTableId = hasPeriodTable ? int.Parse(periodViewDef.TableID.ToString()) : (int?)null;
 
                 string periodKeyData = null;
 
@@ -550,14 +552,13 @@ namespace CaltaFen.ROL.UI.EntityTree.New
                     periodTitle = Provider["PeriodTitle"].ToString();
                 }
 
-                // periodViewId.Value throws when there is no period table. The catch then ends the
-                // submit before any message is sent.
+                // Without a period table, both period IDs are passed as their default value.
                 TaskInfo curTaskSelectInfo = new TaskInfo(
                     currentTaskId,
                     currentTaskTitle,
                     hasPeriodTable,
-                    periodViewId.Value,
-                    periodTableId.Value,
+                    periodViewId.GetValueOrDefault(),
+                    periodTableId.GetValueOrDefault(),
                     periodKeyData,
                     periodEntitySelectInfo,
                     periodTitle,
