@@ -799,15 +799,14 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 
                     // After the nodes before the searched one, this extends the list to the end of
                     // its GenerateSize block so the target and its page-mates appear together.
-                    // Example: GenerateSize 20, target at index 27 gives endIndex ((28 / 20) + 1)
+                    // Example: GenerateSize 20, target at index 27 gives endIndex ((27 / 20) + 1)
                     // * 20 = 40, loading indexes 27 to 39. A GenerateSize of 0 throws on the
-                    // modulo, so this action needs a positive size.
-                    if ((i + 1) % GenerateSize != 0)//再加载设定数量的子节点
+                    // division, so this action needs a positive size.
+                    if (i < roots.Count)//再加载设定数量的子节点
                     {
-                        // Integer division rounds (i + 1) down to a whole block before adding one
-                        // block; when (i + 1) is already a multiple, this branch is skipped and
-                        // the loaded set ends just before the target.
-                        int endIndex = ((i + 1) / GenerateSize + 1) * GenerateSize;
+                        // Integer division rounds i down to a whole block before adding one
+                        // block, so the target is always included in the loaded set.
+                        int endIndex = (i / GenerateSize + 1) * GenerateSize;
                         for (; i < endIndex && i < roots.Count; i++)
                         {
                             IDataRow row = roots.ElementAt(i);
@@ -856,9 +855,9 @@ namespace CaltaFen.ROL.UI.EntityTree.New
                     // Same block rounding as the root branch, applied to the children of
                     // CurrentNode. Example: GenerateSize 10, target at index 4 gives endIndex 10,
                     // loading indexes 4 to 9.
-                    if ((i + 1) % GenerateSize != 0)//再加载设定数量的子节点
+                    if (i < allNodes.Count)//再加载设定数量的子节点
                     {
-                        int endIndex = ((i + 1) / GenerateSize + 1) * GenerateSize;
+                        int endIndex = (i / GenerateSize + 1) * GenerateSize;
                         for (; i < endIndex && i < allNodes.Count; i++)
                         {
                             IDataRow node = allNodes.ElementAt(i);
