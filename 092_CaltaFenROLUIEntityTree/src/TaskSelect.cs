@@ -112,8 +112,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                     IList<TaskDefine> taskTmp = new List<TaskDefine>();
                     // The group is matched by the item's display text, not its key, because the
                     // key holds the ID of one task in the group. The "无分组" label is mapped back to
-                    // an empty group name, so a task whose GroupName is null does not match and is
-                    // left out.
+                    // an empty group name, which also matches a task whose GroupName is null.
                     string taskGroupCode = Provider.SelectedItems[0].Html;
                     if (taskGroupCode == "无分组")
                     {
@@ -121,7 +120,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                     }
                     foreach (TaskDefine task in tasks)
                     {
-                        if (task.GroupName == taskGroupCode)
+                        if (task.GroupName == taskGroupCode || (taskGroupCode == "" && string.IsNullOrEmpty(task.GroupName)))
                         {
                             taskTmp.Add(task);
                         }
@@ -181,16 +180,16 @@ namespace CaltaFen.ROL.UI.EntityTree
                 }
             }
 
-            // A negative value means no task is saved in the profile. Only group representatives
-            // are searched, so a saved task that is not the first of its group falls through to
-            // tasks[0].
+            // A negative value means no task is saved in the profile. The saved task also counts
+            // by its group, so any representative of that group is returned.
             int taskId = TaskSelect.CurrentTaskOperatorAtProfile.GetTaskFromProfile(Context);
-            if (taskId >= 0)
+            TaskDefine saved = taskId >= 0 ? EntityUtil.QueryTaskDefine(Context, taskId) : null;
+            if (saved != null)
             {
                 for (int i = 0; i < tasks.Count; i++)
                 {
                     TaskDefine task = tasks[i];
-                    if (task.ID == taskId)
+                    if (task.GroupName == saved.GroupName)
                     {
                         return task;
                     }
