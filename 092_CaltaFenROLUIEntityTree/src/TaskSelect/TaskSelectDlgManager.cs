@@ -222,7 +222,7 @@ namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
                     // Substring test against a possibly ';'-separated list: a task whose group
                     // appears anywhere in the string counts as in the group, with no swap. Only
                     // the first listed group is searched for a replacement.
-                    if (!groupName.Contains(originTask.GroupName))
+                    if (!groupName.Contains(string.IsNullOrEmpty(originTask.GroupName) ? "未分组" : originTask.GroupName))
                     {
                         tempTaskList = GetTasksInGroup(model.Context, groupName.Split(';')[0]);
 
@@ -455,7 +455,7 @@ namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
                 }
 
                 //多任务组的判断方案，分组时务必需要采用特定分割字符
-                if (!groupName.Contains(task.GroupName))
+                if (!groupName.Contains(string.IsNullOrEmpty(task.GroupName) ? "未分组" : task.GroupName))
                 {
                     IList<TaskDefine> tempTaskList;
                     tempTaskList = GetTasksInGroup(model.Context, groupName.Split(';')[0]);
@@ -930,13 +930,14 @@ namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
             TaskPeriodDataArea taskPeriodDataArea;
             string groupName;
             urlparame.TryGetValue(ParamName_TaskGroup, out groupName);
-            if (TryGetTaskAndPeriodFromParames(model, urlparame, out taskPeriodDataArea))
+            if (TryGetTaskAndPeriodFromParames(model, urlparame, out taskPeriodDataArea)
+                && SelectDefaultTaskWithOp(model, taskPeriodDataArea, TaskSelectOption.None.ToString("D"), groupName))
             {
-                SelectDefaultTaskWithOp(model, taskPeriodDataArea, TaskSelectOption.None.ToString("D"), groupName);
+                return;
             }
             else
             {
-                // No explicit task/period in the parameters, so try the single-choice and
+                // No usable task/period in the parameters, so try the single-choice and
                 // saved-profile sources before showing the dialog.
                 TryOpenTaskSelectDlg(model, BuildUrlWithParameters(urlparame), groupName);
             }
@@ -960,13 +961,12 @@ namespace CaltaFen.ROL.UI.EntityTree.TaskSelect
             }
 
             // 尝试从业务实体中获取时期/数据域/任务信息
-            if (TryGetTaskAndPeriodFromProfile(model, out taskPeriodDataArea))
+            if (TryGetTaskAndPeriodFromProfile(model, out taskPeriodDataArea)
+                && SelectDefaultTaskWithOp(model, taskPeriodDataArea, TaskSelectOption.All.ToString("D"), groupName))
             {
-                // Here the period check runs before selection, which is the opposite order to the
-                // three-argument overload. The confirm script is queued whether or not the group
-                // check then succeeds.
+                // As in the three-argument overload, the period check runs after selection, so the
+                // confirm script is queued only when the group check succeeds.
                 DealPeriod(model, taskPeriodDataArea);
-                SelectDefaultTaskWithOp(model, taskPeriodDataArea, TaskSelectOption.All.ToString("D"), groupName);
                 return;
             }
 
