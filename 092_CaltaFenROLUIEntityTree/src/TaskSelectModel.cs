@@ -710,6 +710,13 @@ namespace CaltaFen.ROL.UI.EntityTree
                     TsSession.TaskSessionId = taskId;
                     TsSession.PeriodSession = periodEntityInfo;
                     TsSession.DataAreaSession = dataAreaEntityInfo;
+                    TsSession.HasPeriodTable = hasPeriodTab;
+                    TsSession.PeriodViewId = periodViewId;
+                    TsSession.PeriodTableId = periodTableId;
+                    TsSession.PeriodEntitySelectInfo = periodSelectInfo;
+                    TsSession.TaskTitle = taskTitile;
+                    TsSession.PeriodTitle = periodTitle;
+                    TsSession.DataAreaTitle = dataAreaTitle;
                     TaskSessionClass.SetTaskSession(TsSession);
                 }
                 else
