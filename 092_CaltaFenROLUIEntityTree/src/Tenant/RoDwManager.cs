@@ -43,7 +43,8 @@ namespace CaltaFen.ROL.UI.EntityTree.Tenant
 
         public bool IsDwAdmin(string dwCode, int userId)
         {
-            return true;
+            List<int> admins = QueryAllDwAdmins(dwCode);
+            return admins != null && admins.Contains(userId);
         }
         #endregion
     }
