@@ -56,14 +56,20 @@ namespace CaltaFen.ROL.UI.Plugin
         }
 
         /// <summary>
-        /// Matches on handler and a priority of 0, so only handlers added at PriorityLowest are
-        /// found.
+        /// Matches on handler alone, so the first entry for it is found whatever its priority.
         /// </summary>
         public void Remove(T deligate)
         {
             lock (this._deligates)
             {
-                this._deligates.Remove(new DeligateInfo(deligate, PriorityLowest));
+                for (int i = 0; i < this._deligates.Count; i++)
+                {
+                    if (object.Equals(this._deligates[i].Deligate, deligate))
+                    {
+                        this._deligates.RemoveAt(i);
+                        return;
+                    }
+                }
             }
         }
 
