@@ -163,10 +163,9 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.CharacterNoticeOp
                         }
                        
                     }
-                    // Drops the trailing ';'. If every lookup returned null the string is empty
-                    // and Substring(0, -1) throws.
-                    Provider.TxtWindowTitle = txtWindowTitle.Substring(0, txtWindowTitle.Length - 1);
-                    Provider.StrWinId = strWinId.Substring(0, strWinId.Length - 1);
+                    // Drops the trailing ';'. If every lookup returned null the string stays empty.
+                    Provider.TxtWindowTitle = txtWindowTitle.Length > 0 ? txtWindowTitle.Substring(0, txtWindowTitle.Length - 1) : "";
+                    Provider.StrWinId = strWinId.Length > 0 ? strWinId.Substring(0, strWinId.Length - 1) : "";
                 }
                 else
                 {
