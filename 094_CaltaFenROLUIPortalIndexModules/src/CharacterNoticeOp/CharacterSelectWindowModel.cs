@@ -99,9 +99,13 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.CharacterNoticeOp
                     string strWinList = string.Empty;
                     foreach (string id in winids)
                     {
-                        // A window id that no longer exists makes lswp null and the next line
-                        // throws; a missing layout scheme only blanks its name.
+                        // A window id that no longer exists makes lswp null and is skipped; a
+                        // missing layout scheme only blanks its name.
                         LayoutSchemeWindowProperty lswp = t.GetLayoutSchemeWindowProperty(Convert.ToInt32(id));
+                        if (lswp == null)
+                        {
+                            continue;
+                        }
 
                         if (!string.IsNullOrEmpty(strWinList))
                         {
@@ -110,9 +114,8 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.CharacterNoticeOp
                         CaltaFen.ROL.PortalIndexModules.LayoutScheme.LayoutScheme ls = t.GetOneLayoutScheme(lswp.LayoutSchemeId);
                         string lsName = ls == null ? string.Empty : ls.Title;
                         // Each entry is written as single-quoted pseudo-JSON, for example
-                        // {'Id':'5','Title':'News(Home)'}; titles are not escaped, so a quote in a
-                        // title breaks the string.
-                        strWinList += "{'Id':'" + lswp.ID + "','Title':'" + lswp.Title + "(" + lsName + ")'}";
+                        // {'Id':'5','Title':'News(Home)'}; titles are escaped for script.
+                        strWinList += "{'Id':'" + lswp.ID + "','Title':'" + HttpUtility.JavaScriptStringEncode(lswp.Title + "(" + lsName + ")") + "'}";
                     }
 
                     // An empty result is sent as an empty string rather than "[]".
@@ -179,7 +182,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.CharacterNoticeOp
                 {
                     strWinList += ",";
                 }
-                strWinList += "{'Id':'" + lswp.ID + "','Title':'" + lswp.Title + "(" + layoutSchemeName + ")'}";
+                strWinList += "{'Id':'" + lswp.ID + "','Title':'" + HttpUtility.JavaScriptStringEncode(lswp.Title + "(" + layoutSchemeName + ")") + "'}";
             }
             // The check is redundant: an empty string is returned either way.
             return !String.IsNullOrEmpty(strWinList) ? strWinList : String.Empty;
