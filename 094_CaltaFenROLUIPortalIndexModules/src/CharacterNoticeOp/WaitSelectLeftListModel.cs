@@ -51,9 +51,8 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.CharacterNoticeOp
                     List<LayoutSchemeWindowProperty> allWin = runTimeController.GetLayoutSchemeWindowPropertyByLayoutSchemeId(allScheme[i].ID);
                     if (allWin == null)
                     {
-                        // A scheme with no window list ends the whole reload, so later schemes are
-                        // skipped and the list items stay unchanged.
-                        return;
+                        // A scheme with no window list is skipped and the remaining schemes are still read.
+                        continue;
                     }
                     for (int j = 0; j < allWin.Count; j++)
                     {
