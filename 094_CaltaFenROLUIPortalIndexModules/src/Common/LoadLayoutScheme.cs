@@ -122,7 +122,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Common
 
                     // Each window gets an app-relative control path; a module without a src entry
                     // gets an empty path.
-                    for (int i = 0; i < LayoutSchemeWindowProperty.Count; i++)
+                    for (int i = 0; i < CurrentSchemeWindow.Length; i++)
                     {
                         Dictionary<string, string> moduletype = controller.GetModuleTypeInfo(LayoutSchemeWindowProperty[i].Module);
                         LayoutSchemeWindowProperty[i].ModuleControlUrl = "";
