@@ -12,6 +12,8 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.FileDownLoad
     {
         public const string FileDownLoadCachestr = "filedownloadcache";
 
+        private static readonly object fileDownLoadCacheLock = new object();
+
         /// <summary>
         /// 判断是否存在缓存对象
         /// </summary>
@@ -21,6 +23,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.FileDownLoad
         {
             bool flag = false;
             // The whole cache entry can expire, so every read checks for null first.
+            lock (fileDownLoadCacheLock)
             if (HttpContext.Current.Cache[FileDownLoadCachestr] != null)
             {
                 Dictionary<int, FileDataDownLoad> fileDownLoadList = (Dictionary<int, FileDataDownLoad>)HttpContext.Current.Cache[FileDownLoadCachestr];
@@ -40,6 +43,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.FileDownLoad
         {
             FileDataDownLoad fddl=null;
             // Returns null when the cache is gone or the id is unknown.
+            lock (fileDownLoadCacheLock)
             if (HttpContext.Current.Cache[FileDownLoadCachestr] != null)
             {
                 Dictionary<int, FileDataDownLoad> fileDownLoadList = (Dictionary<int, FileDataDownLoad>)HttpContext.Current.Cache[FileDownLoadCachestr];
@@ -56,6 +60,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.FileDownLoad
         /// <param name="fileDataDownLoad"></param>
         public static void InsertFileDownLoadDataToCache(FileDataDownLoad fileDataDownLoad)
         {
+            lock (fileDownLoadCacheLock)
             if (HttpContext.Current.Cache[FileDownLoadCachestr] != null)
             {
                 Dictionary<int, FileDataDownLoad> fileDownLoadList = (Dictionary<int, FileDataDownLoad>)HttpContext.Current.Cache[FileDownLoadCachestr];
