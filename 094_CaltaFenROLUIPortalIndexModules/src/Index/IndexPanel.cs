@@ -118,8 +118,8 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Index
         public bool IsCanRead(int id)
         {
             com.miletra.authority.AuthorityTicket ticket = Context.GetRolContext(AppUtils.CurrentContext).GetAuthorityTicket("sys_LayoutSchemes");
-            // This returns true when canAct(id, 0) is false and false when it is true.
-            if (!ticket.canAct(id, 0))
+            // This returns true when canAct(id, 0) is true and false when it is false.
+            if (ticket.canAct(id, 0))
             {
                 return true;
             }
