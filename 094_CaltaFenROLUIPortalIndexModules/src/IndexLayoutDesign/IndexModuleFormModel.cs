@@ -186,13 +186,17 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign
                         List<int> ids = schemeList.Select(t => t.ID).ToList();
                         int index = ids.IndexOf(Provider.LayoutSchemeId);
 
-                        if ((index < schemeList.Count - 1) && index > 0)
+                        if ((index < schemeList.Count - 1) && index >= 0)
                         {
                             Provider.LayoutSchemeId = schemeList[index + 1].ID;
                         }
-                        else if (index - 1 > 0)
+                        else if (index - 1 >= 0)
                         {
                             Provider.LayoutSchemeId = schemeList[index - 1].ID;
+                        }
+                        else
+                        {
+                            Provider.LayoutSchemeId = 0;
                         }
                     }
                     else
