@@ -147,9 +147,13 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign
             string path = (HttpContext.Current.Request.ApplicationPath == "/" ? "" : HttpContext.Current.Request.ApplicationPath);
             if (!string.IsNullOrEmpty(msg.SelectItem.Tag))
             {
-                // When the selected item has no edit page, ModuleSettingUrl keeps its earlier
-                // value and SettingUrl is copied from it anyway.
+                // When the selected item has no edit page, ModuleSettingUrl is cleared and
+                // SettingUrl is copied from it.
                 Provider.ModuleSettingUrl = this.ResolveControlUrl(path + msg.SelectItem.Tag + "?layoutSchemeWindowId=" + Provider.LayoutSchemeWindowPropertyId + "&Domains=IndexModules");
+            }
+            else
+            {
+                Provider.ModuleSettingUrl = "";
             }
             Provider.SettingUrl = Provider.ModuleSettingUrl;
 
