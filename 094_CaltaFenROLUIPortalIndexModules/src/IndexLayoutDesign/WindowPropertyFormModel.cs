@@ -60,9 +60,9 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign
                         LayoutSchemeProperty current = property.LayoutProperty;
                         Provider.TxtWindowWidth = current.Width;
                         Provider.TxtWindowHeight = current.Height;
-                        // ChkIsHide is filled from IsShow and saved back into IsShow, so the box
-                        // holds the IsShow value unchanged.
-                        Provider.ChkIsHide = current.IsShow;
+                        // ChkIsHide is filled from the inverse of IsShow and saved back inverted, so
+                        // the box is ticked when the window is hidden.
+                        Provider.ChkIsHide = !current.IsShow;
                         Provider.TitleColor = current.TitleColor;
                         Provider.ChkIsShowTitle = current.ShowTitle;
                     }
@@ -99,7 +99,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign
             // 窗体宽度
             property.Width = Provider.TxtWindowWidth;
             // 隐藏
-            property.IsShow = Provider.ChkIsHide;
+            property.IsShow = !Provider.ChkIsHide;
             // 标题栏是否显示
             property.ShowTitle = Provider.ChkIsShowTitle;
             // 标题样式
