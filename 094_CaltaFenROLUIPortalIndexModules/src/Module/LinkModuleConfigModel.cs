@@ -164,7 +164,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
             }
 
             string webImageDir = GetDir();
-            fileName = GetServerFileName(fileName, fileExtention);
+            fileName = GetServerFileName(Path.GetFileName(fileName), fileExtention);
             //文件名后续已 -01 -02区分  将文件由/变成 \ 保持路径一致
             string imgPath = string.Format("{0}{1}{2}", webImageDir, Path.DirectorySeparatorChar, fileName + "-01" + fileExtention);
             string imgPath1 = string.Format("{0}{1}{2}", webImageDir, Path.DirectorySeparatorChar, fileName + "-02" + fileExtention);

@@ -308,7 +308,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
 
             // Adds a timestamp to the page code so that neither "-01" nor "-02" collides with an
             // existing file.
-            fileName = GetServerFileName(fileName, imgFileExtension);
+            fileName = GetServerFileName(Path.GetFileName(fileName), imgFileExtension);
             string imgFilePath = string.Format(@"{0}{1}{2}",fileDir, Path.DirectorySeparatorChar, fileName + "-02" + imgFileExtension);
             string imgFileSelectPath = string.Format(@"{0}{1}{2}", fileDir, Path.DirectorySeparatorChar, fileName + "-01" + imgFileExtension);
 
