@@ -99,8 +99,8 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
                     if (Provider.IsUseDefaultImg)
                     {
                         // The default image is sent as the pair name "Default" and extension
-                        // "gif", the same shape FileUpload returns.
-                        navModulePtoto = new string[] { "Default","gif" };
+                        // ".gif", the same shape FileUpload returns.
+                        navModulePtoto = new string[] { "Default",".gif" };
                     }
                     else
                     {
@@ -131,7 +131,7 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
                     string[] navModulePto;
                     if (Provider.IsUseDefaultImg)
                     {
-                        navModulePto = new string[] { "Default", "gif" };
+                        navModulePto = new string[] { "Default", ".gif" };
                     }
                     else
                     {
