@@ -99,7 +99,11 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
         private void InitModuleSetting()
         {
             var navModuleList = new List<NavigationModel>();
-            // The session copy wins over the saved setting so edits made since opening are kept.
+            // A newly passed setting starts a fresh list; otherwise the session copy is kept.
+            if (Domain.UserState.ContainsKey("modulesettingparam"))
+            {
+                HttpContext.Current.Session.Remove("NavModules");
+            }
             if (HttpContext.Current.Session["NavModules"] == null)
             {
                 if (Domain.UserState.ContainsKey("modulesettingparam"))
@@ -262,23 +266,22 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
         /// 弹出导航块配置窗口
         private void PopModuleConfig(bool isNewModule, string moduleId)
         {
-            // The form URL is built without the query string, so the EditId and row number never
-            // reach the pop-up.
-            string locationString = isNewModule ? "" : "&EditId=" + moduleId;
+            // The form URL carries the EditId with the row number for an existing link.
+            string locationString = isNewModule ? "" : "?EditId=" + moduleId;
 
             string strName = "NavModuleConfig";
             string strTitle = "新建导航块";
             int strHeight = 300;
             if (!isNewModule)
             {
-                locationString = "&EditId=" + moduleId;
+                locationString = "?EditId=" + moduleId;
                 strName = "NavModuleEdit";
                 strHeight = 240;
                 strTitle = "修改导航块";
             }
 
             var popSchemeWindow = new WebWindowDefine(strTitle,
-                ResolveControlUrl("~/Controls/PortalIndexModules/Module/NavModuleLinkConfigForm.ascx"), true);
+                ResolveControlUrl("~/Controls/PortalIndexModules/Module/NavModuleLinkConfigForm.ascx") + locationString, true);
             popSchemeWindow.Width = 400;
             popSchemeWindow.Name = strName;
             popSchemeWindow.Height = strHeight;
