@@ -178,6 +178,10 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
         void ChangeModulePos(int sourceid, int targetid)
         {
             List<LinkModel> LinkModules = (List<LinkModel>)HttpContext.Current.Session["LinkModules"];
+            if (targetid < 1 || targetid > LinkModules.Count)
+            {
+                return;
+            }
 
             LinkModel model = LinkModules[sourceid - 1];
             LinkModules[sourceid - 1] = LinkModules[targetid - 1];

@@ -242,6 +242,10 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
         private void ChangeModulePos(int sourceid, int targetid)
         {
             var navModuleList = (List<NavigationModel>)HttpContext.Current.Session["NavModules"];
+            if (targetid < 1 || targetid > navModuleList.Count)
+            {
+                return;
+            }
             var navModule = navModuleList[sourceid - 1];
             navModuleList[sourceid - 1] = navModuleList[targetid - 1];
             navModuleList[targetid - 1] = navModule;

@@ -98,6 +98,10 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
         private void InitModuleSetting()
         {
             var navModuleList = new List<NavigationModel>();
+            if (string.IsNullOrEmpty(Provider.ModuleId))
+            {
+                Provider.ModuleId = "0";
+            }
             // The session copy wins over the saved layout setting, so edits made since the form
             // opened are not lost by reloading the stored JSON.
             if (HttpContext.Current.Session["NavModules" + Provider.ModuleId] == null)
@@ -247,6 +251,10 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.Module
         private void ChangeModulePos(int sourceid, int targetid)
         {
             var navModuleList = (List<NavigationModel>)HttpContext.Current.Session["NavModules" + Provider.ModuleId];
+            if (targetid < 1 || targetid > navModuleList.Count)
+            {
+                return;
+            }
             var navModule = navModuleList[sourceid - 1];
             navModuleList[sourceid - 1] = navModuleList[targetid - 1];
             navModuleList[targetid - 1] = navModule;
