@@ -64,11 +64,12 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.PortalSetting
                 {
                     ex = sname[sname.Length - 1];
                 }
+                if (!new[] { "jpg", "jpeg", "png", "gif", "bmp" }.Contains(ex.ToLowerInvariant())) { continue; }
                 var LogoName = DateTime.Now.Ticks + "." + ex;
                 var filePath = HttpContext.Current.Request.PhysicalApplicationPath + "App_themes\\LogoImage\\" + LogoName;
                 section.SaveToFile(filePath);
 
-               Provider.LogoImageUrl = (HttpContext.Current.Request.ApplicationPath != "/" ? HttpContext.Current.Request.ApplicationPath : "") + @"App_themes\LogoImage\".Replace("\\", "/") + LogoName;
+               Provider.LogoImageUrl = (HttpContext.Current.Request.ApplicationPath != "/" ? HttpContext.Current.Request.ApplicationPath + "/" : "") + @"App_themes\LogoImage\".Replace("\\", "/") + LogoName;
             }
         }
         /// <summary>  
@@ -87,6 +88,14 @@ namespace CaltaFen.ROL.UI.PortalIndexModules.PortalSetting
             #region 顶部
             try
             {
+                var headValues = data["HeadText"] as Dictionary<string, object>;
+                if (headValues != null)
+                {
+                    foreach (var k in headValues.Keys.ToList())
+                    {
+                        headValues[k] = headValues[k] != null ? HttpUtility.HtmlEncode(headValues[k].ToString()) : null;
+                    }
+                }
                 StringBuilder content = GetSetting(headPath, new List<string>() { "HeadText" }, data);
                 StringBuilder contentFoot = GetSetting(footPath, new List<string>() { "ScrollerText", "CompanyLinkSet" }, data);
 
