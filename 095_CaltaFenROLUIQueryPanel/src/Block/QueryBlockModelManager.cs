@@ -723,7 +723,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Block
             }
             set
             {
-                Global.CanEdit = true;
+                Global.CanEdit = value;
             }
         }
 
