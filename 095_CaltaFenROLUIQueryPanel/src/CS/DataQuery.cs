@@ -605,7 +605,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
                             datarows.Add(rowData.UnitRow);
                         }
                         drag.SelectItems = CaltaFen.ROL.UI.QueryPanel.Common.QueryBlockItemService.CreateSelectItems(drag, datarows);
-                        drag.HasSelectItem = items.Count > 0;
+                        drag.HasSelectItem = drag.SelectItems.Length > 0;
                     }
                 }
             }
