@@ -175,9 +175,9 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
         {
             var control = QueryCacheFactory.GetAuthQueryController((IRunTimeContext)Context);
             
-            // A GroupId above zero means an existing group or template is edited; zero or less
-            // creates a new group.
-            if ((int)Provider["GroupId"] > 0)
+            // A GroupId above zero means an existing group is edited; templates are always handled
+            // by ModelOnSubmit; otherwise a new group is created.
+            if ((int)Provider["GroupId"] > 0 || !(bool)Provider["IsGroup"])
             {
                 if ((bool)Provider["IsGroup"])
                 {
