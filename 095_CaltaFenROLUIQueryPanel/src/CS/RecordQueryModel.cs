@@ -412,12 +412,15 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
             if (!flag)
             {
                 // With at most one period selected, the drag becomes a fixed filter on that
-                // period. With zero items, SelectItems[0] throws.
+                // period. With zero items, the current select code is kept.
                 if (queryDragDefine.SelectItems.Length <= 1)
                 {
                     queryDragDefine.LayoutType = QueryLayoutType.Nothing;
-                    queryDragDefine.SelectCode = queryDragDefine.SelectItems[0].Code;
-                    queryDragDefine.SelectTitle = queryDragDefine.SelectItems[0].Title;
+                    if (queryDragDefine.SelectItems.Length == 1)
+                    {
+                        queryDragDefine.SelectCode = queryDragDefine.SelectItems[0].Code;
+                        queryDragDefine.SelectTitle = queryDragDefine.SelectItems[0].Title;
+                    }
                     queryDragDefine.SelectItems = new QuerySelectItem[0];
                     queryDragDefine.HasSelectItem = false;
                 }
@@ -877,13 +880,17 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
                         Access.LoadData(Context, 0);
                         var querydataPageCount = Access.GetQueryDataPageCount(Context, this.QueryItemInfo.DataArea, queryBlock, 65000);
                         var groupItemTitle = string.IsNullOrEmpty(queryBlock.BlockTitle) ? "查询块" : queryBlock.BlockTitle;
-                        // Blocks with the same title make Add throw. The error is caught per
-                        // block, so that block is left out and the message is shown.
+                        // A title already used by an earlier block gets the block number
+                        // appended, so every block is exported.
+                        while (gridDatas.ContainsKey(groupItemTitle))
+                        {
+                            groupItemTitle += "_" + Convert.ToString(i + 1);
+                        }
                         gridDatas.Add(groupItemTitle, Access.GridData);
                         for (int itemindex = 1; itemindex < querydataPageCount; ++itemindex)
                         {
                             Access.LoadData(Context, itemindex);
-                            var groupItemTitleOfmore = (string.IsNullOrEmpty(queryBlock.BlockTitle) ? "查询块" : queryBlock.BlockTitle) + "_" + Convert.ToString(itemindex + 1);
+                            var groupItemTitleOfmore = groupItemTitle + "_" + Convert.ToString(itemindex + 1);
                             GridData gridData = Access.GridData;
                             gridDatas.Add(groupItemTitleOfmore, gridData);
                         }
@@ -1367,7 +1374,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
                     queryBlock.QueryInfo = this.QueryItemInfo;
                     // PageIndexs is stored 1-based for the client, while QueryDig and LoadData
                     // take a 0-based page. A missing or zero index is clamped to the first page.
-                    int num = this.PageIndexs[this.CurrentQueryIndex] - 1;
+                    int num = (this.PageIndexs.ContainsKey(this.CurrentQueryIndex) ? this.PageIndexs[this.CurrentQueryIndex] : 0) - 1;
                     if (num < 0)
                     {
                         num = 0;
