@@ -675,6 +675,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Common
                 List<EntityNode> entityNodes = new List<EntityNode>();
                 List<EntityNode> entityNodes2 = new List<EntityNode>();
                 Dictionary<string, EntityNode> entityNodes3 = new Dictionary<string, EntityNode>();
+                List<IDataRow> uniqueRows = new List<IDataRow>();
 
                 foreach (IDataRow dataRow in entityRows)
                 {
@@ -692,11 +693,12 @@ namespace CaltaFen.ROL.UI.QueryPanel.Common
 
                     entityNodes2.Add(entityNode);
                     entityNodes3.Add(dataRow.EntityKeyData, entityNode);
+                    uniqueRows.Add(dataRow);
                 }
 
-                for (int i = 0; i < entityRows.Count; i++)
+                for (int i = 0; i < uniqueRows.Count; i++)
                 {
-                    IDataRow dataRow = entityRows.ElementAt(i);
+                    IDataRow dataRow = uniqueRows[i];
                     int parentCount = 0;
                     for (int j = dataRow.ParentsEntityKeyDataPath.Length - 1; j >= 0; j--)
                     {
