@@ -119,9 +119,9 @@ namespace CaltaFen.ROL.UI.QueryPanel.Common
                     finally
                     {
                         // The finally block runs on every continue as well, so each drag advances
-                        // the row by its inserted header height plus one. A drag with no header
-                        // rows still moves down one row.
-                        row = row + headHeight + 1;
+                        // the row by the header rows it fills. A drag with no header rows still
+                        // moves down one row.
+                        row = row + (headHeight == 0 ? 1 : headHeight);
                     }
                 }
                 // The extra header line is removed only when a single topic produced headers and
@@ -206,7 +206,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Common
                     }
                     finally
                     {
-                        col = col + headWidth + 1;
+                        col = col + (headWidth == 0 ? 1 : headWidth);
                     }
                 }
                 if (topicCount == 1 && isAnalyzeDoc)
