@@ -292,7 +292,10 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                 }
             }
             SetCaliberItems(item, define, msg.SelectItems);
-            Workspace.UpdateQueryBlock(item);
+            if (item == null)
+                UpdateConditionDrags(defines);
+            else
+                Workspace.UpdateQueryBlock(item);
         }
 
         private void onStatisticSelect(object sender, StatisticSelectMsg msg)
@@ -315,7 +318,10 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
             }
             define.SelectItems = QueryBlockItemService.CreateSelectItems(define, msg);
             define.HasSelectItem = define.SelectItems.Length > 0;
-            Workspace.UpdateQueryBlock(item);
+            if (item == null)
+                UpdateConditionDrags(defines);
+            else
+                Workspace.UpdateQueryBlock(item);
         }
 
         public void OnFieldTitleSet()
@@ -581,14 +587,14 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                         GridFieldWrapper wrapper = new GridFieldWrapper(rowDefine.DimItemCount, colDefine.DimItemCount, list);
                         if (Provider.CurrentDragDefine.DragType == QueryDragType.GridRow)
                         {
-                            // The row index i is the position on the current page, not an absolute
-                            // row. For example, on the second page i = 0 still matches RowNum 0.
+                            // The row index i is the position on the current page, so the page
+                            // offset is added to get the absolute RowNum.
                             // First() throws if no cell with that RowNum and ColNum exists.
                             for (int i = 0; i < Provider.GetPageSelectItems.Length; i++)
                             {
                                 var p = Provider.GetPageSelectItems[i];
                                 var strs = p[2] == "0" ? false : true;
-                                var l = list.Where(s => s.ColNum == 0 && s.RowNum == i).First();
+                                var l = list.Where(s => s.ColNum == 0 && s.RowNum == i + this.PageIndex * PerPageCount).First();
                                 l.HideType = GetHideType(strs, l.HideType, true);
                             }
                         }
@@ -598,7 +604,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                             {
                                 var p = Provider.GetPageSelectItems[i];
                                 var strs = p[2] == "0" ? false : true;
-                                var l = list.Where(s => s.ColNum == i && s.RowNum == 0).First();
+                                var l = list.Where(s => s.ColNum == i + this.PageIndex * PerPageCount && s.RowNum == 0).First();
                                 l.HideType = GetHideType(strs, l.HideType, false);
                             }
                         }
