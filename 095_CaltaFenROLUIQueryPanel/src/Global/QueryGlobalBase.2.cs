@@ -435,6 +435,10 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
             IList<SortFieldInfo> sortFieldInfoList = new List<SortFieldInfo>();
 
             QueryBlockItem activity = GetCurrentBlockItem();//明细指标属于单一表
+            if (activity == null)
+            {
+                return;
+            }
             string sortFlag = activity.SortFlag;
             if (!isSort)
             {
