@@ -176,9 +176,11 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                 {
                     QueryDragDefine existDrag = repeatHash[queryDrag.ViewId];
                     // Merges a duplicate view's reference fields into the one already listed, e.g.
-                    // "3,4," plus "7" gives "3,4,7". This branch does not guard against an empty
-                    // RefFields, unlike the later loops.
-                    existDrag.RefFields = existDrag.RefFields.TrimEnd(',') + ',' + queryDrag.RefFields;
+                    // "3,4," plus "7" gives "3,4,7". An empty earlier RefFields is replaced as is,
+                    // like the later loops.
+                    existDrag.RefFields = string.IsNullOrEmpty(existDrag.RefFields)
+                              ? queryDrag.RefFields
+                              : existDrag.RefFields.TrimEnd(',') + ',' + queryDrag.RefFields;
                 }
                 else
                 {
