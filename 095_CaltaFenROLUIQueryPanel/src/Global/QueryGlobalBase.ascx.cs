@@ -451,7 +451,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
             {
                 selectCodes.Add(item.Code);
             }
-            string url = ResolveControlUrl("~/Modules/Query/QueryPanel/Common/SelectStatistic.ascx?SelectData=" + string.Join(";", selectCodes.ToArray())+"&OperateName="+operateName);
+            string url = ResolveControlUrl("~/Modules/Query/QueryPanel/Common/SelectStatistic.ascx?SelectData=" + HttpUtility.UrlEncode(string.Join(";", selectCodes.ToArray()))+"&OperateName="+operateName);
 
             WebWindowDefine window = new WebWindowDefine("统计分析", url, true) { Height = 250, Width = 300, Url = url, Modal = true };
 
