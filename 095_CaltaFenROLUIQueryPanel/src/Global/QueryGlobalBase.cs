@@ -327,7 +327,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                 {
                     UpdateConditionDrags(baseDrags.ToArray());
                 }
-                else //由弹出窗体后返回
+                else if (IsBackByDialog) //由弹出窗体后返回
                 {
                     if (baseDrags != null)
                     {
@@ -439,7 +439,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                 {
                     UpdateConditionDrags(baseDrags.ToArray());
                 }
-                else //由弹出窗体后返回
+                else if (IsBackByDialog) //由弹出窗体后返回
                 {
                     if (baseDrags != null)
                     {
@@ -703,7 +703,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
             int titleCount = 0;
             // The caption is used as a regex pattern as it stands. Existing titles like "Chart3"
             // and "Chart7" give the next title "Chart8", and with no match the title gets 1.
-            Regex regex = new Regex(block.BlockTitle + @"\d+");
+            Regex regex = new Regex("^" + block.BlockTitle + @"\d+$");
             for (int k = 0; k < blocks.Length; k++)
             {
                 if (blocks[k].BlockTitle.Contains(block.BlockTitle))
@@ -711,8 +711,8 @@ namespace CaltaFen.ROL.UI.QueryPanel.Global
                     Match m = regex.Match(blocks[k].BlockTitle);
                     if (m.Success)
                     {
-                        // Parsing strips every occurrence of the caption from the title. A title
-                        // with extra text around the number makes Convert.ToInt32 throw.
+                        // Parsing strips every occurrence of the caption from the title. Only
+                        // titles made of the caption followed by a number reach this point.
                         int currentNum = Convert.ToInt32(blocks[k].BlockTitle.Replace(block.BlockTitle, ""));
                         if (currentNum > titleCount)
                         {
