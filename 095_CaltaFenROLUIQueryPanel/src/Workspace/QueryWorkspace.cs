@@ -1077,6 +1077,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Workspace
             bool isOk = QuerySelectItemCache.MoveUpOrDown(blockId, dragId, index, isUp);
             if (isOk)
             {
+                queryDrag.SelectItems = QuerySelectItems(blockId, dragId);
                 blockItem.Guid = Guid.NewGuid().ToString();
                 this.UpdateQueryBlock(blockItem);
             }
@@ -1258,8 +1259,8 @@ namespace CaltaFen.ROL.UI.QueryPanel.Workspace
                             return false;
                         }
                     }
-                    // This swap acts on the copy from QuerySelectItems and is never saved back.
-                    // The cached order only changes if the caller stores the result. An index
+                    // This swap acts on the copy from QuerySelectItems, which is then saved back
+                    // to the cache. An index
                     // outside the array, or any index on a one-item array, throws instead of
                     // returning false.
                     QuerySelectItem temp = oldSelectItem[index];
@@ -1273,6 +1274,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Workspace
                         oldSelectItem[index] = oldSelectItem[index + 1];
                         oldSelectItem[index + 1] = temp;
                     }
+                    SaveToItems(blockId, dragId, oldSelectItem);
                     return true;
                 }
                 return false;
