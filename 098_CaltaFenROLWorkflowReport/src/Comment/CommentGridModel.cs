@@ -24,7 +24,7 @@ namespace CaltaFen.ROL.Workflow.Report.Comment
             Register<ReLoadTableMsg>(OnReLoadGird);
             // Reloads on every load, including postbacks, so the grid always reflects the
             // provider's current keyword, scheme and form.
-            SendMessage(new ReLoadTableMsg());
+            SendMessage(new ReLoadTableMsg { KeyWord = Provider.KeyWord, SchemeID = Provider.SchemeId, FormID = Provider.FormId });
             if (!IsPostBack)
             {
                 // An application at the site root has path "/", which is dropped here to avoid a
