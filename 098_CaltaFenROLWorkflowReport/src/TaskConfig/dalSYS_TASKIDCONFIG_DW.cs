@@ -118,7 +118,7 @@ namespace CaltaFen.ROL.Workflow.Report.TaskConfig
 			strSql.Append(" from SYS_TASKIDCONFIG_DW");
          // Convert.ToInt64 makes the task id numeric before it is spliced in; non-numeric text
          // throws FormatException, and null becomes 0.
-         strSql.Append(" where taskid="+Convert.ToInt64(taskid).ToString());
+         strSql.Append(" where TCID in (select TCID from SYS_TASKCONFIG where taskid="+Convert.ToInt64(taskid).ToString()+")");
 
 			List<SYS_TASKIDCONFIG_DWinfo> retList = new List<SYS_TASKIDCONFIG_DWinfo>();
 			using (IDataReader _reader = dao.ExecuteReader(strSql.ToString()))
@@ -188,7 +188,7 @@ namespace CaltaFen.ROL.Workflow.Report.TaskConfig
 			sb.Append(" inner join SYS_TASKCONFIG on SYS_TASKIDCONFIG_DW.tcid = SYS_TASKCONFIG.tcid ");
 			// Chunks are OR-ed as separate IN clauses. An empty dwList gives "and ()", which is
 			// invalid SQL.
-			sb.Append(" where tcid='" + EscapeSql(taskConfigId) + "' and (" + string.Join(" or ", GetValueOfInForLongString(dwList.Select(c => "'" + EscapeSql(c) + "'").ToList()).Select(a => "dwzdm in  (" + a + ")").ToArray()) + ")");
+			sb.Append(" where SYS_TASKIDCONFIG_DW.tcid='" + EscapeSql(taskConfigId) + "' and (" + string.Join(" or ", GetValueOfInForLongString(dwList.Select(c => "'" + EscapeSql(c) + "'").ToList()).Select(a => "dwzdm in  (" + a + ")").ToArray()) + ")");
 			Dictionary<string, string> retList = new Dictionary<string, string>();
 			using (IDataReader reader = dao.ExecuteReader(sb.ToString()))
 			{
@@ -212,7 +212,7 @@ namespace CaltaFen.ROL.Workflow.Report.TaskConfig
 			#region 重构sql
 			sb.Append(" select dwzdm,SYS_TASKCONFIG.configtitle from ").Append(dalSYS_TASKIDCONFIG_DW.ConstTableName);
 			sb.Append(" inner join SYS_TASKCONFIG on SYS_TASKIDCONFIG_DW.tcid = SYS_TASKCONFIG.tcid ");
-			// Same empty-list and duplicate-key behaviour as CheckDwByTaskConfig.
+			// Same empty-list behaviour as CheckDwByTaskConfig.
 			sb.Append(" where TaskId=" + taskId + " and (" + string.Join(" or ", GetValueOfInForLongString(dwList.Select(c => "'" + EscapeSql(c) + "'").ToList()).Select(a => "dwzdm in  (" + a + ")").ToArray()) + ")");
 
 			// Overlap test: a configuration matches if it starts by EndPeriod and ends at or after
@@ -231,7 +231,7 @@ namespace CaltaFen.ROL.Workflow.Report.TaskConfig
 			DataTable table = dao.ExecuteDataSet(sb.ToString()).Tables[0];
 			foreach (DataRow reader in table.Rows)
 			{
-				retList.Add(Convert.ToString(reader[DWZDM]), Convert.ToString(reader["configtitle"]));
+				retList[Convert.ToString(reader[DWZDM])] = Convert.ToString(reader["configtitle"]);
 			}
 			return retList;
 		}
