@@ -19,12 +19,12 @@ namespace CaltaFen.ROL.Workflow.Report.Trace
         public string Guid { get; set; }
 
         /// <summary>
-        /// Any field holding '-' shifts the split, e.g. a Period "2020-01" moves every later field;
+        /// Any field before Guid holding '-' shifts the split, e.g. a Period "2020-01" moves every later field;
         /// fewer than six parts throws.
         /// </summary>
         public static Parameters FromString(string data)
         {
-            string[] spits = data.Split('-');
+            string[] spits = data.Split(new[] { '-' }, 6);
             return new Parameters()
             {
                 TaskId = Int32.Parse(spits[0]),
