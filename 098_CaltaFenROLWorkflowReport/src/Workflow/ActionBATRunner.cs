@@ -453,7 +453,7 @@ namespace CaltaFen.ROL.Workflow.Report.Workflow {
 
     public bool ContainForm(int formId) {
       foreach (var actionContext in _actionContexts) {
-        if (actionContext.WorkItemDecoder.FormId == formId) {
+        if (actionContext.FormId == formId) {
           return true;
         }
       }
