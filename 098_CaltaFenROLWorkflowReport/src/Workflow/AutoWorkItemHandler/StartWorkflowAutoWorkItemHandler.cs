@@ -179,8 +179,12 @@ namespace CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler
                 string[] parentKeys = dataRow.ParentsEntityKeyDataPath;
                 if (parentKeys != null && parentKeys.Length > 0)
                 {
-                    // A parent key missing from the authority-filtered table adds a null entry.
-                    units.Add(unitTable.FindByEntityKey(parentKeys.Last()));
+                    // A parent key missing from the authority-filtered table adds nothing.
+                    IDataRow parentRow = unitTable.FindByEntityKey(parentKeys.Last());
+                    if (parentRow != null)
+                    {
+                        units.Add(parentRow);
+                    }
                 }
             }
             return units;
@@ -204,7 +208,7 @@ namespace CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler
         }
 
         /// <summary>
-        /// Adds every ancestor on the path in order; keys not found add null entries.
+        /// Adds every ancestor on the path in order; keys not found are skipped.
         /// </summary>
         public List<IDataRow> GetUnits(string unit, IEntityTable unitTable, WorkItemDecoder workItemDecoder)
         {
@@ -217,7 +221,11 @@ namespace CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler
                 {
                     foreach (string item in parentKeys)
                     {
-                        units.Add(unitTable.FindByEntityKey(item));
+                        IDataRow ancestorRow = unitTable.FindByEntityKey(item);
+                        if (ancestorRow != null)
+                        {
+                            units.Add(ancestorRow);
+                        }
                     }
                 }
             }
