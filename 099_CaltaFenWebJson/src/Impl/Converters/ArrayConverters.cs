@@ -794,8 +794,8 @@ namespace CaltaFen.Web.Json.Impl.Converters
 			}
 
 			/// <summary>
-			/// Elements are read untyped, so nested arrays arrive as JsonArray and are converted to
-			/// the inner element type afterwards.
+			/// Elements are read untyped unless the element type is a collection class, so nested
+			/// arrays arrive as JsonArray and are converted to the inner element type afterwards.
 			/// </summary>
 			public object Read(JsonReader jsonReader, Type arrayType)
 			{
@@ -803,7 +803,9 @@ namespace CaltaFen.Web.Json.Impl.Converters
 				Type elementType = arrayType.GetElementType();
 				while (jsonReader.MoveToNextArrayElement())
 				{
-					objList.Add(jsonReader.ReadObject());
+					objList.Add(elementType.IsArray || elementType == Types.Object || elementType == Types.ArrayBase
+						? jsonReader.ReadObject()
+						: jsonReader.ReadObject(elementType));
 				}
 				if (elementType == Types.Object)
 				{
@@ -816,7 +818,7 @@ namespace CaltaFen.Web.Json.Impl.Converters
 					var innerElementType = elementType.GetElementType();
 					for (int i = 0; i < objList.Count; ++i)
 					{
-						objList[i] = ((JsonArray) objList[i]).ToArray(innerElementType);
+						objList[i] = objList[i] == null ? null : ((JsonArray) objList[i]).ToArray(innerElementType);
 					}
 				}
 				// Throws if a read element is not assignable to the element type.
@@ -855,6 +857,11 @@ namespace CaltaFen.Web.Json.Impl.Converters
 			public void Write(JsonWriter jsonWriter, object enumArray)
 			{
 				var enumArrayAsArray = (Array) enumArray;
+				if (enumArrayAsArray.Rank != 1)
+				{
+					CommonAC.Write(jsonWriter, enumArray);
+					return;
+				}
 				int arrayLength = enumArrayAsArray.Length;
 				jsonWriter.WriteArrayStartToken();
 				bool firstWrote = false;
