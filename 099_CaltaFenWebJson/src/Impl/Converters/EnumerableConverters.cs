@@ -382,7 +382,7 @@ namespace CaltaFen.Web.Json.Impl.Converters
             public void Write(
                 JsonWriter jsonWriter, object enumerableObject)
             {
-                var enumerable = (IEnumerable)enumerableObject;
+                var enumerable = (IDictionary)enumerableObject;
                 bool isFirstPair = false;
                 jsonWriter.WriteObjectStartToken();
                 // Enumerating an IDictionary yields DictionaryEntry items; the cast in the foreach
