@@ -135,20 +135,19 @@ namespace CaltaFen.Web.Json.Impl.Converters
 
         #region
         /// <summary>
-        /// The cast to long unboxes, so it works only when the value is boxed as a long; a boxed
-        /// ulong throws InvalidCastException, and reading always returns a long whatever the target
-        /// type.
+        /// Writes through Convert.ToInt64, so both long and ulong values are accepted; reading
+        /// changes the long to the target type.
         /// </summary>
         private sealed class LongTypeConverter : IConverter
         {
             public void Write(JsonWriter jsonWriter, object value)
             {
-                jsonWriter.WriteNumber((long)value);
+                jsonWriter.WriteNumber(Convert.ToInt64(value));
             }
 
             public object Read(JsonReader jsonReader, Type targetType)
             {
-                return jsonReader.ReadLong();
+                return Convert.ChangeType(jsonReader.ReadLong(), targetType);
             }
         }
         #endregion
@@ -244,8 +243,8 @@ namespace CaltaFen.Web.Json.Impl.Converters
 
         #region
         /// <summary>
-        /// JsonArray and JsonObject share this converter; reading returns ToObject() of the parsed
-        /// data, not the JsonData itself.
+        /// JsonArray and JsonObject share this converter; reading returns the parsed JsonData
+        /// itself.
         /// </summary>
         private sealed class JsonDataConverter : IConverter
         {
@@ -256,7 +255,7 @@ namespace CaltaFen.Web.Json.Impl.Converters
 
             public object Read(JsonReader jsonReader, Type targetType)
             {
-                return jsonReader.ReadJsonData().ToObject();
+                return jsonReader.ReadJsonData();
             }
         }
         #endregion
