@@ -59,6 +59,11 @@ public class SupportClass
 		{
 			thread.Start();
 		}
+
+		public void Join()
+		{
+			thread.Join();
+		}
 	}
 
 	/// <summary>A collection holding each element once.</summary>

@@ -202,7 +202,7 @@ namespace com.miletra.dna.workflow.bridge
 			
 			public void  waitFor()
 			{
-				System.Threading.Monitor.Wait(t);
+				t.Join();
 			}
 			private SupportClass.ThreadClass t;
 		}
