@@ -519,9 +519,11 @@ namespace com.miletra.dna.workflow.define
 		{
 			try
 			{
-				// Scalars, strings, the type instances and the extended-data array reference come
-				// over by MemberwiseClone.
+				// Scalars, strings and the type instances come over by MemberwiseClone; the
+				// extended-data array is copied so each node owns its own set.
 				Node tmp = (Node) MemberwiseClone();
+				if (extendedDatas != null)
+					tmp.extendedDatas = (System.String[]) extendedDatas.Clone();
 				// Owned collections are cloned, so the copy's works, participants, actions and
 				// events can be edited independently.
 				tmp.bindingWorks = (BindingWorks) bindingWorks.Clone();
