@@ -347,6 +347,11 @@ namespace com.miletra.dna.workflow.define
 			{
 				SupportClass.StackSupport.Pop(modelStack);
 			}
+			else if (XML_DIMENSION.Equals(name))
+			{
+				Dimension o = (Dimension) SupportClass.StackSupport.Pop(modelStack);
+				this.workflow.Dimensions.add(o);
+			}
 			else if (XML_PARAMETER.Equals(name))
 			{
 				Parameter o = (Parameter) SupportClass.StackSupport.Pop(modelStack);
@@ -1074,7 +1079,8 @@ namespace com.miletra.dna.workflow.define
 			// A missing data type marks the definition as incomplete.
 			if (dimension.DataType == null)
 				workflow.Complete = false;
-			writer.writeNode(XML_DIMENSION_DATATYPE, dimension.DataType.Title);
+			else
+				writer.writeNode(XML_DIMENSION_DATATYPE, dimension.DataType.Title);
 			if (dimension.DefaultValue != null)
 				writer.writeNode(XML_DIMENSION_DEFAULTVALUE, dimension.DefaultValue);
 			
@@ -1117,10 +1123,12 @@ namespace com.miletra.dna.workflow.define
 			// A transition without a named head or tail node marks the definition incomplete.
 			if (t.HeadNode == null || t.HeadNode.Name == null)
 				workflow.Complete = false;
-			writer.writeNode(XML_TRANSITION_HEADNODE, t.HeadNode.Name);
+			else
+				writer.writeNode(XML_TRANSITION_HEADNODE, t.HeadNode.Name);
 			if (t.TailNode == null || t.TailNode.Name == null)
 				workflow.Complete = false;
-			writer.writeNode(XML_TRANSITION_TAILNODE, t.TailNode.Name);
+			else
+				writer.writeNode(XML_TRANSITION_TAILNODE, t.TailNode.Name);
 			// A null condition is replaced by an empty string on the model itself, not only in the
 			// output. The Script element is therefore always written.
 			if (t.Condition == null)
