@@ -903,6 +903,8 @@ namespace com.miletra.dna.workflow.engine
 			try
 			{
 				EngineStorage storage = this.engine.StorageManager.EngineStorage;
+				try
+				{
 				IList workItems = storage.findItemsByNodeName(name, Guid, this.env);
 				BaseWorkItem result = null;
 				for (int i = 0, size = workItems.Count; i < size; i++)
@@ -916,6 +918,11 @@ namespace com.miletra.dna.workflow.engine
 						result = workItem;
 				}
 				return (WorkItem) result;
+				}
+				finally
+				{
+					storage.close();
+				}
 			}
 			catch (StorageException e)
 			{
