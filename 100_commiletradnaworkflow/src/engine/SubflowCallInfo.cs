@@ -148,12 +148,12 @@ namespace com.miletra.dna.workflow.engine
         /// </returns>
         public static SubflowCallInfo decode(String str)
         {
-            // Splits on ";" and drops empty pieces. An empty field therefore does not keep its
-            // place, and the later fields move forward. A null str throws.
+            // Splits on ";" and keeps empty pieces, so every field keeps its place.
+            // A null str throws.
             String temp = str;
             String[] tempLocal = new String[1];
             tempLocal[0] = CODE_SEPARATOR;
-            return decode(temp.Split(tempLocal, System.StringSplitOptions.RemoveEmptyEntries));
+            return decode(temp.Split(tempLocal, System.StringSplitOptions.None));
         }
 
         /// <summary>
