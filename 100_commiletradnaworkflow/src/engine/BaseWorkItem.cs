@@ -2352,8 +2352,8 @@ namespace com.miletra.dna.workflow.engine
 						{
 							storage.addTimeEvent(time_Renamed);
 							// The stored event and the scheduled timer must agree, so the commit
-							// follows scheduling; the timer gets the due time in ticks.
-							com.miletra.dna.workflow.bridge.BridgeManager.scheduleTimer(task, dt.Ticks);
+							// follows scheduling; the timer gets the due time.
+							com.miletra.dna.workflow.bridge.BridgeManager.scheduleTimer(task, ref dt);
 							storage.commit();
 						}
 						catch (StorageException e)
