@@ -152,7 +152,7 @@ namespace com.miletra.dna.workflow.engine.env
             {
                 if (exprEnv.WorkItem != null)
                     workItem = exprEnv.WorkItem; //缺省查使用的环节的处理信息
-                else
+                else if (histories.Count > 0)
                     workItem = (WorkItem)histories[histories.Count - 1]; //默认的查询就是使用最近的办理
             }
             else
