@@ -130,7 +130,10 @@ namespace com.miletra.dna.workflow.engine.item
                     qf.RemoveAt(0);
                     // 如果是人工意见。
                     if (bw.getActionId() != 0)
-                        lastManualAction = bw.getActionId(); //[注意] 此时仍继续搜索，因为我们只取最靠近结束环节的非自动意见。
+                    {
+                        lastManualAction = bw.getActionId(); //[注意] 此时停止搜索，因为我们只取最靠近结束环节的非自动意见。
+                        break;
+                    }
                     // 父步骤进队列
                     addPrevItemsToList(qf, bw, store);
                 }
@@ -145,6 +148,7 @@ namespace com.miletra.dna.workflow.engine.item
             {
                 // 释放掉队列。
                 qf.Clear();
+                store.close();
             }
             // 0 stands for "no manual action" and also stops LastManualAction from searching
             // again.
