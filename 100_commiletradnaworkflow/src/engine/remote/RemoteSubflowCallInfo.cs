@@ -57,7 +57,7 @@ namespace com.miletra.dna.workflow.engine.remote
             String temp = str;
             String[] tempLocal = new String[1];
             tempLocal[0] = SubflowCallInfo.CODE_SEPARATOR;
-            return RemoteSubflowCallInfo.decode(temp.Split(tempLocal, System.StringSplitOptions.RemoveEmptyEntries));
+            return RemoteSubflowCallInfo.decode(temp.Split(tempLocal, System.StringSplitOptions.None));
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace com.miletra.dna.workflow.engine.remote
             String temp = array;
             String[] tempLocal = new String[1];
             tempLocal[0] = separator;
-            // Unlike the other splits, empty pieces are kept: "a,,b" gives {"a","","b"} and ""
+            // Empty pieces are kept: "a,,b" gives {"a","","b"} and ""
             // gives {""}. A null input throws.
             return temp.Split(tempLocal, System.StringSplitOptions.None);
         }
