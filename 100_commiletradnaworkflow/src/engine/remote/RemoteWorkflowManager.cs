@@ -359,7 +359,7 @@ namespace com.miletra.dna.workflow.engine.remote {
                     System.Console.Error.WriteLine(err);
                     msgProcessor.error(18022402, 2, err, item);
                 }
-                bool async = bool.Parse(msgProcessor.getConfiguration(CONFIGURATION_ASYNC_SEND_INVOKE));
+                bool async = System.Convert.ToBoolean(msgProcessor.getConfiguration(CONFIGURATION_ASYNC_SEND_INVOKE));
                 this.sendRequest(ACTION_INVOKE, item, toServerInfo, async, data, businessData, requestArguments, msgProcessor);
                 System.Console.Out.WriteLine("『工作流引擎』发起一个远程子流程调用完成");
             }
@@ -448,7 +448,7 @@ namespace com.miletra.dna.workflow.engine.remote {
                                 res = ((System.DateTime) toCastObject).ToString("yyyy-MM-dd HH:mm:ss");
                             }
                             else {
-                                res = toCastObject.ToString();
+                                res = toCastObject == null ? null : toCastObject.ToString();
                             }
                             parameterString = RemoteDataManager.Default.encodeString(res);
                         }
@@ -612,7 +612,7 @@ namespace com.miletra.dna.workflow.engine.remote {
                     System.Console.Error.WriteLine(err);
                     msgProcessor.error(18022402, 2, err, item);
                 }
-                bool async = bool.Parse(msgProcessor.getConfiguration(CONFIGURATION_ASYNC_SEND_FINISH));
+                bool async = System.Convert.ToBoolean(msgProcessor.getConfiguration(CONFIGURATION_ASYNC_SEND_FINISH));
                 this.sendRequest(ACTION_FINISH, item, toServerInfo, async, data, businessData, requestArguments, msgProcessor);
                 System.Console.Out.WriteLine("『工作流引擎』完成子流程调用完成。。。");
             }
@@ -855,7 +855,7 @@ namespace com.miletra.dna.workflow.engine.remote {
                     System.Console.Error.WriteLine(err);
                     msgProcessor.error(18022402, 2, err, item);
                 }
-                bool async = bool.Parse(msgProcessor.getConfiguration(CONFIGURATION_ASYNC_SEND_NOTIFY));
+                bool async = System.Convert.ToBoolean(msgProcessor.getConfiguration(CONFIGURATION_ASYNC_SEND_NOTIFY));
                 this.sendRequest(ACTION_NODITY, item, toServerInfo, async, data, businessData, requestArguments, msgProcessor);
                 System.Console.Out.WriteLine("『工作流引擎』远程通知完成。。。");
             }
