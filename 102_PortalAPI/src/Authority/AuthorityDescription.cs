@@ -326,7 +326,7 @@ namespace Portal.API.Authority
                     {
                         System.Xml.XmlNode ctrlNode = moduleNode.SelectSingleNode("ctrl");
 
-                        if (!string.IsNullOrEmpty(ctrlNode.InnerText))
+                        if (ctrlNode != null && !string.IsNullOrEmpty(ctrlNode.InnerText))
                         {
                             //门户ProjectRoot模式
                             string code = moduleNode.Attributes[XmlATNCode].InnerText;
