@@ -37,9 +37,9 @@ namespace Portal.API.Authority
             }
             else if (AuthorityMode.CurrentMode.Equals(AuthorityMode.ThreeMgerMode))
             {
-                // n is captured before removing, while getPriorityPolicy(i) reads by index. Each
-                // removal shifts the later policies down, so not every earlier policy is reached.
-                for (int i = 0, n = resourceCategory.PriorityPolicySize; i < n; i++)
+                // Policies are removed from the last index down, so each removal leaves the lower
+                // indexes in place and every earlier policy is reached.
+                for (int i = resourceCategory.PriorityPolicySize - 1; i >= 0; i--)
                 {
                     resourceCategory.removePriorityPolicy(resourceCategory.getPriorityPolicy(i));
                 }
