@@ -20,6 +20,7 @@ namespace Portal.API.Authority
         }
 
         public PortalResourceExcepttion(string msg, string resTitle)
+            : base(msg)
         {
             this.Message = msg;
             this.ResTile = resTitle;
