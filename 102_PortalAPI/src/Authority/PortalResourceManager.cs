@@ -304,6 +304,10 @@ namespace Portal.API.Authority
 
             foreach (PortalDefinition.Tab childTab in tab.tabs)
             {
+                if (!_judger.HasViewRight(childTab.ResKey))
+                {
+                    continue;
+                }
                 PortalDefinition.Module module = GetModule(childTab.reference, modRef);
                 if (module != null)
                 {
