@@ -29,6 +29,7 @@ namespace Portal
         /// from the database.
         /// </summary>
         private static PortalDefinition _default;
+        private static readonly object _loadLock = new object();
         internal const string PortalManageTabCode = "portalmanage";
         internal const string PortalManageTabTitle = "门户管理";
         internal const string PortalManageModulesCode = "portalmanage";
@@ -174,7 +175,7 @@ namespace Portal
         /// </summary>
         protected static ArrayList GetModules(Tab tab)
         {
-            ArrayList mods = tab.modules;
+            ArrayList mods = new ArrayList(tab.modules);
             if (tab.tabs != null)
             {
                 foreach (Tab t in tab.tabs)
@@ -287,6 +288,7 @@ namespace Portal
                             {
                                 parentTab.tabs.Insert(index++, subTab);
                             }
+                            _dao.UpdateSubTabs(parentTab.reference, reference);
                         }
                         break;
                     }
@@ -795,12 +797,17 @@ namespace Portal
         /// <returns></returns>
         private bool ExistCircle(Tab tab)
         {
-            // Breadth-first walk of the tab's descendants. It returns true as soon as one carries
-            // the tab's own reference.
-            ArrayList tabList = new ArrayList(tab.tabs);
+            // Breadth-first walk of the tab and its descendants. It returns true as soon as one
+            // carries the reference of the tab's new parent.
+            if (tab.parent == null)
+            {
+                return false;
+            }
+            ArrayList tabList = new ArrayList();
+            tabList.Add(tab);
             while (tabList.Count > 0)
             {
-                if (((Tab)tabList[0]).reference.Equals(tab.reference))
+                if (((Tab)tabList[0]).reference.Equals(tab.parent.reference))
                 {
                     return true;
                 }
@@ -871,13 +878,21 @@ namespace Portal
         {
             // Builds the tree on the first call and after every ReSetCache. It uses a DAO of its
             // own, separate from the instance's _dao.
-            if (_default == null)
-
+            PortalDefinition def = _default;
+            if (def == null)
             {
-                _default = new PortalDefinition();
-                _default.tabs = new PortalDao().GetPortal();
-             }
-            return _default;
+                lock (_loadLock)
+                {
+                    def = _default;
+                    if (def == null)
+                    {
+                        def = new PortalDefinition();
+                        def.tabs = new PortalDao().GetPortal();
+                        _default = def;
+                    }
+                }
+            }
+            return def;
         }
 
         /// <summary>
