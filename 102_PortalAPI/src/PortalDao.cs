@@ -259,7 +259,7 @@ namespace Portal.API
 
             dao.ExecuteNonQuery(sb.ToString(), TCODE, TTITLE, TPARENT, TLAYOUT, TISPUBLIC, TORDER, TNEWWINDOWOPEN);
 
-            return tab.reference;
+            return code;
         }
 
         public string InsertModule(string tabCode, PortalDefinition.Module module)
@@ -300,7 +300,7 @@ namespace Portal.API
 
             dao.ExecuteNonQuery(sb.ToString(), MCODE, MTITLE, MOWNER, MTYPE, MCELL, MCONTAINER, MCONFIGINFO, MNEEDADMIN, MENABLE, MORDER);
 
-            return module.reference;
+            return code;
         }
 
         /// <summary>
@@ -393,6 +393,7 @@ namespace Portal.API
             StringBuilder sb = new StringBuilder();
             sb.Append("update SYS_TABS");
             sb.AppendFormat(" set TTITLE ={0}TTITLE,", Helper.ParameterToken);
+            sb.AppendFormat("TCODE ={0}TCODE,", Helper.ParameterToken);
             sb.AppendFormat("TPARENTTAB ={0}TPARENT,", Helper.ParameterToken);
             sb.AppendFormat("TLAYOUT ={0}TLAYOUT,", Helper.ParameterToken);
             sb.AppendFormat("TISPUBLIC ={0}TISPUBLIC,", Helper.ParameterToken);
@@ -406,8 +407,9 @@ namespace Portal.API
             IDaParameter TISPUBLIC = dao.CreateParameter("TISPUBLIC", DbType.Int32, 0);
             IDaParameter TOLDCODE = dao.CreateParameter("TOLDCODE", DbType.String, oldcode);
             IDaParameter TNEWWINDOWOPEN = dao.CreateParameter("TNEWWINDOWOPEN", DbType.Int32, tab.NewWindowOpen ? 1 : 0);
+            IDaParameter TCODE = dao.CreateParameter("TCODE", DbType.String, newcode);
 
-            dao.ExecuteNonQuery(sb.ToString(), TTITLE, TPARENT, TLAYOUT, TISPUBLIC, TOLDCODE, TNEWWINDOWOPEN);
+            dao.ExecuteNonQuery(sb.ToString(), TTITLE, TCODE, TPARENT, TLAYOUT, TISPUBLIC, TOLDCODE, TNEWWINDOWOPEN);
             if (!oldcode.Equals(newcode))
             {
                 UpdateSubTabs(newcode,oldcode);
@@ -440,6 +442,7 @@ namespace Portal.API
             IDao dao = AppUtils.CurrentContext.Dao;
             sb.AppendFormat("update " + _modulesTableName);
             sb.AppendFormat(" set MTITLE ={0}MTITLE,", Helper.ParameterToken);
+            sb.AppendFormat("MCODE ={0}MCODE,", Helper.ParameterToken);
             sb.AppendFormat("MOWNERTAB ={0}MOWNER,", Helper.ParameterToken);
             sb.AppendFormat("MTYPE ={0}MTYPE,", Helper.ParameterToken);
             sb.AppendFormat("MCELL ={0}MCELL,", Helper.ParameterToken);
@@ -459,7 +462,8 @@ namespace Portal.API
             IDaParameter MNEEDADMIN = dao.CreateParameter("MNEEDADMIN", DbType.Int32, 0);
             IDaParameter MOLDCODE = dao.CreateParameter("MOLDCODE", DbType.String, oldCode);
             IDaParameter MCONFIGINFO = dao.CreateParameter("MCONFIGINFO", DbType.String, module.paras == null ? string.Empty : ParamToStr(module.paras));
-            dao.ExecuteNonQuery(sb.ToString(), MTITLE, MOWNER, MTYPE, MCELL, MCONTAINER, MENABLE, MNEEDADMIN, MCONFIGINFO, MOLDCODE);
+            IDaParameter MCODE = dao.CreateParameter("MCODE", DbType.String, code);
+            dao.ExecuteNonQuery(sb.ToString(), MTITLE, MCODE, MOWNER, MTYPE, MCELL, MCONTAINER, MENABLE, MNEEDADMIN, MCONFIGINFO, MOLDCODE);
 
 
             return true;
