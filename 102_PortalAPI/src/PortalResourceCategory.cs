@@ -323,7 +323,7 @@ namespace Portal.API
 			foreach (object obj2 in resourceGroupsKey)
 			{
 				PortalDefinition.Tab tab = findTabByResourceKey(PortalDefinition.Load().tabs, obj2.ToString());
-				if (tab.ParentGroupKey != null)
+				if (tab != null && tab.ParentGroupKey != null)
 				{
 					parentGroupsKey.Add(tab.ParentGroupKey);
 				}
