@@ -54,12 +54,13 @@ namespace CaltaFen.ROL.Client.WinMain
             }
             else
             {
-                // The handler passed in is not stored in _dicItemHandle, so ItemClick finds no
-                // action for this item and the click does nothing.
+                // The handler passed in is stored in _dicItemHandle, so ItemClick routes the
+                // click to it.
                 var item = (ToolStripItem)((ToolStripMenuItem)lastitem).DropDownItems.Add(MenuText);
                 // 保证是唯一的名字
                 item.Name = MenuText;
                 item.Click += new EventHandler(ItemClick);
+                _dicItemHandle.Add(item, onclick);
                 item.Overflow = ToolStripItemOverflow.AsNeeded;
                 return item;
             }
