@@ -29,7 +29,7 @@ namespace CaltaFen.ROL.Client.WinMain
 
         public void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            if (System.Windows.Forms.DialogResult.Abort == System.Windows.Forms.MessageBox.Show(e.ToString(), "应用程序错误！", MessageBoxButtons.AbortRetryIgnore, System.Windows.Forms.MessageBoxIcon.Hand))
+            if (System.Windows.Forms.DialogResult.Abort == System.Windows.Forms.MessageBox.Show(Convert.ToString(e.ExceptionObject), "应用程序错误！", MessageBoxButtons.AbortRetryIgnore, System.Windows.Forms.MessageBoxIcon.Hand))
             {
                 System.Windows.Forms.Application.Exit();
             }
