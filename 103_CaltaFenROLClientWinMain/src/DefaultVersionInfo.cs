@@ -16,7 +16,7 @@ namespace CaltaFen.ROL.Client.WinMain
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 
             binFormatter.Serialize(memStream, obj);
-            return memStream.GetBuffer();
+            return memStream.ToArray();
         }
         public static object Deserialize(byte[] buffer)
         {
