@@ -42,10 +42,10 @@ namespace CaltaFen.ROL.Client.WinMain
         public void Run()
         {
             // Runs inside the child domain, so the AppDomain.CurrentDomain data set here is the
-            // child's "Error" and "Relogin" state.
+            // child's "Error" and "Relogin" state; "Error" is handed to this domain at the end.
             _appDomain.DoCallBack(() =>
                 {
-                    var engine = (EngineAppDomain)_appDomain.GetData("Engine");
+                    var engine = (EngineAppDomain)AppDomain.CurrentDomain.GetData("Engine");
                     // The channel that the login wrote into the config (http, binary formatter)
                     // carries the engine's requests to the server.
                     System.Runtime.Remoting.RemotingConfiguration.Configure(engine.Config, false);
@@ -53,7 +53,7 @@ namespace CaltaFen.ROL.Client.WinMain
                     AppDomain.CurrentDomain.SetData("Error", null);
                     try
                     {
-                        var customException = new CustomExceptionHandler(_appDomain, false);
+                        var customException = new CustomExceptionHandler(AppDomain.CurrentDomain, false);
                         
                         var emgr = new EngineForm(engine.Config);
                         customException.Engine = emgr.Engine;
@@ -65,7 +65,7 @@ namespace CaltaFen.ROL.Client.WinMain
                         // turned into NeedLogin, and the flag is cleared.
                         if(AppDomain.CurrentDomain.GetData("Relogin")!=null)
                         {
-                            NeedLogin = true;
+                            engine.NeedLogin = true;
                             AppDomain.CurrentDomain.SetData("Relogin", null);
                         }
                     }
@@ -80,6 +80,7 @@ namespace CaltaFen.ROL.Client.WinMain
                         {
                             // Unload is attempted on both success and failure. Errors during
                             // unload are ignored so they cannot replace the recorded error.
+                            engine.SetError(AppDomain.CurrentDomain.GetData("Error"));
                             engine.UnLoad();
                         }
                         catch (Exception)
@@ -94,6 +95,15 @@ namespace CaltaFen.ROL.Client.WinMain
         public string Config
         {
             get { return _config; }
+        }
+
+        /// <summary>
+        /// Sets the "Error" slot of the domain that owns this instance, where Program reads the
+        /// engine's outcome.
+        /// </summary>
+        public void SetError(object error)
+        {
+            AppDomain.CurrentDomain.SetData("Error", error);
         }
 
         /// <summary>
