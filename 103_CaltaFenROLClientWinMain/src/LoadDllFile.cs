@@ -63,7 +63,7 @@ namespace CaltaFen.ROL.Client.WinMain
                         {
                             while (!sr.EndOfStream)
                             {
-                                var regFilePath = sr.ReadLine().Trim();
+                                var regFilePath = Path.Combine(Path.Combine(System.Windows.Forms.Application.StartupPath, "DllDirectory"), sr.ReadLine().Trim());
                                 if (File.Exists(regFilePath))
                                 {
                                     try
