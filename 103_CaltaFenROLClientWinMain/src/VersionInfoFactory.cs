@@ -18,10 +18,16 @@ namespace CaltaFen.ROL.Client.WinMain
         /// </summary>
         public VersionInfoFactory()
         {
-            // Constructing XmlVersionInfo runs its static constructor. If that fails, each later
-            // use of the type throws TypeInitializationException, and the catch blocks below turn
-            // that into a built-in default.
-            _versionOper = new XmlVersionInfo();
+            // Constructing XmlVersionInfo runs its static constructor. If that fails, _versionOper
+            // stays null, and the catch blocks below turn each later use into a built-in default.
+            try
+            {
+                _versionOper = new XmlVersionInfo();
+            }
+            catch (System.TypeInitializationException)
+            {
+                _versionOper = null;
+            }
         }
 
         /// <summary>
