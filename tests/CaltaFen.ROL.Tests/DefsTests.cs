@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Definitions.View;
 using CaltaFen.ROL.TaskSetting;
+using CaltaFen.ROL.TaskSetting.Cancellation;
 using Xunit;
 using DataReaderProxy = CaltaFen.ROL.TaskSetting.DataReaderProxy;
 
@@ -69,6 +72,25 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("1", back.UnitFindMode);
             Assert.Equal(3, back.FloatingRows.Single().GroupID);
             Assert.True(back.FloatingRows.Single().NeedPlusRow);
+        }
+
+        [Fact]
+        public void AbortingATaskThatRunsInASequentialGroupCancelsIt()
+        {
+            var tokens = (Dictionary<int, CancelTokenSource>)typeof(ThreadManager).GetField("_tokes", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var token = new CancelTokenSource();
+            tokens[9705] = token;
+            ThreadManager.RuningPlanTaskHashtable[97001] = "9703,9705";
+            try
+            {
+                Assert.Equal(1, ThreadManager.AbortPlanTask(9705));
+                Assert.True(token.Token.IsCancellationRequested);
+            }
+            finally
+            {
+                ThreadManager.RuningPlanTaskHashtable.Remove(97001);
+                tokens.Remove(9705);
+            }
         }
     }
 }
