@@ -92,5 +92,22 @@ namespace CaltaFen.ROL.Tests
                 tokens.Remove(9705);
             }
         }
+
+        [Fact]
+        public void AMonthlyWeekdayRunAfterItsMonthsHavePassedFallsOnThatWeekdayNextYear()
+        {
+            // "1-7|1": the first Sunday of January, at the start time's 09:00
+            DateTime next = CommonMethod.GetNextRunTime("每月运行", DateTime.Today.AddHours(9), "1-7|1");
+
+            Func<int, DateTime> firstSunday = year =>
+            {
+                DateTime day = new DateTime(year, 1, 1, 9, 0, 0);
+                while (day.DayOfWeek != DayOfWeek.Sunday) day = day.AddDays(1);
+                return day;
+            };
+            // this year's while it is still ahead, else next year's
+            DateTime expected = firstSunday(DateTime.Today.Year) >= DateTime.Now ? firstSunday(DateTime.Today.Year) : firstSunday(DateTime.Today.Year + 1);
+            Assert.Equal(expected, next);
+        }
     }
 }
