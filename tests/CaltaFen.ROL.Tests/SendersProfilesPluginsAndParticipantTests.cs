@@ -442,6 +442,18 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { "high?", "normal?" }, calls.ToArray());
         }
 
+        [Fact]
+        public void PriorityEvent_RemovesAHandlerAddedAtTheDefaultPriority()
+        {
+            var calls = new List<string>();
+            var ev = new PriorityEvent<Action<string>>();
+            Action<string> handler = s => calls.Add("normal" + s);
+            ev.Add(handler);
+            ev.Remove(handler);
+            ev.Invoke("!");
+            Assert.Empty(calls);
+        }
+
         // ---- 096 UserService ----
 
         [Fact]
