@@ -39,5 +39,43 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(-1, provider.Interval);
             Assert.Equal(Guid.Empty.ToString(), provider.Guid);
         }
+
+        /// <summary>A wizard whose step results are compared as WizardForm compares them.</summary>
+        private class ComparingWizard : WizardForm
+        {
+            public bool Changed(object oldValue, object newValue)
+            {
+                TotalStepNum = 1;
+                SaveResult(-1, new WizardParam { WizardTitle = "UiDataInputTests" });
+                return IsStepResultChange(oldValue, newValue, 0);
+            }
+        }
+
+        /// <summary>
+        /// A wizard with no equality delegate of its own: a step submitted again with the same value
+        /// is unchanged, with another value it is changed.
+        /// </summary>
+        [Fact]
+        public void WizardStepResultCountsAsChangedOnlyWhenItDiffers()
+        {
+            var previous = System.Web.HttpContext.Current;
+            try
+            {
+                var http = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
+                System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(http, new System.Web.SessionState.HttpSessionStateContainer("s",
+                    new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true,
+                    System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+                System.Web.HttpContext.Current = http;
+                var wizard = (ComparingWizard)new ModelDomain("UiDataInputTests").CreateModel(typeof(ComparingWizard));
+
+                Assert.False(wizard.Changed("2026", "2026"));
+                Assert.True(wizard.Changed("2026", "2027"));
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = previous;
+                TestConfig.UseClientConfig();
+            }
+        }
     }
 }
