@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using CaltaFen.ROL.BLL.MultiDimInput;
+using CaltaFen.ROL.UI.DataInput;
 using CaltaFen.ROL.UI.Common.Wizard;
 using CaltaFen.ROL.UI.Common.Wizard.Msg;
 using CaltaFen.ROL.UI.Model;
@@ -76,6 +78,19 @@ namespace CaltaFen.ROL.Tests
                 System.Web.HttpContext.Current = previous;
                 TestConfig.UseClientConfig();
             }
+        }
+
+        [Fact]
+        public void CopyChildDataIsRefusedOnlyForAFormWithDimensionItems()
+        {
+            // The form selector holds an empty dimension list for a normal form; the multi-dimension
+            // check comes before the others (here the missing context).
+            var copy = new CopyChildrendData();
+            string reason;
+            Assert.False(copy.IsCopyFunctionEnable(null, null, null, 900, "2026Y", "", true, new List<MultiDimItem>(), out reason));
+            Assert.Equal("context为空", reason);
+            Assert.False(copy.IsCopyFunctionEnable(null, null, null, 900, "2026Y", "", true, new List<MultiDimItem> { new MultiDimItem() }, out reason));
+            Assert.Equal("表单为多维度表单", reason);
         }
     }
 }
