@@ -1144,30 +1144,16 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
             string sortExpr = string.Empty;
             Queue queue = new Queue();
-            foreach (KeyValuePair<string, SortItemDef> sortItemDef in sortItemDefs)//先去除循环，简化步骤，把对象扔进队列判断。
+            foreach (KeyValuePair<string, SortItemDef> sortItemDef in sortItemDefs.OrderBy(p => p.Value.Sequence))//先去除循环，简化步骤，把对象扔进队列判断。
             {
                 queue.Enqueue(sortItemDef.Value);
             }
 
-            int index = 1;
-            // This is a selection by Sequence: each pass peeks at the queue head and raises index
-            // until it equals that item's Sequence. The item is then dequeued and index is reset
-            // so the next head is searched from 1. Items are emitted in queue order, not sorted by
-            // Sequence. If an item's Sequence is below 1, index climbs without end and the loop
-            // never finishes.
+            // The queue holds the items sorted by Sequence, so they are emitted in that order.
             while (queue.Count > 0)
             {
-                SortItemDef sortItemTemp = (SortItemDef)queue.Peek();
-                if (sortItemTemp.Sequence == index)
-                {
-                    sortExpr += sortItemTemp.SortExpr + ";";
-                    queue.Dequeue();
-                    // index is set to 0 because the index++ below runs straight away, so the next
-                    // search starts at 1.
-                    index = 0; //第二步骤循环判断开始，将index值重设计为0
-                }
-
-                index++;
+                SortItemDef sortItemTemp = (SortItemDef)queue.Dequeue();
+                sortExpr += sortItemTemp.SortExpr + ";";
             }
 
             if (!string.IsNullOrEmpty(sortExpr))
@@ -3329,18 +3315,18 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             dataQuery.DefaultTaskId = R.WorkingTask.ID;
             dataQuery.MasterKeys = R.EntityKeys;
             IList<DataLinkDefine> dataLinks = _runTimeViewController.GetAllLinksInRegion(dataRegionDefine.ID);
-            if (DataOptions.FilterReadOnlyLink && dataLinkDefList != null)
+            if (dataLinkDefList != null)
             {
                 foreach (var linkItem in dataLinks)
                 {
-                    if (linkItem.EditMode != DataLinkEditMode.DLEM_READONLY)
+                    if (!DataOptions.FilterReadOnlyLink || linkItem.EditMode != DataLinkEditMode.DLEM_READONLY)
                     {
                         dataLinkDefList.Add(linkItem);
                     }
                 }
             }
-            // With FilterReadOnlyLink off, nothing is added to the list, so a caller's empty list
-            // yields null and the region is skipped.
+            // With FilterReadOnlyLink off, every link is added to the list. An empty list yields
+            // null and the region is skipped.
             if (dataLinkDefList == null || dataLinkDefList.Count < 1)
             {
                 return null;
@@ -3701,9 +3687,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         /// </summary>
         internal void Reset()
         {
-            // The measure helper and FieldToDataLink are not cleared here. Clearing
-            // _fieldInitedDic does force the form and conversion profile to be read again.
+            // Clearing _fieldInitedDic forces the form and conversion profile to be read again.
             _formDefine = null;
+            _fieldToDataLink = null;
+            _subjectLinkFieldsHelper = null;
             _fieldInitedDic.Clear();
             _dataRegions = null;
             _fieldDefs = null;
