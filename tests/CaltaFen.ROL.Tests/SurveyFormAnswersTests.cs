@@ -194,5 +194,23 @@ namespace CaltaFen.ROL.Tests
                 access.SetValue(null, accessBefore);
             }
         }
+
+        /// <summary>
+        /// The form editor's floating-region sort from a filter template (091 FormEditorBaseHelper):
+        /// the sort items are joined by their priority (Sequence), whatever order they were stored in.
+        /// </summary>
+        [Fact]
+        public void TemplateSortItemsAreJoinedByTheirPriority()
+        {
+            Type helper = typeof(SurveyFormHelper).Assembly.GetType("CaltaFen.ROL.UI.DataInput.FormEditor.FormEditorBaseHelper");
+            object instance = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(helper);
+            var items = new Dictionary<string, CaltaFen.ROL.BLL.SortItemDef>
+            {
+                { "21", new CaltaFen.ROL.BLL.SortItemDef("时间[IdTime]+", "21") { Sequence = 2 } },
+                { "22", new CaltaFen.ROL.BLL.SortItemDef("地点[IdPlace]-", "22") { Sequence = 1 } },
+            };
+            object expr = helper.GetMethod("OnGetItemSortExpr", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(instance, new object[] { items });
+            Assert.Equal("地点[IdPlace]-;时间[IdTime]+", expr);
+        }
     }
 }
