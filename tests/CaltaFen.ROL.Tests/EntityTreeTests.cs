@@ -1,4 +1,9 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using CaltaFen.ROL.DataAccess;
+using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.Tests;
 using CaltaFen.ROL.UI.EntityTree;
 using CaltaFen.ROL.UI.Model;
 using Xunit;
@@ -28,5 +33,43 @@ public class EntityTreeTests
         Assert.Equal(new ArrayList { "0101", "0102" }, received.SelectedEntityKeys);
         Assert.True(received.DeleteUserFlag);
         Assert.Equal("close", provider.CloseWindow);
+    }
+
+    /// <summary>
+    /// The client's entity manage tree: expanding group 1, which holds sub-group 2 (with entity
+    /// table 11) and the entity tables 21 and 22, lists the sub-group and then both of its tables.
+    /// </summary>
+    [Fact]
+    public void ExpandingGroupListsSubGroupAndAllItsTables()
+    {
+        var runtime = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+        {
+            int id = (int)args[0];
+            if (name == "GetChildFieldGroups")
+                return id == 1 ? new List<FieldGroup> { new FieldGroup { ID = 2, Title = "sub" } } : new List<FieldGroup>();
+            if (name == "QueryTableDefineByGroupId")
+                return (id == 1 ? new[] { 21, 22 } : new[] { 11 })
+                    .Select(t => new TableDefine { ID = t, Title = "t" + t, Kind = TableKind.Entity }).ToList();
+            return null;
+        });
+        var views = Stand.Of<IEntityViewRuntimeController>((name, args) =>
+            name == "GetDefaultEntityViewByTable" || name == "QueryEntityView" ? new EntityViewDefine() : null);
+        var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
+            Stand.Of<IDataDefinitionsManager>((name, args) =>
+                name == "GetRuntimeController" ? runtime : name == "GetEntityViewRuntimeController" ? (object)views : null));
+        var access = AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider",
+            Stand.Of<IDataAccessProvider>((name, args) =>
+                name == "NewSimpleAccess" ? Stand.Of<ISimpleAccess>((n, a) => null) : null));
+        try
+        {
+            var items = new CaltaFen.ROL.UI.EntityTree.CS.EntityManage.EntityManage { ParentId = "g_1" }.InitFieldGroupTree();
+
+            Assert.Equal(new[] { 2, 21, 22 }, items.Select(i => i.ID));
+        }
+        finally
+        {
+            AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+            AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider", access);
+        }
     }
 }
