@@ -53,6 +53,39 @@ namespace CaltaFen.ROL.Tests
             Assert.Null(back.Missing);
         }
 
+        public class Counts : Dictionary<string, int> { }
+
+        public class Holder
+        {
+            public ulong Total { get; set; }
+            public List<int>[] Lists { get; set; }
+            public int[][] Rows { get; set; }
+            public Counts Counts { get; set; }
+        }
+
+        // A ulong member, an array of lists, a jagged array with a null row and a dictionary
+        // subclass are written and read back.
+        [Fact]
+        public void JsonRoundTripKeepsULongsListArraysNullRowsAndDictionarySubclasses()
+        {
+            var serializer = new JsonSerializer();
+            var holder = new Holder
+            {
+                Total = 7,
+                Lists = new[] { new List<int> { 1, 2 } },
+                Rows = new[] { new[] { 3 }, null },
+                Counts = new Counts { { "a", 4 } }
+            };
+
+            var back = serializer.Deserialize<Holder>(serializer.Serialize(holder));
+
+            Assert.Equal(7UL, back.Total);
+            Assert.Equal(new[] { 1, 2 }, back.Lists[0]);
+            Assert.Equal(new[] { 3 }, back.Rows[0]);
+            Assert.Null(back.Rows[1]);
+            Assert.Equal(4, back.Counts["a"]);
+        }
+
         // An object written with its "__type" reads back as that type where only object is asked for.
         [Fact]
         public void UntypedReadTakesTheTypeTheTextNames()
