@@ -1,3 +1,4 @@
+using CaltaFen.ROL.PortalIndexModules.LayoutScheme;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.PortalIndexModules.IndexLayoutDesign;
@@ -6,7 +7,8 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The portal index layout designer (094): the layout type chosen tells the add-scheme form whether it edits or adds.
+    /// The portal index layout designer (094): the layout type chosen tells the add-scheme form whether it edits or adds;
+    /// the window property form shows a window's hide flag.
     /// </summary>
     public class UiTreeTests
     {
@@ -34,6 +36,22 @@ namespace CaltaFen.ROL.Tests
             // Without a flag the choice edits.
             types.Select();
             Assert.True(provider.IsModify);
+        }
+
+        [Fact]
+        public void TheWindowPropertyFormTicksHideOnlyForAHiddenWindow()
+        {
+            var domain = new ModelDomain("IndexLayoutDesign");
+            var form = (WindowPropertyFormModel)domain.CreateModel(typeof(WindowPropertyFormModel));
+            var layout = new LayoutSchemeProperty { IsShow = true };
+            domain.UserState["LayoutschemeParam"] = new LayoutSchemeWindowProperty { LayoutProperty = layout };
+
+            form.OnLoad(null);
+            Assert.False(form.Provider.ChkIsHide);
+
+            layout.IsShow = false;
+            form.OnLoad(null);
+            Assert.True(form.Provider.ChkIsHide);
         }
     }
 }
