@@ -108,7 +108,7 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                     day = now.Month;
                     break;
                 case 5:
-                    day = (int)Math.Ceiling(now.DayOfYear / 10.0);
+                    day = Math.Min((int)Math.Ceiling(now.DayOfYear / 10.0), 36);
                     break;
                 case 6:
                     day = now.DayOfYear;

@@ -51,7 +51,8 @@ namespace CaltaFen.ROL.BLL
                     break;
                 case 5:
                     // Ten-day blocks of the year, for example day 45 gives ceil(45 / 10.0) = 5.
-                    count = (int)Math.Ceiling(date.DayOfYear / 10.0);
+                    // Days after 360 stay in the last period, 36.
+                    count = Math.Min((int)Math.Ceiling(date.DayOfYear / 10.0), 36);
                     break;
                 case 6:
                     count = date.DayOfYear;

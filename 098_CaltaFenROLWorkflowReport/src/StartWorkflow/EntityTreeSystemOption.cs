@@ -78,8 +78,8 @@ namespace CaltaFen.ROL.SystemOption
                     i = time.Month;
                     break;
                 case com.miletra.period.PeriodType.TENDAY:
-                    // Day 25 of the year becomes ten-day period 3.
-                    i = (int)Math.Ceiling(time.DayOfYear / 10.0);
+                    // Day 25 of the year becomes ten-day period 3; days after 360 stay in period 36.
+                    i = Math.Min((int)Math.Ceiling(time.DayOfYear / 10.0), 36);
                     break;
                 case com.miletra.period.PeriodType.DAY:
                     i = time.DayOfYear;
