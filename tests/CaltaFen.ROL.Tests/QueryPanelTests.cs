@@ -3,6 +3,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.UI.QueryPanel.Base;
+using CaltaFen.ROL.UI.QueryPanel.Workspace;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -74,6 +75,32 @@ namespace CaltaFen.ROL.Tests
             Assert.DoesNotContain(closed.ResKey, policy.Hash);
             Assert.DoesNotContain(inheritUnderClosed.ResKey, policy.Hash);
             Assert.DoesNotContain(rootInherit.ResKey, policy.Hash);
+        }
+
+        /// <summary>Moving a drag's selectable item up keeps the new order in the session's cache.</summary>
+        [Fact]
+        public void MovedSelectItemKeepsItsNewPlace()
+        {
+            var current = System.Web.HttpContext.Current;
+            try
+            {
+                var http = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
+                System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(http, new System.Web.SessionState.HttpSessionStateContainer("s",
+                    new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true,
+                    System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+                System.Web.HttpContext.Current = http;
+                QueryWorkspace.QuerySelectItemCache.SaveToItems(1, 2,
+                    new[] { new QuerySelectItem { Code = "a" }, new QuerySelectItem { Code = "b" }, new QuerySelectItem { Code = "c" } });
+
+                Assert.True(QueryWorkspace.QuerySelectItemCache.MoveUpOrDown(1, 2, 1, true));
+
+                Assert.Equal(new[] { "b", "a", "c" }, System.Array.ConvertAll(
+                    QueryWorkspace.QuerySelectItemCache.QuerySelectItems(1, 2), i => i.Code));
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = current;
+            }
         }
     }
 }
