@@ -237,6 +237,21 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 098's start-workflow step takes the units to start for from the unit table the user may
+        /// see: a parent outside it is left out, not listed as an empty row.
+        /// </summary>
+        [Fact]
+        public void StartWorkflowUnits_LeaveOutParentsMissingFromTheUnitTable()
+        {
+            var unit = Stand.Of<CaltaFen.ROL.DataAccess.IDataRow>((name, args) => name == "get_ParentsEntityKeyDataPath" ? new[] { "U0", "U1" } : null);
+            var top = Stand.Of<CaltaFen.ROL.DataAccess.IDataRow>((name, args) => null);
+            var table = Stand.Of<CaltaFen.ROL.DataAccess.IEntityTable>((name, args) =>
+                name != "FindByEntityKey" ? null : (string)args[0] == "U2" ? unit : (string)args[0] == "U0" ? top : null);
+            Assert.Empty(new CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler.SureUnitsTypeParent().GetUnits("U2", table, null));
+            Assert.Same(top, Assert.Single(new CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler.SureUnitsTypeParents().GetUnits("U2", table, null)));
+        }
+
+        /// <summary>
         /// The library registers 098's participant strategies and auto work item handlers, which the
         /// server's engines take (ParticipantStrategies, the handlers handed to an engine when it is set up).
         /// </summary>
