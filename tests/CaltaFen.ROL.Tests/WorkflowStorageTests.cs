@@ -236,6 +236,22 @@ namespace CaltaFen.ROL.Tests
             });
         }
 
+        [Fact]
+        public void ADefinitionWithADimensionAndAnUnconnectedTransition_IsSavedAndReadBack()
+        {
+            var workflow = Upload(Guid.NewGuid(), "admin");
+            workflow.Dimensions.add(new Dimension { Name = "unit", Title = "单位", DataType = ParameterType.STRING });
+            workflow.Transitions.add(new Transition { Name = "fill-", HeadNode = workflow.Nodes.find("fill") });
+            var stream = new System.IO.MemoryStream();
+            workflow.save(stream);
+
+            var back = new com.miletra.dna.workflow.define.Workflow(Engine);
+            back.load(new System.IO.MemoryStream(stream.ToArray()));
+            Assert.Equal(1, back.Dimensions.size());
+            Assert.Equal(ParameterType.STRING, back.Dimensions.find("unit").DataType);
+            Assert.Null(back.Transitions.find("fill-").TailNode);
+        }
+
         /// <summary>
         /// 098's start-workflow step takes the units to start for from the unit table the user may
         /// see: a parent outside it is left out, not listed as an empty row.
