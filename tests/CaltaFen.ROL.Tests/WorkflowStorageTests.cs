@@ -252,6 +252,26 @@ namespace CaltaFen.ROL.Tests
             Assert.Null(back.Transitions.find("fill-").TailNode);
         }
 
+        [Fact]
+        public void TheProcessResult_IsTheManualActionNearestTheFinish()
+        {
+            InSession(ctx =>
+            {
+                var guid = Guid.NewGuid();
+                ServiceFactory.WorkflowEngineService().DeployWorkflow(Engine, Upload(guid, "admin"));
+                var controller = new WorkflowController();
+                var messages = ServiceFactory.MessageService().NewMessageProcessorToLog(Engine);
+                new WfStartHelper(controller.GetWorkflowEngineByName(Engine), controller.GetWorkflow(Engine, guid.ToString()), messages)
+                    .StartWf(900, "2026Y", "", "U1", "单位一");
+                IList<KeyValuePair<ProcessInstance, IDictionary<string, string>>> mapping;
+                var fill = controller.QueryActiveWorkItems(900, "2026Y", "", "U1", "admin", guid.ToString(), out mapping).Single();
+                var processGuid = new Guid(fill.getProcessInstance().Guid);
+                controller.QueryWorkItem(fill.getGuid()).complete(DefaultAction.EnumValues.SUBMIT, messages);
+                ServiceFactory.WorkItemService().QueryProcessWorkItems(Engine, processGuid, EnumWorkItemState.ACTIVE).Single().complete(DefaultAction.EnumValues.ACCEPT, messages);
+                Assert.Equal(DefaultAction.EnumValues.ACCEPT, ServiceFactory.ProcessService().QueryProcess(Engine, processGuid).Result);
+            });
+        }
+
         /// <summary>
         /// 098's start-workflow step takes the units to start for from the unit table the user may
         /// see: a parent outside it is left out, not listed as an empty row.
