@@ -272,6 +272,14 @@ namespace CaltaFen.ROL.Tests
             });
         }
 
+        [Fact]
+        public void ASubflowCallInfoWithNoOutParameters_IsDecodedFromItsEncoding()
+        {
+            var info = SubflowCallInfo.decode(SubflowCallInfo.encode(new SubflowCallInfo("admin", "fill", "item", "process", false, new Hashtable())));
+            Assert.Equal("process", info.InstanceID);
+            Assert.Empty(info.ParamOut);
+        }
+
         /// <summary>
         /// 098's start-workflow step takes the units to start for from the unit table the user may
         /// see: a parent outside it is left out, not listed as an empty row.
