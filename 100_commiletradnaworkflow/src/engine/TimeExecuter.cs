@@ -217,7 +217,8 @@ namespace com.miletra.dna.workflow.engine {
 							// name.
 							if (te == null)//不存在该时间提醒节点
 								continue;
-							BridgeManager.scheduleTimer(new RunTimeEventTask(Enclosing_Instance.engine, teo, te.Script), System.Math.Max(0L, (long) (teo.NextExec - System.DateTime.Now).TotalMilliseconds));
+							System.DateTime nextExec = teo.NextExec;
+							BridgeManager.scheduleTimer(new RunTimeEventTask(Enclosing_Instance.engine, teo, te.Script), ref nextExec);
 						}
 					}
 					finally
