@@ -1143,17 +1143,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             }
 
             string sortExpr = string.Empty;
-            Queue queue = new Queue();
-            foreach (KeyValuePair<string, SortItemDef> sortItemDef in sortItemDefs.OrderBy(p => p.Value.Sequence))//先去除循环，简化步骤，把对象扔进队列判断。
+            // The items are emitted in the order of their Sequence.
+            foreach (KeyValuePair<string, SortItemDef> sortItemDef in sortItemDefs.OrderBy(p => p.Value.Sequence))
             {
-                queue.Enqueue(sortItemDef.Value);
-            }
-
-            // The queue holds the items sorted by Sequence, so they are emitted in that order.
-            while (queue.Count > 0)
-            {
-                SortItemDef sortItemTemp = (SortItemDef)queue.Dequeue();
-                sortExpr += sortItemTemp.SortExpr + ";";
+                sortExpr += sortItemDef.Value.SortExpr + ";";
             }
 
             if (!string.IsNullOrEmpty(sortExpr))
