@@ -595,7 +595,6 @@ namespace CaltaFen.ROL.UI.QueryPanel.CS
                     if (!isPeiodView)
                     {
                         drag.LayoutType = QueryLayoutType.ROW;
-                        List<global::CaltaFen.ROL.Query.QuerySelectItem> items = new List<global::CaltaFen.ROL.Query.QuerySelectItem>();
                         List<IDataRow> datarows = new List<IDataRow>();
                         for (int i = 0; i < Import.RowCount; i++)
                         {
