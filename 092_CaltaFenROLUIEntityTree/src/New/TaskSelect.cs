@@ -527,9 +527,9 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 
                 bool hasPeriodTable = periodViewDef != null;
 
-                int? periodViewId = hasPeriodTable ? int.Parse(periodViewDef.ID.ToString()) : (int?)null;
+                int? periodViewId = hasPeriodTable ? periodViewDef.ID : (int?)null;
 
-                int? periodTableId = hasPeriodTable ? int.Parse(periodViewDef.TableID.ToString()) : (int?)null;
+                int? periodTableId = hasPeriodTable ? periodViewDef.TableID : (int?)null;
 
                 string periodKeyData = null;
 
