@@ -252,11 +252,7 @@ namespace CaltaFen.ROL.UI.DataInput
                                 using (StreamReader sourceReader = new StreamReader(sourceFileAttach, System.Text.Encoding.Default))
                                 using (FileStream fs = new FileStream(fileName, FileMode.Create))
                                 {
-                                    byte[] data = new byte[sourceReader.BaseStream.Length];
-                                    int offset = 0, read;
-                                    while (offset < data.Length && (read = sourceReader.BaseStream.Read(data, offset, data.Length - offset)) > 0)
-                                        offset += read;
-                                    fs.Write(data, 0, offset);
+                                    sourceReader.BaseStream.CopyTo(fs);
                                     fs.Flush();
 
                                 }

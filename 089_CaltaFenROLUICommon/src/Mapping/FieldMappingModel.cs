@@ -150,15 +150,7 @@ namespace CaltaFen.ROL.UI.Common.Mapping
                         // The upload is copied into a memory stream inside the using block, before
                         // the source stream is disposed.
                         MemoryStream stream = new MemoryStream();
-                        long lengh = msg.FileSection.DataStream.Length;
-                        byte[] bytes = new byte[lengh];
-                        int offset = 0;
-                        int read;
-                        while (offset < lengh && (read = msg.FileSection.DataStream.Read(bytes, offset, (int)lengh - offset)) > 0)
-                        {
-                            offset += read;
-                        }
-                        stream.Write(bytes, 0, offset);
+                        msg.FileSection.DataStream.CopyTo(stream);
                         stream.Position = 0;
 
                         using (StreamReader reader = new StreamReader(stream))
