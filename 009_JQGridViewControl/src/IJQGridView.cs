@@ -2,7 +2,7 @@ namespace JQGridViewControl
 {
     /// <summary>
     /// The properties of the grid's default interface, with the DispIds that AxJQGridView gives
-    /// them; the methods (and the Font accessors) are in Interop.JQGridViewControl.3.cs. Colors
+    /// them; the methods (and the Font accessors) are in Interop.JQGridViewControl.IJQGridViewMethods.cs. Colors
     /// cross as OLE_COLOR values, the fill picture as a stdole interface.
     /// </summary>
     public partial interface IJQGridView
