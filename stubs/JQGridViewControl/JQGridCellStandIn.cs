@@ -1,6 +1,6 @@
 // Part of the stand-in for the grid's COM class (see JQGridViewStandIn.cs): a cell of the grid,
 // as GridData.GetCell gives it, reading and writing the com.miletra.grid.GridCell at its place.
-// Its members that no caller uses are in JQGridCellStandIn.2.cs.
+// Its members that no caller uses are in JQGridCellStandIn.Unsupported.cs.
 namespace JQGridViewControl
 {
     using com.miletra.grid;
