@@ -1,6 +1,6 @@
 // Part of the stand-in for the grid's COM class (see JQGridViewStandIn.cs): a field of cells, as
 // GridData.GetCells gives it; a property read gives the field's top left cell's, a write sets every
-// cell's. Its members that no caller uses are in JQGridCellsStandIn.2.cs.
+// cell's. Its members that no caller uses are in JQGridCellsStandIn.Unsupported.cs.
 namespace JQGridViewControl
 {
     public partial class JQGridCellsStandIn : JQGridCells
