@@ -1,6 +1,6 @@
 // Part of the stand-in for the grid's COM class (see JQGridViewStandIn.cs): the grid's data, as
 // IJQGridView.GridData gives it, over the control's com.miletra.grid.GridData. Its members that
-// no caller uses are in JQGridDataStandIn.2.cs.
+// no caller uses are in JQGridDataStandIn.Unsupported.cs.
 namespace JQGridViewControl
 {
     using System.Collections.Generic;
