@@ -2,7 +2,7 @@
 // the ActiveX control that part 008's AxJQGridView hosts and part 009 declares. A WinForms control
 // over com.miletra.grid.GridData, the grid that GetWebGrid/SetWebGrid carry as Base64: cells,
 // counts, widths, visibility, current cell and selection, with the events that the callers handle.
-// The members that no caller uses are in JQGridViewStandIn.2.cs and throw NotSupportedException.
+// The members that no caller uses are in JQGridViewStandIn.EventsAndUnsupported.cs and throw NotSupportedException.
 namespace JQGridViewControl
 {
     using System;
