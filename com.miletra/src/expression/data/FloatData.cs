@@ -32,7 +32,7 @@ namespace com.miletra.expression.data
 
         public override object AsObject
         {
-            get { return _isNull ? null : (object)_value; }
+            get { return _isNull ? null : _value; }
         }
 
         public override string AsString
