@@ -119,9 +119,9 @@ namespace com.miletra.expression.executors
                 case MIN:
                     return _extreme ?? ObjectData.NULL;
                 case AVG:
-                    return _count == 0 ? (AbstractData)ObjectData.NULL : new FloatData(_sum / _count);
+                    return _count == 0 ? ObjectData.NULL : new FloatData(_sum / _count);
                 default:
-                    return data.DataType.INTEGER == DataType ? (AbstractData)new IntData((int)_sum) : new FloatData(_sum);
+                    return data.DataType.INTEGER == DataType ? new IntData((int)_sum) : new FloatData(_sum);
             }
         }
     }
