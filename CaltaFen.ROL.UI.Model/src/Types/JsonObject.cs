@@ -98,7 +98,7 @@ namespace CaltaFen.ROL.UI.Model.Types
                     // an integer is an int where it fits, as the code unboxes it ((int)json["TaskID"], 092 TaskSelectModel.Submit;
                     // 044 StaticEntityTree, 095 ConditionTree), a long beyond
                     var integer = ((JValue)token).Value;
-                    return integer is long && (long)integer >= Int32.MinValue && (long)integer <= Int32.MaxValue ? (Object)(int)(long)integer : integer;
+                    return integer is long && (long)integer >= Int32.MinValue && (long)integer <= Int32.MaxValue ? (int)(long)integer : integer;
                 case JTokenType.Null:
                 case JTokenType.Undefined:
                     return null;
