@@ -708,7 +708,7 @@ namespace CaltaFen.ROL.WebService
             return Result(() =>
             {
                 call();
-                return (object)null;
+                return null;
             });
         }
     }

@@ -164,7 +164,7 @@ namespace CaltaFen.ROL.WebService
             return Result(() =>
             {
                 call();
-                return (object)null;
+                return null;
             });
         }
     }

@@ -222,7 +222,7 @@ namespace CaltaFen.ROL.WebService
             return Result(() =>
             {
                 call();
-                return (object)null;
+                return null;
             });
         }
     }

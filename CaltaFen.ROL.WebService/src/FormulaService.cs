@@ -538,7 +538,7 @@ namespace CaltaFen.ROL.WebService
             return Result(() =>
             {
                 call();
-                return (object)null;
+                return null;
             });
         }
 

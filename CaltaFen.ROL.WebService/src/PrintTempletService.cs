@@ -349,7 +349,7 @@ namespace CaltaFen.ROL.WebService
             return Result(() =>
             {
                 call();
-                return (object)null;
+                return null;
             });
         }
     }
