@@ -484,8 +484,7 @@ namespace CaltaFen.ROL.WebService
         {
             return Report(() =>
             {
-                IDataDefinitionsManager definitions = DataDefinitionsManagerFactory.NewInstance();
-                DataDefinitionManager manager = (DataDefinitionManager)definitions;
+                DataDefinitionManager manager = (DataDefinitionManager)DataDefinitionsManagerFactory.NewInstance();
                 manager.CreateAllSequence();
                 manager.CreateAllDefinitionTable();
             });
