@@ -199,8 +199,7 @@ namespace com.miletra.expression.common
         /// <summary>values 本身是维度值集合时返回它，否则以其名称为维度建立</summary>
         public static DimValueSet ToDimValueSet(INameValueProvider values)
         {
-            DimValueSet dimValues = values as DimValueSet;
-            return dimValues ?? new DimValueSet(values.Dimensions, values);
+            return values as DimValueSet ?? new DimValueSet(values.Dimensions, values);
         }
 
         public bool HasAnyNull()
