@@ -6,9 +6,8 @@ namespace CaltaFen.Library.UIClient
 {
     /// <summary>
     /// The pictures of a client resource class (a Properties.Resources, ResourcePicture or ResourceImage),
-    /// read by name from the assembly's resources of that class's base name. The first commit came without
-    /// the client's .resx files: a picture that is absent is a blank 16x16 one, so image lists and tool bars
-    /// still take it.
+    /// read by name from the assembly's resources of that class's base name. A picture that the resources
+    /// lack is a blank 16x16 one, so image lists and tool bars still take it.
     /// </summary>
     public class ResourcePictures
     {
