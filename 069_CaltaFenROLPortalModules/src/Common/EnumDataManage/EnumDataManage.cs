@@ -1604,7 +1604,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.EnumDataManage
                 var modifiedKeys = new HashSet<string>();
                 for (var i = 0; i < gridRegion.Count; i++)
                 {
-                    var line = (FormDataFloadRegionData)gridRegion[i];
+                    var line = gridRegion[i];
                     if (line == modifyLine || (line.State != (int)FormDataFloadRegionData.StateCode.Modified && line.State != (int)FormDataFloadRegionData.StateCode.Inserted))
                     {
                         continue;

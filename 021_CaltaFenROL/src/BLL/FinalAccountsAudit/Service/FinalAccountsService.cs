@@ -511,7 +511,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit.Service
             {
                 // Reached only when the task has non-empty extension JSON; tasks without it are
                 // never inspection tasks.
-                var taskExtensionDetail = (TaskExtensionDetail)TaskExtensionSerializer.Deserialize<TaskExtensionDetail>( taskDefine.TaskExtensionProperty );
+                var taskExtensionDetail = TaskExtensionSerializer.Deserialize<TaskExtensionDetail>( taskDefine.TaskExtensionProperty );
 
                 if ( taskExtensionDetail.FinalAccount != null && taskExtensionDetail.FinalAccount.IsInspectionTask )
                 {
@@ -534,7 +534,7 @@ namespace CaltaFen.ROL.BLL.FinalAccountsAudit.Service
             if ( taskDefine != null && !string.IsNullOrEmpty( taskDefine.TaskExtensionProperty ) )
             {
                 // Same rule as IsInspectionTask, but reads the IsRescriptumTask flag.
-                var taskExtensionDetail = (TaskExtensionDetail)TaskExtensionSerializer.Deserialize<TaskExtensionDetail>( taskDefine.TaskExtensionProperty );
+                var taskExtensionDetail = TaskExtensionSerializer.Deserialize<TaskExtensionDetail>( taskDefine.TaskExtensionProperty );
 
                 if ( taskExtensionDetail.FinalAccount != null && taskExtensionDetail.FinalAccount.IsRescriptumTask )
                 {
