@@ -42,7 +42,7 @@ namespace CaltaFen.ROL.Authority
 
         private object ReadResourceKey(object value)
         {
-            return _keyType == ResourceKeyType.Integer ? (object)Convert.ToInt32(value) : value.ToString().Trim();
+            return _keyType == ResourceKeyType.Integer ? Convert.ToInt32(value) : value.ToString().Trim();
         }
 
         public override string getControlString(int actorKey, object resItemKey)

@@ -271,7 +271,7 @@ namespace CaltaFen.ROL.CS.DataInput
             _entitySelector.DataInputTaskSelectEvent += OnTaskSelect;
             _entitySelector.DataInputAfterEntitySelectEvent += OnAfterEntitySelect;
             // Before the plug-ins' handlers: the new form's editor and data stand before they read them.
-            _formSelector.AfterFormChange.Add(OnAfterFormChange, (byte)PriorityEvent<ActiveCsFormChange>.PriorityHighest);
+            _formSelector.AfterFormChange.Add(OnAfterFormChange, PriorityEvent<ActiveCsFormChange>.PriorityHighest);
             _globalProvider.OnSetted += (sender, args) =>
             {
                 if (!string.IsNullOrEmpty(StatusText))

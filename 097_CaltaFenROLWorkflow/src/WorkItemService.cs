@@ -34,7 +34,7 @@ namespace CaltaFen.ROL.Workflow
 
         public IList<WorkItem> QueryActiveWorkItemsBy(string workflowEngineName, string userName)
         {
-            return QueryActiveWorkItemsBy(workflowEngineName, userName, (IDictionary<string, string>)null);
+            return QueryActiveWorkItemsBy(workflowEngineName, userName, null);
         }
 
         public IList<WorkItem> QueryActiveWorkItemsBy(string workflowEngineName, string userName, out IList<KeyValuePair<ProcessInstance, IDictionary<string, string>>> processesWithParameters)

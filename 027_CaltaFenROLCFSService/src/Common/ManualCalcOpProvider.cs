@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using CaltaFen.Framework.Asm;
 using CaltaFen.Nep;
-using CaltaFen.Nep.Async;
 using CaltaFen.Nep.DA;
 using CaltaFen.ROL.CFS.ProBar;
 using CaltaFen.ROL.CFS.Service.Company;
@@ -145,7 +144,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
                 Calculations.Report(param.SessionId, MessageType.Warning, "单位 " + cldCompId + " 在时期 " + period + " 正在合并计算", 0);
                 return;
             }
-            ((IAsyncHandler)context).AsyncDo(c => RunCalculate(c, param));
+            context.AsyncDo(c => RunCalculate(c, param));
         }
 
         /// <summary>
@@ -265,7 +264,7 @@ namespace CaltaFen.ROL.CFS.Service.Common
                 Completions.Report(param.SessionId, MessageType.Warning, "单位 " + dwzdm + " 在时期 " + period + " 正在计算期初数据", 0);
                 return;
             }
-            ((IAsyncHandler)context).AsyncDo(c => RunCompleted(c, param));
+            context.AsyncDo(c => RunCompleted(c, param));
         }
 
         public void CancelManualCompleted(string entityCode, string period, int taskId, string dataAreaCode)

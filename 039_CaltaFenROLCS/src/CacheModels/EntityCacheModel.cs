@@ -86,7 +86,7 @@ namespace CaltaFen.ROL.CS.CacheModels
                 query.RowFilter = rowFilter;
             }
             query.DataAreaCode = (string)Provider[Const.DataAreaCode] ?? "";
-            return (IEntityTable)query.ExecuteReader(Context);
+            return query.ExecuteReader(Context);
         }
 
         private static IList<IDataRow> Find(IEntityTable table, IEnumerable<string> keys)

@@ -73,7 +73,7 @@ namespace CaltaFen.ROL.Maintain.SMS
                 }
                 string name = "p" + parameters.Count;
                 conditions.Add(column + " :" + name);
-                parameters.Add(DaoQuery.Param(name, column.StartsWith("ML_SENDINGDATE") ? (object)Convert.ToDateTime(value) : value));
+                parameters.Add(DaoQuery.Param(name, column.StartsWith("ML_SENDINGDATE") ? Convert.ToDateTime(value) : value));
             }
             return conditions.Count == 0 ? string.Empty : " where " + string.Join(" and ", conditions);
         }

@@ -24,8 +24,8 @@ namespace CaltaFen.ROL.Workflow.Facade
         public EnumProcessState State { get { return process.State; } }
         public Guid StartWorkItem { get { return new Guid(process.StartWorkItem); } }
         public string StartWorkItemString { get { return process.StartWorkItem; } }
-        public DateTime? StartTime { get { return process.StartTime == DateTime.MinValue ? (DateTime?)null : process.StartTime; } }
-        public DateTime? FinishTime { get { return process.FinishTime == DateTime.MinValue ? (DateTime?)null : process.FinishTime; } }
+        public DateTime? StartTime { get { return process.StartTime == DateTime.MinValue ? null : process.StartTime; } }
+        public DateTime? FinishTime { get { return process.FinishTime == DateTime.MinValue ? null : process.FinishTime; } }
         public int Result { get { return process.Result; } }
     }
 }

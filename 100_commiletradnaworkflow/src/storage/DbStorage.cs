@@ -54,7 +54,7 @@ namespace com.miletra.dna.workflow.storage
 				return Dao.CreateParameter(name, DbType.DateTime, value);
 			if (value is int || value is long || value is bool)
 				return Dao.CreateParameter(name, DbType.Int64, value is bool ? ((bool)value ? 1L : 0L) : Convert.ToInt64(value));
-			return Dao.CreateParameter(name, DbType.String, value == null ? (object)DBNull.Value : value);
+			return Dao.CreateParameter(name, DbType.String, value == null ? DBNull.Value : value);
 		}
 
 		/// <summary>A date that was never set (DateTime.MinValue) is stored as null.</summary>
