@@ -356,7 +356,7 @@ namespace CaltaFen.ROL.Tests
                     string key = (string)config.GetType().GetProperty("ConfigKey").GetValue(config) + "/" + config.GetType().GetProperty("TaskID").GetValue(config);
                     stored[key] = (string)((Delegate)args[1]).DynamicInvoke(config.GetType().GetProperty("Config").GetValue(config));
                     if (name == "Update") updates++;
-                    return name == "Update" ? null : (object)1;
+                    return name == "Update" ? null : 1;
                 }
                 if (name == "QueryConfigByKeyInTask")
                 {
@@ -403,7 +403,7 @@ namespace CaltaFen.ROL.Tests
             IDesignTimeViewController controller = Stand.Of<IDesignTimeViewController>((name, args) =>
             {
                 calls.Add(name + "(" + string.Join(",", args.Select(a => a is TaskDefine ? ((TaskDefine)a).Title : Convert.ToString(a))) + ")");
-                return name == "InsertTaskDefine" ? (object)42 : null;
+                return name == "InsertTaskDefine" ? 42 : null;
             });
             var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
                 Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));

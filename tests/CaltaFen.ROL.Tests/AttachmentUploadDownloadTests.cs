@@ -53,10 +53,10 @@ namespace CaltaFen.ROL.Tests
                 {
                     int columns = 0;
                     IDataTable table = Stand.Of<IDataTable>((n, a) =>
-                        n == "get_Count" ? (object)(_stored == null ? 0 : 1) : n == "get_Item" || n == "NewEmptyRow" ? row : null);
-                    return Stand.Of<IDataQuery>((n, a) => n == "AddColumn" ? (object)columns++ : n == "ExecuteQuery" ? table : null);
+                        n == "get_Count" ? (_stored == null ? 0 : 1) : n == "get_Item" || n == "NewEmptyRow" ? row : null);
+                    return Stand.Of<IDataQuery>((n, a) => n == "AddColumn" ? columns++ : n == "ExecuteQuery" ? table : null);
                 }
-                if (name == "NewDataAuthAssist") return Stand.Of<IDataAuthAssist>((n, a) => n == "CanOperateEntitys" ? (object)true : null);
+                if (name == "NewDataAuthAssist") return Stand.Of<IDataAuthAssist>((n, a) => n == "CanOperateEntitys" ? true : null);
                 if (name == "NewSimpleAccess") return Stand.Of<ISimpleAccess>((n, a) => null);
                 return null;
             });
@@ -125,7 +125,7 @@ namespace CaltaFen.ROL.Tests
                 AppUtilx.ExecProcedure(ctx =>
                 {
                     ctx.Session.Login("attachments-user");
-                    AuthorityTicket allowed = Stand.Of<AuthorityTicket>((n, a) => n == "canAct" ? (object)true : null);
+                    AuthorityTicket allowed = Stand.Of<AuthorityTicket>((n, a) => n == "canAct" ? true : null);
                     ctx.GetRolContext().SetAuthorityTicket(DataAuthority.FormResKey, allowed);
                     ctx.GetRolContext().SetAuthorityTicket(DataAuthority.AreaResKey, allowed);
 

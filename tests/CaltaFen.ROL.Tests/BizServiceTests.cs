@@ -39,7 +39,7 @@ namespace CaltaFen.ROL.Tests
             var views = Stand.Of<IEntityViewDesigntimeController>((name, args) =>
                 name == "QueryEntityView" && (int)args[0] == 41 ? view : name == "GetEntityViewByTable" ? new List<EntityViewDefine> { view } : null);
             return Stand.Of<IDataDefinitionsManager>((name, args) =>
-                name == "GetDesignTimeController" ? (object)data : name == "GetEntityViewDesignTimeController" ? views : null);
+                name == "GetDesignTimeController" ? data : name == "GetEntityViewDesignTimeController" ? views : null);
         }
 
         private static void WithDictionary(List<string> rows, List<string> calls, System.Action<IDesignTimeEnumDataController> body)

@@ -132,7 +132,7 @@ namespace CaltaFen.ROL.Tests
             BMVariable info = LocalFactory.GetInfoVariable();
             ParamAccessType before = info.CurParamType;
             IParamAccessManager manager = Stand.Of<IParamAccessManager>((name, args) =>
-                name == "get_Accesstype" ? (object)info.CurParamType : name == "GetDataDefinitionsRunTimeController" ? source : null);
+                name == "get_Accesstype" ? info.CurParamType : name == "GetDataDefinitionsRunTimeController" ? source : null);
             CacheMgr.ClearCache();
             var managerBefore = AttachmentUploadDownloadTests.Swap(typeof(ParamAccessFactory), "_paraAccess", manager);
             try

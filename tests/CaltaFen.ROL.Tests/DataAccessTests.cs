@@ -46,7 +46,7 @@ namespace CaltaFen.ROL.Tests
         {
             DataTable table = new DataTable();
             table.Columns.Add("DWDM", typeof(string));
-            DataTableWrapper wrapper = new DataTableWrapper((ExprGlobalContext)null);
+            DataTableWrapper wrapper = new DataTableWrapper(null);
             wrapper.ReplaceDataTable(table);
 
             DataSheetProcessor processor = new DataSheetProcessor(wrapper);

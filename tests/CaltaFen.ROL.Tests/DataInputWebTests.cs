@@ -22,7 +22,7 @@ namespace CaltaFen.ROL.Tests
             var toolbar = (CardInputToolbarModel)domain.CreateModel(typeof(CardInputToolbarModel));
             toolbar.OnLoad(null);
 
-            var provider = (IWebToolbarProvider)toolbar.Provider;
+            var provider = toolbar.Provider;
             Assert.Equal(
                 new[] { "ItemAppend", "ItemDelete", "ItemCancel", "ItemSave", "ItemRefresh",
                         "ItemMoveToFirst", "ItemMoveToPrev", "ItemMoveToNext", "ItemMoveToLast", "ItemClose" },
@@ -49,7 +49,7 @@ namespace CaltaFen.ROL.Tests
             studioToolBar.UpdateItemState("FmlPlugin_Audit", true, false);
             studioToolBar.Update();
 
-            var provider = (IWebToolbarProvider)toolbar.Provider;
+            var provider = toolbar.Provider;
             Assert.Equal(new[] { true, false }, provider.ItemStates["FmlPlugin_Audit"]);
             provider.ClickedItem = "PrintPlugin_Print";
             toolbar.Command();

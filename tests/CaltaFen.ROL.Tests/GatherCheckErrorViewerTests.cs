@@ -57,8 +57,8 @@ namespace CaltaFen.ROL.Tests
         private static IContext OneConnection(IContext ctx)
         {
             IDao dao = Over.Of(ctx.Dao, call => call.MethodName != "ExistsTable" ? Over.Pass
-                : (object)(Convert.ToInt64(ctx.Dao.ExecuteScalar("select count(*) from sqlite_master where type = 'table' and name = " + ctx.Dao.DatabaseParameterToken + "name",
-                    ctx.Dao.CreateParameter("name", System.Data.DbType.String, call.Args[0]))) > 0));
+                : Convert.ToInt64(ctx.Dao.ExecuteScalar("select count(*) from sqlite_master where type = 'table' and name = " + ctx.Dao.DatabaseParameterToken + "name",
+                    ctx.Dao.CreateParameter("name", System.Data.DbType.String, call.Args[0]))) > 0);
             IContext one = null;
             IStepByStepWorker steps = Over.Of<IStepByStepWorker>(null, call =>
                 ((Delegate)call.Args[0]).DynamicInvoke(new object[] { one }.Concat(call.Args.Skip(1)).ToArray()));

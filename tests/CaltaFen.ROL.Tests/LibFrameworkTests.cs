@@ -62,7 +62,7 @@ namespace CaltaFen.ROL.Tests
             var settings = new Dictionary<string, string> { { "mode", "auto" }, { "limit", "3" } };
 
             string json = TaskExtensionSerializer.Serialize(settings);
-            var back = (Dictionary<string, string>)TaskExtensionSerializer.Deserialize<Dictionary<string, string>>(json);
+            var back = TaskExtensionSerializer.Deserialize<Dictionary<string, string>>(json);
 
             Assert.Equal("{\"mode\":\"auto\",\"limit\":\"3\"}", json);
             Assert.Equal("3", back["limit"]);

@@ -133,7 +133,7 @@ namespace CaltaFen.ROL.Tests
             });
             var selector = Stand.Of<IFormSelector>((name, args) =>
                 name == "get_ActiveFormDefine" && activeForm.HasValue ? new FormDefine { FormType = activeForm.Value } : null);
-            var services = Stand.Of<IPFSServices>((name, args) => name == "get_Inited" ? (object)servicesInited : null);
+            var services = Stand.Of<IPFSServices>((name, args) => name == "get_Inited" ? servicesInited : null);
             var studio = Stand.Of<IPluggableFormStudioNew>((name, args) =>
                 name == "get_ToolBar" ? toolBar : name == "get_FormSelector" ? selector : name == "get_Services" ? (object)services : null);
             new Portal.Modules.DataInput.PrintPlugin.New.PrintPlugin().PlugIn(null, studio);
@@ -172,7 +172,7 @@ namespace CaltaFen.ROL.Tests
             });
             FormType active = FormType.多维动态表;
             var selector = Stand.Of<IFormSelector>((name, args) =>
-                name == "get_ActiveFormType" ? (object)active : name == "get_ActiveFormDefine" ? new FormDefine { FormType = active } : null);
+                name == "get_ActiveFormType" ? active : name == "get_ActiveFormDefine" ? new FormDefine { FormType = active } : null);
             var keys = new com.miletra.expression.common.NameValueSet();
             keys["DWDM"] = "U1";
             var entities = Stand.Of<IEntitySelector>((name, args) =>

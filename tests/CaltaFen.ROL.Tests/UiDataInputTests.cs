@@ -26,7 +26,7 @@ namespace CaltaFen.ROL.Tests
 
             var job = Guid.NewGuid();
             domain.SendMessage(new MsgTimerStartEnd(2000, job));
-            var provider = (IWizardTimerProvider)timer.Provider;
+            var provider = timer.Provider;
             Assert.Equal(2000, provider.Interval);
             Assert.Equal(job.ToString(), provider.Guid);
 
