@@ -99,8 +99,7 @@ namespace Oracle.DataAccess.Client
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            DbCommand command = ToProvider();
-            return command.ExecuteReader(behavior);
+            return ToProvider().ExecuteReader(behavior);
         }
 
         private DbCommand ToProvider()
@@ -121,7 +120,7 @@ namespace Oracle.DataAccess.Client
         {
             for (int i = 0; i < parameters.Count; i++)
             {
-                OracleParameter p = (OracleParameter)parameters[i];
+                DbParameter p = parameters[i];
                 if (p.Direction != ParameterDirection.Input)
                     p.Value = command.Parameters[i].Value;
             }
