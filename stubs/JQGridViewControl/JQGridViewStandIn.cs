@@ -685,11 +685,7 @@ namespace JQGridViewControl
             if (!handled)
                 text = cell.ShowText;
             if (this.OnConvertShowText != null)
-            {
-                string show = text;
-                this.OnConvertShowText(col, row, handled ? text : cell.CellData, ref show);
-                text = show;
-            }
+                this.OnConvertShowText(col, row, handled ? text : cell.CellData, ref text);
             // a new GridCell's back colour is 0: not set, the window's colour
             Color back = cell.SilverHead ? SystemColors.Control
                 : cell.BackColor == 0 ? SystemColors.Window : FromOle((uint)cell.BackColor);
