@@ -96,8 +96,7 @@ public class ModelTReportSelector : CaltaFen.ROL.UI.Core.Model
     {
         Asked.Add(name + "|" + Provider["TaskId"] + "|" + Provider["GroupId"]);
         var forms = new Dictionary<int, CaltaFen.ROL.FmlRun.CS.ListBoxFormItem>();
-        object group = Provider["GroupId"];
-        if (name == "Init" || (int)group != 2) forms.Add(11, new CaltaFen.ROL.FmlRun.CS.ListBoxFormItem(11, "资产负债表", "F01"));
+        if (name == "Init" || (int)Provider["GroupId"] != 2) forms.Add(11, new CaltaFen.ROL.FmlRun.CS.ListBoxFormItem(11, "资产负债表", "F01"));
         forms.Add(12, new CaltaFen.ROL.FmlRun.CS.ListBoxFormItem(12, "利润表", "F02"));
         if (name == "Init") Provider["GroupList"] = new Dictionary<int, string> { { 1, "资产类" }, { 2, "损益类" } };
         Provider["FormList"] = forms;

@@ -47,8 +47,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public async Task GetPortAsksTheServersDataServiceForThePortOfAProtocol()
         {
-            int port = FreePort();
-            string prefix = "http://localhost:" + port + "/rol/";
+            string prefix = "http://localhost:" + FreePort() + "/rol/";
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(prefix);
             listener.Start();
@@ -86,8 +85,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public async Task TheLoginReportsTheReasonTheServerRejectsIt()
         {
-            int port = FreePort();
-            string prefix = "http://localhost:" + port + "/rol/";
+            string prefix = "http://localhost:" + FreePort() + "/rol/";
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(prefix);
             listener.Start();

@@ -58,8 +58,7 @@ namespace CaltaFen.ROL.Tests
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
-                object result = call.MethodName == "get_ToolBar" ? _toolbar : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+                return new ReturnMessage(call.MethodName == "get_ToolBar" ? _toolbar : null, null, 0, call.LogicalCallContext, call);
             }
         }
 

@@ -98,8 +98,7 @@ namespace CaltaFen.ROL.Tests
             /// <summary>The table is also its own (single) row.</summary>
             private object GetTransparentProxyAs(Type type)
             {
-                var row = new RowView(type, this);
-                return row.GetTransparentProxy();
+                return new RowView(type, this).GetTransparentProxy();
             }
         }
 
