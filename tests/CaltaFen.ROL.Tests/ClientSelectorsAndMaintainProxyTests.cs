@@ -518,8 +518,8 @@ namespace CaltaFen.ROL.Tests
             ExtractionAndGoToLineDialogTests.RunUi(() =>
             {
                 var todo = CaltaFen.ROL.BLL.ToDo.ToDoItemIntegration.Default;
-                todo.Register(new Source("h13-upload", "上报：月报", "上报：季报"));
-                todo.Register(new Source("h13-audit", "审核：年报"));
+                todo.Register(new Source("test-upload", "上报：月报", "上报：季报"));
+                todo.Register(new Source("test-audit", "审核：年报"));
                 try
                 {
                     using (new UIEngine(null, false))
@@ -530,14 +530,14 @@ namespace CaltaFen.ROL.Tests
 
                         List<CaltaFen.ROL.BLL.ToDo.IToDoItem> items = fetch.GetTodoItems();
 
-                        Assert.Equal(new[] { "上报：月报", "上报：季报", "审核：年报" }, items.Where(i => i.ToDoSourceCode.StartsWith("h13-")).Select(i => i.Information));
+                        Assert.Equal(new[] { "上报：月报", "上报：季报", "审核：年报" }, items.Where(i => i.ToDoSourceCode.StartsWith("test-")).Select(i => i.Information));
                         Assert.Empty(raised);
                     }
                 }
                 finally
                 {
-                    todo.UnRegister("h13-upload");
-                    todo.UnRegister("h13-audit");
+                    todo.UnRegister("test-upload");
+                    todo.UnRegister("test-audit");
                 }
             });
         }
