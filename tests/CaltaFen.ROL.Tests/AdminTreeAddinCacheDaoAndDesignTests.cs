@@ -163,7 +163,7 @@ namespace CaltaFen.ROL.Tests
             var items = new Dictionary<string, object>();
             var written = new List<string>();
             string file = Path.GetFileName(typeof(CountingAddinPlugin).Assembly.Location);
-            IPluginContext context = Stand.Of<IPluginContext>((name, args) =>
+            IPluginContext context = FakeInterface.Of<IPluginContext>((name, args) =>
             {
                 switch (name)
                 {
@@ -317,10 +317,10 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void FilterFieldsOfATaskPeriodComeFromTheStoredList()
         {
-            IDataDefinitionsRuntimeController runtime = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+            IDataDefinitionsRuntimeController runtime = FakeInterface.Of<IDataDefinitionsRuntimeController>((name, args) =>
                 name == "QueryFieldDefine" && (int)args[0] != 99 ? new FieldDefine { ID = (int)args[0] } : null);
             var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
-                Stand.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? runtime : null));
+                FakeInterface.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? runtime : null));
             IList<FieldDefine> fields = null, otherPeriod = null;
             try
             {
@@ -348,7 +348,7 @@ namespace CaltaFen.ROL.Tests
         {
             var stored = new Dictionary<string, string>();
             int updates = 0;
-            IBusinessConfigController controller = Stand.Of<IBusinessConfigController>((name, args) =>
+            IBusinessConfigController controller = FakeInterface.Of<IBusinessConfigController>((name, args) =>
             {
                 if (name == "InsertConfig" || name == "Update")
                 {
@@ -371,7 +371,7 @@ namespace CaltaFen.ROL.Tests
                 return null;
             });
             var before = AttachmentUploadDownloadTests.Swap(typeof(BusinessConfigManagerFactory), "instance",
-                Stand.Of<IBusinessConfigControllerManager>((name, args) => name == "GetController" ? controller : null));
+                FakeInterface.Of<IBusinessConfigControllerManager>((name, args) => name == "GetController" ? controller : null));
             try
             {
                 var helper = new PeriodTableFilterHelper();
@@ -400,13 +400,13 @@ namespace CaltaFen.ROL.Tests
         public void DefinitionBatchInsertsUpdatesAndLinksThroughTheDesignController()
         {
             var calls = new List<string>();
-            IDesignTimeViewController controller = Stand.Of<IDesignTimeViewController>((name, args) =>
+            IDesignTimeViewController controller = FakeInterface.Of<IDesignTimeViewController>((name, args) =>
             {
                 calls.Add(name + "(" + string.Join(",", args.Select(a => a is TaskDefine ? ((TaskDefine)a).Title : Convert.ToString(a))) + ")");
                 return name == "InsertTaskDefine" ? 42 : null;
             });
             var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
-                Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
+                FakeInterface.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
             try
             {
                 var paras = new DefinitionParaList();
@@ -435,13 +435,13 @@ namespace CaltaFen.ROL.Tests
         public void FormGroupLinksPassFormAndGroupInTheControllersOrder()
         {
             var calls = new List<string>();
-            IDesignTimeViewController controller = Stand.Of<IDesignTimeViewController>((name, args) =>
+            IDesignTimeViewController controller = FakeInterface.Of<IDesignTimeViewController>((name, args) =>
             {
                 calls.Add(name + "(" + string.Join(",", args) + ")");
                 return name.StartsWith("GetAllForms") ? new List<FormDefine> { new FormDefine { ID = 5 } } : null;
             });
             var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
-                Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
+                FakeInterface.Of<IViewDefinitionsManager>((name, args) => name == "GetDesignTimeViewController" ? controller : null));
             try
             {
                 Func<string, object, byte[]> para = (code, value) =>

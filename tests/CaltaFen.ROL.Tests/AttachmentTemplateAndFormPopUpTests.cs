@@ -44,7 +44,7 @@ namespace CaltaFen.ROL.Tests
 
             var provider = new AttachmentsProvider();
             typeof(AttachmentsProvider).GetField("m_SyncDao", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(provider, Stand.Of<IRunTimeViewController>((name, args) => name == "QueryFormById" && (int)args[0] == form.ID ? form : null));
+                .SetValue(provider, FakeInterface.Of<IRunTimeViewController>((name, args) => name == "QueryFormById" && (int)args[0] == form.ID ? form : null));
             try
             {
                 Assert.Equal("the second", Encoding.UTF8.GetString(Get(provider, "formId=12&attach=" + second.FileGuid)));

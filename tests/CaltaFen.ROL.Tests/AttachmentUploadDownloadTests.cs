@@ -41,30 +41,30 @@ namespace CaltaFen.ROL.Tests
 
         private IDataAccessProvider DataAccess()
         {
-            IDataRow row = Stand.Of<IDataRow>((name, args) =>
+            IDataRow row = FakeInterface.Of<IDataRow>((name, args) =>
             {
                 if (name == "GetValue") return new ObjectData(new BlobFiles { DataBytes = _stored });
                 if (name == "SetValue") _stored = ((BlobFiles)args[1]).DataBytes;
                 return null;
             });
-            return Stand.Of<IDataAccessProvider>((name, args) =>
+            return FakeInterface.Of<IDataAccessProvider>((name, args) =>
             {
                 if (name == "NewDataQuery")
                 {
                     int columns = 0;
-                    IDataTable table = Stand.Of<IDataTable>((n, a) =>
+                    IDataTable table = FakeInterface.Of<IDataTable>((n, a) =>
                         n == "get_Count" ? (_stored == null ? 0 : 1) : n == "get_Item" || n == "NewEmptyRow" ? row : null);
-                    return Stand.Of<IDataQuery>((n, a) => n == "AddColumn" ? columns++ : n == "ExecuteQuery" ? table : null);
+                    return FakeInterface.Of<IDataQuery>((n, a) => n == "AddColumn" ? columns++ : n == "ExecuteQuery" ? table : null);
                 }
-                if (name == "NewDataAuthAssist") return Stand.Of<IDataAuthAssist>((n, a) => n == "CanOperateEntitys" ? true : null);
-                if (name == "NewSimpleAccess") return Stand.Of<ISimpleAccess>((n, a) => null);
+                if (name == "NewDataAuthAssist") return FakeInterface.Of<IDataAuthAssist>((n, a) => n == "CanOperateEntitys" ? true : null);
+                if (name == "NewSimpleAccess") return FakeInterface.Of<ISimpleAccess>((n, a) => null);
                 return null;
             });
         }
 
         private static IViewDefinitionsManager Views()
         {
-            IRunTimeViewController controller = Stand.Of<IRunTimeViewController>((name, args) =>
+            IRunTimeViewController controller = FakeInterface.Of<IRunTimeViewController>((name, args) =>
             {
                 switch (name)
                 {
@@ -81,7 +81,7 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            return Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null);
+            return FakeInterface.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null);
         }
 
         internal static T Swap<T>(Type factory, string field, T value)
@@ -117,7 +117,7 @@ namespace CaltaFen.ROL.Tests
                 // another test class started the application first
             }
             var views = Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", Views());
-            var defs = Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Stand.Of<IDataDefinitionsManager>((n, a) => null));
+            var defs = Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", FakeInterface.Of<IDataDefinitionsManager>((n, a) => null));
             var access = Swap(typeof(DefaultDataAccessProvider), "DefaultProvider", DataAccess());
             List<CsFileInfo> downloaded = null;
             try
@@ -125,7 +125,7 @@ namespace CaltaFen.ROL.Tests
                 AppUtilx.ExecProcedure(ctx =>
                 {
                     ctx.Session.Login("attachments-user");
-                    AuthorityTicket allowed = Stand.Of<AuthorityTicket>((n, a) => n == "canAct" ? true : null);
+                    AuthorityTicket allowed = FakeInterface.Of<AuthorityTicket>((n, a) => n == "canAct" ? true : null);
                     ctx.GetRolContext().SetAuthorityTicket(DataAuthority.FormResKey, allowed);
                     ctx.GetRolContext().SetAuthorityTicket(DataAuthority.AreaResKey, allowed);
 

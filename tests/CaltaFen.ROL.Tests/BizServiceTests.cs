@@ -21,7 +21,7 @@ namespace CaltaFen.ROL.Tests
             var table = new TableDefine { ID = 40, Title = "科目", DictTreeStruct = "2,2", BizKeyFieldsStr = "42" };
             var fields = new List<FieldDefine> { new FieldDefine { ID = 42, FieldName = "DM" }, new FieldDefine { ID = 43, FieldName = "MC" } };
             var view = new EntityViewDefine { ID = 41, TableID = 40, IsDefault = true, CaptionFieldsStr = "43" };
-            var data = Stand.Of<IDataDefinitionsDesignController>((name, args) =>
+            var data = FakeInterface.Of<IDataDefinitionsDesignController>((name, args) =>
             {
                 switch (name)
                 {
@@ -36,9 +36,9 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            var views = Stand.Of<IEntityViewDesigntimeController>((name, args) =>
+            var views = FakeInterface.Of<IEntityViewDesigntimeController>((name, args) =>
                 name == "QueryEntityView" && (int)args[0] == 41 ? view : name == "GetEntityViewByTable" ? new List<EntityViewDefine> { view } : null);
-            return Stand.Of<IDataDefinitionsManager>((name, args) =>
+            return FakeInterface.Of<IDataDefinitionsManager>((name, args) =>
                 name == "GetDesignTimeController" ? data : name == "GetEntityViewDesignTimeController" ? views : null);
         }
 

@@ -112,7 +112,7 @@ namespace CaltaFen.ROL.Tests
         public void ClientDataDefinitionCacheLoadsTablesOnceAndFieldsPerTable()
         {
             var calls = new List<string>();
-            IDataDefinitionsRuntimeController source = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+            IDataDefinitionsRuntimeController source = FakeInterface.Of<IDataDefinitionsRuntimeController>((name, args) =>
             {
                 calls.Add(name);
                 switch (name)
@@ -131,7 +131,7 @@ namespace CaltaFen.ROL.Tests
             });
             BMVariable info = LocalFactory.GetInfoVariable();
             ParamAccessType before = info.CurParamType;
-            IParamAccessManager manager = Stand.Of<IParamAccessManager>((name, args) =>
+            IParamAccessManager manager = FakeInterface.Of<IParamAccessManager>((name, args) =>
                 name == "get_Accesstype" ? info.CurParamType : name == "GetDataDefinitionsRunTimeController" ? source : null);
             CacheMgr.ClearCache();
             var managerBefore = AttachmentUploadDownloadTests.Swap(typeof(ParamAccessFactory), "_paraAccess", manager);
@@ -294,7 +294,7 @@ namespace CaltaFen.ROL.Tests
         {
             var calls = new List<string>();
             var periods = new[] { new[] { "2026", "12" } };
-            IPeriodDataProvider provider = Stand.Of<IPeriodDataProvider>((name, args) =>
+            IPeriodDataProvider provider = FakeInterface.Of<IPeriodDataProvider>((name, args) =>
             {
                 calls.Add(name);
                 switch (name)
@@ -337,7 +337,7 @@ namespace CaltaFen.ROL.Tests
         public void EntityCacheInsertsAChildThatTheProviderDoesNotReturnYet()
         {
             var root = new CaltaFen.ROL.UI.EntityTree.New.TreeNodeDataItem("BBLX_0", "R", new string[0], "总部", 0) { RowKeyData = "R|7" };
-            IEntityDataProvider provider = Stand.Of<IEntityDataProvider>((name, args) =>
+            IEntityDataProvider provider = FakeInterface.Of<IEntityDataProvider>((name, args) =>
             {
                 switch (name)
                 {
@@ -372,7 +372,7 @@ namespace CaltaFen.ROL.Tests
         public void EntityCacheClearingAnotherViewKeepsTheCurrentTree()
         {
             int loads = 0;
-            IEntityDataProvider provider = Stand.Of<IEntityDataProvider>((name, args) =>
+            IEntityDataProvider provider = FakeInterface.Of<IEntityDataProvider>((name, args) =>
             {
                 if (name == "GetChildItems")
                 {
@@ -408,7 +408,7 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void EntityCacheMovesARootUnderAParent()
         {
-            IEntityDataProvider provider = Stand.Of<IEntityDataProvider>((name, args) =>
+            IEntityDataProvider provider = FakeInterface.Of<IEntityDataProvider>((name, args) =>
             {
                 if (name == "GetChildItems")
                 {

@@ -146,7 +146,7 @@ namespace CaltaFen.ROL.Tests
         {
             FieldInfo provider = typeof(ManualCalcServiceNew).GetField("_provider", BindingFlags.Static | BindingFlags.NonPublic);
             object providerBefore = provider.GetValue(null);
-            provider.SetValue(null, Stand.Of<IManualCalcOpProvider>((name, args) => name == "GetCompanyVersions" ? new CldProject[0] : null));
+            provider.SetValue(null, FakeInterface.Of<IManualCalcOpProvider>((name, args) => name == "GetCompanyVersions" ? new CldProject[0] : null));
             try
             {
                 CalcMainForm form = (CalcMainForm)FormatterServices.GetUninitializedObject(typeof(CalcMainForm));
@@ -181,7 +181,7 @@ namespace CaltaFen.ROL.Tests
             };
 
             typeof(frmSingleSI).GetMethod("AddSubjectTree", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(dialog, new object[] { Stand.Of<JQGridViewControl.TreeEditor>((name, args) => null), 0, "", subjects });
+                .Invoke(dialog, new object[] { FakeInterface.Of<JQGridViewControl.TreeEditor>((name, args) => null), 0, "", subjects });
 
             Assert.True(refused.Contains("资产类|1"));
             Assert.False(refused.Contains("应收账款|1122"));

@@ -234,7 +234,7 @@ namespace CaltaFen.ROL.Tests
         /// </summary>
         private static IViewDefinitionsManager FormSeven(List<int> asked)
         {
-            IRunTimeViewController view = Stand.Of<IRunTimeViewController>((name, args) =>
+            IRunTimeViewController view = FakeInterface.Of<IRunTimeViewController>((name, args) =>
             {
                 switch (name)
                 {
@@ -250,14 +250,14 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            return Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? view : null);
+            return FakeInterface.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? view : null);
         }
 
         private static IDataDefinitionsManager TableThirty()
         {
-            IDataDefinitionsRuntimeController data = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+            IDataDefinitionsRuntimeController data = FakeInterface.Of<IDataDefinitionsRuntimeController>((name, args) =>
                 name == "QueryTableDefine" ? new TableDefine { ID = (int)args[0] } : null);
-            return Stand.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? data : null);
+            return FakeInterface.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? data : null);
         }
 
         /// <summary>Runs the body on an STA thread inside an in-process engine, with form 7's definitions.</summary>
@@ -339,7 +339,7 @@ namespace CaltaFen.ROL.Tests
         /// </summary>
         private static CaltaFen.ROL.DataAccess.IDataAccessProvider TaskSevenForms()
         {
-            var view = Stand.Of<CaltaFen.ROL.DataAccess.IRunTimeViewCtlWithAuthority>((name, args) =>
+            var view = FakeInterface.Of<CaltaFen.ROL.DataAccess.IRunTimeViewCtlWithAuthority>((name, args) =>
             {
                 int id = (int)args[0];
                 switch (name)
@@ -354,7 +354,7 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            return Stand.Of<CaltaFen.ROL.DataAccess.IDataAccessProvider>((name, args) => name == "NewRunTimeViewCtlWithAuthority" ? view : null);
+            return FakeInterface.Of<CaltaFen.ROL.DataAccess.IDataAccessProvider>((name, args) => name == "NewRunTimeViewCtlWithAuthority" ? view : null);
         }
 
         /// <summary>Runs the body on an STA thread with task 7's form selector loaded in a window.</summary>

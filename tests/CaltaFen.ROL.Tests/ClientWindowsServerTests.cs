@@ -42,14 +42,14 @@ namespace CaltaFen.ROL.Tests
         {
             var table = new TableDefine();
             var asked = new List<string>();
-            IDataDefinitionsRuntimeController runtime = Stand.Of<IDataDefinitionsRuntimeController>((n, a) =>
+            IDataDefinitionsRuntimeController runtime = FakeInterface.Of<IDataDefinitionsRuntimeController>((n, a) =>
             {
                 asked.Add(n + "|" + string.Join(",", a));
                 if (n == "QueryAllTableDefineByTask") throw new InvalidOperationException("无授权许可");
                 return n == "QueryTableDefineByCodeInTask" ? table : null;
             });
             var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
-                Stand.Of<IDataDefinitionsManager>((n, a) => n == "GetRuntimeController" ? runtime : null));
+                FakeInterface.Of<IDataDefinitionsManager>((n, a) => n == "GetRuntimeController" ? runtime : null));
             try
             {
                 TableDefine found = null;
@@ -100,10 +100,10 @@ namespace CaltaFen.ROL.Tests
         public void TableDefinitionByCodeComesFromTheRuntimeController()
         {
             var table = new TableDefine();
-            IDataDefinitionsRuntimeController runtime = Stand.Of<IDataDefinitionsRuntimeController>((n, a) =>
+            IDataDefinitionsRuntimeController runtime = FakeInterface.Of<IDataDefinitionsRuntimeController>((n, a) =>
                 n == "QueryTableDefineByCode" && (string)a[0] == "DW" ? table : null);
             var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
-                Stand.Of<IDataDefinitionsManager>((n, a) => n == "GetRuntimeController" ? runtime : null));
+                FakeInterface.Of<IDataDefinitionsManager>((n, a) => n == "GetRuntimeController" ? runtime : null));
             try
             {
                 TableDefine found = null;

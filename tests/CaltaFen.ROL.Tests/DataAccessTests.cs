@@ -85,7 +85,7 @@ namespace CaltaFen.ROL.Tests
         public void PriorYearRowBeforeNextRowEndsSecondInChildOrder()
         {
             IList<IDataRow> rows = new[] { "1100", "1000", "1001" }
-                .Select(key => Stand.Of<IDataRow>((name, args) => name == "get_EntityKey" ? key : null)).ToList();
+                .Select(key => FakeInterface.Of<IDataRow>((name, args) => name == "get_EntityKey" ? key : null)).ToList();
 
             typeof(EntityTableBase).GetMethod("AdjustDifferNodePos", BindingFlags.Static | BindingFlags.NonPublic)
                 .Invoke(null, new object[] { "1002", rows, 0 });
@@ -117,7 +117,7 @@ namespace CaltaFen.ROL.Tests
             object names = System.Activator.CreateInstance(impl.GetType("CaltaFen.ROL.DataAccess.Impl.TableNameCache"), true);
             MethodInfo realName = names.GetType().GetMethod("GetRealTableName");
             IAreaManager before = AttachmentUploadDownloadTests.Swap(typeof(AreaManagerFactory), "DefaultInstance",
-                Stand.Of<IAreaManager>((name, args) => name == "GetFullName" ? args[0] + "." + args[1] : null));
+                FakeInterface.Of<IAreaManager>((name, args) => name == "GetFullName" ? args[0] + "." + args[1] : null));
             try
             {
                 object inArea = realName.Invoke(names, new[] { System.Activator.CreateInstance(infoType, "T1", "a1", false, TableKind.tk_Entity, true) });

@@ -306,7 +306,7 @@ namespace CaltaFen.ROL.Tests
         /// <summary>Task 7 with the attachment form 4 (封面) and the grid form 5 (资产负债表), one region of two links.</summary>
         private static IViewDefinitionsManager Views()
         {
-            IRunTimeViewController controller = Stand.Of<IRunTimeViewController>((name, args) =>
+            IRunTimeViewController controller = FakeInterface.Of<IRunTimeViewController>((name, args) =>
             {
                 switch (name)
                 {
@@ -323,7 +323,7 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            return Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null);
+            return FakeInterface.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null);
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace CaltaFen.ROL.Tests
         {
             RolContextTests.EnsureStarted();
             var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", Views());
-            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Stand.Of<IDataDefinitionsManager>((n, a) => null));
+            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", FakeInterface.Of<IDataDefinitionsManager>((n, a) => null));
             ModelTFormEditor.Asked.Clear();
             try
             {

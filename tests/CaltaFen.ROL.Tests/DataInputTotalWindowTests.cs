@@ -61,7 +61,7 @@ namespace CaltaFen.ROL.Tests
                 new FieldDefine { ID = 22, Calculation = "GetLevelCode(\"DM,2\")" },
                 new FieldDefine { ID = 23, Title = "代码" }
             };
-            var controller = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+            var controller = FakeInterface.Of<IDataDefinitionsRuntimeController>((name, args) =>
             {
                 switch (name)
                 {
@@ -73,7 +73,7 @@ namespace CaltaFen.ROL.Tests
                 }
                 return null;
             });
-            return Stand.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? controller : null);
+            return FakeInterface.Of<IDataDefinitionsManager>((name, args) => name == "GetRuntimeController" ? controller : null);
         }
 
         private static ModelDefine Define(string name, Type model, Type items, IProvider provider)
@@ -86,7 +86,7 @@ namespace CaltaFen.ROL.Tests
         {
             var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", Definitions());
             var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
-                Stand.Of<IViewDefinitionsManager>((n, a) => n == "GetRuntimeViewController" ? Stand.Of<IRunTimeViewController>((m, b) => null) : null));
+                FakeInterface.Of<IViewDefinitionsManager>((n, a) => n == "GetRuntimeViewController" ? FakeInterface.Of<IRunTimeViewController>((m, b) => null) : null));
             var userData = new Dictionary<string, object> { { "FloadCode", "T1[F2]" }, { "FloadGrade", "22" }, { "FloadOnlySum", "true" } };
             var global = new UiModelTests.ValuesProvider();
             global.Values["UserData"] = userData;

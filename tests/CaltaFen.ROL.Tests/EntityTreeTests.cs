@@ -42,7 +42,7 @@ public class EntityTreeTests
     [Fact]
     public void ExpandingGroupListsSubGroupAndAllItsTables()
     {
-        var runtime = Stand.Of<IDataDefinitionsRuntimeController>((name, args) =>
+        var runtime = FakeInterface.Of<IDataDefinitionsRuntimeController>((name, args) =>
         {
             int id = (int)args[0];
             if (name == "GetChildFieldGroups")
@@ -52,14 +52,14 @@ public class EntityTreeTests
                     .Select(t => new TableDefine { ID = t, Title = "t" + t, Kind = TableKind.Entity }).ToList();
             return null;
         });
-        var views = Stand.Of<IEntityViewRuntimeController>((name, args) =>
+        var views = FakeInterface.Of<IEntityViewRuntimeController>((name, args) =>
             name == "GetDefaultEntityViewByTable" || name == "QueryEntityView" ? new EntityViewDefine() : null);
         var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
-            Stand.Of<IDataDefinitionsManager>((name, args) =>
+            FakeInterface.Of<IDataDefinitionsManager>((name, args) =>
                 name == "GetRuntimeController" ? runtime : name == "GetEntityViewRuntimeController" ? (object)views : null));
         var access = AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider",
-            Stand.Of<IDataAccessProvider>((name, args) =>
-                name == "NewSimpleAccess" ? Stand.Of<ISimpleAccess>((n, a) => null) : null));
+            FakeInterface.Of<IDataAccessProvider>((name, args) =>
+                name == "NewSimpleAccess" ? FakeInterface.Of<ISimpleAccess>((n, a) => null) : null));
         try
         {
             var items = new CaltaFen.ROL.UI.EntityTree.CS.EntityManage.EntityManage { ParentId = "g_1" }.InitFieldGroupTree();

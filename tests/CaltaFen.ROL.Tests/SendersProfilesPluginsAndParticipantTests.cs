@@ -124,17 +124,17 @@ namespace CaltaFen.ROL.Tests
         private static List<string> PlugPrintInto(FormType? activeForm, bool servicesInited)
         {
             var seen = new List<string>();
-            var toolBar = Stand.Of<IPFSToolBar>((name, args) =>
+            var toolBar = FakeInterface.Of<IPFSToolBar>((name, args) =>
             {
                 if (name == "AddItem") seen.Add("add " + ((CaltaFen.ROL.UI.Controls.ToolItem)args[0]).Name);
                 if (name == "UpdateItemState") seen.Add(args[0] + " visible=" + args[1] + " enabled=" + args[2]);
                 if (name == "Update") seen.Add("redraw");
                 return null;
             });
-            var selector = Stand.Of<IFormSelector>((name, args) =>
+            var selector = FakeInterface.Of<IFormSelector>((name, args) =>
                 name == "get_ActiveFormDefine" && activeForm.HasValue ? new FormDefine { FormType = activeForm.Value } : null);
-            var services = Stand.Of<IPFSServices>((name, args) => name == "get_Inited" ? servicesInited : null);
-            var studio = Stand.Of<IPluggableFormStudioNew>((name, args) =>
+            var services = FakeInterface.Of<IPFSServices>((name, args) => name == "get_Inited" ? servicesInited : null);
+            var studio = FakeInterface.Of<IPluggableFormStudioNew>((name, args) =>
                 name == "get_ToolBar" ? toolBar : name == "get_FormSelector" ? selector : name == "get_Services" ? (object)services : null);
             new Portal.Modules.DataInput.PrintPlugin.New.PrintPlugin().PlugIn(null, studio);
             return seen;
@@ -165,24 +165,24 @@ namespace CaltaFen.ROL.Tests
         {
             var states = new List<string>();
             var refresh = new PriorityEvent<ToolBarRefresh>();
-            var toolBar = Stand.Of<IPFSToolBar>((name, args) =>
+            var toolBar = FakeInterface.Of<IPFSToolBar>((name, args) =>
             {
                 if (name == "UpdateItemState") states.Add(args[0] + " visible=" + args[1] + " enabled=" + args[2]);
                 return name == "get_OnToolBarRefresh" ? refresh : null;
             });
             FormType active = FormType.多维动态表;
-            var selector = Stand.Of<IFormSelector>((name, args) =>
+            var selector = FakeInterface.Of<IFormSelector>((name, args) =>
                 name == "get_ActiveFormType" ? active : name == "get_ActiveFormDefine" ? new FormDefine { FormType = active } : null);
             var keys = new com.miletra.expression.common.NameValueSet();
             keys["DWDM"] = "U1";
-            var entities = Stand.Of<IEntitySelector>((name, args) =>
+            var entities = FakeInterface.Of<IEntitySelector>((name, args) =>
                 name == "get_EntityData" ? new Dictionary<string, object>() : name == "get_EntityKeys" ? (object)keys : null);
-            var services = Stand.Of<IPFSServices>((name, args) =>
+            var services = FakeInterface.Of<IPFSServices>((name, args) =>
                 name == "get_WorkingTask" ? new TaskDefine { ID = 900 } : name == "get_UserData" ? (object)new Dictionary<string, object>() : null);
-            var studio = Stand.Of<IPluggableFormStudio>((name, args) =>
+            var studio = FakeInterface.Of<IPluggableFormStudio>((name, args) =>
                 name == "get_ToolBar" ? toolBar : name == "get_FormSelector" ? selector : name == "get_EntitySelector" ? entities : name == "get_Services" ? (object)services : null);
             var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
-                Stand.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? Stand.Of<IRunTimeViewController>((n, a) => null) : null));
+                FakeInterface.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? FakeInterface.Of<IRunTimeViewController>((n, a) => null) : null));
             try
             {
                 new Portal.Modules.DataInput.PrintPlugin.PrintPlugin().PlugIn(null, studio);

@@ -6,15 +6,15 @@ using System.Runtime.Remoting.Proxies;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>An interface whose calls the given function answers by method name.</summary>
-    internal class Stand : RealProxy
+    internal class FakeInterface : RealProxy
     {
         private readonly Func<string, object[], object> _answer;
 
-        private Stand(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
+        private FakeInterface(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
 
         public static T Of<T>(Func<string, object[], object> answer)
         {
-            return (T)new Stand(typeof(T), answer).GetTransparentProxy();
+            return (T)new FakeInterface(typeof(T), answer).GetTransparentProxy();
         }
 
         public override IMessage Invoke(IMessage msg)

@@ -287,9 +287,9 @@ namespace CaltaFen.ROL.Tests
         [Fact]
         public void StartWorkflowUnits_LeaveOutParentsMissingFromTheUnitTable()
         {
-            var unit = Stand.Of<CaltaFen.ROL.DataAccess.IDataRow>((name, args) => name == "get_ParentsEntityKeyDataPath" ? new[] { "U0", "U1" } : null);
-            var top = Stand.Of<CaltaFen.ROL.DataAccess.IDataRow>((name, args) => null);
-            var table = Stand.Of<CaltaFen.ROL.DataAccess.IEntityTable>((name, args) =>
+            var unit = FakeInterface.Of<CaltaFen.ROL.DataAccess.IDataRow>((name, args) => name == "get_ParentsEntityKeyDataPath" ? new[] { "U0", "U1" } : null);
+            var top = FakeInterface.Of<CaltaFen.ROL.DataAccess.IDataRow>((name, args) => null);
+            var table = FakeInterface.Of<CaltaFen.ROL.DataAccess.IEntityTable>((name, args) =>
                 name != "FindByEntityKey" ? null : (string)args[0] == "U2" ? unit : (string)args[0] == "U0" ? top : null);
             Assert.Empty(new CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler.SureUnitsTypeParent().GetUnits("U2", table, null));
             Assert.Same(top, Assert.Single(new CaltaFen.ROL.Workflow.Report.Workflow.AutoWorkItemHandler.SureUnitsTypeParents().GetUnits("U2", table, null)));
