@@ -19,17 +19,17 @@ namespace CaltaFen.ROL.Tests
     public class GatherCheckErrorViewerTests
     {
         /// <summary>An interface whose calls go to the target, but for those the function answers (it gives Pass for the rest).</summary>
-        private class Over : RealProxy
+        private class Interceptor : RealProxy
         {
             internal static readonly object Pass = new object();
             private readonly object _target;
             private readonly Func<IMethodCallMessage, object> _answer;
 
-            private Over(Type type, object target, Func<IMethodCallMessage, object> answer) : base(type) { _target = target; _answer = answer; }
+            private Interceptor(Type type, object target, Func<IMethodCallMessage, object> answer) : base(type) { _target = target; _answer = answer; }
 
             public static T Of<T>(T target, Func<IMethodCallMessage, object> answer)
             {
-                return (T)new Over(typeof(T), target, answer).GetTransparentProxy();
+                return (T)new Interceptor(typeof(T), target, answer).GetTransparentProxy();
             }
 
             public override IMessage Invoke(IMessage msg)
@@ -56,14 +56,14 @@ namespace CaltaFen.ROL.Tests
         /// </summary>
         private static IContext OneConnection(IContext ctx)
         {
-            IDao dao = Over.Of(ctx.Dao, call => call.MethodName != "ExistsTable" ? Over.Pass
+            IDao dao = Interceptor.Of(ctx.Dao, call => call.MethodName != "ExistsTable" ? Interceptor.Pass
                 : Convert.ToInt64(ctx.Dao.ExecuteScalar("select count(*) from sqlite_master where type = 'table' and name = " + ctx.Dao.DatabaseParameterToken + "name",
                     ctx.Dao.CreateParameter("name", System.Data.DbType.String, call.Args[0]))) > 0);
-            IContext one = null;
-            IStepByStepWorker steps = Over.Of<IStepByStepWorker>(null, call =>
-                ((Delegate)call.Args[0]).DynamicInvoke(new object[] { one }.Concat(call.Args.Skip(1)).ToArray()));
-            one = Over.Of(ctx, call => call.MethodName == "get_Dao" ? dao : call.MethodName == "ForStepByStep" ? steps : Over.Pass);
-            return one;
+            IContext oneConnection = null;
+            IStepByStepWorker steps = Interceptor.Of<IStepByStepWorker>(null, call =>
+                ((Delegate)call.Args[0]).DynamicInvoke(new object[] { oneConnection }.Concat(call.Args.Skip(1)).ToArray()));
+            oneConnection = Interceptor.Of(ctx, call => call.MethodName == "get_Dao" ? dao : call.MethodName == "ForStepByStep" ? steps : Interceptor.Pass);
+            return oneConnection;
         }
 
         /// <summary>
