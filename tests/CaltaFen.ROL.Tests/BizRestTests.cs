@@ -16,7 +16,7 @@ namespace CaltaFen.ROL.Tests
     /// data-input auto-calculation colour, given as an HTML colour, goes through the grid's integer
     /// colour and comes out as the palette's green.
     /// </summary>
-    public class BizRestTests
+    public class ExcelColourSynchronisationAndCompanyLoginTests
     {
         [Fact]
         public void AutoCalcCellColourExportsAsExcelGreen()

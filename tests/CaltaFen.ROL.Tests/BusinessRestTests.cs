@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Tests
     /// One-key export with print labels (part 021): a grid that carries its own print labels gets
     /// them written above its data, the upper-left label in the first inserted row.
     /// </summary>
-    public class BusinessRestTests
+    public class PrintLabelExportTests
     {
         [Fact]
         public void ExportWritesTheGridsUpperLeftPrintLabelAboveTheData()

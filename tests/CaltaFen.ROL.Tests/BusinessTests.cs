@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Tests
     /// The statistics modes of the data-access functions (part 049): a mode read from formula text
     /// by name or title, mapped to its enum item and dispatched to a visitor.
     /// </summary>
-    public class BusinessTests
+    public class StatModeTests
     {
         private sealed class NameVisitor : StatMode.IStatModeVisitor<string>
         {

@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.Tests
     /// The client's attachment editor (part 041): the files of a form show one row each, with
     /// the icon by type (the file name's extension when no type is given).
     /// </summary>
-    public class ClientPartsTests
+    public class AttachmentEditorTests
     {
         private static Dictionary<string, object> File(string name, string type)
         {

@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// Data transfer (part 054): reading a client upload package the way TransferFactory opens it.
     /// </summary>
-    public class DataStateTests
+    public class ClientUploadPackageTests
     {
         [Fact]
         public void ClientPackageGivesRootFormsFieldsAndUnits()

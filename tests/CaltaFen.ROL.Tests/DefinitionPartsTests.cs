@@ -12,14 +12,14 @@ namespace CaltaFen.ROL.Tests
     /// Export (part 057) and data transfer (part 054): a grid saved as the dat file the Excel
     /// converter reads, and the insert statement the middle-base import writes rows with.
     /// </summary>
-    public class DefinitionPartsTests
+    public class ExportAndImportStatementTests
     {
         [Fact]
         public void ExportSavesTheGridAsADatFileThatReadsBackCellForCell()
         {
             GridData grid = new GridData(2, 2);
             grid.setCellData(1, 1, "营业收入");
-            string path = Path.Combine(Path.GetTempPath(), "defs-" + System.Guid.NewGuid().ToString("N") + ".dat");
+            string path = Path.Combine(Path.GetTempPath(), "export-" + System.Guid.NewGuid().ToString("N") + ".dat");
             try
             {
                 Assert.Equal(path, new CaltaFen.ROL.Export.Export().SaveAsDatFile(grid, path));
@@ -66,7 +66,7 @@ namespace CaltaFen.ROL.Tests
             grid.setCellData(1, 2, "合计");
             grid.mergeCells(1, 2, 2, 3);
             grid.setRowVisible(1, false);
-            string path = Path.Combine(Path.GetTempPath(), "defs-" + System.Guid.NewGuid().ToString("N") + ".xls");
+            string path = Path.Combine(Path.GetTempPath(), "export-" + System.Guid.NewGuid().ToString("N") + ".xls");
             try
             {
                 using (var fs = new FileStream(path, FileMode.CreateNew))

@@ -7,11 +7,11 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class LibFrameworkTests
+    public class UpdateIniAndTaskExtensionTests
     {
         private static string NewFolder()
         {
-            string path = Path.Combine(Path.GetTempPath(), "libfw-" + Path.GetRandomFileName());
+            string path = Path.Combine(Path.GetTempPath(), "updateini-" + Path.GetRandomFileName());
             Directory.CreateDirectory(path);
             return path;
         }

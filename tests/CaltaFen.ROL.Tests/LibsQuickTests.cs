@@ -14,7 +14,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// Authority (part 019): a user's data check; the user import sheet.
     /// </summary>
-    public class LibsQuickTests
+    public class UserCheckAndImportSheetTests
     {
         [Fact]
         public void UserCheckRejectsAMobilePhoneOfWrongLengthOrWithLetters()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class LibsTests
+    public class JsonSerializerTests
     {
         public enum Level { Low = 1, High = 5 }
 

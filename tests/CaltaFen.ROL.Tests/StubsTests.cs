@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
-    public class StubsTests
+    public class SsoManagerTests
     {
         private static string FreePrefix()
         {

@@ -11,7 +11,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// The operator tree of the formula builder (060 OperationDataSet).
     /// </summary>
-    public class TransferTests
+    public class FormulaOperatorTreeTests
     {
         [Fact]
         public void OperatorTreeListsTheOperatorsTheParserAccepts()

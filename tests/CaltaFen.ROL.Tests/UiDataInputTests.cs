@@ -13,7 +13,7 @@ namespace CaltaFen.ROL.Tests
     /// 089's wizard timer as a wizard page runs it: the wizard starts polling a job, the client
     /// ticks, the wizard is told which job is up; an interval of -1 stops the polling.
     /// </summary>
-    public class UiDataInputTests
+    public class WizardAndCopyChildDataTests
     {
         [Fact]
         public void WizardTimerPollsTheJobTheWizardStarted()
@@ -48,7 +48,7 @@ namespace CaltaFen.ROL.Tests
             public bool Changed(object oldValue, object newValue)
             {
                 TotalStepNum = 1;
-                SaveResult(-1, new WizardParam { WizardTitle = "UiDataInputTests" });
+                SaveResult(-1, new WizardParam { WizardTitle = "WizardAndCopyChildDataTests" });
                 return IsStepResultChange(oldValue, newValue, 0);
             }
         }
@@ -68,7 +68,7 @@ namespace CaltaFen.ROL.Tests
                     new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true,
                     System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
                 System.Web.HttpContext.Current = http;
-                var wizard = (ComparingWizard)new ModelDomain("UiDataInputTests").CreateModel(typeof(ComparingWizard));
+                var wizard = (ComparingWizard)new ModelDomain("WizardAndCopyChildDataTests").CreateModel(typeof(ComparingWizard));
 
                 Assert.False(wizard.Changed("2026", "2026"));
                 Assert.True(wizard.Changed("2026", "2027"));

@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Tests
     /// The portal index layout designer (094): the layout type chosen tells the add-scheme form whether it edits or adds;
     /// the window property form shows a window's hide flag.
     /// </summary>
-    public class UiTreeTests
+    public class PortalLayoutDesignerTests
     {
         [Fact]
         public void ChoosingALayoutTypeTellsTheAddSchemeFormWhetherItEditsOrAdds()

@@ -9,7 +9,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// The web tab of the check result page (058) on UI.Controls' WebTab, loaded in its domain.
     /// </summary>
-    public class WebFormTests
+    public class CheckResultTabTests
     {
         [Fact]
         public void CheckResultTabFirstLoadListsThreeViewsAndOpensTheFormulaView()

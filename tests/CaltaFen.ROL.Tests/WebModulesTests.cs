@@ -10,7 +10,7 @@ namespace CaltaFen.ROL.Tests
     /// chosen: the first level is one empty leaf, which the client shows as "no forms"; the
     /// static tree (all nodes) and "select all children" find no form in it.
     /// </summary>
-    public class WebModulesTests
+    public class FormTreeQueryTests
     {
         [Fact]
         public void FormTreeWithoutTaskOffersNoForm()
