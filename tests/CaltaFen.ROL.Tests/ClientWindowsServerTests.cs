@@ -475,7 +475,7 @@ namespace CaltaFen.ROL.Tests
         /// <summary>
         /// The printers: the query window's (036 FormPrint, ModelTQueryFormPrint) is 095 CSFormPrinter and the
         /// data-entry and batch print's (041 FormPrint, ModelTFormPrint) 091 FormPrinter, page models that the
-        /// site's engine hosts (before, the query's printer was not found): each request finds its model.
+        /// site's engine hosts: each request finds its model.
         /// </summary>
         [Fact]
         public void PrintersReachTheirModelsOnTheSite()

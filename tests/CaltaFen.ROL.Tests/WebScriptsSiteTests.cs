@@ -8,7 +8,7 @@ namespace CaltaFen.ROL.Tests
     /// <summary>
     /// The browser side of the web modules (Site/Scripts/rol.model.js and the modules' own scripts) in
     /// headless chromium against the running site: a command whose answer calls a client method of
-    /// the model (a [ModelScriptSetter] script, or the domain's AfterScript) now acts in the page.
+    /// the model (a [ModelScriptSetter] script, or the domain's AfterScript) acts in the page.
     /// </summary>
     [Collection("Site")]
     public partial class WebScriptsSiteTests
