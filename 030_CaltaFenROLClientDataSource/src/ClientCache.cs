@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.Client.DataSource
         /// <summary>
         /// method will gen inner struct for SYSTEM
         /// </summary>
-        private void t()
+        private void CreateDefinitionInstances()
         {
             // Each local is created and then dropped, so the method only runs the constructors of
             // the definition types; it has no other effect.
