@@ -190,7 +190,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         {
             _workspace = "grid";
             _editHelper = new FormEditorBaseHelper(true);
-            _editHelper.R = this;
+            _editHelper.RunInfo = this;
         }
         #endregion
 
@@ -198,7 +198,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         {
             _workspace = workspace;
             _editHelper = new FormEditorBaseHelper(true);
-            _editHelper.R = this;
+            _editHelper.RunInfo = this;
         }
 
         protected FormDefine FormDefine { get { return _editHelper.FormDefine; } }

@@ -27,8 +27,8 @@ using CaltaFen.ROL.SubSysAndSubjectManager;
 namespace CaltaFen.ROL.UI.DataInput.FormEditor
 {
     /// <summary>
-    /// This class loads, saves and deletes one form's region data for a single run context R. It
-    /// caches definitions lazily and keeps a per-state change log.
+    /// This class loads, saves and deletes one form's region data for a single run context,
+    /// RunInfo. It caches definitions lazily and keeps a per-state change log.
     /// </summary>
     internal class FormEditorBaseHelper
     {
@@ -76,7 +76,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
         #region Properties
 
-        internal IFormEditRunInfoProvider R { get; set; }
+        internal IFormEditRunInfoProvider RunInfo { get; set; }
 
         /// <summary>
         /// 当前表单定义
@@ -85,10 +85,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         {
             get
             {
-                // The form is queried once per R.FormId until Reset is called.
+                // The form is queried once per RunInfo.FormId until Reset is called.
                 if (!_fieldInitedDic.ContainsKey("formDefine"))
                 {
-                    _formDefine = _runTimeViewController.QueryFormById(R.FormId);
+                    _formDefine = _runTimeViewController.QueryFormById(RunInfo.FormId);
                     _fieldInitedDic.Add("formDefine", true);
                 }
                 return _formDefine;
@@ -135,7 +135,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 if (_dataRegions == null)
                 {
                     _dataRegions = new List<DataRegionDefine>();
-                    IList<DataRegionDefine> regions = _runTimeViewController.GetAllRegionsInForm(R.FormId);
+                    IList<DataRegionDefine> regions = _runTimeViewController.GetAllRegionsInForm(RunInfo.FormId);
                     foreach (DataRegionDefine dataRegion in regions)
                     {
                         if (dataRegion.RegionKind == DataRegionKind.TDRK_NORMAL)
@@ -231,31 +231,31 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
             // The profile is reloaded for each region, because page size, filter, totaling and
             // sort are stored per region.
-            this._datainputProfile = GetDataInputProfile(dataRegionDefine.ID, R.Context, R.FormId);
+            this._datainputProfile = GetDataInputProfile(dataRegionDefine.ID, RunInfo.Context, RunInfo.FormId);
 
-            IGroupingQuery totalingQuery = DefaultDataAccessProvider.NewGroupingQuery(R.Context);
+            IGroupingQuery totalingQuery = DefaultDataAccessProvider.NewGroupingQuery(RunInfo.Context);
             totalingQuery.DataAreaCode = areaCode;
             totalingQuery.DefaultTaskId = taskId;
-            totalingQuery.MasterKeys = R.EntityKeys;
+            totalingQuery.MasterKeys = RunInfo.EntityKeys;
 
-            IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(R.Context);
+            IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(RunInfo.Context);
             dataQuery.DataAreaCode = areaCode;
             dataQuery.DefaultTaskId = taskId;
-            dataQuery.MasterKeys = R.EntityKeys;
+            dataQuery.MasterKeys = RunInfo.EntityKeys;
 
             bool isFormNew = false;
-            R.RegNewRecordMark.TryGetValue(dataRegionDefine.ID, out isFormNew);
+            RunInfo.RegNewRecordMark.TryGetValue(dataRegionDefine.ID, out isFormNew);
 
             // A new form, or a pending multi-dim add, asks MultiDimHelper to set up the query for
             // fresh dimension values rather than existing ones.
-            if (isFormNew || (R.UserData.ContainsKey("AddMultiDimOption") &&
-                              (bool)R.UserData["AddMultiDimOption"]))
+            if (isFormNew || (RunInfo.UserData.ContainsKey("AddMultiDimOption") &&
+                              (bool)RunInfo.UserData["AddMultiDimOption"]))
             {
-                MultiDimHelper.UpdateDataQuery(dataQuery, R.Context, dataRegionDefine.ID, R.MultiDimSet, true);
+                MultiDimHelper.UpdateDataQuery(dataQuery, RunInfo.Context, dataRegionDefine.ID, RunInfo.MultiDimSet, true);
             }
             else
             {
-                MultiDimHelper.UpdateDataQuery(dataQuery, R.Context, dataRegionDefine.ID, R.MultiDimSet, false);
+                MultiDimHelper.UpdateDataQuery(dataQuery, RunInfo.Context, dataRegionDefine.ID, RunInfo.MultiDimSet, false);
             }
 
             //使用计量单位转换
@@ -298,9 +298,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             // totaling result. Filter runs last, against the same choice.
             if (needSort)
             {
-                Regions LoadDataSetting_Outline = (Regions)(Dictionary<string, object>)R.LoadDataSetting.SetingOutline;
+                Regions LoadDataSetting_Outline = (Regions)(Dictionary<string, object>)RunInfo.LoadDataSetting.SetingOutline;
                 SetingOutline outline = (SetingOutline)(Dictionary<string, object>)LoadDataSetting_Outline[dataRegionDefine.ID.ToString()];
-                bool canFilterFlag = R.CanFilterFlag;
+                bool canFilterFlag = RunInfo.CanFilterFlag;
                 if (!DataOptions.OpenCheckFloatFilterData)
                 {
                     canFilterFlag = false;
@@ -312,7 +312,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 TotalingInfo totalInfo;
                 isTotaling = Total(dataRegionDefine, outline, totalingQuery, out totalGrade, out totalInfo);
 
-                if (!R.IsForPrint)
+                if (!RunInfo.IsForPrint)
                 {
                     Paging(formData, isTotaling, dataRegionDefine, outline, totalingQuery, dataQuery);
                 }
@@ -335,23 +335,23 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                             totalingQuery.AddDataRegTotalInfo(dataRegTotalInfo);
                         }
 
-                        readonlyTable = DataInputCommon.AddGroupingFields(FieldDefs, R.Context, R.FormId, R.EntityKeys, totalingQuery, dataReglinks, ref totalDataLinkDefList, ref captionLookupColumn, totalInfo);
+                        readonlyTable = DataInputCommon.AddGroupingFields(FieldDefs, RunInfo.Context, RunInfo.FormId, RunInfo.EntityKeys, totalingQuery, dataReglinks, ref totalDataLinkDefList, ref captionLookupColumn, totalInfo);
                     }
                     // This is stored per region so that later GetRegTotalInfo calls return null
                     // once totaling is off.
-                    R.UserData[String.Format("CancelTotal_{0}", dataRegionDefine.ID)] = !isTotaling;
+                    RunInfo.UserData[String.Format("CancelTotal_{0}", dataRegionDefine.ID)] = !isTotaling;
 
                     #endregion
                 }
                 else
                 {
                     //校核数据过滤
-                    if (R.LoadDataSetting.CheckErrorRowKeyData.ContainsKey(R.FormId))
+                    if (RunInfo.LoadDataSetting.CheckErrorRowKeyData.ContainsKey(RunInfo.FormId))
                     {
                         List<int> checkFilterItemKeys = new List<int>();
                         List<string> filterCondition = new List<string>();
 
-                        IList<string> keysTemp = R.LoadDataSetting.CheckErrorRowKeyData[R.FormId];
+                        IList<string> keysTemp = RunInfo.LoadDataSetting.CheckErrorRowKeyData[RunInfo.FormId];
                         foreach (string keys in keysTemp)
                         {
                             // Each entry is "condition|itemKey". A missing second part makes the
@@ -364,12 +364,12 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
                         dataQuery.SetCheckErrorFilterList(checkFilterItemKeys, filterCondition);
                     }
-                    else if (R.FilterContent != null && R.FilterContent.Length > 0)
+                    else if (RunInfo.FilterContent != null && RunInfo.FilterContent.Length > 0)
                     {
                         List<int> checkFilterItemKeys = new List<int>();
                         List<string> filterCondition = new List<string>();
 
-                        foreach (string keys in R.FilterContent)
+                        foreach (string keys in RunInfo.FilterContent)
                         {
                             // FilterContent entries have the layout "x|condition|itemKey". Index 0
                             // is ignored here.
@@ -388,24 +388,24 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             // requests, so the row order stays stable across pages.
             if (needSort && !_isWebRequest)
             {
-                DataInputCommon.AddFloatKeysToOrderColumn(dataRegionDefine, dataQuery, R.Context);
-                DataInputCommon.AddFloatKeysToOrderColumn(dataRegionDefine, totalingQuery, R.Context);
+                DataInputCommon.AddFloatKeysToOrderColumn(dataRegionDefine, dataQuery, RunInfo.Context);
+                DataInputCommon.AddFloatKeysToOrderColumn(dataRegionDefine, totalingQuery, RunInfo.Context);
             }
 
             // If the totals path already built the table with the grouping fields, it is reused.
             // Otherwise a plain query with enum caption columns is executed.
             if (readonlyTable == null) //合计列主体设置有合计信息的维度也要加入到查询字段里面，一起加入到查询条件里
             {
-                readonlyTable = DataInputCommon.GetDataIncludeEnum(dataQuery, R.Context, dataReglinks, ref captionLookupColumn, _dataDefineRuntimeController);
+                readonlyTable = DataInputCommon.GetDataIncludeEnum(dataQuery, RunInfo.Context, dataReglinks, ref captionLookupColumn, _dataDefineRuntimeController);
             }
 
             if (readonlyTable != null && readonlyTable.Count > 0)
             {
-                R.UserData["emptyRegionFlag"] = "0";
+                RunInfo.UserData["emptyRegionFlag"] = "0";
             }
             else
             {
-                R.UserData["emptyRegionFlag"] = "1";
+                RunInfo.UserData["emptyRegionFlag"] = "1";
             }
 
             // Rendering has to use the same query that produced readonlyTable, so the grouping
@@ -442,7 +442,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             {
                 // A fixed region is treated as new when there is no row or there are no master
                 // keys. The first row is the only one used.
-                bool isFormNew = rTable == null || rTable.Count < 1 || R.EntityKeys.Count == 0;
+                bool isFormNew = rTable == null || rTable.Count < 1 || RunInfo.EntityKeys.Count == 0;
                 IDataRow dataRow = isFormNew ? null : rTable[0];
                 InitVariablesValue(dataReg.ID, dataRow, isFormNew);
 
@@ -506,7 +506,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                     // the PagingSetting entry instead, except when printing.
                     UpdateClientPageItem(dataReg.ID, (FormDataFixed)(Dictionary<string, object>)formData.Tags, rTable.PageCount, rTable.TotalCount);
                 }
-                else if (!R.IsForPrint)
+                else if (!RunInfo.IsForPrint)
                 {
                     UpdateWebPageItem(dataReg.ID, rTable.PageCount);
                 }
@@ -520,7 +520,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 int currIdx = 0;
 
                 //判断筛选范围中是否有数据，如果查询所有建层下都没数据则添加一条空行，并返回不予执行下面代码块
-                if (rTable.Count < 1 || rTable.Count > 0 && currIdx == rTable.Count || R.EntityKeys.Count == 0)
+                if (rTable.Count < 1 || rTable.Count > 0 && currIdx == rTable.Count || RunInfo.EntityKeys.Count == 0)
                 {
                     // At least one empty row is shown. A region that defines RowsInFloatRegion
                     // gets that many blank rows, so the grid keeps its designed height.
@@ -552,7 +552,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                     // This flag must be computed before InitRegDataItem and the cell loop. It
                     // marks whether the row's enum codes match the totaling dimensions, and it
                     // feeds the code-not-exist colouring of total cells.
-                    bool isTitleCodeExist = dataInputCommon.IsEnumCodeExist(R.Context, dataRow, FieldToDataLink, dataRegTotalInfo);//合并主体中的合计信息中定义的枚举维度与数据中不一致标记,要放在总体赋值之前作用而且标记运算单位是否明细单行还是总合单行
+                    bool isTitleCodeExist = dataInputCommon.IsEnumCodeExist(RunInfo.Context, dataRow, FieldToDataLink, dataRegTotalInfo);//合并主体中的合计信息中定义的枚举维度与数据中不一致标记,要放在总体赋值之前作用而且标记运算单位是否明细单行还是总合单行
                     bool regDataItemIsTotalRow;
                     InitRegDataItem(regDataItem, dataRow, dataGroupQuery, dataRegTotalInfo, out regDataItemIsTotalRow);
                     //注意顺序：先初始化regDataItemIsTotalRow值，再执行合并报表公式，最后设置合计列样式
@@ -647,13 +647,13 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         /// </summary>
         private void InitVariablesValue(int dataRegId, IDataRow dataRow, bool isNew)
         {
-            if (R.RegNewRecordMark.ContainsKey(dataRegId))
+            if (RunInfo.RegNewRecordMark.ContainsKey(dataRegId))
             {
-                R.RegNewRecordMark[dataRegId] = isNew;
+                RunInfo.RegNewRecordMark[dataRegId] = isNew;
             }
             else
             {
-                R.RegNewRecordMark.Add(dataRegId, isNew);
+                RunInfo.RegNewRecordMark.Add(dataRegId, isNew);
             }
 
             // The row key is kept only for an existing row with keys. Otherwise it is stored as
@@ -661,13 +661,13 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             string newRowKeyData = isNew || dataRow == null || dataRow.RowKeys.Count < 1
                  ? null : dataRow.RowKeyData;
 
-            if (R.DataRegRowKeys.ContainsKey(dataRegId))
+            if (RunInfo.DataRegRowKeys.ContainsKey(dataRegId))
             {
-                R.DataRegRowKeys[dataRegId] = newRowKeyData;
+                RunInfo.DataRegRowKeys[dataRegId] = newRowKeyData;
             }
             else
             {
-                R.DataRegRowKeys.Add(dataRegId, newRowKeyData);
+                RunInfo.DataRegRowKeys.Add(dataRegId, newRowKeyData);
             }
         }
 
@@ -765,7 +765,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             #region 合计公式
 
             var allFormulaSchemeDefine = DefaultDataAccessProvider.
-                NewRunTimeViewCtlWithAuthority(R.Context).GetAllFormulaSchemeDefines(R.WorkingTask.ID);
+                NewRunTimeViewCtlWithAuthority(RunInfo.Context).GetAllFormulaSchemeDefines(RunInfo.WorkingTask.ID);
 
             // Only the first scheme marked AutoExecute is used. An id of 0 means none, and the
             // formula list then stays as passed in.
@@ -773,7 +773,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
             if (formulaSchemeDefineId > 0)
             {
-                autoCalcFormulas = grpQuery.GetIncludingAutoCalcFormulas(R.Context, R.WorkingTask.ID, formulaSchemeDefineId, R.FormId);
+                autoCalcFormulas = grpQuery.GetIncludingAutoCalcFormulas(RunInfo.Context, RunInfo.WorkingTask.ID, formulaSchemeDefineId, RunInfo.FormId);
             }
 
             #endregion
@@ -880,12 +880,12 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 DataInputCommon.SetTotalCellData(dataRow, ref cellValue, ref cellTitle, dataRow.GroupingFlag, dataLink, fieldDefine, dataRegTotalInfo);
                 dataCell.Value = cellValue;
                 dataCell.Title = cellTitle;
-                DataLinkDefine titleExpLinkDef = DataInputCommon.GetTitleExpLink(R.FormId, dataLink, dataLinks);
+                DataLinkDefine titleExpLinkDef = DataInputCommon.GetTitleExpLink(RunInfo.FormId, dataLink, dataLinks);
 
                 if (titleExpLinkDef != null)
                 {
                     FormDataCell titleCell = regDataItem[titleExpLinkDef.ID.ToString()];
-                    titleCell.Value = titleCell.Title = dataInputCommon.GetEnumTitle(R.Context, dataLink, cellValue, cellTitle);
+                    titleCell.Value = titleCell.Title = dataInputCommon.GetEnumTitle(RunInfo.Context, dataLink, cellValue, cellTitle);
                     titleExpLinks.Add(titleExpLinkDef);
                 }
             }
@@ -911,11 +911,11 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         /// <param name="titleExpLinks">缩进数据链接集合</param>
         private void IntentCellTitle(FormDataFloadRegionData regDataItem, FormDataCell dataCell, IGroupingQuery grpQuery, DataLinkDefine dataLink, IList<DataLinkDefine> dataLinks, DataInputCommon dataInputCommon, IList<DataLinkDefine> titleExpLinks)
         {
-            DataLinkDefine titleExpLinkDef = DataInputCommon.GetTitleExpLink(R.FormId, dataLink, dataLinks);
+            DataLinkDefine titleExpLinkDef = DataInputCommon.GetTitleExpLink(RunInfo.FormId, dataLink, dataLinks);
             if (titleExpLinkDef != null)
             {
                 FormDataCell titleCell = regDataItem[titleExpLinkDef.ID.ToString()];
-                string tmpTitle = dataInputCommon.GetEnumTitle(R.Context, dataLink, dataCell.Value, dataCell.Title);
+                string tmpTitle = dataInputCommon.GetEnumTitle(RunInfo.Context, dataLink, dataCell.Value, dataCell.Title);
                 if (_isWebRequest) // _isWebRequest 用Title来显示带下级链接
                 {
                     // Web output indents total-mode titles with two spaces. Print uses real spaces
@@ -926,7 +926,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                     }
                     else
                     {
-                        titleCell.Title = R.IsForPrint == true ? "  " + tmpTitle : "&nbsp;&nbsp;" + tmpTitle;
+                        titleCell.Title = RunInfo.IsForPrint == true ? "  " + tmpTitle : "&nbsp;&nbsp;" + tmpTitle;
                     }
 
                 }
@@ -979,7 +979,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             {
                 if (_isWebRequest)
                 {
-                    cell.Title = R.IsForPrint == true ? "  " + cell.Title : "&nbsp;&nbsp;" + cell.Title;
+                    cell.Title = RunInfo.IsForPrint == true ? "  " + cell.Title : "&nbsp;&nbsp;" + cell.Title;
                 }
 
                 else if (!cell.Attributes.ContainsKey("intent"))
@@ -1002,7 +1002,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         {
             int pageSize = item.ListPageSize;
             int pageIndex = 0;
-            Regions regions = (Regions)(Dictionary<string, object>)R.LoadDataSetting.Paging;
+            Regions regions = (Regions)(Dictionary<string, object>)RunInfo.LoadDataSetting.Paging;
             if (regions != null)
             {
                 PagingInfo pagingInfo = (PagingInfo)(Dictionary<string, object>)regions[item.ID.ToString()];
@@ -1064,9 +1064,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                     PageCountTag webPageTag = new PageCountTag();
                     webPageTag.PageSize = pageSize.ToString();
                     webPageTag.PageIndex = pageIndex.ToString();
-                    if (R.UserData.ContainsKey("PagingSetting"))
+                    if (RunInfo.UserData.ContainsKey("PagingSetting"))
                     {
-                        IDictionary<string, object> keyToPagingSetting = (IDictionary<string, object>)R.UserData["PagingSetting"];
+                        IDictionary<string, object> keyToPagingSetting = (IDictionary<string, object>)RunInfo.UserData["PagingSetting"];
                         if (keyToPagingSetting.ContainsKey(item.ID.ToString()))
                         {
                             keyToPagingSetting[item.ID.ToString()] = webPageTag;
@@ -1080,7 +1080,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                     {
                         Dictionary<string, object> keyToPagingSetting = new Dictionary<string, object>();
                         keyToPagingSetting.Add(item.ID.ToString(), webPageTag);
-                        R.UserData.Add("PagingSetting", keyToPagingSetting);
+                        RunInfo.UserData.Add("PagingSetting", keyToPagingSetting);
                     }
                 }
 
@@ -1213,12 +1213,12 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         {
             // The key is unique per form and region. The old plan list is removed first so that no
             // stale plans remain when the profile has none.
-            var dictionaryKey = "DataInputRegFilterPlanFilterItemDefs_" + Convert.ToString(R.FormId) +
+            var dictionaryKey = "DataInputRegFilterPlanFilterItemDefs_" + Convert.ToString(RunInfo.FormId) +
                              "_" + Convert.ToString(regionId);
 
-            if (R.UserData.ContainsKey(dictionaryKey))
+            if (RunInfo.UserData.ContainsKey(dictionaryKey))
             {
-                R.UserData.Remove(dictionaryKey);
+                RunInfo.UserData.Remove(dictionaryKey);
             }
 
             object tempObject;
@@ -1229,7 +1229,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 return;
             }
 
-            R.UserData[dictionaryKey] = filterSetDef.PlanFilterItemDefs;
+            RunInfo.UserData[dictionaryKey] = filterSetDef.PlanFilterItemDefs;
         }
 
         /// <summary>
@@ -1267,7 +1267,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             object tempTempSetDefsObject;
             // The cache may hold typed or object-valued dictionaries. The object form is converted
             // entry by entry.
-            if (!R.UserData.TryGetValue("DataInputRegFilterTempSetDefCache", out tempTempSetDefsObject))
+            if (!RunInfo.UserData.TryGetValue("DataInputRegFilterTempSetDefCache", out tempTempSetDefsObject))
             {
                 return null;
             }
@@ -1301,7 +1301,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             }
 
             // Temp settings are keyed "formId_regionId".
-            var filterTempSetKey = Convert.ToString(R.FormId) + "_" + Convert.ToString(regionId);
+            var filterTempSetKey = Convert.ToString(RunInfo.FormId) + "_" + Convert.ToString(regionId);
 
             FilterTempSetDef resultTemp;
             if (tempTempSetDefs.TryGetValue(filterTempSetKey, out resultTemp))
@@ -1447,7 +1447,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             object tempObject;
             this._datainputProfile.TryGetValue("Filter", out tempObject);
             FilterSetDef filterSetDef = tempObject as FilterSetDef;
-            Regions LoadDataSetting_Filter = (Regions)(Dictionary<string, object>)R.LoadDataSetting.Filter;
+            Regions LoadDataSetting_Filter = (Regions)(Dictionary<string, object>)RunInfo.LoadDataSetting.Filter;
             FilterInfo filterInfo = (FilterInfo)(Dictionary<string, object>)LoadDataSetting_Filter[item.ID.ToString()];
             string tempCondition = string.Empty;
             if (!string.IsNullOrEmpty(item.FilterCondition))
@@ -1478,9 +1478,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
 
                 bool olnyTotal = false;
-                if (((Dictionary<string, object>)R.LoadDataSetting.Filter).ContainsKey(item.ID.ToString()))
+                if (((Dictionary<string, object>)RunInfo.LoadDataSetting.Filter).ContainsKey(item.ID.ToString()))
                 {
-                    Dictionary<string, object> temp = (Dictionary<string, object>)((Dictionary<string, object>)R.LoadDataSetting.Filter)[item.ID.ToString()];
+                    Dictionary<string, object> temp = (Dictionary<string, object>)((Dictionary<string, object>)RunInfo.LoadDataSetting.Filter)[item.ID.ToString()];
                     if (temp.ContainsKey("OlnyTotal"))
                     {
                         olnyTotal = temp["OlnyTotal"].Equals("true");
@@ -1508,28 +1508,28 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         {
             // The merged-report row filter is always ANDed onto the filter already on the chosen
             // query, or becomes that filter when it is empty.
-            if (R.RowFilter != null && R.RowFilter.ContainsKey(item.ID) && !string.IsNullOrEmpty(R.RowFilter[item.ID]))
+            if (RunInfo.RowFilter != null && RunInfo.RowFilter.ContainsKey(item.ID) && !string.IsNullOrEmpty(RunInfo.RowFilter[item.ID]))
             {
                 if (isTotalState)
                 {
                     if (string.IsNullOrEmpty(dataGroupQuery.RowFilter))
                     {
-                        dataGroupQuery.RowFilter = R.RowFilter[item.ID];
+                        dataGroupQuery.RowFilter = RunInfo.RowFilter[item.ID];
                     }
                     else
                     {
-                        dataGroupQuery.RowFilter += " and " + R.RowFilter[item.ID];
+                        dataGroupQuery.RowFilter += " and " + RunInfo.RowFilter[item.ID];
                     }
                 }
                 else
                 {
                     if (string.IsNullOrEmpty(dataQuery.RowFilter))
                     {
-                        dataQuery.RowFilter = R.RowFilter[item.ID];
+                        dataQuery.RowFilter = RunInfo.RowFilter[item.ID];
                     }
                     else
                     {
-                        dataQuery.RowFilter += " and " + R.RowFilter[item.ID];
+                        dataQuery.RowFilter += " and " + RunInfo.RowFilter[item.ID];
                     }
 
                 }
@@ -1549,7 +1549,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         private bool Total(DataRegionDefine item, SetingOutline outline, IGroupingQuery dataGroupQuery, out string totalGrade, out TotalingInfo totalingInfo)
         {
             totalGrade = null;
-            Regions LoadDataSetting_Totaling = (Regions)(Dictionary<string, object>)R.LoadDataSetting.Totaling;
+            Regions LoadDataSetting_Totaling = (Regions)(Dictionary<string, object>)RunInfo.LoadDataSetting.Totaling;
             totalingInfo = (TotalingInfo)(Dictionary<string, object>)LoadDataSetting_Totaling[item.ID.ToString()];
 
             if (totalingInfo == null)
@@ -1560,7 +1560,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             string illegalCode;
 
             // An illegal totaling code disables totaling for this load.
-            EnumLevelProvider.IsDataRegTotalCodeLegal(R.WorkingTask.ID, item, out illegalCode);
+            EnumLevelProvider.IsDataRegTotalCodeLegal(RunInfo.WorkingTask.ID, item, out illegalCode);
 
             if (!string.IsNullOrEmpty(illegalCode))
             {
@@ -1580,7 +1580,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             if (changeFlag)
             {
                 _datainputProfile.Remove("Totaling");
-                TotalSetProfileProvider.DeleteProfile(Nep.Context.GetRolContext(R.Context).UserID, R.FormId, item.ID);
+                TotalSetProfileProvider.DeleteProfile(Nep.Context.GetRolContext(RunInfo.Context).UserID, RunInfo.FormId, item.ID);
                 return false;
             }
 
@@ -1780,7 +1780,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 if (string.IsNullOrEmpty(sortExpr) && outline.IsSort == "true")
                 {
                     //新增Online排序功能
-                    Regions LoadDataSetting_Sorting = (Regions)(Dictionary<string, object>)R.LoadDataSetting.Sorting;
+                    Regions LoadDataSetting_Sorting = (Regions)(Dictionary<string, object>)RunInfo.LoadDataSetting.Sorting;
                     SortingInfo sortInfo = (SortingInfo)(Dictionary<string, object>)LoadDataSetting_Sorting[item.ID.ToString()];
                     sortExpr = sortInfo.Sort;
                 }
@@ -1963,7 +1963,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             Dictionary<string, object> dataInputProfile = new Dictionary<string, object>();
             object tempObject;
             //读取PageSize数据配置.
-            R.GetDataInputProfile("PageSet", formId, dataRegId, out tempObject);
+            RunInfo.GetDataInputProfile("PageSet", formId, dataRegId, out tempObject);
             // Non-positive stored page sizes are dropped. A non-numeric value makes Int32.Parse
             // throw.
             if (tempObject != null && Int32.Parse(tempObject.ToString()) > 0)
@@ -1978,7 +1978,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
             }
             //读取筛选配置项.
-            R.GetDataInputProfile("FilterSet", formId, dataRegId, out tempObject);
+            RunInfo.GetDataInputProfile("FilterSet", formId, dataRegId, out tempObject);
             if (tempObject != null)
             {
                 if (dataInputProfile.ContainsKey("Filter"))
@@ -1991,7 +1991,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
             }
             //读取合计配置项.
-            R.GetDataInputProfile("TotalSet", formId, dataRegId, out tempObject);
+            RunInfo.GetDataInputProfile("TotalSet", formId, dataRegId, out tempObject);
             if (tempObject != null)
             {
                 if (dataInputProfile.ContainsKey("Totaling"))
@@ -2006,7 +2006,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             //读取排序配置项.
             if (tempObject == null || !((TotalSetDef)tempObject).IsTotal)
             {
-                R.GetDataInputProfile("SortSet", formId, dataRegId, out tempObject);
+                RunInfo.GetDataInputProfile("SortSet", formId, dataRegId, out tempObject);
                 if (tempObject != null && !string.IsNullOrEmpty(tempObject.ToString()))
                 {
                     if (dataInputProfile.ContainsKey("Sort"))
@@ -2065,12 +2065,12 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         {
             // Only cells recorded in ColorChangedCells get the delete-attribute marker. The same
             // name added twice on one cell would throw.
-            if (!R.ColorChangedCells.ContainsKey(cellKey))
+            if (!RunInfo.ColorChangedCells.ContainsKey(cellKey))
             {
                 return;
             }
 
-            CellColorAttr cellColorAttr = R.ColorChangedCells[cellKey];
+            CellColorAttr cellColorAttr = RunInfo.ColorChangedCells[cellKey];
             if (!string.IsNullOrEmpty(cellColorAttr.DelAttrName))
             {
                 if (dataCell.Attributes == null)
@@ -2113,7 +2113,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 dataCell.Title = dataCell.Value;
             }
 
-            if (_isWebRequest && !R.IsForPrint)
+            if (_isWebRequest && !RunInfo.IsForPrint)
             {
                 // For web display, inner spaces become "&nbsp;" so that aligned code/title text
                 // does not collapse. Trailing spaces are trimmed first.
@@ -2132,7 +2132,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         /// <returns></returns>
         private bool DealMultiDimLink(DataLinkDefine dataLink, FormDataCell dataCell)
         {
-            MultiDimItem multiDimItem = MultiDimHelper.GetDimItemByLink(dataLink.ID, R.MultiDimSet);
+            MultiDimItem multiDimItem = MultiDimHelper.GetDimItemByLink(dataLink.ID, RunInfo.MultiDimSet);
             if (multiDimItem == null)
             {
                 dataCell.Value = string.Empty;
@@ -2155,8 +2155,8 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
             // While a multi-dim add is pending, the option values are not copied in, so the new
             // row starts empty.
-            bool clearOption = R.UserData.ContainsKey("AddMultiDimOption") &&
-                             (bool)R.UserData["AddMultiDimOption"];
+            bool clearOption = RunInfo.UserData.ContainsKey("AddMultiDimOption") &&
+                             (bool)RunInfo.UserData["AddMultiDimOption"];
 
             if (!clearOption && !string.IsNullOrEmpty(multiDimItem.DimValue))
             {
@@ -2214,7 +2214,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             {
                 string cellStyle = "{'background-color' : '" + SystemOptionConst.Color_RowNumber + "'}";
                 dataCell.Style = cellStyle;
-                R.SetDataLinkReadOnly(dataLink.ID, true);
+                RunInfo.SetDataLinkReadOnly(dataLink.ID, true);
             }
         }
 
@@ -2229,9 +2229,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             {
                 bool isCancelTotalInfo = false;
                 // A cancel flag set in GetRegData overrides any saved or default total setting.
-                if (R.UserData.ContainsKey(String.Format("CancelTotal_{0}", dataReg.ID)))
+                if (RunInfo.UserData.ContainsKey(String.Format("CancelTotal_{0}", dataReg.ID)))
                 {
-                    isCancelTotalInfo = (bool)R.UserData[String.Format("CancelTotal_{0}", dataReg.ID)];
+                    isCancelTotalInfo = (bool)RunInfo.UserData[String.Format("CancelTotal_{0}", dataReg.ID)];
                 }
                 if (isCancelTotalInfo)
                 {
@@ -2239,7 +2239,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
 
                 // This also replaces the shared profile cache for the region being asked about.
-                this._datainputProfile = this.GetDataInputProfile(dataReg.ID, R.Context, R.FormId);
+                this._datainputProfile = this.GetDataInputProfile(dataReg.ID, RunInfo.Context, RunInfo.FormId);
 
                 object tempObject;
                 this._datainputProfile.TryGetValue("Totaling", out tempObject);
@@ -2356,9 +2356,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             pageTag.PageCount = pageCount.ToString();
             pageTag.RecCount = dataCount.ToString();
 
-            if (R.LoadDataSetting != null)
+            if (RunInfo.LoadDataSetting != null)
             {
-                Regions LoadDataSetting_Paging = (Regions)(Dictionary<string, object>)R.LoadDataSetting.Paging;
+                Regions LoadDataSetting_Paging = (Regions)(Dictionary<string, object>)RunInfo.LoadDataSetting.Paging;
                 PagingInfo pagingInfo = (PagingInfo)(Dictionary<string, object>)LoadDataSetting_Paging[regId.ToString()];
                 pagingInfo.PageCount = pageCount.ToString();
             }
@@ -2366,12 +2366,12 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
         private void UpdateWebPageItem(int regId, int pageCount)
         {
-            if (!R.UserData.ContainsKey("PagingSetting"))
+            if (!RunInfo.UserData.ContainsKey("PagingSetting"))
             {
                 return;
             }
             {
-                IDictionary<string, object> pagingSetting = (IDictionary<string, object>)R.UserData["PagingSetting"];
+                IDictionary<string, object> pagingSetting = (IDictionary<string, object>)RunInfo.UserData["PagingSetting"];
                 if (pagingSetting.ContainsKey(regId.ToString()))
                 {
                     ((PageCountTag)pagingSetting[regId.ToString()]).PageCount = pageCount.ToString();
@@ -2452,7 +2452,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 // With FilterReadOnlyLink on, read-only links are left out of the query and
                 // skipped when writing.
                 bool dataReadOnly = DataOptions.FilterReadOnlyLink;
-                bool formReadOnly = R.IsFormReadOnly(R.FormId);
+                bool formReadOnly = RunInfo.IsFormReadOnly(RunInfo.FormId);
 
                 foreach (var dataRegionDefine in DataRegions)
                 {
@@ -2470,7 +2470,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                             IDataQuery dataQuery = GetDataQuery(dataRegionDefine, ref dataLinkDefList, ref dataLinkIndex, ref fieldDataLinksIndex, ref captionLookupColumn);
                             if (dataQuery != null)
                             {
-                                using (IDataUpdator dataTable = dataQuery.OpenForUpdate(R.Context))
+                                using (IDataUpdator dataTable = dataQuery.OpenForUpdate(RunInfo.Context))
                                 {
                                     FormDataFixed fixedReg = (FormDataFixed)(Dictionary<string, object>)formData.Fixed;
                                     FormDataFixedRegion regionData = (FormDataFixedRegion)(Dictionary<string, object>)fixedReg[dataRegionDefine.ID.ToString()];
@@ -2482,7 +2482,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                     // The new/modified choice comes from the mark recorded at load
                                     // time by InitVariablesValue, so saving must follow a load of
                                     // the same region.
-                                    R.RegNewRecordMark.TryGetValue(dataRegionDefine.ID, out isNew);
+                                    RunInfo.RegNewRecordMark.TryGetValue(dataRegionDefine.ID, out isNew);
                                     IDataRow insertedRow;
                                     if (isNew)
                                     {
@@ -2494,15 +2494,15 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                     }
                                     else
                                     {
-                                        var rowKeys = MultiDimHelper.GetDataRowKeys(R.Context, dataTable.RowDimensions,
-                                                 R.DataRegRowKeys[dataRegionDefine.ID], dataRegionDefine.ID, R.MultiDimSet);
+                                        var rowKeys = MultiDimHelper.GetDataRowKeys(RunInfo.Context, dataTable.RowDimensions,
+                                                 RunInfo.DataRegRowKeys[dataRegionDefine.ID], dataRegionDefine.ID, RunInfo.MultiDimSet);
                                         insertedRow = dataTable.AddModifiedRow(rowKeys);
                                     }
 
                                     bool haveModified = false;
                                     DataInputCommon dataInputCommon = new DataInputCommon();
 
-                                    bool isSurveyModel = SurveyFormHelper.IsSurveyTaskDefine(R.WorkingTask.ID);
+                                    bool isSurveyModel = SurveyFormHelper.IsSurveyTaskDefine(RunInfo.WorkingTask.ID);
                                     if (!formReadOnly)
                                     {
                                         // When the form is not read-only, the row's authority
@@ -2533,7 +2533,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                             if (!string.IsNullOrEmpty(newFrdm))
                                             {
                                                 dataQuery.AddColumn(fixedRegField);
-                                                using (IDataTable table = dataQuery.ExecuteQuery(R.Context))
+                                                using (IDataTable table = dataQuery.ExecuteQuery(RunInfo.Context))
                                                 {
                                                     if (table.Count > 0)
                                                     {
@@ -2569,9 +2569,9 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                             // starts from an empty list.
                                             if (fixedRegField.Type == FieldType.FIELD_TYPE_FILE || fixedRegField.Type == FieldType.FIELD_TYPE_IMAGE)
                                             {
-                                                var rowKeys = MultiDimHelper.GetDataRowKeys(R.Context,
-                                                     dataTable.RowDimensions, (string)null, dataRegionDefine.ID, R.MultiDimSet);
-                                                var rowData = DataInputCommon.QueryRowDataByKey(rowKeys, R.Context, dataQuery, fixedRegField.TableName);
+                                                var rowKeys = MultiDimHelper.GetDataRowKeys(RunInfo.Context,
+                                                     dataTable.RowDimensions, (string)null, dataRegionDefine.ID, RunInfo.MultiDimSet);
+                                                var rowData = DataInputCommon.QueryRowDataByKey(rowKeys, RunInfo.Context, dataQuery, fixedRegField.TableName);
 
                                                 BlobFiles files = null;
                                                 if (rowData != null && !isNew)
@@ -2633,7 +2633,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                         string optionValue;
                                         // An empty enum cell takes its value from the current
                                         // multi-dim option.
-                                        bool getEnumValueFromOption = MultiDimHelper.TryGetDimValueByLink(dataLinkId, R.MultiDimSet, cell.Value, out optionValue);
+                                        bool getEnumValueFromOption = MultiDimHelper.TryGetDimValueByLink(dataLinkId, RunInfo.MultiDimSet, cell.Value, out optionValue);
 
                                         if (getEnumValueFromOption && dataLink.SelectorViewID > 0 && string.IsNullOrEmpty(cell.Value))
                                         {
@@ -2646,10 +2646,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                         // stored.
                                         if (cell != null && dataLink.SelectorViewID > 0 && formData.IsPaste)
                                         {
-                                            rowSetValue = dataInputCommon.GetEnumValue(R.Context, dataLink, cell.Value);
+                                            rowSetValue = dataInputCommon.GetEnumValue(RunInfo.Context, dataLink, cell.Value);
                                         }
 
-                                        string enumTitle = dataInputCommon.GetEnumTitle(R.Context, dataLink, cell.Value, cell.Title);
+                                        string enumTitle = dataInputCommon.GetEnumTitle(RunInfo.Context, dataLink, cell.Value, cell.Title);
                                         if (cell != null && cell.Modified && !haveModified)
                                         {
                                             haveModified = true;
@@ -2659,7 +2659,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                         string rowLinkValue = insertedRow.GetAsString(dataLink);
                                         // The written value is cached as the dimension option for
                                         // later rows and forms.
-                                        MultiDimHelper.CacheDimItemOption(R.MultiDimSet, dataLinkId, rowLinkValue, enumTitle, isNew);
+                                        MultiDimHelper.CacheDimItemOption(RunInfo.MultiDimSet, dataLinkId, rowLinkValue, enumTitle, isNew);
 
                                         #endregion
                                     }
@@ -2692,8 +2692,8 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                 // Deletions use a separate updator so they can be committed before
                                 // inserts and updates. This lets a modified row with a changed key
                                 // be deleted and re-inserted.
-                                using (IDataUpdator updator = dataQuery.OpenForUpdate(R.Context))
-                                using (IDataUpdator delUpdator = dataQuery.OpenForUpdate(R.Context))
+                                using (IDataUpdator updator = dataQuery.OpenForUpdate(RunInfo.Context))
+                                using (IDataUpdator delUpdator = dataQuery.OpenForUpdate(RunInfo.Context))
                                 {
                                     if (updator != null && (floatReg.HasRegion(dataRegionDefine.ID.ToString())))
                                     {
@@ -2717,8 +2717,8 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                                 continue;
                                             }
 
-                                            DimValueSet rowKeys = MultiDimHelper.GetDataRowKeys(R.Context, updator.RowDimensions, regDataItem.Key,
-                                                dataRegionDefine.ID, R.MultiDimSet);
+                                            DimValueSet rowKeys = MultiDimHelper.GetDataRowKeys(RunInfo.Context, updator.RowDimensions, regDataItem.Key,
+                                                dataRegionDefine.ID, RunInfo.MultiDimSet);
 
                                             switch (stateCode)
                                             {
@@ -2765,7 +2765,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                                                         fieldDefine = _dataDefineRuntimeController.QueryFieldDefine(fieldId);
                                                                     if (fieldDefine != null && fieldDefine.Type == FieldType.FIELD_TYPE_IMAGE)
                                                                     {
-                                                                        var rowData = DataInputCommon.QueryRowDataByKey(rowKeys, R.Context, dataQuery, fieldDefine.TableName);
+                                                                        var rowData = DataInputCommon.QueryRowDataByKey(rowKeys, RunInfo.Context, dataQuery, fieldDefine.TableName);
                                                                         BlobFiles files = null;
                                                                         if (rowData != null)
                                                                         {
@@ -2797,7 +2797,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
                                                                     if (cell != null && dataLink.SelectorViewID > 0 && formData.IsPaste)
                                                                     {
-                                                                        modifyedValue = dataInputCommon.GetEnumValue(R.Context, dataLink, cell.Value);
+                                                                        modifyedValue = dataInputCommon.GetEnumValue(RunInfo.Context, dataLink, cell.Value);
                                                                     }
                                                                     modifiedRow.SetAsString(dataLink, modifyedValue);
                                                                 }
@@ -2843,7 +2843,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                                                         fieldDefine = _dataDefineRuntimeController.QueryFieldDefine(fieldId);
                                                                     if (fieldDefine != null && fieldDefine.Type == FieldType.FIELD_TYPE_IMAGE)
                                                                     {
-                                                                        var rowData = DataInputCommon.QueryRowDataByKey(rowKeys, R.Context, dataQuery, fieldDefine.TableName);
+                                                                        var rowData = DataInputCommon.QueryRowDataByKey(rowKeys, RunInfo.Context, dataQuery, fieldDefine.TableName);
                                                                         BlobFiles files = null;
                                                                         if (rowData != null)
                                                                         {
@@ -2886,7 +2886,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                                                         }
 
                                                                         string optionValue;
-                                                                        bool getEnumValueFromOption = MultiDimHelper.TryGetDimValueByLink(dataLinkId, R.MultiDimSet, modifyedValue, out optionValue);
+                                                                        bool getEnumValueFromOption = MultiDimHelper.TryGetDimValueByLink(dataLinkId, RunInfo.MultiDimSet, modifyedValue, out optionValue);
                                                                         if (getEnumValueFromOption && string.IsNullOrEmpty(modifyedValue))
                                                                         {
                                                                             modifyedValue = optionValue;
@@ -2894,7 +2894,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
                                                                         if (dataLink.SelectorViewID > 0 && formData.IsPaste)
                                                                         {
-                                                                            modifyedValue = dataInputCommon.GetEnumValue(R.Context, dataLink, modifyedValue);
+                                                                            modifyedValue = dataInputCommon.GetEnumValue(RunInfo.Context, dataLink, modifyedValue);
                                                                         }
                                                                         insertedRow.SetAsString(dataLink, modifyedValue);
                                                                     }
@@ -2980,7 +2980,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                                                     }
 
                                                                     string optionValue;
-                                                                    bool getEnumValueFromOption = MultiDimHelper.TryGetDimValueByLink(dataLinkId, R.MultiDimSet, modifyedValue, out optionValue);
+                                                                    bool getEnumValueFromOption = MultiDimHelper.TryGetDimValueByLink(dataLinkId, RunInfo.MultiDimSet, modifyedValue, out optionValue);
                                                                     if (getEnumValueFromOption && string.IsNullOrEmpty(modifyedValue))
                                                                     {
                                                                         modifyedValue = optionValue;
@@ -2988,7 +2988,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
                                                                     if (dataLink.SelectorViewID > 0 && formData.IsPaste)
                                                                     {
-                                                                        modifyedValue = dataInputCommon.GetEnumValue(R.Context, dataLink, modifyedValue);
+                                                                        modifyedValue = dataInputCommon.GetEnumValue(RunInfo.Context, dataLink, modifyedValue);
                                                                     }
                                                                     insertedRow.SetAsString(dataLink, modifyedValue);
                                                                 }
@@ -3022,7 +3022,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
                 // The whole operation is logged once, after every region has been saved.
                 resultMsg = "保存成功！";
-                R.LogOperate();
+                RunInfo.LogOperate();
 
                 return true;
             }
@@ -3036,7 +3036,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
 
                 resultMsg = ex.Message;
-                R.Context.MarkException(ex);
+                RunInfo.Context.MarkException(ex);
                 return false;
 
             }
@@ -3049,13 +3049,13 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 }
 
                 resultMsg = ex.Message;
-                R.Context.MarkException(ex);
+                RunInfo.Context.MarkException(ex);
                 return false;
             }
             catch (AuthorizationException ex)
             {
                 resultMsg = ex.Message;
-                R.Context.MarkException(ex);
+                RunInfo.Context.MarkException(ex);
                 return false;
             }
             catch (KeyConflictException ex)
@@ -3070,22 +3070,22 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                     SetErrorCellAttrs(cellAttr);
                 }
 
-                R.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_ERR, errorDetail, ex.Message, Nep.Context.GetRolContext(R.Context).UserID, "数据录入", R.WorkingTask.ID, R.DataAreaCode));
-                R.Context.MarkException(ex);
+                RunInfo.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_ERR, errorDetail, ex.Message, Nep.Context.GetRolContext(RunInfo.Context).UserID, "数据录入", RunInfo.WorkingTask.ID, RunInfo.DataAreaCode));
+                RunInfo.Context.MarkException(ex);
                 return false;
             }
             catch (ROLDataException ex)
             {
                 resultMsg = ex.Message;
-                R.Context.MarkException(ex);
+                RunInfo.Context.MarkException(ex);
                 return false;
             }
             catch (Exception ex)
             {
                 string tempMsg = string.Format("保存表单({0})时出错：<br />", FormDefine.Title);
                 resultMsg = FormatAlertMessage(tempMsg, ex);
-                R.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_ERR, tempMsg, ex.Message, Nep.Context.GetRolContext(R.Context).UserID, "数据录入", R.WorkingTask.ID, R.DataAreaCode));
-                R.Context.MarkException(ex);
+                RunInfo.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_ERR, tempMsg, ex.Message, Nep.Context.GetRolContext(RunInfo.Context).UserID, "数据录入", RunInfo.WorkingTask.ID, RunInfo.DataAreaCode));
+                RunInfo.Context.MarkException(ex);
                 return false;
             }
         }
@@ -3098,15 +3098,15 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         /// <returns>重复时返回提示信息</returns>
         private string CheckSameFrdm(string newFrdm, FieldDefine field)
         {
-            IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(R.Context);
-            dataQuery.DataAreaCode = R.DataAreaCode;
-            dataQuery.DefaultTaskId = R.WorkingTask.ID;
-            dataQuery.MasterKeys = R.EntityKeys;
+            IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(RunInfo.Context);
+            dataQuery.DataAreaCode = RunInfo.DataAreaCode;
+            dataQuery.DefaultTaskId = RunInfo.WorkingTask.ID;
+            dataQuery.MasterKeys = RunInfo.EntityKeys;
             dataQuery.AddColumn(field);
             // The master keys are replaced with an empty set, so the search covers every entity in
             // the data area.
             dataQuery.MasterKeys = new NameValueSet();
-            using (IDataTable rTable = dataQuery.ExecuteQuery(R.Context))
+            using (IDataTable rTable = dataQuery.ExecuteQuery(RunInfo.Context))
             {
                 for (int i = 0; i < rTable.Count; i++)
                 {
@@ -3199,7 +3199,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             DataRegionDefine region = _runTimeViewController.QueryDataRegionDefine(cellAttr.Rid);
             string tableCode = string.Empty;
             DataLinkDefine dataLink = new DataLinkDefine();
-            FormDefine form = _runTimeViewController.QueryFormById(R.FormId);
+            FormDefine form = _runTimeViewController.QueryFormById(RunInfo.FormId);
             GridData gridData;
 
             gridData = GridData.bytesToGrid(form.BinaryData);
@@ -3233,7 +3233,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
         private int GetCellIndex(FormData formData, DimValueSet dimValue, int regionId, int fieldId)
         {
             FieldDefine fieldDefine = _dataDefineRuntimeController.QueryFieldDefine(fieldId);
-            ISimpleAccess dataWork = DefaultDataAccessProvider.NewSimpleAccess(R.Context);
+            ISimpleAccess dataWork = DefaultDataAccessProvider.NewSimpleAccess(RunInfo.Context);
             string fieldDimName = dataWork.GetFieldDimensionName(fieldDefine);
             if (dimValue[fieldDimName] == null)
             {
@@ -3254,7 +3254,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             XsltFormStylePermissions permission = new XsltFormStylePermissions();
             // In XSLT style, the index counts displayed rows: normal and total rows count, deleted
             // rows do not. Otherwise the row's own Index is returned.
-            if (DataOptions.UseXsltFormStyle && !permission.IsShieldXsltFormStyle(FormDefine.Code, R.WorkingTask.ID))
+            if (DataOptions.UseXsltFormStyle && !permission.IsShieldXsltFormStyle(FormDefine.Code, RunInfo.WorkingTask.ID))
             {
                 int cellIndex = 0;
                 for (int i = 0; i < floatRegion.Count; i++)
@@ -3303,10 +3303,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
         private IDataQuery GetDataQuery(DataRegionDefine dataRegionDefine, ref IList<DataLinkDefine> dataLinkDefList, ref Dictionary<int, int> dataLinkIndex, ref Dictionary<int, IList<DataLinkDefine>> fieldDataLinksIndex, ref Dictionary<int, int> captionLookupColumn)
         {
-            IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(R.Context);
-            dataQuery.DataAreaCode = R.DataAreaCode;
-            dataQuery.DefaultTaskId = R.WorkingTask.ID;
-            dataQuery.MasterKeys = R.EntityKeys;
+            IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(RunInfo.Context);
+            dataQuery.DataAreaCode = RunInfo.DataAreaCode;
+            dataQuery.DefaultTaskId = RunInfo.WorkingTask.ID;
+            dataQuery.MasterKeys = RunInfo.EntityKeys;
             IList<DataLinkDefine> dataLinks = _runTimeViewController.GetAllLinksInRegion(dataRegionDefine.ID);
             if (dataLinkDefList != null)
             {
@@ -3328,7 +3328,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             Dictionary<int, List<DataLinkDefine>> dataLinkDefDic = new Dictionary<int, List<DataLinkDefine>>();
             // When DataVer is greater than 0, the same-field links in this region are indexed per
             // link.
-            if (R.DataVer > 0)
+            if (RunInfo.DataVer > 0)
             {
                 IList<FieldDefine> fieldDefineList = _runTimeViewController.GetAllFieldsByLinksInRegion(dataRegionDefine.ID);
                 List<FieldDefine> tempfieldDefineList = new List<FieldDefine>();
@@ -3336,7 +3336,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 {
                     tempfieldDefineList.Add(item);
                 }
-                dataLinkDefDic = _runTimeViewController.GetDataLinkByField(tempfieldDefineList, R.WorkingTask.ID);
+                dataLinkDefDic = _runTimeViewController.GetDataLinkByField(tempfieldDefineList, RunInfo.WorkingTask.ID);
             }
 
             captionLookupColumn.Clear();
@@ -3347,7 +3347,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 dataLinkIndex.Add(dataLink.ID, colIndex);
 
                 int linkExpression;
-                if (R.DataVer > 0 && int.TryParse(dataLink.LinkExpression, out linkExpression) && dataLinkDefDic.ContainsKey(linkExpression))
+                if (RunInfo.DataVer > 0 && int.TryParse(dataLink.LinkExpression, out linkExpression) && dataLinkDefDic.ContainsKey(linkExpression))
                 {
                     List<DataLinkDefine> linkDefines = new List<DataLinkDefine>();
 
@@ -3382,7 +3382,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
             Dictionary<int, string> defaultValues = new Dictionary<int, string>();
 
-            using (IDataUpdator dataTable = dataQuery.OpenForUpdate(R.Context))
+            using (IDataUpdator dataTable = dataQuery.OpenForUpdate(RunInfo.Context))
             {
                 IDataRow row = dataTable.AddInsertedRow();
 
@@ -3495,7 +3495,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                 cellAttrs.Add("error", cellAttr.Error);
             }
 
-            R.CellAttrs = cellAttrs;
+            RunInfo.CellAttrs = cellAttrs;
         }
 
         private string FormatAlertMessage(string msg, Exception e)
@@ -3532,8 +3532,8 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             try
             {
                 // The multi-dim delete option limits deletion to the selected dimension row.
-                bool isFormNew = R.UserData.ContainsKey("DelMultiDimOption") &&
-                                 (bool)R.UserData["DelMultiDimOption"];
+                bool isFormNew = RunInfo.UserData.ContainsKey("DelMultiDimOption") &&
+                                 (bool)RunInfo.UserData["DelMultiDimOption"];
 
                 bool modified = false;
                 bool dataReadOnly = DataOptions.FilterReadOnlyLink;
@@ -3546,10 +3546,10 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
                     if (allLinksInRegion != null && allLinksInRegion.Count >= 1)
                     {
-                        IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(R.Context);
-                        dataQuery.DataAreaCode = R.DataAreaCode;
-                        dataQuery.DefaultTaskId = R.WorkingTask.ID;
-                        dataQuery.MasterKeys = R.EntityKeys;
+                        IDataQuery dataQuery = DefaultDataAccessProvider.NewDataQuery(RunInfo.Context);
+                        dataQuery.DataAreaCode = RunInfo.DataAreaCode;
+                        dataQuery.DefaultTaskId = RunInfo.WorkingTask.ID;
+                        dataQuery.MasterKeys = RunInfo.EntityKeys;
 
                         // The multi-dim delete narrows the query to the selected dimension row.
                         // Without it, every row under the master keys is deleted.
@@ -3557,7 +3557,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                         {
                             #region 删除指定表单数据
 
-                            MultiDimHelper.UpdateDataQuery(dataQuery, R.Context, dataRegionDefine.ID, R.MultiDimSet, false);
+                            MultiDimHelper.UpdateDataQuery(dataQuery, RunInfo.Context, dataRegionDefine.ID, RunInfo.MultiDimSet, false);
 
                             #endregion
                         }
@@ -3585,7 +3585,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                             {
                                 FieldDefine fieldDefine = _dataDefineRuntimeController.QueryFieldDefine(fieldId);
                                 List<FieldDefine> defines = new List<FieldDefine> { fieldDefine };
-                                Dictionary<int, List<DataLinkDefine>> dataLinkDefDic = _runTimeViewController.GetDataLinkByField(defines, R.WorkingTask.ID);
+                                Dictionary<int, List<DataLinkDefine>> dataLinkDefDic = _runTimeViewController.GetDataLinkByField(defines, RunInfo.WorkingTask.ID);
 
                                 List<DataLinkDefine> linkDefines = new List<DataLinkDefine>();
 
@@ -3612,7 +3612,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                             {
                                 if (modified)
                                 {
-                                    bool isDeletedForm = DataInputCommon.DeleteData(R.Context, dataQuery, dataLinks, dataLinkIndex);
+                                    bool isDeletedForm = DataInputCommon.DeleteData(RunInfo.Context, dataQuery, dataLinks, dataLinkIndex);
                                     if (isDeletedForm)
                                     {
                                         LogState(FormDataFloadRegionData.StateCode.SC_DELETED, true, null);
@@ -3620,7 +3620,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                                 }
                                 else
                                 {
-                                    using (IDataUpdator updator = dataQuery.OpenForUpdate(R.Context, true))
+                                    using (IDataUpdator updator = dataQuery.OpenForUpdate(RunInfo.Context, true))
                                     {
                                         updator.DeleteAll();
                                         updator.CommitChanges();
@@ -3631,7 +3631,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                         }
                         else
                         {
-                            using (IDataUpdator updator = dataQuery.OpenForUpdate(R.Context, true))
+                            using (IDataUpdator updator = dataQuery.OpenForUpdate(RunInfo.Context, true))
                             {
                                 updator.DeleteAll();
                                 updator.CommitChanges();
@@ -3645,30 +3645,30 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
 
                 // The dimension option is removed for a single row or the whole form, matching the
                 // delete just done.
-                MultiDimHelper.DeleteDimItemOption(R.MultiDimSet, isFormNew ? ActionType.DelFormDimRow : ActionType.DelWholeFormDimRow);
+                MultiDimHelper.DeleteDimItemOption(RunInfo.MultiDimSet, isFormNew ? ActionType.DelFormDimRow : ActionType.DelWholeFormDimRow);
 
                 resultMsg = "删除成功！";
                 string logInfo = string.Format("【用户】：{0}<br />【主键】：{1}<br />【表单】：{2}[{3}]",
-                       Nep.Context.GetRolContext(R.Context).UserName, R.EntityKeys,
+                       Nep.Context.GetRolContext(RunInfo.Context).UserName, RunInfo.EntityKeys,
                        FormDefine.Title, FormDefine.ID);
-                R.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_OPER, "删除表单", logInfo, Nep.Context.GetRolContext(R.Context).UserID, "数据录入", R.WorkingTask.ID, R.DataAreaCode));
+                RunInfo.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_OPER, "删除表单", logInfo, Nep.Context.GetRolContext(RunInfo.Context).UserID, "数据录入", RunInfo.WorkingTask.ID, RunInfo.DataAreaCode));
 
                 return true;
             }
             catch (ROLDataException ex)
             {
                 resultMsg = ex.Message;
-                R.Context.MarkException(ex);
+                RunInfo.Context.MarkException(ex);
                 return false;
             }
             catch (Exception ex)
             {
                 resultMsg = "删除表单(" + FormDefine.Title + ")时出错.出错原因：" + ex.Message;
                 string logInfo = string.Format("【用户】：{0}<br />【主键】：{1}<br />【表单】：{2}[{3}]",
-                       Nep.Context.GetRolContext(R.Context).UserName, R.EntityKeys,
+                       Nep.Context.GetRolContext(RunInfo.Context).UserName, RunInfo.EntityKeys,
                        FormDefine.Title, FormDefine.ID);
-                R.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_ERR, "删除表单(" + FormDefine.Title + ")时出错", logInfo + "<br />" + ex.Message, Nep.Context.GetRolContext(R.Context).UserID, "数据录入", R.WorkingTask.ID, R.DataAreaCode));
-                R.Context.MarkException(ex);
+                RunInfo.Context.LogOutsideTransaction(LogUtils.NewLogInfo(LogKind.LOG_ERR, "删除表单(" + FormDefine.Title + ")时出错", logInfo + "<br />" + ex.Message, Nep.Context.GetRolContext(RunInfo.Context).UserID, "数据录入", RunInfo.WorkingTask.ID, RunInfo.DataAreaCode));
+                RunInfo.Context.MarkException(ex);
                 return false;
             }
         }
@@ -3749,7 +3749,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                         }
                         cell.Title = string.IsNullOrEmpty(subjectFieldValue) ? string.Empty : cell.Title;
 
-                        this._parent.R.SetDataLinkReadOnly(linkId, string.IsNullOrEmpty(subjectFieldValue));
+                        this._parent.RunInfo.SetDataLinkReadOnly(linkId, string.IsNullOrEmpty(subjectFieldValue));
 
                         break;
                     }
@@ -3780,7 +3780,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                         _parent.FieldToDataLink.TryGetValue(int.Parse(fieldId), out dataLink);
                         if (dataLink != null && dataLink.DataRegionID == regionId)
                         {
-                            this._parent.R.SetDataLinkReadOnly(dataLink.ID, true);
+                            this._parent.RunInfo.SetDataLinkReadOnly(dataLink.ID, true);
                         }
                     }
                 }
@@ -3807,7 +3807,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
                         }
                         cell.Title = string.IsNullOrEmpty(subjectFieldValue) ? string.Empty : cell.Title;
 
-                        this._parent.R.SetDataLinkReadOnly(linkId, string.IsNullOrEmpty(subjectFieldValue));
+                        this._parent.RunInfo.SetDataLinkReadOnly(linkId, string.IsNullOrEmpty(subjectFieldValue));
 
                         break;
                     }
@@ -3845,7 +3845,7 @@ namespace CaltaFen.ROL.UI.DataInput.FormEditor
             {
                 this._parent = parent;
                 //计量单位转换
-                this.MeasureConvert = MeasureConvertProfileManager.QueryProfile(CaltaFen.Nep.Context.GetRolContext(_parent.R.Context).UserID);
+                this.MeasureConvert = MeasureConvertProfileManager.QueryProfile(CaltaFen.Nep.Context.GetRolContext(_parent.RunInfo.Context).UserID);
             }
 
             #region 计量单位属性

@@ -124,7 +124,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
             string DataAreaCode = (string)Provider["AreaCode"];
             int TaskId = (int)Provider["TaskId"];
             FormEditorBaseHelper helper = new FormEditorBaseHelper(false);
-            helper.R = iprovider;
+            helper.RunInfo = iprovider;
             DataRegionDefine region = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().QueryDataRegionDefine(rPagingInfo.RegionId);
             FormData formfb = helper.GetRegData(DataAreaCode, TaskId, region);
 

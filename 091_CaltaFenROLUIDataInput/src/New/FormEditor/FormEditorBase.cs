@@ -59,12 +59,12 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
         public FormEditorBase()
         {
             _workspace = "grid";
-            _editHelper = new DA.FormEditorBaseHelper(false) { R = this };
+            _editHelper = new DA.FormEditorBaseHelper(false) { RunInfo = this };
         }
         public FormEditorBase(string workspace)
         {
             _workspace = workspace;
-            _editHelper = new DA.FormEditorBaseHelper(false) { R = this };
+            _editHelper = new DA.FormEditorBaseHelper(false) { RunInfo = this };
         }
         private int _dataVer = 0;
         public int DataVer
