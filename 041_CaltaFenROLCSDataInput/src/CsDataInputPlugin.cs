@@ -511,7 +511,7 @@ namespace CaltaFen.ROL.CS.DataInput
             FormEditor.OnCellFocus.Add(new CellFocusNotify(Plugin_OnCellFocus));
             // Two focus handlers run in order: the first updates the cell code and CurReg, the
             // second opens float history in version-view mode.
-            FormEditor.OnCellFocus.Add(new CellFocusNotify(MyEvent));
+            FormEditor.OnCellFocus.Add(new CellFocusNotify(Plugin_OnCellFocusShowFloatHistory));
             //数据修改后消息
             FormEditor.OnDataChange.Add(new DataChangeNotify(Plugin_OnDataChange));
             //保存后消息(删除表单也是调用保存)
@@ -547,7 +547,7 @@ namespace CaltaFen.ROL.CS.DataInput
             }
         }
 
-        private void MyEvent(FormData formdata, ICellInfo focuscell, ICellInfo oldcell)
+        private void Plugin_OnCellFocusShowFloatHistory(FormData formdata, ICellInfo focuscell, ICellInfo oldcell)
         {
             //多维度选项触发查看历史版本的数据修改后处理
             if (_studio.Services.UserData.ContainsKey("DataMultiFloatSelfClick") && (bool)_studio.Services.UserData["DataMultiFloatSelfClick"])
