@@ -172,7 +172,7 @@ namespace CaltaFen.ROL.CS.CWExtraction
 
 
 
-        private SelFormulaScheme _f = null;
+        private SelFormulaScheme _selFormulaSchemeForm = null;
         private FormulaScheme _fuc = null;
         private FormLogMain _frmlogmain = null;
         private FrmExtractionLog _frmlogcontrol = null;
@@ -197,11 +197,11 @@ namespace CaltaFen.ROL.CS.CWExtraction
             // dialog.
             if (FormulaSchemeListMember != null && FormulaSchemeListMember.Count >= 1)
             {
-                if (_f == null)
+                if (_selFormulaSchemeForm == null)
                 {
-                    _f = new SelFormulaScheme();
-                    _f.MaximizeBox = false;
-                    _f.MinimizeBox = false;
+                    _selFormulaSchemeForm = new SelFormulaScheme();
+                    _selFormulaSchemeForm.MaximizeBox = false;
+                    _selFormulaSchemeForm.MinimizeBox = false;
                 }
 
                 if (_fuc == null)
@@ -209,16 +209,16 @@ namespace CaltaFen.ROL.CS.CWExtraction
                     _fuc = new FormulaScheme();
                 }
                 // The dialog takes the scheme control's size, plus 15 pixels of height.
-                _f.Width = _fuc.Width;
-                _f.Height = _fuc.Height + 15;
+                _selFormulaSchemeForm.Width = _fuc.Width;
+                _selFormulaSchemeForm.Height = _fuc.Height + 15;
                 _fuc.FormulaSchemeListMember = this.FormulaSchemeListMember;
                 _fuc.StartPeriods = this.StartPeriodsMember;
                 _fuc.EndPeriods = this.EndPeriodsMember;
                 _fuc.Dock = DockStyle.Fill;
-                _f.Controls.Add(_fuc);
+                _selFormulaSchemeForm.Controls.Add(_fuc);
               
                 // Only OK copies the user's choices back. Any other result cancels the run.
-                if (this.OpenModalForm(_f, "公式方案选择", FormBorderStyle.FixedSingle) == DialogResult.OK)
+                if (this.OpenModalForm(_selFormulaSchemeForm, "公式方案选择", FormBorderStyle.FixedSingle) == DialogResult.OK)
                 {
                     FormulaSchemeDefineMember = _fuc.FormulaSchemeDefine;
                     IsIncludeUnchargedMember = _fuc.IsIncludeUncharged;
