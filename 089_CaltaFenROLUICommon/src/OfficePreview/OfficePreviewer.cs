@@ -221,7 +221,7 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
 
                         // Folders dated on or before two days ago are deleted, e.g. on 20240510
                         // both 20240508 and 20240507 go.
-                        if (Compare2(lessTwoDayInt, dirInt))
+                        if (IsGreaterOrEqual(lessTwoDayInt, dirInt))
                         {
                             Directory.Delete(dir, true); //删除两天以前的历史文件
                         }
@@ -240,7 +240,7 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
             // 20240601 - 2 gives 20240599.
             int TodayBeforCompareTwoDay = int.Parse(currSampelDate) - 2;
             //今日减去2天比上次要删除的日期还大 则删除
-            if (Compare2(TodayBeforCompareTwoDay, HistoryDay))
+            if (IsGreaterOrEqual(TodayBeforCompareTwoDay, HistoryDay))
             {
                 // HistoryDay becomes today, so the next purge can happen once today's number minus
                 // 2 reaches it.
@@ -255,7 +255,7 @@ namespace CaltaFen.ROL.UI.Common.OfficePreview
         /// <param name="left"></param>
         /// <param name="right"></param>
         /// <returns></returns>
-        public static bool Compare2(int left, int right)
+        public static bool IsGreaterOrEqual(int left, int right)
         {
             int flag = left.CompareTo(right);
             if (flag >= 0)
