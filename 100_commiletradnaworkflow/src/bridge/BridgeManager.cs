@@ -197,14 +197,14 @@ namespace com.miletra.dna.workflow.bridge
 			}
 			private void  InitBlock(SupportClass.ThreadClass t)
 			{
-				this.t = t;
+				this.thread = t;
 			}
 			
 			public void  waitFor()
 			{
-				t.Join();
+				thread.Join();
 			}
-			private SupportClass.ThreadClass t;
+			private SupportClass.ThreadClass thread;
 		}
 	}
 }
