@@ -220,16 +220,14 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.CS
 
         private void SubmitUnit()
         {
-            // The names are swapped: benDate holds the period end and endDate holds the period
-            // start, and they are passed to CanOperateEntity in that order.
             TaskPeriodDurDefine periodDefine = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().GetTaskPeriodDurDefine(_taskId, _period);
-            DateTime benDate = periodDefine.EndDate;
-            DateTime endDate = periodDefine.StartDate;
+            DateTime periodEndDate = periodDefine.EndDate;
+            DateTime periodStartDate = periodDefine.StartDate;
 
             bool canOperate;
             if (_operateType.Equals("Upload"))
             {
-                canOperate = DataAuthority.CanOperateEntity(Context, GetEntityView(_taskId, Context), _dataAreaCode, _entityKey, OperationEntity.Upload, endDate, benDate);
+                canOperate = DataAuthority.CanOperateEntity(Context, GetEntityView(_taskId, Context), _dataAreaCode, _entityKey, OperationEntity.Upload, periodStartDate, periodEndDate);
                 // A missing or empty setting counts as "false"; any value other than true/false
                 // makes Convert.ToBoolean throw.
                 string parentCanUploadChild = System.Configuration.ConfigurationManager.AppSettings["ParentCanUploadChild"];
@@ -252,7 +250,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.CS
             }
             else if (_operateType.Equals("Confirm"))
             {
-                canOperate = DataAuthority.CanOperateEntity(Context, GetEntityView(_taskId, Context), _dataAreaCode, _entityKey, OperationEntity.Confirm, endDate, benDate);
+                canOperate = DataAuthority.CanOperateEntity(Context, GetEntityView(_taskId, Context), _dataAreaCode, _entityKey, OperationEntity.Confirm, periodStartDate, periodEndDate);
                 if (canOperate)
                 {
                     string msg;
@@ -275,7 +273,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin.CS
             else if (_operateType.Equals("Reject"))
             {
                 // Returning a unit is checked against the Confirm permission.
-                canOperate = DataAuthority.CanOperateEntity(Context, GetEntityView(_taskId, Context), _dataAreaCode, _entityKey, OperationEntity.Confirm, endDate, benDate);
+                canOperate = DataAuthority.CanOperateEntity(Context, GetEntityView(_taskId, Context), _dataAreaCode, _entityKey, OperationEntity.Confirm, periodStartDate, periodEndDate);
                 if (canOperate)
                 {
                     string msg;
