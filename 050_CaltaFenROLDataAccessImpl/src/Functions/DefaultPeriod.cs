@@ -133,11 +133,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
                 query.QueryVersionDate = TableDefine.DateVersionForAll;
                 query.DefaultTaskId = task;
                 query.DataAreaCode = "";
-                // The names are swapped: toPeriodDate holds the start of FromPeriod and
-                // fromPeriodDate holds the start of ToPeriod. The range test below relies on this
-                // order.
-                System.DateTime toPeriodDate = new PeriodWrapper(taskDefine.FromPeriod).GetFirstDate();
-                System.DateTime fromPeriodDate = new PeriodWrapper(taskDefine.ToPeriod).GetFirstDate();
+                System.DateTime fromPeriodStart = new PeriodWrapper(taskDefine.FromPeriod).GetFirstDate();
+                System.DateTime toPeriodStart = new PeriodWrapper(taskDefine.ToPeriod).GetFirstDate();
                 using (IEntityTable table = query.ExecuteQuery(context))
                 {
                     for (int j = 0; j < table.Count; j++)
@@ -146,7 +143,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
                         System.DateTime dt = new PeriodWrapper(((object)row.EntityKey).ToString()).GetFirstDate();
                         // Periods are compared by their first date. For a task running from 2020
                         // to 2022, a 2023 period starts after the start of 2022 and is skipped.
-                        if (dt < toPeriodDate || dt > fromPeriodDate)
+                        if (dt < fromPeriodStart || dt > toPeriodStart)
                         {
                             continue;
                         }
