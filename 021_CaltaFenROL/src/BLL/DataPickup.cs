@@ -583,19 +583,18 @@ namespace CaltaFen.ROL.BLL
 
             for (int i = 0; i < srcData.Count; i++)
             {
-                bool isNewRow = false;
+                bool isExistingRow = false;
                 for (int j = 0; j < compareData.Count; j++)
                 {
                     if (compareData[j].RowKeyData.Equals(srcData[i].RowKeyData))
                     {
-                        // Despite its name, isNewRow is true when a matching key is found, and
-                        // that source row is then skipped.
-                        isNewRow = true;
+                        // A matching key means the source row already exists, so it is skipped.
+                        isExistingRow = true;
                         break;
                     }
                 }
 
-                if (isNewRow == false)
+                if (isExistingRow == false)
                 {
                     IDataRow newRow = tagData.AddInsertedRow();
                     for (int j = 0; j < newRow.FieldsInfo.FieldCount; j++)
