@@ -205,9 +205,9 @@ namespace CaltaFen.ROL.TallaVo.Common
             var entityCheckHandle = context.AsyncDo(importData.ImportEntityCheck, JobCredential, fullPath);
             context.Join(entityCheckHandle);
             var calcFmlSchemeIds = _transferConfig.GetCalcFmlSchemes(context);
-            // Despite its name, a true result here enables marking units as uploaded.
-            bool canntUpload = _transferConfig.IsUpload(context);
-            importData.IsUpload = canntUpload;
+            // A true result here enables marking units as uploaded.
+            bool isUpload = _transferConfig.IsUpload(context);
+            importData.IsUpload = isUpload;
             if (calcFmlSchemeIds != null && calcFmlSchemeIds.Count > 0)
             {
                 var calcHandle = context.AsyncDo(importData.AutoCal, calcFmlSchemeIds, _generateServerXml.ValidFormDefine.ToList(), JobCredential);
@@ -226,7 +226,7 @@ namespace CaltaFen.ROL.TallaVo.Common
             }
             // Units are marked only when checking did not stop on too many errors. If check
             // schemes are missing, errorProcess stays null and tooManyError stays false.
-            if (canntUpload)
+            if (isUpload)
             {
                 if (tooManyError)
                 {
