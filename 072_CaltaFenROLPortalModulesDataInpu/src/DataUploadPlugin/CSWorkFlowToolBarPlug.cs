@@ -349,11 +349,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         /// </summary>
         public void AfterEntityChanged(NameValueSet allEntityKeys, int entityTableId, object newEntityKey, string title)
         {
-            // Despite its name, this local holds the entity key value of the newly selected unit,
-            // not a field name.
-            string EntityKeyFiledName = allEntityKeys[this.EntityKeyFiledName].ToString();
+            // The entity key value of the newly selected unit.
+            string entityKey = allEntityKeys[this.EntityKeyFiledName].ToString();
 
-            SetButtonState(this.TaskId, this.FormId, this.Period, EntityKeyFiledName);
+            SetButtonState(this.TaskId, this.FormId, this.Period, entityKey);
         }
 
         /// <summary>
