@@ -201,9 +201,9 @@ namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
                 Provider["AlertMsg"] = canEdit;
                 return;
             }
-            // The name says final data state, but the value only reports whether the helper allows
-            // an add for this user name against the stored author in index 7.
-            bool isFinalDataState = CheckCommon.JudgeIsAddErrorExplain(CaltaFen.Nep.Context.GetRolContext(Context).UserName, checkErrorData.ErrorExplain[7]);
+            // Whether the helper allows an add for this user name against the stored author in
+            // index 7.
+            bool canAddErrorExplain = CheckCommon.JudgeIsAddErrorExplain(CaltaFen.Nep.Context.GetRolContext(Context).UserName, checkErrorData.ErrorExplain[7]);
             ICheckDataAccess dataAccess = new CheckDataAccessImpl(Context.Dao);
             // The new record takes its text from CurrentErrorExplain, the time from DateTime.Now
             // and the author from the current user name. CurrentErrorExplain must not be null,
@@ -216,7 +216,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.InformationViewer
             try
             {
                 //编辑和直接提交保存的情况
-                if (isFirst || isFinalDataState)
+                if (isFirst || canAddErrorExplain)
                 {
                     // On a first entry, or when an add is allowed, the record is written as a new
                     // row.
