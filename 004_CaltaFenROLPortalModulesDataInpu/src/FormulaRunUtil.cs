@@ -1134,26 +1134,26 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput
         /// <returns>true为忽略，false为不忽略</returns>
         private static bool IsIgnoreSpecificCheckKind(TaskSubmitCheckLevel taskSubmitCheckLevel, FormulaCheckKind formulaCheckKind)
         {
-            // Despite the local name, the result means that the kind is ignored. LowerValue
+            // True means that the kind is ignored. LowerValue
             // ignores all three kinds, Error ignores weak checks and prompts, ErrorWarning ignores
             // only prompts, and ErrorPromptWarning ignores none. Other kinds are never ignored.
-            bool isCanMakeUploadFailed = false;
+            bool isIgnored = false;
             switch (formulaCheckKind)//审核错误类型
             {
                 case FormulaCheckKind.ForceAlert:
-                    isCanMakeUploadFailed = taskSubmitCheckLevel == TaskSubmitCheckLevel.ErrorWarning
+                    isIgnored = taskSubmitCheckLevel == TaskSubmitCheckLevel.ErrorWarning
                                             || taskSubmitCheckLevel == TaskSubmitCheckLevel.Error
                                             || taskSubmitCheckLevel == TaskSubmitCheckLevel.LowerValue;
                     break;
                 case FormulaCheckKind.WeakCheck:
-                    isCanMakeUploadFailed = taskSubmitCheckLevel == TaskSubmitCheckLevel.LowerValue
+                    isIgnored = taskSubmitCheckLevel == TaskSubmitCheckLevel.LowerValue
                                             || taskSubmitCheckLevel == TaskSubmitCheckLevel.Error;
                     break;
                 case FormulaCheckKind.StrongCheck:
-                    isCanMakeUploadFailed = taskSubmitCheckLevel == TaskSubmitCheckLevel.LowerValue;
+                    isIgnored = taskSubmitCheckLevel == TaskSubmitCheckLevel.LowerValue;
                     break;
             }
-            return isCanMakeUploadFailed;
+            return isIgnored;
         }
 
         /// <summary>
