@@ -111,27 +111,26 @@ namespace CaltaFen.ROL.BLL
         }
 
         /// <summary>
-        /// Mirror of GetPeriodViewDefine: the first master entity view that is not a period entity,
-        /// despite the intPeriod names.
+        /// Mirror of GetPeriodViewDefine: the first master entity view that is not a period entity.
         /// </summary>
         private EntityViewDefine GetEntityViewDefine(TaskDefine taskDefine, IContext rolContext)
         {
             ISimpleAccess dme = DefaultDataAccessProvider.NewSimpleAccess(rolContext);
-            int[] intPeriodIds = taskDefine.MasterEntitiesID;
-            int intPeriodID = 0;
+            int[] masterEntityIds = taskDefine.MasterEntitiesID;
+            int entityViewId = 0;
             IDataDefinitionsManager definitionManager = DataDefinitionsManagerFactory.NewInstance();
             IEntityViewRuntimeController irv = definitionManager.GetEntityViewRuntimeController();
             EntityViewDefine entityViewDefine = null;
-            for (int i = 0; i < intPeriodIds.Length; i++)
+            for (int i = 0; i < masterEntityIds.Length; i++)
             {
-                entityViewDefine = irv.QueryEntityView(intPeriodIds[i]);
+                entityViewDefine = irv.QueryEntityView(masterEntityIds[i]);
                 if (!dme.IsPeriodEntity(entityViewDefine.TableID))
                 {
-                    intPeriodID = intPeriodIds[i];
+                    entityViewId = masterEntityIds[i];
                     break;
                 }
             }
-            if (intPeriodID == 0)
+            if (entityViewId == 0)
             {
                 throw new ApplicationException("没有查找到EntityViewId");
             }
