@@ -1538,12 +1538,11 @@ namespace CaltaFen.ROL.Definitions
         /// <returns></returns>
         private IList<int> GetFormExistsInRuntimeNotInDesignTime()
         {
-            // Despite the variable name, this list is read from the design-time DAO. The result is
-            // the IDs of forms cached at runtime with no design-time counterpart.
+            // The result is the IDs of forms cached at runtime with no design-time counterpart.
             List<int> notSynForms = new List<int>();
-            List<FormDefine> runtimes = this.m_frmDesignDao.GetAllFormDefines();
+            List<FormDefine> designTimeForms = this.m_frmDesignDao.GetAllFormDefines();
             Dictionary<int, FormDefine> designForms = new Dictionary<int, FormDefine>();
-            foreach (FormDefine df in runtimes)
+            foreach (FormDefine df in designTimeForms)
             {
                 designForms[df.ID] = df;
             }
