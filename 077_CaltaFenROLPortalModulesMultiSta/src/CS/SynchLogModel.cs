@@ -60,12 +60,11 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.CS
                 return;
             }
 
-            // Despite the variable name, this holds the synch record id.
-            string schemeId = Provider[SynchLogConst.SynchRecordId].ToString();
+            string synchRecordId = Provider[SynchLogConst.SynchRecordId].ToString();
             try
             {
                 System.Collections.IList logs = new System.Collections.ArrayList();
-                CaltaFen.ROL.MultiStageDeploy.MSDManagerFactory.GetDataManageInstance().LogManager.GetLog(schemeId, logs);
+                CaltaFen.ROL.MultiStageDeploy.MSDManagerFactory.GetDataManageInstance().LogManager.GetLog(synchRecordId, logs);
 
                 StringBuilder sbAllLogs = new StringBuilder();
                 foreach (var log in logs)
@@ -96,14 +95,14 @@ namespace CaltaFen.ROL.Portal.Modules.MultiStageDeploy.CS
                 return;
             }
 
-            string schemeId = Provider[SynchLogConst.SynchRecordId].ToString();
+            string synchRecordId = Provider[SynchLogConst.SynchRecordId].ToString();
 
             try
             {
                 System.Collections.IList logs = new System.Collections.ArrayList();
                 // The true argument makes GetLog return the error entries only; the rest mirrors
                 // GetAllLogs.
-                CaltaFen.ROL.MultiStageDeploy.MSDManagerFactory.GetDataManageInstance().LogManager.GetLog(schemeId, true, logs);
+                CaltaFen.ROL.MultiStageDeploy.MSDManagerFactory.GetDataManageInstance().LogManager.GetLog(synchRecordId, true, logs);
                 StringBuilder sbErrorLogs = new StringBuilder();
                 foreach (var log in logs)
                 {
