@@ -1264,11 +1264,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
         }
 
         /// <summary>
-        /// Despite the name, this returns true when the return may proceed. That is the case when
-        /// there is no parent, when the task is ParentTask, or when the parent's ParentTask (or its
-        /// forms) is not uploaded.
+        /// True when the return may proceed. That is the case when there is no parent, when the
+        /// task is ParentTask, or when the parent's ParentTask (or its forms) is not uploaded.
         /// </summary>
-        private bool IsParentUploaded(int taskId, string period, string areaCode, string parentEntityKey, int[] forms)
+        private bool CanReturnUnderParent(int taskId, string period, string areaCode, string parentEntityKey, int[] forms)
         {
             if (String.IsNullOrEmpty(parentEntityKey))
             {
@@ -1307,10 +1306,10 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                 if (parents.Length > 0)
                 {
                     string lastParent = parents[parents.Length - 1];
-                    // IsParentUploaded returns false only when the parent's ParentTask entry (or
-                    // its given forms) is uploaded. It returns true for a missing parent or for
+                    // CanReturnUnderParent returns false only when the parent's ParentTask entry
+                    // (or its given forms) is uploaded. It returns true for a missing parent or for
                     // ParentTask itself.
-                    if (!IsParentUploaded(taskId, period, areaCode, lastParent, forms))
+                    if (!CanReturnUnderParent(taskId, period, areaCode, lastParent, forms))
                     {
                         throw new Exception("上级总任务或上级归集任务已" + StaticName.Upload + "，无法" + StaticName.Return + "！请检查。");
                     }
@@ -1535,7 +1534,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin.DataUploadPlugin
                 if (parents.Length > 0)
                 {
                     string lastParent = parents[parents.Length - 1];
-                    if (!IsParentUploaded(taskId, period, areaCode, lastParent, forms))
+                    if (!CanReturnUnderParent(taskId, period, areaCode, lastParent, forms))
                     {
                         throw new Exception("上级总任务或上级归集任务已" + StaticName.Upload + "，无法" + StaticName.Return + "！请检查。");
                     }
