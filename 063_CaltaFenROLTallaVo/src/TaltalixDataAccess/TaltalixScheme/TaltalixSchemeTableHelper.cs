@@ -582,15 +582,15 @@ namespace CaltaFen.ROL.TallaVo.TaltalixDataAccess.TaltalixScheme
         }
 
         /// <summary>
-        /// Despite the parameter name, this helper serves every map kind. The field argument
+        /// This helper serves every map kind. The field argument
         /// decides which map column the bytes are bound to.
         /// </summary>
-        private Dictionary<Field, object> GetMapParams(byte[] formulaMapFile, Field field, Guid guid)
+        private Dictionary<Field, object> GetMapParams(byte[] mapFile, Field field, Guid guid)
         {
             Dictionary<Field, object> paramsDic = new Dictionary<Field, object>(2);
             paramsDic.Add(FieldSchemeGuid, guid.ToByteArray());
             // The bytes are bound as given, so a null array is passed straight to the data layer.
-            paramsDic.Add(field, formulaMapFile);
+            paramsDic.Add(field, mapFile);
             return paramsDic;
         }
         #endregion
