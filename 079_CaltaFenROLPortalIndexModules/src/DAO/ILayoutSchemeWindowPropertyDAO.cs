@@ -17,10 +17,6 @@ namespace CaltaFen.ROL.PortalIndexModules.DAO
 		
         LayoutSchemeWindowProperty GetLayoutSchemeWindowProperty(int layoutSchemeWindowPropertyid);
 		
-        /// <summary>
-        /// The parameter is named as a window property ID, but the method filters by layout scheme
-        /// ID, so pass the scheme's ID.
-        /// </summary>
-        List<LayoutSchemeWindowProperty> GetLayoutSchemeWindowPropertyByLayoutSchemeId(int layoutSchemeWindowPropertyId);
+        List<LayoutSchemeWindowProperty> GetLayoutSchemeWindowPropertyByLayoutSchemeId(int layoutSchemeId);
     }
 }
