@@ -58,12 +58,7 @@ namespace CaltaFen.ROL.Definitions
         /// <param name="formId">报表ID</param>
         void RemoveWholeFormFromGroup(int formId);
 
-        /// <summary>
-        /// The parameter is named formId while the method name speaks of a group; the contract
-        /// shows only that it takes one integer ID, so check the implementation before relying on
-        /// which link rows it removes.
-        /// </summary>
-        void RemoveWholeGroupFromGroup(int formId);
+        void RemoveWholeGroupFromGroup(int formGroupId);
 
         /// <summary>
         /// 删除该某个任务中的所有报表组关联记录
