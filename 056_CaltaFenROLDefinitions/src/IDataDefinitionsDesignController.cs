@@ -149,10 +149,7 @@ namespace CaltaFen.ROL.Definitions
 		/// </summary>
 		void DeleteFieldGroup(int fieldGroupId, bool delLinkedEntities);
 
-		/// <summary>
-		/// The parameter is named fieldGroupId, but the method name says it works by task.
-		/// </summary>
-		void DeleteFieldGroupByTask(int fieldGroupId);
+		void DeleteFieldGroupByTask(int taskId);
 
 		FieldGroup QueryFieldGroup(int fieldGroupId);
 

@@ -473,10 +473,10 @@ namespace CaltaFen.ROL.Client.DataSource.DefinitionsImpl.Data {
         /// The argument goes in as the only list element whatever it stands for; the remote method
         /// determines how it is interpreted.
         /// </summary>
-        public void DeleteFieldGroupByTask(int fieldGroupId)
+        public void DeleteFieldGroupByTask(int taskId)
         {
             List<Object> list = new List<object>();
-            list.Add(fieldGroupId);
+            list.Add(taskId);
 
             ModelCaller.MethodName = "DeleteFieldGroupByTask";
             ModelCaller.ParameterList = list;
