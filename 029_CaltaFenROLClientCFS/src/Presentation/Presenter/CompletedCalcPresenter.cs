@@ -21,8 +21,7 @@ namespace CaltaFen.ROL.Client.CFS.Presentation.Presenter
         /// </summary>
         public void BtnCompletedCalcClick(object sender, CompletedCalcEvent e)
         {
-            // Despite its name, true means run and false means cancel.
-            if(e.CancelRunning)//CancelRunning为true代表运行
+            if(e.RunCalc)//RunCalc为true代表运行
             {
                 ManualCalcServiceNew.RunCompletedCalc(e.TaskId,e.Period,e.DataAreaId,e.CmpVersionId,e.CldComp,e.CldParCompIds,e.Calc,e.Gather,e.IsBackWriteSegmentData,e.SegmentIdList,e.RuleGroupList);
             }

@@ -5,11 +5,11 @@ using CaltaFen.ROL.CFS.Service.Company;
 namespace CaltaFen.ROL.Client.CFS.Presentation.View
 {
     /// <summary>
-    /// 完成合并的请求：CancelRunning 为 true 时运行，为 false 时取消
+    /// 完成合并的请求：RunCalc 为 true 时运行，为 false 时取消
     /// </summary>
     public class CompletedCalcEvent : EventArgs
     {
-        public bool CancelRunning { get; set; }
+        public bool RunCalc { get; set; }
 
         public int TaskId { get; set; }
 

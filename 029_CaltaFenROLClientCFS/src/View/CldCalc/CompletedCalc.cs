@@ -59,10 +59,10 @@ namespace CaltaFen.ROL.Client.CFS.View.CldCalc
             btnCompleteCalc.Enabled = false;
             ropgCompleteCalcInfo.Clear();
             // The event carries the inverse of CancelRunning, so with the default false the job is
-            // sent CancelRunning = true.
+            // sent RunCalc = true.
             CompletedCalcEvent args = new CompletedCalcEvent
             {
-                CancelRunning = !CancelRunning,
+                RunCalc = !CancelRunning,
                 TaskId = TaskId,
                 Period = Period,
                 CldComp = new CldCompanyModel { DWZDM = CurrentCompanyNode },
