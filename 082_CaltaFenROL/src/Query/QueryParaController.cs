@@ -635,11 +635,11 @@ namespace CaltaFen.ROL.Query
         {
             if (form.Valuelist.Count == 0)
             {
-                IList<DataRegionDefine> xxx = this.getDataRegioByForm(form.ID);
-                foreach (var xx in xxx)
+                IList<DataRegionDefine> regions = this.getDataRegioByForm(form.ID);
+                foreach (var region in regions)
                 {
                     QDataRegion qdata = new QDataRegion();
-                    qdata.CopyFrom(xx);
+                    qdata.CopyFrom(region);
                     form.Valuelist.Add(qdata);
                 }
             
