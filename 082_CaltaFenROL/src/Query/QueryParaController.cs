@@ -823,10 +823,10 @@ namespace CaltaFen.ROL.Query
                         }
                         else
                         { 
-                            QEntityView xx=result[exitindex];
+                            QEntityView existingView=result[exitindex];
                             // Trailing commas are trimmed first so the join has one separator:
                             // "12," and "15" become "12,15".
-                            xx.RefFields = xx.RefFields.TrimEnd(new char[] { ',' }) +"," + enumview.RefFields;
+                            existingView.RefFields = existingView.RefFields.TrimEnd(new char[] { ',' }) +"," + enumview.RefFields;
                         
                         
                         }
@@ -1005,8 +1005,8 @@ namespace CaltaFen.ROL.Query
                         }
                         else
                         {
-                            QEntityView xx = result[exitindex];
-                            xx.RefFields = xx.RefFields.TrimEnd(new char[] { ',' }) + "," + enumview.RefFields;
+                            QEntityView existingView = result[exitindex];
+                            existingView.RefFields = existingView.RefFields.TrimEnd(new char[] { ',' }) + "," + enumview.RefFields;
 
 
                         }
