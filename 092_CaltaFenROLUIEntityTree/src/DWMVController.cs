@@ -490,10 +490,10 @@ namespace CaltaFen.ROL.UI.EntityTree
                 if (alltables.Count < 2)
                     continue;
                 //建立字典 如果单位名称和上级单位一致 则需要修正为同一条数据:title+sjdw 
-                var aaa = alltables.GroupBy(table => string.Format("{0}{1}",table.Title,table.SJDW));
+                var groups = alltables.GroupBy(table => string.Format("{0}{1}",table.Title,table.SJDW));
                 //如果聚合后的条目已经大于了1.则表明这个单位名称和上级单位代码都一致 这样的
-                var ccc = aaa.Where(g => g.Count() > 1);
-                foreach (var years in ccc)
+                var duplicateGroups = groups.Where(g => g.Count() > 1);
+                foreach (var years in duplicateGroups)
                 {
 
                     //将这些年份按照时间由小到大排序
