@@ -40,8 +40,8 @@ namespace CaltaFen.ROL.Client.WinMain.Common
             userArr = new string[5];
             for (; i < count; i++)
             {
-                string ttt = ini.ReadString("UserInfoSection", "LastUser" + i.ToString(), "");
-                ttemp = ttt.TrimEnd(new char[] { '\0' });
+                string iniValue = ini.ReadString("UserInfoSection", "LastUser" + i.ToString(), "");
+                ttemp = iniValue.TrimEnd(new char[] { '\0' });
                 if ((IsContainKey(userArr, ttemp) < 0) && (!string.IsNullOrEmpty(ttemp)))
                 {
                     userArr[i] = ttemp;
@@ -59,8 +59,8 @@ namespace CaltaFen.ROL.Client.WinMain.Common
             i = 0;
             for (; i < count; i++)
             {
-                string ttt = ini.ReadString("LoginUrlSection", "LastUrl" + i.ToString(), "");
-                ttemp = ttt.TrimEnd(new char[] { '\0' });
+                string iniValue = ini.ReadString("LoginUrlSection", "LastUrl" + i.ToString(), "");
+                ttemp = iniValue.TrimEnd(new char[] { '\0' });
                 if ((IsContainKey(UrlArr, ttemp) < 0) && (!string.IsNullOrEmpty(ttemp)))
                 {
                     UrlArr[i] = ttemp;
@@ -188,8 +188,8 @@ namespace CaltaFen.ROL.Client.WinMain.Common
                 //获取所有的用户名
                 for (i = 0; i < 5; i++)
                 {
-                    string ttt = ini.ReadString("UserInfoSection", "LastUser" + i.ToString(), "");
-                    ttmp = ttt.TrimEnd(new char[] { '\0' });
+                    string iniValue = ini.ReadString("UserInfoSection", "LastUser" + i.ToString(), "");
+                    ttmp = iniValue.TrimEnd(new char[] { '\0' });
                     if ((!string.IsNullOrEmpty(ttmp)) && (!hashUser.ContainsValue(ttmp)))
                     {
                         hashUser.Add(hashUser.Count, ttmp);
@@ -199,8 +199,8 @@ namespace CaltaFen.ROL.Client.WinMain.Common
                 //获取服务器地址
                 for (i = 0; i < 5; i++)
                 {
-                    string ttt = ini.ReadString("LoginUrlSection", "LastUrl" + i.ToString(), "");
-                    ttmp = ttt.TrimEnd(new char[] { '\0' });
+                    string iniValue = ini.ReadString("LoginUrlSection", "LastUrl" + i.ToString(), "");
+                    ttmp = iniValue.TrimEnd(new char[] { '\0' });
                     if ((!string.IsNullOrEmpty(ttmp)) && (!hashUrl.ContainsValue(ttmp)))
                     {
                         hashUrl.Add(hashUrl.Count, ttmp);
