@@ -42,8 +42,8 @@ namespace CaltaFen.ROL.TaskSetting
                         String IsPrivate = xnRule.Attributes["IsPrivate"] == null ? String.Empty : xnRule.Attributes["IsPrivate"].InnerText;
                         String SetLink = xnRule.Attributes["SetLink"] == null ? String.Empty : xnRule.Attributes["SetLink"].InnerText;
 
-                        SetLinkInfoDefine asd = new SetLinkInfoDefine(Key, Description, Width, Height, IsPrivate, SetLink);
-                        aSetLinkInfoDefine.Add(asd);
+                        SetLinkInfoDefine linkInfo = new SetLinkInfoDefine(Key, Description, Width, Height, IsPrivate, SetLink);
+                        aSetLinkInfoDefine.Add(linkInfo);
                     }
                 }
             }
