@@ -209,9 +209,9 @@ namespace CaltaFen.ROL.Survey.Statistical
 
                     // Intersect yields distinct entity names. For example, {e1,e2,e3} and
                     // {e2,e3,e4} give 2.
-                    var sss = deps.Intersect(inds);
+                    var commonEntities = deps.Intersect(inds);
 
-                    stringBuilder.Append(string.Format("<td  align='center' style='border: 1px solid #DCDCDC; line-height: 20px;'><b>{0}</b></td>", sss.Count()));
+                    stringBuilder.Append(string.Format("<td  align='center' style='border: 1px solid #DCDCDC; line-height: 20px;'><b>{0}</b></td>", commonEntities.Count()));
                 }
 
                 stringBuilder.Append("</tr>");
