@@ -315,10 +315,10 @@ namespace CaltaFen.Portal.Home.Content
             // are not returned as content.
             Regex numReg = new Regex(@"^(\d*|<*|>*|<?(上|前|下|后)一页>?)$", RegexOptions.IgnoreCase | RegexOptions.Multiline);     //其他内容
             //遍历每个匹配的标签块
-            foreach (string abc in this._MatchedTag)
+            foreach (string tagBlock in this._MatchedTag)
             {
                 //取出之前所有匹配的那个块，然后从中取得每一个的<a>标签
-                nomc = Regex.Matches(abc, aRegexString, RegexOptions.IgnoreCase | RegexOptions.Multiline);
+                nomc = Regex.Matches(tagBlock, aRegexString, RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
                 //取出每一个Tag以及之后的内容➔   title，                                             
                 v = new List<Tag>();
