@@ -1162,7 +1162,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
 					_studio.ToolBar.UpdateItemState("DataInput_Fml_CalcForm", canear, false);
 				}
 			}
-			//[[BUG68414，如果是按地区选择数据，不允许进行多版本操作
+			//[[如果是按地区选择数据，不允许进行多版本操作
 			if (_studio.Services.DataAreaCode != "") {
 				_studio.ToolBar.UpdateItemState("DataInput_CompareDataVersion", false, false);
 				_studio.ToolBar.UpdateItemState("DataInput_DataVersion", false, false);
@@ -1751,7 +1751,7 @@ namespace CaltaFen.ROL.Portal.Modules.DataInput.FmlPlugin
 				List<int> formIds = formId >= 0 ? new List<int>() { formId } : fmlCalcParams.RunFormIds;
 				needVarInput = PopupFmlVarWindow(schemeIds, formIds, itemCode);
 			}
-			//[[BUG55710 定量公式运算有问题
+			//[[定量公式运算有问题
 			//第一次进入公式方案，点击定量公式运算，此时应该出现参数设置窗口，但是没有出现，而是直接进行了运算。
 			if (needVarInput) {
 				return;

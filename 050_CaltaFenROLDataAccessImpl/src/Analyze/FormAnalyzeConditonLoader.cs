@@ -944,7 +944,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
                         {
                             ExecutorBase.createLink(statRegionExecutor, minRegionExecutor);
                         }
-                        // fix issue:1323-此条件执行域中为什么有两个执行因子-问题原因再加上条件上一次处理的执行域
+                        // 再加上条件上一次处理的执行域
                         for (int j = 0, count = regionExecutors.Count; j < count; j++)
                         {
                             if (!HasLinked(regionExecutors[j], minRegionExecutor))
