@@ -194,9 +194,6 @@ namespace CaltaFen.ROL.Definitions
 				GetDAO().ExecuteNonQuery(text3);
 			});
 		}
-		/// <summary>
-		/// There is no existence check here, unlike CreateTablePortalModule.
-		/// </summary>
 		private void CreateTableProfile()
 		{
 			// As the other creators, a table that stands is kept.
