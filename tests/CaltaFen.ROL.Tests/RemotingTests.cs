@@ -4,9 +4,14 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Http;
+using System.Runtime.Serialization;
+using System.Text;
 using System.Threading.Tasks;
 using CaltaFen.ROL.Remoting;
 using CaltaFen.ROL.Remoting.Channels;
+using CaltaFen.ROL.UI.Core;
+using CaltaFen.ROL.UI.Core.Defines;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -46,6 +51,36 @@ namespace CaltaFen.ROL.Tests
                 // Unregistering stops the server's listener and its handlers; its client has gone already.
                 Task stop = Task.Run(() => ChannelServices.UnregisterChannel(server));
                 Assert.True(stop.Wait(TimeSpan.FromSeconds(30)), "the server channel did not stop");
+            }
+        }
+
+        // DefineServer.GetDefine over http with 003's formatters, as the client calls the site: a response with
+        // the program's ProviderDefine reads, one with a type that no message of the program carries is refused.
+        [Fact]
+        public void HttpClientFormatterReadsTheProgramsTypesAndRefusesOthers()
+        {
+            int port = FreePort();
+            HttpServerChannel server = new HttpServerChannel(new Hashtable { { "name", "define server" }, { "port", port.ToString() } },
+                new CaltaFen.ROL.Remoting.Channels.BinaryServerFormatterSinkProvider(new Hashtable { { "typeFilterLevel", "Low" } }, null));
+            HttpClientChannel client = new HttpClientChannel(new Hashtable { { "name", "define client" }, { "priority", "1" } },
+                new CaltaFen.ROL.Remoting.Channels.BinaryClientFormatterSinkProvider());
+            ChannelServices.RegisterChannel(server, false);
+            ChannelServices.RegisterChannel(client, false);
+            DefineServer defines = new DefineServer();
+            defines.Register("provider", new ProviderDefine { Name = "provider" });
+            defines.Register("other", new StringBuilder("other"));
+            RemotingServices.Marshal(defines, "DefineServer.rem");
+            try
+            {
+                DefineServer remote = (DefineServer)Activator.GetObject(typeof(DefineServer), "http://127.0.0.1:" + port + "/DefineServer.rem");
+                Assert.Equal("provider", ((ProviderDefine)remote.GetDefine("provider")).Name);
+                Assert.Throws<SerializationException>(() => remote.GetDefine("other"));
+            }
+            finally
+            {
+                RemotingServices.Disconnect(defines);
+                ChannelServices.UnregisterChannel(client);
+                ChannelServices.UnregisterChannel(server);
             }
         }
     }

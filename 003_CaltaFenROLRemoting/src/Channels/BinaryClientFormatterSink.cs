@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.IO.Compression;
@@ -23,7 +24,9 @@ namespace CaltaFen.ROL.Remoting.Channels
             _callFormatter = new BinaryFormatter(new RemotingSurrogateSelector(), new StreamingContext(StreamingContextStates.Remoting));
             _callFormatter.FilterLevel = TypeFilterLevel.Full;
             _returnFormatter = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.Remoting));
+            // Full, for the object references that responses carry (EngineServer.GetEngine); the binder keeps to the message types
             _returnFormatter.FilterLevel = TypeFilterLevel.Full;
+            _returnFormatter.Binder = new RemotingMessageBinder();
         }
 
         public IMessage SyncProcessMessage(IMessage msg)
@@ -98,6 +101,59 @@ namespace CaltaFen.ROL.Remoting.Channels
             get
             {
                 return _clientChannelSink.NextChannelSink;
+            }
+        }
+
+        /// <summary>
+        /// Only the types that this program's remote calls and their responses carry: the program's own types,
+        /// primitives and common values, generic collections, Hashtable and ArrayList, exceptions, and mscorlib's
+        /// types below. Interfaces and abstract types (the declared types of members) bind too, as no object of
+        /// them can be made. Any other type throws SerializationException.
+        /// </summary>
+        internal sealed class RemotingMessageBinder : SerializationBinder
+        {
+            // mscorlib's types in messages: an object reference, a call context, the extra properties of a call,
+            // an exception's Data, and a Type (the signature of an overloaded method, a Type-valued member)
+            private static readonly string[] CorlibTypes =
+            {
+                "System.Runtime.Remoting.ObjRef", "System.Runtime.Remoting.TypeInfo", "System.Runtime.Remoting.ChannelInfo",
+                "System.Runtime.Remoting.Channels.CrossAppDomainData", "System.Runtime.Remoting.Channels.ChannelDataStore",
+                "System.Runtime.Remoting.Messaging.LogicalCallContext", "System.Runtime.Remoting.Messaging.CallContextRemotingData",
+                "System.Runtime.Remoting.Messaging.CallContextSecurityData", "System.Collections.DictionaryEntry",
+                "System.Collections.ListDictionaryInternal", "System.Collections.ListDictionaryInternal+DictionaryNode",
+                "System.UnitySerializationHolder"
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null && IsAllowed(type))
+                    return type;
+                throw new SerializationException("Unexpected type in remoting message: " + typeName);
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType)
+                {
+                    foreach (Type arg in type.GetGenericArguments())
+                    {
+                        if (!IsAllowed(arg))
+                            return false;
+                    }
+                    type = type.GetGenericTypeDefinition();
+                    return type.Assembly == typeof(RemotingMessageBinder).Assembly || type == typeof(Nullable<>)
+                        || ((type.Namespace == "System.Collections.Generic" || type.Namespace == "System.Collections.ObjectModel")
+                            && (type.Assembly == typeof(object).Assembly || type.Assembly == typeof(Uri).Assembly
+                                || type.Assembly == typeof(System.Linq.Enumerable).Assembly));
+                }
+                return type.Assembly == typeof(RemotingMessageBinder).Assembly || type.IsPrimitive || type.IsEnum || type.IsInterface || type.IsAbstract
+                    || type == typeof(object) || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)
+                    || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(Version) || type == typeof(Hashtable) || type == typeof(ArrayList)
+                    || typeof(Exception).IsAssignableFrom(type)
+                    || (type.Assembly == typeof(object).Assembly && Array.IndexOf(CorlibTypes, type.FullName) >= 0);
             }
         }
 
