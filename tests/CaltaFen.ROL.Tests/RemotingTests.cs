@@ -83,5 +83,35 @@ namespace CaltaFen.ROL.Tests
                 ChannelServices.UnregisterChannel(server);
             }
         }
+
+        // DefineServer.Register over the rtcp channels: the server takes a call with the program's ProviderDefine,
+        // and refuses one with a type that no message of the program carries (the call gets no answer).
+        [Fact]
+        public void RtcpServerReadsCallsOfTheProgramsTypesAndRefusesOthers()
+        {
+            int port = FreePort();
+            RtcpServerChannel server = new RtcpServerChannel(new Hashtable { { "port", port.ToString() } }, null, null);
+            RtcpClientChannel client = new RtcpClientChannel(new Hashtable { { "priority", "1" }, { "timeout", TimeSpan.FromSeconds(3).Ticks.ToString() } }, null, null);
+            ChannelServices.RegisterChannel(server, false);
+            ChannelServices.RegisterChannel(client, false);
+            DefineServer defines = new DefineServer();
+            RemotingServices.Marshal(defines, "RtcpDefineServer.rem");
+            try
+            {
+                DefineServer remote = (DefineServer)Activator.GetObject(typeof(DefineServer), "rtcp://127.0.0.1:" + port + "/RtcpDefineServer.rem");
+                remote.Register("provider", new ProviderDefine { Name = "provider" });
+                Assert.Equal("provider", ((ProviderDefine)defines.GetDefine("provider")).Name);
+                Assert.Equal("request timeout.", Assert.Throws<Exception>(() => remote.Register("other", new StringBuilder("other"))).Message);
+                Assert.Null(defines.GetDefine("other"));
+            }
+            finally
+            {
+                RemotingServices.Disconnect(defines);
+                ChannelServices.UnregisterChannel(client);
+                client.Dispose();
+                Task stop = Task.Run(() => ChannelServices.UnregisterChannel(server));
+                Assert.True(stop.Wait(TimeSpan.FromSeconds(30)), "the server channel did not stop");
+            }
+        }
     }
 }

@@ -78,6 +78,7 @@ namespace CaltaFen.ROL.Remoting.Rtcp
             this._returnFormatter = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.Remoting))
                 {
                     FilterLevel = TypeFilterLevel.Full,
+                    Binder = new Channels.BinaryClientFormatterSink.RemotingMessageBinder(),
                 };
         }
 
@@ -102,6 +103,7 @@ namespace CaltaFen.ROL.Remoting.Rtcp
             BinaryFormatter tCallFormatter = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.Remoting))
                 {
                     FilterLevel = TypeFilterLevel.Full,
+                    Binder = new Channels.BinaryClientFormatterSink.RemotingMessageBinder(),
                 };
             BinaryFormatter tReturFormatter = new BinaryFormatter(new RemotingSurrogateSelector(), new StreamingContext(StreamingContextStates.Remoting))
                 {
