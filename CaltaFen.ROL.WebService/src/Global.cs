@@ -51,9 +51,9 @@ namespace CaltaFen.ROL.WebService
                 { "name", "EngineServer" },
                 { "port", ConfigurationManager.AppSettings["RemotingPort.http"] }
             };
-            // 客户端的通道以 CaltaFen.ROL.Remoting 的二进制（压缩）格式化器收发（登录写入的客户端配置）。
+            // 客户端的通道以 CaltaFen.ROL.Remoting 的二进制（压缩）格式化器收发（登录写入的客户端配置）；调用不带对象引用，以 Low 级别读取。
             var formatter = new CaltaFen.ROL.Remoting.Channels.BinaryServerFormatterSinkProvider(
-                new Hashtable { { "typeFilterLevel", "Full" } }, null);
+                new Hashtable { { "typeFilterLevel", "Low" } }, null);
             _channel = new HttpChannel(properties, null, formatter);
             ChannelServices.RegisterChannel(_channel, false);
             RemotingServices.Marshal(new EngineServer(_engine), "EngineServer.rem");
