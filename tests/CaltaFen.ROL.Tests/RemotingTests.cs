@@ -7,9 +7,11 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Serialization;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using CaltaFen.ROL.Remoting;
 using CaltaFen.ROL.Remoting.Channels;
+using CaltaFen.ROL.Remoting.Connection;
 using CaltaFen.ROL.UI.Core;
 using CaltaFen.ROL.UI.Core.Defines;
 using Xunit;
@@ -112,6 +114,16 @@ namespace CaltaFen.ROL.Tests
                 Task stop = Task.Run(() => ChannelServices.UnregisterChannel(server));
                 Assert.True(stop.Wait(TimeSpan.FromSeconds(30)), "the server channel did not stop");
             }
+        }
+
+        // Dispose of an empty pool whose cleaner waits for work (autoClean, no connection yet) returns.
+        [Fact]
+        public void EmptyPoolDisposesWhileItsCleanerWaits()
+        {
+            ConnectionPool<TcpConnection> pool = new ConnectionPool<TcpConnection>(null, 1, TimeSpan.FromMinutes(2), true);
+            Thread.Sleep(500);
+            Task dispose = Task.Run(() => pool.Dispose());
+            Assert.True(dispose.Wait(TimeSpan.FromSeconds(10)), "Dispose did not return");
         }
     }
 }

@@ -207,7 +207,11 @@ namespace CaltaFen.ROL.Remoting.Connection
                 }
                 if (object.Equals(tConnect, default(T)))
                 {
-                    this._cleanWaiter.WaitOne();
+                    //关闭时不再等待：Dispose 的信号可能已被上面的等待用去
+                    if (!this._closing)
+                    {
+                        this._cleanWaiter.WaitOne();
+                    }
                     continue;
                 }
                 tConnect.Release();
