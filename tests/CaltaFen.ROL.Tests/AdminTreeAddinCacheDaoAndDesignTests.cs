@@ -234,6 +234,10 @@ namespace CaltaFen.ROL.Tests
             public readonly List<string> Reloaded = new List<string>();
 
             public void Reload(string key, int version) { Reloaded.Add(key + "@" + version); }
+
+            public readonly List<object> Kept = new List<object>();
+
+            public void Keep(object value) { Kept.Add(value); }
         }
 
         // 011: a change on another server arrives through the WCF callback (Synchronization) and
@@ -259,6 +263,37 @@ namespace CaltaFen.ROL.Tests
                 Assert.True(side.Synchronization(request(guid)));
                 Assert.False(side.Synchronization(request(Guid.NewGuid().ToString())));
                 Assert.Equal(new[] { "forms@3" }, cache.Reloaded);
+            }
+            finally
+            {
+                CacheSynPublic.Synchronizer = synchronizerBefore;
+                notifier.SetValue(manager, notifierBefore);
+            }
+        }
+
+        // 011: the callback reads a definition sent as the argument; an argument of a type from
+        // outside the library (here a Version) is refused and runs nothing.
+        [Fact]
+        public void CacheSyncCallbackRefusesArgumentsOfOtherTypes()
+        {
+            var manager = CaltaFen.JavaLib.CacheSynchronization.CacheSynchronizationManager.CacheSyncManager;
+            FieldInfo notifier = manager.GetType().GetField("_notifier", BindingFlags.Instance | BindingFlags.NonPublic);
+            object notifierBefore = notifier.GetValue(manager);
+            var synchronizerBefore = CacheSynPublic.Synchronizer;
+            try
+            {
+                var cache = new FormCache();
+                string guid = Guid.NewGuid().ToString();
+                manager.Register(cache, guid);
+                CacheSynPublic.Synchronizer = new CacheSyncServiceProvider();
+                var side = new CacheSynPublic();
+                MethodInfo serialize = typeof(CacheSynPublic).GetMethod("SerializeData", BindingFlags.Instance | BindingFlags.NonPublic);
+                Func<object, ParameterData> request = arg => new ParameterData(serialize.Invoke(side, new object[] { new CaltaFen.JavaLib.CacheSynchronization.WcfParameter(
+                    new CaltaFen.JavaLib.CacheSynchronization.SyncMethodInfo(guid, "Keep", BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod), new object[] { arg }) }));
+
+                Assert.True(side.Synchronization(request(new TaskDefine { Title = "Budget" })));
+                Assert.False(side.Synchronization(request(new Version(1, 2))));
+                Assert.Equal("Budget", Assert.IsType<TaskDefine>(Assert.Single(cache.Kept)).Title);
             }
             finally
             {

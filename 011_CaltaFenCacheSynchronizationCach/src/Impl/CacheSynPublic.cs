@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data.OleDb;
@@ -169,6 +170,7 @@ namespace CaltaFen.CacheSynchronization.CacheSynLib.Impl
             {
                 byte[] byts = objdata;
                 BinaryFormatter binFormat = new BinaryFormatter();
+                binFormat.Binder = new WcfParameterBinder();
                 MemoryStream mStream = new MemoryStream(byts);
                 object obj = binFormat.Deserialize(mStream);
                 return obj;
@@ -183,6 +185,45 @@ namespace CaltaFen.CacheSynchronization.CacheSynLib.Impl
                     }
                 }
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// 只允许反序列化同步参数所带的类型：WcfParameter、SyncMethodInfo 及缓存方法的参数（本程序集的定义对象与简单值）
+        /// </summary>
+        private sealed class WcfParameterBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null && IsAllowed(type))
+                    return type;
+                throw new SerializationException("Unexpected type in synchronization data: " + typeName);
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsPrimitive || type.IsEnum || type == typeof(object) || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid))
+                    return true;
+                if (type.IsGenericType)
+                {
+                    Type def = type.GetGenericTypeDefinition();
+                    bool known = def.Assembly == typeof(WcfParameter).Assembly
+                        || def == typeof(Dictionary<,>) || def == typeof(List<>) || def == typeof(KeyValuePair<,>) || def == typeof(Nullable<>)
+                        || (def.Assembly == typeof(object).Assembly && def.Namespace == "System.Collections.Generic" && def.Name.EndsWith("EqualityComparer`1"));
+                    if (!known)
+                        return false;
+                    foreach (Type arg in type.GetGenericArguments())
+                    {
+                        if (!IsAllowed(arg))
+                            return false;
+                    }
+                    return true;
+                }
+                return type.Assembly == typeof(WcfParameter).Assembly;
             }
         }
         #endregion
