@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using CaltaFen.ROL.Definitions;
@@ -36,10 +38,55 @@ namespace CaltaFen.ROL.BM.BusinessInterface
         public static T GetObj(byte[] datas)
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new DefinitionBinder();
             Stream stream = new MemoryStream(datas);
             object buffStream = (object)formatter.Deserialize(stream);
 
             return (T)buffStream;
+        }
+
+        /// <summary>
+        /// 只允许反序列化定义及其操作列表所在程序集中的类型与简单值、泛型集合
+        /// </summary>
+        private sealed class DefinitionBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null && IsAllowed(type))
+                    return type;
+                throw new SerializationException("Unexpected type in definition data: " + typeName);
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsPrimitive || type.IsEnum || type == typeof(object) || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid))
+                    return true;
+                if (type.IsGenericType)
+                {
+                    Type def = type.GetGenericTypeDefinition();
+                    bool known = IsDefinitionAssembly(def)
+                        || def == typeof(Dictionary<,>) || def == typeof(List<>) || def == typeof(KeyValuePair<,>) || def == typeof(Nullable<>)
+                        || (def.Assembly == typeof(object).Assembly && def.Namespace == "System.Collections.Generic" && def.Name.EndsWith("EqualityComparer`1"));
+                    if (!known)
+                        return false;
+                    foreach (Type arg in type.GetGenericArguments())
+                    {
+                        if (!IsAllowed(arg))
+                            return false;
+                    }
+                    return true;
+                }
+                return IsDefinitionAssembly(type);
+            }
+
+            private static bool IsDefinitionAssembly(Type type)
+            {
+                return type.Assembly == typeof(BaseDefine).Assembly || type.Assembly == typeof(DefinitionOpratorList).Assembly;
+            }
         }
     }
 }

@@ -464,6 +464,19 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        // 022: a definition's bytes read back as sent; bytes that carry a type from outside the
+        // definitions (here a Version in a data link's runtime info) are refused.
+        [Fact]
+        public void DefinitionTranstorReadsDefinitionsAndRefusesOtherTypes()
+        {
+            var link = DefinitionTranstor<DataLinkDefine>.GetObj(DefinitionTranstor<DataLinkDefine>.GetData(new DataLinkDefine { DataRegionID = 7, LinkExpression = "[A1]+[B1]" }));
+
+            Assert.Equal(7, link.DataRegionID);
+            Assert.Equal("[A1]+[B1]", link.LinkExpression);
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => DefinitionTranstor<DataLinkDefine>.GetObj(
+                DefinitionTranstor<DataLinkDefine>.GetData(new DataLinkDefine { DataRegionID = 7, RuntimeInfo = new Version(1, 2) })));
+        }
+
         // 022: a form-group link names the group by ObjectId and the form by the first parameter;
         // a link query asks for the group's forms with or without their binary data.
         [Fact]
