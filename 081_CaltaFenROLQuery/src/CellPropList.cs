@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
@@ -130,6 +131,7 @@ namespace CaltaFen.ROL.Query
             _headinfo = new QueryGridHeadInfo();
             _mergercells = new QueryMergeList();
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new CellPropBinder();
             Stream ms = new MemoryStream();
             byte[] bytes = new byte[4];
             while (st.Position != st.Length)
@@ -255,6 +257,33 @@ namespace CaltaFen.ROL.Query
             {
                 m_Cells.Add(name, cell);
                 _seqsCache = null;
+            }
+        }
+
+        /// <summary>
+        /// 只允许反序列化 SaveToStream 写入的类型（表头、合并单元格、单元格）及旧数据的 QueryGridCell
+        /// </summary>
+        private sealed class CellPropBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null && IsAllowed(type))
+                    return type;
+                throw new SerializationException("Unexpected type in cell properties: " + typeName);
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsPrimitive || type == typeof(string))
+                    return true;
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                    return IsAllowed(type.GetGenericArguments()[0]);
+                return type == typeof(QueryGridHeadInfo) || type == typeof(QueryMergeList) || type == typeof(QueryMergeCells)
+                    || type == typeof(QueryMergeCell) || type == typeof(QueryGridCell2) || type == typeof(QueryGridCell)
+                    || type == typeof(QueryCellProp) || type == typeof(com.miletra.grid.CellField);
             }
         }
     }

@@ -1,19 +1,44 @@
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.Query.Common;
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Query grid (part 081): hiding the title row of a 2x2 field grid lets row 1 take over the row
-    /// titles, keeps the column part of the corner title and moves the rows up.
+    /// titles, keeps the column part of the corner title and moves the rows up. Its cell properties
+    /// read back as saved, and a cell of a type that SaveToStream does not write is skipped.
     /// </summary>
     public class BizQueryTests
     {
         private static QuerySelectItem Item(int row, int col, string title)
         {
             return new QuerySelectItem { RowNum = row, ColNum = col, Title = title };
+        }
+
+        /// <summary>A cell type from outside the query library.</summary>
+        [Serializable]
+        public class OtherCell : QueryGridCell2 { }
+
+        [Fact]
+        public void CellPropsReadBackAsSavedAndSkipCellsOfOtherTypes()
+        {
+            var other = new CellPropList();
+            other.Add("B1", new OtherCell { Name = "B1" });
+            var props = new CellPropList();
+            props.Headinfo.HeadRowCount = 2;
+            props.Add("A1", new QueryGridCell2 { Name = "A1", CellData = "Sales", FontBold = true });
+
+            var read = new CellPropList();
+            read.SavePropDatas(other.GetPropDatas().Concat(props.GetPropDatas()).ToArray());
+
+            Assert.Equal(2, read.Headinfo.HeadRowCount);
+            Assert.Equal("Sales", read.Find("A1").CellData);
+            Assert.True(read.Find("A1").FontBold);
+            Assert.Null(read.Find("B1"));
         }
 
         [Fact]
