@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using CaltaFen.Library.Model;
 using CaltaFen.Nep;
@@ -364,6 +365,7 @@ namespace CaltaFen.ROL.Query
                         var stream = new MemoryStream(BinaryData);
                         stream.Flush();
                         var bin = new BinaryFormatter();
+                        bin.Binder = new BinaryDataBinder();
                         var obj = bin.Deserialize(stream);
                         _jsonObject = obj is JsonObject
                             ? (JsonObject)obj
@@ -371,6 +373,48 @@ namespace CaltaFen.ROL.Query
                     }
                 }
                 return _jsonObject;
+            }
+        }
+
+        /// <summary>
+        /// 只允许反序列化块设置（BinaryData）所带的类型：JsonObject 的键值、数组与简单值，及问卷统计规则（SURVEYINFO）。
+        /// 读同一 BinaryData 的 RunTimeQueryController.SetTopicRule 与 QueryBlockItemService.BlockToItem 也用它。
+        /// </summary>
+        internal sealed class BinaryDataBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null && IsAllowed(type))
+                    return type;
+                throw new SerializationException("Unexpected type in block data: " + typeName);
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsPrimitive || type.IsEnum || type == typeof(object) || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid)
+                    || type == typeof(JsonObject) || type == typeof(System.Collections.ArrayList))
+                    return true;
+                if (type.Assembly == typeof(StatiscalBase).Assembly && type.Namespace == typeof(StatiscalBase).Namespace)
+                    return true;
+                if (type.IsGenericType && type.Assembly == typeof(object).Assembly)
+                {
+                    Type def = type.GetGenericTypeDefinition();
+                    bool known = def == typeof(Dictionary<,>) || def == typeof(List<>) || def == typeof(KeyValuePair<,>) || def == typeof(Nullable<>)
+                        || (def.Namespace == "System.Collections.Generic" && def.Name.EndsWith("EqualityComparer`1"));
+                    if (!known)
+                        return false;
+                    foreach (Type arg in type.GetGenericArguments())
+                    {
+                        if (!IsAllowed(arg))
+                            return false;
+                    }
+                    return true;
+                }
+                return false;
             }
         }
 

@@ -549,6 +549,7 @@ namespace CaltaFen.ROL.Query
                 m.Flush();
             }
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf= new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            bf.Binder = new QueryBlock.BinaryDataBinder();
             object obj=null;
             if (m != null)
             {
