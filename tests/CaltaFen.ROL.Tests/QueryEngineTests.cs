@@ -1,15 +1,21 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using CaltaFen.ROL.Query;
 using CaltaFen.ROL.QueryImpl.DAO;
+using CaltaFen.ROL.Survey.Statistical;
 using CaltaFen.ROL.UI.QueryPanel.Block;
 using CaltaFen.ROL.UI.QueryPanel.Common;
+using CaltaFen.ROL.UI.Model.Types;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Query panel (095): transposing a query block swaps its rows and columns in place.
-    /// Query storage (082): the select items of a drag are read back from their table.
+    /// Query storage (082): the select items of a drag are read back from their table; a block's
+    /// settings, stored as its BinaryData, are read back by JsonData and by the panel's BlockToItem,
+    /// and settings that hold a type from outside them are refused.
     /// </summary>
     public class QueryEngineTests
     {
@@ -47,6 +53,21 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(QueryLayoutType.lyt_Col, item.QueryDrags[0].LayoutType);
             Assert.Equal(QueryLayoutType.lyt_Row, item.QueryDrags[1].LayoutType);
             Assert.Equal(QueryLayoutType.lyt_Condition, item.QueryDrags[2].LayoutType);
+        }
+
+        [Fact]
+        public void BlockSettingsReadBackFromBinaryDataAndOtherTypesAreRefused()
+        {
+            var item = new QueryBlockItem { TopicRules = new Dictionary<string, StatiscalBase> { { "T1", new Choice() } } };
+            ((JsonObject)item.Tag)["ColWidths"] = JsonObject.Parse("{\"0\": 80.5, \"1\": [1, \"a\", true]}");
+            var block = (QueryBlock)QueryBlockItemService.ItemToBlock(item);
+
+            Assert.Equal(80, block.GetColWidth(0));
+            Assert.IsType<Choice>(((Dictionary<string, StatiscalBase>)((JsonObject)block.BlockToItem().Tag)[QueryBlockItemService.Survey])["T1"]);
+
+            var other = (QueryBlock)QueryBlockItemService.ItemToBlock(new QueryBlockItem { Tag = new JsonObject { { "Version", new Version(1, 2) } } });
+            Assert.Throws<SerializationException>(() => other.JsonData);
+            Assert.Throws<SerializationException>(() => other.BlockToItem());
         }
 
         [Fact]

@@ -170,7 +170,7 @@ namespace CaltaFen.ROL.UI.QueryPanel.Common
                 ViewRowCount = block.ViewRowCount,
                 Guid = block.Guid,
                 CellProps = block.CellProps,
-                Tag = ms == null ? new JsonObject() : (object)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(ms),
+                Tag = ms == null ? new JsonObject() : (object)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new QueryBlock.BinaryDataBinder() }.Deserialize(ms),
                 QueryTitles = block.QueryTitles == null ? new QueryTitleDefine[] { } : QueryTitleClone(block.QueryTitles.ToArray()),
                 QueryDrags = block.QueryDrags == null ? new QueryDragDefine[] { } : QueryDragClone(block.QueryDrags.ToArray()),
                 ShowSum = block.ShowSum,
