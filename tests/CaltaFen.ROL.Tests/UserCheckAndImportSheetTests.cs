@@ -12,7 +12,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Authority (part 019): a user's data check; the user import sheet.
+    /// Authority (part 019): a user's data check; the user import sheet; the TripleDES helper.
     /// </summary>
     public class UserCheckAndImportSheetTests
     {
@@ -51,6 +51,15 @@ namespace CaltaFen.ROL.Tests
             object data = typeof(ImportUserUtil).GetField("_data", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(util);
             var links = (Dictionary<string, List<string>>)data.GetType().GetProperty("UserEntityLink").GetValue(data);
             Assert.Equal(new[] { "A01", "B02" }, links["zhang"]);
+        }
+
+        [Fact]
+        public void TripleDesHelperChainsTheBlocksWithTheGivenIv_AndDecryptsTheTextBack()
+        {
+            // two equal 8-byte blocks give two different cipher blocks
+            byte[] cipher = Convert.FromBase64String(CommonHelper.TripleDESHelper.Encrypt("ABCDEFGHABCDEFGH", "key", "iv", true));
+            Assert.NotEqual(BitConverter.ToString(cipher, 0, 8), BitConverter.ToString(cipher, 8, 8));
+            Assert.Equal("ABCDEFGHABCDEFGH", CommonHelper.TripleDESHelper.Decrypt(Convert.ToBase64String(cipher), "key", "iv", true));
         }
     }
 }

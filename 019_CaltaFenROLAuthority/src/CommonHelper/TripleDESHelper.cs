@@ -57,7 +57,7 @@ namespace CommonHelper
                 byte[] ivBytes = pdb.GetBytes(8);
                 tdes.IV = ivBytes;
                 tdes.Key = keyArray;
-                tdes.Mode = CipherMode.ECB;
+                tdes.Mode = CipherMode.CBC;
                 tdes.Padding = PaddingMode.PKCS7;
                 ICryptoTransform cTransform = tdes.CreateEncryptor();
                 byte[] resultArray = cTransform.TransformFinalBlock(inputArray, 0, inputArray.Length);
@@ -100,7 +100,7 @@ namespace CommonHelper
                 byte[] ivBytes = pdb.GetBytes(8);
                 tdes.IV = ivBytes;
                 tdes.Key = keyArray;
-                tdes.Mode = CipherMode.ECB;
+                tdes.Mode = CipherMode.CBC;
                 tdes.Padding = PaddingMode.PKCS7;
                 ICryptoTransform cTransform = tdes.CreateDecryptor();
                 byte[] resultArray = cTransform.TransformFinalBlock(inputArray, 0, inputArray.Length);
