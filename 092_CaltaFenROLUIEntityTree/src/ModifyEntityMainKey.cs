@@ -187,8 +187,9 @@ namespace CaltaFen.ROL.UI.EntityTree
         private void UpdateDwzdmOfUser(IContext context, string curZdm, string newDm, string newBBlx)
         {
             string paraPre = GetParamPre(context);
-            // User accounts are matched on the code without its report-type character. Both code
-            // columns get the new code, and the password is set to the encrypted new code.
+            // User accounts are matched on the code without its report-type character. The code
+            // column gets the new code, its lowercase column the code in lowercase (as UserDao
+            // stores and finds it), and the password is set to the encrypted new code.
             string sqlAuthUpdate = string.Format("update sys_users set ucode ={0}newdwdm, ucode_small={0}newdwdm1, upassword={0}upassword where ucode={0}olddwdm", paraPre);
             IDao dao = context.Dao;
             try
@@ -196,7 +197,7 @@ namespace CaltaFen.ROL.UI.EntityTree
                 List<IDaParameter> paraList = new List<IDaParameter>() 
                 {
                     dao.CreateParameter("newdwdm", DbType.String, newDm),
-                    dao.CreateParameter("newdwdm1", DbType.String, newDm),
+                    dao.CreateParameter("newdwdm1", DbType.String, newDm.ToLower()),
                     dao.CreateParameter("upassword", DbType.String, PassWordEncrypt.DesEncryptMethod(newDm)),
                     dao.CreateParameter("olddwdm", DbType.String, curZdm.Substring(0, curZdm.Length - 1))
                 };

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Tests;
@@ -71,5 +72,26 @@ public class EntityTreeTests
             AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
             AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider", access);
         }
+    }
+
+    /// <summary>
+    /// A unit's main code change renames the unit's user account: the lowercase login column, by
+    /// which UserDao finds the user, takes the new code in lowercase.
+    /// </summary>
+    [Fact]
+    public void UnitCodeChangeStoresTheUsersLowercaseLoginInLowercase()
+    {
+        RolContextTests.EnsureStarted();
+        object stored = null;
+        SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
+        {
+            ctx.Dao.ExecuteNonQuery("create\ntable sys_users (ucode TEXT, ucode_small TEXT, upassword TEXT)");
+            ctx.Dao.ExecuteNonQuery("create\ntable sys_userentitylink (uelekey TEXT)");
+            ctx.Dao.ExecuteNonQuery("insert into sys_users (ucode, ucode_small, upassword) values ('1001', '1001', 'x')");
+            typeof(ModifyEntityBizKey).GetMethod("UpdateDwzdmOfUser", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(new ModifyEntityBizKey(), new object[] { ctx, "1001A", "AB01", "A" });
+            stored = ctx.Dao.ExecuteScalar("select ucode || ':' || ucode_small from sys_users");
+        });
+        Assert.Equal("AB01:ab01", stored);
     }
 }
