@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 using CaltaFen.JavaLib.text;
 
@@ -227,7 +229,7 @@ namespace CaltaFen.ROL.Client.WinMain.Common
         /// 保存单条登录信息 格式：CurUser=用户名
         /// </summary>
         /// <param name="username">用户名</param>
-        /// <param name="pwd">当前用户的密码</param>
+        /// <param name="pwd">当前用户的密码（按当前 Windows 用户加密后保存）</param>
         /// <param name="url">当前所选的服务器地址</param>
         public static void SaveCurInfo(string username, string pwd, string url)
         {
@@ -241,7 +243,7 @@ namespace CaltaFen.ROL.Client.WinMain.Common
             try
             {
                 ini.WriteString("UserInfoSection", "CurUser", username);
-                ini.WriteString("UserInfoSection", "CurPwd", pwd);
+                ini.WriteString("UserInfoSection", "CurPwd", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(pwd), null, DataProtectionScope.CurrentUser)));
                 ini.WriteString("UserInfoSection", "CurUrl", url);
             }
             finally
@@ -269,6 +271,17 @@ namespace CaltaFen.ROL.Client.WinMain.Common
                 IniFiles ini = new IniFiles(Application.StartupPath + "\\Login.ini");
                 username = ini.ReadString("UserInfoSection", "CurUser", "").TrimEnd(new char[] { '\0' });
                 pwd = ini.ReadString("UserInfoSection", "CurPwd", "").TrimEnd(new char[] { '\0' });
+                //密码按当前 Windows 用户加密保存；空的或早先未加密保存的照原样读出
+                try
+                {
+                    pwd = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(pwd), null, DataProtectionScope.CurrentUser));
+                }
+                catch (FormatException)
+                {
+                }
+                catch (CryptographicException)
+                {
+                }
                 url = ini.ReadString("UserInfoSection", "CurUrl", "").TrimEnd(new char[] { '\0' });
             }
         }

@@ -149,6 +149,27 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("http://srv.example/rol", gotUrl);
             Assert.Equal(1, successes);
         }
+
+        // A login keeps the password it logged in with (the MD5 the server takes) in Login.ini beside
+        // the program for the engine's own login: not in the clear, and given back as it was; one kept
+        // in the clear before still reads. The address there stays, for the site's tests that read it.
+        [Fact]
+        public void TheLoginKeepsItsPasswordInLoginIniNotInTheClear_AndGivesItBack()
+        {
+            string ini = Application.StartupPath + "\\Login.ini";
+            string md5 = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5");
+            string user, pwd, url;
+            new CaltaFen.JavaLib.text.IniFiles(ini).WriteString("UserInfoSection", "CurPwd", md5);
+            CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.GetCurInfo(out user, out pwd, out url);
+            Assert.Equal(md5, pwd);
+
+            CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.SaveCurInfo("admin", md5, url);
+
+            Assert.DoesNotContain(md5, File.ReadAllText(ini));
+            CaltaFen.ROL.Client.WinMain.Common.LoginInfoMgr.GetCurInfo(out user, out pwd, out url);
+            Assert.Equal(md5, pwd);
+        }
+
             // The server zips for a client update only the files whose fingerprint differs from the
         // client's ini, the files the client lacks, and the server's fingerprint ini itself.
         [Fact]
