@@ -52,13 +52,13 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
                             }
                         }
 
-                        CaltaFen.Nep.Session.Login(this.Context.Session, UserName);
-
                         if (!AuthorityJudger.Login(UserName, Pwd, LoginUrl, out otherInfo))
                         {
                             this.Provider["Otherinfo"] = otherInfo;
                             return;
                         }
+
+                        CaltaFen.Nep.Session.Login(this.Context.Session, UserName);
 
                         //1.更新在线用户数量
                         ConfigSetting.AddViewerCount(this.Context.Session.SessionId);

@@ -94,5 +94,30 @@ namespace CaltaFen.ROL.Tests
                 }
             });
         }
+
+        /// <summary>
+        /// A wrong password leaves the engine's session without the user (070 CSLoginModal's Login): the
+        /// user's id asked for next finds no user.
+        /// </summary>
+        [Fact]
+        public void AWrongPasswordLeavesTheSessionSignedOut()
+        {
+            string config = ClientConfig(_site);
+            Exception signedOut = null;
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var form = new UIForm())
+                {
+                    var wrong = new LoginControl("admin", Md5("rol12345"), _site.Url);
+                    form.Controls.Add(wrong);
+                    form.Show();
+                    Assert.False(wrong.LoginServer());
+                    signedOut = Record.Exception(() => wrong.GetUserID());
+                }
+            });
+            Assert.NotNull(signedOut);
+            Assert.Contains("用户不存在", signedOut.Message);
+        }
     }
 }
