@@ -17,6 +17,13 @@ namespace CaltaFen.ROL.Portal.Modules.CSWinMain
             if ((bool)this.Provider["UserHadLogined"] == true)
             {
                 string userName = (string)this.Provider["UserName"];
+                string otherInfo;
+                //会话未以该用户登录时（新会话），先以登录时的密码验证
+                if (Context.Session.GetLoginName() != userName
+                    && !AuthorityJudger.Login(userName, (string)this.Provider["Pwd"], (string)this.Provider["LoginUrl"], out otherInfo))
+                {
+                    return;
+                }
                 CsOnlineMgr.AddUser(this.Context, userName.ToLower());
                 Session.Login(Context.Session, userName);
             }

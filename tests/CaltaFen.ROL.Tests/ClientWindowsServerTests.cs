@@ -386,11 +386,11 @@ namespace CaltaFen.ROL.Tests
                         window.Action("ModelNConversion.Submit");
                         saved = _site.ExecuteSql("SELECT USERID FROM SYS_PROFILE WHERE SECTION = 'DataInput_MeasureConversion';").Trim();
                         // a session the server no longer holds: the login control that EngineForm adds
-                        // to every request (UserHadLogined) logs the new session in
+                        // to every request (UserHadLogined, with the password's hash the login kept) logs the new session in
                         engine.SessionServer.RelsaseSession(engine.SessionId);
                         engine.AddLoginControl = (ref UIControl added) =>
                         {
-                            var login = new LoginControl("admin", "", _site.Url) { UserHadLogined = true };
+                            var login = new LoginControl("admin", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("rol123456", "MD5"), _site.Url) { UserHadLogined = true };
                             login.Models[0].Name = "TestLogin";
                             return added = login;
                         };

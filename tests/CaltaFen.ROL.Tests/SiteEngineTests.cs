@@ -119,5 +119,29 @@ namespace CaltaFen.ROL.Tests
             Assert.NotNull(signedOut);
             Assert.Contains("用户不存在", signedOut.Message);
         }
+
+        /// <summary>
+        /// The already-logged-in flag that EngineForm's login control carries (070 CSLoginModal's Load) logs a new
+        /// session in only with the user's password: with a wrong one the request gets the password's refusal.
+        /// </summary>
+        [Fact]
+        public void TheAlreadyLoggedInFlagWithAWrongPasswordIsRefused()
+        {
+            string config = ClientConfig(_site);
+            Exception refused = null;
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
+            {
+                using (new UIEngine(config, false))
+                using (var form = new UIForm())
+                {
+                    var flagged = new LoginControl("admin", Md5("rol12345"), _site.Url) { UserHadLogined = true };
+                    form.Controls.Add(flagged);
+                    form.Show();
+                    refused = Record.Exception(() => flagged.GetUserID());
+                }
+            });
+            Assert.NotNull(refused);
+            Assert.Contains("账号或密码错误！", refused.Message);
+        }
     }
 }
