@@ -468,6 +468,30 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("用户在报表系统中不存在，请检查；", (string)unknown["LoginUrlAlert"]);
         }
 
+        /// <summary>
+        /// ROQuery takes the user its caller posts only when the request is signed in as that user: signed in as admin,
+        /// a query posted for another user of the report system is refused.
+        /// </summary>
+        [Fact]
+        public void DrillThroughQueryRefusesAUserTheRequestIsNotSignedInAs()
+        {
+            _site.ExecuteSql(@"INSERT INTO SYS_USERS (UKEY, UCODE, UTITLE, UPASSWORD, UORDER, UACTIVESTARTTIME, UACTIVESTOPTIME, UISLOCKED, ULOGINLOCKED,
+    UMEMBERLINK, UBINDCLIENT, ULOCKTIME, ULOGINERRORTIMES, UALLOWCHANGEPWD, UCODE_SMALL, UMOBILPHONE, UEMAIL, UTYPE, SERVERCODE, UPDATETIME)
+  SELECT 2002, 'drilluser', '穿透用户', UPASSWORD, '0000002002', UACTIVESTARTTIME, UACTIVESTOPTIME, 0, 0,
+    '', '', ULOCKTIME, 0, 1, 'drilluser', '', '', UTYPE, '', CURRENT_TIMESTAMP FROM SYS_USERS WHERE UKEY = 1;
+INSERT INTO SYS_USERINFORMATION (UI_KEY, UI_LEADERMOBILEPHONE, UPDATETIME) VALUES (2002, '', CURRENT_TIMESTAMP);
+INSERT INTO SYS_PWDHISTORY (PW_USERKEY, PW_VERSON, PW_DATA, PW_DATE) SELECT 2002, 1, PW_DATA, CURRENT_TIMESTAMP FROM SYS_PWDHISTORY WHERE PW_USERKEY = 1;");
+            try
+            {
+                string other = DrillThrough("{\"username\":\"drilluser\",\"modalId\":0,\"taskId\":900}", new CookieContainer());
+                Assert.Equal("用户未通过系统验证！", (string)Defined(other, "ROQueryModel")["AlertMsg"]);
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM SYS_PWDHISTORY WHERE PW_USERKEY = 2002; DELETE FROM SYS_USERINFORMATION WHERE UI_KEY = 2002; DELETE FROM SYS_USERS WHERE UKEY = 2002;");
+            }
+        }
+
         /// <summary>ROQuery opened as its caller opens it: the query posted as QueryParam (none: a plain GET).</summary>
         private string DrillThrough(string param, CookieContainer session)
         {

@@ -380,7 +380,9 @@ namespace CaltaFen.ROL.Portal.Modules.PostQuery
                     string haspsw = FormsAuthentication.HashPasswordForStoringInConfigFile(psw, @"MD5");
 
                     string msg;
-                    bool isSuccess = AuthorityJudger.Login(uName, haspsw, HttpContext.Current.Request.UserHostAddress, out msg);
+                    //会话须已以该用户登录
+                    bool isSuccess = Context.Session.GetLoginName() == uName
+                        && AuthorityJudger.Login(uName, haspsw, HttpContext.Current.Request.UserHostAddress, out msg);
 
                     if (isSuccess)
                     {
