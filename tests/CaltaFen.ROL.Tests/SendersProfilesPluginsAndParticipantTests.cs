@@ -23,7 +23,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Parts 065 (message senders), 074 (data-input print buttons), 078 (the past-data query's ETL parameters), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
+    /// Parts 018 (home-page notice receivers), 065 (message senders), 074 (data-input print buttons), 078 (the past-data query's ETL parameters), 079 (home-page layout schemes), 080 (user profiles), 085 (subsystem apply states), 093 (UI plug-ins), 096 (user service), 097 (workflow
     /// participant strategies): each job run the way the program joins it.
     /// </summary>
     public class SendersProfilesPluginsAndParticipantTests
@@ -210,6 +210,27 @@ namespace CaltaFen.ROL.Tests
             Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(work));
             var closeErrors = closing as MultiInnersException;
             Assert.True(closing == null || (closeErrors != null && closeErrors.InnerExceptionCount == 1 && closeErrors.InnerExceptions[0] is NotSupportedException), closing?.ToString());
+        }
+
+        // ---- 018 PortalHome (notice receivers) ----
+
+        [Fact]
+        public void NoticeReceivers_OfARoleOrAUnit_AreTheUsersLinkedToItOnly()
+        {
+            RolContextTests.EnsureStarted();
+            List<int> ofRole = null, ofUnit = null;
+            InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_USERSLINK (ULUKEY INTEGER, ULRKEY INTEGER)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_USERSLINK values (1, 7), (2, 8), (3, 7)");
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_USERENTITYLINK (UELUKEY INTEGER, UELEKEY TEXT)");
+                ctx.Dao.ExecuteNonQuery("insert into SYS_USERENTITYLINK values (1, '101'), (2, '102'), (4, '101')");
+                var notices = CaltaFen.Portal.PortalService.CreateNoticeControler(ctx);
+                ofRole = notices.GetAllUserKeysByRole(7);
+                ofUnit = notices.GetAllUserKeysByEntity(101);
+            });
+            Assert.Equal(new[] { 3, 1 }, ofRole.ToArray());
+            Assert.Equal(new[] { 4, 1 }, ofUnit.ToArray());
         }
 
         // ---- 078 PastDataQuery (ETL parameters) ----

@@ -298,8 +298,7 @@ namespace CaltaFen.Portal.Home.NoticeManager
         public List<int> GetAllUserKeysByRole(int RoleKey)
         {
             List<int> list = new List<int>();
-            // The query does not use RoleKey, so it returns every user that has any role link.
-            using (IDataReader dr = ExecuteReader("select distinct ULUKEY from SYS_USERSLINK order by ULUKEY desc"))
+            using (IDataReader dr = ExecuteReader("select distinct ULUKEY from SYS_USERSLINK where ULRKEY = {0} order by ULUKEY desc", RoleKey))
             {
                 while (dr.Read())
                 {
@@ -315,8 +314,8 @@ namespace CaltaFen.Portal.Home.NoticeManager
         public List<int> GetAllUserKeysByEntity(int EntityKey)
         {
             List<int> list = new List<int>();
-            // The query does not use EntityKey, so it returns every user that has any entity link.
-            using (IDataReader dr = ExecuteReader("select distinct UELUKEY from SYS_USERENTITYLINK order by UELUKEY desc"))
+            // UELEKEY holds the unit key as text, so the key is compared as its decimal text.
+            using (IDataReader dr = ExecuteReader("select distinct UELUKEY from SYS_USERENTITYLINK where UELEKEY = {0} order by UELUKEY desc", Convert.ToString(EntityKey)))
             {
                 while (dr.Read())
                 {
