@@ -207,10 +207,19 @@ namespace CaltaFen.Nep.DA.Impl
             // is raised.
             if (complete || ddlOps != null)
             {
-                // Handlers always receive a DdlOps instance, created here only so the event args
-                // are never null.
+                // A DdlOps instance is created here only so the event args are never null; on a
+                // database type with none (e.g. Sqlite) handlers get null, and one that needs it
+                // fails and is collected like any other.
                 if (ddlOps == null)
-                    ddlOps = NewDdlOps();
+                {
+                    try
+                    {
+                        ddlOps = NewDdlOps();
+                    }
+                    catch (NotSupportedException)
+                    {
+                    }
+                }
                 RaiseTransactionCompletedEvent(context, new DaoTransactionCompletedEventArgs(ddlOps, action), ref errors);
             }
 

@@ -335,6 +335,22 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { "one", "deux" }, names);
         }
 
+        // 016: closing a session's transaction on a database with no DDL helper (SQLite) runs the
+        // completion handlers and reports no error.
+        [Fact]
+        public void DaoClosingOnSqliteRunsTheCompletionHandlers()
+        {
+            RolContextTests.EnsureStarted();
+            var actions = new List<TransactionAction>();
+            Exception closing = Record.Exception(() => AppUtilx.ExecProcedure(ctx =>
+            {
+                ctx.Dao.ExecuteScalar("select 1");
+                ctx.Dao.OnTransactionCompleted += (c, e) => actions.Add(e.TransactionAction);
+            }));
+            Assert.Null(closing);
+            Assert.Equal(TransactionAction.Commit, Assert.Single(actions));
+        }
+
         // 016: the catalogue queries (AreaManager, DataMultiVerDAO) take the table owner from the Dao's
         // user: the connection's User Id or Uid, in any case, trimmed, up to the next ';'.
         [Fact]
