@@ -340,34 +340,36 @@ namespace CaltaFen.GridViewComm {
 
             this.initPanels(cell);
             // The SelectedIndex setter throws ArgumentOutOfRangeException for an index past the
-            // combo's item count.
+            // combo's item count. Indices 0–4 follow its five items and the switch in okBtn_Click,
+            // which writes txedAny for 4; return-char has no item and is left unselected, so OK
+            // leaves the editor mode as it is.
             switch (cell.EditMode) {
                 case TxCellEditMode.txemDefault: {
                     this.editModelComboBox.SelectedIndex = 0;
                     break;
                 }
                 case TxCellEditMode.txemReturnChar: {
-                    this.editModelComboBox.SelectedIndex = 1;
+                    this.editModelComboBox.SelectedIndex = -1;
                     break;
                 }
                 case TxCellEditMode.txemList: {
-                    this.editModelComboBox.SelectedIndex = 2;
+                    this.editModelComboBox.SelectedIndex = 1;
                     break;
                 }
                 case TxCellEditMode.txemTree: {
-                    this.editModelComboBox.SelectedIndex = 3;
+                    this.editModelComboBox.SelectedIndex = 2;
                     break;
                 }
                 case TxCellEditMode.txemCalender: {
-                    this.editModelComboBox.SelectedIndex = 4;
+                    this.editModelComboBox.SelectedIndex = 3;
                     break;
                 }
                 case TxCellEditMode.txemDialog: {
-                    this.editModelComboBox.SelectedIndex = 5;
+                    this.editModelComboBox.SelectedIndex = 4;
                     break;
                 }
                 case TxCellEditMode.txemAny: {
-                    this.editModelComboBox.SelectedIndex = 6;
+                    this.editModelComboBox.SelectedIndex = 4;
                     break;
                 }
             }

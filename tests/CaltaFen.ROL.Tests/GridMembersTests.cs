@@ -1,3 +1,5 @@
+using System;
+using System.Windows.Forms;
 using AxJQGridViewControl;
 using CaltaFen.GridViewComm;
 using JQGridViewControl;
@@ -6,8 +8,8 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Part 012's grid helper GridViewConFun over 008's AxJQGridView, whose control is the grid
-    /// stand-in.
+    /// Part 012's grid helper GridViewConFun and cell property dialog over 008's AxJQGridView,
+    /// whose control is the grid stand-in.
     /// </summary>
     public class GridMembersTests
     {
@@ -75,6 +77,22 @@ namespace CaltaFen.ROL.Tests
             Assert.True(new GridViewConFun { AXJQGridView = ax }.insertCol());
 
             Assert.Equal(7, ax.ColCount);
+        }
+
+        [Fact]
+        public void CellPropertiesDialogShowsTheCurrentCellsEditorMode()
+        {
+            AxJQGridView ax = Grid(3, 3);
+            ax.SetCurrent(1, 1);
+            foreach (var mode in new[] { Tuple.Create(TxCellEditMode.txemList, "下拉列表"), Tuple.Create(TxCellEditMode.txemDialog, "对话框") })
+            {
+                ax.GridData.GetCell(1, 1).EditMode = mode.Item1;
+                using (var dialog = new CellPorpDialog(ax))
+                {
+                    dialog.init();
+                    Assert.Equal(mode.Item2, ((ComboBox)dialog.Controls.Find("editModelComboBox", true)[0]).SelectedItem);
+                }
+            }
         }
     }
 }
