@@ -421,7 +421,7 @@ namespace CaltaFen.GridViewComm
         /// <param name="ColNum"></param>
         /// <param name="RowNum"></param>
         /// <returns></returns>
-        public bool getCellData(int ColNum, int RowNum,string value)
+        public bool getCellData(int ColNum, int RowNum,ref string value)
         {
             if (!((JQGridCell)AXJQGridView.GridData.GetCell(ColNum,RowNum)).EmptyCell)
             {

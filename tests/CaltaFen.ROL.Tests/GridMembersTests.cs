@@ -80,6 +80,19 @@ namespace CaltaFen.ROL.Tests
         }
 
         [Fact]
+        public void CellDataIsGivenBackForANonEmptyCell()
+        {
+            AxJQGridView ax = Grid(3, 3);
+            ax.GridData.GetCell(1, 1).CellData = "12.5";
+            var fun = new GridViewConFun { AXJQGridView = ax };
+            string value = null;
+
+            Assert.True(fun.getCellData(1, 1, ref value));
+            Assert.Equal("12.5", value);
+            Assert.False(fun.getCellData(2, 2, ref value));
+        }
+
+        [Fact]
         public void CellPropertiesDialogShowsTheCurrentCellsEditorMode()
         {
             AxJQGridView ax = Grid(3, 3);
