@@ -1,4 +1,7 @@
+using System;
+using CaltaFen.Nep.DA;
 using CaltaFen.ROL.FmlCheck.CheckBusiness;
+using CaltaFen.ROL.FmlRun;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -29,6 +32,21 @@ namespace CaltaFen.ROL.Tests
         {
             Assert.Equal("[A,*]>0", CheckErrorProcessBase.GetFmlReplaceByWild("[A,*]>0", "0,0"));
             Assert.Equal("[A,*]>0", CheckErrorProcessBase.GetFmlReplaceByWild("[A,*]>0", null));
+        }
+
+        /// <summary>
+        /// The count of units in a check's results is a bare COUNT: an ORDER BY on a column beside
+        /// it is refused by Oracle and by MySQL's strict grouping.
+        /// </summary>
+        [Fact]
+        public void CheckUnitCountQueryHasNoOrderBy()
+        {
+            foreach (DatabaseType type in new[] { DatabaseType.Oracle, DatabaseType.MySql })
+            {
+                string sql = new EntityErrorDetailQueryCondition(type, Guid.NewGuid(), new[] { "U1" }, -1, -1, true, true, true, false)
+                    .GetQueryTotalEntityCountSql();
+                Assert.DoesNotContain("order by", sql, StringComparison.OrdinalIgnoreCase);
+            }
         }
     }
 }

@@ -297,8 +297,6 @@ namespace CaltaFen.ROL.FmlRun
             AddEntityKeys(sql);
             AddShowTypeByFormula(sql);
             AddInfluReport(sql);
-            // The ORDER BY sits on a single-row COUNT, so it has no effect on the result.
-            AddOrder(sql);
 
             return sql.ToString();
         }
