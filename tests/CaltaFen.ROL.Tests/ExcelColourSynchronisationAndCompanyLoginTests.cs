@@ -31,6 +31,20 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// The Excel export's grid stores a cell that was given no Excel style like any other.
+        /// </summary>
+        [Fact]
+        public void ExcelGridStoresACellWithoutAStyle()
+        {
+            var grid = new ExcelGridData(2, 2);
+            var cell = new ExcelGridCell();
+
+            grid.setCell(1, 1, cell);
+
+            Assert.Same(cell, grid.getCell(1, 1));
+        }
+
+        /// <summary>
         /// Multi-stage deployment (part 066): the parameters of a manual synchronisation go to the
         /// synchronisation service in its own types and come back unchanged.
         /// </summary>

@@ -52,10 +52,10 @@ namespace CaltaFen.ROL.BLL
             if (value is ExcelGridCell)
             {
                 ExcelGridCell e = value as ExcelGridCell;
-                if (e != null)
+                if (e != null && e.ExcelStyle != null)
                 {
-                    // Dictionary rejects null keys, so an ExcelGridCell must carry a non-null
-                    // ExcelStyle here. The check keeps a reused style from throwing on Add.
+                    // Dictionary rejects null keys, so a cell whose ExcelStyle was never set has no
+                    // style to record. The check keeps a reused style from throwing on Add.
                     if (_excelCellStyleDic.ContainsKey(e.ExcelStyle))
                     {
                         return;
