@@ -65,6 +65,14 @@ namespace CaltaFen.ROL.DataAccess
             BasePeriods = new List<string>();
         }
 
+        /// <summary>
+        /// For the JSON conversion below, which sets the properties after construction.
+        /// </summary>
+        public AnalyzeParams()
+            : this(0, 0)
+        {
+        }
+
 		/// <summary>
 		/// 获取基础任务ID
 		/// </summary>

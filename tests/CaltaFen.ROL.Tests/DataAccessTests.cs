@@ -21,7 +21,8 @@ namespace CaltaFen.ROL.Tests
     /// or Windows lines) to tell whether a file is there and to pick files and folders; the row
     /// count query of a grouped query, the field search of a table, a group condition on an empty
     /// table, the child order of entity rows, the entity group cache's update flags, the cached
-    /// real table names, and the variables a formula runner lists after its Prepare.
+    /// real table names, and the variables a formula runner lists after its Prepare. Part 049: an
+    /// analysis run's parameters read back from their JSON.
     /// </summary>
     public class DataAccessTests
     {
@@ -148,6 +149,18 @@ namespace CaltaFen.ROL.Tests
             runner.Prepare("", null, null);
 
             Assert.Empty(runner.GetAllNeedSetVar());
+        }
+
+        [Fact]
+        public void AnalyzeParamsConvertBackFromTheirJson()
+        {
+            var analyzeParams = new AnalyzeParams(7, 3) { AnalDataArea = "A1", EntityGroupId = 5 };
+            analyzeParams.BasePeriods.Add("2026");
+
+            AnalyzeParams back = analyzeParams.ToString();
+
+            Assert.Equal(new object[] { 3, "A1", 5, "2026" },
+                new object[] { back.BaseTaskId, back.AnalDataArea, back.EntityGroupId, back.BasePeriods.Single() });
         }
     }
 }
