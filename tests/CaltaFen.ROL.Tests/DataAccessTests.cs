@@ -10,8 +10,10 @@ using CaltaFen.ROL.DataAccess.Impl.Data.Blob;
 using CaltaFen.ROL.DataAccess.Impl.Definitions;
 using CaltaFen.ROL.DataAccess.Impl.Formula;
 using CaltaFen.ROL.Definitions;
+using com.miletra.expression.common;
 using com.miletra.expression.executors;
 using com.miletra.expression.nodes;
+using com.miletra.expression.query;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -21,8 +23,8 @@ namespace CaltaFen.ROL.Tests
     /// or Windows lines) to tell whether a file is there and to pick files and folders; the row
     /// count query of a grouped query, the field search of a table, a group condition on an empty
     /// table, the child order of entity rows, the entity group cache's update flags, the cached
-    /// real table names, and the variables a formula runner lists after its Prepare. Part 049: an
-    /// analysis run's parameters read back from their JSON.
+    /// real table names, the variables a formula runner lists after its Prepare, and which tables
+    /// a query full-joins. Part 049: an analysis run's parameters read back from their JSON.
     /// </summary>
     public class DataAccessTests
     {
@@ -161,6 +163,22 @@ namespace CaltaFen.ROL.Tests
 
             Assert.Equal(new object[] { 3, "A1", 5, "2026" },
                 new object[] { back.BaseTaskId, back.AnalDataArea, back.EntityGroupId, back.BasePeriods.Single() });
+        }
+
+        [Fact]
+        public void FullJoinTablesAreThoseNotPinnedOnALoopOrMasterDimension()
+        {
+            DimensionSet loop = DimensionSet.ValueOf("单位"), master = DimensionSet.ValueOf("时期");
+            QueryTable plain = new QueryAllocator().AllocField("T1", "F1", 0, DimensionSet.ValueOf("单位", "时期")).Table;
+            var pinned = new QueryFieldBuilder("T1", "F1", 0, DimensionSet.ValueOf("单位", "时期"));
+            var restriction = new NameValueSet();
+            restriction["时期"] = "2025";
+            pinned.CombineRestriction(restriction);
+            QueryTable lastYear = new QueryAllocator().AllocField(pinned).Table;
+
+            Assert.Equal(new[] { true, true, false, false }, new[] {
+                QuerySqlBuilder.IsFullJoinTable(plain, master, loop), ExistDataBuilder.IsFullJoinTable(plain, master, loop),
+                QuerySqlBuilder.IsFullJoinTable(lastYear, master, loop), ExistDataBuilder.IsFullJoinTable(lastYear, master, loop) });
         }
     }
 }

@@ -1367,9 +1367,9 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
         }
 
         /// <summary>
-        /// A table is a full join only if it opens every loop dimension and, when loop or master
-        /// dimensions exist, has a restriction of NoStrictDimValue on each of them. The combined
-        /// dimension set is built once and reused through the ref parameter.
+        /// A table is a full join only if it opens every loop dimension and its restriction pins
+        /// none of the loop or master dimensions to a value (no entry or NoStrictDimValue). The
+        /// combined dimension set is built once and reused through the ref parameter.
         /// </summary>
         private static bool IsFullJoinTable(QueryTable queryTable,
             DimensionSet masterDimensions, DimensionSet loopDimensions, ref DimensionCollection openMasterDimensions)
@@ -1388,15 +1388,13 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
             {
                 return true;
             }
-            bool isFullJoin = false;
+            bool isFullJoin = true;
             if (queryTable.DimensionRestriction != null)
             {
-                isFullJoin = true;
                 foreach (string masterDimension in openMasterDimensions)
                 {
-                    if (!object.ReferenceEquals(
-                            DimValueSet.NoStrictDimValue,
-                            queryTable.DimensionRestriction[masterDimension]))
+                    object value = queryTable.DimensionRestriction[masterDimension];
+                    if (value != null && !object.ReferenceEquals(DimValueSet.NoStrictDimValue, value))
                     {
                         isFullJoin = false;
                         break;

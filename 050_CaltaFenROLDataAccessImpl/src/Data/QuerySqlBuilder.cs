@@ -2754,15 +2754,15 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 return true;
             }
 
-            bool result = false;
+            bool result = true;
             if (queryTable.DimensionRestriction != null)
             {
-                result = true;
                 foreach (string dimension in openMasterDimensions)
                 {
-                    // Otherwise the table qualifies only when it has a restriction that marks
-                    // every loop and master dimension as non-strict.
-                    if (!Object.ReferenceEquals(DimValueSet.NoStrictDimValue, queryTable.DimensionRestriction[dimension]))
+                    // Otherwise the table qualifies unless its restriction pins a loop or master
+                    // dimension to a value; no entry and NoStrictDimValue both leave it open.
+                    object value = queryTable.DimensionRestriction[dimension];
+                    if (value != null && !Object.ReferenceEquals(DimValueSet.NoStrictDimValue, value))
                     {
                         result = false;
                         break;
