@@ -85,6 +85,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                         var manager = (EntityCacheManager)_instance.EntityCache;
                         var newCache = manager.GetCache(context, _entityCache.EntityTable.EntityView, _entityCache.EntityTable.EntityTableDefine, _dataAreaCode, ROL.Definitions.TableDefine.DateVersionForAll, ROL.Definitions.TableDefine.DateVersionInvalidValue);
                         _entityCache = newCache;
+                        // Rebuilt under the writer lock, so no reader sees the parent set half filled.
+                        LoadMissingParents();
                     }
                 }
                 finally
@@ -93,9 +95,6 @@ namespace CaltaFen.ROL.DataAccess.Impl.Authority
                     // ReleaseReaderLock stays balanced even if loading the new cache throws.
                     _entityCacheLock.DowngradeFromWriterLock(ref cookie);
                 }
-                // Runs after the downgrade, so the parent set is rebuilt under a reader lock only
-                // and can briefly disagree with a freshly swapped cache.
-                LoadMissingParents();
             }
         }
 
