@@ -40,5 +40,27 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal("十万", GetRowNumNode.IntToChineseStr(100000));
             Assert.Equal("一亿零二万", GetRowNumNode.IntToChineseStr(100020000));
         }
+
+        [Fact]
+        public void DefaultPeriodLooksUpTheTaskTheFormulaIsParsedFor()
+        {
+            Parser parser = new Parser { DefaultTaskId = 7 };
+            parser.Syntax.registerFunction((com.miletra.expression.functions.Function)System.Activator.CreateInstance(
+                typeof(GetRowNum).Assembly.GetType("CaltaFen.ROL.DataAccess.Impl.Functions.DefaultPeriod"), true));
+            Node node = parser.parseExpression("DEFAULTPERIOD()").MainNode;
+            object askedTask = null;
+            var view = FakeInterface.Of<CaltaFen.ROL.DataAccess.IRunTimeViewCtlWithAuthority>((name, args) => { askedTask = args[0]; return null; });
+            var access = AttachmentUploadDownloadTests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider",
+                FakeInterface.Of<CaltaFen.ROL.DataAccess.IDataAccessProvider>((name, args) => name == "NewRunTimeViewCtlWithAuthority" ? view : null));
+            try
+            {
+                Assert.Equal("", node.GetType().GetMethod("GetDefaultPeriod").Invoke(node, new object[] { null }));
+                Assert.Equal(7, askedTask);
+            }
+            finally
+            {
+                AttachmentUploadDownloadTests.Swap(typeof(CaltaFen.ROL.DataAccess.DefaultDataAccessProvider), "DefaultProvider", access);
+            }
+        }
     }
 }

@@ -4,6 +4,7 @@ using com.miletra.expression.data;
 using com.miletra.expression.executors;
 using com.miletra.expression.functions;
 using com.miletra.expression.nodes;
+using com.miletra.expression.parsing;
 using com.miletra.expression.token;
 using com.miletra.period;
 using CaltaFen.Nep;
@@ -41,6 +42,14 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions
             {
                 _canConvertSql = true;
                 base.InitContext(context);
+            }
+
+            /// <summary>
+            /// The node's task is the parser's default task, the task the formula is parsed for.
+            /// </summary>
+            public override void InitNode(GlobalParser globalParser)
+            {
+                _taskId = globalParser.DefaultTaskId;
             }
 
             public override void generateSQLExpression(int databaseType, StringBuilder sqlBuffer, bool useNvlCalc, bool isAssign)
