@@ -76,6 +76,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Analyze
             DataTableWrapper dataTableWrapper = new DataTableWrapper(base.ExecContext.GlobalContext);
             dataTableWrapper.DataAreaCode = ((ROLExecContext)Context).DataAreaCode;
             dataTableWrapper.DesignTimeData = ((ROLExecContext)Context).DesignTimeData;
+            dataTableWrapper.Versions = ((ROLExecContext)Context).Versions;
             QuerySqlBuilder builder = new QuerySqlBuilder(_sqlBuilder.DataDefinitions, ((ROLExecContext)Context).Context.Dao);
             builder.MasterDimensions = _sqlBuilder.MasterDimensions;
             builder.QueryTableFields = QueryRegion;

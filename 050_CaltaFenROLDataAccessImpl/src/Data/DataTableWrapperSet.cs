@@ -35,7 +35,8 @@ namespace CaltaFen.ROL.DataAccess.Impl.Data
                 _tableSet[i] = new DataTableWrapper(ExecContext.GlobalContext)
                     {
                         DataAreaCode = ((ROLExecContext)execContext.GlobalContext).DataAreaCode,
-                        DesignTimeData = ((ROLExecContext)execContext.GlobalContext).DesignTimeData
+                        DesignTimeData = ((ROLExecContext)execContext.GlobalContext).DesignTimeData,
+                        Versions = ((ROLExecContext)execContext.GlobalContext).Versions
                     };
             }
         }

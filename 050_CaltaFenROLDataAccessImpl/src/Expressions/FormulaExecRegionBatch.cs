@@ -95,6 +95,7 @@ namespace CaltaFen.ROL.DataAccess.Impl.Expressions
                 _sqlBuilder.ResultTable = new DataTableWrapper(ExecContext.GlobalContext);
                 _sqlBuilder.ResultTable.DataAreaCode = ((ROLExecContext)Context).DataAreaCode;
                 _sqlBuilder.ResultTable.DesignTimeData = ((ROLExecContext)Context).DesignTimeData;
+                _sqlBuilder.ResultTable.Versions = ((ROLExecContext)Context).Versions;
 
                 _sqlBuilder.BuildSql();
                 // The first wrapper is kept as the local context. Later batches reuse it and only
