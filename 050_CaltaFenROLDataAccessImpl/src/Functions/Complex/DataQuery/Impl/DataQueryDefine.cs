@@ -161,10 +161,6 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Impl
 					throw new DA_DefinitionNotFoundException("数据查询中的列", "任何一列");
 				if (!_finished)
 				{
-					// Set before the write lock is taken. Every On* method calls CheckNode under
-					// the upgradeable lock, so no node can slip in after this point.
-					_finished = true;
-
 					_lock.EnterWriteLock();
 					try
 					{
@@ -176,6 +172,10 @@ namespace CaltaFen.ROL.DataAccess.Impl.Functions.Complex.DataQuery.Impl
 						// Drops the checking state once it is no longer needed. Any On* call after
 						// this fails in CheckNode before it can touch _temp.
 						_temp = null;
+						// Set last, so a reader that sees _finished (BuildQuery reads it without the
+						// lock) also sees the group-by names. Every On* method calls CheckNode under
+						// the upgradeable lock, held here, so no node can slip in meanwhile.
+						_finished = true;
 					}
 					finally
 					{
