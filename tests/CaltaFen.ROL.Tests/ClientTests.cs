@@ -170,6 +170,36 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(md5, pwd);
         }
 
+        // A portal shortcut shows its normal image (-01), and its hover image (-02) while the mouse
+        // is over it, each loaded from the address it was given.
+        [Fact]
+        public void ShortcutShowsTheNormalImageAndTheHoverImageOnHover()
+        {
+            string normal = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + "-01.png");
+            string hover = normal.Replace("-01.png", "-02.png");
+            using (var one = new System.Drawing.Bitmap(1, 1)) one.Save(normal);
+            using (var two = new System.Drawing.Bitmap(2, 2)) two.Save(hover);
+            try
+            {
+                using (var btn = new CaltaFen.ROL.Client.WinMain.Common.Portal.ShortCutBtn())
+                {
+                    btn.SetDefaultImg(normal, null);
+                    btn.SetFocusedImg(hover, null);
+                    PictureBox box = btn.Controls.Find("pbImg", true).OfType<PictureBox>().Single();
+
+                    btn.RefreshImg();
+                    Assert.Equal(1, box.Image.Width);
+                    box.GetType().GetMethod("OnMouseEnter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+                    Assert.Equal(2, box.Image.Width);
+                }
+            }
+            finally
+            {
+                File.Delete(normal);
+                File.Delete(hover);
+            }
+        }
+
             // The server zips for a client update only the files whose fingerprint differs from the
         // client's ini, the files the client lacks, and the server's fingerprint ini itself.
         [Fact]

@@ -36,14 +36,14 @@ namespace CaltaFen.ROL.Client.WinMain.Common.Portal
         /// </summary>
         public void SetFocusedImg(string url,Image map)
         {
-            _urlDefaultImg = url;
-            _defaultImg = map;
+            _urlFocusedImg = url;
+            _focusImg = map;
         }
 
         public void SetDefaultImg(string url, Image map)
         {
-            _urlFocusedImg = url;
-            _focusImg = map;
+            _urlDefaultImg = url;
+            _defaultImg = map;
         }
         
         /// <summary>
