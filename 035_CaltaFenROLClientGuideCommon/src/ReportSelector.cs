@@ -200,16 +200,15 @@ namespace CaltaFen.ROL.Client.GuideCommon
                             cmbFormGroup.Items.Add(new ListBoxItem(kvp.Key.ToString(), kvp.Value));
                         }
                     }
-                    // This assignment raises cmbFormGroup_SelectedIndexChanged, and that call is
-                    // the one that fills both list boxes on load. It only happens when GroupList
-                    // has entries; otherwise the lists stay empty and the counts show 0.
-                    cmbFormGroup.SelectedIndex = 0;
-                    // Setting items or the index does not raise these handlers here, so they are
-                    // called directly to disable the select and delete buttons while nothing is
-                    // selected.
-                    lstFormList_SelectedIndexChanged(lstFormList, new EventArgs());
-                    lstResult_SelectedIndexChanged(lstResult, new EventArgs());
                 }
+                // This assignment raises cmbFormGroup_SelectedIndexChanged, and that call is
+                // the one that fills both list boxes on load.
+                cmbFormGroup.SelectedIndex = 0;
+                // Setting items or the index does not raise these handlers here, so they are
+                // called directly to disable the select and delete buttons while nothing is
+                // selected.
+                lstFormList_SelectedIndexChanged(lstFormList, new EventArgs());
+                lstResult_SelectedIndexChanged(lstResult, new EventArgs());
                 // Shows the count of rows in the list box, for example "可选报表：12个" when 12 forms
                 // are listed.
                 lblFormSelect.Text = string.Format("可选报表：{0}个", lstFormList.Items.Count);

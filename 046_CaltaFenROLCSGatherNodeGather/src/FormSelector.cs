@@ -84,10 +84,10 @@ namespace CaltaFen.ROL.CS.Gather.NodeGather
                             cmbFormGroup.Items.Add(new ListBoxItem(item.Key.ToString(), item.Value));
                         }
                     }
-                    cmbFormGroup.SelectedIndex = 0;
                 }
+                cmbFormGroup.SelectedIndex = 0;
 
-                // This count is taken before the refresh that fills lstFormList.
+                // This count is taken after setting the index above has filled lstFormList.
                 lblFormSelect.Text = string.Format("可选报表：{0}个", lstFormList.Items.Count);
                 lblResult.Text = string.Format("已选报表：{0}个 ", lstResult.Items.Count);
 
@@ -137,8 +137,7 @@ namespace CaltaFen.ROL.CS.Gather.NodeGather
         {
             // The first change comes from Init setting SelectedIndex to 0. That pass only fills
             // the lists from FormList and skips the GroupChange action. Later changes reload
-            // FormList for the chosen group. If GroupList is empty, no index is set, so the first
-            // user choice takes this branch instead.
+            // FormList for the chosen group.
             if (!this.IsPostBack)
             {
                 IsPostBack = true;

@@ -86,7 +86,8 @@ namespace UI.CS.ImportFromSelector
 
 /// <summary>
 /// In-process stand-in for the report selector's server model (the tree has only its constants,
-/// 058 FormSelectModelConst): two groups; Init lists both forms, GroupChange the chosen group's.
+/// 058 FormSelectModelConst): two groups (task 8 none); Init lists both forms, GroupChange the
+/// chosen group's.
 /// </summary>
 public class ModelTReportSelector : CaltaFen.ROL.UI.Core.Model
 {
@@ -98,7 +99,7 @@ public class ModelTReportSelector : CaltaFen.ROL.UI.Core.Model
         var forms = new Dictionary<int, CaltaFen.ROL.FmlRun.CS.ListBoxFormItem>();
         if (name == "Init" || (int)Provider["GroupId"] != 2) forms.Add(11, new CaltaFen.ROL.FmlRun.CS.ListBoxFormItem(11, "资产负债表", "F01"));
         forms.Add(12, new CaltaFen.ROL.FmlRun.CS.ListBoxFormItem(12, "利润表", "F02"));
-        if (name == "Init") Provider["GroupList"] = new Dictionary<int, string> { { 1, "资产类" }, { 2, "损益类" } };
+        if (name == "Init" && (int)Provider["TaskId"] != 8) Provider["GroupList"] = new Dictionary<int, string> { { 1, "资产类" }, { 2, "损益类" } };
         Provider["FormList"] = forms;
     }
 }
@@ -478,6 +479,39 @@ namespace CaltaFen.ROL.Tests
 
                     ((Button)Find("btnConfirm")).PerformClick();
                     Assert.Equal(new[] { "11", "12" }, selector.FormIdList);
+                }
+            });
+        }
+
+        /// <summary>
+        /// 046 and 035: a task with no form groups still lists its forms on load, the count shown;
+        /// a whole-task gather (type 1) has them all chosen.
+        /// </summary>
+        [Fact]
+        public void FormSelectorsListTheFormsOfATaskWithNoFormGroups()
+        {
+            ExtractionAndGoToLineDialogTests.RunUi(() =>
+            {
+                using (var engine = new UIEngine(null, false))
+                using (var form = new UIForm())
+                using (var form2 = new UIForm())
+                {
+                    engine.DefineServer.Register("CaltaFen.ROL.Client.GuideCommon.ReportSelector.Provider",
+                        engine.DefineServer.GetDefine(typeof(ReportSelectorProvider).FullName));
+                    var gather = new CaltaFen.ROL.CS.Gather.NodeGather.FormSelector(1) { TaskId = 8 };
+                    var report = new CaltaFen.ROL.Client.GuideCommon.ReportSelector { TaskId = 8 };
+                    form.Controls.Add(gather);
+                    form2.Controls.Add(report);
+                    form.Show();
+                    form2.Show();
+                    Application.DoEvents();
+
+                    Assert.Equal(new[] { 11, 12 }, gather.FormSelectResult.Keys);
+                    foreach (Control selector in new Control[] { gather, report })
+                    {
+                        Assert.Equal(2, ((ListBox)selector.Controls.Find("lstFormList", true).Single()).Items.Count);
+                        Assert.Equal("可选报表：2个", selector.Controls.Find("lblFormSelect", true).Single().Text);
+                    }
                 }
             });
         }
