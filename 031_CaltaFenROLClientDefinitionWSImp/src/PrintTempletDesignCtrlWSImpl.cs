@@ -84,12 +84,13 @@ namespace CaltaFen.ROL.Client.DefinitionWSImpl
         }
 
         /// <summary>
-        /// Calls the same service operation as DelRuntimePrintTempletByFormId, so both remove the
-        /// runtime template for the group and form pair.
+        /// The service has no design-time delete by form, so the group and form's design-time
+        /// template is looked up and deleted by its id; with none there, nothing is deleted.
         /// </summary>
         public void DelPrintTempletByFormId(int groupId, int formId)
         {
-            ReturnObject result = printService.DeleteRuntimePrintTempletByFormId(groupId, formId);
+            PrintTemplet printTemplet = QueryPrintTempletByFormId(groupId, formId);
+            ReturnObject result = printTemplet == null ? new ReturnObject() : printService.DeletePrintTemplet(printTemplet.ID);
             if (result.HasErr)
             {
                 throw new Exception(result.ErrMessage);

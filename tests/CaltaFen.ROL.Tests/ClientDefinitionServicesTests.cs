@@ -12,8 +12,9 @@ namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// The client's definition web-service callers (031 EntityViewDesigntimeCtrlWSImpl,
-    /// FormulaVarDefinitionsDesignCtrlWSImpl, DesignTimeViewCtrlWSImpl) against a stand-in that
-    /// answers one SOAP call: the request each sends and how it reads the answer or the server's error.
+    /// FormulaVarDefinitionsDesignCtrlWSImpl, DesignTimeViewCtrlWSImpl, PrintTempletDesignCtrlWSImpl)
+    /// against a stand-in that answers one SOAP call: the request each sends and how it reads the
+    /// answer or the server's error.
     /// </summary>
     public class ClientDefinitionServicesTests
     {
@@ -161,6 +162,37 @@ namespace CaltaFen.ROL.Tests
                 Assert.Contains("<currentTaskId>4</currentTaskId>", requests[0]);
                 Assert.Contains("http://tempuri.org/DeleteLinkByDefine", requests[1]);
                 Assert.Contains("<Id>31</Id>", requests[1]);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public async Task DeletingAGroupsFormTemplateInDesignDeletesTheDesignTemplate()
+        {
+            string url = "http://localhost:" + FreePort() + "/rol/webservice/PrintTempletService.asmx";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
+            listener.Start();
+            try
+            {
+                Task<string[]> served = Task.Run(async () => new[] {
+                    await ServeOnce(listener,
+                        "<QueryPrintTempletByFormIdResponse xmlns=\"http://tempuri.org/\"><QueryPrintTempletByFormIdResult>" +
+                        "<ID>41</ID><TempletGroupId>3</TempletGroupId><FormId>5</FormId></QueryPrintTempletByFormIdResult></QueryPrintTempletByFormIdResponse>"),
+                    await ServeOnce(listener,
+                        "<DeletePrintTempletResponse xmlns=\"http://tempuri.org/\"><DeletePrintTempletResult><HasErr>false</HasErr></DeletePrintTempletResult></DeletePrintTempletResponse>") });
+
+                new PrintTempletDesignCtrlWSImpl(url).DelPrintTempletByFormId(3, 5);
+
+                string[] requests = await served;
+                Assert.Contains("http://tempuri.org/QueryPrintTempletByFormId", requests[0]);
+                Assert.Contains("<groupId>3</groupId>", requests[0]);
+                Assert.Contains("<formId>5</formId>", requests[0]);
+                Assert.Contains("http://tempuri.org/DeletePrintTemplet", requests[1]);
+                Assert.Contains("<printTempletId>41</printTempletId>", requests[1]);
             }
             finally
             {
