@@ -92,6 +92,29 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
             // yields one extra empty row.
             string[] rows =  excelData.Split('\n');
             int i = 0;
+
+            // One font and style per colour, made once for the sheet: .xls allows about 4000 cell
+            // styles, so a style per row would fail on long text.
+            IFont yellowFont = _workbook.CreateFont();
+            yellowFont.Color = HSSFColor.DarkYellow.Index;
+            ICellStyle yellowStyle = _workbook.CreateCellStyle();
+            yellowStyle.WrapText = true;
+            yellowStyle.SetFont(yellowFont);
+            IFont brownFont = _workbook.CreateFont();
+            brownFont.Color = HSSFColor.Brown.Index;
+            ICellStyle brownStyle = _workbook.CreateCellStyle();
+            brownStyle.WrapText = true;
+            brownStyle.SetFont(brownFont);
+            IFont blueFont = _workbook.CreateFont();
+            blueFont.Color = HSSFColor.Blue.Index;
+            ICellStyle blueStyle = _workbook.CreateCellStyle();
+            blueStyle.WrapText = true;
+            blueStyle.SetFont(blueFont);
+            IFont blueGreyFont = _workbook.CreateFont();
+            blueGreyFont.Color = HSSFColor.BlueGrey.Index;
+            ICellStyle blueGreyStyle = _workbook.CreateCellStyle();
+            blueGreyStyle.WrapText = true;
+            blueGreyStyle.SetFont(blueGreyFont);
                 
             // Row index i starts at 0 and matches the line index. Excel 2003 caps a sheet at 65536
             // rows, so longer text fails.
@@ -107,45 +130,19 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
                 //异常黄色
                 if (row.Contains("Ｘ"))
                 {
-                    // A new font and style are created per row; .xls allows about 4000 cell
-                    // styles, so large exports can exceed that limit.
-                    IFont fontcolor = _workbook.CreateFont();
-                    //设置字体颜色
-                    fontcolor.Color = HSSFColor.DarkYellow.Index;
-                    ICellStyle fontstyle = _workbook.CreateCellStyle();
-                    fontstyle.WrapText = true;
-                    fontstyle.SetFont(fontcolor);
-                    celldata1.CellStyle = fontstyle;  
+                    celldata1.CellStyle = yellowStyle;
                 }//警告棕色
                 else if (row.Contains("？"))
                 {
-                    IFont fontcolor = _workbook.CreateFont();
-                    //设置字体颜色
-                    fontcolor.Color = HSSFColor.Brown.Index;
-                    ICellStyle fontstyle = _workbook.CreateCellStyle();
-                    fontstyle.WrapText = true;
-                    fontstyle.SetFont(fontcolor);
-                    celldata1.CellStyle = fontstyle;  
+                    celldata1.CellStyle = brownStyle;
                 }//执行公式蓝色
                 else if (i > 8)
                 {
-                    IFont fontcolor = _workbook.CreateFont();
-                    //设置字体颜色
-                    fontcolor.Color = HSSFColor.Blue.Index;
-                    ICellStyle fontstyle = _workbook.CreateCellStyle();
-                    fontstyle.WrapText = true;
-                    fontstyle.SetFont(fontcolor);
-                    celldata1.CellStyle = fontstyle;  
+                    celldata1.CellStyle = blueStyle;
                 }
                 else
                 {
-                    IFont fontcolor = _workbook.CreateFont();
-                    //设置字体颜色
-                    fontcolor.Color = HSSFColor.BlueGrey.Index;
-                    ICellStyle fontstyle = _workbook.CreateCellStyle();
-                    fontstyle.WrapText = true;
-                    fontstyle.SetFont(fontcolor);
-                    celldata1.CellStyle = fontstyle;        
+                    celldata1.CellStyle = blueGreyStyle;
                 }
                 i++;
             }

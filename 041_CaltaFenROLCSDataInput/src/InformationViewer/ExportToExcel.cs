@@ -74,6 +74,28 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
             // Splitting on '\n' alone leaves any '\r' at the end of each row's text.
             var messages = excelData.Split('\n');
             var n = 0;
+            // One font and style per colour, made once for the sheet: the .xls format caps the
+            // number of cell styles, so a style per row would fail on very long inputs.
+            IFont yellowFont = _workbook.CreateFont();
+            yellowFont.Color = HSSFColor.DarkYellow.Index;
+            ICellStyle yellowStyle = _workbook.CreateCellStyle();
+            yellowStyle.WrapText = true;
+            yellowStyle.SetFont(yellowFont);
+            IFont brownFont = _workbook.CreateFont();
+            brownFont.Color = HSSFColor.Brown.Index;
+            ICellStyle brownStyle = _workbook.CreateCellStyle();
+            brownStyle.WrapText = true;
+            brownStyle.SetFont(brownFont);
+            IFont blueFont = _workbook.CreateFont();
+            blueFont.Color = HSSFColor.Blue.Index;
+            ICellStyle blueStyle = _workbook.CreateCellStyle();
+            blueStyle.WrapText = true;
+            blueStyle.SetFont(blueFont);
+            IFont blueGreyFont = _workbook.CreateFont();
+            blueGreyFont.Color = HSSFColor.BlueGrey.Index;
+            ICellStyle blueGreyStyle = _workbook.CreateCellStyle();
+            blueGreyStyle.WrapText = true;
+            blueGreyStyle.SetFont(blueGreyFont);
             foreach (var item in messages)
             {
                 var row = sheet.CreateRow(n);
@@ -87,41 +109,19 @@ namespace CaltaFen.ROL.CS.DataInput.InformationViewer
                 // blue-grey within them.
                 if (item.Contains("Ｘ"))
                 {
-                    // A new font and style are created per row; the .xls format caps the number of
-                    // cell styles, so very long inputs can hit that limit.
-                    IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.DarkYellow.Index;
-                    ICellStyle cellStyle = _workbook.CreateCellStyle();
-                    cellStyle.WrapText = true;
-                    cellStyle.SetFont(dataFont);
-                    celldata.CellStyle = cellStyle;
+                    celldata.CellStyle = yellowStyle;
                 }
                 else if (item.Contains("？"))
                 {
-                    IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.Brown.Index;
-                    ICellStyle cellStyle = _workbook.CreateCellStyle();
-                    cellStyle.WrapText = true;
-                    cellStyle.SetFont(dataFont);
-                    celldata.CellStyle = cellStyle;
+                    celldata.CellStyle = brownStyle;
                 }
                 else if (n > 8)
                 {
-                    IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.Blue.Index;
-                    ICellStyle cellStyle = _workbook.CreateCellStyle();
-                    cellStyle.WrapText = true;
-                    cellStyle.SetFont(dataFont);
-                    celldata.CellStyle = cellStyle;
+                    celldata.CellStyle = blueStyle;
                 }
                 else
                 {
-                    IFont dataFont = _workbook.CreateFont();
-                    dataFont.Color = HSSFColor.BlueGrey.Index;
-                    ICellStyle cellStyle = _workbook.CreateCellStyle();
-                    cellStyle.WrapText = true;
-                    cellStyle.SetFont(dataFont);
-                    celldata.CellStyle = cellStyle;
+                    celldata.CellStyle = blueGreyStyle;
                 }
                 n++;
             }
