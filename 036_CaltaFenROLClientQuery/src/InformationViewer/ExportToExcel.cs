@@ -78,6 +78,19 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
         /// 向Sheet加载数据
         /// </summary>
         /// <param name="excelData"></param>
+        /// <summary>
+        /// A wrapping cell style whose font has the given colour.
+        /// </summary>
+        private static ICellStyle CreateColourStyle(short colour)
+        {
+            IFont font = _workbook.CreateFont();
+            font.Color = colour;
+            ICellStyle style = _workbook.CreateCellStyle();
+            style.WrapText = true;
+            style.SetFont(font);
+            return style;
+        }
+
         private static void AppendSheet( string excelData,string fileName)
         {
             string sheetName = "审核结果查看";
@@ -95,26 +108,10 @@ namespace CaltaFen.ROL.Client.Query.InformationViewer
 
             // One font and style per colour, made once for the sheet: .xls allows about 4000 cell
             // styles, so a style per row would fail on long text.
-            IFont yellowFont = _workbook.CreateFont();
-            yellowFont.Color = HSSFColor.DarkYellow.Index;
-            ICellStyle yellowStyle = _workbook.CreateCellStyle();
-            yellowStyle.WrapText = true;
-            yellowStyle.SetFont(yellowFont);
-            IFont brownFont = _workbook.CreateFont();
-            brownFont.Color = HSSFColor.Brown.Index;
-            ICellStyle brownStyle = _workbook.CreateCellStyle();
-            brownStyle.WrapText = true;
-            brownStyle.SetFont(brownFont);
-            IFont blueFont = _workbook.CreateFont();
-            blueFont.Color = HSSFColor.Blue.Index;
-            ICellStyle blueStyle = _workbook.CreateCellStyle();
-            blueStyle.WrapText = true;
-            blueStyle.SetFont(blueFont);
-            IFont blueGreyFont = _workbook.CreateFont();
-            blueGreyFont.Color = HSSFColor.BlueGrey.Index;
-            ICellStyle blueGreyStyle = _workbook.CreateCellStyle();
-            blueGreyStyle.WrapText = true;
-            blueGreyStyle.SetFont(blueGreyFont);
+            ICellStyle yellowStyle = CreateColourStyle(HSSFColor.DarkYellow.Index);
+            ICellStyle brownStyle = CreateColourStyle(HSSFColor.Brown.Index);
+            ICellStyle blueStyle = CreateColourStyle(HSSFColor.Blue.Index);
+            ICellStyle blueGreyStyle = CreateColourStyle(HSSFColor.BlueGrey.Index);
                 
             // Row index i starts at 0 and matches the line index. Excel 2003 caps a sheet at 65536
             // rows, so longer text fails.
