@@ -237,9 +237,9 @@ namespace CaltaFen.ROL.DataState
                     }
                     if (success)
                     {
-                        // Add throws on a duplicate key, so a user linked to both the parent and
-                        // the unit who passes twice raises an exception.
-                        reciver.Add(user.Key, forms);
+                        // A user linked to both the parent and the unit passes twice with the
+                        // same result, and is kept once.
+                        reciver[user.Key] = forms;
                     }
                 }
                 #endregion
