@@ -1,12 +1,15 @@
+using System;
 using System.IO;
 using System.Linq;
 using CaltaFen.ROL.DataTransfer.Impl;
+using CaltaFen.ROL.DataTransfer.PublicClass;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Data transfer (part 054): reading a client upload package the way TransferFactory opens it.
+    /// Data transfer (part 054): reading a client upload package the way TransferFactory opens it,
+    /// and the escape rules of strReplace.Ini.
     /// </summary>
     public class ClientUploadPackageTests
     {
@@ -41,6 +44,34 @@ namespace CaltaFen.ROL.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void EscapeRulesEmptiedInTheFileLeaveTheTextAsItIs()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "TmpFile", "TaltalixDownLoad", "NbExe");
+            string ini = Path.Combine(dir, "strReplace.Ini");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(ini, "[stringreplacesec]\ncount=2\noldstr0=9\nreplacestr0=<TAB>\noldstr1=124\nreplacestr1=<BAR>\n");
+                var config = new EscapeStrConfigBase();
+                config.ReOpenIniFile();
+                Assert.Equal("a\tb|c", config.ReturnEscapeStr("a<TAB>b<BAR>c"));
+                Assert.Equal("a<TAB>b<BAR>c", config.ReturnReEscapeStrWithTab("a\tb|c"));
+                Assert.Equal("a\tb<BAR>c", config.ReturnReEscapeStrWithoutTab("a\tb|c"));
+
+                File.WriteAllText(ini, "[stringreplacesec]\ncount=0\n");
+                File.SetLastWriteTime(ini, DateTime.Now.AddMinutes(1));
+                config.ReOpenIniFile();
+                Assert.Equal("a<TAB>b<BAR>c", config.ReturnEscapeStr("a<TAB>b<BAR>c"));
+                Assert.Equal("a\tb|c", config.ReturnReEscapeStrWithTab("a\tb|c"));
+                Assert.Equal("a\tb|c", config.ReturnReEscapeStrWithoutTab("a\tb|c"));
+            }
+            finally
+            {
+                File.Delete(ini);
             }
         }
     }

@@ -167,9 +167,10 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass
         }
         protected void ReturnRegexStr()
         {
-            // With no rules the old pattern and regex are kept as they were.
+            // With no rules the pattern is cleared, so escaping returns the input as is.
             if (this._replaceDic.Count == 0)
             {
+                this._regexStr = string.Empty;
                 return;
             }
             StringBuilder sb = new StringBuilder();
@@ -276,6 +277,7 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass
         {
             if (this._replaceDicExWithoutTab.Count == 0)
             {
+                this._reRegexStrWithoutTab = string.Empty;
                 return;
             }
             StringBuilder sb = new StringBuilder();
@@ -300,6 +302,7 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass
         {
             if (this._replaceDicExWithTab.Count == 0)
             {
+                this._reRegexStrWithTab = string.Empty;
                 return;
             }
             StringBuilder sb = new StringBuilder();
