@@ -3,13 +3,14 @@ using System.IO;
 using System.Linq;
 using CaltaFen.ROL.DataTransfer.Impl;
 using CaltaFen.ROL.DataTransfer.PublicClass;
+using CaltaFen.ROL.Definitions;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
     /// Data transfer (part 054): reading a client upload package the way TransferFactory opens it,
-    /// and the escape rules of strReplace.Ini.
+    /// the escape rules of strReplace.Ini, and the dates of a task's period.
     /// </summary>
     public class ClientUploadPackageTests
     {
@@ -72,6 +73,23 @@ namespace CaltaFen.ROL.Tests
             finally
             {
                 File.Delete(ini);
+            }
+        }
+
+        [Fact]
+        public void PeriodBeginDayIsTheStartDateOfTheTasksPeriod()
+        {
+            var period = new TaskPeriodDurDefine { TaskId = 900, PeriodCode = "2026Y", StartDate = new DateTime(2026, 1, 1), EndDate = new DateTime(2026, 12, 31) };
+            var controller = FakeInterface.Of<IRunTimeViewController>((name, args) => name == "GetTaskPeriodDurDefine" ? period : null);
+            var views = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+                FakeInterface.Of<IViewDefinitionsManager>((name, args) => name == "GetRuntimeViewController" ? controller : null));
+            try
+            {
+                Assert.Equal(new DateTime(2026, 1, 1), XmlDataTransform.GetPeriodBeginDay("2026Y", 900));
+            }
+            finally
+            {
+                AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
             }
         }
     }

@@ -1585,7 +1585,7 @@ namespace CaltaFen.ROL.DataTransfer.PublicClass {
         /// <returns>时期开始日期。</returns>
         public static DateTime GetPeriodBeginDay(string period, int taskId) {
             DateTime beginDate = DateTime.Now;
-            beginDate = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().GetTaskPeriodDurDefine(taskId, period).EndDate;
+            beginDate = ViewDefinitionsManagerFactory.NewInstance().GetRuntimeViewController().GetTaskPeriodDurDefine(taskId, period).StartDate;
             return beginDate;
         }
     }
