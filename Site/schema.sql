@@ -939,8 +939,8 @@ CREATE TABLE SYS_DATAAREA (
   UPDATETIME DATE,
   PRIMARY KEY (DA_ID)
 );
--- (the data area split's schemes: 055 SplitSchemeDao, design-time table as its runtime controller reads it: SplitFormOption)
-CREATE TABLE DES_SYS_SPLITSCHEME (
+-- (the data area split's schemes: 055 SplitSchemeDao, the run-time table its runtime controller reads and writes: SplitFormOption)
+CREATE TABLE SYS_SPLITSCHEME (
   SSE_ID NUMBER(10) NOT NULL,
   SSE_TITLE VARCHAR2(100) NOT NULL,
   SSE_OPTIONS BLOB NOT NULL,

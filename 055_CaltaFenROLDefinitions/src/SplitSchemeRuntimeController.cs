@@ -14,9 +14,9 @@ namespace CaltaFen.ROL.Definitions
         /// </summary>
         public SplitSchemeRuntimeController()
         {
-            // Every controller instance reads and writes the design-time split scheme table, since
-            // the DAO is created with ParamType.DesignTime.
-            m_splitSchemedDAO = new SplitSchemeDao(ParamType.DesignTime);
+            // Every controller instance reads and writes the run-time split scheme table, since
+            // the DAO is created with ParamType.RunTime.
+            m_splitSchemedDAO = new SplitSchemeDao(ParamType.RunTime);
         }
 
         #region ISplitSchemeRuntimeController 成员

@@ -236,14 +236,14 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
-        /// The split option window (SplitFormOption) lists the task's split schemes from the scheme
+        /// The split option window (SplitFormOption) lists the task's split schemes from the run-time scheme
         /// table (055 SplitSchemeDao, under its ParamTableType name T01_PARAM_SPLITSCHEME), after its
         /// placeholder; without a chosen task it lists those of task 0.
         /// </summary>
         [Fact]
         public void SplitOptionWindowListsTheTasksSplitSchemes()
         {
-            _site.ExecuteSql("INSERT INTO DES_SYS_SPLITSCHEME (SSE_ID, SSE_TITLE, SSE_OPTIONS, SSE_TASK) VALUES (7, '按地区分离', '{}', 0), (8, '其他任务', '{}', 900);");
+            _site.ExecuteSql("INSERT INTO SYS_SPLITSCHEME (SSE_ID, SSE_TITLE, SSE_OPTIONS, SSE_TASK) VALUES (7, '按地区分离', '{}', 0), (8, '其他任务', '{}', 900);");
             try
             {
                 string page = Get("Modules/Common/DataAreaMergerSplit/SplitFormOption_UserControl.axd");
@@ -252,7 +252,36 @@ namespace CaltaFen.ROL.Tests
             }
             finally
             {
-                _site.ExecuteSql("DELETE FROM DES_SYS_SPLITSCHEME;");
+                _site.ExecuteSql("DELETE FROM SYS_SPLITSCHEME;");
+            }
+        }
+
+        /// <summary>
+        /// Saving the checked options under a scheme's title (OptionSchemeSave) rewrites that scheme's
+        /// options in the run-time scheme table.
+        /// </summary>
+        [Fact]
+        public void SplitOptionWindowSavesTheSchemeInTheRunTimeTable()
+        {
+            const string page = "Modules/Common/DataAreaMergerSplit/SplitFormOption_UserControl.axd";
+            _site.ExecuteSql("INSERT INTO SYS_SPLITSCHEME (SSE_ID, SSE_TITLE, SSE_OPTIONS, SSE_TASK) VALUES (7, '按地区分离', '{}', 0);");
+            try
+            {
+                var session = new CookieContainer();
+                Get(page, session);
+                Command(page, "SplitFormOptionsModel", "CheckOne", new JObject(), "A1,1", session);
+                JObject saved = JObject.Parse(Encoding.UTF8.GetString(Call(client => client.UploadValues(_site.Url + page,
+                    new System.Collections.Specialized.NameValueCollection
+                    {
+                        { "__MODEL", "SplitFormOptionsModel" }, { "__COMMAND", "OptionSchemeSave" }, { "__ARGS", "" }, { "__PROVIDER", "{}" },
+                        { "__MODELS", new JObject { ["SplitOptionScheme"] = new JObject { ["CurrentText"] = "按地区分离" } }.ToString() }
+                    }), session)));
+                Assert.Equal("保存成功！", (string)saved["models"]["SplitFormOptionsModel"]["AlertMsg"]);
+                Assert.Equal("{\"FormOptions\":[{\"Code\":\"A1\",\"Expression\":\"\"}]}\n", _site.ExecuteSql("SELECT CAST(SSE_OPTIONS AS CHAR) FROM SYS_SPLITSCHEME WHERE SSE_ID = 7;"));
+            }
+            finally
+            {
+                _site.ExecuteSql("DELETE FROM SYS_SPLITSCHEME;");
             }
         }
 
