@@ -367,7 +367,6 @@ namespace CaltaFen.ROL.Export
                                             // conversion, so they never receive a value.
                                             case 6:         // 附件列
                                             case 7:         // 超链接文本列
-                                            case 8:         // 多行文本列
                                             case 11:        // 多语言列
                                                 break;
                                             case 9:         // 超链接列

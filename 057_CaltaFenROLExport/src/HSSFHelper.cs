@@ -27,10 +27,9 @@ namespace CaltaFen.ROL.Export
             {
                 case 6: // 附件列;
                 case 7: // 超链接文本列;
-                case 8: // 多行文本列;
                 case 11:// 多语言列;
-                    // Attachment, hyperlink text, multi-line text and multi-language columns never
-                    // export content.
+                    // Attachment, hyperlink text and multi-language columns never export content.
+                    // Multi-line text (8) is exported as text, like the default case.
                     cellData = null;
                     hssfCellType = Excel.CellType.Blank;
                     break;

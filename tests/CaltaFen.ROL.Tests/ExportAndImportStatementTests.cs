@@ -81,5 +81,27 @@ namespace CaltaFen.ROL.Tests
                 File.Delete(path);
             }
         }
+
+        // A multi-line text column (data type 8) keeps its text on the sheet.
+        [Fact]
+        public void ExcelExportWritesTheTextOfAMultiLineTextCell()
+        {
+            GridData grid = new GridData(2, 2);
+            grid.setCellData(1, 1, "第一行\n第二行");
+            grid.getCell(1, 1).DataType = 8;
+            string path = Path.Combine(Path.GetTempPath(), "export-" + System.Guid.NewGuid().ToString("N") + ".xls");
+            try
+            {
+                using (var fs = new FileStream(path, FileMode.CreateNew))
+                using (var excel = new CaltaFen.ROL.Export.GridData2Excel(fs, true))
+                {
+                    Assert.Equal("第一行\n第二行", excel.WriteGridData(grid, "S1").GetRow(0).GetCell(0).StringCellValue);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
