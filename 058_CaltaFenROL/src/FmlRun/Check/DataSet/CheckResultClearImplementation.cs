@@ -21,19 +21,21 @@ namespace CaltaFen.ROL.FmlRun.Check.DataSet
         {
             //参数字符传为天数
             int newdata = 0;
+            DateTime deadlineTime;
             try
             {
                 // The first element of the parameter list holds the number of days to keep, e.g.
                 // "30". A missing list, an empty list or non-numeric text is reported as the days
                 // not being set.
                 newdata = int.Parse(((System.Collections.IList) o)[0].ToString());
-                System.DateTime.Now.AddDays(-newdata);
+                deadlineTime = System.DateTime.Now.AddDays(-newdata);
             }
             catch (System.Exception Ex)
             {
                 throw new Exception("计划任务清理审核天数未设置!" + Ex.Message );
             }
             string errorMsg = string.Empty;
+            DelCheckRecordBeforeTime(deadlineTime, AppUtils.CurrentContext);
 
             if (!string.IsNullOrEmpty(errorMsg))
             {
