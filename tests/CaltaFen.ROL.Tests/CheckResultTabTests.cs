@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using CaltaFen.Nep;
+using CaltaFen.ROL.DataAccess;
+using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.ModelDefine.CheckCal;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Model;
@@ -7,7 +11,8 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The web tab of the check result page (058) on UI.Controls' WebTab, loaded in its domain.
+    /// The web tab of the check result page (058) on UI.Controls' WebTab, loaded in its domain, and
+    /// the chosen units the check wizard's last step describes.
     /// </summary>
     public class CheckResultTabTests
     {
@@ -44,6 +49,32 @@ namespace CaltaFen.ROL.Tests
             Assert.Single(tab.Provider.Items);
             Assert.Equal(0, tab.Provider.SelectedIndex);
             Assert.Null(domain.AfterScript);
+        }
+
+        // A chosen unit that the period's rows (filtered by authority) do not hold is listed without a title.
+        [Fact]
+        public void CheckWizardDescribesAChosenUnitOutsideThePeriodsRowsWithoutATitle()
+        {
+            IDataRow found = FakeInterface.Of<IDataRow>((n, a) => n == "get_RowCaption" ? "总部" : null);
+            IEntityTable table = FakeInterface.Of<IEntityTable>((n, a) => n == "FindByEntityKey" ? ("U1".Equals(a[0]) ? found : null) : null);
+            IEntityQuery query = FakeInterface.Of<IEntityQuery>((n, a) =>
+                n == "get_MasterKeys" ? new com.miletra.expression.common.NameValueSet() : n == "ExecuteReader" ? table : null);
+            IEntityViewRuntimeController views = FakeInterface.Of<IEntityViewRuntimeController>((n, a) => new EntityViewDefine());
+            var access = AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider",
+                FakeInterface.Of<IDataAccessProvider>((n, a) => n == "NewEntityQuery" ? query : null));
+            var defs = AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance",
+                FakeInterface.Of<IDataDefinitionsManager>((n, a) => n == "GetEntityViewRuntimeController" ? views : null));
+            try
+            {
+                var steps = new[] { null, null, new StepInfo(2, new Dictionary<int, List<string>> { { 901, new List<string> { "U1", "U2" } } }) };
+                var result = new EntityStepResult(steps, FakeInterface.Of<IContext>((n, a) => null), "2026Y");
+                Assert.Equal("实体：【U1】总部、【U2】", result.ToString());
+            }
+            finally
+            {
+                AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider", access);
+                AttachmentUploadDownloadTests.Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+            }
         }
     }
 }

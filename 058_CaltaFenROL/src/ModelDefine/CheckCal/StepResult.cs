@@ -174,8 +174,8 @@ namespace CaltaFen.ROL.ModelDefine.CheckCal
                 {
                     IDataRow row = result.FindByEntityKey(entityKey);
                     // FindByEntityKey can return nothing for a key that is outside the filtered
-                    // rows.
-                    entityTitles.Add(row.RowCaption);
+                    // rows; that unit gets an empty title.
+                    entityTitles.Add(row == null ? string.Empty : row.RowCaption);
                 }
                 return entityTitles;
             }
