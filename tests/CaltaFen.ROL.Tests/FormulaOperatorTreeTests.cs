@@ -1,4 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using CaltaFen.Nep;
+using CaltaFen.ROL.DataAccess;
+using CaltaFen.ROL.FormulaBuild.ModelDefine;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
@@ -9,7 +15,7 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The operator tree of the formula builder (060 OperationDataSet).
+    /// The operator tree of the formula builder (060 OperationDataSet), and its check of a formula.
     /// </summary>
     public class FormulaOperatorTreeTests
     {
@@ -28,6 +34,21 @@ namespace CaltaFen.ROL.Tests
                 string text = sign == "!" ? "!(1>2)" : "3" + " " + sign + " " + "2";
                 Assert.NotNull(new Parser().parseExpression(text));
             }
+        }
+
+        // A balance formula (the complex check verifies each saved formula by its flags) is checked as a balance.
+        [Fact]
+        public void FormulaCheckVerifiesABalanceFormulaAsABalance()
+        {
+            var calls = new List<string>();
+            IFormulaSyntaxChecker checker = FakeInterface.Of<IFormulaSyntaxChecker>((n, a) => { calls.Add(n + " " + a[0] + " " + a[1]); return true; });
+            MethodInfo verify = typeof(PublicFormulaParam).GetMethod("VerifyFormula", BindingFlags.NonPublic | BindingFlags.Static, null,
+                new[] { typeof(IFormulaSyntaxChecker), typeof(string), typeof(int), typeof(int), typeof(IContext), typeof(ExprType), typeof(string), typeof(Exception).MakeByRefType() }, null);
+
+            object message = verify.Invoke(null, new object[] { checker, "[A1]=[B1]", 900, 1, null, ExprType.Balance, "A1", null });
+
+            Assert.Equal("", message);
+            Assert.Equal(new[] { "CheckBalanceSyntax [A1]=[B1] A1" }, calls);
         }
     }
 }

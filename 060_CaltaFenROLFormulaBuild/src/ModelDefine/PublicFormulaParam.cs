@@ -396,7 +396,8 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine {
             // carries them.
             switch (eType) {
                 case ExprType.Balance:
-                    throw new NotImplementedException("不支持平衡调整公式！");
+                    formulaSyntaxChecker.CheckBalanceSyntax(formulaExpr, dataItems, out exception);
+                    break;
                 case ExprType.Calculate:
                     formulaSyntaxChecker.CheckCalculateSyntax(formulaExpr, out exception);
                     break;
