@@ -4,10 +4,12 @@ using System.Linq;
 using System.Reflection;
 using CaltaFen.Nep;
 using CaltaFen.ROL.DataAccess;
+using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.FormulaBuild.ModelDefine;
 using CaltaFen.ROL.FormulaBuild.ModelDefine.DataSet;
 using CaltaFen.ROL.UI.Controls;
 using CaltaFen.ROL.UI.Controls.Data;
+using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Model.Common;
 using com.miletra.expression.parsing;
 using Xunit;
@@ -15,7 +17,8 @@ using Xunit;
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// The operator tree of the formula builder (060 OperationDataSet), and its check of a formula.
+    /// The operator tree of the formula builder (060 OperationDataSet), its check of a formula, and
+    /// the grid of a form's fields it shows.
     /// </summary>
     public class FormulaOperatorTreeTests
     {
@@ -49,6 +52,31 @@ namespace CaltaFen.ROL.Tests
 
             Assert.Equal("", message);
             Assert.Equal(new[] { "CheckBalanceSyntax [A1]=[B1] A1" }, calls);
+        }
+
+        // A cell with a data link gives the grid the kind of the link's region (a row list: 3), not the region's id (7).
+        [Fact]
+        public void FieldGridGivesTheRegionKindOfALinkedCell()
+        {
+            IRunTimeViewController views = FakeInterface.Of<IRunTimeViewController>((n, a) =>
+                n == "GetAllRegionsInForm" ? new List<DataRegionDefine> { new DataRegionDefine { ID = 7, RegionKind = DataRegionKind.dr_RowList } }
+                : n == "GetAllLinksInForm" ? new List<DataLinkDefine> { new DataLinkDefine { ID = 1, DataRegionID = 7, PosX = 3, PosY = 5 } } : (object)null);
+            var viewDefs = AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance",
+                FakeInterface.Of<IViewDefinitionsManager>((n, a) => n == "GetRuntimeViewController" ? views : null));
+            var access = AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider", FakeInterface.Of<IDataAccessProvider>((n, a) =>
+                n == "NewRunTimeViewCtlWithAuthority" ? FakeInterface.Of<IRunTimeViewCtlWithAuthority>((m, b) => new List<FormulaSchemeDefine>()) : null));
+            try
+            {
+                var grid = (com.miletra.grid.IGridDataSource)Activator.CreateInstance(typeof(PublicFormulaParam).Assembly.GetType("CaltaFen.ROL.FormulaBuild.ModelDefine.Model.FieldGridDataSource"),
+                    BindingFlags.Instance | BindingFlags.Public, null, new object[] { 1, null, "F1", 900, new ModelDomain("FormulaBuild") }, null);
+                Assert.Equal("3", grid.GetRegionKind(null, 5, 3));
+                Assert.Null(grid.GetRegionKind(null, 5, 4));
+            }
+            finally
+            {
+                AttachmentUploadDownloadTests.Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", viewDefs);
+                AttachmentUploadDownloadTests.Swap(typeof(DefaultDataAccessProvider), "DefaultProvider", access);
+            }
         }
     }
 }

@@ -269,14 +269,14 @@ namespace CaltaFen.ROL.FormulaBuild.ModelDefine.Model
         }
 
         /// <summary>
-        /// This returns the region ID, not a kind value, the same as GetRegionId.
+        /// The kind of the data link's region, as its number.
         /// </summary>
         public string GetRegionKind(GridData gridData, int rowNum, int colNum)
         {
             DataLinkDefine dataLinkDefine = GetDataLink(rowNum, colNum);
             if (dataLinkDefine != null)
             {
-                return dataLinkDefine.DataRegionID.ToString();
+                return ((int)DicDataRegion[dataLinkDefine.DataRegionID].RegionKind).ToString();
             }
             return null;
         }
