@@ -628,6 +628,8 @@ namespace CaltaFen.ROL.Gather
                         }
                         inBuffer.AppendFormat(@" '{0}',", v.Replace("'", "''"));
                     }
+                    if (inBuffer.Length == 0)
+                        return null;
                     inBuffer.Length -= 1;
                     return inBuffer.ToString();
                 case FieldType.integer:
@@ -646,6 +648,8 @@ namespace CaltaFen.ROL.Gather
                         }
                         inBuffer.AppendFormat(@" {0},", NumericSqlLiteral(v));
                     }
+                    if (inBuffer.Length == 0)
+                        return null;
                     inBuffer.Length -= 1;
                     return inBuffer.ToString();
                 default:

@@ -702,6 +702,8 @@ namespace CaltaFen.ROL.Gather
                         }
                         sbBuilder.AppendFormat(" '{0}',", EscapeSqlLiteral(strValue));
                     }
+                    if (sbBuilder.Length == 0)
+                        return null;
                     sbBuilder.Length -= 1;
                     return sbBuilder.ToString();
                 case FieldType.Decimal:
@@ -720,6 +722,8 @@ namespace CaltaFen.ROL.Gather
                         }
                         sbBuilder.AppendFormat(" {0},", ToSqlValue(strValue));
                     }
+                    if (sbBuilder.Length == 0)
+                        return null;
                     sbBuilder.Length -= 1;
                     return sbBuilder.ToString();
                 default:

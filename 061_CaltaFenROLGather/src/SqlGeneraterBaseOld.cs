@@ -777,8 +777,8 @@ namespace CaltaFen.ROL.Gather
         }
 
         /// <summary>
-        /// Like the list overload but skips exceptValue. There is no null or empty check on values,
-        /// and if every value is skipped the trim removes a character that is not there and throws.
+        /// Like the list overload but skips exceptValue. There is no null check on values; an empty
+        /// list, or one whose every value is skipped, returns null as the list overload does.
         /// </summary>
         public static string GetFieldValueSqlStr(FieldDefine field, IList<string> values, string exceptValue)
         {
@@ -807,6 +807,8 @@ namespace CaltaFen.ROL.Gather
                             builder.AppendFormat(" '{0}',", EscapeSqlValue(v));
                         }
                     }
+                    if (builder.Length == 0)
+                        return null;
                     builder.Length -= 1;
                     return builder.ToString();
                 case FieldType.it_Float:
@@ -827,6 +829,8 @@ namespace CaltaFen.ROL.Gather
                             builder.AppendFormat(" {0},", v);
                         }
                     }
+                    if (builder.Length == 0)
+                        return null;
                     builder.Length -= 1;
                     return builder.ToString();
                 default:

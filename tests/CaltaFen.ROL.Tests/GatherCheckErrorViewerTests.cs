@@ -140,5 +140,23 @@ namespace CaltaFen.ROL.Tests
             });
             Assert.Equal(new[] { "P 5 7", "Q 0 2" }, rows.OrderBy(r => r).ToArray());
         }
+
+        /// <summary>
+        /// 061: the gather's IN list without the excepted value, on each database's generator: a
+        /// list holding nothing else, or nothing at all, gives no list (null).
+        /// </summary>
+        [Fact]
+        public void GatherInListWithoutTheExceptedValue_IsNullWhenNothingElseIsListed()
+        {
+            var field = new CaltaFen.ROL.Definitions.FieldDefine { Type = CaltaFen.ROL.Definitions.FieldType.Int };
+            foreach (string name in new[] { "SqlGeneraterBaseMysql", "SqlGeneraterBase", "SqlGeneraterBaseOld" })
+            {
+                MethodInfo list = typeof(GatherAssistantTable).Assembly.GetType("CaltaFen.ROL.Gather." + name).GetMethod("GetFieldValueSqlStr",
+                    new[] { typeof(CaltaFen.ROL.Definitions.FieldDefine), typeof(IList<string>), typeof(string) });
+                Assert.Equal(" 2", list.Invoke(null, new object[] { field, new List<string> { "1", "2" }, "1" }));
+                Assert.Null(list.Invoke(null, new object[] { field, new List<string> { "1" }, "1" }));
+                Assert.Null(list.Invoke(null, new object[] { field, new List<string>(), "1" }));
+            }
+        }
     }
 }
