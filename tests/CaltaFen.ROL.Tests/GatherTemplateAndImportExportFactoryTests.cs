@@ -1,17 +1,21 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using CaltaFen.ROL.DataTransfer.DataImportExport;
 using CaltaFen.ROL.DataTransfer.DataImportExport.Service;
 using CaltaFen.ROL.DataTransfer.DataImportExport.Until;
 using CaltaFen.ROL.Gather;
+using TempTableCacheManager = CaltaFen.ROL.ImportAndExport.Common.TempTableCacheManager;
 using CaltaFen.ROL.UI.Gather;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
 {
     /// <summary>
-    /// Server parts 061 and 054: the float-row settings a gather takes from its template, and the
-    /// export helper the import/export factory hands out for the configured import type.
+    /// Server parts 061, 054 and 062: the float-row settings a gather takes from its template, the
+    /// export helper the import/export factory hands out for the configured import type, and the
+    /// imports' shared list of temp table names.
     /// </summary>
     public class GatherTemplateAndImportExportFactoryTests
     {
@@ -43,6 +47,31 @@ namespace CaltaFen.ROL.Tests
 
             Assert.IsType<DbDataExport>(ImportExportManagerFactory.GetExport(middle));
             Assert.IsType<FileDataExport>(ImportExportManagerFactory.GetExport(file));
+        }
+
+        /// <summary>
+        /// 062: an import asks whether its temp table name is new while another import, holding the
+        /// list, registers that name: it then sees the name as known, and the name is listed once.
+        /// </summary>
+        [Fact]
+        public void TempTableCache_ANameRegisteredWhileAnotherImportWaits_IsKnownToIt_AndListedOnce()
+        {
+            var names = (List<string>)typeof(TempTableCacheManager).GetField("_temtablelist", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            TempTableCacheManager.ResetCach();
+            bool known = false;
+            var waiting = new Thread(() => known = TempTableCacheManager.Contains("TMP_IMP_1"));
+            lock (names)
+            {
+                waiting.Start();
+                while ((waiting.ThreadState & ThreadState.WaitSleepJoin) == 0)
+                    Thread.Sleep(10);
+                Assert.False(TempTableCacheManager.Contains("TMP_IMP_1"));
+            }
+            waiting.Join();
+
+            Assert.True(known);
+            Assert.Equal(new[] { "TMP_IMP_1" }, TempTableCacheManager.GetTempList().ToArray());
+            TempTableCacheManager.ResetCach();
         }
     }
 }

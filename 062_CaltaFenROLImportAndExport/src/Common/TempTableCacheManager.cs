@@ -21,16 +21,16 @@ namespace CaltaFen.ROL.ImportAndExport.Common
             {
                 return false;
             }
-            for (int i = 0; i < _temtablelist.Count; i++)
-            {
-                if (_temtablelist[i] == tableName)
-                {
-                    return true;
-                }
-            }
-
             lock (_temtablelist)
             {
+                for (int i = 0; i < _temtablelist.Count; i++)
+                {
+                    if (_temtablelist[i] == tableName)
+                    {
+                        return true;
+                    }
+                }
+
                 _temtablelist.Add(tableName);
             }          
            
