@@ -11,8 +11,8 @@ namespace CaltaFen.ROL.Maintain
     public class MaintainProxy
     {
         /// <summary>
-        /// Shared by the whole process. After the first login attempt, later factory calls skip the
-        /// login step.
+        /// Shared by the whole process. After the first successful login, later factory calls skip
+        /// the login step; after a refused one, the next call logs in again.
         /// </summary>
         static bool logined = false;
 
@@ -25,7 +25,7 @@ namespace CaltaFen.ROL.Maintain
             if (!logined)
             {
                 LoginResult result = CaltaFen.ROL.Communicate.Proxy.Login(CenterServiceConfig.Name, CenterServiceConfig.Password, CenterServiceConfig.Url);
-                logined = true;
+                logined = result.Result;
                 if (!result.Result)
                 {
                     throw new Exception(result.Message);

@@ -228,6 +228,34 @@ namespace CaltaFen.ROL.Tests
                 Proxy.Logout();
             }
         }
+
+        /// <summary>064: after a refused login, the next manager asked for logs in again and is served.</summary>
+        [Fact]
+        public async Task MaintainProxyLogsInAgainAfterARefusedLogin()
+        {
+            string prefix = "http://127.0.0.1:" + ClientCfsTests.FreePort() + "/center/";
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            try
+            {
+                CenterService(prefix);
+                Task<List<string>> served = ClientCfsTests.Serve(listener,
+                    "<NewLoginResponse xmlns=\"http://tempuri.org/\"><NewLoginResult><HasErr>true</HasErr><ErrMessage>账号已停用</ErrMessage></NewLoginResult></NewLoginResponse>",
+                    LoginOk,
+                    "<CheckLoginResponse xmlns=\"http://tempuri.org/\"><CheckLoginResult>true</CheckLoginResult></CheckLoginResponse>");
+                Assert.Throws<Exception>(() => MaintainProxy.CreateMaintainUser());
+                TestConfig.UseClientConfig();
+
+                Assert.True(MaintainProxy.CreateMaintainUser().CheckLogin("ops", "secret"));
+                Assert.StartsWith("/center/webservice/commonservice.asmx|\"http://tempuri.org/NewLogin\"|", (await served)[1]);
+            }
+            finally
+            {
+                listener.Stop();
+                Proxy.Logout();
+            }
+        }
     
         /// <summary>
         /// Form 7 of the view definitions: one region whose link shows field 21 of table 30. Each
