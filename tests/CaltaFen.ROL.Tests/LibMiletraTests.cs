@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using CaltaFen.ROL.DataAccess.EntityGroup.Resource;
+using CaltaFen.ROL.MultiStageDeploy.Resource;
 using CaltaFen.ROL.Definitions;
 using com.miletra.expression.common;
 using com.miletra.period;
@@ -160,6 +161,18 @@ namespace CaltaFen.ROL.Tests
             Assert.False(category.GetControlData(3, "r1", 0).isAllowAct());
             Assert.Throws<com.miletra.authority.AuthorityException>(() =>
                 new AdminEntityGroupResourcePolicy(1, category).GetControlData(1, "r1", 0, System.DateTime.Today));
+        }
+
+        [Fact]
+        public void TheUserServerPolicyListsNoResourcesWhenAskedWithoutADate()
+        {
+            var allow = new HashSet<object>();
+            var forbid = new HashSet<object>();
+
+            new UserServerResourcePolicy(new GroupedCategory()).GetCanActResources(2, 0, allow, forbid);
+
+            Assert.Empty(allow);
+            Assert.Empty(forbid);
         }
 
         [Fact]

@@ -142,8 +142,8 @@ namespace CaltaFen.ROL.MultiStageDeploy.Resource
         public void GetCanActResources(int actorKey, int operationId, HashSet<object> allowResourcesKey,
             HashSet<object> forbidResourcesKey, DateTime fromDate, DateTime toDate)
         {
-            // The date-range overload adds nothing to either set, unlike the other overloads,
-            // which throw.
+            // The date-range overload adds nothing to either set, like the overload without a
+            // date; the single-date overload throws.
             return;
         }
 
@@ -157,7 +157,6 @@ namespace CaltaFen.ROL.MultiStageDeploy.Resource
         public void GetCanActResources(int actorKey, int operationID,
             HashSet<object> allowResourcesKey, HashSet<object> forbidResourcesKey)
         {
-            throw new AuthorityException("资源【" + _owner.Title + "】不支持日期版本");
         }
 
         /// <summary>
