@@ -3,6 +3,7 @@ namespace CaltaFen.ROL.Definitions
     /// <summary>
     /// Holds a stored formula script that belongs to a task.
     /// </summary>
+    [System.Serializable]
     public class FormulaScriptDefine : CaltaFen.ROL.Definitions.BaseDefine
     {
         /// <summary>

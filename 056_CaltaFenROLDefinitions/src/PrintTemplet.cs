@@ -10,6 +10,7 @@ namespace CaltaFen.ROL.Definitions
     /// <summary>
     /// 打印模板定义
     /// </summary>
+    [Serializable]
     public class PrintTemplet : BaseDefine
     {
         /// <summary>

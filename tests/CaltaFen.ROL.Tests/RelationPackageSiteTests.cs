@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using CaltaFen.ROL.BM.BusinessInterface;
 using CaltaFen.ROL.BM.ParamAccess;
@@ -56,6 +58,31 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal(new[] { master.ID, user.ID }.OrderBy(i => i), found.RelationTables.Keys.OrderBy(i => i));
                 Assert.Equal(new[] { "DM", "DMREF", "MC" }, found.RelationFields.Values.Select(f => f.Code).OrderBy(c => c));
             });
+        }
+
+        /// <summary>
+        /// A search's snapshot with its search settings, a print template and a formula script goes
+        /// through the binary formatter and comes back whole.
+        /// </summary>
+        [Fact]
+        public void RelationShipData_WithItsConfigPrintsAndScripts_PassesThroughTheBinaryFormatter()
+        {
+            var data = new RelationShipData
+            {
+                Config = new ParamCheckSearchConfig(FieldSearchStrategy.fs_Self, TableSearchStrategy.ts_Self, FormSearchStrategy.fs_Self),
+                RelationPrints = new Dictionary<int, PrintTemplet> { { 1, new PrintTemplet { ID = 1, PrintData = "<p/>" } } },
+                RelationFormulaScript = new Dictionary<int, FormulaScriptDefine> { { 2, new FormulaScriptDefine { ID = 2, TaskId = 900 } } }
+            };
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+
+            formatter.Serialize(stream, data);
+            stream.Position = 0;
+            var copy = (RelationShipData)formatter.Deserialize(stream);
+
+            Assert.Equal(TableSearchStrategy.ts_Self, copy.Config.TableSearchStrategy);
+            Assert.Equal("<p/>", copy.RelationPrints[1].PrintData);
+            Assert.Equal(900, copy.RelationFormulaScript[2].TaskId);
         }
 
         private static JobStateWapper WaitFor(CommonFunAccess common, Guid job)

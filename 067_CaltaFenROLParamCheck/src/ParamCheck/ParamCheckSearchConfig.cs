@@ -1,3 +1,4 @@
+using System;
 using CaltaFen.ROL.ParamCheck.Enum;
 using CaltaFen.ROL.ParamCheck.Relation;
 
@@ -7,6 +8,7 @@ namespace CaltaFen.ROL.ParamCheck.ParamCheck
     /// Search settings for parameter checks; the Adjust overrides do nothing, so the constructor's
     /// strategies apply as passed.
     /// </summary>
+    [Serializable]
     public class ParamCheckSearchConfig : SearchConfig
     {
         public ParamCheckSearchConfig(FieldSearchStrategy fieldSearchStrategy, TableSearchStrategy tableSearchStrategy, FormSearchStrategy formSearchStrategy)

@@ -1,3 +1,4 @@
+using System;
 using CaltaFen.ROL.ParamCheck.Enum;
 
 namespace CaltaFen.ROL.ParamCheck.Relation {
@@ -5,6 +6,7 @@ namespace CaltaFen.ROL.ParamCheck.Relation {
 	/// Holds the search strategy chosen for each kind of metadata object. Derived classes can
 	/// override the Adjust methods to correct the combination of strategies.
 	/// </summary>
+	[Serializable]
 	public class SearchConfig {
 		/// <summary>
 		/// This constructor does not run AdjustStrategies, so the strategy properties keep their
