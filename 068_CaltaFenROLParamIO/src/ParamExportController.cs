@@ -306,13 +306,12 @@ namespace CaltaFen.ROL.ParamIO
         }
 
         /// <summary>
-        /// 首行为大写的列名（TextFileLoader.GetCell 以大写列名查找）；SaveTextToFile 去掉每行末一个字符，
-        /// 每行因此以一个空单元格结尾
+        /// 首行为大写的列名（TextFileLoader.GetCell 以大写列名查找）
         /// </summary>
         private static void WriteTable<T>(string dir, string fileName, List<string> colNames, List<T> items, Func<T, object[]> cells)
         {
-            List<string> header = colNames.Select(c => c.ToUpper()).Concat(new[] { "" }).ToList();
-            List<List<string>> rows = items.Select(item => cells(item).Select(Cell).Concat(new[] { "" }).ToList()).ToList();
+            List<string> header = colNames.Select(c => c.ToUpper()).ToList();
+            List<List<string>> rows = items.Select(item => cells(item).Select(Cell).ToList()).ToList();
             new TextFileLoader().SaveTextToFile(dir + fileName, rows, header);
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
 using System.Threading;
 using CaltaFen.ROL.BM.BusinessInterface;
 using CaltaFen.ROL.BM.ParamAccess;
@@ -10,6 +11,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.ParamCheck.Enum;
 using CaltaFen.ROL.ParamCheck.ParamCheck;
 using CaltaFen.ROL.ParamCheck.Relation;
+using CaltaFen.ROL.ParamIO.TextManager;
 using Xunit;
 
 namespace CaltaFen.ROL.Tests
@@ -95,6 +97,23 @@ namespace CaltaFen.ROL.Tests
             }
             Assert.True(state.IsFinished);
             return state;
+        }
+
+        /// <summary>
+        /// A package's text file keeps every character of its header and rows; a table without
+        /// columns or rows is written as one empty line.
+        /// </summary>
+        [Fact]
+        public void TextFileLoader_SavesTheHeaderAndRowsWhole()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "text-" + Guid.NewGuid() + ".TXT");
+            var loader = new TextFileLoader();
+
+            loader.SaveTextToFile(file, new List<List<string>> { new List<string> { "1", "甲" } }, new List<string> { "ID", "TITLE" });
+            Assert.Equal(new[] { "ID\tTITLE", "1\t甲" }, File.ReadAllLines(file, Encoding.Default));
+            loader.SaveTextToFile(file, new List<List<string>>(), new List<string>());
+            Assert.Equal(new[] { "" }, File.ReadAllLines(file, Encoding.Default));
+            File.Delete(file);
         }
 
         /// <summary>

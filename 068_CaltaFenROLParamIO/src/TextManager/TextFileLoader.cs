@@ -72,16 +72,12 @@ namespace CaltaFen.ROL.ParamIO.TextManager
                     var builder = new StringBuilder();
                     builder.Length = 0;
                     builder.Append(string.Join(_tabChar, colNames.ToArray()));
-                    // Each joined line has its last character cut off. With an empty list, the
-                    // length would go below zero and throw.
-                    builder.Length -= 1;
                     sw.WriteLine(builder);
                     // 写入记录
                     foreach (var row in rows)
                     {
                         builder.Length = 0;
                         builder.Append(string.Join(_tabChar, row.ToArray()));
-                        builder.Length -= 1;
                         sw.WriteLine(builder);
                     }
                 }
