@@ -336,14 +336,17 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                     isDesignChanged = designEntityTable.CommitChanges(true);
                 }
 
-                if (isChanged || isDelChanged || string.IsNullOrEmpty(err.ToString()) || isDesignChanged ||
-                    isDesignDelChanged)
+                // The old rows of edited records are already deleted above, so a save with an error
+                // after that is rolled back, keeping those records.
+                if ((isChanged || isDelChanged || string.IsNullOrEmpty(err.ToString()) || isDesignChanged ||
+                    isDesignDelChanged) && (string.IsNullOrEmpty(err.ToString()) || changeEntityKeyHashSet.Count == 0))
                 {
                     LoadFormData();
                     this.Provider["AlertMsg"] = err.ToString();
                 }
                 else
                 {
+                    this.Context.MarkException(new Exception(err.ToString()));
                     this.Provider["AlertMsg"] = "保存失败，" + err.ToString();
                 }
             }
