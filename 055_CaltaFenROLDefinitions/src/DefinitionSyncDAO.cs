@@ -2140,7 +2140,10 @@ namespace CaltaFen.ROL.Definitions
             IDao dao = Context.Dao;
             try
             {
-                dao.ExecuteNonQuery(sqlBuilder.ToString());
+                sqlBuilder.Append(" delete from ");
+                sqlBuilder.Append(ParamTableProvider.GetTableName(tableType, ParamType.RunTime));
+                sqlBuilder.AppendFormat(" where id = {0}id ", Helper.ParameterToken);
+                dao.ExecuteNonQuery(sqlBuilder.ToString(), dao.CreateParameter("id", DbType.Int32, id));
                 sqlBuilder.Length = 0;
                 sqlBuilder.Append(" insert into ");
                 sqlBuilder.Append(ParamTableProvider.GetTableName(tableType, ParamType.RunTime));
@@ -2176,7 +2179,12 @@ namespace CaltaFen.ROL.Definitions
             IDao dao = Context.Dao;
             try
             {
-                dao.ExecuteNonQuery(sqlBuilder.ToString());
+                string[] keys = tableType == ParamTableType.AccessDefine ? new[] { "DA_ID", "DG_ID" }
+                    : tableType == ParamTableType.FieldGroupLink ? new[] { "FD_ID", "FG_ID" } : new[] { "gl_formId", "gl_groupId" };
+                sqlBuilder.Append(" delete from ");
+                sqlBuilder.Append(ParamTableProvider.GetTableName(tableType, ParamType.RunTime));
+                sqlBuilder.AppendFormat(" where {0} = {2}{0} and {1} = {2}{1} ", keys[0], keys[1], Helper.ParameterToken);
+                dao.ExecuteNonQuery(sqlBuilder.ToString(), dao.CreateParameter(keys[0], DbType.Int32, id), dao.CreateParameter(keys[1], DbType.Int32, groupId));
                 sqlBuilder.Length = 0;
                 sqlBuilder.Append(" insert into ");
                 sqlBuilder.Append(ParamTableProvider.GetTableName(tableType, ParamType.RunTime));

@@ -31,6 +31,29 @@ namespace CaltaFen.ROL.Tests
         }
 
         [Fact]
+        public void SyncingARecordToRunTimeReplacesItsRunTimeRowAndAGroupLinksRow()
+        {
+            RolContextTests.EnsureStarted();
+            string records = null, links = null;
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
+            {
+                foreach (string sql in new[] { "create\ntable DES_SYS_BUSINESS_CONFIG (id INTEGER, v TEXT)", "create\ntable SYS_BUSINESS_CONFIG (id INTEGER, v TEXT)",
+                    "insert into DES_SYS_BUSINESS_CONFIG values (5, 'new')", "insert into SYS_BUSINESS_CONFIG values (5, 'old')",
+                    "create\ntable DES_SYS_FieldGroupLink (FG_ID INTEGER, FD_ID INTEGER, v TEXT)", "create\ntable SYS_FieldGroupLink (FG_ID INTEGER, FD_ID INTEGER, v TEXT)",
+                    "insert into DES_SYS_FieldGroupLink values (2, 7, 'new')", "insert into SYS_FieldGroupLink values (2, 7, 'old')" })
+                {
+                    ctx.Dao.ExecuteNonQuery(sql);
+                }
+                new DefinitionSyncDAO().SyncAssignedParameterRecord(ParamTableType.BusinessConfig, 5);
+                new DefinitionSyncDAO().SyncAssignedParameterGroupLinkRecord(ParamTableType.FieldGroupLink, 7, 2);
+                records = (string)ctx.Dao.ExecuteScalar("select group_concat(v) from SYS_BUSINESS_CONFIG");
+                links = (string)ctx.Dao.ExecuteScalar("select group_concat(v) from SYS_FieldGroupLink");
+            });
+            Assert.Equal("new", records);
+            Assert.Equal("new", links);
+        }
+
+        [Fact]
         public void TaskStateIsReadFromOneRowAndANullEndTimeReadsAsMinValue()
         {
             DataTable table = new DataTable();
