@@ -308,10 +308,9 @@ namespace CaltaFen.ROL.Definitions
                     {
                         qfg.ServerCode = dr["SERVERCODE"].ToString();
                     }
-                    if (dr["UPDATETIME"] != null)
+                    if (dr["UPDATETIME"] != DBNull.Value)
                     {
-                        // Unlike QueryFormGroup, this path parses UPDATETIME without checking for
-                        // empty text first.
+                        // A NULL UPDATETIME leaves UpdateTime unchanged, as in QueryFormGroup.
                         qfg.UpdateTime = DateTime.Parse(dr["UPDATETIME"].ToString());
                     }
                     qfg.FetchCondition = dr["fmgp_fetchcondition"].ToString();
@@ -366,7 +365,7 @@ namespace CaltaFen.ROL.Definitions
                     {
                         qfg.ServerCode = dr["SERVERCODE"].ToString();
                     }
-                    if (dr["UPDATETIME"] != null)
+                    if (dr["UPDATETIME"] != DBNull.Value)
                     {
                         qfg.UpdateTime = DateTime.Parse(dr["UPDATETIME"].ToString());
                     }
@@ -545,7 +544,7 @@ namespace CaltaFen.ROL.Definitions
                     {
                         qfg.ServerCode = dr["SERVERCODE"].ToString();
                     }
-                    if (dr["UPDATETIME"] != null)
+                    if (dr["UPDATETIME"] != DBNull.Value)
                     {
                         qfg.UpdateTime = DateTime.Parse(dr["UPDATETIME"].ToString());
                     }

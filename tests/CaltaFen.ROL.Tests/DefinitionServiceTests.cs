@@ -120,6 +120,31 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { first.ID, second.ID }, view.GetFormGroupsByFormId(id).Select(g => g.ID).OrderBy(g => g));
         }
 
+        /// <summary>
+        /// Form groups whose UPDATETIME is NULL are found by title, in the task and in all tasks, and as
+        /// their parent's child.
+        /// </summary>
+        [Fact]
+        public void FormService_FormGroupsWithoutAnUpdateTimeAreFoundByTitleAndAsChildren()
+        {
+            IDesignTimeViewController view = _client.GetViewDesignController();
+            TaskDefine task = MadeTask("T5");
+            FormGroup parent = view.CreateFormGroup();
+            parent.Title = "无时间组";
+            parent.TaskId = task.ID;
+            view.InsertFormGroup(parent);
+            FormGroup child = view.CreateFormGroup();
+            child.Title = "无时间子组";
+            child.TaskId = task.ID;
+            child.ParentID = parent.ID;
+            view.InsertFormGroup(child);
+            _site.ExecuteSql("update DES_SYS_FormGroup set UPDATETIME = null where FMGP_TaskId = " + task.ID);
+
+            Assert.Equal(parent.ID, view.QueryFormGroupByTitleInTask(task.ID, "无时间组").Single().ID);
+            Assert.Equal(parent.ID, view.QueryFormGroupsByTitle("无时间组").Single().ID);
+            Assert.Equal(child.ID, view.GetChildFormGroups(parent.ID).Single().ID);
+        }
+
         [Fact]
         public void FormulaService_AFormulaOfASchemeAndAVariableOfATask_AndAFormulaWithoutExpressionIsRefused()
         {
