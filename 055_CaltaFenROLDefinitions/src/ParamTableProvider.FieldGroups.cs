@@ -28,7 +28,7 @@ namespace CaltaFen.ROL.Definitions
             id.ColumnName="id";
             // The type name is parsed from a string, so a name that is not a DataType member
             // throws ArgumentException at runtime rather than failing to compile.
-            id.DbDataType = (DataType)Enum.Parse(typeof(DataType), "int");
+            id.DbDataType = (DataType)Enum.Parse(typeof(DataType), "Int");
             id.ColumnSize = 0;
             id.NumericPrecision = 10;
             id.NumericScale = 0;
@@ -41,7 +41,7 @@ namespace CaltaFen.ROL.Definitions
             FieldItem taskId = new FieldItem();
             taskId.ColumnDbName = "FG_TaskId";
             taskId.ColumnName="taskid";
-            taskId.DbDataType = (DataType)Enum.Parse(typeof(DataType), "int");
+            taskId.DbDataType = (DataType)Enum.Parse(typeof(DataType), "Int");
             taskId.ColumnSize = 0;
             taskId.NumericPrecision = 10;
             taskId.NumericScale = 0;
@@ -52,7 +52,7 @@ namespace CaltaFen.ROL.Definitions
             FieldItem pid = new FieldItem();
             pid.ColumnDbName = "FG_PID";
             pid.ColumnName="父id";
-            pid.DbDataType = (DataType)Enum.Parse(typeof(DataType), "int");
+            pid.DbDataType = (DataType)Enum.Parse(typeof(DataType), "Int");
             pid.ColumnSize = 0;
             pid.NumericPrecision = 10;
             pid.NumericScale = 0;
@@ -171,7 +171,7 @@ namespace CaltaFen.ROL.Definitions
             FieldItem id = new FieldItem();
             id.ColumnDbName = "FG_ID";
             id.ColumnName="groupId";
-            id.DbDataType = (DataType)Enum.Parse(typeof(DataType), "int");
+            id.DbDataType = (DataType)Enum.Parse(typeof(DataType), "Int");
             id.ColumnSize = 0;
             id.NumericPrecision = 10;
             id.NumericScale = 0;
@@ -182,7 +182,7 @@ namespace CaltaFen.ROL.Definitions
             FieldItem fid = new FieldItem();
             fid.ColumnDbName = "FD_ID";
             fid.ColumnName="fieldId";
-            fid.DbDataType = (DataType)Enum.Parse(typeof(DataType), "int");
+            fid.DbDataType = (DataType)Enum.Parse(typeof(DataType), "Int");
             fid.ColumnSize = 0;
             fid.NumericPrecision = 10;
             fid.NumericScale = 0;

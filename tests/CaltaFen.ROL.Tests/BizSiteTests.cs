@@ -294,5 +294,36 @@ namespace CaltaFen.ROL.Tests
                 Assert.True(new CaltaFen.ROL.Client.DefinitionWSImpl.CommonCtrlWsImpl(_site.Url + "webservice/CommonService.asmx").FormHtmlGenerate());
             });
         }
+
+        /// <summary>
+        /// InitAllTable with the given tables missing (set aside as KEEP_…), then what it made is
+        /// checked, dropped, and the tables are put back.
+        /// </summary>
+        private void InitAllTableWithout(string[] tables, Action made)
+        {
+            _site.ExecuteSql("rename table " + string.Join(", ", tables.Select(t => t + " to KEEP_" + t)));
+            try
+            {
+                AtTheSite((access, common) =>
+                {
+                    string error;
+                    Assert.True(common.InitAllTable(out error), error);
+                });
+                made();
+            }
+            finally
+            {
+                _site.ExecuteSql("drop table if exists " + string.Join(", ", tables) + ";\n"
+                    + "rename table " + string.Join(", ", tables.Select(t => "KEEP_" + t + " to " + t)));
+            }
+        }
+
+        [Fact]
+        public void InitAllTable_MakesMissingFieldGroupTables()
+        {
+            InitAllTableWithout(new[] { "DES_SYS_FieldGroup", "DES_SYS_FieldGroupLink" }, () =>
+                Assert.Equal("2", _site.ExecuteSql("select count(*) from information_schema.tables where table_schema = database()"
+                    + " and table_name in ('des_sys_fieldgroup', 'des_sys_fieldgrouplink')").Trim()));
+        }
     }
 }
