@@ -241,16 +241,9 @@ namespace CaltaFen.ROL.Definitions
             columnList.Add(columnTSK_GROUP_NAME.ColumnDbName, columnTSK_GROUP_NAME);
 
 
-            // Creates the table from the columns collected so far; anything added to columnList
-            // after this call does not reach CreateTable.
-            DboManager.CreateTable(tableName, columnList);
-
             #region 新增字段
 
 
-            // These two columns are added to columnList only after CreateTable has run, so they
-            // are not part of the created table here; they only take part in the primary-key scan
-            // below.
             FieldItem columnTSK_EXTENSION_PROP = new FieldItem {
                             ColumnDbName = "TSK_EXTENSION_PROP",
                            ColumnName = "扩展属性",
@@ -276,6 +269,9 @@ namespace CaltaFen.ROL.Definitions
 
 
             #endregion
+
+            // Creates the table from all the columns collected, the two new ones included.
+            DboManager.CreateTable(tableName, columnList);
 
             // The descriptor carries only the table name, which is all the constraint calls below
             // receive about the table.

@@ -325,5 +325,14 @@ namespace CaltaFen.ROL.Tests
                 Assert.Equal("2", _site.ExecuteSql("select count(*) from information_schema.tables where table_schema = database()"
                     + " and table_name in ('des_sys_fieldgroup', 'des_sys_fieldgrouplink')").Trim()));
         }
+
+        [Fact]
+        public void InitAllTable_MakesAMissingTaskTableWithItsExtensionAndBigDataColumns()
+        {
+            InitAllTableWithout(new[] { "DES_SYS_Task" }, () =>
+                Assert.Equal(new[] { "TSK_BIG_DATA_CHANGED", "TSK_EXTENSION_PROP" }, _site.ExecuteSql("select column_name from information_schema.columns"
+                    + " where table_schema = database() and table_name = 'des_sys_task' and column_name in ('TSK_EXTENSION_PROP', 'TSK_BIG_DATA_CHANGED')"
+                    + " order by column_name").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries)));
+        }
     }
 }
