@@ -200,6 +200,26 @@ namespace CaltaFen.ROL.Tests
             }
         }
 
+        // A shortcut given its images as objects shows the normal one once refreshed, and the
+        // hover one on hover.
+        [Fact]
+        public void ShortcutShowsTheImagesItWasGivenAsObjects()
+        {
+            using (var normal = new System.Drawing.Bitmap(3, 3))
+            using (var hover = new System.Drawing.Bitmap(4, 4))
+            using (var btn = new CaltaFen.ROL.Client.WinMain.Common.Portal.ShortCutBtn())
+            {
+                btn.SetDefaultImg(null, normal);
+                btn.SetFocusedImg(null, hover);
+                PictureBox box = btn.Controls.Find("pbImg", true).OfType<PictureBox>().Single();
+
+                btn.RefreshImg();
+                Assert.Same(normal, box.Image);
+                box.GetType().GetMethod("OnMouseEnter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+                Assert.Same(hover, box.Image);
+            }
+        }
+
             // The server zips for a client update only the files whose fingerprint differs from the
         // client's ini, the files the client lacks, and the server's fingerprint ini itself.
         [Fact]

@@ -113,6 +113,7 @@ namespace CaltaFen.ROL.Client.WinMain.Common.Portal
                     _defaultImg = DefaultImg;
                 }
             }
+            pbImg.Image = _defaultImg;
             this.pbImg.Size = new Size(89, 89);
             _defImgInited = true;
         }
@@ -150,6 +151,7 @@ namespace CaltaFen.ROL.Client.WinMain.Common.Portal
             }
             // InitDefImg has just shrunk the box to 89×89, so the hover size is set again here.
             this.pbImg.Size = new Size(91, 91);
+            this.pbImg.Image = this._focusImg;
             _focusImgInited = true;
 
         }
