@@ -438,6 +438,27 @@ namespace CaltaFen.ROL.Tests
         }
 
         /// <summary>
+        /// 039 CacheTreeItemBase.RemoveItem, as 039 EntityCacheDefaultImpl deletes a unit with its
+        /// children: the descendants leave the tree's lookups, and come back with a node moved back in.
+        /// </summary>
+        [Fact]
+        public void CacheTreeRemovingANodeDropsItsDescendantsFromTheLookups()
+        {
+            var tree = new CacheTree();
+            var root = new CacheTreeItemBase(tree) { Key = "R", Value = "总部" };
+            tree.AddRootItem(root);
+            var unit = root.AddChild("A", "分部");
+            unit.AddChild("B", "科室");
+
+            root.RemoveItem(unit);
+            Assert.Null(tree.FindSingChildByKey("B"));
+            Assert.Empty(tree.FindChildByValue("科室", true));
+
+            root.AddChildItem(unit);
+            Assert.Equal("科室", tree.FindSingChildByKey("B").Value);
+        }
+
+        /// <summary>
         /// 039 CacheList, under every parameter cache: the first item of a key wins, lookups and
         /// the ordered list agree after a removal.
         /// </summary>

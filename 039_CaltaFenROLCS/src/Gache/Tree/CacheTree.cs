@@ -78,14 +78,14 @@ namespace CaltaFen.ROL.CS.Gache.Tree
         public void RemoveItem(CacheTreeItemBase item)
         {
             _root.Remove(item);
-            OnRemoveChild(item.Key, item.Value);
+            OnRemoveChild(item.Key, item.Value, item);
         }
 
         public void RemoveItemAt(int index)
         {
             CacheTreeItemBase item = _root[index];
             _root.RemoveAt(index);
-            OnRemoveChild(item.Key, item.Value);
+            OnRemoveChild(item.Key, item.Value, item);
         }
 
         private void OnAddChild(string key, string value, CacheTreeItemBase itemBase)
@@ -111,9 +111,15 @@ namespace CaltaFen.ROL.CS.Gache.Tree
                     }
                 }
             }
+
+            // A root added with descendants, as a promoted node is, brings them into the lookups too.
+            foreach (CacheTreeItemBase child in itemBase.GetChildItems())
+            {
+                OnAddChild(child.Key, child.Value, child);
+            }
         }
 
-        private void OnRemoveChild(string key, string value)
+        private void OnRemoveChild(string key, string value, CacheTreeItemBase itemBase)
         {
             //Attach finder 
             if (_keyFinder != null)
@@ -123,6 +129,11 @@ namespace CaltaFen.ROL.CS.Gache.Tree
             if (_valueFinder != null && !string.IsNullOrEmpty(value))
             {
                 _valueFinder.Remove(value);
+            }
+
+            foreach (CacheTreeItemBase child in itemBase.GetChildItems())
+            {
+                OnRemoveChild(child.Key, child.Value, child);
             }
         }
 

@@ -5,7 +5,7 @@ namespace CaltaFen.ROL.CS.Gache.Tree
 {
     /// <summary>
     /// A tree node shares the key and value dictionaries of the tree it was created for, so adds
-    /// and removals anywhere keep the tree-wide lookups up to date.
+    /// and removals anywhere keep the tree-wide lookups up to date, for a node's descendants too.
     /// </summary>
     public class CacheTreeItemBase : CacheItemBase
     {
@@ -53,19 +53,19 @@ namespace CaltaFen.ROL.CS.Gache.Tree
         }
 
         /// <summary>
-        /// Removes only this node from the lookups; its descendants stay in the dictionaries.
+        /// Removes the node and its descendants from the lookups; the node keeps its own children.
         /// </summary>
         public void RemoveItem(CacheTreeItemBase item)
         {
             _childs.Remove(item);
-            OnRemoveChild(item.Key, item.Value);
+            OnRemoveChild(item.Key, item.Value, item);
         }
 
         public void RemoveItemAt(int index)
         {
             CacheTreeItemBase item = _childs[index];
             _childs.RemoveAt(index);
-            OnRemoveChild(item.Key, item.Value);
+            OnRemoveChild(item.Key, item.Value, item);
         }
 
         public virtual CacheTreeItemBase AddChild(string key, string value)
@@ -222,9 +222,15 @@ namespace CaltaFen.ROL.CS.Gache.Tree
                     }
                 }
             }
+
+            // A node added with descendants, as a moved node is, brings them into the lookups too.
+            foreach (CacheTreeItemBase child in itemBase._childs)
+            {
+                OnAddChild(child.Key, child.Value, child);
+            }
         }
 
-        private void OnRemoveChild(string key,string value)
+        private void OnRemoveChild(string key,string value, CacheTreeItemBase itemBase)
         {
             //Attach finder 
             if (_treeKeyFinder != null)
@@ -237,6 +243,11 @@ namespace CaltaFen.ROL.CS.Gache.Tree
             {
                 // Null or empty values are never indexed, so they are not removed.
                 _treeValueFinder.Remove(value);
+            }
+
+            foreach (CacheTreeItemBase child in itemBase._childs)
+            {
+                OnRemoveChild(child.Key, child.Value, child);
             }
         }
     }
