@@ -35,6 +35,11 @@ namespace CaltaFen.ROL.PortalIndexModules
         /// </summary>
         private static Dictionary<int, List<LayoutSchemeWindowProperty>> _layoutSchemeWindowProperty = new Dictionary<int, List<LayoutSchemeWindowProperty>>();
 
+        /// <summary>
+        /// Guards the three caches above, which every controller instance shares across requests.
+        /// </summary>
+        private static readonly object _cacheLock = new object();
+
 
         /// <summary>
         /// 缓存的更改了设置的角色通知
@@ -401,9 +406,12 @@ namespace CaltaFen.ROL.PortalIndexModules
             int result = this._mLayoutDao.InsertLayoutScheme(layoutScheme);
             if (result > 0)
             {
-                // The cache key is the returned ID, but the log text uses layoutScheme.ID, so both
-                // are expected to be the same value.
-                _layoutSchemes.Add(result, layoutScheme);
+                lock (_cacheLock)
+                {
+                    // The cache key is the returned ID, but the log text uses layoutScheme.ID, so both
+                    // are expected to be the same value.
+                    _layoutSchemes.Add(result, layoutScheme);
+                }
 
                 string message = $"新建方案【标题：{layoutScheme.Title}；ID：{layoutScheme.ID}】成功";
                 int userId = Context.GetRolContext(AppUtils.CurrentContext).UserID;
@@ -431,15 +439,18 @@ namespace CaltaFen.ROL.PortalIndexModules
                 LogInfo logInfo = LogUtils.NewLogInfo(LogKind.Operator, message, message, userId, "首页方案管理");
                 AppUtils.CurrentContext.LogInsideTransaction(logInfo);
 
-                // The cached entry is replaced by the caller's object, so later reads return this
-                // very instance.
-                if (_layoutSchemes.ContainsKey(layoutScheme.ID))
+                lock (_cacheLock)
                 {
-                    _layoutSchemes[layoutScheme.ID] = layoutScheme;
-                }
-                else if (layoutScheme != null)
-                {
-                    _layoutSchemes.Add(layoutScheme.ID, layoutScheme);
+                    // The cached entry is replaced by the caller's object, so later reads return this
+                    // very instance.
+                    if (_layoutSchemes.ContainsKey(layoutScheme.ID))
+                    {
+                        _layoutSchemes[layoutScheme.ID] = layoutScheme;
+                    }
+                    else if (layoutScheme != null)
+                    {
+                        _layoutSchemes.Add(layoutScheme.ID, layoutScheme);
+                    }
                 }
             }
             catch (System.Exception ex)
@@ -460,23 +471,29 @@ namespace CaltaFen.ROL.PortalIndexModules
                 // database, and only then the three caches for the scheme.
                 this._mLayoutDao.DeleteLayoutScheme(layoutSchemeId);
 
-                if (_layoutSchemes.ContainsKey(layoutSchemeId))
+                lock (_cacheLock)
                 {
-                    _layoutSchemes.Remove(layoutSchemeId);
+                    if (_layoutSchemes.ContainsKey(layoutSchemeId))
+                    {
+                        _layoutSchemes.Remove(layoutSchemeId);
+                    }
                 }
 
                 // This helper also clears the module and settings caches for the scheme, so the
                 // two removals below find nothing left to remove.
                 DeleteLayoutSchemeWindowPropertyByLayoutSchemeId(layoutSchemeId);
 
-                if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
+                lock (_cacheLock)
                 {
-                    _layoutSchemeWindowProperty.Remove(layoutSchemeId);
-                }
+                    if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
+                    {
+                        _layoutSchemeWindowProperty.Remove(layoutSchemeId);
+                    }
 
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
-                {
-                    _layoutSchemeProperty.Remove(layoutSchemeId);
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                    {
+                        _layoutSchemeProperty.Remove(layoutSchemeId);
+                    }
                 }
 
                 string message = $"删除方案【ID：{layoutSchemeId}】的所有信息";
@@ -497,20 +514,23 @@ namespace CaltaFen.ROL.PortalIndexModules
         public List<LayoutScheme.LayoutScheme> GetAllLayoutScheme()
         {
             List<LayoutScheme.LayoutScheme> list;
-            // The static cache is shared by every controller instance. Once it holds any scheme,
-            // the database is not read again, so a scheme added straight to the database stays
-            // hidden until the cache is empty.
-            if (_layoutSchemes.Count > 0)
+            lock (_cacheLock)
             {
-                list = _layoutSchemes.Values.ToList();
-            }
-            else
-            {
-                list = this._mLayoutDao.GetAllLayoutScheme();
+                // The static cache is shared by every controller instance. Once it holds any scheme,
+                // the database is not read again, so a scheme added straight to the database stays
+                // hidden until the cache is empty.
+                if (_layoutSchemes.Count > 0)
+                {
+                    list = _layoutSchemes.Values.ToList();
+                }
+                else
+                {
+                    list = this._mLayoutDao.GetAllLayoutScheme();
 
-                // On a cold load the whole dictionary is swapped for a new one keyed by ID. If the
-                // DAO ever returned two schemes with the same ID, ToDictionary would throw.
-                _layoutSchemes = list.ToDictionary(t => t.ID);
+                    // On a cold load the whole dictionary is swapped for a new one keyed by ID. If the
+                    // DAO ever returned two schemes with the same ID, ToDictionary would throw.
+                    _layoutSchemes = list.ToDictionary(t => t.ID);
+                }
             }
 
             // Order is a string, so it sorts as text, not as a number: "10" comes before "9".
@@ -526,17 +546,20 @@ namespace CaltaFen.ROL.PortalIndexModules
         public List<LayoutScheme.LayoutScheme> GetUserAllLayoutScheme()
         {
             List<LayoutScheme.LayoutScheme> list;
-            // The cache is loaded the same way as in GetAllLayoutScheme, so both methods see the
-            // same set of schemes.
-            if (_layoutSchemes.Count > 0)
+            lock (_cacheLock)
             {
-                list = _layoutSchemes.Values.ToList();
-            }
-            else
-            {
-                list = this._mLayoutDao.GetAllLayoutScheme();
+                // The cache is loaded the same way as in GetAllLayoutScheme, so both methods see the
+                // same set of schemes.
+                if (_layoutSchemes.Count > 0)
+                {
+                    list = _layoutSchemes.Values.ToList();
+                }
+                else
+                {
+                    list = this._mLayoutDao.GetAllLayoutScheme();
 
-                _layoutSchemes = list.ToDictionary(t => t.ID);
+                    _layoutSchemes = list.ToDictionary(t => t.ID);
+                }
             }
 
 
@@ -575,11 +598,14 @@ namespace CaltaFen.ROL.PortalIndexModules
                 // Order until the cache is reloaded.
                 this._mLayoutDao.ExchangeLayoutScheme(frontLayoutSchemeId, backLayoutSchemeId);
 
-                if (_layoutSchemes.ContainsKey(frontLayoutSchemeId) && _layoutSchemes.ContainsKey(backLayoutSchemeId))
+                lock (_cacheLock)
                 {
-                    string tempOrder = _layoutSchemes[frontLayoutSchemeId].Order;
-                    _layoutSchemes[frontLayoutSchemeId].Order = _layoutSchemes[backLayoutSchemeId].Order;
-                    _layoutSchemes[backLayoutSchemeId].Order = tempOrder;
+                    if (_layoutSchemes.ContainsKey(frontLayoutSchemeId) && _layoutSchemes.ContainsKey(backLayoutSchemeId))
+                    {
+                        string tempOrder = _layoutSchemes[frontLayoutSchemeId].Order;
+                        _layoutSchemes[frontLayoutSchemeId].Order = _layoutSchemes[backLayoutSchemeId].Order;
+                        _layoutSchemes[backLayoutSchemeId].Order = tempOrder;
+                    }
                 }
             }
             catch (System.Exception ex)
@@ -599,17 +625,20 @@ namespace CaltaFen.ROL.PortalIndexModules
             // return null. Only a non-null result is cached.
             LayoutScheme.LayoutScheme layoutScheme = new LayoutScheme.LayoutScheme();
 
-            if (_layoutSchemes.ContainsKey(layoutSchemeId))
+            lock (_cacheLock)
             {
-                layoutScheme = _layoutSchemes[layoutSchemeId];
-            }
-            else
-            {
-                layoutScheme = this._mLayoutDao.GetOneLayoutScheme(layoutSchemeId);
-
-                if (layoutScheme != null)
+                if (_layoutSchemes.ContainsKey(layoutSchemeId))
                 {
-                    _layoutSchemes.Add(layoutSchemeId, layoutScheme);
+                    layoutScheme = _layoutSchemes[layoutSchemeId];
+                }
+                else
+                {
+                    layoutScheme = this._mLayoutDao.GetOneLayoutScheme(layoutSchemeId);
+
+                    if (layoutScheme != null)
+                    {
+                        _layoutSchemes.Add(layoutSchemeId, layoutScheme);
+                    }
                 }
             }
 
@@ -625,27 +654,30 @@ namespace CaltaFen.ROL.PortalIndexModules
         {
             LayoutScheme.LayoutScheme layoutScheme = new LayoutScheme.LayoutScheme();
 
-            // If the cache holds anything, only the cache is searched. A title that is not found
-            // there gives back the empty new scheme, not null, and the database is not asked.
-            if (_layoutSchemes.Count > 0)
+            lock (_cacheLock)
             {
-                // If several cached schemes share the title, the first one found is returned.
-                var ls = _layoutSchemes.Where(t => t.Value.Title == title).ToList();
-
-                if (ls.Count > 0)
+                // If the cache holds anything, only the cache is searched. A title that is not found
+                // there gives back the empty new scheme, not null, and the database is not asked.
+                if (_layoutSchemes.Count > 0)
                 {
-                    layoutScheme = ls[0].Value;
+                    // If several cached schemes share the title, the first one found is returned.
+                    var ls = _layoutSchemes.Where(t => t.Value.Title == title).ToList();
+
+                    if (ls.Count > 0)
+                    {
+                        layoutScheme = ls[0].Value;
+                    }
                 }
-            }
-            else
-            {
-                // When the cache is empty, the DAO result may be null. Only a non-null scheme is
-                // added to the cache.
-                layoutScheme = this._mLayoutDao.GetOneLayoutSchemeByTitle(title);
-
-                if (layoutScheme != null)
+                else
                 {
-                    _layoutSchemes.Add(layoutScheme.ID, layoutScheme);
+                    // When the cache is empty, the DAO result may be null. Only a non-null scheme is
+                    // added to the cache.
+                    layoutScheme = this._mLayoutDao.GetOneLayoutSchemeByTitle(title);
+
+                    if (layoutScheme != null)
+                    {
+                        _layoutSchemes.Add(layoutScheme.ID, layoutScheme);
+                    }
                 }
             }
 
@@ -668,19 +700,22 @@ namespace CaltaFen.ROL.PortalIndexModules
             {
                 result = this._mLayoutSchemePropertyDao.InsertLayoutSchemeProperty(layoutScheme);
 
-                // The cache is updated only if this scheme's settings are already cached.
-                // Otherwise the next read loads them from the database.
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                lock (_cacheLock)
                 {
-                    // Settings are keyed by their own ID, which SaveLayoutScheme sets to the
-                    // module ID. That makes the lookup by module ID elsewhere work.
-                    if (!_layoutSchemeProperty[layoutSchemeId].ContainsKey(layoutScheme.ID))
+                    // The cache is updated only if this scheme's settings are already cached.
+                    // Otherwise the next read loads them from the database.
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
                     {
-                        _layoutSchemeProperty[layoutSchemeId].Add(layoutScheme.ID, layoutScheme);
-                    }
-                    else
-                    {
-                        _layoutSchemeProperty[layoutSchemeId][layoutScheme.ID] = layoutScheme;
+                        // Settings are keyed by their own ID, which SaveLayoutScheme sets to the
+                        // module ID. That makes the lookup by module ID elsewhere work.
+                        if (!_layoutSchemeProperty[layoutSchemeId].ContainsKey(layoutScheme.ID))
+                        {
+                            _layoutSchemeProperty[layoutSchemeId].Add(layoutScheme.ID, layoutScheme);
+                        }
+                        else
+                        {
+                            _layoutSchemeProperty[layoutSchemeId][layoutScheme.ID] = layoutScheme;
+                        }
                     }
                 }
             }
@@ -703,15 +738,18 @@ namespace CaltaFen.ROL.PortalIndexModules
                 // As with insert, a scheme whose settings are not cached is left alone here.
                 this._mLayoutSchemePropertyDao.UpdateLayoutSchemeProperty(layoutScheme);
 
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                lock (_cacheLock)
                 {
-                    if (!_layoutSchemeProperty[layoutSchemeId].ContainsKey(layoutScheme.ID))
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
                     {
-                        _layoutSchemeProperty[layoutSchemeId].Add(layoutScheme.ID, layoutScheme);
-                    }
-                    else
-                    {
-                        _layoutSchemeProperty[layoutSchemeId][layoutScheme.ID] = layoutScheme;
+                        if (!_layoutSchemeProperty[layoutSchemeId].ContainsKey(layoutScheme.ID))
+                        {
+                            _layoutSchemeProperty[layoutSchemeId].Add(layoutScheme.ID, layoutScheme);
+                        }
+                        else
+                        {
+                            _layoutSchemeProperty[layoutSchemeId][layoutScheme.ID] = layoutScheme;
+                        }
                     }
                 }
             }
@@ -733,11 +771,14 @@ namespace CaltaFen.ROL.PortalIndexModules
                 // The database row is removed even when nothing about it is cached.
                 this._mLayoutSchemePropertyDao.DeleteLayoutSchemeProperty(id);
 
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                lock (_cacheLock)
                 {
-                    if (_layoutSchemeProperty[layoutSchemeId].ContainsKey(id))
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
                     {
-                        _layoutSchemeProperty[layoutSchemeId].Remove(id);
+                        if (_layoutSchemeProperty[layoutSchemeId].ContainsKey(id))
+                        {
+                            _layoutSchemeProperty[layoutSchemeId].Remove(id);
+                        }
                     }
                 }
             }
@@ -757,30 +798,33 @@ namespace CaltaFen.ROL.PortalIndexModules
             // If a cached entry exists it wins, even if it is null. A null result from the DAO is
             // cached too, so later calls return null without going back to the database.
             LayoutSchemeProperty layoutSchemeProperty = new LayoutSchemeProperty();
-            if (_layoutSchemeProperty.ContainsKey(layoutSchemeId) && _layoutSchemeProperty[layoutSchemeId].ContainsKey(id))
+            lock (_cacheLock)
             {
-                layoutSchemeProperty = _layoutSchemeProperty[layoutSchemeId][id];
-            }
-            else
-            {
-                layoutSchemeProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(id);
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId) && _layoutSchemeProperty[layoutSchemeId].ContainsKey(id))
                 {
-                    if (_layoutSchemeProperty[layoutSchemeId].ContainsKey(id))
-                    {
-                        _layoutSchemeProperty[layoutSchemeId][id] = layoutSchemeProperty;
-                    }
-                    else
-                    {
-                        _layoutSchemeProperty[layoutSchemeId].Add(id, layoutSchemeProperty);
-                    }
+                    layoutSchemeProperty = _layoutSchemeProperty[layoutSchemeId][id];
                 }
                 else
                 {
-                    // This creates the scheme's settings dictionary holding just this one entry.
-                    // GetLayoutSchemeWindowPropertyByLayoutSchemeId later fills the rest from that
-                    // dictionary on demand.
-                    _layoutSchemeProperty.Add(layoutSchemeId, new Dictionary<int, LayoutSchemeProperty>() { { id, layoutSchemeProperty } });
+                    layoutSchemeProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(id);
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                    {
+                        if (_layoutSchemeProperty[layoutSchemeId].ContainsKey(id))
+                        {
+                            _layoutSchemeProperty[layoutSchemeId][id] = layoutSchemeProperty;
+                        }
+                        else
+                        {
+                            _layoutSchemeProperty[layoutSchemeId].Add(id, layoutSchemeProperty);
+                        }
+                    }
+                    else
+                    {
+                        // This creates the scheme's settings dictionary holding just this one entry.
+                        // GetLayoutSchemeWindowPropertyByLayoutSchemeId later fills the rest from that
+                        // dictionary on demand.
+                        _layoutSchemeProperty.Add(layoutSchemeId, new Dictionary<int, LayoutSchemeProperty>() { { id, layoutSchemeProperty } });
+                    }
                 }
             }
 
@@ -801,16 +845,19 @@ namespace CaltaFen.ROL.PortalIndexModules
         {
             int result = this._mLayoutSchemeWindowPropertyDao.InsertLayoutSchemeWindowProperty(layoutSchemeWindowProperty);
 
-            // The module is added to the cached list only if the insert succeeded and the scheme's
-            // list is already cached. The check by returned ID stops the same module being added
-            // twice.
-            if (result > 0 && _layoutSchemeWindowProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
+            lock (_cacheLock)
             {
-                List<LayoutSchemeWindowProperty> list = _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId];
-                var ls = list.Where(t => t.ID == result).Count();
-                if (ls == 0)
+                // The module is added to the cached list only if the insert succeeded and the scheme's
+                // list is already cached. The check by returned ID stops the same module being added
+                // twice.
+                if (result > 0 && _layoutSchemeWindowProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
                 {
-                    _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId].Add(layoutSchemeWindowProperty);
+                    List<LayoutSchemeWindowProperty> list = _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId];
+                    var ls = list.Where(t => t.ID == result).Count();
+                    if (ls == 0)
+                    {
+                        _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId].Add(layoutSchemeWindowProperty);
+                    }
                 }
             }
 
@@ -830,42 +877,45 @@ namespace CaltaFen.ROL.PortalIndexModules
                 this._mLayoutSchemeWindowPropertyDao.UpdateLayoutSchemeWindowProperty(layoutSchemeWindowProperty);
                 this._mLayoutSchemePropertyDao.UpdateLayoutSchemeProperty(layoutSchemeWindowProperty.LayoutProperty);
 
-                if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
+                lock (_cacheLock)
                 {
-                    List<LayoutSchemeWindowProperty> list = _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId];
-
-                    // The flag stays true when the module is not in the cached list, and then the
-                    // module is appended instead of replaced.
-                    bool isUpdate = true;
-                    for (int i = 0; i < list.Count; i++)
+                    if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
                     {
-                        if (list[i].ID == layoutSchemeWindowProperty.ID)
+                        List<LayoutSchemeWindowProperty> list = _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId];
+
+                        // The flag stays true when the module is not in the cached list, and then the
+                        // module is appended instead of replaced.
+                        bool isUpdate = true;
+                        for (int i = 0; i < list.Count; i++)
                         {
-                            list[i] = layoutSchemeWindowProperty;
-                            isUpdate = false;
-                            break;
+                            if (list[i].ID == layoutSchemeWindowProperty.ID)
+                            {
+                                list[i] = layoutSchemeWindowProperty;
+                                isUpdate = false;
+                                break;
+                            }
+                        }
+
+                        if (isUpdate)
+                        {
+                            list.Add(layoutSchemeWindowProperty);
                         }
                     }
 
-                    if (isUpdate)
+                    // The settings cache is keyed by module ID, so the module's LayoutProperty is
+                    // stored under layoutSchemeWindowProperty.ID.
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
                     {
-                        list.Add(layoutSchemeWindowProperty);
-                    }
-                }
+                        Dictionary<int, LayoutSchemeProperty> schemeProperties = _layoutSchemeProperty[layoutSchemeWindowProperty.LayoutSchemeId];
 
-                // The settings cache is keyed by module ID, so the module's LayoutProperty is
-                // stored under layoutSchemeWindowProperty.ID.
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
-                {
-                    Dictionary<int, LayoutSchemeProperty> schemeProperties = _layoutSchemeProperty[layoutSchemeWindowProperty.LayoutSchemeId];
-
-                    if (schemeProperties.ContainsKey(layoutSchemeWindowProperty.ID))
-                    {
-                        schemeProperties[layoutSchemeWindowProperty.ID] = layoutSchemeWindowProperty.LayoutProperty;
-                    }
-                    else
-                    {
-                        schemeProperties.Add(layoutSchemeWindowProperty.ID, layoutSchemeWindowProperty.LayoutProperty);
+                        if (schemeProperties.ContainsKey(layoutSchemeWindowProperty.ID))
+                        {
+                            schemeProperties[layoutSchemeWindowProperty.ID] = layoutSchemeWindowProperty.LayoutProperty;
+                        }
+                        else
+                        {
+                            schemeProperties.Add(layoutSchemeWindowProperty.ID, layoutSchemeWindowProperty.LayoutProperty);
+                        }
                     }
                 }
             }
@@ -900,25 +950,28 @@ namespace CaltaFen.ROL.PortalIndexModules
                     AppUtils.CurrentContext.LogInsideTransaction(logInfo);
                 }
 
-                if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
+                lock (_cacheLock)
                 {
-                    List<LayoutSchemeWindowProperty> list = _layoutSchemeWindowProperty[layoutSchemeId];
-                    for (int i = 0; i < list.Count; i++)
+                    if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
                     {
-                        if (list[i].ID == id)
+                        List<LayoutSchemeWindowProperty> list = _layoutSchemeWindowProperty[layoutSchemeId];
+                        for (int i = 0; i < list.Count; i++)
                         {
-                            list.RemoveAt(i);
-                            break;
+                            if (list[i].ID == id)
+                            {
+                                list.RemoveAt(i);
+                                break;
+                            }
                         }
                     }
-                }
 
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
-                {
-                    Dictionary<int, LayoutSchemeProperty> schemeProperties = _layoutSchemeProperty[layoutSchemeId];
-                    if (schemeProperties.ContainsKey(id))
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
                     {
-                        schemeProperties.Remove(id);
+                        Dictionary<int, LayoutSchemeProperty> schemeProperties = _layoutSchemeProperty[layoutSchemeId];
+                        if (schemeProperties.ContainsKey(id))
+                        {
+                            schemeProperties.Remove(id);
+                        }
                     }
                 }
             }
@@ -938,90 +991,93 @@ namespace CaltaFen.ROL.PortalIndexModules
             LayoutSchemeWindowProperty layoutSchemeWindowProperty = null;
 
             bool isFindItem = false;
-            // This scans every cached scheme's module list, because the scheme that owns the
-            // module is not known from its ID alone.
-            if (_layoutSchemeWindowProperty.Count > 0)
+            lock (_cacheLock)
             {
-                foreach (List<LayoutSchemeWindowProperty> properties in _layoutSchemeWindowProperty.Values)
+                // This scans every cached scheme's module list, because the scheme that owns the
+                // module is not known from its ID alone.
+                if (_layoutSchemeWindowProperty.Count > 0)
                 {
-                    for (int i = 0; i < properties.Count; i++)
+                    foreach (List<LayoutSchemeWindowProperty> properties in _layoutSchemeWindowProperty.Values)
                     {
-                        if (properties[i].ID == layoutSchemeWindowPropertyid)
+                        for (int i = 0; i < properties.Count; i++)
                         {
-                            layoutSchemeWindowProperty = properties[i];
-                            isFindItem = true;
-                            break;
-                        }
-                    }
-                    if (isFindItem)
-                    {
-                        break;
-                    }
-                }
-
-                // A module found in the cache takes its settings from that scheme's cached
-                // settings. If the scheme has no settings dictionary yet, one is created from the
-                // database row.
-                if (layoutSchemeWindowProperty != null)
-                {
-                    int layoutSchemeId = layoutSchemeWindowProperty.LayoutSchemeId;
-                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
-                    {
-                        Dictionary<int, LayoutSchemeProperty> schemeProperties = _layoutSchemeProperty[layoutSchemeId];
-                        foreach (LayoutSchemeProperty property in schemeProperties.Values)
-                        {
-                            if (property.ID == layoutSchemeWindowPropertyid)
+                            if (properties[i].ID == layoutSchemeWindowPropertyid)
                             {
-                                layoutSchemeWindowProperty.LayoutProperty = property;
+                                layoutSchemeWindowProperty = properties[i];
+                                isFindItem = true;
                                 break;
                             }
                         }
+                        if (isFindItem)
+                        {
+                            break;
+                        }
                     }
-                    else
+
+                    // A module found in the cache takes its settings from that scheme's cached
+                    // settings. If the scheme has no settings dictionary yet, one is created from the
+                    // database row.
+                    if (layoutSchemeWindowProperty != null)
                     {
-                        layoutSchemeWindowProperty.LayoutProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(layoutSchemeWindowProperty.ID);
-                        // This reads LayoutProperty.ID, so a null settings row from the DAO would
-                        // throw here.
-                        Dictionary<int, LayoutSchemeProperty> temp = new Dictionary<int, LayoutSchemeProperty>() { { layoutSchemeWindowProperty.LayoutProperty.ID, layoutSchemeWindowProperty.LayoutProperty } };
-                        _layoutSchemeProperty.Add(layoutSchemeId, temp);
+                        int layoutSchemeId = layoutSchemeWindowProperty.LayoutSchemeId;
+                        if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                        {
+                            Dictionary<int, LayoutSchemeProperty> schemeProperties = _layoutSchemeProperty[layoutSchemeId];
+                            foreach (LayoutSchemeProperty property in schemeProperties.Values)
+                            {
+                                if (property.ID == layoutSchemeWindowPropertyid)
+                                {
+                                    layoutSchemeWindowProperty.LayoutProperty = property;
+                                    break;
+                                }
+                            }
+                        }
+                        else
+                        {
+                            layoutSchemeWindowProperty.LayoutProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(layoutSchemeWindowProperty.ID);
+                            // This reads LayoutProperty.ID, so a null settings row from the DAO would
+                            // throw here.
+                            Dictionary<int, LayoutSchemeProperty> temp = new Dictionary<int, LayoutSchemeProperty>() { { layoutSchemeWindowProperty.LayoutProperty.ID, layoutSchemeWindowProperty.LayoutProperty } };
+                            _layoutSchemeProperty.Add(layoutSchemeId, temp);
+                        }
                     }
                 }
-            }
 
-            // This falls back to the database when the module is not cached, or when its settings
-            // could not be attached from the cache.
-            if (layoutSchemeWindowProperty == null || layoutSchemeWindowProperty.LayoutProperty == null)
-            {
-                layoutSchemeWindowProperty = this._mLayoutSchemeWindowPropertyDao.GetLayoutSchemeWindowProperty(layoutSchemeWindowPropertyid);
-
-                if (layoutSchemeWindowProperty != null)
+                // This falls back to the database when the module is not cached, or when its settings
+                // could not be attached from the cache.
+                if (layoutSchemeWindowProperty == null || layoutSchemeWindowProperty.LayoutProperty == null)
                 {
-                    if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
-                    {
-                        _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId].Add(layoutSchemeWindowProperty);
-                    }
-                    else
-                    {
-                        _layoutSchemeWindowProperty.Add(layoutSchemeWindowProperty.LayoutSchemeId, new List<LayoutSchemeWindowProperty>() { layoutSchemeWindowProperty });
-                    }
+                    layoutSchemeWindowProperty = this._mLayoutSchemeWindowPropertyDao.GetLayoutSchemeWindowProperty(layoutSchemeWindowPropertyid);
 
-                    // Settings are always reloaded by module ID on this path. An existing cached
-                    // entry for that ID is kept and not overwritten.
-                    layoutSchemeWindowProperty.LayoutProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(layoutSchemeWindowProperty.ID);
-                    Dictionary<int, LayoutSchemeProperty> schemeProperties = new Dictionary<int, LayoutSchemeProperty>();
-                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
+                    if (layoutSchemeWindowProperty != null)
                     {
-                        schemeProperties = _layoutSchemeProperty[layoutSchemeWindowProperty.LayoutSchemeId];
-                        if (!schemeProperties.ContainsKey(layoutSchemeWindowProperty.ID))
+                        if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
+                        {
+                            _layoutSchemeWindowProperty[layoutSchemeWindowProperty.LayoutSchemeId].Add(layoutSchemeWindowProperty);
+                        }
+                        else
+                        {
+                            _layoutSchemeWindowProperty.Add(layoutSchemeWindowProperty.LayoutSchemeId, new List<LayoutSchemeWindowProperty>() { layoutSchemeWindowProperty });
+                        }
+
+                        // Settings are always reloaded by module ID on this path. An existing cached
+                        // entry for that ID is kept and not overwritten.
+                        layoutSchemeWindowProperty.LayoutProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(layoutSchemeWindowProperty.ID);
+                        Dictionary<int, LayoutSchemeProperty> schemeProperties = new Dictionary<int, LayoutSchemeProperty>();
+                        if (_layoutSchemeProperty.ContainsKey(layoutSchemeWindowProperty.LayoutSchemeId))
+                        {
+                            schemeProperties = _layoutSchemeProperty[layoutSchemeWindowProperty.LayoutSchemeId];
+                            if (!schemeProperties.ContainsKey(layoutSchemeWindowProperty.ID))
+                            {
+                                schemeProperties.Add(layoutSchemeWindowProperty.ID, layoutSchemeWindowProperty.LayoutProperty);
+                            }
+                            _layoutSchemeProperty[layoutSchemeWindowProperty.LayoutSchemeId] = schemeProperties;
+                        }
+                        else
                         {
                             schemeProperties.Add(layoutSchemeWindowProperty.ID, layoutSchemeWindowProperty.LayoutProperty);
+                            _layoutSchemeProperty.Add(layoutSchemeWindowProperty.LayoutSchemeId, schemeProperties);
                         }
-                        _layoutSchemeProperty[layoutSchemeWindowProperty.LayoutSchemeId] = schemeProperties;
-                    }
-                    else
-                    {
-                        schemeProperties.Add(layoutSchemeWindowProperty.ID, layoutSchemeWindowProperty.LayoutProperty);
-                        _layoutSchemeProperty.Add(layoutSchemeWindowProperty.LayoutSchemeId, schemeProperties);
                     }
                 }
             }
@@ -1039,44 +1095,47 @@ namespace CaltaFen.ROL.PortalIndexModules
             // A cache hit returns the shared cached list itself, not a copy. Changes made by the
             // caller, including the LayoutProperty set below, show up in the cache.
             List<LayoutSchemeWindowProperty> list = new List<LayoutSchemeWindowProperty>();
-            if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
+            lock (_cacheLock)
             {
-                list = _layoutSchemeWindowProperty[layoutSchemeId];
-            }
-            else
-            {
-                list = this._mLayoutSchemeWindowPropertyDao.GetLayoutSchemeWindowPropertyByLayoutSchemeId(layoutSchemeId);
-                // A fresh database list is cached right away, even when it is empty.
-                _layoutSchemeWindowProperty.Add(layoutSchemeId, list);
-            }
-
-            Dictionary<int, LayoutSchemeProperty> schemeProperties = new Dictionary<int, LayoutSchemeProperty>();
-            if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
-            {
-                schemeProperties = _layoutSchemeProperty[layoutSchemeId];
-            }
-            else
-            {
-                // An empty settings dictionary is registered for the scheme. The loop below fills
-                // it, and InsertLayoutSchemeProperty and UpdateLayoutSchemeProperty then see it as
-                // cached.
-                _layoutSchemeProperty.Add(layoutSchemeId, schemeProperties);
-            }
-
-            if (list != null && list.Count > 0)
-            {
-                for (int i = 0; i < list.Count; i++)
+                if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
                 {
-                    // Each module gets its settings from the cache when present. Otherwise they
-                    // are loaded by the module's ID and cached, and a null result is cached too.
-                    if (schemeProperties.ContainsKey(list[i].ID))
+                    list = _layoutSchemeWindowProperty[layoutSchemeId];
+                }
+                else
+                {
+                    list = this._mLayoutSchemeWindowPropertyDao.GetLayoutSchemeWindowPropertyByLayoutSchemeId(layoutSchemeId);
+                    // A fresh database list is cached right away, even when it is empty.
+                    _layoutSchemeWindowProperty.Add(layoutSchemeId, list);
+                }
+
+                Dictionary<int, LayoutSchemeProperty> schemeProperties = new Dictionary<int, LayoutSchemeProperty>();
+                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                {
+                    schemeProperties = _layoutSchemeProperty[layoutSchemeId];
+                }
+                else
+                {
+                    // An empty settings dictionary is registered for the scheme. The loop below fills
+                    // it, and InsertLayoutSchemeProperty and UpdateLayoutSchemeProperty then see it as
+                    // cached.
+                    _layoutSchemeProperty.Add(layoutSchemeId, schemeProperties);
+                }
+
+                if (list != null && list.Count > 0)
+                {
+                    for (int i = 0; i < list.Count; i++)
                     {
-                        list[i].LayoutProperty = schemeProperties[list[i].ID];
-                    }
-                    else
-                    {
-                        list[i].LayoutProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(list[i].ID);
-                        schemeProperties.Add(list[i].ID, list[i].LayoutProperty);
+                        // Each module gets its settings from the cache when present. Otherwise they
+                        // are loaded by the module's ID and cached, and a null result is cached too.
+                        if (schemeProperties.ContainsKey(list[i].ID))
+                        {
+                            list[i].LayoutProperty = schemeProperties[list[i].ID];
+                        }
+                        else
+                        {
+                            list[i].LayoutProperty = this._mLayoutSchemePropertyDao.GetLayoutSchemeProperty(list[i].ID);
+                            schemeProperties.Add(list[i].ID, list[i].LayoutProperty);
+                        }
                     }
                 }
             }
@@ -1104,14 +1163,17 @@ namespace CaltaFen.ROL.PortalIndexModules
                     this._mLayoutSchemePropertyDao.DeleteLayoutSchemeProperty(id);
                 }
 
-                if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
+                lock (_cacheLock)
                 {
-                    _layoutSchemeWindowProperty.Remove(layoutSchemeId);
-                }
+                    if (_layoutSchemeWindowProperty.ContainsKey(layoutSchemeId))
+                    {
+                        _layoutSchemeWindowProperty.Remove(layoutSchemeId);
+                    }
 
-                if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
-                {
-                    _layoutSchemeProperty.Remove(layoutSchemeId);
+                    if (_layoutSchemeProperty.ContainsKey(layoutSchemeId))
+                    {
+                        _layoutSchemeProperty.Remove(layoutSchemeId);
+                    }
                 }
             }
             catch (System.Exception ex)

@@ -322,6 +322,40 @@ namespace CaltaFen.ROL.Tests
             Assert.False(windows[1].ShowTitleBar);
         }
 
+        [Fact]
+        public void LayoutSchemes_LookedUpByManyRequestsAtOnce_AreAllKeptInTheSharedCache()
+        {
+            // Each request has its own controller; their scheme cache is one. The table answers
+            // every id with a scheme of that id.
+            var table = FakeInterface.Of<ILayoutSchemeDAO>((n, a) => new PortalIndexModules.LayoutScheme.LayoutScheme { ID = (int)a[0] });
+            FieldInfo dao = typeof(PortalIndexModules.RunTimeCharacterNoticeController).GetField("_mLayoutDao", BindingFlags.NonPublic | BindingFlags.Instance);
+            var errors = new List<Exception>();
+            var requests = new List<Thread>();
+            for (int r = 0; r < 8; r++)
+            {
+                var controller = new PortalIndexModules.RunTimeCharacterNoticeController();
+                dao.SetValue(controller, table);
+                int first = 970000 + r * 1000;
+                requests.Add(new Thread(() =>
+                {
+                    try { for (int id = first; id < first + 1000; id++) controller.GetOneLayoutScheme(id); }
+                    catch (Exception e) { lock (errors) errors.Add(e); }
+                }) { IsBackground = true });
+            }
+            requests.ForEach(t => t.Start());
+            bool ended = requests.TrueForAll(t => t.Join(60000));
+
+            var cache = (IDictionary)typeof(PortalIndexModules.RunTimeCharacterNoticeController).GetField("_layoutSchemes", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            int cached = 0;
+            for (int id = 970000; id < 978000; id++)
+            {
+                if (cache.Contains(id)) { cached++; cache.Remove(id); }
+            }
+            Assert.True(ended);
+            Assert.Empty(errors);
+            Assert.Equal(8000, cached);
+        }
+
         // ---- 080 Profile ----
 
         [Fact]
