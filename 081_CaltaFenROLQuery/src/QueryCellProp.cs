@@ -1302,17 +1302,18 @@ namespace CaltaFen.ROL.Query
 		{
 			return (cellBackStyle >= 0 && cellBackStyle <= 3 && getBit(1, cellBackStyle + 4)) == true;
 		}
+		// Styles 0 to 3 (bold, italic, underline, strikeout) are the font flags of byte 7 that
+		// FontBold, FontItalic, FontUnderLine and FontStrikeOut use.
+		private static readonly int[] FontStyleBits = { 7, 6, 4, 5 };
 		public bool getFontStyle(int fontStyle)
 		{
-			return (fontStyle >= 0 && fontStyle < 4 && getBit(1, fontStyle)) == true;
+			return (fontStyle >= 0 && fontStyle < 4 && getBit(7, FontStyleBits[fontStyle])) == true;
 		}
 		public void  setFontStyle(int fontStyle, bool value)
 		{
 			if (fontStyle >= 0 && fontStyle < 4)
 			{
-				// Styles 0 to 3 map to bits 0 to 3 of byte 1, which is the low nibble that Indent
-				// also uses.
-				setBit(1, fontStyle, value);
+				setBit(7, FontStyleBits[fontStyle], value);
 			}
 			dataChanged();
 		}

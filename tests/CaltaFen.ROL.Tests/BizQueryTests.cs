@@ -42,6 +42,21 @@ namespace CaltaFen.ROL.Tests
         }
 
         [Fact]
+        public void FontStylesAndIndentOfACellKeepEachOther()
+        {
+            var cell = new QueryCellProp();
+            cell.Indent = 3;
+            cell.setFontStyle(0, true);
+            cell.setFontStyle(2, true);
+            cell.Indent = 5;
+
+            Assert.Equal(5, cell.Indent);
+            Assert.True(cell.FontBold && cell.FontUnderLine);
+            Assert.True(cell.getFontStyle(0) && cell.getFontStyle(2));
+            Assert.False(cell.getFontStyle(1) || cell.getFontStyle(3));
+        }
+
+        [Fact]
         public void HidingTitleRowMovesRowsUpAndKeepsColumnTitle()
         {
             var grid = new GridFieldWrapper(2, 2, new[]
