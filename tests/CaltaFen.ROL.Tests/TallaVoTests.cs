@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Threading;
+using CaltaFen.ROL.DataTransfer.ErrorExplain;
 using CaltaFen.ROL.TallaVo.Common;
 using CaltaFen.ROL.TallaVo.Queue;
 using Xunit;
@@ -41,6 +43,35 @@ namespace CaltaFen.ROL.Tests
             finally
             {
                 File.Delete(log);
+            }
+        }
+
+        /// <summary>
+        /// The download's expression map (054 FmlMapByExcelCache) read from a spreadsheet that cannot
+        /// be read: each lookup fails with the reading error, a later one from another thread too.
+        /// </summary>
+        [Fact]
+        public void AnUnreadableExpressionMapFailsEachLookupWithoutLockingOutTheNext()
+        {
+            string folder = Path.Combine(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), "TmpFile"), "TaltalixDownLoad");
+            Directory.CreateDirectory(folder);
+            string map = Path.Combine(folder, "FmlMap.xls");
+            File.WriteAllText(map, "not a spreadsheet");
+            try
+            {
+                string nbExpr;
+                Exception first = Record.Exception(() => FmlMapByExcelCache.GetNbExprByRoExpr("[A1]", out nbExpr));
+                Exception next = null;
+                var other = new Thread(() => next = Record.Exception(() => FmlMapByExcelCache.GetNbExprByRoExpr("[A1]", out nbExpr))) { IsBackground = true };
+                other.Start();
+
+                Assert.True(other.Join(10000));
+                Assert.NotNull(first);
+                Assert.Equal(first.GetType(), next?.GetType());
+            }
+            finally
+            {
+                File.Delete(map);
             }
         }
     }

@@ -33,50 +33,53 @@ namespace CaltaFen.ROL.DataTransfer.ErrorExplain
         private static void Init()
         {
             FmlMapExcleLock.EnterWriteLock();//写锁定
-
-            if (_isInit)
+            try
             {
-                // Releases the lock on the early return. There is no try/finally, so an exception
-                // while reading leaves the write lock held.
-                FmlMapExcleLock.ExitWriteLock();
-                return;
-            }
-
-            //exe目录
-            string executablePath = AppDomain.CurrentDomain.BaseDirectory;
-            string strPath = Path.Combine(executablePath, "Data");
-            strPath = Path.Combine(strPath, "TmpFile");
-            strPath = Path.Combine(strPath, "TaltalixDownLoad");
-            string fileName = Path.Combine(strPath, "FmlMap.xls");
-
-            FileInfo fileInfo = new FileInfo(fileName);
-            if (fileInfo.Exists)
-            {
-                _fmlMap = new Dictionary<string, string>();//保存了fml
-                using (FileStream fileStream = new FileStream(fileInfo.FullName, FileMode.Open))
+                if (_isInit)
                 {
-                    HSSFWorkbook workbook = new HSSFWorkbook(fileStream);
-                    ISheet sheet = workbook.GetSheetAt(0);
-                    for (int rowNum = 0; rowNum <= sheet.LastRowNum; rowNum++)
+                    return;
+                }
+
+                //exe目录
+                string executablePath = AppDomain.CurrentDomain.BaseDirectory;
+                string strPath = Path.Combine(executablePath, "Data");
+                strPath = Path.Combine(strPath, "TmpFile");
+                strPath = Path.Combine(strPath, "TaltalixDownLoad");
+                string fileName = Path.Combine(strPath, "FmlMap.xls");
+
+                FileInfo fileInfo = new FileInfo(fileName);
+                if (fileInfo.Exists)
+                {
+                    _fmlMap = new Dictionary<string, string>();//保存了fml
+                    using (FileStream fileStream = new FileStream(fileInfo.FullName, FileMode.Open))
                     {
-                        IRow row = sheet.GetRow(rowNum);
-                        if (row != null && row.GetCell(0) != null && row.GetCell(1) != null)
+                        HSSFWorkbook workbook = new HSSFWorkbook(fileStream);
+                        ISheet sheet = workbook.GetSheetAt(0);
+                        for (int rowNum = 0; rowNum <= sheet.LastRowNum; rowNum++)
                         {
-                            // Cells are turned into text by concatenation, so numeric cells become
-                            // their displayed string.
-                            if (!_fmlMap.ContainsKey(row.GetCell(0) + string.Empty))
+                            IRow row = sheet.GetRow(rowNum);
+                            if (row != null && row.GetCell(0) != null && row.GetCell(1) != null)
                             {
-                                _fmlMap.Add(row.GetCell(0) + string.Empty, row.GetCell(1) + string.Empty);
+                                // Cells are turned into text by concatenation, so numeric cells become
+                                // their displayed string.
+                                if (!_fmlMap.ContainsKey(row.GetCell(0) + string.Empty))
+                                {
+                                    _fmlMap.Add(row.GetCell(0) + string.Empty, row.GetCell(1) + string.Empty);
+                                }
                             }
                         }
+                        workbook = null;
+                        sheet = null;
                     }
-                    workbook = null;
-                    sheet = null;
                 }
-            }
 
-            _isInit = true;
-            FmlMapExcleLock.ExitWriteLock();
+                _isInit = true;
+            }
+            finally
+            {
+                // Released on every path, so a file that cannot be read does not leave the lock held.
+                FmlMapExcleLock.ExitWriteLock();
+            }
         }
 
         public static bool GetNbExprByRoExpr(string roExpr, out string nbExpr)
