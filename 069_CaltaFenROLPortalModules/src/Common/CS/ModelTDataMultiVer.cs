@@ -789,8 +789,8 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
 
                         // The region query is rebuilt only when the region changes from the
                         // previous diff. Consecutive diffs in the same region reuse the same table
-                        // and row. GetRegionQuery adds every link of the region to
-                        // dictDataLinkIndex with Add, which throws for a link id already present.
+                        // and row. GetRegionQuery sets every link of the region in
+                        // dictDataLinkIndex, so a region met again takes the new query's columns.
                         if (dataLinkRegionId != dataLinkDefine.DataRegionID)
                         {
                             dataLinkRegionId = dataLinkDefine.DataRegionID;
@@ -1042,7 +1042,7 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                 }
                 catch (System.Exception)
                 {
-
+                    throw;
                 }
             }
             else
@@ -1211,12 +1211,12 @@ namespace CaltaFen.ROL.Portal.Modules.Common.CS
                 int insertId = query.AddColumn(link);
                 // This records the column index of each link in the query, so the caller can read
                 // per-column write flags from the result row.
-                dataLinkIndex.Add(link.ID, insertId);
+                dataLinkIndex[link.ID] = insertId;
                 if (link.SelectorViewID > 0)
                 {
                     // Selector links also get a caption column, recorded per link id.
                     int selectorId = query.AddCaptionLookupColumn(link, link.SelectorViewID);
-                    captionLookupColumn.Add(link.ID, selectorId);
+                    captionLookupColumn[link.ID] = selectorId;
                 }
 
             }
