@@ -183,10 +183,10 @@ namespace CaltaFen.ROL.SubSysAndSubjectManager
                     return;
                 }
 
-                // Only null is rejected; the value is expected as "code|name", since the name
-                // after the bar is shown in the summary.
+                // A value that is not "code|name" is rejected before any state is stored, since
+                // the name after the bar is shown in the summary.
                 string selectedProvince = Provider.GetSelectedProvince;
-                if (selectedProvince == null)
+                if (selectedProvince == null || selectedProvince.IndexOf('|') < 0)
                 {
                     Domain.AfterScript += "jAlert('请选择省份！', '系统提示', null);";
                     return;

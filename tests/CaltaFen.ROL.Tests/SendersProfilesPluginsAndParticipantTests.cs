@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using CaltaFen.Framework.Asm;
 using CaltaFen.Nep;
@@ -13,6 +15,7 @@ using CaltaFen.ROL.Definitions;
 using CaltaFen.ROL.Profile;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.SubSysAndSubjectManager;
+using CaltaFen.ROL.UI.Model;
 using CaltaFen.ROL.UI.Plugin;
 using CaltaFen.ROL.UserService;
 using CaltaFen.ROL.Workflow.Participant;
@@ -440,6 +443,61 @@ namespace CaltaFen.ROL.Tests
                 history = states.IsApplyInHistory("SUB02", ApplyKind.SubSystem, "2026-04");
             });
             Assert.False(history);
+        }
+
+        /// <summary>
+        /// Answers the view definitions: the runtime controller, and task T1 for any task id.
+        /// </summary>
+        private class TaskViews : RealProxy
+        {
+            public TaskViews(Type type) : base(type) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                object result = call.MethodName == "GetRuntimeViewController" ? new TaskViews(typeof(IRunTimeViewController)).GetTransparentProxy()
+                    : call.MethodName == "QueryTaskDefine" ? new TaskDefine { TaskSign = "T1", Title = "年报" } : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void InitPage_ConfirmedWithAnEmptyOrBarlessProvince_AsksForAProvinceAndStoresNoState()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "initpage-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(root, "Modules", "SubSysAndSubjectManager");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "ConfigureFile.xml"), "<Configure><ProvFilterExp><option TaskCode=\"T1\" FilterExp=\"1=1\" /></ProvFilterExp></Configure>");
+            FieldInfo engine = typeof(SettingsEngine).GetField("_current", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo views = typeof(ViewDefinitionsManagerFactory).GetField("DefaultInstance", BindingFlags.Static | BindingFlags.NonPublic);
+            FieldInfo portal = typeof(global::Portal.PortalDefinition).GetField("_default", BindingFlags.Static | BindingFlags.NonPublic);
+            object engineBefore = engine.GetValue(null), viewsBefore = views.GetValue(null), portalBefore = portal.GetValue(null);
+            try
+            {
+                new SettingsEngine(root, null, new Assembly[0], null, false);
+                views.SetValue(null, new TaskViews(typeof(IViewDefinitionsManager)).GetTransparentProxy());
+                portal.SetValue(null, new global::Portal.PortalDefinition());
+                var domain = new ModelDomain("SubSysAndSubjectManager");
+                domain.CreateModel(typeof(CaltaFen.ROL.SubSysAndSubjectManager.SubSysAndSubjectManager));
+                var page = (InitPageModel)domain.CreateModel(typeof(InitPageModel));
+                var provider = (InitPageProvider)page.Provider;
+                provider.CommandName = "OperateConfirm";
+                foreach (string posted in new[] { "", "11" })
+                {
+                    provider.GetSelectedProvince = posted;
+                    domain.AfterScript = "";
+                    page.Command();
+                    Assert.False(domain.UserState.ContainsKey("HasInit"));
+                    Assert.Contains("请选择省份", domain.AfterScript);
+                }
+            }
+            finally
+            {
+                engine.SetValue(null, engineBefore);
+                views.SetValue(null, viewsBefore);
+                portal.SetValue(null, portalBefore);
+                Directory.Delete(root, true);
+            }
         }
 
         // ---- 093 UI.Plugin ----
