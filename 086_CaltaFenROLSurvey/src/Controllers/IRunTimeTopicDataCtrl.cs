@@ -168,7 +168,7 @@ namespace CaltaFen.ROL.Survey.Controllers {
         /// </summary>
         /// <param name="topicGroupId">题目组ID</param>
         /// <param name="isRecursive">是否递归</param>
-        /// <param name="needVerify">是否需要审核后数据</param>
+        /// <param name="needVerify">是待审核题目还是已审核题目</param>
         /// <returns></returns>
         List<TopicDefine> GetTopicsInGroupWithoutBinaryData(int topicGroupId, bool isRecursive, bool needVerify);
 

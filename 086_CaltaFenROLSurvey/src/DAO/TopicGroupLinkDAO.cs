@@ -384,9 +384,9 @@ namespace CaltaFen.ROL.Survey.DAO
 			.Append(" connect by prior t.").Append("tpgp_id").Append(" = t.").Append("tpgp_parentid").Append(" )) ");
 				strSql.Append(" and ");
 				if (needVerify)
-					strSql.Append(string.Format(" {1}={0}{1} ", ":", "VERIFYSTATUS"));
-				else
 					strSql.Append(string.Format(" {1}!={0}{1} ", ":", "VERIFYSTATUS"));
+				else
+					strSql.Append(string.Format(" {1}={0}{1} ", ":", "VERIFYSTATUS"));
 				strSql.Append(" order by ").Append("tp_order");
 				// The verification filter always compares VERIFYSTATUS against 0. needVerify only
 				// switches between the = and != form of that comparison.
