@@ -35,6 +35,10 @@ namespace CaltaFen.ROL.UI.Common.OpenOffice
         static OfficeAppConfigHelper()
         {
             TransferStation = GetTempFilePath();
+            // The converters sit in the Tools folder under the execution root.
+            string toolsPath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Tools");
+            WkHtml2PdfPorc = Path.Combine(toolsPath, "wkhtmltopdf.exe");
+            Pdf2SwfProc = Path.Combine(toolsPath, "pdf2swf.exe");
 
             if (!Directory.Exists(TransferStation))
             {
