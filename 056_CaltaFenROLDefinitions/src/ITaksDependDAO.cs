@@ -5,11 +5,12 @@ namespace CaltaFen.ROL.Definitions {
     public enum TaskDependFunType {
         Analysis = 0,
         /// <summary>
-        /// Join hr: the value DataExportManager.GetModalIdsByFromIds uses.
+        /// Join hr.
         /// </summary>
         JoinHr = 1,
         /// <summary>
-        /// Task model: the value AnalysisFormEditorBase.LoadData and AnalysisSelectModalModel.Submit use.
+        /// Task model: the value AnalysisFormEditorBase.LoadData, AnalysisSelectModalModel.Submit and
+        /// DataExportManager.GetModalIdsByFromIds use.
         /// </summary>
         TASK_Model = 2,
     }

@@ -9,9 +9,11 @@ using CaltaFen.Nep.Special;
 using CaltaFen.ROL.DataAccess;
 using CaltaFen.ROL.DataAccess.Blob;
 using CaltaFen.ROL.Definitions;
+using CaltaFen.ROL.UI.Controls.Grid;
 using CaltaFen.ROL.UI.Core.Engine;
 using CaltaFen.ROL.UI.DataInput.New.FormEditor;
 using CaltaFen.ROL.UI.DataInput.New.Global;
+using CaltaFen.ROL.UI.Model.Types;
 using com.miletra.authority;
 using com.miletra.expression.common;
 using com.miletra.expression.data;
@@ -24,7 +26,7 @@ namespace CaltaFen.ROL.Tests
     /// file_upload / file_download through UpLoadProcess) as its server model ModelTFileProcess
     /// runs them in the data-entry domain: the attachment editor gives form and entity, the
     /// global services task and data area, and 021's FormFileAccess stores the files as the
-    /// attachment form's BLOB.
+    /// attachment form's BLOB. The analysis form's template choice in the same domain.
     /// </summary>
     public class AttachmentUploadDownloadTests
     {
@@ -163,6 +165,62 @@ namespace CaltaFen.ROL.Tests
             Assert.Equal(new[] { "budget.xls", "plan.txt" }, downloaded.Select(f => f.FileName + f.DataType).ToArray());
             Assert.Equal("numbers", Encoding.UTF8.GetString(downloaded[0].FileBuffer));
             Assert.Equal("new plan", Encoding.UTF8.GetString(downloaded[1].FileBuffer));
+        }
+
+        /// <summary>
+        /// An analysis form's template: the one chosen for the form (ModelTAnalysisSelectModal's
+        /// Submit, kept as the task's dependency) is the one the analysis form's editor publishes
+        /// as its QueryModal when it next loads its data.
+        /// </summary>
+        [Fact]
+        public void AnalysisFormLoadsTheTemplateChosenForIt()
+        {
+            var depends = new Dictionary<TaskDependFunType, ITaskDepend>();
+            ITaskDependRuntimeController controller = null;
+            controller = FakeInterface.Of<ITaskDependRuntimeController>((name, args) =>
+            {
+                ITaskDepend depend = null;
+                if (name == "getRuntimeController") return controller;
+                if (name == "QueryOneTaskDepend") depends.TryGetValue((TaskDependFunType)args[1], out depend);
+                if (name == "TaskDependInsert") depends[((ITaskDepend)args[0]).FunType] = (ITaskDepend)args[0];
+                return depend;
+            });
+            var views = Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", Views());
+            var defs = Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", FakeInterface.Of<IDataDefinitionsManager>((n, a) => null));
+            var taskDepends = Swap(typeof(TaskDependManagerFactory), "DefaultInstance", controller);
+            try
+            {
+                var domain = new EngineDomain("DataInput", new Dictionary<string, object>());
+                var services = new GlobalBase();
+                services.Provider["WorkingTaskId"] = TaskId;
+                var choice = new AnalysisSelectModalModel();
+                var shown = new AnalysisFormEditorBase();
+                typeof(CaltaFen.ROL.UI.Core.Model).GetProperty("Name").SetValue(shown, "ModelNAnalysis");
+                Join(domain, services, null);
+                Join(domain, choice, null);
+                Join(domain, shown, null);
+                choice.Provider["FormId"] = FormId;
+                choice.Provider["ModalId"] = 3;
+                choice.Action("Submit");
+                Assert.Null(choice.Provider["AlertMsg"]);
+
+                // the next request: the analysis form loads its data
+                domain = new EngineDomain("DataInput", new Dictionary<string, object>());
+                services = new GlobalBase();
+                services.Provider["WorkingTaskId"] = TaskId;
+                var editor = new AnalysisFormEditorBase();
+                Join(domain, services, null);
+                Join(domain, editor, null);
+                editor.LoadForm(FormId);
+                editor.LoadData();
+                Assert.Equal(3, ((JsonObject)((FormData)editor.Provider["FormData"]).Fixed)["QueryModal"]);
+            }
+            finally
+            {
+                Swap(typeof(ViewDefinitionsManagerFactory), "DefaultInstance", views);
+                Swap(typeof(DataDefinitionsManagerFactory), "DefaultInstance", defs);
+                Swap(typeof(TaskDependManagerFactory), "DefaultInstance", taskDepends);
+            }
         }
     }
 }

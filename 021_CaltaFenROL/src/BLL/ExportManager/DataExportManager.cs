@@ -140,7 +140,7 @@ namespace CaltaFen.ROL.BLL.ExportManager
         {
             var dic = new Dictionary<int, int>();
             var tdRuntime = TaskDependManagerFactory.NewInstance().getRuntimeController();
-            var data = tdRuntime.QueryOneTaskDepend(_exportParameter.TaskId, TaskDependFunType.JoinHr);
+            var data = tdRuntime.QueryOneTaskDepend(_exportParameter.TaskId, TaskDependFunType.TASK_Model);
             // The check uses "> 0", so a match at position 0 counts as not found.
             if (data != null && !string.IsNullOrEmpty(data.Data) && data.Data.IndexOf("Analysis", System.StringComparison.CurrentCultureIgnoreCase) > 0)
             {

@@ -33,7 +33,7 @@ namespace CaltaFen.ROL.UI.DataInput.New.FormEditor
                 {
                     //根据任务分割再查，获取存入的新查询分析模板
                     ITaskDependRuntimeController TaskDependRuntimeController = TaskDependManagerFactory.NewInstance().getRuntimeController();
-                    ITaskDepend TaskDepend = TaskDependRuntimeController.QueryOneTaskDepend(host.WorkingTask.ID, TaskDependFunType.Analysis);
+                    ITaskDepend TaskDepend = TaskDependRuntimeController.QueryOneTaskDepend(host.WorkingTask.ID, TaskDependFunType.TASK_Model);
                     Dictionary<string, object> dic = new Dictionary<string, object>();   //页眉固定值的字典
                     object queryModalId = null;
                     // IndexOf must be greater than zero, so Data that is empty or begins with
