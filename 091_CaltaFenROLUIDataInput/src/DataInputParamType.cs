@@ -18,7 +18,7 @@ namespace CaltaFen.ROL.UI.DataInput
 
         /// <summary>
         /// The first five parameters use typed definitions with no display title. The constants
-        /// cover only the later ones, and there is no DefaultEntityGroup entry in this list.
+        /// cover only the later ones.
         /// </summary>
         public DataInputParamType()
             : base("DataInput", new[] { new TaskGroupParaDefine("TaskGroup",ParaDataType.STRING),
@@ -29,6 +29,7 @@ namespace CaltaFen.ROL.UI.DataInput
                                         new ParaDefine ("CanSwitchForm",ParaDataType.BOOL,"允许切换表单"),
                                         new TaskShowTypeParam("TaskShowType",ParaDataType.STRING,"任务类型"),
                                         new ParaDefine ("EntityFilterExp",ParaDataType.EXPRESSION,"单位过滤公式"),
+                                        new DefaultEntityGroupParam("DefaultEntityGroup",ParaDataType.STRING,"默认实体分组"),
                                         new DefaultEntityViewParam("DefaultEntityView",ParaDataType.STRING,"默认实体视图"),
                                         new ParaDefine ("CanSwitchEntityGrpOrView",ParaDataType.BOOL, "允许切换视图")
                                         })

@@ -1,5 +1,6 @@
 using System.Linq;
 using CaltaFen.ROL.UI.Controls;
+using CaltaFen.ROL.UI.DataInput;
 using CaltaFen.ROL.UI.DataInput.CardInput;
 using CaltaFen.ROL.UI.DataInput.Plugin;
 using CaltaFen.ROL.UI.DataInput.Toolbar;
@@ -54,6 +55,18 @@ namespace CaltaFen.ROL.Tests
             provider.ClickedItem = "PrintPlugin_Print";
             toolbar.Command();
             Assert.Equal("PrintPlugin_Print", clicked);
+        }
+
+        /// <summary>
+        /// The data-entry module's parameters: the default entity group and view, by their
+        /// published names, find their definitions (each listing the task's groups or views).
+        /// </summary>
+        [Fact]
+        public void DataInputModuleDefinesTheDefaultEntityGroupAndViewParameters()
+        {
+            var type = new DataInputParamType();
+            Assert.IsType<DefaultEntityGroupParam>(type.FineParaDefine(DataInputParamType.ParamName_DefaultEntityGroup));
+            Assert.IsType<DefaultEntityViewParam>(type.FineParaDefine(DataInputParamType.ParamName_DefaultEntityView));
         }
     }
 }
