@@ -46,6 +46,9 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
         /// </summary>
         private INameValueProvider _analMasterKeys = null;
         private IContext _context = null;
+        // 分析参数与当前单位，供指定单位范围时重新生成分析实体
+        private AnalyzeParams _analyzeParams = null;
+        private string _unitKey = null;
 
         /// <summary>
         /// 准备
@@ -73,9 +76,11 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
             if (!this._prepared)
             {
                 this._context = context;
+                this._unitKey = unitKey;
 
                 // 生成分析参数
                 AnalyzeParams analyzeParams = EmbeddedAnalUtil.CreateAnalyzeParams(taskId, period, dataArea, formId);
+                this._analyzeParams = analyzeParams;
 
                 // 创建分析的Lef语句中的实体ID与分析实体的主键的映射
                 this._analSourceEntityInfo = EmbeddedAnalUtil.GenerateAnalEntityInfo(context, analyzeParams, unitKey, null);
@@ -156,8 +161,8 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
         /// <returns>任务状态</returns>
         public JobState Execute(String jobTitle, IList<String> analUnitArea)
         {
-            // The unit range argument is not passed on; the inner runner always works on the
-            // entity info built in Prepare.
+            // Without a unit range the inner runner works on the entity info built in Prepare; a
+            // range is turned into entity info for this run, as EmbeddedAnalUtil allows it.
             if (!this._prepared)
             {
                 throw new ExecuteException("分析失败：分析器尚未准备就绪，不能继续执行。");
@@ -167,7 +172,12 @@ namespace CaltaFen.ROL.UI.DataInput.Analysis.EmbeddedAnal
             {
                 throw new ExecuteException("分析失败：没有找到分析数据来源。");
             }
-            return this._innerRunner.Execute(this._context, this._analMasterKeys, this._analSourceEntityInfo, jobTitle);
+            Dictionary<int, IList> analEntityInfo = this._analSourceEntityInfo;
+            if (analUnitArea != null && analUnitArea.Count > 0)
+            {
+                analEntityInfo = EmbeddedAnalUtil.GenerateAnalEntityInfo(this._context, this._analyzeParams, this._unitKey, analUnitArea);
+            }
+            return this._innerRunner.Execute(this._context, this._analMasterKeys, analEntityInfo, jobTitle);
         }
 
         #region IDisposable 成员
