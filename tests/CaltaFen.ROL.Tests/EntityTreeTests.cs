@@ -94,4 +94,47 @@ public class EntityTreeTests
         });
         Assert.Equal("AB01:ab01", stored);
     }
+
+    /// <summary>
+    /// The client's entity select bookmarks (New.EntitySelect_FlagModel): bookmark 3 saved in view 12
+    /// and then in view 13 keeps each view's keys, so loading bookmark 3 of view 12 gives view 12's keys.
+    /// </summary>
+    [Fact]
+    public void BookmarkSavedAtOneIndexInTwoViewsKeepsEachViewsKeys()
+    {
+        RolContextTests.EnsureStarted();
+        FieldInfo profiles = typeof(CaltaFen.ROL.Profile.ProfileServices).Assembly.GetType("CaltaFen.ROL.Profile.ProfileManager")
+            .GetField("_profileDao", BindingFlags.NonPublic | BindingFlags.Static);
+        object before = profiles.GetValue(null);
+        profiles.SetValue(null, new CaltaFen.ROL.Profile.ProfileInfoProviderDB { Owner = "main" });
+        try
+        {
+            string[] back = null;
+            SendersProfilesPluginsAndParticipantTests.InSqliteSession(ctx =>
+            {
+                ctx.Dao.ExecuteNonQuery("create\ntable SYS_PROFILE (USERID REAL, SECTION TEXT, ISSERIALIZE INTEGER, SERIALIZEMODE NUMERIC, CONTENT TEXT)");
+                CaltaFen.Nep.Session.Login(ctx.Session, "admin");
+                typeof(CaltaFen.Framework.ROLContext).GetField("_user", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(CaltaFen.Nep.Context.GetRolContext(ctx), new com.miletra.authority.actors.User(5, "admin", "admin"));
+                foreach (var save in new[] { new { View = 12, Keys = new[] { "0101", "0102" } }, new { View = 13, Keys = new[] { "0201" } } })
+                {
+                    var model = new CaltaFen.ROL.UI.EntityTree.New.EntitySelect_FlagModel();
+                    typeof(CaltaFen.ROL.UI.Core.Model).GetProperty("Context").SetValue(model, ctx);
+                    model.Provider["Mode"] = 1;
+                    model.Provider["Index"] = 3;
+                    model.Provider["EntityViewId"] = save.View;
+                    model.Provider["EntityKeys"] = save.Keys;
+                    model.Provider["GetFlags"] = CaltaFen.ROL.UI.EntityTree.New.EntitySelect_FlagModel.QueryFlagList(ctx, save.View);
+                    model.Action(CaltaFen.ROL.UI.EntityTree.New.EntitySelectConst.EntitySelect_FlagModelConst.ActionSubmit);
+                }
+                var load = new CaltaFen.ROL.UI.Core.ProviderValues { { "Index", 3 }, { "EntityViewId", 12 } };
+                back = new CaltaFen.ROL.UI.EntityTree.New.MSGSelectEntitys_Flag(ctx, load).GetEntityKeys();
+            });
+            Assert.Equal(new[] { "0101", "0102" }, back);
+        }
+        finally
+        {
+            profiles.SetValue(null, before);
+        }
+    }
 }

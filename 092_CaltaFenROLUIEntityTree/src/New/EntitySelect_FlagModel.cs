@@ -10,8 +10,8 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 {
     using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
-    /// Saves up to eight named bookmarks of selected entities per user. The bookmark list is stored
-    /// per entity view, while each bookmark's contents are stored by index alone.
+    /// Saves up to eight named bookmarks of selected entities per user. The bookmark list and each
+    /// bookmark's contents are stored per entity view.
     /// </summary>
     public class EntitySelect_FlagModel : Model
     {
@@ -119,11 +119,15 @@ namespace CaltaFen.ROL.UI.EntityTree.New
         /// 生成保存某个标记内容到Profile的Key
         /// </summary>
         /// <returns></returns>
-        private static string _CreateFlagContentKey(int flagIndex)
+        private static string _CreateFlagContentKey(int flagIndex, int entityViewId)
         {
-            // The key holds only the index and no view id, so bookmark 3 of every entity view
-            // shares "entityselect_flagcontent_3".
-            return "entityselect_flagcontent_" + flagIndex;
+            // The key holds the index and the view id, as SelectEntitys_FlagModel keys them, so
+            // bookmark 3 of view 12 is "entityselect_flagcontent_3_12" (view 0 has no suffix).
+            if (entityViewId == 0)
+            {
+                return "entityselect_flagcontent_" + flagIndex;
+            }
+            return "entityselect_flagcontent_" + flagIndex + "_" + entityViewId;
         }
 
         /// <summary>
@@ -131,13 +135,14 @@ namespace CaltaFen.ROL.UI.EntityTree.New
         /// </summary>
         /// <param name="context"></param>
         /// <param name="flagIndex">标记的顺序号</param>
+        /// <param name="entityViewId"></param>
         /// <returns></returns>
-        public static string[] QueryEntityKeyListFromFlag(IContext context, int flagIndex)
+        public static string[] QueryEntityKeyListFromFlag(IContext context, int flagIndex, int entityViewId)
         {
             IProfileServices profileServices = new ProfileServices();
             ProfileDef<string> profile = new ProfileDef<string>();
             profile.UserID = CaltaFen.Nep.Context.GetRolContext(context).UserID;
-            profile.Section = _CreateFlagContentKey(flagIndex);
+            profile.Section = _CreateFlagContentKey(flagIndex, entityViewId);
             profile.IsSerialize = false;
             profile = profileServices.QueryProfile(profile);
             if (profile != null && !string.IsNullOrEmpty(profile.Contents))
@@ -155,12 +160,13 @@ namespace CaltaFen.ROL.UI.EntityTree.New
         /// <param name="context"></param>
         /// <param name="flagIndex"></param>
         /// <param name="entityKeys"></param>
-        public static void SaveEntityKeyListToFlag(IContext context, int flagIndex, string[] entityKeys)
+        /// <param name="entityViewId"></param>
+        public static void SaveEntityKeyListToFlag(IContext context, int flagIndex, string[] entityKeys, int entityViewId)
         {
             IProfileServices profileServices = new ProfileServices();
             ProfileDef<string> profile = new ProfileDef<string>();
             profile.UserID = CaltaFen.Nep.Context.GetRolContext(context).UserID;
-            profile.Section = _CreateFlagContentKey(flagIndex);
+            profile.Section = _CreateFlagContentKey(flagIndex, entityViewId);
             profile.IsSerialize = false;
             profile.Contents = String.Join(EntityKeySperator.ToString(), entityKeys);
             profileServices.SaveProfile(profile);
@@ -180,7 +186,7 @@ namespace CaltaFen.ROL.UI.EntityTree.New
                 // the same array that is saved on the next line.
                 setFlags[(int)Provider["Index"]][0] = ((string[])Provider["EntityKeys"]).Length.ToString();
                 SaveFlagList(Context, (int)Provider["EntityViewId"], (string[][])Provider["GetFlags"]);
-                SaveEntityKeyListToFlag(Context, (int)Provider["Index"], (string[])Provider["EntityKeys"]);
+                SaveEntityKeyListToFlag(Context, (int)Provider["Index"], (string[])Provider["EntityKeys"], (int)Provider["EntityViewId"]);
             }
             else
             {
@@ -210,7 +216,7 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 
     /// <summary>
     /// Carries the context and provider so the listener reads the bookmark's keys lazily, taking
-    /// "Index" at the moment GetEntityKeys is called.
+    /// "Index" and "EntityViewId" at the moment GetEntityKeys is called.
     /// </summary>
     public class MSGSelectEntitys_Flag
     {
@@ -230,7 +236,7 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 
         public string[] GetEntityKeys()
         {
-            return EntitySelect_FlagModel.QueryEntityKeyListFromFlag(_context, (int)_FlagProvider["Index"]);
+            return EntitySelect_FlagModel.QueryEntityKeyListFromFlag(_context, (int)_FlagProvider["Index"], EntityViewId);
         }
 
     }
