@@ -1841,7 +1841,6 @@ namespace com.miletra.dna.workflow.engine
 			try
 			{
 				EngineStorage storage = this.engine.StorageManager.EngineStorage;
-				storage.deleteProcessInstance("");
 				if (storage == null)
 					throw new WorkflowEngineException("没有获得工作流存储接口");
 				try
