@@ -45,9 +45,10 @@ namespace Portal.API {
             foreach (PropertyInfo p in propertyInfos) {
                 ParaAttribute[] parsedParaAttributes = (ParaAttribute[])p.GetCustomAttributes(typeof(ParaAttribute), false);//获取自定义属性对象
                 if (parsedParaAttributes.Length > 0) {//如果有自定义属性对象
-                    // Only the first attribute is used. Convert.ToInt32 on a Type instance throws
-                    // InvalidCastException, because Type is not IConvertible.
-                    ParaDefine paraDefine=new ParaDefine(parsedParaAttributes[0].ParaName, (CaltaFen.ROL.Authority.ParaDataType)Convert.ToInt32(p.PropertyType), parsedParaAttributes[0].ParaTitle);//定义参数定义对象
+                    // Only the first attribute is used. The data type is the ParaDataType member named
+                    // like the property's type (Int for int), e.g. a string property gives String; a
+                    // type with no such member (double) throws ArgumentException.
+                    ParaDefine paraDefine=new ParaDefine(parsedParaAttributes[0].ParaName, (CaltaFen.ROL.Authority.ParaDataType)Enum.Parse(typeof(CaltaFen.ROL.Authority.ParaDataType), p.PropertyType == typeof(int) ? "Int" : p.PropertyType.Name), parsedParaAttributes[0].ParaTitle);//定义参数定义对象
                     paras.Add(paraDefine);//添加参数定义对象
                 }
             }

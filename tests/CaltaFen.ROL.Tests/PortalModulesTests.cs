@@ -29,5 +29,30 @@ namespace CaltaFen.ROL.Tests
             Assert.True(judger.canAct(7, "userProfile_TAB", 0));
             Assert.False(judger.canAdmin(7, "userProfile_MOD", 0));
         }
+
+        /// <summary>
+        /// ParaManage reads a report type's parameters from its properties marked [Para]: each gives
+        /// its name and title, and the data type named like the property's type.
+        /// </summary>
+        [Fact]
+        public void ParaManageListsTheMarkedPropertiesOfAReportType()
+        {
+            var paras = new ParaManage(typeof(ParaReport).Assembly.GetName().Name).GetParaDefine("ParaReport", "CaltaFen.ROL.Tests");
+
+            Assert.Equal(new[] { "TaskId:任务", "Title:标题" }, paras.ConvertAll(p => p.ParamName + ":" + p.ParamTitle).ToArray());
+            Assert.Equal(new[] { CaltaFen.ROL.Authority.ParaDataType.Int, CaltaFen.ROL.Authority.ParaDataType.String }, paras.ConvertAll(p => p.ParamType).ToArray());
+        }
+    }
+
+    /// <summary>A report type whose parameters ParaManage reads.</summary>
+    public class ParaReport
+    {
+        [Para("TaskId", "任务", "1")]
+        public int TaskId { get; set; }
+
+        [Para("Title", "标题", "2")]
+        public string Title { get; set; }
+
+        public string Other { get; set; }
     }
 }
