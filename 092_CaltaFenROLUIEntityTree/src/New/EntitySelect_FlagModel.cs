@@ -10,8 +10,8 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 {
     using Model = CaltaFen.ROL.UI.Core.Model;
     /// <summary>
-    /// Saves up to eight named bookmarks of selected entities per user. The bookmark list and each
-    /// bookmark's contents are stored per entity view.
+    /// Saves up to eight named bookmarks of selected entities per user. The bookmark list is stored
+    /// per entity view, and so are each bookmark's contents, through SelectEntitys_FlagModel's store.
     /// </summary>
     public class EntitySelect_FlagModel : Model
     {
@@ -119,15 +119,12 @@ namespace CaltaFen.ROL.UI.EntityTree.New
         /// 生成保存某个标记内容到Profile的Key
         /// </summary>
         /// <returns></returns>
-        private static string _CreateFlagContentKey(int flagIndex, int entityViewId)
+        private static string _CreateFlagContentKey(int flagIndex)
         {
-            // The key holds the index and the view id, as SelectEntitys_FlagModel keys them, so
-            // bookmark 3 of view 12 is "entityselect_flagcontent_3_12" (view 0 has no suffix).
-            if (entityViewId == 0)
-            {
-                return "entityselect_flagcontent_" + flagIndex;
-            }
-            return "entityselect_flagcontent_" + flagIndex + "_" + entityViewId;
+            // The key holds only the index and no view id, so bookmark 3 of every entity view
+            // shares "entityselect_flagcontent_3"; Submit and MSGSelectEntitys_Flag therefore use
+            // SelectEntitys_FlagModel's per-view store.
+            return "entityselect_flagcontent_" + flagIndex;
         }
 
         /// <summary>
@@ -135,14 +132,13 @@ namespace CaltaFen.ROL.UI.EntityTree.New
         /// </summary>
         /// <param name="context"></param>
         /// <param name="flagIndex">标记的顺序号</param>
-        /// <param name="entityViewId"></param>
         /// <returns></returns>
-        public static string[] QueryEntityKeyListFromFlag(IContext context, int flagIndex, int entityViewId)
+        public static string[] QueryEntityKeyListFromFlag(IContext context, int flagIndex)
         {
             IProfileServices profileServices = new ProfileServices();
             ProfileDef<string> profile = new ProfileDef<string>();
             profile.UserID = CaltaFen.Nep.Context.GetRolContext(context).UserID;
-            profile.Section = _CreateFlagContentKey(flagIndex, entityViewId);
+            profile.Section = _CreateFlagContentKey(flagIndex);
             profile.IsSerialize = false;
             profile = profileServices.QueryProfile(profile);
             if (profile != null && !string.IsNullOrEmpty(profile.Contents))
@@ -160,13 +156,12 @@ namespace CaltaFen.ROL.UI.EntityTree.New
         /// <param name="context"></param>
         /// <param name="flagIndex"></param>
         /// <param name="entityKeys"></param>
-        /// <param name="entityViewId"></param>
-        public static void SaveEntityKeyListToFlag(IContext context, int flagIndex, string[] entityKeys, int entityViewId)
+        public static void SaveEntityKeyListToFlag(IContext context, int flagIndex, string[] entityKeys)
         {
             IProfileServices profileServices = new ProfileServices();
             ProfileDef<string> profile = new ProfileDef<string>();
             profile.UserID = CaltaFen.Nep.Context.GetRolContext(context).UserID;
-            profile.Section = _CreateFlagContentKey(flagIndex, entityViewId);
+            profile.Section = _CreateFlagContentKey(flagIndex);
             profile.IsSerialize = false;
             profile.Contents = String.Join(EntityKeySperator.ToString(), entityKeys);
             profileServices.SaveProfile(profile);
@@ -186,7 +181,7 @@ namespace CaltaFen.ROL.UI.EntityTree.New
                 // the same array that is saved on the next line.
                 setFlags[(int)Provider["Index"]][0] = ((string[])Provider["EntityKeys"]).Length.ToString();
                 SaveFlagList(Context, (int)Provider["EntityViewId"], (string[][])Provider["GetFlags"]);
-                SaveEntityKeyListToFlag(Context, (int)Provider["Index"], (string[])Provider["EntityKeys"], (int)Provider["EntityViewId"]);
+                SelectEntitys_FlagModel.SaveEntityKeyListToFlag(Context, (int)Provider["Index"], (string[])Provider["EntityKeys"], (int)Provider["EntityViewId"]);
             }
             else
             {
@@ -236,7 +231,7 @@ namespace CaltaFen.ROL.UI.EntityTree.New
 
         public string[] GetEntityKeys()
         {
-            return EntitySelect_FlagModel.QueryEntityKeyListFromFlag(_context, (int)_FlagProvider["Index"], EntityViewId);
+            return SelectEntitys_FlagModel.QueryEntityKeyListFromFlag(_context, (int)_FlagProvider["Index"], EntityViewId);
         }
 
     }
